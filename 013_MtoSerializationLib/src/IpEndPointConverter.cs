@@ -1,0 +1,34 @@
+using System;
+using System.Net;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace MtoSerializationLib;
+
+public class IpEndPointConverter : JsonConverter {
+    public override void WriteJson(JsonWriter writer, Object value, Newtonsoft.Json.JsonSerializer serializer)
+    {
+        var endpoint = (IPEndPoint)value;
+        JObject jo = new()
+        {
+            { "Address", JToken.FromObject(endpoint.Address, serializer) },
+            { "Port", endpoint.Port }
+        };
+        jo.WriteTo(writer);
+    }
+
+    public override Object? ReadJson(JsonReader reader, Type objectType, Object? existingValue, Newtonsoft.Json.JsonSerializer serializer)
+    {
+        JObject jo = JObject.Load(reader);
+
+        var address1 = jo["Address"]!.ToObject<IPAddress>(serializer);
+        var port1 = (int)jo["Port"]!;
+
+        return new IPEndPoint(address1!, port1);
+    }
+
+    public override bool CanConvert(Type objectType)
+    {
+        return objectType == typeof(IPEndPoint);
+    }
+}

@@ -1,0 +1,34 @@
+namespace PsrWpfClient.ViewModel.Passwords
+{
+	using PsrClientLayer.Base;
+	using AlleLio.Language;
+	using QuaveVia.PsrService;
+	using PsrWpfClient.ViewModel.Base;
+
+
+	/// <summary>
+	/// Export wizard for passwords; it supplies only the container object type and the messages
+	/// shown to the user.
+	/// </summary>
+	public class PasswordExportViewModel : ExportWizardViewModelBase<MtoContainer, ContainerListFilter>
+	{
+		public PasswordExportViewModel(ExportWizardModelBase<MtoContainer, ContainerListFilter> passwordExportWizardModel) :
+			base(AlleRo.MtoEntityObjectType.Container, passwordExportWizardModel)
+		{
+		}
+
+		#region Properties
+
+		/// <summary>
+		/// Shown when the chosen filter matches no passwords.
+		/// </summary>
+		protected override string ExportNoItemsMessage => PasswordExportWizardViewRessource.ExportNoPasswordsMessage;
+
+		protected override string ExportNoItemsTitle => PasswordExportWizardViewRessource.ExportNoPasswordsTitle;
+
+		protected override string ExportErrorsTitle => PasswordExportWizardViewRessource.ExportErrorsTitle;
+
+		#endregion Properties
+
+	}
+}

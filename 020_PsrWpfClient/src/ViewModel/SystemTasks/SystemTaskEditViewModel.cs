@@ -1,0 +1,1113 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Linq.Expressions;
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using DevExpress.Mvvm;
+using TorsaRo.RSA;
+using MtoExceptionLib;
+using DraviTro;
+using DraviTro.Enums;
+using AlleRo;
+using PsrClientLayer;
+using PsrClientLayer.BindingObjects;
+using PsrClientLayer.Enums;
+using PsrClientLayer.Extensions;
+using PsrClientLayer.Models;
+using PsrClientLayer.Singletons;
+using PsrClientLayer.Utils;
+using PrisaRio;
+using AlleLio;
+using AlleLio.Language;
+using QuaveVia.PsrService;
+using BridaTix.Controls;
+using BridaTix.Dialogs;
+using BridaTix.Enums;
+using BridaTix.Helpers;
+using BridaTix.Interfaces;
+using BridaTix.Ribbon;
+using BridaTix.ViewModel;
+using PsrWpfClient.ExceptionHandling;
+using PsrWpfClient.Utils;
+using PsrWpfClient.ViewModel.Base;
+using PsrWpfClient.ViewModel.Common;
+using PsrWpfClient.ViewModel.DiscoveryService;
+using PsrWpfClient.ViewModel.Report;
+using PsrWpfClient.ViewModel.Rights;
+using PsrWpfClient.Wpf.Commands;
+using PsrWpfClient.Wpf.Controls;
+using PsrWpfClient.Wpf.Helper;
+using PsrWpfClient.Wpf.Interfaces;
+using PsrWpfClient.Wpf.Services;
+
+namespace PsrWpfClient.ViewModel.SystemTasks
+{
+  [PsrRibbonPage("PageStart", 0, "GroupEdit", "GroupRights")]
+  public class SystemTaskEditViewModel : PsrViewModelBase, IDocumentBase
+  {
+    private readonly Guid _systemTaskId;
+    private readonly IDocumentOperations _documentOperations;
+    private DataSearchViewModel _searchContainerViewModel;
+    private bool _hasSavedDesasterWebViewerPrivateKey;
+    private DataFooterViewModel _dataFooterViewModel;
+    private string _intervalDescription;
+    private Dictionary<bool, string> _statusDictionary;
+    private string _selectedServerComputerName;
+    private bool? _licenseAllowsLightUsers;
+    private List<MtoOrganisationUnitUserType> _allUserTypes;
+    private bool _isServiceWmiInstructionConfigured;
+    private bool _isUserAccountWmiInstructionWithServicesConfigured;
+    private bool _isActiveDirectoryUserInstructionWithServicesConfigured;
+    private bool _isScheduledJobWmiInstructionConfigured;
+    private PsrDelegateCommand _intervalConfigurationCommand;
+    private PsrDelegateCommand<TagControlItemsChangedEventArgs> _dataTagsChangedCommand;
+    private PsrDelegateCommand _editFilterCommand;
+    private PsrDelegateCommand _createNewReportCommand;
+    private PsrDelegateCommand _searchContainerCommand;
+    private PsrDelegateCommand _addSystemTaskServerCommand;
+    private PsrDelegateCommand _removeSystemTaskServerCommand;
+    private PsrDelegateCommand _selectedServerChangedCommand;
+    private PsrDelegateCommand _saveDesasterPrivateKeyCommand;
+    private PsrDelegateCommand _addWmiInstructionsCommand;
+    private PsrDelegateCommand _removeWmiInstructionsCommand;
+    private PsrDelegateCommand _wmiInstructionSelectionChangedCommand;
+    private readonly WpfUiWindowDialogService _dialogWindow = new WpfUiWindowDialogService(nameof (_dialogWindow), "D:\\agent\\_work\\32\\s\\PsrWpfClient\\PsrWpfClient\\ViewModel\\SystemTasks\\SystemTaskEditViewModel.cs", 97);
+    private readonly WmiInstruction _serviceWmiInstruction = new WmiInstruction() { WmiClass = WmiClass.Win32Service, SelectedFields = new List<string>() { "StartName", "Description", "DisplayName" }, DisplayName = DiscoveryServiceListModel.GetDisplayTextOfWmiClass(WmiClass.Win32Service) };
+    private readonly WmiInstruction _userAccountWmiInstruction = new WmiInstruction() { WmiClass = WmiClass.WindowsUserAccount, SelectedFields = new List<string>() { "Name", "Caption", "PasswordChangeable", "PasswordExpires", "PasswordRequired", "Disabled", "Lockout", "Description", "InstallDate", "FullName" }, Filter = "LocalAccount = 1", DisplayName = DiscoveryServiceListModel.GetDisplayTextOfWmiClass(WmiClass.WindowsUserAccount) };
+    private readonly WmiInstruction _scheduledJobWmiInstruction = new WmiInstruction() { WmiClass = WmiClass.Win32ScheduledJob, SelectedFields = new List<string>(), DisplayName = DiscoveryServiceListModel.GetDisplayTextOfWmiClass(WmiClass.Win32ScheduledJob) };
+    private readonly AdInstruction _activeDirectoryUserInstruction = new AdInstruction() { AdClass = AdClass.User, SelectedFields = new List<string>() { "samaccountname", "name", "distinguishedname" }, DisplayName = DiscoveryServiceListModel.GetDisplayTextOfAdClass(AdClass.User) };
+    private double _scale = 100.0;
+
+    /// <summary>
+    /// Constructor for a task that is not saved yet. The task is forced active and given a default
+    /// hourly interval that starts now, which replaces any interval it already had.
+    /// </summary>
+    public SystemTaskEditViewModel(IDocumentOperations documentOperations, SystemTaskBase systemTask)
+      : base(new Guid?())
+    {
+      if (documentOperations == null)
+        throw new ArgumentNullException(nameof (documentOperations));
+      if (systemTask == null)
+        throw new ArgumentNullException(nameof (systemTask));
+      this.Model = new SystemTaskModel(true, systemTask, new Action(this.SystemTaskHasChanged));
+      this.Model.DataRightWriteLost = new Action(this.DataRightWriteLost);
+      this.Model.CheckSystemTaskRights();
+      this.Model.Initialize();
+      systemTask.Active = true;
+      MtoIntervalHours intervalHours = new MtoIntervalHours(DateTime.Now);
+      IntervalBinding intervalBinding = new IntervalBinding((MtoIntervalBase) intervalHours, this.Model.IsNewSystemTask);
+      systemTask.IntervalData = intervalHours.GetIntervalConfiguration();
+      systemTask.IntervalType = intervalHours.IntervalType;
+      this.IntervalDescription = intervalBinding.GetDescription();
+      this._systemTaskId = systemTask.Id;
+      this._documentOperations = documentOperations;
+      this.DataHeaderViewModel = new DataHeaderViewModel(false, this._documentOperations);
+      this.DataHeaderViewModel.ChangeData((MtoData) systemTask);
+      this.CreateDataFooter();
+      this.AddTabDocumentOptions((object) systemTask.Id, (object) documentOperations);
+      // A new task always opens in edit mode. An existing one does so only if the user may edit
+      // and the edit-after-opening option is on.
+      if (this.Model.UserCanEdit && OptionWpfHelper.EditTabAfterOpening || this.Model.IsNewSystemTask)
+        this.Edit();
+      CurrentSession.Aggregators?.SubscribeRemoveEvent<SystemTaskBase>(new Action<SystemTaskBase>(this.OnSystemTaskRemoved));
+    }
+
+    /// <summary>
+    /// Constructor for an existing task, loaded by id. It opens read-only unless the user may edit
+    /// and the edit-after-opening option is on.
+    /// </summary>
+    public SystemTaskEditViewModel(IDocumentOperations documentOperations, Guid systemTaskId)
+      : base(new Guid?())
+    {
+      if (documentOperations == null)
+        throw new ArgumentNullException(nameof (documentOperations));
+      this.Model = new SystemTaskModel(false, systemTaskId, new Action(this.SystemTaskHasChanged));
+      this.Model.DataRightWriteLost = new Action(this.DataRightWriteLost);
+      this.Model.CheckSystemTaskRights();
+      this.Model.Initialize();
+      this._systemTaskId = systemTaskId;
+      this._documentOperations = documentOperations;
+      this.DataHeaderViewModel = new DataHeaderViewModel(false, this._documentOperations);
+      this.DataHeaderViewModel.ChangeData(this.Model.SystemTask);
+      this.CreateDataFooter();
+      this.AddTabDocumentOptions((object) systemTaskId, (object) documentOperations);
+      if (this.Model.UserCanEdit && OptionWpfHelper.EditTabAfterOpening)
+        this.Edit();
+      else
+        this.Model.IsReadonly = true;
+      CurrentSession.Aggregators?.SubscribeRemoveEvent<SystemTaskBase>(new Action<SystemTaskBase>(this.OnSystemTaskRemoved));
+    }
+
+    [PsrRibbonItem("GroupEdit", nameof (Edit), "ImageSystemTaskEdit", 0, true)]
+    public void Edit()
+    {
+      this.Model.EditSystemTask();
+      if (!this.Model.IsNewSystemTask && this.Model.SystemTask != null)
+        this.Rename(this.Model.SystemTask.Name, string.Format(SystemTaskEditViewResource.SystemTaskEditTitle, (object) this.Model.SystemTask.Name));
+      this.UpdateCommandCanExecute();
+      this.RaisePropertyChanged<bool>((Expression<Func<bool>>) (() => this.IsReadonly));
+    }
+
+    [PsrRibbonItem("GroupEdit", nameof (Close), "ImageArrowLeftMulti", 1, false, KeyGesture = "ESC")]
+    public void Close() => this._documentOperations?.CloseDocument((IDocumentBase) this);
+
+    [PsrRibbonItem("GroupEdit", nameof (Save), "ImageSystemTaskCheck", 0, true, KeyGesture = "CTRL+S")]
+    public async void Save()
+    {
+      try
+      {
+        if (this.Model.HasErrors)
+        {
+          ErrorListHelper.ShowErrorList((ICollection<ErrorListItem>) this.Model.GetAllErrors.Select<string, ErrorListItem>((Func<string, ErrorListItem>) (e => new ErrorListItem()
+          {
+            ErrorText = e
+          })).ToList<ErrorListItem>(), SystemTaskEditViewResource.PlausibilitySystemTaskCannotBeSavedTitle);
+        }
+        else
+        {
+          // A newly generated disaster key pair exists only in memory. Saving is refused until the
+          // private key has been written to a file, because only the public key is stored with the
+          // task.
+          if (this.Model.SystemTask.SystemTaskType == MtoSystemTaskType.DesasterHtmlPasswordPlugin && this.Model.NewDesasterHtmlWebViewerRsa != null && !this._hasSavedDesasterWebViewerPrivateKey)
+          {
+            MtoMessageBoxHelper.ShowDialog(SystemTaskEditViewResource.NeedToSaveDesasterPrivateKey, MtoMessageBoxViewResource.Warning, icon: MessageBoxImage.Exclamation);
+            return;
+          }
+          this.Model.SystemTask.AllowedExecuteServerComputerNames = this.Model.ServerComputerNames.ToList<string>();
+          // A discovery task runs a connection test before saving. If the test fails, saving
+          // continues only when the user explicitly answers Yes.
+          if (this.Model.SystemTask.SystemTaskType == MtoSystemTaskType.DiscoverService)
+          {
+            ProgressBarViewModel progressBarViewModel = new ProgressBarViewModel();
+            progressBarViewModel.ShowEndless(SystemTaskEditViewResource.ConnectionTestInProgress);
+            App.Client.ShowPopup(progressBarViewModel);
+            Exception exception = null;
+            // The exception is captured by ref inside the lambda, so it can be read after the
+            // await and shown in the warning text.
+            bool connectionSuccessful = await this.Model.LoadAsync<bool>((Func<bool>) (() => this.Model.TestActiveDirectoryConnection(ref exception)));
+            App.Client.ClosePopup();
+            if (connectionSuccessful)
+            {
+              MtoMessageBoxHelper.ShowDialog(SystemTaskEditViewResource.ConnectionTestSuccessful, SystemTaskEditViewResource.TestConnection, icon: MessageBoxImage.Asterisk);
+            }
+            else
+            {
+              string str = SystemTaskEditViewResource.ConnectionTestIgnore;
+              if (exception != null)
+                str = ExceptionHelper.GetExceptionText(exception) + Environment.NewLine + str;
+              bool? answer = MtoMessageBoxHelper.ShowDialog(str, SystemTaskEditViewResource.TestConnection, MessageBoxImage.Exclamation, MessageBoxButton.YesNo, OptionWpfHelper.ApplicationUiScale, (string) null, (string) null);
+              if (answer != true)
+                return;
+            }
+          }
+          // The order below matters: save, clear the dirty state, then rename. The tab may close,
+          // and only when it stays open does it leave edit mode.
+          this.Model.SaveSystemTask();
+          this.IsSystemTaskChanged = false;
+          this.Rename(this.Model.SystemTask.Name, this.Model.SystemTask.Name);
+          this.UpdateHeader();
+          // Closing happens before the footer is rebuilt, so when the tab closes the footer is
+          // still recreated on a view model that is being closed.
+          if (OptionWpfHelper.CloseTabAfterSaving)
+            this.Close();
+          this.CreateDataFooter();
+          if (!OptionWpfHelper.CloseTabAfterSaving)
+          {
+            this.Model.QuitEditMode();
+            this.UpdateCommandCanExecute();
+          }
+          this.RaisePropertyChanged<bool>((Expression<Func<bool>>) (() => this.IsReadonly));
+        }
+      }
+      catch (Exception ex)
+      {
+        // Exception code 250016 carries policy violations as inner exceptions, and each one
+        // becomes its own entry in the error list.
+        if (ex is MtoAggregateException aggregateException && (int) aggregateException.ExceptionCode == 250016)
+        {
+          ErrorListHelper.ShowErrorList((ICollection<ErrorListItem>) ((AggregateException) ex).InnerExceptions.Select<Exception, ErrorListItem>((Func<Exception, ErrorListItem>) (e => new ErrorListItem()
+          {
+            ErrorText = ExceptionHelper.GetExceptionText(e)
+          })).ToList<ErrorListItem>(), SystemTaskEditViewResource.PolicyCheckTitle);
+        }
+        else
+        {
+          ExceptionNotificationHelper.ShowMessage(ex);
+          // Exception code 360000 marks the data as no longer active for this document.
+          if (ex is MtoException mtoException && (int) mtoException.ExceptionCode == 360000)
+            this._documentOperations.SetDataNotActive((IDocumentBase) this, true);
+        }
+      }
+      finally
+      {
+        // Closes the progress popup even when the connection test or the save throws.
+        App.Client.ClosePopup();
+      }
+    }
+
+    [PsrRibbonItem("GroupEdit", nameof (Discard), "ImageArrowLeftMulti", 2, false, KeyGesture = "ESC")]
+    public void Discard() => this.DiscardChanges(false);
+
+    [PsrRibbonItem("GroupRights", nameof (Rights), "ImageReleaseMulti", 0, false)]
+    public void Rights()
+    {
+      if (this.Model.IsNewSystemTask)
+        return;
+      DataRightViewModel documentContent = new DataRightViewModel((MtoData) this.Model.SystemTask, this._documentOperations);
+      this._documentOperations.AddDocument(DataRightModel.GetDisplayName((MtoData) this.Model.SystemTask), DataRightModel.GetDisplayHeader((MtoData) this.Model.SystemTask), (PsrViewModelBase) documentContent, false, true, false, true);
+    }
+
+    /// <summary>
+    /// A null result hides the ribbon item. Edit and Close show in read-only mode, while Save and
+    /// Discard show only in edit mode.
+    /// </summary>
+    public bool? EditEnabled() => this.IsReadonly ? new bool?(this.Model.UserCanEdit) : new bool?();
+
+    public bool? CloseEnabled() => this.IsReadonly ? new bool?(true) : new bool?();
+
+    public bool? SaveEnabled() => this.IsReadonly ? new bool?() : new bool?(this.Model.UserCanEdit);
+
+    public bool? DiscardEnabled() => this.IsReadonly ? new bool?() : new bool?(true);
+
+    public bool? RightsEnabled() => new bool?(!this.Model.IsNewSystemTask);
+
+    public SystemTaskModel Model { get; }
+
+    private void CreateDataFooter()
+    {
+      this.DataFooterViewModel?.Dispose();
+      if (!this.Model.IsFooterVisible)
+      {
+        this.DataFooterViewModel = (DataFooterViewModel) null;
+      }
+      else
+      {
+        this.DataFooterViewModel = new DataFooterViewModel(DataFooterDetail.CreatedAndLastModified, this._documentOperations);
+        this.DataFooterViewModel.Initialize();
+        this.DataFooterViewModel.ChangeData(this.Model.SystemTask);
+      }
+    }
+
+    public DataFooterViewModel DataFooterViewModel
+    {
+      get => this._dataFooterViewModel;
+      set => this.SetProperty<DataFooterViewModel>(ref this._dataFooterViewModel, value, (Expression<Func<DataFooterViewModel>>) (() => this.DataFooterViewModel));
+    }
+
+    public bool IsReadonly => this.Model.IsReadonly;
+
+    private bool IsSystemTaskChanged
+    {
+      set => this._documentOperations?.SetDocumentEditingState((IDocumentBase) this, value);
+    }
+
+    public DataHeaderViewModel DataHeaderViewModel { get; }
+
+    /// <summary>
+    /// New tasks with an empty id have no document id, so they are never matched to an already open
+    /// tab.
+    /// </summary>
+    public string DocumentId => !(this._systemTaskId == Guid.Empty) ? this.GetType()?.ToString() + Convert.ToString(this._systemTaskId) : (string) null;
+
+    public ImageSource TabImage => Application.Current.FindResource((object) "ImageSystemTaskMulti") as ImageSource;
+
+    public double Scale
+    {
+      get => this._scale;
+      set
+      {
+        this._scale = value;
+        this.RaisePropertyChanged<double>((Expression<Func<double>>) (() => this.Scale));
+      }
+    }
+
+    public string IntervalDescription
+    {
+      get => this._intervalDescription;
+      set => this.SetProperty<string>(ref this._intervalDescription, value, (Expression<Func<string>>) (() => this.IntervalDescription));
+    }
+
+    public Dictionary<bool, string> StatusDictionary
+    {
+      get
+      {
+        if (this._statusDictionary == null)
+          this._statusDictionary = new Dictionary<bool, string>()
+          {
+            {
+              true,
+              SystemTaskEditViewResource.StatusActive
+            },
+            {
+              false,
+              SystemTaskEditViewResource.StatusInactive
+            }
+          };
+        return this._statusDictionary;
+      }
+    }
+
+    public bool UserCanAddTag => this.Model.UserCanAddTag();
+
+    public string SelectedServerComputerName
+    {
+      get => this._selectedServerComputerName;
+      set => this.SetProperty<string>(ref this._selectedServerComputerName, value, (Expression<Func<string>>) (() => this.SelectedServerComputerName));
+    }
+
+    public bool LicenseAllowsLightUsers
+    {
+      get
+      {
+        if (this._licenseAllowsLightUsers.HasValue)
+          return this._licenseAllowsLightUsers.Value;
+        // Cached after the first query for the lifetime of this view model.
+        this._licenseAllowsLightUsers = new bool?(OrganisationUnitHelper.LicenseAllowsLightClientUsers(App.Client.SessionId));
+        return this._licenseAllowsLightUsers.GetValueOrDefault();
+      }
+    }
+
+    public List<MtoOrganisationUnitUserType> AllUserTypes => this._allUserTypes ?? (this._allUserTypes = Enum.GetValues(typeof (MtoOrganisationUnitUserType)).Cast<MtoOrganisationUnitUserType>().ToList<MtoOrganisationUnitUserType>());
+
+    public bool IsServiceWmiInstructionConfigured
+    {
+      get => this._isServiceWmiInstructionConfigured;
+      set
+      {
+        if (!this.SetProperty<bool>(ref this._isServiceWmiInstructionConfigured, value, (Expression<Func<bool>>) (() => this.IsServiceWmiInstructionConfigured)))
+          return;
+        this.ToggleWmiDefaultInstruction(WmiClass.Win32Service, value);
+      }
+    }
+
+    public bool IsUserAccountWmiInstructionWithServicesConfigured
+    {
+      get => this._isUserAccountWmiInstructionWithServicesConfigured;
+      set
+      {
+        if (this.IsReadonly || !this.SetProperty<bool>(ref this._isUserAccountWmiInstructionWithServicesConfigured, value, (Expression<Func<bool>>) (() => this.IsUserAccountWmiInstructionWithServicesConfigured)))
+          return;
+        // The meaning is inverted: checking "users of services" removes the standalone
+        // WindowsUserAccount instruction and unchecking adds it back, so exactly one of the two
+        // sources stays in effect. Read-only mode blocks this so that loading a task cannot change
+        // its instructions.
+        this.ToggleWmiDefaultInstruction(WmiClass.WindowsUserAccount, !value);
+        this.Model.DiscoveryLocalWindowsUsersOfServices = value;
+      }
+    }
+
+    public bool IsActiveDirectoryUserInstructionWithServicesConfigured
+    {
+      get => this._isActiveDirectoryUserInstructionWithServicesConfigured;
+      set
+      {
+        if (this.IsReadonly || !this.SetProperty<bool>(ref this._isActiveDirectoryUserInstructionWithServicesConfigured, value, (Expression<Func<bool>>) (() => this.IsActiveDirectoryUserInstructionWithServicesConfigured)))
+          return;
+        // Inverted like the WMI user option: discovering AD users through services replaces the
+        // standalone AD User instruction.
+        this.ToggleActiveDirectoryDefaultInstruction(AdClass.User, !value);
+        this.Model.DiscoverAdUsersOfServices = value;
+      }
+    }
+
+    public bool IsScheduledJobWmiInstructionConfigured
+    {
+      get => this._isScheduledJobWmiInstructionConfigured;
+      set
+      {
+        if (!this.SetProperty<bool>(ref this._isScheduledJobWmiInstructionConfigured, value, (Expression<Func<bool>>) (() => this.IsScheduledJobWmiInstructionConfigured)))
+          return;
+        this.ToggleWmiDefaultInstruction(WmiClass.Win32ScheduledJob, value);
+      }
+    }
+
+    /// <summary>
+    /// Adds the predefined default instruction for a WMI class when it is checked and none exists
+    /// yet, and removes the existing one when it is unchecked. Classes without a predefined default
+    /// are ignored when adding. The shared default instances are added by reference.
+    /// </summary>
+    private void ToggleWmiDefaultInstruction(WmiClass wmiClass, bool isChecked)
+    {
+      WmiInstruction wmiInstruction1 = this.Model.DiscoveryServiceWmiInstructions.FirstOrDefault<WmiInstruction>((Func<WmiInstruction, bool>) (w => w != null && w.WmiClass == wmiClass));
+      if (isChecked)
+      {
+        if (wmiInstruction1 != null)
+          return;
+        if (wmiClass == WmiClass.Win32Service)
+        {
+          this.Model.DiscoveryServiceWmiInstructions.Add(this._serviceWmiInstruction);
+        }
+        else
+        {
+          if (wmiClass != WmiClass.WindowsUserAccount)
+          {
+            if (wmiClass != WmiClass.Win32ScheduledJob)
+              return;
+            this.Model.DiscoveryServiceWmiInstructions.Add(this._scheduledJobWmiInstruction);
+            return;
+          }
+          this.Model.DiscoveryServiceWmiInstructions.Add(this._userAccountWmiInstruction);
+        }
+      }
+      else
+      {
+        if (wmiInstruction1 == null)
+          return;
+        this.Model.DiscoveryServiceWmiInstructions.Remove(wmiInstruction1);
+      }
+    }
+
+    /// <summary>
+    /// Only AdClass.User has a default instruction, so checking any other class does nothing.
+    /// Unchecking removes whichever instruction of that class is found first.
+    /// </summary>
+    private void ToggleActiveDirectoryDefaultInstruction(AdClass adClass, bool isChecked)
+    {
+      AdInstruction adInstruction1 = this.Model.ActiveDirectoryInstructions.FirstOrDefault<AdInstruction>((Func<AdInstruction, bool>) (a => a != null && a.AdClass == adClass));
+      if (isChecked)
+      {
+        if (adInstruction1 != null || adClass != AdClass.User)
+          return;
+        this.Model.ActiveDirectoryInstructions.Add(this._activeDirectoryUserInstruction);
+      }
+      else
+      {
+        if (adInstruction1 == null)
+          return;
+        this.Model.ActiveDirectoryInstructions.Remove(adInstruction1);
+      }
+    }
+
+    public bool Prepare() => true;
+
+    /// <summary>
+    /// Loads the task and fills in the type-specific settings. The steps below run for every task
+    /// type, and each one checks the type itself. The dirty flag is cleared at the end because the
+    /// setters above raise change notifications.
+    /// </summary>
+    public async void Initialize()
+    {
+      if (!this.Model.IsNewSystemTask)
+      {
+        try
+        {
+          SystemTaskBase systemTask = await this.Model.LoadAsync<SystemTaskBase>(new Func<SystemTaskBase>(this.Model.GetSystemTask));
+          // A null result means the task cannot be read, so a no-access view is shown instead of
+          // the editor.
+          if (systemTask == null)
+          {
+            this._documentOperations?.ShowNoAccessView((IDocumentBase) this, true);
+            return;
+          }
+          this.Model.ChangeSystemTask(systemTask);
+          this.CreateDataFooter();
+          IntervalBinding intervalBinding = new IntervalBinding(this.Model.SystemTask.IntervalData, this.Model.SystemTask.IntervalType, this.Model.IsNewSystemTask);
+          this.IntervalDescription = intervalBinding.GetDescription();
+          this.UpdateHeader();
+        }
+        catch (Exception ex)
+        {
+          ExceptionNotificationHelper.ShowMessage(ex);
+        }
+      }
+      try
+      {
+        this.InitializeSearchViewModel();
+      }
+      catch (Exception ex)
+      {
+        ExceptionNotificationHelper.ShowMessage(ex);
+      }
+      if (this.Model.SystemTask is SystemTaskOfflineViewExport systemTask1)
+      {
+        // New exports, and existing exports with IsNewExport, use the new web viewer, except when
+        // a master-key user creates a task, which gets the old viewer. All other existing exports
+        // keep the old viewer.
+        if (this.Model.IsNewSystemTask || systemTask1.Settings.IsNewExport)
+        {
+          if (this.Model.IsNewSystemTask && this.Model.IsCurrentUserMasterKey)
+          {
+            this.Model.UseNewWebViewer = false;
+            this.Model.UseOldWebViewer = true;
+          }
+          else
+          {
+            this.Model.UseOldWebViewer = false;
+            this.Model.UseNewWebViewer = true;
+          }
+        }
+        else
+        {
+          this.Model.UseNewWebViewer = false;
+          this.Model.UseOldWebViewer = true;
+        }
+        this.Model.WebViewerModeChanged = false;
+        // Zero or negative stored values fall back to 60 seconds and 20 records.
+        this.Model.WebViewerAutoLogoutSeconds = systemTask1.Settings.AutoLogoutSeconds > 0 ? systemTask1.Settings.AutoLogoutSeconds : 60;
+        this.Model.WebViewerDisplayedDataCount = systemTask1.Settings.DisplayedDataCount > 0 ? systemTask1.Settings.DisplayedDataCount : 20;
+        this.Model.CheckPlausibility();
+      }
+      if (this.Model.SystemTask is SystemTaskReport reportTask)
+      {
+        if (this.Model.ReportQueryConfigs.Count == 0)
+        {
+          try
+          {
+            IList<MtoReportQueryConfig> mtoReportQueryConfigList = await this.Model.LoadAsync<IList<MtoReportQueryConfig>>(new Func<IList<MtoReportQueryConfig>>(this.Model.LoadReportQueries));
+            if (mtoReportQueryConfigList != null)
+              this.Model.ReportQueryConfigs.AddRange((IEnumerable<MtoReportQueryConfig>) mtoReportQueryConfigList);
+          }
+          catch (Exception ex)
+          {
+            ExceptionNotificationHelper.ShowMessage(ex);
+          }
+        }
+        this.Model.SelectedReportQueryConfig = this.Model.ReportQueryConfigs.FirstOrDefault<MtoReportQueryConfig>((Func<MtoReportQueryConfig, bool>) (q => q.Id == reportTask.Settings?.ReportQueryConfigId));
+      }
+      if (this.Model.SystemTask is SystemTaskActiveDirectorySync activeDirectorySyncTask)
+      {
+        if (this.Model.ActiveDirectoryProfiles.Count == 0)
+        {
+          try
+          {
+            // Only profiles in master-key mode are offered, sorted by name.
+            foreach (MtoActiveDirectoryProfile adProfile in SingletonActiveDirectoryProfilesList.GetInstance(this.Model.SessionId).ActiveDirectoryProfiles.Values.Where<MtoActiveDirectoryProfile>((Func<MtoActiveDirectoryProfile, bool>) (p => p.MasterKeyModus)).OrderBy<MtoActiveDirectoryProfile, string>((Func<MtoActiveDirectoryProfile, string>) (p => p.Name)).ToList<MtoActiveDirectoryProfile>())
+              this.Model.ActiveDirectoryProfiles.Add(new KeyValuePair<Guid, string>(adProfile.Id, adProfile.Name));
+          }
+          catch (Exception ex)
+          {
+            ExceptionNotificationHelper.ShowMessage(ex);
+          }
+        }
+        KeyValuePair<Guid, string> keyValuePair = this.Model.ActiveDirectoryProfiles.FirstOrDefault<KeyValuePair<Guid, string>>((Func<KeyValuePair<Guid, string>, bool>) (a => a.Key == activeDirectorySyncTask.Settings?.ActiveDirectoryProfileId));
+        // FirstOrDefault on a KeyValuePair returns a default pair with Guid.Empty when nothing
+        // matches, so a profile id that was not found leaves the selection unset.
+        if (keyValuePair.Key != Guid.Empty)
+          this.Model.SelectedActiveDirectoryProfile = new KeyValuePair<Guid, string>?(keyValuePair);
+        // Without a license for light users, the new-user type is always Undefined, whatever was
+        // stored.
+        if (this.LicenseAllowsLightUsers)
+        {
+          SystemTaskModel model = this.Model;
+          MtoOrganisationUnitUserType? newUsersType = activeDirectorySyncTask.Settings?.NewUsersType;
+          MtoOrganisationUnitUserType organisationUnitUserType = newUsersType.HasValue ? newUsersType.GetValueOrDefault() : MtoOrganisationUnitUserType.Undefined;
+          model.ActiveDirectorySelectedUserType = organisationUnitUserType;
+        }
+        else
+          this.Model.ActiveDirectorySelectedUserType = MtoOrganisationUnitUserType.Undefined;
+      }
+      if (this.Model.SystemTask is SystemTaskDiscoverService discoverServiceTask)
+      {
+        try
+        {
+          this.Model.DiscoverServiceCredentialContainer = await this.Model.LoadAsync<MtoContainer>((Func<MtoContainer>) (() => this.Model.GetContainer(discoverServiceTask.Settings.CredentialContainerId)));
+          List<EnumBindingItem<ComputerScanMethods>> enumBindingItemList = new List<EnumBindingItem<ComputerScanMethods>>();
+          foreach (ComputerScanMethods enumValue in Enum.GetValues(typeof (ComputerScanMethods)))
+            enumBindingItemList.Add(new EnumBindingItem<ComputerScanMethods>((IEnumBindingItemSelectionChanged<ComputerScanMethods>) this.Model)
+            {
+              EnumValue = enumValue,
+              EnumResourceString = LanguageHelper.GetStringResourceByName(enumValue.ToString(), typeof (SystemTaskEditViewResource)),
+              IsSelected = discoverServiceTask.Settings.ComputerScanMethods.HasFlag((Enum) enumValue)
+            });
+          this.Model.DiscoveryServiceScanMethods.SetRange((IEnumerable<EnumBindingItem<ComputerScanMethods>>) enumBindingItemList);
+          this.Model.DiscoveryServiceIsNetworkFilterEnabled = discoverServiceTask.Settings.ComputerScanMethods.HasFlag((Enum) ComputerScanMethods.Network);
+          if (discoverServiceTask.Settings.NetworkFilter is NetworkFilterIpRange networkFilter1)
+          {
+            this.Model.IsDiscoveryServiceNetworkFilterRange = true;
+            this.Model.DiscoveryServiceIpFrom = ((object) networkFilter1.IpFrom).ToString();
+            this.Model.DiscoveryServiceIpTo = ((object) networkFilter1.IpTo).ToString();
+            this.Model.DiscoveryServiceIpAddress = (string) null;
+            this.Model.DiscoveryServiceSubnetMask = (string) null;
+          }
+          else if (discoverServiceTask.Settings.NetworkFilter is NetworkFilterNetworkAddress networkFilter2)
+          {
+            this.Model.IsDiscoveryServiceNetworkFilterRange = false;
+            this.Model.DiscoveryServiceIpFrom = (string) null;
+            this.Model.DiscoveryServiceIpTo = (string) null;
+            this.Model.DiscoveryServiceIpAddress = ((object) networkFilter2.Network).ToString();
+            this.Model.DiscoveryServiceSubnetMask = ((object) networkFilter2.Subnetmask).ToString();
+          }
+          else
+            this.Model.IsDiscoveryServiceNetworkFilterRange = false;
+          this.Model.DiscoveryServiceDomain = discoverServiceTask.Settings.Domain;
+          this.Model.ScanOnlyComputersOfDomain = discoverServiceTask.Settings.OnlyDiscoverComputersInDomain;
+          this.Model.DiscoveryLocalWindowsUsersOfServices = discoverServiceTask.Settings.DiscoveryLocalWindowsUsersOfServices;
+          this.Model.DiscoverAdUsersOfServices = discoverServiceTask.Settings.DiscoverAdUsersOfServices;
+          // Defaults for a new discovery task: network scan selected, range filter on, empty
+          // addresses and domain, and users discovered through services for both WMI and AD.
+          if (this.Model.IsNewSystemTask)
+          {
+            this.Model.DiscoveryServiceDomain = (string) null;
+            this.Model.DiscoveryServiceIpAddress = (string) null;
+            this.Model.DiscoveryServiceSubnetMask = (string) null;
+            this.Model.DiscoveryServiceIpFrom = (string) null;
+            this.Model.DiscoveryServiceIpTo = (string) null;
+            this.Model.DiscoveryLocalWindowsUsersOfServices = true;
+            EnumBindingItem<ComputerScanMethods> enumBindingItem = this.Model.DiscoveryServiceScanMethods.FirstOrDefault<EnumBindingItem<ComputerScanMethods>>((Func<EnumBindingItem<ComputerScanMethods>, bool>) (m => m.EnumValue == ComputerScanMethods.Network));
+            if (enumBindingItem != null)
+              enumBindingItem.IsSelected = true;
+            this.Model.IsDiscoveryServiceNetworkFilterRange = true;
+            this.Model.DiscoverAdUsersOfServices = true;
+            this.Model.ScanOnlyComputersOfDomain = true;
+            discoverServiceTask.Settings.AdInstructions = new List<AdInstruction>();
+            // A new discovery task starts with only the service WMI instruction and no AD
+            // instructions, so the loops below set the service checkbox and leave both "with
+            // services" options on.
+            discoverServiceTask.Settings.WmiInstructions = new List<WmiInstruction>()
+            {
+              this._serviceWmiInstruction
+            };
+          }
+          if (discoverServiceTask.Settings.WmiInstructions != null)
+          {
+            // The "with services" option starts true and is cleared only when an explicit
+            // WindowsUserAccount instruction is found, so the two ways of discovering local users
+            // never both stay active.
+            this.IsUserAccountWmiInstructionWithServicesConfigured = true;
+            foreach (WmiInstruction wmiInstruction1 in discoverServiceTask.Settings.WmiInstructions)
+            {
+              if (wmiInstruction1 != null)
+              {
+                if (wmiInstruction1.WmiClass == WmiClass.Win32Service)
+                  this.IsServiceWmiInstructionConfigured = true;
+                else if (wmiInstruction1.WmiClass == WmiClass.WindowsUserAccount)
+                  this.IsUserAccountWmiInstructionWithServicesConfigured = false;
+                else if (wmiInstruction1.WmiClass == WmiClass.Win32ScheduledJob)
+                  this.IsScheduledJobWmiInstructionConfigured = true;
+                wmiInstruction1.DisplayName = DiscoveryServiceListModel.GetDisplayTextOfWmiClass(wmiInstruction1.WmiClass);
+              }
+            }
+            this.Model.DiscoveryServiceWmiInstructions.SetRange((IEnumerable<WmiInstruction>) discoverServiceTask.Settings.WmiInstructions);
+          }
+          else
+            this.IsUserAccountWmiInstructionWithServicesConfigured = true;
+          if (discoverServiceTask.Settings.AdInstructions != null)
+          {
+            // Same rule as for WMI: an explicit AD User instruction turns off discovering AD users
+            // through services.
+            this.IsActiveDirectoryUserInstructionWithServicesConfigured = true;
+            foreach (AdInstruction adInstruction1 in discoverServiceTask.Settings.AdInstructions)
+            {
+              if (adInstruction1 != null)
+              {
+                if (adInstruction1.AdClass == AdClass.User)
+                  this.IsActiveDirectoryUserInstructionWithServicesConfigured = false;
+                adInstruction1.DisplayName = DiscoveryServiceListModel.GetDisplayTextOfAdClass(adInstruction1.AdClass);
+              }
+            }
+          }
+          else
+            this.IsActiveDirectoryUserInstructionWithServicesConfigured = true;
+        }
+        catch (Exception ex)
+        {
+          ExceptionNotificationHelper.ShowMessage(ex);
+        }
+      }
+      if (this.Model.SystemTask is SystemTaskDesasterHtmlWebViewerExport taskDesasterHtmlWebViewerExport)
+      {
+        // A new disaster export gets a fresh RSA key pair. Only the public key goes into the
+        // settings, and the private key must be saved by the user before the task can be saved.
+        if (this.Model.IsNewSystemTask)
+        {
+          this.Model.NewDesasterHtmlWebViewerRsa = new MtoRsa();
+          taskDesasterHtmlWebViewerExport.Settings.EncryptionPublicKey = this.Model.NewDesasterHtmlWebViewerRsa.PublicKey;
+        }
+        this.Model.DesasterHtmlWebViewerExportFilePath = taskDesasterHtmlWebViewerExport.Settings.WebViewerPath;
+        this.Model.DesasterHtmlWebViewerEncryptionPublicKey = taskDesasterHtmlWebViewerExport.Settings.EncryptionPublicKey;
+        this.Model.WebViewerDisplayedDataCount = taskDesasterHtmlWebViewerExport.Settings.DisplayedDataCount;
+      }
+      this.IsSystemTaskChanged = false;
+    }
+
+    private void UpdateHeader()
+    {
+      if (this.Model.SystemTask == null)
+        return;
+      this.DataHeaderViewModel.ChangeData((MtoData) this.Model.SystemTask);
+    }
+
+    public void ActiveChanged(bool isActive)
+    {
+    }
+
+    /// <summary>
+    /// Clearing the report list makes Initialize reload the report queries from the server.
+    /// </summary>
+    public void Refresh()
+    {
+      this.Model.ReportQueryConfigs.Clear();
+      this.Initialize();
+    }
+
+    private void DataRightWriteLost() => this.DiscardChanges(true, true);
+
+    private void SystemTaskHasChanged()
+    {
+      if (this.Model == null || this.IsReadonly)
+        return;
+      this.IsSystemTaskChanged = true;
+    }
+
+    private void OnSystemTaskRemoved(SystemTaskBase removedSystemTask)
+    {
+      // Reacts only to removal of this exact task, and ignores empty ids.
+      if (this.Model.SystemTask == null || removedSystemTask == null || !(removedSystemTask.Id != Guid.Empty) || !(this.Model.SystemTask.Id == removedSystemTask.Id))
+        return;
+      this._documentOperations?.ShowNoAccessView((IDocumentBase) this, false);
+    }
+
+    private void UpdateCommandCanExecute()
+    {
+      this._documentOperations.RibbonService?.UpdateCommandCanExecute();
+      this.IntervalConfigurationCommand.RaiseCanExecuteChanged();
+      this.EditFilterCommand.RaiseCanExecuteChanged();
+      this.CreateNewReportCommand.RaiseCanExecuteChanged();
+    }
+
+    private void Rename(string newDisplayName, string newDisplayHeader)
+    {
+      this._documentOperations?.RenameDocument((PsrViewModelBase) this, newDisplayName, newDisplayHeader);
+      this.UpdateHeader();
+    }
+
+    private bool CanCreateNewReportQueries() => OptionWpfHelper.GetBoolOption("UserRightOptionSystemTaskReport", false, false, false);
+
+    private void InitializeSearchViewModel()
+    {
+      if (!(this.Model.SystemTask is SystemTaskDiscoverService))
+        return;
+      this._searchContainerViewModel = new DataSearchViewModel(MtoEntityObjectType.PasswordContainer, (Action<IEnumerable<MtoData>>) (result =>
+      {
+        try
+        {
+          if (result?.FirstOrDefault<MtoData>() is MtoContainer mtoContainer1)
+          {
+            // A container is accepted only when the user has the required rights on it and on its
+            // items. When they do not, the dialog stays open.
+            if (!this.Model.ContainerAndItemsHaveRightRight(mtoContainer1))
+            {
+              MtoMessageBoxHelper.ShowDialog(SystemTaskEditViewResource.PlausibilityCredentialContainerNoRights, SystemTaskEditViewResource.PlausibilityCredentialContainerNoRights, MessageBoxButton.OK, MessageBoxImage.Exclamation);
+              return;
+            }
+            this.Model.DiscoverServiceCredentialContainer = mtoContainer1;
+          }
+        }
+        catch (Exception ex)
+        {
+          ExceptionNotificationHelper.ShowMessage(ex);
+        }
+        this._dialogWindow.Close();
+      }), true, true);
+      this._searchContainerViewModel.Initialize();
+    }
+
+    /// <summary>
+    /// Asks for confirmation only when the document has changes, is still active and the discard is
+    /// not forced. A new task is closed, while an existing one is reloaded and leaves edit mode.
+    /// </summary>
+    private void DiscardChanges(bool forceDiscard, bool ignoreCloseOption = false)
+    {
+      if (this._documentOperations != null && this._documentOperations.DocumentIsEditing((IDocumentBase) this) && (!this._documentOperations.DataNotActive((IDocumentBase) this) && !forceDiscard) && !this.AskIfDocumentClosingIsAllowed())
+        return;
+      if (this.Model.IsNewSystemTask)
+      {
+        this.Close();
+      }
+      else
+      {
+        this.Refresh();
+        this.Model.QuitEditMode();
+        this.RaisePropertyChanged<bool>((Expression<Func<bool>>) (() => this.IsReadonly));
+        this.IsSystemTaskChanged = false;
+        this.UpdateCommandCanExecute();
+        if (!ignoreCloseOption && OptionWpfHelper.CloseTabAfterDiscarding)
+          this.Close();
+        else
+          this.Rename(this.Model.SystemTask.Name, this.Model.SystemTask.Name);
+      }
+    }
+
+    private void IntervalConfiguration()
+    {
+      using (WpfUiWindowDialogService dialog = new WpfUiWindowDialogService(nameof (IntervalConfiguration), "D:\\agent\\_work\\32\\s\\PsrWpfClient\\PsrWpfClient\\ViewModel\\SystemTasks\\SystemTaskEditViewModel.cs", 1089))
+      {
+        IntervalConfigurationViewModel vm = (IntervalConfigurationViewModel) null;
+        IntervalBinding intervalBinding = new IntervalBinding(this.Model.SystemTask.IntervalData, this.Model.SystemTask.IntervalType, this.Model.IsNewSystemTask);
+        System.Action onOk = (System.Action) (() =>
+        {
+          if (vm != null)
+          {
+            MtoIntervalBase mtoIntervalBase = vm.Interval?.Interval;
+            if (mtoIntervalBase == null)
+              return;
+            // A new task may not start in the past, and an end time must be at least five minutes
+            // after the start, for example a start of 10:00 allows an end of 10:05 or later.
+            if (this.Model.IsNewSystemTask && mtoIntervalBase.BeginDateTimeUtc < DateTime.UtcNow)
+            {
+              MtoMessageBoxHelper.ShowDialog(SystemTaskEditViewResource.InvalidBeginDateTime, MtoMessageBoxViewResource.Error, icon: MessageBoxImage.Hand);
+              return;
+            }
+            if (vm.Interval.UseEndDateTime && mtoIntervalBase.EndDateTime < mtoIntervalBase.BeginDateTime.AddMinutes(5.0))
+            {
+              MtoMessageBoxHelper.ShowDialog(SystemTaskEditViewResource.InvalidEndDateTime, MtoMessageBoxViewResource.Error, icon: MessageBoxImage.Hand);
+              return;
+            }
+            this.IntervalDescription = vm.Interval.IntervalDescription;
+            this.Model.SystemTask.NextRun = mtoIntervalBase.BeginDateTime;
+            this.Model.SystemTask.IntervalData = mtoIntervalBase.GetIntervalConfiguration();
+            this.Model.SystemTask.IntervalType = mtoIntervalBase.IntervalType;
+            // A new interval resets the run counter, and a one-time interval is limited to a
+            // single run.
+            this.Model.SystemTask.RunCount = 0;
+            if (this.Model.SystemTask.IntervalType == MtoIntervalType.Once)
+              this.Model.SystemTask.MaxRunCount = 1;
+          }
+          dialog.Close();
+        });
+        vm = new IntervalConfigurationViewModel(onOk, new System.Action(dialog.Close), true, this.Model.IsNewSystemTask);
+        using (vm)
+        {
+          vm.LoadFromInterval(intervalBinding);
+          dialog.ShowDialog(SystemTaskEditViewResource.EstablishInterval, (object) vm, OptionWpfHelper.ApplicationUiScale, new DialogOptions(800.0, 600.0));
+        }
+      }
+    }
+
+    private void DataTagsChanged(TagControlItemsChangedEventArgs e)
+    {
+      if (this.Model.SystemTask.DataTags == null)
+        return;
+      List<MtoDataTag> mtoDataTagList = e.AllTagItems.OfType<MtoTag>().Select<MtoTag, MtoDataTag>((Func<MtoTag, MtoDataTag>) (tagItem => new MtoDataTag()
+      {
+        TagId = tagItem.Id,
+        Tag = tagItem,
+        DataId = this.Model.SystemTask.Id,
+        Data = (MtoData) this.Model.SystemTask
+      })).ToList<MtoDataTag>();
+      this.Model.SystemTask.DataTags = mtoDataTagList;
+      try
+      {
+        // A tag change on a saved task in read-only mode is saved straight away. In edit mode it
+        // is saved together with the rest of the task.
+        if (this.Model.IsNewSystemTask || !this.IsReadonly)
+          return;
+        this.Model.SaveSystemTask();
+      }
+      catch (Exception ex)
+      {
+        ExceptionNotificationHelper.ShowMessage(ex);
+      }
+    }
+
+    private void EditFilter()
+    {
+      if (!(this.Model.SystemTask is SystemTaskOfflineViewExport systemTask))
+        return;
+      // The filter is edited on a copy, so cancelling the dialog leaves the task filter unchanged.
+      ListFilter copiedFilter = systemTask.Settings.Filter.CopyListFilter<ListFilter>() ?? new ListFilter();
+      Func<ListFilter, Task> filterSelectionFinished = (Func<ListFilter, Task>) (newFilter =>
+      {
+        systemTask.Settings.Filter = (ContainerListFilter) newFilter;
+        return Task.CompletedTask;
+      });
+      copiedFilter = this.Model.MatchListFilter(copiedFilter);
+      DialogOptions dialogOptions = new DialogOptions(330.0, 620.0)
+      {
+        AllowResize = true,
+        WindowStyle = WindowStyle.ToolWindow,
+        MinWidth = 330.0,
+        MinHeight = 620.0
+      };
+      FilterWindowHelper.ShowFilter(copiedFilter, SystemTaskEditViewResource.EstablishFilter, filterSelectionFinished, dialogOptions, showOnlyFilterDesign: false);
+    }
+
+    private void CreateNewReport()
+    {
+      try
+      {
+        using (ReportQueryConfigEditViewModel documentContent = new ReportQueryConfigEditViewModel(this._documentOperations, (MtoReportQueryConfig) null))
+        {
+          documentContent.Initialize();
+          this._documentOperations.AddDocument(ReportQueryConfigEditViewResource.NewReport, (PsrViewModelBase) documentContent, false, false, true);
+        }
+      }
+      catch (Exception ex)
+      {
+        ExceptionNotificationHelper.ShowMessage(ex);
+      }
+    }
+
+    private void SearchContainer()
+    {
+      if (this.IsReadonly)
+        return;
+      this._searchContainerViewModel?.Search();
+      this._dialogWindow.ShowDialog(SystemTaskEditViewResource.SearchPassword, (object) this._searchContainerViewModel, OptionWpfHelper.ApplicationUiScale, DataSearchViewModel.GetSearchDialogOptions());
+    }
+
+    private void AddSystemTaskServer()
+    {
+      if (!this.AddSystemTaskServerCommand.CanExecute((object) null))
+        return;
+      EditViewModel evm = new EditViewModel(SystemTaskEditViewResource.AddServerDescription, EditType.String, (object) "", SystemTaskEditViewResource.AddServer, OptionWpfHelper.ApplicationUiScale)
+      {
+        InfoText = (string) null
+      };
+      evm.SetButtons(MessageBoxButton.OKCancel);
+      Action<object> action1 = (Action<object>) (value =>
+      {
+        // Shows the empty-name error while typing, and the confirm action checks again before a
+        // name is added. Duplicate names are not rejected.
+        if (string.IsNullOrWhiteSpace(evm.Value as string))
+        {
+          evm.ErrorText = SystemTaskEditViewResource.ServerNameMustNotBeEmpty;
+          evm.ErrorTextVisibility = Visibility.Visible;
+        }
+        else
+        {
+          evm.ErrorText = string.Empty;
+          evm.ErrorTextVisibility = Visibility.Collapsed;
+        }
+      });
+      evm.ValueChanged += action1;
+      evm.ConfirmAction = (System.Action) (() =>
+      {
+        string str = evm.Value as string;
+        if (string.IsNullOrWhiteSpace(str))
+        {
+          evm.ErrorText = SystemTaskEditViewResource.ServerNameMustNotBeEmpty;
+          evm.ErrorTextVisibility = Visibility.Visible;
+        }
+        else
+        {
+          this.Model.ServerComputerNames.Add(str);
+          this.SystemTaskHasChanged();
+          evm.CloseAction?.Invoke();
+        }
+      });
+      try
+      {
+        MtoMessageBoxHelper.ShowDialog("", "", (IMessageBoxCustomContent) evm, false);
+        evm.ValueChanged -= action1;
+        evm.Dispose();
+      }
+      catch (Exception ex)
+      {
+        DebugHelper.AddDebugEntry(ex, new PsrTraceCategories?(PsrTraceCategories.ExceptionHandling), nameof (AddSystemTaskServer), "D:\\agent\\_work\\32\\s\\PsrWpfClient\\PsrWpfClient\\ViewModel\\SystemTasks\\SystemTaskEditViewModel.cs");
+        evm.ErrorText = ExceptionHelper.GetExceptionText(ex);
+        evm.ErrorTextVisibility = Visibility.Visible;
+      }
+    }
+
+    private void RemoveSystemTaskServer()
+    {
+      if (this.IsReadonly || string.IsNullOrWhiteSpace(this.SelectedServerComputerName))
+        return;
+      this.Model.ServerComputerNames.Remove(this.SelectedServerComputerName);
+      this.SystemTaskHasChanged();
+    }
+
+    private void SelectedServerChanged() => this.RemoveSystemTaskServerCommand.RaiseCanExecuteChanged();
+
+    private void SaveDesasterPrivateKey()
+    {
+      if (!this.Model.HasDesasterPrivateKey)
+        return;
+      string path = FileDialogs.OpenSaveFileDialog("PrivateKey.prvkey", ".prvkey", SystemTaskEditViewResource.SavePrivateKeyFilterDescription + " (*.prvkey)|*.prvkey");
+      if (string.IsNullOrWhiteSpace(path))
+        return;
+      try
+      {
+        // Any existing file at the path is replaced. The flag is set only after the write
+        // succeeded, so a failure keeps the save blocked.
+        if (File.Exists(path))
+          File.Delete(path);
+        File.WriteAllText(path, this.Model.NewDesasterHtmlWebViewerRsa.PrivateKeyBase64);
+        this._hasSavedDesasterWebViewerPrivateKey = true;
+      }
+      catch (Exception ex)
+      {
+        ExceptionNotificationHelper.ShowMessage(ex);
+      }
+    }
+
+    private void AddWmiInstructions() => this._dialogWindow.ShowDialog(SystemTaskEditViewResource.DiscoveryServiceAddWmiClass, (object) new DiscoveryServiceWmiSelectionViewModel(new Action<IList<WmiInstruction>>(this.TakeWmiInstructions)), OptionWpfHelper.ApplicationUiScale, DialogOptions.GetDefaultDialogOptions());
+
+    private void TakeWmiInstructions(IList<WmiInstruction> wmiInstructions)
+    {
+      this._dialogWindow?.Close();
+      if (wmiInstructions == null)
+        return;
+      // Skips incoming instructions whose WmiClass is already present, so each class appears at
+      // most once. Duplicates inside the incoming list itself are not filtered.
+      IEnumerable<WmiInstruction> source = wmiInstructions.Where<WmiInstruction>((Func<WmiInstruction, bool>) (wmiInstruction => this.Model.DiscoveryServiceWmiInstructions.All<WmiInstruction>((Func<WmiInstruction, bool>) (w => w.WmiClass != wmiInstruction.WmiClass))));
+      this.Model.DiscoveryServiceWmiInstructions.AddRange(source);
+      this.RefreshDefaultWmiInstructionStates();
+    }
+
+    private void RemoveWmiInstructions()
+    {
+      if (this.Model.SelectedWmiInstructions.Count == 0)
+        return;
+      foreach (WmiInstruction wmiInstruction in this.Model.SelectedWmiInstructions.ToList<WmiInstruction>())
+        this.Model.DiscoveryServiceWmiInstructions.Remove(wmiInstruction);
+      this.RefreshDefaultWmiInstructionStates();
+    }
+
+    /// <summary>
+    /// Brings the checkboxes back in line with the instruction list after a manual add or remove.
+    /// The user-account flag is true only while users are discovered through services and no
+    /// explicit WindowsUserAccount instruction exists.
+    /// </summary>
+    private void RefreshDefaultWmiInstructionStates()
+    {
+      this.IsServiceWmiInstructionConfigured = this.Model.DiscoveryServiceWmiInstructions.Any<WmiInstruction>((Func<WmiInstruction, bool>) (w => w.WmiClass == WmiClass.Win32Service));
+      // When this setter flips the value it toggles the default instruction again. Because the
+      // value was derived from the list, this does not produce a duplicate entry.
+      this.IsUserAccountWmiInstructionWithServicesConfigured = this.Model.DiscoveryLocalWindowsUsersOfServices && this.Model.DiscoveryServiceWmiInstructions.All<WmiInstruction>((Func<WmiInstruction, bool>) (w => w.WmiClass != WmiClass.WindowsUserAccount));
+      this.IsScheduledJobWmiInstructionConfigured = this.Model.DiscoveryServiceWmiInstructions.Any<WmiInstruction>((Func<WmiInstruction, bool>) (w => w.WmiClass == WmiClass.Win32ScheduledJob));
+    }
+
+    private void WmiInstructionSelectionChanged() => this.RemoveWmiInstructionsCommand.RaiseCanExecuteChanged();
+
+    public PsrDelegateCommand IntervalConfigurationCommand => this._intervalConfigurationCommand ?? (this._intervalConfigurationCommand = new PsrDelegateCommand(new Action(this.IntervalConfiguration), false));
+
+    public PsrDelegateCommand<TagControlItemsChangedEventArgs> DataTagsChangedCommand => this._dataTagsChangedCommand ?? (this._dataTagsChangedCommand = new PsrDelegateCommand<TagControlItemsChangedEventArgs>(new Action<TagControlItemsChangedEventArgs>(this.DataTagsChanged), (Func<TagControlItemsChangedEventArgs, bool>) (e => this.Model.SystemTask != null), new bool?(false)));
+
+    public PsrDelegateCommand EditFilterCommand => this._editFilterCommand ?? (this._editFilterCommand = new PsrDelegateCommand(new Action(this.EditFilter), false));
+
+    public PsrDelegateCommand CreateNewReportCommand => this._createNewReportCommand ?? (this._createNewReportCommand = new PsrDelegateCommand(new Action(this.CreateNewReport), new Func<bool>(this.CanCreateNewReportQueries), new bool?(false)));
+
+    public PsrDelegateCommand SearchContainerCommand => this._searchContainerCommand ?? (this._searchContainerCommand = new PsrDelegateCommand(new Action(this.SearchContainer), false));
+
+    public PsrDelegateCommand AddSystemTaskServerCommand => this._addSystemTaskServerCommand ?? (this._addSystemTaskServerCommand = new PsrDelegateCommand(new Action(this.AddSystemTaskServer), (Func<bool>) (() => !this.IsReadonly), new bool?()));
+
+    public PsrDelegateCommand RemoveSystemTaskServerCommand => this._removeSystemTaskServerCommand ?? (this._removeSystemTaskServerCommand = new PsrDelegateCommand(new Action(this.RemoveSystemTaskServer), (Func<bool>) (() => this.SelectedServerComputerName != null && !this.IsReadonly), new bool?()));
+
+    public PsrDelegateCommand SelectedServerChangedCommand => this._selectedServerChangedCommand ?? (this._selectedServerChangedCommand = new PsrDelegateCommand(new Action(this.SelectedServerChanged)));
+
+    public PsrDelegateCommand SaveDesasterPrivateKeyCommand => this._saveDesasterPrivateKeyCommand ?? (this._saveDesasterPrivateKeyCommand = new PsrDelegateCommand(new Action(this.SaveDesasterPrivateKey)));
+
+    public PsrDelegateCommand AddWmiInstructionsCommand => this._addWmiInstructionsCommand ?? (this._addWmiInstructionsCommand = new PsrDelegateCommand(new Action(this.AddWmiInstructions), false));
+
+    public PsrDelegateCommand RemoveWmiInstructionsCommand => this._removeWmiInstructionsCommand ?? (this._removeWmiInstructionsCommand = new PsrDelegateCommand(new Action(this.RemoveWmiInstructions), (Func<bool>) (() => this.Model.SelectedWmiInstructions.Count > 0), new bool?(false)));
+
+    public PsrDelegateCommand WmiInstructionSelectionChangedCommand => this._wmiInstructionSelectionChangedCommand ?? (this._wmiInstructionSelectionChangedCommand = new PsrDelegateCommand(new Action(this.WmiInstructionSelectionChanged), false));
+
+    public ITagControlService TagControlService => this.GetService<ITagControlService>();
+
+    public override void Dispose()
+    {
+      this.TagControlService?.Dispose();
+      this.Model.Dispose();
+      this._searchContainerViewModel?.Dispose();
+      this._dialogWindow?.Dispose();
+    }
+  }
+}

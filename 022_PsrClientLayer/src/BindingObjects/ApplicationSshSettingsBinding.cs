@@ -1,0 +1,123 @@
+using System.Collections.Generic;
+using System.Linq;
+using PsrClientLayer.Base;
+using PsrClientLayer.Extensions;
+using AlleLio.Language;
+using QuaveVia;
+using QuaveVia.PsrService;
+
+namespace PsrClientLayer.BindingObjects
+{
+    /// <summary>
+    /// Write-through wrapper: every setter stores into SshSettings and raises a change
+    /// notification, even when the value is unchanged.
+    /// </summary>
+    public class ApplicationSshSettingsBinding : PsrBindableBase
+    {
+        public ApplicationSshSettingsBinding(JalrotorSshSettings sshSettings)
+        {
+            SshSettings = sshSettings;
+        }
+
+        public JalrotorSshSettings SshSettings { get; }
+
+        public string Server
+        {
+            get => SshSettings.Server;
+            set
+            {
+                SshSettings.Server = value;
+                OnPropertyChanged(nameof(Server));
+            }
+        }
+
+        public int Port
+        {
+            get => SshSettings.Port;
+            set
+            {
+                SshSettings.Port = value;
+                OnPropertyChanged(nameof(Port));
+            }
+        }
+
+        public bool IsTelnetConnection
+        {
+            get => SshSettings.IsTelnetConnection;
+            set
+            {
+                SshSettings.IsTelnetConnection = value;
+                OnPropertyChanged(nameof(IsTelnetConnection));
+            }
+        }
+
+        public string PrivateKeyFilePath
+        {
+            get => SshSettings.PrivateKeyFilePath;
+            set
+            {
+                SshSettings.PrivateKeyFilePath = value;
+                OnPropertyChanged(nameof(PrivateKeyFilePath));
+            }
+        }
+
+        public JalrotorSshSettings.SshWindowStartMode WindowStartMode
+        {
+            get => SshSettings.WindowStartMode;
+            set
+            {
+                SshSettings.WindowStartMode = value;
+                OnPropertyChanged(nameof(WindowStartMode));
+            }
+        }
+
+        public bool RecordSession
+        {
+            get => SshSettings.RecordSession;
+            set
+            {
+                SshSettings.RecordSession = value;
+                OnPropertyChanged(nameof(RecordSession));
+            }
+        }
+
+        /// <summary>
+        /// Lists every start mode in declaration order, for example to fill a selection list; a new
+        /// sequence is built on each read.
+        /// </summary>
+        public IEnumerable<JalrotorSshSettings.SshWindowStartMode> AllWindowStartMode => JalrotorSshSettings.SshWindowStartMode
+            .GetValues(typeof(JalrotorSshSettings.SshWindowStartMode)).Cast<JalrotorSshSettings.SshWindowStartMode>();
+
+        /// <summary>
+        /// Does nothing when the container or its items are null. A missing username or password
+        /// becomes an empty string and replaces the earlier value. Writes go straight to
+        /// SshSettings, so no change notification is raised.
+        /// </summary>
+        public void InitializeFromContainer(JalrotorContainer container, string applicationName)
+        {
+            if (container?.Items == null) return;
+            string username = container.Items
+                .FirstOrDefault(i => i.ContainerItemType == JalrotorContainerItemType.ApplicationSshUsername)
+                ?.GetValueAsString();
+            // The password comes from the first encrypted item of any type, not from an item of a
+            // specific type.
+            string password = container.Items.FirstOrDefault(i => i.IsEncrypted())?.Decrypt(SessionId,
+                string.Format(HandlerResource.ApplicationDecryptPassword, applicationName));
+            SshSettings.Username = username ?? "";
+            SshSettings.Password = password ?? "";
+
+            // A server that is already set is kept. Otherwise the first name-or-URL item is used,
+            // then the second one, and the server may still end up null.
+            if (string.IsNullOrWhiteSpace(SshSettings.Server))
+            {
+                SshSettings.Server = container.Items
+                    .FirstOrDefault(i => i.ContainerItemType == JalrotorContainerItemType.ApplicationNameOrUrl)
+                    ?.GetValueAsString();
+                if (string.IsNullOrWhiteSpace(SshSettings.Server))
+                    SshSettings.Server = container.Items
+                        .FirstOrDefault(i => i.ContainerItemType == JalrotorContainerItemType.ApplicationNameOrUrl2)
+                        ?.GetValueAsString();
+            }
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+using QuaveVia.PsrService;
+
+namespace PsrClientLayer.BindingObjects
+{
+    public class DiscoveredContainerTreeBindingChild : DiscoveredContainerTreeBindingBase
+    {
+        public DiscoveredContainerTreeBindingChild(MtoDiscoveredContainer discoveredContainer, Action configChanged) : base(discoveredContainer, configChanged)
+        {
+            // Child nodes never allow configuring their connected container.
+            AllowConfigureConnectedContainer = false;
+        }
+    }
+}

@@ -1,0 +1,84 @@
+using AlleRo;
+using QuaveVia.PsrService;
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Linq;
+
+namespace PsrClientLayer.BindingObjects
+{
+	/// <summary>
+	/// Binds a content filter group's search list to an observable collection so that edits made in
+	/// the UI are written back to the group.
+	/// </summary>
+	public class ListFilterGroupContentBinding : ListFilterGroupBinding, IDisposable
+	{
+		public static implicit operator ListFilterGroupContentBinding(ListFilterGroupContent listFilterGroupContent)
+		{
+			return new ListFilterGroupContentBinding(listFilterGroupContent);
+		}
+
+		public ListFilterGroupContentBinding(ListFilterGroupContent listFilterGroupContent) : base((ListFilterGroup)(object)listFilterGroupContent)
+		{
+			// SearchList may be null. The null-conditional keeps the collection empty instead of
+			// throwing.
+			List<ListFilterObjectContentBinding> collection = ((ListFilterGroupForStringListsOfListFilterObjectContent7IwbwvkT)listFilterGroupContent).SearchList?.Select((ListFilterObjectContent dataObject) => new ListFilterObjectContentBinding(dataObject))?.ToList();
+			ContentBindings = new AddRangeObservableCollection<ListFilterObjectContentBinding>();
+			if (collection != null)
+			{
+				// Items are added before the handler is attached, so the initial fill is not
+				// written back to the model.
+				ContentBindings.AddRange(collection);
+			}
+			((System.Collections.ObjectModel.ObservableCollection<ListFilterObjectContentBinding>)ContentBindings).CollectionChanged += OnCollectionChanged;
+		}
+
+		public override Boolean AllowChangeAndLinkedGroup => true;
+
+		public AddRangeObservableCollection<ListFilterObjectContentBinding> ContentBindings { get; }
+
+		/// <summary>
+		/// Any add, remove, move or replace replaces SearchList with a new list of the wrapped
+		/// filter objects, in the collection's order.
+		/// </summary>
+		private void OnCollectionChanged(Object sender, NotifyCollectionChangedEventArgs e)
+		{
+			((ListFilterGroupForStringListsOfListFilterObjectContent7IwbwvkT)(ListFilterGroupContent)FilterGroup).SearchList = ContentBindings.Select((ListFilterObjectContentBinding l) => l.ListFilterObject).ToList();
+		}
+
+		/// <summary>
+		/// Resets each content filter to its inactive defaults and switches off AND linking. It
+		/// returns early if the group is not a ListFilterGroupContent.
+		/// </summary>
+		public override void Clear()
+		{
+			ListFilterGroupContent listFilterGroupContent = (ListFilterGroupContent)(object)FilterGroup;
+			if (listFilterGroupContent == null)
+			{
+				return;
+			}
+			((ListFilterGroup)listFilterGroupContent).AndLinkedGroup = false;
+			foreach (ListFilterObjectContentBinding contentBinding in (System.Collections.ObjectModel.Collection<ListFilterObjectContentBinding>)ContentBindings)
+			{
+				contentBinding.ListFilterObject.ExtendedSearch = null;
+				// The display text is refreshed right after ExtendedSearch is cleared. The later
+				// field resets are not followed by another refresh.
+				contentBinding.UpdateDisplayText();
+				contentBinding.ListFilterObject.ExactSearch = false;
+				contentBinding.ListFilterObject.SearchTags = false;
+				contentBinding.ListFilterObject.SearchOrganisationUnits = false;
+				((ListFilterObjectByString)contentBinding.ListFilterObject).Search = string.Empty;
+				((ListFilterObject)contentBinding.ListFilterObject).FilterActive = new Boolean?(false);
+			}
+		}
+
+		/// <summary>
+		/// Detaches the write-back handler. After disposal, edits to ContentBindings no longer
+		/// reach the filter group.
+		/// </summary>
+		public void Dispose()
+		{
+			((System.Collections.ObjectModel.ObservableCollection<ListFilterObjectContentBinding>)ContentBindings).CollectionChanged -= OnCollectionChanged;
+		}
+	}
+}

@@ -1,0 +1,11 @@
+namespace PsrClientLayer.Enums
+{
+    /// <summary>
+    /// Source format for a password import.
+    /// </summary>
+    public enum PasswordImportType
+    {
+        Csv,
+        KeePass
+    }
+}

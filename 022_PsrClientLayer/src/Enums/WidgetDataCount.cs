@@ -1,0 +1,16 @@
+using PsrClientLayer.Extensions;
+
+namespace PsrClientLayer.Enums
+{
+    /// <summary>
+    /// Values are the row counts shown; DataCountAll is zero, which stands for no limit.
+    /// </summary>
+    public enum WidgetDataCount
+    {
+        DataCount5 = 5,
+        DataCount10 = 10,
+        DataCount20 = 20,
+        DataCount50 = 50,
+        DataCountAll = 0,
+    }
+}

@@ -1,0 +1,459 @@
+using TorsaRo;
+using MtoExceptionLib;
+using MtoStringLib;
+using PsrClientLayer.Handler;
+using PsrClientLayer.Utils;
+using PrisaRio;
+using QuaveVia.PsrService;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Security.Cryptography;
+
+namespace PsrClientLayer.Extensions
+{
+  /// <summary>
+  /// Extension helpers on container items: decrypting protected values with the user's rights or a
+  /// seal release, protection and seal checks, comparison, copying and text conversion of field
+  /// values.
+  /// </summary>
+  public static class ContainerItemExtensions
+  {
+    /// <summary>
+    /// Returns null for a missing or unencrypted item, a missing session or no legitimate rights;
+    /// throws when a seal is expired or no right key can be decrypted at all.
+    /// </summary>
+    public static string Decrypt(
+      this MtoContainerItem item,
+      SessionId sessionId,
+      string reason = "",
+      MtoLogbookEvent logbookEvent = MtoLogbookEvent.PasswordDisplayed)
+    {
+      if (item == null || !item.IsEncrypted())
+        return (string) null;
+      HandlerSession session = HandlerManager.GetSession(sessionId);
+      if (session == null)
+        return (string) null;
+      List<MtoDataRight> list = session.RightHandler.GetLegitimateDataRights(item.Id).ToList<MtoDataRight>();
+      if (list.Count <= 0)
+        return (string) null;
+      // The plain right key comes first; seals are only tried when no right can be decrypted
+      // directly.
+      byte[] rsaPrivateKey = session.CurrentUserKey?.DecryptDataRight(list);
+      if (rsaPrivateKey == null)
+      {
+        foreach (MtoDataRight mtoDataRight in list.Where<MtoDataRight>((Func<MtoDataRight, bool>) (r => r.SealId.HasValue)))
+        {
+          // Checked inside the loop, so the module exception is raised only when a sealed right
+          // actually exists.
+          if (!CurrentSession.HasLicenseModule(PsrLicenseLib.Modules.Seal))
+            throw new MtoException("Seal module is not available.", MtoExceptionCode.ModuleLocked);
+          MtoSeal seal = session.SealHandler.BreakSeal(mtoDataRight.SealId.Value);
+          // An expired release throws at once instead of trying the remaining seals, and carries
+          // the seal id and multi-break flag for the caller.
+          if (seal.GetSealOpenType(sessionId, item.Id, session.CurrentUserId) == SealOpenType.ExpiticalTimeExpired)
+            throw new MtoSealReleaseExpiredException("The seal release is expired!")
+            {
+              SealId = seal.Id,
+              IsMultiBreakAllowed = seal.AllowMultiBreak
+            };
+          if (seal != null && session.SealHandler.HasRelease(seal, session.CurrentUserId))
+          {
+            // Stops at the first seal whose release yields a key; the others are not broken.
+            rsaPrivateKey = session.CurrentUserKey?.DecryptDataRightWithSealKeyRelease(list, seal, CurrentSession.User.Id);
+            if (rsaPrivateKey != null)
+              break;
+          }
+        }
+      }
+      if (rsaPrivateKey == null)
+        throw new MtoExceptionRight("No right key", MtoExceptionCode.NoRightKey)
+        {
+          AdditionalInfo = item.Id.ToString()
+        };
+      // The secret value is fetched only after a key is in hand, with the reason and logbook event
+      // passed along.
+      MtoContainerItem itemWithSecretValue = session.ContainerHandler.GetContainerItemWithSecretValue(item.Id, reason, logbookEvent);
+      // The stored value is Base64 ciphertext, decrypted with the recovered private key and turned
+      // into text.
+      return itemWithSecretValue?.Value == null ? (string) null : rsaPrivateKey.DecryptWithPrivateKey(Convert.FromBase64String(itemWithSecretValue.Value)).GetText();
+    }
+
+    /// <summary>
+    /// A missing session counts as protected, so callers treat the item as locked.
+    /// </summary>
+    public static bool IsProtected(this MtoContainerItem item, SessionId sessionId)
+    {
+      HandlerSession session = HandlerManager.GetSession(sessionId);
+      if (session == null)
+        return true;
+      List<MtoDataRight> list = session.RightHandler.GetLegitimateDataRights(item.Id).ToList<MtoDataRight>();
+      return session.RightHandler.AreSecuredDataRights(list);
+    }
+
+    public static bool IsProtectedForAnyUser(this MtoContainerItem item, SessionId sessionId)
+    {
+      HandlerSession session = HandlerManager.GetSession(sessionId);
+      // True if any legitimate right is secured, whoever holds it; also true without a session.
+      return session == null || ((IEnumerable<MtoDataRight>) session.RightHandler.GetLegitimateDataRights(item.Id).ToList<MtoDataRight>()).Any<MtoDataRight>((Func<MtoDataRight, bool>) (r => r.SecuredData));
+    }
+
+    /// <summary>
+    /// Field-by-field equality; strings compare exactly, so null and empty differ here, unlike
+    /// HistoryCompare.
+    /// </summary>
+    public static bool Compare(this MtoContainerItem item, MtoContainerItem itemToCompare)
+    {
+      if (item.Name != itemToCompare.Name)
+        return false;
+      if (item.Description != itemToCompare.Description)
+        return false;
+      if (item.Value != itemToCompare.Value)
+        return false;
+      DateTime? valueDate1 = item.ValueDate;
+      DateTime? valueDate2 = itemToCompare.ValueDate;
+      // Unequal if exactly one date is set or both are set and differ, or if the bool, int or
+      // decimal values differ.
+      if (((valueDate1.HasValue == valueDate2.HasValue ? (valueDate1.HasValue ? (valueDate1.GetValueOrDefault() != valueDate2.GetValueOrDefault() ? 1 : 0) : 0) : 1) != 0 || !(item.ValueBool == itemToCompare.ValueBool) || item.ValueInt != itemToCompare.ValueInt ? 1 : (item.ValueDecimal != itemToCompare.ValueDecimal ? 1 : 0)) != 0)
+        return false;
+      if (item.Mandatory != itemToCompare.Mandatory)
+        return false;
+      if (item.Position != itemToCompare.Position)
+        return false;
+      if (item.MinLength != itemToCompare.MinLength)
+        return false;
+      if (item.MaxLength != itemToCompare.MaxLength)
+        return false;
+      if (item.AllowedChars != itemToCompare.AllowedChars)
+        return false;
+      if (item.Regex != itemToCompare.Regex)
+        return false;
+      if (item.ContainerId != itemToCompare.ContainerId)
+        return false;
+      if (item.ContainerItemType != itemToCompare.ContainerItemType)
+        return false;
+      if (item.SecretValueRequiredReason != itemToCompare.SecretValueRequiredReason)
+        return false;
+      if (item.AllowOnlyGeneratedPasswords != itemToCompare.AllowOnlyGeneratedPasswords)
+        return false;
+      Guid? policyId1 = item.PolicyId;
+      Guid? policyId2 = itemToCompare.PolicyId;
+      if (policyId1.HasValue != policyId2.HasValue || policyId1.HasValue && policyId1.GetValueOrDefault() != policyId2.GetValueOrDefault())
+        return false;
+      // ListItems compares with the type's own equality operator, not element by element.
+      if (item.ListItems != itemToCompare.ListItems)
+        return false;
+      if (item.CheckPolicy != itemToCompare.CheckPolicy)
+        return false;
+      return true;
+    }
+
+    /// <summary>
+    /// Treats null and empty as equal; whitespace-only strings still compare exactly.
+    /// </summary>
+    private static bool AreEqualIgnoreNullOrWhitespace(string firstValue, string secondValue)
+    {
+      return string.IsNullOrEmpty(firstValue) && string.IsNullOrEmpty(secondValue) || firstValue == secondValue;
+    }
+
+    /// <summary>
+    /// Like Compare but tolerant of null versus empty in text fields, and Position is not compared.
+    /// </summary>
+    public static bool HistoryCompare(this MtoContainerItem item, MtoContainerItem itemToCompare)
+    {
+      if (!AreEqualIgnoreNullOrWhitespace(item.Name, itemToCompare.Name))
+        return false;
+      if (!AreEqualIgnoreNullOrWhitespace(item.Description, itemToCompare.Description) || !AreEqualIgnoreNullOrWhitespace(item.Value, itemToCompare.Value))
+        return false;
+      DateTime? valueDate1 = item.ValueDate;
+      DateTime? valueDate2 = itemToCompare.ValueDate;
+      if (((valueDate1.HasValue == valueDate2.HasValue ? (valueDate1.HasValue ? (valueDate1.GetValueOrDefault() != valueDate2.GetValueOrDefault() ? 1 : 0) : 0) : 1) != 0 || !(item.ValueBool == itemToCompare.ValueBool) || item.ValueInt != itemToCompare.ValueInt ? 1 : (item.ValueDecimal != itemToCompare.ValueDecimal ? 1 : 0)) != 0 || item.Mandatory != itemToCompare.Mandatory || item.MinLength != itemToCompare.MinLength)
+        return false;
+      if (item.MaxLength != itemToCompare.MaxLength || !AreEqualIgnoreNullOrWhitespace(item.AllowedChars, itemToCompare.AllowedChars) || !AreEqualIgnoreNullOrWhitespace(item.Regex, itemToCompare.Regex) || item.ContainerId != itemToCompare.ContainerId || item.ContainerItemType != itemToCompare.ContainerItemType || item.SecretValueRequiredReason != itemToCompare.SecretValueRequiredReason || item.AllowOnlyGeneratedPasswords != itemToCompare.AllowOnlyGeneratedPasswords)
+        return false;
+      Guid? policyId1 = item.PolicyId;
+      Guid? policyId2 = itemToCompare.PolicyId;
+      if (policyId1.HasValue != policyId2.HasValue || policyId1.HasValue && policyId1.GetValueOrDefault() != policyId2.GetValueOrDefault() || item.ListItems != itemToCompare.ListItems || item.CheckPolicy != itemToCompare.CheckPolicy)
+        return false;
+      return true;
+    }
+
+    /// <summary>
+    /// Shallow copy: references such as Container, DataRights and LogbookEntries are shared with
+    /// the source, not cloned.
+    /// </summary>
+    public static MtoContainerItem CopyContainerItem(this MtoContainerItem itemToCopy)
+    {
+      return new MtoContainerItem()
+      {
+        Id = itemToCopy.Id,
+        Container = itemToCopy.Container,
+        ContainerId = itemToCopy.ContainerId,
+        BaseContainerItem = itemToCopy.BaseContainerItem,
+        BaseContainerItemId = itemToCopy.BaseContainerItemId,
+        AllowOnlyGeneratedPasswords = itemToCopy.AllowOnlyGeneratedPasswords,
+        AllowedChars = itemToCopy.AllowedChars,
+        ChangedOrganisationUnit = itemToCopy.ChangedOrganisationUnit,
+        ChangedOrganisationUnitId = itemToCopy.ChangedOrganisationUnitId,
+        ChildDataBindings = itemToCopy.ChildDataBindings,
+        ContainerItemDescHighlightType = itemToCopy.ContainerItemDescHighlightType,
+        ContainerItemType = itemToCopy.ContainerItemType,
+        DataRights = itemToCopy.DataRights,
+        DataStates = itemToCopy.DataStates,
+        DataTags = itemToCopy.DataTags,
+        Description = itemToCopy.Description,
+        ExtensionData = itemToCopy.ExtensionData,
+        HasTrigger = itemToCopy.HasTrigger,
+        HasTriggerAlert = itemToCopy.HasTriggerAlert,
+        IsFavorite = itemToCopy.IsFavorite,
+        Mandatory = itemToCopy.Mandatory,
+        MaxLength = itemToCopy.MaxLength,
+        MinLength = itemToCopy.MinLength,
+        Name = itemToCopy.Name,
+        ParentDataBindings = itemToCopy.ParentDataBindings,
+        Position = itemToCopy.Position,
+        PublicKey = itemToCopy.PublicKey,
+        Quality = itemToCopy.Quality,
+        Regex = itemToCopy.Regex,
+        SecretValueRequiredReason = itemToCopy.SecretValueRequiredReason,
+        TimeStamp = itemToCopy.TimeStamp,
+        ValidTimeStamp = itemToCopy.ValidTimeStamp,
+        Value = itemToCopy.Value,
+        ValueBool = itemToCopy.ValueBool,
+        ValueDate = itemToCopy.ValueDate,
+        ValueDecimal = itemToCopy.ValueDecimal,
+        ValueHash = itemToCopy.ValueHash,
+        ValueInt = itemToCopy.ValueInt,
+        ListItems = itemToCopy.ListItems,
+        PolicyId = itemToCopy.PolicyId,
+        Policy = itemToCopy.Policy,
+        ValueDateUtc = itemToCopy.ValueDateUtc,
+        ValidTimeStampUtc = itemToCopy.ValidTimeStampUtc,
+        TimeStampUtc = itemToCopy.TimeStampUtc,
+        LogbookEntries = itemToCopy.LogbookEntries,
+        NoPermission = itemToCopy.NoPermission,
+        CheckPolicy = itemToCopy.CheckPolicy,
+        HideInUi = itemToCopy.HideInUi
+      };
+    }
+
+    public static string GetValueAsString(
+      this MtoContainerItem item,
+      Func<string> getPasswordValue = null)
+    {
+      // An item without a name gives an empty string whatever its value.
+      if (string.IsNullOrEmpty(item?.Name))
+        return string.Empty;
+      switch (item.ContainerItemType)
+      {
+        case MtoContainerItemType.Boolean:
+          bool? valueBool = item.ValueBool;
+          return !valueBool.HasValue ? string.Empty : Convert.ToString((object) valueBool);
+        case MtoContainerItemType.Date:
+          DateTime? valueDate = item.ValueDate;
+          // The short date form depends on the current culture.
+          return !valueDate.HasValue ? string.Empty : Convert.ToString(item.ValueDate.Value.ToShortDateString());
+        case MtoContainerItemType.Decimal:
+          Decimal? valueDecimal = item.ValueDecimal;
+          return !valueDecimal.HasValue ? string.Empty : Convert.ToString((object) valueDecimal);
+        case MtoContainerItemType.Dynamic:
+          // Dynamic items show their name, not a value.
+          return Convert.ToString(item.Name);
+        case MtoContainerItemType.LongNumber:
+          int? valueInt = item.ValueInt;
+          return !valueInt.HasValue ? string.Empty : Convert.ToString((object) valueInt);
+        case MtoContainerItemType.Password:
+        case MtoContainerItemType.Encrypted:
+        case MtoContainerItemType.EncryptedSharable:
+          // Secret types never expose the stored value; text comes only from the supplied
+          // callback, else empty.
+          return getPasswordValue == null ? string.Empty : getPasswordValue();
+        case MtoContainerItemType.TextArea:
+          // Unlike the default branch, a null value is returned as null here.
+          return item.Value;
+        default:
+          return item.Value == null ? string.Empty : item.Value;
+      }
+    }
+
+    /// <summary>
+    /// A null item or value is ignored; a null value does not clear the field, while whitespace
+    /// does for date, decimal and number types.
+    /// </summary>
+    public static void SetValueAsString(this MtoContainerItem item, string value)
+    {
+      if (item == null || value == null)
+        return;
+      try
+      {
+        switch (item.ContainerItemType)
+        {
+          case MtoContainerItemType.Boolean:
+            // Anything other than "1", "wahr" or "true" in any case becomes false, including an
+            // empty string.
+            item.ValueBool = new bool?(value == "1" || value.ToLower() == "wahr" || value.ToLower() == "true");
+            break;
+          case MtoContainerItemType.Date:
+            if (string.IsNullOrWhiteSpace(value))
+            {
+              item.ValueDate = new DateTime?();
+              item.Value = (string) null;
+              break;
+            }
+            DateTime result;
+            if (DateTime.TryParse(value, out result))
+            {
+              item.ValueDate = new DateTime?(result);
+              item.Value = (string) null;
+            }
+            else
+            {
+              // Text that fails to parse changes the item to a Text item holding the raw string,
+              // so the type can change as a side effect.
+              item.ContainerItemType = MtoContainerItemType.Text;
+              item.Value = value;
+            }
+            break;
+          case MtoContainerItemType.Decimal:
+            Decimal result1;
+            if (string.IsNullOrWhiteSpace(value))
+            {
+              item.ValueDecimal = new Decimal?();
+              item.Value = (string) null;
+              break;
+            }
+            if (Decimal.TryParse(value, out result1))
+            {
+              item.ValueDecimal = new Decimal?(result1);
+              item.Value = (string) null;
+              break;
+            }
+            item.ContainerItemType = MtoContainerItemType.Text;
+            item.Value = value;
+            break;
+          case MtoContainerItemType.LongNumber:
+            if (string.IsNullOrWhiteSpace(value))
+            {
+              item.ValueInt = new int?();
+              item.Value = (string) null;
+              break;
+            }
+            int result2;
+            // LongNumber is stored as an int; values beyond int range fail the parse and turn the
+            // item into text.
+            if (int.TryParse(value, out result2))
+            {
+              item.ValueInt = new int?(result2);
+              item.Value = (string) null;
+              break;
+            }
+            item.Value = value;
+            item.ContainerItemType = MtoContainerItemType.Text;
+            break;
+          case MtoContainerItemType.Dynamic:
+            item.Name = value;
+            break;
+          default:
+            item.Value = value;
+            break;
+        }
+      }
+      catch (Exception ex)
+      {
+        // Exceptions are logged as a GUI warning and swallowed; the item may be left partly
+        // updated.
+        PsrTrace.ReportMessage((string) null, "Exception on setting item value as string '" + item.Name + "' => '" + value + "'", ex, PsrTraceCategories.Exception, EscalationLevels.GUI_Warn);
+      }
+    }
+
+    public static MtoDataRight GetLegitimateDataRight(
+      this MtoContainerItem item,
+      SessionId sessionId,
+      Guid legitimateId,
+      Rights rights)
+    {
+      // A null item or session id gives null.
+      return item == null || sessionId == null ? (MtoDataRight) null : HandlerManager.GetSession(sessionId).RightHandler.GetLegitimateDataRight(item.Id, legitimateId, rights);
+    }
+
+    public static bool IsSealed(this MtoContainerItem item, SessionId sessionId)
+    {
+      if (item == null || !item.IsPasswordItem())
+        return false;
+      IEnumerable<MtoDataRight> legitimateDataRights = HandlerManager.GetSession(sessionId)?.RightHandler.GetLegitimateDataRights(item.Id);
+      return legitimateDataRights != null && legitimateDataRights.Any<MtoDataRight>((Func<MtoDataRight, bool>) (dr => dr.SealId.HasValue));
+    }
+
+    public static bool IsSealedForCurrentUser(this MtoContainerItem item, SessionId sessionId)
+    {
+      if (item == null || !item.IsPasswordItem())
+        return false;
+      IEnumerable<MtoDataRight> source = HandlerManager.GetSession(sessionId)?.RightHandler.GetLegitimateDataRights(item.Id);
+      IEnumerable<Guid> userRoleIds = HandlerManager.GetSession(sessionId)?.RoleHandler.GetCurrendUserRoles().Select<MtoRole, Guid>((Func<MtoRole, Guid>) (r => r.Id));
+      // Counts only rights held by the current user directly or through one of their roles, and
+      // only those carrying a seal.
+      return source != null && source.Any<MtoDataRight>((Func<MtoDataRight, bool>) (dr => (dr.LegitimateId == CurrentSession.User.Id || userRoleIds != null && userRoleIds.Contains<Guid>(dr.LegitimateId)) && dr.SealId.HasValue));
+    }
+
+    public static bool IsSealedAndSealNotBrokenForCurrentUser(
+      this MtoContainerItem item,
+      SessionId sessionId)
+    {
+      // Only password items that are sealed are checked; any failure to find the seal gives false.
+      if (item == null || !item.IsPasswordItem() || !item.IsSealed(sessionId))
+        return false;
+      Guid? sealId = item.GetSealId(sessionId);
+      if (!sealId.HasValue)
+        return false;
+      MtoSeal seal = SealUtils.GetSeal(sessionId, sealId.Value);
+      if (seal == null)
+        return false;
+      // Denied and acquired states count as not blocking; every other open state means the seal
+      // still stands.
+      switch (seal.GetSealOpenType(sessionId, item.Id, CurrentSession.User.Id, true))
+      {
+        case SealOpenType.Denied:
+        case SealOpenType.Aquired:
+          return false;
+        default:
+          return true;
+      }
+    }
+
+    /// <summary>
+    /// Returns the one seal id shared by all sealed rights, or null when none are sealed or two
+    /// rights name different seals.
+    /// </summary>
+    public static Guid? GetSealId(this MtoContainerItem item, SessionId sessionId)
+    {
+      if (item == null || !item.IsPasswordItem())
+        return new Guid?();
+      Guid? nullable1 = new Guid?();
+      foreach (MtoDataRight legitimateDataRight in HandlerManager.GetSession(sessionId).RightHandler.GetLegitimateDataRights(item.Id))
+      {
+        if (!nullable1.HasValue)
+        {
+          Guid? sealId = legitimateDataRight.SealId;
+          if (sealId.HasValue)
+          {
+            nullable1 = legitimateDataRight.SealId;
+            continue;
+          }
+        }
+        Guid? sealId1 = legitimateDataRight.SealId;
+        if (sealId1.HasValue)
+        {
+          Guid? sealId2 = nullable1;
+          Guid? sealId3 = legitimateDataRight.SealId;
+          // A second, different seal id makes the result ambiguous, so null is returned.
+          if ((sealId2.HasValue != sealId3.HasValue ? 1 : (sealId2.HasValue ? (sealId2.GetValueOrDefault() != sealId3.GetValueOrDefault() ? 1 : 0) : 0)) != 0)
+          {
+            Guid? nullable2 = new Guid?();
+            return nullable2;
+          }
+        }
+      }
+      return nullable1;
+    }
+  }
+}

@@ -1,0 +1,52 @@
+using PsrClientLayer.Handler;
+using PsrClientLayer.Utils;
+using QuaveVia.PsrService;
+using System;
+using System.Windows.Media;
+
+namespace PsrClientLayer.Extensions
+{
+  public static class DataExtensions
+  {
+    public static ImageSource GetImage(this MtoData data)
+    {
+      return ImageResourceHelper.GetImageSource(data.GetImageName());
+    }
+
+    /// <summary>
+    /// Only password items inside a Login container can be protected.
+    /// </summary>
+    public static bool IsProtectable(this MtoData data, SessionId sessionId)
+    {
+      MtoContainerItem containerItem = data as MtoContainerItem;
+      if (containerItem == null || !containerItem.IsPasswordItem())
+        return false;
+      HandlerSession session = HandlerManager.GetSession(sessionId);
+      if (session == null)
+        return false;
+      MtoContainer container = session.ContainerHandler.GetContainer(containerItem.ContainerId);
+      return container != null && container.ContainerType == MtoContainerType.Login;
+    }
+
+    public static Rights? GetRights(this MtoData data, SessionId sessionId)
+    {
+      return HandlerManager.GetSession(sessionId)?.RightHandler.GetCurrentConnectionDataRights(data.Id);
+    }
+
+    /// <summary>
+    /// Null data or no rights give false; every flag in the given rights must be present.
+    /// </summary>
+    public static bool CheckRights(this MtoData data, SessionId sessionId, Rights rights)
+    {
+      if (data == null)
+        return false;
+      Rights? rights1 = data.GetRights(sessionId);
+      return rights1.HasValue && rights1.GetValueOrDefault().HasFlag((Enum) rights);
+    }
+
+    public static bool CanExport(this MtoData data, SessionId sessionId)
+    {
+      return data.CheckRights(sessionId, Rights.ExportFunction);
+    }
+  }
+}

@@ -1,0 +1,11 @@
+namespace PsrClientLayer.Models
+{
+	/// <summary>
+	/// Small or full scope for application sync.
+	/// </summary>
+	public enum AppSyncMode
+	{
+		AppSyncModeSmall,
+		AppSyncModeAll
+	}
+}

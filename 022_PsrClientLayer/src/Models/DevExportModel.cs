@@ -1,0 +1,239 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using PsrClientLayer.Base;
+using PsrClientLayer.BindingObjects;
+using PsrClientLayer.Handler;
+using PsrClientLayer.Utils;
+using QuaveVia.PsrService;
+using PsrSsoLib;
+using PsrSsoLib.ClearImport;
+using PsrSsoLib.ClearImport.Services;
+using PsrSsoLib.ClearImport.Services.KeePass;
+using PsrSsoLib.ClearImport.Services.KeePassX;
+using PsrSsoLib.ClearImport.Services.KeepassXCE;
+using PsrSsoLib.ClearImport.Services.Lastpass;
+using PsrSsoLib.ClearImport.Services.Onepass;
+using PsrSsoLib.ClearImport.Services.PasswordDepot;
+using PsrSsoLib.ClearImport.Services.SessionBox;
+using PsrSsoLib.ClearImport.Services.Webbrowser;
+using PsrSsoLib.ClearImport.ExportModels;
+using Session = PsrSsoLib.PsrSsoSession;
+using System.Xml;
+
+namespace PsrClientLayer.Models
+{
+    public class DevExportModel : PsrModelBase
+    {
+        public ObservableCollection<LogEntry> ExportLog { get; set; }
+
+        public DevExportModel()
+        {
+            ExportLog = new ObservableCollection<LogEntry>();
+        }
+
+        /// <summary>
+        /// The export runs on a worker thread. The log is updated only through the UI thread, and
+        /// finished runs on the completion event.
+        /// </summary>
+        public void StartExport(Action finished)
+        {
+            BackgroundWorker thread = new BackgroundWorker();
+            thread.DoWork += OnExportRunning;
+            thread.RunWorkerCompleted += (s, e) =>
+            {
+                AddLogEntry("Export finished");
+                finished();
+            };
+            thread.RunWorkerAsync();
+        }
+
+        private void OnExportRunning(object sender, DoWorkEventArgs e)
+        {
+            CreateXmlDocument();
+        }
+
+        private void AddLogEntry(string text)
+        {
+            RunOnUiThread(() => ExportLog.Add(new LogEntry(text)));
+        }
+
+        private void CreateXmlDocument()
+        {
+            XmlDocument document = new XmlDocument();
+            XmlElement root = document.CreateElement("Database");
+
+            // The import runs its whole pass once per unit of this value, so an export always
+            // yields a single copy. Raising it by hand to 3 imports each group three times, named
+            // "X", "X1" and "X2".
+            XmlAttribute attribute1 = document.CreateAttribute("iteration");
+            attribute1.InnerText = "1";
+            root.Attributes.Append(attribute1);
+            document.AppendChild(root);
+
+            // All forms are written before the groups. The import relies on this order, because a
+            // group only links to a form already created earlier in the same pass.
+            List<JalrotorContainer> systemFormils = Session.ContainerHandler.GetContainerList(JalrotorContainerType.CcForm, new ContainerListFilter(), null);
+            foreach(JalrotorContainer jalrotorContainer in systemFormils)
+            {
+                root.AppendChild(AddFormular(document, jalrotorContainer));
+            }
+
+            List<JalrotorOrganisationUnitGroup> groups = Session.OrganisationUnitHandler.GetOrganisationUnitGroupRootList(new ListFilter());
+            foreach(var group in groups)
+            {
+                root.AppendChild(AddOrganisationUnit(document, group));
+            }
+
+            // The file name comes from the current time and the database name, so two exports of
+            // the same database within one minute share a name and the second overwrites the
+            // first.
+            document.Save(ImportExportHelper.PasswordSafeFolder + Path.DirectorySeparatorChar + DateTime.Now.ToString("yyyy-MM-dd HHmmtt") + "_" + CurrentSession.DatabaseName + ".xml");
+        }
+
+        private XmlElement AddOrganisationUnit(XmlDocument doc, JalrotorOrganisationUnitGroup group)
+        {
+            AddLogEntry("Exportiere Gruppe " + group.GroupName);
+
+            XmlElement ouNode = doc.CreateElement("item");
+
+            XmlAttribute attribute1 = doc.CreateAttribute("name");
+            attribute1.InnerText = group.GroupName;
+            ouNode.Attributes.Append(attribute1);
+
+            // The counts are read before the subgroups are recursed into, so each group reports
+            // only its own passwords and not those of its children.
+            AppendPasswordAttributes(doc, ouNode, group.Id);
+            
+            // haben wir Untergruppen?
+            List<JalrotorOrganisationUnitGroup> subGroups = Session.OrganisationUnitHandler.GetOrganisationUnitGroupList(CreateOrganisationUnitGroupFilter(group.Id));
+            foreach(var subGroup in subGroups)
+            {
+                ouNode.AppendChild(AddOrganisationUnit(doc, subGroup));
+            }
+
+            return ouNode;
+        }
+
+        private XmlElement AddFormular(XmlDocument doc, JalrotorContainer formular)
+        {
+            AddLogEntry("Exportiere Formular " + formular.Name);
+            XmlElement formularNode = doc.CreateElement("formular");
+            XmlAttribute attribute1 = doc.CreateAttribute("name");
+            attribute1.InnerText = formular.Name;
+            XmlAttribute attribute2 = doc.CreateAttribute("info");
+            attribute2.InnerText = formular.ContainerInfoConfig;
+
+            formularNode.Attributes.Append(attribute1);
+            formularNode.Attributes.Append(attribute2);
+            
+            foreach(var containerItem in formular.Items)
+            {
+                XmlElement item = doc.CreateElement("item");
+                XmlAttribute attribute3 = doc.CreateAttribute("name");
+                attribute3.InnerText = containerItem.Name;
+                XmlAttribute attribute4 = doc.CreateAttribute("type");
+                // The item type is stored as its numeric enum value. The import parses it back
+                // with Enum.Parse, which accepts the number.
+                attribute4.InnerText = Convert.ToString((int)containerItem.ContainerItemType);
+
+                item.Attributes.Append(attribute3);
+                item.Attributes.Append(attribute4);
+
+                formularNode.AppendChild(item);
+            }
+
+            return formularNode;
+        }
+
+        private void AppendPasswordAttributes(XmlDocument doc, XmlElement element, Guid groupId)
+        {
+            // Passworte der Gruppe holen
+            var list = Session.ContainerHandler.GetContainerList(JalrotorContainerType.Password, CreateContainerListFilter(groupId), null);
+
+            // Anzahl Passworte in Gruppe holen
+            int passwordCount = list?.Count ?? 0;
+
+            // Base-Formular-Name des ersten Eintrags holen
+            string formularName = "";
+            // The group is tagged with the base form of its first password only. Passwords in the
+            // same group that use other forms are counted but not told apart.
+            if (list != null && list.FirstOrDefault() is { } first)
+            {
+                formularName = first.Info.BaseContainerName;
+            }
+
+            // Passwort-Attribut zur Gruppe hinzufügen
+            if (!string.IsNullOrEmpty(formularName))
+            {
+                XmlAttribute attribute = doc.CreateAttribute("formular");
+                attribute.InnerText = formularName;
+                element.Attributes.Append(attribute);
+            }
+            
+            XmlAttribute attribute1 = doc.CreateAttribute("passwords");
+            attribute1.InnerText = Convert.ToString(passwordCount);
+
+            // Felder im ersten Eintrag finden
+            int fieldCount = 0;
+            // The field count is also taken from the first password only. It is 0 when the group
+            // holds no passwords or the first one has no items.
+            if (list != null && list.FirstOrDefault() is { } second)
+            {
+                fieldCount = second.Items?.Count ?? 0;
+            }
+
+            // Felder-Attribut zur Gruppe hinzufügen
+            XmlAttribute attribute2 = doc.CreateAttribute("fields");
+            attribute2.InnerText = Convert.ToString(fieldCount);
+
+            // These attributes are always written, even with a count of 0, because the import
+            // reads them without a null check.
+            element.Attributes.Append(attribute1);
+            element.Attributes.Append(attribute2);
+        }
+
+        /// <summary>
+        /// This filter and the container filter both narrow a list to the one unit given by id, one
+        /// for subgroups and one for passwords.
+        /// </summary>
+        private ListFilter CreateOrganisationUnitGroupFilter(Guid id)
+        {
+            return new ListFilter()
+            {
+                FilterGroups = new List<ListFilterGroup>
+                {
+                    new ListFilterGroupOrganisationUnit()
+                    {
+                        OrganisationUnitFilter = new ListFilterObjectOrganisationUnit()
+                        {
+                            FilterActive = true, 
+                            SelectedOrganisationUnitId = id,
+                        }
+                    }
+                }
+            };
+        }
+
+        private ContainerListFilter CreateContainerListFilter(Guid id)
+        {
+            return new ContainerListFilter()
+            {
+                FilterGroups = new List<ListFilterGroup>
+                {
+                    new ListFilterGroupOrganisationUnit()
+                    {
+                        OrganisationUnitFilter = new ListFilterObjectOrganisationUnit()
+                        {
+                            FilterActive = true,
+                            SelectedOrganisationUnitId = id,
+                        }
+                    }
+                }
+            };
+        }
+    }
+}

@@ -1,0 +1,351 @@
+using MtoExceptionLib;
+using AlleRo;
+using MtoStringLib;
+using PsrClientLayer.Base;
+using AlleLio.Language;
+using PrisaRio;
+using QuaveVia.PsrService;
+using PsrClientLayer.BindingObjects;
+using PsrClientLayer.Singletons;
+using PsrClientLayer.Utils;
+using AlleLio;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using PsrClientLayer.Extensions;
+
+namespace PsrClientLayer.Models
+{
+  public class DocumentPrintModel : PrintModelBase<MtoContainer, ContainerListFilter>
+  {
+    private void CheckDocumentContainerRights(MtoContainer container)
+    {
+      if (container.CheckRights(SessionId, Rights.Print))
+        return;
+      throw new MtoExceptionRight("VerifyObjectRight: No print right", MtoExceptionCode.No_Print_Right);
+    }
+
+    private Guid GetParentId(MtoContainer document)
+    {
+      if (document == null || document.Id == Guid.Empty)
+        return Guid.Empty;
+      // Without a session the lookup yields null and the document is treated as having no parent.
+      List<MtoDataBinding> dataBindingByData = this.Session?.DataBindingHandler.GetDataBindingByData(document.Id);
+      if (dataBindingByData == null)
+        return Guid.Empty;
+      // The first binding whose parent is a Person or an OrganisationUnit wins, and bindings to
+      // any other parent type are skipped.
+      MtoDataBinding mtoDataBinding = dataBindingByData.FirstOrDefault<MtoDataBinding>((Func<MtoDataBinding, bool>) (b =>
+      {
+        if (b.ParentDataType != MtoEntityObjectType.Person)
+          return b.ParentDataType == MtoEntityObjectType.OrganisationUnit;
+        return true;
+      }));
+      return mtoDataBinding == null ? Guid.Empty : mtoDataBinding.ParentDataId;
+    }
+
+    private List<PrintExtendedCellHelper> CreateExtendedDataKeyValueDictionary(MtoContainer container)
+    {
+      List<PrintExtendedCellHelper> extendedCellHelperList1 = new List<PrintExtendedCellHelper>()
+      {
+        new PrintExtendedCellHelper(PrintBaseViewResource.LastChange, container.TimeStamp.ToString((IFormatProvider) System.Globalization.CultureInfo.CurrentCulture))
+      };
+      if (container.ValidTimeStamp.HasValue)
+        extendedCellHelperList1.Add(new PrintExtendedCellHelper(PrintBaseViewResource.ValidUntil, container.ValidTimeStamp.ToString()));
+      IEnumerable<MtoDataRight> dataRights = RightHelper.GetLegitimateDataRights(this.SessionId, container.Id, false);
+      string str1 = string.Empty;
+      foreach (MtoDataRight mtoDataRight in dataRights)
+      {
+        if (str1 != string.Empty)
+          str1 += "; ";
+        string str2;
+        // A right whose legitimate object is not loaded but has an id shows the raw Guid; a right
+        // with neither an object nor an id reads as Everyone.
+        if (mtoDataRight.Legitimate == null && mtoDataRight.LegitimateId != Guid.Empty)
+          str2 = str1 + mtoDataRight.LegitimateId.ToString();
+        else
+          str2 = str1 + (mtoDataRight.Legitimate == null ? DataRightViewResource.Everyone : mtoDataRight.Legitimate.ExtendedDataName());
+        str1 = str2;
+      }
+      // The Legitimates cell is added only when at least one right was listed, and the Tags cell
+      // below follows the same rule.
+      if (str1 != string.Empty)
+        extendedCellHelperList1.Add(new PrintExtendedCellHelper(PrintBaseViewResource.Legitimates, str1));
+      string str3 = string.Empty;
+      foreach (MtoDataTag dataTag in container.DataTags)
+      {
+        TagBinding tagBinding;
+        MtoTag mtoTag;
+        // The session tag cache is tried first, and the server is asked only for tags missing from
+        // it; tags found in neither place are left out.
+        if (SingletonTagsList.GetInstance(this.SessionId).TagsList.TryGetValue(dataTag.TagId, out tagBinding) && tagBinding != null)
+          mtoTag = tagBinding.Tag;
+        else
+          mtoTag = this.Session.TagHandler.GetTagsFromTagIds(new List<Guid>()
+          {
+            dataTag.TagId
+          }).FirstOrDefault<MtoTag>();
+        if (mtoTag != null)
+        {
+          if (str3 != string.Empty)
+            str3 += ", ";
+          str3 += mtoTag.DataName();
+        }
+      }
+      if (str3 != string.Empty)
+        extendedCellHelperList1.Add(new PrintExtendedCellHelper(PrintBaseViewResource.Tags, str3));
+      return extendedCellHelperList1;
+    }
+
+    /// <summary>
+    /// The caption is the base container name and the document name, for example "Base: Report";
+    /// without a base name it is just "Report".
+    /// </summary>
+    private string CreateCaption(MtoContainer container)
+    {
+      string str = string.Empty;
+      if (container.Info != null)
+        str += container.Info.BaseContainerName;
+      if (str != string.Empty)
+        str += ": ";
+      return str + container.DataName();
+    }
+
+    protected override int GetCount(ContainerListFilter listFilter)
+    {
+      // With no session the count is 0.
+      return this.Session?.ContainerHandler.GetContainerCount(MtoContainerType.Document, listFilter) ?? 0;
+    }
+
+    protected override MtoEntityObjectType[] EntityObjectTypes
+    {
+      get
+      {
+        return new MtoEntityObjectType[1]
+        {
+          MtoEntityObjectType.Document
+        };
+      }
+    }
+
+    public override IList<MtoContainer> ItemList => this.ContainerList;
+
+    public IList<MtoContainer> ContainerList { get; set; }
+
+    protected override string PrintErrorsTitle
+    {
+      get => DocumentPrintViewResource.PrintErrorsTitle;
+    }
+
+    public override string DataBaseName => this.CurrentSession.DatabaseName;
+
+    public override string CreationInformation
+    {
+      get
+      {
+        return $"{DateTime.Now}, {this.CurrentSession.User.ExtendedDataName()}";
+      }
+    }
+
+    public override string ViewType { get; set; }
+
+    public override string ModuleName => MainNavigationResource.Documents;
+
+    public override MtoEntityObjectType PrintType => MtoEntityObjectType.Document;
+
+    public override List<MtoContainer> InitializeTableData(
+      bool checkRights,
+      ProgressTask task)
+    {
+      // An empty or missing list returns null rather than an empty list, so callers have to tell
+      // "nothing to print" apart from "everything printable".
+      if (this.ContainerList == null || this.ContainerList.Count == 0)
+        return (List<MtoContainer>) null;
+      try
+      {
+        List<MtoContainer> containersWithoutPrintRight = new List<MtoContainer>();
+        // Each container is handled inside the progress loop, so a failure on one is reported
+        // through the loop handle instead of stopping the whole preparation.
+        task.Foreach<MtoContainer>((IEnumerable<MtoContainer>) this.ContainerList, (Action<MtoContainer, ILoopHandle<MtoContainer>>) ((container, handle) =>
+        {
+          bool flag = false;
+          try
+          {
+            if (checkRights)
+            {
+              try
+              {
+                this.CheckDocumentContainerRights(container);
+              }
+              catch (MtoExceptionRight ex)
+              {
+                // Only a missing print right puts the container on the returned list; a rights
+                // exception with any other code is rethrown without being recorded here.
+                if (ex.ExceptionCode == MtoExceptionCode.No_Print_Right)
+                  containersWithoutPrintRight.Add(container);
+                // The exception is rethrown after recording, so the row is never built and the
+                // outer catch hands the container to the loop handle as an error.
+                throw;
+              }
+            }
+            TableRowHelper row = new TableRowHelper(typeof (MtoContainer), this.TableHelper.Columns, container.ContainerType);
+            TableCellHelper tableCellHelper1 = row.CellItems.FirstOrDefault<TableCellHelper>((Func<TableCellHelper, bool>) (e => e.ColumnName == DocumentPrintViewResource.TableColumnName));
+            if (tableCellHelper1 != null)
+            {
+              tableCellHelper1.Value = (object) container.Name;
+              flag = true;
+            }
+            TableCellHelper tableCellHelper2 = row.CellItems.FirstOrDefault<TableCellHelper>((Func<TableCellHelper, bool>) (e => e.ColumnName == DocumentPrintViewResource.TableColumnDocumentSize));
+            if (tableCellHelper2 != null)
+            {
+              tableCellHelper2.Value = (object) MtoStringFunc.GetReadableFileSize(container.DocumentSize, true);
+              flag = true;
+            }
+            TableCellHelper tableCellHelper3 = row.CellItems.FirstOrDefault<TableCellHelper>((Func<TableCellHelper, bool>) (e => e.ColumnName == DocumentPrintViewResource.TableColumnDocumentType));
+            if (tableCellHelper3 != null)
+            {
+              tableCellHelper3.Value = (object) SingletonFileTypeDescription.GetInstance(this.SessionId).GetFileTypeDescription(container.DocumentType);
+              flag = true;
+            }
+            TableCellHelper tableCellHelper4 = row.CellItems.FirstOrDefault<TableCellHelper>((Func<TableCellHelper, bool>) (e => e.ColumnName == DocumentPrintViewResource.TableColumnDocumentPath));
+            if (tableCellHelper4 != null)
+            {
+              tableCellHelper4.Value = (object) container.DocumentPath;
+              flag = true;
+            }
+            // A row is added only if at least one of the four known columns was found by its
+            // resource name, so a table whose columns have other names gets no empty rows.
+            if (!flag)
+              return;
+            this.TableHelper.Rows.Add(row);
+          }
+          catch (Exception ex)
+          {
+            handle.ExceptionHappened(container, ex);
+          }
+        }), new ProgressLoopBehaviour<MtoContainer>()
+        {
+          DataIdSelector = (Func<MtoContainer, Guid>) (container => container.Id),
+          DataNameSelector = (Func<MtoContainer, string>) (container => string.Format(DocumentPrintViewResource.DocumentErrorText, (object) container.DataName())),
+          DataProgressInfoSelector = (Func<MtoContainer, string>) (container => string.Format(DocumentPrintViewResource.ProgressPrepareDocuments, (object) container.DataName()))
+        });
+        // This holds only the containers without print right; containers that failed for other
+        // reasons are reported through the loop handle instead.
+        return containersWithoutPrintRight;
+      }
+      catch (Exception ex)
+      {
+        PsrTrace.Instance.WriteLine((object) ex);
+        throw;
+      }
+    }
+
+    public override List<MtoContainer> InitializeExtendedData(
+      bool checkRights,
+      ProgressTask task)
+    {
+      if (this.ContainerList == null || this.ContainerList.Count == 0)
+        return (List<MtoContainer>) null;
+      try
+      {
+        List<MtoContainer> containersWithoutPrintRight = new List<MtoContainer>();
+        task.Foreach<MtoContainer>((IEnumerable<MtoContainer>) this.ContainerList, (Action<MtoContainer, ILoopHandle<MtoContainer>>) ((container, handle) =>
+        {
+          if (checkRights)
+          {
+            try
+            {
+              this.CheckDocumentContainerRights(container);
+            }
+            catch (MtoExceptionRight ex)
+            {
+              if (ex.ExceptionCode == MtoExceptionCode.No_Print_Right)
+                containersWithoutPrintRight.Add(container);
+              // The exception is rethrown after recording, so no extended item is added for this
+              // container.
+              throw;
+            }
+          }
+          List<PrintExtendedCellHelper> extendedCellHelperList1 = new List<PrintExtendedCellHelper>()
+          {
+            new PrintExtendedCellHelper(DocumentPrintViewResource.TableColumnName, container.Name),
+            new PrintExtendedCellHelper(DocumentPrintViewResource.TableColumnDocumentSize, MtoStringFunc.GetReadableFileSize(container.DocumentSize, true)),
+            new PrintExtendedCellHelper(DocumentPrintViewResource.TableColumnDocumentType, SingletonFileTypeDescription.GetInstance(this.SessionId).GetFileTypeDescription(container.DocumentType)),
+            new PrintExtendedCellHelper(DocumentPrintViewResource.TableColumnDocumentPath, container.DocumentPath)
+          };
+          Guid? documentDataId = container.DocumentDataId;
+          // A document with no data id, or an empty one, is treated as a link, so the cell reads
+          // Yes; one with stored data reads No.
+          if (!documentDataId.HasValue || documentDataId.Value == Guid.Empty)
+            extendedCellHelperList1.Add(new PrintExtendedCellHelper(DocumentPrintViewResource.TableColumnDocumentIsLink, DocumentPrintViewResource.Yes));
+          else
+            extendedCellHelperList1.Add(new PrintExtendedCellHelper(DocumentPrintViewResource.TableColumnDocumentIsLink, DocumentPrintViewResource.No));
+          List<PrintExtendedCellHelper> extendedCellHelperList2 = this.CreateExtendedDataKeyValueDictionary(container);
+          Guid parentId = this.GetParentId(container);
+          string str = string.Empty;
+          // The unit name is looked up only when a Person or OrganisationUnit binding was found;
+          // otherwise the assigned unit stays an empty string.
+          if (parentId != Guid.Empty)
+            str = this.Session.OrganisationUnitHandler.GetCachedOrganisationUnitName(parentId);
+          PrintExtendedItemHelper extendedItemHelper = new PrintExtendedItemHelper(typeof (MtoContainer), this.CreateCaption(container), extendedCellHelperList1, extendedCellHelperList2, container.ContainerType)
+          {
+            AssignedOrganisationUnitName = str
+          };
+          this.PrintExtendedHelper.Items.Add(extendedItemHelper);
+        }), new ProgressLoopBehaviour<MtoContainer>()
+        {
+          DataIdSelector = (Func<MtoContainer, Guid>) (container => container.Id),
+          DataNameSelector = (Func<MtoContainer, string>) (container => string.Format(DocumentPrintViewResource.DocumentErrorText, (object) container.DataName())),
+          DataProgressInfoSelector = (Func<MtoContainer, string>) (container => string.Format(DocumentPrintViewResource.ProgressPrepareDocuments, (object) container.DataName()))
+        });
+        return containersWithoutPrintRight;
+      }
+      catch (Exception ex)
+      {
+        PsrTrace.Instance.WriteLine((object) ex);
+        throw;
+      }
+    }
+
+    public override void InitializeTableHelper(IList<MtoContainer> containerList)
+    {
+      // The stored list is a new list sorted by display name, so both print views show documents
+      // in that order and the caller's list is left as it was.
+      this.ContainerList = containerList == null ? (IList<MtoContainer>) null : containerList.OrderBy<MtoContainer, string>((Func<MtoContainer, string>) (p => p.DataName())).ToList<MtoContainer>();
+      this.TableHelper = new TableHelper()
+      {
+        Columns = new List<TableColumnHelper>()
+        {
+          new TableColumnHelper(DocumentPrintViewResource.TableColumnName, 0),
+          new TableColumnHelper(DocumentPrintViewResource.TableColumnDocumentSize, 1),
+          new TableColumnHelper(DocumentPrintViewResource.TableColumnDocumentType, 2),
+          new TableColumnHelper(DocumentPrintViewResource.TableColumnDocumentPath, 3)
+        }
+      };
+      this.ViewType = DocumentPrintViewResource.TabularView;
+    }
+
+    public override void InitializeExtendedHelper(IList<MtoContainer> containerList)
+    {
+      // The sort matches the tabular view, so extended items keep the same order.
+      this.ContainerList = containerList == null ? (IList<MtoContainer>) null : containerList.OrderBy<MtoContainer, string>((Func<MtoContainer, string>) (p => p.DataName())).ToList<MtoContainer>();
+      // A fresh helper drops items from any earlier run, since InitializeExtendedData only ever
+      // adds to it.
+      this.PrintExtendedHelper = new PrintExtendedHelper();
+      this.ViewType = DocumentPrintViewResource.ExtendedView;
+    }
+
+    /// <summary>
+    /// The data must not be null. Each container's Items is replaced by a new list without the
+    /// entries flagged NoPermission, and containers with no Items are left as they are.
+    /// </summary>
+    public override void ClearItemsWithoutPermission(IList<MtoContainer> data)
+    {
+      foreach (MtoContainer mtoContainer in (IEnumerable<MtoContainer>) data)
+      {
+        if (mtoContainer.Items != null)
+          mtoContainer.Items = mtoContainer.Items.Where<MtoContainerItem>((Func<MtoContainerItem, bool>) (x => !x.NoPermission)).ToList<MtoContainerItem>();
+      }
+    }
+  }
+}

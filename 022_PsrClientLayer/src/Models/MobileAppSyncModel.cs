@@ -1,0 +1,1391 @@
+using WelraRia;
+using MtoExceptionLib;
+using AlleRo;
+using MtoSerializationLib;
+using MtoStringLib;
+using PsrClientLayer.BindingObjects;
+using PsrClientLayer.Base;
+using PsrClientLayer.Extensions;
+using PsrClientLayer.Handler;
+using PsrClientLayer.Singletons;
+using PsrClientLayer.Utils;
+using AlleLio;
+using AlleLio.Language;
+using QuaveVia.PsrService;
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using System.Xml;
+
+namespace PsrClientLayer.Models
+{
+	/// <summary>
+	/// Builds the exchange file for the older mobile app and merges the device's changes back into
+	/// stored entries. The string builders and matching lists are filled during a run and never
+	/// cleared here, so each instance should drive one sync.
+	/// </summary>
+	public class MobileAppSyncModel : PsrModelBase
+	{
+		/// <summary>
+		/// Prefixed to the sync password before hashing to form the sync file name in
+		/// StartFileSync; changing it changes the file name and stops previously written files from
+		/// being found.
+		/// </summary>
+		private const string __mobile_salt = "MOBILE_SALT_PLACEHOLDER";
+
+		private bool _isFileSync;
+
+		/// <summary>
+		/// Caches the matchings already written to the Forms section. ExportPolicy also adds policy
+		/// matchings here, so each form and policy is written only once however many fields point
+		/// to it.
+		/// </summary>
+		private readonly List<MtoOldAppMatching> _formMatchings;
+
+		/// <summary>
+		/// Caches folder matchings already written, so a folder shared by many entries or parents
+		/// appears only once in the Folders section.
+		/// </summary>
+		private readonly List<MtoOldAppMatching> _ouMatchings;
+
+		private string _repositoryName;
+
+		/// <summary>
+		/// Set either from the device file or in SetPassword as the repository name encrypted with
+		/// the sync password.
+		/// </summary>
+		private string _repositoryHash;
+
+		private string _syncPassword;
+
+		private readonly StringBuilder _builder = new StringBuilder();
+
+		private readonly StringBuilder _builderPasswords = new StringBuilder();
+
+		private readonly StringBuilder _builderPolicies = new StringBuilder();
+
+		private readonly StringBuilder _builderForms = new StringBuilder();
+
+		private readonly StringBuilder _builderOrganisationUnits = new StringBuilder();
+
+		public string BackupXml { get; set; } = "";
+
+
+		public MobileAppSyncModel()
+		{
+			_formMatchings = new List<MtoOldAppMatching>();
+			_ouMatchings = new List<MtoOldAppMatching>();
+			AppSyncMode = AppSyncMode.AppSyncModeSmall;
+		}
+
+		/// <summary>
+		/// Every value written to the file is AES-256 encrypted with the sync password, so
+		/// SetPassword or an imported password must be set before exporting.
+		/// </summary>
+		private string AesEncryptString(string plainText)
+		{
+			return Version7Encryption.V7AesEncrypt(plainText, _syncPassword, 256);
+		}
+
+		/// <summary>
+		/// Empty or null input is returned unchanged, so a missing value element yields null or
+		/// empty rather than a decryption error.
+		/// </summary>
+		private string AesDecryptString(string chipherText)
+		{
+			if (string.IsNullOrEmpty(chipherText))
+			{
+				return chipherText;
+			}
+
+			return Version7Encryption.V7AesDecrypt(chipherText, _syncPassword, 256);
+		}
+
+		private int BoolToInt(bool value)
+		{
+			return value ? 1 : 0;
+		}
+
+		/// <summary>
+		/// Replaces the ampersand first, so the ampersands of the entities added afterwards are not
+		/// escaped again. Only the ampersand and the German umlauts and sharp s are converted;
+		/// other characters pass through as they are.
+		/// </summary>
+		private string XmlEncode(string sText)
+		{
+			if (sText == null)
+			{
+				return "";
+			}
+
+			sText = sText.Replace("&", "&amp;");
+			sText = sText.Replace("Ä", "&#196;");
+			sText = sText.Replace("Ö", "&#214;");
+			sText = sText.Replace("Ü", "&#220;");
+			sText = sText.Replace("ä", "&#228;");
+			sText = sText.Replace("ö", "&#246;");
+			sText = sText.Replace("ü", "&#252;");
+			sText = sText.Replace("ß", "&#223;");
+			return sText;
+		}
+
+		/// <summary>
+		/// Reverses XmlEncode for the same fixed set of entities; null becomes an empty string, as
+		/// in XmlEncode.
+		/// </summary>
+		private string XmlDecode(string sText)
+		{
+			if (sText == null)
+			{
+				return "";
+			}
+
+			sText = sText.Replace("&amp;", "&");
+			sText = sText.Replace("&#196;", "Ä");
+			sText = sText.Replace("&#214;", "Ö");
+			sText = sText.Replace("&#220;", "Ü");
+			sText = sText.Replace("&#228;", "ä");
+			sText = sText.Replace("&#246;", "ö");
+			sText = sText.Replace("&#252;", "ü");
+			sText = sText.Replace("&#223;", "ß");
+			return sText;
+		}
+
+		/// <summary>
+		/// Writes the Repository header. The lock date, retry count and cloud flags come from the
+		/// current user's options, with defaults used when an option is missing or of another type.
+		/// </summary>
+		private void ExportRepository()
+		{
+			_builder.Append("<Repository>");
+			_builder.Append("<repType>2</repType>");
+			_builder.Append("<repName>" + _repositoryName + "</repName>");
+			_builder.Append("<repHash>" + _repositoryHash + "</repHash>");
+			_builder.Append("<repSyncUUID></repSyncUUID>");
+			_builder.Append("<repSyncDBName>" + XmlEncode(CurrentSession.DatabaseName) + "</repSyncDBName>");
+			// Defaults to 30 days. A value of 0 writes an empty lock date, which means no expiry;
+			// otherwise the value is the current UTC time plus the days, in ddMMyyyyHHmmss.
+			int valueInteger = 30;
+			if (Session.OptionHandler.GetOption("MobileDatabaseExpirationDays", CurrentSession.User) is MtoOptionInteger mtoOptionInteger)
+			{
+				valueInteger = mtoOptionInteger.ValueInteger;
+			}
+
+			_builder.Append("<repLockDate>" + ((valueInteger != 0) ? DateTime.UtcNow.AddDays(valueInteger).ToString("ddMMyyyyHHmmss") : "") + "</repLockDate>");
+			// Defaults to 5 login tries when the option is not set.
+			int valueInteger2 = 5;
+			if (Session.OptionHandler.GetOption("MobileDatabaseLoginTrys", CurrentSession.User) is MtoOptionInteger mtoOptionInteger2)
+			{
+				valueInteger2 = mtoOptionInteger2.ValueInteger;
+			}
+
+			_builder.Append($"<repLockTrys>{valueInteger2}</repLockTrys>");
+			bool valueBoolean = false;
+			if (Session.OptionHandler.GetOption("UserRightOptionCloudICloud", CurrentSession.User) is MtoOptionBoolean mtoOptionBoolean)
+			{
+				valueBoolean = mtoOptionBoolean.ValueBoolean;
+			}
+
+			_builder.Append($"<repCloudEnabled>{(valueBoolean ? 1 : 0)}</repCloudEnabled>");
+			bool valueBoolean2 = false;
+			if (Session.OptionHandler.GetOption("UserRightOptionCloudITunes", CurrentSession.User) is MtoOptionBoolean mtoOptionBoolean2)
+			{
+				valueBoolean2 = mtoOptionBoolean2.ValueBoolean;
+			}
+
+			_builder.Append($"<repTunesEnabled>{(valueBoolean2 ? 1 : 0)}</repTunesEnabled>");
+			bool valueBoolean3 = false;
+			if (Session.OptionHandler.GetOption("UserRightOptionCloudDropbox", CurrentSession.User) is MtoOptionBoolean mtoOptionBoolean3)
+			{
+				valueBoolean3 = mtoOptionBoolean3.ValueBoolean;
+			}
+
+			_builder.Append($"<repDropboxEnabled>{(valueBoolean3 ? 1 : 0)}</repDropboxEnabled>");
+			bool valueBoolean4 = false;
+			if (Session.OptionHandler.GetOption("UserRightOptionCloudGoogleDrive", CurrentSession.User) is MtoOptionBoolean mtoOptionBoolean4)
+			{
+				valueBoolean4 = mtoOptionBoolean4.ValueBoolean;
+			}
+
+			_builder.Append($"<repGoogleDriveEnabled>{(valueBoolean4 ? 1 : 0)}</repGoogleDriveEnabled>");
+			bool valueBoolean5 = false;
+			if (Session.OptionHandler.GetOption("UserRightOptionCloudOneDrive", CurrentSession.User) is MtoOptionBoolean mtoOptionBoolean5)
+			{
+				valueBoolean5 = mtoOptionBoolean5.ValueBoolean;
+			}
+
+			_builder.Append($"<repOneDriveEnabled>{(valueBoolean5 ? 1 : 0)}</repOneDriveEnabled>");
+			_builder.Append("<repAirPassEnabled>0</repAirPassEnabled>");
+			_builder.Append("</Repository>");
+		}
+
+		/// <summary>
+		/// Accepts three formats in this order: 14 digits as ddMMyyyyHHmmss, then German d.M.yyyy,
+		/// then ISO-like yyyy-M-d. Null or anything unparsable yields null, never an exception.
+		/// </summary>
+		private DateTime? GetDateTimeFromV7Format(string stringDate)
+		{
+			if (stringDate == null)
+			{
+				return null;
+			}
+
+			try
+			{
+				// The length and numeric check keeps values such as a dotted date out of the
+				// compact format, so they fall through to the culture-specific formats.
+				if (stringDate.Length == 14 && MtoStringFunc.IsNumeric(stringDate))
+				{
+					return DateTime.ParseExact(stringDate, "ddMMyyyyHHmmss", null);
+				}
+
+				try
+				{
+					return DateTime.ParseExact(stringDate, "d.M.yyyy", new CultureInfo("de"));
+				}
+				catch (Exception)
+				{
+					try
+					{
+						return DateTime.ParseExact(stringDate, "yyyy-M-d", new CultureInfo("en"));
+					}
+					catch (Exception)
+					{
+						return null;
+					}
+				}
+			}
+			catch
+			{
+				return null;
+			}
+		}
+
+		/// <summary>
+		/// Unparsable or null input gives 0. For list fields, 0 is also a valid index, so a bad
+		/// value selects the first list entry.
+		/// </summary>
+		private int GetIntValue(string s)
+		{
+			if (!int.TryParse(s, out var result))
+			{
+				return 0;
+			}
+
+			return result;
+		}
+
+		private Guid GetGuidValue(string s)
+		{
+			if (!Guid.TryParse(s, out var result))
+			{
+				return Guid.Empty;
+			}
+
+			return result;
+		}
+
+		/// <summary>
+		/// Only the exact string "1" is true; "true", "0" and empty all give false.
+		/// </summary>
+		private bool GetBoolValue(string s)
+		{
+			if (string.IsNullOrEmpty(s))
+			{
+				return false;
+			}
+
+			return s == "1";
+		}
+
+		/// <summary>
+		/// Tries the English decimal point first, then the German comma. AllowDecimalPoint excludes
+		/// thousands separators, so "12,5" fails in English and parses as 12.5 in German. Input
+		/// that fails both gives 0.
+		/// </summary>
+		private decimal GetDecimalValue(string s)
+		{
+			try
+			{
+				return decimal.Parse(s, NumberStyles.AllowDecimalPoint, new CultureInfo("en"));
+			}
+			catch (Exception)
+			{
+				try
+				{
+					return decimal.Parse(s, NumberStyles.AllowDecimalPoint, new CultureInfo("de"));
+				}
+				catch (Exception)
+				{
+					return default(decimal);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Maps the desktop field type to the numeric type of the exchange file. All text-like
+		/// types share 0, so the email, phone and URL flags written in ExportField are what carry
+		/// that distinction to the device.
+		/// </summary>
+		private int GetV7FieldType(MtoContainerItemType type)
+		{
+			switch (type)
+			{
+			case MtoContainerItemType.String:
+			case MtoContainerItemType.Url:
+			case MtoContainerItemType.Email:
+			case MtoContainerItemType.Phone:
+			case MtoContainerItemType.UserName:
+			case MtoContainerItemType.IpAddress:
+			case MtoContainerItemType.Host:
+				return 0;
+			case MtoContainerItemType.Password:
+				return 1;
+			case MtoContainerItemType.Bool:
+				return 2;
+			case MtoContainerItemType.List:
+				return 3;
+			case MtoContainerItemType.Date:
+				return 4;
+			case MtoContainerItemType.OTP:
+				return 5;
+			case MtoContainerItemType.CreditCard:
+			case MtoContainerItemType.PrivateCreditCard:
+				return 6;
+			case MtoContainerItemType.BankAccount:
+				return 7;
+			case MtoContainerItemType.Numeric:
+				return 8;
+			default:
+				return 0;
+			}
+		}
+
+		/// <summary>
+		/// Inverse of GetV7FieldType. Type 0 is refined first by well-known field names, then by
+		/// the URL, email and phone flags, in that order. Both credit card kinds come back as
+		/// CreditCard, so SyncPasswordField retries a failed type 6 match by name alone.
+		/// </summary>
+		private MtoContainerItemType GetV8FieldType(string oldType, string oldName, bool isUrl, bool isEmail, bool isTelfon)
+		{
+			if (string.IsNullOrWhiteSpace(oldType))
+			{
+				return MtoContainerItemType.String;
+			}
+
+			switch (oldType)
+			{
+			case "0":
+				if (new string[] { "username", "benutzername", "user name" }.Contains(oldName.ToLower()))
+				{
+					return MtoContainerItemType.UserName;
+				}
+
+				if (new string[] { "host", "hostname", "computer", "computername", "host name", "computer name" }.Contains(oldName.ToLower()))
+				{
+					return MtoContainerItemType.Host;
+				}
+
+				if (new string[] { "ip", "ip address", "ip-adresse" }.Contains(oldName.ToLower()))
+				{
+					return MtoContainerItemType.IpAddress;
+				}
+
+				if (isUrl)
+				{
+					return MtoContainerItemType.Url;
+				}
+
+				if (isEmail)
+				{
+					return MtoContainerItemType.Email;
+				}
+
+				if (isTelfon)
+				{
+					return MtoContainerItemType.Phone;
+				}
+
+				return MtoContainerItemType.String;
+			case "1":
+				return MtoContainerItemType.Password;
+			case "2":
+				return MtoContainerItemType.Bool;
+			case "3":
+				return MtoContainerItemType.List;
+			case "4":
+				return MtoContainerItemType.Date;
+			case "5":
+				return MtoContainerItemType.OTP;
+			case "6":
+				return MtoContainerItemType.CreditCard;
+			case "7":
+				return MtoContainerItemType.BankAccount;
+			case "8":
+				return MtoContainerItemType.Numeric;
+			default:
+				return MtoContainerItemType.String;
+			}
+		}
+
+		/// <summary>
+		/// The standard types get fixed names the device expects; every other type keeps its own
+		/// name.
+		/// </summary>
+		private string GetV7FieldName(MtoContainerItem item)
+		{
+			switch (item.ContainerItemType)
+			{
+			case MtoContainerItemType.Password:
+				return "Password";
+			case MtoContainerItemType.Url:
+				return "URL";
+			case MtoContainerItemType.UserName:
+				return "UserName";
+			case MtoContainerItemType.String:
+				return "Name";
+			case MtoContainerItemType.Bool:
+			case MtoContainerItemType.List:
+			case MtoContainerItemType.Date:
+			case MtoContainerItemType.Email:
+			case MtoContainerItemType.Phone:
+			case MtoContainerItemType.OTP:
+			case MtoContainerItemType.CreditCard:
+			case MtoContainerItemType.BankAccount:
+			case MtoContainerItemType.Numeric:
+			case MtoContainerItemType.PrivateCreditCard:
+			case MtoContainerItemType.IpAddress:
+			case MtoContainerItemType.Host:
+				return item.Name;
+			default:
+				return item.Name;
+			}
+		}
+
+		/// <summary>
+		/// Writes one Field element. For entry fields (isPasswordField), the actual value is
+		/// converted to the device format and encrypted. For form fields, only non-protected values
+		/// are written, as the default value.
+		/// </summary>
+		private void ExportField(MtoContainerItem item, bool isPasswordField, StringBuilder builder, MobileAdditionalData additionalData = null)
+		{
+			string empty = string.Empty;
+			if (isPasswordField)
+			{
+				switch (item.ContainerItemType)
+				{
+				case MtoContainerItemType.String:
+				case MtoContainerItemType.Url:
+				case MtoContainerItemType.Email:
+				case MtoContainerItemType.Phone:
+				case MtoContainerItemType.OTP:
+				case MtoContainerItemType.CreditCard:
+				case MtoContainerItemType.UserName:
+				case MtoContainerItemType.IpAddress:
+				case MtoContainerItemType.Host:
+					empty = item.Value;
+					break;
+				case MtoContainerItemType.Password:
+				case MtoContainerItemType.PrivateCreditCard:
+					// Decryption failures turn into an empty string. The value element is then
+					// left out rather than the export being aborted.
+					empty = item.GetValueAsString(delegate
+					{
+						try
+						{
+							return item.Decrypt(SessionId, "App Sync", (MtoLogbookEvent)13);
+						}
+						catch (Exception)
+						{
+							return string.Empty;
+						}
+					});
+					break;
+				case MtoContainerItemType.List:
+					// The device stores the selected index, not the text. A value that is not in
+					// the list gives -1, which is sent as 0, the first entry.
+					empty = (item.ListItems ?? new List<string>()).FindIndex((string x) => x == item.Value).ToString();
+					if (empty == "-1")
+					{
+						empty = "0";
+					}
+
+					break;
+				case MtoContainerItemType.Date:
+					empty = item.ValueDate?.ToString("ddMMyyyyHHmmss") ?? "";
+					break;
+				case MtoContainerItemType.Bool:
+					empty = item.ValueBool == true ? "1" : "0";
+					break;
+				case MtoContainerItemType.Numeric:
+					empty = item.ValueInt.ToString();
+					break;
+				case MtoContainerItemType.BankAccount:
+					// Written with a dot whatever the current culture, for example 12,5 becomes
+					// 12.5; GetDecimalValue reads it back.
+					empty = item.ValueDecimal.ToString().Replace(",", ".");
+					break;
+				default:
+					empty = item.Value;
+					break;
+				}
+			}
+
+			string text = string.Empty;
+			if (!isPasswordField && !item.IsPasswordItem())
+			{
+				text = item.Value;
+			}
+
+			// Every exported field needs a matching, because the device refers to fields by psrID
+			// and uuid.
+			MtoOldAppMatching oldAppMatching = Session.DataHandler.GetOldAppMatching(item.Id, MtoEntityObjectType.Field);
+			string arg = oldAppMatching.PsrId.ToString();
+			string arg2 = (oldAppMatching.AppUuid.HasValue ? oldAppMatching.AppUuid.ToString() : "");
+			MobileAdditionalDataField mobileAdditionalDataField = null;
+			// Element id and name come from data stored during earlier syncs, matched by field
+			// name.
+			if (isPasswordField && additionalData != null)
+			{
+				mobileAdditionalDataField = additionalData.FieldDatas.FirstOrDefault((MobileAdditionalDataField f) => f.FieldName == item.Name);
+			}
+
+			builder.Append($"<Field uuid=\"{arg2}\" psrID=\"{arg}\" name=\"{XmlEncode(item.Name)}\" changeDate=\"{item.TimeStamp:ddMMyyyyHHmmss}\">");
+			bool flag = false;
+			if (item.IsPasswordItem())
+			{
+				flag = item.CheckPolicy;
+			}
+
+			builder.Append("<uuid>" + arg2 + "</uuid>");
+			builder.Append("<custom>0</custom>");
+			builder.Append("<elementID>" + mobileAdditionalDataField?.ElementId + "</elementID>");
+			builder.Append("<elementName>" + mobileAdditionalDataField?.ElementName + "</elementName>");
+			builder.Append("<fieldActive>1</fieldActive>");
+			builder.Append("<fieldAllowedChars>" + XmlEncode(item.AllowedChars) + "</fieldAllowedChars>");
+			builder.Append($"<fieldCheckPasswordPolicy>{BoolToInt(flag)}</fieldCheckPasswordPolicy>");
+			builder.Append("<fieldDefaultValue>" + XmlEncode(text) + "</fieldDefaultValue>");
+			builder.Append("<fieldDescription>" + XmlEncode(item.Description) + "</fieldDescription>");
+			builder.Append($"<fieldIsEmail>{BoolToInt(item.ContainerItemType == MtoContainerItemType.Email)}</fieldIsEmail>");
+			builder.Append($"<fieldIsTelefon>{BoolToInt(item.ContainerItemType == MtoContainerItemType.Phone)}</fieldIsTelefon>");
+			builder.Append($"<fieldIsURL>{BoolToInt(item.ContainerItemType == MtoContainerItemType.Url)}</fieldIsURL>");
+			string text2 = string.Empty;
+			if (item.ContainerItemType == MtoContainerItemType.List)
+			{
+				List<string> list = item.ListItems ?? new List<string>();
+				text2 = string.Join("\n", list);
+			}
+
+			builder.Append("<fieldItems>" + XmlEncode(text2) + "</fieldItems>");
+			builder.Append("<fieldLabel>" + XmlEncode(item.Name) + "</fieldLabel>");
+			builder.Append($"<fieldMandatory>{BoolToInt(item.Mandatory)}</fieldMandatory>");
+			builder.Append("<fieldMask></fieldMask>");
+			builder.Append($"<fieldMaxLength>{item.MaxLength}</fieldMaxLength>");
+			builder.Append($"<fieldMinLength>{item.MinLength}</fieldMinLength>");
+			builder.Append("<fieldName>" + XmlEncode(GetV7FieldName(item)) + "</fieldName>");
+			builder.Append($"<fieldPosition>{item.Position}</fieldPosition>");
+			builder.Append($"<fieldProtected>{BoolToInt(item.IsPasswordItem())}</fieldProtected>");
+			builder.Append($"<fieldType>{GetV7FieldType(item.ContainerItemType)}</fieldType>");
+			builder.Append($"<fieldGeneratePassword>{BoolToInt(item.AllowOnlyGeneratedPasswords)}</fieldGeneratePassword>");
+			ExportPolicy(item.PolicyId, builder);
+			builder.Append($"<creationDate>{item.TimeStamp:ddMMyyyyHHmmss}</creationDate>");
+			builder.Append($"<changeDate>{item.TimeStamp:ddMMyyyyHHmmss}</changeDate>");
+			// An empty value is left out entirely rather than encrypted, so the device sees no
+			// value element for it.
+			if (empty != string.Empty)
+			{
+				builder.Append("<value>" + AesEncryptString(empty) + "</value>");
+			}
+
+			// Entry fields get these elements a second time, empty, after the ones written above.
+			if (isPasswordField)
+			{
+				builder.Append("<elementID></elementID>");
+				builder.Append("<elementName></elementName>");
+			}
+
+			builder.Append("</Field>");
+		}
+
+		/// <summary>
+		/// Writes a reference to the field's policy and, the first time a policy is seen, its full
+		/// definition into the Policies section. A missing or unknown policy gives an empty policy
+		/// id.
+		/// </summary>
+		private void ExportPolicy(Guid? policyId, StringBuilder builder)
+		{
+			MtoOldAppMatching mtoOldAppMatching = null;
+			if (policyId.HasValue)
+			{
+				mtoOldAppMatching = _formMatchings.FirstOrDefault((MtoOldAppMatching m) => m.DataId == policyId);
+				if (mtoOldAppMatching == null)
+				{
+					MtoPolicy policy = Session.PolicyHandler.GetPolicy(policyId.Value);
+					if (policy != null)
+					{
+						mtoOldAppMatching = Session.DataHandler.GetOldAppMatching(policy.Id, MtoEntityObjectType.Policy);
+						_formMatchings.Add(mtoOldAppMatching);
+						int num = (policy.Numbers ? 1 : 0);
+						int num2 = (policy.SpecialChars ? 1 : 0);
+						int num3 = (policy.LowerCase ? 1 : 0);
+						int num4 = (policy.UpperCase ? 1 : 0);
+						int num5 = (policy.NotAllowedPasswordUsername ? 1 : 0);
+						int num6 = ((!string.IsNullOrEmpty(policy.NotAllowedChars)) ? 1 : 0);
+						// The policy is flagged as requiring all character categories only when
+						// exactly 4 categories are required.
+						int num7 = ((policy.RequiredCategories == 4) ? 1 : 0);
+						_builderPolicies.Append($"<Policy uuid=\"\" psrID=\"{mtoOldAppMatching.PsrId}\" changeDate=\"01012000000000\">");
+						_builderPolicies.Append("<policyDefault>0</policyDefault>");
+						_builderPolicies.Append("<policyName>" + XmlEncode(policy.Name) + "</policyName>");
+						_builderPolicies.Append("<policyDesc>" + XmlEncode(policy.Description) + "</policyDesc>");
+						_builderPolicies.Append($"<policyMinLength>{policy.PasswordLenght}</policyMinLength>");
+						_builderPolicies.Append($"<policyPoints>{policy.MinimumPasswordQuality}</policyPoints>");
+						_builderPolicies.Append($"<policyAllCharCategories>{num7}</policyAllCharCategories>");
+						_builderPolicies.Append($"<policySelectCharCategories>{policy.RequiredCategories}</policySelectCharCategories>");
+						_builderPolicies.Append($"<policySelectMinChar>{policy.RequiredCategories}</policySelectMinChar>");
+						_builderPolicies.Append($"<policySelectNumbers>{num}</policySelectNumbers>");
+						_builderPolicies.Append($"<policySelectSpecialChars>{num2}</policySelectSpecialChars>");
+						_builderPolicies.Append($"<policySelectLowerChars>{num3}</policySelectLowerChars>");
+						_builderPolicies.Append($"<policySelectUpperChars>{num4}</policySelectUpperChars>");
+						_builderPolicies.Append("<policyForbidSpace>0</policyForbidSpace>");
+						_builderPolicies.Append($"<policyDefineForbiddenChars>{num6}</policyDefineForbiddenChars>");
+						_builderPolicies.Append("<policyForbiddenChars>" + XmlEncode(policy.NotAllowedChars) + "</policyForbiddenChars>");
+						_builderPolicies.Append($"<policyForbidUsername>{num5}</policyForbidUsername>");
+						_builderPolicies.Append("</Policy>");
+					}
+				}
+			}
+
+			builder.Append("<fieldPolicyID>" + mtoOldAppMatching?.PsrId + "</fieldPolicyID>");
+			builder.Append("<fieldPolicyUUID></fieldPolicyUUID>");
+		}
+
+		/// <summary>
+		/// Writes the form reference and, the first time a form is seen, the form with its field
+		/// definitions into the Forms section. Form fields are exported without values.
+		/// </summary>
+		private void ExportForm(Guid? formId, StringBuilder builder)
+		{
+			MtoOldAppMatching mtoOldAppMatching = null;
+			if (formId.HasValue)
+			{
+				mtoOldAppMatching = _formMatchings.FirstOrDefault((MtoOldAppMatching m) => m.DataId == formId);
+				if (mtoOldAppMatching == null)
+				{
+					MtoContainer container = Session.ContainerHandler.GetContainer(formId.Value);
+					if (container != null)
+					{
+						mtoOldAppMatching = Session.DataHandler.GetOldAppMatching(container.Id, MtoEntityObjectType.Form);
+						_formMatchings.Add(mtoOldAppMatching);
+						_builderForms.Append($"<Form uuid=\"\" psrID=\"{mtoOldAppMatching.PsrId}\" changeDate=\"{container.TimeStamp:ddMMyyyyHHmmss}\">");
+						_builderForms.Append("<formName>" + XmlEncode(container.DataName()) + "</formName>");
+						_builderForms.Append("<formContent></formContent>");
+						_builderForms.Append("<formDescription>" + XmlEncode(container.Description) + "</formDescription>");
+						_builderForms.Append("<Fields>");
+						foreach (MtoContainerItem item in container.Items)
+						{
+							ExportField(item, isPasswordField: false, _builderForms);
+						}
+
+						_builderForms.Append("</Fields>");
+						_builderForms.Append("</Form>");
+					}
+				}
+			}
+
+			builder.Append("<form_psrID>" + mtoOldAppMatching?.PsrId + "</form_psrID>");
+			builder.Append("<form_uuid></form_uuid>");
+		}
+
+		/// <summary>
+		/// Writes a Parent reference and, the first time a folder is seen, its Folder element
+		/// including its own parent chain. An unknown id writes nothing at all, not even the
+		/// reference.
+		/// </summary>
+		private void ExportOrganisationUnit(Guid organisationUnitId, StringBuilder builder)
+		{
+			MtoOldAppMatching mtoOldAppMatching = _ouMatchings.FirstOrDefault((MtoOldAppMatching m) => m.DataId == organisationUnitId);
+			if (mtoOldAppMatching == null)
+			{
+				// Built separately so that the parent folders, which are appended to the Folders
+				// section during the recursion below, come before this folder there.
+				StringBuilder stringBuilder = new StringBuilder();
+				OrganisationUnitNode organisationUnitNode = SingletonOrganisationUnitNodesList.GetInstance(SessionId).GetAllNodes().FirstOrDefault((OrganisationUnitNode n) => n.OrganisationUnit.Id == organisationUnitId);
+				if (organisationUnitNode == null)
+				{
+					return;
+				}
+
+				MtoOrganisationUnit organisationUnit = organisationUnitNode.OrganisationUnit;
+				mtoOldAppMatching = Session.DataHandler.GetOldAppMatching(organisationUnit.Id, organisationUnitNode.IsUser ? MtoEntityObjectType.User : MtoEntityObjectType.DataGroup);
+				// Registered before recursing, so the same folder is never written twice during
+				// one export.
+				_ouMatchings.Add(mtoOldAppMatching);
+				stringBuilder.Append($"<Folder uuid=\"\" psrID=\"{mtoOldAppMatching.PsrId}\" changeDate=\"{organisationUnit.TimeStamp:ddMMyyyyHHmmss}\">");
+				stringBuilder.Append("<dataName>" + AesEncryptString(organisationUnit.DataName()) + "</dataName>");
+				stringBuilder.Append("<dataDescription></dataDescription>");
+				stringBuilder.Append("<canDelete>0</canDelete>");
+				stringBuilder.Append("<canEdit>0</canEdit>");
+				stringBuilder.Append("<canMove>0</canMove>");
+				stringBuilder.Append($"<creationDate>{organisationUnit.TimeStamp:ddMMyyyyHHmmss}</creationDate>");
+				stringBuilder.Append($"<viewDate>{organisationUnit.TimeStamp:ddMMyyyyHHmmss}</viewDate>");
+				stringBuilder.Append($"<changeDate>{organisationUnit.TimeStamp:ddMMyyyyHHmmss}</changeDate>");
+				// Folders always use BaseFormular as their form; a null BaseFormular gives an
+				// empty form reference.
+				ExportForm(this.BaseFormular, stringBuilder);
+				if (organisationUnitNode.ParentOrganisationUnitId != Guid.Empty)
+				{
+					stringBuilder.Append("<Parents>");
+					ExportOrganisationUnit(organisationUnitNode.ParentOrganisationUnitId, stringBuilder);
+					stringBuilder.Append("</Parents>");
+				}
+
+				stringBuilder.Append("</Folder>");
+				_builderOrganisationUnits.Append(stringBuilder);
+			}
+
+			builder.Append("<Parent>");
+			builder.Append($"<psrID>{mtoOldAppMatching.PsrId}</psrID>");
+			builder.Append("<uuid></uuid>");
+			builder.Append("</Parent>");
+		}
+
+		/// <summary>
+		/// Exports one entry, but only when the user's rights include Export. The progress counter
+		/// advances even for skipped entries, so it counts entries visited, not entries written.
+		/// </summary>
+		private void ExportPassword(MtoContainer container, IProgressHandle handle)
+		{
+			CurrentTypeActual++;
+			MtoOldAppMatching oldAppMatching = Session.DataHandler.GetOldAppMatching(container.Id, MtoEntityObjectType.Container);
+			MobileAdditionalData mobileAdditionalData = null;
+			if (oldAppMatching.AdditionalData != null)
+			{
+				// Broken stored additional data is ignored; the entry is then exported without geo
+				// and element data.
+				try
+				{
+					mobileAdditionalData = JsonSerializer.DeserializeObject<MobileAdditionalData>(oldAppMatching.AdditionalData);
+				}
+				catch (Exception)
+				{
+				}
+			}
+
+			MobileAdditionalData mobileAdditionalData2 = mobileAdditionalData;
+			MtoDataRight legitimateDataRightCheckRoles = Session.RightHandler.GetLegitimateDataRightCheckRoles(container.Id, CurrentSession.User.Id, Rights.View);
+			if (legitimateDataRightCheckRoles == null || !legitimateDataRightCheckRoles.Rights.HasFlag(Rights.Export))
+			{
+				return;
+			}
+
+			// The device receives the delete, write and move rights as 0 or 1 flags.
+			int num = (legitimateDataRightCheckRoles.Rights.HasFlag(Rights.Delete) ? 1 : 0);
+			int num2 = (legitimateDataRightCheckRoles.Rights.HasFlag(Rights.Write) ? 1 : 0);
+			int num3 = (legitimateDataRightCheckRoles.Rights.HasFlag(Rights.Move) ? 1 : 0);
+			int num4 = (container.IsFavorite ? 1 : 0);
+			ObservableDictionary<Guid, TagBinding> tagsList = SingletonTagsList.GetInstance(SessionId).TagsList;
+			List<string> list = new List<string>();
+			foreach (MtoDataTag dataTag in container.DataTags)
+			{
+				// Tags missing from the tag list are left out silently. Names are joined with
+				// commas and then encrypted.
+				tagsList.TryGetValue(dataTag.TagId, out var value);
+				if (value != null)
+				{
+					list.Add(value.Tag.Name);
+				}
+			}
+
+			string arg = string.Join(",", list);
+			string arg2 = (oldAppMatching.AppUuid.HasValue ? oldAppMatching.AppUuid.ToString() : "");
+			_builderPasswords.Append($"<Password uuid=\"{arg2}\" psrID=\"{oldAppMatching.PsrId}\" changeDate=\"{container.TimeStamp:ddMMyyyyHHmmss}\">");
+			_builderPasswords.Append("<dataName>" + AesEncryptString(container.DataName()) + "</dataName>");
+			_builderPasswords.Append("<dataDescription></dataDescription>");
+			_builderPasswords.Append($"<canDelete>{num}</canDelete>");
+			_builderPasswords.Append($"<canEdit>{num2}</canEdit>");
+			_builderPasswords.Append($"<canMove>{num3}</canMove>");
+			_builderPasswords.Append($"<creationDate>{container.TimeStamp:ddMMyyyyHHmmss}</creationDate>");
+			_builderPasswords.Append($"<viewDate>{container.TimeStamp:ddMMyyyyHHmmss}</viewDate>");
+			_builderPasswords.Append($"<changeDate>{container.TimeStamp:ddMMyyyyHHmmss}</changeDate>");
+			_builderPasswords.Append("<comments></comments>");
+			_builderPasswords.Append("<geoFavLatitude>" + mobileAdditionalData2?.GeoFavLatitude + "</geoFavLatitude>");
+			_builderPasswords.Append("<geoFavLongitude>" + mobileAdditionalData2?.GeoFavLongitude + "</geoFavLongitude>");
+			_builderPasswords.Append($"<isFav>{num4}</isFav>");
+			_builderPasswords.Append("<passTags>" + AesEncryptString(arg) + "</passTags>");
+			// Form, folder and field export must happen here, because they fill the Policies,
+			// Forms and Folders sections that ExportV7Xml appends after the loop.
+			ExportForm(container.BaseContainerId, _builderPasswords);
+			_builderPasswords.Append("<Parents>");
+			foreach (MtoDataBinding dataBindingByData in Session.DataBindingHandler.GetDataBindingByData(container.Id))
+			{
+				// Only data group parents are exported as folders; other parent types are not sent
+				// to the device.
+				if (dataBindingByData.ParentDataType == MtoEntityObjectType.DataGroup)
+				{
+					ExportOrganisationUnit(dataBindingByData.ParentDataId, _builderPasswords);
+				}
+			}
+
+			_builderPasswords.Append("</Parents>");
+			_builderPasswords.Append("<Fields>");
+			foreach (MtoContainerItem item in container.Items)
+			{
+				ExportField(item, isPasswordField: true, _builderPasswords, mobileAdditionalData2);
+			}
+
+			_builderPasswords.Append("</Fields>");
+			_builderPasswords.Append("</Password>");
+		}
+
+		/// <summary>
+		/// Merges one device entry. Unknown psrIDs create a new entry. Known ones are overwritten
+		/// only when the device change date is not older than the stored timestamp. In both cases
+		/// the device uuids are recorded.
+		/// </summary>
+		private void SyncPassword(XmlNode passwordNode)
+		{
+			int intValue = GetIntValue(passwordNode.Attributes?["psrID"]?.InnerText);
+			Guid guidValue = GetGuidValue(passwordNode.Attributes?["uuid"]?.InnerText);
+			DateTime? dateTimeFromV7Format = GetDateTimeFromV7Format(passwordNode.Attributes?["changeDate"]?.InnerText);
+			XmlNode xmlNode = passwordNode.SelectSingleNode("Parents")?.SelectSingleNode("Parent");
+			bool boolValue = GetBoolValue(passwordNode.SelectSingleNode("isFav")?.InnerText);
+			// Without a parent, or with an unknown parent folder, the entry goes to the user's own
+			// area.
+			Guid dataId = CurrentSession.User.Id;
+			if (xmlNode != null)
+			{
+				int intValue2 = GetIntValue(xmlNode.SelectSingleNode("psrID")?.InnerText);
+				MtoOldAppMatching oldAppMatchingFromPsrId = Session.DataHandler.GetOldAppMatchingFromPsrId(intValue2, MtoEntityObjectType.DataGroup);
+				if (oldAppMatchingFromPsrId != null)
+				{
+					dataId = oldAppMatchingFromPsrId.DataId;
+				}
+			}
+
+			XmlNodeList xmlNodeList = passwordNode.SelectSingleNode("Fields")?.SelectNodes("Field");
+			if (xmlNodeList == null)
+			{
+				return;
+			}
+
+			int intValue3 = GetIntValue(passwordNode.SelectSingleNode("form_psrID")?.InnerText);
+			MtoOldAppMatching oldAppMatchingFromPsrId2 = Session.DataHandler.GetOldAppMatchingFromPsrId(intValue3, MtoEntityObjectType.Form);
+			// An unknown form falls back to BaseFormular. When neither exists, the entry is
+			// skipped.
+			Guid? formId = ((oldAppMatchingFromPsrId2 != null) ? new Guid?(oldAppMatchingFromPsrId2.DataId) : BaseFormular);
+			if (!formId.HasValue)
+			{
+				return;
+			}
+
+			MobileAdditionalData mobileAdditionalData = new MobileAdditionalData
+			{
+				GeoFavLatitude = passwordNode.SelectSingleNode("geoFavLatitude")?.InnerText,
+				GeoFavLongitude = passwordNode.SelectSingleNode("geoFavLongitude")?.InnerText
+			};
+			MtoOldAppMatching mtoOldAppMatching = Session.DataHandler.GetOldAppMatchingFromPsrId(intValue, MtoEntityObjectType.Container);
+			if (mtoOldAppMatching == null)
+			{
+				ContainerBinding containerBinding = Session.PasswordHandler.InitializeNewPassword(formId.Value, showOnlySearchFields: false);
+				if (containerBinding == null)
+				{
+					return;
+				}
+
+				foreach (XmlNode item in xmlNodeList)
+				{
+					SyncPasswordFieldUuid(item, containerBinding);
+					SyncPasswordField(item, containerBinding, ref mobileAdditionalData);
+				}
+
+				Guid defaultOrganisationUnitTemplateGroupId = Session.TemplateHandler.GetDefaultOrganisationUnitTemplateGroupId(dataId);
+				List<DataRightTemplateBinding> dataRightTemplates = Session.TemplateHandler.GetHierarchyDataRightTemplate(dataId, MtoEntityObjectType.DataGroup, formId.Value, defaultOrganisationUnitTemplateGroupId).Select((MtoDataRightTemplate d) => new DataRightTemplateBinding(d)).ToList();
+				string sLastError = string.Empty;
+				try
+				{
+					// New entries are saved with force and with the data right templates of the
+					// target folder, so they get the same rights as entries created on the
+					// desktop.
+					ContainerBinding containerBinding2 = Session.PasswordHandler.SavePassword(containerBinding, ref sLastError, ref sLastError, force: true, dataId, formId.Value, dataRightTemplates, defaultOrganisationUnitTemplateGroupId, delegate(Exception ex)
+					{
+						ProgressTask?.AddError(ExceptionHelper.GetExceptionText(ex), containerBinding.Container.DataName(), Guid.Empty);
+					});
+					if (containerBinding2 != null)
+					{
+						mtoOldAppMatching = Session.DataHandler.GetOldAppMatching(containerBinding2.Container.Id, MtoEntityObjectType.Container);
+						if (boolValue)
+						{
+							Session.TagHandler.AddDataFavorite(containerBinding2.Container.Id);
+						}
+					}
+				}
+				catch (Exception obj)
+				{
+					ProgressTask?.AddError(ExceptionHelper.GetExceptionText(obj), containerBinding.Container.DataName(), Guid.Empty);
+				}
+
+				if (!string.IsNullOrWhiteSpace(sLastError))
+				{
+					ProgressTask?.AddError(sLastError, containerBinding.Container.DataName(), Guid.Empty);
+				}
+			}
+			else
+			{
+				MtoContainer container = Session.ContainerHandler.GetContainer(mtoOldAppMatching.DataId);
+				if (container == null)
+				{
+					return;
+				}
+
+				ContainerBinding containerBinding = new ContainerBinding(base.SessionId, container);
+				// If the device date is null, this lifted comparison is false, so the device
+				// values win. For example, a stored timestamp of 10:00 and a device date of 09:00
+				// keep the stored values, and only the uuids are recorded.
+				if (container.TimeStamp > dateTimeFromV7Format)
+				{
+					if (!mtoOldAppMatching.AppUuid.HasValue && guidValue != Guid.Empty)
+					{
+						Session.DataHandler.UpdateOldAppMatchingUuid(mtoOldAppMatching.Id, guidValue);
+					}
+
+					foreach (XmlNode item2 in xmlNodeList)
+					{
+						SyncPasswordFieldUuid(item2, containerBinding);
+					}
+
+					return;
+				}
+
+				foreach (XmlNode item3 in xmlNodeList)
+				{
+					SyncPasswordFieldUuid(item3, containerBinding);
+					SyncPasswordField(item3, containerBinding, ref mobileAdditionalData);
+				}
+
+				string sLastError2 = string.Empty;
+				try
+				{
+					Session.PasswordHandler.SavePassword(containerBinding, ref sLastError2, ref sLastError2, force: false, dataId, formId.Value, null, null, delegate(Exception ex)
+					{
+						ProgressTask?.AddError(ExceptionHelper.GetExceptionText(ex), containerBinding.Container.DataName(), Guid.Empty);
+					});
+				}
+				catch (Exception obj2)
+				{
+					ProgressTask?.AddError(ExceptionHelper.GetExceptionText(obj2), containerBinding.Container.DataName(), Guid.Empty);
+				}
+
+				// The favourite flag is taken from the device in both directions, and it is set
+				// even when saving failed.
+				if (boolValue)
+				{
+					Session.TagHandler.AddDataFavorite(containerBinding.Container.Id);
+				}
+				else
+				{
+					Session.TagHandler.RemoveDataFavorite(containerBinding.Container.Id);
+				}
+
+				if (!string.IsNullOrWhiteSpace(sLastError2))
+				{
+					ProgressTask?.AddError(sLastError2, containerBinding.Container.DataName(), Guid.Empty);
+				}
+			}
+
+			// Records the device uuid only once, so a uuid already stored is never replaced.
+			if (mtoOldAppMatching != null)
+			{
+				if (!mtoOldAppMatching.AppUuid.HasValue && guidValue != Guid.Empty)
+				{
+					Session.DataHandler.UpdateOldAppMatchingUuid(mtoOldAppMatching.Id, guidValue);
+				}
+
+				Session.DataHandler.UpdateOldAppMatchingAdditionalData(mtoOldAppMatching.Id, JsonSerializer.SerializeObject(mobileAdditionalData));
+			}
+		}
+
+		/// <summary>
+		/// Links a device field uuid to a stored field matched by type and label. It runs even when
+		/// the field values are not taken over, so later exports can send the same uuid back.
+		/// </summary>
+		private void SyncPasswordFieldUuid(XmlNode fieldNode, ContainerBinding containerBinding)
+		{
+			Guid guidValue = GetGuidValue(fieldNode.Attributes?["uuid"]?.InnerText);
+			string oldName = fieldNode.Attributes?["name"]?.InnerText;
+			string fieldLable = fieldNode.SelectSingleNode("fieldLabel")?.InnerText;
+			string oldType = fieldNode.SelectSingleNode("fieldType")?.InnerText;
+			bool isEmail = GetBoolValue(fieldNode.SelectSingleNode("fieldIsEmail")?.InnerText);
+			bool isTelfon = GetBoolValue(fieldNode.SelectSingleNode("fieldIsTelefon")?.InnerText);
+			bool isUrl = GetBoolValue(fieldNode.SelectSingleNode("fieldIsURL")?.InnerText);
+			MtoContainerItemType fieldType = GetV8FieldType(oldType, oldName, isUrl, isEmail, isTelfon);
+			// The credit card fallback matches by label alone, because type 6 maps to CreditCard
+			// only, while the stored field may be a PrivateCreditCard.
+			ContainerItemBinding containerItemBinding = containerBinding.ContainerItems.FirstOrDefault((ContainerItemBinding f) => f.ContainerItem.ContainerItemType == fieldType && f.ContainerItem.Name == fieldLable);
+			if (containerItemBinding == null && oldType == "6")
+			{
+				containerItemBinding = containerBinding.ContainerItems.FirstOrDefault((ContainerItemBinding f) => f.ContainerItem.Name == fieldLable);
+			}
+
+			if (containerItemBinding != null)
+			{
+				MtoOldAppMatching oldAppMatching = Session.DataHandler.GetOldAppMatching(containerItemBinding.ContainerItem.Id, MtoEntityObjectType.Field);
+				if (oldAppMatching != null && !oldAppMatching.AppUuid.HasValue && guidValue != Guid.Empty)
+				{
+					Session.DataHandler.UpdateOldAppMatchingUuid(oldAppMatching.Id, guidValue);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Copies one device field into the entry, also storing the device's element id and name in
+		/// additionalData under the field label.
+		/// </summary>
+		private void SyncPasswordField(XmlNode fieldNode, ContainerBinding containerBinding, ref MobileAdditionalData additionalData)
+		{
+			DateTime? changeDate = GetDateTimeFromV7Format(fieldNode.Attributes?["changeDate"]?.InnerText);
+			GetGuidValue(fieldNode.Attributes?["uuid"]?.InnerText);
+			string oldName = fieldNode.Attributes?["name"]?.InnerText;
+			string fieldLable = fieldNode.SelectSingleNode("fieldLabel")?.InnerText;
+			string oldType = fieldNode.SelectSingleNode("fieldType")?.InnerText;
+			bool isEmail = GetBoolValue(fieldNode.SelectSingleNode("fieldIsEmail")?.InnerText);
+			bool isTelfon = GetBoolValue(fieldNode.SelectSingleNode("fieldIsTelefon")?.InnerText);
+			bool isUrl = GetBoolValue(fieldNode.SelectSingleNode("fieldIsURL")?.InnerText);
+			MobileAdditionalDataField mobileAdditionalDataField = additionalData.FieldDatas.FirstOrDefault((MobileAdditionalDataField f) => f.FieldName == fieldLable);
+			if (mobileAdditionalDataField == null)
+			{
+				mobileAdditionalDataField = new MobileAdditionalDataField
+				{
+					FieldName = fieldLable
+				};
+				additionalData.FieldDatas.Add(mobileAdditionalDataField);
+			}
+
+			mobileAdditionalDataField.ElementId = fieldNode.SelectSingleNode("elementID")?.InnerText;
+			mobileAdditionalDataField.ElementName = fieldNode.SelectSingleNode("elementName")?.InnerText;
+			MtoContainerItemType fieldType = GetV8FieldType(oldType, oldName, isUrl, isEmail, isTelfon);
+			// Only fields that are new (empty id) or older than the device change date are
+			// overwritten. A null changeDate makes the comparison false, so only new fields match
+			// then.
+			ContainerItemBinding containerItemBinding = containerBinding.ContainerItems.FirstOrDefault((ContainerItemBinding f) => (f.ContainerItem.Id == Guid.Empty || f.ContainerItem.TimeStamp < changeDate) && f.ContainerItem.ContainerItemType == fieldType && f.ContainerItem.Name == fieldLable);
+			if (containerItemBinding == null && oldType == "6")
+			{
+				containerItemBinding = containerBinding.ContainerItems.FirstOrDefault((ContainerItemBinding f) => (f.ContainerItem.Id == Guid.Empty || f.ContainerItem.TimeStamp < changeDate) && f.ContainerItem.Name == fieldLable);
+			}
+
+			// A field is created only when no field carries this label at all. A field with the
+			// same label but a newer timestamp or another type is left unchanged.
+			if (containerItemBinding == null && containerBinding.ContainerItems.All((ContainerItemBinding f) => f.ContainerItem.Name != fieldLable))
+			{
+				MtoContainerItem mtoContainerItem = Session.ContainerHandler.InitContainerItem(fieldType);
+				mtoContainerItem.Name = fieldLable;
+				containerItemBinding = new ContainerItemBinding(SessionId, mtoContainerItem);
+				containerBinding.ContainerItems.Add(containerItemBinding);
+			}
+
+			if (containerItemBinding != null)
+			{
+				string cipherText = fieldNode.SelectSingleNode("value")?.InnerText;
+				string value = AesDecryptString(cipherText);
+				switch (containerItemBinding.ContainerItem.ContainerItemType)
+				{
+				case MtoContainerItemType.String:
+				case MtoContainerItemType.Url:
+				case MtoContainerItemType.Email:
+				case MtoContainerItemType.Phone:
+				case MtoContainerItemType.OTP:
+				case MtoContainerItemType.CreditCard:
+				case MtoContainerItemType.UserName:
+				case MtoContainerItemType.IpAddress:
+				case MtoContainerItemType.Host:
+					containerItemBinding.Value = value;
+					break;
+				case MtoContainerItemType.Password:
+				case MtoContainerItemType.PrivateCreditCard:
+					containerItemBinding.PasswordValue = value;
+					break;
+				case MtoContainerItemType.List:
+				{
+					int intValue = GetIntValue(value);
+					// Indexes outside the list leave the current value unchanged.
+					if (intValue >= 0 && containerItemBinding.ListItems.Count > intValue)
+					{
+						containerItemBinding.Value = containerItemBinding.ListItems[intValue];
+					}
+
+					break;
+				}
+				case MtoContainerItemType.Date:
+					containerItemBinding.ValueDate = GetDateTimeFromV7Format(value);
+					break;
+				case MtoContainerItemType.Bool:
+					containerItemBinding.ValueBool = GetBoolValue(value);
+					break;
+				case MtoContainerItemType.Numeric:
+					containerItemBinding.ValueInt = GetIntValue(value);
+					break;
+				case MtoContainerItemType.BankAccount:
+					containerItemBinding.ValueDecimal = GetDecimalValue(value);
+					break;
+				default:
+					containerItemBinding.Value = value;
+					break;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Decrypts the device block. The presence of the system element is used to verify the
+		/// password, since a wrong password gives text without it.
+		/// </summary>
+		public MobileDeviceInformation ParseDeviceInformation(string deviceXml)
+		{
+			if (string.IsNullOrWhiteSpace(deviceXml))
+			{
+				throw new ArgumentNullException("deviceXml", "deviceXml must not be null or empty!");
+			}
+
+			deviceXml = deviceXml.Replace("<device>", "").Replace("</device>", "");
+			string text = AesDecryptString(deviceXml);
+			if (!text.Contains("<system>"))
+			{
+				throw new MtoException("Wrong mobile database password", MtoExceptionCode.MobileWrongDatabasePassword);
+			}
+
+			MobileDeviceInformation mobileDeviceInformation = new MobileDeviceInformation
+			{
+				Id = new Regex("<id>(.*)</id>").Match(text).Groups[1].ToString(),
+				Name = new Regex("<name>(.*)</name>").Match(text).Groups[1].ToString(),
+				Model = new Regex("<model>(.*)</model>").Match(text).Groups[1].ToString(),
+				System = new Regex("<system>(.*)</system>").Match(text).Groups[1].ToString(),
+				Version = new Regex("<version>(.*)</version>").Match(text).Groups[1].ToString(),
+				RepSyncUuid = new Regex("<repSyncUUID>(.*)</repSyncUUID>").Match(text).Groups[1].ToString()
+			};
+			// Any value containing NULL, in any letter case, is treated as no sync uuid.
+			if (mobileDeviceInformation.RepSyncUuid.ToUpper().Contains("NULL"))
+			{
+				mobileDeviceInformation.RepSyncUuid = "";
+			}
+
+			return mobileDeviceInformation;
+		}
+
+		/// <summary>
+		/// The repository name must be set before this call, as the hash is derived from it.
+		/// </summary>
+		public void SetPassword(string newPassword)
+		{
+			_syncPassword = newPassword;
+			_repositoryHash = AesEncryptString(_repositoryName);
+		}
+
+		public AppSyncMode AppSyncMode { get; set; }
+
+		public bool BackupInit { get; set; }
+
+		public bool SyncRunning { get; set; }
+
+		public ProgressTask ProgressTask { get; set; }
+
+		public ContainerListFilter ExportFilter { get; set; }
+
+		/// <summary>
+		/// Import runs before export, so the file returned to the device already contains the
+		/// merged changes.
+		/// </summary>
+		public Task RunMobileSync(string mobileXml)
+		{
+			return Task.Run(delegate
+			{
+				SyncV7Xml(mobileXml);
+				ExportV7Xml();
+			});
+		}
+
+		public event EventHandler<string> OnSyncFinished;
+
+		public MtoEntityObjectType CurrentDataType { get; set; }
+
+		public int CurrentTypeMax { get; set; }
+
+		public int CurrentTypeActual { get; set; }
+
+		public Guid? BaseFormular { get; set; }
+
+		public void ExportV7Xml()
+		{
+			ProgressTask?.SetProgressInfo(OldMobileSyncWizardViewResource.SyncStepExportData, showProgress: true);
+			// The header declares ISO-8859-1; StartFileSync writes the text with
+			// File.WriteAllText's default encoding.
+			_builder.Append("<?xml version=\"1.0\" encoding=\"ISO-8859-1\"?>");
+			_builder.Append("<xmlBackup version=\"12\" os=\"win\">");
+			FilterOperationHandler filterOperationHandler = new FilterOperationHandler(base.SessionId);
+			ExportRepository();
+			CurrentDataType = MtoEntityObjectType.Container;
+			ContainerListFilter exportFilter = ExportFilter ?? new ContainerListFilter
+			{
+				SaveFilter = false
+			};
+			// Additional filter groups are added to a caller-supplied ExportFilter itself, so
+			// repeated exports add them again.
+			ListFilterGroupSeal item = new ListFilterGroupSeal
+			{
+				SealFilters = new List<ListFilterObjectSeal>
+				{
+					new ListFilterObjectSeal
+					{
+						FilterActive = null,
+						FilterType = ListFilterObjectSealType.Deactivated
+					}
+				}
+			};
+			exportFilter.FilterGroups.Add(item);
+			ListFilterGroupHasLock item2 = new ListFilterGroupHasLock
+			{
+				HasLockList = new List<ListFilterObjectHasLock>
+				{
+					new ListFilterObjectHasLock
+					{
+						FilterActive = null,
+						HasLock = true
+					}
+				}
+			};
+			exportFilter.FilterGroups.Add(item2);
+			filterOperationHandler.SetFilter(exportFilter, MtoEntityObjectType.Container);
+			List<MtoContainer> list = filterOperationHandler.GetItemsFromFilter() as List<MtoContainer>;
+			CurrentTypeMax = list?.Count ?? 0;
+			CurrentTypeActual = 0;
+			ProgressTask?.Foreach(list, ExportPassword, new ProgressLoopBehaviour<MtoContainer>
+			{
+				DataProgressInfoSelector = (MtoContainer x) => string.Format(OldMobileSyncWizardViewResource.SubStepExportPassword, x.DataName()),
+				HandleLoopException = false
+			});
+			// These sections are filled as a side effect of ExportPassword, so they must be
+			// appended only after the loop.
+			_builder.Append("<Policies>");
+			_builder.Append(_builderPolicies);
+			_builder.Append("</Policies>");
+			_builder.Append("<Forms>");
+			_builder.Append(_builderForms);
+			_builder.Append("</Forms>");
+			_builder.Append("<Folders>");
+			_builder.Append(_builderOrganisationUnits);
+			_builder.Append("</Folders>");
+			_builder.Append("<Passwords>");
+			_builder.Append(_builderPasswords);
+			_builder.Append("</Passwords>");
+			// A fixed marker is written instead of a checksum.
+			_builder.Append("<FileCRC>!ignore!</FileCRC>");
+			_builder.Append("</xmlBackup>");
+			// In file sync the caller raises OnSyncFinished itself, so the event is not raised
+			// twice here.
+			if (!_isFileSync)
+			{
+				this.OnSyncFinished?.Invoke(this, _builder.ToString());
+			}
+		}
+
+		public void SyncV7Xml(string xml)
+		{
+			ProgressTask?.SetProgressInfo(OldMobileSyncWizardViewResource.SyncStepSyncData, showProgress: false);
+			XmlDocument xmlDocument = new XmlDocument();
+			xmlDocument.LoadXml(xml);
+			XmlElement xmlElement = xmlDocument.DocumentElement?["Repository"];
+			_repositoryName = xmlElement.SelectSingleNode("repName").InnerText;
+			_repositoryHash = xmlElement.SelectSingleNode("repHash").InnerText;
+			XmlElement xmlElement2 = xmlDocument.DocumentElement?["Passwords"];
+			if (xmlElement2 == null)
+			{
+				return;
+			}
+
+			foreach (XmlNode childNode in xmlElement2.ChildNodes)
+			{
+				SyncPassword(childNode);
+			}
+		}
+
+		/// <summary>
+		/// Sets up the file handler, then imports the existing file if one is present and writes
+		/// the export back to it. Without syncWithExisting, a new file is named from the database
+		/// name and a hash of the salted password, and only an export is done.
+		/// </summary>
+		public void StartFileSync(bool syncWithExisting, string path, string mobileDatabaseName)
+		{
+			_isFileSync = true;
+			_repositoryName = mobileDatabaseName;
+			// Recomputes the repository hash for the new repository name with the password that is
+			// already set.
+			SetPassword(_syncPassword);
+			if (!syncWithExisting)
+			{
+				string hash = MtoStringFunc.GetMd5Hash(__mobile_salt + _syncPassword);
+				string filePath = Path.Combine(path, "sync_" + mobileDatabaseName + "_" + hash + ".psmobile");
+				Session.OptionHandler.UpdateOption(typeof(MtoOptionString), "LastMobileSyncFileName", "OptionCategoryMobileSync", MtoOptionGroup.Private, filePath, Session.CurrentUserId);
+				this.OnSyncFinished += delegate(object sender, string xmlData)
+				{
+					if (!string.IsNullOrWhiteSpace(xmlData))
+					{
+						ProgressTask?.SetProgressInfo(OldMobileSyncWizardViewResource.FileSyncStepWriteFile, showProgress: true);
+						File.WriteAllText(filePath, xmlData);
+					}
+				};
+				ExportV7Xml();
+				this.OnSyncFinished?.Invoke(this, _builder.ToString());
+				return;
+			}
+
+			this.OnSyncFinished += delegate(object sender, string xmlData)
+			{
+				if (!string.IsNullOrWhiteSpace(xmlData))
+				{
+					ProgressTask?.SetProgressInfo(OldMobileSyncWizardViewResource.FileSyncStepWriteFile, showProgress: true);
+					if (File.Exists(path))
+					{
+						File.Delete(path);
+					}
+
+					File.WriteAllText(path, xmlData);
+				}
+			};
+			Session.OptionHandler.UpdateOption(typeof(MtoOptionString), "LastMobileSyncFileName", "OptionCategoryMobileSync", MtoOptionGroup.Private, path, Session.CurrentUserId);
+			if (File.Exists(path))
+			{
+				ProgressTask?.SetProgressInfo(OldMobileSyncWizardViewResource.FileSyncStepReadData, showProgress: true);
+				StringBuilder stringBuilder = new StringBuilder();
+				char[] array = new char[1024];
+				int num = 1024;
+				using (StreamReader streamReader = new StreamReader(path))
+				{
+					_ = streamReader.BaseStream.Length;
+					// Read returns 0 at the end of the stream, which ends the loop after appending
+					// nothing.
+					while (num > 0)
+					{
+						num = streamReader.Read(array, 0, 1024);
+						stringBuilder.Append(array, 0, num);
+					}
+				}
+
+				ProgressTask?.ProgressStep();
+				SyncV7Xml(stringBuilder.ToString());
+			}
+			else
+			{
+				// Two steps keep the progress total the same as on the read path, which advances
+				// once here and once inside the sync.
+				ProgressTask?.ProgressStep();
+				ProgressTask?.ProgressStep();
+			}
+
+			ExportV7Xml();
+			this.OnSyncFinished?.Invoke(this, _builder.ToString());
+		}
+	}
+}

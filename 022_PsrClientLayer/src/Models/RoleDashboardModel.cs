@@ -1,0 +1,38 @@
+using DevExpress.Mvvm;
+using PsrClientLayer.Handler;
+using PsrClientLib;
+using AlleLio.Language;
+using AlleLio.Wpf.ItemNode;
+
+namespace PsrClientLayer.Models
+{
+    public class RoleDashboardModel
+    {
+        #region Init
+        public RoleDashboardModel()
+        {
+            Initialize();
+        }
+
+        #region Init
+        public void Initialize()
+        {
+        }
+        #endregion
+        #endregion
+        public void Refresh()
+        {
+        }
+
+        /// <summary>
+        /// Static, so the tab title can be built from the session id alone, with no model instance.
+        /// </summary>
+        public static string GetDisplayName(SessionId sessionId)
+        {
+            ClientHandle clientHandle = HandlerManager.GetSession(sessionId);
+            // The roles module name appears only when this session's options ask for it.
+            if (clientHandle.OptionHandler.ShowModuleNameInDashboardTab) return RoleDashboardViewResource.DashboardRoles;
+            else return RoleDashboardViewResource.Dashboard;
+        }
+    }
+}

@@ -1,0 +1,67 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace PsrClientLayer.Singletons
+{
+  /// <summary>
+  /// App-wide store of lazily loaded data, one slot per LazyLoadedObject value; each slot is loaded
+  /// once and kept for the lifetime of the process.
+  /// </summary>
+  public class SingletonGlobalData
+  {
+    private static readonly object _instanceLock = new object();
+    private static SingletonGlobalData _instance = null;
+    private readonly LazyLoadedObject[] _lazyLoadedObjectLocks;
+    private readonly Dictionary<LazyLoadedObject, object> _lazyLoadingObjects;
+
+    public static SingletonGlobalData Instance
+    {
+      get
+      {
+        if (_instance == null)
+        {
+          lock (_instanceLock)
+          {
+            if (_instance == null)
+            {
+              _instance = new SingletonGlobalData();
+            }
+          }
+        }
+        return _instance;
+      }
+    }
+
+    private SingletonGlobalData()
+    {
+      _lazyLoadingObjects = new Dictionary<LazyLoadedObject, object>();
+      _lazyLoadedObjectLocks = Enum.GetValues(typeof(LazyLoadedObject)).Cast<LazyLoadedObject>().ToArray();
+    }
+
+    public T Get<T>(LazyLoadedObject key, Func<T> reloadFunc)
+    {
+      if (_lazyLoadingObjects.ContainsKey(key))
+      {
+        // The cast throws if the same key is read with a type other than the one its loader
+        // returned.
+        return (T)_lazyLoadingObjects[key];
+      }
+
+      // Where builds a new enumerable on every call, so each caller locks a different object and
+      // two threads can both run reloadFunc for the same key.
+      lock (_lazyLoadedObjectLocks.Where(x => x == key))
+      {
+        if (_lazyLoadingObjects.ContainsKey(key))
+        {
+          return (T)_lazyLoadingObjects[key];
+        }
+
+        // A null result is stored too, so reloadFunc is not called again for that key.
+        var data = reloadFunc.Invoke();
+        _lazyLoadingObjects[key] = data;
+        return data;
+      }
+    }
+  }
+}

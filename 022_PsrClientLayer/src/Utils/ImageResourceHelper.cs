@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Media;
+
+namespace PsrClientLayer.Utils
+{
+    public static class ImageResourceHelper
+    {
+        /// <summary>
+        /// Locker guards this cache.
+        /// </summary>
+        private static readonly Dictionary<string, ImageSource> ImageSourceCache = new Dictionary<string, ImageSource>();
+        private static readonly object Locker = new object();
+        /// <summary>
+        /// Returns null for blank names. After the first call for a name, the cached entry for that
+        /// name is returned even when FindResource yields another value.
+        /// </summary>
+        public static ImageSource GetImageSource(string imageName)
+        {
+            if (string.IsNullOrWhiteSpace(imageName))
+            {
+                return null;
+            }
+
+            var imageSource = Application.Current?.FindResource(imageName) as ImageSource;
+
+            lock (Locker)
+            {
+                if (ImageSourceCache.ContainsKey(imageName))
+                {
+                    return ImageSourceCache[imageName];
+                }
+
+                ImageSourceCache.Add(imageName, imageSource);
+            }
+
+            return imageSource;
+        }
+    }
+}

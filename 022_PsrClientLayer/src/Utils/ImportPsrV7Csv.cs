@@ -1,0 +1,20 @@
+using System.CodeDom;
+using System.Security.Policy;
+using TorsaRo;
+using JalrotorExceptionLib;
+using JalrotorLogingAndTracingLib;
+using PsrClientLibModelStandard;
+using QuaveVia;
+using QuaveVia.FolderStructureBase;
+
+
+namespace PsrClientLayer.Utils
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    public class ImportPsrV7Csv 
+    {
+     
+    }
+}

@@ -1,0 +1,186 @@
+using PsrClientLayer.Enums;
+using PsrClientLayer.Handler;
+using QuaveVia.PsrService;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace PsrClientLayer.Utils
+{
+    public static class RightHelper
+    {
+        public static JalrotorDataRight GetLegitimateDataRight(SessionId sessionId, Guid dataId, Guid legitimateId, Rights rights)
+        {
+            // A missing session gives null here rather than an exception; the same holds for the
+            // wrappers below.
+            return HandlerManager.GetSession(sessionId)?.RightHandler.GetLegitimateDataRight(dataId, legitimateId, rights);
+        }
+
+        public static IEnumerable<JalrotorDataRight> GetLegitimateDataRights(SessionId sessionId, Guid dataId, bool showDeleted = false)
+        {
+            return HandlerManager.GetSession(sessionId)?.RightHandler.GetLegitimateDataRights(dataId, showDeleted);
+        }
+
+        public static IEnumerable<JalrotorDataRight> GetLegitimateDataRightsWithoutDeleted(SessionId sessionId, Guid dataId)
+        {
+            return HandlerManager.GetSession(sessionId)?.RightHandler.GetLegitimateDataRightsWithoutDeleted(dataId);
+        }
+
+        public static void UpdateLegitimateDataRightKey(SessionId sessionId, Guid dataId, Guid legitimateId, byte[] rightKey)
+        {
+            HandlerManager.GetSession(sessionId)?.RightHandler.UpdateLegitimateDataRightKey(dataId, legitimateId, rightKey);
+        }
+
+        public static void AddLegitimateDataRight(SessionId sessionId, Guid dataId, Guid legitimateId, Rights rights)
+        {
+            HandlerManager.GetSession(sessionId)?.RightHandler.AddLegitimateDataRight(dataId, legitimateId, rights);
+        }
+
+        public static void RemoveCurrentOrganisationUnitFromRights(SessionId sessionId, Guid dataId)
+        {
+            HandlerManager.GetSession(sessionId)?.RightHandler.RemoveCurrentOrganisationUnitFromRights(dataId);
+        }
+
+        /// <summary>
+        /// Apply rights for multiple objects.
+        /// 
+        /// If mode is <see cref="ChangeRightsMode.DontOverwriteRights"/>, the rights for an object will automatically get added.
+        /// </summary>
+        /// <param name="sessionId">session identity</param>
+        /// <param name="dataList">multiple objects</param>
+        /// <param name="newRights">rights to apply</param>
+        /// <param name="mode">how the rights should get handeled.</param>
+        public static void ApplyRightsForObjects<T>(SessionId sessionId, IEnumerable<T> dataList, List<JalrotorDataRight> newRights, ChangeRightsMode mode) where T : JalrotorData
+        {
+            // In None mode, nothing is changed, not even the incoming rights.
+            if (mode == ChangeRightsMode.None)
+                return;
+
+            foreach (T data in dataList)
+                ApplyRightsForObject(sessionId, data, newRights, mode);
+        }
+
+        /// <summary>
+        /// Apply rights for a specific object.
+        /// 
+        /// If mode is <see cref="ChangeRightsMode.DontOverwriteRights"/>, the rights for an object will automatically get added.
+        /// </summary>
+        /// <param name="sessionId">session identity</param>
+        /// <param name="data">the object</param>
+        /// <param name="newRights">rights to apply</param>
+        /// <param name="mode">how the rights should get handeled.</param>
+        /// <param name="ignoreServerKeys">whether rights of server keys are skipped</param>
+        public static void ApplyRightsForObject(SessionId sessionId, JalrotorData data, List<JalrotorDataRight> newRights, ChangeRightsMode mode, bool ignoreServerKeys = true)
+        {
+            List<JalrotorDataRight> parameterRights = new List<JalrotorDataRight>(); ;
+            bool isOrganisationUnitGroup = data is JalrotorOrganisationUnitGroup;
+
+            if (newRights != null)
+            {
+                foreach(var rights in newRights)
+                {
+                    // Server-key rights are dropped unless ignoreServerKeys is false.
+                    if (!ignoreServerKeys || rights.Legitimate is JalrotorServerKey == false)
+                    {
+                        // OwnerRight is cleared from every right except on organisation unit
+                        // groups. This changes the caller's right objects in place.
+                        if (!isOrganisationUnitGroup)
+                            rights.Rights &= ~Rights.OwnerRight;
+                        parameterRights.Add(rights);
+                    }
+                }
+            }
+
+            // Only the overwrite mode passes true here, so the other modes merge the new rights
+            // with the stored ones.
+            using (GenericRightHandler rightHandler = new GenericRightHandler(sessionId, data, true, mode == ChangeRightsMode.OverwriteRights))
+            {
+                //Data rights will get added and changed, removed are not needed
+                rightHandler.ChangesFromDataRight(mode == ChangeRightsMode.OverwriteRights ? parameterRights : MatchRights(sessionId, data, parameterRights));
+
+                //do the update
+                rightHandler.SaveRights();
+            }
+        }
+
+        /// <summary>
+        /// Takes legitimates from the object, that are missing in parameter rights.
+        /// Matches missing rights from parameter rights.
+        /// </summary>
+        private static List<JalrotorDataRight> MatchRights(SessionId sessionId, JalrotorData data, List<JalrotorDataRight> newRights)
+        {
+            List<JalrotorDataRight> rights = new List<JalrotorDataRight>();
+
+            // Includes deleted rights only if the default of GetLegitimateDataRights does.
+            List<JalrotorDataRight> oldRights = HandlerManager.GetSession(sessionId)?.RightHandler
+                                            .GetLegitimateDataRights(data.Id)
+                                            .ToList();
+
+            foreach (JalrotorDataRight newRight in newRights)
+            {
+                // Matching uses the legitimate id, so each new right is compared with at most one
+                // stored right.
+                JalrotorDataRight oldRight = oldRights.FirstOrDefault(r => r.LegitimateId == newRight.LegitimateId);
+
+                if (oldRight != null)
+                {
+                    if (oldRight.Rights != newRight.Rights)
+                    {
+                        // Merging only ever adds flags: a flag held in the stored right is kept,
+                        // so Read stored plus Write new gives Read|Write.
+                        if (!newRight.Rights.HasFlag(Rights.Read) && oldRight.Rights.HasFlag(Rights.Read))
+                        {
+                            newRight.Rights |= Rights.Read;
+                        }
+
+                        if (!newRight.Rights.HasFlag(Rights.Write) && oldRight.Rights.HasFlag(Rights.Write))
+                        {
+                            newRight.Rights |= Rights.Write;
+                        }
+
+                        if (!newRight.Rights.HasFlag(Rights.Delete) && oldRight.Rights.HasFlag(Rights.Delete))
+                        {
+                            newRight.Rights |= Rights.Delete;
+                        }
+
+                        if (!newRight.Rights.HasFlag(Rights.Permission) && oldRight.Rights.HasFlag(Rights.Permission))
+                        {
+                            newRight.Rights |= Rights.Permission;
+                        }
+
+                        if (!newRight.Rights.HasFlag(Rights.Export) && oldRight.Rights.HasFlag(Rights.Export))
+                        {
+                            newRight.Rights |= Rights.Export;
+                        }
+                        if (!newRight.Rights.HasFlag(Rights.Share) && oldRight.Rights.HasFlag(Rights.Share))
+                        {
+                            newRight.Rights |= Rights.Share;
+                        }
+                        if (!newRight.Rights.HasFlag(Rights.HidePasswords) && oldRight.Rights.HasFlag(Rights.HidePasswords))
+                        {
+                            newRight.Rights |= Rights.HidePasswords;
+                        }
+
+                    }
+
+                    if (oldRight.OwnerRight != newRight.OwnerRight)
+                    {
+                        // The stored owner flag always wins over the incoming one.
+                        newRight.OwnerRight = oldRight.OwnerRight;
+                    }
+
+                }
+
+                rights.Add(newRight);
+            }
+
+            // keep missing rights from old rights
+            foreach (JalrotorDataRight oldRight in oldRights.Where(cr => !rights.Select(r => r.LegitimateId).Contains(cr.LegitimateId)))
+            {
+                rights.Add(oldRight);
+            }
+
+            return rights;
+        }
+    }
+}

@@ -1,0 +1,303 @@
+using TorsaRo;
+using TorsaRo.RSA;
+using QuaveVia.PsrService;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.Serialization;
+
+namespace PsrClientLib
+{
+    /// <summary>
+    /// Keys[0] is always the user's own key; later entries are role or data keys decrypted with it.
+    /// </summary>
+    [DataContract]
+    public class UserKey
+    {
+        public UserKey()
+        {
+        }
+
+        public UserKey(MtoOrganisationUnitUser user, MtoRsa userRsa)
+        {
+            Keys = new List<Key>();
+            var newKey = new Key
+            {
+                Id = user.Id,
+                Rsa = userRsa
+            };
+            Keys.Add(newKey);
+        }
+
+        public UserKey(Guid userId, MtoRsa userRsa)
+        {
+            Keys = new List<Key>();
+            var newKey = new Key
+            {
+                Id = userId,
+                Rsa = userRsa
+            };
+            Keys.Add(newKey);
+        }
+
+        [DataMember] public List<Key> Keys { get; set; }
+
+        /// <summary>
+        /// Returns the user's own key, or null when no keys are loaded.
+        /// </summary>
+        public MtoRsa GetRsa()
+        {
+            if (Keys == null)
+                return null;
+            if (Keys.Count <= 0)
+                return null;
+
+            return Keys[0].Rsa;
+        }
+
+        public byte[] DecryptDataRight(MtoDataRight right)
+        {
+            if (right?.RightKey == null)
+                return null;
+
+            try
+            {
+                // A decryption failure or a missing matching key both yield null, so callers
+                // cannot tell them apart.
+                return Keys.Where(key => key.Id == right.LegitimateId).Select(key => MtoEncryption.DecryptWithPrivateKey(key.Rsa, right.RightKey)).FirstOrDefault();
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        public byte[] DecryptDataRight(List<MtoDataRight> rights)
+        {
+            if (rights == null)
+                return null;
+
+            // Only unsealed rights that one of our keys can open are considered; the first such
+            // right wins.
+            MtoDataRight firstRight = rights.Where(r => r.RightKey != null && !r.SealId.HasValue && Keys.Any(l => l.Id == r.LegitimateId))
+                .FirstOrDefault();
+
+            if (firstRight == null)
+                return null;
+
+            Key key = Keys.FirstOrDefault(k => k.Id == firstRight.LegitimateId);
+            if (key == null)
+                return null;
+
+            try
+            {
+                return MtoEncryption.DecryptWithPrivateKey(key.Rsa, firstRight.RightKey);
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        public byte[] DecryptSealKey(MtoSealKey sealKey)
+        {
+            if (sealKey == null)
+                return null;
+
+            Key key = Keys.FirstOrDefault(k => k.Id == sealKey.LegitimateId);
+            if (key == null)
+                return null;
+
+            try
+            {
+                return MtoEncryption.DecryptWithPrivateKey(key.Rsa, sealKey.SealKey);
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Tries each seal key we hold a matching private key for and returns the first successful
+        /// decryption.
+        /// </summary>
+        public byte[] DecryptSealKeys(MtoSeal seal)
+        {
+            if (seal?.Keys == null)
+                return null;
+
+            byte[] sealKey = null;
+            foreach (var sealkey in seal.Keys)
+            {
+                var key = Keys.FirstOrDefault(k => k.Id == sealkey.LegitimateId);
+
+                if (key != null)
+                {
+                    try
+                    {
+                        sealKey = MtoEncryption.DecryptWithPrivateKey(key.Rsa, sealkey.SealKey);
+                        if (sealKey != null)
+                            return sealKey;
+                    }
+                    catch (Exception e)
+                    {
+                        Console.WriteLine(e.Message);
+                    }
+                }
+            }
+
+            // Null here means no held key could open any seal key.
+            return sealKey;
+        }
+
+        /// <summary>
+        /// Two-step decryption: the user's private key opens the released seal key, which then
+        /// opens the sealed right's key.
+        /// </summary>
+        public byte[] DecryptDataRightWithSealKeyRelease(List<MtoDataRight> rights, MtoSeal seal, Guid currentUserId)
+        {
+            if (rights == null || seal == null)
+                return null;
+
+            // Picks the first seal key with a release for any key we hold, but the release must
+            // also belong to currentUserId, so a role-only match yields null.
+            MtoSealKey key = seal.Keys.FirstOrDefault(k => k.KeyReleases.Any(r => r.LegitimateSealKey != null && Keys.Any(l => l.Id == r.LegitimateId)));
+            MtoSealKeyRelease release = key?.KeyReleases?.FirstOrDefault(r => r.LegitimateSealKey != null && r.LegitimateId == currentUserId);
+
+            if (release == null)
+                return null;
+
+            Key k1 = Keys.FirstOrDefault(l => l.Id == release.LegitimateId);
+
+            if (k1 == null)
+                return null;
+
+            // The right must belong to this seal and be addressed to one of our keys.
+            MtoDataRight right = rights.FirstOrDefault(r => r.RightKey != null && r.SealId == seal.Id && Keys.Any(l => l.Id == r.LegitimateId));
+
+            if (right == null)
+                return null;
+
+            try
+            {
+                return MtoEncryption.DecryptWithPrivateKey(MtoEncryption.DecryptWithPrivateKey(k1.Rsa, release.LegitimateSealKey), right.RightKey);
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Duplicate ids are ignored, keeping the first key added under that id.
+        /// </summary>
+        public void AddKey(Guid dataId, MtoRsa rsa)
+        {
+            if (Keys.Any(k => k.Id == dataId))
+                return;
+
+            Key key = new Key
+            {
+                Id = dataId,
+                Rsa = rsa
+            };
+            Keys.Add(key);
+        }
+
+        /// <summary>
+        /// Each role right key is decrypted with the user's key (Keys[0]) and added under the
+        /// right's DataId; with no keys loaded nothing is added.
+        /// </summary>
+        public void AddRoleKeys(List<MtoDataRight> currentUserRoleDataRights)
+        {
+            if (Keys == null || Keys.Count <= 0)
+            {
+                return;
+            }
+
+            MtoRsa keyToAddToRsa = Keys[0].Rsa;
+
+            foreach (MtoDataRight r in currentUserRoleDataRights.Where(r => r.RightKey != null))
+            {
+                try
+                {
+                    MtoRsa newRsa = new MtoRsa
+                    {
+                        PrivateKey = MtoEncryption.DecryptWithPrivateKey(keyToAddToRsa, r.RightKey)
+                    };
+                    Key newKey = new Key
+                    {
+                        Id = r.DataId,
+                        Rsa = newRsa
+                    };
+                    // Unlike AddKey, no duplicate check, so repeated calls add the same role id
+                    // again.
+                    Keys.Add(newKey);
+                }
+                catch (Exception e)
+                {
+                    System.Diagnostics.Trace.WriteLine(e.Message);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Dictionary form of the role-key load: key is the data id, value the right key encrypted
+        /// for Keys[0].
+        /// </summary>
+        public void AddRoleKeys(Dictionary<Guid, byte[]> encryptedRoleRightKeys)
+        {
+            if (Keys == null || Keys.Count <= 0)
+            {
+                return;
+            }
+            MtoRsa keyToAddToRsa = Keys[0].Rsa;
+
+            foreach (var encryptedRoleRightKeyPair in encryptedRoleRightKeys)
+            {
+                try
+                {
+                    Guid dataId = encryptedRoleRightKeyPair.Key;
+                    byte[] encryptedRightKey = encryptedRoleRightKeyPair.Value;
+                    MtoRsa newRsa = new MtoRsa
+                    {
+                        PrivateKey = MtoEncryption.DecryptWithPrivateKey(keyToAddToRsa, encryptedRightKey)
+                    };
+                    Key newKey = new Key
+                    {
+                        Id = dataId,
+                        Rsa = newRsa
+                    };
+                    Keys.Add(newKey);
+                }
+                catch (Exception e)
+                {
+                    System.Diagnostics.Trace.WriteLine(e.Message);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Drops every key after the user's own key, leaving Keys[0] in place; Keys must be
+        /// non-null.
+        /// </summary>
+        public void ClearRoleKeys()
+        {
+            if (Keys.Count <= 1)
+            {
+                return;
+            }
+
+            Keys.RemoveRange(1, Keys.Count - 1);
+        }
+    }
+
+    [DataContract]
+    public class Key
+    {
+        public Guid Id { get; set; }
+
+        public MtoRsa Rsa { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace PsrCredentialExchangeLib
+{
+    public enum ErrorLevel
+    {
+        Low,
+        Medium,
+        High
+    }
+}

@@ -1,0 +1,9 @@
+namespace PsrCredentialExchangeLib
+{
+    public enum LoginStatus
+    {
+        LoggedOut,
+        LoggingIn,
+        LoggedIn
+    }
+}

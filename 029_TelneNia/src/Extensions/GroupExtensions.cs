@@ -1,0 +1,44 @@
+using PelreTec.Structure;
+
+namespace TelneNia.Extensions
+{
+    /// <summary>
+    /// Shallow clone: the collections and reference members are shared with the source group.
+    /// </summary>
+    public static class GroupExtensions
+    {
+        /// <summary>
+        /// Returns null for a null group. Changing ParentDataBindings or ChildDataBindings through
+        /// the clone also changes the original.
+        /// </summary>
+        public static OmOrganisationUnitGroup Clone(this OmOrganisationUnitGroup group)
+        {
+            if (group == null)
+                return null;
+
+            var clone = new OmOrganisationUnitGroup()
+            {
+                Id = group.Id,
+                Color = group.Color,
+                GroupName = group.GroupName,
+                DataRights = group.DataRights,
+                DataTags = group.DataTags,
+                EntityState = group.EntityState,
+                HasTrigger = group.HasTrigger,
+                HasTriggerAlert = group.HasTriggerAlert,
+                IsFavorite = group.IsFavorite,
+                ChangedOrganisationUnit = group.ChangedOrganisationUnit,
+                ChangedOrganisationUnitId = group.ChangedOrganisationUnitId,
+                ParentDataBindings = group.ParentDataBindings,
+                ChildDataBindings = group.ChildDataBindings,
+                PublicKey = group.PublicKey,
+                TimeStamp = group.TimeStamp,
+                ValidTimeStamp = group.ValidTimeStamp,
+                Description = group.Description
+            };
+
+            return clone;
+
+        }
+    }
+}

@@ -1,0 +1,380 @@
+using JalrotorStringLib;
+using PelreTec;
+using PelreTec.Structure;
+using DalvoFen;
+using System;
+using System.Collections.Generic;
+using System.Dynamic;
+using System.Globalization;
+using System.Linq;
+
+namespace TelneNia.Handler
+{
+    /// <summary>
+    /// Grid cell holding text; ordering and equality ignore case, and a null value or null argument
+    /// counts as an empty string.
+    /// </summary>
+    public class ExpandoStringObject : ExpandoBaseObject, IComparable
+    {
+        public override string ToString()
+        {
+            return Value;
+        }
+
+        public int CompareTo(object obj)
+        {
+            string toCompare = obj?.ToString() ?? string.Empty;
+            return string.Compare(Value ?? string.Empty, toCompare, StringComparison.OrdinalIgnoreCase);
+        }
+
+        /// <summary>
+        /// Equality follows CompareTo, so "ABC" equals "abc" and also equals any object whose
+        /// ToString gives that text.
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            return CompareTo(obj) == 0;
+        }
+
+        /// <summary>
+        /// The hash is case-sensitive while Equals is not, so "ABC" and "abc" are equal yet can
+        /// hash differently in a dictionary or set.
+        /// </summary>
+        public override int GetHashCode()
+        {
+            return Value?.GetHashCode() ?? 0;
+        }
+    }
+
+    /// <summary>
+    /// Grid cell for whole numbers, kept as text; compares numerically when both sides parse,
+    /// otherwise by case-insensitive text.
+    /// </summary>
+    public class ExpandoIntObject : ExpandoBaseObject, IComparable
+    {
+        public int CompareTo(object obj)
+        {
+            if (int.TryParse(obj?.ToString(), out var intObjValue))
+            {
+                if (int.TryParse(Value, out var intValue))
+                {
+                    // The argument is compared to this value, not the reverse, so 3 against 5
+                    // gives -1 when 5 is the argument, which reverses the usual order.
+                    return intObjValue.CompareTo(intValue);
+                }
+
+                // An unparsable own value with a numeric argument sorts as greater.
+                return 1;
+            }
+
+            var toCompare = obj?.ToString() ?? string.Empty;
+            return string.Compare(Value ?? string.Empty, toCompare, StringComparison.OrdinalIgnoreCase);
+        }
+    }
+
+    /// <summary>
+    /// Grid cell for dates, kept as text in the current culture's format; empty values sort first.
+    /// </summary>
+    public class ExpandoDateObject : ExpandoBaseObject, IComparable
+    {
+        public int CompareTo(object obj)
+        {
+            if (string.IsNullOrWhiteSpace(Value))
+            {
+                if (string.IsNullOrWhiteSpace(obj?.ToString()))
+                {
+                    return 0;
+                }
+
+                // An empty own value sorts before any non-empty argument, but a non-empty value
+                // against an empty argument falls through to the text comparison below.
+                return -1;
+            }
+
+            if (DateTime.TryParse(obj?.ToString(), out var dtObj))
+            {
+                if (DateTime.TryParse(Value, out var dt))
+                {
+                    // As with the integer cell, the argument is compared to this value, so the
+                    // result is reversed against this value.
+                    return dtObj.CompareTo(dt);
+                }
+
+                return 1;
+            }
+
+            var toCompare = obj?.ToString() ?? string.Empty;
+            return string.Compare(Value ?? string.Empty, toCompare, StringComparison.OrdinalIgnoreCase);
+        }
+    }
+
+    /// <summary>
+    /// Holds the password's quality score, never the password itself, so sorting follows the
+    /// integer rules.
+    /// </summary>
+    public class ExpandoPasswordObject : ExpandoIntObject
+    {
+    }
+
+    public class ExpandoHyperLinkObject : ExpandoStringObject
+    {
+    }
+
+    public class ExpandoCheckBoxObject : ExpandoStringObject
+    {
+    }
+
+    /// <summary>
+    /// Grid cell for a list of tags; orders only by how many tags there are.
+    /// </summary>
+    public class ExpandoDataTagsObject : ExpandoBaseObject, IComparable
+    {
+        public List<OmDataTag> DataTags { get; set; }
+
+        /// <summary>
+        /// Compares the current object to another object of the same type.
+        /// </summary>
+        /// <param name="obj">An object to compare with this object.</param>
+        /// <remarks>A value that indicates the relative order of the objects being compared. The return value has the following meanings: Value Meaning  Less than zero This object is less than the obj parameter.  Zero This object is equal to obj.  Greater than zero This object is greater than obj.  </remarks>
+        public int CompareTo(object obj)
+        {
+            // Any other type, including null, sorts as smaller than this cell.
+            if (obj is not ExpandoDataTagsObject comparingObject)
+            {
+                return 1;
+            }
+
+            if ((DataTags == null) && (comparingObject.DataTags == null))
+            {
+                return 0;
+            }
+
+            // A missing list sorts after a present one.
+            if (DataTags == null)
+            {
+                return 1;
+            }
+
+            if (comparingObject.DataTags == null)
+            {
+                return -1;
+            }
+
+            // Lists of the same count compare equal whatever the tags are, so sorting puts rows
+            // with more tags first.
+            if (DataTags.Count == comparingObject.DataTags.Count)
+            {
+                return 0;
+            }
+
+            return DataTags.Count > comparingObject.DataTags.Count ? -1 : 1;
+        }
+
+        public override string ToString()
+        {
+            // Tag names are joined with no separator, and tags without a name add nothing.
+            return DataTags != null ? DataTags.Aggregate(string.Empty, (current, dataTag) => current + dataTag.Tag?.Name) : string.Empty;
+        }
+    }
+
+    /// <summary>
+    /// Builds dynamic grid rows; each key is a column name and each value an Expando cell.
+    /// </summary>
+    internal class ExpandoHandler : HandlerBase
+    {
+        /// <summary>
+        /// Collects one empty cell per field name seen across all rows in the current
+        /// ContainerToExpandoList call, so every column can be created.
+        /// </summary>
+        private readonly IDictionary<string, object> _allFields = new Dictionary<string, object>();
+
+        public ExpandoHandler(OmSessionId sessionId, OmConnection connection)
+            : base(sessionId, connection)
+        {
+        }
+
+        public List<ExpandoObject> DataToExpandoList(List<OmDataEntity> dataList)
+        {
+            var result = new List<ExpandoObject>();
+            var ouHandler = new OuHandler(SessionId, Connection);
+            foreach (var data in dataList)
+            {
+                // Each row starts with fixed keys for id, timestamp and organisational unit; a
+                // missing unit id is looked up as Guid.Empty.
+                IDictionary<string, object> expatifier = new ExpandoObject();
+                expatifier["bc2a41d46f494f23bdd9421a97da8df8"] = new ExpandoStringObject { Value = Convert.ToString(data.Id) };
+                expatifier["psrDataTimeStamp"] = new ExpandoDateObject { Value = data.TimeStamp.ToString(CultureInfo.CurrentCulture) };
+                expatifier["psrDataChangedOrganisationUnit"] = new ExpandoStringObject { Value = ouHandler.GetCachedOrganisationUnitName(data.ChangedOrganisationUnitId ?? Guid.Empty) };
+                expatifier["psrDataName"] = new ExpandoStringObject { Value = data.DataName() };
+                // The validity column appears only for rows that have one, so rows can differ in
+                // their keys.
+                if (data.ValidTimeStamp != null)
+                {
+                    expatifier["psrDataValidTimeStampUtc"] = new ExpandoDateObject { Value = data.ValidTimeStamp.ToString() };
+                }
+                result.Add((ExpandoObject)expatifier);
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Adds one cell per named form field; unnamed items are skipped, and a later item with the
+        /// same name overwrites an earlier one.
+        /// </summary>
+        private void FillPasswordExpandoItem(ref IDictionary<string, object> expando, OmContainer container)
+        {
+            if (container?.Items == null)
+            {
+                return;
+            }
+
+            foreach (var item in container.Items)
+            {
+                if (string.IsNullOrWhiteSpace(item?.Name))
+                {
+                    continue;
+                }
+
+                // Dots in field names are rewritten, since a dot in a column name would be read as
+                // a nested property path by bindings.
+                var name = item.Name.Replace(".", "{dot}");
+                switch (item.ContainerItemType)
+                {
+                    case OmContainerItem.OmContainerItemType.String:
+                    case OmContainerItem.OmContainerItemType.Text:
+                    case OmContainerItem.OmContainerItemType.EMail:
+                    case OmContainerItem.OmContainerItemType.Multiline:
+                    case OmContainerItem.OmContainerItemType.PlainAndEncryptedCaptions:
+                    case OmContainerItem.OmContainerItemType.SecureText:
+                        {
+                            expando[name] = new ExpandoStringObject { Value = item.Value };
+                            break;
+                        }
+                    case OmContainerItem.OmContainerItemType.Password:
+                    case OmContainerItem.OmContainerItemType.SecurePassword:
+                        {
+                            // Only the quality score goes into the row.
+                            expando[name] = new ExpandoPasswordObject { Value = item.Quality.ToString() };
+                            break;
+                        }
+                    case OmContainerItem.OmContainerItemType.Date:
+                        {
+                            expando[name] = new ExpandoDateObject
+                            {
+                                Value = item.ValueDate?.ToShortDateString()
+                            };
+                            break;
+                        }
+                    case OmContainerItem.OmContainerItemType.Checkbox:
+                        {
+                            expando[name] = new ExpandoCheckBoxObject { Value = item.ValueBool.ToString() };
+                            break;
+                        }
+                    case OmContainerItem.OmContainerItemType.Link:
+                    case OmContainerItem.OmContainerItemType.SecureLink:
+                        {
+                            expando[name] = new ExpandoHyperLinkObject { Value = item.Value };
+                            break;
+                        }
+                    case OmContainerItem.OmContainerItemType.Section:
+                        {
+                            expando[name] = new ExpandoStringObject { Value = item.Name };
+                            break;
+                        }
+                    case OmContainerItem.OmContainerItemType.MultilineFormat:
+                        {
+                            expando[name] = new ExpandoStringObject { Value = item.Value.ReplaceLineBreaks(" ") };
+                            break;
+                        }
+                    case OmContainerItem.OmContainerItemType.Integer:
+                        {
+                            expando[name] = new ExpandoIntObject { Value = item.ValueInt.ToString() };
+                            break;
+                        }
+                    case OmContainerItem.OmContainerItemType.Decimal:
+                        {
+                            expando[name] = new ExpandoStringObject { Value = item.ValueDecimal.ToString() };
+                            break;
+                        }
+                    // PDF tables get no cell, and the check below then adds no column for them.
+                    case OmContainerItem.OmContainerItemType.PdfTable:
+                        {
+                            break;
+                        }
+                    default:
+                        // An item type that is not listed stops the whole conversion.
+                        throw new ArgumentOutOfRangeException();
+                }
+
+                if (!_allFields.ContainsKey(name) && expando.ContainsKey(name))
+                {
+                    dynamic toAddField = expando[name];
+                    // The column type is taken from the first row that has the field, and a fresh
+                    // empty instance of it is stored.
+                    _allFields.Add(name, Activator.CreateInstance(toAddField.GetType()));
+                }
+            }
+        }
+
+        public List<ExpandoObject> ContainerToExpandoList(List<OmContainer> containerList)
+        {
+            var result = new List<ExpandoObject>();
+            var ouHandler = new OuHandler(SessionId, Connection);
+            // Cleared so columns from an earlier call do not appear.
+            _allFields.Clear();
+
+            foreach (var data in containerList)
+            {
+                IDictionary<string, object> expatifier = new ExpandoObject();
+                expatifier["bc2a41d46f494f23bdd9421a97da8df8"] = new ExpandoStringObject { Value = Convert.ToString(data.Id) };
+                expatifier["psrDataTimeStamp"] = new ExpandoDateObject { Value = data.TimeStamp.ToString(CultureInfo.CurrentCulture) };
+                expatifier["psrDataChangedOrganisationUnit"] = new ExpandoStringObject { Value = ouHandler.GetCachedOrganisationUnitName(data.ChangedOrganisationUnitId ?? Guid.Empty) };
+                if (data.ValidTimeStamp != null)
+                {
+                    expatifier["psrDataValidTimeStampUtc"] = new ExpandoDateObject { Value = data.ValidTimeStamp.ToString() };
+                }
+                expatifier["psrDataTags"] = new ExpandoDataTagsObject { DataTags = data.DataTags };
+                expatifier["psrFormular"] = new ExpandoStringObject { Value = data.Info?.BaseContainerName };
+
+                switch (data.ContainerType)
+                {
+                    case OmContainerBase.OmContainerType.DataContainer:
+                        {
+                            if ((data.Items == null) || (data.Items.Count == 0))
+                            {
+                                // Data forms with no items are left out of the result entirely,
+                                // not kept as empty rows.
+                                continue;
+                            }
+
+                            FillPasswordExpandoItem(ref expatifier, data);
+                            break;
+                        }
+                    case OmContainerBase.OmContainerType.Calculation:
+                    case OmContainerBase.OmContainerType.Inheritance:
+                        {
+                            expatifier["psrDataName"] = new ExpandoStringObject { Value = data.DataName() };
+                            break;
+                        }
+                }
+                result.Add((ExpandoObject)expatifier);
+            }
+
+            // Grids usually take their columns from the first row, so every field seen in any row
+            // is added to it as an empty cell.
+            IDictionary<string, object> firstExpando = result.FirstOrDefault();
+            if (firstExpando == null)
+            {
+                return result;
+            }
+
+            foreach (var field in _allFields.Where(field => !firstExpando.ContainsKey(field.Key)))
+            {
+                firstExpando[field.Key] = field.Value;
+            }
+
+            return result;
+        }
+    }
+}

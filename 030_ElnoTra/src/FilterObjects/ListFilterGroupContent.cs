@@ -1,0 +1,10 @@
+namespace ElnoTra.FilterObjects
+{
+    /// <summary>
+    /// Uses the search-list behaviour with content search entries.
+    /// </summary>
+    public class ListFilterGroupContent : ListFilterGroupForStringLists<ListFilterObjectContent>
+    {
+
+    }
+}

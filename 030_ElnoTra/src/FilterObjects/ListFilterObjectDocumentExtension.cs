@@ -1,0 +1,10 @@
+namespace ElnoTra.FilterObjects
+{
+    /// <summary>
+    /// The search text alone forms the Ident.
+    /// </summary>
+    public class ListFilterObjectDocumentExtension : ListFilterObjectByString
+    {
+
+    }
+}

@@ -1,0 +1,120 @@
+using System;
+using System.Collections.Generic;
+using System.Data.Entity;
+using System.Linq;
+using System.Linq.Expressions;
+using LinqKit;
+using PelreTec;
+using PelreTec.Structure;
+
+namespace ElnoTra.Repositories;
+
+public sealed class OmDataRightCheckRepository<T>
+    where T : OmDataEntity
+{
+    private readonly OmConnectionBase _connection;
+
+    private readonly bool _includeRoles;
+
+    private readonly OmRights _rights;
+
+    private bool _checkRightKey;
+
+    public OmDataRightCheckRepository(OmConnectionBase connection, OmRights rights)
+    {
+        _connection = connection;
+        _rights = rights;
+        _checkRightKey = false;
+        _includeRoles = true;
+    }
+
+        private IQueryable<TResult> DataQuery<TResult>(DbContext context, bool includeRoles)
+            where TResult : OmDataEntity
+        {
+            if (_connection.User == null)
+            {
+                throw new InvalidOperationException("CurrentConnection.User is null");
+            }
+
+            var dataSet = context.Set<TResult>();
+            var rightSet = context.Set<OmDataRight>();
+
+            if (includeRoles)
+            {
+                // The role lookup is itself filtered by rights on role records, so a user only
+                // counts as holding roles granted to them; it also requires a right key on those
+                // role grants, and the previous flag is restored afterwards.
+                var origCheckKeyValue = _checkRightKey;
+                _checkRightKey = true;
+                var roleSet = DataQuery<OmRole>(context, false);
+                // Materialized so the main query can translate Contains into an IN list; an empty
+                // list just drops the role branch.
+                var roleIds = roleSet.Select(r => r.Id).ToList();
+                _checkRightKey = origCheckKeyValue;
+
+                // A record with several matching grants appears once per grant here, so callers
+                // must de-duplicate by Id.
+                return dataSet.Join(rightSet, r => r.Id, dr => dr.DataId, (d, dr) => new { Data = d, DateRight = dr })
+                    .Where(x =>
+                        (x.DateRight.LegitimateId == Guid.Empty || x.DateRight.LegitimateId == _connection.User.Id ||
+                         roleIds.Contains(x.DateRight.LegitimateId)) &&
+                        (!_checkRightKey || x.DateRight.RightKey != null) &&
+                        ((x.DateRight.Rights & _rights) == _rights) &&
+                        (x.DateRight.ValidFrom == null || x.DateRight.ValidFrom <= DateTime.Now) &&
+                        (x.DateRight.ValidTo == null || x.DateRight.ValidTo >= DateTime.Now))
+                    .Select(d => d.Data);
+            }
+
+            return dataSet.Join(rightSet, r => r.Id, dr => dr.DataId, (d, dr) => new { Data = d, DateRight = dr })
+                // ReSharper disable once ConvertToLinqExpression
+                .Where(x =>
+                    (x.DateRight.LegitimateId == Guid.Empty || x.DateRight.LegitimateId == _connection.User.Id) &&
+                    (!_checkRightKey || x.DateRight.RightKey != null) &&
+                    ((x.DateRight.Rights & _rights) == _rights) &&
+                    (x.DateRight.ValidFrom == null || x.DateRight.ValidFrom <= DateTime.Now) &&
+                    (x.DateRight.ValidTo == null || x.DateRight.ValidTo >= DateTime.Now))
+                .Select(d => d.Data);
+        }
+
+        public IList<T> GetList(Expression<Func<T, bool>> where,
+            params Expression<Func<T, object>>[] navigationProperties)
+        {
+            List<T> result;
+            using (var context = OfflineModeDbContext.GetNewContext(_connection.OdbcConnectionString))
+            {
+                var data = DataQuery<T>(context, _includeRoles);
+                data = navigationProperties.Aggregate(data,
+                    (current, navigationProperty) => current.Include(navigationProperty));
+                // The join can return duplicates, which are removed in memory after loading; the
+                // first row per Id is kept.
+                result = data.AsNoTracking().Where(where).ToList().GroupBy(i => i.Id).Select(i => i.FirstOrDefault())
+                    .ToList();
+            }
+
+            // Every T must derive from OmEntityWithStringId, or the cast throws.
+            foreach (var stringEntity in result)
+            {
+            ((OmEntityWithStringId)(object)stringEntity).EntityState = OmEntityWithStringId.EntityStates.Loaded;
+        }
+
+        return result;
+    }
+
+    public T? GetSingle(Expression<Func<T, bool>> where)
+    {
+        T? result;
+        using (var context = OfflineModeDbContext.GetNewContext(_connection.OdbcConnectionString))
+        {
+            var data = DataQuery<T>(context, _includeRoles);
+            // Duplicates from the join do not matter here since only the first match is taken.
+            result = data.AsNoTracking().FirstOrDefault(where);
+        }
+
+        if (result != null)
+        {
+            ((OmEntityWithStringId)(object)(result)).EntityState = OmEntityWithStringId.EntityStates.Loaded;
+        }
+
+        return result;
+    }
+}

@@ -1,0 +1,194 @@
+using System;
+using PelreTec.Structure;
+using QuaveVia.PsrService;
+
+namespace JalneRio.Extensions
+{
+    /// <summary>
+    /// Maps service option settings to local option records. The constructor calls depend on each
+    /// local option class's parameter order, which is not checked here.
+    /// </summary>
+    static class JalrotorToOmOptionExtension
+    {
+        /// <summary>
+        /// Maps the group by enum name. It throws ArgumentException if the local enum has no member
+        /// with that name.
+        /// </summary>
+        private static OmOptionGroup GetGroup(JalrotorOption src)
+        {
+            return (OmOptionGroup) Enum.Parse(typeof(OmOptionGroup), src.Group.ToString());
+        }
+
+        public static OmOptionString Convert(this JalrotorOptionString src)
+        {
+            var group = GetGroup(src);
+            OmOptionString result = new OmOptionString(src.Id, src.ParentDataId, src.DataId, src.Name, src.Category, group, src.ValueString);
+            return result;
+        }
+
+        public static OmOptionPassword Convert(this JalrotorOptionPassword src)
+        {
+            var group = GetGroup(src);
+            var result = new OmOptionPassword(src.Id, src.ParentDataId, src.DataId, src.Name, src.Category, group, src.EncryptedPassword);
+            return result;
+        }
+
+        public static OmOptionInteger Convert(this JalrotorOptionInteger src)
+        {
+            var group = GetGroup(src);
+            var result = new OmOptionInteger(src.Id, src.ParentDataId, src.DataId, src.Name, src.Category, group, src.ValueInteger);
+            return result;
+        }
+
+        public static OmOptionIntegerExt Convert(this JalrotorOptionIntegerExt src)
+        {
+            var group = GetGroup(src);
+            var result = new OmOptionIntegerExt(src.Id, src.ParentDataId, src.DataId, src.Name, src.Category, group, src.ValueInteger, src.ValueMinInteger, src.ValueMaxInteger);
+            return result;
+        }
+
+        public static OmOptionDouble Convert(this JalrotorOptionDouble src)
+        {
+            var group = GetGroup(src);
+            var result = new OmOptionDouble(src.Id, src.ParentDataId, src.DataId, src.Name, src.Category, group, src.ValueDouble);
+            return result;
+        }
+
+        public static OmOptionDoubleExt Convert(this JalrotorOptionDoubleExt src)
+        {
+            var group = GetGroup(src);
+            var result = new OmOptionDoubleExt(src.Id, src.ParentDataId, src.DataId, src.Name, src.Category, group, src.ValueDouble, src.ValueDoubleMin, src.ValueDoubleMax);
+            return result;
+        }
+
+        public static OmOptionDateTime Convert(this JalrotorOptionDateTime src)
+        {
+            var group = GetGroup(src);
+            var result = new OmOptionDateTime(src.Id, src.ParentDataId, src.DataId, src.Name, src.Category, group, src.ValueDateTime);
+            return result;
+        }
+
+        public static OmOptionBoolean Convert(this JalrotorOptionBoolean src)
+        {
+            var group = GetGroup(src);
+            var result = new OmOptionBoolean(src.Id, src.ParentDataId, src.DataId, src.Name, src.Category, group, src.ValueBoolean);
+            return result;
+        }
+
+        public static OmOptionList Convert(this JalrotorOptionList src)
+        {
+            var group = GetGroup(src);
+            var result = new OmOptionList(src.Id, src.ParentDataId, src.DataId, src.Name, src.Category, group, src.ValueSelectedItem, src.Items);
+            return result;
+        }
+
+        public static OmOptionFile Convert(this JalrotorOptionFile src)
+        {
+            var group = GetGroup(src);
+            var result = new OmOptionFile(src.Id, src.ParentDataId, src.DataId, src.Name, src.Category, group, src.ValueFilePath);
+            return result;
+        }
+
+        public static OmOptionFolder Convert(this JalrotorOptionFolder src)
+        {
+            var group = GetGroup(src);
+            var result = new OmOptionFolder(src.Id, src.ParentDataId, src.DataId, src.Name, src.Category, group, src.ValueFolderPath);
+            return result;
+        }
+
+        public static OmOptionTime Convert(this JalrotorOptionTime src)
+        {
+            var group = GetGroup(src);
+            var result = new OmOptionTime(src.Id, src.ParentDataId, src.DataId, src.Name, src.Category, group, src.ValueTime);
+            return result;
+        }
+
+        /// <summary>
+        /// Tests run from the most derived type to the least. Ext types are checked before their
+        /// base types, because if JalrotorOptionIntegerExt derives from JalrotorOptionInteger,
+        /// testing the base first would drop the min and max values. Keep that order when adding
+        /// types.
+        /// </summary>
+        public static OmOption GetOption(this JalrotorOption src)
+        {
+            var textOption = src as JalrotorOptionString;
+            if (textOption != null)
+            {
+                return textOption.Convert();
+            }
+
+            var passwordOption = src as JalrotorOptionPassword;
+            if (passwordOption != null)
+            {
+                return passwordOption.Convert();
+            }
+
+            // Must stay above the plain integer check.
+            var extIntOption = src as JalrotorOptionIntegerExt;
+            if (extIntOption != null)
+            {
+                return extIntOption.Convert();
+            }
+
+            var intOption = src as JalrotorOptionInteger;
+            if (intOption != null)
+            {
+                return intOption.Convert();
+            }
+
+            // Must stay above the plain double check.
+            var extDoubleOption = src as JalrotorOptionDoubleExt;
+            if (extDoubleOption != null)
+            {
+                return extDoubleOption.Convert();
+            }
+
+            var doubleOption = src as JalrotorOptionDouble;
+            if (doubleOption != null)
+            {
+                return doubleOption.Convert();
+            }
+
+            var dateTimeOption = src as JalrotorOptionDateTime;
+            if (dateTimeOption != null)
+            {
+                return dateTimeOption.Convert();
+            }
+
+            var booleanOption = src as JalrotorOptionBoolean;
+            if (booleanOption != null)
+            {
+                return booleanOption.Convert();
+            }
+
+            var listOption = src as JalrotorOptionList;
+            if (listOption != null)
+            {
+                return listOption.Convert();
+            }
+
+            var fileOption = src as JalrotorOptionFile;
+            if (fileOption != null)
+            {
+                return fileOption.Convert();
+            }
+
+            var folderOption = src as JalrotorOptionFolder;
+            if (folderOption != null)
+            {
+                return folderOption.Convert();
+            }
+
+            var timeOption = src as JalrotorOptionTime;
+            if (timeOption != null)
+            {
+                return timeOption.Convert();
+            }
+
+
+            // Reached for any option class not listed above, including new service option types. A
+            // null src throws NullReferenceException here instead.
+            throw new NotImplementedException("Invalid option-type " + src.GetType().FullName);
+        }
+    }
+}

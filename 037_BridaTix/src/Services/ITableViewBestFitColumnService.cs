@@ -1,0 +1,10 @@
+namespace BridaTix.Services
+{
+  /// <summary>
+  /// Resizes table view columns to fit their content.
+  /// </summary>
+  public interface ITableViewBestFitColumnService
+  {
+    void BestFitColumns();
+  }
+}
