@@ -56,6 +56,24 @@ namespace MiriTra {
         UserKeySignature = 9990,
 
         [EnumMember]
-        DeleteFactor = 9991
+        DeleteFactor = 9991,
+
+        // Other names callers use for the same values; without EnumMember they stay off the wire,
+        // which keeps writing the names above.
+        Ga = GoogleAuthenticator,
+        Google = GoogleAuthenticator,
+        Rsa = RsaSecurIdToken,
+        RSA = RsaSecurIdToken,
+        Snl = SafeNetOtp,
+        SafeNetOTP = SafeNetOtp,
+        PKI = Pki,
+        yubico = Yubico,
+        YubicoOTP = Yubico,
+        SmartCard = Smartcard,
+        Authenticator = App,
+        PasswordHash = Password,
+        WindowsAuth = Windows,
+        LoginTokenAuth = LoginToken,
+        LoginTokenDelete = DeleteFactor
     }
 }

@@ -63,11 +63,10 @@ namespace AlleRo
                     if (ipFromInt > ipToInt)
                         (ipFromInt, ipToInt) = (ipToInt, ipFromInt);
 
-                    // If ipToInt is the highest address, the increment wraps to 0 and the loop
-                    // never ends.
-                    for (var ipAddress = ipFromInt; ipAddress <= ipToInt; ipAddress++)
+                    // Counts in ulong so the increment past the highest address ends the loop.
+                    for (ulong ipAddress = ipFromInt; ipAddress <= ipToInt; ipAddress++)
                     {
-                        var ipBytes = BitConverter.GetBytes(ipAddress);
+                        var ipBytes = BitConverter.GetBytes((uint)ipAddress);
                         result.Add(new IPAddress(new []{ipBytes[3], ipBytes[2], ipBytes[1], ipBytes[0]}));
                     }
                         
@@ -88,9 +87,8 @@ namespace AlleRo
 
                     for (var ipAddress = ipFromInt; ipAddress <= ipToInt; ipAddress++)
                     {
-                        // Takes the low 16 bytes and reverses them back to network order; values
-                        // with fewer bytes than 16 yield a shorter array.
-                        var bytes = ipAddress.ToByteArray().Take(16).ToArray().Reverse().ToArray();
+                        // Pads to and takes the low 16 bytes and reverses them back to network order.
+                        var bytes = ipAddress.ToByteArray().Concat(new byte[16]).Take(16).Reverse().ToArray();
                         var ip = new IPAddress(bytes);
                         result.Add(ip);
                     }

@@ -16,7 +16,7 @@ namespace WelroDex
         /// <param name="value">The string to parse.</param>
         /// <param name="defaultValue">The default value to return if the string is not in the enum.</param>
         /// <returns>A parsed enumeration of <see cref="T"/>. Returns defaultValue if value could not be parsed.</returns>
-        public static T ParseEnum(string value, T defaultValue)
+        public static T ParseEnum(string value, T defaultValue = default(T))
         {
             // Throws for non-enum types even when value is null or empty.
             if (!typeof (T).IsEnum)

@@ -140,11 +140,9 @@ namespace IxleTia {
         private void LoadPropertiesFromRegistry(object obj, string category = "", RegistryKey parent = null) {
             if (obj==null) { return; }
 
-            // key is not reset for each property, so after a category property the following
-            // properties are read from that category.
-            var key = category; // default value is category
             var props = obj.GetType().GetProperties();
             foreach (var property in props) {
+                var key = category; // default value is category
                 if (HasAttribute(property, typeof(RegistryIgnore))) { continue; }
 
                 //setze category falls im registryet ein RegistryCategory Attribute ist, dieses überschreibt category

@@ -109,9 +109,8 @@ namespace BradeVel
             var tempEmails = ParseNameInfo(subject, "E");
             var tempOs = ParseNameInfo(subject, "O");
             var tempUs = ParseNameInfo(subject, "OU");
-            // The key is upper-cased to "INITIALS=" inside the parser, but the subject was
-            // upper-cased too, so the match still works.
-            var tempInitials = ParseNameInfo(subject, "initials");
+            // The parser does not upper-case the key, so it is given upper-case like the subject.
+            var tempInitials = ParseNameInfo(subject, "INITIALS");
             var tempSurnames = ParseNameInfo(subject, "SN");
             // Each CN gets its own chance: a matching e-mail address, then an exact name with the
             // domain found in DC, O or OU.

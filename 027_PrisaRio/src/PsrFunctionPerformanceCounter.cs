@@ -44,6 +44,21 @@ namespace PrisaRio
         [DllImport("Kernel32.dll")]
         private static extern void QueryPerformanceCounter(ref long ticks);
 
+        /// <summary>
+        /// Kernel32 is missing off Windows (Mono); Stopwatch reads the same counter there.
+        /// </summary>
+        private static void QueryPerformanceCounterOrStopwatch(ref long ticks)
+        {
+            try
+            {
+                QueryPerformanceCounter(ref ticks);
+            }
+            catch(Exception ex) when(ex is DllNotFoundException || ex is EntryPointNotFoundException)
+            {
+                ticks = Stopwatch.GetTimestamp();
+            }
+        }
+
 
         /// <summary>
         /// Constructor of <see cref="PsrFunctionPerformanceCounter"/>.
@@ -184,7 +199,7 @@ namespace PrisaRio
                 return;
 
             long endTime = 0;
-            QueryPerformanceCounter(ref endTime);
+            QueryPerformanceCounterOrStopwatch(ref endTime);
 
 
             long startTime;
@@ -218,7 +233,7 @@ namespace PrisaRio
             var id = Interlocked.Increment(ref MaxId);
 
             long startTime = 0;
-            QueryPerformanceCounter(ref startTime);
+            QueryPerformanceCounterOrStopwatch(ref startTime);
 
             lock(_functionExecutionStartTime)
             {

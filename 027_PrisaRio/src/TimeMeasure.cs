@@ -10,11 +10,11 @@ namespace PrisaRio
     {
         public string CallerNameAdditionalDescription { get; set; }
 
-        public TimeMeasure(VelrivikTraceCategories category, EscalationLevels escalationLevel = EscalationLevels.DebugMessage, string callerName = null, string callerFilePath = null)
+        public TimeMeasure(PsrTraceCategories category = PsrTraceCategories.Unknown, EscalationLevels escalationLevel = EscalationLevels.DebugMessage, string callerName = null, string callerFilePath = null)
         {
         }
 
-        public TimeMeasure(VelrivikTraceCategories category, string callerNameAdditionalDescription, EscalationLevels escalationLevel = EscalationLevels.DebugMessage, string callerName = null, string callerFilePath = null)
+        public TimeMeasure(PsrTraceCategories category, string callerNameAdditionalDescription, EscalationLevels? escalationLevel = EscalationLevels.DebugMessage, string callerName = null, string callerFilePath = null)
         {
         }
 

@@ -14,7 +14,7 @@ namespace PrisaRio
     /// Registers itself in Trace.Listeners on construction, so Trace.WriteLine calls anywhere in
     /// the process arrive here while the instance exists; Dispose removes it again.
     /// </summary>
-    public sealed class VelrivikTrace : TextWriterTraceListener
+    public sealed class PsrTrace : TextWriterTraceListener
     {
         /// <summary>
         /// Upper bound for waiting on a lock; when it runs out, TimedLock throws
@@ -47,9 +47,9 @@ namespace PrisaRio
 
         private readonly bool _useThreadedReporting;
 
-        private readonly VelrivikEventLog _eventlog;
+        private readonly PsrEventLog _eventlog;
 
-        public static VelrivikTrace Instance { get; private set; }
+        public static PsrTrace Instance { get; private set; }
 
         public override bool IsThreadSafe => true;
 
@@ -61,11 +61,11 @@ namespace PrisaRio
         /// <summary>
         /// Private, so the only way in is CreateSingleton.
         /// </summary>
-        private VelrivikTrace(string eventlogSourceName, bool useThreadedReporting)
+        private PsrTrace(string eventlogSourceName, bool useThreadedReporting)
         {
             Trace.Listeners.Add(this);
 
-            this._eventlog = new VelrivikEventLog(eventlogSourceName);
+            this._eventlog = new PsrEventLog(eventlogSourceName);
             this._useThreadedReporting = useThreadedReporting;
 
             this._eventNotifier.WorkerSupportsCancellation = false;
@@ -84,7 +84,7 @@ namespace PrisaRio
         {
             if (Instance == null)
             {
-                Instance = new VelrivikTrace(applicationName, useThreadedReporting);
+                Instance = new PsrTrace(applicationName, useThreadedReporting);
             }
         }
 
@@ -169,7 +169,7 @@ namespace PrisaRio
         /// <param name="escalationLevel"></param>
         /// <param name="category"></param>
         /// <param name="message"></param>
-        private void SendMessage(string databaseName, DateTime time, EscalationLevels escalationLevel, VelrivikTraceCategories category, string message, int managedThreadId, long? functionCallDurationMs)
+        private void SendMessage(string databaseName, DateTime time, EscalationLevels escalationLevel, PsrTraceCategories category, string message, int managedThreadId, long? functionCallDurationMs)
         {
             // Message ids start at 1. The increment is atomic, but the value read afterwards may
             // already include another thread's increment.
@@ -236,7 +236,7 @@ namespace PrisaRio
         {
             // Calls through the Trace API come in as verbose messages in category Data with no
             // database name.
-            this.WriteLine(null, message ?? string.Empty, EscalationLevels.VerboseMessage, VelrivikTraceCategories.Data, Thread.CurrentThread.ManagedThreadId, null);
+            this.WriteLine(null, message ?? string.Empty, EscalationLevels.VerboseMessage, PsrTraceCategories.Data, Thread.CurrentThread.ManagedThreadId, null);
         }
 
         /// <summary>
@@ -246,12 +246,12 @@ namespace PrisaRio
         /// <param name="message"></param>
         public override void WriteLine(string message, string category)
         {
-            VelrivikTraceCategories cat;
+            PsrTraceCategories cat;
             // Category names are matched ignoring case; a null, empty or unknown name falls back
             // to Data.
             if (string.IsNullOrEmpty(category) || !(Enum.TryParse(category, true, out cat)))
             {
-                cat = VelrivikTraceCategories.Data;
+                cat = PsrTraceCategories.Data;
             }
 
             this.WriteLine(null, message, EscalationLevels.VerboseMessage, cat, Thread.CurrentThread.ManagedThreadId, null);
@@ -267,7 +267,7 @@ namespace PrisaRio
         /// <param name="category"></param>
         /// <param name="managedThreadId"></param>
         /// <param name="durationMs"></param>
-        public void WriteLine(string dbName, string message, EscalationLevels msgLevel, VelrivikTraceCategories category, int managedThreadId, long? durationMs)
+        public void WriteLine(string dbName, string message, EscalationLevels msgLevel, PsrTraceCategories category, int managedThreadId, long? durationMs = null)
         {
             // Without threaded reporting the message goes out synchronously on the caller's
             // thread.
@@ -306,22 +306,22 @@ namespace PrisaRio
         /// </summary>
         /// <param name="dbName"></param>
         /// <param name="message">Freier Text (sollte mit Punkt enden)</param>
-        /// <param name="msgLevel">Dringlichkeit. Normale Meldung = Grün = Low Level</param>
+        /// <param name="escalationLevel">Dringlichkeit. Normale Meldung = Grün = Low Level</param>
         /// <param name="category">Thematik</param>
-        public static void ReportMessage(string dbName, string message, EscalationLevels msgLevel, VelrivikTraceCategories category)
+        public static void ReportMessage(string dbName, string message, EscalationLevels escalationLevel = EscalationLevels.VerboseMessage, PsrTraceCategories category = PsrTraceCategories.Data)
         {
-            ReportMessage(dbName, message, msgLevel, category, Thread.CurrentThread.ManagedThreadId, null);
+            ReportMessage(dbName, message, escalationLevel, category, Thread.CurrentThread.ManagedThreadId, null);
         }
 
         /// <summary>
-        /// msgLevel defaults to ErrorMessage, so exceptions reach the event log unless the caller
+        /// escalationLevel defaults to ErrorMessage, so exceptions reach the event log unless the caller
         /// lowers the level.
         /// </summary>
-        public static void ReportMessage(string dbName, string exceptionTitle, Exception exc, VelrivikTraceCategories category, EscalationLevels msgLevel = EscalationLevels.ErrorMessage)
+        public static void ReportMessage(string dbName, string information, Exception exception, PsrTraceCategories category = PsrTraceCategories.Data, EscalationLevels escalationLevel = EscalationLevels.ErrorMessage)
         {
-            var msg = GetMessageFromException(exceptionTitle, exc);
+            var msg = GetMessageFromException(information, exception);
 
-            ReportMessage(dbName, msg, msgLevel, category);
+            ReportMessage(dbName, msg, escalationLevel, category);
         }
 
         public static string GetMessageFromException(string whatHappened, Exception exc)
@@ -431,7 +431,7 @@ namespace PrisaRio
         /// prefix and a padded category. If another listener created the singleton, it handles the
         /// message instead.
         /// </summary>
-        public static void ReportMessage(string dbName, string message, EscalationLevels msgLevel, VelrivikTraceCategories category, int managedThreadId, long? durationMs)
+        public static void ReportMessage(string dbName, string message, EscalationLevels msgLevel, PsrTraceCategories category, int managedThreadId, long? durationMs)
         {
             if (Instance != null)
             {
@@ -479,7 +479,7 @@ namespace PrisaRio
         private struct Msg
         {
             public DateTime Time;
-            public VelrivikTraceCategories Category;
+            public PsrTraceCategories Category;
             public string DbName;
             public EscalationLevels MsgLevel;
             public string Message;

@@ -6,7 +6,7 @@ namespace PrisaRio
     ///   Themenkategorien. Anderes Wort für Modul.
     /// </summary>
     [Flags]
-    public enum VelrivikTraceCategories
+    public enum PsrTraceCategories
     {
         /// <summary>
         /// Zero means no topic; by the Flags convention, HasFlag(Unknown) is true for every value.
@@ -153,5 +153,23 @@ namespace PrisaRio
         /// topic would need bit 31 and a negative value, or a wider type.
         /// </summary>
         Idp = 1 << 30,
+
+        // Names callers use for the topics above (Unknown: no topic)
+        None = Unknown, Basics = Unknown, Helpers = Unknown, Utility = Unknown, Miscellaneous = Unknown, MiscellaneousError = Unknown, Error = Unknown, Warnings = Unknown, TraceError = Unknown, Exception = Unknown, ExceptionCatch = Unknown, ExceptionHandling = Unknown, ExceptionHandlingControllerError = Unknown, ExceptionProcessing = Unknown, Crash = Unknown, ConsolePsrError = Unknown, Runtime = Unknown, MethodCalls = Unknown, Performance = Unknown, PERFORMANCE_CHECKPOINTS = Unknown, Progress = Unknown, Serialization = Unknown, Psr = Unknown, PsrApp = Unknown, Solo = Unknown, UserDefined7 = Unknown, JalrotorException = Unknown,
+        AllSilent = TracingNotForwardedAndNotStoredInDb, OnlyToFilesBinary = TracingNotForwardedAndNotStoredInDb,
+        OMOrganisationManager = Ou,
+        DataObject = Data, JalrotorDataTask = Data, PasswordInterface = Data, PasswordList = Data,
+        ListHandling = ListFilter, GridActions = ListFilter,
+        Communication = Wcf, Connecting = Wcf, REMOTING = Wcf, Service = Wcf, PsrServiceLayer = Wcf, CloudShareServerCallback = Wcf, PsrProcessService = Wcf,
+        WelroDex = Options,
+        TAGS = Tags,
+        Roles = Role,
+        PsrSecurity = Seal,
+        JalrotorLdapAuthentification = ActiveDirectory,
+        ClientLayer = Client, PsrClientLayer = Client, ClientEvent = Client, ClientExceptions = Client, ExceptionClient = Client, JalrotorClientGeneralNonFatalError = Client, PsrHandler = Client, ModelLayer = Client, MODEL = Client, PSRBusinessLogic = Client, MainProgramFlow = Client, PsrConsoleClient = Client,
+        OfflineMode = ClientOfflineMode, JalrotorOfflineMode = ClientOfflineMode, PsrOfflineMessageLayer = ClientOfflineMode, DebugOfflineViewModel = ClientOfflineMode, SyncEvent = ClientOfflineMode, MaintenanceMode = ClientOfflineMode,
+        Application = WpfAndUi, GUI = WpfAndUi, Gui = WpfAndUi, UI = WpfAndUi, UiThread = WpfAndUi, UserInterface = WpfAndUi, PsrTraceCategoriesUserInterface = WpfAndUi, PsrTraceCategoriesFunctionalityStublessGui = WpfAndUi, Wpf = WpfAndUi, WpfClient = WpfAndUi, wpfClient = WpfAndUi, WpfControls = WpfAndUi, CONTROLS = WpfAndUi, ComponentUi = WpfAndUi, SharedControls = WpfAndUi, VisualElements = WpfAndUi, ViewModel = WpfAndUi, Presentation = WpfAndUi, PresentationControl = WpfAndUi, PresentationDetailed = WpfAndUi, PresentationUI = WpfAndUi, ExceptionOnScreen = WpfAndUi,
+        SqlCommands = Database, LocalSqlDb = Database, DatabaseCommunication = Database,
+        CredentialExchange = CredentialExchangeService, CredentialExchangeInfo = CredentialExchangeService,
     }
 }

@@ -7,14 +7,14 @@ namespace PrisaRio
     /// Measures the time from construction to Dispose and reports it as a NormalMessage; meant to
     /// be used in a using block.
     /// </summary>
-    public class VelrivikTraceStopwatch : IDisposable
+    public class PsrTraceStopwatch : IDisposable
     {
         private readonly Stopwatch _stopwatch;
         private readonly string _dbName;
         private readonly string _taskName;
-        public virtual VelrivikTraceCategories Category { get; }
+        public virtual PsrTraceCategories Category { get; }
 
-        public VelrivikTraceStopwatch(string dbName, string taskName, VelrivikTraceCategories category)
+        public PsrTraceStopwatch(string dbName, string taskName, PsrTraceCategories category)
         {
             _dbName = dbName;
             _taskName = taskName;
@@ -28,7 +28,7 @@ namespace PrisaRio
             _stopwatch.Stop();
             // Whole milliseconds only; example "Load: 42ms".
             var msg = _stopwatch.ElapsedMilliseconds;
-            VelrivikTrace.ReportMessage(_dbName, _taskName + ": " + msg + "ms", EscalationLevels.NormalMessage, Category);
+            PsrTrace.ReportMessage(_dbName, _taskName + ": " + msg + "ms", EscalationLevels.NormalMessage, Category);
         }
     }
 }

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using MtoExceptionLib;
+using JalrotorExceptionLib;
 using AlleRo;
 using AlleLio.Language;
 
@@ -22,7 +22,7 @@ public static class ExceptionHelper
         {
             throw new ArgumentNullException(nameof(exception), "ExceptionHelper.GetExceptionText: The exception must not be null!");
         }
-        if (exception is MtoExceptionPlausibility mtoExceptionPlausibility)
+        if (exception is JalrotorExceptionPlausibility mtoExceptionPlausibility)
         {
             string retVal;
             // Code 250018 is the only plausibility code whose resource text is a format string; it
@@ -43,7 +43,7 @@ public static class ExceptionHelper
                 && mtoExceptionPlausibility.PlausibilityFields.Count > 0)
             {
                 string fields = string.Empty;
-                foreach (MtoExceptionPlausibilityItem plausibilityItem in mtoExceptionPlausibility.PlausibilityFields)
+                foreach (JalrotorExceptionPlausibilityItem plausibilityItem in mtoExceptionPlausibility.PlausibilityFields)
                 {
 
                     // Items without a resource text fall back to their free-text info; items with
@@ -68,7 +68,7 @@ public static class ExceptionHelper
                 }
                 // For the generic field-list code the header replaces the code's own text, so
                 // retVal is not used.
-                if (mtoExceptionPlausibility.ExceptionCode == MtoExceptionCode.PlausibilityFields)
+                if (mtoExceptionPlausibility.ExceptionCode == JalrotorExceptionCode.PlausibilityFields)
                 {
                     return ExceptionResource.PlausibilityFields + "\n" + fields;
                 }
@@ -108,9 +108,9 @@ public static class ExceptionHelper
             return retVal;
         }
 
-        if (exception is MtoException mtoException)
+        if (exception is JalrotorException mtoException)
         {
-            if (mtoException is MtoExceptionServerTimeDifferent mtoExTimeDifferent)
+            if (mtoException is JalrotorExceptionServerTimeDifferent mtoExTimeDifferent)
             {
                 // The fallback text has a {2} slot filled with a literal 0, so the outer Format
                 // still receives one argument for the resource's {0} placeholder. A resource text
@@ -122,7 +122,7 @@ public static class ExceptionHelper
                     mtoExTimeDifferent.ServerTimeDifference);
             }
 
-            if (mtoException is MtoExceptionDatabaseNotActivated mtoExDbNotActivated)
+            if (mtoException is JalrotorExceptionDatabaseNotActivated mtoExDbNotActivated)
             {
                 // Same pattern as the time-difference case, with the database name as the format
                 // argument.
@@ -156,7 +156,7 @@ public static class ExceptionHelper
     /// Unlike GetExceptionText this never throws on an unknown code; it returns a placeholder text
     /// naming the code.
     /// </summary>
-    public static string GetExceptionTextByExceptionCode(MtoExceptionCode exceptionCode)
+    public static string GetExceptionTextByExceptionCode(JalrotorExceptionCode exceptionCode)
     {
         return ExceptionResource.ResourceManager.GetString(exceptionCode.ToString()) ??
                string.Format("ExceptionCode '{0}' not found", exceptionCode);
@@ -206,7 +206,7 @@ public static class ExceptionHelper
        return extendedExceptionText; 
     }
 
-    public static string GetPlausibilityText(MtoExceptionPlausibilityItem plausibilityItem)
+    public static string GetPlausibilityText(JalrotorExceptionPlausibilityItem plausibilityItem)
     {
         if (plausibilityItem == null) { return string.Empty; }
         // A null item returns an empty string before this lookup; an unknown code returns a

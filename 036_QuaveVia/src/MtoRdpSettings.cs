@@ -7,7 +7,7 @@ namespace QuaveVia
     /// <summary>
     /// Contains settings for an RDP connection.
     /// </summary>
-    public class MtoRdpSettings : IMtoTerminalSettings, IMtoSerializeable
+    public class MtoRdpSettings : IJalrotorTerminalSettings, IJalrotorSerializeable
     {
         /// <summary>
         /// Controls whether Enhanced RDP Security is enabled. If enabled, either the Current Windows credentials

@@ -7,7 +7,7 @@ namespace QuaveVia
     /// Every string starts as empty rather than null, so a new object serializes with empty values
     /// instead of nulls.
     /// </summary>
-    public class MtoSamlSettings : IMtoSerializeable
+    public class MtoSamlSettings : IJalrotorSerializeable
     {
         public string DestinationPage { get; set; } = string.Empty;
 

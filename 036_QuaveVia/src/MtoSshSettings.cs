@@ -3,7 +3,7 @@ using MtoSerializationLib;
 
 namespace QuaveVia
 {
-    public class MtoSshSettings : IMtoTerminalSettings, IMtoSerializeable
+    public class MtoSshSettings : IJalrotorTerminalSettings, IJalrotorSerializeable
     {
         public string Server { get; set; } = string.Empty;
         public int Port { get; set; }

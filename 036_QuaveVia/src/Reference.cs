@@ -11,7 +11,7 @@ namespace QuaveVia
         public class FolderStructureOrganisationUnit : QuaveVia.FolderStructureBase
         {
             private string _name; public string Name {get { return _name; }set { _name = value; OnPropertyChanged(nameof(Name)); }}
-            public QuaveVia.PsrService.MtoOrganisationUnitGroup Group {get; set;}
+            public QuaveVia.PsrService.JalrotorOrganisationUnitGroup Group {get; set;}
             private QuaveVia.FolderStructureActionType _selectedFolderStructureActionType; public QuaveVia.FolderStructureActionType SelectedFolderStructureActionType {get { return _selectedFolderStructureActionType; }set { _selectedFolderStructureActionType = value; OnPropertyChanged(nameof(SelectedFolderStructureActionType)); }}
             
             public int NestingDepth {get; set;}
@@ -42,12 +42,12 @@ namespace QuaveVia
             }
             public void CreateOrganisationUnitGroup()
             {
-                Group = new QuaveVia.PsrService.MtoOrganisationUnitGroup() { GroupName = Name, ValidTimeStamp = ExpiryTime };
+                Group = new QuaveVia.PsrService.JalrotorOrganisationUnitGroup() { GroupName = Name, ValidTimeStamp = ExpiryTime };
             }
         }
         public class FolderStructureFormular : QuaveVia.FolderStructureBase
         {
-            private QuaveVia.PsrService.MtoContainer _newFormular; public QuaveVia.PsrService.MtoContainer NewFormular {get { return _newFormular; }set { _newFormular = value; OnPropertyChanged(nameof(NewFormular)); }}
+            private QuaveVia.PsrService.JalrotorContainer _newFormular; public QuaveVia.PsrService.JalrotorContainer NewFormular {get { return _newFormular; }set { _newFormular = value; OnPropertyChanged(nameof(NewFormular)); }}
         }
         public class FolderStructurePassword : QuaveVia.FolderStructureBase
         {
@@ -55,7 +55,7 @@ namespace QuaveVia
             
             public int DataLineIndex {get; set;}
             public System.Guid Id {get; set;}
-            public QuaveVia.PsrService.MtoContainer SelectedFormular {get; set;}
+            public QuaveVia.PsrService.JalrotorContainer SelectedFormular {get; set;}
             private System.Guid _organisationUnitId; public System.Guid OrganisationUnitId {get { return _organisationUnitId; }set { _organisationUnitId = value; OnPropertyChanged(nameof(OrganisationUnitId)); }}
             private System.Nullable<System.DateTime> _expiryTime; public System.Nullable<System.DateTime> ExpiryTime {get { return _expiryTime; }set { _expiryTime = value; OnPropertyChanged(nameof(ExpiryTime)); }}
             private System.Collections.Generic.List<PasswordContainerItemHelper> _passwordContainerItems; public System.Collections.Generic.List<PasswordContainerItemHelper> PasswordContainerItems {get { return _passwordContainerItems; }set { _passwordContainerItems = value; OnPropertyChanged(nameof(PasswordContainerItems)); }}
@@ -67,7 +67,7 @@ namespace QuaveVia
             }
             public class PasswordContainerItemHelper
             {
-                public PasswordContainerItemHelper(string name, string value, System.Nullable<QuaveVia.PsrService.MtoContainerItemType> containerItemType = null)
+                public PasswordContainerItemHelper(string name, string value, System.Nullable<QuaveVia.PsrService.JalrotorContainerItemType> containerItemType = null)
                 {
                     Name = name;
                     Value = value;
@@ -75,7 +75,7 @@ namespace QuaveVia
                 }
                 
                 public string Name {get; set;}
-                public System.Nullable<QuaveVia.PsrService.MtoContainerItemType> ContainerItemType {get; set;}
+                public System.Nullable<QuaveVia.PsrService.JalrotorContainerItemType> ContainerItemType {get; set;}
                 public string Value {get; set;}
             }
         }
@@ -188,7 +188,7 @@ namespace QuaveVia.PsrService
         [System.NonSerialized]
         private System.Runtime.Serialization.ExtensionDataObject extensionDataField;
         [System.Runtime.Serialization.OptionalFieldAttribute()]
-        private MtoLogbook LogbookField;
+        private JalrotorLogbook LogbookField;
         [System.Runtime.Serialization.OptionalFieldAttribute()]
         private int OlDatadIdField;
         [System.Runtime.Serialization.OptionalFieldAttribute()]
@@ -210,7 +210,7 @@ namespace QuaveVia.PsrService
             }
         }
         [System.Runtime.Serialization.DataMemberAttribute()]
-        public MtoLogbook Logbook
+        public JalrotorLogbook Logbook
         {
             get
             {
@@ -279,13 +279,13 @@ namespace QuaveVia.PsrService
         [System.Runtime.Serialization.OptionalFieldAttribute()]
         private System.Nullable<System.Guid> DataIdField;
         [System.Runtime.Serialization.OptionalFieldAttribute()]
-        private AlleRo.MtoEntityObjectType DataObjectTypeField;
+        private AlleRo.JalrotorEntityObjectType DataObjectTypeField;
         [System.Runtime.Serialization.OptionalFieldAttribute()]
         private int DataOldIdField;
         [System.Runtime.Serialization.OptionalFieldAttribute()]
         private System.Nullable<System.Guid> LegitimateIdField;
         [System.Runtime.Serialization.OptionalFieldAttribute()]
-        private AlleRo.MtoEntityObjectType LegitimateObjectTypeField;
+        private AlleRo.JalrotorEntityObjectType LegitimateObjectTypeField;
         [System.Runtime.Serialization.OptionalFieldAttribute()]
         private int LegitimateOldIdField;
         [System.Runtime.Serialization.OptionalFieldAttribute()]
@@ -325,7 +325,7 @@ namespace QuaveVia.PsrService
             }
         }
         [System.Runtime.Serialization.DataMemberAttribute()]
-        public AlleRo.MtoEntityObjectType DataObjectType
+        public AlleRo.JalrotorEntityObjectType DataObjectType
         {
             get
             {
@@ -373,7 +373,7 @@ namespace QuaveVia.PsrService
             }
         }
         [System.Runtime.Serialization.DataMemberAttribute()]
-        public AlleRo.MtoEntityObjectType LegitimateObjectType
+        public AlleRo.JalrotorEntityObjectType LegitimateObjectType
         {
             get
             {

@@ -1,4 +1,3 @@
-using DevExpress.Mvvm.DataAnnotations;
 using DevExpress.Mvvm.Native;
 using DevExpress.XtraPrinting;
 using DevExpress.Xpf.Printing.Native;

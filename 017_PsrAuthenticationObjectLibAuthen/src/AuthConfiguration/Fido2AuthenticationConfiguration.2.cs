@@ -1,6 +1,6 @@
 using PsrAuthenticationObjectLib.Authentication.AuthRequirement.AuthConfigRequirement;
 using MiriTra;
-using JalrotorFido2.Objects;
+using MtoFido2.Objects;
 using System;
 using System.Runtime.Serialization;
 

@@ -11,6 +11,13 @@ namespace PsrAuthenticationObjectLib.Authentication.Enums
         Token = 2,
         Username = 3,
         QrCode = 4,
-        TokenUsername = 5
+        TokenUsername = 5,
+        Domain = 6,
+        CheckBox = 7,
+        File = 8,
+
+        // Other names callers use for the same values.
+        QrCodeId = QrCode,
+        UserName = Username
     }
 }

@@ -11,6 +11,10 @@ namespace PsrAuthenticationObjectLib.Authentication.Request
         [EnumMember]
         Login,
         [EnumMember]
-        ChangeSecondFactor
+        ChangeSecondFactor,
+
+        // Names callers use for Login; without EnumMember they stay off the wire.
+        Normal = Login,
+        StandardLogin = Login
     }
 }

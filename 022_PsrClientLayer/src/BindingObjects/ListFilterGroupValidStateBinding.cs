@@ -7,7 +7,7 @@ using PsrClientLayer.Base;
 using PsrClientLayer.Definitions;
 using PsrClientLayer.Extensions;
 using AlleLio.Language;
-using QuaveVia.FolderStructureBase;
+using static QuaveVia.FolderStructureBase;
 using QuaveVia.PsrService;
 using PsrSsoLib;
 

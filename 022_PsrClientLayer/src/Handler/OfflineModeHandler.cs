@@ -245,7 +245,7 @@ namespace PsrClientLayer.Handler
 						// Directory users give their account password; others give the offline
 						// database password, or set a new one when no database or profile exists
 						// yet, which is why that dialog accepts any input.
-						bool ADAuth = firstAuthentication.PossibleAuthenticationCredentialRequirements.Any(x => x.AuthType == AuthTypes.ActiveDirectory);
+						bool ADAuth = firstAuthentication.PossibleAuthenticationCredentialRequirements.Any(x => x is PsrAuthenticationObjectLib.Authentication.AuthRequirement.AuthCredentialRequirement.AdPasswordCredentialRequirement);
 						string userPassword = null;
 
 						if (ADAuth)

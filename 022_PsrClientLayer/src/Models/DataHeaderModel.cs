@@ -403,7 +403,7 @@ namespace PsrClientLayer.Models
                         }
                         catch (Exception exception)
                         {
-                            PsrTrace.ReportMessage(exception: exception,
+                            PsrTrace.ReportMessage(null, exception: exception,
                                 information: "Exception on LoadDelayeData for DataHeader");
                         }
                     });
@@ -537,7 +537,7 @@ namespace PsrClientLayer.Models
             }
             catch (Exception exception)
             {
-                PsrTrace.ReportMessage(information: "LoadDelayedData->", exception: exception);
+                PsrTrace.ReportMessage(null, information: "LoadDelayedData->", exception: exception);
             }
             finally
             {
@@ -696,7 +696,7 @@ namespace PsrClientLayer.Models
                 }
                 catch (Exception exception)
                 {
-                    PsrTrace.ReportMessage(information: "Exception on GetRightStatus for DataHeader",
+                    PsrTrace.ReportMessage(null, information: "Exception on GetRightStatus for DataHeader",
                         exception: exception);
                     return false;
                 }
@@ -720,7 +720,7 @@ namespace PsrClientLayer.Models
             }
             catch (Exception exception)
             {
-                PsrTrace.ReportMessage(information: "Exception on GetTriggerConfigStatus for DataHeader",
+                PsrTrace.ReportMessage(null, information: "Exception on GetTriggerConfigStatus for DataHeader",
                     exception: exception);
                 return TriggerConfigResult.NoRessourceConfigured;
             }
@@ -743,7 +743,7 @@ namespace PsrClientLayer.Models
             }
             catch (Exception exception)
             {
-                PsrTrace.ReportMessage(information: "Exception on GetCredentialCheck for DataHeader",
+                PsrTrace.ReportMessage(null, information: "Exception on GetCredentialCheck for DataHeader",
                     exception: exception);
                 return null;
             }

@@ -7,7 +7,7 @@ using PsrClientLayer.BindingObjects;
 using PsrClientLayer.Utils;
 using AlleLio.Language;
 using QuaveVia;
-using QuaveVia.FolderStructureBase;
+using static QuaveVia.FolderStructureBase;
 
 namespace PsrClientLayer.Models
 {

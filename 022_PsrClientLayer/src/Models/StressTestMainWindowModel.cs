@@ -49,7 +49,7 @@ public class StressTestMainWindowModel : IDisposable
         // matching session.
         if ((int)e.EscalationLevel >= (int)PsrNotificationLevel.Warning)
         {
-            PsrTrace.ReportMessage(message: e.Message, escalationLevel: e.EscalationLevel, category: e.Category);
+            PsrTrace.ReportMessage(null, e.Message, escalationLevel: e.EscalationLevel, category: e.Category);
         }
     }
 

@@ -115,8 +115,8 @@ namespace PsrClientLayer.Singletons
                     }
                     catch (Exception ex)
                     {
-                        PsrTrace.ReportMessage(partnerId: null,
-                            message: "Exception on GetOrganisationUnitNodesDictionary", exception: ex,
+                        PsrTrace.ReportMessage(dbName: null,
+                            information: "Exception on GetOrganisationUnitNodesDictionary", exception: ex,
                             category: PsrTraceCategories.PSRBusinessLogic, escalationLevel: EscalationLevels.Error);
                     }
                     lock (OuSynclock) // Nur für Client

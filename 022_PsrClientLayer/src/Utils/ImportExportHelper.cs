@@ -10,7 +10,7 @@ using PsrClientLayer.Handler;
 using AlleLio.Exceptions;
 using AlleLio.Language;
 using QuaveVia;
-using QuaveVia.FolderStructureBase;
+using static QuaveVia.FolderStructureBase;
 using QuaveVia.PsrService;
 
 namespace PsrClientLayer.Utils;

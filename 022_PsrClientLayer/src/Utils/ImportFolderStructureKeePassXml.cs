@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
-using QuaveVia.FolderStructureBase;
+using static QuaveVia.FolderStructureBase;
 using System.Drawing;
 using System.Security.Policy;
 using JalrotorExceptionLib;

@@ -5,7 +5,7 @@ using JalrotorExceptionLib;
 using JalrotorLogingAndTracingLib;
 using PsrClientLibModelStandard;
 using QuaveVia;
-using QuaveVia.FolderStructureBase;
+using static QuaveVia.FolderStructureBase;
 
 
 namespace PsrClientLayer.Utils

@@ -2,13 +2,13 @@ using AlleRo;
 
 namespace QuaveVia.PsrService {
     /// <summary>
-    /// MtoOption vom Typ DateTime, ggf. verschlüsselt
+    /// JalrotorOption vom Typ DateTime, ggf. verschlüsselt
     /// </summary>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.Runtime.Serialization.DataContractAttribute(Name="MtoOptionDateTime", Namespace="http://schemas.datacontract.org/2004/07/PsrDataLayer.Structure")]
-    public class MtoOptionDateTime : MtoOption {
+    public class MtoOptionDateTime : JalrotorOption {
         
         [System.Runtime.Serialization.OptionalFieldAttribute()]
         private System.DateTime ValueDateTimeUtcField;

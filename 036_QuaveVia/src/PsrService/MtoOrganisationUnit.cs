@@ -6,15 +6,15 @@ namespace QuaveVia.PsrService {
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.Runtime.Serialization.DataContractAttribute(Name="MtoOrganisationUnit", Namespace="http://schemas.datacontract.org/2004/07/PsrDataLayer.Structure", IsReference=true)]
-    [System.Runtime.Serialization.KnownTypeAttribute(typeof(MtoOrganisationUnitUser))]
-    [System.Runtime.Serialization.KnownTypeAttribute(typeof(MtoOrganisationUnitGroup))]
-    public abstract class MtoOrganisationUnit : MtoData {
+    [System.Runtime.Serialization.KnownTypeAttribute(typeof(JalrotorOrganisationUnitUser))]
+    [System.Runtime.Serialization.KnownTypeAttribute(typeof(JalrotorOrganisationUnitGroup))]
+    public abstract class JalrotorOrganisationUnit : JalrotorData {
         
         [System.Runtime.Serialization.OptionalFieldAttribute()]
         private System.Nullable<System.Guid> ActiveDirectoryObjektIdField;
         
         [System.Runtime.Serialization.OptionalFieldAttribute()]
-        private MtoActiveDirectoryProfile ActiveDirectoryProfileField;
+        private JalrotorActiveDirectoryProfile ActiveDirectoryProfileField;
         
         [System.Runtime.Serialization.OptionalFieldAttribute()]
         private System.Nullable<System.Guid> ActiveDirectoryProfileIdField;
@@ -40,7 +40,7 @@ namespace QuaveVia.PsrService {
         /// <summary>
         /// Kopiert Informationen von einer anderen Organisationseinheit
         /// </summary>
-        public void SetInfoFromOrganisationUnit(MtoOrganisationUnit sourceOrganisationUnit)
+        public void SetInfoFromOrganisationUnit(JalrotorOrganisationUnit sourceOrganisationUnit)
         {
             Id = sourceOrganisationUnit.Id;
             ParentDataBindings = sourceOrganisationUnit.ParentDataBindings; 
@@ -67,36 +67,36 @@ namespace QuaveVia.PsrService {
             ParentDataBindings = sourceOrganisationUnit.ParentDataBindings;
             TimeStampUtc = sourceOrganisationUnit.TimeStampUtc;
 
-            if (this is MtoOrganisationUnitUser && sourceOrganisationUnit is MtoOrganisationUnitUser)
+            if (this is JalrotorOrganisationUnitUser && sourceOrganisationUnit is JalrotorOrganisationUnitUser)
             {
-                ((MtoOrganisationUnitUser)this).ActiveDirectoryDomain = ((MtoOrganisationUnitUser)sourceOrganisationUnit).ActiveDirectoryDomain;
-                ((MtoOrganisationUnitUser)this).Country = ((MtoOrganisationUnitUser)sourceOrganisationUnit).Country;
-                ((MtoOrganisationUnitUser)this).Description = ((MtoOrganisationUnitUser)sourceOrganisationUnit).Description;
-                ((MtoOrganisationUnitUser)this).FirstName = ((MtoOrganisationUnitUser)sourceOrganisationUnit).FirstName;
-                ((MtoOrganisationUnitUser)this).HasToChangePasswordOnNextLogin = ((MtoOrganisationUnitUser)sourceOrganisationUnit).HasToChangePasswordOnNextLogin;
-                ((MtoOrganisationUnitUser)this).Initials = ((MtoOrganisationUnitUser)sourceOrganisationUnit).Initials;
-                ((MtoOrganisationUnitUser)this).Language = ((MtoOrganisationUnitUser)sourceOrganisationUnit).Language;
-                ((MtoOrganisationUnitUser)this).LastLoginUtc = ((MtoOrganisationUnitUser)sourceOrganisationUnit).LastLoginUtc;
-                ((MtoOrganisationUnitUser)this).LastName = ((MtoOrganisationUnitUser)sourceOrganisationUnit).LastName;
-                ((MtoOrganisationUnitUser)this).LastPasswordChangeUtc = ((MtoOrganisationUnitUser)sourceOrganisationUnit).LastPasswordChangeUtc;
-                ((MtoOrganisationUnitUser)this).Mail = ((MtoOrganisationUnitUser)sourceOrganisationUnit).Mail;
-                ((MtoOrganisationUnitUser)this).Mobilephone = ((MtoOrganisationUnitUser)sourceOrganisationUnit).Mobilephone;
-                ((MtoOrganisationUnitUser)this).Office = ((MtoOrganisationUnitUser)sourceOrganisationUnit).Office;
-                ((MtoOrganisationUnitUser)this).Phone = ((MtoOrganisationUnitUser)sourceOrganisationUnit).Phone;
-                ((MtoOrganisationUnitUser)this).Place = ((MtoOrganisationUnitUser)sourceOrganisationUnit).Place;
-                ((MtoOrganisationUnitUser)this).Province = ((MtoOrganisationUnitUser)sourceOrganisationUnit).Province;
-                ((MtoOrganisationUnitUser)this).RestrictiveUser = ((MtoOrganisationUnitUser)sourceOrganisationUnit).RestrictiveUser;
-                ((MtoOrganisationUnitUser)this).Street = ((MtoOrganisationUnitUser)sourceOrganisationUnit).Street;
-                ((MtoOrganisationUnitUser)this).UserName = ((MtoOrganisationUnitUser)sourceOrganisationUnit).UserName;
-                ((MtoOrganisationUnitUser)this).UserType = ((MtoOrganisationUnitUser)sourceOrganisationUnit).UserType;
-                ((MtoOrganisationUnitUser)this).ZipCode = ((MtoOrganisationUnitUser)sourceOrganisationUnit).ZipCode;
+                ((JalrotorOrganisationUnitUser)this).ActiveDirectoryDomain = ((JalrotorOrganisationUnitUser)sourceOrganisationUnit).ActiveDirectoryDomain;
+                ((JalrotorOrganisationUnitUser)this).Country = ((JalrotorOrganisationUnitUser)sourceOrganisationUnit).Country;
+                ((JalrotorOrganisationUnitUser)this).Description = ((JalrotorOrganisationUnitUser)sourceOrganisationUnit).Description;
+                ((JalrotorOrganisationUnitUser)this).FirstName = ((JalrotorOrganisationUnitUser)sourceOrganisationUnit).FirstName;
+                ((JalrotorOrganisationUnitUser)this).HasToChangePasswordOnNextLogin = ((JalrotorOrganisationUnitUser)sourceOrganisationUnit).HasToChangePasswordOnNextLogin;
+                ((JalrotorOrganisationUnitUser)this).Initials = ((JalrotorOrganisationUnitUser)sourceOrganisationUnit).Initials;
+                ((JalrotorOrganisationUnitUser)this).Language = ((JalrotorOrganisationUnitUser)sourceOrganisationUnit).Language;
+                ((JalrotorOrganisationUnitUser)this).LastLoginUtc = ((JalrotorOrganisationUnitUser)sourceOrganisationUnit).LastLoginUtc;
+                ((JalrotorOrganisationUnitUser)this).LastName = ((JalrotorOrganisationUnitUser)sourceOrganisationUnit).LastName;
+                ((JalrotorOrganisationUnitUser)this).LastPasswordChangeUtc = ((JalrotorOrganisationUnitUser)sourceOrganisationUnit).LastPasswordChangeUtc;
+                ((JalrotorOrganisationUnitUser)this).Mail = ((JalrotorOrganisationUnitUser)sourceOrganisationUnit).Mail;
+                ((JalrotorOrganisationUnitUser)this).Mobilephone = ((JalrotorOrganisationUnitUser)sourceOrganisationUnit).Mobilephone;
+                ((JalrotorOrganisationUnitUser)this).Office = ((JalrotorOrganisationUnitUser)sourceOrganisationUnit).Office;
+                ((JalrotorOrganisationUnitUser)this).Phone = ((JalrotorOrganisationUnitUser)sourceOrganisationUnit).Phone;
+                ((JalrotorOrganisationUnitUser)this).Place = ((JalrotorOrganisationUnitUser)sourceOrganisationUnit).Place;
+                ((JalrotorOrganisationUnitUser)this).Province = ((JalrotorOrganisationUnitUser)sourceOrganisationUnit).Province;
+                ((JalrotorOrganisationUnitUser)this).RestrictiveUser = ((JalrotorOrganisationUnitUser)sourceOrganisationUnit).RestrictiveUser;
+                ((JalrotorOrganisationUnitUser)this).Street = ((JalrotorOrganisationUnitUser)sourceOrganisationUnit).Street;
+                ((JalrotorOrganisationUnitUser)this).UserName = ((JalrotorOrganisationUnitUser)sourceOrganisationUnit).UserName;
+                ((JalrotorOrganisationUnitUser)this).UserType = ((JalrotorOrganisationUnitUser)sourceOrganisationUnit).UserType;
+                ((JalrotorOrganisationUnitUser)this).ZipCode = ((JalrotorOrganisationUnitUser)sourceOrganisationUnit).ZipCode;
             }
 
-            if (this is MtoOrganisationUnitGroup && sourceOrganisationUnit is MtoOrganisationUnitGroup)
+            if (this is JalrotorOrganisationUnitGroup && sourceOrganisationUnit is JalrotorOrganisationUnitGroup)
             {
-                ((MtoOrganisationUnitGroup)this).ActiveDirectoryDomain = ((MtoOrganisationUnitGroup)sourceOrganisationUnit).ActiveDirectoryDomain;
-                ((MtoOrganisationUnitGroup)this).Description = ((MtoOrganisationUnitGroup)sourceOrganisationUnit).Description;
-                ((MtoOrganisationUnitGroup)this).GroupName = ((MtoOrganisationUnitGroup)sourceOrganisationUnit).GroupName;
+                ((JalrotorOrganisationUnitGroup)this).ActiveDirectoryDomain = ((JalrotorOrganisationUnitGroup)sourceOrganisationUnit).ActiveDirectoryDomain;
+                ((JalrotorOrganisationUnitGroup)this).Description = ((JalrotorOrganisationUnitGroup)sourceOrganisationUnit).Description;
+                ((JalrotorOrganisationUnitGroup)this).GroupName = ((JalrotorOrganisationUnitGroup)sourceOrganisationUnit).GroupName;
             }
 
         }
@@ -122,7 +122,7 @@ namespace QuaveVia.PsrService {
         /// Profile über die der User/Gruppe mit dem Active Directory syncronisiert
         /// </summary>
         [System.Runtime.Serialization.DataMemberAttribute()]
-        public MtoActiveDirectoryProfile ActiveDirectoryProfile {
+        public JalrotorActiveDirectoryProfile ActiveDirectoryProfile {
             get {
                 return this.ActiveDirectoryProfileField;
             }

@@ -8,7 +8,7 @@ namespace QuaveVia.PsrService {
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.Runtime.Serialization.DataContractAttribute(Name="MtoSealKeyRelease", Namespace="http://schemas.datacontract.org/2004/07/PsrDataLayer.Structure")]
-    public class MtoSealKeyRelease : object, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged {
+    public class JalrotorSealKeyRelease : object, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged {
         
         [System.NonSerializedAttribute()]
         private System.Runtime.Serialization.ExtensionDataObject extensionDataField;
@@ -20,13 +20,13 @@ namespace QuaveVia.PsrService {
         private System.Nullable<System.DateTime> BreakTimeStampUtcField;
         
         [System.Runtime.Serialization.OptionalFieldAttribute()]
-        private MtoEntityState EntityStateField;
+        private JalrotorEntityState EntityStateField;
         
         [System.Runtime.Serialization.OptionalFieldAttribute()]
         private System.Guid IdField;
         
         [System.Runtime.Serialization.OptionalFieldAttribute()]
-        private MtoData LegitimateField;
+        private JalrotorData LegitimateField;
         
         [System.Runtime.Serialization.OptionalFieldAttribute()]
         private System.Guid LegitimateIdField;
@@ -41,7 +41,7 @@ namespace QuaveVia.PsrService {
         private System.Nullable<System.DateTime> ReactionTimeStampUtcField;
         
         [System.Runtime.Serialization.OptionalFieldAttribute()]
-        private MtoData ReleaseField;
+        private JalrotorData ReleaseField;
         
         [System.Runtime.Serialization.OptionalFieldAttribute()]
         private System.Guid ReleaseIdField;
@@ -53,13 +53,13 @@ namespace QuaveVia.PsrService {
         private System.DateTime RequestTimeStampUtcField;
         
         [System.Runtime.Serialization.OptionalFieldAttribute()]
-        private MtoSealKey SealKeyField;
+        private JalrotorSealKey SealKeyField;
         
         [System.Runtime.Serialization.OptionalFieldAttribute()]
         private System.Guid SealKeyIdField;
         
         [System.Runtime.Serialization.OptionalFieldAttribute()]
-        private MtoSealState StateField;
+        private JalrotorSealState StateField;
         
         [System.Runtime.Serialization.OptionalFieldAttribute()]
         private SyncOperation SyncOperationField;
@@ -155,7 +155,7 @@ namespace QuaveVia.PsrService {
         /// Datenzustand
         /// </summary>
         [System.Runtime.Serialization.DataMemberAttribute()]
-        public MtoEntityState EntityState {
+        public JalrotorEntityState EntityState {
             get {
                 return this.EntityStateField;
             }
@@ -187,7 +187,7 @@ namespace QuaveVia.PsrService {
         /// Legitimator der Freigabe
         /// </summary>
         [System.Runtime.Serialization.DataMemberAttribute()]
-        public MtoData Legitimate {
+        public JalrotorData Legitimate {
             get {
                 return this.LegitimateField;
             }
@@ -267,7 +267,7 @@ namespace QuaveVia.PsrService {
         /// Freigabeanfrage
         /// </summary>
         [System.Runtime.Serialization.DataMemberAttribute()]
-        public MtoData Release {
+        public JalrotorData Release {
             get {
                 return this.ReleaseField;
             }
@@ -331,7 +331,7 @@ namespace QuaveVia.PsrService {
         /// Freigabeschlüssel, der den Lebenszyklus bestimmt
         /// </summary>
         [System.Runtime.Serialization.DataMemberAttribute()]
-        public MtoSealKey SealKey {
+        public JalrotorSealKey SealKey {
             get {
                 return this.SealKeyField;
             }
@@ -363,7 +363,7 @@ namespace QuaveVia.PsrService {
         /// Status der Freigabe
         /// </summary>
         [System.Runtime.Serialization.DataMemberAttribute()]
-        public MtoSealState State {
+        public JalrotorSealState State {
             get {
                 return this.StateField;
             }

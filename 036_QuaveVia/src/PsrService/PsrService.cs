@@ -333,11 +333,11 @@ namespace QuaveVia.PsrService
             switch (ContainerType)
             {
                 case JalrotorContainerType.ContainerPassword:
-                    return AlleRo.JalrotorEntityObjectType.ContainerPassword;
+                    return AlleRo.JalrotorEntityObjectType.EntityObjectTypePassword;
                 case JalrotorContainerType.ContainerFormular:
-                    return AlleRo.JalrotorEntityObjectType.ContainerFormular;
+                    return AlleRo.JalrotorEntityObjectType.EntityObjectTypeFormular;
                 case JalrotorContainerType.ContainerDocument:
-                    return AlleRo.JalrotorEntityObjectType.ContainerDocument;
+                    return AlleRo.JalrotorEntityObjectType.EntityObjectTypeDocument;
                 default:
                     throw new ArgumentOutOfRangeException();
             }
@@ -619,7 +619,7 @@ namespace QuaveVia.PsrService
         /// <returns>EntityObjectType</returns>
         public override AlleRo.JalrotorEntityObjectType DataType()
         {
-            return AlleRo.JalrotorEntityObjectType.PasswordReset;
+            return AlleRo.JalrotorEntityObjectType.EntityObjectPasswordReset;
         }
         
         /// <summary>

@@ -27,7 +27,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorSeal> GetSealAsync(System.Guid sealId) {
-            return base.Channel.GetSealAsync(sealId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetSeal(sealId));
         }
         
         public JalrotorSeal BreakSeal(System.Guid sealId) {
@@ -35,7 +35,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorSeal> BreakSealAsync(System.Guid sealId) {
-            return base.Channel.BreakSealAsync(sealId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.BreakSeal(sealId));
         }
         
         public JalrotorSealKey GetSealKey(System.Guid sealKeyId, System.Guid legitimateId) {
@@ -43,7 +43,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorSealKey> GetSealKeyAsync(System.Guid sealKeyId, System.Guid legitimateId) {
-            return base.Channel.GetSealKeyAsync(sealKeyId, legitimateId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetSealKey(sealKeyId, legitimateId));
         }
         
         public int GetSealCountByOrganisationUnit(System.Guid orgaId) {
@@ -51,7 +51,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<int> GetSealCountByOrganisationUnitAsync(System.Guid orgaId) {
-            return base.Channel.GetSealCountByOrganisationUnitAsync(orgaId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetSealCountByOrganisationUnit(orgaId));
         }
         
         public void DeleteKeyReleasesForUser(JalrotorSeal seal, System.Guid legitimateId) {
@@ -59,7 +59,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task DeleteKeyReleasesForUserAsync(JalrotorSeal seal, System.Guid legitimateId) {
-            return base.Channel.DeleteKeyReleasesForUserAsync(seal, legitimateId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.DeleteKeyReleasesForUser(seal, legitimateId));
         }
         
         public System.Collections.Generic.List<JalrotorSealTemplate> GetSealTemplateList(ListFilter filter) {
@@ -67,7 +67,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorSealTemplate>> GetSealTemplateListAsync(ListFilter filter) {
-            return base.Channel.GetSealTemplateListAsync(filter);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetSealTemplateList(filter));
         }
         
         public JalrotorSealTemplate GetSealTemplate(System.Guid id) {
@@ -75,7 +75,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorSealTemplate> GetSealTemplateAsync(System.Guid id) {
-            return base.Channel.GetSealTemplateAsync(id);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetSealTemplate(id));
         }
         
         public ListFilter GetSealTemplateListFilter(bool defaultFilter) {
@@ -83,7 +83,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<ListFilter> GetSealTemplateListFilterAsync(bool defaultFilter) {
-            return base.Channel.GetSealTemplateListFilterAsync(defaultFilter);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetSealTemplateListFilter(defaultFilter));
         }
         
         public System.Collections.Generic.List<System.Guid> GetSealTemplateInvolvedOrganisationUnit(System.Guid dataId) {
@@ -91,7 +91,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<System.Guid>> GetSealTemplateInvolvedOrganisationUnitAsync(System.Guid dataId) {
-            return base.Channel.GetSealTemplateInvolvedOrganisationUnitAsync(dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetSealTemplateInvolvedOrganisationUnit(dataId));
         }
         
         public SealOpenType GetSealOpenType(JalrotorSeal seal, System.Guid dataId, System.Guid userId, bool ignoreSealKey) {
@@ -99,7 +99,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<SealOpenType> GetSealOpenTypeAsync(JalrotorSeal seal, System.Guid dataId, System.Guid userId, bool ignoreSealKey) {
-            return base.Channel.GetSealOpenTypeAsync(seal, dataId, userId, ignoreSealKey);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetSealOpenType(seal, dataId, userId, ignoreSealKey));
         }
         
         public bool HasRelease(JalrotorSeal seal, System.Guid legitimateId) {
@@ -107,7 +107,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<bool> HasReleaseAsync(JalrotorSeal seal, System.Guid legitimateId) {
-            return base.Channel.HasReleaseAsync(seal, legitimateId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.HasRelease(seal, legitimateId));
         }
         
         public bool CanMultiBreak(System.Guid sealId) {
@@ -115,7 +115,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<bool> CanMultiBreakAsync(System.Guid sealId) {
-            return base.Channel.CanMultiBreakAsync(sealId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.CanMultiBreak(sealId));
         }
         
         public SealOverviewData GetSealOverviewData(System.Guid sealId, System.Guid dataId) {
@@ -123,7 +123,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<SealOverviewData> GetSealOverviewDataAsync(System.Guid sealId, System.Guid dataId) {
-            return base.Channel.GetSealOverviewDataAsync(sealId, dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetSealOverviewData(sealId, dataId));
         }
         
         public string GetRightOptionNameForSystemTask(JalrotorSystemTaskType taskType) {
@@ -131,7 +131,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<string> GetRightOptionNameForSystemTaskAsync(JalrotorSystemTaskType taskType) {
-            return base.Channel.GetRightOptionNameForSystemTaskAsync(taskType);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetRightOptionNameForSystemTask(taskType));
         }
         
         public SystemTaskBase GetNewSystemTask(JalrotorSystemTaskType taskType) {
@@ -139,7 +139,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<SystemTaskBase> GetNewSystemTaskAsync(JalrotorSystemTaskType taskType) {
-            return base.Channel.GetNewSystemTaskAsync(taskType);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetNewSystemTask(taskType));
         }
         
         public System.Collections.Generic.List<SystemTaskBase> GetSystemTasksOfDiscoveredContainers(System.Collections.Generic.List<System.Guid> discoveredContainerIds) {
@@ -147,7 +147,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<SystemTaskBase>> GetSystemTasksOfDiscoveredContainersAsync(System.Collections.Generic.List<System.Guid> discoveredContainerIds) {
-            return base.Channel.GetSystemTasksOfDiscoveredContainersAsync(discoveredContainerIds);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetSystemTasksOfDiscoveredContainers(discoveredContainerIds));
         }
         
         public SystemTaskBase AddSystemTask(SystemTaskBase task) {
@@ -155,7 +155,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<SystemTaskBase> AddSystemTaskAsync(SystemTaskBase task) {
-            return base.Channel.AddSystemTaskAsync(task);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.AddSystemTask(task));
         }
         
         public void UpdateSystemTask(SystemTaskBase task) {
@@ -163,7 +163,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpdateSystemTaskAsync(SystemTaskBase task) {
-            return base.Channel.UpdateSystemTaskAsync(task);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateSystemTask(task));
         }
         
         public void DeleteSystemTask(SystemTaskBase task) {
@@ -171,7 +171,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task DeleteSystemTaskAsync(SystemTaskBase task) {
-            return base.Channel.DeleteSystemTaskAsync(task);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.DeleteSystemTask(task));
         }
         
         public void DeleteSystemTasks(System.Collections.Generic.List<System.Guid> taskIds, int tokenIdentity) {
@@ -179,7 +179,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task DeleteSystemTasksAsync(System.Collections.Generic.List<System.Guid> taskIds, int tokenIdentity) {
-            return base.Channel.DeleteSystemTasksAsync(taskIds, tokenIdentity);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.DeleteSystemTasks(taskIds, tokenIdentity));
         }
         
         public System.Collections.Generic.List<SystemTaskBase> GetSystemTaskList(ListFilter filter) {
@@ -187,7 +187,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<SystemTaskBase>> GetSystemTaskListAsync(ListFilter filter) {
-            return base.Channel.GetSystemTaskListAsync(filter);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetSystemTaskList(filter));
         }
         
         public SystemTaskBase GetSystemTask(System.Guid id) {
@@ -195,7 +195,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<SystemTaskBase> GetSystemTaskAsync(System.Guid id) {
-            return base.Channel.GetSystemTaskAsync(id);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetSystemTask(id));
         }
         
         public void QueueSystemTaskNow(System.Guid id) {
@@ -203,7 +203,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task QueueSystemTaskNowAsync(System.Guid id) {
-            return base.Channel.QueueSystemTaskNowAsync(id);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.QueueSystemTaskNow(id));
         }
         
         public System.Collections.Generic.List<System.Guid> GetSystemTaskInvolvedOrganisationUnit(System.Guid dataId) {
@@ -211,7 +211,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<System.Guid>> GetSystemTaskInvolvedOrganisationUnitAsync(System.Guid dataId) {
-            return base.Channel.GetSystemTaskInvolvedOrganisationUnitAsync(dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetSystemTaskInvolvedOrganisationUnit(dataId));
         }
         
         public JalrotorTag AddOrUpdateTag(string name, string description, System.Nullable<int> color) {
@@ -219,7 +219,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorTag> AddOrUpdateTagAsync(string name, string description, System.Nullable<int> color) {
-            return base.Channel.AddOrUpdateTagAsync(name, description, color);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.AddOrUpdateTag(name, description, color));
         }
         
         public void UpdateTag(JalrotorTag tag) {
@@ -227,7 +227,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpdateTagAsync(JalrotorTag tag) {
-            return base.Channel.UpdateTagAsync(tag);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateTag(tag));
         }
         
         public void DeleteTag(string name) {
@@ -235,7 +235,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task DeleteTagAsync(string name) {
-            return base.Channel.DeleteTagAsync(name);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.DeleteTag(name));
         }
         
         public System.Collections.Generic.List<JalrotorTag> GetTags() {
@@ -243,7 +243,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorTag>> GetTagsAsync() {
-            return base.Channel.GetTagsAsync();
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetTags());
         }
         
         public System.Collections.Generic.List<JalrotorTag> GetTagList(ListFilter filter) {
@@ -251,7 +251,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorTag>> GetTagListAsync(ListFilter filter) {
-            return base.Channel.GetTagListAsync(filter);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetTagList(filter));
         }
         
         public System.Collections.Generic.List<JalrotorTag> GetTagsFromTagIds(System.Collections.Generic.List<System.Guid> tagIds) {
@@ -259,7 +259,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorTag>> GetTagsFromTagIdsAsync(System.Collections.Generic.List<System.Guid> tagIds) {
-            return base.Channel.GetTagsFromTagIdsAsync(tagIds);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetTagsFromTagIds(tagIds));
         }
         
         public ListFilter GetTagListFilter(bool defaultFilter) {
@@ -267,7 +267,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<ListFilter> GetTagListFilterAsync(bool defaultFilter) {
-            return base.Channel.GetTagListFilterAsync(defaultFilter);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetTagListFilter(defaultFilter));
         }
         
         public TagGlobalUsageInfo GetTagGlobalUsageInfo(System.Guid tagId) {
@@ -275,7 +275,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<TagGlobalUsageInfo> GetTagGlobalUsageInfoAsync(System.Guid tagId) {
-            return base.Channel.GetTagGlobalUsageInfoAsync(tagId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetTagGlobalUsageInfo(tagId));
         }
         
         public System.Collections.Generic.List<TagGlobalUsageInfo> GetTagGlobalUsageInfos(int take) {
@@ -283,7 +283,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<TagGlobalUsageInfo>> GetTagGlobalUsageInfosAsync(int take) {
-            return base.Channel.GetTagGlobalUsageInfosAsync(take);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetTagGlobalUsageInfos(take));
         }
         
         public void AddTagToDatas(System.Guid tagId, System.Collections.Generic.List<System.Guid> dataIds, System.Nullable<System.Guid> organisationUnitId, int tokenIdentity) {
@@ -291,7 +291,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task AddTagToDatasAsync(System.Guid tagId, System.Collections.Generic.List<System.Guid> dataIds, System.Nullable<System.Guid> organisationUnitId, int tokenIdentity) {
-            return base.Channel.AddTagToDatasAsync(tagId, dataIds, organisationUnitId, tokenIdentity);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.AddTagToDatas(tagId, dataIds, organisationUnitId, tokenIdentity));
         }
         
         public void RemoveTagFromDatas(System.Guid tagId, System.Collections.Generic.List<System.Guid> dataIds, System.Nullable<System.Guid> organisationUnitId, int tokenIdentity) {
@@ -299,7 +299,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task RemoveTagFromDatasAsync(System.Guid tagId, System.Collections.Generic.List<System.Guid> dataIds, System.Nullable<System.Guid> organisationUnitId, int tokenIdentity) {
-            return base.Channel.RemoveTagFromDatasAsync(tagId, dataIds, organisationUnitId, tokenIdentity);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.RemoveTagFromDatas(tagId, dataIds, organisationUnitId, tokenIdentity));
         }
         
         public void AddDataTag(System.Guid tagId, System.Guid dataId) {
@@ -307,7 +307,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task AddDataTagAsync(System.Guid tagId, System.Guid dataId) {
-            return base.Channel.AddDataTagAsync(tagId, dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.AddDataTag(tagId, dataId));
         }
         
         public void RemoveDataTag(System.Guid tagId, System.Guid dataId) {
@@ -315,7 +315,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task RemoveDataTagAsync(System.Guid tagId, System.Guid dataId) {
-            return base.Channel.RemoveDataTagAsync(tagId, dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.RemoveDataTag(tagId, dataId));
         }
         
         public System.Collections.Generic.List<System.Guid> GetCurrentUserFavouriteDataIds() {
@@ -323,7 +323,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<System.Guid>> GetCurrentUserFavouriteDataIdsAsync() {
-            return base.Channel.GetCurrentUserFavouriteDataIdsAsync();
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetCurrentUserFavouriteDataIds());
         }
         
         public void AddDataFavorite(System.Guid dataId) {
@@ -331,7 +331,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task AddDataFavoriteAsync(System.Guid dataId) {
-            return base.Channel.AddDataFavoriteAsync(dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.AddDataFavorite(dataId));
         }
         
         public void UpdateDataFavorites(System.Collections.Generic.List<System.Guid> dataIds, System.Nullable<System.Guid> organisationUnitId, int tokenIdentity) {
@@ -339,7 +339,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpdateDataFavoritesAsync(System.Collections.Generic.List<System.Guid> dataIds, System.Nullable<System.Guid> organisationUnitId, int tokenIdentity) {
-            return base.Channel.UpdateDataFavoritesAsync(dataIds, organisationUnitId, tokenIdentity);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateDataFavorites(dataIds, organisationUnitId, tokenIdentity));
         }
         
         public void AddOrganisationUnitDataFavorite(System.Guid dataId, System.Guid organisationUnitId) {
@@ -347,7 +347,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task AddOrganisationUnitDataFavoriteAsync(System.Guid dataId, System.Guid organisationUnitId) {
-            return base.Channel.AddOrganisationUnitDataFavoriteAsync(dataId, organisationUnitId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.AddOrganisationUnitDataFavorite(dataId, organisationUnitId));
         }
         
         public void RemoveDataFavorite(System.Guid dataId) {
@@ -355,7 +355,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task RemoveDataFavoriteAsync(System.Guid dataId) {
-            return base.Channel.RemoveDataFavoriteAsync(dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.RemoveDataFavorite(dataId));
         }
         
         public System.Collections.Generic.List<JalrotorDataTag> SetDataTags(System.Collections.Generic.List<JalrotorDataTag> dataTags, System.Guid dataId) {
@@ -363,7 +363,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorDataTag>> SetDataTagsAsync(System.Collections.Generic.List<JalrotorDataTag> dataTags, System.Guid dataId) {
-            return base.Channel.SetDataTagsAsync(dataTags, dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.SetDataTags(dataTags, dataId));
         }
         
         public void SetNotifyTriggerConfigMigration(NotifyTriggerReasons reason, System.Guid dataId, System.Guid organisationUnitId) {
@@ -371,7 +371,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task SetNotifyTriggerConfigMigrationAsync(NotifyTriggerReasons reason, System.Guid dataId, System.Guid organisationUnitId) {
-            return base.Channel.SetNotifyTriggerConfigMigrationAsync(reason, dataId, organisationUnitId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.SetNotifyTriggerConfigMigration(reason, dataId, organisationUnitId));
         }
         
         public void SetNotifyDataTriggerConfig(NotifyTriggerReasons reason, System.Guid dataId, System.Nullable<JalrotorNotifyTriggerType> overrideType, bool checkRights, System.Collections.Generic.List<NotifyTriggerConfigFilterObject> filterObjects) {
@@ -379,7 +379,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task SetNotifyDataTriggerConfigAsync(NotifyTriggerReasons reason, System.Guid dataId, System.Nullable<JalrotorNotifyTriggerType> overrideType, bool checkRights, System.Collections.Generic.List<NotifyTriggerConfigFilterObject> filterObjects) {
-            return base.Channel.SetNotifyDataTriggerConfigAsync(reason, dataId, overrideType, checkRights, filterObjects);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.SetNotifyDataTriggerConfig(reason, dataId, overrideType, checkRights, filterObjects));
         }
         
         public void SetNotifyOuTriggerConfig(NotifyTriggerReasons reason, System.Guid organisationUnitId, AlleRo.JalrotorEntityObjectType objectType, System.Nullable<JalrotorNotifyTriggerType> overrideType, bool checkRights, System.Collections.Generic.List<NotifyTriggerConfigFilterObject> filterObjects) {
@@ -387,7 +387,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task SetNotifyOuTriggerConfigAsync(NotifyTriggerReasons reason, System.Guid organisationUnitId, AlleRo.JalrotorEntityObjectType objectType, System.Nullable<JalrotorNotifyTriggerType> overrideType, bool checkRights, System.Collections.Generic.List<NotifyTriggerConfigFilterObject> filterObjects) {
-            return base.Channel.SetNotifyOuTriggerConfigAsync(reason, organisationUnitId, objectType, overrideType, checkRights, filterObjects);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.SetNotifyOuTriggerConfig(reason, organisationUnitId, objectType, overrideType, checkRights, filterObjects));
         }
         
         public void SetNotifyTriggerAlertsRead(System.Collections.Generic.List<System.Guid> alertIds, bool read) {
@@ -395,7 +395,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task SetNotifyTriggerAlertsReadAsync(System.Collections.Generic.List<System.Guid> alertIds, bool read) {
-            return base.Channel.SetNotifyTriggerAlertsReadAsync(alertIds, read);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.SetNotifyTriggerAlertsRead(alertIds, read));
         }
         
         public void SetNotifyTriggerAlertsReadByData(System.Guid dataId, bool read) {
@@ -403,7 +403,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task SetNotifyTriggerAlertsReadByDataAsync(System.Guid dataId, bool read) {
-            return base.Channel.SetNotifyTriggerAlertsReadByDataAsync(dataId, read);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.SetNotifyTriggerAlertsReadByData(dataId, read));
         }
         
         public void RemoveNotifyDataTriggerConfig(NotifyTriggerReasons reason, System.Guid dataId) {
@@ -411,7 +411,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task RemoveNotifyDataTriggerConfigAsync(NotifyTriggerReasons reason, System.Guid dataId) {
-            return base.Channel.RemoveNotifyDataTriggerConfigAsync(reason, dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.RemoveNotifyDataTriggerConfig(reason, dataId));
         }
         
         public void RemoveNotifyOuTriggerConfig(NotifyTriggerReasons reason, System.Guid organisationUnitId, AlleRo.JalrotorEntityObjectType objectType) {
@@ -419,7 +419,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task RemoveNotifyOuTriggerConfigAsync(NotifyTriggerReasons reason, System.Guid organisationUnitId, AlleRo.JalrotorEntityObjectType objectType) {
-            return base.Channel.RemoveNotifyOuTriggerConfigAsync(reason, organisationUnitId, objectType);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.RemoveNotifyOuTriggerConfig(reason, organisationUnitId, objectType));
         }
         
         public System.Collections.Generic.List<JalrotorNotifyTriggerConfig> GetTriggerConfigList(System.Guid dataId) {
@@ -427,7 +427,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorNotifyTriggerConfig>> GetTriggerConfigListAsync(System.Guid dataId) {
-            return base.Channel.GetTriggerConfigListAsync(dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetTriggerConfigList(dataId));
         }
         
         public TriggerConfigResult DataHasTriggerConfig(System.Guid dataId, AlleRo.JalrotorEntityObjectType dataType) {
@@ -435,7 +435,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<TriggerConfigResult> DataHasTriggerConfigAsync(System.Guid dataId, AlleRo.JalrotorEntityObjectType dataType) {
-            return base.Channel.DataHasTriggerConfigAsync(dataId, dataType);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.DataHasTriggerConfig(dataId, dataType));
         }
         
         public System.Collections.Generic.List<JalrotorNotifyTriggerConfig> GetTriggerObjektConfigList(System.Guid triggerOrganisationUnitId, AlleRo.JalrotorEntityObjectType triggerObjectType) {
@@ -443,7 +443,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorNotifyTriggerConfig>> GetTriggerObjektConfigListAsync(System.Guid triggerOrganisationUnitId, AlleRo.JalrotorEntityObjectType triggerObjectType) {
-            return base.Channel.GetTriggerObjektConfigListAsync(triggerOrganisationUnitId, triggerObjectType);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetTriggerObjektConfigList(triggerOrganisationUnitId, triggerObjectType));
         }
         
         public System.Collections.Generic.List<JalrotorNotifyTriggerAlert> GetTriggerAlerts(ListFilter listFilter) {
@@ -451,7 +451,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorNotifyTriggerAlert>> GetTriggerAlertsAsync(ListFilter listFilter) {
-            return base.Channel.GetTriggerAlertsAsync(listFilter);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetTriggerAlerts(listFilter));
         }
         
         public System.Collections.Generic.List<JalrotorNotifyTriggerAlertAdditionalData> GetTriggerAlertAdditionalDatas(System.Guid alertId) {
@@ -459,7 +459,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorNotifyTriggerAlertAdditionalData>> GetTriggerAlertAdditionalDatasAsync(System.Guid alertId) {
-            return base.Channel.GetTriggerAlertAdditionalDatasAsync(alertId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetTriggerAlertAdditionalDatas(alertId));
         }
         
         public TriggerInfoData GetTriggerAlertInfoData(System.Guid alertId) {
@@ -467,7 +467,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<TriggerInfoData> GetTriggerAlertInfoDataAsync(System.Guid alertId) {
-            return base.Channel.GetTriggerAlertInfoDataAsync(alertId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetTriggerAlertInfoData(alertId));
         }
         
         public ListFilter GetTriggerListFilter(bool defaultFilter) {
@@ -475,7 +475,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<ListFilter> GetTriggerListFilterAsync(bool defaultFilter) {
-            return base.Channel.GetTriggerListFilterAsync(defaultFilter);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetTriggerListFilter(defaultFilter));
         }
         
         public void CreateDefaultTrigger() {
@@ -483,7 +483,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task CreateDefaultTriggerAsync() {
-            return base.Channel.CreateDefaultTriggerAsync();
+            return System.Threading.Tasks.Task.Run(() => base.Channel.CreateDefaultTrigger());
         }
         
         public int GetTriggerCount(ListFilter filter) {
@@ -491,7 +491,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<int> GetTriggerCountAsync(ListFilter filter) {
-            return base.Channel.GetTriggerCountAsync(filter);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetTriggerCount(filter));
         }
         
         public void AddNotifyTriggerAlert(NotifyTriggerReasons reason, System.Guid dataId, AlleRo.JalrotorEntityObjectType dataType, string info) {
@@ -499,7 +499,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task AddNotifyTriggerAlertAsync(NotifyTriggerReasons reason, System.Guid dataId, AlleRo.JalrotorEntityObjectType dataType, string info) {
-            return base.Channel.AddNotifyTriggerAlertAsync(reason, dataId, dataType, info);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.AddNotifyTriggerAlert(reason, dataId, dataType, info));
         }
         
         public void AddNotifyTriggerAlertSealTemplateUse(System.Guid id) {
@@ -507,7 +507,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task AddNotifyTriggerAlertSealTemplateUseAsync(System.Guid id) {
-            return base.Channel.AddNotifyTriggerAlertSealTemplateUseAsync(id);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.AddNotifyTriggerAlertSealTemplateUse(id));
         }
         
         public void AddLogbookEntry(JalrotorLogbookEvent logbookEvent, System.Guid dataId, AlleRo.JalrotorEntityObjectType dataType, string info) {
@@ -515,7 +515,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task AddLogbookEntryAsync(JalrotorLogbookEvent logbookEvent, System.Guid dataId, AlleRo.JalrotorEntityObjectType dataType, string info) {
-            return base.Channel.AddLogbookEntryAsync(logbookEvent, dataId, dataType, info);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.AddLogbookEntry(logbookEvent, dataId, dataType, info));
         }
         
         public void AddLogbookEntryForContainer(JalrotorLogbookEvent logbookEvent, System.Guid dataId, string info) {
@@ -523,7 +523,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task AddLogbookEntryForContainerAsync(JalrotorLogbookEvent logbookEvent, System.Guid dataId, string info) {
-            return base.Channel.AddLogbookEntryForContainerAsync(logbookEvent, dataId, info);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.AddLogbookEntryForContainer(logbookEvent, dataId, info));
         }
         
         public void AddLogbookEntries(JalrotorLogbookEvent logbookEvent, System.Collections.Generic.List<System.Guid> dataIds, AlleRo.JalrotorEntityObjectType dataType, string info) {
@@ -531,7 +531,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task AddLogbookEntriesAsync(JalrotorLogbookEvent logbookEvent, System.Collections.Generic.List<System.Guid> dataIds, AlleRo.JalrotorEntityObjectType dataType, string info) {
-            return base.Channel.AddLogbookEntriesAsync(logbookEvent, dataIds, dataType, info);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.AddLogbookEntries(logbookEvent, dataIds, dataType, info));
         }
         
         public System.Collections.Generic.List<JalrotorLogbook> GetLogbookEntrys(ListFilter listFilter) {
@@ -539,7 +539,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorLogbook>> GetLogbookEntrysAsync(ListFilter listFilter) {
-            return base.Channel.GetLogbookEntrysAsync(listFilter);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetLogbookEntrys(listFilter));
         }
         
         public System.Collections.Generic.List<LogbookChartItem> GetLogbookChartItems() {
@@ -547,7 +547,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<LogbookChartItem>> GetLogbookChartItemsAsync() {
-            return base.Channel.GetLogbookChartItemsAsync();
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetLogbookChartItems());
         }
         
         public ListFilter GetLogbookListFilter(bool defaultFilter) {
@@ -555,7 +555,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<ListFilter> GetLogbookListFilterAsync(bool defaultFilter) {
-            return base.Channel.GetLogbookListFilterAsync(defaultFilter);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetLogbookListFilter(defaultFilter));
         }
         
         public void BulkImportLogbookEntries(System.Collections.Generic.List<BulkLogbookEntry> logbookEntries) {
@@ -563,7 +563,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task BulkImportLogbookEntriesAsync(System.Collections.Generic.List<BulkLogbookEntry> logbookEntries) {
-            return base.Channel.BulkImportLogbookEntriesAsync(logbookEntries);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.BulkImportLogbookEntries(logbookEntries));
         }
         
         public int GetLogbookCount(ListFilter filter) {
@@ -571,7 +571,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<int> GetLogbookCountAsync(ListFilter filter) {
-            return base.Channel.GetLogbookCountAsync(filter);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetLogbookCount(filter));
         }
         
         public void WriteServerLogEntry(string message, PrisaRio.EscalationLevels msgLevel, PrisaRio.PsrTraceCategories category) {
@@ -579,7 +579,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task WriteServerLogEntryAsync(string message, PrisaRio.EscalationLevels msgLevel, PrisaRio.PsrTraceCategories category) {
-            return base.Channel.WriteServerLogEntryAsync(message, msgLevel, category);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.WriteServerLogEntry(message, msgLevel, category));
         }
         
         public void SendEmailMessage(string subject, string bodyText, bool isBodyHtml, System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, byte[]>> attachements) {
@@ -587,7 +587,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task SendEmailMessageAsync(string subject, string bodyText, bool isBodyHtml, System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, byte[]>> attachements) {
-            return base.Channel.SendEmailMessageAsync(subject, bodyText, isBodyHtml, attachements);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.SendEmailMessage(subject, bodyText, isBodyHtml, attachements));
         }
         
         public bool IsSmtpConfigured() {
@@ -595,7 +595,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<bool> IsSmtpConfiguredAsync() {
-            return base.Channel.IsSmtpConfiguredAsync();
+            return System.Threading.Tasks.Task.Run(() => base.Channel.IsSmtpConfigured());
         }
         
         public void StartWebViewerExport(ListFilter filter, int autoLogoutSeconds, int tokenIdentity, bool isOldExport, int displayedDataCount, byte[] encryptedOrganisationUnitPrivateKey, byte[] encryptedPassword) {
@@ -603,7 +603,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task StartWebViewerExportAsync(ListFilter filter, int autoLogoutSeconds, int tokenIdentity, bool isOldExport, int displayedDataCount, byte[] encryptedOrganisationUnitPrivateKey, byte[] encryptedPassword) {
-            return base.Channel.StartWebViewerExportAsync(filter, autoLogoutSeconds, tokenIdentity, isOldExport, displayedDataCount, encryptedOrganisationUnitPrivateKey, encryptedPassword);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.StartWebViewerExport(filter, autoLogoutSeconds, tokenIdentity, isOldExport, displayedDataCount, encryptedOrganisationUnitPrivateKey, encryptedPassword));
         }
         
         public string GetFullWebViewer(int tokenIdentity) {
@@ -611,7 +611,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<string> GetFullWebViewerAsync(int tokenIdentity) {
-            return base.Channel.GetFullWebViewerAsync(tokenIdentity);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetFullWebViewer(tokenIdentity));
         }
         
         public void DeleteReportQueryConfig(JalrotorReportQueryConfig reportQueryConfig) {
@@ -619,7 +619,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task DeleteReportQueryConfigAsync(JalrotorReportQueryConfig reportQueryConfig) {
-            return base.Channel.DeleteReportQueryConfigAsync(reportQueryConfig);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.DeleteReportQueryConfig(reportQueryConfig));
         }
         
         public JalrotorReportQueryConfig DuplicateReportQueryConfig(System.Guid sourceReportQueryConfigId) {
@@ -627,7 +627,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorReportQueryConfig> DuplicateReportQueryConfigAsync(System.Guid sourceReportQueryConfigId) {
-            return base.Channel.DuplicateReportQueryConfigAsync(sourceReportQueryConfigId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.DuplicateReportQueryConfig(sourceReportQueryConfigId));
         }
         
         public JalrotorReportQueryConfig GetReportQueryConfig(System.Guid id) {
@@ -635,7 +635,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorReportQueryConfig> GetReportQueryConfigAsync(System.Guid id) {
-            return base.Channel.GetReportQueryConfigAsync(id);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetReportQueryConfig(id));
         }
         
         public System.Collections.Generic.List<JalrotorReportQueryConfig> GetReportQueryConfigList(ListFilter filter) {
@@ -643,7 +643,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorReportQueryConfig>> GetReportQueryConfigListAsync(ListFilter filter) {
-            return base.Channel.GetReportQueryConfigListAsync(filter);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetReportQueryConfigList(filter));
         }
         
         public System.Collections.Generic.List<System.Guid> GetReportQueryConfigInvolvedOrganisationUnit(System.Guid dataId) {
@@ -651,7 +651,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<System.Guid>> GetReportQueryConfigInvolvedOrganisationUnitAsync(System.Guid dataId) {
-            return base.Channel.GetReportQueryConfigInvolvedOrganisationUnitAsync(dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetReportQueryConfigInvolvedOrganisationUnit(dataId));
         }
         
         public ReportResult GenerateReport(JalrotorReportQueryConfig queryConfig) {
@@ -659,7 +659,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<ReportResult> GenerateReportAsync(JalrotorReportQueryConfig queryConfig) {
-            return base.Channel.GenerateReportAsync(queryConfig);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GenerateReport(queryConfig));
         }
         
         public void GenerateReportWithProgressToken(JalrotorReportQueryConfig queryConfig, int tokenIdentity) {
@@ -667,7 +667,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task GenerateReportWithProgressTokenAsync(JalrotorReportQueryConfig queryConfig, int tokenIdentity) {
-            return base.Channel.GenerateReportWithProgressTokenAsync(queryConfig, tokenIdentity);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GenerateReportWithProgressToken(queryConfig, tokenIdentity));
         }
         
         public ReportResult GetReportResultFromToken(int tokenIdentity) {
@@ -675,7 +675,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<ReportResult> GetReportResultFromTokenAsync(int tokenIdentity) {
-            return base.Channel.GetReportResultFromTokenAsync(tokenIdentity);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetReportResultFromToken(tokenIdentity));
         }
         
         public ReportResult GeneratePasswordQualityReport(JalrotorReportQueryConfig queryConfig, System.Collections.Generic.List<PasswortQualityInfo> passwordInfos) {
@@ -683,15 +683,15 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<ReportResult> GeneratePasswordQualityReportAsync(JalrotorReportQueryConfig queryConfig, System.Collections.Generic.List<PasswortQualityInfo> passwordInfos) {
-            return base.Channel.GeneratePasswordQualityReportAsync(queryConfig, passwordInfos);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GeneratePasswordQualityReport(queryConfig, passwordInfos));
         }
         
-        public ReportTypeGrouping GetPossibleGroupingForReport(JalrotorReportTypes reportType) {
+        public ReportTypeGrouping GetPossibleGroupingForReport(MtoReportTypes reportType) {
             return base.Channel.GetPossibleGroupingForReport(reportType);
         }
         
-        public System.Threading.Tasks.Task<ReportTypeGrouping> GetPossibleGroupingForReportAsync(JalrotorReportTypes reportType) {
-            return base.Channel.GetPossibleGroupingForReportAsync(reportType);
+        public System.Threading.Tasks.Task<ReportTypeGrouping> GetPossibleGroupingForReportAsync(MtoReportTypes reportType) {
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetPossibleGroupingForReport(reportType));
         }
         
         public void AddLegitimateDataRight(System.Guid dataId, System.Guid legitimateId, Rights rights) {
@@ -699,7 +699,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task AddLegitimateDataRightAsync(System.Guid dataId, System.Guid legitimateId, Rights rights) {
-            return base.Channel.AddLegitimateDataRightAsync(dataId, legitimateId, rights);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.AddLegitimateDataRight(dataId, legitimateId, rights));
         }
         
         public void BulkLegitimateDataRight(System.Collections.Generic.List<BulkDataRights> rights) {
@@ -707,7 +707,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task BulkLegitimateDataRightAsync(System.Collections.Generic.List<BulkDataRights> rights) {
-            return base.Channel.BulkLegitimateDataRightAsync(rights);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.BulkLegitimateDataRight(rights));
         }
         
         public void UpdateLegitimateDataRightKey(System.Guid dataId, System.Guid legitimateId, byte[] rightKey) {
@@ -715,7 +715,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpdateLegitimateDataRightKeyAsync(System.Guid dataId, System.Guid legitimateId, byte[] rightKey) {
-            return base.Channel.UpdateLegitimateDataRightKeyAsync(dataId, legitimateId, rightKey);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateLegitimateDataRightKey(dataId, legitimateId, rightKey));
         }
         
         public void UpdateLegitimateDataRight(System.Guid dataId, System.Guid legitimateId, Rights rights) {
@@ -723,7 +723,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpdateLegitimateDataRightAsync(System.Guid dataId, System.Guid legitimateId, Rights rights) {
-            return base.Channel.UpdateLegitimateDataRightAsync(dataId, legitimateId, rights);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateLegitimateDataRight(dataId, legitimateId, rights));
         }
         
         public void UpdateLegitimateDataRightValidDate(System.Guid dataId, System.Guid legitimateId, System.Nullable<System.DateTime> validFrom, System.Nullable<System.DateTime> validTo) {
@@ -731,7 +731,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpdateLegitimateDataRightValidDateAsync(System.Guid dataId, System.Guid legitimateId, System.Nullable<System.DateTime> validFrom, System.Nullable<System.DateTime> validTo) {
-            return base.Channel.UpdateLegitimateDataRightValidDateAsync(dataId, legitimateId, validFrom, validTo);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateLegitimateDataRightValidDate(dataId, legitimateId, validFrom, validTo));
         }
         
         public void UpdateLegitimateSealId(System.Guid dataId, System.Guid legitimateId, System.Nullable<System.Guid> sealId) {
@@ -739,7 +739,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpdateLegitimateSealIdAsync(System.Guid dataId, System.Guid legitimateId, System.Nullable<System.Guid> sealId) {
-            return base.Channel.UpdateLegitimateSealIdAsync(dataId, legitimateId, sealId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateLegitimateSealId(dataId, legitimateId, sealId));
         }
         
         public void UpdateLegitimateDataRightOwnerRight(System.Guid dataId, System.Guid legitimateId, bool ownerRight) {
@@ -747,7 +747,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpdateLegitimateDataRightOwnerRightAsync(System.Guid dataId, System.Guid legitimateId, bool ownerRight) {
-            return base.Channel.UpdateLegitimateDataRightOwnerRightAsync(dataId, legitimateId, ownerRight);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateLegitimateDataRightOwnerRight(dataId, legitimateId, ownerRight));
         }
         
         public void UpdateLegitimateDataRightSecuredData(System.Guid dataId, System.Guid legitimateId, bool secured) {
@@ -755,7 +755,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpdateLegitimateDataRightSecuredDataAsync(System.Guid dataId, System.Guid legitimateId, bool secured) {
-            return base.Channel.UpdateLegitimateDataRightSecuredDataAsync(dataId, legitimateId, secured);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateLegitimateDataRightSecuredData(dataId, legitimateId, secured));
         }
         
         public JalrotorDataRight GetLegitimateDataRight(System.Guid dataId, System.Guid legitimateId, Rights rights) {
@@ -763,7 +763,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorDataRight> GetLegitimateDataRightAsync(System.Guid dataId, System.Guid legitimateId, Rights rights) {
-            return base.Channel.GetLegitimateDataRightAsync(dataId, legitimateId, rights);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetLegitimateDataRight(dataId, legitimateId, rights));
         }
         
         public JalrotorDataRight GetLegitimateDataRightCheckRoles(System.Guid dataId, System.Guid legitimateId, Rights rights) {
@@ -771,7 +771,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorDataRight> GetLegitimateDataRightCheckRolesAsync(System.Guid dataId, System.Guid legitimateId, Rights rights) {
-            return base.Channel.GetLegitimateDataRightCheckRolesAsync(dataId, legitimateId, rights);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetLegitimateDataRightCheckRoles(dataId, legitimateId, rights));
         }
         
         public System.Collections.Generic.List<JalrotorDataRight> GetLegitimateByLegitimateId(System.Guid legitimateId) {
@@ -779,7 +779,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorDataRight>> GetLegitimateByLegitimateIdAsync(System.Guid legitimateId) {
-            return base.Channel.GetLegitimateByLegitimateIdAsync(legitimateId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetLegitimateByLegitimateId(legitimateId));
         }
         
         public System.Collections.Generic.List<JalrotorDataRight> GetLegitimateByLegitimateIdPaged(System.Guid legitimateId, int pageNum, int pageSize) {
@@ -787,7 +787,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorDataRight>> GetLegitimateByLegitimateIdPagedAsync(System.Guid legitimateId, int pageNum, int pageSize) {
-            return base.Channel.GetLegitimateByLegitimateIdPagedAsync(legitimateId, pageNum, pageSize);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetLegitimateByLegitimateIdPaged(legitimateId, pageNum, pageSize));
         }
         
         public int GetLegitimateByLegitimateIdCount(System.Guid legitimateId) {
@@ -795,7 +795,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<int> GetLegitimateByLegitimateIdCountAsync(System.Guid legitimateId) {
-            return base.Channel.GetLegitimateByLegitimateIdCountAsync(legitimateId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetLegitimateByLegitimateIdCount(legitimateId));
         }
         
         public System.Collections.Generic.List<JalrotorDataRight> GetLegitimateDataRights(System.Guid dataId, bool checkRights, bool showDeletedNames) {
@@ -803,7 +803,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorDataRight>> GetLegitimateDataRightsAsync(System.Guid dataId, bool checkRights, bool showDeletedNames) {
-            return base.Channel.GetLegitimateDataRightsAsync(dataId, checkRights, showDeletedNames);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetLegitimateDataRights(dataId, checkRights, showDeletedNames));
         }
         
         public System.Collections.Generic.List<JalrotorDataRight> GetMultiLegitimateDataRights(System.Collections.Generic.List<System.Guid> dataIds, bool checkRights, bool showDeletedNames) {
@@ -811,7 +811,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorDataRight>> GetMultiLegitimateDataRightsAsync(System.Collections.Generic.List<System.Guid> dataIds, bool checkRights, bool showDeletedNames) {
-            return base.Channel.GetMultiLegitimateDataRightsAsync(dataIds, checkRights, showDeletedNames);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetMultiLegitimateDataRights(dataIds, checkRights, showDeletedNames));
         }
         
         public System.Collections.Generic.List<JalrotorDataRight> GetLegitimateDataRightsWithoutDeleted(System.Guid dataId) {
@@ -819,7 +819,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorDataRight>> GetLegitimateDataRightsWithoutDeletedAsync(System.Guid dataId) {
-            return base.Channel.GetLegitimateDataRightsWithoutDeletedAsync(dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetLegitimateDataRightsWithoutDeleted(dataId));
         }
         
         public System.Collections.Generic.List<JalrotorDataRight> GetLegitimateDataRightsWithTemporalRights(System.Guid dataId, System.DateTime validFrom, System.DateTime validTo) {
@@ -827,7 +827,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorDataRight>> GetLegitimateDataRightsWithTemporalRightsAsync(System.Guid dataId, System.DateTime validFrom, System.DateTime validTo) {
-            return base.Channel.GetLegitimateDataRightsWithTemporalRightsAsync(dataId, validFrom, validTo);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetLegitimateDataRightsWithTemporalRights(dataId, validFrom, validTo));
         }
         
         public System.Nullable<Rights> GetCurrentConnectionDataRights(System.Guid dataId) {
@@ -835,7 +835,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Nullable<Rights>> GetCurrentConnectionDataRightsAsync(System.Guid dataId) {
-            return base.Channel.GetCurrentConnectionDataRightsAsync(dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetCurrentConnectionDataRights(dataId));
         }
         
         public void RemoveLegitimateDataRight(System.Guid dataId, System.Guid legitimateId, Rights rights) {
@@ -843,7 +843,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task RemoveLegitimateDataRightAsync(System.Guid dataId, System.Guid legitimateId, Rights rights) {
-            return base.Channel.RemoveLegitimateDataRightAsync(dataId, legitimateId, rights);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.RemoveLegitimateDataRight(dataId, legitimateId, rights));
         }
         
         public System.Nullable<System.Guid> RemoveAllLegitimateDataRights(System.Guid dataId, bool allRights) {
@@ -851,7 +851,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Nullable<System.Guid>> RemoveAllLegitimateDataRightsAsync(System.Guid dataId, bool allRights) {
-            return base.Channel.RemoveAllLegitimateDataRightsAsync(dataId, allRights);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.RemoveAllLegitimateDataRights(dataId, allRights));
         }
         
         public ListFilter GetRightListFilter() {
@@ -859,7 +859,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<ListFilter> GetRightListFilterAsync() {
-            return base.Channel.GetRightListFilterAsync();
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetRightListFilter());
         }
         
         public void RemoveCurrentConnectionDataRights() {
@@ -867,7 +867,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task RemoveCurrentConnectionDataRightsAsync() {
-            return base.Channel.RemoveCurrentConnectionDataRightsAsync();
+            return System.Threading.Tasks.Task.Run(() => base.Channel.RemoveCurrentConnectionDataRights());
         }
         
         public void RequestDataRight(System.Guid dataId, AlleRo.JalrotorEntityObjectType type) {
@@ -875,7 +875,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task RequestDataRightAsync(System.Guid dataId, AlleRo.JalrotorEntityObjectType type) {
-            return base.Channel.RequestDataRightAsync(dataId, type);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.RequestDataRight(dataId, type));
         }
         
         public void RemoveCurrentOrganisationUnitFromRights(System.Guid dataId) {
@@ -883,7 +883,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task RemoveCurrentOrganisationUnitFromRightsAsync(System.Guid dataId) {
-            return base.Channel.RemoveCurrentOrganisationUnitFromRightsAsync(dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.RemoveCurrentOrganisationUnitFromRights(dataId));
         }
         
         public void PublishDataRightUpdated(DataRightChangedEvent dataRightChange) {
@@ -891,7 +891,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task PublishDataRightUpdatedAsync(DataRightChangedEvent dataRightChange) {
-            return base.Channel.PublishDataRightUpdatedAsync(dataRightChange);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.PublishDataRightUpdated(dataRightChange));
         }
         
         public System.Collections.Generic.List<System.Tuple<System.Guid, AlleRo.JalrotorEntityObjectType>> LoadSealedRightsInDatas(System.Collections.Generic.List<System.Tuple<System.Guid, AlleRo.JalrotorEntityObjectType>> data) {
@@ -899,7 +899,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<System.Tuple<System.Guid, AlleRo.JalrotorEntityObjectType>>> LoadSealedRightsInDatasAsync(System.Collections.Generic.List<System.Tuple<System.Guid, AlleRo.JalrotorEntityObjectType>> data) {
-            return base.Channel.LoadSealedRightsInDatasAsync(data);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.LoadSealedRightsInDatas(data));
         }
         
         public JalrotorTemplateGroup AddTemplateGroup(JalrotorTemplateGroup group) {
@@ -907,7 +907,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorTemplateGroup> AddTemplateGroupAsync(JalrotorTemplateGroup group) {
-            return base.Channel.AddTemplateGroupAsync(group);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.AddTemplateGroup(group));
         }
         
         public JalrotorTemplateGroup UpdateTemplateGroup(JalrotorTemplateGroup group) {
@@ -915,7 +915,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorTemplateGroup> UpdateTemplateGroupAsync(JalrotorTemplateGroup group) {
-            return base.Channel.UpdateTemplateGroupAsync(group);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateTemplateGroup(group));
         }
         
         public void DeleteTemplateGroup(System.Guid id) {
@@ -923,7 +923,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task DeleteTemplateGroupAsync(System.Guid id) {
-            return base.Channel.DeleteTemplateGroupAsync(id);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.DeleteTemplateGroup(id));
         }
         
         public System.Collections.Generic.List<JalrotorTemplateGroup> GetTemplateGroupList(System.Nullable<System.Guid> organisationUnitId, bool ignoreOrganisationUnitPath) {
@@ -931,7 +931,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorTemplateGroup>> GetTemplateGroupListAsync(System.Nullable<System.Guid> organisationUnitId, bool ignoreOrganisationUnitPath) {
-            return base.Channel.GetTemplateGroupListAsync(organisationUnitId, ignoreOrganisationUnitPath);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetTemplateGroupList(organisationUnitId, ignoreOrganisationUnitPath));
         }
         
         public JalrotorTemplateGroup GetTemplateGroupById(System.Guid templateGroupId) {
@@ -939,7 +939,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorTemplateGroup> GetTemplateGroupByIdAsync(System.Guid templateGroupId) {
-            return base.Channel.GetTemplateGroupByIdAsync(templateGroupId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetTemplateGroupById(templateGroupId));
         }
         
         public int GetTemplateGroupCount(System.Nullable<System.Guid> organisationUnitId) {
@@ -947,7 +947,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<int> GetTemplateGroupCountAsync(System.Nullable<System.Guid> organisationUnitId) {
-            return base.Channel.GetTemplateGroupCountAsync(organisationUnitId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetTemplateGroupCount(organisationUnitId));
         }
         
         public System.Collections.Generic.List<JalrotorTemplateGroup> GetRootTemplateGroupList(System.Nullable<System.Guid> organisationUnitId) {
@@ -955,7 +955,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorTemplateGroup>> GetRootTemplateGroupListAsync(System.Nullable<System.Guid> organisationUnitId) {
-            return base.Channel.GetRootTemplateGroupListAsync(organisationUnitId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetRootTemplateGroupList(organisationUnitId));
         }
         
         public System.Guid GetDefaultOrganisationUnitTemplateGroupId(System.Guid organisationUnitId, bool ignoreParents) {
@@ -963,7 +963,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Guid> GetDefaultOrganisationUnitTemplateGroupIdAsync(System.Guid organisationUnitId, bool ignoreParents) {
-            return base.Channel.GetDefaultOrganisationUnitTemplateGroupIdAsync(organisationUnitId, ignoreParents);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetDefaultOrganisationUnitTemplateGroupId(organisationUnitId, ignoreParents));
         }
         
         public void BulkImportLegitimateDataRightTemplates(System.Collections.Generic.List<BulkDataRightTemplate> templates) {
@@ -971,7 +971,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task BulkImportLegitimateDataRightTemplatesAsync(System.Collections.Generic.List<BulkDataRightTemplate> templates) {
-            return base.Channel.BulkImportLegitimateDataRightTemplatesAsync(templates);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.BulkImportLegitimateDataRightTemplates(templates));
         }
         
         public void BulkImportDataTagTemplates(System.Collections.Generic.List<BulkDataTagTemplate> templates) {
@@ -979,7 +979,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task BulkImportDataTagTemplatesAsync(System.Collections.Generic.List<BulkDataTagTemplate> templates) {
-            return base.Channel.BulkImportDataTagTemplatesAsync(templates);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.BulkImportDataTagTemplates(templates));
         }
         
         public void AddLegitimateDataRightTemplate(System.Guid dataId, System.Guid legitimateId, Rights rights, System.Nullable<AlleRo.JalrotorEntityObjectType> dataType, System.Guid targetId, System.Guid templateGroupId) {
@@ -987,7 +987,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task AddLegitimateDataRightTemplateAsync(System.Guid dataId, System.Guid legitimateId, Rights rights, System.Nullable<AlleRo.JalrotorEntityObjectType> dataType, System.Guid targetId, System.Guid templateGroupId) {
-            return base.Channel.AddLegitimateDataRightTemplateAsync(dataId, legitimateId, rights, dataType, targetId, templateGroupId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.AddLegitimateDataRightTemplate(dataId, legitimateId, rights, dataType, targetId, templateGroupId));
         }
         
         public void UpdateLegitimateDataRightTemplate(System.Guid dataId, System.Guid legitimateId, Rights rights, System.Nullable<AlleRo.JalrotorEntityObjectType> dataType, System.Guid targetId, System.Guid templateGroupId) {
@@ -995,7 +995,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpdateLegitimateDataRightTemplateAsync(System.Guid dataId, System.Guid legitimateId, Rights rights, System.Nullable<AlleRo.JalrotorEntityObjectType> dataType, System.Guid targetId, System.Guid templateGroupId) {
-            return base.Channel.UpdateLegitimateDataRightTemplateAsync(dataId, legitimateId, rights, dataType, targetId, templateGroupId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateLegitimateDataRightTemplate(dataId, legitimateId, rights, dataType, targetId, templateGroupId));
         }
         
         public void UpdateLegitimateDataRightTemplateOwnerRight(System.Guid dataId, System.Guid legitimateId, System.Nullable<AlleRo.JalrotorEntityObjectType> dataType, System.Guid targetId, System.Guid templateGroupId, bool ownerRight) {
@@ -1003,7 +1003,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpdateLegitimateDataRightTemplateOwnerRightAsync(System.Guid dataId, System.Guid legitimateId, System.Nullable<AlleRo.JalrotorEntityObjectType> dataType, System.Guid targetId, System.Guid templateGroupId, bool ownerRight) {
-            return base.Channel.UpdateLegitimateDataRightTemplateOwnerRightAsync(dataId, legitimateId, dataType, targetId, templateGroupId, ownerRight);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateLegitimateDataRightTemplateOwnerRight(dataId, legitimateId, dataType, targetId, templateGroupId, ownerRight));
         }
         
         public void RemoveLegitimateDataRightTemplate(System.Guid dataId, System.Guid legitimateId, Rights rights, System.Nullable<AlleRo.JalrotorEntityObjectType> dataType, System.Guid targetId, System.Guid templateGroupId) {
@@ -1011,7 +1011,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task RemoveLegitimateDataRightTemplateAsync(System.Guid dataId, System.Guid legitimateId, Rights rights, System.Nullable<AlleRo.JalrotorEntityObjectType> dataType, System.Guid targetId, System.Guid templateGroupId) {
-            return base.Channel.RemoveLegitimateDataRightTemplateAsync(dataId, legitimateId, rights, dataType, targetId, templateGroupId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.RemoveLegitimateDataRightTemplate(dataId, legitimateId, rights, dataType, targetId, templateGroupId));
         }
         
         public void RemoveAllLegitimateDataRightTemplate(System.Guid dataId) {
@@ -1019,7 +1019,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task RemoveAllLegitimateDataRightTemplateAsync(System.Guid dataId) {
-            return base.Channel.RemoveAllLegitimateDataRightTemplateAsync(dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.RemoveAllLegitimateDataRightTemplate(dataId));
         }
         
         public void AddDataTagTemplate(System.Guid dataId, System.Collections.Generic.List<System.Guid> tagIds, System.Nullable<AlleRo.JalrotorEntityObjectType> dataType, System.Guid targetId, System.Guid templateGroupId) {
@@ -1027,7 +1027,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task AddDataTagTemplateAsync(System.Guid dataId, System.Collections.Generic.List<System.Guid> tagIds, System.Nullable<AlleRo.JalrotorEntityObjectType> dataType, System.Guid targetId, System.Guid templateGroupId) {
-            return base.Channel.AddDataTagTemplateAsync(dataId, tagIds, dataType, targetId, templateGroupId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.AddDataTagTemplate(dataId, tagIds, dataType, targetId, templateGroupId));
         }
         
         public void UpdateDataTagTemplate(System.Guid dataId, System.Collections.Generic.List<System.Guid> tagIds, System.Nullable<AlleRo.JalrotorEntityObjectType> dataType, System.Guid targetId, System.Guid templateGroupId) {
@@ -1035,7 +1035,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpdateDataTagTemplateAsync(System.Guid dataId, System.Collections.Generic.List<System.Guid> tagIds, System.Nullable<AlleRo.JalrotorEntityObjectType> dataType, System.Guid targetId, System.Guid templateGroupId) {
-            return base.Channel.UpdateDataTagTemplateAsync(dataId, tagIds, dataType, targetId, templateGroupId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateDataTagTemplate(dataId, tagIds, dataType, targetId, templateGroupId));
         }
         
         public void RemoveDataTagTemplate(System.Guid dataId, System.Guid tagId, System.Nullable<AlleRo.JalrotorEntityObjectType> dataType, System.Nullable<System.Guid> targetId, System.Guid templateGroupId) {
@@ -1043,7 +1043,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task RemoveDataTagTemplateAsync(System.Guid dataId, System.Guid tagId, System.Nullable<AlleRo.JalrotorEntityObjectType> dataType, System.Nullable<System.Guid> targetId, System.Guid templateGroupId) {
-            return base.Channel.RemoveDataTagTemplateAsync(dataId, tagId, dataType, targetId, templateGroupId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.RemoveDataTagTemplate(dataId, tagId, dataType, targetId, templateGroupId));
         }
         
         public void RemoveAllDataTagTemplate(System.Guid dataId) {
@@ -1051,7 +1051,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task RemoveAllDataTagTemplateAsync(System.Guid dataId) {
-            return base.Channel.RemoveAllDataTagTemplateAsync(dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.RemoveAllDataTagTemplate(dataId));
         }
         
         public JalrotorDataRightTemplate GetDataRightTemplate(System.Guid dataId, System.Guid legitimateId, System.Nullable<AlleRo.JalrotorEntityObjectType> dataType, System.Guid targetId, System.Guid templateGroupId) {
@@ -1059,7 +1059,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorDataRightTemplate> GetDataRightTemplateAsync(System.Guid dataId, System.Guid legitimateId, System.Nullable<AlleRo.JalrotorEntityObjectType> dataType, System.Guid targetId, System.Guid templateGroupId) {
-            return base.Channel.GetDataRightTemplateAsync(dataId, legitimateId, dataType, targetId, templateGroupId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetDataRightTemplate(dataId, legitimateId, dataType, targetId, templateGroupId));
         }
         
         public System.Collections.Generic.List<JalrotorDataRightTemplate> GetDataRightTemplates(System.Guid dataId, System.Nullable<AlleRo.JalrotorEntityObjectType> dataType, System.Guid targetId, System.Guid templateGroupId) {
@@ -1067,7 +1067,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorDataRightTemplate>> GetDataRightTemplatesAsync(System.Guid dataId, System.Nullable<AlleRo.JalrotorEntityObjectType> dataType, System.Guid targetId, System.Guid templateGroupId) {
-            return base.Channel.GetDataRightTemplatesAsync(dataId, dataType, targetId, templateGroupId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetDataRightTemplates(dataId, dataType, targetId, templateGroupId));
         }
         
         public System.Collections.Generic.List<JalrotorDataRightTemplate> GetHierarchyDataRightTemplate(System.Guid dataId, System.Nullable<AlleRo.JalrotorEntityObjectType> dataType, System.Guid targetId, System.Guid templateGroupId) {
@@ -1075,7 +1075,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorDataRightTemplate>> GetHierarchyDataRightTemplateAsync(System.Guid dataId, System.Nullable<AlleRo.JalrotorEntityObjectType> dataType, System.Guid targetId, System.Guid templateGroupId) {
-            return base.Channel.GetHierarchyDataRightTemplateAsync(dataId, dataType, targetId, templateGroupId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetHierarchyDataRightTemplate(dataId, dataType, targetId, templateGroupId));
         }
         
         public System.Collections.Generic.List<DataRightTemplateTarget> GetDataRightTemplateTargets(System.Nullable<System.Guid> dataId) {
@@ -1083,7 +1083,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<DataRightTemplateTarget>> GetDataRightTemplateTargetsAsync(System.Nullable<System.Guid> dataId) {
-            return base.Channel.GetDataRightTemplateTargetsAsync(dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetDataRightTemplateTargets(dataId));
         }
         
         public JalrotorDataTagTemplate GetDataTagTemplate(System.Guid dataId, System.Nullable<AlleRo.JalrotorEntityObjectType> dataType, System.Nullable<System.Guid> targetId, System.Guid templateGroupId) {
@@ -1091,7 +1091,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorDataTagTemplate> GetDataTagTemplateAsync(System.Guid dataId, System.Nullable<AlleRo.JalrotorEntityObjectType> dataType, System.Nullable<System.Guid> targetId, System.Guid templateGroupId) {
-            return base.Channel.GetDataTagTemplateAsync(dataId, dataType, targetId, templateGroupId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetDataTagTemplate(dataId, dataType, targetId, templateGroupId));
         }
         
         public System.Collections.Generic.List<JalrotorDataTagTemplate> GetDataTagTemplates(System.Guid dataId, System.Nullable<AlleRo.JalrotorEntityObjectType> dataType, System.Nullable<System.Guid> targetId, System.Guid templateGroupId) {
@@ -1099,7 +1099,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorDataTagTemplate>> GetDataTagTemplatesAsync(System.Guid dataId, System.Nullable<AlleRo.JalrotorEntityObjectType> dataType, System.Nullable<System.Guid> targetId, System.Guid templateGroupId) {
-            return base.Channel.GetDataTagTemplatesAsync(dataId, dataType, targetId, templateGroupId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetDataTagTemplates(dataId, dataType, targetId, templateGroupId));
         }
         
         public System.Collections.Generic.List<JalrotorDataTagTemplate> GetHierarchyDataTagTemplate(System.Guid dataId, System.Nullable<AlleRo.JalrotorEntityObjectType> dataType, System.Guid targetId, System.Guid templateGroupId) {
@@ -1107,7 +1107,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorDataTagTemplate>> GetHierarchyDataTagTemplateAsync(System.Guid dataId, System.Nullable<AlleRo.JalrotorEntityObjectType> dataType, System.Guid targetId, System.Guid templateGroupId) {
-            return base.Channel.GetHierarchyDataTagTemplateAsync(dataId, dataType, targetId, templateGroupId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetHierarchyDataTagTemplate(dataId, dataType, targetId, templateGroupId));
         }
         
         public JalrotorRole AddRole(JalrotorRole role, byte[] publicKey, byte[] encryptedRolePrivateKey) {
@@ -1115,7 +1115,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorRole> AddRoleAsync(JalrotorRole role, byte[] publicKey, byte[] encryptedRolePrivateKey) {
-            return base.Channel.AddRoleAsync(role, publicKey, encryptedRolePrivateKey);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.AddRole(role, publicKey, encryptedRolePrivateKey));
         }
         
         public JalrotorRole ImportRole(JalrotorRole role, byte[] publicKey, byte[] encryptedPrivateKey) {
@@ -1123,7 +1123,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorRole> ImportRoleAsync(JalrotorRole role, byte[] publicKey, byte[] encryptedPrivateKey) {
-            return base.Channel.ImportRoleAsync(role, publicKey, encryptedPrivateKey);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.ImportRole(role, publicKey, encryptedPrivateKey));
         }
         
         public void UpdateRole(JalrotorRole role) {
@@ -1131,7 +1131,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpdateRoleAsync(JalrotorRole role) {
-            return base.Channel.UpdateRoleAsync(role);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateRole(role));
         }
         
         public void ReactivateRole(System.Guid id) {
@@ -1139,7 +1139,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task ReactivateRoleAsync(System.Guid id) {
-            return base.Channel.ReactivateRoleAsync(id);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.ReactivateRole(id));
         }
         
         public void DestroyRole(System.Guid roleId) {
@@ -1147,7 +1147,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task DestroyRoleAsync(System.Guid roleId) {
-            return base.Channel.DestroyRoleAsync(roleId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.DestroyRole(roleId));
         }
         
         public void DeleteRole(JalrotorRole role) {
@@ -1155,7 +1155,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task DeleteRoleAsync(JalrotorRole role) {
-            return base.Channel.DeleteRoleAsync(role);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.DeleteRole(role));
         }
         
         public JalrotorRole GetRole(System.Guid roleId) {
@@ -1163,7 +1163,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorRole> GetRoleAsync(System.Guid roleId) {
-            return base.Channel.GetRoleAsync(roleId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetRole(roleId));
         }
         
         public System.Collections.Generic.List<JalrotorRole> GetCurrendUserRoles() {
@@ -1171,7 +1171,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorRole>> GetCurrendUserRolesAsync() {
-            return base.Channel.GetCurrendUserRolesAsync();
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetCurrendUserRoles());
         }
         
         public System.Collections.Generic.List<JalrotorRole> GetUserRoles(System.Guid userId) {
@@ -1179,7 +1179,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorRole>> GetUserRolesAsync(System.Guid userId) {
-            return base.Channel.GetUserRolesAsync(userId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetUserRoles(userId));
         }
         
         public System.Collections.Generic.List<JalrotorOrganisationUnitUser> GetUsersInRole(System.Guid roleId) {
@@ -1187,7 +1187,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorOrganisationUnitUser>> GetUsersInRoleAsync(System.Guid roleId) {
-            return base.Channel.GetUsersInRoleAsync(roleId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetUsersInRole(roleId));
         }
         
         public System.Collections.Generic.List<System.Guid> GetRoleInvolvedOrganisationUnit(System.Guid dataId) {
@@ -1195,7 +1195,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<System.Guid>> GetRoleInvolvedOrganisationUnitAsync(System.Guid dataId) {
-            return base.Channel.GetRoleInvolvedOrganisationUnitAsync(dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetRoleInvolvedOrganisationUnit(dataId));
         }
         
         public System.Collections.Generic.List<JalrotorRole> GetRoleList(ListFilter filter) {
@@ -1203,7 +1203,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorRole>> GetRoleListAsync(ListFilter filter) {
-            return base.Channel.GetRoleListAsync(filter);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetRoleList(filter));
         }
         
         public ListFilter GetRoleListFilter(bool defaultFilter) {
@@ -1211,7 +1211,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<ListFilter> GetRoleListFilterAsync(bool defaultFilter) {
-            return base.Channel.GetRoleListFilterAsync(defaultFilter);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetRoleListFilter(defaultFilter));
         }
         
         public bool HasRoleMasterKeyMode(System.Guid id) {
@@ -1219,7 +1219,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<bool> HasRoleMasterKeyModeAsync(System.Guid id) {
-            return base.Channel.HasRoleMasterKeyModeAsync(id);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.HasRoleMasterKeyMode(id));
         }
         
         public JalrotorSeal AddSeal(JalrotorSeal seal, System.Guid dataId, AlleRo.JalrotorEntityObjectType dataType) {
@@ -1227,7 +1227,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorSeal> AddSealAsync(JalrotorSeal seal, System.Guid dataId, AlleRo.JalrotorEntityObjectType dataType) {
-            return base.Channel.AddSealAsync(seal, dataId, dataType);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.AddSeal(seal, dataId, dataType));
         }
         
         public void UpdateSeal(JalrotorSeal seal, System.Guid dataId, AlleRo.JalrotorEntityObjectType dataType) {
@@ -1235,7 +1235,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpdateSealAsync(JalrotorSeal seal, System.Guid dataId, AlleRo.JalrotorEntityObjectType dataType) {
-            return base.Channel.UpdateSealAsync(seal, dataId, dataType);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateSeal(seal, dataId, dataType));
         }
         
         public void DeleteSeal(System.Guid sealId) {
@@ -1243,7 +1243,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task DeleteSealAsync(System.Guid sealId) {
-            return base.Channel.DeleteSealAsync(sealId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.DeleteSeal(sealId));
         }
         
         public JalrotorSealTemplate AddSealTemplate(JalrotorSealTemplate sealTemplate) {
@@ -1251,7 +1251,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorSealTemplate> AddSealTemplateAsync(JalrotorSealTemplate sealTemplate) {
-            return base.Channel.AddSealTemplateAsync(sealTemplate);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.AddSealTemplate(sealTemplate));
         }
         
         public JalrotorSealTemplate UpdateSealTemplate(JalrotorSealTemplate sealTemplate) {
@@ -1259,7 +1259,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorSealTemplate> UpdateSealTemplateAsync(JalrotorSealTemplate sealTemplate) {
-            return base.Channel.UpdateSealTemplateAsync(sealTemplate);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateSealTemplate(sealTemplate));
         }
         
         public void DeleteSealTemplate(System.Guid sealTemplateId) {
@@ -1267,7 +1267,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task DeleteSealTemplateAsync(System.Guid sealTemplateId) {
-            return base.Channel.DeleteSealTemplateAsync(sealTemplateId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.DeleteSealTemplate(sealTemplateId));
         }
         
         public void SendSealPermissionRequest(System.Guid sealId, JalrotorContainer breakContainer, string requestReason) {
@@ -1275,7 +1275,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task SendSealPermissionRequestAsync(System.Guid sealId, JalrotorContainer breakContainer, string requestReason) {
-            return base.Channel.SendSealPermissionRequestAsync(sealId, breakContainer, requestReason);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.SendSealPermissionRequest(sealId, breakContainer, requestReason));
         }
         
         public bool HasSentSealPermissionRequest(System.Guid sealId, System.Nullable<System.Guid> userId) {
@@ -1283,7 +1283,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<bool> HasSentSealPermissionRequestAsync(System.Guid sealId, System.Nullable<System.Guid> userId) {
-            return base.Channel.HasSentSealPermissionRequestAsync(sealId, userId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.HasSentSealPermissionRequest(sealId, userId));
         }
         
         public void UpdateSealKeyRelease(JalrotorSealKeyRelease release, System.Guid passwordId) {
@@ -1291,7 +1291,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpdateSealKeyReleaseAsync(JalrotorSealKeyRelease release, System.Guid passwordId) {
-            return base.Channel.UpdateSealKeyReleaseAsync(release, passwordId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateSealKeyRelease(release, passwordId));
         }
         
         public void UpdateOrganisationUnitUser(JalrotorOrganisationUnitUser organisationUnitUser) {
@@ -1299,7 +1299,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpdateOrganisationUnitUserAsync(JalrotorOrganisationUnitUser organisationUnitUser) {
-            return base.Channel.UpdateOrganisationUnitUserAsync(organisationUnitUser);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateOrganisationUnitUser(organisationUnitUser));
         }
         
         public void UpdateOrgnisationUnitUserType(System.Guid userId, JalrotorOrganisationUnitUserType userType) {
@@ -1307,7 +1307,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpdateOrgnisationUnitUserTypeAsync(System.Guid userId, JalrotorOrganisationUnitUserType userType) {
-            return base.Channel.UpdateOrgnisationUnitUserTypeAsync(userId, userType);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateOrgnisationUnitUserType(userId, userType));
         }
         
         public void ReactivateOrganisationUnit(System.Guid id) {
@@ -1315,7 +1315,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task ReactivateOrganisationUnitAsync(System.Guid id) {
-            return base.Channel.ReactivateOrganisationUnitAsync(id);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.ReactivateOrganisationUnit(id));
         }
         
         public void DeleteOrganisationUnitUserFinally(System.Guid organisationUnitUser) {
@@ -1323,7 +1323,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task DeleteOrganisationUnitUserFinallyAsync(System.Guid organisationUnitUser) {
-            return base.Channel.DeleteOrganisationUnitUserFinallyAsync(organisationUnitUser);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.DeleteOrganisationUnitUserFinally(organisationUnitUser));
         }
         
         public void DeleteOrganisationUnitGroupFinally(System.Guid organisationUnitGroupId) {
@@ -1331,7 +1331,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task DeleteOrganisationUnitGroupFinallyAsync(System.Guid organisationUnitGroupId) {
-            return base.Channel.DeleteOrganisationUnitGroupFinallyAsync(organisationUnitGroupId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.DeleteOrganisationUnitGroupFinally(organisationUnitGroupId));
         }
         
         public void DeleteOrganisationUnitUser(JalrotorOrganisationUnitUser organisationUnitUser) {
@@ -1339,7 +1339,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task DeleteOrganisationUnitUserAsync(JalrotorOrganisationUnitUser organisationUnitUser) {
-            return base.Channel.DeleteOrganisationUnitUserAsync(organisationUnitUser);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.DeleteOrganisationUnitUser(organisationUnitUser));
         }
         
         public void ActivateUser(JalrotorOrganisationUnitUser organisationUnitUser) {
@@ -1347,7 +1347,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task ActivateUserAsync(JalrotorOrganisationUnitUser organisationUnitUser) {
-            return base.Channel.ActivateUserAsync(organisationUnitUser);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.ActivateUser(organisationUnitUser));
         }
         
         public void DeactivateUser(JalrotorOrganisationUnitUser organisationUnitUser, System.Nullable<System.DateTime> deactivationUtcDate) {
@@ -1355,7 +1355,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task DeactivateUserAsync(JalrotorOrganisationUnitUser organisationUnitUser, System.Nullable<System.DateTime> deactivationUtcDate) {
-            return base.Channel.DeactivateUserAsync(organisationUnitUser, deactivationUtcDate);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.DeactivateUser(organisationUnitUser, deactivationUtcDate));
         }
         
         public bool DoesCurrentUserNeedToChangePassword() {
@@ -1363,7 +1363,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<bool> DoesCurrentUserNeedToChangePasswordAsync() {
-            return base.Channel.DoesCurrentUserNeedToChangePasswordAsync();
+            return System.Threading.Tasks.Task.Run(() => base.Channel.DoesCurrentUserNeedToChangePassword());
         }
         
         public JalrotorOrganisationUnit GetOrganisationUnit(System.Guid orgaId) {
@@ -1371,7 +1371,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorOrganisationUnit> GetOrganisationUnitAsync(System.Guid orgaId) {
-            return base.Channel.GetOrganisationUnitAsync(orgaId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetOrganisationUnit(orgaId));
         }
         
         public JalrotorOrganisationUnitUser GetOrganisationUnitUser(System.Guid userId) {
@@ -1379,7 +1379,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorOrganisationUnitUser> GetOrganisationUnitUserAsync(System.Guid userId) {
-            return base.Channel.GetOrganisationUnitUserAsync(userId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetOrganisationUnitUser(userId));
         }
         
         public JalrotorOrganisationUnitGroup GetOrganisationUnitGroup(System.Guid gruopId) {
@@ -1387,7 +1387,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorOrganisationUnitGroup> GetOrganisationUnitGroupAsync(System.Guid gruopId) {
-            return base.Channel.GetOrganisationUnitGroupAsync(gruopId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetOrganisationUnitGroup(gruopId));
         }
         
         public System.Collections.Generic.List<System.Guid> GetUserInvolvedOrganisationUnit(System.Guid dataId) {
@@ -1395,7 +1395,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<System.Guid>> GetUserInvolvedOrganisationUnitAsync(System.Guid dataId) {
-            return base.Channel.GetUserInvolvedOrganisationUnitAsync(dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetUserInvolvedOrganisationUnit(dataId));
         }
         
         public System.Collections.Generic.List<System.Guid> GetGroupInvolvedOrganisationUnit(System.Guid dataId) {
@@ -1403,7 +1403,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<System.Guid>> GetGroupInvolvedOrganisationUnitAsync(System.Guid dataId) {
-            return base.Channel.GetGroupInvolvedOrganisationUnitAsync(dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetGroupInvolvedOrganisationUnit(dataId));
         }
         
         public System.Collections.Generic.List<JalrotorOrganisationUnit> GetOrganisationUnitList(ListFilter filter) {
@@ -1411,7 +1411,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorOrganisationUnit>> GetOrganisationUnitListAsync(ListFilter filter) {
-            return base.Channel.GetOrganisationUnitListAsync(filter);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetOrganisationUnitList(filter));
         }
         
         public System.Collections.Generic.List<JalrotorOrganisationUnitUser> GetOrganisationUnitUserList(ListFilter filter) {
@@ -1419,7 +1419,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorOrganisationUnitUser>> GetOrganisationUnitUserListAsync(ListFilter filter) {
-            return base.Channel.GetOrganisationUnitUserListAsync(filter);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetOrganisationUnitUserList(filter));
         }
         
         public System.Collections.Generic.List<JalrotorOrganisationUnitGroup> GetOrganisationUnitGroupList(ListFilter filter) {
@@ -1427,7 +1427,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorOrganisationUnitGroup>> GetOrganisationUnitGroupListAsync(ListFilter filter) {
-            return base.Channel.GetOrganisationUnitGroupListAsync(filter);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetOrganisationUnitGroupList(filter));
         }
         
         public System.Collections.Generic.List<JalrotorOrganisationUnit> GetOrganisationUnitRootList(ListFilter filter) {
@@ -1435,7 +1435,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorOrganisationUnit>> GetOrganisationUnitRootListAsync(ListFilter filter) {
-            return base.Channel.GetOrganisationUnitRootListAsync(filter);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetOrganisationUnitRootList(filter));
         }
         
         public System.Collections.Generic.List<JalrotorOrganisationUnitUser> GetOrganisationUnitUserRootList(ListFilter filter) {
@@ -1443,7 +1443,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorOrganisationUnitUser>> GetOrganisationUnitUserRootListAsync(ListFilter filter) {
-            return base.Channel.GetOrganisationUnitUserRootListAsync(filter);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetOrganisationUnitUserRootList(filter));
         }
         
         public System.Collections.Generic.List<JalrotorOrganisationUnitGroup> GetOrganisationUnitGroupRootList(ListFilter filter) {
@@ -1451,7 +1451,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorOrganisationUnitGroup>> GetOrganisationUnitGroupRootListAsync(ListFilter filter) {
-            return base.Channel.GetOrganisationUnitGroupRootListAsync(filter);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetOrganisationUnitGroupRootList(filter));
         }
         
         public ListFilter GetOrganisationUnitListFilter(bool defaultFilter) {
@@ -1459,7 +1459,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<ListFilter> GetOrganisationUnitListFilterAsync(bool defaultFilter) {
-            return base.Channel.GetOrganisationUnitListFilterAsync(defaultFilter);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetOrganisationUnitListFilter(defaultFilter));
         }
         
         public bool HasUserMasterKeyMode(System.Guid id) {
@@ -1467,7 +1467,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<bool> HasUserMasterKeyModeAsync(System.Guid id) {
-            return base.Channel.HasUserMasterKeyModeAsync(id);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.HasUserMasterKeyMode(id));
         }
         
         public bool HasGroupMasterKeyMode(System.Guid id) {
@@ -1475,7 +1475,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<bool> HasGroupMasterKeyModeAsync(System.Guid id) {
-            return base.Channel.HasGroupMasterKeyModeAsync(id);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.HasGroupMasterKeyMode(id));
         }
         
         public System.Collections.Generic.List<OrganisationUnitStructure> GetOrganisationUnitStructure(ListFilter listFilter) {
@@ -1483,7 +1483,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<OrganisationUnitStructure>> GetOrganisationUnitStructureAsync(ListFilter listFilter) {
-            return base.Channel.GetOrganisationUnitStructureAsync(listFilter);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetOrganisationUnitStructure(listFilter));
         }
         
         public bool LicenseAllowsLightClientUsers() {
@@ -1491,7 +1491,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<bool> LicenseAllowsLightClientUsersAsync() {
-            return base.Channel.LicenseAllowsLightClientUsersAsync();
+            return System.Threading.Tasks.Task.Run(() => base.Channel.LicenseAllowsLightClientUsers());
         }
         
         public System.Collections.Generic.List<System.Guid> GetOrganisationUnitIdsWithRight(Rights right) {
@@ -1499,7 +1499,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<System.Guid>> GetOrganisationUnitIdsWithRightAsync(Rights right) {
-            return base.Channel.GetOrganisationUnitIdsWithRightAsync(right);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetOrganisationUnitIdsWithRight(right));
         }
         
         public byte[] GetServerPublicKey() {
@@ -1507,7 +1507,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<byte[]> GetServerPublicKeyAsync() {
-            return base.Channel.GetServerPublicKeyAsync();
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetServerPublicKey());
         }
         
         public void TriggerInitialCallbacks() {
@@ -1515,7 +1515,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task TriggerInitialCallbacksAsync() {
-            return base.Channel.TriggerInitialCallbacksAsync();
+            return System.Threading.Tasks.Task.Run(() => base.Channel.TriggerInitialCallbacks());
         }
         
         public int RegisterProgressToken(string tokenInfo, int psrAction, int psrActionType, string tokenName) {
@@ -1523,7 +1523,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<int> RegisterProgressTokenAsync(string tokenInfo, int psrAction, int psrActionType, string tokenName) {
-            return base.Channel.RegisterProgressTokenAsync(tokenInfo, psrAction, psrActionType, tokenName);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.RegisterProgressToken(tokenInfo, psrAction, psrActionType, tokenName));
         }
         
         public System.Collections.Generic.List<ProgressToken> GetCurrentUserProgressTokens() {
@@ -1531,7 +1531,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<ProgressToken>> GetCurrentUserProgressTokensAsync() {
-            return base.Channel.GetCurrentUserProgressTokensAsync();
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetCurrentUserProgressTokens());
         }
         
         public bool UnregisterProgressToken(int tokenIdentity) {
@@ -1539,7 +1539,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<bool> UnregisterProgressTokenAsync(int tokenIdentity) {
-            return base.Channel.UnregisterProgressTokenAsync(tokenIdentity);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UnregisterProgressToken(tokenIdentity));
         }
         
         public byte[] GetServerCertificate() {
@@ -1547,7 +1547,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<byte[]> GetServerCertificateAsync() {
-            return base.Channel.GetServerCertificateAsync();
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetServerCertificate());
         }
         
         public System.Collections.Generic.List<int> GetServerLicenseModuleList() {
@@ -1555,7 +1555,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<int>> GetServerLicenseModuleListAsync() {
-            return base.Channel.GetServerLicenseModuleListAsync();
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetServerLicenseModuleList());
         }
         
         public string GetServerLicenseEdition() {
@@ -1563,7 +1563,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<string> GetServerLicenseEditionAsync() {
-            return base.Channel.GetServerLicenseEditionAsync();
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetServerLicenseEdition());
         }
         
         public CurrentConnectionInfo GetCurrentConnectionInfo() {
@@ -1571,7 +1571,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<CurrentConnectionInfo> GetCurrentConnectionInfoAsync() {
-            return base.Channel.GetCurrentConnectionInfoAsync();
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetCurrentConnectionInfo());
         }
         
         public void SetSamlActivationState(bool active) {
@@ -1579,7 +1579,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task SetSamlActivationStateAsync(bool active) {
-            return base.Channel.SetSamlActivationStateAsync(active);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.SetSamlActivationState(active));
         }
         
         public bool GetSamlActivationState() {
@@ -1587,7 +1587,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<bool> GetSamlActivationStateAsync() {
-            return base.Channel.GetSamlActivationStateAsync();
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetSamlActivationState());
         }
         
         public GetSamlInfosResponse GetSamlInfos() {
@@ -1595,7 +1595,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<GetSamlInfosResponse> GetSamlInfosAsync() {
-            return base.Channel.GetSamlInfosAsync();
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetSamlInfos());
         }
         
         public JalrotorCredentialCheck GetCredentialCheck(System.Guid containerId) {
@@ -1603,7 +1603,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorCredentialCheck> GetCredentialCheckAsync(System.Guid containerId) {
-            return base.Channel.GetCredentialCheckAsync(containerId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetCredentialCheck(containerId));
         }
         
         public JalrotorContainer InitContainer(JalrotorContainerType containerType) {
@@ -1611,7 +1611,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorContainer> InitContainerAsync(JalrotorContainerType containerType) {
-            return base.Channel.InitContainerAsync(containerType);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.InitContainer(containerType));
         }
         
         public JalrotorContainer CloneContainer(System.Guid baseContainerId) {
@@ -1619,7 +1619,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorContainer> CloneContainerAsync(System.Guid baseContainerId) {
-            return base.Channel.CloneContainerAsync(baseContainerId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.CloneContainer(baseContainerId));
         }
         
         public JalrotorContainer AddContainer(JalrotorContainer container, System.Nullable<System.Guid> parentOrganisationUnitId, bool reloadContainer, bool resetTimeStamp) {
@@ -1627,7 +1627,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorContainer> AddContainerAsync(JalrotorContainer container, System.Nullable<System.Guid> parentOrganisationUnitId, bool reloadContainer, bool resetTimeStamp) {
-            return base.Channel.AddContainerAsync(container, parentOrganisationUnitId, reloadContainer, resetTimeStamp);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.AddContainer(container, parentOrganisationUnitId, reloadContainer, resetTimeStamp));
         }
         
         public JalrotorContainer UpdateContainer(JalrotorContainer container, bool resetTimeStamp, PsrBehaviours behaviours) {
@@ -1635,7 +1635,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorContainer> UpdateContainerAsync(JalrotorContainer container, bool resetTimeStamp, PsrBehaviours behaviours) {
-            return base.Channel.UpdateContainerAsync(container, resetTimeStamp, behaviours);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateContainer(container, resetTimeStamp, behaviours));
         }
         
         public void DeleteContainer(JalrotorContainer container) {
@@ -1643,7 +1643,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task DeleteContainerAsync(JalrotorContainer container) {
-            return base.Channel.DeleteContainerAsync(container);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.DeleteContainer(container));
         }
         
         public JalrotorContainerItem InitContainerItem(JalrotorContainerItemType containerItemType) {
@@ -1651,7 +1651,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorContainerItem> InitContainerItemAsync(JalrotorContainerItemType containerItemType) {
-            return base.Channel.InitContainerItemAsync(containerItemType);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.InitContainerItem(containerItemType));
         }
         
         public void UpdateContainerItem(JalrotorContainerItem item) {
@@ -1659,7 +1659,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpdateContainerItemAsync(JalrotorContainerItem item) {
-            return base.Channel.UpdateContainerItemAsync(item);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateContainerItem(item));
         }
         
         public void UpdateContainerFileHandle(JalrotorContainer container, System.Guid fileHandle) {
@@ -1667,7 +1667,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpdateContainerFileHandleAsync(JalrotorContainer container, System.Guid fileHandle) {
-            return base.Channel.UpdateContainerFileHandleAsync(container, fileHandle);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateContainerFileHandle(container, fileHandle));
         }
         
         public void DeleteContainerItem(JalrotorContainerItem item) {
@@ -1675,7 +1675,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task DeleteContainerItemAsync(JalrotorContainerItem item) {
-            return base.Channel.DeleteContainerItemAsync(item);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.DeleteContainerItem(item));
         }
         
         public JalrotorContainer GetContainer(System.Guid id, PsrBehaviours behaviours) {
@@ -1683,7 +1683,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorContainer> GetContainerAsync(System.Guid id, PsrBehaviours behaviours) {
-            return base.Channel.GetContainerAsync(id, behaviours);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetContainer(id, behaviours));
         }
         
         public System.Collections.Generic.List<JalrotorContainer> GetContainerList(JalrotorContainerType containerType, ContainerListFilter filter, PsrBehaviours behaviours) {
@@ -1691,7 +1691,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorContainer>> GetContainerListAsync(JalrotorContainerType containerType, ContainerListFilter filter, PsrBehaviours behaviours) {
-            return base.Channel.GetContainerListAsync(containerType, filter, behaviours);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetContainerList(containerType, filter, behaviours));
         }
         
         public System.Collections.Generic.List<JalrotorContainer> GetContainerListWithParentBindings(JalrotorContainerType containerType, ContainerListFilter filter) {
@@ -1699,7 +1699,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorContainer>> GetContainerListWithParentBindingsAsync(JalrotorContainerType containerType, ContainerListFilter filter) {
-            return base.Channel.GetContainerListWithParentBindingsAsync(containerType, filter);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetContainerListWithParentBindings(containerType, filter));
         }
         
         public int GetContainerCount(JalrotorContainerType containerType, ContainerListFilter filter) {
@@ -1707,7 +1707,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<int> GetContainerCountAsync(JalrotorContainerType containerType, ContainerListFilter filter) {
-            return base.Channel.GetContainerCountAsync(containerType, filter);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetContainerCount(containerType, filter));
         }
         
         public System.Collections.Generic.List<JalrotorContainerItem> GetContainerItems(JalrotorContainerType containerType, ContainerListFilter filter) {
@@ -1715,7 +1715,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorContainerItem>> GetContainerItemsAsync(JalrotorContainerType containerType, ContainerListFilter filter) {
-            return base.Channel.GetContainerItemsAsync(containerType, filter);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetContainerItems(containerType, filter));
         }
         
         public System.Collections.Generic.List<ContainerHistory> GetContainerHistoryList(JalrotorContainerType containerType, System.Guid id) {
@@ -1723,7 +1723,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<ContainerHistory>> GetContainerHistoryListAsync(JalrotorContainerType containerType, System.Guid id) {
-            return base.Channel.GetContainerHistoryListAsync(containerType, id);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetContainerHistoryList(containerType, id));
         }
         
         public System.Collections.Generic.List<ContainerItemHistory> GetContainerItemsHistoryList(JalrotorContainerType containerType, System.Guid id) {
@@ -1731,7 +1731,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<ContainerItemHistory>> GetContainerItemsHistoryListAsync(JalrotorContainerType containerType, System.Guid id) {
-            return base.Channel.GetContainerItemsHistoryListAsync(containerType, id);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetContainerItemsHistoryList(containerType, id));
         }
         
         public System.Collections.Generic.List<System.Guid> GetContainerInvolvedOrganisationUnit(System.Guid dataId) {
@@ -1739,7 +1739,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<System.Guid>> GetContainerInvolvedOrganisationUnitAsync(System.Guid dataId) {
-            return base.Channel.GetContainerInvolvedOrganisationUnitAsync(dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetContainerInvolvedOrganisationUnit(dataId));
         }
         
         public JalrotorContainerItem GetContainerItemWithSecretValue(System.Guid itemId, string reason, System.Nullable<JalrotorLogbookEvent> logbookEvent) {
@@ -1747,7 +1747,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorContainerItem> GetContainerItemWithSecretValueAsync(System.Guid itemId, string reason, System.Nullable<JalrotorLogbookEvent> logbookEvent) {
-            return base.Channel.GetContainerItemWithSecretValueAsync(itemId, reason, logbookEvent);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetContainerItemWithSecretValue(itemId, reason, logbookEvent));
         }
         
         public JalrotorContainerItem GetContainerItem(System.Guid itemId) {
@@ -1755,7 +1755,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorContainerItem> GetContainerItemAsync(System.Guid itemId) {
-            return base.Channel.GetContainerItemAsync(itemId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetContainerItem(itemId));
         }
         
         public ContainerListFilter GetContainerListFilter(JalrotorContainerType containerType, bool defaultFilter) {
@@ -1763,7 +1763,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<ContainerListFilter> GetContainerListFilterAsync(JalrotorContainerType containerType, bool defaultFilter) {
-            return base.Channel.GetContainerListFilterAsync(containerType, defaultFilter);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetContainerListFilter(containerType, defaultFilter));
         }
         
         public ListFilter MatchListFilter(ListFilter filter, AlleRo.JalrotorEntityObjectType type) {
@@ -1771,7 +1771,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<ListFilter> MatchListFilterAsync(ListFilter filter, AlleRo.JalrotorEntityObjectType type) {
-            return base.Channel.MatchListFilterAsync(filter, type);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.MatchListFilter(filter, type));
         }
         
         public System.IO.Stream GetContainerFile(System.Guid containerId) {
@@ -1779,7 +1779,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.IO.Stream> GetContainerFileAsync(System.Guid containerId) {
-            return base.Channel.GetContainerFileAsync(containerId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetContainerFile(containerId));
         }
         
         public System.Collections.Generic.List<ContainerBrowserSsoData> GetContainerBrowserSsoList(bool getContainersWithoutUrl) {
@@ -1787,7 +1787,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<ContainerBrowserSsoData>> GetContainerBrowserSsoListAsync(bool getContainersWithoutUrl) {
-            return base.Channel.GetContainerBrowserSsoListAsync(getContainersWithoutUrl);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetContainerBrowserSsoList(getContainersWithoutUrl));
         }
         
         public void ExportFomulars() {
@@ -1795,7 +1795,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task ExportFomularsAsync() {
-            return base.Channel.ExportFomularsAsync();
+            return System.Threading.Tasks.Task.Run(() => base.Channel.ExportFomulars());
         }
         
         public System.Collections.Generic.List<JalrotorContainerInfoField> GetContainerInfoFields(JalrotorContainer container, JalrotorContainer baseContainer) {
@@ -1803,7 +1803,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorContainerInfoField>> GetContainerInfoFieldsAsync(JalrotorContainer container, JalrotorContainer baseContainer) {
-            return base.Channel.GetContainerInfoFieldsAsync(container, baseContainer);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetContainerInfoFields(container, baseContainer));
         }
         
         public System.Collections.Generic.Dictionary<System.Guid, System.Collections.Generic.Dictionary<System.Guid, string>> GetPasswordApplicationInfo(System.Nullable<System.Guid> passwordId) {
@@ -1811,7 +1811,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.Dictionary<System.Guid, System.Collections.Generic.Dictionary<System.Guid, string>>> GetPasswordApplicationInfoAsync(System.Nullable<System.Guid> passwordId) {
-            return base.Channel.GetPasswordApplicationInfoAsync(passwordId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetPasswordApplicationInfo(passwordId));
         }
         
         public System.Collections.Generic.List<JalrotorContainer> GetPossiblePasswordsForInfo(string name, string url, bool urlIsRegex) {
@@ -1819,7 +1819,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorContainer>> GetPossiblePasswordsForInfoAsync(string name, string url, bool urlIsRegex) {
-            return base.Channel.GetPossiblePasswordsForInfoAsync(name, url, urlIsRegex);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetPossiblePasswordsForInfo(name, url, urlIsRegex));
         }
         
         public JalrotorContainer AddContainerV2(JalrotorContainer container, System.Guid parentOrganisationUnitId, EncryptedRightInheritanceOptions rightInheritanceOptions, bool removeValueMemo) {
@@ -1827,7 +1827,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorContainer> AddContainerV2Async(JalrotorContainer container, System.Guid parentOrganisationUnitId, EncryptedRightInheritanceOptions rightInheritanceOptions, bool removeValueMemo) {
-            return base.Channel.AddContainerV2Async(container, parentOrganisationUnitId, rightInheritanceOptions, removeValueMemo);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.AddContainerV2(container, parentOrganisationUnitId, rightInheritanceOptions, removeValueMemo));
         }
         
         public JalrotorContainer DuplicatePassword(JalrotorContainer password, DuplicatePasswordOptions options) {
@@ -1835,7 +1835,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorContainer> DuplicatePasswordAsync(JalrotorContainer password, DuplicatePasswordOptions options) {
-            return base.Channel.DuplicatePasswordAsync(password, options);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.DuplicatePassword(password, options));
         }
         
         public void ValidatePasswordDuplicatePossible(System.Guid id) {
@@ -1843,7 +1843,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task ValidatePasswordDuplicatePossibleAsync(System.Guid id) {
-            return base.Channel.ValidatePasswordDuplicatePossibleAsync(id);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.ValidatePasswordDuplicatePossible(id));
         }
         
         public int GetRecordsCount(AlleRo.JalrotorEntityObjectType objectType, ListFilter filter) {
@@ -1851,7 +1851,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<int> GetRecordsCountAsync(AlleRo.JalrotorEntityObjectType objectType, ListFilter filter) {
-            return base.Channel.GetRecordsCountAsync(objectType, filter);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetRecordsCount(objectType, filter));
         }
         
         public CorruptedPasswordErrorInfo GetErrorInfoCorruptedPasswordsForCurrendUser() {
@@ -1859,7 +1859,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<CorruptedPasswordErrorInfo> GetErrorInfoCorruptedPasswordsForCurrendUserAsync() {
-            return base.Channel.GetErrorInfoCorruptedPasswordsForCurrendUserAsync();
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetErrorInfoCorruptedPasswordsForCurrendUser());
         }
         
         public JalrotorDataBinding MoveData(System.Guid dataId, System.Nullable<System.Guid> organisationUnitId) {
@@ -1867,7 +1867,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorDataBinding> MoveDataAsync(System.Guid dataId, System.Nullable<System.Guid> organisationUnitId) {
-            return base.Channel.MoveDataAsync(dataId, organisationUnitId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.MoveData(dataId, organisationUnitId));
         }
         
         public JalrotorOldAppMatching GetOldAppMatching(System.Guid dataId, AlleRo.JalrotorEntityObjectType dataType) {
@@ -1875,7 +1875,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorOldAppMatching> GetOldAppMatchingAsync(System.Guid dataId, AlleRo.JalrotorEntityObjectType dataType) {
-            return base.Channel.GetOldAppMatchingAsync(dataId, dataType);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetOldAppMatching(dataId, dataType));
         }
         
         public void UpdateOldAppMatchingUuid(System.Guid matchingId, System.Guid uuid) {
@@ -1883,7 +1883,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpdateOldAppMatchingUuidAsync(System.Guid matchingId, System.Guid uuid) {
-            return base.Channel.UpdateOldAppMatchingUuidAsync(matchingId, uuid);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateOldAppMatchingUuid(matchingId, uuid));
         }
         
         public JalrotorOldAppMatching GetOldAppMatchingFromPsrId(int psrId, AlleRo.JalrotorEntityObjectType dataType) {
@@ -1891,7 +1891,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorOldAppMatching> GetOldAppMatchingFromPsrIdAsync(int psrId, AlleRo.JalrotorEntityObjectType dataType) {
-            return base.Channel.GetOldAppMatchingFromPsrIdAsync(psrId, dataType);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetOldAppMatchingFromPsrId(psrId, dataType));
         }
         
         public void UpdateOldAppMatchingAdditionalData(System.Guid matchingId, string additionalData) {
@@ -1899,7 +1899,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpdateOldAppMatchingAdditionalDataAsync(System.Guid matchingId, string additionalData) {
-            return base.Channel.UpdateOldAppMatchingAdditionalDataAsync(matchingId, additionalData);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateOldAppMatchingAdditionalData(matchingId, additionalData));
         }
         
         public JalrotorPolicy AddPolicy(JalrotorPolicy policy) {
@@ -1907,7 +1907,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorPolicy> AddPolicyAsync(JalrotorPolicy policy) {
-            return base.Channel.AddPolicyAsync(policy);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.AddPolicy(policy));
         }
         
         public void UpdatePolicy(JalrotorPolicy policy) {
@@ -1915,7 +1915,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpdatePolicyAsync(JalrotorPolicy policy) {
-            return base.Channel.UpdatePolicyAsync(policy);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdatePolicy(policy));
         }
         
         public void DeletePolicy(JalrotorPolicy policy) {
@@ -1923,7 +1923,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task DeletePolicyAsync(JalrotorPolicy policy) {
-            return base.Channel.DeletePolicyAsync(policy);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.DeletePolicy(policy));
         }
         
         public void SetCategoryPolicy(JalrotorPolicyCategory category, System.Guid policyId) {
@@ -1931,7 +1931,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task SetCategoryPolicyAsync(JalrotorPolicyCategory category, System.Guid policyId) {
-            return base.Channel.SetCategoryPolicyAsync(category, policyId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.SetCategoryPolicy(category, policyId));
         }
         
         public JalrotorPolicy GetCategoryPolicy(JalrotorPolicyCategory category) {
@@ -1939,7 +1939,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorPolicy> GetCategoryPolicyAsync(JalrotorPolicyCategory category) {
-            return base.Channel.GetCategoryPolicyAsync(category);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetCategoryPolicy(category));
         }
         
         public JalrotorPolicy GetPolicy(System.Guid policyId) {
@@ -1947,7 +1947,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorPolicy> GetPolicyAsync(System.Guid policyId) {
-            return base.Channel.GetPolicyAsync(policyId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetPolicy(policyId));
         }
         
         public System.Collections.Generic.List<JalrotorPolicy> GetPolicies(int take) {
@@ -1955,7 +1955,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorPolicy>> GetPoliciesAsync(int take) {
-            return base.Channel.GetPoliciesAsync(take);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetPolicies(take));
         }
         
         public JalrotorReportQueryConfig AddReportQueryConfig(JalrotorReportQueryConfig reportQueryConfig) {
@@ -1963,7 +1963,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorReportQueryConfig> AddReportQueryConfigAsync(JalrotorReportQueryConfig reportQueryConfig) {
-            return base.Channel.AddReportQueryConfigAsync(reportQueryConfig);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.AddReportQueryConfig(reportQueryConfig));
         }
         
         public void UpdateReportQueryConfig(JalrotorReportQueryConfig reportQueryConfig) {
@@ -1971,7 +1971,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpdateReportQueryConfigAsync(JalrotorReportQueryConfig reportQueryConfig) {
-            return base.Channel.UpdateReportQueryConfigAsync(reportQueryConfig);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateReportQueryConfig(reportQueryConfig));
         }
         
         public JalrotorApplicationRecord AddApplicationRecord(System.Guid applicationId) {
@@ -1979,7 +1979,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorApplicationRecord> AddApplicationRecordAsync(System.Guid applicationId) {
-            return base.Channel.AddApplicationRecordAsync(applicationId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.AddApplicationRecord(applicationId));
         }
         
         public void AddApplicationRecordData(System.Guid applicationRecordId, byte[] image) {
@@ -1987,7 +1987,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task AddApplicationRecordDataAsync(System.Guid applicationRecordId, byte[] image) {
-            return base.Channel.AddApplicationRecordDataAsync(applicationRecordId, image);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.AddApplicationRecordData(applicationRecordId, image));
         }
         
         public System.Collections.Generic.List<JalrotorApplicationRecord> GetApplicationRecordList(System.Nullable<System.Guid> applicationId, System.Nullable<System.Guid> organisationUnitUserId, System.Nullable<System.DateTime> dateFrom, System.Nullable<System.DateTime> dateTo, System.Nullable<System.Guid> applicationRecordId) {
@@ -1995,7 +1995,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorApplicationRecord>> GetApplicationRecordListAsync(System.Nullable<System.Guid> applicationId, System.Nullable<System.Guid> organisationUnitUserId, System.Nullable<System.DateTime> dateFrom, System.Nullable<System.DateTime> dateTo, System.Nullable<System.Guid> applicationRecordId) {
-            return base.Channel.GetApplicationRecordListAsync(applicationId, organisationUnitUserId, dateFrom, dateTo, applicationRecordId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetApplicationRecordList(applicationId, organisationUnitUserId, dateFrom, dateTo, applicationRecordId));
         }
         
         public System.Collections.Generic.List<JalrotorApplicationRecordData> GetApplicationRecordDatas(System.Guid applicationRecordId, System.Nullable<System.DateTime> dateFrom, System.Nullable<System.DateTime> dateTo) {
@@ -2003,7 +2003,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorApplicationRecordData>> GetApplicationRecordDatasAsync(System.Guid applicationRecordId, System.Nullable<System.DateTime> dateFrom, System.Nullable<System.DateTime> dateTo) {
-            return base.Channel.GetApplicationRecordDatasAsync(applicationRecordId, dateFrom, dateTo);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetApplicationRecordDatas(applicationRecordId, dateFrom, dateTo));
         }
         
         public System.Collections.Generic.List<System.DateTime> GetApplicationRecordDataTimeStamps(System.Guid applicationRecordId) {
@@ -2011,7 +2011,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<System.DateTime>> GetApplicationRecordDataTimeStampsAsync(System.Guid applicationRecordId) {
-            return base.Channel.GetApplicationRecordDataTimeStampsAsync(applicationRecordId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetApplicationRecordDataTimeStamps(applicationRecordId));
         }
         
         public JalrotorApplication GetApplication(System.Guid id) {
@@ -2019,7 +2019,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorApplication> GetApplicationAsync(System.Guid id) {
-            return base.Channel.GetApplicationAsync(id);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetApplication(id));
         }
         
         public System.Collections.Generic.List<JalrotorApplication> GetApplicationList(ListFilter filter) {
@@ -2027,7 +2027,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorApplication>> GetApplicationListAsync(ListFilter filter) {
-            return base.Channel.GetApplicationListAsync(filter);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetApplicationList(filter));
         }
         
         public System.Collections.Generic.List<JalrotorApplication> GetLinkedApplications(JalrotorApplicationType applicationType, AlleRo.JalrotorEntityObjectType linkedWithType) {
@@ -2035,7 +2035,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorApplication>> GetLinkedApplicationsAsync(JalrotorApplicationType applicationType, AlleRo.JalrotorEntityObjectType linkedWithType) {
-            return base.Channel.GetLinkedApplicationsAsync(applicationType, linkedWithType);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetLinkedApplications(applicationType, linkedWithType));
         }
         
         public ListFilter GetApplicationListFilter(bool defaultFilter) {
@@ -2043,7 +2043,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<ListFilter> GetApplicationListFilterAsync(bool defaultFilter) {
-            return base.Channel.GetApplicationListFilterAsync(defaultFilter);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetApplicationListFilter(defaultFilter));
         }
         
         public System.Collections.Generic.List<System.Guid> GetApplicationInvolvedOrganisationUnit(System.Guid dataId) {
@@ -2051,7 +2051,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<System.Guid>> GetApplicationInvolvedOrganisationUnitAsync(System.Guid dataId) {
-            return base.Channel.GetApplicationInvolvedOrganisationUnitAsync(dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetApplicationInvolvedOrganisationUnit(dataId));
         }
         
         public void DeleteApplicationRecord(System.Guid applicationRecordId) {
@@ -2059,7 +2059,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task DeleteApplicationRecordAsync(System.Guid applicationRecordId) {
-            return base.Channel.DeleteApplicationRecordAsync(applicationRecordId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.DeleteApplicationRecord(applicationRecordId));
         }
         
         public System.Collections.Generic.List<JalrotorApplication> GetSamlApplicationsUsedByData(System.Guid dataId) {
@@ -2067,7 +2067,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorApplication>> GetSamlApplicationsUsedByDataAsync(System.Guid dataId) {
-            return base.Channel.GetSamlApplicationsUsedByDataAsync(dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetSamlApplicationsUsedByData(dataId));
         }
         
         public void StartBackup(string path, CurrentConnection connection) {
@@ -2075,7 +2075,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task StartBackupAsync(string path, CurrentConnection connection) {
-            return base.Channel.StartBackupAsync(path, connection);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.StartBackup(path, connection));
         }
         
         public void StartRestore(string path, CurrentConnection connection) {
@@ -2083,7 +2083,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task StartRestoreAsync(string path, CurrentConnection connection) {
-            return base.Channel.StartRestoreAsync(path, connection);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.StartRestore(path, connection));
         }
         
         public void AddDataBinding(System.Guid dataId, AlleRo.JalrotorEntityObjectType dataType, System.Guid parentId, AlleRo.JalrotorEntityObjectType parentType) {
@@ -2091,7 +2091,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task AddDataBindingAsync(System.Guid dataId, AlleRo.JalrotorEntityObjectType dataType, System.Guid parentId, AlleRo.JalrotorEntityObjectType parentType) {
-            return base.Channel.AddDataBindingAsync(dataId, dataType, parentId, parentType);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.AddDataBinding(dataId, dataType, parentId, parentType));
         }
         
         public void RemoveDataBinding(System.Guid id, System.Guid parentId) {
@@ -2099,7 +2099,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task RemoveDataBindingAsync(System.Guid id, System.Guid parentId) {
-            return base.Channel.RemoveDataBindingAsync(id, parentId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.RemoveDataBinding(id, parentId));
         }
         
         public void RemoveAllDataBinding(System.Guid id, System.Nullable<AlleRo.JalrotorEntityObjectType> parentType) {
@@ -2107,7 +2107,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task RemoveAllDataBindingAsync(System.Guid id, System.Nullable<AlleRo.JalrotorEntityObjectType> parentType) {
-            return base.Channel.RemoveAllDataBindingAsync(id, parentType);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.RemoveAllDataBinding(id, parentType));
         }
         
         public System.Collections.Generic.List<JalrotorDataBinding> GetDataBindingsByIdList(System.Collections.Generic.List<System.Guid> dataOrParentIds) {
@@ -2115,7 +2115,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorDataBinding>> GetDataBindingsByIdListAsync(System.Collections.Generic.List<System.Guid> dataOrParentIds) {
-            return base.Channel.GetDataBindingsByIdListAsync(dataOrParentIds);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetDataBindingsByIdList(dataOrParentIds));
         }
         
         public System.Collections.Generic.List<JalrotorDataBinding> GetDataBindingByData(System.Guid dataId, System.Nullable<AlleRo.JalrotorEntityObjectType> parentType) {
@@ -2123,7 +2123,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorDataBinding>> GetDataBindingByDataAsync(System.Guid dataId, System.Nullable<AlleRo.JalrotorEntityObjectType> parentType) {
-            return base.Channel.GetDataBindingByDataAsync(dataId, parentType);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetDataBindingByData(dataId, parentType));
         }
         
         public System.Collections.Generic.List<JalrotorDataBinding> GetDataBindingsByParent(System.Guid parentId, System.Nullable<AlleRo.JalrotorEntityObjectType> dataType) {
@@ -2131,7 +2131,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorDataBinding>> GetDataBindingsByParentAsync(System.Guid parentId, System.Nullable<AlleRo.JalrotorEntityObjectType> dataType) {
-            return base.Channel.GetDataBindingsByParentAsync(parentId, dataType);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetDataBindingsByParent(parentId, dataType));
         }
         
         public System.Collections.Generic.List<JalrotorDataBinding> GetDataBindingsByParentType(AlleRo.JalrotorEntityObjectType parentType) {
@@ -2139,7 +2139,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorDataBinding>> GetDataBindingsByParentTypeAsync(AlleRo.JalrotorEntityObjectType parentType) {
-            return base.Channel.GetDataBindingsByParentTypeAsync(parentType);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetDataBindingsByParentType(parentType));
         }
         
         public JalrotorForwardingRule AddForwardingRule(JalrotorForwardingRule rule) {
@@ -2147,7 +2147,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorForwardingRule> AddForwardingRuleAsync(JalrotorForwardingRule rule) {
-            return base.Channel.AddForwardingRuleAsync(rule);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.AddForwardingRule(rule));
         }
         
         public JalrotorForwardingRule UpdateForwardingRule(JalrotorForwardingRule rule) {
@@ -2155,7 +2155,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorForwardingRule> UpdateForwardingRuleAsync(JalrotorForwardingRule rule) {
-            return base.Channel.UpdateForwardingRuleAsync(rule);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateForwardingRule(rule));
         }
         
         public void DeleteForwardingRule(JalrotorForwardingRule rule) {
@@ -2163,7 +2163,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task DeleteForwardingRuleAsync(JalrotorForwardingRule rule) {
-            return base.Channel.DeleteForwardingRuleAsync(rule);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.DeleteForwardingRule(rule));
         }
         
         public System.Collections.Generic.List<JalrotorForwardingRule> GetForwardingRuleList() {
@@ -2171,7 +2171,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorForwardingRule>> GetForwardingRuleListAsync() {
-            return base.Channel.GetForwardingRuleListAsync();
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetForwardingRuleList());
         }
         
         public System.Collections.Generic.List<JalrotorLoginLock> GetLoginLockList() {
@@ -2179,7 +2179,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorLoginLock>> GetLoginLockListAsync() {
-            return base.Channel.GetLoginLockListAsync();
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetLoginLockList());
         }
         
         public System.Collections.Generic.List<JalrotorLoginLock> GetUserLoginLocks(System.Guid userId) {
@@ -2187,7 +2187,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorLoginLock>> GetUserLoginLocksAsync(System.Guid userId) {
-            return base.Channel.GetUserLoginLocksAsync(userId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetUserLoginLocks(userId));
         }
         
         public JalrotorLoginLock AddUserLoginLock(System.Guid userId) {
@@ -2195,7 +2195,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorLoginLock> AddUserLoginLockAsync(System.Guid userId) {
-            return base.Channel.AddUserLoginLockAsync(userId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.AddUserLoginLock(userId));
         }
         
         public JalrotorLoginLock AddLoginLock(JalrotorLoginLock loginLock) {
@@ -2203,7 +2203,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorLoginLock> AddLoginLockAsync(JalrotorLoginLock loginLock) {
-            return base.Channel.AddLoginLockAsync(loginLock);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.AddLoginLock(loginLock));
         }
         
         public void DeleteUserLoginLocks(System.Guid userId) {
@@ -2211,7 +2211,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task DeleteUserLoginLocksAsync(System.Guid userId) {
-            return base.Channel.DeleteUserLoginLocksAsync(userId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.DeleteUserLoginLocks(userId));
         }
         
         public void DeleteClientLoginLocks(string clientIp) {
@@ -2219,7 +2219,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task DeleteClientLoginLocksAsync(string clientIp) {
-            return base.Channel.DeleteClientLoginLocksAsync(clientIp);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.DeleteClientLoginLocks(clientIp));
         }
         
         public MiriTra.Management.PsrAuthConfig AddAuthenticatorConfig(System.Guid attachedToObjectId, AlleRo.JalrotorEntityObjectType objectType) {
@@ -2227,7 +2227,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<MiriTra.Management.PsrAuthConfig> AddAuthenticatorConfigAsync(System.Guid attachedToObjectId, AlleRo.JalrotorEntityObjectType objectType) {
-            return base.Channel.AddAuthenticatorConfigAsync(attachedToObjectId, objectType);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.AddAuthenticatorConfig(attachedToObjectId, objectType));
         }
         
         public void DeleteAuthenticator(MiriTra.Management.PsrAuthenticator auth, MiriTra.Management.PsrAuthConfig config) {
@@ -2235,7 +2235,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task DeleteAuthenticatorAsync(MiriTra.Management.PsrAuthenticator auth, MiriTra.Management.PsrAuthConfig config) {
-            return base.Channel.DeleteAuthenticatorAsync(auth, config);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.DeleteAuthenticator(auth, config));
         }
         
         public void DeleteAuthenticatorConfig(MiriTra.Management.PsrAuthConfig config) {
@@ -2243,7 +2243,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task DeleteAuthenticatorConfigAsync(MiriTra.Management.PsrAuthConfig config) {
-            return base.Channel.DeleteAuthenticatorConfigAsync(config);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.DeleteAuthenticatorConfig(config));
         }
         
         public int GetAuthenticatorCount(MiriTra.Management.PsrAuthConfig psrConfig) {
@@ -2251,7 +2251,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<int> GetAuthenticatorCountAsync(MiriTra.Management.PsrAuthConfig psrConfig) {
-            return base.Channel.GetAuthenticatorCountAsync(psrConfig);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetAuthenticatorCount(psrConfig));
         }
         
         public System.Collections.Generic.List<MiriTra.Management.PsrAuthenticator> GetAuthenticators(MiriTra.Management.PsrAuthConfig config) {
@@ -2259,7 +2259,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<MiriTra.Management.PsrAuthenticator>> GetAuthenticatorsAsync(MiriTra.Management.PsrAuthConfig config) {
-            return base.Channel.GetAuthenticatorsAsync(config);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetAuthenticators(config));
         }
         
         public MiriTra.Management.PsrAuthConfig GetAuthenticatorConfig(JalrotorData attachedToObject, AlleRo.JalrotorEntityObjectType objectType) {
@@ -2267,7 +2267,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<MiriTra.Management.PsrAuthConfig> GetAuthenticatorConfigAsync(JalrotorData attachedToObject, AlleRo.JalrotorEntityObjectType objectType) {
-            return base.Channel.GetAuthenticatorConfigAsync(attachedToObject, objectType);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetAuthenticatorConfig(attachedToObject, objectType));
         }
         
         public string GetUserIdentityByOrganisationUnit(JalrotorOrganisationUnit user) {
@@ -2275,7 +2275,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<string> GetUserIdentityByOrganisationUnitAsync(JalrotorOrganisationUnit user) {
-            return base.Channel.GetUserIdentityByOrganisationUnitAsync(user);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetUserIdentityByOrganisationUnit(user));
         }
         
         public bool HasDeletionRights(System.Collections.Generic.List<MiriTra.Management.PsrAuthenticator> authenticators) {
@@ -2283,7 +2283,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<bool> HasDeletionRightsAsync(System.Collections.Generic.List<MiriTra.Management.PsrAuthenticator> authenticators) {
-            return base.Channel.HasDeletionRightsAsync(authenticators);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.HasDeletionRights(authenticators));
         }
         
         public System.Collections.Generic.List<JalrotorOrganisationUnitUser> GetUsersWithSecondFactorConfiguredByType(MiriTra.AuthTypes authType) {
@@ -2291,7 +2291,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorOrganisationUnitUser>> GetUsersWithSecondFactorConfiguredByTypeAsync(MiriTra.AuthTypes authType) {
-            return base.Channel.GetUsersWithSecondFactorConfiguredByTypeAsync(authType);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetUsersWithSecondFactorConfiguredByType(authType));
         }
         
         public System.Collections.Generic.List<JalrotorOption> GetAllOusWithSecondFactorRequired() {
@@ -2299,7 +2299,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorOption>> GetAllOusWithSecondFactorRequiredAsync() {
-            return base.Channel.GetAllOusWithSecondFactorRequiredAsync();
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetAllOusWithSecondFactorRequired());
         }
         
         public System.Guid GetFileHandle() {
@@ -2307,7 +2307,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Guid> GetFileHandleAsync() {
-            return base.Channel.GetFileHandleAsync();
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetFileHandle());
         }
         
         public void CloseFileHandle(System.Guid fileHanlde) {
@@ -2315,7 +2315,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task CloseFileHandleAsync(System.Guid fileHanlde) {
-            return base.Channel.CloseFileHandleAsync(fileHanlde);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.CloseFileHandle(fileHanlde));
         }
         
         public void UpoadFile(System.Guid fileHandle, byte[] data, int offset, int count) {
@@ -2323,7 +2323,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpoadFileAsync(System.Guid fileHandle, byte[] data, int offset, int count) {
-            return base.Channel.UpoadFileAsync(fileHandle, data, offset, count);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpoadFile(fileHandle, data, offset, count));
         }
         
         public void UpdateStringOption(string name, string category, JalrotorOptionGroup group, string value, System.Nullable<System.Guid> dataId) {
@@ -2331,7 +2331,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpdateStringOptionAsync(string name, string category, JalrotorOptionGroup group, string value, System.Nullable<System.Guid> dataId) {
-            return base.Channel.UpdateStringOptionAsync(name, category, group, value, dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateStringOption(name, category, group, value, dataId));
         }
         
         public void UpdateSignedOption(string name, string category, JalrotorOptionGroup group, string value, System.Nullable<System.Guid> dataId) {
@@ -2339,7 +2339,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpdateSignedOptionAsync(string name, string category, JalrotorOptionGroup group, string value, System.Nullable<System.Guid> dataId) {
-            return base.Channel.UpdateSignedOptionAsync(name, category, group, value, dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateSignedOption(name, category, group, value, dataId));
         }
         
         public void UpdatePasswordOption(string name, string category, JalrotorOptionGroup group, string value, System.Nullable<System.Guid> dataId) {
@@ -2347,7 +2347,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpdatePasswordOptionAsync(string name, string category, JalrotorOptionGroup group, string value, System.Nullable<System.Guid> dataId) {
-            return base.Channel.UpdatePasswordOptionAsync(name, category, group, value, dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdatePasswordOption(name, category, group, value, dataId));
         }
         
         public void UpdateIntegerOption(string name, string category, JalrotorOptionGroup group, int value, System.Nullable<System.Guid> dataId) {
@@ -2355,7 +2355,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpdateIntegerOptionAsync(string name, string category, JalrotorOptionGroup group, int value, System.Nullable<System.Guid> dataId) {
-            return base.Channel.UpdateIntegerOptionAsync(name, category, group, value, dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateIntegerOption(name, category, group, value, dataId));
         }
         
         public void UpdateDoubleOption(string name, string category, JalrotorOptionGroup group, double value, System.Nullable<System.Guid> dataId) {
@@ -2363,7 +2363,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpdateDoubleOptionAsync(string name, string category, JalrotorOptionGroup group, double value, System.Nullable<System.Guid> dataId) {
-            return base.Channel.UpdateDoubleOptionAsync(name, category, group, value, dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateDoubleOption(name, category, group, value, dataId));
         }
         
         public void UpdateDateTimeOption(string name, string category, JalrotorOptionGroup group, System.DateTime value, System.Nullable<System.Guid> dataId) {
@@ -2371,7 +2371,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpdateDateTimeOptionAsync(string name, string category, JalrotorOptionGroup group, System.DateTime value, System.Nullable<System.Guid> dataId) {
-            return base.Channel.UpdateDateTimeOptionAsync(name, category, group, value, dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateDateTimeOption(name, category, group, value, dataId));
         }
         
         public void UpdateBooleanOption(string name, string category, JalrotorOptionGroup group, bool value, System.Nullable<System.Guid> dataId) {
@@ -2379,7 +2379,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpdateBooleanOptionAsync(string name, string category, JalrotorOptionGroup group, bool value, System.Nullable<System.Guid> dataId) {
-            return base.Channel.UpdateBooleanOptionAsync(name, category, group, value, dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateBooleanOption(name, category, group, value, dataId));
         }
         
         public void UpdateListOption(string name, string category, JalrotorOptionGroup group, string value, System.Nullable<System.Guid> dataId) {
@@ -2387,7 +2387,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpdateListOptionAsync(string name, string category, JalrotorOptionGroup group, string value, System.Nullable<System.Guid> dataId) {
-            return base.Channel.UpdateListOptionAsync(name, category, group, value, dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateListOption(name, category, group, value, dataId));
         }
         
         public void UpdateFileOption(string name, string category, JalrotorOptionGroup group, string value, System.Nullable<System.Guid> dataId) {
@@ -2395,7 +2395,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpdateFileOptionAsync(string name, string category, JalrotorOptionGroup group, string value, System.Nullable<System.Guid> dataId) {
-            return base.Channel.UpdateFileOptionAsync(name, category, group, value, dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateFileOption(name, category, group, value, dataId));
         }
         
         public void UpdateFolderOption(string name, string category, JalrotorOptionGroup group, string value, System.Nullable<System.Guid> dataId) {
@@ -2403,7 +2403,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpdateFolderOptionAsync(string name, string category, JalrotorOptionGroup group, string value, System.Nullable<System.Guid> dataId) {
-            return base.Channel.UpdateFolderOptionAsync(name, category, group, value, dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateFolderOption(name, category, group, value, dataId));
         }
         
         public void UpdateTimeOption(string name, string category, JalrotorOptionGroup group, int value, System.Nullable<System.Guid> dataId) {
@@ -2411,7 +2411,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpdateTimeOptionAsync(string name, string category, JalrotorOptionGroup group, int value, System.Nullable<System.Guid> dataId) {
-            return base.Channel.UpdateTimeOptionAsync(name, category, group, value, dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateTimeOption(name, category, group, value, dataId));
         }
         
         public void UpdateIntegerExtOption(string name, string category, JalrotorOptionGroup group, int value, System.Nullable<System.Guid> dataId) {
@@ -2419,7 +2419,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpdateIntegerExtOptionAsync(string name, string category, JalrotorOptionGroup group, int value, System.Nullable<System.Guid> dataId) {
-            return base.Channel.UpdateIntegerExtOptionAsync(name, category, group, value, dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateIntegerExtOption(name, category, group, value, dataId));
         }
         
         public void UpdateDoubleExtOption(string name, string category, JalrotorOptionGroup group, double value, System.Nullable<System.Guid> dataId) {
@@ -2427,7 +2427,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpdateDoubleExtOptionAsync(string name, string category, JalrotorOptionGroup group, double value, System.Nullable<System.Guid> dataId) {
-            return base.Channel.UpdateDoubleExtOptionAsync(name, category, group, value, dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateDoubleExtOption(name, category, group, value, dataId));
         }
         
         public void UpdateGlobalEncryptedOption(string name, string category, JalrotorOptionGroup group, byte[] value, System.Nullable<System.Guid> dataId) {
@@ -2435,7 +2435,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpdateGlobalEncryptedOptionAsync(string name, string category, JalrotorOptionGroup group, byte[] value, System.Nullable<System.Guid> dataId) {
-            return base.Channel.UpdateGlobalEncryptedOptionAsync(name, category, group, value, dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateGlobalEncryptedOption(name, category, group, value, dataId));
         }
         
         public void UpdateCollectionOption(string name, string collection, string value, System.Nullable<System.Guid> dataId) {
@@ -2443,7 +2443,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpdateCollectionOptionAsync(string name, string collection, string value, System.Nullable<System.Guid> dataId) {
-            return base.Channel.UpdateCollectionOptionAsync(name, collection, value, dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateCollectionOption(name, collection, value, dataId));
         }
         
         public JalrotorOption GetOption(string name, JalrotorData data) {
@@ -2451,7 +2451,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorOption> GetOptionAsync(string name, JalrotorData data) {
-            return base.Channel.GetOptionAsync(name, data);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetOption(name, data));
         }
         
         public System.Collections.Generic.List<JalrotorOption> GetOptions(System.Collections.Generic.List<JalrotorOptionGroup> groups, JalrotorData data) {
@@ -2459,7 +2459,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorOption>> GetOptionsAsync(System.Collections.Generic.List<JalrotorOptionGroup> groups, JalrotorData data) {
-            return base.Channel.GetOptionsAsync(groups, data);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetOptions(groups, data));
         }
         
         public JalrotorOptionString GetCollectionOption(string name, string collection) {
@@ -2467,7 +2467,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorOptionString> GetCollectionOptionAsync(string name, string collection) {
-            return base.Channel.GetCollectionOptionAsync(name, collection);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetCollectionOption(name, collection));
         }
         
         public System.Collections.Generic.List<string> GetCollectionOptionList(string collection) {
@@ -2475,7 +2475,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<string>> GetCollectionOptionListAsync(string collection) {
-            return base.Channel.GetCollectionOptionListAsync(collection);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetCollectionOptionList(collection));
         }
         
         public void DeleteOption(string name, System.Nullable<System.Guid> dataId) {
@@ -2483,7 +2483,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task DeleteOptionAsync(string name, System.Nullable<System.Guid> dataId) {
-            return base.Channel.DeleteOptionAsync(name, dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.DeleteOption(name, dataId));
         }
         
         public void DeleteCollectionOption(string name, string collection, System.Nullable<System.Guid> dataId) {
@@ -2491,7 +2491,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task DeleteCollectionOptionAsync(string name, string collection, System.Nullable<System.Guid> dataId) {
-            return base.Channel.DeleteCollectionOptionAsync(name, collection, dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.DeleteCollectionOption(name, collection, dataId));
         }
         
         public void DeleteDataOptions(System.Collections.Generic.List<JalrotorOptionGroup> groups, System.Guid dataId) {
@@ -2499,7 +2499,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task DeleteDataOptionsAsync(System.Collections.Generic.List<JalrotorOptionGroup> groups, System.Guid dataId) {
-            return base.Channel.DeleteDataOptionsAsync(groups, dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.DeleteDataOptions(groups, dataId));
         }
         
         public void CreateDefaultOptions(bool resetDefaultUserRights) {
@@ -2507,7 +2507,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task CreateDefaultOptionsAsync(bool resetDefaultUserRights) {
-            return base.Channel.CreateDefaultOptionsAsync(resetDefaultUserRights);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.CreateDefaultOptions(resetDefaultUserRights));
         }
         
         public void CreateDefaultUserRightsAdmin(System.Guid userId) {
@@ -2515,7 +2515,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task CreateDefaultUserRightsAdminAsync(System.Guid userId) {
-            return base.Channel.CreateDefaultUserRightsAdminAsync(userId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.CreateDefaultUserRightsAdmin(userId));
         }
         
         public bool HasGroupSecurityLevel(JalrotorOptionGroup group) {
@@ -2523,7 +2523,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<bool> HasGroupSecurityLevelAsync(JalrotorOptionGroup group) {
-            return base.Channel.HasGroupSecurityLevelAsync(group);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.HasGroupSecurityLevel(group));
         }
         
         public bool IsDatabaseAdminById(System.Guid dataId) {
@@ -2531,7 +2531,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<bool> IsDatabaseAdminByIdAsync(System.Guid dataId) {
-            return base.Channel.IsDatabaseAdminByIdAsync(dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.IsDatabaseAdminById(dataId));
         }
         
         public bool IsDatabaseAdminByData(JalrotorData data) {
@@ -2539,7 +2539,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<bool> IsDatabaseAdminByDataAsync(JalrotorData data) {
-            return base.Channel.IsDatabaseAdminByDataAsync(data);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.IsDatabaseAdminByData(data));
         }
         
         public int GetOrganisationUnitUserCount() {
@@ -2547,7 +2547,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<int> GetOrganisationUnitUserCountAsync() {
-            return base.Channel.GetOrganisationUnitUserCountAsync();
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetOrganisationUnitUserCount());
         }
         
         public JalrotorOrganisationUnitGroup AddOrganisationUnitGroup(JalrotorOrganisationUnitGroup group, byte[] publicKey, byte[] encryptedGroupPrivateKey, System.Nullable<System.Guid> parentOrganisationUnitId) {
@@ -2555,7 +2555,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorOrganisationUnitGroup> AddOrganisationUnitGroupAsync(JalrotorOrganisationUnitGroup group, byte[] publicKey, byte[] encryptedGroupPrivateKey, System.Nullable<System.Guid> parentOrganisationUnitId) {
-            return base.Channel.AddOrganisationUnitGroupAsync(group, publicKey, encryptedGroupPrivateKey, parentOrganisationUnitId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.AddOrganisationUnitGroup(group, publicKey, encryptedGroupPrivateKey, parentOrganisationUnitId));
         }
         
         public void UpdateOrganisationUnitGroup(JalrotorOrganisationUnitGroup organisationUnitGroup) {
@@ -2563,7 +2563,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpdateOrganisationUnitGroupAsync(JalrotorOrganisationUnitGroup organisationUnitGroup) {
-            return base.Channel.UpdateOrganisationUnitGroupAsync(organisationUnitGroup);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateOrganisationUnitGroup(organisationUnitGroup));
         }
         
         public void DeleteOrganisationUnitGroup(JalrotorOrganisationUnitGroup organisationUnitGroup) {
@@ -2571,7 +2571,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task DeleteOrganisationUnitGroupAsync(JalrotorOrganisationUnitGroup organisationUnitGroup) {
-            return base.Channel.DeleteOrganisationUnitGroupAsync(organisationUnitGroup);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.DeleteOrganisationUnitGroup(organisationUnitGroup));
         }
         
         public JalrotorOrganisationUnitUser AddOrganisationUnitUser(JalrotorOrganisationUnitUser user, byte[] userPasswordHash, byte[] userPasswordSalt, byte[] publicKey, byte[] encryptedUserPrivateKey, byte[] encryptedCurrentUserPrivateKey, System.Nullable<System.Guid> parentOrganisationUnitId) {
@@ -2579,7 +2579,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorOrganisationUnitUser> AddOrganisationUnitUserAsync(JalrotorOrganisationUnitUser user, byte[] userPasswordHash, byte[] userPasswordSalt, byte[] publicKey, byte[] encryptedUserPrivateKey, byte[] encryptedCurrentUserPrivateKey, System.Nullable<System.Guid> parentOrganisationUnitId) {
-            return base.Channel.AddOrganisationUnitUserAsync(user, userPasswordHash, userPasswordSalt, publicKey, encryptedUserPrivateKey, encryptedCurrentUserPrivateKey, parentOrganisationUnitId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.AddOrganisationUnitUser(user, userPasswordHash, userPasswordSalt, publicKey, encryptedUserPrivateKey, encryptedCurrentUserPrivateKey, parentOrganisationUnitId));
         }
         
         public JalrotorOrganisationUnitUser ImportUser(JalrotorOrganisationUnitUser user, EncryptedUserPassword passwordInformations) {
@@ -2587,7 +2587,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorOrganisationUnitUser> ImportUserAsync(JalrotorOrganisationUnitUser user, EncryptedUserPassword passwordInformations) {
-            return base.Channel.ImportUserAsync(user, passwordInformations);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.ImportUser(user, passwordInformations));
         }
         
         public void ChangeOrganisationUnitUserPassword(System.Guid userId, byte[] oldHash, byte[] newHash, byte[] newUserPasswordSalt, byte[] newEncryptedUserPrivateKey) {
@@ -2595,7 +2595,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task ChangeOrganisationUnitUserPasswordAsync(System.Guid userId, byte[] oldHash, byte[] newHash, byte[] newUserPasswordSalt, byte[] newEncryptedUserPrivateKey) {
-            return base.Channel.ChangeOrganisationUnitUserPasswordAsync(userId, oldHash, newHash, newUserPasswordSalt, newEncryptedUserPrivateKey);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.ChangeOrganisationUnitUserPassword(userId, oldHash, newHash, newUserPasswordSalt, newEncryptedUserPrivateKey));
         }
         
         public void ResetSecondFactor(System.Guid userId) {
@@ -2603,7 +2603,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task ResetSecondFactorAsync(System.Guid userId) {
-            return base.Channel.ResetSecondFactorAsync(userId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.ResetSecondFactor(userId));
         }
         
         public System.Nullable<System.Guid> GetOrganisationUnitUserGuid(string username) {
@@ -2611,7 +2611,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Nullable<System.Guid>> GetOrganisationUnitUserGuidAsync(string username) {
-            return base.Channel.GetOrganisationUnitUserGuidAsync(username);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetOrganisationUnitUserGuid(username));
         }
         
         public byte[] GetCurrentOrganisationUnitUserSalt() {
@@ -2619,7 +2619,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<byte[]> GetCurrentOrganisationUnitUserSaltAsync() {
-            return base.Channel.GetCurrentOrganisationUnitUserSaltAsync();
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetCurrentOrganisationUnitUserSalt());
         }
         
         public System.IO.Stream GetOrganisationUnitImage(System.Guid id) {
@@ -2627,7 +2627,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.IO.Stream> GetOrganisationUnitImageAsync(System.Guid id) {
-            return base.Channel.GetOrganisationUnitImageAsync(id);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetOrganisationUnitImage(id));
         }
         
         public void UpdateOrganisationUnitImage(System.Guid id, System.Guid fileHandle) {
@@ -2635,7 +2635,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpdateOrganisationUnitImageAsync(System.Guid id, System.Guid fileHandle) {
-            return base.Channel.UpdateOrganisationUnitImageAsync(id, fileHandle);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateOrganisationUnitImage(id, fileHandle));
         }
         
         public void DeleteOrganisationUnitImage(System.Guid id) {
@@ -2643,7 +2643,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task DeleteOrganisationUnitImageAsync(System.Guid id) {
-            return base.Channel.DeleteOrganisationUnitImageAsync(id);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.DeleteOrganisationUnitImage(id));
         }
         
         public JalrotorOrganisationUnitUser GetOrganisationUnitUserByName(string username) {
@@ -2651,7 +2651,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorOrganisationUnitUser> GetOrganisationUnitUserByNameAsync(string username) {
-            return base.Channel.GetOrganisationUnitUserByNameAsync(username);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetOrganisationUnitUserByName(username));
         }
         
         public JalrotorActiveDirectoryProfile AddActiveDirectoryProfile(JalrotorActiveDirectoryProfile profile) {
@@ -2659,7 +2659,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorActiveDirectoryProfile> AddActiveDirectoryProfileAsync(JalrotorActiveDirectoryProfile profile) {
-            return base.Channel.AddActiveDirectoryProfileAsync(profile);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.AddActiveDirectoryProfile(profile));
         }
         
         public void UpdateActiveDirectoryProfile(JalrotorActiveDirectoryProfile profile) {
@@ -2667,7 +2667,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpdateActiveDirectoryProfileAsync(JalrotorActiveDirectoryProfile profile) {
-            return base.Channel.UpdateActiveDirectoryProfileAsync(profile);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateActiveDirectoryProfile(profile));
         }
         
         public void DeleteActiveDirectoryProfile(JalrotorActiveDirectoryProfile profile) {
@@ -2675,7 +2675,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task DeleteActiveDirectoryProfileAsync(JalrotorActiveDirectoryProfile profile) {
-            return base.Channel.DeleteActiveDirectoryProfileAsync(profile);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.DeleteActiveDirectoryProfile(profile));
         }
         
         public bool CheckActiveDirectoryConnection(System.Guid profileId, string domainName, string userName, bool useSsl, byte[] userPassword) {
@@ -2683,7 +2683,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<bool> CheckActiveDirectoryConnectionAsync(System.Guid profileId, string domainName, string userName, bool useSsl, byte[] userPassword) {
-            return base.Channel.CheckActiveDirectoryConnectionAsync(profileId, domainName, userName, useSsl, userPassword);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.CheckActiveDirectoryConnection(profileId, domainName, userName, useSsl, userPassword));
         }
         
         public bool CheckCurrentActiveDirectoryCredentials(byte[] encryptedPassword) {
@@ -2691,7 +2691,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<bool> CheckCurrentActiveDirectoryCredentialsAsync(byte[] encryptedPassword) {
-            return base.Channel.CheckCurrentActiveDirectoryCredentialsAsync(encryptedPassword);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.CheckCurrentActiveDirectoryCredentials(encryptedPassword));
         }
         
         public System.Collections.Generic.List<JalrotorActiveDirectoryProfile> GetActiveDirectoryProfileList(ListFilter filter) {
@@ -2699,7 +2699,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorActiveDirectoryProfile>> GetActiveDirectoryProfileListAsync(ListFilter filter) {
-            return base.Channel.GetActiveDirectoryProfileListAsync(filter);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetActiveDirectoryProfileList(filter));
         }
         
         public System.Collections.Generic.List<JalrotorActiveDirectoryObject> GetSpecificActiveDirectoryElements(System.Guid profileId, System.Collections.Generic.List<System.Guid> objectGuids) {
@@ -2707,7 +2707,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorActiveDirectoryObject>> GetSpecificActiveDirectoryElementsAsync(System.Guid profileId, System.Collections.Generic.List<System.Guid> objectGuids) {
-            return base.Channel.GetSpecificActiveDirectoryElementsAsync(profileId, objectGuids);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetSpecificActiveDirectoryElements(profileId, objectGuids));
         }
         
         public System.Collections.Generic.List<JalrotorActiveDirectoryObject> GetActiveDirectoryMembersOfGroup(System.Guid profileId, System.Guid objectGuid) {
@@ -2715,7 +2715,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorActiveDirectoryObject>> GetActiveDirectoryMembersOfGroupAsync(System.Guid profileId, System.Guid objectGuid) {
-            return base.Channel.GetActiveDirectoryMembersOfGroupAsync(profileId, objectGuid);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetActiveDirectoryMembersOfGroup(profileId, objectGuid));
         }
         
         public JalrotorActiveDirectoryObject GetActiveDirectoryElement(System.Guid profileId, string elementName) {
@@ -2723,7 +2723,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorActiveDirectoryObject> GetActiveDirectoryElementAsync(System.Guid profileId, string elementName) {
-            return base.Channel.GetActiveDirectoryElementAsync(profileId, elementName);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetActiveDirectoryElement(profileId, elementName));
         }
         
         public System.Collections.Generic.List<JalrotorActiveDirectoryObject> GetActiveDirectoryRootElements(System.Guid profileId, string cnFilter) {
@@ -2731,7 +2731,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorActiveDirectoryObject>> GetActiveDirectoryRootElementsAsync(System.Guid profileId, string cnFilter) {
-            return base.Channel.GetActiveDirectoryRootElementsAsync(profileId, cnFilter);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetActiveDirectoryRootElements(profileId, cnFilter));
         }
         
         public System.Collections.Generic.List<JalrotorActiveDirectoryObject> GetActiveDirectoryElementList(System.Guid profileId, string elementName, string search, bool fullSearch) {
@@ -2739,7 +2739,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorActiveDirectoryObject>> GetActiveDirectoryElementListAsync(System.Guid profileId, string elementName, string search, bool fullSearch) {
-            return base.Channel.GetActiveDirectoryElementListAsync(profileId, elementName, search, fullSearch);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetActiveDirectoryElementList(profileId, elementName, search, fullSearch));
         }
         
         public System.Nullable<System.Guid> CreateActiveDirectoryUser(System.Guid profileId, System.Guid parentDirectoryObjectGuid, string userName, string userPassword) {
@@ -2747,7 +2747,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Nullable<System.Guid>> CreateActiveDirectoryUserAsync(System.Guid profileId, System.Guid parentDirectoryObjectGuid, string userName, string userPassword) {
-            return base.Channel.CreateActiveDirectoryUserAsync(profileId, parentDirectoryObjectGuid, userName, userPassword);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.CreateActiveDirectoryUser(profileId, parentDirectoryObjectGuid, userName, userPassword));
         }
         
         public System.Nullable<System.Guid> CreateActiveDirectoryOrganizationalUnit(System.Guid profileId, System.Guid parentDirectoryObjectGuid, string organizationalUnitName) {
@@ -2755,7 +2755,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Nullable<System.Guid>> CreateActiveDirectoryOrganizationalUnitAsync(System.Guid profileId, System.Guid parentDirectoryObjectGuid, string organizationalUnitName) {
-            return base.Channel.CreateActiveDirectoryOrganizationalUnitAsync(profileId, parentDirectoryObjectGuid, organizationalUnitName);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.CreateActiveDirectoryOrganizationalUnit(profileId, parentDirectoryObjectGuid, organizationalUnitName));
         }
         
         public void DeleteActiveDirectoryObject(System.Guid profileId, System.Guid directoryObjectGuid) {
@@ -2763,7 +2763,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task DeleteActiveDirectoryObjectAsync(System.Guid profileId, System.Guid directoryObjectGuid) {
-            return base.Channel.DeleteActiveDirectoryObjectAsync(profileId, directoryObjectGuid);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.DeleteActiveDirectoryObject(profileId, directoryObjectGuid));
         }
         
         public void SetProfilesLastRun() {
@@ -2771,7 +2771,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task SetProfilesLastRunAsync() {
-            return base.Channel.SetProfilesLastRunAsync();
+            return System.Threading.Tasks.Task.Run(() => base.Channel.SetProfilesLastRun());
         }
         
         public void UpdatePassword(System.Guid profileId, System.Guid directoryObjectGuid, string userPassword) {
@@ -2779,7 +2779,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UpdatePasswordAsync(System.Guid profileId, System.Guid directoryObjectGuid, string userPassword) {
-            return base.Channel.UpdatePasswordAsync(profileId, directoryObjectGuid, userPassword);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdatePassword(profileId, directoryObjectGuid, userPassword));
         }
         
         public void AddPictureToActiveDirectoryUser(System.Guid profileId, System.Guid directoryObjectGuid, System.Guid fileHandle) {
@@ -2787,7 +2787,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task AddPictureToActiveDirectoryUserAsync(System.Guid profileId, System.Guid directoryObjectGuid, System.Guid fileHandle) {
-            return base.Channel.AddPictureToActiveDirectoryUserAsync(profileId, directoryObjectGuid, fileHandle);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.AddPictureToActiveDirectoryUser(profileId, directoryObjectGuid, fileHandle));
         }
         
         public System.IO.Stream GetActiveDirectoryObjectPicture(System.Guid profileId, System.Guid directoryObjectGuid) {
@@ -2795,7 +2795,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.IO.Stream> GetActiveDirectoryObjectPictureAsync(System.Guid profileId, System.Guid directoryObjectGuid) {
-            return base.Channel.GetActiveDirectoryObjectPictureAsync(profileId, directoryObjectGuid);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetActiveDirectoryObjectPicture(profileId, directoryObjectGuid));
         }
         
         public JalrotorActiveDirectoryUser GetActiveDirectoryUser(System.Guid profileId, System.Guid directoryObjectGuid) {
@@ -2803,7 +2803,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorActiveDirectoryUser> GetActiveDirectoryUserAsync(System.Guid profileId, System.Guid directoryObjectGuid) {
-            return base.Channel.GetActiveDirectoryUserAsync(profileId, directoryObjectGuid);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetActiveDirectoryUser(profileId, directoryObjectGuid));
         }
         
         public JalrotorActiveDirectoryGroup GetActiveDirectoryGroup(System.Guid profileId, System.Guid directoryObjectGuid) {
@@ -2811,7 +2811,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorActiveDirectoryGroup> GetActiveDirectoryGroupAsync(System.Guid profileId, System.Guid directoryObjectGuid) {
-            return base.Channel.GetActiveDirectoryGroupAsync(profileId, directoryObjectGuid);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetActiveDirectoryGroup(profileId, directoryObjectGuid));
         }
         
         public void ChangeActiveDirectoryDatasMasterKeyProfile(System.Guid dataId, System.Guid newProfileId) {
@@ -2819,7 +2819,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task ChangeActiveDirectoryDatasMasterKeyProfileAsync(System.Guid dataId, System.Guid newProfileId) {
-            return base.Channel.ChangeActiveDirectoryDatasMasterKeyProfileAsync(dataId, newProfileId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.ChangeActiveDirectoryDatasMasterKeyProfile(dataId, newProfileId));
         }
         
         public void ChangeActiveDirectoryDatasProfileFromMasterKeyToEndToEnd(System.Guid dataId, System.Guid newProfileId) {
@@ -2827,7 +2827,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task ChangeActiveDirectoryDatasProfileFromMasterKeyToEndToEndAsync(System.Guid dataId, System.Guid newProfileId) {
-            return base.Channel.ChangeActiveDirectoryDatasProfileFromMasterKeyToEndToEndAsync(dataId, newProfileId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.ChangeActiveDirectoryDatasProfileFromMasterKeyToEndToEnd(dataId, newProfileId));
         }
         
         public void LegitimateProfileMasterKeyUserAndAdditionalLegitimates(System.Guid dataId) {
@@ -2835,7 +2835,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task LegitimateProfileMasterKeyUserAndAdditionalLegitimatesAsync(System.Guid dataId) {
-            return base.Channel.LegitimateProfileMasterKeyUserAndAdditionalLegitimatesAsync(dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.LegitimateProfileMasterKeyUserAndAdditionalLegitimates(dataId));
         }
         
         public void GenerateActiveDirectorySummaryDetails(System.Guid profileId, System.Collections.Generic.List<JalrotorActiveDirectoryObject> newActiveDirectoryObjects, System.Collections.Generic.List<System.Guid> excludeItems, System.Guid parentOrganisationUnitId, int tokenIdentity, bool withSyncInfo) {
@@ -2843,7 +2843,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task GenerateActiveDirectorySummaryDetailsAsync(System.Guid profileId, System.Collections.Generic.List<JalrotorActiveDirectoryObject> newActiveDirectoryObjects, System.Collections.Generic.List<System.Guid> excludeItems, System.Guid parentOrganisationUnitId, int tokenIdentity, bool withSyncInfo) {
-            return base.Channel.GenerateActiveDirectorySummaryDetailsAsync(profileId, newActiveDirectoryObjects, excludeItems, parentOrganisationUnitId, tokenIdentity, withSyncInfo);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GenerateActiveDirectorySummaryDetails(profileId, newActiveDirectoryObjects, excludeItems, parentOrganisationUnitId, tokenIdentity, withSyncInfo));
         }
         
         public System.Collections.Generic.List<JalrotorActiveDirectoryItem> GetActiveDirectorySummaryDetails(int tokenIdentity) {
@@ -2851,7 +2851,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorActiveDirectoryItem>> GetActiveDirectorySummaryDetailsAsync(int tokenIdentity) {
-            return base.Channel.GetActiveDirectorySummaryDetailsAsync(tokenIdentity);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetActiveDirectorySummaryDetails(tokenIdentity));
         }
         
         public void ImportActiveDirectory(System.Guid profileId, System.Collections.Generic.List<JalrotorActiveDirectoryObject> newActiveDirectoryObjects, System.Collections.Generic.List<System.Guid> excludeItems, System.Guid parentOrganisationUnitId, JalrotorOrganisationUnitUserType newUsersType, int tokenIdentity) {
@@ -2859,7 +2859,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task ImportActiveDirectoryAsync(System.Guid profileId, System.Collections.Generic.List<JalrotorActiveDirectoryObject> newActiveDirectoryObjects, System.Collections.Generic.List<System.Guid> excludeItems, System.Guid parentOrganisationUnitId, JalrotorOrganisationUnitUserType newUsersType, int tokenIdentity) {
-            return base.Channel.ImportActiveDirectoryAsync(profileId, newActiveDirectoryObjects, excludeItems, parentOrganisationUnitId, newUsersType, tokenIdentity);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.ImportActiveDirectory(profileId, newActiveDirectoryObjects, excludeItems, parentOrganisationUnitId, newUsersType, tokenIdentity));
         }
         
         public void SyncActiveDirectory(System.Guid profileId, JalrotorOrganisationUnitUserType newUsersType, int tokenIdentity) {
@@ -2867,7 +2867,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task SyncActiveDirectoryAsync(System.Guid profileId, JalrotorOrganisationUnitUserType newUsersType, int tokenIdentity) {
-            return base.Channel.SyncActiveDirectoryAsync(profileId, newUsersType, tokenIdentity);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.SyncActiveDirectory(profileId, newUsersType, tokenIdentity));
         }
         
         public System.Collections.Generic.List<System.Guid> GetActiveDirectoryProfileInvolvedOrganisationUnit(System.Guid dataId) {
@@ -2875,7 +2875,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<System.Guid>> GetActiveDirectoryProfileInvolvedOrganisationUnitAsync(System.Guid dataId) {
-            return base.Channel.GetActiveDirectoryProfileInvolvedOrganisationUnitAsync(dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetActiveDirectoryProfileInvolvedOrganisationUnit(dataId));
         }
         
         public void UnlockAllActiveDirectoryProfiles() {
@@ -2883,7 +2883,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task UnlockAllActiveDirectoryProfilesAsync() {
-            return base.Channel.UnlockAllActiveDirectoryProfilesAsync();
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UnlockAllActiveDirectoryProfiles());
         }
         
         public ListFilter GetActiveDirectoryProfileListFilter(bool defaultFilter) {
@@ -2891,7 +2891,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<ListFilter> GetActiveDirectoryProfileListFilterAsync(bool defaultFilter) {
-            return base.Channel.GetActiveDirectoryProfileListFilterAsync(defaultFilter);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetActiveDirectoryProfileListFilter(defaultFilter));
         }
         
         public void CanImportIntoOu(System.Guid organisationUnitId) {
@@ -2899,7 +2899,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task CanImportIntoOuAsync(System.Guid organisationUnitId) {
-            return base.Channel.CanImportIntoOuAsync(organisationUnitId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.CanImportIntoOu(organisationUnitId));
         }
         
         public bool IsProfileInMasterKeyMode(System.Guid profileId) {
@@ -2907,7 +2907,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<bool> IsProfileInMasterKeyModeAsync(System.Guid profileId) {
-            return base.Channel.IsProfileInMasterKeyModeAsync(profileId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.IsProfileInMasterKeyMode(profileId));
         }
         
         public JalrotorDataImage GetDataImage(System.Guid id) {
@@ -2915,7 +2915,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorDataImage> GetDataImageAsync(System.Guid id) {
-            return base.Channel.GetDataImageAsync(id);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetDataImage(id));
         }
         
         public System.Collections.Generic.List<JalrotorDataImage> GetDataImageList(ListFilter filter) {
@@ -2923,7 +2923,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorDataImage>> GetDataImageListAsync(ListFilter filter) {
-            return base.Channel.GetDataImageListAsync(filter);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetDataImageList(filter));
         }
         
         public ListFilter GetDataImageListFilter(bool defaultFilter) {
@@ -2931,7 +2931,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<ListFilter> GetDataImageListFilterAsync(bool defaultFilter) {
-            return base.Channel.GetDataImageListFilterAsync(defaultFilter);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetDataImageListFilter(defaultFilter));
         }
         
         public System.Collections.Generic.List<JalrotorDataImage> GetChangedImagesSinceDate(System.DateTime date) {
@@ -2939,7 +2939,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorDataImage>> GetChangedImagesSinceDateAsync(System.DateTime date) {
-            return base.Channel.GetChangedImagesSinceDateAsync(date);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetChangedImagesSinceDate(date));
         }
         
         public System.Collections.Generic.List<System.Guid> GetChangedImageIdsSinceDate(System.DateTime date) {
@@ -2947,7 +2947,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<System.Guid>> GetChangedImageIdsSinceDateAsync(System.DateTime date) {
-            return base.Channel.GetChangedImageIdsSinceDateAsync(date);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetChangedImageIdsSinceDate(date));
         }
         
         public JalrotorDataImage AddDataImage(JalrotorDataImage dataImage) {
@@ -2955,7 +2955,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorDataImage> AddDataImageAsync(JalrotorDataImage dataImage) {
-            return base.Channel.AddDataImageAsync(dataImage);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.AddDataImage(dataImage));
         }
         
         public JalrotorDataImage UpdateDataImage(JalrotorDataImage dataImage) {
@@ -2963,7 +2963,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorDataImage> UpdateDataImageAsync(JalrotorDataImage dataImage) {
-            return base.Channel.UpdateDataImageAsync(dataImage);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateDataImage(dataImage));
         }
         
         public void DeleteDataImage(JalrotorDataImage dataImage) {
@@ -2971,7 +2971,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task DeleteDataImageAsync(JalrotorDataImage dataImage) {
-            return base.Channel.DeleteDataImageAsync(dataImage);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.DeleteDataImage(dataImage));
         }
         
         public System.IO.Stream GetDataImageIcon(System.Guid id) {
@@ -2979,7 +2979,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.IO.Stream> GetDataImageIconAsync(System.Guid id) {
-            return base.Channel.GetDataImageIconAsync(id);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetDataImageIcon(id));
         }
         
         public System.IO.Stream GetDataImageLogo(System.Guid id) {
@@ -2987,7 +2987,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.IO.Stream> GetDataImageLogoAsync(System.Guid id) {
-            return base.Channel.GetDataImageLogoAsync(id);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetDataImageLogo(id));
         }
         
         public JalrotorDataImage GetDataImageByDataId(System.Guid dataId) {
@@ -2995,7 +2995,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorDataImage> GetDataImageByDataIdAsync(System.Guid dataId) {
-            return base.Channel.GetDataImageByDataIdAsync(dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetDataImageByDataId(dataId));
         }
         
         public JalrotorDataImage SearchForDataImage(string searchValue, bool isUrl) {
@@ -3003,7 +3003,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorDataImage> SearchForDataImageAsync(string searchValue, bool isUrl) {
-            return base.Channel.SearchForDataImageAsync(searchValue, isUrl);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.SearchForDataImage(searchValue, isUrl));
         }
         
         public System.Collections.Generic.List<JalrotorDiscoveredAccountSource> GetDiscoveredAccountSources(ListFilter filter) {
@@ -3011,7 +3011,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorDiscoveredAccountSource>> GetDiscoveredAccountSourcesAsync(ListFilter filter) {
-            return base.Channel.GetDiscoveredAccountSourcesAsync(filter);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetDiscoveredAccountSources(filter));
         }
         
         public DiscoveredResultSet RunDiscovery(DiscoveryStartArguments args) {
@@ -3019,7 +3019,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<DiscoveredResultSet> RunDiscoveryAsync(DiscoveryStartArguments args) {
-            return base.Channel.RunDiscoveryAsync(args);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.RunDiscovery(args));
         }
         
         public ListFilter GetDiscoveryListFilter(bool defaultFilter) {
@@ -3027,7 +3027,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<ListFilter> GetDiscoveryListFilterAsync(bool defaultFilter) {
-            return base.Channel.GetDiscoveryListFilterAsync(defaultFilter);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetDiscoveryListFilter(defaultFilter));
         }
         
         public System.Collections.Generic.Dictionary<JalrotorDiscoveredContainer, AdditionalDiscoveredInfo> GetDiscoveredContainersAndConnectedData(System.Collections.Generic.List<System.Guid> discoveredIds, System.Nullable<System.Guid> taskId) {
@@ -3035,7 +3035,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.Dictionary<JalrotorDiscoveredContainer, AdditionalDiscoveredInfo>> GetDiscoveredContainersAndConnectedDataAsync(System.Collections.Generic.List<System.Guid> discoveredIds, System.Nullable<System.Guid> taskId) {
-            return base.Channel.GetDiscoveredContainersAndConnectedDataAsync(discoveredIds, taskId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetDiscoveredContainersAndConnectedData(discoveredIds, taskId));
         }
         
         public System.Collections.Generic.Dictionary<JalrotorDiscoveredContainer, AdditionalDiscoveredInfo> GetDiscoveredContainersAndConnectedDataByFilter(ListFilter filter) {
@@ -3043,7 +3043,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.Dictionary<JalrotorDiscoveredContainer, AdditionalDiscoveredInfo>> GetDiscoveredContainersAndConnectedDataByFilterAsync(ListFilter filter) {
-            return base.Channel.GetDiscoveredContainersAndConnectedDataByFilterAsync(filter);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetDiscoveredContainersAndConnectedDataByFilter(filter));
         }
         
         public void CreateDataFromResetConfig(ResetConfig config, int tokenIdentity) {
@@ -3051,7 +3051,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task CreateDataFromResetConfigAsync(ResetConfig config, int tokenIdentity) {
-            return base.Channel.CreateDataFromResetConfigAsync(config, tokenIdentity);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.CreateDataFromResetConfig(config, tokenIdentity));
         }
         
         public ResetCreationResult GetResetCreationResult(int tokenIdentity) {
@@ -3059,7 +3059,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<ResetCreationResult> GetResetCreationResultAsync(int tokenIdentity) {
-            return base.Channel.GetResetCreationResultAsync(tokenIdentity);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetResetCreationResult(tokenIdentity));
         }
         
         public void DeleteDiscoveredContainers(System.Collections.Generic.List<System.Guid> discoveredContainerIds) {
@@ -3067,7 +3067,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task DeleteDiscoveredContainersAsync(System.Collections.Generic.List<System.Guid> discoveredContainerIds) {
-            return base.Channel.DeleteDiscoveredContainersAsync(discoveredContainerIds);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.DeleteDiscoveredContainers(discoveredContainerIds));
         }
         
         public bool TestActiveDirectoryConnection(string domainName, string userName, byte[] userPassword) {
@@ -3075,7 +3075,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<bool> TestActiveDirectoryConnectionAsync(string domainName, string userName, byte[] userPassword) {
-            return base.Channel.TestActiveDirectoryConnectionAsync(domainName, userName, userPassword);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.TestActiveDirectoryConnection(domainName, userName, userPassword));
         }
         
         public void SetEmailVerification(string email, string payload, string signature, string nonce) {
@@ -3083,7 +3083,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task SetEmailVerificationAsync(string email, string payload, string signature, string nonce) {
-            return base.Channel.SetEmailVerificationAsync(email, payload, signature, nonce);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.SetEmailVerification(email, payload, signature, nonce));
         }
         
         public void CheckEmailVerification(System.Guid userId) {
@@ -3091,7 +3091,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task CheckEmailVerificationAsync(System.Guid userId) {
-            return base.Channel.CheckEmailVerificationAsync(userId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.CheckEmailVerification(userId));
         }
         
         public void StartEmailVerification(System.Guid userId) {
@@ -3099,7 +3099,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task StartEmailVerificationAsync(System.Guid userId) {
-            return base.Channel.StartEmailVerificationAsync(userId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.StartEmailVerification(userId));
         }
         
         public System.Collections.Generic.Dictionary<System.Version, string> GetReleaseVersions() {
@@ -3107,7 +3107,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.Dictionary<System.Version, string>> GetReleaseVersionsAsync() {
-            return base.Channel.GetReleaseVersionsAsync();
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetReleaseVersions());
         }
         
         public System.Collections.Generic.List<OptionChange> GetOptionChanges() {
@@ -3115,7 +3115,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<OptionChange>> GetOptionChangesAsync() {
-            return base.Channel.GetOptionChangesAsync();
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetOptionChanges());
         }
         
         public JalrotorPasswordReset AddPasswordReset(JalrotorPasswordReset reset, System.Nullable<System.Guid> parentOrganisationUnitId) {
@@ -3123,7 +3123,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorPasswordReset> AddPasswordResetAsync(JalrotorPasswordReset reset, System.Nullable<System.Guid> parentOrganisationUnitId) {
-            return base.Channel.AddPasswordResetAsync(reset, parentOrganisationUnitId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.AddPasswordReset(reset, parentOrganisationUnitId));
         }
         
         public JalrotorPasswordReset UpdatePasswordReset(JalrotorPasswordReset reset) {
@@ -3131,7 +3131,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorPasswordReset> UpdatePasswordResetAsync(JalrotorPasswordReset reset) {
-            return base.Channel.UpdatePasswordResetAsync(reset);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdatePasswordReset(reset));
         }
         
         public void DeletePasswordReset(System.Guid resetId) {
@@ -3139,7 +3139,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task DeletePasswordResetAsync(System.Guid resetId) {
-            return base.Channel.DeletePasswordResetAsync(resetId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.DeletePasswordReset(resetId));
         }
         
         public JalrotorPasswordReset GetPasswordReset(System.Guid id) {
@@ -3147,7 +3147,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorPasswordReset> GetPasswordResetAsync(System.Guid id) {
-            return base.Channel.GetPasswordResetAsync(id);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetPasswordReset(id));
         }
         
         public System.Collections.Generic.List<JalrotorPasswordReset> GetPasswortResetList(ListFilter filter) {
@@ -3155,7 +3155,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorPasswordReset>> GetPasswortResetListAsync(ListFilter filter) {
-            return base.Channel.GetPasswortResetListAsync(filter);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetPasswortResetList(filter));
         }
         
         public System.Collections.Generic.List<System.Guid> GetPasswordResetInvolvedOrganisationUnit(System.Guid dataId) {
@@ -3163,7 +3163,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<System.Guid>> GetPasswordResetInvolvedOrganisationUnitAsync(System.Guid dataId) {
-            return base.Channel.GetPasswordResetInvolvedOrganisationUnitAsync(dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetPasswordResetInvolvedOrganisationUnit(dataId));
         }
         
         public ListFilter GetPasswordResetListFilter(bool defaultFilter) {
@@ -3171,7 +3171,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<ListFilter> GetPasswordResetListFilterAsync(bool defaultFilter) {
-            return base.Channel.GetPasswordResetListFilterAsync(defaultFilter);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetPasswordResetListFilter(defaultFilter));
         }
         
         public void ExecuteResets(System.Collections.Generic.List<System.Guid> resetIds) {
@@ -3179,7 +3179,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task ExecuteResetsAsync(System.Collections.Generic.List<System.Guid> resetIds) {
-            return base.Channel.ExecuteResetsAsync(resetIds);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.ExecuteResets(resetIds));
         }
         
         public JalrotorCredentialCheck CheckCredentialsWithReset(System.Guid containerId, System.Guid resetId) {
@@ -3187,7 +3187,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorCredentialCheck> CheckCredentialsWithResetAsync(System.Guid containerId, System.Guid resetId) {
-            return base.Channel.CheckCredentialsWithResetAsync(containerId, resetId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.CheckCredentialsWithReset(containerId, resetId));
         }
         
         public System.Collections.Generic.List<System.Guid> GetPasswordResetsForConnectedPassword(System.Guid containerId) {
@@ -3195,7 +3195,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<System.Guid>> GetPasswordResetsForConnectedPasswordAsync(System.Guid containerId) {
-            return base.Channel.GetPasswordResetsForConnectedPasswordAsync(containerId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetPasswordResetsForConnectedPassword(containerId));
         }
         
         public void ResetCredentialCheck(System.Guid containerId) {
@@ -3203,7 +3203,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task ResetCredentialCheckAsync(System.Guid containerId) {
-            return base.Channel.ResetCredentialCheckAsync(containerId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.ResetCredentialCheck(containerId));
         }
         
         public System.Collections.Generic.List<PendingDataRightTask> GetPendingDataRightTasksByDataId(System.Guid dataId) {
@@ -3211,7 +3211,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<PendingDataRightTask>> GetPendingDataRightTasksByDataIdAsync(System.Guid dataId) {
-            return base.Channel.GetPendingDataRightTasksByDataIdAsync(dataId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetPendingDataRightTasksByDataId(dataId));
         }
         
         public void ResolvePendingDataRightTasks(ResolvePendingDataRightTasksRequest request) {
@@ -3219,7 +3219,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task ResolvePendingDataRightTasksAsync(ResolvePendingDataRightTasksRequest request) {
-            return base.Channel.ResolvePendingDataRightTasksAsync(request);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.ResolvePendingDataRightTasks(request));
         }
         
         public System.Collections.Generic.List<PendingDataRightTask> GetPendingDataRightTasks() {
@@ -3227,7 +3227,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<PendingDataRightTask>> GetPendingDataRightTasksAsync() {
-            return base.Channel.GetPendingDataRightTasksAsync();
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetPendingDataRightTasks());
         }
         
         public JalrotorServerKey CreateServerKey(string keyName, System.Nullable<ServerKeyType> keyType) {
@@ -3235,7 +3235,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorServerKey> CreateServerKeyAsync(string keyName, System.Nullable<ServerKeyType> keyType) {
-            return base.Channel.CreateServerKeyAsync(keyName, keyType);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.CreateServerKey(keyName, keyType));
         }
         
         public void DeleteServerKey(System.Guid keyId) {
@@ -3243,7 +3243,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task DeleteServerKeyAsync(System.Guid keyId) {
-            return base.Channel.DeleteServerKeyAsync(keyId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.DeleteServerKey(keyId));
         }
         
         public JalrotorServerKey GetServerKey(System.Guid id) {
@@ -3251,7 +3251,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorServerKey> GetServerKeyAsync(System.Guid id) {
-            return base.Channel.GetServerKeyAsync(id);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetServerKey(id));
         }
         
         public void SetPkcs11Settings(ServerKeyPkcs11Settings settings) {
@@ -3259,7 +3259,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task SetPkcs11SettingsAsync(ServerKeyPkcs11Settings settings) {
-            return base.Channel.SetPkcs11SettingsAsync(settings);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.SetPkcs11Settings(settings));
         }
         
         public ServerKeyPkcs11Settings GetPkcs11Settings() {
@@ -3267,7 +3267,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<ServerKeyPkcs11Settings> GetPkcs11SettingsAsync() {
-            return base.Channel.GetPkcs11SettingsAsync();
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetPkcs11Settings());
         }
         
         public string ForkSession() {
@@ -3275,7 +3275,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<string> ForkSessionAsync() {
-            return base.Channel.ForkSessionAsync();
+            return System.Threading.Tasks.Task.Run(() => base.Channel.ForkSession());
         }
         
         public void SetCurrentConnection(CurrentConnection currentConnection) {
@@ -3283,7 +3283,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task SetCurrentConnectionAsync(CurrentConnection currentConnection) {
-            return base.Channel.SetCurrentConnectionAsync(currentConnection);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.SetCurrentConnection(currentConnection));
         }
         
         public void CloseSession() {
@@ -3291,7 +3291,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task CloseSessionAsync() {
-            return base.Channel.CloseSessionAsync();
+            return System.Threading.Tasks.Task.Run(() => base.Channel.CloseSession());
         }
         
         public System.Collections.Generic.List<JalrotorSession> GetSessions() {
@@ -3299,7 +3299,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<System.Collections.Generic.List<JalrotorSession>> GetSessionsAsync() {
-            return base.Channel.GetSessionsAsync();
+            return System.Threading.Tasks.Task.Run(() => base.Channel.GetSessions());
         }
         
         public JalrotorApplication AddApplication(JalrotorApplication application, System.Nullable<System.Guid> parentOrganisationUnitId) {
@@ -3307,7 +3307,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorApplication> AddApplicationAsync(JalrotorApplication application, System.Nullable<System.Guid> parentOrganisationUnitId) {
-            return base.Channel.AddApplicationAsync(application, parentOrganisationUnitId);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.AddApplication(application, parentOrganisationUnitId));
         }
         
         public JalrotorApplication UpdateApplication(JalrotorApplication application) {
@@ -3315,7 +3315,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorApplication> UpdateApplicationAsync(JalrotorApplication application) {
-            return base.Channel.UpdateApplicationAsync(application);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.UpdateApplication(application));
         }
         
         public void DeleteApplication(JalrotorApplication application) {
@@ -3323,7 +3323,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task DeleteApplicationAsync(JalrotorApplication application) {
-            return base.Channel.DeleteApplicationAsync(application);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.DeleteApplication(application));
         }
         
         public JalrotorApplication DuplicateApplication(System.Guid applicationId, string applicationName) {
@@ -3331,7 +3331,7 @@ namespace QuaveVia.PsrService {
         }
         
         public System.Threading.Tasks.Task<JalrotorApplication> DuplicateApplicationAsync(System.Guid applicationId, string applicationName) {
-            return base.Channel.DuplicateApplicationAsync(applicationId, applicationName);
+            return System.Threading.Tasks.Task.Run(() => base.Channel.DuplicateApplication(applicationId, applicationName));
         }
     }
 }

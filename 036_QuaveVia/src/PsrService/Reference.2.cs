@@ -248,7 +248,7 @@ namespace QuaveVia.PsrService {
         /// return the data type of the object
         /// </summary>
         public override AlleRo.JalrotorEntityObjectType DataType() {
-            AlleRo.JalrotorEntityObjectType result = AlleRo.JalrotorEntityObjectType.DiscoveredContainer;
+            AlleRo.JalrotorEntityObjectType result = AlleRo.JalrotorEntityObjectType.EntityObjectTypeDiscoveredContainer;
             return result;
         }
         

@@ -33,7 +33,7 @@ namespace QuaveVia.PsrService {
         private int RequiredReleasesField;
         
         public override AlleRo.JalrotorEntityObjectType DataType() {
-            return AlleRo.JalrotorEntityObjectType.SealTemplate;
+            return AlleRo.JalrotorEntityObjectType.EntityObjectTypeSealTemplate;
         }
         public override string DataTypeName() {
             return AlleLio.Language.HandlerResource.SealTemplate;
@@ -198,7 +198,7 @@ namespace QuaveVia.PsrService {
         private string NameField;
         
         public override AlleRo.JalrotorEntityObjectType DataType() {
-            return AlleRo.JalrotorEntityObjectType.ServerKey;
+            return AlleRo.JalrotorEntityObjectType.EntityObjectServerKey;
         }
         public override string DataTypeName() {
             return AlleLio.Language.HandlerResource.ServerKey;
@@ -284,7 +284,7 @@ namespace QuaveVia.PsrService {
         }
         
         public override AlleRo.JalrotorEntityObjectType DataType() {
-            return AlleRo.JalrotorEntityObjectType.Tag;
+            return AlleRo.JalrotorEntityObjectType.EntityObjectTypeTag;
         }
         public override string DataTypeName() {
             return AlleLio.Language.HandlerResource.Tag;
@@ -457,7 +457,7 @@ namespace QuaveVia.PsrService {
         private int RequiredReleasesField;
         
         public override AlleRo.JalrotorEntityObjectType DataType() {
-            return AlleRo.JalrotorEntityObjectType.Seal;
+            return AlleRo.JalrotorEntityObjectType.EntityObjectTypeSeal;
         }
         public override string DataTypeName() {
             return AlleLio.Language.HandlerResource.Seal;
@@ -613,7 +613,7 @@ namespace QuaveVia.PsrService {
         }
 
         public override AlleRo.JalrotorEntityObjectType DataType() {
-            return AlleRo.JalrotorEntityObjectType.Role;
+            return AlleRo.JalrotorEntityObjectType.EntityObjectTypeRole;
         }
         public override string DataTypeName() {
             return AlleLio.Language.HandlerResource.Role;
@@ -741,7 +741,7 @@ namespace QuaveVia.PsrService {
         private string GroupNameField;
 
         public override AlleRo.JalrotorEntityObjectType DataType() {
-            return AlleRo.JalrotorEntityObjectType.Group;
+            return AlleRo.JalrotorEntityObjectType.EntityObjectTypeGroup;
         }
         public override string DataTypeName() {
             return AlleLio.Language.HandlerResource.Group;

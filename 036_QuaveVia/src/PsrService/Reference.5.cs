@@ -39,7 +39,7 @@ namespace QuaveVia.PsrService {
     /// <remarks/>
     [System.Runtime.Serialization.DataContractAttribute(Name="MtoApplicationType", Namespace="http://schemas.datacontract.org/2004/07/PsrDataLayer.Structure")]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
-    public enum MtoApplicationType {
+    public enum JalrotorApplicationType {
         /// <remarks/>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         MtoApplicationSso,
@@ -111,7 +111,7 @@ namespace QuaveVia.PsrService {
     /// <remarks/>
     [System.Runtime.Serialization.DataContractAttribute(Name="MtoContainerItemType", Namespace="http://schemas.datacontract.org/2004/07/PsrDataLayer.Structure")]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
-    public enum MtoContainerItemType {
+    public enum JalrotorContainerItemType {
         /// <remarks/>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ContainerItemText,
@@ -165,33 +165,33 @@ namespace QuaveVia.PsrService {
         ContainerItemOtp,
     }
     /// <summary>
-    /// Auflistung der möglichen Zustände für [Objects].[MtoEntityState]
+    /// Auflistung der möglichen Zustände für [Objects].[JalrotorEntityState]
     /// </summary>
     [System.Runtime.Serialization.DataContractAttribute(Name="MtoEntityState", Namespace="http://schemas.datacontract.org/2004/07/PsrDataLayer.Structure")]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
-    public enum MtoEntityState {
+    public enum JalrotorEntityState {
         /// <summary>
-        /// [Objects].[MtoContainer] wurde nicht verändert.
+        /// [Objects].[JalrotorContainer] wurde nicht verändert.
         /// </summary>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Unchanged,
         /// <summary>
-        /// [Objects].[MtoContainer] wurde neu erstellt.
+        /// [Objects].[JalrotorContainer] wurde neu erstellt.
         /// </summary>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Added,
         /// <summary>
-        /// [Objects].[MtoContainer] wurde geändert.
+        /// [Objects].[JalrotorContainer] wurde geändert.
         /// </summary>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Modified,
         /// <summary>
-        /// [Objects].[MtoContainer] wurde gelöscht.
+        /// [Objects].[JalrotorContainer] wurde gelöscht.
         /// </summary>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Deleted,
         /// <summary>
-        /// [Objects].[MtoContainer] wird ignoriert.
+        /// [Objects].[JalrotorContainer] wird ignoriert.
         /// </summary>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Detatched,
@@ -200,7 +200,7 @@ namespace QuaveVia.PsrService {
     [System.Runtime.Serialization.DataContractAttribute(Name="MtoLogbookEvent", Namespace="http://schemas.datacontract.org/2004/07/PsrDataLayer.Structure")]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.FlagsAttribute()]
-    public enum MtoLogbookEvent {
+    public enum JalrotorLogbookEvent {
         /// <remarks/>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         MtoLogbookEventUnknown = -1,
@@ -322,7 +322,7 @@ namespace QuaveVia.PsrService {
     /// <remarks/>
     [System.Runtime.Serialization.DataContractAttribute(Name="MtoOptionGroup", Namespace="http://schemas.datacontract.org/2004/07/PsrDataLayer.Structure")]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
-    public enum MtoOptionGroup {
+    public enum JalrotorOptionGroup {
         /// <remarks/>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         OptionGroupSystem,
@@ -375,7 +375,7 @@ namespace QuaveVia.PsrService {
     [System.Runtime.Serialization.DataContractAttribute(Name="MtoPasswordResetTrigger", Namespace="http://schemas.datacontract.org/2004/07/PsrDataLayer.Structure")]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.FlagsAttribute()]
-    public enum MtoPasswordResetTrigger {
+    public enum JalrotorPasswordResetTrigger {
         /// <remarks/>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ResetTrigger1MinutesAfterRevealed = 1,
@@ -546,7 +546,7 @@ namespace QuaveVia.PsrService {
     /// <remarks/>
     [System.Runtime.Serialization.DataContractAttribute(Name="MtoSystemTaskType", Namespace="http://schemas.datacontract.org/2004/07/PsrDataLayer.Structure")]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
-    public enum MtoSystemTaskType {
+    public enum JalrotorSystemTaskType {
         /// <remarks/>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         SystemTaskOfflineViewExport,

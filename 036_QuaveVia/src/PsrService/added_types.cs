@@ -167,7 +167,7 @@ namespace QuaveVia.PsrService {
 
         public JalrotorLogbookEvent LogbookEvent {
             get {
-                return (System.Enum.IsDefined(typeof(JalrotorLogbookEvent), this.IntLogbookEvent) ? ((JalrotorLogbookEvent)(this.IntLogbookEvent)) : JalrotorLogbookEvent.JalrotorLogbookEventUnknown);
+                return (System.Enum.IsDefined(typeof(JalrotorLogbookEvent), this.IntLogbookEvent) ? ((JalrotorLogbookEvent)(this.IntLogbookEvent)) : JalrotorLogbookEvent.MtoLogbookEventUnknown);
             }
             set {
                 this.IntLogbookEvent = ((int)(value));
@@ -330,7 +330,7 @@ namespace QuaveVia.PsrService {
 
         public JalrotorLogbookEvent LogbookEvent {
             get {
-                return (System.Enum.IsDefined(typeof(JalrotorLogbookEvent), this.IntLogbookEvent) ? ((JalrotorLogbookEvent)(this.IntLogbookEvent)) : JalrotorLogbookEvent.JalrotorLogbookEventUnknown);
+                return (System.Enum.IsDefined(typeof(JalrotorLogbookEvent), this.IntLogbookEvent) ? ((JalrotorLogbookEvent)(this.IntLogbookEvent)) : JalrotorLogbookEvent.MtoLogbookEventUnknown);
             }
             set {
                 this.IntLogbookEvent = ((int)(value));

@@ -26,7 +26,7 @@ namespace Security.Tests.TorsaRo
         }
 
         private static IEnumerable<JalrotorExceptionCode> Codes(IJalrotorPolicy policy, string password) =>
-            policy.IsValidPolicyPassword(password, new List<string> { "admin" }).Select(e => e.ExceptionCode).ToArray();
+            policy.IsValidPolicyPassword(password, new List<string> { "gast" }).Select(e => e.ExceptionCode).ToArray();
 
         [Fact]
         public void APolicyPasswordKeepsThePolicy()
@@ -34,8 +34,7 @@ namespace Security.Tests.TorsaRo
             var policy = new Policy();
             var password = new PasswordGenerator().GeneratePolicyPassword(policy, new List<string> { "admin" });
             Assert.Equal(12, password.Length);
-            Assert.Matches("^[A-WN2-9]+$", password.Replace("N", ""));
-            Assert.DoesNotMatch("[XYZIO01]", password);
+            Assert.Matches("^[A-HJ-NP-W2-9]+$", password);
             Assert.Empty(policy.IsValidPolicyPassword(password));
         }
 
@@ -54,7 +53,7 @@ namespace Security.Tests.TorsaRo
             Assert.Equal(new[] { JalrotorExceptionCode.PolicyPasswordLengthTooShort, JalrotorExceptionCode.PolicyNumbersRequired }, Codes(policy, "ABC"));
             Assert.Equal(new[] { JalrotorExceptionCode.PolicySimilarCharsNotAllowed, JalrotorExceptionCode.PolicyNotAllowedChars }, Codes(policy, "ABCDEFGH2I5X"));
             Assert.Equal(new[] { JalrotorExceptionCode.PolicyNotAllowedPassword }, Codes(policy, "ABCDEFGH2345"));
-            Assert.Equal(new[] { JalrotorExceptionCode.PolicyNotAllowedPasswordUserName }, Codes(policy, "ADMIN2345678"));
+            Assert.Equal(new[] { JalrotorExceptionCode.PolicyNotAllowedPasswordUserName }, Codes(policy, "GAST23456789"));
         }
 
         [Fact]

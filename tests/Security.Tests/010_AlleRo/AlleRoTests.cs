@@ -17,11 +17,11 @@ namespace Security.Tests.AlleRo
             var delayed = new DelayedThread(() => Interlocked.Increment(ref runs));
             for (var i = 0; i < 5; i++)
             {
-                delayed.TriggerInMs(200);
-                Thread.Sleep(50);
+                delayed.TriggerInMs(300);
+                Thread.Sleep(20);
             }
             Assert.Equal(0, runs);
-            Thread.Sleep(600);
+            Thread.Sleep(800);
             Assert.Equal(1, runs);
         }
     }

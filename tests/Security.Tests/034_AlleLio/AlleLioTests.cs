@@ -7,7 +7,7 @@ using AlleLio.Language;
 using JalrotorExceptionLib;
 using Xunit;
 
-namespace Security.Tests.AlleLio
+namespace Security.Tests.AlleLioPart
 {
     public class AlleLioTests
     {

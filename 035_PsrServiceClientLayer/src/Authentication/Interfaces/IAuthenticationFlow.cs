@@ -47,7 +47,7 @@ namespace PsrServiceClientLayer.Authentication.Interfaces
 			ClientSideCertificateValidation clientSideCertificateValidation,
 			Func<byte[], bool> connectionNotSecure,
 			string? sessionId = null,
-			AuthenticatorOperationMode operationMode = AuthenticatorOperationMode.ReadSts,
+			AuthenticatorOperationMode operationMode = AuthenticatorOperationMode.Normal,
 			bool resolveHost = true);
 
 		/// <summary>

@@ -1,0 +1,12 @@
+namespace QuaveVia.PsrService {
+    
+    
+    [System.SerializableAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Name="JalrotorActiveDirectoryObject", Namespace="http://schemas.datacontract.org/2004/07/PsrDataLayer.AdditionalObjects")]
+    [System.Runtime.Serialization.KnownTypeAttribute(typeof(JalrotorActiveDirectoryItem))]
+    [System.Runtime.Serialization.KnownTypeAttribute(typeof(JalrotorActiveDirectoryUser))]
+    [System.Runtime.Serialization.KnownTypeAttribute(typeof(JalrotorActiveDirectoryGroup))]
+    public class JalrotorActiveDirectoryObject : object {
+    }
+}

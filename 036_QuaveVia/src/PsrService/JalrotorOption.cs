@@ -1,0 +1,29 @@
+namespace QuaveVia.PsrService {
+    
+    
+    [System.SerializableAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Name="MtoOption", Namespace="http://schemas.datacontract.org/2004/07/PsrDataLayer.Structure")]
+    [System.Runtime.Serialization.KnownTypeAttribute(typeof(JalrotorOptionString))]
+    [System.Runtime.Serialization.KnownTypeAttribute(typeof(MtoOptionDateTime))]
+    public class JalrotorOption : object, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged {
+        
+        [global::System.ComponentModel.BrowsableAttribute(false)]
+        public System.Runtime.Serialization.ExtensionDataObject ExtensionData { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string Name { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public JalrotorOptionGroup Group { get; set; }
+        
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+        
+        protected void RaisePropertyChanged(string propertyName) {
+            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
+            if ((propertyChanged != null)) {
+                propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+            }
+        }
+    }
+}

@@ -1,0 +1,29 @@
+// Stands in for DevExpress (DevExpress.Data, DevExpress.Data.Filtering, DevExpress.Utils, DevExpress.Utils.Serializing).
+using System;
+using System.Text;
+
+namespace DevExpress.Data
+{
+    public enum ColumnSortOrder { None, Ascending, Descending }
+}
+
+namespace DevExpress.Data.Filtering
+{
+    public abstract class CriteriaOperator { }
+}
+
+namespace DevExpress.Utils
+{
+    public enum DefaultBoolean { True, False, Default }
+
+    public static class DXEncoding
+    {
+        public static Encoding ASCII => Encoding.ASCII;
+    }
+}
+
+namespace DevExpress.Utils.Serializing
+{
+    [AttributeUsage(AttributeTargets.Property)]
+    public class XtraSerializablePropertyAttribute : Attribute { }
+}

@@ -1,0 +1,155 @@
+// Stands in for DevExpress (DevExpress.Xpf.Bars, Ribbon, Navigation, WindowsUI): bar items, ribbon and dialog windows.
+using System.Collections.ObjectModel;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Markup;
+using System.Windows.Media;
+using DevExpress.Xpf.Bars;
+using DevExpress.Xpf.Core;
+using DevExpress.Xpf.Editors.Settings;
+
+namespace DevExpress.Xpf.Bars
+{
+    /// <summary>Holds the bar items of a window; DXContextMenu attaches a popup menu to any element.</summary>
+    public class BarManager : Control
+    {
+        public static readonly DependencyProperty DXContextMenuProperty =
+            DependencyProperty.RegisterAttached("DXContextMenu", typeof(PopupMenu), typeof(BarManager), new PropertyMetadata(null));
+
+        public static void SetDXContextMenu(DependencyObject element, PopupMenu value) => element.SetValue(DXContextMenuProperty, value);
+        public static PopupMenu GetDXContextMenu(DependencyObject element) => (PopupMenu)element.GetValue(DXContextMenuProperty);
+
+        public ObservableCollection<BarItem> Items { get; } = new ObservableCollection<BarItem>();
+    }
+
+    public class BarItem : FrameworkContentElement
+    {
+        public object Content { get; set; }
+        public ImageSource Glyph { get; set; }
+        public ImageSource LargeGlyph { get; set; }
+        public KeyGesture KeyGesture { get; set; }
+        public bool ShowKeyGesture { get; set; }
+        public ICommand Command { get; set; }
+        public object CommandParameter { get; set; }
+        public bool IsVisible { get; set; } = true;
+        public ObservableCollection<BarItemLink> Links { get; } = new ObservableCollection<BarItemLink>();
+    }
+
+    public class BarButtonItem : BarItem { }
+
+    public class BarCheckItem : BarButtonItem
+    {
+        public static readonly DependencyProperty IsCheckedProperty =
+            DependencyProperty.Register("IsChecked", typeof(bool?), typeof(BarCheckItem), new PropertyMetadata(false));
+    }
+
+    public class BarEditItem : BarItem
+    {
+        public static readonly DependencyProperty EditValueProperty =
+            DependencyProperty.Register("EditValue", typeof(object), typeof(BarEditItem), new PropertyMetadata(null));
+
+        public BaseEditSettings EditSettings { get; set; }
+        public double EditWidth { get; set; } = double.NaN;
+        public HorizontalAlignment EditHorizontalAlignment { get; set; }
+    }
+
+    public class BarSplitButtonItem : BarButtonItem
+    {
+        public object PopupControl { get; set; }
+        public bool ActAsDropDown { get; set; }
+    }
+
+    [ContentProperty("Items")]
+    public class BarSubItem : BarItem
+    {
+        public ObservableCollection<BarItem> Items { get; } = new ObservableCollection<BarItem>();
+    }
+
+    public class BarItemLink : FrameworkContentElement { }
+
+    public class BarButtonItemLink : BarItemLink
+    {
+        public string BarItemName { get; set; }
+    }
+
+    public class BarEditItemLink : BarItemLink
+    {
+        public Control LinkControl { get; set; }
+    }
+
+    [ContentProperty("Items")]
+    public class PopupMenu : FrameworkContentElement
+    {
+        public ObservableCollection<BarItem> Items { get; } = new ObservableCollection<BarItem>();
+        public ObservableCollection<BarItemLink> ItemLinks { get; } = new ObservableCollection<BarItemLink>();
+    }
+
+    public class BarPopupBorderControl : ContentControl { }
+
+    /// <summary>Sets a property of a bar or ribbon element to a value.</summary>
+    public class UpdateAction : DependencyObject
+    {
+        public string PropertyName { get; set; }
+        public object Value { get; set; }
+    }
+}
+
+namespace DevExpress.Xpf.Ribbon
+{
+    public class DXRibbonWindow : DXWindow { }
+
+    [ContentProperty("Categories")]
+    public class RibbonControl : Control
+    {
+        static RibbonControl()
+        {
+            VisibilityProperty.OverrideMetadata(typeof(RibbonControl), new FrameworkPropertyMetadata(Visibility.Visible, null, (d, v) => ((RibbonControl)d).CoerceVisibility(v)));
+        }
+
+        public ObservableCollection<RibbonDefaultPageCategory> Categories { get; } = new ObservableCollection<RibbonDefaultPageCategory>();
+
+        protected virtual object CoerceVisibility(object value) => value;
+    }
+
+    [ContentProperty("Pages")]
+    public class RibbonDefaultPageCategory : FrameworkContentElement
+    {
+        public ObservableCollection<RibbonPage> Pages { get; } = new ObservableCollection<RibbonPage>();
+    }
+
+    [ContentProperty("Groups")]
+    public class RibbonPage : FrameworkContentElement
+    {
+        public ObservableCollection<RibbonPageGroup> Groups { get; } = new ObservableCollection<RibbonPageGroup>();
+    }
+
+    [ContentProperty("Items")]
+    public class RibbonPageGroup : FrameworkContentElement
+    {
+        public ObservableCollection<BarItem> Items { get; } = new ObservableCollection<BarItem>();
+    }
+
+    public class RibbonGalleryBarItem : BarItem { }
+    public class RibbonStatusBarControl : Control { }
+}
+
+namespace DevExpress.Xpf.Navigation
+{
+    public class OfficeNavigationBar : Control { }
+}
+
+namespace DevExpress.Xpf.WindowsUI
+{
+    public class WinUIDialogWindow : DXWindow
+    {
+        public WinUIDialogWindow() { }
+
+        public WinUIDialogWindow(string title)
+        {
+            Title = title;
+        }
+
+        public bool? ShowDialogWindow() => ShowDialog();
+    }
+}

@@ -1,0 +1,136 @@
+// Stands in for DevExpress (DevExpress.Xpf.Editors and its Settings, Helpers and Flyout namespaces): editors.
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Media;
+
+namespace DevExpress.Xpf.Editors
+{
+    public class EditValueChangedEventArgs : RoutedEventArgs
+    {
+        public EditValueChangedEventArgs(object oldValue, object newValue)
+        {
+            OldValue = oldValue;
+            NewValue = newValue;
+        }
+
+        public object OldValue { get; }
+        public object NewValue { get; }
+    }
+
+    public delegate void EditValueChangedEventHandler(object sender, EditValueChangedEventArgs e);
+
+    /// <summary>An editor of one value; EditValueChanged is raised whenever EditValue changes.</summary>
+    public class BaseEdit : Control
+    {
+        public static readonly DependencyProperty EditValueProperty =
+            DependencyProperty.Register("EditValue", typeof(object), typeof(BaseEdit), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault,
+                (d, e) => ((BaseEdit)d).OnEditValueChanged(e.OldValue, e.NewValue)));
+        public static readonly DependencyProperty IsReadOnlyProperty =
+            DependencyProperty.Register("IsReadOnly", typeof(bool), typeof(BaseEdit), new PropertyMetadata(false));
+        public static readonly DependencyProperty AllowNullInputProperty =
+            DependencyProperty.Register("AllowNullInput", typeof(bool), typeof(BaseEdit), new PropertyMetadata(true));
+
+        public object EditValue { get { return GetValue(EditValueProperty); } set { SetValue(EditValueProperty, value); } }
+        public bool IsReadOnly { get { return (bool)GetValue(IsReadOnlyProperty); } set { SetValue(IsReadOnlyProperty, value); } }
+
+        public event EditValueChangedEventHandler EditValueChanged;
+
+        protected virtual void OnEditValueChanged(object oldValue, object newValue)
+        {
+            EditValueChanged?.Invoke(this, new EditValueChangedEventArgs(oldValue, newValue));
+        }
+    }
+
+    public enum MaskType { None, DateTime, DateTimeAdvancingCaret, Numeric, RegEx, Simple }
+
+    public class TextEditBase : BaseEdit
+    {
+        public MaskType MaskType { get; set; }
+
+        public string Text
+        {
+            get { return Convert.ToString(EditValue); }
+            set { EditValue = value; }
+        }
+    }
+
+    public class TextEdit : TextEditBase { }
+    public class ButtonEdit : TextEdit { }
+    public class PopupBaseEdit : ButtonEdit { }
+    public class PasswordBoxEdit : TextEditBase { }
+    public class SearchControl : Control { }
+
+    public class ComboBoxEdit : PopupBaseEdit
+    {
+        public static readonly DependencyProperty AllowRejectUnknownValuesProperty =
+            DependencyProperty.Register("AllowRejectUnknownValues", typeof(bool), typeof(ComboBoxEdit), new PropertyMetadata(false));
+        public static readonly DependencyProperty AllowSpinOnMouseWheelProperty =
+            DependencyProperty.Register("AllowSpinOnMouseWheel", typeof(bool), typeof(ComboBoxEdit), new PropertyMetadata(true));
+    }
+
+    public class DateEdit : PopupBaseEdit
+    {
+        public DateTime DateTime
+        {
+            get { return EditValue is DateTime value ? value : DateTime.MinValue; }
+            set { EditValue = value; }
+        }
+    }
+
+    public class ImageEdit : BaseEdit
+    {
+        public ImageSource Source
+        {
+            get { return EditValue as ImageSource; }
+            set { EditValue = value; }
+        }
+
+        public void Clear() => EditValue = null;
+    }
+}
+
+namespace DevExpress.Xpf.Editors.Flyout
+{
+    public enum FlyoutPlacement { Top, Bottom, Left, Right }
+}
+
+namespace DevExpress.Xpf.Editors.Settings
+{
+    public class BaseEditSettings : FrameworkContentElement
+    {
+        public string NullText { get; set; }
+    }
+
+    public class TextEditSettings : BaseEditSettings { }
+    public class PopupColorEditSettings : BaseEditSettings { }
+
+    public class CheckEditSettings : BaseEditSettings
+    {
+        public object Content { get; set; }
+    }
+
+    public class LookUpEditSettingsBase : BaseEditSettings
+    {
+        public static readonly DependencyProperty ItemsSourceProperty =
+            DependencyProperty.Register("ItemsSource", typeof(object), typeof(LookUpEditSettingsBase), new PropertyMetadata(null));
+
+        public string ValueMember { get; set; }
+        public string DisplayMember { get; set; }
+        public DataTemplate ItemTemplate { get; set; }
+        public bool IsTextEditable { get; set; } = true;
+        public bool AllowSpinOnMouseWheel { get; set; } = true;
+    }
+
+    public class ComboBoxEditSettings : LookUpEditSettingsBase { }
+}
+
+namespace DevExpress.Xpf.Editors.Helpers
+{
+    public static class ModifierKeysHelper
+    {
+        public static ModifierKeys GetKeyboardModifiers(InputEventArgs e) => e.Device is KeyboardDevice keyboard ? keyboard.Modifiers : Keyboard.Modifiers;
+        public static bool NoModifiers(ModifierKeys modifiers) => modifiers == ModifierKeys.None;
+    }
+}
