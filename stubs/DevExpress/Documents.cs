@@ -462,12 +462,7 @@ namespace DevExpress.Spreadsheet
 
     public class Workbook
     {
-        public string FileName { get; private set; }
-
-        public void LoadDocument(string fileName)
-        {
-            FileName = fileName;
-        }
+        public void LoadDocument(string fileName) { }
     }
 }
 

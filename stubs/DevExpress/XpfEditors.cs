@@ -57,12 +57,10 @@ namespace DevExpress.Xpf.Editors
     }
 
     public class TextEdit : TextEditBase { }
-    public class ButtonEdit : TextEdit { }
-    public class PopupBaseEdit : ButtonEdit { }
     public class PasswordBoxEdit : TextEditBase { }
     public class SearchControl : Control { }
 
-    public class ComboBoxEdit : PopupBaseEdit
+    public class ComboBoxEdit : TextEdit
     {
         public static readonly DependencyProperty AllowRejectUnknownValuesProperty =
             DependencyProperty.Register("AllowRejectUnknownValues", typeof(bool), typeof(ComboBoxEdit), new PropertyMetadata(false));
@@ -70,7 +68,7 @@ namespace DevExpress.Xpf.Editors
             DependencyProperty.Register("AllowSpinOnMouseWheel", typeof(bool), typeof(ComboBoxEdit), new PropertyMetadata(true));
     }
 
-    public class DateEdit : PopupBaseEdit
+    public class DateEdit : TextEdit
     {
         public DateTime DateTime
         {

@@ -307,7 +307,6 @@ namespace DevExpress.Xpf.Grid.DragDrop
             DependencyProperty.RegisterAttached("DragDropManager", typeof(DragDropManagerBase), typeof(DragDropManagerBase), new PropertyMetadata(null));
 
         public static void SetDragDropManager(DependencyObject element, DragDropManagerBase value) => element.SetValue(DragDropManagerProperty, value);
-        public static DragDropManagerBase GetDragDropManager(DependencyObject element) => (DragDropManagerBase)element.GetValue(DragDropManagerProperty);
 
         public DragDropViewInfo ViewInfo { get; } = new DragDropViewInfo();
         public RowDragDropElementHelper DragDropHelper { get; set; }

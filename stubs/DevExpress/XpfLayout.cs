@@ -52,8 +52,7 @@ namespace DevExpress.Xpf.Docking
         public bool AllowFloat { get; set; } = true;
     }
 
-    public class LayoutPanel : BaseLayoutItem { }
-    public class DocumentPanel : LayoutPanel { }
+    public class DocumentPanel : BaseLayoutItem { }
 
     /// <summary>Hosts dock panels; no panel layout is kept by the stand-in, so a saved layout is empty.</summary>
     public class DockLayoutManager : Control
