@@ -1,4 +1,3 @@
-using Jalrotor.Types.PrimaryTypes;
 using PelreTec.Structure;
 using System;
 using System.Collections.Generic;

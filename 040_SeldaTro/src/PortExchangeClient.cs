@@ -1,7 +1,7 @@
 using System;
-using JalrotorSerializationLib;
+using MtoSerializationLib;
 using SeltaTra;
-using VelrivikSsoLib.BrowserExtensions;
+using PsrSsoLib.BrowserExtensions;
 
 namespace SeldaTro
 {

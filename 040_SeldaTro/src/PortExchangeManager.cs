@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.NetworkInformation;
 using SeltaTra;
-using VelrivikSsoLib.BrowserExtensions;
+using PsrSsoLib.BrowserExtensions;
 
 namespace SeldaTro
 {

@@ -1,5 +1,5 @@
 using WelroDex;
-using JalrotorSerializationLib;
+using MtoSerializationLib;
 using PrisaRio;
 using PsrSsoLib;
 using PsrSsoLib.BrowserExtensions;
@@ -35,7 +35,9 @@ namespace PsrSsoServiceHost
         {
             using (var service = new SsoServiceHost())
             {
-                if (Environment.UserInteractive)
+                // Mono reports every process as non-interactive, so a start with a terminal on
+                // stdin or stdout also counts as interactive.
+                if (Environment.UserInteractive || !Console.IsInputRedirected || !Console.IsOutputRedirected)
                 {
                     // Interactive start bypasses the service controller: OnStart is called
                     // directly and the console loop then blocks, so OnStop is never reached from

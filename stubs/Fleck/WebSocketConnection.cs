@@ -1,50 +1,74 @@
 // Stand-in for Fleck's WebSocketConnection: one accepted client of the WebSocketServer stand-in,
-// carried by a websocket-sharp session behavior.
+// carried by a websocket-sharp session (SessionBehavior).
 using System;
 using WebSocketSharp;
 using WebSocketSharp.Server;
 
 namespace Fleck
 {
-    internal class WebSocketConnection : WebSocketBehavior, IWebSocketConnection, IWebSocketConnectionInfo
+    internal class WebSocketConnection : IWebSocketConnection, IWebSocketConnectionInfo
     {
+        private readonly SessionBehavior _session;
+
+        public WebSocketConnection()
+        {
+            _session = new SessionBehavior(this);
+        }
+
+        internal WebSocketBehavior Session => _session;
+
         public Action OnOpen { get; set; } = () => { };
         public Action OnClose { get; set; } = () => { };
         public Action<string> OnMessage { get; set; } = m => { };
         public Action<Exception> OnError { get; set; } = e => { };
         public IWebSocketConnectionInfo ConnectionInfo => this;
         public Guid Id { get; } = Guid.NewGuid();
-        public bool IsAvailable => State == WebSocketState.Open;
+        public bool IsAvailable => _session.State == WebSocketState.Open;
 
-        public new void Send(string message)
+        public void Send(string message)
         {
-            base.Send(message);
+            _session.SendText(message);
         }
 
         public void Close()
         {
-            Context?.WebSocket.Close();
+            _session.Context?.WebSocket.Close();
         }
 
-        protected override void OnOpen()
+        private class SessionBehavior : WebSocketBehavior
         {
-            ((IWebSocketConnection)this).OnOpen();
-        }
+            private readonly WebSocketConnection _connection;
 
-        protected override void OnClose(CloseEventArgs e)
-        {
-            ((IWebSocketConnection)this).OnClose();
-        }
+            public SessionBehavior(WebSocketConnection connection)
+            {
+                _connection = connection;
+            }
 
-        protected override void OnMessage(MessageEventArgs e)
-        {
-            if (e.IsText)
-                ((IWebSocketConnection)this).OnMessage(e.Data);
-        }
+            public void SendText(string message)
+            {
+                Send(message);
+            }
 
-        protected override void OnError(ErrorEventArgs e)
-        {
-            ((IWebSocketConnection)this).OnError(e.Exception ?? new Exception(e.Message));
+            protected override void OnOpen()
+            {
+                _connection.OnOpen();
+            }
+
+            protected override void OnClose(CloseEventArgs e)
+            {
+                _connection.OnClose();
+            }
+
+            protected override void OnMessage(MessageEventArgs e)
+            {
+                if (e.IsText)
+                    _connection.OnMessage(e.Data);
+            }
+
+            protected override void OnError(ErrorEventArgs e)
+            {
+                _connection.OnError(e.Exception ?? new Exception(e.Message));
+            }
         }
     }
 }

@@ -13,6 +13,8 @@ namespace Fleck
         {
             var uri = new Uri(location);
             _server = new WebSocketSharp.Server.WebSocketServer(IPAddress.Parse(uri.Host), uri.Port, false);
+            // Errors reach the connections' OnError; the library's own console log stays quiet.
+            _server.Log.Output = (data, file) => { };
         }
 
         public void Start(Action<IWebSocketConnection> config)
@@ -21,7 +23,7 @@ namespace Fleck
             {
                 var connection = new WebSocketConnection();
                 config(connection);
-                return connection;
+                return connection.Session;
             });
             _server.Start();
         }

@@ -1,6 +1,5 @@
 using AlleRo;
 using Newtonsoft.Json;
-using AlleLio.Interface;
 using AlleLio.Language;
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
@@ -79,7 +78,7 @@ namespace PelreTec.Structure
             }
         }
 
-        public override JalrotorEntityObjectType DataType() => JalrotorEntityObjectType.JalrotorApplication;
+        public override JalrotorEntityObjectType DataType() => JalrotorEntityObjectType.EntityObjectTypeApplication;
         public override string DataName() => Name;
         public override string TypedDataName()
         {
@@ -153,7 +152,7 @@ namespace PelreTec.Structure
         /// </summary>
         public T GetSettings<T>() where T : IJalrotorSerializeable
         {
-            return JalrotorSerializationLib.JsonSerializer.DeserializeObject<T>(ApplicationSettings);
+            return MtoSerializationLib.JsonSerializer.DeserializeObject<T>(ApplicationSettings);
         }
 
 

@@ -1,6 +1,5 @@
 using AlleRo;
 using Newtonsoft.Json;
-using AlleLio.Interface;
 using AlleLio.Language;
 using System;
 using System.Collections.Generic;

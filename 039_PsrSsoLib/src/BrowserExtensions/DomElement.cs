@@ -1,4 +1,3 @@
-using JalrotorWindowLib;
 using System;
 
 namespace PsrSsoLib.BrowserExtensions

@@ -1,0 +1,54 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+using System.Linq.Expressions;
+using AlleRo;
+
+namespace PelreTec.Structure
+{
+    /// <summary>
+    /// A tag; "SysTagFavorite" is the system tag that marks favourites.
+    /// </summary>
+    public class OmTag : OmDataEntity
+    {
+        private string _name;
+        private string _description;
+        private int _tagType;
+        private bool _isSystem;
+
+        [Index]
+        [MaxLength(255)]
+        public string Name { get => _name; set => SetProperty(ref _name, value); }
+
+        [MaxLength]
+        public string Description { get => _description; set => SetProperty(ref _description, value); }
+
+        public int TagType { get => _tagType; set => SetProperty(ref _tagType, value); }
+
+        public bool IsSystem { get => _isSystem; set => SetProperty(ref _isSystem, value); }
+
+        public override JalrotorEntityObjectType DataType() => JalrotorEntityObjectType.EntityObjectTypeTag;
+        public override string DataName() => Name;
+        public override string TypedDataName() => Name;
+        public override string DataTypeName() => string.Empty;
+        public override string ExtendedDataName() => DataName();
+        public override string GetImageName() => null;
+
+        public override Expression<Func<T, bool>> ContentSearchExpression<T>(string search)
+        {
+            ParameterExpression parm = Expression.Parameter(typeof(T), "d");
+            return Expression.Lambda<Func<T, bool>>(
+                Expression.Call(
+                    Expression.Property(Expression.TypeAs(parm, typeof(OmTag)), typeof(OmTag).GetProperty(nameof(Name))),
+                    typeof(string).GetMethod("Contains", new Type[] { typeof(string) }),
+                    Expression.Constant(search)),
+                parm);
+        }
+
+        public override bool Compare(OmDataEntity otherData)
+        {
+            OmTag other = otherData as OmTag;
+            return CompareBase(otherData) && other != null && Name == other.Name && Description == other.Description && IsSystem == other.IsSystem;
+        }
+    }
+}
