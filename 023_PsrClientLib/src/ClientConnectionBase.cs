@@ -15,11 +15,11 @@ using System.ServiceModel.Description;
 using System.ServiceModel.Security;
 using System.Threading;
 using MiriTra;
-using MtoExceptionLib;
-using MtoExceptionLib.Extensions;
+using JalrotorExceptionLib;
+using JalrotorExceptionLib.Extensions;
 using AlleRo;
 using MtoSerializationLib;
-using MtoStringLib;
+using JalrotorStringLib;
 using PsrAuthServiceLib.PsrAuthService;
 using PsrClientLibResourceLib;
 using PsrLicenseAccessLayer;
@@ -81,7 +81,7 @@ namespace PsrClientLib
         public ConnectionSecurityLevels ConnectionSecurityLevel { get; private set; }
         public AuthOptionList CurrentAuthOptions { get; set; }
         
-        public MtoOrganisationUnitUser CurrentUser { get; private set; }
+        public JalrotorOrganisationUnitUser CurrentUser { get; private set; }
         public Guid CurrentUserId { get; private set; }
 
         public UserKey CurrentUserKey
@@ -90,7 +90,7 @@ namespace PsrClientLib
             {
                 if (GetUserKey == null)
                 {
-                    throw new MtoExceptionNull("CurrentUserKey is not initialized yet!");
+                    throw new JalrotorExceptionNull("CurrentUserKey is not initialized yet!");
                 }
                 return GetUserKey();
             }
@@ -101,7 +101,7 @@ namespace PsrClientLib
         public bool ResolveHost { get; set ; }
         public bool IsDisposed { get; private set; }
         public bool IsLoggedIn { get; private set; }
-        public MtoOrganisationUnitGroup ParentGroup { get; private set; }
+        public JalrotorOrganisationUnitGroup ParentGroup { get; private set; }
         public ObservableCollection<ServerProgressTask> ProgressTasks { get; }
         public LicenseUsageInfo LicenseUsageInfo { get; private set; }
         public string SessionId { get; set; }
@@ -121,12 +121,12 @@ namespace PsrClientLib
 
         public QuaveVia.PsrService.CurrentConnection CurrentConnection { get; } 
 
-        public Action<MtoOrganisationUnitUser, RealtimeEventType> UserChangedAction { get; internal set; }
-        public Action<MtoContainer, RealtimeEventType> ContainerChangedAction { get; internal set; }
-        public Action<MtoOrganisationUnitGroup, RealtimeEventType> GroupChangedAction { get; internal set; }
-        public Action<MtoRole, RealtimeEventType> RoleChangedAction { get; internal set; }
+        public Action<JalrotorOrganisationUnitUser, RealtimeEventType> UserChangedAction { get; internal set; }
+        public Action<JalrotorContainer, RealtimeEventType> ContainerChangedAction { get; internal set; }
+        public Action<JalrotorOrganisationUnitGroup, RealtimeEventType> GroupChangedAction { get; internal set; }
+        public Action<JalrotorRole, RealtimeEventType> RoleChangedAction { get; internal set; }
         public Action<DataRightChangedEvent, RealtimeEventType> DataRightChangedAction { get; internal set; }
-        public Action<MtoDataBinding, RealtimeEventType> DataBindingChangedAction { get; internal set; }
+        public Action<JalrotorDataBinding, RealtimeEventType> DataBindingChangedAction { get; internal set; }
         #endregion
         #region Constructor
         protected ClientConnectionBase(string hostIp, ClientSideCertificateValidation certificateCheckMode,
@@ -234,7 +234,7 @@ namespace PsrClientLib
                     // login.
                     if (_connectionNotSecure == null)
                     {
-                        throw new ConnectionNotSecuredException("The server certificate is not valid", MtoExceptionCode.CancelledByUser);
+                        throw new ConnectionNotSecuredException("The server certificate is not valid", JalrotorExceptionCode.CancelledByUser);
                     }
 
                     // The callback gets the public key bytes. Returning true means the user
@@ -242,7 +242,7 @@ namespace PsrClientLib
                     // at Low security.
                     if (_connectionNotSecure.Invoke(certificate.GetPublicKeyString().GetBytes()))
                     {
-                        throw new ConnectionNotSecuredException("Login canceled by user",MtoExceptionCode.CancelledByUser);
+                        throw new ConnectionNotSecuredException("Login canceled by user",JalrotorExceptionCode.CancelledByUser);
                     }
 
                     this.ConnectionSecurityLevel = ConnectionSecurityLevels.Low;
@@ -430,10 +430,10 @@ namespace PsrClientLib
         /// This needs an open PsrService, because the actions are invoked from its realtime
         /// callbacks. It replaces all six actions, and a null argument turns that notification off.
         /// </summary>
-        public void RegisterCallback(Action<MtoContainer, RealtimeEventType> onContainerChanged,
-            Action<MtoOrganisationUnitUser, RealtimeEventType> onUserChanged,
-            Action<MtoOrganisationUnitGroup, RealtimeEventType> onGroupChanged, Action<MtoRole, RealtimeEventType> onRoleChanged,
-            Action<MtoDataBinding, RealtimeEventType> onDataBindingUpdated,
+        public void RegisterCallback(Action<JalrotorContainer, RealtimeEventType> onContainerChanged,
+            Action<JalrotorOrganisationUnitUser, RealtimeEventType> onUserChanged,
+            Action<JalrotorOrganisationUnitGroup, RealtimeEventType> onGroupChanged, Action<JalrotorRole, RealtimeEventType> onRoleChanged,
+            Action<JalrotorDataBinding, RealtimeEventType> onDataBindingUpdated,
             Action<DataRightChangedEvent, RealtimeEventType> onDataRightChanged)
         {
             if (_psrService == null)
@@ -598,11 +598,11 @@ namespace PsrClientLib
             }
         }
 
-        public void UpdateCurrentUser(MtoOrganisationUnitUser user)
+        public void UpdateCurrentUser(JalrotorOrganisationUnitUser user)
         {
 
             // CurrentUser must already be set. Updates for other users are ignored.
-            if (user is MtoOrganisationUnitUser userItem && this.CurrentUser.Id == userItem.Id)
+            if (user is JalrotorOrganisationUnitUser userItem && this.CurrentUser.Id == userItem.Id)
             {
                 this.CurrentUser = userItem;
             }
@@ -691,18 +691,18 @@ namespace PsrClientLib
         /// </summary>
         private static Exception HandleCreateServiceException(Exception exc)
         {
-            if (exc is MtoExceptionRemoteConnectionInMigrationMode)
+            if (exc is JalrotorExceptionRemoteConnectionInMigrationMode)
             {
                 throw exc;
             }
 
-            if (exc is MtoExceptionConnectionBlockedByDatabaseFirewall)
+            if (exc is JalrotorExceptionConnectionBlockedByDatabaseFirewall)
             {
                 throw exc;
             }
 
             // Customize error messages form service calls
-            if (exc is MtoExceptionClientVersionServerVersionMismatch fEx)
+            if (exc is JalrotorExceptionClientVersionServerVersionMismatch fEx)
             {
                 // The exception code names the resource string. Its placeholders take the client
                 // version, the minimum allowed version and the server version, in that order.
@@ -800,7 +800,7 @@ namespace PsrClientLib
         {
             if (this.ConnectionState.IsSessionExpiredOnServer)
             {
-                throw new MtoExceptionSessionTimeout("Your session has expired, please log in again!", MtoExceptionCode.SessionTimeout);
+                throw new JalrotorExceptionSessionTimeout("Your session has expired, please log in again!", JalrotorExceptionCode.SessionTimeout);
             }
         }
 
@@ -810,7 +810,7 @@ namespace PsrClientLib
 
             if (this.ConnectionState.HasInvalidCredentials)
             {
-                throw new MtoPsrServiceOpenSessionException();
+                throw new JalrotorPsrServiceOpenSessionException();
             }
         }
 
@@ -820,7 +820,7 @@ namespace PsrClientLib
 
             if (this.ConnectionState.HasInvalidCredentials)
             {
-                throw new MtoPsrServiceOpenSessionException();
+                throw new JalrotorPsrServiceOpenSessionException();
             }
         }
 
@@ -886,28 +886,28 @@ namespace PsrClientLib
                 // VerifyValidPsrServiceConnection.
                 serviceClient = null;
                 this.OnInvalidCredentials();
-                throw new MtoPsrServiceOpenSessionException();
+                throw new JalrotorPsrServiceOpenSessionException();
             }
-            catch (MtoExceptionLicensing)
+            catch (JalrotorExceptionLicensing)
             {
                 throw;
             }
-            catch (MtoExceptionSessionTimeout)
+            catch (JalrotorExceptionSessionTimeout)
             {
                 // The expiry flag is set before the exception is thrown again, so later
                 // GetPsrService calls throw without contacting the server.
                 this.SessionExpired();
                 throw;
             }
-            catch (MtoExceptionRemoteConnectionInMigrationMode)
+            catch (JalrotorExceptionRemoteConnectionInMigrationMode)
             {
                 throw;
             }
-            catch (MtoExceptionConnectionBlockedByDatabaseFirewall)
+            catch (JalrotorExceptionConnectionBlockedByDatabaseFirewall)
             {
                 throw;
             }
-            catch (MtoException mEx)
+            catch (JalrotorException mEx)
             {
                 PsrTrace.ReportMessage(CurrentConnection.InitialCatalog, "Connecting to PSR-service", mEx, PsrTraceCategories.Connecting, EscalationLevels.Error);
                 throw new LoginException(string.Format(ConnectionResource.WrongLoginData, mEx.Message), mEx);

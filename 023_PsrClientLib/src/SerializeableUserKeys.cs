@@ -30,7 +30,7 @@ namespace PsrClientLib
                 Keys = Keys.Select(x => new Key
                 {
                     Id = x.Id,
-                    Rsa = new TorsaRo.RSA.MtoRsa
+                    Rsa = new TorsaRo.RSA.JalrotorRsa
                     {
                         PrivateKey = x.PrivateKey
                     }

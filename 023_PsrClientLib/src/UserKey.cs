@@ -18,7 +18,7 @@ namespace PsrClientLib
         {
         }
 
-        public UserKey(MtoOrganisationUnitUser user, MtoRsa userRsa)
+        public UserKey(JalrotorOrganisationUnitUser user, JalrotorRsa userRsa)
         {
             Keys = new List<Key>();
             var newKey = new Key
@@ -29,7 +29,7 @@ namespace PsrClientLib
             Keys.Add(newKey);
         }
 
-        public UserKey(Guid userId, MtoRsa userRsa)
+        public UserKey(Guid userId, JalrotorRsa userRsa)
         {
             Keys = new List<Key>();
             var newKey = new Key
@@ -45,7 +45,7 @@ namespace PsrClientLib
         /// <summary>
         /// Returns the user's own key, or null when no keys are loaded.
         /// </summary>
-        public MtoRsa GetRsa()
+        public JalrotorRsa GetRsa()
         {
             if (Keys == null)
                 return null;
@@ -55,7 +55,7 @@ namespace PsrClientLib
             return Keys[0].Rsa;
         }
 
-        public byte[] DecryptDataRight(MtoDataRight right)
+        public byte[] DecryptDataRight(JalrotorDataRight right)
         {
             if (right?.RightKey == null)
                 return null;
@@ -64,7 +64,7 @@ namespace PsrClientLib
             {
                 // A decryption failure or a missing matching key both yield null, so callers
                 // cannot tell them apart.
-                return Keys.Where(key => key.Id == right.LegitimateId).Select(key => MtoEncryption.DecryptWithPrivateKey(key.Rsa, right.RightKey)).FirstOrDefault();
+                return Keys.Where(key => key.Id == right.LegitimateId).Select(key => JalrotorEncryption.DecryptWithPrivateKey(key.Rsa, right.RightKey)).FirstOrDefault();
             }
             catch (Exception)
             {
@@ -72,14 +72,14 @@ namespace PsrClientLib
             }
         }
 
-        public byte[] DecryptDataRight(List<MtoDataRight> rights)
+        public byte[] DecryptDataRight(List<JalrotorDataRight> rights)
         {
             if (rights == null)
                 return null;
 
             // Only unsealed rights that one of our keys can open are considered; the first such
             // right wins.
-            MtoDataRight firstRight = rights.Where(r => r.RightKey != null && !r.SealId.HasValue && Keys.Any(l => l.Id == r.LegitimateId))
+            JalrotorDataRight firstRight = rights.Where(r => r.RightKey != null && !r.SealId.HasValue && Keys.Any(l => l.Id == r.LegitimateId))
                 .FirstOrDefault();
 
             if (firstRight == null)
@@ -91,7 +91,7 @@ namespace PsrClientLib
 
             try
             {
-                return MtoEncryption.DecryptWithPrivateKey(key.Rsa, firstRight.RightKey);
+                return JalrotorEncryption.DecryptWithPrivateKey(key.Rsa, firstRight.RightKey);
             }
             catch (Exception)
             {
@@ -99,7 +99,7 @@ namespace PsrClientLib
             }
         }
 
-        public byte[] DecryptSealKey(MtoSealKey sealKey)
+        public byte[] DecryptSealKey(JalrotorSealKey sealKey)
         {
             if (sealKey == null)
                 return null;
@@ -110,7 +110,7 @@ namespace PsrClientLib
 
             try
             {
-                return MtoEncryption.DecryptWithPrivateKey(key.Rsa, sealKey.SealKey);
+                return JalrotorEncryption.DecryptWithPrivateKey(key.Rsa, sealKey.SealKey);
             }
             catch (Exception)
             {
@@ -122,7 +122,7 @@ namespace PsrClientLib
         /// Tries each seal key we hold a matching private key for and returns the first successful
         /// decryption.
         /// </summary>
-        public byte[] DecryptSealKeys(MtoSeal seal)
+        public byte[] DecryptSealKeys(JalrotorSeal seal)
         {
             if (seal?.Keys == null)
                 return null;
@@ -136,7 +136,7 @@ namespace PsrClientLib
                 {
                     try
                     {
-                        sealKey = MtoEncryption.DecryptWithPrivateKey(key.Rsa, sealkey.SealKey);
+                        sealKey = JalrotorEncryption.DecryptWithPrivateKey(key.Rsa, sealkey.SealKey);
                         if (sealKey != null)
                             return sealKey;
                     }
@@ -155,15 +155,15 @@ namespace PsrClientLib
         /// Two-step decryption: the user's private key opens the released seal key, which then
         /// opens the sealed right's key.
         /// </summary>
-        public byte[] DecryptDataRightWithSealKeyRelease(List<MtoDataRight> rights, MtoSeal seal, Guid currentUserId)
+        public byte[] DecryptDataRightWithSealKeyRelease(List<JalrotorDataRight> rights, JalrotorSeal seal, Guid currentUserId)
         {
             if (rights == null || seal == null)
                 return null;
 
             // Picks the first seal key with a release for any key we hold, but the release must
             // also belong to currentUserId, so a role-only match yields null.
-            MtoSealKey key = seal.Keys.FirstOrDefault(k => k.KeyReleases.Any(r => r.LegitimateSealKey != null && Keys.Any(l => l.Id == r.LegitimateId)));
-            MtoSealKeyRelease release = key?.KeyReleases?.FirstOrDefault(r => r.LegitimateSealKey != null && r.LegitimateId == currentUserId);
+            JalrotorSealKey key = seal.Keys.FirstOrDefault(k => k.KeyReleases.Any(r => r.LegitimateSealKey != null && Keys.Any(l => l.Id == r.LegitimateId)));
+            JalrotorSealKeyRelease release = key?.KeyReleases?.FirstOrDefault(r => r.LegitimateSealKey != null && r.LegitimateId == currentUserId);
 
             if (release == null)
                 return null;
@@ -174,14 +174,14 @@ namespace PsrClientLib
                 return null;
 
             // The right must belong to this seal and be addressed to one of our keys.
-            MtoDataRight right = rights.FirstOrDefault(r => r.RightKey != null && r.SealId == seal.Id && Keys.Any(l => l.Id == r.LegitimateId));
+            JalrotorDataRight right = rights.FirstOrDefault(r => r.RightKey != null && r.SealId == seal.Id && Keys.Any(l => l.Id == r.LegitimateId));
 
             if (right == null)
                 return null;
 
             try
             {
-                return MtoEncryption.DecryptWithPrivateKey(MtoEncryption.DecryptWithPrivateKey(k1.Rsa, release.LegitimateSealKey), right.RightKey);
+                return JalrotorEncryption.DecryptWithPrivateKey(JalrotorEncryption.DecryptWithPrivateKey(k1.Rsa, release.LegitimateSealKey), right.RightKey);
             }
             catch (Exception)
             {
@@ -192,7 +192,7 @@ namespace PsrClientLib
         /// <summary>
         /// Duplicate ids are ignored, keeping the first key added under that id.
         /// </summary>
-        public void AddKey(Guid dataId, MtoRsa rsa)
+        public void AddKey(Guid dataId, JalrotorRsa rsa)
         {
             if (Keys.Any(k => k.Id == dataId))
                 return;
@@ -209,22 +209,22 @@ namespace PsrClientLib
         /// Each role right key is decrypted with the user's key (Keys[0]) and added under the
         /// right's DataId; with no keys loaded nothing is added.
         /// </summary>
-        public void AddRoleKeys(List<MtoDataRight> currentUserRoleDataRights)
+        public void AddRoleKeys(List<JalrotorDataRight> currentUserRoleDataRights)
         {
             if (Keys == null || Keys.Count <= 0)
             {
                 return;
             }
 
-            MtoRsa keyToAddToRsa = Keys[0].Rsa;
+            JalrotorRsa keyToAddToRsa = Keys[0].Rsa;
 
-            foreach (MtoDataRight r in currentUserRoleDataRights.Where(r => r.RightKey != null))
+            foreach (JalrotorDataRight r in currentUserRoleDataRights.Where(r => r.RightKey != null))
             {
                 try
                 {
-                    MtoRsa newRsa = new MtoRsa
+                    JalrotorRsa newRsa = new JalrotorRsa
                     {
-                        PrivateKey = MtoEncryption.DecryptWithPrivateKey(keyToAddToRsa, r.RightKey)
+                        PrivateKey = JalrotorEncryption.DecryptWithPrivateKey(keyToAddToRsa, r.RightKey)
                     };
                     Key newKey = new Key
                     {
@@ -252,7 +252,7 @@ namespace PsrClientLib
             {
                 return;
             }
-            MtoRsa keyToAddToRsa = Keys[0].Rsa;
+            JalrotorRsa keyToAddToRsa = Keys[0].Rsa;
 
             foreach (var encryptedRoleRightKeyPair in encryptedRoleRightKeys)
             {
@@ -260,9 +260,9 @@ namespace PsrClientLib
                 {
                     Guid dataId = encryptedRoleRightKeyPair.Key;
                     byte[] encryptedRightKey = encryptedRoleRightKeyPair.Value;
-                    MtoRsa newRsa = new MtoRsa
+                    JalrotorRsa newRsa = new JalrotorRsa
                     {
-                        PrivateKey = MtoEncryption.DecryptWithPrivateKey(keyToAddToRsa, encryptedRightKey)
+                        PrivateKey = JalrotorEncryption.DecryptWithPrivateKey(keyToAddToRsa, encryptedRightKey)
                     };
                     Key newKey = new Key
                     {
@@ -298,6 +298,6 @@ namespace PsrClientLib
     {
         public Guid Id { get; set; }
 
-        public MtoRsa Rsa { get; set; }
+        public JalrotorRsa Rsa { get; set; }
     }
 }

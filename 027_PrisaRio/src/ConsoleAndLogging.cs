@@ -24,7 +24,7 @@ namespace PrisaRio
             PsrTrace.CreateSingleton(eventlogSourceName, false);
             PsrTrace.Instance.NewLogMessageRecieved += InstanceOnNewLogMessageRecieved;
 
-            if(Environment.UserInteractive)
+            if(UserInteractive)
             {
                 Console.Title = Path.GetFileName(Process.GetCurrentProcess().MainModule.FileName) + ": [ESC]: Anwendung Beenden, [F1] Hilfe, [F2] Console leeren, [F3] Zeitstopper togglen, F5-F8 Filtertiefe setzen";
             }
@@ -189,7 +189,7 @@ namespace PrisaRio
         /// </summary>
         public void DoTimeMeasurement()
         {
-            if(!Environment.UserInteractive)
+            if(!UserInteractive)
                 return;
 
             if(TimeMeasureStart != DateTime.MinValue)
@@ -250,7 +250,7 @@ namespace PrisaRio
 
         public void DrawSeperatorLine()
         {
-            if(!Environment.UserInteractive)
+            if(!UserInteractive)
                 return;
 
             Console.ForegroundColor = ConsoleColor.Yellow;
@@ -290,7 +290,7 @@ namespace PrisaRio
         /// </summary>
         private void InstanceOnNewLogMessageRecieved(object sender, LogEventArgs logEventArgs)
         {
-            if(!Environment.UserInteractive)
+            if(!UserInteractive)
                 return;
 
             if(logEventArgs.EscalationLevel < MinimumMessageEscalationLevel)
@@ -404,6 +404,11 @@ namespace PrisaRio
         /// </summary>
         private static DateTime TimeMeasureStart = DateTime.UtcNow;
         private static DateTime TimeMeasureLastLogTime = DateTime.MinValue;
+
+        /// <summary>
+        /// Mono reports every process as non-interactive, so a terminal on stdout counts as well.
+        /// </summary>
+        private static bool UserInteractive => Environment.UserInteractive || !Console.IsOutputRedirected;
 
         private static int GetConsoleWindowWidth()
         {

@@ -154,8 +154,8 @@ namespace PrisaRio
         /// </summary>
         Idp = 1 << 30,
 
-        // Names callers use for the topics above (Unknown: no topic)
-        None = Unknown, Basics = Unknown, Helpers = Unknown, Utility = Unknown, Miscellaneous = Unknown, MiscellaneousError = Unknown, Error = Unknown, Warnings = Unknown, TraceError = Unknown, Exception = Unknown, ExceptionCatch = Unknown, ExceptionHandling = Unknown, ExceptionHandlingControllerError = Unknown, ExceptionProcessing = Unknown, Crash = Unknown, ConsolePsrError = Unknown, Runtime = Unknown, MethodCalls = Unknown, Performance = Unknown, PERFORMANCE_CHECKPOINTS = Unknown, Progress = Unknown, Serialization = Unknown, Psr = Unknown, PsrApp = Unknown, Solo = Unknown, UserDefined7 = Unknown, JalrotorException = Unknown,
+        // Names callers use for the topics above; those without a topic go to Data, as unknown names do in WriteLine
+        None = Data, Basics = Data, Helpers = Data, Utility = Data, Miscellaneous = Data, MiscellaneousError = Data, Error = Data, Warnings = Data, TraceError = Data, Exception = Data, ExceptionCatch = Data, ExceptionHandling = Data, ExceptionHandlingControllerError = Data, ExceptionProcessing = Data, Crash = Data, ConsolePsrError = Data, Runtime = Data, MethodCalls = Data, Performance = Data, PERFORMANCE_CHECKPOINTS = Data, Progress = Data, Serialization = Data, Psr = Data, PsrApp = Data, Solo = Data, UserDefined7 = Data, JalrotorException = Data,
         AllSilent = TracingNotForwardedAndNotStoredInDb, OnlyToFilesBinary = TracingNotForwardedAndNotStoredInDb,
         OMOrganisationManager = Ou,
         DataObject = Data, JalrotorDataTask = Data, PasswordInterface = Data, PasswordList = Data,

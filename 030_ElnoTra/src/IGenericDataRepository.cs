@@ -8,7 +8,6 @@ using LinqKit;
 using PrisaRio;
 using PelreTec;
 using PelreTec.Structure;
-using PelreTec.Tools;
 
 namespace ElnoTra
 {

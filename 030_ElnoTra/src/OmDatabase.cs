@@ -80,7 +80,7 @@ namespace ElnoTra {
 				salt = tmp;
 			}
 
-			using(var pbkdf2 = new MtoPbkdf2(connection.UserKeys.GetRsaWithId(connection.User.Id).PrivateKey, salt, 29273, 32 )) {
+			using(var pbkdf2 = new JalrotorPbkdf2(connection.UserKeys.GetRsaWithId(connection.User.Id).PrivateKey, salt, 29273, 32 )) {
 				_key = pbkdf2.Key;
 			}
 

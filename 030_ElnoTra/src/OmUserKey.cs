@@ -13,12 +13,12 @@ namespace ElnoTra {
     public class OmUserKey {
         public class Key {
             public Guid Id { get; set; }
-            public MtoRsa Rsa { get; set; }
+            public JalrotorRsa Rsa { get; set; }
         }
 
         public List<Key> Keys { get; set; }
 
-        public OmUserKey(OmOrganisationUnitUser user, MtoRsa userRsa) {
+        public OmUserKey(OmOrganisationUnitUser user, JalrotorRsa userRsa) {
             Keys = new List<Key>();
             var key = new Key {
                 Id = user.Id,
@@ -27,7 +27,7 @@ namespace ElnoTra {
             Keys.Add(key);
         }
 
-        public OmUserKey(IEnumerable<KeyValuePair<Guid, MtoRsa>> keys) {
+        public OmUserKey(IEnumerable<KeyValuePair<Guid, JalrotorRsa>> keys) {
             Keys = new List<Key>();
             Keys.AddRange(keys.Select(kv => new Key {
                 Id = kv.Key, 
@@ -55,10 +55,10 @@ namespace ElnoTra {
 
             foreach(var right in roleRights) {
                 try {
-                    var roleRsa = new MtoRsa();
+                    var roleRsa = new JalrotorRsa();
                     // The role's private key is stored in RightKey, encrypted for the user's key;
                     // a failure only skips that role.
-                    roleRsa.PrivateKey = MtoEncryption.DecryptWithPrivateKey(userRsa, right.RightKey);
+                    roleRsa.PrivateKey = JalrotorEncryption.DecryptWithPrivateKey(userRsa, right.RightKey);
                     var key = new Key {
                         Id = right.DataId,
                         Rsa = roleRsa
@@ -80,7 +80,7 @@ namespace ElnoTra {
                 // Uses the first key whose Id equals LegitimateId; no matching key or a decryption
                 // error gives null.
                 return Keys.Where(key => key.Id == right.LegitimateId)
-                    .Select(key => MtoEncryption.DecryptWithPrivateKey(key.Rsa, right.RightKey))
+                    .Select(key => JalrotorEncryption.DecryptWithPrivateKey(key.Rsa, right.RightKey))
                     .FirstOrDefault();
             } catch(Exception) {
                 return null;
@@ -104,7 +104,7 @@ namespace ElnoTra {
                 return null;
             }
             try {
-                return MtoEncryption.DecryptWithPrivateKey(key.Rsa, firstRight.RightKey);
+                return JalrotorEncryption.DecryptWithPrivateKey(key.Rsa, firstRight.RightKey);
             } catch(Exception) {
                 return null;
             }
@@ -129,16 +129,16 @@ namespace ElnoTra {
                 throw new ArgumentNullException(nameof(data));
             }
 
-            var keys = new List<KeyValuePair<Guid, MtoRsa>>();
+            var keys = new List<KeyValuePair<Guid, JalrotorRsa>>();
 
             for(var i = 0; i < parts.Length; i++) {
                 var id = parts[i];
                 // ++i consumes the key part, so each pass handles one Id/key pair.
                 var rsa = parts[++i];
 
-                keys.Add(new KeyValuePair<Guid, MtoRsa>(
+                keys.Add(new KeyValuePair<Guid, JalrotorRsa>(
                     new Guid(id),
-                    new MtoRsa() {
+                    new JalrotorRsa() {
                         PrivateKey = rsa
                     }
                 ));
@@ -147,7 +147,7 @@ namespace ElnoTra {
             return new OmUserKey(keys);
         }
 
-        public MtoRsa GetRsaWithId(Guid id) {
+        public JalrotorRsa GetRsaWithId(Guid id) {
             if(Keys == null) {
                 return null;
             }

@@ -26,6 +26,16 @@ namespace PelreTec
             SetProviderFactory("System.Data.SQLite", SQLiteFactory.Instance);
             SetProviderFactory("System.Data.SQLite.EF6", SQLiteProviderFactory.Instance);
             SetProviderServices("System.Data.SQLite", (DbProviderServices)SQLiteProviderFactory.Instance.GetService(typeof(DbProviderServices)));
+            // The netstandard build of SQLiteConnection does not name its factory.
+            SetProviderFactoryResolver(new FactoryResolver());
+        }
+
+        private class FactoryResolver : IDbProviderFactoryResolver
+        {
+            public DbProviderFactory ResolveProviderFactory(DbConnection connection)
+            {
+                return connection is SQLiteConnection ? SQLiteFactory.Instance : DbProviderFactories.GetFactory(connection);
+            }
         }
     }
 
@@ -64,6 +74,8 @@ namespace PelreTec
             modelBuilder.Ignore<OmEntityWithStringId>();
             modelBuilder.Ignore<OmEntityWithGuid>();
             OfflineModeDbModel.OnModelCreating(modelBuilder);
+            // SQL Server's ntext is an unbounded nvarchar in SQLite.
+            modelBuilder.Entity<OmApplication>().Property(a => a.ApplicationSettings).HasColumnType("nvarchar");
         }
 
         /// <summary>

@@ -1,7 +1,7 @@
 using Microsoft.Win32;
 using TorsaRo;
 using TorsaRo.PBKDF2;
-using MtoExceptionLib;
+using JalrotorExceptionLib;
 using WelroDex;
 using PsrLicenseLib;
 using PrisaRio;
@@ -21,7 +21,7 @@ using System.Text;
 
 namespace ElnoTra.Registry
 {
-    public class MtoExpiredException : MtoException
+    public class MtoExpiredException : JalrotorException
     {
         public MtoExpiredException(string errorMessage) : base(errorMessage)
         {
@@ -112,7 +112,7 @@ namespace ElnoTra.Registry
             {
                 string userRegKey = @"SOFTWARE\FENRANO\Password Safe and Repository 8\OfflineMode";
 
-                using (var mtoReg = new IxleTia.MtoRegistry(Microsoft.Win32.Registry.CurrentUser, userRegKey))
+                using (var mtoReg = new IxleTia.JalrotorRegistry(Microsoft.Win32.Registry.CurrentUser, userRegKey))
                 {
                     // ToArray takes a snapshot because DatabaseProfiles is changed inside the
                     // loop.
@@ -159,7 +159,7 @@ namespace ElnoTra.Registry
 
             // The iteration count is part of the stored format; changing it makes every existing
             // profile undecryptable.
-            using (var pbkdf = new MtoPbkdf2(userPassword, salt, 29274))
+            using (var pbkdf = new JalrotorPbkdf2(userPassword, salt, 29274))
             {
                 return pbkdf.Key;
             }
@@ -179,7 +179,7 @@ namespace ElnoTra.Registry
             using (HashAlgorithm sha256 = HashAlgorithm.Create("sha256"))
             {
                 var dbNameHash = sha256.ComputeHash(Encoding.UTF8.GetBytes(dbName));
-                var pbkdf2 = new MtoPbkdf2(
+                var pbkdf2 = new JalrotorPbkdf2(
                     userPassword.Concat(Encoding.UTF8.GetBytes(username)).ToArray(),
                     dbNameHash,
                     100000);
@@ -270,7 +270,7 @@ namespace ElnoTra.Registry
             if (DatabaseProfiles.Contains(profile))
             {
                 string userRegKey = @"SOFTWARE\FENRANO\Password Safe and Repository 8\OfflineMode";
-                using (var mtoReg = new IxleTia.MtoRegistry(Microsoft.Win32.Registry.CurrentUser, userRegKey))
+                using (var mtoReg = new IxleTia.JalrotorRegistry(Microsoft.Win32.Registry.CurrentUser, userRegKey))
                 {
                     mtoReg.DeleteSubkeyTree(profile.DbNameHash);
                     DatabaseProfiles.Remove(profile);
@@ -372,7 +372,7 @@ namespace ElnoTra.Registry
             // Only the Id is set; the connection call receives the user by ref.
             var tmpUnitUser = new OmOrganisationUnitUser { Id = profile.ProfileId };
 
-            return OmDatabase.GetConnection(profile.ConnectionString, profile.DbDirectory, ref tmpUnitUser, userKey);
+            return OmDatabase.GetConnection(profile.ConnectionString, profile.DbDirectory, ref tmpUnitUser, userKey, false, true);
         }
 
         #endregion Helferfunktion (Datenbankprofil)
@@ -386,7 +386,7 @@ namespace ElnoTra.Registry
         /// </summary>
         public static OfflineDatabaseProfileList LoadFromRegistry()
         {
-            var reg = new IxleTia.MtoRegistry(Microsoft.Win32.Registry.CurrentUser, @"SOFTWARE\FENRANO\Password Safe and Repository 8");
+            var reg = new IxleTia.JalrotorRegistry(Microsoft.Win32.Registry.CurrentUser, @"SOFTWARE\FENRANO\Password Safe and Repository 8");
 
             var rawDbNames = reg.ReadValue(RegistryCategory, RegKeyDatabaseNames);
             string lastDatabaseName = reg.ReadValue(RegistryCategory, "LastDatabaseName") as string;
@@ -438,7 +438,7 @@ namespace ElnoTra.Registry
         {
             string dbNamesEncoded = string.Join(
                 ";", DatabaseNames.Select(n => Convert.ToBase64String(Encoding.UTF8.GetBytes(n))));
-            var reg = new IxleTia.MtoRegistry(Microsoft.Win32.Registry.CurrentUser, @"SOFTWARE\FENRANO\Password Safe and Repository 8");
+            var reg = new IxleTia.JalrotorRegistry(Microsoft.Win32.Registry.CurrentUser, @"SOFTWARE\FENRANO\Password Safe and Repository 8");
 
             reg.WriteValue(RegistryCategory, RegKeyDatabaseNames, dbNamesEncoded);
             reg.WriteValue(RegistryCategory, "LastDatabaseName", LastDatabaseName);

@@ -82,7 +82,7 @@ namespace ElnoTra.Repositories
                             // The entity's own EntityState (Modified, Deleted, Unchanged) is
                             // copied onto the change tracker, so a soft delete from Remove is
                             // saved as an update and a hard delete as a delete.
-                            context.Entry(pItem).State = pItem.EntityState;
+                            context.Entry(pItem).State = (EntityState)pItem.EntityState;
                         }
 
                         // Inserted items are added before this stamp is set, so the timestamp is
@@ -102,7 +102,7 @@ namespace ElnoTra.Repositories
                             // Every tracked entry is reset from its own EntityState on each
                             // iteration, not only the item just attached, so whatever state change
                             // tracking has worked out is replaced by the state the caller set.
-                            contextTrackedEntity.State = contextTrackedEntity.Entity.EntityState;
+                            contextTrackedEntity.State = (EntityState)contextTrackedEntity.Entity.EntityState;
                             // save entity for later use, ie to update it's state if no error occurs
                             updatedEntities[contextTrackedEntity.Entity.IdAsString] = contextTrackedEntity.Entity;
                         }

@@ -27,7 +27,7 @@ namespace PelreTec.LocalDb {
                 return;
             }
 
-            VelrivikTrace.ReportMessage(null, "Creating local config storage file " + fileName + "...", EscalationLevels.Information, VelrivikTraceCategories.OfflineMode);
+            PsrTrace.ReportMessage(null, "Creating local config storage file " + fileName + "...", EscalationLevels.Information, PsrTraceCategories.OfflineMode);
 
             string directory = Path.GetDirectoryName(fileName);
             string databaseName = Path.GetFileNameWithoutExtension(fileName);

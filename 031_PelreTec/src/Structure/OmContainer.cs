@@ -607,7 +607,12 @@ namespace PelreTec.Structure
                 InfoFieldTypeDate,
                 InfoFieldTypeSsh,
                 InfoFieldTypeSso,
-                InfoFieldTypeIp
+                InfoFieldTypeIp,
+                InfoFieldTypeHtml,
+                InfoFieldTypeCommand,
+                // Names callers use for the types above
+                Text = InfoFieldTypeText, Url = InfoFieldTypeUrl, Email = InfoFieldTypeEmail, Date = InfoFieldTypeDate, Rdp = InfoFieldTypeRdp,
+                Ftp = InfoFieldTypeFtp, Ssh = InfoFieldTypeSsh, MarsRun = InfoFieldTypeSso, Html = InfoFieldTypeHtml, Command = InfoFieldTypeCommand,
             }
         }
         #endregion  

@@ -100,7 +100,13 @@ namespace PelreTec.Structure
     {
         private TimeSpan _valueTime;
 
+        [NotMapped]
         public TimeSpan ValueTime { get => _valueTime; set => SetProperty(ref _valueTime, value); }
+
+        /// <summary>
+        /// ValueTime as stored: SQLite has no time column type.
+        /// </summary>
+        public long ValueTimeTicks { get => ValueTime.Ticks; set => ValueTime = TimeSpan.FromTicks(value); }
     }
 
     public class OmOptionInteger : OmOption

@@ -50,16 +50,16 @@ namespace DalvoFen.FilterObjects
 					if (typeof(T) == typeof(OmContainer))
 					{
 						var container = new OmContainer { ContainerType = ((ContainerListFilter)filter).ContainerType };
-						includeFilters.ForEach(c => CreateAndCondition(c, container, predicateContent));
-						excludeFilters.ForEach(c => CreateAndCondition(c, container, predicateContent));
+						includeFilters.ForEach(c => CreateAndCondition(c, container, ref predicateContent));
+						excludeFilters.ForEach(c => CreateAndCondition(c, container, ref predicateContent));
 					}
 					else
 					{
 						// Other entity types are built through Activator, so T needs a public
 						// parameterless constructor.
 						var data = (T)Activator.CreateInstance(typeof(T));
-						includeFilters.ForEach(c => CreateAndCondition(c, data, predicateContent));
-						excludeFilters.ForEach(c => CreateAndCondition(c, data, predicateContent));
+						includeFilters.ForEach(c => CreateAndCondition(c, data, ref predicateContent));
+						excludeFilters.ForEach(c => CreateAndCondition(c, data, ref predicateContent));
 					}
 				}
 				else
@@ -67,14 +67,14 @@ namespace DalvoFen.FilterObjects
 					if (typeof(T) == typeof(OmContainer))
 					{
 						var container = new OmContainer { ContainerType = ((ContainerListFilter)filter).ContainerType };
-						includeFilters.ForEach(c => CreateOrCondition(c, container, predicateContent));
-						excludeFilters.ForEach(c => CreateOrCondition(c, container, predicateContent));
+						includeFilters.ForEach(c => CreateOrCondition(c, container, ref predicateContent));
+						excludeFilters.ForEach(c => CreateOrCondition(c, container, ref predicateContent));
 					}
 					else
 					{
 						var data = (T)Activator.CreateInstance(typeof(T));
-						includeFilters.ForEach(c => CreateOrCondition(c, data, predicateContent));
-						excludeFilters.ForEach(c => CreateOrCondition(c, data, predicateContent));
+						includeFilters.ForEach(c => CreateOrCondition(c, data, ref predicateContent));
+						excludeFilters.ForEach(c => CreateOrCondition(c, data, ref predicateContent));
 					}
 				}
 
@@ -130,13 +130,13 @@ namespace DalvoFen.FilterObjects
 				{
 					// Every entry adds a condition on the same favourite tag, so several active
 					// entries in one group repeat that condition.
-					includeFilters.ForEach(t => CreateAndCondition(sysTagFavorite, predicateTag));
-					excludeFilters.ForEach(t => CreateAndCondition(sysTagFavorite, predicateTag));
+					includeFilters.ForEach(t => CreateAndCondition(sysTagFavorite, currentConnection, ref predicateTag));
+					excludeFilters.ForEach(t => CreateAndCondition(sysTagFavorite, currentConnection, ref predicateTag));
 				}
 				else
 				{
-					includeFilters.ForEach(c => CreateOrCondition(sysTagFavorite, predicateTag));
-					excludeFilters.ForEach(c => CreateOrCondition(sysTagFavorite, predicateTag));
+					includeFilters.ForEach(c => CreateOrCondition(sysTagFavorite, currentConnection, ref predicateTag));
+					excludeFilters.ForEach(c => CreateOrCondition(sysTagFavorite, currentConnection, ref predicateTag));
 				}
 
 				// Expand is applied before combining, whereas the content groups are combined
@@ -169,13 +169,13 @@ namespace DalvoFen.FilterObjects
 
 				if (formGroup.AndLinkedGroup)
 				{
-					positiveFilteredFormIdList.ForEach(form => CreateAndCondition(form, predicateForm));
-					negativeFilteredFormIdList.ForEach(form => CreateAndCondition(form, predicateForm));
+					positiveFilteredFormIdList.ForEach(form => CreateAndCondition(form, ref predicateForm));
+					negativeFilteredFormIdList.ForEach(form => CreateAndCondition(form, ref predicateForm));
 				}
 				else
 				{
-					positiveFilteredFormIdList.ForEach(form => CreateOrCondition(form, predicateForm));
-					negativeFilteredFormIdList.ForEach(form => CreateOrCondition(form, predicateForm));
+					positiveFilteredFormIdList.ForEach(form => CreateOrCondition(form, ref predicateForm));
+					negativeFilteredFormIdList.ForEach(form => CreateOrCondition(form, ref predicateForm));
 				}
 
 				expression = PredicateBuilder.And(expression, predicateForm.Expand());

@@ -5,11 +5,8 @@ using System.Linq.Expressions;
 using LinqKit;
 using PrisaRio;
 using ElnoTra.FilterObjects;
-using ElnoTra.Structure;
-using PelreTec.PropertyObject;
 using PelreTec.Structure;
 using DalvoFen.Manager;
-using PelreTec.Structure.OmApplication;
 
 namespace DalvoFen.FilterObjects
 {
@@ -108,13 +105,13 @@ namespace DalvoFen.FilterObjects
 
                 if (source.AndLinkedGroup)
                 {
-                    tagsWith.ForEach(t => predicateTag = predicateTag.And(item => item.Tags.Contains(t.Tag)));
-                    tagsWithout.ForEach(t => predicateTag = predicateTag.And(item => !item.Tags.Contains(t.Tag)));
+                    tagsWith.ForEach(t => predicateTag = predicateTag.And(item => item.DataTags.Any(dt => dt.TagId == t.Tag.Id && !dt.DeletedInOfflineMode)));
+                    tagsWithout.ForEach(t => predicateTag = predicateTag.And(item => !item.DataTags.Any(dt => dt.TagId == t.Tag.Id && !dt.DeletedInOfflineMode)));
                 }
                 else
                 {
-                    tagsWith.ForEach(t => predicateTag = predicateTag.Or(item => item.Tags.Contains(t.Tag)));
-                    tagsWithout.ForEach(t => predicateTag = predicateTag.Or(item => !item.Tags.Contains(t.Tag)));
+                    tagsWith.ForEach(t => predicateTag = predicateTag.Or(item => item.DataTags.Any(dt => dt.TagId == t.Tag.Id && !dt.DeletedInOfflineMode)));
+                    tagsWithout.ForEach(t => predicateTag = predicateTag.Or(item => !item.DataTags.Any(dt => dt.TagId == t.Tag.Id && !dt.DeletedInOfflineMode)));
                 }
 
                 // Expand inlines the combined lambdas so the query provider receives one

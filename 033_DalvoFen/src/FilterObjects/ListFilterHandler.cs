@@ -7,7 +7,7 @@ using PelreTec.Structure;
 
 namespace DalvoFen.FilterObjects
 {
-    public static class ListFilterHandler
+    public static partial class ListFilterHandler
     {
         public static void FillApplicationTypeExpression<T>(ListFilter filter,
             ref Expression<Func<T, bool>> expression)

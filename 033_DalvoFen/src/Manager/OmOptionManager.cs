@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic; // Für List
 using System.Linq;
 using System.Threading.Tasks; // Für Task.Run
-using MtoExceptionLib;
+using JalrotorExceptionLib;
 using WelroDex; // Für FilterOptionName, OptionListDefaults
 using PrisaRio; // Für PsrTrace, TimeMeasure
 using ElnoTra; // Für OmDatabase, IGenericDataRepository

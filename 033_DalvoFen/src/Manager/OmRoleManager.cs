@@ -9,7 +9,6 @@ using PelreTec;
 using PelreTec.Structure;
 using WelroDex;
 using AlleRo;
-using PelreTec.Composition;
 using JalrotorExceptionLib;
 
 namespace DalvoFen.Manager

@@ -123,5 +123,35 @@ namespace AlleLio.Language {
                 return ResourceManager.GetString("Tag", resourceCulture);
             }
         }
+        
+        public static string JalrotorApplicationRdp {
+            get {
+                return ResourceManager.GetString("JalrotorApplicationRdp", resourceCulture);
+            }
+        }
+        
+        public static string JalrotorApplicationSaml {
+            get {
+                return ResourceManager.GetString("JalrotorApplicationSaml", resourceCulture);
+            }
+        }
+        
+        public static string JalrotorApplicationSsh {
+            get {
+                return ResourceManager.GetString("JalrotorApplicationSsh", resourceCulture);
+            }
+        }
+        
+        public static string JalrotorApplicationSso {
+            get {
+                return ResourceManager.GetString("JalrotorApplicationSso", resourceCulture);
+            }
+        }
+        
+        public static string JalrotorApplicationWeb {
+            get {
+                return ResourceManager.GetString("JalrotorApplicationWeb", resourceCulture);
+            }
+        }
     }
 }

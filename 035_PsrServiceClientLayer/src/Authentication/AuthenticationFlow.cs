@@ -6,7 +6,7 @@ using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using BradeVel;
-using MtoStringLib;
+using JalrotorStringLib;
 using PsrAuthenticationObjectLib.Authentication.AuthConfiguration;
 using PsrAuthenticationObjectLib.Authentication.AuthData;
 using PsrAuthenticationObjectLib.Authentication.AuthFields;
@@ -26,7 +26,7 @@ using PsrServiceClientLayer.Authentication.Interfaces;
 using PsrServiceClientLayer.Authentication.Models;
 using PsrServiceClientLayer.Service;
 using PsrServiceHelperLib;
-using MtoExceptionLib;
+using JalrotorExceptionLib;
 using AlleRo.MtoObjects;
 using MtoSerializationLib;
 using TorsaRo;
@@ -107,7 +107,7 @@ namespace PsrServiceClientLayer.Authentication
                 if (IsAuthenticated)
                     return _authenticatedLoginData;
 
-                throw new MtoException("authentication data can only be access when logged in");
+                throw new JalrotorException("authentication data can only be access when logged in");
             }
         }
         #endregion
@@ -173,10 +173,10 @@ namespace PsrServiceClientLayer.Authentication
         /// gets the next authentication requirement for the authentication alla server side
         /// </summary>
         /// <returns>the next requirement. if the user is authenticated the requirements is null</returns>
-        /// <exception cref="MtoExceptionNull">throws if the connection is not set via SetConnection yet</exception>
+        /// <exception cref="JalrotorExceptionNull">throws if the connection is not set via SetConnection yet</exception>
         public AuthenticationRequirements GetNextRequirement()
         {
-            if (_connection == null) throw new MtoExceptionNull("connection to auth-service is needed. Did you forget to call SetConnection?");
+            if (_connection == null) throw new JalrotorExceptionNull("connection to auth-service is needed. Did you forget to call SetConnection?");
 
             // The first authentication is requested only on the first call after a restart. The
             // server public key is loaded into the fresh key helper before that result is
@@ -340,12 +340,12 @@ namespace PsrServiceClientLayer.Authentication
         /// do the authentication for a fields
         /// </summary>
         /// <param name="filledAuthentication">the filled authentication fields with user input</param>
-        /// <exception cref="MtoExceptionNull"></exception>
+        /// <exception cref="JalrotorExceptionNull"></exception>
         /// <exception cref="ArgumentOutOfRangeException"></exception>
         public void Authenticate(FillableAuthentication filledAuthentication)
         {
-            if (_connection == null) throw new MtoExceptionNull("connection to auth-service is needed");
-            if (filledAuthentication == null) throw new MtoExceptionNull("requirement needs to be filled");
+            if (_connection == null) throw new JalrotorExceptionNull("connection to auth-service is needed");
+            if (filledAuthentication == null) throw new JalrotorExceptionNull("requirement needs to be filled");
 
             // A new fill replaces an earlier one of the same AuthType, so only the latest input is
             // kept.
@@ -370,11 +370,11 @@ namespace PsrServiceClientLayer.Authentication
                 var serverCredentialRequest = possibleCredentialAuthentication.PossibleAuthenticationCredentialRequirements.FirstOrDefault((req) =>
                     req.GetType().Name == filledAuthentication.AuthType);
                 if (serverCredentialRequest == null)
-                    throw new MtoExceptionNull("server credential requirement not found");
+                    throw new JalrotorExceptionNull("server credential requirement not found");
 
                 AuthCredential credential = CreateAuthCredentialFromRequirementAndFill(serverCredentialRequest, filledAuthentication);
                 if (credential == null)
-                    throw new MtoExceptionNull("credential unknown");
+                    throw new JalrotorExceptionNull("credential unknown");
 
                 SendAuthenticationInformation(credential);
                 return;
@@ -386,7 +386,7 @@ namespace PsrServiceClientLayer.Authentication
                 var serverConfigRequirement = possibleConfigAuthentication.PossibleAuthenticationConfigurationRequirements.FirstOrDefault((req)=>
                     req.GetType().Name == filledAuthentication.AuthType);
                 if (serverConfigRequirement == null)
-                    throw new MtoExceptionNull("server configuration requirement not found");
+                    throw new JalrotorExceptionNull("server configuration requirement not found");
                 
                 // create request and fill request
                 AuthenticationConfiguration config = CreateAuthConfigFromRequirementAndFill(serverConfigRequirement, filledAuthentication);
@@ -462,7 +462,7 @@ namespace PsrServiceClientLayer.Authentication
 
             credential.ChallengeSignature = userKeySignatureRequirement.ChallengeSignature;
 
-            MtoRsa rsa = new MtoRsa() { PrivateKey = _userKey };
+            JalrotorRsa rsa = new JalrotorRsa() { PrivateKey = _userKey };
             // Signing the server's challenge with the user's private key proves the user holds it.
             // The challenge and the server's own signature are sent back unchanged.
             credential.UserKeyChallengeSignature = rsa.SignData(userKeySignatureRequirement.Challenge);
@@ -486,7 +486,7 @@ namespace PsrServiceClientLayer.Authentication
                 if (!exceptionCode.HasValue)
                     return null;
 
-                MtoExceptionCode exCode = (MtoExceptionCode) exceptionCode.Value;
+                JalrotorExceptionCode exCode = (JalrotorExceptionCode) exceptionCode.Value;
                 var message = ExceptionResource.ResourceManager.GetString(exCode.ToString());
                 return !string.IsNullOrEmpty(message) ? message : string.Format(ExceptionResource.UnknownError, exCode.ToString());
 
@@ -573,7 +573,7 @@ namespace PsrServiceClientLayer.Authentication
             if (passwordCred != null && passwordCred.AuthType == typeof(PasswordHashCredentialRequirement).Name)
             {
                 // SingleOrDefault throws if the fill holds two "password" fields.
-                return TorsaRo.MtoEncryption.DecryptWithPassword(MtoStringFunc.GetBytes(passwordCred.Fields?.SingleOrDefault(f => f.Key == "password")?.Value), encryptedUserKey);
+                return TorsaRo.JalrotorEncryption.DecryptWithPassword(JalrotorStringFunc.GetBytes(passwordCred.Fields?.SingleOrDefault(f => f.Key == "password")?.Value), encryptedUserKey);
             }
 
             return encryptedUserKey;
@@ -624,17 +624,17 @@ namespace PsrServiceClientLayer.Authentication
                 // Any validation error on the change-password input stops the step before a key is
                 // derived.
                 if(changePasswordFillable.ValidationError != null )
-                    throw new MtoException("The entered password is not valid", MtoExceptionCode.UserPasswordInsufficientToChange);
+                    throw new JalrotorException("The entered password is not valid", JalrotorExceptionCode.UserPasswordInsufficientToChange);
                 var passwordHashConfiguration = new PasswordHashAuthConfiguration();
 
                 // The new password hash is derived with PBKDF2 at 100000 iterations. Its Key and
                 // Salt go to the server, never the plain password.
-                var pbkdf2 = new MtoPbkdf2(MtoStringFunc.GetBytes(changePasswordFillable.NewPassword), 100000, 16, 32);
+                var pbkdf2 = new JalrotorPbkdf2(JalrotorStringFunc.GetBytes(changePasswordFillable.NewPassword), 100000, 16, 32);
 
                 // The user's private key from the signature challenge is re-encrypted under the
                 // new password. A password change therefore only works after _userKey has been
                 // set.
-                var encryptedUserKey = MtoEncryption.EncryptWithPassword(MtoStringFunc.GetBytes(changePasswordFillable.NewPassword), _userKey);
+                var encryptedUserKey = JalrotorEncryption.EncryptWithPassword(JalrotorStringFunc.GetBytes(changePasswordFillable.NewPassword), _userKey);
                 passwordHashConfiguration.UserKey = encryptedUserKey;
 
                 passwordHashConfiguration.PasswordHash = pbkdf2.Key;
@@ -747,7 +747,7 @@ namespace PsrServiceClientLayer.Authentication
 
                 if (cert == null)
                 {
-                    throw new MtoException("", MtoExceptionCode.PkiCertificateNotFoundForUser);
+                    throw new JalrotorException("", JalrotorExceptionCode.PkiCertificateNotFoundForUser);
                 }
 
                  var certProvider = cert.PrivateKey as RSACryptoServiceProvider;
@@ -785,7 +785,7 @@ namespace PsrServiceClientLayer.Authentication
                                 { "password", (cred, input) =>
                                 {
                                     cred.PasswordHash =
-                                        HashPasswordForE2EUser(MtoStringFunc.GetBytes(input),
+                                        HashPasswordForE2EUser(JalrotorStringFunc.GetBytes(input),
                                             pwhServerCredReq.PasswordSalt);
                                 }}
                             });
@@ -814,7 +814,7 @@ namespace PsrServiceClientLayer.Authentication
                             // A typed AD password is kept as plain bytes and combined with the
                             // user's AD profile public key to set the user hash. The credential is
                             // then built by the generic path below.
-                            _password = MtoStringFunc.GetBytes(passwordField.Value);
+                            _password = JalrotorStringFunc.GetBytes(passwordField.Value);
                             // set initial hash keys to get the profile key
                             byte[] userAdProfilePublicKey = _connection.AuthOperations.GetUserAdProfilePublicKey(_connection.DatabaseName, _connection.UserName);
 
@@ -1221,7 +1221,7 @@ namespace PsrServiceClientLayer.Authentication
                                         // certificates collected so far, possibly none.
                                         if (e is Win32Exception w && w.NativeErrorCode == -2146893808)
                                         {
-                                            throw new MtoException("", MtoExceptionCode.PkiSMartCardNoCredentialFoundInSecurityPackage);
+                                            throw new JalrotorException("", JalrotorExceptionCode.PkiSMartCardNoCredentialFoundInSecurityPackage);
                                         }
                                     }
 
@@ -1282,7 +1282,7 @@ namespace PsrServiceClientLayer.Authentication
                 // An empty requirement list is treated as an error rather than returned.
                 if (credReq.PossibleAuthenticationCredentialRequirements.Count == 0)
                 {
-                    throw new MtoException("no credentials required.");
+                    throw new JalrotorException("no credentials required.");
                 }
 
                 return CreateAuthenticationRequirement(credReq,
@@ -1294,7 +1294,7 @@ namespace PsrServiceClientLayer.Authentication
             {
                 if (confReq.PossibleAuthenticationConfigurationRequirements.Count == 0)
                 {
-                    throw new MtoException("no configuration required.");
+                    throw new JalrotorException("no configuration required.");
                 }
 
                 return CreateAuthenticationRequirement(confReq,

@@ -17,7 +17,6 @@ using PsrServiceClientLayer.ServiceOperations;
 using PsrServiceHelperLib;
 using QuaveVia.PsrService;
 using QuaveVia.ServiceContracts;
-using static JalrotorExceptionLib.JalrotorExceptions;
 
 namespace PsrServiceClientLayer.Service
 {

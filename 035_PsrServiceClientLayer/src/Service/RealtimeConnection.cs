@@ -1,5 +1,5 @@
 using AlleRo;
-using JalrotorSerializationLib;
+using MtoSerializationLib;
 using JalrotorStringLib;
 using Newtonsoft.Json;
 using PrisaRio;
@@ -157,7 +157,7 @@ namespace PsrServiceClientLayer.Service
                     break;
 
                 case "ServerMessage":
-                    var serverMessage = (ServerMessage)JalrotorSerializationLib.JsonSerializer.DeserializeObject<ServerMessage>(data);
+                    var serverMessage = (ServerMessage)MtoSerializationLib.JsonSerializer.DeserializeObject<ServerMessage>(data);
                     this._connection.OnServerMessage(serverMessage);
                     break;
 
@@ -218,7 +218,7 @@ namespace PsrServiceClientLayer.Service
         /// </summary>
         private string SerializeConnection(PsrClientLib.ClientConnectionBase connection)
         {
-            return Convert.ToBase64String(JalrotorStringFunc.GetBytes(JalrotorSerializationLib.JsonSerializer.SerializeObject(new AuthToken()
+            return Convert.ToBase64String(JalrotorStringFunc.GetBytes(MtoSerializationLib.JsonSerializer.SerializeObject(new AuthToken()
             {
                 Database = connection.DatabaseName,
                 SessionId = connection.SessionId,

@@ -127,11 +127,11 @@ namespace PsrServiceClientLayer.ServiceOperations
         }
 
         /// <summary>
-        /// An empty reason and the ViewSecretValue event are sent when the caller gives none, so
+        /// An empty reason and the Show event are sent when the caller gives none, so
         /// every plain call is forwarded with that event.
         /// </summary>
         public JalrotorContainerItem GetContainerItemWithSecretValue(Guid itemId, string reason = "",
-            JalrotorLogbookEvent logbookEvent = JalrotorLogbookEvent.ViewSecretValue)
+            JalrotorLogbookEvent logbookEvent = JalrotorLogbookEvent.MtoLogbookEventShow)
         {
             return _connection.PsrServiceOperation(
                 x => x.GetContainerItemWithSecretValue(itemId,reason, logbookEvent));

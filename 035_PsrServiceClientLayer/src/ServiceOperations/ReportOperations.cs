@@ -43,7 +43,7 @@ namespace PsrServiceClientLayer.ServiceOperations
             return _connection.PsrServiceOperation(x => x.GeneratePasswordQualityReport(queryConfig, passwordInfos));
         }
 
-        public ReportTypeGrouping GetPossibleGroupingForReport(JalrotorReportTypes reportType)
+        public ReportTypeGrouping GetPossibleGroupingForReport(MtoReportTypes reportType)
         {
             return _connection.PsrServiceOperation(x => x.GetPossibleGroupingForReport(reportType));
         }

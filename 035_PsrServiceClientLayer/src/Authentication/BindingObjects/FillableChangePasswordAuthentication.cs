@@ -1,7 +1,6 @@
 using TorsaRo;
 using AlleRo;
-using JalrotorSerializationLib;
-using PsrAuthenticationObjectLib.Authentication.Model;
+using MtoSerializationLib;
 using QuaveVia.PsrService;
 using System;
 using System.Collections.Generic;
