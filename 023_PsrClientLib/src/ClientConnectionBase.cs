@@ -620,7 +620,7 @@ namespace PsrClientLib
             }
             // Only the first binding with a real parent is used. If there is none, ParentGroup
             // keeps its earlier value.
-            var binding = this.GetPsrService().GetDataBindingByData(this.CurrentUser.Id).FirstOrDefault(d => d.ParentDataId != Guid.Empty);
+            var binding = this.GetPsrService().GetDataBindingByData(this.CurrentUser.Id, null).FirstOrDefault(d => d.ParentDataId != Guid.Empty);
             if(binding != null)
             {
                 this.ParentGroup = this.GetPsrService().GetOrganisationUnitGroup(binding.ParentDataId);
