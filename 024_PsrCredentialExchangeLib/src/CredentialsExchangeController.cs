@@ -30,7 +30,7 @@ namespace PsrCredentialExchangeLib
         private readonly Dictionary<UserLogin, LoginStatus> _loginStatus;
         private readonly Dictionary<Guid, PendingRequest<CredentialData>> _pendingRequests;
 
-        public static void Initialize(ICredentialUiCallback callback, ICredentialConnectionCallback connectionCallback, Guid clientInstanceId, string clientType, string clientVersion, bool allowsMultipleLogins, bool allowsMultipleLoginsPerDatabase)
+        public static void Initialize(ICredentialUiCallback callback, ICredentialConnectionCallback connectionCallback, Guid clientInstanceId, string clientType, string clientVersion, bool allowsMultipleLogins = false, bool allowsMultipleLoginsPerDatabase = false)
         {
             try
             {
@@ -52,7 +52,7 @@ namespace PsrCredentialExchangeLib
                 return LoginStatus.LoggedOut;
         }
 
-        public void LoginStatusChanged(string databaseName, string userName, LoginStatus loginStatus, bool informOtherClients)
+        public void LoginStatusChanged(string databaseName, string userName, LoginStatus loginStatus, bool informOtherClients = true)
         {
             var userLogin = new UserLogin(databaseName, userName);
             lock (_loginStatus)
@@ -119,7 +119,7 @@ namespace PsrCredentialExchangeLib
             }
         }
 
-        public Task<bool> AskOtherClientsForCredentialData(UserLogin userLogin)
+        public Task<bool> AskOtherClientsForCredentialData(UserLogin userLogin = null)
         {
             return Task.Run(() =>
             {

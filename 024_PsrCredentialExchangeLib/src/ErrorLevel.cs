@@ -4,6 +4,10 @@ namespace PsrCredentialExchangeLib
     {
         Low,
         Medium,
-        High
+        High,
+
+        // Names the clients use for the same levels
+        Message = Low,
+        Critical = High
     }
 }

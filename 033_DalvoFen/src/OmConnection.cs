@@ -28,6 +28,8 @@ public class OmConnection
 
     public string DatabaseName => _baseConnection.DatabaseName;
 
+    public string OdbcConnectionString => _baseConnection.OdbcConnectionString;
+
     public OmOptionOperations OptionOperations { get; private set; }
 
     public OmOuOperations OrganisationOperations { get; private set; }

@@ -9,7 +9,7 @@ namespace PsrMaintenanceServiceLayer
     /// Keeps the maintenance client of one connection and checks that the server answers. Every check
     /// reports its result through ConnectionStatus; a failed check throws after reporting.
     /// </summary>
-    public class HealthStatus : IHealthStatusService
+    public class HealthStatus : IHealthStatusService, IDisposable
     {
         private readonly Func<PsrMaintenanceServiceClient> _getMaintenanceService;
         private readonly object _checkLock = new object();
@@ -81,6 +81,23 @@ namespace PsrMaintenanceServiceLayer
         public void TriggerCredentialsBecameInvalid()
         {
             CredentialsBecameInvalid?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Closes the maintenance client; a faulted one is aborted.
+        /// </summary>
+        public void Dispose()
+        {
+            try
+            {
+                MaintenanceService?.Close();
+            }
+            catch (Exception)
+            {
+                MaintenanceService?.Abort();
+            }
+
+            MaintenanceService = null;
         }
     }
 }

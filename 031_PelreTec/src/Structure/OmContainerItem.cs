@@ -35,7 +35,7 @@ namespace PelreTec.Structure
         private string _regex;
         private string _allowedChars;
         private bool _allowOnlyGeneratedPasswords;
-        private string _secretValueRequiredReason;
+        private bool _secretValueRequiredReason;
         private int _quality;
         private string _listItemsSerialized;
 
@@ -109,8 +109,7 @@ namespace PelreTec.Structure
 
         public bool AllowOnlyGeneratedPasswords { get => _allowOnlyGeneratedPasswords; set => SetProperty(ref _allowOnlyGeneratedPasswords, value); }
 
-        [MaxLength]
-        public string SecretValueRequiredReason { get => _secretValueRequiredReason; set => SetProperty(ref _secretValueRequiredReason, value); }
+        public bool SecretValueRequiredReason { get => _secretValueRequiredReason; set => SetProperty(ref _secretValueRequiredReason, value); }
 
         /// <summary>
         /// Password quality of a password item.

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
+using AlleRo;
 
 namespace PelreTec.Structure
 {
@@ -11,6 +12,20 @@ namespace PelreTec.Structure
         private Guid _dataId;
         private Guid _parentDataId;
         private int _position;
+        private JalrotorEntityObjectType _dataType;
+        private JalrotorEntityObjectType _parentDataType;
+
+        public OmDataBinding()
+        {
+        }
+
+        public OmDataBinding(Guid dataId, JalrotorEntityObjectType dataType, Guid parentDataId, JalrotorEntityObjectType parentDataType)
+        {
+            _dataId = dataId;
+            _dataType = dataType;
+            _parentDataId = parentDataId;
+            _parentDataType = parentDataType;
+        }
 
         [Index]
         [DatabaseGenerated(DatabaseGeneratedOption.None)]
@@ -21,6 +36,10 @@ namespace PelreTec.Structure
         public Guid ParentDataId { get => _parentDataId; set => SetProperty(ref _parentDataId, value); }
 
         public int Position { get => _position; set => SetProperty(ref _position, value); }
+
+        public JalrotorEntityObjectType DataType { get => _dataType; set => SetProperty(ref _dataType, value); }
+
+        public JalrotorEntityObjectType ParentDataType { get => _parentDataType; set => SetProperty(ref _parentDataType, value); }
 
         protected override string GetIdAsString() => DataId + "_" + ParentDataId;
     }

@@ -21,6 +21,7 @@ namespace PelreTec.Structure
         private List<OmDataTag> _dataTags;
         private List<OmDataBinding> _parentDataBindings;
         private bool _isFavorite;
+        private byte[] _publicKey;
 
         /// <summary>
         /// Time of the last change on the server.
@@ -83,6 +84,15 @@ namespace PelreTec.Structure
         {
             get => _isFavorite;
             set => SetProperty(ref _isFavorite, value);
+        }
+
+        /// <summary>
+        /// Public RSA key of the object (users, groups, roles); rights given to it carry keys encrypted with it.
+        /// </summary>
+        public byte[] PublicKey
+        {
+            get => _publicKey;
+            set => SetProperty(ref _publicKey, value);
         }
 
         public abstract JalrotorEntityObjectType DataType();

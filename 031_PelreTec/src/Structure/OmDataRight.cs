@@ -16,6 +16,10 @@ namespace PelreTec.Structure
         private DateTime? _validFrom;
         private DateTime? _validTo;
         private bool _securedData;
+        private bool _ownerRight;
+        private byte[] _legitimatePublicKey;
+        private OmDataEntity _legitimate;
+        private OmDataEntity _data;
 
         [Index]
         [DatabaseGenerated(DatabaseGeneratedOption.None)]
@@ -37,6 +41,26 @@ namespace PelreTec.Structure
         public DateTime? ValidTo { get => _validTo; set => SetProperty(ref _validTo, value); }
 
         public bool SecuredData { get => _securedData; set => SetProperty(ref _securedData, value); }
+
+        /// <summary>
+        /// Set on a legitimate's right when others may not change it.
+        /// </summary>
+        public bool OwnerRight { get => _ownerRight; set => SetProperty(ref _ownerRight, value); }
+
+        /// <summary>
+        /// Public key of the legitimate, filled in when read (from the user or role).
+        /// </summary>
+        [NotMapped]
+        public byte[] LegitimatePublicKey { get => _legitimatePublicKey; set => SetProperty(ref _legitimatePublicKey, value); }
+
+        /// <summary>
+        /// The user or role of LegitimateId, filled in when read.
+        /// </summary>
+        [NotMapped]
+        public OmDataEntity Legitimate { get => _legitimate; set => SetProperty(ref _legitimate, value); }
+
+        [NotMapped]
+        public OmDataEntity Data { get => _data; set => SetProperty(ref _data, value); }
 
         protected override string GetIdAsString() => DataId + "_" + LegitimateId;
     }

@@ -14,6 +14,8 @@ namespace PelreTec.Structure
         private Guid _tagId;
         private Guid? _organisationUnitId;
         private OmTag _tag;
+        private OmDataEntity _data;
+        private OmOrganisationUnit _organisationUnit;
 
         [Index]
         public Guid DataId { get => _dataId; set => SetProperty(ref _dataId, value); }
@@ -27,5 +29,13 @@ namespace PelreTec.Structure
         [ForeignKey("TagId")]
         [JsonIgnore]
         public virtual OmTag Tag { get => _tag; set => SetProperty(ref _tag, value); }
+
+        [NotMapped]
+        [JsonIgnore]
+        public OmDataEntity Data { get => _data; set => SetProperty(ref _data, value); }
+
+        [NotMapped]
+        [JsonIgnore]
+        public OmOrganisationUnit OrganisationUnit { get => _organisationUnit; set => SetProperty(ref _organisationUnit, value); }
     }
 }

@@ -12,18 +12,12 @@ namespace PelreTec.Structure
     public abstract class OmOrganisationUnit : OmDataEntity
     {
         private string _description;
-        private byte[] _photo;
-        private byte[] _publicKey;
+        private byte[] _image;
 
         [MaxLength]
         public string Description { get => _description; set => SetProperty(ref _description, value); }
 
-        public byte[] Photo { get => _photo; set => SetProperty(ref _photo, value); }
-
-        /// <summary>
-        /// Public RSA key of the unit; rights given to it carry keys encrypted with it.
-        /// </summary>
-        public byte[] PublicKey { get => _publicKey; set => SetProperty(ref _publicKey, value); }
+        public byte[] Image { get => _image; set => SetProperty(ref _image, value); }
 
         public override string ExtendedDataName() => DataName();
         public override string TypedDataName() => DataName();

@@ -13,7 +13,6 @@ namespace PelreTec.Structure
     {
         private string _roleName;
         private string _description;
-        private byte[] _publicKey;
 
         [Index]
         [MaxLength(256)]
@@ -21,8 +20,6 @@ namespace PelreTec.Structure
 
         [MaxLength]
         public string Description { get => _description; set => SetProperty(ref _description, value); }
-
-        public byte[] PublicKey { get => _publicKey; set => SetProperty(ref _publicKey, value); }
 
         public override JalrotorEntityObjectType DataType() => JalrotorEntityObjectType.EntityObjectTypeRole;
         public override string DataName() => RoleName;

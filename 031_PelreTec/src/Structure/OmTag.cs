@@ -13,8 +13,8 @@ namespace PelreTec.Structure
     {
         private string _name;
         private string _description;
-        private int _tagType;
-        private bool _isSystem;
+        private int _color;
+        private bool _systemTag;
 
         [Index]
         [MaxLength(255)]
@@ -23,9 +23,9 @@ namespace PelreTec.Structure
         [MaxLength]
         public string Description { get => _description; set => SetProperty(ref _description, value); }
 
-        public int TagType { get => _tagType; set => SetProperty(ref _tagType, value); }
+        public int Color { get => _color; set => SetProperty(ref _color, value); }
 
-        public bool IsSystem { get => _isSystem; set => SetProperty(ref _isSystem, value); }
+        public bool SystemTag { get => _systemTag; set => SetProperty(ref _systemTag, value); }
 
         public override JalrotorEntityObjectType DataType() => JalrotorEntityObjectType.EntityObjectTypeTag;
         public override string DataName() => Name;
@@ -48,7 +48,7 @@ namespace PelreTec.Structure
         public override bool Compare(OmDataEntity otherData)
         {
             OmTag other = otherData as OmTag;
-            return CompareBase(otherData) && other != null && Name == other.Name && Description == other.Description && IsSystem == other.IsSystem;
+            return CompareBase(otherData) && other != null && Name == other.Name && Description == other.Description && SystemTag == other.SystemTag;
         }
     }
 }

@@ -30,7 +30,7 @@ internal class OmApplicationManager : OmManagerBase
     public IEnumerable<OmApplication> GetApplicationList(ListFilter filter)
     {
         using OmDataManager om = new OmDataManager(CurrentConnection);
-        return om.GetDataList<OmApplication>(filter, FilterOptionName.EntityListApplication);
+        return om.GetDataList<OmApplication>(filter, FilterOptionName.ApplicationFilter);
     }
 
     public List<OmApplication> GetLinkedApplications(OmApplication.OmApplicationType applicationType, JalrotorEntityObjectType linkedWithType)

@@ -240,7 +240,7 @@ namespace DalvoFen.Manager
             return new ValidateContainerItem
             {
                 AllowedChars = item.AllowedChars,
-                ContainerItemType = item.ContainerItemType,
+                ContainerItemType = (ValidateContainerItemType)item.ContainerItemType,
                 Description = item.Description,
                 Mandatory = item.Mandatory,
                 MaxLength = item.MaxLength,
@@ -924,15 +924,15 @@ namespace DalvoFen.Manager
                         switch (containerType)
                         {
                             case OmContainer.OmContainerType.Password:
-                                manager.InternalUpdateLastFilterAsync(FilterOptionName.PasswordList, filter,
+                                manager.InternalUpdateLastFilterAsync(FilterOptionName.PasswordFilter, filter,
                                     CurrentConnection.User.Id);
                                 break;
                             case OmContainer.OmContainerType.Formular:
-                                manager.InternalUpdateLastFilterAsync(FilterOptionName.FormularList, filter,
+                                manager.InternalUpdateLastFilterAsync(FilterOptionName.FormularFilter, filter,
                                     CurrentConnection.User.Id);
                                 break;
                             case OmContainer.OmContainerType.Document:
-                                manager.InternalUpdateLastFilterAsync(FilterOptionName.DocumentList, filter,
+                                manager.InternalUpdateLastFilterAsync(FilterOptionName.DocumentFilter, filter,
                                     CurrentConnection.User.Id);
                                 break;
                         }

@@ -103,7 +103,7 @@ namespace DalvoFen.Manager
                 // The cast to OmContainer inside the expression assumes the queried type is
                 // OmContainer or derives from it; the filter type alone decides whether this
                 // condition is added.
-                expression = expression.And(c => (c as OmContainer).ContainerType == (int)containerFilter.ContainerType);
+                expression = expression.And(c => (c as OmContainer).ContainerType == containerFilter.ContainerType);
 
                 FilterObjects.ListFilterHandler.FillGroupFormExpression(filter, ref expression);
             }
@@ -130,12 +130,12 @@ namespace DalvoFen.Manager
                 // linked documents are returned.
                 switch (documentFilter.ShowOnlyLinkedDocuments)
                 {
-                    case DocumentListFilter.DocumentTypes.Document:
+                    case DocumentListFilter.DocumentTypes.OnlyStoredDocuments:
                         // A plain document has a path but no DocumentDataId; a linked document has
                         // both.
                         expression = expression.And(c => (c as OmContainer).DocumentDataId == null && !string.IsNullOrEmpty((c as OmContainer).DocumentPath));
                         break;
-                    case DocumentListFilter.DocumentTypes.LinkedDocument:
+                    case DocumentListFilter.DocumentTypes.OnlyLinkedDocuments:
                         expression = expression.And(c => (c as OmContainer).DocumentDataId != null && !string.IsNullOrEmpty((c as OmContainer).DocumentPath));
                         break;
                 }

@@ -451,7 +451,7 @@ namespace DalvoFen.Manager
             // Global options, stored with DataId null, can never be deleted this way. Passing a
             // null dataId always ends in this exception once such an option exists.
             if (option.DataId == null)
-                throw new MtoExceptionRight("VerifyObjectRight: Insufficient right", MtoExceptionCode.InsufficientRights);
+                throw new JalrotorExceptionRight("VerifyObjectRight: Insufficient right", JalrotorExceptionCode.InsufficientRights);
             if (option.DataId != null)
             {
                 // Ist die Option einer anderen Organisationseinheit zugeordnet, werden deren Rechte geprüft.
@@ -548,8 +548,8 @@ namespace DalvoFen.Manager
             // and is longer.
             if (name.Length > 400)
             {
-                throw new MtoException("The name must not exceed a length of 400 characters.",
-                    MtoExceptionCode.InvalidOptionName);
+                throw new JalrotorException("The name must not exceed a length of 400 characters.",
+                    JalrotorExceptionCode.InvalidOptionName);
             }
 
             string collectionName = GetCollectionDbName(collection);
@@ -598,13 +598,13 @@ namespace DalvoFen.Manager
             if (option != null)
             {
                 if (!InternalHasGroupSecurityLevel(CurrentConnection.User, option.Group))
-                    throw new MtoExceptionRight("VerifyObjectRight: Insufficient right", MtoExceptionCode.InsufficientRights);
+                    throw new JalrotorExceptionRight("VerifyObjectRight: Insufficient right", JalrotorExceptionCode.InsufficientRights);
                 if (option.Group != group && !InternalHasGroupSecurityLevel(CurrentConnection.User, group))
-                    throw new MtoExceptionRight("VerifyObjectRight: Insufficient right", MtoExceptionCode.InsufficientRights);
+                    throw new JalrotorExceptionRight("VerifyObjectRight: Insufficient right", JalrotorExceptionCode.InsufficientRights);
             }
             else if (!InternalHasGroupSecurityLevel(CurrentConnection.User, group))
             {
-                throw new MtoExceptionRight("VerifyObjectRight: Insufficient right", MtoExceptionCode.InsufficientRights);
+                throw new JalrotorExceptionRight("VerifyObjectRight: Insufficient right", JalrotorExceptionCode.InsufficientRights);
             }
 
             InternalUpdateOption<T>(name, category, group, (dynamic)value, dataId);

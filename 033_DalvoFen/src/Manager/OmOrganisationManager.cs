@@ -93,7 +93,7 @@ namespace DalvoFen.Manager
             while (true)
             {
                 Guid dId = id; // must be assigned to a local variable before it can be used as an Expression<Func<>>
-                OmOrganisationUnit ou = _userRepository.GetSingle(o => o.Id == dId, o => o.ParentDataBindings) ?? _groupRepository.GetSingle(o => o.Id == dId, o => o.ParentDataBindings);
+                OmOrganisationUnit ou = (OmOrganisationUnit)_userRepository.GetSingle(o => o.Id == dId, o => o.ParentDataBindings) ?? _groupRepository.GetSingle(o => o.Id == dId, o => o.ParentDataBindings);
 
                 // A unit already in the path means the parent chain loops back; stopping here is
                 // what keeps the while loop finite.
@@ -149,7 +149,7 @@ namespace DalvoFen.Manager
 
         public List<OrganisationUnitStructure> GetOrganisationUnitStructure(ListFilter listFilter)
         {
-            using (new TimeMeasure(VelrivikTraceCategories.OMOrganisationManager))
+            using (new TimeMeasure(PsrTraceCategories.OMOrganisationManager))
             {
                 using (var dataManager = new OmDataManager(CurrentConnection))
                 {
@@ -159,7 +159,7 @@ namespace DalvoFen.Manager
                         // The filter save is started without being awaited, so a failure there
                         // never reaches the caller, and the option manager may be disposed before
                         // the save finishes.
-                        _ = optionManager.InternalUpdateLastFilterAsync(FilterOptionName.FilterOrganisationUnitList, listFilter, CurrentConnection.User.Id);
+                        optionManager.InternalUpdateLastFilterAsync(FilterOptionName.OrganisationUnitFilter, listFilter, CurrentConnection.User.Id);
                     }
 
                     // filter organisation units by type
@@ -167,7 +167,7 @@ namespace DalvoFen.Manager
                     var organisationUnits = new List<OmOrganisationUnit>();
                     // A null or empty type filter means both users and groups are loaded; users
                     // always come before groups in the result.
-                    if (filterTypes == null || !filterTypes.Any() || filterTypes.Any(t => t == FilterOrganisationUnitType.User))
+                    if (filterTypes == null || !filterTypes.Any() || filterTypes.Any(t => t == FilterOrganisationUnitType.FilterOrganisationUnitTypeUser))
                     {
                         // get the users
                         var ous = _userRepository.GetList(dataManager.GetListExpression<OmOrganisationUnitUser>(listFilter).Expand(), u => u.ParentDataBindings, u => u.DataTags).ToList();
@@ -176,7 +176,7 @@ namespace DalvoFen.Manager
                         organisationUnits = organisationUnits.Concat(ous).ToList();
                     }
 
-                    if (filterTypes == null || !filterTypes.Any() || filterTypes.Any(t => t == FilterOrganisationUnitType.Group))
+                    if (filterTypes == null || !filterTypes.Any() || filterTypes.Any(t => t == FilterOrganisationUnitType.FilterOrganisationUnitTypeGroup))
                     {
                         // get the groups
                         List<OmOrganisationUnitGroup> ougs = _groupRepository.GetList(dataManager.GetListExpression<OmOrganisationUnitGroup>(listFilter).Expand(), u => u.ParentDataBindings, u => u.DataTags).ToList();
@@ -283,7 +283,7 @@ namespace DalvoFen.Manager
         {
             using (var dataManager = new OmDataManager(CurrentConnection))
             {
-                return dataManager.GetDataList<OmOrganisationUnitUser>(filter, FilterOptionName.FilterOrganisationUnitList);
+                return dataManager.GetDataList<OmOrganisationUnitUser>(filter, FilterOptionName.OrganisationUnitFilter);
             }
         }
     }

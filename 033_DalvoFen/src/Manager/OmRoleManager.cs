@@ -23,8 +23,8 @@ namespace DalvoFen.Manager
         private readonly IGenericDataRepository<OmDataRight> _datarightRepositor;
         public OmRoleManager(OmConnection connection) : base(connection)
         {
-            _roleRepository = OmDatabase.GetRepository<OmRole>(CurrentConnection as OmConnectionBase);
-            _datarightRepositor = OmDatabase.GetRepository<OmDataRight>(CurrentConnection as OmConnectionBase);
+            _roleRepository = OmDatabase.GetRepository<OmRole>(CurrentConnection);
+            _datarightRepositor = OmDatabase.GetRepository<OmDataRight>(CurrentConnection);
         }
 
         /// <summary>
@@ -86,7 +86,7 @@ namespace DalvoFen.Manager
         {
             using (var dataManager = new OmDataManager(CurrentConnection))
             {
-                return dataManager.GetDataList<OmRole>(filter, FilterOptionName.PsrDocumentTypeList);
+                return dataManager.GetDataList<OmRole>(filter, FilterOptionName.RoleFilter);
             }
         }
     }

@@ -99,7 +99,7 @@ public class OmContainerOperations
     /// </summary>
     public OmContainerItem GetContainerItem(Guid itemId)
     {
-        return _containerManager.GetContainerItem(itemId);
+        return _containerManager.GetDataWithRightCheck<OmContainerItem>(itemId);
     }
 
     public ContainerListFilter GetContainerListFilter(OmContainerBase.OmContainerType containerType, bool defaultFilter)

@@ -36,7 +36,7 @@ public class OmOuOperations
     {
         // Restricts the list with the active-unit filter option in addition to the caller's
         // filter.
-        return _ouManager.GetDataListWithRightCheck<OmOrganisationUnit>(filter, FilterOptionName.EntityListOrganisationUnitActive).ToList();
+        return _ouManager.GetDataListWithRightCheck<OmOrganisationUnit>(filter, FilterOptionName.OrganisationUnitFilter).ToList();
     }
 
     /// <summary>

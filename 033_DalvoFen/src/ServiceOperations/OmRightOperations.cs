@@ -50,7 +50,7 @@ public class OmRightOperations
     /// </summary>
     public IEnumerable<OmDataRight> GetLegitimateDataRightsWithTemporalRights(Guid dataId, DateTime validFrom, DateTime validTo)
     {
-        return _rightManager.GetLegitimateDataRightsWithTemporalRights(dataId, validFrom, validTo);
+        return _rightManager.GetLegitimateDataRights(dataId, validFrom, validTo);
     }
 
     public void UpdateLegitimateDataRight(Guid dataId, Guid legitimateId, OmRights rights)

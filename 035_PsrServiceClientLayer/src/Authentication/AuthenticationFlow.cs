@@ -27,7 +27,6 @@ using PsrServiceClientLayer.Authentication.Models;
 using PsrServiceClientLayer.Service;
 using PsrServiceHelperLib;
 using JalrotorExceptionLib;
-using AlleRo.MtoObjects;
 using MtoSerializationLib;
 using TorsaRo;
 using TorsaRo.RSA;

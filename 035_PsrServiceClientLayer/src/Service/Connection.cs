@@ -16,7 +16,6 @@ using PsrMaintenanceServiceLayer.PsrMaintenanceService;
 using PsrServiceClientLayer.ServiceOperations;
 using PsrServiceHelperLib;
 using QuaveVia.PsrService;
-using QuaveVia.ServiceContracts;
 
 namespace PsrServiceClientLayer.Service
 {

@@ -61,7 +61,7 @@ namespace PsrServiceClientLayer.ServiceOperations
             else if(data.GetType()== typeof(JalrotorActiveDirectoryProfile))
                 return _connection.PsrServiceOperation(
                     x => x.GetActiveDirectoryProfileInvolvedOrganisationUnit(data.Id));
-            else if(data.GetType().IsSubclassOf(typeof(JalrotorSystemTask)))
+            else if(data.GetType().IsSubclassOf(typeof(SystemTaskBase)))
                 return _connection.PsrServiceOperation(
                     x => x.GetSystemTaskInvolvedOrganisationUnit(data.Id));
 

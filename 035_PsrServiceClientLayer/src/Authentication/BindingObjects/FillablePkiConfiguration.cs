@@ -1,4 +1,3 @@
-using PsrClientLib.Authenticator.Pki;
 using System.Security.Cryptography.X509Certificates;
 
 namespace PsrServiceClientLayer.Authentication.BindingObjects

@@ -1,7 +1,5 @@
 using PsrAuthenticationObjectLib.Authentication;
 using PsrAuthenticationObjectLib.Authentication.Request;
-using PsrClientLib.Authenticator.Pki;
-using PsrClientLib.Authenticator.SmartCard;
 using PsrServiceClientLayer.Authentication.Automatic;
 using PsrServiceClientLayer.Authentication.BindingObjects;
 using PsrServiceClientLayer.Authentication.Models;
