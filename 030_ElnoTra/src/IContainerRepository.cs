@@ -13,6 +13,8 @@ namespace ElnoTra
         /// includedItemWhere limits which items are considered; fillContainer decides whether items
         /// are loaded into the result.
         /// </summary>
+        int GetContainerCount(System.Linq.Expressions.Expression<System.Func<OmContainer, bool>> containerWhere);
+
         List<OmContainer> GetContainerList(System.Linq.Expressions.Expression<System.Func<OmContainer, bool>> containerWhere, ContainerListFilter filter, System.Linq.Expressions.Expression<System.Func<OmContainerItem, bool>> includedItemWhere, bool fillContainer, params System.Linq.Expressions.Expression<System.Func<OmContainer, object>>[] navigationProperties);
     }
 }

@@ -353,6 +353,24 @@ namespace PelreTec.Structure
         public override string ExtendedDataName() => DataName();
 
         /// <summary>
+        /// Password containers have no name of their own: they are searched in the values of their
+        /// items that are not secrets.
+        /// </summary>
+        public override System.Linq.Expressions.Expression<Func<T, bool>> ContentSearchExpression<T>(string search)
+        {
+            if (ContainerType != OmContainerType.ContainerPassword)
+            {
+                return base.ContentSearchExpression<T>(search);
+            }
+            System.Linq.Expressions.Expression<Func<OmContainer, bool>> items = c => c.Items.Any(i => !i.DeletedInOfflineMode
+                && i.ContainerItemType != OmContainerItem.OmContainerItemType.ContainerItemPassword
+                && i.ContainerItemType != OmContainerItem.OmContainerItemType.ContainerItemPasswordMemo && i.Value.Contains(search));
+            var parm = System.Linq.Expressions.Expression.Parameter(typeof(T), "d");
+            return System.Linq.Expressions.Expression.Lambda<Func<T, bool>>(
+                System.Linq.Expressions.Expression.Invoke(items, System.Linq.Expressions.Expression.TypeAs(parm, typeof(OmContainer))), parm);
+        }
+
+        /// <summary>
         /// Unknown container types yield null.
         /// </summary>
         public override string GetImageName()

@@ -949,6 +949,77 @@ namespace DalvoFen.Manager
                 true);
         }
 
+        public int GetContainerCount(OmContainer.OmContainerType containerType, ContainerListFilter filter)
+        {
+            filter.ContainerType = containerType;
+            using (var manager = new OmDataManager(CurrentConnection))
+            {
+                return _containerRepository.GetContainerCount(manager.GetListExpression<OmContainer>(filter).Expand());
+            }
+        }
+
+        /// <summary>
+        /// The items the user may read of the containers the filter finds.
+        /// </summary>
+        public List<OmContainerItem> GetContainerItems(OmContainer.OmContainerType containerType, ContainerListFilter filter)
+        {
+            return GetContainerList(containerType, filter).Where(c => c.Items != null).SelectMany(c => c.Items).ToList();
+        }
+
+        /// <summary>
+        /// The list filter the user saved last for the container type, or a new one when there is
+        /// none or the default filter is asked for.
+        /// </summary>
+        public ContainerListFilter GetContainerListFilter(OmContainer.OmContainerType containerType, bool defaultFilter)
+        {
+            ContainerListFilter filter = null;
+            if (!defaultFilter)
+            {
+                using (var manager = new OmOptionManager(CurrentConnection))
+                {
+                    FilterOptionName name = containerType == OmContainer.OmContainerType.Password ? FilterOptionName.PasswordFilter
+                        : containerType == OmContainer.OmContainerType.Formular ? FilterOptionName.FormularFilter : FilterOptionName.DocumentFilter;
+                    filter = manager.InternalGetLastFilter<ContainerListFilter>(name, CurrentConnection.User);
+                }
+            }
+
+            return filter ?? new ContainerListFilter { ContainerType = containerType };
+        }
+
+        /// <summary>
+        /// The stored content of a document container; an empty stream when it has none.
+        /// </summary>
+        public System.IO.Stream GetContainerFile(Guid containerId)
+        {
+            using (var manager = new OmRightManager(CurrentConnection))
+            {
+                manager.VerifyObjectRight(containerId, OmRights.Read);
+            }
+
+            OmContainer container = _containerRepository.GetSingle(c => c.Id == containerId, c => c.DocumentData);
+            return new System.IO.MemoryStream(container?.DocumentData?.Data ?? new byte[0]);
+        }
+
+        /// <summary>
+        /// Stores the file fileHandle names as the content of the document container.
+        /// </summary>
+        public void UpdateContainerFileHandle(OmContainer container, string fileHandle)
+        {
+            using (var manager = new OmRightManager(CurrentConnection))
+            {
+                manager.VerifyObjectRight(container.Id, OmRights.Update);
+            }
+
+            var data = new OmDocumentData { Id = Guid.NewGuid(), Data = System.IO.File.ReadAllBytes(fileHandle), EntityState = OmEntityWithStringId.EntityStates.Added };
+            OmDatabase.GetRepository<OmDocumentData>(CurrentConnection).Add(data);
+
+            OmContainer stored = _containerRepository.GetSingle(c => c.Id == container.Id);
+            stored.DocumentDataId = container.DocumentDataId = data.Id;
+            stored.DocumentSize = container.DocumentSize = data.Data.Length;
+            stored.EntityState = OmEntityWithStringId.EntityStates.Modified;
+            _containerRepository.Update(stored);
+        }
+
         /// <summary>
         /// Creates an unsaved container already set up for the current user by AddData.
         /// </summary>

@@ -512,6 +512,15 @@ namespace DalvoFen.Manager
         }
 
         /// <summary>
+        /// Gibt die Optionen der Gruppen zurück, jeweils so wie GetOption sie für data liefert.
+        /// </summary>
+        public List<PelreTec.Structure.OmOption> GetOptions(List<PelreTec.Structure.OmOptionGroup> groups, PelreTec.Structure.OmDataEntity data)
+        {
+            var names = _optionRepository.GetList(o => groups.Contains(o.Group)).Select(o => o.Name).Distinct().ToList();
+            return names.Select(name => GetOption(name, data)).Where(o => o != null && groups.Contains(o.Group)).ToList();
+        }
+
+        /// <summary>
         /// Überprüft, ob eine Option den angegebenen Wert besitzt.
         /// </summary>
         public bool HasOption(string name, object value, PelreTec.Structure.OmDataEntity data)

@@ -211,6 +211,39 @@ namespace DalvoFen.Manager
         }
 
         /// <summary>
+        ///     The unit and all units bound below it, at any depth.
+        /// </summary>
+        public List<Guid> GetOrganisationUnitStructureGuid(Guid id)
+        {
+            var bindingRepository = OmDatabase.GetRepository<OmDataBinding>(CurrentConnection);
+            var result = new List<Guid> { id };
+            for (var level = new List<Guid> { id }; level.Any();)
+            {
+                var parents = level;
+                level = bindingRepository.GetList(b => parents.Contains(b.ParentDataId)
+                                                       && (b.DataType == AlleRo.JalrotorEntityObjectType.EntityObjectTypeUser || b.DataType == AlleRo.JalrotorEntityObjectType.EntityObjectTypeGroup))
+                    .Select(b => b.DataId).Where(c => !result.Contains(c)).Distinct().ToList();
+                result.AddRange(level);
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        ///     The units the current user (directly, through a role or as everyone) may view now.
+        /// </summary>
+        public List<Guid> FilterLegitimateOrganisationUnits(List<Guid> organisationUnitIds, List<Guid> roles)
+        {
+            var userId = CurrentConnection.User.Id;
+            var allowed = OmDatabase.GetRepository<OmDataRight>(CurrentConnection).GetList(r => organisationUnitIds.Contains(r.DataId)
+                    && (r.Rights & OmRights.View) == OmRights.View
+                    && (r.ValidFrom == null || r.ValidFrom <= DateTime.Now) && (r.ValidTo == null || r.ValidTo >= DateTime.Now)
+                    && (r.LegitimateId == Guid.Empty || r.LegitimateId == userId || roles.Contains(r.LegitimateId)))
+                .Select(r => r.DataId).ToList();
+            return organisationUnitIds.Where(allowed.Contains).ToList();
+        }
+
+        /// <summary>
         ///     Gets the organisation unit user.
         /// </summary>
         /// <param name="userName">The user name.</param>

@@ -689,6 +689,17 @@ namespace DalvoFen.Manager
             }
         }
 
+        /// <summary>
+        /// The right list filter the user saved last, null when there is none.
+        /// </summary>
+        public ElnoTra.FilterObjects.ListFilter GetRightListFilter()
+        {
+            using (var optionManager = new OmOptionManager(CurrentConnection))
+            {
+                return optionManager.InternalGetLastFilter<ElnoTra.FilterObjects.ListFilter>(WelroDex.FilterOptionName.RightFilter, CurrentConnection.User);
+            }
+        }
+
         public OmRights? GetCurrentConnectionDataRights(Guid dataId)
         {
             // The cache key includes the user id, so each user gets their own cached result. The

@@ -1,5 +1,5 @@
-using JalrotorSerializationLib;
-using JalrotorSerializationLib.Attributes;
+using MtoSerializationLib;
+using MtoSerializationLib.Attributes;
 using PsrServiceHelperLib;
 
 #nullable enable

@@ -1,5 +1,5 @@
 using DevExpress.Xpf.Editors;
-using QuaveVia.VelrivikService;
+using QuaveVia.PsrService;
 using System;
 using System.Globalization;
 using System.Reflection;

@@ -1,5 +1,5 @@
-using VelrivikAuthenticationObjectLib.Authentication.Enums;
-using VelrivikServiceClientLayer.Authentication.BindingObjects;
+using PsrAuthenticationObjectLib.Authentication.Enums;
+using PsrServiceClientLayer.Authentication.BindingObjects;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -1,7 +1,7 @@
 using System;
 using DevExpress.Mvvm;
 using AlleLio.Language;
-using BridaTix.Controls.JalrotorPatternLogin;
+using static BridaTix.Controls.JalrotorPatternLogin;
 using BridaTix.Dialogs;
 
 namespace BridaTix.ViewModel {

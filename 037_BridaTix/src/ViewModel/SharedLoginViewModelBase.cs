@@ -15,7 +15,7 @@ using DevExpress.Mvvm;
 using JalrotorClipboardLib;
 using JalrotorExceptionLib;
 using AlleRo;
-using JalrotorSerializationLib;
+using MtoSerializationLib;
 using PsrAuthenticationObjectLib.Authentication.AdditionalObjects;
 using PsrAuthenticationObjectLib.Authentication.Enums;
 using PsrAuthenticationObjectLib.Authentication.Request;
