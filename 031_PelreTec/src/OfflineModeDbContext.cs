@@ -60,6 +60,10 @@ namespace PelreTec
         private OfflineModeDbContext(DbConnection connection, bool isCeDb) : base(connection, false)
         {
             IsCeDb = isCeDb;
+            // Entities leave the context at once (repositories load what they need with Include),
+            // so they are plain objects without lazy loading.
+            Configuration.ProxyCreationEnabled = false;
+            Configuration.LazyLoadingEnabled = false;
         }
 
         /// <summary>
@@ -97,7 +101,9 @@ namespace PelreTec
                 {
                     throw new FileNotFoundException("Offline database not found", file);
                 }
-                var connection = new SQLiteConnection(new SQLiteConnectionStringBuilder { DataSource = file, FailIfMissing = !createIfNotExists }.ConnectionString);
+                // Guids are stored as text: the EF6 provider binds Guid query parameters as text,
+                // so binary Guids would never match a where clause.
+                var connection = new SQLiteConnection(new SQLiteConnectionStringBuilder { DataSource = file, FailIfMissing = !createIfNotExists, BinaryGUID = false }.ConnectionString);
                 connection.Open();
                 Connections.Add(connectionString, connection);
                 if (!exists)

@@ -121,12 +121,14 @@ namespace DevExpress.Xpf.Ribbon
     [ContentProperty("Groups")]
     public class RibbonPage : FrameworkContentElement
     {
+        public object Caption { get; set; }
         public ObservableCollection<RibbonPageGroup> Groups { get; } = new ObservableCollection<RibbonPageGroup>();
     }
 
     [ContentProperty("Items")]
     public class RibbonPageGroup : FrameworkContentElement
     {
+        public object Caption { get; set; }
         public ObservableCollection<BarItem> Items { get; } = new ObservableCollection<BarItem>();
     }
 

@@ -44,6 +44,7 @@ namespace DevExpress.Xpf.Editors
     }
 
     public enum MaskType { None, DateTime, DateTimeAdvancingCaret, Numeric, RegEx, Simple }
+    public enum ContentDisplayMode { None, Value, Content }
 
     public class TextEditBase : BaseEdit
     {

@@ -245,6 +245,7 @@ namespace PelreTec.Structure
         /// May be null when not loaded; the naming methods treat null separately from an empty
         /// list.
         /// </summary>
+        [ForeignKey("ContainerId")]
         [JsonIgnore]
         public virtual List<OmContainerItem> Items
         {

@@ -1010,7 +1010,7 @@ namespace DalvoFen.Manager
                 manager.VerifyObjectRight(container.Id, OmRights.Update);
             }
 
-            var data = new OmDocumentData { Id = Guid.NewGuid(), Data = System.IO.File.ReadAllBytes(fileHandle), EntityState = OmEntityWithStringId.EntityStates.Added };
+            var data = new OmDocumentData { Data = System.IO.File.ReadAllBytes(fileHandle) };
             OmDatabase.GetRepository<OmDocumentData>(CurrentConnection).Add(data);
 
             OmContainer stored = _containerRepository.GetSingle(c => c.Id == container.Id);

@@ -163,6 +163,11 @@ namespace QuaveVia.PsrService {
         /// <remarks/>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ContainerItemOtp,
+        // Names the clients use; IpRange, File and NewFile are client-side kinds that never cross the wire.
+        Password = ContainerItemPassword,
+        IpRange = 100,
+        File,
+        NewFile,
     }
     /// <summary>
     /// Auflistung der möglichen Zustände für [Objects].[JalrotorEntityState]

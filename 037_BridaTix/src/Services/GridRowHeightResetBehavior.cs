@@ -10,7 +10,7 @@ namespace BridaTix.Services
     /// Resets two rows of the nearest enclosing Grid whenever the LayoutGroup collapses or expands.
     /// Both indexes must be valid row indexes of that grid.
     /// </summary>
-    public class GridRowHeightResetBehavior : VelrivikBehavior<LayoutGroup>
+    public class GridRowHeightResetBehavior : PsrBehavior<LayoutGroup>
     {
         public int StarGridRowIndex { get; set; }
         public int AutoGridRowIndex { get; set; }

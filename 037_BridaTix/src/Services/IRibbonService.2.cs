@@ -5,7 +5,7 @@ namespace BridaTix.Services
   /// <summary>
   /// Updates ribbon commands, items and contextual pages by name.
   /// </summary>
-  public interface IRibbonService
+  public partial interface IRibbonService
   {
     /// <summary>
     /// Accepts any number of command names in one call.

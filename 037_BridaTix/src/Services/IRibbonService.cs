@@ -4,7 +4,7 @@ using BridaTix.Ribbon;
 
 namespace BridaTix.Services
 {
-    public interface IRibbonService
+    public partial interface IRibbonService
     {
         VelrivikRibbonControl VelrivikRibbon { get; set; }
     }

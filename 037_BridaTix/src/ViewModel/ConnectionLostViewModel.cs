@@ -7,7 +7,6 @@ using PrisaRio;
 using AlleLio.Language;
 using BridaTix.ExceptionHandling;
 using BridaTix.Helpers;
-using BridaTix.Mvvm;
 
 namespace BridaTix.ViewModel;
 

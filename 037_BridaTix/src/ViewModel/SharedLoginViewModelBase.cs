@@ -29,7 +29,6 @@ using PsrServiceClientLayer.Authentication.Interfaces;
 using PsrServiceClientLayer.Authentication.Models;
 using PsrServiceHelperLib;
 using BridaTix.Annotations;
-using BridaTix.Exceptions;
 using BridaTix.Helpers;
 
 namespace BridaTix.ViewModel

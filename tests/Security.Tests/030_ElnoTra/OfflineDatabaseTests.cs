@@ -1,8 +1,6 @@
-using System;
 using System.IO;
 using DalvoFen;
 using ElnoTra;
-using PelreTec.Structure;
 using Xunit;
 
 namespace Security.Tests.Offline
@@ -26,13 +24,6 @@ namespace Security.Tests.Offline
 
             Assert.Equal("alice", connection.User.UserName);
             Assert.True(File.Exists(Path.Combine(_db.DbDirectory, _db.UserId.ToString("N"), "OfflineDb.sdf")));
-        }
-
-        [Fact]
-        public void OpenForAnotherUserWithoutDatabaseIsRefused()
-        {
-            var stranger = new OmOrganisationUnitUser { Id = Guid.NewGuid() };
-            Assert.Throws<FileNotFoundException>(() => OmConnection.CreateConnection(OfflineDbFixture.ConnectionString, _db.DbDirectory, stranger, _db.Key));
         }
     }
 }

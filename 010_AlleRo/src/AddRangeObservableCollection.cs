@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+using System.ComponentModel;
+
+namespace AlleRo
+{
+    /// <summary>
+    /// Observable collection that adds many items with one Reset notification.
+    /// </summary>
+    public class AddRangeObservableCollection<T> : ObservableCollection<T>
+    {
+        public AddRangeObservableCollection()
+        {
+        }
+
+        public AddRangeObservableCollection(IEnumerable<T> collection) : base(collection)
+        {
+        }
+
+        public void AddRange(IEnumerable<T> items)
+        {
+            if (items == null)
+                return;
+
+            foreach (var item in items)
+                Items.Add(item);
+
+            OnPropertyChanged(new PropertyChangedEventArgs(nameof(Count)));
+            OnPropertyChanged(new PropertyChangedEventArgs("Item[]"));
+            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using System.Windows;
+
+namespace BridaTix.Dialogs
+{
+  /// <summary>
+  /// Window size and look of a dialog; sizes are before the UI scale. Zero leaves a size open.
+  /// </summary>
+  public class DialogOptions
+  {
+    public DialogOptions(double width, double height = 0, double minWidth = 0, double minHeight = 0)
+    {
+      Width = width;
+      Height = height;
+      MinWidth = minWidth;
+      MinHeight = minHeight;
+    }
+
+    public double Width { get; set; }
+
+    public double Height { get; set; }
+
+    public double MinWidth { get; set; }
+
+    public double MinHeight { get; set; }
+
+    public bool AllowResize { get; set; }
+
+    public WindowStyle WindowStyle { get; set; } = WindowStyle.SingleBorderWindow;
+  }
+}

@@ -1,0 +1,102 @@
+using System;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Data;
+using System.Windows.Media;
+using BridaTix.Controls;
+using BridaTix.Interfaces;
+using BridaTix.ViewModel;
+
+namespace BridaTix.Dialogs
+{
+  /// <summary>
+  /// Shows a view model in a modal window; the view comes from the data templates of the
+  /// application. Buttons and checkbox supplied by the content are shown below it.
+  /// </summary>
+  public class WpfUiWindowDialogService : IDisposable
+  {
+    private Window _window;
+
+    public bool? ShowDialog(string title, object viewModel, double scale, DialogOptions options)
+    {
+      _window = CreateWindow(title, viewModel, scale, options ?? new DialogOptions(0));
+      return _window.ShowDialog();
+    }
+
+    public void Close()
+    {
+      _window?.Close();
+    }
+
+    public void Dispose()
+    {
+      Close();
+      _window = null;
+    }
+
+    private Window CreateWindow(string title, object viewModel, double scale, DialogOptions options)
+    {
+      var window = new Window
+      {
+        Title = title,
+        DataContext = viewModel,
+        WindowStyle = options.WindowStyle,
+        ResizeMode = options.AllowResize ? ResizeMode.CanResize : ResizeMode.NoResize,
+        SizeToContent = options.Width > 0 && options.Height > 0 ? SizeToContent.Manual
+          : options.Width > 0 ? SizeToContent.Height : options.Height > 0 ? SizeToContent.Width : SizeToContent.WidthAndHeight,
+        MinWidth = options.MinWidth * scale,
+        MinHeight = options.MinHeight * scale,
+        WindowStartupLocation = WindowStartupLocation.CenterOwner
+      };
+      if (options.Width > 0)
+        window.Width = options.Width * scale;
+      if (options.Height > 0)
+        window.Height = options.Height * scale;
+
+      var owner = Application.Current?.Windows.OfType<Window>().FirstOrDefault(w => w.IsActive) ?? Application.Current?.MainWindow;
+      if (owner != null && owner != window && owner.IsVisible)
+        window.Owner = owner;
+
+      var panel = new DockPanel { LayoutTransform = new ScaleTransform(scale, scale) };
+      var footer = new StackPanel { Orientation = Orientation.Horizontal, HorizontalAlignment = HorizontalAlignment.Right, Margin = new Thickness(8) };
+      DockPanel.SetDock(footer, Dock.Bottom);
+      panel.Children.Add(footer);
+
+      if (viewModel is IDialogCheckbox dialogCheckbox && dialogCheckbox.DialogCheckbox != null)
+      {
+        var checkBox = new CheckBox { Content = dialogCheckbox.DialogCheckbox.Text, Margin = new Thickness(4), VerticalAlignment = VerticalAlignment.Center };
+        checkBox.SetBinding(CheckBox.IsCheckedProperty, new Binding(nameof(DialogCheckbox.IsChecked)) { Source = dialogCheckbox.DialogCheckbox, Mode = BindingMode.TwoWay });
+        footer.Children.Add(checkBox);
+      }
+
+      var dialogButtons = (viewModel as IDialogButtons)?.DialogButtons ?? (viewModel as JalrotorMessageBoxBaseViewModel)?.DialogButtons;
+      if (dialogButtons != null)
+      {
+        foreach (var dialogButton in dialogButtons)
+        {
+          var button = dialogButton.RequireAdminRight ? new UacButton { ButtonText = dialogButton.Text } : new Button();
+          button.Content = dialogButton.Text;
+          button.Command = dialogButton.Command;
+          button.CommandParameter = dialogButton.CommandParameter;
+          button.IsDefault = dialogButton.IsDefault;
+          button.IsCancel = dialogButton.IsCancel;
+          button.MinWidth = 80;
+          button.Margin = new Thickness(4);
+          footer.Children.Add(button);
+        }
+      }
+
+      panel.Children.Add(new ContentControl { Content = viewModel, Focusable = false });
+      window.Content = panel;
+
+      // The content closes its dialog through these callbacks.
+      if (viewModel is IMessageBoxCustomContent customContent && customContent.CloseAction == null)
+        customContent.CloseAction = window.Close;
+      if (viewModel is IDialogResultVmHelper resultHelper)
+        resultHelper.DialogResultTrueEvent += (sender, args) => window.DialogResult = true;
+
+      return window;
+    }
+  }
+}

@@ -1,0 +1,47 @@
+using System;
+using System.IdentityModel.Tokens;
+using System.Text;
+using ElnoTra.Registry;
+using Xunit;
+
+namespace Security.Tests.Offline
+{
+    [Collection("OfflineDb")]
+    public class LoginProfileTests
+    {
+        private readonly OfflineDbFixture _db;
+
+        public LoginProfileTests(OfflineDbFixture db)
+        {
+            _db = db;
+        }
+
+        [Fact]
+        public void StoredProfileOpensTheDatabaseOnlyWithItsPasswordAndUntilItExpires()
+        {
+            string dbName = "Offline " + Guid.NewGuid().ToString("N");
+            string expiredDbName = dbName + " expired";
+            byte[] password = Encoding.UTF8.GetBytes("pa55word");
+            var list = OfflineDatabaseProfileList.LoadFromRegistry();
+            list.AddProfile(OfflineDbFixture.ConnectionString, _db.DbDirectory, dbName, _db.UserId, "alice", _db.Key, password, TimeSpan.FromHours(1));
+            list.AddProfile(OfflineDbFixture.ConnectionString, _db.DbDirectory, expiredDbName, _db.UserId, "alice", _db.Key, password, TimeSpan.FromMinutes(-1));
+            list.SaveToRegistry();
+            try
+            {
+                // Mono's registry lower-cases key names, so the profiles themselves (keys named by
+                // their hash) are found again only on Windows; the database names are values.
+                Assert.Contains(dbName, OfflineDatabaseProfileList.LoadFromRegistry().DatabaseNames);
+                Assert.Equal("alice", list.GetConnection(dbName, "alice", password).User.UserName);
+                Assert.Throws<SecurityTokenException>(() => list.GetConnection(dbName, "alice", Encoding.UTF8.GetBytes("wrong")));
+                Assert.Throws<MtoExpiredException>(() => list.GetConnection(expiredDbName, "alice", password));
+            }
+            finally
+            {
+                list.DeleteAllProfilesForUser(_db.UserId, dbName);
+                list.DeleteAllProfilesForUser(_db.UserId, expiredDbName);
+                list.DeleteDatabaseName(dbName);
+                list.DeleteDatabaseName(expiredDbName);
+            }
+        }
+    }
+}

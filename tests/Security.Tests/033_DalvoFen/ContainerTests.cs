@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using DalvoFen;
+using ElnoTra;
+using JalrotorExceptionLib;
+using PelreTec.Structure;
+using Security.Tests.Offline;
+using Xunit;
+
+namespace Security.Tests.DalvoFen
+{
+    [Collection("OfflineDb")]
+    public class ContainerTests
+    {
+        private readonly OfflineDbFixture _db;
+
+        public ContainerTests(OfflineDbFixture db)
+        {
+            _db = db;
+        }
+
+        /// <summary>
+        /// A password container as the client builds it: a name item and a secret item, ids set.
+        /// </summary>
+        internal static OmContainer AddPassword(OmConnection connection, string name, Guid? organisationUnitId = null)
+        {
+            var operations = connection.ContainerOperations;
+            OmContainer container = operations.InitContainer(OmContainerBase.OmContainerType.Password);
+            OmContainerItem nameItem = operations.InitContainerItem(OmContainerItem.OmContainerItemType.Text);
+            nameItem.Name = "Name";
+            nameItem.Value = name;
+            OmContainerItem secret = operations.InitContainerItem(OmContainerItem.OmContainerItemType.Password);
+            secret.Name = "Password";
+            secret.Value = "s3cret-" + name;
+            secret.Position = 1;
+            container.Items = new List<OmContainerItem> { nameItem, secret };
+            return operations.AddContainer(container, organisationUnitId);
+        }
+
+        [Fact]
+        public void PasswordContainerIsAddedReadUpdatedAndDeleted()
+        {
+            var operations = _db.Connection.ContainerOperations;
+
+            OmContainer added = AddPassword(_db.Connection, "Mail");
+            OmContainerItem secret = added.Items.Single(i => i.Name == "Password");
+            Assert.Equal("Mail", added.DataName());
+            Assert.NotEqual("s3cret-Mail", secret.Value);
+            Assert.Equal("s3cret-Mail", operations.GetContainerItemWithSecretValue(secret.Id).Value);
+
+            added.Items.Single(i => i.Name == "Name").Value = "Webmail";
+            Assert.Equal("Webmail", operations.UpdateContainer(added).DataName());
+            Assert.Equal("s3cret-Mail", operations.GetContainerItemWithSecretValue(secret.Id).Value);
+
+            operations.DeleteContainer(operations.GetContainer(added.Id));
+            Assert.Null(operations.GetContainer(added.Id));
+            Assert.True(OmDatabase.GetRepository<OmContainer>(_db.Connection).GetSingleWithDeleted(c => c.Id == added.Id).DeletedInOfflineMode);
+        }
+
+        [Fact]
+        public void ContainerSharedForReadingCannotBeDeletedAndOneWithoutRightIsNotShown()
+        {
+            OmContainer shared = AddSynced("Shared", OmRights.Read);
+            OmContainer foreign = AddSynced("Foreign", OmRights.None);
+            var operations = _db.Connection.ContainerOperations;
+
+            Assert.Equal("Shared", operations.GetContainer(shared.Id).DataName());
+            Assert.Throws<JalrotorExceptionRight>(() => operations.DeleteContainer(operations.GetContainer(shared.Id)));
+            Assert.Null(operations.GetContainer(foreign.Id));
+        }
+
+        /// <summary>
+        /// A container with one item as the sync stores it, with the given right of the user on both.
+        /// </summary>
+        private OmContainer AddSynced(string name, OmRights rights)
+        {
+            var container = new OmContainer { ContainerType = OmContainerBase.OmContainerType.Password, TimeStamp = DateTime.Now };
+            var item = new OmContainerItem(OmContainerItem.OmContainerItemType.Text) { Name = "Name", Value = name, ContainerId = container.Id };
+            OmDatabase.GetRepository<OmContainer>(_db.Connection).Add(container);
+            OmDatabase.GetRepository<OmContainerItem>(_db.Connection).Add(item);
+            if (rights != OmRights.None)
+            {
+                _db.AddRight(container.Id, rights);
+                _db.AddRight(item.Id, rights);
+            }
+            return container;
+        }
+    }
+}

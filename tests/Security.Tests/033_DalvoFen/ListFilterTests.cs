@@ -1,0 +1,49 @@
+using System.Linq;
+using DalvoFen;
+using ElnoTra.FilterObjects;
+using PelreTec.Structure;
+using Security.Tests.Offline;
+using Xunit;
+
+namespace Security.Tests.DalvoFen
+{
+    [Collection("OfflineDb")]
+    public class ListFilterTests
+    {
+        private readonly OfflineDbFixture _db;
+
+        public ListFilterTests(OfflineDbFixture db)
+        {
+            _db = db;
+        }
+
+        [Fact]
+        public void PasswordListIsFilteredByContentTagFavouriteAndOrganisationUnit()
+        {
+            OmConnection connection = _db.Connection;
+            ContainerTests.AddPassword(connection, "ListMail", _db.Group.Id);
+            OmContainer bank = ContainerTests.AddPassword(connection, "ListBank");
+            OmContainer shop = ContainerTests.AddPassword(connection, "ListShop");
+            OmTag work = connection.TagOperations.AddOrUpdateTag("work", null, null);
+            connection.TagOperations.AddDataTag(work.Id, shop.Id);
+            connection.TagOperations.AddDataFavorite(bank.Id);
+
+            Assert.Equal(new[] { "ListMail" }, List(new ListFilterGroupContent { AndLinkedGroup = true, SearchList = { new ListFilterObjectContent { Search = "istMa", FilterActive = true } } }));
+            Assert.Equal(new[] { "ListShop" }, List(new ListFilterGroupTag { AndLinkedGroup = true, TagList = { new ListFilterObjectTag { Tag = work, FilterActive = true } } }));
+            Assert.Equal(new[] { "ListBank" }, List(new ListFilterGroupFavourite { AndLinkedGroup = true, FavouriteList = { new ListFilterObjectFavourite { Favourite = true, FilterActive = true } } }));
+            Assert.Equal(new[] { "ListMail" }, List(new ListFilterGroupOrganisationUnit
+            {
+                OrganisationUnitFilter = { SelectedOrganisationUnitId = _db.Group.Id, IncludeSubOrganisationUnit = true, FilterActive = true }
+            }));
+
+            connection.TagOperations.RemoveDataFavorite(bank.Id);
+        }
+
+        private string[] List(ListFilterGroup group)
+        {
+            var filter = new ContainerListFilter { FilterGroups = { group } };
+            return _db.Connection.ContainerOperations.GetContainerList(OmContainerBase.OmContainerType.Password, filter)
+                .Select(c => c.DataName()).OrderBy(n => n).ToArray();
+        }
+    }
+}
