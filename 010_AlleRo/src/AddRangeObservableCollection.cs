@@ -18,6 +18,15 @@ namespace AlleRo
         {
         }
 
+        /// <summary>
+        /// Replaces all items with the given ones, with one Reset notification.
+        /// </summary>
+        public void SetRange(IEnumerable<T> items)
+        {
+            Items.Clear();
+            AddRange(items ?? new T[0]);
+        }
+
         public void AddRange(IEnumerable<T> items)
         {
             if (items == null)

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using PsrServiceHelperLib.ServiceClientHelper;
+using PsrServiceHelperLib;
 
 namespace TelneNia
 {

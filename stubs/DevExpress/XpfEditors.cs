@@ -58,7 +58,10 @@ namespace DevExpress.Xpf.Editors
     }
 
     public class TextEdit : TextEditBase { }
-    public class PasswordBoxEdit : TextEditBase { }
+    public class PasswordBoxEdit : TextEditBase
+    {
+        public int MaxLength { get; set; }
+    }
     public class SearchControl : Control { }
 
     public class ComboBoxEdit : TextEdit

@@ -9,6 +9,11 @@ using DevExpress.Xpf.Core;
 
 namespace DevExpress.Xpf.LayoutControl
 {
+    public static class FrameworkElementExtensions
+    {
+        public static Size GetMaxSize(this FrameworkElement element) => new Size(element.MaxWidth, element.MaxHeight);
+    }
+
     public class LayoutControlBase : PanelBase
     {
         public bool DragScrolling { get; set; } = true;

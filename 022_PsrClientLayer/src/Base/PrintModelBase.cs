@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using MtoExceptionLib;
+using JalrotorExceptionLib;
 using AlleRo;
 using PsrClientLayer.Extensions;
 using PsrClientLayer.Singletons;
@@ -15,7 +15,7 @@ namespace PsrClientLayer.Base
     /// Base for print models: loads the full list and the printable list, reports items that cannot
     /// be printed, fills the table or extended helper and logs each printed item.
     /// </summary>
-    public abstract class PrintModelBase<T, TFilter> : ExportModelBase<T, TFilter> where T : MtoData where TFilter : ListFilter
+    public abstract class PrintModelBase<T, TFilter> : ExportModelBase<T, TFilter> where T : JalrotorData where TFilter : ListFilter
     {
         public abstract IList<T> ItemList { get; }
 
@@ -33,7 +33,7 @@ namespace PsrClientLayer.Base
 
         public abstract string ModuleName { get; }
 
-        public abstract MtoEntityObjectType PrintType { get; }
+        public abstract JalrotorEntityObjectType PrintType { get; }
 
         public IList<T> FullItemList { get; set; }
 
@@ -54,7 +54,7 @@ namespace PsrClientLayer.Base
         /// </summary>
         /// <param name="listFilter"></param>
         /// <param name="task"></param>
-        /// <exception cref="MtoException">Thrown when no items to print</exception>
+        /// <exception cref="JalrotorException">Thrown when no items to print</exception>
         public void InitializeTableViewByFilter(TFilter listFilter, ProgressTask task)
         {
             var printFilter = SetPrintFilter(listFilter);
@@ -87,7 +87,7 @@ namespace PsrClientLayer.Base
 
             if (!HasItems())
             {
-                throw new MtoException("No Items to print");
+                throw new JalrotorException("No Items to print");
             }
 
             // Items returned by InitializeTableData are dropped from printItems so that only what
@@ -125,7 +125,7 @@ namespace PsrClientLayer.Base
 
             if (!HasItems())
             {
-                throw new MtoException("No Items to print");
+                throw new JalrotorException("No Items to print");
             }
 
             var dataIdsWithoutPrintRight =
@@ -157,7 +157,7 @@ namespace PsrClientLayer.Base
             // comparer comes from FunctionEqualityComparerFactory.
             var itemsWithoutReadRight = allItems.Except(itemsWithOnlyPrintRight, FunctionEqualityComparerFactory.Create<T>());
 
-            foreach (MtoData item in allItems)
+            foreach (JalrotorData item in allItems)
             {
                 // An item without print right is reported once and skipped, so no container checks
                 // run for it.
@@ -167,11 +167,11 @@ namespace PsrClientLayer.Base
                     continue;
                 }
 
-                if (item is MtoContainer container)
+                if (item is JalrotorContainer container)
                 {
                     // Protected containers with any protected entry are reported and removed from
                     // the print list; Remove on a null match just returns false.
-                    if (container.ContainerType == MtoContainerType.Protected && container.Items != null &&
+                    if (container.ContainerType == JalrotorContainerType.Protected && container.Items != null &&
                         container.Items.Any(ci => ci.IsProtected(SessionId)))
                     {
                         task.AddError(ExceptionResource.ContainerItemPasswordIsProtected,
@@ -182,7 +182,7 @@ namespace PsrClientLayer.Base
 
                     // Sealed entries whose seal is still intact for this user keep the whole
                     // container out of the print list.
-                    if (container.ContainerType == MtoContainerType.Protected && container.Items != null &&
+                    if (container.ContainerType == JalrotorContainerType.Protected && container.Items != null &&
                         container.Items.Any(ci => ci.IsEncrypted() && ci.IsSealedAndSealNotBrokenForCurrentUser(SessionId)))
                     {
                         task.AddError(ExceptionResource.PasswordIsSealed, item.DataName(), item.Id);
@@ -228,7 +228,7 @@ namespace PsrClientLayer.Base
                 var ids = objectGroup.Select(x => x.Id).ToList();
 
                 Session.LogbookHandler.AddLogbookEntries(
-                    MtoLogbookEvent.Print,
+                    JalrotorLogbookEvent.Print,
                     ids,
                     objectType);
             }

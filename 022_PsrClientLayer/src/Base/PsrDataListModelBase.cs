@@ -23,9 +23,9 @@ namespace PsrClientLayer.Base
         /// Adds each tag on the server, gathers per-tag failures in errors and then updates the
         /// edited object on the UI thread.
         /// </summary>
-        public void AddDataTags(IEnumerable<MtoDataTag> dataTags, MtoData editedDataObject, List<Exception> errors)
+        public void AddDataTags(IEnumerable<JalrotorDataTag> dataTags, JalrotorData editedDataObject, List<Exception> errors)
         {
-            var dTags = dataTags?.ToList() ?? new List<MtoDataTag>();
+            var dTags = dataTags?.ToList() ?? new List<JalrotorDataTag>();
             foreach (var dataTag in dTags)
             {
                 try
@@ -52,9 +52,9 @@ namespace PsrClientLayer.Base
             });
         }
 
-        public void RemoveDataTags(IEnumerable<MtoDataTag> dataTags, MtoData editedDataObject, List<Exception> errors)
+        public void RemoveDataTags(IEnumerable<JalrotorDataTag> dataTags, JalrotorData editedDataObject, List<Exception> errors)
         {
-            var dTags = dataTags?.ToList() ?? new List<MtoDataTag>();
+            var dTags = dataTags?.ToList() ?? new List<JalrotorDataTag>();
             foreach (var dataTag in dTags)
             {
                 try

@@ -74,13 +74,13 @@ namespace PsrClientLayer.Base
         public AddRangeObservableCollection<DataRightTemplateBinding> CurrentDataRightTemplates { get; }
         public AddRangeObservableCollection<DataTagTemplateBinding> CurrentDataTagTemplates { get; }
 
-        internal virtual List<MtoDataTag> BaseMtoDataTags { get; set; }
+        internal virtual List<JalrotorDataTag> BaseMtoDataTags { get; set; }
 
-        internal virtual MtoData BaseData { get; set; }
+        internal virtual JalrotorData BaseData { get; set; }
 
         internal virtual bool IsNewData { get; set; }
 
-        protected List<MtoDataTag> GetDataTagsFromDataTagTemplateBindings(List<DataTagTemplateBinding> dataTagTemplateBindings, bool skipBaseDataNullCheck = false)
+        protected List<JalrotorDataTag> GetDataTagsFromDataTagTemplateBindings(List<DataTagTemplateBinding> dataTagTemplateBindings, bool skipBaseDataNullCheck = false)
         {
             // Returns null rather than an empty list when there is no base data, unless the caller
             // skips this check.
@@ -92,7 +92,7 @@ namespace PsrClientLayer.Base
             // equality.
             var tags = dataTagTemplateBindings.SelectMany(x => x.DataTags).Distinct().ToList().Select(tagItem =>
             {
-                var dataTag = new MtoDataTag
+                var dataTag = new JalrotorDataTag
                 {
                     TagId = tagItem.Id,
                     Tag = tagItem,

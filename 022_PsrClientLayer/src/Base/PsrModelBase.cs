@@ -25,11 +25,11 @@ namespace PsrClientLayer.Base
             return AsyncHelper.ExecuteFuncAsync(method, continueWithAction, cancellationToken);
         }
         
-        public MtoOrganisationUnit GetDefaultOrganisationUnit()
+        public JalrotorOrganisationUnit GetDefaultOrganisationUnit()
         {
             // The option holds an organisation unit Id as text; missing, blank or non-Guid values
             // yield null.
-            var defaultOrgUnitName = Session.OptionHandler.GetOption("DefaultOrganisationUnit", CurrentSession.User, false, true) as MtoOptionString;
+            var defaultOrgUnitName = Session.OptionHandler.GetOption("DefaultOrganisationUnit", CurrentSession.User, false, true) as JalrotorOptionString;
 
             if (defaultOrgUnitName == null || string.IsNullOrWhiteSpace(defaultOrgUnitName.ValueString))
             {
@@ -42,9 +42,9 @@ namespace PsrClientLayer.Base
             }
 
             var orgUnit = Session.OrganisationUnitHandler.GetCachedOrganisationUnit(defaultOrgId);
-            // Only a MtoOrganisationUnitGroup counts as default; any other unit type or an
+            // Only a JalrotorOrganisationUnitGroup counts as default; any other unit type or an
             // uncached Id gives null.
-            if (!(orgUnit is MtoOrganisationUnitGroup))
+            if (!(orgUnit is JalrotorOrganisationUnitGroup))
             {
                 return null;
             }

@@ -14,7 +14,7 @@ namespace PsrClientLayer.BindingObjects
         private RemoteResolution _selectedResolution;
         private string[] _domainFieldTranslatedSearchNames;
 
-        public ApplicationRdpSettingsBinding(JalrotorRdpSettings rdpSettings)
+        public ApplicationRdpSettingsBinding(MtoRdpSettings rdpSettings)
         {
             // RdpSettings must be assigned first, because every property read below goes through
             // it.
@@ -107,22 +107,22 @@ namespace PsrClientLayer.BindingObjects
             return !string.IsNullOrWhiteSpace(IpAddress) ? IpAddress : Server;
         }
 
-        public JalrotorRdpSettings RdpSettings { get; }
+        public MtoRdpSettings RdpSettings { get; }
 
-        public IEnumerable<JalrotorRdpSettings.ColorDepthBpp> AllColorDepths { get { return System.Enum.GetValues(typeof(JalrotorRdpSettings.ColorDepthBpp)).Cast<JalrotorRdpSettings.ColorDepthBpp>(); } }
-        public IEnumerable<JalrotorRdpSettings.AudioModes> AllAudioModes { get { return System.Enum.GetValues(typeof(JalrotorRdpSettings.AudioModes)).Cast<JalrotorRdpSettings.AudioModes>(); } }
-        public IEnumerable<JalrotorRdpSettings.KeyboardHooks> AllKeyboardHooks { get { return System.Enum.GetValues(typeof(JalrotorRdpSettings.KeyboardHooks)).Cast<JalrotorRdpSettings.KeyboardHooks>(); } }
-        public IEnumerable<JalrotorRdpSettings.AuthenticationLevels> AllAuthenticationLevels { get { return System.Enum.GetValues(typeof(JalrotorRdpSettings.AuthenticationLevels)).Cast<JalrotorRdpSettings.AuthenticationLevels>(); } }
-        public IEnumerable<JalrotorRdpSettings.RdpGatewayUsageMethod> AllRdpUsageMethods { get { return System.Enum.GetValues(typeof(JalrotorRdpSettings.RdpGatewayUsageMethod)).Cast<JalrotorRdpSettings.RdpGatewayUsageMethod>(); } }
-        public IEnumerable<JalrotorRdpSettings.RdpGatewayCredsSource> AllGatewayCredsSources { get { return System.Enum.GetValues(typeof(JalrotorRdpSettings.RdpGatewayCredsSource)).Cast<JalrotorRdpSettings.RdpGatewayCredsSource>(); } }
+        public IEnumerable<MtoRdpSettings.ColorDepthBpp> AllColorDepths { get { return System.Enum.GetValues(typeof(MtoRdpSettings.ColorDepthBpp)).Cast<MtoRdpSettings.ColorDepthBpp>(); } }
+        public IEnumerable<MtoRdpSettings.AudioModes> AllAudioModes { get { return System.Enum.GetValues(typeof(MtoRdpSettings.AudioModes)).Cast<MtoRdpSettings.AudioModes>(); } }
+        public IEnumerable<MtoRdpSettings.KeyboardHooks> AllKeyboardHooks { get { return System.Enum.GetValues(typeof(MtoRdpSettings.KeyboardHooks)).Cast<MtoRdpSettings.KeyboardHooks>(); } }
+        public IEnumerable<MtoRdpSettings.AuthenticationLevels> AllAuthenticationLevels { get { return System.Enum.GetValues(typeof(MtoRdpSettings.AuthenticationLevels)).Cast<MtoRdpSettings.AuthenticationLevels>(); } }
+        public IEnumerable<MtoRdpSettings.RdpGatewayUsageMethod> AllRdpUsageMethods { get { return System.Enum.GetValues(typeof(MtoRdpSettings.RdpGatewayUsageMethod)).Cast<MtoRdpSettings.RdpGatewayUsageMethod>(); } }
+        public IEnumerable<MtoRdpSettings.RdpGatewayCredsSource> AllGatewayCredsSources { get { return System.Enum.GetValues(typeof(MtoRdpSettings.RdpGatewayCredsSource)).Cast<MtoRdpSettings.RdpGatewayCredsSource>(); } }
         /// <summary>
         /// Enum.GetValues returns values in numeric order, so the list shows the declaration order
         /// of RemoteResolution.
         /// </summary>
         public IEnumerable<RemoteResolution> AllResolutions { get { return System.Enum.GetValues(typeof(RemoteResolution)).Cast<RemoteResolution>(); } }
-        public IEnumerable<JalrotorRdpSettings.RdpWindowStartMode> AllWindowStartMode
+        public IEnumerable<MtoRdpSettings.RdpWindowStartMode> AllWindowStartMode
         {
-            get { return System.Enum.GetValues(typeof(JalrotorRdpSettings.RdpWindowStartMode)).Cast<JalrotorRdpSettings.RdpWindowStartMode>(); }
+            get { return System.Enum.GetValues(typeof(MtoRdpSettings.RdpWindowStartMode)).Cast<MtoRdpSettings.RdpWindowStartMode>(); }
         }
 
         public int Port
@@ -190,7 +190,7 @@ namespace PsrClientLayer.BindingObjects
             }
         }
 
-        public JalrotorRdpSettings.ColorDepthBpp ColorDepth
+        public MtoRdpSettings.ColorDepthBpp ColorDepth
         {
             get { return RdpSettings.ColorDepth; }
             set
@@ -220,7 +220,7 @@ namespace PsrClientLayer.BindingObjects
             }
         }
 
-        public JalrotorRdpSettings.KeyboardHooks KeyboardHookMode
+        public MtoRdpSettings.KeyboardHooks KeyboardHookMode
         {
             get { return RdpSettings.KeyboardHookMode; }
             set
@@ -230,7 +230,7 @@ namespace PsrClientLayer.BindingObjects
             }
         }
 
-        public JalrotorRdpSettings.AudioModes AudioRedirectionMode
+        public MtoRdpSettings.AudioModes AudioRedirectionMode
         {
             get { return RdpSettings.AudioRedirectionMode; }
             set
@@ -290,7 +290,7 @@ namespace PsrClientLayer.BindingObjects
             }
         }
 
-        public JalrotorRdpSettings.AuthenticationLevels AuthenticationLevel
+        public MtoRdpSettings.AuthenticationLevels AuthenticationLevel
         {
             get { return RdpSettings.AuthenticationLevel; }
             set
@@ -300,7 +300,7 @@ namespace PsrClientLayer.BindingObjects
             }
         }
 
-        public JalrotorRdpSettings.RdpGatewayUsageMethod GatewayUsageMethod
+        public MtoRdpSettings.RdpGatewayUsageMethod GatewayUsageMethod
         {
             get { return RdpSettings.GatewayUsageMethod; }
             set
@@ -310,7 +310,7 @@ namespace PsrClientLayer.BindingObjects
             }
         }
 
-        public JalrotorRdpSettings.RdpGatewayCredsSource GatewayCredsSource
+        public MtoRdpSettings.RdpGatewayCredsSource GatewayCredsSource
         {
             get { return RdpSettings.GatewayCredsSource; }
             set
@@ -433,7 +433,7 @@ namespace PsrClientLayer.BindingObjects
             }
         }
 
-        public JalrotorRdpSettings.RdpWindowStartMode WindowStartMode
+        public MtoRdpSettings.RdpWindowStartMode WindowStartMode
         {
             get { return RdpSettings.WindowStartMode; }
             set

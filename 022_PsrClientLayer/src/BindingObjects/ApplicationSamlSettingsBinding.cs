@@ -9,7 +9,7 @@ namespace PsrClientLayer.BindingObjects
     /// </summary>
     public class ApplicationSamlSettingsBinding : BaseErrorCheckedModel
     {
-        public ApplicationSamlSettingsBinding(JalrotorSamlSettings settings)
+        public ApplicationSamlSettingsBinding(MtoSamlSettings settings)
         {
             SamlSettings = settings;
             CheckPlausi();
@@ -23,7 +23,7 @@ namespace PsrClientLayer.BindingObjects
         {
         }
 
-        public JalrotorSamlSettings SamlSettings { get; }
+        public MtoSamlSettings SamlSettings { get; }
 
         public string DestinationPage
         {

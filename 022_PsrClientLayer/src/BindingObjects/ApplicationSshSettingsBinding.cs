@@ -14,12 +14,12 @@ namespace PsrClientLayer.BindingObjects
     /// </summary>
     public class ApplicationSshSettingsBinding : PsrBindableBase
     {
-        public ApplicationSshSettingsBinding(JalrotorSshSettings sshSettings)
+        public ApplicationSshSettingsBinding(MtoSshSettings sshSettings)
         {
             SshSettings = sshSettings;
         }
 
-        public JalrotorSshSettings SshSettings { get; }
+        public MtoSshSettings SshSettings { get; }
 
         public string Server
         {
@@ -61,7 +61,7 @@ namespace PsrClientLayer.BindingObjects
             }
         }
 
-        public JalrotorSshSettings.SshWindowStartMode WindowStartMode
+        public MtoSshSettings.SshWindowStartMode WindowStartMode
         {
             get => SshSettings.WindowStartMode;
             set
@@ -85,8 +85,8 @@ namespace PsrClientLayer.BindingObjects
         /// Lists every start mode in declaration order, for example to fill a selection list; a new
         /// sequence is built on each read.
         /// </summary>
-        public IEnumerable<JalrotorSshSettings.SshWindowStartMode> AllWindowStartMode => JalrotorSshSettings.SshWindowStartMode
-            .GetValues(typeof(JalrotorSshSettings.SshWindowStartMode)).Cast<JalrotorSshSettings.SshWindowStartMode>();
+        public IEnumerable<MtoSshSettings.SshWindowStartMode> AllWindowStartMode => MtoSshSettings.SshWindowStartMode
+            .GetValues(typeof(MtoSshSettings.SshWindowStartMode)).Cast<MtoSshSettings.SshWindowStartMode>();
 
         /// <summary>
         /// Does nothing when the container or its items are null. A missing username or password

@@ -10,7 +10,7 @@ using QuaveVia.PsrService;
 namespace PsrClientLayer.BindingObjects
 {
     /// <summary>
-    /// Wraps one MtoDataRightTemplate for editing. The seven nullable checkbox properties mirror
+    /// Wraps one JalrotorDataRightTemplate for editing. The seven nullable checkbox properties mirror
     /// bits of DataRightTemplate.Rights, and each setter writes its bit straight through to the
     /// template.
     /// </summary>
@@ -18,9 +18,9 @@ namespace PsrClientLayer.BindingObjects
     {
         #region Public Properties
 
-        private MtoDataRightTemplate _dataRightTemplate;
+        private JalrotorDataRightTemplate _dataRightTemplate;
         /* Public property DataRightTemplate */
-        public MtoDataRightTemplate DataRightTemplate
+        public JalrotorDataRightTemplate DataRightTemplate
         {
             get => _dataRightTemplate;
             set
@@ -30,9 +30,9 @@ namespace PsrClientLayer.BindingObjects
             }
         }
 
-        private MtoData _legitimate;
+        private JalrotorData _legitimate;
         /* Public property Legitimate */
-        public MtoData Legitimate
+        public JalrotorData Legitimate
         {
             get => _legitimate;
             set
@@ -112,7 +112,7 @@ namespace PsrClientLayer.BindingObjects
         
         public bool IsUser
         {
-            get => Legitimate is MtoOrganisationUnitUser;
+            get => Legitimate is JalrotorOrganisationUnitUser;
         }
         #endregion
 
@@ -249,7 +249,7 @@ namespace PsrClientLayer.BindingObjects
         /// A null template is accepted and leaves every checkbox unset. Members that read
         /// DataRightTemplate still need a non-null template.
         /// </summary>
-        public DataRightTemplateBinding(MtoDataRightTemplate dataRightTemplate)
+        public DataRightTemplateBinding(JalrotorDataRightTemplate dataRightTemplate)
         {
             _dataRightTemplate = dataRightTemplate;
             _isRightReadEnabled = true;
@@ -429,7 +429,7 @@ namespace PsrClientLayer.BindingObjects
     /// </summary>
     public class DataRightTemplateTargetBinding: PsrBindableBase
     {
-        public DataRightTemplateTargetBinding(MtoData target, MtoEntityObjectType? dataType)
+        public DataRightTemplateTargetBinding(JalrotorData target, JalrotorEntityObjectType? dataType)
         {
             DataRightBindings = new System.Collections.ObjectModel.ObservableCollection<DataRightTemplateBinding>();
             DataTagBindings = new System.Collections.ObjectModel.ObservableCollection<DataTagTemplateBinding>();
@@ -441,9 +441,9 @@ namespace PsrClientLayer.BindingObjects
 
         #region Public Properties
 
-        private MtoData _target;
+        private JalrotorData _target;
         /* Public property Target */
-        public MtoData Target
+        public JalrotorData Target
         {
             get => _target;
             set
@@ -453,7 +453,7 @@ namespace PsrClientLayer.BindingObjects
             }
         }
 
-        public MtoEntityObjectType? DataType { set; get; }
+        public JalrotorEntityObjectType? DataType { set; get; }
 
         private string _targetName;
         /* Public property TargetName */
@@ -546,17 +546,17 @@ namespace PsrClientLayer.BindingObjects
                 TargetName = Target.DataName();
                 Image = Target.GetImage();
             }
-            else if (DataType == MtoEntityObjectType.Account && Target is MtoContainerItem)
+            else if (DataType == JalrotorEntityObjectType.Account && Target is JalrotorContainerItem)
             {
                 TargetName = Target.DataName();
                 Image = Target.GetImage();
             }
-            else if (DataType == MtoEntityObjectType.Container && Target is MtoContainer)
+            else if (DataType == JalrotorEntityObjectType.Container && Target is JalrotorContainer)
             {
                 TargetName = Target.DataName();
                 Image = Target.GetImage();
             }
-            else if (DataType == MtoEntityObjectType.Application)
+            else if (DataType == JalrotorEntityObjectType.Application)
             {
                 TargetName = DataRightTemplateViewResource.Applications;
                 Image = DataType.GetImage();

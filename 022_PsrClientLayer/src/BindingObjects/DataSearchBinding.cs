@@ -15,9 +15,9 @@ namespace PsrClientLayer.BindingObjects
     {
         #region Public Properties
 
-        private MtoData _data;
+        private JalrotorData _data;
         /* Public property Data */
-        public MtoData Data
+        public JalrotorData Data
         {
             get => _data;
             set => SetProperty(ref _data, value);
@@ -29,19 +29,19 @@ namespace PsrClientLayer.BindingObjects
         /// <summary>
         /// Only users, groups and roles carry a domain. Other types give null.
         /// </summary>
-        public string ActiveDirectoryDomain => Data is MtoOrganisationUnitUser u ? u.ActiveDirectoryDomain :
-                Data is MtoOrganisationUnitGroup g ? g.ActiveDirectoryDomain :
-                Data is MtoRole r ? r.ActiveDirectoryDomain : null;
+        public string ActiveDirectoryDomain => Data is JalrotorOrganisationUnitUser u ? u.ActiveDirectoryDomain :
+                Data is JalrotorOrganisationUnitGroup g ? g.ActiveDirectoryDomain :
+                Data is JalrotorRole r ? r.ActiveDirectoryDomain : null;
         public ImageSource DisplayImage => ImageResourceHelper.GetImageSource(Data.GetImageName());
         #endregion
 
 
-        public DataSearchBinding(MtoData data)
+        public DataSearchBinding(JalrotorData data)
         {
             Data = data;
         }
 
-        public static List<DataSearchBinding> Create(IEnumerable<MtoData> datas)
+        public static List<DataSearchBinding> Create(IEnumerable<JalrotorData> datas)
         {
             // A null input returns null rather than an empty list.
             return datas?.Select(data => new DataSearchBinding(data)).ToList();

@@ -12,9 +12,9 @@ namespace PsrClientLayer.BindingObjects
     {
         #region Public Properties
 
-        private List<MtoTag> _dataTags;
+        private List<JalrotorTag> _dataTags;
         /* Public property DataTags */
-        public List<MtoTag> DataTags
+        public List<JalrotorTag> DataTags
         {
             get => _dataTags;
             set
@@ -54,12 +54,12 @@ namespace PsrClientLayer.BindingObjects
         /// </summary>
         public DataTagTemplateBinding()
         {
-            DataTags = new List<MtoTag>();
+            DataTags = new List<JalrotorTag>();
             GroupId = Guid.Empty;
             TargetId = Guid.Empty;
         }
 
-        public DataTagTemplateBinding(MtoDataTagTemplate template)
+        public DataTagTemplateBinding(JalrotorDataTagTemplate template)
         {
             GroupId = template.TemplateGroupId;
             TargetId = template.TargetId;
@@ -69,7 +69,7 @@ namespace PsrClientLayer.BindingObjects
             if (template.TagIds != null)
                 DataTags = Session.TagHandler.GetTagsFromTagIds(template.TagIds);
             else
-                DataTags = new List<MtoTag>();
+                DataTags = new List<JalrotorTag>();
         }
     }
 }

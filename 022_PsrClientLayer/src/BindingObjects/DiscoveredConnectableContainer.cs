@@ -17,7 +17,7 @@ namespace PsrClientLayer.BindingObjects
     public class DiscoveredConnectableContainer: PsrBindableBase
     {
         private string _parentOrganisationUnitName;
-        private MtoOrganisationUnit _parentOrganisationUnit;
+        private JalrotorOrganisationUnit _parentOrganisationUnit;
         private ImageSource _parentImageUri;
 
         public DiscoveredConnectableContainer(Guid? containerId, string dataName, bool hasRights)
@@ -71,7 +71,7 @@ namespace PsrClientLayer.BindingObjects
             // Only a binding whose parent is an organisation unit or unit group counts, and the
             // first such binding wins.
             var ouDataBinding = databindings?.FirstOrDefault(p =>
-                p.ParentDataType == MtoEntityObjectType.OrganisationUnitGroup || p.ParentDataType == MtoEntityObjectType.OrganisationUnit);
+                p.ParentDataType == JalrotorEntityObjectType.OrganisationUnitGroup || p.ParentDataType == JalrotorEntityObjectType.OrganisationUnit);
 
             if (ouDataBinding != null)
             {

@@ -15,7 +15,7 @@ namespace PsrClientLayer.BindingObjects
         public static readonly Guid CustomConnectedContainerGuid = new Guid("32d989fd-494a-4059-8dbd-ac5695eb6e9c");
         protected readonly Action ConfigChanged;
 
-        protected DiscoveredContainerTreeBindingBase(MtoDiscoveredContainer discoveredContainer, Action configChanged)
+        protected DiscoveredContainerTreeBindingBase(JalrotorDiscoveredContainer discoveredContainer, Action configChanged)
         {
             // A null container throws, because the name and type text are derived from it.
             DiscoveredContainer = discoveredContainer ?? throw new ArgumentNullException(nameof(discoveredContainer));
@@ -26,7 +26,7 @@ namespace PsrClientLayer.BindingObjects
             DataTypeDisplayText = DiscoveryServiceListModel.GetDisplayTextOfAccountSource(discoveredContainer.DiscoveredType);
         }
 
-        public MtoDiscoveredContainer DiscoveredContainer { get; }
+        public JalrotorDiscoveredContainer DiscoveredContainer { get; }
 
         /// <summary>
         /// The DataName of the DiscoveredContainer.

@@ -5,7 +5,7 @@ namespace PsrClientLayer.BindingObjects
 {
     public class DiscoveredContainerTreeBindingChild : DiscoveredContainerTreeBindingBase
     {
-        public DiscoveredContainerTreeBindingChild(MtoDiscoveredContainer discoveredContainer, Action configChanged) : base(discoveredContainer, configChanged)
+        public DiscoveredContainerTreeBindingChild(JalrotorDiscoveredContainer discoveredContainer, Action configChanged) : base(discoveredContainer, configChanged)
         {
             // Child nodes never allow configuring their connected container.
             AllowConfigureConnectedContainer = false;

@@ -71,7 +71,7 @@ namespace PsrClientLayer.BindingObjects
             if (Container?.DocumentMeta == null)
                 return;
 
-            MetaData = JalrotorSerializationLib.JsonSerializer.DeserializeObject<Dictionary<string, string>>(Container.DocumentMeta);
+            MetaData = MtoSerializationLib.JsonSerializer.DeserializeObject<Dictionary<string, string>>(Container.DocumentMeta);
         }
 
         #endregion

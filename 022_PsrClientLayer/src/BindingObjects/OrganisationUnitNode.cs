@@ -15,7 +15,7 @@ namespace PsrClientLayer.BindingObjects
     public class OrganisationUnitNode : PsrModelBase
     {
         private readonly bool _useImageSource;
-        private MtoOrganisationUnit _organisationUnit;
+        private JalrotorOrganisationUnit _organisationUnit;
         private bool _isUser;
         private Guid _parentOrganisationUnitId;
         private Guid _parentNodeId;
@@ -31,23 +31,23 @@ namespace PsrClientLayer.BindingObjects
         /// Each node built this way gets a fresh random NodeId, so it can never equal EmptyNodeGuid
         /// or RootNodeGuid.
         /// </summary>
-        public OrganisationUnitNode(MtoOrganisationUnit organisationUnit, bool useImageSource) : this(Guid.NewGuid(), organisationUnit, useImageSource)
+        public OrganisationUnitNode(JalrotorOrganisationUnit organisationUnit, bool useImageSource) : this(Guid.NewGuid(), organisationUnit, useImageSource)
         {
         }
 
-        public OrganisationUnitNode(Guid nodeId, MtoOrganisationUnit organisationUnit, bool useImageSource)
+        public OrganisationUnitNode(Guid nodeId, JalrotorOrganisationUnit organisationUnit, bool useImageSource)
         {
             NodeId = nodeId;
             _organisationUnit = organisationUnit;
             _useImageSource = useImageSource;
             // Sets the field directly rather than through IsUser, so no change notification is
             // raised during construction.
-            _isUser = organisationUnit is MtoOrganisationUnitUser;
+            _isUser = organisationUnit is JalrotorOrganisationUnitUser;
             UpdateNameAndUri();
             UpdateActiveDirectoryProperties();
         }
 
-        public MtoOrganisationUnit OrganisationUnit
+        public JalrotorOrganisationUnit OrganisationUnit
         {
             get
             {
@@ -65,7 +65,7 @@ namespace PsrClientLayer.BindingObjects
                 SetProperty(ref _organisationUnit, value);
                 // IsUser, the display name, the image and the directory fields are all derived
                 // from the unit, so they must be refreshed whenever the unit is replaced.
-                IsUser = value is MtoOrganisationUnitUser;
+                IsUser = value is JalrotorOrganisationUnitUser;
                 UpdateNameAndUri();
                 UpdateActiveDirectoryProperties();
             }
@@ -229,12 +229,12 @@ namespace PsrClientLayer.BindingObjects
 
             // Only groups and users carry a domain. For any other unit type the previous domain
             // value is kept.
-            if (OrganisationUnit is MtoOrganisationUnitGroup group)
+            if (OrganisationUnit is JalrotorOrganisationUnitGroup group)
             {
                 ActiveDirectoryDomain = group.ActiveDirectoryDomain;
             }
 
-            if (OrganisationUnit is MtoOrganisationUnitUser user)
+            if (OrganisationUnit is JalrotorOrganisationUnitUser user)
             {
                 ActiveDirectoryDomain = user.ActiveDirectoryDomain;
             }

@@ -22,20 +22,20 @@ namespace PsrClientLayer.BindingObjects
         private Timer _loadExtendedInformationsTimer;
         private bool _loadImageOnPasswordChange;
         private readonly Func<Guid, List<string>> _getApplicationNamesForPassword;
-        private MtoContainer _password;
+        private JalrotorContainer _password;
         private bool _hasDocumentLink;
         private bool _isSealed;
         private OptionListDefaults.PasswordDisplayContainerMode _displayMode;
         private DataImageBinding _imageBinding;
         private bool _canReturnToLogoMode;
         private bool _isApplicationFake;
-        private MtoApplication _passwordsFakeApplication;
+        private JalrotorApplication _passwordsFakeApplication;
 
         /// <summary>
         /// Password is assigned before SetPasswordQuality, because quality is read from the
         /// password's items.
         /// </summary>
-        public PasswordListItem(MtoContainer password, SessionId sessionId, bool loadImageOnPasswordChange = true, Func<Guid, List<string>> getApplicationNamesForPassword = null) : base(sessionId)
+        public PasswordListItem(JalrotorContainer password, SessionId sessionId, bool loadImageOnPasswordChange = true, Func<Guid, List<string>> getApplicationNamesForPassword = null) : base(sessionId)
         {
             _loadImageOnPasswordChange = loadImageOnPasswordChange;
             _getApplicationNamesForPassword = getApplicationNamesForPassword;
@@ -44,7 +44,7 @@ namespace PsrClientLayer.BindingObjects
             CreateTimer();
         }
 
-        public PasswordListItem(MtoContainer password, bool loadImageOnPasswordChange = true, Func<Guid, List<string>> getApplicationNamesForPassword = null)
+        public PasswordListItem(JalrotorContainer password, bool loadImageOnPasswordChange = true, Func<Guid, List<string>> getApplicationNamesForPassword = null)
         {
             _loadImageOnPasswordChange = loadImageOnPasswordChange;
             _getApplicationNamesForPassword = getApplicationNamesForPassword;
@@ -97,7 +97,7 @@ namespace PsrClientLayer.BindingObjects
                 // A link counts only if one of the bound child containers resolves and is a
                 // Document. Containers that do not resolve are ignored.
                 if (bindedContainers == null || !bindedContainers.Select(binding => Session?.ContainerHandler.GetContainer(binding.DataId)).Any(container =>
-                    container != null && container.ContainerType == MtoContainerType.Document))
+                    container != null && container.ContainerType == JalrotorContainerType.Document))
                 {
                     return;
                 }
@@ -142,7 +142,7 @@ namespace PsrClientLayer.BindingObjects
             }
         }
 
-        public MtoContainer Password
+        public JalrotorContainer Password
         {
             get => _password;
             set
@@ -212,14 +212,14 @@ namespace PsrClientLayer.BindingObjects
         }
 
         public bool HasUrl => !string.IsNullOrWhiteSpace(Password?.Items
-            ?.FirstOrDefault(i => i.ContainerItemType == MtoContainerItemType.Url)?.Value);
+            ?.FirstOrDefault(i => i.ContainerItemType == JalrotorContainerItemType.Url)?.Value);
 
         /// <summary>
         /// The zero-width space prefix makes the result never empty, even when there is no
         /// username.
         /// </summary>
         public string PasswordUserName => "\x200B" +
-         Password?.Items?.FirstOrDefault(i => i.ContainerItemType == MtoContainerItemType.UserName)?.Value;
+         Password?.Items?.FirstOrDefault(i => i.ContainerItemType == JalrotorContainerItemType.UserName)?.Value;
 
         public bool CanReturnToLogoMode
         {
@@ -233,7 +233,7 @@ namespace PsrClientLayer.BindingObjects
             set => SetProperty(ref _isApplicationFake, value);
         }
 
-        public MtoApplication PasswordsFakeApplication
+        public JalrotorApplication PasswordsFakeApplication
         {
             get => _passwordsFakeApplication;
             set => SetProperty(ref _passwordsFakeApplication, value);

@@ -1,6 +1,6 @@
 using TorsaRo;
-using MtoExceptionLib;
-using MtoStringLib;
+using JalrotorExceptionLib;
+using JalrotorStringLib;
 using PsrClientLayer.Handler;
 using PsrClientLayer.Utils;
 using PrisaRio;
@@ -24,17 +24,17 @@ namespace PsrClientLayer.Extensions
     /// throws when a seal is expired or no right key can be decrypted at all.
     /// </summary>
     public static string Decrypt(
-      this MtoContainerItem item,
+      this JalrotorContainerItem item,
       SessionId sessionId,
       string reason = "",
-      MtoLogbookEvent logbookEvent = MtoLogbookEvent.PasswordDisplayed)
+      JalrotorLogbookEvent logbookEvent = JalrotorLogbookEvent.PasswordDisplayed)
     {
       if (item == null || !item.IsEncrypted())
         return (string) null;
       HandlerSession session = HandlerManager.GetSession(sessionId);
       if (session == null)
         return (string) null;
-      List<MtoDataRight> list = session.RightHandler.GetLegitimateDataRights(item.Id).ToList<MtoDataRight>();
+      List<JalrotorDataRight> list = session.RightHandler.GetLegitimateDataRights(item.Id).ToList<JalrotorDataRight>();
       if (list.Count <= 0)
         return (string) null;
       // The plain right key comes first; seals are only tried when no right can be decrypted
@@ -42,17 +42,17 @@ namespace PsrClientLayer.Extensions
       byte[] rsaPrivateKey = session.CurrentUserKey?.DecryptDataRight(list);
       if (rsaPrivateKey == null)
       {
-        foreach (MtoDataRight mtoDataRight in list.Where<MtoDataRight>((Func<MtoDataRight, bool>) (r => r.SealId.HasValue)))
+        foreach (JalrotorDataRight mtoDataRight in list.Where<JalrotorDataRight>((Func<JalrotorDataRight, bool>) (r => r.SealId.HasValue)))
         {
           // Checked inside the loop, so the module exception is raised only when a sealed right
           // actually exists.
           if (!CurrentSession.HasLicenseModule(PsrLicenseLib.Modules.Seal))
-            throw new MtoException("Seal module is not available.", MtoExceptionCode.ModuleLocked);
-          MtoSeal seal = session.SealHandler.BreakSeal(mtoDataRight.SealId.Value);
+            throw new JalrotorException("Seal module is not available.", JalrotorExceptionCode.ModuleLocked);
+          JalrotorSeal seal = session.SealHandler.BreakSeal(mtoDataRight.SealId.Value);
           // An expired release throws at once instead of trying the remaining seals, and carries
           // the seal id and multi-break flag for the caller.
           if (seal.GetSealOpenType(sessionId, item.Id, session.CurrentUserId) == SealOpenType.ExpiticalTimeExpired)
-            throw new MtoSealReleaseExpiredException("The seal release is expired!")
+            throw new JalrotorSealReleaseExpiredException("The seal release is expired!")
             {
               SealId = seal.Id,
               IsMultiBreakAllowed = seal.AllowMultiBreak
@@ -67,13 +67,13 @@ namespace PsrClientLayer.Extensions
         }
       }
       if (rsaPrivateKey == null)
-        throw new MtoExceptionRight("No right key", MtoExceptionCode.NoRightKey)
+        throw new JalrotorExceptionRight("No right key", JalrotorExceptionCode.NoRightKey)
         {
           AdditionalInfo = item.Id.ToString()
         };
       // The secret value is fetched only after a key is in hand, with the reason and logbook event
       // passed along.
-      MtoContainerItem itemWithSecretValue = session.ContainerHandler.GetContainerItemWithSecretValue(item.Id, reason, logbookEvent);
+      JalrotorContainerItem itemWithSecretValue = session.ContainerHandler.GetContainerItemWithSecretValue(item.Id, reason, logbookEvent);
       // The stored value is Base64 ciphertext, decrypted with the recovered private key and turned
       // into text.
       return itemWithSecretValue?.Value == null ? (string) null : rsaPrivateKey.DecryptWithPrivateKey(Convert.FromBase64String(itemWithSecretValue.Value)).GetText();
@@ -82,27 +82,27 @@ namespace PsrClientLayer.Extensions
     /// <summary>
     /// A missing session counts as protected, so callers treat the item as locked.
     /// </summary>
-    public static bool IsProtected(this MtoContainerItem item, SessionId sessionId)
+    public static bool IsProtected(this JalrotorContainerItem item, SessionId sessionId)
     {
       HandlerSession session = HandlerManager.GetSession(sessionId);
       if (session == null)
         return true;
-      List<MtoDataRight> list = session.RightHandler.GetLegitimateDataRights(item.Id).ToList<MtoDataRight>();
+      List<JalrotorDataRight> list = session.RightHandler.GetLegitimateDataRights(item.Id).ToList<JalrotorDataRight>();
       return session.RightHandler.AreSecuredDataRights(list);
     }
 
-    public static bool IsProtectedForAnyUser(this MtoContainerItem item, SessionId sessionId)
+    public static bool IsProtectedForAnyUser(this JalrotorContainerItem item, SessionId sessionId)
     {
       HandlerSession session = HandlerManager.GetSession(sessionId);
       // True if any legitimate right is secured, whoever holds it; also true without a session.
-      return session == null || ((IEnumerable<MtoDataRight>) session.RightHandler.GetLegitimateDataRights(item.Id).ToList<MtoDataRight>()).Any<MtoDataRight>((Func<MtoDataRight, bool>) (r => r.SecuredData));
+      return session == null || ((IEnumerable<JalrotorDataRight>) session.RightHandler.GetLegitimateDataRights(item.Id).ToList<JalrotorDataRight>()).Any<JalrotorDataRight>((Func<JalrotorDataRight, bool>) (r => r.SecuredData));
     }
 
     /// <summary>
     /// Field-by-field equality; strings compare exactly, so null and empty differ here, unlike
     /// HistoryCompare.
     /// </summary>
-    public static bool Compare(this MtoContainerItem item, MtoContainerItem itemToCompare)
+    public static bool Compare(this JalrotorContainerItem item, JalrotorContainerItem itemToCompare)
     {
       if (item.Name != itemToCompare.Name)
         return false;
@@ -159,7 +159,7 @@ namespace PsrClientLayer.Extensions
     /// <summary>
     /// Like Compare but tolerant of null versus empty in text fields, and Position is not compared.
     /// </summary>
-    public static bool HistoryCompare(this MtoContainerItem item, MtoContainerItem itemToCompare)
+    public static bool HistoryCompare(this JalrotorContainerItem item, JalrotorContainerItem itemToCompare)
     {
       if (!AreEqualIgnoreNullOrWhitespace(item.Name, itemToCompare.Name))
         return false;
@@ -182,9 +182,9 @@ namespace PsrClientLayer.Extensions
     /// Shallow copy: references such as Container, DataRights and LogbookEntries are shared with
     /// the source, not cloned.
     /// </summary>
-    public static MtoContainerItem CopyContainerItem(this MtoContainerItem itemToCopy)
+    public static JalrotorContainerItem CopyContainerItem(this JalrotorContainerItem itemToCopy)
     {
-      return new MtoContainerItem()
+      return new JalrotorContainerItem()
       {
         Id = itemToCopy.Id,
         Container = itemToCopy.Container,
@@ -238,7 +238,7 @@ namespace PsrClientLayer.Extensions
     }
 
     public static string GetValueAsString(
-      this MtoContainerItem item,
+      this JalrotorContainerItem item,
       Func<string> getPasswordValue = null)
     {
       // An item without a name gives an empty string whatever its value.
@@ -246,29 +246,29 @@ namespace PsrClientLayer.Extensions
         return string.Empty;
       switch (item.ContainerItemType)
       {
-        case MtoContainerItemType.Boolean:
+        case JalrotorContainerItemType.Boolean:
           bool? valueBool = item.ValueBool;
           return !valueBool.HasValue ? string.Empty : Convert.ToString((object) valueBool);
-        case MtoContainerItemType.Date:
+        case JalrotorContainerItemType.Date:
           DateTime? valueDate = item.ValueDate;
           // The short date form depends on the current culture.
           return !valueDate.HasValue ? string.Empty : Convert.ToString(item.ValueDate.Value.ToShortDateString());
-        case MtoContainerItemType.Decimal:
+        case JalrotorContainerItemType.Decimal:
           Decimal? valueDecimal = item.ValueDecimal;
           return !valueDecimal.HasValue ? string.Empty : Convert.ToString((object) valueDecimal);
-        case MtoContainerItemType.Dynamic:
+        case JalrotorContainerItemType.Dynamic:
           // Dynamic items show their name, not a value.
           return Convert.ToString(item.Name);
-        case MtoContainerItemType.LongNumber:
+        case JalrotorContainerItemType.LongNumber:
           int? valueInt = item.ValueInt;
           return !valueInt.HasValue ? string.Empty : Convert.ToString((object) valueInt);
-        case MtoContainerItemType.Password:
-        case MtoContainerItemType.Encrypted:
-        case MtoContainerItemType.EncryptedSharable:
+        case JalrotorContainerItemType.Password:
+        case JalrotorContainerItemType.Encrypted:
+        case JalrotorContainerItemType.EncryptedSharable:
           // Secret types never expose the stored value; text comes only from the supplied
           // callback, else empty.
           return getPasswordValue == null ? string.Empty : getPasswordValue();
-        case MtoContainerItemType.TextArea:
+        case JalrotorContainerItemType.TextArea:
           // Unlike the default branch, a null value is returned as null here.
           return item.Value;
         default:
@@ -280,7 +280,7 @@ namespace PsrClientLayer.Extensions
     /// A null item or value is ignored; a null value does not clear the field, while whitespace
     /// does for date, decimal and number types.
     /// </summary>
-    public static void SetValueAsString(this MtoContainerItem item, string value)
+    public static void SetValueAsString(this JalrotorContainerItem item, string value)
     {
       if (item == null || value == null)
         return;
@@ -288,12 +288,12 @@ namespace PsrClientLayer.Extensions
       {
         switch (item.ContainerItemType)
         {
-          case MtoContainerItemType.Boolean:
+          case JalrotorContainerItemType.Boolean:
             // Anything other than "1", "wahr" or "true" in any case becomes false, including an
             // empty string.
             item.ValueBool = new bool?(value == "1" || value.ToLower() == "wahr" || value.ToLower() == "true");
             break;
-          case MtoContainerItemType.Date:
+          case JalrotorContainerItemType.Date:
             if (string.IsNullOrWhiteSpace(value))
             {
               item.ValueDate = new DateTime?();
@@ -310,11 +310,11 @@ namespace PsrClientLayer.Extensions
             {
               // Text that fails to parse changes the item to a Text item holding the raw string,
               // so the type can change as a side effect.
-              item.ContainerItemType = MtoContainerItemType.Text;
+              item.ContainerItemType = JalrotorContainerItemType.Text;
               item.Value = value;
             }
             break;
-          case MtoContainerItemType.Decimal:
+          case JalrotorContainerItemType.Decimal:
             Decimal result1;
             if (string.IsNullOrWhiteSpace(value))
             {
@@ -328,10 +328,10 @@ namespace PsrClientLayer.Extensions
               item.Value = (string) null;
               break;
             }
-            item.ContainerItemType = MtoContainerItemType.Text;
+            item.ContainerItemType = JalrotorContainerItemType.Text;
             item.Value = value;
             break;
-          case MtoContainerItemType.LongNumber:
+          case JalrotorContainerItemType.LongNumber:
             if (string.IsNullOrWhiteSpace(value))
             {
               item.ValueInt = new int?();
@@ -348,9 +348,9 @@ namespace PsrClientLayer.Extensions
               break;
             }
             item.Value = value;
-            item.ContainerItemType = MtoContainerItemType.Text;
+            item.ContainerItemType = JalrotorContainerItemType.Text;
             break;
-          case MtoContainerItemType.Dynamic:
+          case JalrotorContainerItemType.Dynamic:
             item.Name = value;
             break;
           default:
@@ -366,37 +366,37 @@ namespace PsrClientLayer.Extensions
       }
     }
 
-    public static MtoDataRight GetLegitimateDataRight(
-      this MtoContainerItem item,
+    public static JalrotorDataRight GetLegitimateDataRight(
+      this JalrotorContainerItem item,
       SessionId sessionId,
       Guid legitimateId,
       Rights rights)
     {
       // A null item or session id gives null.
-      return item == null || sessionId == null ? (MtoDataRight) null : HandlerManager.GetSession(sessionId).RightHandler.GetLegitimateDataRight(item.Id, legitimateId, rights);
+      return item == null || sessionId == null ? (JalrotorDataRight) null : HandlerManager.GetSession(sessionId).RightHandler.GetLegitimateDataRight(item.Id, legitimateId, rights);
     }
 
-    public static bool IsSealed(this MtoContainerItem item, SessionId sessionId)
+    public static bool IsSealed(this JalrotorContainerItem item, SessionId sessionId)
     {
       if (item == null || !item.IsPasswordItem())
         return false;
-      IEnumerable<MtoDataRight> legitimateDataRights = HandlerManager.GetSession(sessionId)?.RightHandler.GetLegitimateDataRights(item.Id);
-      return legitimateDataRights != null && legitimateDataRights.Any<MtoDataRight>((Func<MtoDataRight, bool>) (dr => dr.SealId.HasValue));
+      IEnumerable<JalrotorDataRight> legitimateDataRights = HandlerManager.GetSession(sessionId)?.RightHandler.GetLegitimateDataRights(item.Id);
+      return legitimateDataRights != null && legitimateDataRights.Any<JalrotorDataRight>((Func<JalrotorDataRight, bool>) (dr => dr.SealId.HasValue));
     }
 
-    public static bool IsSealedForCurrentUser(this MtoContainerItem item, SessionId sessionId)
+    public static bool IsSealedForCurrentUser(this JalrotorContainerItem item, SessionId sessionId)
     {
       if (item == null || !item.IsPasswordItem())
         return false;
-      IEnumerable<MtoDataRight> source = HandlerManager.GetSession(sessionId)?.RightHandler.GetLegitimateDataRights(item.Id);
-      IEnumerable<Guid> userRoleIds = HandlerManager.GetSession(sessionId)?.RoleHandler.GetCurrendUserRoles().Select<MtoRole, Guid>((Func<MtoRole, Guid>) (r => r.Id));
+      IEnumerable<JalrotorDataRight> source = HandlerManager.GetSession(sessionId)?.RightHandler.GetLegitimateDataRights(item.Id);
+      IEnumerable<Guid> userRoleIds = HandlerManager.GetSession(sessionId)?.RoleHandler.GetCurrendUserRoles().Select<JalrotorRole, Guid>((Func<JalrotorRole, Guid>) (r => r.Id));
       // Counts only rights held by the current user directly or through one of their roles, and
       // only those carrying a seal.
-      return source != null && source.Any<MtoDataRight>((Func<MtoDataRight, bool>) (dr => (dr.LegitimateId == CurrentSession.User.Id || userRoleIds != null && userRoleIds.Contains<Guid>(dr.LegitimateId)) && dr.SealId.HasValue));
+      return source != null && source.Any<JalrotorDataRight>((Func<JalrotorDataRight, bool>) (dr => (dr.LegitimateId == CurrentSession.User.Id || userRoleIds != null && userRoleIds.Contains<Guid>(dr.LegitimateId)) && dr.SealId.HasValue));
     }
 
     public static bool IsSealedAndSealNotBrokenForCurrentUser(
-      this MtoContainerItem item,
+      this JalrotorContainerItem item,
       SessionId sessionId)
     {
       // Only password items that are sealed are checked; any failure to find the seal gives false.
@@ -405,7 +405,7 @@ namespace PsrClientLayer.Extensions
       Guid? sealId = item.GetSealId(sessionId);
       if (!sealId.HasValue)
         return false;
-      MtoSeal seal = SealUtils.GetSeal(sessionId, sealId.Value);
+      JalrotorSeal seal = SealUtils.GetSeal(sessionId, sealId.Value);
       if (seal == null)
         return false;
       // Denied and acquired states count as not blocking; every other open state means the seal
@@ -424,12 +424,12 @@ namespace PsrClientLayer.Extensions
     /// Returns the one seal id shared by all sealed rights, or null when none are sealed or two
     /// rights name different seals.
     /// </summary>
-    public static Guid? GetSealId(this MtoContainerItem item, SessionId sessionId)
+    public static Guid? GetSealId(this JalrotorContainerItem item, SessionId sessionId)
     {
       if (item == null || !item.IsPasswordItem())
         return new Guid?();
       Guid? nullable1 = new Guid?();
-      foreach (MtoDataRight legitimateDataRight in HandlerManager.GetSession(sessionId).RightHandler.GetLegitimateDataRights(item.Id))
+      foreach (JalrotorDataRight legitimateDataRight in HandlerManager.GetSession(sessionId).RightHandler.GetLegitimateDataRights(item.Id))
       {
         if (!nullable1.HasValue)
         {

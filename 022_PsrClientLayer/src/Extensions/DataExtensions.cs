@@ -8,7 +8,7 @@ namespace PsrClientLayer.Extensions
 {
   public static class DataExtensions
   {
-    public static ImageSource GetImage(this MtoData data)
+    public static ImageSource GetImage(this JalrotorData data)
     {
       return ImageResourceHelper.GetImageSource(data.GetImageName());
     }
@@ -16,19 +16,19 @@ namespace PsrClientLayer.Extensions
     /// <summary>
     /// Only password items inside a Login container can be protected.
     /// </summary>
-    public static bool IsProtectable(this MtoData data, SessionId sessionId)
+    public static bool IsProtectable(this JalrotorData data, SessionId sessionId)
     {
-      MtoContainerItem containerItem = data as MtoContainerItem;
+      JalrotorContainerItem containerItem = data as JalrotorContainerItem;
       if (containerItem == null || !containerItem.IsPasswordItem())
         return false;
       HandlerSession session = HandlerManager.GetSession(sessionId);
       if (session == null)
         return false;
-      MtoContainer container = session.ContainerHandler.GetContainer(containerItem.ContainerId);
-      return container != null && container.ContainerType == MtoContainerType.Login;
+      JalrotorContainer container = session.ContainerHandler.GetContainer(containerItem.ContainerId);
+      return container != null && container.ContainerType == JalrotorContainerType.Login;
     }
 
-    public static Rights? GetRights(this MtoData data, SessionId sessionId)
+    public static Rights? GetRights(this JalrotorData data, SessionId sessionId)
     {
       return HandlerManager.GetSession(sessionId)?.RightHandler.GetCurrentConnectionDataRights(data.Id);
     }
@@ -36,7 +36,7 @@ namespace PsrClientLayer.Extensions
     /// <summary>
     /// Null data or no rights give false; every flag in the given rights must be present.
     /// </summary>
-    public static bool CheckRights(this MtoData data, SessionId sessionId, Rights rights)
+    public static bool CheckRights(this JalrotorData data, SessionId sessionId, Rights rights)
     {
       if (data == null)
         return false;
@@ -44,7 +44,7 @@ namespace PsrClientLayer.Extensions
       return rights1.HasValue && rights1.GetValueOrDefault().HasFlag((Enum) rights);
     }
 
-    public static bool CanExport(this MtoData data, SessionId sessionId)
+    public static bool CanExport(this JalrotorData data, SessionId sessionId)
     {
       return data.CheckRights(sessionId, Rights.ExportFunction);
     }

@@ -8,9 +8,9 @@ namespace PsrClientLayer.Extensions
     /// <summary>
     /// Shallow copy; Data, Legitimate and Seal references are shared with the source.
     /// </summary>
-    public static MtoDataRight Copy(this MtoDataRight rightToCopy)
+    public static JalrotorDataRight Copy(this JalrotorDataRight rightToCopy)
     {
-      return new MtoDataRight()
+      return new JalrotorDataRight()
       {
         Data = rightToCopy.Data,
         DataId = rightToCopy.DataId,
@@ -26,9 +26,9 @@ namespace PsrClientLayer.Extensions
       };
     }
 
-    public static MtoDataRightTemplate Copy(this MtoDataRightTemplate templateToCopy)
+    public static JalrotorDataRightTemplate Copy(this JalrotorDataRightTemplate templateToCopy)
     {
-      return new MtoDataRightTemplate()
+      return new JalrotorDataRightTemplate()
       {
         Data = templateToCopy.Data,
         DataId = templateToCopy.DataId,
@@ -50,9 +50,9 @@ namespace PsrClientLayer.Extensions
         Target = targetToCopy.Target,
         Parent = targetToCopy.Parent,
         DataType = targetToCopy.DataType,
-        Templates = new List<MtoDataRightTemplate>()
+        Templates = new List<JalrotorDataRightTemplate>()
       };
-      foreach (MtoDataRightTemplate template in targetToCopy.Templates)
+      foreach (JalrotorDataRightTemplate template in targetToCopy.Templates)
         templateTarget.Templates.Add(template.Copy());
       return templateTarget;
     }

@@ -20,7 +20,7 @@ namespace PsrClientLayer.Extensions
         public static T GetSettings<T>(this JalrotorApplication application)
             where T : IJalrotorSerializeable
         {
-            return JalrotorSerializationLib.JsonSerializer.DeserializeObject<T>(application.ApplicationSettings);
+            return MtoSerializationLib.JsonSerializer.DeserializeObject<T>(application.ApplicationSettings);
         }
     }
 }

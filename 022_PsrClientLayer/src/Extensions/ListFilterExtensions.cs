@@ -3,7 +3,7 @@ using System.IO;
 using System.Runtime.Serialization;
 using QuaveVia.PsrService;
 using PsrSharedBase.Extensions;
-using JalrotorSerializationLib;
+using MtoSerializationLib;
 
 namespace PsrClientLayer.Extensions
 {

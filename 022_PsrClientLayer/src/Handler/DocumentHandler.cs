@@ -39,7 +39,7 @@ namespace PsrClientLayer.Handler
         /// Applies the given right templates to a saved document. Does nothing when the parent id
         /// is empty or the list or document is null.
         /// </summary>
-        private void UseRightTemplate(MtoContainer document, Guid parentId, List<MtoDataRightTemplate> rightList, Guid? templateGroupId, byte[] privateKey)
+        private void UseRightTemplate(JalrotorContainer document, Guid parentId, List<JalrotorDataRightTemplate> rightList, Guid? templateGroupId, byte[] privateKey)
         {
             if (parentId == Guid.Empty || rightList == null || document == null)
             {
@@ -80,7 +80,7 @@ namespace PsrClientLayer.Handler
         /// <param name="templateGroupId">Will be used to detect inheritance source if the same data is added through different right templates.</param>
         /// <param name="inheritanceExceptionOccurred"></param>
         /// <returns></returns>
-        public ContainerBinding AddDocument(ContainerBinding document, Guid parentOrganisationUnitId, MtoRsa rsa, List<MtoDataRightTemplate> rightList, Guid? templateGroupId, Action<Exception> inheritanceExceptionOccurred = null)
+        public ContainerBinding AddDocument(ContainerBinding document, Guid parentOrganisationUnitId, JalrotorRsa rsa, List<JalrotorDataRightTemplate> rightList, Guid? templateGroupId, Action<Exception> inheritanceExceptionOccurred = null)
         {
             // An empty parent id or a missing container returns the binding unsaved.
             if (document?.Container == null || parentOrganisationUnitId == Guid.Empty) return document;
@@ -112,7 +112,7 @@ namespace PsrClientLayer.Handler
         /// Encrypts the document's right keys with the document private key and returns the same
         /// binding.
         /// </summary>
-        private ContainerBinding SaveDocumentDataRights(ContainerBinding document, MtoRsa rsa)
+        private ContainerBinding SaveDocumentDataRights(ContainerBinding document, JalrotorRsa rsa)
         {
             using (var rightHandler = new GenericRightHandler(SessionId, Connection, document.Container))
             {
@@ -129,15 +129,15 @@ namespace PsrClientLayer.Handler
             _containerHandler = HandlerManager.GetSession(SessionId).ContainerHandler;
         }
 
-        public List<MtoContainer> GetLinkedDocuments(Guid dataId)
+        public List<JalrotorContainer> GetLinkedDocuments(Guid dataId)
         {
             var session = HandlerManager.GetSession(SessionId);
-            var dataBindings = session.DataBindingHandler.GetDataBindingByParent(dataId, MtoEntityObjectType.MtoContainer);
+            var dataBindings = session.DataBindingHandler.GetDataBindingByParent(dataId, JalrotorEntityObjectType.JalrotorContainer);
             // A null result from the binding lookup gives null, not an empty list; callers must
             // tell the two apart.
             if (dataBindings == null) return null;
 
-            var resultContainers = new List<MtoContainer>();
+            var resultContainers = new List<JalrotorContainer>();
 
             // Containers that can't be loaded are skipped, so the result can be shorter than the
             // binding list.
@@ -161,7 +161,7 @@ namespace PsrClientLayer.Handler
 
             if (!System.IO.File.Exists(documentBinding.LocalFileName)) throw new Exception("TransferPhysicalDocumentToServer: File Not Found");
             if (documentBinding.Container == null) throw new Exception("TransferPhysicalDocumentToServer: No Container");
-            if (documentBinding.Container.ContainerType != MtoContainerType.MtoDocument) throw new Exception("TransferPhysicalDocumentToServer: Wrong Container Type");
+            if (documentBinding.Container.ContainerType != JalrotorContainerType.MtoDocument) throw new Exception("TransferPhysicalDocumentToServer: Wrong Container Type");
 
             if (documentBinding.FileRsa.PublicKey == null) throw new Exception("TransferPhysicalDocumentToServer: No Public Key");
 
@@ -175,7 +175,7 @@ namespace PsrClientLayer.Handler
             {
                 // If the file is very small (on a notebook with ssd, under 50 KB,) there are network problems (file not found). Hence the GUID
                 encryptedAndZippedFile = System.IO.Path.Combine(HandlerManager.GetSession(SessionId).FileHandler.GetStorageFolder(), Guid.NewGuid().ToString());
-                TorsaRo.MtoEncryption.EncryptFileWithPublicKey(documentBinding.FileRsa.PublicKey, documentBinding.LocalFileName, encryptedAndZippedFile);
+                TorsaRo.JalrotorEncryption.EncryptFileWithPublicKey(documentBinding.FileRsa.PublicKey, documentBinding.LocalFileName, encryptedAndZippedFile);
 
                 documentBinding.IsEncrypting = false;
             }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using PsrServiceClientLayer.Service;
 using System.IO;
-using MtoClipboardLib;
+using JalrotorClipboardLib;
 using QuaveVia.PsrService;
 using Shell32;
 

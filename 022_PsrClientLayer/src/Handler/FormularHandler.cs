@@ -5,8 +5,8 @@ using PsrClientLayer.BindingObjects;
 using PsrClientLayer.Extensions;
 using PsrServiceClientLayer.Service;
 using QuaveVia.PsrService;
-using MtoClipboardLib;
-using MtoExceptionLib;
+using JalrotorClipboardLib;
+using JalrotorExceptionLib;
 
 namespace PsrClientLayer.Handler
 {
@@ -38,19 +38,19 @@ namespace PsrClientLayer.Handler
             if (formular.ContainerItems == null) formular.ContainerItems = new System.Collections.ObjectModel.ObservableCollection<ContainerItemBinding>();
 
             // Check for required fields
-            if (string.IsNullOrWhiteSpace(formular.Container.Name)) throw new MtoExceptionPlausibility("The container name must not be empty.", MtoExceptionCode.MtoExceptionPlausibilityContainerNameMustNotBeEmpty);
-            if (formular.Container.Name.Length > 255) throw new MtoExceptionPlausibility("The container name must not exceed the length of 255 characters.", MtoExceptionCode.MtoExceptionPlausibilityContainerNameTooLong);
-            if (!formular.ContainerItems.Any()) throw new MtoExceptionPlausibility("The formular have to contain at least one item.", MtoExceptionCode.MtoExceptionPlausibilityFormularNeedsToContainFields);
-            if (formular.ContainerItems.All(i => i.ContainerItem.ContainerItemType != MtoContainerItemType.MtoText)) throw new MtoExceptionPlausibility("The formular have to contain at least one item of type text.", MtoExceptionCode.MtoExceptionPlausibilityNeedsToContainTextField);
+            if (string.IsNullOrWhiteSpace(formular.Container.Name)) throw new JalrotorExceptionPlausibility("The container name must not be empty.", JalrotorExceptionCode.MtoExceptionPlausibilityContainerNameMustNotBeEmpty);
+            if (formular.Container.Name.Length > 255) throw new JalrotorExceptionPlausibility("The container name must not exceed the length of 255 characters.", JalrotorExceptionCode.MtoExceptionPlausibilityContainerNameTooLong);
+            if (!formular.ContainerItems.Any()) throw new JalrotorExceptionPlausibility("The formular have to contain at least one item.", JalrotorExceptionCode.MtoExceptionPlausibilityFormularNeedsToContainFields);
+            if (formular.ContainerItems.All(i => i.ContainerItem.ContainerItemType != JalrotorContainerItemType.MtoText)) throw new JalrotorExceptionPlausibility("The formular have to contain at least one item of type text.", JalrotorExceptionCode.MtoExceptionPlausibilityNeedsToContainTextField);
 
             // Fields without permission are skipped, as their names may not be readable.
             foreach (var containerItem in formular.ContainerItems.Where(i => !i.ContainerItem.NoPermission))
             {
-                if (string.IsNullOrWhiteSpace(containerItem.ContainerItem.Name)) throw new MtoExceptionPlausibility("The name of a container item must not be empty.", MtoExceptionCode.MtoExceptionPlausibilityContainerItemNameMustNotBeEmpty);
-                if (containerItem.ContainerItem.Name.Length > 50) throw new MtoExceptionPlausibility("The name of a container item must not exceed the length of 50 characters.", MtoExceptionCode.MtoExceptionPlausibilityContainerItemNameTooLong);
+                if (string.IsNullOrWhiteSpace(containerItem.ContainerItem.Name)) throw new JalrotorExceptionPlausibility("The name of a container item must not be empty.", JalrotorExceptionCode.MtoExceptionPlausibilityContainerItemNameMustNotBeEmpty);
+                if (containerItem.ContainerItem.Name.Length > 50) throw new JalrotorExceptionPlausibility("The name of a container item must not exceed the length of 50 characters.", JalrotorExceptionCode.MtoExceptionPlausibilityContainerItemNameTooLong);
             }
 
-            // Set MtoContainerItem DataId
+            // Set JalrotorContainerItem DataId
             formular.Container.Items = formular.ContainerItems.Select(i => i.ContainerItem).ToList();
 
             // Positions are set after Items is copied so they apply to the list being saved.
@@ -86,10 +86,10 @@ namespace PsrClientLayer.Handler
         public ContainerBinding DeleteFormularItem(ContainerBinding formular, ContainerItemBinding deletedField)
         {
             if (deletedField == null) return formular;
-            if (deletedField.ContainerItem.ContainerItemType == MtoContainerItemType.MtoText)
+            if (deletedField.ContainerItem.ContainerItemType == JalrotorContainerItemType.MtoText)
             {
                 // Keeps at least one text field so the save check for a text item still passes.
-                if (formular.ContainerItems.Count(e => e.ContainerItem.ContainerItemType == MtoContainerItemType.MtoText) <= 1) return formular; // Limit is 1 Text per formular
+                if (formular.ContainerItems.Count(e => e.ContainerItem.ContainerItemType == JalrotorContainerItemType.MtoText) <= 1) return formular; // Limit is 1 Text per formular
             }
 
             formular.ContainerItems.Remove(deletedField);
@@ -99,7 +99,7 @@ namespace PsrClientLayer.Handler
 
         public ContainerBinding AddFormularItem(ContainerBinding formular)
         {
-            var containerItem = _containerHandler.InitContainerItem(MtoContainerItemType.MtoText);
+            var containerItem = _containerHandler.InitContainerItem(JalrotorContainerItemType.MtoText);
 
             formular.ContainerItems.Add(new ContainerItemBinding(SessionId, containerItem, null));
 

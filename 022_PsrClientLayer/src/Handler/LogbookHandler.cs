@@ -25,12 +25,12 @@ namespace PsrClientLayer.Handler
 		/// <summary>
 		/// The info text defaults to empty rather than null when the caller leaves it out.
 		/// </summary>
-		public void AddLogbookEntry(PsrService.MtoLogbookEvent logbookEvent, Guid dataId, MtoEntityObjectType dataType, string info = "")
+		public void AddLogbookEntry(PsrService.JalrotorLogbookEvent logbookEvent, Guid dataId, JalrotorEntityObjectType dataType, string info = "")
         {
             Connection.LogbookOperations.AddLogbookEntry(logbookEvent, dataId, dataType, info);
         }
 
-        public void AddLogbookEntryForContainer(PsrService.MtoLogbookEvent logbookEvent, Guid dataId, string info = "")
+        public void AddLogbookEntryForContainer(PsrService.JalrotorLogbookEvent logbookEvent, Guid dataId, string info = "")
         {
             Connection.LogbookOperations.AddLogbookEntryForContainer(logbookEvent, dataId, info);
         }
@@ -38,12 +38,12 @@ namespace PsrClientLayer.Handler
         /// <summary>
         /// One event and data type apply to every id in the list.
         /// </summary>
-        public void AddLogbookEntries(PsrService.MtoLogbookEvent logbookEvent, List<Guid> dataIds, MtoEntityObjectType dataType, string info = "")
+        public void AddLogbookEntries(PsrService.JalrotorLogbookEvent logbookEvent, List<Guid> dataIds, JalrotorEntityObjectType dataType, string info = "")
         {
             Connection.LogbookOperations.AddLogbookEntries(logbookEvent, dataIds, dataType, info);
         }
 
-        public IEnumerable<PsrService.MtoLogbook> GetLogbookEntrys(ListFilter listFilter)
+        public IEnumerable<PsrService.JalrotorLogbook> GetLogbookEntrys(ListFilter listFilter)
         {
             return Connection.LogbookOperations.GetLogbookEntrys(listFilter);
         }

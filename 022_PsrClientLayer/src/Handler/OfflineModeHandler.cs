@@ -23,9 +23,9 @@ using TorsaRo;
 
 using WelroDex;
 
-using MtoStringLib;
+using JalrotorStringLib;
 
-using MtoThreadingLib;
+using JalrotorThreadingLib;
 
 using PsrAuthenticationObjectLib.Authentication.AuthResult;
 using PsrAuthenticationObjectLib.Authentication.Request;
@@ -34,7 +34,7 @@ using PsrClientLayer.Models;
 
 using AlleLio.Language;
 
-using UserType = QuaveVia.PsrService.MtoOrganisationUnitUserType;
+using UserType = QuaveVia.PsrService.JalrotorOrganisationUnitUserType;
 
 namespace PsrClientLayer.Handler
 {
@@ -110,7 +110,7 @@ namespace PsrClientLayer.Handler
 				return;
 			}
 
-			MtoOptionString dbDirPath = session.OptionHandler.GetOption("OfflineModeDatabaseDirectory", CurrentSession.User, false, false) as MtoOptionString;
+			JalrotorOptionString dbDirPath = session.OptionHandler.GetOption("OfflineModeDatabaseDirectory", CurrentSession.User, false, false) as JalrotorOptionString;
 
 			// The braced placeholders are left as literal text here and are expected to be filled
 			// in further down the sync path.
@@ -153,7 +153,7 @@ namespace PsrClientLayer.Handler
 				if (OrganisationUnitHelper.IsCurrentUserInMasterKeyMode(SessionId))
 				{
 					var session = HandlerManager.GetSession(SessionId);
-					var encryptedUserPassword = MtoEncryption.EncryptWithPublicKey(session.RightHandler.GetServerPublicKey(), userPassword);
+					var encryptedUserPassword = JalrotorEncryption.EncryptWithPublicKey(session.RightHandler.GetServerPublicKey(), userPassword);
 
 					var isCorrectActiveDirectoryUserPassword = session.ActiveDirectoryHandler.CheckCurrentActiveDirectoryCredentials(encryptedUserPassword);
 					return isCorrectActiveDirectoryUserPassword;
@@ -165,7 +165,7 @@ namespace PsrClientLayer.Handler
 				// was made, or every check fails.
 				const int defaultPasswordHashingIterations = 100000;
 				byte[] userSalt = setting.Connection.OrganisationOperations.GetCurrentOrganisationUnitUserSalt();
-				MtoPbkdf2 passwordHashingFunction = new MtoPbkdf2(userPassword, userSalt, defaultPasswordHashingIterations, 32);
+				JalrotorPbkdf2 passwordHashingFunction = new JalrotorPbkdf2(userPassword, userSalt, defaultPasswordHashingIterations, 32);
 				var hash = passwordHashingFunction.Key;
 
 				bool isCorrectUserHash = setting.Connection.CheckUserHashEquals(hash);
@@ -399,7 +399,7 @@ namespace PsrClientLayer.Handler
 		public bool DoesOfflineDbExist()
 		{
 			var s = HandlerManager.GetSession(SessionId).OptionHandler.GetOption("OfflineModeDatabaseDirectory", CurrentSession.User, false, false);
-			string dbDirPath = ((s as QuaveVia.PsrService.MtoOptionString)?.ValueString);
+			string dbDirPath = ((s as QuaveVia.PsrService.JalrotorOptionString)?.ValueString);
 			string dbDirectoryPath = GetDbDirectory(dbDirPath, CurrentSession.User.Id);
 			return Directory.Exists(dbDirectoryPath);
 		}

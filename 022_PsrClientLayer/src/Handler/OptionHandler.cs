@@ -2,7 +2,7 @@ using TorsaRo;
 using WelroDex;
 using JalriZa;
 using MtoSerializationLib;
-using MtoStringLib;
+using JalrotorStringLib;
 using PsrClientLayer.Base;
 using PsrClientLayer.BindingObjects;
 using PsrClientLayer.Dialogs.SettingsDialog;
@@ -18,7 +18,7 @@ using System.Timers;
 using System.Windows;
 using System.Xml.Linq;
 using LogLevel = PrisaRio.EscalationLevels;
-using MtoOption = QuaveVia.PsrService.MtoOption;
+using JalrotorOption = QuaveVia.PsrService.JalrotorOption;
 
 namespace PsrClientLayer.Handler
 {
@@ -34,7 +34,7 @@ namespace PsrClientLayer.Handler
         /// dictionary. Every cache access in this class goes through it.
         /// </summary>
         private static readonly object OptionLock = new object();
-        private readonly Dictionary<string, MtoOption> _options;
+        private readonly Dictionary<string, JalrotorOption> _options;
 
         #region System Options Fields
 
@@ -64,7 +64,7 @@ namespace PsrClientLayer.Handler
         public OptionHandler(SessionId sessionId, PsrServiceClientLayer.Service.Connection connection) : base(sessionId, connection)
         {
             // The cache starts empty and fills lazily on the first GetOption for each key.
-            _options = new Dictionary<string, MtoOption>();
+            _options = new Dictionary<string, JalrotorOption>();
         }
         #endregion Constructor
 
@@ -76,13 +76,13 @@ namespace PsrClientLayer.Handler
         /// <param name="group"></param>
         /// <param name="value"></param>
         /// <param name="dataId"></param>
-        public void UpdateOption(Type optionType, string name, string category, MtoOptionGroup group, dynamic value, Guid? dataId)
+        public void UpdateOption(Type optionType, string name, string category, JalrotorOptionGroup group, dynamic value, Guid? dataId)
         {
             // The cache entry is dropped before the server update, so the next read fetches the
             // new value. If the update throws, the entry is still gone, and the next read reloads
             // whatever the server holds.
             ClearCache(name, dataId);
-            if (optionType == typeof(MtoOptionString))
+            if (optionType == typeof(JalrotorOptionString))
             {
                 Connection.OptionOperations.UpdateStringOption(name, category, group, value, dataId);
             }
@@ -144,7 +144,7 @@ namespace PsrClientLayer.Handler
                 // null value is passed through unencrypted so the option can be cleared.
                 var serverPublicKey = Connection.RightOperations.GetServerPublicKey();
                 var val = value != null
-                    ? MtoEncryption.EncryptWithPublicKey(serverPublicKey, value)
+                    ? JalrotorEncryption.EncryptWithPublicKey(serverPublicKey, value)
                     : null;
                 Connection.OptionOperations.UpdateGlobalEncryptedOption(name, category, group, val, dataId);
             }
@@ -200,7 +200,7 @@ namespace PsrClientLayer.Handler
             // Objects are stored as JSON inside a string option in the System group.
             // GetObjectOption reads them back the same way.
             var serializedObject = JsonSerializer.SerializeObject(obj);
-            UpdateOption(typeof(MtoOptionString), name, category, MtoOptionGroup.System, serializedObject, dataId);
+            UpdateOption(typeof(JalrotorOptionString), name, category, JalrotorOptionGroup.System, serializedObject, dataId);
         }
 
         /// <summary>
@@ -227,7 +227,7 @@ namespace PsrClientLayer.Handler
         /// <param name="throwException"></param>
         /// <param name="forceReload"></param>
         /// <returns></returns>
-        public MtoOption GetOption(string name, MtoData data, bool throwException = false, bool forceReload = false)
+        public JalrotorOption GetOption(string name, JalrotorData data, bool throwException = false, bool forceReload = false)
         {
             // Without a connection nothing is fetched or cached and callers get null.
             if (Connection?.OptionOperations == null)
@@ -261,7 +261,7 @@ namespace PsrClientLayer.Handler
                 }
             }
 
-            MtoOption option = null;
+            JalrotorOption option = null;
             try
             {
                 option = Connection.OptionOperations.GetOption(name, data);
@@ -327,7 +327,7 @@ namespace PsrClientLayer.Handler
             // The user's RSA key must be available here. The value was encrypted for the server
             // and is decrypted with this key.
             var rsaKey = Connection.CurrentUserKey.GetRsa();
-            var decrypted = MtoEncryption.DecryptWithPrivateKey(rsaKey, option.ValueEncrypted);
+            var decrypted = JalrotorEncryption.DecryptWithPrivateKey(rsaKey, option.ValueEncrypted);
             return decrypted.GetText();
         }
         /// <summary>
@@ -338,7 +338,7 @@ namespace PsrClientLayer.Handler
         /// <param name="data">option data</param>
         /// <param name="throwException">Force to throw an exception</param>
         /// <returns>De-Serialized object</returns>
-        public T GetObjectOption<T>(string name, MtoData data, bool throwException = false)
+        public T GetObjectOption<T>(string name, JalrotorData data, bool throwException = false)
         {
             var option = GetOption(name, data, throwException);
             if (option == null)
@@ -346,7 +346,7 @@ namespace PsrClientLayer.Handler
                 return default(T);
             }
 
-            var serializedValue = option as MtoOptionString;
+            var serializedValue = option as JalrotorOptionString;
             // Serializing a null object produces the JSON text "null". It is treated like a
             // missing value, so default(T) comes back instead of a deserialization result.
             if (serializedValue?.ValueString == null || serializedValue.ValueString == "null")
@@ -397,7 +397,7 @@ namespace PsrClientLayer.Handler
         /// <param name="groups"></param>
         /// <param name="data"></param>
         /// <returns></returns>
-        public List<MtoOption> GetOptions(List<MtoOptionGroup> groups, MtoData data)
+        public List<JalrotorOption> GetOptions(List<JalrotorOptionGroup> groups, JalrotorData data)
         {
             return Connection.OptionOperations.GetOptions(groups, data);
         }
@@ -408,7 +408,7 @@ namespace PsrClientLayer.Handler
         /// <param name="name">option to look for</param>
         /// <param name="collection">collection to load</param>
         /// <returns></returns>
-        public MtoOptionString GetCollectionOption(string name, string collection)
+        public JalrotorOptionString GetCollectionOption(string name, string collection)
         {
             return Connection.OptionOperations.GetCollectionOption(name, collection);
         }
@@ -439,7 +439,7 @@ namespace PsrClientLayer.Handler
             return Connection.OptionOperations.GetCollectionOptionList(collection);
         }
 
-        public void DeleteDataOptions(List<MtoOptionGroup> groups, Guid dataId)
+        public void DeleteDataOptions(List<JalrotorOptionGroup> groups, Guid dataId)
         {
             // The whole cache is cleared, because keys are name plus id and cannot be looked up by
             // data id alone. This runs before the server delete so no stale entry survives it.
@@ -472,7 +472,7 @@ namespace PsrClientLayer.Handler
         /// </summary>
         /// <param name="option"></param>
         /// <returns></returns>
-        public bool UserCanChangeOption(MtoOption option)
+        public bool UserCanChangeOption(JalrotorOption option)
         {
             if (option == null)
             {
@@ -487,43 +487,43 @@ namespace PsrClientLayer.Handler
             return Connection.OptionOperations.IsDatabaseAdminById(dataId);
         }
 
-        public bool IsDatabaseAdminByData(MtoData data)
+        public bool IsDatabaseAdminByData(JalrotorData data)
         {
             return Connection.OptionOperations.IsDatabaseAdminByData(data);
         }
-        public MtoOptionGroup GetOptionGroupForResource(string resource)
+        public JalrotorOptionGroup GetOptionGroupForResource(string resource)
         {
             if (resource.Equals(OptionResources.OptionGroupSecurity1))
             {
-                return MtoOptionGroup.Security1;
+                return JalrotorOptionGroup.Security1;
             }
             if (resource.Equals(OptionResources.OptionGroupSecurity2))
             {
-                return MtoOptionGroup.Security2;
+                return JalrotorOptionGroup.Security2;
             }
             if (resource.Equals(OptionResources.OptionGroupSecurity3))
             {
-                return MtoOptionGroup.Security3;
+                return JalrotorOptionGroup.Security3;
             }
             if (resource.Equals(OptionResources.OptionGroupSecurity4))
             {
-                return MtoOptionGroup.Security4;
+                return JalrotorOptionGroup.Security4;
             }
             if (resource.Equals(OptionResources.OptionGroupSecurity5))
             {
-                return MtoOptionGroup.Security5;
+                return JalrotorOptionGroup.Security5;
             }
             if (resource.Equals(OptionResources.OptionGroupSystem))
             {
-                return MtoOptionGroup.System;
+                return JalrotorOptionGroup.System;
             }
             if (resource.Equals(OptionResources.OptionGroupUserRights))
             {
-                return MtoOptionGroup.UserRights;
+                return JalrotorOptionGroup.UserRights;
             }
 
             // Any resource text not matched above maps to System.
-            return MtoOptionGroup.System;
+            return JalrotorOptionGroup.System;
         }
 
         public override void InitializeHandlerLinks()
@@ -602,7 +602,7 @@ namespace PsrClientLayer.Handler
         {
             // Inherit defaults to true when unset, while overwrite below defaults to false.
             get => (_optionHandler.GetOption("ContainerInheritRights", CurrentSession.User) as MtoOptionBoolean)?.ValueBoolean ?? true;
-            set => _optionHandler.UpdateOption(typeof(MtoOptionBoolean), "ContainerInheritRights", null, MtoOptionGroup.System,value, CurrentSession.User.Id);
+            set => _optionHandler.UpdateOption(typeof(MtoOptionBoolean), "ContainerInheritRights", null, JalrotorOptionGroup.System,value, CurrentSession.User.Id);
         }
         /// <summary>
         /// Get the top level container overwrite rights
@@ -610,7 +610,7 @@ namespace PsrClientLayer.Handler
         public bool ContainerOverwriteRights
         {
             get => (_optionHandler.GetOption("ContainerOverwriteRights", CurrentSession.User) as MtoOptionBoolean)?.ValueBoolean ?? false;
-            set => _optionHandler.UpdateOption(typeof(MtoOptionBoolean), "ContainerOverwriteRights", null, MtoOptionGroup.System, value, CurrentSession.User.Id);
+            set => _optionHandler.UpdateOption(typeof(MtoOptionBoolean), "ContainerOverwriteRights", null, JalrotorOptionGroup.System, value, CurrentSession.User.Id);
         }
         /// <summary>
         /// Get the organisation unit module inherit rights
@@ -618,7 +618,7 @@ namespace PsrClientLayer.Handler
         public bool OrganisationUnitModuleInheritRights
         {
             get => (_optionHandler.GetOption("OrganisationUnitModuleInheritRights", CurrentSession.User) as MtoOptionBoolean)?.ValueBoolean ?? false;
-            set => _optionHandler.UpdateOption(typeof(MtoOptionBoolean), "OrganisationUnitModuleInheritRights", null, MtoOptionGroup.System, value, CurrentSession.User.Id);
+            set => _optionHandler.UpdateOption(typeof(MtoOptionBoolean), "OrganisationUnitModuleInheritRights", null, JalrotorOptionGroup.System, value, CurrentSession.User.Id);
 
         }
 
@@ -716,7 +716,7 @@ namespace PsrClientLayer.Handler
         {
             get
             {
-                var actions = _optionHandler.GetOption("ClipboardGalleryActions", CurrentSession.User) as MtoOptionString;
+                var actions = _optionHandler.GetOption("ClipboardGalleryActions", CurrentSession.User) as JalrotorOptionString;
                 // Null and empty both give an empty string, never null.
                 return string.IsNullOrEmpty(actions?.ValueString)
                     ? string.Empty
@@ -731,7 +731,7 @@ namespace PsrClientLayer.Handler
         {
             get
             {
-                var actions = _optionHandler.GetOption("QuickStartGalleryActions", CurrentSession.User) as MtoOptionString;
+                var actions = _optionHandler.GetOption("QuickStartGalleryActions", CurrentSession.User) as JalrotorOptionString;
                 return actions?.ValueString ?? string.Empty;
             }
         }
@@ -777,7 +777,7 @@ namespace PsrClientLayer.Handler
                     return;
                 }
 
-                _optionHandler.UpdateOption(typeof(MtoOptionDouble), "PasswordListGridWidth", null, MtoOptionGroup.System, value, CurrentSession.User.Id);
+                _optionHandler.UpdateOption(typeof(MtoOptionDouble), "PasswordListGridWidth", null, JalrotorOptionGroup.System, value, CurrentSession.User.Id);
             }
         }
         /// <summary>
@@ -801,7 +801,7 @@ namespace PsrClientLayer.Handler
                     return;
                 }
 
-                _optionHandler.UpdateOption(typeof(MtoOptionDouble), "DocumentListGridWidth", null, MtoOptionGroup.System, value, CurrentSession.User.Id);
+                _optionHandler.UpdateOption(typeof(MtoOptionDouble), "DocumentListGridWidth", null, JalrotorOptionGroup.System, value, CurrentSession.User.Id);
             }
         }
         /// <summary>
@@ -825,7 +825,7 @@ namespace PsrClientLayer.Handler
                     return;
                 }
 
-                _optionHandler.UpdateOption(typeof(MtoOptionDouble), "OrganisationUnitListGridWidth", null, MtoOptionGroup.System, value, CurrentSession.User.Id);
+                _optionHandler.UpdateOption(typeof(MtoOptionDouble), "OrganisationUnitListGridWidth", null, JalrotorOptionGroup.System, value, CurrentSession.User.Id);
             }
         }
         /// <summary>
@@ -849,7 +849,7 @@ namespace PsrClientLayer.Handler
                     return;
                 }
 
-                _optionHandler.UpdateOption(typeof(MtoOptionDouble), "RoleListGridWidth", null, MtoOptionGroup.System, value, CurrentSession.User.Id);
+                _optionHandler.UpdateOption(typeof(MtoOptionDouble), "RoleListGridWidth", null, JalrotorOptionGroup.System, value, CurrentSession.User.Id);
             }
         }
         /// <summary>
@@ -873,7 +873,7 @@ namespace PsrClientLayer.Handler
                     return;
                 }
 
-                _optionHandler.UpdateOption(typeof(MtoOptionDouble), "FormularListGridWidth", null, MtoOptionGroup.System, value, CurrentSession.User.Id);
+                _optionHandler.UpdateOption(typeof(MtoOptionDouble), "FormularListGridWidth", null, JalrotorOptionGroup.System, value, CurrentSession.User.Id);
             }
         }
         /// <summary>
@@ -897,7 +897,7 @@ namespace PsrClientLayer.Handler
                     return;
                 }
 
-                _optionHandler.UpdateOption(typeof(MtoOptionDouble), "ApplicationsListGridWidth", null, MtoOptionGroup.System, value, CurrentSession.User.Id);
+                _optionHandler.UpdateOption(typeof(MtoOptionDouble), "ApplicationsListGridWidth", null, JalrotorOptionGroup.System, value, CurrentSession.User.Id);
             }
         }
         /// <summary>
@@ -990,7 +990,7 @@ namespace PsrClientLayer.Handler
         {
             get => (_optionHandler.GetOption("ClearUserInputFieldAfterAdd", CurrentSession.User) as MtoOptionBoolean)?.ValueBoolean ?? false;
             // These input options are saved in the Security1 group rather than System.
-            set => _optionHandler.UpdateOption(typeof(MtoOptionBoolean), "ClearUserInputFieldAfterAdd", null, MtoOptionGroup.Security1,value, CurrentSession.User.Id);
+            set => _optionHandler.UpdateOption(typeof(MtoOptionBoolean), "ClearUserInputFieldAfterAdd", null, JalrotorOptionGroup.Security1,value, CurrentSession.User.Id);
         }
 
         /// <summary>
@@ -999,7 +999,7 @@ namespace PsrClientLayer.Handler
         public bool DataSearchSequentialAddMode
         {
             get => (_optionHandler.GetOption("DataSearchSequentialAddMode", CurrentSession.User) as MtoOptionBoolean)?.ValueBoolean ?? false;
-            set => _optionHandler.UpdateOption(typeof(MtoOptionBoolean), "DataSearchSequentialAddMode", null, MtoOptionGroup.Security1, value, CurrentSession.User.Id);
+            set => _optionHandler.UpdateOption(typeof(MtoOptionBoolean), "DataSearchSequentialAddMode", null, JalrotorOptionGroup.Security1, value, CurrentSession.User.Id);
         }
 
         /// <summary>
@@ -1009,7 +1009,7 @@ namespace PsrClientLayer.Handler
         {
             // The secret value is shown by default when the option is unset.
             get => ((_optionHandler.GetOption("QuickViewShowPasswordValue", CurrentSession.User) as MtoOptionBoolean)?.ValueBoolean ?? true);
-            set => _optionHandler.UpdateOption(typeof(MtoOptionBoolean), "QuickViewShowPasswordValue", null, MtoOptionGroup.Security1,value, CurrentSession.User.Id);
+            set => _optionHandler.UpdateOption(typeof(MtoOptionBoolean), "QuickViewShowPasswordValue", null, JalrotorOptionGroup.Security1,value, CurrentSession.User.Id);
         }
 
 
@@ -1035,7 +1035,7 @@ namespace PsrClientLayer.Handler
                     return;
                 }
 
-                _optionHandler.UpdateOption(typeof(MtoOptionDouble), "FilterPanelWidth", null, MtoOptionGroup.System, value, CurrentSession.User.Id);
+                _optionHandler.UpdateOption(typeof(MtoOptionDouble), "FilterPanelWidth", null, JalrotorOptionGroup.System, value, CurrentSession.User.Id);
             }
         }
 
@@ -1362,7 +1362,7 @@ namespace PsrClientLayer.Handler
         {
             get
             {
-                var lastModule = _optionHandler.GetOption("LastModule", CurrentSession.User) as MtoOptionString;
+                var lastModule = _optionHandler.GetOption("LastModule", CurrentSession.User) as JalrotorOptionString;
                 return string.IsNullOrEmpty(lastModule?.ValueString)
                     ? string.Empty
                     : lastModule.ValueString;
@@ -1374,7 +1374,7 @@ namespace PsrClientLayer.Handler
                 {
                     return;
                 }
-                _optionHandler.UpdateOption(typeof(MtoOptionString), "LastModule", null, MtoOptionGroup.System, value, CurrentSession.User.Id);
+                _optionHandler.UpdateOption(typeof(JalrotorOptionString), "LastModule", null, JalrotorOptionGroup.System, value, CurrentSession.User.Id);
             }
         }
 
@@ -1391,7 +1391,7 @@ namespace PsrClientLayer.Handler
                 {
                     return;
                 }
-                _optionHandler.UpdateOption(typeof(MtoOptionBoolean), "ActiveDirectorySyncAfterImport", null, MtoOptionGroup.System, value, CurrentSession.User.Id);
+                _optionHandler.UpdateOption(typeof(MtoOptionBoolean), "ActiveDirectorySyncAfterImport", null, JalrotorOptionGroup.System, value, CurrentSession.User.Id);
             }
         }
         /// <summary>
@@ -1462,7 +1462,7 @@ namespace PsrClientLayer.Handler
         /// <summary>
         /// Get a list of the allowed document types
         /// </summary>
-        public string AllowedDocumentTypes => (string)(_optionHandler.GetOption("AllowedDocumentTypes", CurrentSession.User) as MtoOptionString)?.ValueString ?? string.Empty;
+        public string AllowedDocumentTypes => (string)(_optionHandler.GetOption("AllowedDocumentTypes", CurrentSession.User) as JalrotorOptionString)?.ValueString ?? string.Empty;
 
         /// <summary>
         /// Mark a notification as read when it opens in the reading area

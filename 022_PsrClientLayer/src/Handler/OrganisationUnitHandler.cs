@@ -10,7 +10,7 @@ using TorsaRo;
 using JalrotorExceptionLib;
 using DraviTro;
 using AlleRo;
-using JalrotorSerializationLib;
+using MtoSerializationLib;
 using JalrotorStringLib;
 using PsrClientLayer.BindingObjects;
 using PsrClientLayer.Singletons;
@@ -20,7 +20,7 @@ using PsrServiceClientLayer.Client;
 using QuaveVia.PsrService;
 using PsrClientLib;
 using PsrSsoLib;
-using JalrotorSerializationLib.JalrotorProperties;
+using MtoSerializationLib.JalrotorProperties;
 using TorsaRo.PBKDF2;
 using TorsaRo.RSA;
 

@@ -22,8 +22,8 @@ namespace PsrClientLayer.Handler
     {
     }
 
-    public MtoPasswordReset AddPasswordReset(MtoPasswordReset reset, Guid? parentOrganisationUnitId,
-        List<MtoDataRightTemplate> rightList, Guid? templateGroupId, Action<Exception> inheritanceExceptionOccurred = null)
+    public JalrotorPasswordReset AddPasswordReset(JalrotorPasswordReset reset, Guid? parentOrganisationUnitId,
+        List<JalrotorDataRightTemplate> rightList, Guid? templateGroupId, Action<Exception> inheritanceExceptionOccurred = null)
     {
       // The callback is kept in a field, so a later call replaces the one stored by an earlier
       // call on the same handler instance.
@@ -43,7 +43,7 @@ namespace PsrClientLayer.Handler
       return resultReset;
     }
 
-    public MtoPasswordReset UpdatePasswordReset(MtoPasswordReset reset)
+    public JalrotorPasswordReset UpdatePasswordReset(JalrotorPasswordReset reset)
     {
       return Connection.PasswordResetOperations.UpdatePasswordReset(reset);
     }
@@ -53,12 +53,12 @@ namespace PsrClientLayer.Handler
       Connection.PasswordResetOperations.DeletePasswordReset(resetId);
     }
 
-    public MtoPasswordReset GetPasswordReset(Guid id)
+    public JalrotorPasswordReset GetPasswordReset(Guid id)
     {
       return Connection.PasswordResetOperations.GetPasswordReset(id);
     }
 
-    public List<MtoPasswordReset> GetPasswortResetList(ListFilter filter)
+    public List<JalrotorPasswordReset> GetPasswortResetList(ListFilter filter)
     {
       return Connection.PasswordResetOperations.GetPasswortResetList(filter).ToList();
     }
@@ -67,7 +67,7 @@ namespace PsrClientLayer.Handler
     /// A null container fails the check. Otherwise the container and every item must pass. A
     /// container with no items passes if the container itself does.
     /// </summary>
-    public bool ContainerAndItemsHaveRight(MtoContainer container, Rights right)
+    public bool ContainerAndItemsHaveRight(JalrotorContainer container, Rights right)
     {
       if (container == null)
         return false;
@@ -84,15 +84,15 @@ namespace PsrClientLayer.Handler
       return true;
     }
 
-    public void AddPasswordResetContainer(MtoContainer container, MtoPasswordReset reset)
+    public void AddPasswordResetContainer(JalrotorContainer container, JalrotorPasswordReset reset)
     {
       // Any existing binding between the pair is removed before adding, so linking the same
       // container and reset again sends a remove followed by an add.
       Connection.BindingOperations.RemoveDataBinding(container.Id, reset.Id);
-      Connection.BindingOperations.AddDataBinding(container.Id, MtoEntityObjectType.Container, reset.Id, MtoEntityObjectType.PasswordReset);
+      Connection.BindingOperations.AddDataBinding(container.Id, JalrotorEntityObjectType.Container, reset.Id, JalrotorEntityObjectType.PasswordReset);
     }
 
-    public void DeletePasswordResetContainer(MtoContainer container, MtoPasswordReset reset)
+    public void DeletePasswordResetContainer(JalrotorContainer container, JalrotorPasswordReset reset)
     {
       Connection.BindingOperations.RemoveDataBinding(container.Id, reset.Id);
     }
@@ -107,7 +107,7 @@ namespace PsrClientLayer.Handler
       Connection.PasswordResetOperations.ExecuteResets(resetIds);
     }
 
-    public MtoCredentialCheck CheckCredentialsWithReset(Guid containerId, Guid resetId)
+    public JalrotorCredentialCheck CheckCredentialsWithReset(Guid containerId, Guid resetId)
     {
       return Connection.PasswordResetOperations.CheckCredentialsWithReset(containerId, resetId);
     }
@@ -122,12 +122,12 @@ namespace PsrClientLayer.Handler
       Connection.PasswordResetOperations.ResetCredentialCheck(containerId);
     }
 
-    public List<MtoPasswordReset> LoadLinkedPasswordResets(Guid dataId)
+    public List<JalrotorPasswordReset> LoadLinkedPasswordResets(Guid dataId)
     {
       // An empty id returns an empty list without querying the service.
       if (dataId == Guid.Empty)
       {
-        return new List<MtoPasswordReset>();
+        return new List<JalrotorPasswordReset>();
       }
 
       // Selects resets that have this container as their data source binding.
@@ -139,7 +139,7 @@ namespace PsrClientLayer.Handler
           {
             FilterActive = true,
             BindingsType = ListFilterObjectBindingType.Datasource,
-            ObjektType = MtoEntityObjectType.Container,
+            ObjektType = JalrotorEntityObjectType.Container,
             ObjectId = dataId
           }
         }
@@ -156,11 +156,11 @@ namespace PsrClientLayer.Handler
       return HandlerManager.GetSession(SessionId).PasswordResetHandler.GetPasswortResetList(filter).ToList();
     }
 
-    public List<MtoContainer> LoadLinkedContainers(Guid dataId)
+    public List<JalrotorContainer> LoadLinkedContainers(Guid dataId)
     {
       if (dataId == Guid.Empty)
       {
-        return new List<MtoContainer>();
+        return new List<JalrotorContainer>();
       }
 
       ListFilterGroupDataBinding groupDataBinding = new ListFilterGroupDataBinding()
@@ -172,7 +172,7 @@ namespace PsrClientLayer.Handler
             // Selects password containers that are bound as the target of this reset id.
             FilterActive = true,
             BindingsType = ListFilterObjectBindingType.Target,
-            ObjektType = MtoEntityObjectType.PasswordReset,
+            ObjektType = JalrotorEntityObjectType.PasswordReset,
             ObjectId = dataId
           }
         }
@@ -185,7 +185,7 @@ namespace PsrClientLayer.Handler
         }
       };
 
-      return HandlerManager.GetSession(SessionId).ContainerHandler.GetContainerList(MtoContainerType.PasswordContainer, filter, null);
+      return HandlerManager.GetSession(SessionId).ContainerHandler.GetContainerList(JalrotorContainerType.PasswordContainer, filter, null);
     }
 
     /// <summary>
@@ -225,7 +225,7 @@ namespace PsrClientLayer.Handler
     /// Returns the same reset instance it received. Errors that inheritance raises through its
     /// event reach the caller's callback, if one was given.
     /// </summary>
-    private MtoPasswordReset UseRightTemplate(MtoPasswordReset passwordreset, Guid parentId, List<MtoDataRightTemplate> rightList,
+    private JalrotorPasswordReset UseRightTemplate(JalrotorPasswordReset passwordreset, Guid parentId, List<JalrotorDataRightTemplate> rightList,
         Guid? templateGroupId)
     {
       if (parentId == Guid.Empty || rightList == null || passwordreset == null)

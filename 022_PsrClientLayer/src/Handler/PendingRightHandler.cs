@@ -43,7 +43,7 @@ namespace PsrClientLayer.Handler
 
             // The right key is held encrypted for the current user. It is decrypted with the
             // current user's key so it can be re-encrypted for the legitimate party.
-            var key = Connection.CurrentUserKey.DecryptDataRight(new MtoDataRight()
+            var key = Connection.CurrentUserKey.DecryptDataRight(new JalrotorDataRight()
             {
                 LegitimateId = Connection.CurrentUser.Id,
                 RightKey = pendingDataRightTaskEncryptRightKey.EncryptedRightKeyForCurrentUser

@@ -30,7 +30,7 @@ namespace PsrClientLayer.Handler
             // Only the password quality report is built on the client, because it needs passwords
             // decrypted with this session's keys. All other report types go to the server
             // unchanged.
-            if (queryConfig.ReportType == JalrotorReportTypes.PasswordQualityReport)
+            if (queryConfig.ReportType == MtoReportTypes.PasswordQualityReport)
             {
                 return GenerateClientOnlyReport(queryConfig);
             }
@@ -50,7 +50,7 @@ namespace PsrClientLayer.Handler
             return Connection.ReportOperations.GetReportResultFromToken(tokenIdentity);
         }
 
-        public ReportTypeGrouping GetPossibleGroupingForReport(JalrotorReportTypes reportType)
+        public ReportTypeGrouping GetPossibleGroupingForReport(MtoReportTypes reportType)
         {
             return Connection.ReportOperations.GetPossibleGroupingForReport(reportType);
         }

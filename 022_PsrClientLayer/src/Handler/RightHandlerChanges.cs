@@ -10,7 +10,7 @@ namespace PsrClientLayer.Handler
     /// </summary>
     public class RightHandlerChanges : INamedObject
     {
-        public MtoData LegitimateData { get; set; }
+        public JalrotorData LegitimateData { get; set; }
         public Guid LegitimateId { get; set; }
         public Rights LegitimateRights { get; set; }
         public bool LegitimateRightsAdd { get; set; }
@@ -18,7 +18,7 @@ namespace PsrClientLayer.Handler
         public bool OwnerRight { get; set; }
         public bool SecurdeData { get; set; }
         public RightPropertyUpdates RightPropertyUpdates;
-        public MtoSeal Seal { get; set; }
+        public JalrotorSeal Seal { get; set; }
 
         public byte[] PublicKey
         {
@@ -60,7 +60,7 @@ namespace PsrClientLayer.Handler
     public class RightHandlerValidChanges
     {
         public Guid LegitimateId { get; set; }
-        public MtoData LegitimateData { get; set; }
+        public JalrotorData LegitimateData { get; set; }
         public DateTime? ValidFrom{ get; set; }
         public DateTime? ValidTo { get; set; }
     }
@@ -71,11 +71,11 @@ namespace PsrClientLayer.Handler
     public class RightSavingEvent
     {
         public RightHandlerChanges Rc;
-        public MtoData Data;
+        public JalrotorData Data;
         public int CurrentIndex;
         public int NumIndexes;
 
-        public RightSavingEvent(RightHandlerChanges rc, MtoData data, int currentIndex, int numIndexes)
+        public RightSavingEvent(RightHandlerChanges rc, JalrotorData data, int currentIndex, int numIndexes)
         {
             this.Rc = rc;
             this.Data = data;
@@ -86,9 +86,9 @@ namespace PsrClientLayer.Handler
 
     public class ItemRightsSavingEvent
     {
-        public MtoData Data;
+        public JalrotorData Data;
 
-        public ItemRightsSavingEvent(MtoData data)
+        public ItemRightsSavingEvent(JalrotorData data)
         {
             this.Data = data;
         }

@@ -19,9 +19,9 @@ namespace PsrClientLayer.Models
         {
             ProfileModels = new AddRangeObservableCollection<ActiveDirectoryProfileModel>();
             SelectedProfileModels = new AddRangeObservableCollection<ActiveDirectoryProfileModel>();
-            CurrentSession.Aggregators?.SubscribeAddEvent<MtoActiveDirectoryProfile>(OnActiveDirectoryProfileAdded);
-            CurrentSession.Aggregators?.SubscribeEditEvent<MtoActiveDirectoryProfile>(OnActiveDirectoryProfileChanged);
-            CurrentSession.Aggregators?.SubscribeRemoveEvent<MtoActiveDirectoryProfile>(OnActiveDirectoryProfileRemoved);
+            CurrentSession.Aggregators?.SubscribeAddEvent<JalrotorActiveDirectoryProfile>(OnActiveDirectoryProfileAdded);
+            CurrentSession.Aggregators?.SubscribeEditEvent<JalrotorActiveDirectoryProfile>(OnActiveDirectoryProfileChanged);
+            CurrentSession.Aggregators?.SubscribeRemoveEvent<JalrotorActiveDirectoryProfile>(OnActiveDirectoryProfileRemoved);
         }
 
 
@@ -171,7 +171,7 @@ namespace PsrClientLayer.Models
                           });
         }
 
-        private void OnActiveDirectoryProfileAdded(MtoActiveDirectoryProfile newProfile)
+        private void OnActiveDirectoryProfileAdded(JalrotorActiveDirectoryProfile newProfile)
         {
             if (newProfile == null)
             {
@@ -189,7 +189,7 @@ namespace PsrClientLayer.Models
                           });
         }
 
-        private void OnActiveDirectoryProfileChanged(MtoActiveDirectoryProfile changedProfile)
+        private void OnActiveDirectoryProfileChanged(JalrotorActiveDirectoryProfile changedProfile)
         {
             if (changedProfile == null)
             {
@@ -205,7 +205,7 @@ namespace PsrClientLayer.Models
                           });
         }
 
-        private void OnActiveDirectoryProfileRemoved(MtoActiveDirectoryProfile removedProfile)
+        private void OnActiveDirectoryProfileRemoved(JalrotorActiveDirectoryProfile removedProfile)
         {
             if (removedProfile == null)
             {

@@ -558,11 +558,11 @@ namespace PsrClientLayer.Models
             {
                 case JalrotorApplicationType.Rdp:
                     // New entries get default settings instead of reading stored ones.
-                    RdpSettings = new ApplicationRdpSettingsBinding(IsNewApplication ? new JalrotorRdpSettings() : Application.Application.GetSettings<JalrotorRdpSettings>());
+                    RdpSettings = new ApplicationRdpSettingsBinding(IsNewApplication ? new MtoRdpSettings() : Application.Application.GetSettings<MtoRdpSettings>());
                     RdpSettings.PropertyChanged += SettingsPropertyChanged;
                     break;
                 case JalrotorApplicationType.Ssh:
-                    SshSettings = new ApplicationSshSettingsBinding(IsNewApplication ? new JalrotorSshSettings() : Application.Application.GetSettings<JalrotorSshSettings>());
+                    SshSettings = new ApplicationSshSettingsBinding(IsNewApplication ? new MtoSshSettings() : Application.Application.GetSettings<MtoSshSettings>());
                     SshSettings.PropertyChanged += SettingsPropertyChanged;
                     break;
                 case JalrotorApplicationType.Sso:
@@ -584,7 +584,7 @@ namespace PsrClientLayer.Models
                     WebSettings.PropertyChanged += SettingsPropertyChanged;
                     break;
                 case JalrotorApplicationType.Saml:
-                    SamlSettings = new ApplicationSamlSettingsBinding(IsNewApplication ? new JalrotorSamlSettings() : Application.Application.GetSettings<JalrotorSamlSettings>());
+                    SamlSettings = new ApplicationSamlSettingsBinding(IsNewApplication ? new MtoSamlSettings() : Application.Application.GetSettings<MtoSamlSettings>());
                     // Stored metadata content means the entry was configured automatically.
                     // Otherwise the flag keeps its current value.
                     if (!string.IsNullOrEmpty(SamlSettings.ConfigContent))

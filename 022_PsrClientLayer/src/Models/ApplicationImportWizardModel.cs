@@ -6,13 +6,13 @@ using QuaveVia.PsrService;
 using AlleLio;
 using AlleLio.Language;
 using PsrClientLayer.Controls;
-using JalrotorSerializationLib;
+using MtoSerializationLib;
 using System.Collections.ObjectModel;
 using PsrSsoLib;
 using PsrClientLayer.Singletons;
 using PrisaRio;
-using static QuaveVia.JalrotorSshSettings;
-using static QuaveVia.JalrotorRdpSettings;
+using static QuaveVia.MtoSshSettings;
+using static QuaveVia.MtoRdpSettings;
 using JalrotorExceptionLib;
 using System.Drawing;
 using PsrClientLayer.Extensions;
@@ -531,7 +531,7 @@ namespace PsrClientLayer.Models
         /// After the delimiters are stripped, exactly one field must remain. It is read as JSON
         /// settings if possible, and otherwise stored raw as ConfigContent.
         /// </summary>
-        private JalrotorSamlSettings GetSamlApplicationSettings(string plainText)
+        private MtoSamlSettings GetSamlApplicationSettings(string plainText)
         {
             var lines = plainText
                 .Replace('\uFD3E'.ToString(), string.Empty)
@@ -539,16 +539,16 @@ namespace PsrClientLayer.Models
                 .Split('\u058F');
             if (lines.Length != 1)
             {
-                throw new JalrotorException("The JalrotorSamlSettings-Count is invalid!", (JalrotorExceptionCode)100013);
+                throw new JalrotorException("The MtoSamlSettings-Count is invalid!", (JalrotorExceptionCode)100013);
             }
 
             try
             {
-                return JsonSerializer.DeserializeObject<JalrotorSamlSettings>(lines[0]);
+                return JsonSerializer.DeserializeObject<MtoSamlSettings>(lines[0]);
             }
             catch { }
 
-            return new JalrotorSamlSettings
+            return new MtoSamlSettings
             {
                 ConfigContent = lines[0]
             };
@@ -558,11 +558,11 @@ namespace PsrClientLayer.Models
         /// JSON is tried first. The delimited fallback accepts 25 fields, or 33 when gateway
         /// settings follow at indexes 25 to 32.
         /// </summary>
-        private JalrotorRdpSettings GetRdpApplicationSettings(string plainText)
+        private MtoRdpSettings GetRdpApplicationSettings(string plainText)
         {
             try
             {
-                return JsonSerializer.DeserializeObject<JalrotorRdpSettings>(plainText);
+                return JsonSerializer.DeserializeObject<MtoRdpSettings>(plainText);
             }
             catch { }
 
@@ -572,10 +572,10 @@ namespace PsrClientLayer.Models
                 .Split('\u058F');
             if (lines.Length != 25 && lines.Length != 33)
             {
-                throw new JalrotorException("The JalrotorRdpSettings-Count is invalid!", (JalrotorExceptionCode)100005);
+                throw new JalrotorException("The MtoRdpSettings-Count is invalid!", (JalrotorExceptionCode)100005);
             }
 
-            var result = new JalrotorRdpSettings
+            var result = new MtoRdpSettings
             {
                 Server = lines[0],
                 IpAddress = lines[1],
@@ -623,7 +623,7 @@ namespace PsrClientLayer.Models
         /// The delimiters are stripped before JSON is tried, so JSON is read from the first field
         /// only.
         /// </summary>
-        private JalrotorSshSettings GetSshApplicationSettings(string plainText)
+        private MtoSshSettings GetSshApplicationSettings(string plainText)
         {
             var lines = plainText
                 .Replace('\uFD3E'.ToString(), string.Empty)
@@ -632,17 +632,17 @@ namespace PsrClientLayer.Models
 
             try
             {
-                return JsonSerializer.DeserializeObject<JalrotorSshSettings>(lines[0]);
+                return JsonSerializer.DeserializeObject<MtoSshSettings>(lines[0]);
             }
             catch { }
 
             // The delimited form needs exactly eight fields, in the order mapped below.
             if (lines.Length != 8)
             {
-                throw new JalrotorException("The JalrotorRdpSettings-Count is invalid!", (JalrotorExceptionCode)100006);
+                throw new JalrotorException("The MtoRdpSettings-Count is invalid!", (JalrotorExceptionCode)100006);
             }
 
-            return new JalrotorSshSettings
+            return new MtoSshSettings
             {
                 IsTelnetConnection = GetBoolValue(lines[0]),
                 Password = lines[1],

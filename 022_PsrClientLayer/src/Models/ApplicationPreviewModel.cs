@@ -45,10 +45,10 @@ namespace PsrClientLayer.Models
             switch (data.ApplicationType)
             {
                 case JalrotorApplicationType.Rdp:
-                    RdpSettings = new ApplicationRdpSettingsBinding(data.GetSettings<JalrotorRdpSettings>());
+                    RdpSettings = new ApplicationRdpSettingsBinding(data.GetSettings<MtoRdpSettings>());
                     break;
                 case JalrotorApplicationType.Ssh:
-                    SshSettings = new ApplicationSshSettingsBinding(data.GetSettings<JalrotorSshSettings>());
+                    SshSettings = new ApplicationSshSettingsBinding(data.GetSettings<MtoSshSettings>());
                     break;
                 case JalrotorApplicationType.Sso:
                     SsoSettings = new ApplicationSsoSettingsBinding(data.GetSettings<SsoConfig>());
@@ -58,7 +58,7 @@ namespace PsrClientLayer.Models
                     WebSettings = data.GetSettings<FillScript>();
                     break;
                 case JalrotorApplicationType.Saml:
-                    SamlSettings = new ApplicationSamlSettingsBinding(data.GetSettings<JalrotorSamlSettings>());
+                    SamlSettings = new ApplicationSamlSettingsBinding(data.GetSettings<MtoSamlSettings>());
                     break;
                 default:
                     // A type without a settings mapping throws instead of showing an empty

@@ -66,8 +66,8 @@ namespace PsrClientLayer.Models
                 PreviewItems.Add(text);
             }
 // @formatter:off
-            PreviewItems.Add(TextQualifier + "Remote Server 001"    + TextQualifier + SelectedSeparator + TextQualifier + "Remote Host - 001" + TextQualifier + SelectedSeparator + TextQualifier + "JalrotorApplicationRdp" + TextQualifier + SelectedSeparator + TextQualifier + "{\"$type\":\"QuaveVia.JalrotorRdpSettings, QuaveVia...}"      + TextQualifier + SelectedSeparator + TextQualifier + "03.05.2017 16:35" + TextQualifier);
-            PreviewItems.Add(TextQualifier + "Remote Shell 002"     + TextQualifier + SelectedSeparator + TextQualifier + "Remote Host - 002" + TextQualifier + SelectedSeparator + TextQualifier + "JalrotorApplicationSsh" + TextQualifier + SelectedSeparator + TextQualifier + "{\"$type\":\"QuaveVia.JalrotorSshSettings, QuaveVia...}"      + TextQualifier + SelectedSeparator + TextQualifier + "03.05.2017 16:36" + TextQualifier);
+            PreviewItems.Add(TextQualifier + "Remote Server 001"    + TextQualifier + SelectedSeparator + TextQualifier + "Remote Host - 001" + TextQualifier + SelectedSeparator + TextQualifier + "JalrotorApplicationRdp" + TextQualifier + SelectedSeparator + TextQualifier + "{\"$type\":\"QuaveVia.MtoRdpSettings, QuaveVia...}"      + TextQualifier + SelectedSeparator + TextQualifier + "03.05.2017 16:35" + TextQualifier);
+            PreviewItems.Add(TextQualifier + "Remote Shell 002"     + TextQualifier + SelectedSeparator + TextQualifier + "Remote Host - 002" + TextQualifier + SelectedSeparator + TextQualifier + "JalrotorApplicationSsh" + TextQualifier + SelectedSeparator + TextQualifier + "{\"$type\":\"QuaveVia.MtoSshSettings, QuaveVia...}"      + TextQualifier + SelectedSeparator + TextQualifier + "03.05.2017 16:36" + TextQualifier);
             PreviewItems.Add(TextQualifier + "App 003"              + TextQualifier + SelectedSeparator + TextQualifier + "Single Sign On App - 003" + TextQualifier + SelectedSeparator + TextQualifier + "JalrotorApplicationSso" + TextQualifier + SelectedSeparator + TextQualifier + "{\"$type\":\"PsrSsoLib.SsoConfig, PsrSsoLib...}"      + TextQualifier + SelectedSeparator + TextQualifier + "03.05.2017 16:37" + TextQualifier);
             PreviewItems.Add(TextQualifier + "Google.de"            + TextQualifier + SelectedSeparator + TextQualifier + "Google.de Login" + TextQualifier + SelectedSeparator + TextQualifier + "JalrotorApplicationWeb" + TextQualifier + SelectedSeparator + TextQualifier + "{\"$type\":\"PsrSsoLib.BrowserExtensions.FillScript, PsrSsoLib...}"      + TextQualifier + SelectedSeparator + TextQualifier + "03.05.2017 16:38" + TextQualifier);
             PreviewItems.Add(TextQualifier + "Web.de"               + TextQualifier + SelectedSeparator + TextQualifier + "Web.de Login" + TextQualifier + SelectedSeparator + TextQualifier + "JalrotorApplicationWeb" + TextQualifier + SelectedSeparator + TextQualifier + "{\"$type\":\"PsrSsoLib.BrowserExtensions.FillScript, PsrSsoLib...}"      + TextQualifier + SelectedSeparator + TextQualifier + "03.05.2017 16:39" + TextQualifier);
@@ -278,7 +278,7 @@ namespace PsrClientLayer.Models
                     }
                     break;
                 case JalrotorApplicationType.JalrotorApplicationRdp:
-                    var jalrotorRdpSettings = application.GetSettings<QuaveVia.JalrotorRdpSettings>();
+                    var jalrotorRdpSettings = application.GetSettings<QuaveVia.MtoRdpSettings>();
                     if (jalrotorRdpSettings != null)
                     {
                         propertyValues.Add(new Tuple<string, string>("Server", jalrotorRdpSettings.Server));
@@ -317,7 +317,7 @@ namespace PsrClientLayer.Models
                     }
                     break;
                 case JalrotorApplicationType.JalrotorApplicationSsh:
-                    var jalrotorSshSettings = application.GetSettings<JalrotorSshSettings>();
+                    var jalrotorSshSettings = application.GetSettings<MtoSshSettings>();
                     if (jalrotorSshSettings != null)
                     {
                         propertyValues.Add(new Tuple<string, string>("IsTelnetConnection", jalrotorSshSettings.IsTelnetConnection.ToString()));
@@ -355,7 +355,7 @@ namespace PsrClientLayer.Models
                     }
                     break;
                 case JalrotorApplicationType.JalrotorApplicationSaml:
-                    var jalrotorSamlSettings = application.GetSettings<JalrotorSamlSettings>();
+                    var jalrotorSamlSettings = application.GetSettings<MtoSamlSettings>();
                     if (jalrotorSamlSettings != null)
                     {
                         propertyValues.Add(new Tuple<string, string>("ConfigContent", jalrotorSamlSettings.ConfigContent));

@@ -9,7 +9,7 @@ namespace PsrClientLayer.Models
         /// Passes the request to the session's filter handler. Setting defaultFilter asks for the
         /// default filter instead.
         /// </summary>
-        public ContainerListFilter GetContainerListFilter(MtoContainerType containerType, bool defaultFilter = false)
+        public ContainerListFilter GetContainerListFilter(JalrotorContainerType containerType, bool defaultFilter = false)
         {            
             return Session.ListFilterHandler.GetContainerListFilter(containerType, defaultFilter);
         }

@@ -8,7 +8,7 @@ using System.Linq;
 using System.Management;
 using TorsaRo;
 using AlleRo;
-using MtoStringLib;
+using JalrotorStringLib;
 using PsrAuthenticationObjectLib.Authentication.Request;
 using PsrAuthenticationObjectLib.Authentication.AuthData;
 using PsrAuthenticationObjectLib.Authentication.AuthFields;
@@ -156,7 +156,7 @@ namespace PsrClientLayer.Models
 
                     var result = Session.DiscoveryHandler.GetDiscoveredAccountSources(filter);
 
-                    foreach (var res in result.Cast<MtoDiscoveredContainer>())
+                    foreach (var res in result.Cast<JalrotorDiscoveredContainer>())
                     {
                         foreach (var item in res.DiscoveredItems)
                         {
@@ -179,7 +179,7 @@ namespace PsrClientLayer.Models
                     // Only a DiscoverService task with this exact name is used; if none exists the
                     // run stops before any scan starts.
                     var selectedTask = Session.SystemTaskHandler.GetSystemTaskList(new ListFilter())
-                        .Where(x => ((MtoSystemTask)x).SystemTaskType == MtoSystemTaskType.DiscoverService)
+                        .Where(x => ((MtoSystemTask)x).SystemTaskType == JalrotorSystemTaskType.DiscoverService)
                         .FirstOrDefault(x => ((MtoSystemTask)x).Name == taskName);
 
                     if (selectedTask == null)
@@ -243,11 +243,11 @@ namespace PsrClientLayer.Models
 
                 for (var i = 0; i < count; i++)
                 {
-                    var vm = new ContainerBinding(SessionId, Session.ContainerHandler.InitContainer(MtoContainerType.Password))
+                    var vm = new ContainerBinding(SessionId, Session.ContainerHandler.InitContainer(JalrotorContainerType.Password))
                     {
-                        Container = new MtoContainer
+                        Container = new JalrotorContainer
                         {
-                            Items = new List<MtoContainerItem>(),
+                            Items = new List<JalrotorContainerItem>(),
                             BaseContainerId = parentContainer
                         }
                     };
@@ -303,16 +303,16 @@ namespace PsrClientLayer.Models
             }
         }
 
-        string GetFieldValue(MtoContainerItemType type, Random random)
+        string GetFieldValue(JalrotorContainerItemType type, Random random)
         {
             switch (type)
             {
-                case MtoContainerItemType.Password:
+                case JalrotorContainerItemType.Password:
                     return DemoValues.PasswordValues[random.Next(DemoValues.PasswordValues.Length)];
-                case MtoContainerItemType.MailAddress:
-                case MtoContainerItemType.MailAddressWithHtml:
+                case JalrotorContainerItemType.MailAddress:
+                case JalrotorContainerItemType.MailAddressWithHtml:
                     return DemoValues.MailValues[random.Next(DemoValues.MailValues.Length)];
-                case MtoContainerItemType.Uri:
+                case JalrotorContainerItemType.Uri:
                     // URLs are lower-cased; the other demo values are returned as stored.
                     return DemoValues.UrlValues[random.Next(DemoValues.UrlValues.Length)].ToLower();
             }
@@ -326,10 +326,10 @@ namespace PsrClientLayer.Models
             for (var i = 0; i < count; i++)
             {
                 var num = i + 1;
-                Session.ContainerHandler.AddContainer(new MtoContainer
+                Session.ContainerHandler.AddContainer(new JalrotorContainer
                 {
                     Name = $"Dokument {num}",
-                    ContainerType = MtoContainerType.Document, 
+                    ContainerType = JalrotorContainerType.Document, 
                     DocumentPath = @"C:\SQL Backup\Demo.bak",
                     DocumentSize = 22376448,
                     DocumentType = ".bak"
@@ -342,7 +342,7 @@ namespace PsrClientLayer.Models
             for (var i = 0; i < count; i++)
             {
                 var num = i + 1;
-                Session.RoleHandler.AddRole(new MtoRole
+                Session.RoleHandler.AddRole(new JalrotorRole
                 {
                     RoleName = $"Rolle {num}"
                 });
@@ -351,7 +351,7 @@ namespace PsrClientLayer.Models
 
         public List<Tuple<string, string, Guid>> CreateFormulars(int count)
         {
-            var containerList = new List<MtoContainer>();
+            var containerList = new List<JalrotorContainer>();
 
             // Builds a format such as "D3" from the digit count of count, so for count 250 the
             // names run "Formular 000" to "Formular 249" and sort in order as text. Numbering
@@ -365,18 +365,18 @@ namespace PsrClientLayer.Models
                 // same value; it is local time although the properties are named Utc.
                 var utcNow = DateTime.Now;
 
-                containerList.Add(new MtoContainer
+                containerList.Add(new JalrotorContainer
                 {
                     Name = containerName,
                     TimeStampUtc = utcNow,
-                    ContainerType = MtoContainerType.Container,
-                    Items = new List<MtoContainerItem>
+                    ContainerType = JalrotorContainerType.Container,
+                    Items = new List<JalrotorContainerItem>
                     {
-                        new MtoContainerItem{ TimeStampUtc = utcNow, ContainerItemType = MtoContainerItemType.Text, Name = $"Beschreibung", Position = 0 },
-                        new MtoContainerItem{ TimeStampUtc = utcNow, ContainerItemType = MtoContainerItemType.MailAddressWithHtml, Name = $"Benutzername", Position = 1 },
-                        new MtoContainerItem{ TimeStampUtc = utcNow, ContainerItemType = MtoContainerItemType.Password, Name = $"Passwort", Position = 2 },
-                        new MtoContainerItem{ TimeStampUtc = utcNow, ContainerItemType = MtoContainerItemType.Uri, Name = $"Webseite", Position = 3 },
-                        new MtoContainerItem{ TimeStampUtc = utcNow, ContainerItemType = MtoContainerItemType.MailAddress, Name = $"E-Mail", Position = 4 }
+                        new JalrotorContainerItem{ TimeStampUtc = utcNow, ContainerItemType = JalrotorContainerItemType.Text, Name = $"Beschreibung", Position = 0 },
+                        new JalrotorContainerItem{ TimeStampUtc = utcNow, ContainerItemType = JalrotorContainerItemType.MailAddressWithHtml, Name = $"Benutzername", Position = 1 },
+                        new JalrotorContainerItem{ TimeStampUtc = utcNow, ContainerItemType = JalrotorContainerItemType.Password, Name = $"Passwort", Position = 2 },
+                        new JalrotorContainerItem{ TimeStampUtc = utcNow, ContainerItemType = JalrotorContainerItemType.Uri, Name = $"Webseite", Position = 3 },
+                        new JalrotorContainerItem{ TimeStampUtc = utcNow, ContainerItemType = JalrotorContainerItemType.MailAddress, Name = $"E-Mail", Position = 4 }
                     }
                 });
             }
@@ -396,10 +396,10 @@ namespace PsrClientLayer.Models
             for (var i = 0; i < count; i++)
             {
                 var num = i + 1;
-                Session.ApplicationHandler.AddApplication(new MtoApplication
+                Session.ApplicationHandler.AddApplication(new JalrotorApplication
                 {
                     Name = $"Anwendung {num}",
-                    ApplicationType = MtoApplicationType.LocalApplication
+                    ApplicationType = JalrotorApplicationType.LocalApplication
                 });
             }
         }
@@ -409,7 +409,7 @@ namespace PsrClientLayer.Models
             for (var i = 0; i < count; i++)
             {
                 var num = i + 1;
-                Session.PasswordResetHandler.AddPasswordReset(new MtoPasswordReset
+                Session.PasswordResetHandler.AddPasswordReset(new JalrotorPasswordReset
                 {
                     Name = $"Password Reset {num}"
                 });
@@ -421,7 +421,7 @@ namespace PsrClientLayer.Models
             for (var i = 0; i < count; i++)
             {
                 var num = i + 1;
-                Session.PolicyHandler.AddPolicy(new MtoPolicy
+                Session.PolicyHandler.AddPolicy(new JalrotorPolicy
                 {
                     Name = $"Richtlinie {num}"
                 });
@@ -433,7 +433,7 @@ namespace PsrClientLayer.Models
             for (var i = 0; i < count; i++)
             {
                 var num = i + 1;
-                Session.ReportQueryConfigHandler.AddReportQueryConfig(new MtoReportQueryConfig
+                Session.ReportQueryConfigHandler.AddReportQueryConfig(new JalrotorReportQueryConfig
                 {
                     ConfigName = $"Berichtsabfrage {num}",
                     ReportType = RandomEnum<MtoReportTypes>(),
@@ -450,7 +450,7 @@ namespace PsrClientLayer.Models
                 Session.SystemTaskHandler.AddSystemTask(new SystemTaskDiscoverService
                 {
                     Name = $"SystemTask {num}",
-                    SystemTaskType = MtoSystemTaskType.DiscoverService,
+                    SystemTaskType = JalrotorSystemTaskType.DiscoverService,
                     Settings = new SystemTaskDiscoverService.TaskSettings
                     {
                         Domain = "192.168.150.101"
@@ -464,14 +464,14 @@ namespace PsrClientLayer.Models
             for (var i = 0; i < count; i++)
             {
                 var num = i + 1;
-                Session.SealHandler.AddSealTemplate(new MtoSealTemplate
+                Session.SealHandler.AddSealTemplate(new JalrotorSealTemplate
                 {
                     Name = $"Siegelvorlage {num}",
                     AllowMultiBreak = count % 2 == 0,
                     RequiredReleases = 1,
-                    Legitimates = new List<MtoSealTemplateLegitimate>
+                    Legitimates = new List<JalrotorSealTemplateLegitimate>
                     {
-                        new MtoSealTemplateLegitimate
+                        new JalrotorSealTemplateLegitimate
                         {
                             // Each template names the signed-in user as its only legitimate, and
                             // one release is required.
@@ -487,7 +487,7 @@ namespace PsrClientLayer.Models
             for (var i = 0; i < count; i++)
             {
                 var num = i + 1;
-                Session.ActiveDirectoryHandler.AddActiveDirectoryProfile(new MtoActiveDirectoryProfile
+                Session.ActiveDirectoryHandler.AddActiveDirectoryProfile(new JalrotorActiveDirectoryProfile
                 {
                     Name = $"AD-Profil {num}",
                     MasterKeyModus = false,
@@ -508,7 +508,7 @@ namespace PsrClientLayer.Models
                 var firstName = names.GenerateFirstName();
                 var lastName = names.GenerateLastName();
 
-                var user = new MtoOrganisationUnitUser
+                var user = new JalrotorOrganisationUnitUser
                 {
                     FirstName = firstName,
                     LastName = lastName,
@@ -527,7 +527,7 @@ namespace PsrClientLayer.Models
 
         public void CreateOus(int count)
         {
-            var allGroups = new MtoOrganisationUnitGroup
+            var allGroups = new JalrotorOrganisationUnitGroup
             {
                 GroupName = "Kunden",
                 Color = GetRandomColorInt()
@@ -543,62 +543,62 @@ namespace PsrClientLayer.Models
             // Customer groups are numbered from 0, so count 3 gives Kunde0 to Kunde2.
             for (var i = 0; i < count; i++)
             {
-                var customerGroup = new MtoOrganisationUnitGroup
+                var customerGroup = new JalrotorOrganisationUnitGroup
                 {
                     GroupName = ouBaseName + i,
                     Description = ouBaseName + i + " description",
                     Color = GetRandomColorInt()
                 };
 
-                var archivGroup = new MtoOrganisationUnitGroup
+                var archivGroup = new JalrotorOrganisationUnitGroup
                 {
                     GroupName = "Archiv",
                     Color = GetRandomColorInt()
                 };
 
-                var ouGroup = new MtoOrganisationUnitGroup
+                var ouGroup = new JalrotorOrganisationUnitGroup
                 {
                     GroupName = "Infrastruktur",
                     Color = GetRandomColorInt()
                 };
 
-                var fwGroup = new MtoOrganisationUnitGroup
+                var fwGroup = new JalrotorOrganisationUnitGroup
                 {
                     GroupName = "Firewall/Security",
                     Color = GetRandomColorInt()
                 };
 
-                var swGroup = new MtoOrganisationUnitGroup
+                var swGroup = new JalrotorOrganisationUnitGroup
                 {
                     GroupName = "Switche",
                     Color = GetRandomColorInt()
                 };
 
-                var licenseGroup = new MtoOrganisationUnitGroup
+                var licenseGroup = new JalrotorOrganisationUnitGroup
                 {
                     GroupName = "Lizenzen/Online-Portale",
                     Color = GetRandomColorInt()
                 };
 
-                var osGroup = new MtoOrganisationUnitGroup
+                var osGroup = new JalrotorOrganisationUnitGroup
                 {
                     GroupName = "OS & Software",
                     Color = GetRandomColorInt()
                 };
 
-                var windowsGroup = new MtoOrganisationUnitGroup
+                var windowsGroup = new JalrotorOrganisationUnitGroup
                 {
                     GroupName = "Windows",
                     Color = GetRandomColorInt()
                 };
 
-                var reportsGroup = new MtoOrganisationUnitGroup
+                var reportsGroup = new JalrotorOrganisationUnitGroup
                 {
                     GroupName = "Reports",
                     Color = GetRandomColorInt()
                 };
 
-                var sonstigesGroup = new MtoOrganisationUnitGroup
+                var sonstigesGroup = new JalrotorOrganisationUnitGroup
                 {
                     GroupName = "Sonstiges",
                     Color = GetRandomColorInt()

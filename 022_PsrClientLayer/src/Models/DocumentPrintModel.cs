@@ -1,6 +1,6 @@
-using MtoExceptionLib;
+using JalrotorExceptionLib;
 using AlleRo;
-using MtoStringLib;
+using JalrotorStringLib;
 using PsrClientLayer.Base;
 using AlleLio.Language;
 using PrisaRio;
@@ -16,35 +16,35 @@ using PsrClientLayer.Extensions;
 
 namespace PsrClientLayer.Models
 {
-  public class DocumentPrintModel : PrintModelBase<MtoContainer, ContainerListFilter>
+  public class DocumentPrintModel : PrintModelBase<JalrotorContainer, ContainerListFilter>
   {
-    private void CheckDocumentContainerRights(MtoContainer container)
+    private void CheckDocumentContainerRights(JalrotorContainer container)
     {
       if (container.CheckRights(SessionId, Rights.Print))
         return;
-      throw new MtoExceptionRight("VerifyObjectRight: No print right", MtoExceptionCode.No_Print_Right);
+      throw new JalrotorExceptionRight("VerifyObjectRight: No print right", JalrotorExceptionCode.No_Print_Right);
     }
 
-    private Guid GetParentId(MtoContainer document)
+    private Guid GetParentId(JalrotorContainer document)
     {
       if (document == null || document.Id == Guid.Empty)
         return Guid.Empty;
       // Without a session the lookup yields null and the document is treated as having no parent.
-      List<MtoDataBinding> dataBindingByData = this.Session?.DataBindingHandler.GetDataBindingByData(document.Id);
+      List<JalrotorDataBinding> dataBindingByData = this.Session?.DataBindingHandler.GetDataBindingByData(document.Id);
       if (dataBindingByData == null)
         return Guid.Empty;
       // The first binding whose parent is a Person or an OrganisationUnit wins, and bindings to
       // any other parent type are skipped.
-      MtoDataBinding mtoDataBinding = dataBindingByData.FirstOrDefault<MtoDataBinding>((Func<MtoDataBinding, bool>) (b =>
+      JalrotorDataBinding mtoDataBinding = dataBindingByData.FirstOrDefault<JalrotorDataBinding>((Func<JalrotorDataBinding, bool>) (b =>
       {
-        if (b.ParentDataType != MtoEntityObjectType.Person)
-          return b.ParentDataType == MtoEntityObjectType.OrganisationUnit;
+        if (b.ParentDataType != JalrotorEntityObjectType.Person)
+          return b.ParentDataType == JalrotorEntityObjectType.OrganisationUnit;
         return true;
       }));
       return mtoDataBinding == null ? Guid.Empty : mtoDataBinding.ParentDataId;
     }
 
-    private List<PrintExtendedCellHelper> CreateExtendedDataKeyValueDictionary(MtoContainer container)
+    private List<PrintExtendedCellHelper> CreateExtendedDataKeyValueDictionary(JalrotorContainer container)
     {
       List<PrintExtendedCellHelper> extendedCellHelperList1 = new List<PrintExtendedCellHelper>()
       {
@@ -52,9 +52,9 @@ namespace PsrClientLayer.Models
       };
       if (container.ValidTimeStamp.HasValue)
         extendedCellHelperList1.Add(new PrintExtendedCellHelper(PrintBaseViewResource.ValidUntil, container.ValidTimeStamp.ToString()));
-      IEnumerable<MtoDataRight> dataRights = RightHelper.GetLegitimateDataRights(this.SessionId, container.Id, false);
+      IEnumerable<JalrotorDataRight> dataRights = RightHelper.GetLegitimateDataRights(this.SessionId, container.Id, false);
       string str1 = string.Empty;
-      foreach (MtoDataRight mtoDataRight in dataRights)
+      foreach (JalrotorDataRight mtoDataRight in dataRights)
       {
         if (str1 != string.Empty)
           str1 += "; ";
@@ -72,10 +72,10 @@ namespace PsrClientLayer.Models
       if (str1 != string.Empty)
         extendedCellHelperList1.Add(new PrintExtendedCellHelper(PrintBaseViewResource.Legitimates, str1));
       string str3 = string.Empty;
-      foreach (MtoDataTag dataTag in container.DataTags)
+      foreach (JalrotorDataTag dataTag in container.DataTags)
       {
         TagBinding tagBinding;
-        MtoTag mtoTag;
+        JalrotorTag mtoTag;
         // The session tag cache is tried first, and the server is asked only for tags missing from
         // it; tags found in neither place are left out.
         if (SingletonTagsList.GetInstance(this.SessionId).TagsList.TryGetValue(dataTag.TagId, out tagBinding) && tagBinding != null)
@@ -84,7 +84,7 @@ namespace PsrClientLayer.Models
           mtoTag = this.Session.TagHandler.GetTagsFromTagIds(new List<Guid>()
           {
             dataTag.TagId
-          }).FirstOrDefault<MtoTag>();
+          }).FirstOrDefault<JalrotorTag>();
         if (mtoTag != null)
         {
           if (str3 != string.Empty)
@@ -101,7 +101,7 @@ namespace PsrClientLayer.Models
     /// The caption is the base container name and the document name, for example "Base: Report";
     /// without a base name it is just "Report".
     /// </summary>
-    private string CreateCaption(MtoContainer container)
+    private string CreateCaption(JalrotorContainer container)
     {
       string str = string.Empty;
       if (container.Info != null)
@@ -114,23 +114,23 @@ namespace PsrClientLayer.Models
     protected override int GetCount(ContainerListFilter listFilter)
     {
       // With no session the count is 0.
-      return this.Session?.ContainerHandler.GetContainerCount(MtoContainerType.Document, listFilter) ?? 0;
+      return this.Session?.ContainerHandler.GetContainerCount(JalrotorContainerType.Document, listFilter) ?? 0;
     }
 
-    protected override MtoEntityObjectType[] EntityObjectTypes
+    protected override JalrotorEntityObjectType[] EntityObjectTypes
     {
       get
       {
-        return new MtoEntityObjectType[1]
+        return new JalrotorEntityObjectType[1]
         {
-          MtoEntityObjectType.Document
+          JalrotorEntityObjectType.Document
         };
       }
     }
 
-    public override IList<MtoContainer> ItemList => this.ContainerList;
+    public override IList<JalrotorContainer> ItemList => this.ContainerList;
 
-    public IList<MtoContainer> ContainerList { get; set; }
+    public IList<JalrotorContainer> ContainerList { get; set; }
 
     protected override string PrintErrorsTitle
     {
@@ -151,22 +151,22 @@ namespace PsrClientLayer.Models
 
     public override string ModuleName => MainNavigationResource.Documents;
 
-    public override MtoEntityObjectType PrintType => MtoEntityObjectType.Document;
+    public override JalrotorEntityObjectType PrintType => JalrotorEntityObjectType.Document;
 
-    public override List<MtoContainer> InitializeTableData(
+    public override List<JalrotorContainer> InitializeTableData(
       bool checkRights,
       ProgressTask task)
     {
       // An empty or missing list returns null rather than an empty list, so callers have to tell
       // "nothing to print" apart from "everything printable".
       if (this.ContainerList == null || this.ContainerList.Count == 0)
-        return (List<MtoContainer>) null;
+        return (List<JalrotorContainer>) null;
       try
       {
-        List<MtoContainer> containersWithoutPrintRight = new List<MtoContainer>();
+        List<JalrotorContainer> containersWithoutPrintRight = new List<JalrotorContainer>();
         // Each container is handled inside the progress loop, so a failure on one is reported
         // through the loop handle instead of stopping the whole preparation.
-        task.Foreach<MtoContainer>((IEnumerable<MtoContainer>) this.ContainerList, (Action<MtoContainer, ILoopHandle<MtoContainer>>) ((container, handle) =>
+        task.Foreach<JalrotorContainer>((IEnumerable<JalrotorContainer>) this.ContainerList, (Action<JalrotorContainer, ILoopHandle<JalrotorContainer>>) ((container, handle) =>
         {
           bool flag = false;
           try
@@ -177,18 +177,18 @@ namespace PsrClientLayer.Models
               {
                 this.CheckDocumentContainerRights(container);
               }
-              catch (MtoExceptionRight ex)
+              catch (JalrotorExceptionRight ex)
               {
                 // Only a missing print right puts the container on the returned list; a rights
                 // exception with any other code is rethrown without being recorded here.
-                if (ex.ExceptionCode == MtoExceptionCode.No_Print_Right)
+                if (ex.ExceptionCode == JalrotorExceptionCode.No_Print_Right)
                   containersWithoutPrintRight.Add(container);
                 // The exception is rethrown after recording, so the row is never built and the
                 // outer catch hands the container to the loop handle as an error.
                 throw;
               }
             }
-            TableRowHelper row = new TableRowHelper(typeof (MtoContainer), this.TableHelper.Columns, container.ContainerType);
+            TableRowHelper row = new TableRowHelper(typeof (JalrotorContainer), this.TableHelper.Columns, container.ContainerType);
             TableCellHelper tableCellHelper1 = row.CellItems.FirstOrDefault<TableCellHelper>((Func<TableCellHelper, bool>) (e => e.ColumnName == DocumentPrintViewResource.TableColumnName));
             if (tableCellHelper1 != null)
             {
@@ -198,7 +198,7 @@ namespace PsrClientLayer.Models
             TableCellHelper tableCellHelper2 = row.CellItems.FirstOrDefault<TableCellHelper>((Func<TableCellHelper, bool>) (e => e.ColumnName == DocumentPrintViewResource.TableColumnDocumentSize));
             if (tableCellHelper2 != null)
             {
-              tableCellHelper2.Value = (object) MtoStringFunc.GetReadableFileSize(container.DocumentSize, true);
+              tableCellHelper2.Value = (object) JalrotorStringFunc.GetReadableFileSize(container.DocumentSize, true);
               flag = true;
             }
             TableCellHelper tableCellHelper3 = row.CellItems.FirstOrDefault<TableCellHelper>((Func<TableCellHelper, bool>) (e => e.ColumnName == DocumentPrintViewResource.TableColumnDocumentType));
@@ -223,11 +223,11 @@ namespace PsrClientLayer.Models
           {
             handle.ExceptionHappened(container, ex);
           }
-        }), new ProgressLoopBehaviour<MtoContainer>()
+        }), new ProgressLoopBehaviour<JalrotorContainer>()
         {
-          DataIdSelector = (Func<MtoContainer, Guid>) (container => container.Id),
-          DataNameSelector = (Func<MtoContainer, string>) (container => string.Format(DocumentPrintViewResource.DocumentErrorText, (object) container.DataName())),
-          DataProgressInfoSelector = (Func<MtoContainer, string>) (container => string.Format(DocumentPrintViewResource.ProgressPrepareDocuments, (object) container.DataName()))
+          DataIdSelector = (Func<JalrotorContainer, Guid>) (container => container.Id),
+          DataNameSelector = (Func<JalrotorContainer, string>) (container => string.Format(DocumentPrintViewResource.DocumentErrorText, (object) container.DataName())),
+          DataProgressInfoSelector = (Func<JalrotorContainer, string>) (container => string.Format(DocumentPrintViewResource.ProgressPrepareDocuments, (object) container.DataName()))
         });
         // This holds only the containers without print right; containers that failed for other
         // reasons are reported through the loop handle instead.
@@ -240,16 +240,16 @@ namespace PsrClientLayer.Models
       }
     }
 
-    public override List<MtoContainer> InitializeExtendedData(
+    public override List<JalrotorContainer> InitializeExtendedData(
       bool checkRights,
       ProgressTask task)
     {
       if (this.ContainerList == null || this.ContainerList.Count == 0)
-        return (List<MtoContainer>) null;
+        return (List<JalrotorContainer>) null;
       try
       {
-        List<MtoContainer> containersWithoutPrintRight = new List<MtoContainer>();
-        task.Foreach<MtoContainer>((IEnumerable<MtoContainer>) this.ContainerList, (Action<MtoContainer, ILoopHandle<MtoContainer>>) ((container, handle) =>
+        List<JalrotorContainer> containersWithoutPrintRight = new List<JalrotorContainer>();
+        task.Foreach<JalrotorContainer>((IEnumerable<JalrotorContainer>) this.ContainerList, (Action<JalrotorContainer, ILoopHandle<JalrotorContainer>>) ((container, handle) =>
         {
           if (checkRights)
           {
@@ -257,9 +257,9 @@ namespace PsrClientLayer.Models
             {
               this.CheckDocumentContainerRights(container);
             }
-            catch (MtoExceptionRight ex)
+            catch (JalrotorExceptionRight ex)
             {
-              if (ex.ExceptionCode == MtoExceptionCode.No_Print_Right)
+              if (ex.ExceptionCode == JalrotorExceptionCode.No_Print_Right)
                 containersWithoutPrintRight.Add(container);
               // The exception is rethrown after recording, so no extended item is added for this
               // container.
@@ -269,7 +269,7 @@ namespace PsrClientLayer.Models
           List<PrintExtendedCellHelper> extendedCellHelperList1 = new List<PrintExtendedCellHelper>()
           {
             new PrintExtendedCellHelper(DocumentPrintViewResource.TableColumnName, container.Name),
-            new PrintExtendedCellHelper(DocumentPrintViewResource.TableColumnDocumentSize, MtoStringFunc.GetReadableFileSize(container.DocumentSize, true)),
+            new PrintExtendedCellHelper(DocumentPrintViewResource.TableColumnDocumentSize, JalrotorStringFunc.GetReadableFileSize(container.DocumentSize, true)),
             new PrintExtendedCellHelper(DocumentPrintViewResource.TableColumnDocumentType, SingletonFileTypeDescription.GetInstance(this.SessionId).GetFileTypeDescription(container.DocumentType)),
             new PrintExtendedCellHelper(DocumentPrintViewResource.TableColumnDocumentPath, container.DocumentPath)
           };
@@ -287,16 +287,16 @@ namespace PsrClientLayer.Models
           // otherwise the assigned unit stays an empty string.
           if (parentId != Guid.Empty)
             str = this.Session.OrganisationUnitHandler.GetCachedOrganisationUnitName(parentId);
-          PrintExtendedItemHelper extendedItemHelper = new PrintExtendedItemHelper(typeof (MtoContainer), this.CreateCaption(container), extendedCellHelperList1, extendedCellHelperList2, container.ContainerType)
+          PrintExtendedItemHelper extendedItemHelper = new PrintExtendedItemHelper(typeof (JalrotorContainer), this.CreateCaption(container), extendedCellHelperList1, extendedCellHelperList2, container.ContainerType)
           {
             AssignedOrganisationUnitName = str
           };
           this.PrintExtendedHelper.Items.Add(extendedItemHelper);
-        }), new ProgressLoopBehaviour<MtoContainer>()
+        }), new ProgressLoopBehaviour<JalrotorContainer>()
         {
-          DataIdSelector = (Func<MtoContainer, Guid>) (container => container.Id),
-          DataNameSelector = (Func<MtoContainer, string>) (container => string.Format(DocumentPrintViewResource.DocumentErrorText, (object) container.DataName())),
-          DataProgressInfoSelector = (Func<MtoContainer, string>) (container => string.Format(DocumentPrintViewResource.ProgressPrepareDocuments, (object) container.DataName()))
+          DataIdSelector = (Func<JalrotorContainer, Guid>) (container => container.Id),
+          DataNameSelector = (Func<JalrotorContainer, string>) (container => string.Format(DocumentPrintViewResource.DocumentErrorText, (object) container.DataName())),
+          DataProgressInfoSelector = (Func<JalrotorContainer, string>) (container => string.Format(DocumentPrintViewResource.ProgressPrepareDocuments, (object) container.DataName()))
         });
         return containersWithoutPrintRight;
       }
@@ -307,11 +307,11 @@ namespace PsrClientLayer.Models
       }
     }
 
-    public override void InitializeTableHelper(IList<MtoContainer> containerList)
+    public override void InitializeTableHelper(IList<JalrotorContainer> containerList)
     {
       // The stored list is a new list sorted by display name, so both print views show documents
       // in that order and the caller's list is left as it was.
-      this.ContainerList = containerList == null ? (IList<MtoContainer>) null : containerList.OrderBy<MtoContainer, string>((Func<MtoContainer, string>) (p => p.DataName())).ToList<MtoContainer>();
+      this.ContainerList = containerList == null ? (IList<JalrotorContainer>) null : containerList.OrderBy<JalrotorContainer, string>((Func<JalrotorContainer, string>) (p => p.DataName())).ToList<JalrotorContainer>();
       this.TableHelper = new TableHelper()
       {
         Columns = new List<TableColumnHelper>()
@@ -325,10 +325,10 @@ namespace PsrClientLayer.Models
       this.ViewType = DocumentPrintViewResource.TabularView;
     }
 
-    public override void InitializeExtendedHelper(IList<MtoContainer> containerList)
+    public override void InitializeExtendedHelper(IList<JalrotorContainer> containerList)
     {
       // The sort matches the tabular view, so extended items keep the same order.
-      this.ContainerList = containerList == null ? (IList<MtoContainer>) null : containerList.OrderBy<MtoContainer, string>((Func<MtoContainer, string>) (p => p.DataName())).ToList<MtoContainer>();
+      this.ContainerList = containerList == null ? (IList<JalrotorContainer>) null : containerList.OrderBy<JalrotorContainer, string>((Func<JalrotorContainer, string>) (p => p.DataName())).ToList<JalrotorContainer>();
       // A fresh helper drops items from any earlier run, since InitializeExtendedData only ever
       // adds to it.
       this.PrintExtendedHelper = new PrintExtendedHelper();
@@ -339,12 +339,12 @@ namespace PsrClientLayer.Models
     /// The data must not be null. Each container's Items is replaced by a new list without the
     /// entries flagged NoPermission, and containers with no Items are left as they are.
     /// </summary>
-    public override void ClearItemsWithoutPermission(IList<MtoContainer> data)
+    public override void ClearItemsWithoutPermission(IList<JalrotorContainer> data)
     {
-      foreach (MtoContainer mtoContainer in (IEnumerable<MtoContainer>) data)
+      foreach (JalrotorContainer mtoContainer in (IEnumerable<JalrotorContainer>) data)
       {
         if (mtoContainer.Items != null)
-          mtoContainer.Items = mtoContainer.Items.Where<MtoContainerItem>((Func<MtoContainerItem, bool>) (x => !x.NoPermission)).ToList<MtoContainerItem>();
+          mtoContainer.Items = mtoContainer.Items.Where<JalrotorContainerItem>((Func<JalrotorContainerItem, bool>) (x => !x.NoPermission)).ToList<JalrotorContainerItem>();
       }
     }
   }

@@ -1,6 +1,6 @@
 using TorsaRo.RSA;
 using AlleRo;
-using JalrotorSerializationLib;
+using MtoSerializationLib;
 using PsrClientLayer.BindingObjects;
 using PsrClientLayer.Base;
 using PsrClientLayer.Utils;

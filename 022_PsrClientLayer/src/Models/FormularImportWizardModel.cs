@@ -69,10 +69,10 @@ namespace PsrClientLayer.Models
             };
         }
 
-        private static JalrotorContainerItemDescHighlight GetContainerItemDescHighlight(string plainText)
+        private static MtoContainerItemDescHighlight GetContainerItemDescHighlight(string plainText)
         {
             // An unknown or empty value falls back to Nothing instead of failing the row.
-            return Enum.TryParse<JalrotorContainerItemDescHighlight>(plainText, out var desc) ? desc : JalrotorContainerItemDescHighlight.Nothing;
+            return Enum.TryParse<MtoContainerItemDescHighlight>(plainText, out var desc) ? desc : MtoContainerItemDescHighlight.Nothing;
         }
 
         private static List<List<string>> GetContainerStringItems(string plainText)

@@ -368,35 +368,35 @@ namespace PsrClientLayer.Models
         /// on every call. A null session gives null. Entity types without a case throw
         /// NotImplementedException.
         /// </summary>
-        public ListFilter GetServerDefaultFilter(MtoEntityObjectType objectType)
+        public ListFilter GetServerDefaultFilter(JalrotorEntityObjectType objectType)
         {
             switch (objectType)
             {
                 // Right and RightTemplate both use the organisation-unit default.
-                case MtoEntityObjectType.Right:
-                case MtoEntityObjectType.RightTemplate:
+                case JalrotorEntityObjectType.Right:
+                case JalrotorEntityObjectType.RightTemplate:
                     return Session?.ListFilterHandler.GetOrganisationUnitListFilter(true);
                 // Container, Logbook and Engine share one handler method and are told apart by the
                 // container type passed in.
-                case MtoEntityObjectType.Container:
-                    return Session?.ListFilterHandler.GetContainerListFilter(MtoContainerType.List, true);
-                case MtoEntityObjectType.Logbook:
-                    return Session?.ListFilterHandler.GetContainerListFilter(MtoContainerType.Logbook, true);
-                case MtoEntityObjectType.Trigger:
+                case JalrotorEntityObjectType.Container:
+                    return Session?.ListFilterHandler.GetContainerListFilter(JalrotorContainerType.List, true);
+                case JalrotorEntityObjectType.Logbook:
+                    return Session?.ListFilterHandler.GetContainerListFilter(JalrotorContainerType.Logbook, true);
+                case JalrotorEntityObjectType.Trigger:
                     return Session?.ListFilterHandler.GetTriggerListFilter(true);
-                case MtoEntityObjectType.Application:
+                case JalrotorEntityObjectType.Application:
                     return Session?.ListFilterHandler.GetLogbookListFilter(true);
-                case MtoEntityObjectType.Engine:
-                    return Session?.ListFilterHandler.GetContainerListFilter(MtoContainerType.Agent, true);
-                case MtoEntityObjectType.Role:
+                case JalrotorEntityObjectType.Engine:
+                    return Session?.ListFilterHandler.GetContainerListFilter(JalrotorContainerType.Agent, true);
+                case JalrotorEntityObjectType.Role:
                     return Session?.ListFilterHandler.GetRoleListFilter(true);
-                case MtoEntityObjectType.ApplicationType:
+                case JalrotorEntityObjectType.ApplicationType:
                     return Session?.ListFilterHandler.GetApplicationListFilter(true);
-                case MtoEntityObjectType.PasswordResetCredentialCheckLog:
+                case JalrotorEntityObjectType.PasswordResetCredentialCheckLog:
                     return Session?.ListFilterHandler.GetPasswordResetListFilter(true);
                 // Both discovery object types share the discovery-service default.
-                case MtoEntityObjectType.DiscoveredAccountSource:
-                case MtoEntityObjectType.DiscoveredAccountSourceTask:
+                case JalrotorEntityObjectType.DiscoveredAccountSource:
+                case JalrotorEntityObjectType.DiscoveredAccountSourceTask:
                     return Session?.ListFilterHandler.GetDiscoveryServiceListFilter(true);
             }
 

@@ -329,7 +329,7 @@ namespace PsrClientLayer.Models
             }
         }
 
-        public MtoOrganisationUnitUser GetCurrentLoginUser(SessionId sessionId = null)
+        public JalrotorOrganisationUnitUser GetCurrentLoginUser(SessionId sessionId = null)
         {
             var connection = HandlerManager.GetConnection(sessionId ?? SessionId);
             connection?.HealthStatusChecker?.CheckServerStatus();
@@ -351,7 +351,7 @@ namespace PsrClientLayer.Models
             return connection?.GetOrganisationUnitServerPublicKey(userName);
         }
 
-        public List<MtoDataRight> GetCurrentUserRoleDataRights(SessionId sessionId = null)
+        public List<JalrotorDataRight> GetCurrentUserRoleDataRights(SessionId sessionId = null)
         {
             var session = HandlerManager.GetSession(sessionId ?? SessionId);
             return session.RoleHandler.GetRoleList(new ListFilter()).Select(role =>
@@ -433,7 +433,7 @@ namespace PsrClientLayer.Models
 
             try
             {
-                using (var rootRegistry = new MtoRegistry(Registry.CurrentUser, @"SOFTWARE\FENRANO\Password Safe and Repository 8\DatabaseProfiles"))
+                using (var rootRegistry = new JalrotorRegistry(Registry.CurrentUser, @"SOFTWARE\FENRANO\Password Safe and Repository 8\DatabaseProfiles"))
                 {
                     var userProfileName = rootRegistry.GetSubkeyList();
 
@@ -450,7 +450,7 @@ namespace PsrClientLayer.Models
                 PsrTrace.ReportMessage(null, "LoadRegistryProfiles: Error loading profiles from HKCU", ex, PsrTraceCategories.PresentationControl, EscalationLevels.Production);
             }
 
-            using (var rootRegistry = new MtoRegistry(Registry.CurrentUser, @"SOFTWARE\FENRANO\Password Safe and Repository 8\DatabaseProfiles"))
+            using (var rootRegistry = new JalrotorRegistry(Registry.CurrentUser, @"SOFTWARE\FENRANO\Password Safe and Repository 8\DatabaseProfiles"))
             {
                 foreach (var lmProfile in registryProfiles)
                 {
@@ -620,7 +620,7 @@ namespace PsrClientLayer.Models
 
                         foreach (var encryptionTask in pendingDataRightTasks.OfType<PendingDataRightTaskEncryptRightKey>())
                         {
-                            var rightKey = Connection.CurrentUserKey.DecryptDataRight(new MtoDataRight
+                            var rightKey = Connection.CurrentUserKey.DecryptDataRight(new JalrotorDataRight
                             {
                                 LegitimateId = Connection.CurrentUser.Id,
                                 RightKey = encryptionTask.EncryptedRightKeyForCurrentUser
@@ -744,7 +744,7 @@ namespace PsrClientLayer.Models
             Authenticators.AddRange(authenticators);
         }
 
-        public class MfaLoginException : MtoExceptionLib.LoginException
+        public class MfaLoginException : JalrotorExceptionLib.LoginException
         {
             public MfaLoginException(): base(LoginModelResource.WrongLoginData)
             {

@@ -1,8 +1,8 @@
 using WelraRia;
-using MtoExceptionLib;
+using JalrotorExceptionLib;
 using AlleRo;
 using MtoSerializationLib;
-using MtoStringLib;
+using JalrotorStringLib;
 using PsrClientLayer.BindingObjects;
 using PsrClientLayer.Base;
 using PsrClientLayer.Extensions;
@@ -45,13 +45,13 @@ namespace PsrClientLayer.Models
 		/// matchings here, so each form and policy is written only once however many fields point
 		/// to it.
 		/// </summary>
-		private readonly List<MtoOldAppMatching> _formMatchings;
+		private readonly List<JalrotorOldAppMatching> _formMatchings;
 
 		/// <summary>
 		/// Caches folder matchings already written, so a folder shared by many entries or parents
 		/// appears only once in the Folders section.
 		/// </summary>
-		private readonly List<MtoOldAppMatching> _ouMatchings;
+		private readonly List<JalrotorOldAppMatching> _ouMatchings;
 
 		private string _repositoryName;
 
@@ -78,8 +78,8 @@ namespace PsrClientLayer.Models
 
 		public MobileAppSyncModel()
 		{
-			_formMatchings = new List<MtoOldAppMatching>();
-			_ouMatchings = new List<MtoOldAppMatching>();
+			_formMatchings = new List<JalrotorOldAppMatching>();
+			_ouMatchings = new List<JalrotorOldAppMatching>();
 			AppSyncMode = AppSyncMode.AppSyncModeSmall;
 		}
 
@@ -239,7 +239,7 @@ namespace PsrClientLayer.Models
 			{
 				// The length and numeric check keeps values such as a dotted date out of the
 				// compact format, so they fall through to the culture-specific formats.
-				if (stringDate.Length == 14 && MtoStringFunc.IsNumeric(stringDate))
+				if (stringDate.Length == 14 && JalrotorStringFunc.IsNumeric(stringDate))
 				{
 					return DateTime.ParseExact(stringDate, "ddMMyyyyHHmmss", null);
 				}
@@ -332,34 +332,34 @@ namespace PsrClientLayer.Models
 		/// types share 0, so the email, phone and URL flags written in ExportField are what carry
 		/// that distinction to the device.
 		/// </summary>
-		private int GetV7FieldType(MtoContainerItemType type)
+		private int GetV7FieldType(JalrotorContainerItemType type)
 		{
 			switch (type)
 			{
-			case MtoContainerItemType.String:
-			case MtoContainerItemType.Url:
-			case MtoContainerItemType.Email:
-			case MtoContainerItemType.Phone:
-			case MtoContainerItemType.UserName:
-			case MtoContainerItemType.IpAddress:
-			case MtoContainerItemType.Host:
+			case JalrotorContainerItemType.String:
+			case JalrotorContainerItemType.Url:
+			case JalrotorContainerItemType.Email:
+			case JalrotorContainerItemType.Phone:
+			case JalrotorContainerItemType.UserName:
+			case JalrotorContainerItemType.IpAddress:
+			case JalrotorContainerItemType.Host:
 				return 0;
-			case MtoContainerItemType.Password:
+			case JalrotorContainerItemType.Password:
 				return 1;
-			case MtoContainerItemType.Bool:
+			case JalrotorContainerItemType.Bool:
 				return 2;
-			case MtoContainerItemType.List:
+			case JalrotorContainerItemType.List:
 				return 3;
-			case MtoContainerItemType.Date:
+			case JalrotorContainerItemType.Date:
 				return 4;
-			case MtoContainerItemType.OTP:
+			case JalrotorContainerItemType.OTP:
 				return 5;
-			case MtoContainerItemType.CreditCard:
-			case MtoContainerItemType.PrivateCreditCard:
+			case JalrotorContainerItemType.CreditCard:
+			case JalrotorContainerItemType.PrivateCreditCard:
 				return 6;
-			case MtoContainerItemType.BankAccount:
+			case JalrotorContainerItemType.BankAccount:
 				return 7;
-			case MtoContainerItemType.Numeric:
+			case JalrotorContainerItemType.Numeric:
 				return 8;
 			default:
 				return 0;
@@ -371,11 +371,11 @@ namespace PsrClientLayer.Models
 		/// the URL, email and phone flags, in that order. Both credit card kinds come back as
 		/// CreditCard, so SyncPasswordField retries a failed type 6 match by name alone.
 		/// </summary>
-		private MtoContainerItemType GetV8FieldType(string oldType, string oldName, bool isUrl, bool isEmail, bool isTelfon)
+		private JalrotorContainerItemType GetV8FieldType(string oldType, string oldName, bool isUrl, bool isEmail, bool isTelfon)
 		{
 			if (string.IsNullOrWhiteSpace(oldType))
 			{
-				return MtoContainerItemType.String;
+				return JalrotorContainerItemType.String;
 			}
 
 			switch (oldType)
@@ -383,53 +383,53 @@ namespace PsrClientLayer.Models
 			case "0":
 				if (new string[] { "username", "benutzername", "user name" }.Contains(oldName.ToLower()))
 				{
-					return MtoContainerItemType.UserName;
+					return JalrotorContainerItemType.UserName;
 				}
 
 				if (new string[] { "host", "hostname", "computer", "computername", "host name", "computer name" }.Contains(oldName.ToLower()))
 				{
-					return MtoContainerItemType.Host;
+					return JalrotorContainerItemType.Host;
 				}
 
 				if (new string[] { "ip", "ip address", "ip-adresse" }.Contains(oldName.ToLower()))
 				{
-					return MtoContainerItemType.IpAddress;
+					return JalrotorContainerItemType.IpAddress;
 				}
 
 				if (isUrl)
 				{
-					return MtoContainerItemType.Url;
+					return JalrotorContainerItemType.Url;
 				}
 
 				if (isEmail)
 				{
-					return MtoContainerItemType.Email;
+					return JalrotorContainerItemType.Email;
 				}
 
 				if (isTelfon)
 				{
-					return MtoContainerItemType.Phone;
+					return JalrotorContainerItemType.Phone;
 				}
 
-				return MtoContainerItemType.String;
+				return JalrotorContainerItemType.String;
 			case "1":
-				return MtoContainerItemType.Password;
+				return JalrotorContainerItemType.Password;
 			case "2":
-				return MtoContainerItemType.Bool;
+				return JalrotorContainerItemType.Bool;
 			case "3":
-				return MtoContainerItemType.List;
+				return JalrotorContainerItemType.List;
 			case "4":
-				return MtoContainerItemType.Date;
+				return JalrotorContainerItemType.Date;
 			case "5":
-				return MtoContainerItemType.OTP;
+				return JalrotorContainerItemType.OTP;
 			case "6":
-				return MtoContainerItemType.CreditCard;
+				return JalrotorContainerItemType.CreditCard;
 			case "7":
-				return MtoContainerItemType.BankAccount;
+				return JalrotorContainerItemType.BankAccount;
 			case "8":
-				return MtoContainerItemType.Numeric;
+				return JalrotorContainerItemType.Numeric;
 			default:
-				return MtoContainerItemType.String;
+				return JalrotorContainerItemType.String;
 			}
 		}
 
@@ -437,30 +437,30 @@ namespace PsrClientLayer.Models
 		/// The standard types get fixed names the device expects; every other type keeps its own
 		/// name.
 		/// </summary>
-		private string GetV7FieldName(MtoContainerItem item)
+		private string GetV7FieldName(JalrotorContainerItem item)
 		{
 			switch (item.ContainerItemType)
 			{
-			case MtoContainerItemType.Password:
+			case JalrotorContainerItemType.Password:
 				return "Password";
-			case MtoContainerItemType.Url:
+			case JalrotorContainerItemType.Url:
 				return "URL";
-			case MtoContainerItemType.UserName:
+			case JalrotorContainerItemType.UserName:
 				return "UserName";
-			case MtoContainerItemType.String:
+			case JalrotorContainerItemType.String:
 				return "Name";
-			case MtoContainerItemType.Bool:
-			case MtoContainerItemType.List:
-			case MtoContainerItemType.Date:
-			case MtoContainerItemType.Email:
-			case MtoContainerItemType.Phone:
-			case MtoContainerItemType.OTP:
-			case MtoContainerItemType.CreditCard:
-			case MtoContainerItemType.BankAccount:
-			case MtoContainerItemType.Numeric:
-			case MtoContainerItemType.PrivateCreditCard:
-			case MtoContainerItemType.IpAddress:
-			case MtoContainerItemType.Host:
+			case JalrotorContainerItemType.Bool:
+			case JalrotorContainerItemType.List:
+			case JalrotorContainerItemType.Date:
+			case JalrotorContainerItemType.Email:
+			case JalrotorContainerItemType.Phone:
+			case JalrotorContainerItemType.OTP:
+			case JalrotorContainerItemType.CreditCard:
+			case JalrotorContainerItemType.BankAccount:
+			case JalrotorContainerItemType.Numeric:
+			case JalrotorContainerItemType.PrivateCreditCard:
+			case JalrotorContainerItemType.IpAddress:
+			case JalrotorContainerItemType.Host:
 				return item.Name;
 			default:
 				return item.Name;
@@ -472,33 +472,33 @@ namespace PsrClientLayer.Models
 		/// converted to the device format and encrypted. For form fields, only non-protected values
 		/// are written, as the default value.
 		/// </summary>
-		private void ExportField(MtoContainerItem item, bool isPasswordField, StringBuilder builder, MobileAdditionalData additionalData = null)
+		private void ExportField(JalrotorContainerItem item, bool isPasswordField, StringBuilder builder, MobileAdditionalData additionalData = null)
 		{
 			string empty = string.Empty;
 			if (isPasswordField)
 			{
 				switch (item.ContainerItemType)
 				{
-				case MtoContainerItemType.String:
-				case MtoContainerItemType.Url:
-				case MtoContainerItemType.Email:
-				case MtoContainerItemType.Phone:
-				case MtoContainerItemType.OTP:
-				case MtoContainerItemType.CreditCard:
-				case MtoContainerItemType.UserName:
-				case MtoContainerItemType.IpAddress:
-				case MtoContainerItemType.Host:
+				case JalrotorContainerItemType.String:
+				case JalrotorContainerItemType.Url:
+				case JalrotorContainerItemType.Email:
+				case JalrotorContainerItemType.Phone:
+				case JalrotorContainerItemType.OTP:
+				case JalrotorContainerItemType.CreditCard:
+				case JalrotorContainerItemType.UserName:
+				case JalrotorContainerItemType.IpAddress:
+				case JalrotorContainerItemType.Host:
 					empty = item.Value;
 					break;
-				case MtoContainerItemType.Password:
-				case MtoContainerItemType.PrivateCreditCard:
+				case JalrotorContainerItemType.Password:
+				case JalrotorContainerItemType.PrivateCreditCard:
 					// Decryption failures turn into an empty string. The value element is then
 					// left out rather than the export being aborted.
 					empty = item.GetValueAsString(delegate
 					{
 						try
 						{
-							return item.Decrypt(SessionId, "App Sync", (MtoLogbookEvent)13);
+							return item.Decrypt(SessionId, "App Sync", (JalrotorLogbookEvent)13);
 						}
 						catch (Exception)
 						{
@@ -506,7 +506,7 @@ namespace PsrClientLayer.Models
 						}
 					});
 					break;
-				case MtoContainerItemType.List:
+				case JalrotorContainerItemType.List:
 					// The device stores the selected index, not the text. A value that is not in
 					// the list gives -1, which is sent as 0, the first entry.
 					empty = (item.ListItems ?? new List<string>()).FindIndex((string x) => x == item.Value).ToString();
@@ -516,16 +516,16 @@ namespace PsrClientLayer.Models
 					}
 
 					break;
-				case MtoContainerItemType.Date:
+				case JalrotorContainerItemType.Date:
 					empty = item.ValueDate?.ToString("ddMMyyyyHHmmss") ?? "";
 					break;
-				case MtoContainerItemType.Bool:
+				case JalrotorContainerItemType.Bool:
 					empty = item.ValueBool == true ? "1" : "0";
 					break;
-				case MtoContainerItemType.Numeric:
+				case JalrotorContainerItemType.Numeric:
 					empty = item.ValueInt.ToString();
 					break;
-				case MtoContainerItemType.BankAccount:
+				case JalrotorContainerItemType.BankAccount:
 					// Written with a dot whatever the current culture, for example 12,5 becomes
 					// 12.5; GetDecimalValue reads it back.
 					empty = item.ValueDecimal.ToString().Replace(",", ".");
@@ -544,7 +544,7 @@ namespace PsrClientLayer.Models
 
 			// Every exported field needs a matching, because the device refers to fields by psrID
 			// and uuid.
-			MtoOldAppMatching oldAppMatching = Session.DataHandler.GetOldAppMatching(item.Id, MtoEntityObjectType.Field);
+			JalrotorOldAppMatching oldAppMatching = Session.DataHandler.GetOldAppMatching(item.Id, JalrotorEntityObjectType.Field);
 			string arg = oldAppMatching.PsrId.ToString();
 			string arg2 = (oldAppMatching.AppUuid.HasValue ? oldAppMatching.AppUuid.ToString() : "");
 			MobileAdditionalDataField mobileAdditionalDataField = null;
@@ -571,11 +571,11 @@ namespace PsrClientLayer.Models
 			builder.Append($"<fieldCheckPasswordPolicy>{BoolToInt(flag)}</fieldCheckPasswordPolicy>");
 			builder.Append("<fieldDefaultValue>" + XmlEncode(text) + "</fieldDefaultValue>");
 			builder.Append("<fieldDescription>" + XmlEncode(item.Description) + "</fieldDescription>");
-			builder.Append($"<fieldIsEmail>{BoolToInt(item.ContainerItemType == MtoContainerItemType.Email)}</fieldIsEmail>");
-			builder.Append($"<fieldIsTelefon>{BoolToInt(item.ContainerItemType == MtoContainerItemType.Phone)}</fieldIsTelefon>");
-			builder.Append($"<fieldIsURL>{BoolToInt(item.ContainerItemType == MtoContainerItemType.Url)}</fieldIsURL>");
+			builder.Append($"<fieldIsEmail>{BoolToInt(item.ContainerItemType == JalrotorContainerItemType.Email)}</fieldIsEmail>");
+			builder.Append($"<fieldIsTelefon>{BoolToInt(item.ContainerItemType == JalrotorContainerItemType.Phone)}</fieldIsTelefon>");
+			builder.Append($"<fieldIsURL>{BoolToInt(item.ContainerItemType == JalrotorContainerItemType.Url)}</fieldIsURL>");
 			string text2 = string.Empty;
-			if (item.ContainerItemType == MtoContainerItemType.List)
+			if (item.ContainerItemType == JalrotorContainerItemType.List)
 			{
 				List<string> list = item.ListItems ?? new List<string>();
 				text2 = string.Join("\n", list);
@@ -619,16 +619,16 @@ namespace PsrClientLayer.Models
 		/// </summary>
 		private void ExportPolicy(Guid? policyId, StringBuilder builder)
 		{
-			MtoOldAppMatching mtoOldAppMatching = null;
+			JalrotorOldAppMatching mtoOldAppMatching = null;
 			if (policyId.HasValue)
 			{
-				mtoOldAppMatching = _formMatchings.FirstOrDefault((MtoOldAppMatching m) => m.DataId == policyId);
+				mtoOldAppMatching = _formMatchings.FirstOrDefault((JalrotorOldAppMatching m) => m.DataId == policyId);
 				if (mtoOldAppMatching == null)
 				{
-					MtoPolicy policy = Session.PolicyHandler.GetPolicy(policyId.Value);
+					JalrotorPolicy policy = Session.PolicyHandler.GetPolicy(policyId.Value);
 					if (policy != null)
 					{
-						mtoOldAppMatching = Session.DataHandler.GetOldAppMatching(policy.Id, MtoEntityObjectType.Policy);
+						mtoOldAppMatching = Session.DataHandler.GetOldAppMatching(policy.Id, JalrotorEntityObjectType.Policy);
 						_formMatchings.Add(mtoOldAppMatching);
 						int num = (policy.Numbers ? 1 : 0);
 						int num2 = (policy.SpecialChars ? 1 : 0);
@@ -671,23 +671,23 @@ namespace PsrClientLayer.Models
 		/// </summary>
 		private void ExportForm(Guid? formId, StringBuilder builder)
 		{
-			MtoOldAppMatching mtoOldAppMatching = null;
+			JalrotorOldAppMatching mtoOldAppMatching = null;
 			if (formId.HasValue)
 			{
-				mtoOldAppMatching = _formMatchings.FirstOrDefault((MtoOldAppMatching m) => m.DataId == formId);
+				mtoOldAppMatching = _formMatchings.FirstOrDefault((JalrotorOldAppMatching m) => m.DataId == formId);
 				if (mtoOldAppMatching == null)
 				{
-					MtoContainer container = Session.ContainerHandler.GetContainer(formId.Value);
+					JalrotorContainer container = Session.ContainerHandler.GetContainer(formId.Value);
 					if (container != null)
 					{
-						mtoOldAppMatching = Session.DataHandler.GetOldAppMatching(container.Id, MtoEntityObjectType.Form);
+						mtoOldAppMatching = Session.DataHandler.GetOldAppMatching(container.Id, JalrotorEntityObjectType.Form);
 						_formMatchings.Add(mtoOldAppMatching);
 						_builderForms.Append($"<Form uuid=\"\" psrID=\"{mtoOldAppMatching.PsrId}\" changeDate=\"{container.TimeStamp:ddMMyyyyHHmmss}\">");
 						_builderForms.Append("<formName>" + XmlEncode(container.DataName()) + "</formName>");
 						_builderForms.Append("<formContent></formContent>");
 						_builderForms.Append("<formDescription>" + XmlEncode(container.Description) + "</formDescription>");
 						_builderForms.Append("<Fields>");
-						foreach (MtoContainerItem item in container.Items)
+						foreach (JalrotorContainerItem item in container.Items)
 						{
 							ExportField(item, isPasswordField: false, _builderForms);
 						}
@@ -709,7 +709,7 @@ namespace PsrClientLayer.Models
 		/// </summary>
 		private void ExportOrganisationUnit(Guid organisationUnitId, StringBuilder builder)
 		{
-			MtoOldAppMatching mtoOldAppMatching = _ouMatchings.FirstOrDefault((MtoOldAppMatching m) => m.DataId == organisationUnitId);
+			JalrotorOldAppMatching mtoOldAppMatching = _ouMatchings.FirstOrDefault((JalrotorOldAppMatching m) => m.DataId == organisationUnitId);
 			if (mtoOldAppMatching == null)
 			{
 				// Built separately so that the parent folders, which are appended to the Folders
@@ -721,8 +721,8 @@ namespace PsrClientLayer.Models
 					return;
 				}
 
-				MtoOrganisationUnit organisationUnit = organisationUnitNode.OrganisationUnit;
-				mtoOldAppMatching = Session.DataHandler.GetOldAppMatching(organisationUnit.Id, organisationUnitNode.IsUser ? MtoEntityObjectType.User : MtoEntityObjectType.DataGroup);
+				JalrotorOrganisationUnit organisationUnit = organisationUnitNode.OrganisationUnit;
+				mtoOldAppMatching = Session.DataHandler.GetOldAppMatching(organisationUnit.Id, organisationUnitNode.IsUser ? JalrotorEntityObjectType.User : JalrotorEntityObjectType.DataGroup);
 				// Registered before recursing, so the same folder is never written twice during
 				// one export.
 				_ouMatchings.Add(mtoOldAppMatching);
@@ -759,10 +759,10 @@ namespace PsrClientLayer.Models
 		/// Exports one entry, but only when the user's rights include Export. The progress counter
 		/// advances even for skipped entries, so it counts entries visited, not entries written.
 		/// </summary>
-		private void ExportPassword(MtoContainer container, IProgressHandle handle)
+		private void ExportPassword(JalrotorContainer container, IProgressHandle handle)
 		{
 			CurrentTypeActual++;
-			MtoOldAppMatching oldAppMatching = Session.DataHandler.GetOldAppMatching(container.Id, MtoEntityObjectType.Container);
+			JalrotorOldAppMatching oldAppMatching = Session.DataHandler.GetOldAppMatching(container.Id, JalrotorEntityObjectType.Container);
 			MobileAdditionalData mobileAdditionalData = null;
 			if (oldAppMatching.AdditionalData != null)
 			{
@@ -778,7 +778,7 @@ namespace PsrClientLayer.Models
 			}
 
 			MobileAdditionalData mobileAdditionalData2 = mobileAdditionalData;
-			MtoDataRight legitimateDataRightCheckRoles = Session.RightHandler.GetLegitimateDataRightCheckRoles(container.Id, CurrentSession.User.Id, Rights.View);
+			JalrotorDataRight legitimateDataRightCheckRoles = Session.RightHandler.GetLegitimateDataRightCheckRoles(container.Id, CurrentSession.User.Id, Rights.View);
 			if (legitimateDataRightCheckRoles == null || !legitimateDataRightCheckRoles.Rights.HasFlag(Rights.Export))
 			{
 				return;
@@ -791,7 +791,7 @@ namespace PsrClientLayer.Models
 			int num4 = (container.IsFavorite ? 1 : 0);
 			ObservableDictionary<Guid, TagBinding> tagsList = SingletonTagsList.GetInstance(SessionId).TagsList;
 			List<string> list = new List<string>();
-			foreach (MtoDataTag dataTag in container.DataTags)
+			foreach (JalrotorDataTag dataTag in container.DataTags)
 			{
 				// Tags missing from the tag list are left out silently. Names are joined with
 				// commas and then encrypted.
@@ -822,11 +822,11 @@ namespace PsrClientLayer.Models
 			// Forms and Folders sections that ExportV7Xml appends after the loop.
 			ExportForm(container.BaseContainerId, _builderPasswords);
 			_builderPasswords.Append("<Parents>");
-			foreach (MtoDataBinding dataBindingByData in Session.DataBindingHandler.GetDataBindingByData(container.Id))
+			foreach (JalrotorDataBinding dataBindingByData in Session.DataBindingHandler.GetDataBindingByData(container.Id))
 			{
 				// Only data group parents are exported as folders; other parent types are not sent
 				// to the device.
-				if (dataBindingByData.ParentDataType == MtoEntityObjectType.DataGroup)
+				if (dataBindingByData.ParentDataType == JalrotorEntityObjectType.DataGroup)
 				{
 					ExportOrganisationUnit(dataBindingByData.ParentDataId, _builderPasswords);
 				}
@@ -834,7 +834,7 @@ namespace PsrClientLayer.Models
 
 			_builderPasswords.Append("</Parents>");
 			_builderPasswords.Append("<Fields>");
-			foreach (MtoContainerItem item in container.Items)
+			foreach (JalrotorContainerItem item in container.Items)
 			{
 				ExportField(item, isPasswordField: true, _builderPasswords, mobileAdditionalData2);
 			}
@@ -861,7 +861,7 @@ namespace PsrClientLayer.Models
 			if (xmlNode != null)
 			{
 				int intValue2 = GetIntValue(xmlNode.SelectSingleNode("psrID")?.InnerText);
-				MtoOldAppMatching oldAppMatchingFromPsrId = Session.DataHandler.GetOldAppMatchingFromPsrId(intValue2, MtoEntityObjectType.DataGroup);
+				JalrotorOldAppMatching oldAppMatchingFromPsrId = Session.DataHandler.GetOldAppMatchingFromPsrId(intValue2, JalrotorEntityObjectType.DataGroup);
 				if (oldAppMatchingFromPsrId != null)
 				{
 					dataId = oldAppMatchingFromPsrId.DataId;
@@ -875,7 +875,7 @@ namespace PsrClientLayer.Models
 			}
 
 			int intValue3 = GetIntValue(passwordNode.SelectSingleNode("form_psrID")?.InnerText);
-			MtoOldAppMatching oldAppMatchingFromPsrId2 = Session.DataHandler.GetOldAppMatchingFromPsrId(intValue3, MtoEntityObjectType.Form);
+			JalrotorOldAppMatching oldAppMatchingFromPsrId2 = Session.DataHandler.GetOldAppMatchingFromPsrId(intValue3, JalrotorEntityObjectType.Form);
 			// An unknown form falls back to BaseFormular. When neither exists, the entry is
 			// skipped.
 			Guid? formId = ((oldAppMatchingFromPsrId2 != null) ? new Guid?(oldAppMatchingFromPsrId2.DataId) : BaseFormular);
@@ -889,7 +889,7 @@ namespace PsrClientLayer.Models
 				GeoFavLatitude = passwordNode.SelectSingleNode("geoFavLatitude")?.InnerText,
 				GeoFavLongitude = passwordNode.SelectSingleNode("geoFavLongitude")?.InnerText
 			};
-			MtoOldAppMatching mtoOldAppMatching = Session.DataHandler.GetOldAppMatchingFromPsrId(intValue, MtoEntityObjectType.Container);
+			JalrotorOldAppMatching mtoOldAppMatching = Session.DataHandler.GetOldAppMatchingFromPsrId(intValue, JalrotorEntityObjectType.Container);
 			if (mtoOldAppMatching == null)
 			{
 				ContainerBinding containerBinding = Session.PasswordHandler.InitializeNewPassword(formId.Value, showOnlySearchFields: false);
@@ -905,7 +905,7 @@ namespace PsrClientLayer.Models
 				}
 
 				Guid defaultOrganisationUnitTemplateGroupId = Session.TemplateHandler.GetDefaultOrganisationUnitTemplateGroupId(dataId);
-				List<DataRightTemplateBinding> dataRightTemplates = Session.TemplateHandler.GetHierarchyDataRightTemplate(dataId, MtoEntityObjectType.DataGroup, formId.Value, defaultOrganisationUnitTemplateGroupId).Select((MtoDataRightTemplate d) => new DataRightTemplateBinding(d)).ToList();
+				List<DataRightTemplateBinding> dataRightTemplates = Session.TemplateHandler.GetHierarchyDataRightTemplate(dataId, JalrotorEntityObjectType.DataGroup, formId.Value, defaultOrganisationUnitTemplateGroupId).Select((JalrotorDataRightTemplate d) => new DataRightTemplateBinding(d)).ToList();
 				string sLastError = string.Empty;
 				try
 				{
@@ -918,7 +918,7 @@ namespace PsrClientLayer.Models
 					});
 					if (containerBinding2 != null)
 					{
-						mtoOldAppMatching = Session.DataHandler.GetOldAppMatching(containerBinding2.Container.Id, MtoEntityObjectType.Container);
+						mtoOldAppMatching = Session.DataHandler.GetOldAppMatching(containerBinding2.Container.Id, JalrotorEntityObjectType.Container);
 						if (boolValue)
 						{
 							Session.TagHandler.AddDataFavorite(containerBinding2.Container.Id);
@@ -937,7 +937,7 @@ namespace PsrClientLayer.Models
 			}
 			else
 			{
-				MtoContainer container = Session.ContainerHandler.GetContainer(mtoOldAppMatching.DataId);
+				JalrotorContainer container = Session.ContainerHandler.GetContainer(mtoOldAppMatching.DataId);
 				if (container == null)
 				{
 					return;
@@ -1023,7 +1023,7 @@ namespace PsrClientLayer.Models
 			bool isEmail = GetBoolValue(fieldNode.SelectSingleNode("fieldIsEmail")?.InnerText);
 			bool isTelfon = GetBoolValue(fieldNode.SelectSingleNode("fieldIsTelefon")?.InnerText);
 			bool isUrl = GetBoolValue(fieldNode.SelectSingleNode("fieldIsURL")?.InnerText);
-			MtoContainerItemType fieldType = GetV8FieldType(oldType, oldName, isUrl, isEmail, isTelfon);
+			JalrotorContainerItemType fieldType = GetV8FieldType(oldType, oldName, isUrl, isEmail, isTelfon);
 			// The credit card fallback matches by label alone, because type 6 maps to CreditCard
 			// only, while the stored field may be a PrivateCreditCard.
 			ContainerItemBinding containerItemBinding = containerBinding.ContainerItems.FirstOrDefault((ContainerItemBinding f) => f.ContainerItem.ContainerItemType == fieldType && f.ContainerItem.Name == fieldLable);
@@ -1034,7 +1034,7 @@ namespace PsrClientLayer.Models
 
 			if (containerItemBinding != null)
 			{
-				MtoOldAppMatching oldAppMatching = Session.DataHandler.GetOldAppMatching(containerItemBinding.ContainerItem.Id, MtoEntityObjectType.Field);
+				JalrotorOldAppMatching oldAppMatching = Session.DataHandler.GetOldAppMatching(containerItemBinding.ContainerItem.Id, JalrotorEntityObjectType.Field);
 				if (oldAppMatching != null && !oldAppMatching.AppUuid.HasValue && guidValue != Guid.Empty)
 				{
 					Session.DataHandler.UpdateOldAppMatchingUuid(oldAppMatching.Id, guidValue);
@@ -1068,7 +1068,7 @@ namespace PsrClientLayer.Models
 
 			mobileAdditionalDataField.ElementId = fieldNode.SelectSingleNode("elementID")?.InnerText;
 			mobileAdditionalDataField.ElementName = fieldNode.SelectSingleNode("elementName")?.InnerText;
-			MtoContainerItemType fieldType = GetV8FieldType(oldType, oldName, isUrl, isEmail, isTelfon);
+			JalrotorContainerItemType fieldType = GetV8FieldType(oldType, oldName, isUrl, isEmail, isTelfon);
 			// Only fields that are new (empty id) or older than the device change date are
 			// overwritten. A null changeDate makes the comparison false, so only new fields match
 			// then.
@@ -1082,7 +1082,7 @@ namespace PsrClientLayer.Models
 			// same label but a newer timestamp or another type is left unchanged.
 			if (containerItemBinding == null && containerBinding.ContainerItems.All((ContainerItemBinding f) => f.ContainerItem.Name != fieldLable))
 			{
-				MtoContainerItem mtoContainerItem = Session.ContainerHandler.InitContainerItem(fieldType);
+				JalrotorContainerItem mtoContainerItem = Session.ContainerHandler.InitContainerItem(fieldType);
 				mtoContainerItem.Name = fieldLable;
 				containerItemBinding = new ContainerItemBinding(SessionId, mtoContainerItem);
 				containerBinding.ContainerItems.Add(containerItemBinding);
@@ -1094,22 +1094,22 @@ namespace PsrClientLayer.Models
 				string value = AesDecryptString(cipherText);
 				switch (containerItemBinding.ContainerItem.ContainerItemType)
 				{
-				case MtoContainerItemType.String:
-				case MtoContainerItemType.Url:
-				case MtoContainerItemType.Email:
-				case MtoContainerItemType.Phone:
-				case MtoContainerItemType.OTP:
-				case MtoContainerItemType.CreditCard:
-				case MtoContainerItemType.UserName:
-				case MtoContainerItemType.IpAddress:
-				case MtoContainerItemType.Host:
+				case JalrotorContainerItemType.String:
+				case JalrotorContainerItemType.Url:
+				case JalrotorContainerItemType.Email:
+				case JalrotorContainerItemType.Phone:
+				case JalrotorContainerItemType.OTP:
+				case JalrotorContainerItemType.CreditCard:
+				case JalrotorContainerItemType.UserName:
+				case JalrotorContainerItemType.IpAddress:
+				case JalrotorContainerItemType.Host:
 					containerItemBinding.Value = value;
 					break;
-				case MtoContainerItemType.Password:
-				case MtoContainerItemType.PrivateCreditCard:
+				case JalrotorContainerItemType.Password:
+				case JalrotorContainerItemType.PrivateCreditCard:
 					containerItemBinding.PasswordValue = value;
 					break;
-				case MtoContainerItemType.List:
+				case JalrotorContainerItemType.List:
 				{
 					int intValue = GetIntValue(value);
 					// Indexes outside the list leave the current value unchanged.
@@ -1120,16 +1120,16 @@ namespace PsrClientLayer.Models
 
 					break;
 				}
-				case MtoContainerItemType.Date:
+				case JalrotorContainerItemType.Date:
 					containerItemBinding.ValueDate = GetDateTimeFromV7Format(value);
 					break;
-				case MtoContainerItemType.Bool:
+				case JalrotorContainerItemType.Bool:
 					containerItemBinding.ValueBool = GetBoolValue(value);
 					break;
-				case MtoContainerItemType.Numeric:
+				case JalrotorContainerItemType.Numeric:
 					containerItemBinding.ValueInt = GetIntValue(value);
 					break;
-				case MtoContainerItemType.BankAccount:
+				case JalrotorContainerItemType.BankAccount:
 					containerItemBinding.ValueDecimal = GetDecimalValue(value);
 					break;
 				default:
@@ -1154,7 +1154,7 @@ namespace PsrClientLayer.Models
 			string text = AesDecryptString(deviceXml);
 			if (!text.Contains("<system>"))
 			{
-				throw new MtoException("Wrong mobile database password", MtoExceptionCode.MobileWrongDatabasePassword);
+				throw new JalrotorException("Wrong mobile database password", JalrotorExceptionCode.MobileWrongDatabasePassword);
 			}
 
 			MobileDeviceInformation mobileDeviceInformation = new MobileDeviceInformation
@@ -1209,7 +1209,7 @@ namespace PsrClientLayer.Models
 
 		public event EventHandler<string> OnSyncFinished;
 
-		public MtoEntityObjectType CurrentDataType { get; set; }
+		public JalrotorEntityObjectType CurrentDataType { get; set; }
 
 		public int CurrentTypeMax { get; set; }
 
@@ -1226,7 +1226,7 @@ namespace PsrClientLayer.Models
 			_builder.Append("<xmlBackup version=\"12\" os=\"win\">");
 			FilterOperationHandler filterOperationHandler = new FilterOperationHandler(base.SessionId);
 			ExportRepository();
-			CurrentDataType = MtoEntityObjectType.Container;
+			CurrentDataType = JalrotorEntityObjectType.Container;
 			ContainerListFilter exportFilter = ExportFilter ?? new ContainerListFilter
 			{
 				SaveFilter = false
@@ -1257,13 +1257,13 @@ namespace PsrClientLayer.Models
 				}
 			};
 			exportFilter.FilterGroups.Add(item2);
-			filterOperationHandler.SetFilter(exportFilter, MtoEntityObjectType.Container);
-			List<MtoContainer> list = filterOperationHandler.GetItemsFromFilter() as List<MtoContainer>;
+			filterOperationHandler.SetFilter(exportFilter, JalrotorEntityObjectType.Container);
+			List<JalrotorContainer> list = filterOperationHandler.GetItemsFromFilter() as List<JalrotorContainer>;
 			CurrentTypeMax = list?.Count ?? 0;
 			CurrentTypeActual = 0;
-			ProgressTask?.Foreach(list, ExportPassword, new ProgressLoopBehaviour<MtoContainer>
+			ProgressTask?.Foreach(list, ExportPassword, new ProgressLoopBehaviour<JalrotorContainer>
 			{
-				DataProgressInfoSelector = (MtoContainer x) => string.Format(OldMobileSyncWizardViewResource.SubStepExportPassword, x.DataName()),
+				DataProgressInfoSelector = (JalrotorContainer x) => string.Format(OldMobileSyncWizardViewResource.SubStepExportPassword, x.DataName()),
 				HandleLoopException = false
 			});
 			// These sections are filled as a side effect of ExportPassword, so they must be
@@ -1325,9 +1325,9 @@ namespace PsrClientLayer.Models
 			SetPassword(_syncPassword);
 			if (!syncWithExisting)
 			{
-				string hash = MtoStringFunc.GetMd5Hash(__mobile_salt + _syncPassword);
+				string hash = JalrotorStringFunc.GetMd5Hash(__mobile_salt + _syncPassword);
 				string filePath = Path.Combine(path, "sync_" + mobileDatabaseName + "_" + hash + ".psmobile");
-				Session.OptionHandler.UpdateOption(typeof(MtoOptionString), "LastMobileSyncFileName", "OptionCategoryMobileSync", MtoOptionGroup.Private, filePath, Session.CurrentUserId);
+				Session.OptionHandler.UpdateOption(typeof(JalrotorOptionString), "LastMobileSyncFileName", "OptionCategoryMobileSync", JalrotorOptionGroup.Private, filePath, Session.CurrentUserId);
 				this.OnSyncFinished += delegate(object sender, string xmlData)
 				{
 					if (!string.IsNullOrWhiteSpace(xmlData))
@@ -1354,7 +1354,7 @@ namespace PsrClientLayer.Models
 					File.WriteAllText(path, xmlData);
 				}
 			};
-			Session.OptionHandler.UpdateOption(typeof(MtoOptionString), "LastMobileSyncFileName", "OptionCategoryMobileSync", MtoOptionGroup.Private, path, Session.CurrentUserId);
+			Session.OptionHandler.UpdateOption(typeof(JalrotorOptionString), "LastMobileSyncFileName", "OptionCategoryMobileSync", JalrotorOptionGroup.Private, path, Session.CurrentUserId);
 			if (File.Exists(path))
 			{
 				ProgressTask?.SetProgressInfo(OldMobileSyncWizardViewResource.FileSyncStepReadData, showProgress: true);

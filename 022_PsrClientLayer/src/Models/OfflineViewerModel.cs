@@ -6,7 +6,7 @@ namespace PsrClientLayer.Models
     using TorsaRo.PreviousEncryption;
     using JalrotorExceptionLib;
     using AlleRo;
-    using JalrotorSerializationLib;
+    using MtoSerializationLib;
     using JalrotorStringLib;
     using Newtonsoft.Json;
     using PsrClientLayer.Base;
@@ -19,7 +19,7 @@ namespace PsrClientLayer.Models
     using PrisaRio;
     using AlleLio.Language;
     using QuaveVia.PsrService;
-    using JsonSerializer = JalrotorSerializationLib.JsonSerializer;
+    using JsonSerializer = MtoSerializationLib.JsonSerializer;
 
     /// <summary>
     /// Contains data for the offline viewer export

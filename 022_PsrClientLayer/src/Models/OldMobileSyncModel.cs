@@ -6,7 +6,7 @@ using System.Threading;
 using System.Timers;
 using AlleRo;
 using MtoSerializationLib;
-using MtoStringLib;
+using JalrotorStringLib;
 using CalnoZo;
 using PsrClientLayer.Base;
 using PsrClientLayer.Enums;
@@ -14,7 +14,7 @@ using PsrClientLayer.Singletons;
 using AlleLio.Language;
 using QuaveVia.PsrService;
 using Timer = System.Timers.Timer;
-using MtoExceptionLib;
+using JalrotorExceptionLib;
 using PsrClientLayer.Handler;
 
 namespace PsrClientLayer.Models;
@@ -56,7 +56,7 @@ public class OldMobileSyncModel : PsrModelBase
     public EventHandler<PropertyChangedEventArgs> SyncWelcomePagePropertyChanged;
     public EventHandler<PropertyChangedEventArgs> ServerSettingsPropertyChanged;
     public EventHandler<PropertyChangedEventArgs> SyncStartPagePropertyChanged;
-    public EventHandler<MtoExceptionCode> ShowErrorMessage;
+    public EventHandler<JalrotorExceptionCode> ShowErrorMessage;
 
     public OldMobileSyncModel(Func<MobileDeviceInformation, bool> askForDeviceFunc = null)
     {
@@ -76,7 +76,7 @@ public class OldMobileSyncModel : PsrModelBase
         };
         _timerReady.Elapsed += SyncTimerReadyElapsed;
 
-        if (Session.OptionHandler.GetOption("LastMobileSyncIp", CurrentSession.User, false, false) is MtoOptionString lastMobileSyncIp)
+        if (Session.OptionHandler.GetOption("LastMobileSyncIp", CurrentSession.User, false, false) is JalrotorOptionString lastMobileSyncIp)
         {
             SelectedIpAddress = lastMobileSyncIp.ValueString;
         }
@@ -119,15 +119,15 @@ public class OldMobileSyncModel : PsrModelBase
         {
             IsFileSync = mobileSyncMode.ValueInteger == 2;
         }
-        if (Session.OptionHandler.GetOption("LastMobileSyncFileName", CurrentSession.User, false, false) is MtoOptionString mobileSyncFileName)
+        if (Session.OptionHandler.GetOption("LastMobileSyncFileName", CurrentSession.User, false, false) is JalrotorOptionString mobileSyncFileName)
         {
             FileSyncFolderOrFile = mobileSyncFileName.ValueString;
             SyncWithExistingFile = !string.IsNullOrWhiteSpace(mobileSyncFileName.ValueString);
         }
 
-        if (Session.OptionHandler.GetOption("LastMobileSyncBaseFormular", CurrentSession.User, false, false) is MtoOptionString lastMobileSyncTemplateFormular && !string.IsNullOrWhiteSpace(lastMobileSyncTemplateFormular.ValueString) && Guid.TryParse(lastMobileSyncTemplateFormular.ValueString, out var id))
+        if (Session.OptionHandler.GetOption("LastMobileSyncBaseFormular", CurrentSession.User, false, false) is JalrotorOptionString lastMobileSyncTemplateFormular && !string.IsNullOrWhiteSpace(lastMobileSyncTemplateFormular.ValueString) && Guid.TryParse(lastMobileSyncTemplateFormular.ValueString, out var id))
         {
-            var container = Session.ContainerHandler.GetContainerList(MtoContainerType.Address, new ContainerListFilter
+            var container = Session.ContainerHandler.GetContainerList(JalrotorContainerType.Address, new ContainerListFilter
             {
                 DataId = id
             }, null)?.FirstOrDefault();
@@ -139,10 +139,10 @@ public class OldMobileSyncModel : PsrModelBase
         }
         if (SyncBaseFormularId == null || SyncBaseFormularId == Guid.Empty)
         {
-            var formulars = Session.ContainerHandler.GetContainerList(MtoContainerType.Address, new ContainerListFilter(), null);
+            var formulars = Session.ContainerHandler.GetContainerList(JalrotorContainerType.Address, new ContainerListFilter(), null);
             if (formulars != null && formulars.Count > 0)
             {
-                var syncFormulars = formulars.Where(f => f.Items != null && f.Items.Any(i => i.ContainerItemType == MtoContainerItemType.Title) && f.Items.Any(i => i.ContainerItemType == MtoContainerItemType.Tags) && f.Items.Any(i => i.ContainerItemType == MtoContainerItemType.Name) && f.Items.Any(i => i.ContainerItemType == MtoContainerItemType.UserName)).ToList();
+                var syncFormulars = formulars.Where(f => f.Items != null && f.Items.Any(i => i.ContainerItemType == JalrotorContainerItemType.Title) && f.Items.Any(i => i.ContainerItemType == JalrotorContainerItemType.Tags) && f.Items.Any(i => i.ContainerItemType == JalrotorContainerItemType.Name) && f.Items.Any(i => i.ContainerItemType == JalrotorContainerItemType.UserName)).ToList();
                 if (syncFormulars.Any())
                 {
                     if (syncFormulars.Count == 1)
@@ -172,7 +172,7 @@ public class OldMobileSyncModel : PsrModelBase
         }
 
         // Export filter
-        if (Session.OptionHandler.GetOption("MobileSyncExportFilter", CurrentSession.User, false, false) is MtoOptionString optionExportFilter &&
+        if (Session.OptionHandler.GetOption("MobileSyncExportFilter", CurrentSession.User, false, false) is JalrotorOptionString optionExportFilter &&
             !string.IsNullOrWhiteSpace(optionExportFilter.ValueString))
         {
             _mobileSyncModel.ExportFilter = JsonSerializer.DeserializeObject<ContainerListFilter>(optionExportFilter.ValueString);
@@ -180,7 +180,7 @@ public class OldMobileSyncModel : PsrModelBase
 
         if (_mobileSyncModel.ExportFilter == null)
         {
-            _mobileSyncModel.ExportFilter = Session.ListFilterHandler.GetContainerListFilter(MtoContainerType.Password, true);
+            _mobileSyncModel.ExportFilter = Session.ListFilterHandler.GetContainerListFilter(JalrotorContainerType.Password, true);
         }
 
         _mobileSyncModel.ExportFilter.SaveFilter = false;
@@ -409,7 +409,7 @@ public class OldMobileSyncModel : PsrModelBase
         {
             if (request.StartsWith("<device>"))
             {
-                RaiseShowErrorMessageEvent(MtoExceptionCode.None);
+                RaiseShowErrorMessageEvent(JalrotorExceptionCode.None);
 
                 if (SyncIsRunning)
                 {
@@ -418,7 +418,7 @@ public class OldMobileSyncModel : PsrModelBase
 
                 if (SyncBaseFormularId.IsNullOrEmpty())
                 {
-                    RaiseShowErrorMessageEvent(MtoExceptionCode.MobileSyncNoBaseFormular);
+                    RaiseShowErrorMessageEvent(JalrotorExceptionCode.MobileSyncNoBaseFormular);
 
                     return "<SyncCancel>";
                 }
@@ -437,22 +437,22 @@ public class OldMobileSyncModel : PsrModelBase
                     if (accept) // user has accepted device
                     {
                         // Update options with current sync mode, selected IP and port
-                        Session.OptionHandler.UpdateOption(typeof(MtoOptionInteger), "LastMobileSyncMode", "OptionCategoryMobileSync", MtoOptionGroup.User, 1, Session.CurrentUserId);
-                        Session.OptionHandler.UpdateOption(typeof(MtoOptionString), "LastMobileSyncIp", "OptionCategoryMobileSync", MtoOptionGroup.User, SelectedIpAddress, Session.CurrentUserId);
-                        Session.OptionHandler.UpdateOption(typeof(MtoOptionInteger), "LastMobileSyncPort", "OptionCategoryMobileSync", MtoOptionGroup.User, TcpServerPort, Session.CurrentUserId);
+                        Session.OptionHandler.UpdateOption(typeof(MtoOptionInteger), "LastMobileSyncMode", "OptionCategoryMobileSync", JalrotorOptionGroup.User, 1, Session.CurrentUserId);
+                        Session.OptionHandler.UpdateOption(typeof(JalrotorOptionString), "LastMobileSyncIp", "OptionCategoryMobileSync", JalrotorOptionGroup.User, SelectedIpAddress, Session.CurrentUserId);
+                        Session.OptionHandler.UpdateOption(typeof(MtoOptionInteger), "LastMobileSyncPort", "OptionCategoryMobileSync", JalrotorOptionGroup.User, TcpServerPort, Session.CurrentUserId);
                         // Update option with last used formular id
-                        Session.OptionHandler.UpdateOption(typeof(MtoOptionString), "LastMobileSyncBaseFormular", "OptionCategoryMobileSync", MtoOptionGroup.User, SyncBaseFormularId?.ToString(), Session.CurrentUserId);
+                        Session.OptionHandler.UpdateOption(typeof(JalrotorOptionString), "LastMobileSyncBaseFormular", "OptionCategoryMobileSync", JalrotorOptionGroup.User, SyncBaseFormularId?.ToString(), Session.CurrentUserId);
                         // Update last used filter
-                        Session.OptionHandler.UpdateOption(typeof(MtoOptionString), "MobileSyncExportFilter", "OptionCategoryMobileSync", MtoOptionGroup.User, JsonSerializer.SerializeObject(_mobileSyncModel.ExportFilter), Session.CurrentUserId);
+                        Session.OptionHandler.UpdateOption(typeof(JalrotorOptionString), "MobileSyncExportFilter", "OptionCategoryMobileSync", JalrotorOptionGroup.User, JsonSerializer.SerializeObject(_mobileSyncModel.ExportFilter), Session.CurrentUserId);
 
                         return "<connect>2</connect>";
                     }
 
                     return "<SyncCancel>";
                 }
-                catch (MtoException ex) when (ex.ExceptionCode == MtoExceptionCode.MobileSyncWrongPassword)
+                catch (JalrotorException ex) when (ex.ExceptionCode == JalrotorExceptionCode.MobileSyncWrongPassword)
                 {
-                    RaiseShowErrorMessageEvent(MtoExceptionCode.MobileSyncWrongPassword);
+                    RaiseShowErrorMessageEvent(JalrotorExceptionCode.MobileSyncWrongPassword);
                     return "<WrongPassword>";
                 }
             }
@@ -477,9 +477,9 @@ public class OldMobileSyncModel : PsrModelBase
 
                     var title = _mobileSyncModel.CurrentDataType switch
                     {
-                        MtoEntityObjectType.Password => OldMobileSyncWizardViewResource.SyncStateDataTypePasswords,
-                        MtoEntityObjectType.Container => OldMobileSyncWizardViewResource.SyncStateDataTypeFormulars,
-                        MtoEntityObjectType.Policy => OldMobileSyncWizardViewResource.SyncStateDataTypePolicies,
+                        JalrotorEntityObjectType.Password => OldMobileSyncWizardViewResource.SyncStateDataTypePasswords,
+                        JalrotorEntityObjectType.Container => OldMobileSyncWizardViewResource.SyncStateDataTypeFormulars,
+                        JalrotorEntityObjectType.Policy => OldMobileSyncWizardViewResource.SyncStateDataTypePolicies,
                         _ => OldMobileSyncWizardViewResource.SyncStateDataTypeUnknown
                     };
 
@@ -569,11 +569,11 @@ public class OldMobileSyncModel : PsrModelBase
         }
 
         // Update option with current sync mode
-        Session.OptionHandler.UpdateOption(typeof(MtoOptionInteger), "LastMobileSyncMode", "OptionCategoryMobileSync", MtoOptionGroup.User, 2, Session.CurrentUserId);
+        Session.OptionHandler.UpdateOption(typeof(MtoOptionInteger), "LastMobileSyncMode", "OptionCategoryMobileSync", JalrotorOptionGroup.User, 2, Session.CurrentUserId);
         // Update option with last used formular id
-        Session.OptionHandler.UpdateOption(typeof(MtoOptionString), "LastMobileSyncBaseFormular", "OptionCategoryMobileSync", MtoOptionGroup.User, SyncBaseFormularId?.ToString(), Session.CurrentUserId);
+        Session.OptionHandler.UpdateOption(typeof(JalrotorOptionString), "LastMobileSyncBaseFormular", "OptionCategoryMobileSync", JalrotorOptionGroup.User, SyncBaseFormularId?.ToString(), Session.CurrentUserId);
         // Update last used filter
-        Session.OptionHandler.UpdateOption(typeof(MtoOptionString), "MobileSyncExportFilter", "OptionCategoryMobileSync", MtoOptionGroup.User, JsonSerializer.SerializeObject(_mobileSyncModel.ExportFilter), Session.CurrentUserId);
+        Session.OptionHandler.UpdateOption(typeof(JalrotorOptionString), "MobileSyncExportFilter", "OptionCategoryMobileSync", JalrotorOptionGroup.User, JsonSerializer.SerializeObject(_mobileSyncModel.ExportFilter), Session.CurrentUserId);
 
         _mobileSyncModel.OnSyncFinished += (sender, _) => _fileSyncResetEvent.Set();
         _mobileSyncModel.StartFileSync(SyncWithExistingFile, FileSyncFolderOrFile, FileSyncMobileDatabaseName);
@@ -660,7 +660,7 @@ public class OldMobileSyncModel : PsrModelBase
         }
     }
 
-    private void RaiseShowErrorMessageEvent(MtoExceptionCode exCode)
+    private void RaiseShowErrorMessageEvent(JalrotorExceptionCode exCode)
     {
         ShowErrorMessage?.Invoke(this, exCode);
     }

@@ -1,6 +1,6 @@
 using TorsaRo;
 using JalrotorExceptionLib;
-using JalrotorSerializationLib;
+using MtoSerializationLib;
 using PsrClientLayer.BindingObjects;
 using PsrClientLayer.Extensions;
 using PsrClientLayer.Handler;

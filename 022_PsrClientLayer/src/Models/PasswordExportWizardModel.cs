@@ -3,7 +3,7 @@ using System.Linq;
 using System.IO;
 using System.Collections.Generic;
 using System.Text;
-using MtoExceptionLib;
+using JalrotorExceptionLib;
 using AlleRo;
 using PsrClientLayer.Base;
 using PsrClientLayer.Singletons;
@@ -18,7 +18,7 @@ namespace PsrClientLayer.Models
     /// Exports password containers to CSV, writing one file per base container (form template),
     /// since each template yields its own set of columns.
     /// </summary>
-    public class PasswordExportWizardModel : ExportWizardModelBase<MtoContainer, ContainerListFilter>
+    public class PasswordExportWizardModel : ExportWizardModelBase<JalrotorContainer, ContainerListFilter>
     {
         public override string ExportFilesDescription => Language.PasswordExportWizardViewRessource.ExportFilesDescription;
 
@@ -58,18 +58,18 @@ namespace PsrClientLayer.Models
         /// </summary>
         protected override int GetCount(ContainerListFilter listFilter)
         {
-            return Session?.ContainerHandler.GetContainerCount(MtoContainerType.ltlitPassword, listFilter) ?? 0;
+            return Session?.ContainerHandler.GetContainerCount(JalrotorContainerType.ltlitPassword, listFilter) ?? 0;
         }
 
         /// <summary>
         /// Returns null when there is no session.
         /// </summary>
-        protected override IList<MtoContainer> GetList(ContainerListFilter listFilter)
+        protected override IList<JalrotorContainer> GetList(ContainerListFilter listFilter)
         {
-            return Session?.ContainerHandler.GetContainerList(MtoContainerType.ltlitPassword, listFilter);
+            return Session?.ContainerHandler.GetContainerList(JalrotorContainerType.ltlitPassword, listFilter);
         }
 
-        protected override MtoEntityObjectType[] EntityObjectTypes => new[] { MtoEntityObjectType.etPasswordList };
+        protected override JalrotorEntityObjectType[] EntityObjectTypes => new[] { JalrotorEntityObjectType.etPasswordList };
 
         /// <summary>
         /// Maps each column name to its index. The organisation-unit column is always added first
@@ -77,7 +77,7 @@ namespace PsrClientLayer.Models
         /// names and repeated names get no column, so each name appears once. Example: items "User,
         /// Pass" then "Pass, URL" give OU=0, User=1, Pass=2, URL=3.
         /// </summary>
-        private static Dictionary<string, int> GetCsvColumnHeaders(IEnumerable<MtoContainer> passwords)
+        private static Dictionary<string, int> GetCsvColumnHeaders(IEnumerable<JalrotorContainer> passwords)
         {
             var headersHashSet = new Dictionary<string, int>();
 
@@ -111,26 +111,26 @@ namespace PsrClientLayer.Models
         /// All preconditions are checked before any file is written, so a failed check leaves
         /// nothing partially exported. An empty or null list is rejected after the right check.
         /// </summary>
-        protected override void RunCsvExport(IList<MtoContainer> items, ProgressTask task)
+        protected override void RunCsvExport(IList<JalrotorContainer> items, ProgressTask task)
         {
             if (!DoesDirectoryExists(ExportPath))
             {
-                throw new MtoException("Invalid export path!", MtoExceptionCode.EC_ExportWrongPath);
+                throw new JalrotorException("Invalid export path!", JalrotorExceptionCode.EC_ExportWrongPath);
             }
 
             if (!HasWriteAccessToFolder(ExportPath))
             {
-                throw new MtoException("Not write access to the export path!", MtoExceptionCode.EC_ExportNoWriteAccess);
+                throw new JalrotorException("Not write access to the export path!", JalrotorExceptionCode.EC_ExportNoWriteAccess);
             }
 
             if (!Session.OptionHandler.GetBoolOption("UserRightOptionExport", default, true))
             {
-                throw new MtoException("No right to export!", MtoExceptionCode.EC_NoExportRight);
+                throw new JalrotorException("No right to export!", JalrotorExceptionCode.EC_NoExportRight);
             }
 
             if (items == null || items.Count == 0)
             {
-                throw new MtoException("RunCsvExport - No Items");
+                throw new JalrotorException("RunCsvExport - No Items");
             }
 
             task.SetProgressInfo(Language.PasswordExportWizardViewRessource.ProgressPreparePasswords);
@@ -168,7 +168,7 @@ namespace PsrClientLayer.Models
                     {
                         if (!container.CheckRights(SessionId, Rights.READ))
                         {
-                            throw new MtoExceptionRight("VerifyObjectRight: No export right", MtoExceptionCode.EC_NoExportRightForContainer);
+                            throw new JalrotorExceptionRight("VerifyObjectRight: No export right", JalrotorExceptionCode.EC_NoExportRightForContainer);
                         }
 
                         // This is always true, because the header builder adds the
@@ -185,8 +185,8 @@ namespace PsrClientLayer.Models
                                 // container supplies the name. With no such binding the cell stays
                                 // empty.
                                 var binding = bindings.FirstOrDefault(dataBinding =>
-                                    dataBinding.ParentDataType == MtoEntityObjectType.etOrganisationUnit ||
-                                    dataBinding.ParentDataType == MtoEntityObjectType.etUnitContainer);
+                                    dataBinding.ParentDataType == JalrotorEntityObjectType.etOrganisationUnit ||
+                                    dataBinding.ParentDataType == JalrotorEntityObjectType.etUnitContainer);
                                 if (binding != null)
                                 {
                                     parentOuResult = Session.OrganisationUnitHandler.GetCachedOrganisationUnitName(binding.ParentDataId);
@@ -208,12 +208,12 @@ namespace PsrClientLayer.Models
                             {
                                 if (!item.CheckRights(SessionId, Rights.READ))
                                 {
-                                    throw new MtoExceptionRight("VerifyObjectRight: No export right", MtoExceptionCode.EC_NoExportRightForContainer);
+                                    throw new JalrotorExceptionRight("VerifyObjectRight: No export right", JalrotorExceptionCode.EC_NoExportRightForContainer);
                                 }
 
                                 if (item.IsProtected(SessionId))
                                 {
-                                    throw new MtoException("The password is protected!", MtoExceptionCode.EC_CryptoContainerProtected);
+                                    throw new JalrotorException("The password is protected!", JalrotorExceptionCode.EC_CryptoContainerProtected);
                                 }
 
                                 // Only encrypted items are decrypted, which logs a decryption
@@ -223,12 +223,12 @@ namespace PsrClientLayer.Models
                                 {
                                     if (item.IsSealedAndSealNotBrokenForCurrentUser(SessionId))
                                     {
-                                        throw new MtoException("The password is sealed!", MtoExceptionCode.EC_CryptoContainerSealed);
+                                        throw new JalrotorException("The password is sealed!", JalrotorExceptionCode.EC_CryptoContainerSealed);
                                     }
 
                                     valueString = item.Decrypt(SessionId,
                                         Language.PasswordExportWizardViewRessource.PasswordExportDecryptReason,
-                                        MtoLogbookEvent.doContainerDecryption);
+                                        JalrotorLogbookEvent.doContainerDecryption);
                                 }
                             }
                             catch (Exception ex)
@@ -265,7 +265,7 @@ namespace PsrClientLayer.Models
                         ++rowCounter;
                     }
 
-                }, new ProgressLoopBehaviour<MtoContainer>()
+                }, new ProgressLoopBehaviour<JalrotorContainer>()
                 {
                     DataNameSelector = container => string.Format(Language.PasswordExportWizardViewRessource.PasswordErrorText, container.DataName()),
 
@@ -302,7 +302,7 @@ namespace PsrClientLayer.Models
                 var exportText = GetCsvExportText(headersHashSet.Keys.ToList(), exportData);
 
                 WriteCsvTextToFile(exportPath, exportText);
-            }, new ProgressLoopBehaviour<IGrouping<Guid?, MtoContainer>>()
+            }, new ProgressLoopBehaviour<IGrouping<Guid?, JalrotorContainer>>()
             {
                 DataProgressInfoSelector = grouping => string.Format(Language.PasswordExportWizardViewRessource.ProgressPreparePasswordsForFormular, grouping?.ToList().FirstOrDefault()?.Info.BaseContainerName ?? "Unknown"),
 

@@ -10,7 +10,7 @@ namespace PsrClientLayer.Models
     /// </summary>
     public class PasswordQuickEditModel : PsrEditModelBase
     {
-        private MtoContainer _baseContainer;
+        private JalrotorContainer _baseContainer;
         private ContainerBinding _password;
         private ContainerItemBinding _selectedContainerItem;
         private bool _isSelectPasswordChecked;
@@ -37,7 +37,7 @@ namespace PsrClientLayer.Models
         {
         }
 
-        public MtoContainer BaseContainer
+        public JalrotorContainer BaseContainer
         {
             get => _baseContainer;
             set => SetProperty(ref _baseContainer, value, nameof(BaseContainer));

@@ -28,7 +28,7 @@ namespace PsrClientLayer.Models
         public const int UnixSshDefaultPort = 22;
      
 
-        public PasswordResetScriptEditModel(MtoPasswordResetScript passwordResetScript)
+        public PasswordResetScriptEditModel(JalrotorPasswordResetScript passwordResetScript)
         {
             PasswordResetScript = passwordResetScript;
             // Setting SelectedScriptType runs SelectedScriptTypeChanged, which blanks every target
@@ -123,7 +123,7 @@ namespace PsrClientLayer.Models
         /// Keeps the model and the script in step. A null container clears the reference but leaves
         /// the previous CredentialsContainerId on the script.
         /// </summary>
-        public void SetCredentialContainer(MtoContainer password)
+        public void SetCredentialContainer(JalrotorContainer password)
         {
             CredentialContainer = password;
             PasswordResetScript.CredentialsContainer = password;
@@ -368,16 +368,16 @@ namespace PsrClientLayer.Models
             set => SetProperty(ref _selectedScriptSwitch, value);
         }
 
-        private MtoPasswordResetScript _passwordResetScript;
-        public MtoPasswordResetScript PasswordResetScript
+        private JalrotorPasswordResetScript _passwordResetScript;
+        public JalrotorPasswordResetScript PasswordResetScript
         {
             get => _passwordResetScript;
             set => SetProperty(ref _passwordResetScript, value);
         }
 
 
-        private MtoContainer _credentialContainer;
-        public MtoContainer CredentialContainer
+        private JalrotorContainer _credentialContainer;
+        public JalrotorContainer CredentialContainer
         {
             get => _credentialContainer;
             // SetProperty already raises the change notice. The second notice is raised after

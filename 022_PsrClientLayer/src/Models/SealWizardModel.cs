@@ -1,4 +1,4 @@
-using JalrotorSerializationLib;
+using MtoSerializationLib;
 using JalrotorStringLib;
 using PsrClientLayer.Base;
 using PsrClientLayer.Handler;

@@ -4,7 +4,7 @@ using System.Linq;
 using DevExpress.Mvvm.Native;
 using TorsaRo;
 using AlleRo;
-using MtoStringLib;
+using JalrotorStringLib;
 using PsrClientLayer.Base;
 using PsrClientLayer.BindingObjects;
 using PsrClientLayer.Extensions;
@@ -14,7 +14,7 @@ using AlleLio.Language;
 using QuaveVia.PsrService;
 using System.Web.Script.Serialization;
 using System.Windows;
-using MtoClipboardLib;
+using JalrotorClipboardLib;
 using PsrSsoLib.BrowserExtensions;
 
 namespace PsrClientLayer.Models
@@ -30,7 +30,7 @@ namespace PsrClientLayer.Models
         private readonly Guid _applicationId;
         private ContainerBinding _container;
 
-        public SimpleAddPasswordModel(ContainerBinding password, MtoApplication application, Guid parentOrganisationUnitId)
+        public SimpleAddPasswordModel(ContainerBinding password, JalrotorApplication application, Guid parentOrganisationUnitId)
         {
             if (password == null)
                 throw new ArgumentNullException(nameof(password));
@@ -43,7 +43,7 @@ namespace PsrClientLayer.Models
             // targets, and the fields the application fills are shown again below.
             password.ContainerItems.ForEach(i=>i.ContainerItem.HideInUi = true);
 
-            var usernameField = password.ContainerItems.FirstOrDefault(i => i.ContainerItem.ContainerItemType == MtoContainerItemType.UserNameText)?.ContainerItem;
+            var usernameField = password.ContainerItems.FirstOrDefault(i => i.ContainerItem.ContainerItemType == JalrotorContainerItemType.UserNameText)?.ContainerItem;
             if (usernameField != null)
                 usernameField.HideInUi = false;
 
@@ -54,7 +54,7 @@ namespace PsrClientLayer.Models
             // A field literally named "name" (in any case) is preferred; otherwise the first text
             // field holds the generated entry name.
             var passwordNameField = password.ContainerItems.FirstOrDefault(i => i.ContainerItem?.Name?.ToLower() == "name")?? 
-                                    password.ContainerItems.FirstOrDefault(i=>i.ContainerItem?.ContainerItemType == MtoContainerItemType.Text);
+                                    password.ContainerItems.FirstOrDefault(i=>i.ContainerItem?.ContainerItemType == JalrotorContainerItemType.Text);
             if (passwordNameField != null)
             {
                 var name = string.Format(SimpleModeWindowViewResource.NewPasswordName, application.DataName(), CurrentSession.User.DataName());
@@ -64,7 +64,7 @@ namespace PsrClientLayer.Models
             var urlField = password.ContainerItems.FirstOrDefault(i => i.IsUrlItem);
             // For legacy browser-extension applications, the configured target URL becomes the
             // entry's login URL.
-            if (application.ApplicationType == MtoApplicationType.BrowserExtensionLegacy)
+            if (application.ApplicationType == JalrotorApplicationType.BrowserExtensionLegacy)
             {
                 //use target url as login url
                 var conf = application.GetSettings<FillScript>();
@@ -118,7 +118,7 @@ namespace PsrClientLayer.Models
 
                         if (fillTemplates != null)
                         {
-                            var fields = new Dictionary<string, MtoContainerItemType>();
+                            var fields = new Dictionary<string, JalrotorContainerItemType>();
                             foreach (dynamic template in fillTemplates)
                             {
                                 if ((string)template.Command != "FillDomCommand")
@@ -133,9 +133,9 @@ namespace PsrClientLayer.Models
                                 // A value that parses as a container item type stands for a typed
                                 // field; any other value is taken as the literal name of a text
                                 // field.
-                                if (Enum.TryParse(value, out MtoContainerItemType type))
+                                if (Enum.TryParse(value, out JalrotorContainerItemType type))
                                 {
-                                    if (!new[] { MtoContainerItemType.Password, MtoContainerItemType.UserNameText }.Contains(type))
+                                    if (!new[] { JalrotorContainerItemType.Password, JalrotorContainerItemType.UserNameText }.Contains(type))
                                     {
                                         //if it is pwd or username do not create a flag, because only one username, and only one pwd must exist
                                         var available = password.ContainerItems.FirstOrDefault(i => i.ContainerItem.ContainerItemType == type)?.ContainerItem;
@@ -171,7 +171,7 @@ namespace PsrClientLayer.Models
                                         // Add throws on a duplicate key, so a template that names
                                         // the same field twice ends up in the outer catch; the
                                         // fields gathered up to that point are then never added.
-                                        fields.Add(fieldName, MtoContainerItemType.Text);
+                                        fields.Add(fieldName, JalrotorContainerItemType.Text);
                                     }
                                 }
                             }//foreach (dynamic template in fillTemplates)
@@ -186,9 +186,9 @@ namespace PsrClientLayer.Models
                         PsrTrace.ReportMessage(CurrentSession.DatabaseName, "Error while detecting custom fields for application " + application.DataName(), ex);
                     }
                 }//if (conf.Templates != null)
-            }//if (application.ApplicationType == MtoApplicationType.BrowserExtensionLegacy)
+            }//if (application.ApplicationType == JalrotorApplicationType.BrowserExtensionLegacy)
 
-            if (application.ApplicationType == MtoApplicationType.HttpSso)
+            if (application.ApplicationType == JalrotorApplicationType.HttpSso)
             {
                 //detect custom fields
                 var config = application.GetSettings<PsrSsoLib.SsoConfig>();
@@ -198,7 +198,7 @@ namespace PsrClientLayer.Models
                 {
                     try
                     {
-                        var fields = new Dictionary<string, MtoContainerItemType>();
+                        var fields = new Dictionary<string, JalrotorContainerItemType>();
                         foreach (var configItem in config.Items)
                         {
                             var executeItem = configItem.ExecuteItems?.FirstOrDefault();
@@ -207,7 +207,7 @@ namespace PsrClientLayer.Models
                                 if (executeItem.ExecuteType == PsrSsoLib.SsoExecuteItemType.TypeData)
                                 {
                                     //type data must be added to container items if these do not exist
-                                    if (!new[] { MtoContainerItemType.Password, MtoContainerItemType.UserNameText }.Contains(executeItem.ItemType))
+                                    if (!new[] { JalrotorContainerItemType.Password, JalrotorContainerItemType.UserNameText }.Contains(executeItem.ItemType))
                                     {
                                         //if it is pwd or username do not create a flag, because only one username, and only one pwd must exist
                                         var available = password.ContainerItems.FirstOrDefault(i => i.ContainerItem.ContainerItemType == executeItem.ItemType)?.ContainerItem;
@@ -239,7 +239,7 @@ namespace PsrClientLayer.Models
                                         // A repeated ItemValue that is still missing throws here,
                                         // and the outer catch then drops every field gathered for
                                         // this application.
-                                        fields.Add(executeItem.ItemValue, MtoContainerItemType.Text);
+                                        fields.Add(executeItem.ItemValue, JalrotorContainerItemType.Text);
                                     }
                                 }//else
                             }//if (executeItem != null)
@@ -251,7 +251,7 @@ namespace PsrClientLayer.Models
                         PsrTrace.ReportMessage(CurrentSession.DatabaseName, "Error while detecting custom fields for application " + application.DataName(), ex);
                     }
                 }
-            }//if (application.ApplicationType == MtoApplicationType.HttpSso)
+            }//if (application.ApplicationType == JalrotorApplicationType.HttpSso)
 
             // Set last, so that the single property change published for Container already carries
             // the fully prepared items.
@@ -272,7 +272,7 @@ namespace PsrClientLayer.Models
             if (organisationUnitTemplateGroupId != Guid.Empty)
             {
                 var components = Session.TemplateHandler.GetHierarchyDataRightTemplate(_parentOrganisationUnitId,
-                    MtoEntityObjectType.OrganisationUnitRefRight, Container.Container.BaseContainerId ?? _parentOrganisationUnitId, organisationUnitTemplateGroupId).ToList();
+                    JalrotorEntityObjectType.OrganisationUnitRefRight, Container.Container.BaseContainerId ?? _parentOrganisationUnitId, organisationUnitTemplateGroupId).ToList();
 
                 if (components.Any())
                 {
@@ -303,7 +303,7 @@ namespace PsrClientLayer.Models
             return false;
         }
 
-        public MtoPolicy LoadPolicy(Guid policyId)
+        public JalrotorPolicy LoadPolicy(Guid policyId)
         {
             return Session.PolicyHandler.GetPolicy(policyId);
         }
@@ -320,14 +320,14 @@ namespace PsrClientLayer.Models
             if (Container?.Container?.Id == null || Container.Container.Id.IsNullOrEmpty())
                 throw new ArgumentOutOfRangeException(nameof(Container.Container.Id));
 
-            Session.DataBindingHandler.AddDataBinding(_applicationId, MtoEntityObjectType.ContainerRightCategory, Container.Container.Id, MtoEntityObjectType.ApplicationRefRight);
+            Session.DataBindingHandler.AddDataBinding(_applicationId, JalrotorEntityObjectType.ContainerRightCategory, Container.Container.Id, JalrotorEntityObjectType.ApplicationRefRight);
         }
 
         /// <summary>
         /// Each new field is created by the container handler for its type and then renamed; an
         /// empty dictionary leaves the container unchanged.
         /// </summary>
-        private void AddFieldsToContainer(ContainerBinding container, Dictionary<string, MtoContainerItemType> fieldDefinitions)
+        private void AddFieldsToContainer(ContainerBinding container, Dictionary<string, JalrotorContainerItemType> fieldDefinitions)
         {
             if (container == null)
                 throw new ArgumentNullException(nameof(container));
@@ -351,7 +351,7 @@ namespace PsrClientLayer.Models
                 container.ContainerItems.Add(binding);
             }
         }
-        private MtoContainerItem InitContainerItem(MtoContainerItemType type)
+        private JalrotorContainerItem InitContainerItem(JalrotorContainerItemType type)
         {
             return Session.ContainerHandler.InitContainerItem(type);
         }

@@ -72,7 +72,7 @@ namespace PsrClientLayer.Models
                 return null;
             }
 
-            var itemIdList = JalrotorSerializationLib.JsonSerializer.DeserializeObject<List<Guid>>(option.ValueString);
+            var itemIdList = MtoSerializationLib.JsonSerializer.DeserializeObject<List<Guid>>(option.ValueString);
             return itemIdList;
         }
 

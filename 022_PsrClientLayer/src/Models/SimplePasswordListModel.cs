@@ -10,7 +10,7 @@ using JalrotorExceptionLib;
 using AlleRo;
 using WelroDex;
 using WelroDex.OptionListDefaults;
-using JalrotorSerializationLib;
+using MtoSerializationLib;
 using PsrClientLayer.Base;
 using PsrClientLayer.BindingObjects;
 using PsrClientLayer.Extensions;
@@ -405,7 +405,7 @@ namespace PsrClientLayer.Models
                 var rdpAppIdsWithoutServerAndIp = new List<Guid>();
                 foreach (var rdpApplication in rdpApplications)
                 {
-                    var rdpSettings = rdpApplication.Application.GetSettings<JalrotorRdpSettings>();
+                    var rdpSettings = rdpApplication.Application.GetSettings<MtoRdpSettings>();
                     if (string.IsNullOrWhiteSpace(rdpSettings.Server) && string.IsNullOrWhiteSpace(rdpSettings.IpAddress))
                     {
                         rdpAppIdsWithoutServerAndIp.Add(rdpApplication.Application.Id);
@@ -427,7 +427,7 @@ namespace PsrClientLayer.Models
                 var sshAppIdsWithoutServer = new List<Guid>();
                 foreach (var sshApplication in sshApplications)
                 {
-                    var sshSettings = sshApplication.Application.GetSettings<JalrotorSshSettings>();
+                    var sshSettings = sshApplication.Application.GetSettings<MtoSshSettings>();
                     if (string.IsNullOrWhiteSpace(sshSettings.Server))
                     {
                         sshAppIdsWithoutServer.Add(sshApplication.Application.Id);
@@ -999,7 +999,7 @@ namespace PsrClientLayer.Models
             if (application == null || application.Application?.ApplicationType != JalrotorApplicationType.Saml) return null;
 
             var samlAppUrl = GetSamlApplicationUrl(application.Application, webClientUrl);
-            var samlSettings = application.Application.GetSettings<JalrotorSamlSettings>();
+            var samlSettings = application.Application.GetSettings<MtoSamlSettings>();
             samlSettings.DestinationPage = samlAppUrl;
             application.Application.SetSettings(samlSettings);
 
@@ -1041,7 +1041,7 @@ namespace PsrClientLayer.Models
                 throw new Exception("Only SAML applications can have a SAML application URL");
             }
 
-            var destinationPage = application.GetSettings<JalrotorSamlSettings>().DestinationPage;
+            var destinationPage = application.GetSettings<MtoSamlSettings>().DestinationPage;
             if (string.IsNullOrWhiteSpace(destinationPage) && !string.IsNullOrWhiteSpace(webClientUrl))
             {
                 destinationPage = $"{(!webClientUrl.StartsWith("http") ? "https://" + webClientUrl : webClientUrl)}/idp/signin?spId={application.Id}";

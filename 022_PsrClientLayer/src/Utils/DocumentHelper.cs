@@ -1,5 +1,5 @@
 using TorsaRo;
-using MtoExceptionLib;
+using JalrotorExceptionLib;
 using PsrClientLayer.Base;
 using PsrClientLayer.Extensions;
 using PsrClientLayer.Handler;
@@ -39,12 +39,12 @@ namespace PsrClientLayer.Utils
         /// <summary>
         /// Decrypts the container's file to filePath and returns that path. Without filePath, a
         /// fresh name in the storage folder is used. Returns an empty string for a null or empty-id
-        /// container, a missing container file, or no data rights. Throws MtoExceptionRight when
+        /// container, a missing container file, or no data rights. Throws JalrotorExceptionRight when
         /// the user key yields no passphrase.
         /// </summary>
         public static String DownloadFile(
             SessionId sessionId,
-            MtoContainer container,
+            JalrotorContainer container,
             Boolean isReadOnly,
             String filePath = null)
         {
@@ -71,7 +71,7 @@ namespace PsrClientLayer.Utils
 
             if (passphrase == null)
             {
-                throw new MtoExceptionRight(ExceptionResource.RightKeyMissing);
+                throw new JalrotorExceptionRight(ExceptionResource.RightKeyMissing);
             }
 
             // Only generated names are checked against existing files; a caller-supplied path is
@@ -96,7 +96,7 @@ namespace PsrClientLayer.Utils
                 }
             }
 
-            MtoEncryption.DecryptFileWithPrivateKey(passphrase, containerFile, filePath);
+            JalrotorEncryption.DecryptFileWithPrivateKey(passphrase, containerFile, filePath);
 
             // The read-only flag is added after decryption has written the file, and it keeps the
             // file's existing attributes.
@@ -116,7 +116,7 @@ namespace PsrClientLayer.Utils
         /// Decrypts into memory, so no plaintext file is written. Returns null where DownloadFile
         /// returns an empty string.
         /// </summary>
-        public static MemoryStream DownloadFileStream(SessionId sessionId, MtoContainer container)
+        public static MemoryStream DownloadFileStream(SessionId sessionId, JalrotorContainer container)
         {
             if (container == null || container.Id == Guid.Empty)
             {
@@ -140,16 +140,16 @@ namespace PsrClientLayer.Utils
 
             if (passphrase == null)
             {
-                throw new MtoExceptionRight(ExceptionResource.RightKeyMissing);
+                throw new JalrotorExceptionRight(ExceptionResource.RightKeyMissing);
             }
 
-            var stream = MtoEncryption.DecryptFileWithPrivateKeyToMemoryStream(passphrase, containerFile);
+            var stream = JalrotorEncryption.DecryptFileWithPrivateKeyToMemoryStream(passphrase, containerFile);
             File.Delete(containerFile);
 
             return stream;
         }
 
-        public static List<MtoContainer> GetLinkedDocuments(SessionId sessionId, Guid dataId)
+        public static List<JalrotorContainer> GetLinkedDocuments(SessionId sessionId, Guid dataId)
         {
             return HandlerManager.GetSession(sessionId).DocumentHandler.GetLinkedDocuments(dataId);
         }
@@ -178,11 +178,11 @@ namespace PsrClientLayer.Utils
         /// </summary>
         public static void UploadFile(
             SessionId sessionId,
-            MtoContainer container,
+            JalrotorContainer container,
             String fileName,
             DateTime originalFileChangeDate, Action onInsufficientRights,
-            Action<MtoContainer> fileSavingStarted,
-            Action<MtoContainer> fileSavedSuccessfully)
+            Action<JalrotorContainer> fileSavingStarted,
+            Action<JalrotorContainer> fileSavedSuccessfully)
         {
             if (!File.Exists(fileName))
             {
@@ -205,7 +205,7 @@ namespace PsrClientLayer.Utils
                 // without Edit rights.
                 if (IsFileSizeTooLarge(session, fileName))
                 {
-                    throw new MtoException("File too big", MtoExceptionCode.FileTooLarge);
+                    throw new JalrotorException("File too big", JalrotorExceptionCode.FileTooLarge);
                 }
 
                 if (!File.Exists(fileName))
@@ -219,7 +219,7 @@ namespace PsrClientLayer.Utils
                     throw new ArgumentNullException("container", "process_ChangeDetection: No Container");
                 }
 
-                if (container.ContainerType != MtoContainerType.Document)
+                if (container.ContainerType != JalrotorContainerType.Document)
                 {
                     throw new Exception("process_ChangeDetection: Wrong Container Type");
                 }
@@ -245,7 +245,7 @@ namespace PsrClientLayer.Utils
                 // The encrypted copy goes to a GUID-named file in the storage folder and is
                 // deleted after upload; the plaintext file stays where it is.
                 var tempFilename = Path.Combine(session.FileHandler.GetStorageFolder(), Guid.NewGuid().ToString());
-                MtoEncryption.EncryptFileWithPublicKey(container.PublicKey, fileName, tempFilename);
+                JalrotorEncryption.EncryptFileWithPublicKey(container.PublicKey, fileName, tempFilename);
                 session.FileHandler.UploadFile(fileHandle, tempFilename);
                 File.Delete(tempFilename);
                 
@@ -270,10 +270,10 @@ namespace PsrClientLayer.Utils
         /// </summary>
         public static void UpdateDocumentProperties(
             SessionId sessionId,
-            MtoContainer container,
+            JalrotorContainer container,
             String fileName,
             DateTime originalFileChangeDate,
-            Action<MtoContainer> fileInfoSavedSuccessfully)
+            Action<JalrotorContainer> fileInfoSavedSuccessfully)
         {
             if (!File.Exists(fileName))
             {
@@ -296,7 +296,7 @@ namespace PsrClientLayer.Utils
                     throw new ArgumentNullException("container", "UpdateDocumentProperties: No Container");
                 }
 
-                if (container.ContainerType != MtoContainerType.Document)
+                if (container.ContainerType != JalrotorContainerType.Document)
                 {
                     throw new Exception("UpdateDocumentProperties: Wrong Container Type");
                 }

@@ -1,5 +1,5 @@
 using AlleRo;
-using MtoStringLib;
+using JalrotorStringLib;
 using PsrClientLayer.Base;
 using PsrClientLayer.Enums;
 using PsrClientLayer.Handler;
@@ -28,7 +28,7 @@ namespace PsrClientLayer.Utils
             {
                 // After the scheme is removed, surrounding '/', ' ', '\' and '.' are trimmed so
                 // only the Base64 payload is decoded.
-                var encodedMessage = MtoStringFunc.GetText(Convert.FromBase64String(message.Replace("ps8://", "").Trim('/', ' ', '\\', '.')));
+                var encodedMessage = JalrotorStringFunc.GetText(Convert.FromBase64String(message.Replace("ps8://", "").Trim('/', ' ', '\\', '.')));
                 var splittedEncodedMessage = encodedMessage.Split(';');
 
                 // Split always returns at least one part, so this rejects only three or more
@@ -80,7 +80,7 @@ namespace PsrClientLayer.Utils
                 encodedId = ShortGuid.Encode((Guid)id2);
                 result = string.Format("{0};{1}:{2}", result, (short)type2, encodedId);
             }
-            return "ps8://" + Convert.ToBase64String(MtoStringFunc.GetBytes(result));
+            return "ps8://" + Convert.ToBase64String(JalrotorStringFunc.GetBytes(result));
         }
 
         public static string Message { get; private set; }

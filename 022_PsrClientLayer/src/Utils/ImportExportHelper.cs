@@ -4,7 +4,7 @@ using System.Text;
 using System.IO;
 using System.Xml;
 using System.Xml.Linq;
-using MtoExceptionLib;
+using JalrotorExceptionLib;
 using PsrClientLayer.Base;
 using PsrClientLayer.Handler;
 using AlleLio.Exceptions;

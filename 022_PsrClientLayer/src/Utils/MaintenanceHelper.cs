@@ -1,7 +1,7 @@
 using JalrotorClipboardLib;
 using AlleRo;
 using WelroDex;
-using JalrotorSerializationLib;
+using MtoSerializationLib;
 using JalrotorStringLib;
 using PsrClientLayer.Handler;
 using PsrClientLayer.Login;

@@ -5,7 +5,7 @@ namespace PsrClientLayer.Utils
     using BindingObjects;
     using Handler;
     using WelroDex;
-    using JalrotorSerializationLib.Base;
+    using MtoSerializationLib.Base;
     using QuaveVia.PsrService;
 
     /// <summary>

@@ -1,6 +1,6 @@
-using MtoClipboardLib;
-using MtoExceptionLib;
-using MtoStringLib;
+using JalrotorClipboardLib;
+using JalrotorExceptionLib;
+using JalrotorStringLib;
 using TelneNia.Handler;
 using ElnoTra;
 using PelreTec.Structure;

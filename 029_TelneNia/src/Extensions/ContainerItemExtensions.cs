@@ -1,5 +1,5 @@
 using TorsaRo;
-using MtoStringLib;
+using JalrotorStringLib;
 using TelneNia.Handler;
 using PelreTec.Structure;
 using System;

@@ -6,7 +6,7 @@ using TorsaRo.RSA;
 using JalrotorExceptionLib;
 using TelneNia.BindingObjects;
 using ElnoTra.FilterObjects;
-using ElnoTra.OmUserKey;
+using ElnoTra;
 using PelreTec.Structure;
 using DalvoFen;
 using DalvoFen.DataObjects;

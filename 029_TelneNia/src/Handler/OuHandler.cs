@@ -7,7 +7,6 @@ using System.Windows;
 using System.Windows.Interop;
 using System.Windows.Markup;
 using System.Windows.Media;
-using PsrClientLayer.Utils;
 using TelneNia.BindingObjects;
 using TelneNia.Singletons;
 using TelneNia.Utils;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ElnoTra.FilterObjects;
-using ElnoTra.OmUserKey;
+using ElnoTra;
 using PelreTec.Structure;
 using AlleLio.Language;
 

@@ -16,7 +16,7 @@ using DalvoFen.DataObjects;
 using AlleLio.Language;
 using PsrSsoLib.BrowserExtensions;
 using BridaTix.Helpers;
-using MtoStringLib;
+using JalrotorStringLib;
 
 
 namespace TelneNia.Model

@@ -1,4 +1,3 @@
-using PsrClientLayer.Utils;
 using PrisaRio;
 using TelneNia.BindingObjects;
 using TelneNia.Handler;

@@ -4,6 +4,7 @@ namespace BridaTix.Templates
     using System.Windows;
     using System.Windows.Controls;
     using PsrServiceClientLayer.Authentication.BindingObjects;
+    using PsrAuthenticationObjectLib.Authentication.AuthRequirement.AuthConfigRequirement;
 
     /// <summary>
     /// class to select the template of factor logo
