@@ -10,7 +10,6 @@ using PsrClientLayer.Utils;
 using PsrClientLib;
 using PsrLicenseLib;
 using PrisaRio;
-using PrisaRio.SeqClientHelpers;
 using PsrServiceClientLayer.Service;
 using PsrServiceHelperLib;
 using PsrKeyLib;

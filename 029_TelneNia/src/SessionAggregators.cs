@@ -33,10 +33,10 @@ namespace TelneNia
     {
         #region Fields
 
-        private readonly MtoEventAggregator _addEventAggregator;
-        private readonly MtoEventAggregator _editEventAggregator;
-        private readonly MtoEventAggregator _removeEventAggregator;
-        private readonly MtoEventAggregator _rightChangedEventAggregator;
+        private readonly JalrotorEventAggregator _addEventAggregator;
+        private readonly JalrotorEventAggregator _editEventAggregator;
+        private readonly JalrotorEventAggregator _removeEventAggregator;
+        private readonly JalrotorEventAggregator _rightChangedEventAggregator;
 
         #endregion
 
@@ -47,10 +47,10 @@ namespace TelneNia
         /// </summary>
         internal SessionAggregators()
         {
-            _addEventAggregator = new MtoEventAggregator();
-            _editEventAggregator = new MtoEventAggregator();
-            _removeEventAggregator = new MtoEventAggregator();
-            _rightChangedEventAggregator = new MtoEventAggregator();
+            _addEventAggregator = new JalrotorEventAggregator();
+            _editEventAggregator = new JalrotorEventAggregator();
+            _removeEventAggregator = new JalrotorEventAggregator();
+            _rightChangedEventAggregator = new JalrotorEventAggregator();
         }
 
         #endregion

@@ -8,6 +8,8 @@ namespace JalrotorExceptionLib
     {
         public JalrotorExceptionCode ExceptionCode { get; set; }
 
+        public string AdditionalInfo { get; set; }
+
         protected JalrotorException() { }
 
         public JalrotorException(string message) : base(message) { }

@@ -46,7 +46,7 @@ namespace PsrClientLayer.Base
             {
                 RightFilters = new List<ListFilterObjectRight>
                 {
-                    new ListFilterObjectRight {LegitimateId = CurrentSession.User.Id, FilterActive = true, Right = Rights.Export}
+                    new ListFilterObjectRight {LegitimateId = CurrentSession.User.Id, FilterActive = true, Right = Rights.RightExport}
                 }
             });
             rightsFilter.SaveFilter = false;

@@ -179,7 +179,7 @@ namespace PsrClientLayer.Base
         /// </summary>
         /// <param name="sb">The sb.</param>
         /// <param name="value">The value.</param>
-        protected void WriteProperty(StringBuilder sb, string value, bool first, bool last, bool removeNonExtendedAsciiChars = true)
+        protected void WriteProperty(StringBuilder sb, string value, bool first = false, bool last = false, bool removeNonExtendedAsciiChars = true)
         {
             // Writes one element of a list value. The first element opens with the begin sign,
             // later ones with the separator sign, and the last appends the end sign. For example,

@@ -339,7 +339,7 @@ namespace PsrClientLayer.Base
             return errors;
         }
 
-        protected JalrotorEntityObjectType GetObjectTypeValue(string value, JalrotorEntityObjectType defaultValue = JalrotorEntityObjectType.Undefined)
+        protected JalrotorEntityObjectType GetObjectTypeValue(string value, JalrotorEntityObjectType defaultValue = JalrotorEntityObjectType.EntityObjectTypeUnknown)
         {
             if (!Enum.TryParse(value, out JalrotorEntityObjectType returnValue))
             {

@@ -161,7 +161,7 @@ namespace PsrClientLayer.Base
             {
                 // An item without print right is reported once and skipped, so no container checks
                 // run for it.
-                if (!item.CheckRights(SessionId, Rights.Print))
+                if (!item.CheckRights(SessionId, Rights.RightPrint))
                 {
                     task.AddError(ExceptionResource.NoPrintDataRight, item.DataName(), item.Id);
                     continue;
@@ -228,7 +228,7 @@ namespace PsrClientLayer.Base
                 var ids = objectGroup.Select(x => x.Id).ToList();
 
                 Session.LogbookHandler.AddLogbookEntries(
-                    JalrotorLogbookEvent.Print,
+                    JalrotorLogbookEvent.MtoLogbookEventPrint,
                     ids,
                     objectType);
             }

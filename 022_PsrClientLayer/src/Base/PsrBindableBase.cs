@@ -125,6 +125,10 @@ namespace PsrClientLayer.Base
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
 
+        protected bool SetProperty<T>(ref T storage, T value, System.Linq.Expressions.Expression<Func<T>> property) => SetProperty(ref storage, value, ((System.Linq.Expressions.MemberExpression)property.Body).Member.Name);
+
+        protected void OnPropertyChanged<T>(System.Linq.Expressions.Expression<Func<T>> property) => OnPropertyChanged(((System.Linq.Expressions.MemberExpression)property.Body).Member.Name);
+
         /// <summary>
         /// Gives access to the <see cref="SingletonTaskManager"/> instance
         /// </summary>

@@ -1,15 +1,12 @@
 using AlleRo;
-using PsrClientLayer.Services.Cache;
 using AlleLio.Language;
 using QuaveVia.PsrService;
-using PsrSsoLib.SsoApi;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Security.Claims;
 using PsrClientLayer.Extensions;
 using PsrClientLayer.Handler;
-using PsrClientLayer.Properties;
 
 namespace PsrClientLayer.Base
 {

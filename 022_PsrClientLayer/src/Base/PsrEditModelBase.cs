@@ -80,6 +80,8 @@ namespace PsrClientLayer.Base
 
         internal virtual bool IsNewData { get; set; }
 
+        internal virtual Guid BaseParentId() => Guid.Empty;
+
         protected List<JalrotorDataTag> GetDataTagsFromDataTagTemplateBindings(List<DataTagTemplateBinding> dataTagTemplateBindings, bool skipBaseDataNullCheck = false)
         {
             // Returns null rather than an empty list when there is no base data, unless the caller

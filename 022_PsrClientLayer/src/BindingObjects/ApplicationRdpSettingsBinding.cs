@@ -45,7 +45,7 @@ namespace PsrClientLayer.BindingObjects
             var domainItem = container.Items.FirstOrDefault(i => DomainFieldTranslatedSearchNames.Contains(i.Name.ToLower()));
             var domain     = domainItem?.GetValueAsString();
 
-            var usernameItem = container.Items.FirstOrDefault(i => i.ContainerItemType == JalrotorContainerItemType.TypeUsernameLogin);
+            var usernameItem = container.Items.FirstOrDefault(i => i.ContainerItemType == JalrotorContainerItemType.ContainerItemUserName);
             var username     = usernameItem?.GetValueAsString();
 
             // Takes the first encrypted item as the password. The formatted text names the
@@ -85,7 +85,7 @@ namespace PsrClientLayer.BindingObjects
             // straight to RdpSettings, so neither CheckPlausi nor change notification runs here.
             if (string.IsNullOrWhiteSpace(RdpSettings.IpAddress) && string.IsNullOrWhiteSpace(RdpSettings.Server))
             {
-                var serverItem = container.Items.FirstOrDefault(i => i.ContainerItemType == JalrotorContainerItemType.TypeServer);
+                var serverItem = container.Items.FirstOrDefault(i => i.ContainerItemType == JalrotorContainerItemType.ContainerItemHostName);
 
                 RdpSettings.IpAddress = serverItem?.GetValueAsString();
 

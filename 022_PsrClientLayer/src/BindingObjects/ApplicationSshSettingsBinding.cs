@@ -97,7 +97,7 @@ namespace PsrClientLayer.BindingObjects
         {
             if (container?.Items == null) return;
             string username = container.Items
-                .FirstOrDefault(i => i.ContainerItemType == JalrotorContainerItemType.ApplicationSshUsername)
+                .FirstOrDefault(i => i.ContainerItemType == JalrotorContainerItemType.ContainerItemUserName)
                 ?.GetValueAsString();
             // The password comes from the first encrypted item of any type, not from an item of a
             // specific type.

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using PsrClientLayer.Base;
-using PsrClientLayer.Definitions;
 using AlleLio.Language;
 using QuaveVia.PsrService;
 using PsrSsoLib;

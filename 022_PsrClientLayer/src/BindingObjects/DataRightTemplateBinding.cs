@@ -121,7 +121,7 @@ namespace PsrClientLayer.BindingObjects
         /// <summary>
         /// The seven flags that have checkboxes. Custom is not part of this mask.
         /// </summary>
-        public const Rights AllRights = Rights.Read | Rights.Write | Rights.Delete | Rights.Right | Rights.Move | Rights.Export | Rights.Print;
+        public const Rights AllRights = Rights.RightRead | Rights.RightWrite | Rights.RightDelete | Rights.RightRight | Rights.RightMove | Rights.RightExport | Rights.RightPrint;
 
         private ImageSource _legitimateImage;
         /* Public property LegitimiateImage */
@@ -153,7 +153,7 @@ namespace PsrClientLayer.BindingObjects
                 SetProperty(ref _rightReadChecked, value);
                 // This runs before the cascade, so the Read bit is already cleared when the other
                 // rights are unchecked.
-                RightChanged(Rights.Read, value);
+                RightChanged(Rights.RightRead, value);
                 SetRightsOnReadDisabled();
             }
         }
@@ -165,7 +165,7 @@ namespace PsrClientLayer.BindingObjects
             set
             {
                 SetProperty(ref _rightWriteChecked, value);
-                RightChanged(Rights.Write, value);
+                RightChanged(Rights.RightWrite, value);
             }
         }
 
@@ -176,7 +176,7 @@ namespace PsrClientLayer.BindingObjects
             set
             {
                 SetProperty(ref _rightDeleteChecked, value);
-                RightChanged(Rights.Delete, value);
+                RightChanged(Rights.RightDelete, value);
             }
         }
 
@@ -187,7 +187,7 @@ namespace PsrClientLayer.BindingObjects
             set
             {
                 SetProperty(ref _rightRightChecked, value);
-                RightChanged(Rights.Right, value);
+                RightChanged(Rights.RightRight, value);
             }
         }
 
@@ -198,7 +198,7 @@ namespace PsrClientLayer.BindingObjects
             set
             {
                 SetProperty(ref _rightMoveChecked, value);
-                RightChanged(Rights.Move, value);
+                RightChanged(Rights.RightMove, value);
             }
         }
 
@@ -209,7 +209,7 @@ namespace PsrClientLayer.BindingObjects
             set
             {
                 SetProperty(ref _rightExportChecked, value);
-                RightChanged(Rights.Export, value);
+                RightChanged(Rights.RightExport, value);
             }
         }
 
@@ -220,7 +220,7 @@ namespace PsrClientLayer.BindingObjects
             set
             {
                 SetProperty(ref _rightPrintChecked, value);
-                RightChanged(Rights.Print, value);
+                RightChanged(Rights.RightPrint, value);
             }
         }
 
@@ -407,13 +407,13 @@ namespace PsrClientLayer.BindingObjects
             if (DataRightTemplate == null)
                 return;
 
-            _rightReadChecked = IsRightSet(Rights.Read);
-            _rightWriteChecked = IsRightSet(Rights.Write);
-            _rightDeleteChecked = IsRightSet(Rights.Delete);
-            _rightRightChecked = IsRightSet(Rights.Right);
-            _rightMoveChecked = IsRightSet(Rights.Move);
-            _rightExportChecked = IsRightSet(Rights.Export);
-            _rightPrintChecked = IsRightSet(Rights.Print);
+            _rightReadChecked = IsRightSet(Rights.RightRead);
+            _rightWriteChecked = IsRightSet(Rights.RightWrite);
+            _rightDeleteChecked = IsRightSet(Rights.RightDelete);
+            _rightRightChecked = IsRightSet(Rights.RightRight);
+            _rightMoveChecked = IsRightSet(Rights.RightMove);
+            _rightExportChecked = IsRightSet(Rights.RightExport);
+            _rightPrintChecked = IsRightSet(Rights.RightPrint);
             // Other rights are editable only when Read is granted. The field is written silently,
             // so callers raise notifications themselves.
             _isRightEnabled = RightReadChecked == true;
@@ -556,7 +556,7 @@ namespace PsrClientLayer.BindingObjects
                 TargetName = Target.DataName();
                 Image = Target.GetImage();
             }
-            else if (DataType == JalrotorEntityObjectType.Application)
+            else if (DataType == JalrotorEntityObjectType.EntityObjectTypeApplication)
             {
                 TargetName = DataRightTemplateViewResource.Applications;
                 Image = DataType.GetImage();

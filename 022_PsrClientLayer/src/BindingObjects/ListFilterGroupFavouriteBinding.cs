@@ -3,7 +3,6 @@ using System.Collections.Specialized;
 using System.Linq;
 using AlleRo;
 using QuaveVia.PsrService;
-using BridaTix.ViewModels;
 
 namespace PsrClientLayer.BindingObjects;
 

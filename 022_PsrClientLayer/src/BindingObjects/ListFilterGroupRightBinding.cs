@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Specialized;
 using System.Linq;
-using DraviTro.Config;
 using AlleRo;
 using PsrClientLayer.Extensions;
 using AlleLio.Language;
 using QuaveVia.PsrService;
-using BridaTix.ViewModels;
 
 namespace PsrClientLayer.BindingObjects;
 
@@ -90,7 +88,7 @@ public class ListFilterGroupRightBinding : ListFilterGroupBinding, IDisposable
             listFilterObject.DisplayText = null;
             listFilterObject.ObjectImageSource = null;
             listFilterObject.RightDisplayText = RightHandlerResource.RightRead;
-            listFilterObject.ListFilterObject.Right = Rights.Read;
+            listFilterObject.ListFilterObject.Right = Rights.RightRead;
             listFilterObject.ListFilterObject.LegitimateId = Guid.Empty;
             listFilterObject.ListFilterObject.FilterActive = false;
             listFilterObject.ListFilterObject.CheckRightKey = false;

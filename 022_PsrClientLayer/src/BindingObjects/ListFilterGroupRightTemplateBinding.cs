@@ -4,9 +4,7 @@ using AlleRo;
 using PsrClientLayer.Enums;
 using PsrClientLayer.Extensions;
 using AlleLio.Language;
-using AlleLio.Language.Formats;
 using QuaveVia.PsrService;
-using BridaTix.ViewModels;
 
 namespace PsrClientLayer.BindingObjects;
 
@@ -112,9 +110,9 @@ public class ListFilterGroupRightTemplateBinding : ListFilterGroupRightBinding
 
         // Other filter types pass a null data type to the template lookup.
         if (ListFilterType == PsrClientLayer.Enums.ListFilterType.ListFilterTypeContainerPassword)
-            dataType = JalrotorEntityObjectType.JalrotorPassword;
+            dataType = JalrotorEntityObjectType.EntityObjectTypePassword;
         else if (ListFilterType == Enums.ListFilterType.ListFilterTypeContainerDocument)
-            dataType = JalrotorEntityObjectType.JalrotorDocument;
+            dataType = JalrotorEntityObjectType.EntityObjectTypeDocument;
         else if (ListFilterType == Enums.ListFilterType.ListFilterTypeApplication)
             dataType = JalrotorEntityObjectType.JalrotorClient;
 
@@ -133,7 +131,7 @@ public class ListFilterGroupRightTemplateBinding : ListFilterGroupRightBinding
                 {
                     FilterActive = IsActive,
                     LegitimateId = dataRightTemplate.LegitimateId,
-                    Right = (Rights)(dataRightTemplate.Rights = (dataRightTemplate.Rights & ~Rights.Delete)),
+                    Right = (Rights)(dataRightTemplate.Rights = (dataRightTemplate.Rights & ~Rights.RightDelete)),
                     OwnerRight = dataRightTemplate.OwnerRight,
                     SearchMembers = false
                 }));

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Security.Policy;
 using AlleRo;
 using PsrClientLayer.Base;
-using PsrClientLayer.Definitions;
 using PsrClientLayer.Extensions;
 using AlleLio.Language;
 using static QuaveVia.FolderStructureBase;

@@ -232,7 +232,7 @@ namespace PsrClientLayer.BindingObjects
             if (IsNew || Container.Container.Id == Guid.Empty) { return; }
 
             System.Threading.Tasks.Task.Run(() =>
-                    Session.DataBindingHandler.GetDataBindingByParent(Container.Container.Id, JalrotorEntityObjectType.Application))
+                    Session.DataBindingHandler.GetDataBindingByParent(Container.Container.Id, JalrotorEntityObjectType.EntityObjectTypeApplication))
                 .ContinueWith(r =>
                 {
                     // An empty result sets the original list directly on the worker thread and
@@ -255,10 +255,10 @@ namespace PsrClientLayer.BindingObjects
 
             // Backing fields are set without change notification; LoadRightsFinished raises it for
             // UserCanWrite later.
-            _userCanWrite = IsNew || _container.Container.CheckRights(SessionId, Rights.Write);
+            _userCanWrite = IsNew || _container.Container.CheckRights(SessionId, Rights.RightWrite);
             // New entries always allow folder selection; existing ones need the MoveStructure
             // right.
-            _isOrganisationUnitSelectionEnabled = IsNew || _container.Container.CheckRights(SessionId, Rights.MoveStructure);
+            _isOrganisationUnitSelectionEnabled = IsNew || _container.Container.CheckRights(SessionId, Rights.RightMove);
             LoadItemRights();
 
             return true;
@@ -336,7 +336,7 @@ namespace PsrClientLayer.BindingObjects
 
             foreach (var app in SelectedApplications)
             {
-                Session.DataBindingHandler.AddDataBinding(app.Id, JalrotorEntityObjectType.Application, Container.Container.Id, JalrotorEntityObjectType.Password);
+                Session.DataBindingHandler.AddDataBinding(app.Id, JalrotorEntityObjectType.EntityObjectTypeApplication, Container.Container.Id, JalrotorEntityObjectType.EntityObjectTypePassword);
             }
         }
 
@@ -358,7 +358,7 @@ namespace PsrClientLayer.BindingObjects
             // Both queries are lazy and read the lists now, as each ForEach runs.
             copyForEach.ForEach(app =>
             {
-                Session.DataBindingHandler.AddDataBinding(app, JalrotorEntityObjectType.Application, Container.Container.Id, JalrotorEntityObjectType.Password);
+                Session.DataBindingHandler.AddDataBinding(app, JalrotorEntityObjectType.EntityObjectTypeApplication, Container.Container.Id, JalrotorEntityObjectType.EntityObjectTypePassword);
             });
 
             deleteForEach.ForEach(app =>
@@ -429,7 +429,7 @@ namespace PsrClientLayer.BindingObjects
                 var rights = item.ContainerItem.GetRights(SessionId);
                 // Items whose rights are unknown keep their current rights.
                 if (!rights.HasValue) { continue; }
-                var write = rights.Value.HasFlag(Rights.Write);
+                var write = rights.Value.HasFlag(Rights.RightWrite);
                 var copy = rights.Value.HasFlag(Rights.Copy);
 
                 item.SetItemRights(write, copy);

@@ -284,7 +284,7 @@ namespace PsrClientLayer.BindingObjects
 
                     switch (item.ConfigFilterObject.ObjectType)
                     {
-                        case JalrotorEntityObjectType.Role:
+                        case JalrotorEntityObjectType.EntityObjectTypeRole:
                             var role = rolesList.GetRoleById(item.ConfigFilterObject.ObjectId);
                             // An id that is not in the roles list gives a null name.
                             item.ObjectName = role?.DataName();

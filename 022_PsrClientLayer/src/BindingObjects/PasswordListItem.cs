@@ -97,7 +97,7 @@ namespace PsrClientLayer.BindingObjects
                 // A link counts only if one of the bound child containers resolves and is a
                 // Document. Containers that do not resolve are ignored.
                 if (bindedContainers == null || !bindedContainers.Select(binding => Session?.ContainerHandler.GetContainer(binding.DataId)).Any(container =>
-                    container != null && container.ContainerType == JalrotorContainerType.Document))
+                    container != null && container.ContainerType == JalrotorContainerType.ContainerDocument))
                 {
                     return;
                 }
@@ -212,14 +212,14 @@ namespace PsrClientLayer.BindingObjects
         }
 
         public bool HasUrl => !string.IsNullOrWhiteSpace(Password?.Items
-            ?.FirstOrDefault(i => i.ContainerItemType == JalrotorContainerItemType.Url)?.Value);
+            ?.FirstOrDefault(i => i.ContainerItemType == JalrotorContainerItemType.ContainerItemUrl)?.Value);
 
         /// <summary>
         /// The zero-width space prefix makes the result never empty, even when there is no
         /// username.
         /// </summary>
         public string PasswordUserName => "\x200B" +
-         Password?.Items?.FirstOrDefault(i => i.ContainerItemType == JalrotorContainerItemType.UserName)?.Value;
+         Password?.Items?.FirstOrDefault(i => i.ContainerItemType == JalrotorContainerItemType.ContainerItemUserName)?.Value;
 
         public bool CanReturnToLogoMode
         {

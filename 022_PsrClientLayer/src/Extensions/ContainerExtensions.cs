@@ -121,7 +121,7 @@ namespace PsrClientLayer.Extensions
 				return containerItem;
 			}
 
-			containerItem = container.Items.FirstOrDefault(i => i.ContainerItemType.Equals(JalrotorContainerItemType.String));
+			containerItem = container.Items.FirstOrDefault(i => i.ContainerItemType.Equals(JalrotorContainerItemType.ContainerItemText));
 
 			return containerItem;
 		}
@@ -131,7 +131,7 @@ namespace PsrClientLayer.Extensions
 			if (container == null)
 				return false;
 
-			if (container.ContainerType != JalrotorContainerType.Document)
+			if (container.ContainerType != JalrotorContainerType.ContainerDocument)
 				return false;
 
 			// A document is a link when it has a path but no stored data id. Both set, or neither,

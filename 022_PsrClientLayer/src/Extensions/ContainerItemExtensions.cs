@@ -27,7 +27,7 @@ namespace PsrClientLayer.Extensions
       this JalrotorContainerItem item,
       SessionId sessionId,
       string reason = "",
-      JalrotorLogbookEvent logbookEvent = JalrotorLogbookEvent.PasswordDisplayed)
+      JalrotorLogbookEvent logbookEvent = JalrotorLogbookEvent.MtoLogbookEventShow)
     {
       if (item == null || !item.IsEncrypted())
         return (string) null;
@@ -51,7 +51,7 @@ namespace PsrClientLayer.Extensions
           JalrotorSeal seal = session.SealHandler.BreakSeal(mtoDataRight.SealId.Value);
           // An expired release throws at once instead of trying the remaining seals, and carries
           // the seal id and multi-break flag for the caller.
-          if (seal.GetSealOpenType(sessionId, item.Id, session.CurrentUserId) == SealOpenType.ExpiticalTimeExpired)
+          if (seal.GetSealOpenType(sessionId, item.Id, session.CurrentUserId) == SealOpenType.SealBrokenExpired)
             throw new JalrotorSealReleaseExpiredException("The seal release is expired!")
             {
               SealId = seal.Id,
@@ -246,20 +246,20 @@ namespace PsrClientLayer.Extensions
         return string.Empty;
       switch (item.ContainerItemType)
       {
-        case JalrotorContainerItemType.Boolean:
+        case JalrotorContainerItemType.ContainerItemCheck:
           bool? valueBool = item.ValueBool;
           return !valueBool.HasValue ? string.Empty : Convert.ToString((object) valueBool);
-        case JalrotorContainerItemType.Date:
+        case JalrotorContainerItemType.ContainerItemDate:
           DateTime? valueDate = item.ValueDate;
           // The short date form depends on the current culture.
           return !valueDate.HasValue ? string.Empty : Convert.ToString(item.ValueDate.Value.ToShortDateString());
-        case JalrotorContainerItemType.Decimal:
+        case JalrotorContainerItemType.ContainerItemDecimal:
           Decimal? valueDecimal = item.ValueDecimal;
           return !valueDecimal.HasValue ? string.Empty : Convert.ToString((object) valueDecimal);
         case JalrotorContainerItemType.Dynamic:
           // Dynamic items show their name, not a value.
           return Convert.ToString(item.Name);
-        case JalrotorContainerItemType.LongNumber:
+        case JalrotorContainerItemType.ContainerItemInt:
           int? valueInt = item.ValueInt;
           return !valueInt.HasValue ? string.Empty : Convert.ToString((object) valueInt);
         case JalrotorContainerItemType.Password:
@@ -268,7 +268,7 @@ namespace PsrClientLayer.Extensions
           // Secret types never expose the stored value; text comes only from the supplied
           // callback, else empty.
           return getPasswordValue == null ? string.Empty : getPasswordValue();
-        case JalrotorContainerItemType.TextArea:
+        case JalrotorContainerItemType.ContainerItemMemo:
           // Unlike the default branch, a null value is returned as null here.
           return item.Value;
         default:
@@ -288,12 +288,12 @@ namespace PsrClientLayer.Extensions
       {
         switch (item.ContainerItemType)
         {
-          case JalrotorContainerItemType.Boolean:
+          case JalrotorContainerItemType.ContainerItemCheck:
             // Anything other than "1", "wahr" or "true" in any case becomes false, including an
             // empty string.
             item.ValueBool = new bool?(value == "1" || value.ToLower() == "wahr" || value.ToLower() == "true");
             break;
-          case JalrotorContainerItemType.Date:
+          case JalrotorContainerItemType.ContainerItemDate:
             if (string.IsNullOrWhiteSpace(value))
             {
               item.ValueDate = new DateTime?();
@@ -310,11 +310,11 @@ namespace PsrClientLayer.Extensions
             {
               // Text that fails to parse changes the item to a Text item holding the raw string,
               // so the type can change as a side effect.
-              item.ContainerItemType = JalrotorContainerItemType.Text;
+              item.ContainerItemType = JalrotorContainerItemType.ContainerItemText;
               item.Value = value;
             }
             break;
-          case JalrotorContainerItemType.Decimal:
+          case JalrotorContainerItemType.ContainerItemDecimal:
             Decimal result1;
             if (string.IsNullOrWhiteSpace(value))
             {
@@ -328,10 +328,10 @@ namespace PsrClientLayer.Extensions
               item.Value = (string) null;
               break;
             }
-            item.ContainerItemType = JalrotorContainerItemType.Text;
+            item.ContainerItemType = JalrotorContainerItemType.ContainerItemText;
             item.Value = value;
             break;
-          case JalrotorContainerItemType.LongNumber:
+          case JalrotorContainerItemType.ContainerItemInt:
             if (string.IsNullOrWhiteSpace(value))
             {
               item.ValueInt = new int?();
@@ -348,7 +348,7 @@ namespace PsrClientLayer.Extensions
               break;
             }
             item.Value = value;
-            item.ContainerItemType = JalrotorContainerItemType.Text;
+            item.ContainerItemType = JalrotorContainerItemType.ContainerItemText;
             break;
           case JalrotorContainerItemType.Dynamic:
             item.Name = value;

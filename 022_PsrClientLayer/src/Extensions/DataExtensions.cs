@@ -46,7 +46,7 @@ namespace PsrClientLayer.Extensions
 
     public static bool CanExport(this JalrotorData data, SessionId sessionId)
     {
-      return data.CheckRights(sessionId, Rights.ExportFunction);
+      return data.CheckRights(sessionId, Rights.RightExport);
     }
   }
 }

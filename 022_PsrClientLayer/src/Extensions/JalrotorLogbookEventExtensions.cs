@@ -15,15 +15,15 @@ namespace PsrClientLayer.Extensions
         {
             switch (logbookEvent)
             {
-                case JalrotorLogbookEvent.LogbookEventCreate:
+                case JalrotorLogbookEvent.MtoLogbookEventNew:
                     return ImageResourceHelper.GetImageSource("ImageAdd");
-                case JalrotorLogbookEvent.LogbookEventView:
+                case JalrotorLogbookEvent.MtoLogbookEventShow:
                     return ImageResourceHelper.GetImageSource("ImageEyeMulti");
-                case JalrotorLogbookEvent.LogbookEventModify:
+                case JalrotorLogbookEvent.MtoLogbookEventChange:
                     return ImageResourceHelper.GetImageSource("ImageEditMulti");
-                case JalrotorLogbookEvent.LogbookEventDelete:
+                case JalrotorLogbookEvent.MtoLogbookEventDelete:
                     return ImageResourceHelper.GetImageSource("ImageDelete");
-                case JalrotorLogbookEvent.LogbookEventPrint:
+                case JalrotorLogbookEvent.MtoLogbookEventPrint:
                     return ImageResourceHelper.GetImageSource("ImagePrint");
                 case JalrotorLogbookEvent.LogbookEventRelease:
                     return ImageResourceHelper.GetImageSource("ImageReleaseMulti");
@@ -33,7 +33,7 @@ namespace PsrClientLayer.Extensions
                     return ImageResourceHelper.GetImageSource("ImageArrowRight");
                 // Process and ScriptExecuted share the execute icon.
                 case JalrotorLogbookEvent.LogbookEventOperationProcess:
-                case JalrotorLogbookEvent.LogbookEventScriptExecuted:
+                case JalrotorLogbookEvent.MtoLogbookEventExecute:
                     return ImageResourceHelper.GetImageSource("ImageExecuteMulti");
                 case JalrotorLogbookEvent.LogbookEventHeartbeatOk:
                     return ImageResourceHelper.GetImageSource("ImageHeartbeatSignalOk");
@@ -43,13 +43,13 @@ namespace PsrClientLayer.Extensions
                     return ImageResourceHelper.GetImageSource("ImageHeartbeatSignalWarning");
                 // Operation and script errors share the error icon.
                 case JalrotorLogbookEvent.LogbookEventOperationError:
-                case JalrotorLogbookEvent.LogbookEventScriptError:
+                case JalrotorLogbookEvent.MtoLogbookEventExecuteError:
                     return ImageResourceHelper.GetImageSource("ImageError");
                 case JalrotorLogbookEvent.LogbookEventOperationCancel:
                     return ImageResourceHelper.GetImageSource("ImageStopMulti");
                 case JalrotorLogbookEvent.LogbookEventWebServerConnect:
                     return ImageResourceHelper.GetImageSource("ImageWebMulti");
-                case JalrotorLogbookEvent.LogbookEventCopyToClipboard:
+                case JalrotorLogbookEvent.MtoLogbookEventCopyToClipboard:
                     return ImageResourceHelper.GetImageSource("ImageCopyMulti");
                 case JalrotorLogbookEvent.LogbookEventPasteFromClipboard:
                     return ImageResourceHelper.GetImageSource("ImageClipboardMulti");
@@ -57,9 +57,9 @@ namespace PsrClientLayer.Extensions
                     return ImageResourceHelper.GetImageSource("ImageArrowDownMulti");
                 case JalrotorLogbookEvent.LogbookEventCheckout:
                     return ImageResourceHelper.GetImageSource("ImageArrowUpMulti");
-                case JalrotorLogbookEvent.LogbookEventExport:
+                case JalrotorLogbookEvent.MtoLogbookEventExport:
                     return null;
-                case JalrotorLogbookEvent.LogbookEventImport:
+                case JalrotorLogbookEvent.MtoLogbookEventImport:
                     return null;
                 case JalrotorLogbookEvent.LogbookEventSetup:
                     return null;

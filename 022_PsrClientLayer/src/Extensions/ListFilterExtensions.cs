@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Runtime.Serialization;
 using QuaveVia.PsrService;
-using PsrSharedBase.Extensions;
 using MtoSerializationLib;
 
 namespace PsrClientLayer.Extensions

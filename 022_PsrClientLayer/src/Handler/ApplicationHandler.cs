@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using PsrClientLayer.Models;
-using PsrCredentialExchangeLib.Data;
 using PsrKeyLib;
-using PsrKeyLib.KeySpecifications;
-using PsrMaintenanceServiceLayer.Const;
 using AlleLio.Language;
 using PsrServiceClientLayer.Service;
 using QuaveVia.PsrService;
@@ -30,7 +27,7 @@ namespace PsrClientLayer.Handler
         /// given, passes those rights on to it. Inheritance errors go to the optional callback
         /// instead of being thrown here.
         /// </summary>
-        public JalrotorApplication AddApplication(JalrotorApplication application, Guid? parentOrganisationUnitId, List<JalrotorDataRightTemplate> rightList, Guid? templateGroupId, Action<Exception> inheritanceExceptionOccurred = null)
+        public JalrotorApplication AddApplication(JalrotorApplication application, Guid? parentOrganisationUnitId = null, List<JalrotorDataRightTemplate> rightList = null, Guid? templateGroupId = null, Action<Exception> inheritanceExceptionOccurred = null)
         {
             // Set before the server call so the callback is in place once inheritance starts
             // raising errors.

@@ -1,8 +1,6 @@
 using PsrAuthenticationObjectLib.Authentication.AuthData;
 using PsrAuthenticationObjectLib.Authentication.AuthResult;
 using PsrAuthenticationObjectLib.Authentication.Request;
-using PsrClientLayer.Core;
-using PsrClientLayer.Util;
 using PsrServiceClientLayer.Service;
 using PsrAuthenticationObjectLib.Authentication.AuthConfiguration;
 using System.Security.Cryptography.X509Certificates;

@@ -37,7 +37,7 @@ namespace PsrClientLayer.Handler
         /// <param name="reloadContainer">whether after the insert the added container should be reloaded</param>
         /// <param name="resetTimeStamp">whether the container ValidTimeStamp should be reset</param>
         /// <returns>the added container</returns>
-        public JalrotorContainer AddContainer(JalrotorContainer container, Guid? parentOrganisationUnitId, bool reloadContainer = true, bool resetTimeStamp = true)
+        public JalrotorContainer AddContainer(JalrotorContainer container, Guid? parentOrganisationUnitId = null, bool reloadContainer = true, bool resetTimeStamp = true)
         {
             var result = Connection.ContainerOperations.AddContainer(container, parentOrganisationUnitId, reloadContainer, resetTimeStamp);
             var session = HandlerManager.GetSession(SessionId);
@@ -84,7 +84,7 @@ namespace PsrClientLayer.Handler
 
             // The new container comes from the service with a fresh Id. Items then point at
             // result.Id, not at the source container.
-            var result = InitContainer(JalrotorContainerType.Formular);
+            var result = InitContainer(JalrotorContainerType.ContainerFormular);
 
             result.Name = container.Name;
             result.DataRights = container.DataRights;
@@ -259,12 +259,12 @@ namespace PsrClientLayer.Handler
             // passed on is null.
             var parentOrganisationUnitIds = Connection.BindingOperations.GetDataBindingByData(containerId)
                 .Where(b => b.ParentDataType == AlleRo.JalrotorEntityObjectType.OrganisationUnit ||
-                        b.ParentDataType == AlleRo.JalrotorEntityObjectType.OrganisationGroup)
+                        b.ParentDataType == AlleRo.JalrotorEntityObjectType.EntityObjectTypeGroup)
                 .Select(b => b.ParentDataId);
 
             var items = new List<Tuple<string, byte[]>>();
             // Save the secrets of the items
-            if (container.ContainerType == JalrotorContainerType.Password)
+            if (container.ContainerType == JalrotorContainerType.ContainerPassword)
             {
                 foreach (var item in container.Items.Where(i => i.IsEncrypted()))
                 {
@@ -293,7 +293,7 @@ namespace PsrClientLayer.Handler
 
             switch (container.ContainerType)
             {
-                case JalrotorContainerType.Formular:
+                case JalrotorContainerType.ContainerFormular:
                     var d = container;
                     // Name += returns the new string, so assigning it again appends the copy
                     // suffix exactly once. d is the same object as container, so the original
@@ -301,7 +301,7 @@ namespace PsrClientLayer.Handler
                     d.Name = d.Name += Language.PasswordListViewResource.Copy;
                     break;
 
-                case JalrotorContainerType.Password:
+                case JalrotorContainerType.ContainerPassword:
                     var def = container;
                     // For passwords the name stays as it is. The suffix goes on the first
                     // Description item by Position, and only when that item has a non-blank value.
@@ -390,7 +390,7 @@ namespace PsrClientLayer.Handler
         /// <param name="reason">the reason for retrieving the secret value</param>
         /// <param name="logbookEvent">the logbook event to record</param>
         /// <returns>the container item</returns>
-        public JalrotorContainerItem GetContainerItemWithSecretValue(Guid itemId, string reason = "", JalrotorLogbookEvent logbookEvent = JalrotorLogbookEvent.Retrieve) =>
+        public JalrotorContainerItem GetContainerItemWithSecretValue(Guid itemId, string reason = "", JalrotorLogbookEvent logbookEvent = JalrotorLogbookEvent.MtoLogbookEventShow) =>
             Connection.ContainerOperations.GetContainerItemWithSecretValue(itemId, reason, logbookEvent);
 
         /// <summary>

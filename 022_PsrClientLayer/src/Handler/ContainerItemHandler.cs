@@ -3,7 +3,6 @@ using PsrServiceClientLayer.Service;
 using QuaveVia.PsrService;
 using System;
 using System.Reflection;
-using QuaveVia.PsrService.Const;
 
 namespace PsrClientLayer.Handler
 {

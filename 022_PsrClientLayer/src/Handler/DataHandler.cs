@@ -4,7 +4,6 @@ using AlleRo;
 using PsrClientLayer.Singletons;
 using QuaveVia.PsrService;
 using PsrServiceClientLayer.Service;
-using BridaTix.Controls.KnownTypesListControl;
 
 namespace PsrClientLayer.Handler
 {

@@ -195,7 +195,7 @@ namespace PsrClientLayer.Handler
             var userDirectoryOption = Connection.OptionOperations.GetOption(
                 "ConfigApplicationUserDirectory", CurrentSession.User);
 
-            if (userDirectoryOption is JalrotorOptionFolder folder)
+            if (userDirectoryOption is MtoOptionFolder folder)
             {
                 userDirectory = folder.ValueFolderPath;
             }

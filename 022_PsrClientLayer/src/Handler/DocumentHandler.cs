@@ -161,7 +161,7 @@ namespace PsrClientLayer.Handler
 
             if (!System.IO.File.Exists(documentBinding.LocalFileName)) throw new Exception("TransferPhysicalDocumentToServer: File Not Found");
             if (documentBinding.Container == null) throw new Exception("TransferPhysicalDocumentToServer: No Container");
-            if (documentBinding.Container.ContainerType != JalrotorContainerType.MtoDocument) throw new Exception("TransferPhysicalDocumentToServer: Wrong Container Type");
+            if (documentBinding.Container.ContainerType != JalrotorContainerType.ContainerDocument) throw new Exception("TransferPhysicalDocumentToServer: Wrong Container Type");
 
             if (documentBinding.FileRsa.PublicKey == null) throw new Exception("TransferPhysicalDocumentToServer: No Public Key");
 

@@ -6,7 +6,6 @@ using System.Linq;
 using PsrClientLayer.Singletons;
 using QuaveVia.PsrService;
 using PsrServiceClientLayer.Service;
-using BridaTix.Controls.KnownTypesListControl;
 using JalrotorStringLib;
 using System.Globalization;
 
@@ -201,7 +200,7 @@ namespace PsrClientLayer.Handler
 
                 switch (containerItem.ContainerItemType)
                 {
-                    case JalrotorContainerItemType.String:
+                    case JalrotorContainerItemType.ContainerItemText:
                     case JalrotorContainerItemType.File:
                     case JalrotorContainerItemType.JSONString:
                     case JalrotorContainerItemType.OwnerString1:
@@ -216,29 +215,29 @@ namespace PsrClientLayer.Handler
                         expando[itemName] = new ExpandoPasswordObject
                         { Value = containerItem.Quality.ToString() };
                         break;
-                    case JalrotorContainerItemType.DateTime:
+                    case JalrotorContainerItemType.ContainerItemDate:
                         expando[itemName] = new ExpandoDateObject
                         { Value = containerItem.ValueDate?.ToShortDateString() };
                         break;
-                    case JalrotorContainerItemType.Boolean:
+                    case JalrotorContainerItemType.ContainerItemCheck:
                         expando[itemName] = new ExpandoCheckBoxObject
                         { Value = containerItem.ValueBool.ToString() };
                         break;
-                    case JalrotorContainerItemType.Url:
-                    case JalrotorContainerItemType.Email:
+                    case JalrotorContainerItemType.ContainerItemUrl:
+                    case JalrotorContainerItemType.ContainerItemEmail:
                         expando[itemName] = new ExpandoHyperLinkObject { Value = containerItem.Value };
                         break;
-                    case JalrotorContainerItemType.Label:
+                    case JalrotorContainerItemType.ContainerItemHeader:
                         expando[itemName] = new ExpandoStringObject { Value = containerItem.Name };
                         break;
-                    case JalrotorContainerItemType.MultiLine:
+                    case JalrotorContainerItemType.ContainerItemMemo:
                         expando[itemName] = new ExpandoStringObject
                         { Value = containerItem.Value.ReplaceLineBreaks(" ") };
                         break;
-                    case JalrotorContainerItemType.Integer:
+                    case JalrotorContainerItemType.ContainerItemInt:
                         expando[itemName] = new ExpandoIntObject { Value = containerItem.ValueInt.ToString() };
                         break;
-                    case JalrotorContainerItemType.Decimal:
+                    case JalrotorContainerItemType.ContainerItemDecimal:
                         expando[itemName] = new ExpandoStringObject { Value = containerItem.ValueDecimal.ToString() };
                         break;
                     case JalrotorContainerItemType.Hidden:
@@ -296,7 +295,7 @@ namespace PsrClientLayer.Handler
 
                 switch (container.ContainerType)
                 {
-                    case JalrotorContainerType.Password:
+                    case JalrotorContainerType.ContainerPassword:
                         FillPasswordExpandoItem(ref expListContainer, container);
                         break;
                     case JalrotorContainerType.Certificate:

@@ -194,7 +194,7 @@ namespace PsrClientLayer.Handler
         {
             // The right checked is View for the current session user. The last argument is
             // inverted, so passing false selects records without that right.
-            ListFilterHelper.ModifyFilterWithRight(filter, HandlerManager.GetSession(SessionId).CurrentUserId, Rights.View, !withRightRight);
+            ListFilterHelper.ModifyFilterWithRight(filter, HandlerManager.GetSession(SessionId).CurrentUserId, Rights.RightRead, !withRightRight);
         }
 
         private void ModifyFilterWithSeal(ListFilter filter, bool withSeal = true)
@@ -304,7 +304,7 @@ namespace PsrClientLayer.Handler
                         filter.Page = currentPage;
                         return sessionHandler.ContainerHandler.GetContainerList(ObjectTypeToContainerType(_filterType), filter);
                     });
-                case JalrotorEntityObjectType.JalrotorRole:
+                case JalrotorEntityObjectType.EntityObjectTypeRole:
                     var roleFilter = usedFilter.CopyListFilter();
                     roleFilter.PageOrder = "Id";
                     return this.LoadListPaged<JalrotorRole>(count, (currentPage, pageSize) =>
@@ -313,7 +313,7 @@ namespace PsrClientLayer.Handler
                         roleFilter.Page = currentPage;
                         return sessionHandler.RoleHandler.GetRoleList(roleFilter);
                     });
-                case JalrotorEntityObjectType.JalrotorOrganisationUnitUser:
+                case JalrotorEntityObjectType.EntityObjectTypeUser:
                     var organisationUnitUserFilter = usedFilter.CopyListFilter();
                     organisationUnitUserFilter.PageOrder = "Id";
                     return this.LoadListPaged<JalrotorOrganisationUnitUser>(count, (currentPage, pageSize) =>
@@ -322,7 +322,7 @@ namespace PsrClientLayer.Handler
                         organisationUnitUserFilter.Page = currentPage;
                         return sessionHandler.OrganisationUnitHandler.GetOrganisationUnitUserList(organisationUnitUserFilter);
                     });
-                case JalrotorEntityObjectType.JalrotorOrganisationUnitGroup:
+                case JalrotorEntityObjectType.EntityObjectTypeGroup:
                     var organisationUnitGroupFilter = usedFilter.CopyListFilter();
                     organisationUnitGroupFilter.PageOrder = "Id";
                     return this.LoadListPaged<JalrotorOrganisationUnitGroup>(count, (currentPage, pageSize) =>
@@ -331,7 +331,7 @@ namespace PsrClientLayer.Handler
                         organisationUnitGroupFilter.Page = currentPage;
                         return sessionHandler.OrganisationUnitHandler.GetOrganisationUnitGroupList(organisationUnitGroupFilter);
                     });
-                case JalrotorEntityObjectType.JalrotorPasswordReset:
+                case JalrotorEntityObjectType.EntityObjectPasswordReset:
                     var passwordResetFilter = usedFilter.CopyListFilter();
                     passwordResetFilter.PageOrder = "Id";
                     return this.LoadListPaged<JalrotorPasswordReset>(count, (currentPage, pageSize) =>
@@ -340,7 +340,7 @@ namespace PsrClientLayer.Handler
                         passwordResetFilter.Page = currentPage;
                         return sessionHandler.PasswordResetHandler.GetPasswortResetList(passwordResetFilter);
                     });
-                case JalrotorEntityObjectType.JalrotorApplication:
+                case JalrotorEntityObjectType.EntityObjectTypeApplication:
                     var applicationFilter = usedFilter.CopyListFilter();
                     applicationFilter.PageOrder = "Id";
                     return this.LoadListPaged<JalrotorApplication>(count, (currentPage, pageSize) =>

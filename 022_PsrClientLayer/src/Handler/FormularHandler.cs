@@ -41,7 +41,7 @@ namespace PsrClientLayer.Handler
             if (string.IsNullOrWhiteSpace(formular.Container.Name)) throw new JalrotorExceptionPlausibility("The container name must not be empty.", JalrotorExceptionCode.MtoExceptionPlausibilityContainerNameMustNotBeEmpty);
             if (formular.Container.Name.Length > 255) throw new JalrotorExceptionPlausibility("The container name must not exceed the length of 255 characters.", JalrotorExceptionCode.MtoExceptionPlausibilityContainerNameTooLong);
             if (!formular.ContainerItems.Any()) throw new JalrotorExceptionPlausibility("The formular have to contain at least one item.", JalrotorExceptionCode.MtoExceptionPlausibilityFormularNeedsToContainFields);
-            if (formular.ContainerItems.All(i => i.ContainerItem.ContainerItemType != JalrotorContainerItemType.MtoText)) throw new JalrotorExceptionPlausibility("The formular have to contain at least one item of type text.", JalrotorExceptionCode.MtoExceptionPlausibilityNeedsToContainTextField);
+            if (formular.ContainerItems.All(i => i.ContainerItem.ContainerItemType != JalrotorContainerItemType.ContainerItemText)) throw new JalrotorExceptionPlausibility("The formular have to contain at least one item of type text.", JalrotorExceptionCode.MtoExceptionPlausibilityNeedsToContainTextField);
 
             // Fields without permission are skipped, as their names may not be readable.
             foreach (var containerItem in formular.ContainerItems.Where(i => !i.ContainerItem.NoPermission))
@@ -86,10 +86,10 @@ namespace PsrClientLayer.Handler
         public ContainerBinding DeleteFormularItem(ContainerBinding formular, ContainerItemBinding deletedField)
         {
             if (deletedField == null) return formular;
-            if (deletedField.ContainerItem.ContainerItemType == JalrotorContainerItemType.MtoText)
+            if (deletedField.ContainerItem.ContainerItemType == JalrotorContainerItemType.ContainerItemText)
             {
                 // Keeps at least one text field so the save check for a text item still passes.
-                if (formular.ContainerItems.Count(e => e.ContainerItem.ContainerItemType == JalrotorContainerItemType.MtoText) <= 1) return formular; // Limit is 1 Text per formular
+                if (formular.ContainerItems.Count(e => e.ContainerItem.ContainerItemType == JalrotorContainerItemType.ContainerItemText) <= 1) return formular; // Limit is 1 Text per formular
             }
 
             formular.ContainerItems.Remove(deletedField);
@@ -99,7 +99,7 @@ namespace PsrClientLayer.Handler
 
         public ContainerBinding AddFormularItem(ContainerBinding formular)
         {
-            var containerItem = _containerHandler.InitContainerItem(JalrotorContainerItemType.MtoText);
+            var containerItem = _containerHandler.InitContainerItem(JalrotorContainerItemType.ContainerItemText);
 
             formular.ContainerItems.Add(new ContainerItemBinding(SessionId, containerItem, null));
 
@@ -115,8 +115,8 @@ namespace PsrClientLayer.Handler
 
                 if (rights != null)
                 {
-                    var write = ((Rights)rights).HasFlag(Rights.Write);
-                    var delete = ((Rights)rights).HasFlag(Rights.Delete);
+                    var write = ((Rights)rights).HasFlag(Rights.RightWrite);
+                    var delete = ((Rights)rights).HasFlag(Rights.RightDelete);
                     formular.ContainerItems[i].SetItemRights(write, delete);
                     formular.ContainerItems[i].UpdateItemRights();
                 }

@@ -356,7 +356,7 @@ namespace PsrClientLayer.Handler
 
             // Encrypted items inside a folder container need the session's right with its right
             // key. Other data is read without it.
-            var dataRight = item != null ? _rightHandler.GetCurrentSessionDataRightWithRightKey(data.Id, Rights.ChangeRight) : _rightHandler.GetCurrentSessionDataRight(data.Id, Rights.ChangeRight);
+            var dataRight = item != null ? _rightHandler.GetCurrentSessionDataRightWithRightKey(data.Id, Rights.RightRight) : _rightHandler.GetCurrentSessionDataRight(data.Id, Rights.RightRight);
 
             // With no ChangeRight, overwrite always fails. In compare mode the save may continue
             // only when every change is the current user giving up their own owner right. An empty
@@ -385,7 +385,7 @@ namespace PsrClientLayer.Handler
                     if (session != null)
                     {
                         var seal = _sealHandler.BreakSeal(dataRight.SealId.Value);
-                        if (seal.GetSealOpenType(this.SessionId, data.Id, session.CurrentUserId, true) == SealOpenType.Expired)
+                        if (seal.GetSealOpenType(this.SessionId, data.Id, session.CurrentUserId, true) == SealOpenType.SealBrokenExpired)
                         {
                             throw new JalrotorSealReleaseExpiredException("The seal release is expired!")
                             {
@@ -449,7 +449,7 @@ namespace PsrClientLayer.Handler
             // Overwrite needs at least one holder that keeps ChangeRight without a bounded
             // validity period. Otherwise the data could end up with no lasting holder allowed to
             // change rights.
-            var changeRights = _rightChanges.Where(x => ((x.LegitimateRights & Rights.ChangeRight) == Rights.ChangeRight));
+            var changeRights = _rightChanges.Where(x => ((x.LegitimateRights & Rights.RightRight) == Rights.RightRight));
             var rightValidChangesWithValidFromOrValidTo = _rightValidChanges.Where(x => x.ValidFrom.HasValue && x.ValidTo.HasValue);
             // If no entry has ChangeRight at all, this also throws.
             if (!changeRights.Any(x => !rightValidChangesWithValidFromOrValidTo.Select(y => y.LegitimateId).Contains(x.LegitimateId)))
@@ -487,7 +487,7 @@ namespace PsrClientLayer.Handler
             if (lastRight == null)
             {
                 //remove rights for 'last right'
-                _rightHandler.RemoveLegitimateDataRight(data.Id, lastLegitimateId ?? new Guid(), Rights.Read);
+                _rightHandler.RemoveLegitimateDataRight(data.Id, lastLegitimateId ?? new Guid(), Rights.RightRead);
             }
             else
             {
@@ -523,7 +523,7 @@ namespace PsrClientLayer.Handler
                     // below decides whether it is written back.
                     if (!allowSealChange)
                     {
-                            var dataRight = _rightHandler.GetLegitimateDataRight(data.Id, rc.LegitimateId, Rights.Read);
+                            var dataRight = _rightHandler.GetLegitimateDataRight(data.Id, rc.LegitimateId, Rights.RightRead);
                             if (dataRight != null && dataRight.SealId != null)
                             {
                                 rc.Seal = _sealHandler.GetSeal(dataRight.SealId ?? new Guid());
@@ -539,7 +539,7 @@ namespace PsrClientLayer.Handler
                         {
                             if (rc.LegitimateRightsAdd == false)
                             {
-                                if ((rc.LegitimateRights & Rights.ChangeRight) == Rights.ChangeRight)
+                                if ((rc.LegitimateRights & Rights.RightRight) == Rights.RightRight)
                                 {
                                     currentSessionRemoveRightRight = rc;
                                     return;
@@ -591,7 +591,7 @@ namespace PsrClientLayer.Handler
                 _rightHandler.RemoveLegitimateDataRight(data.Id, currentSessionRemoveRightRight.LegitimateId, currentSessionRemoveRightRight.LegitimateRights);
                 // This is true only when the held-back rights are ChangeRight alone or zero. Only
                 // in that case is the owner right written again after the removal.
-                if ((currentSessionRemoveRightRight.LegitimateRights | Rights.ChangeRight) == Rights.ChangeRight)
+                if ((currentSessionRemoveRightRight.LegitimateRights | Rights.RightRight) == Rights.RightRight)
                 {
                     _rightHandler.UpdateLegitimateDataRightOwnerRight(data.Id, currentSessionRemoveRightRight.LegitimateId, currentSessionRemoveRightRight.OwnerRight);
                 }

@@ -10,7 +10,7 @@ using PsrServiceClientLayer.Service;
 
 using PsrServiceHelperLib;
 
-using SessionId = PsrClientLib.SessionId;
+using SessionId = PsrClientLayer.Handler.SessionId;
 
 namespace PsrClientLayer.Handler
 {

@@ -7,7 +7,7 @@ using PrisaRio;
 
 using PsrServiceClientLayer.Service;
 
-using SessionId = PsrClientLib.SessionId;
+using SessionId = PsrClientLayer.Handler.SessionId;
 using UserKey = PsrClientLib.UserKey;
 
 namespace PsrClientLayer.Handler

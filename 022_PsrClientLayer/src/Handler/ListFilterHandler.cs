@@ -80,13 +80,13 @@ namespace PsrClientLayer.Handler
             string filterName;
             switch (containerType)
             {
-                case JalrotorContainerType.JalrotorContainerTypePassword:
+                case JalrotorContainerType.ContainerPassword:
                     filterName = _listFilterTypes[ListFilterType.ListFilterTypeContainerPassword];
                     break;
-                case JalrotorContainerType.JalrotorContainerTypeForm:
+                case JalrotorContainerType.ContainerFormular:
                     filterName = _listFilterTypes[ListFilterType.ListFilterTypeContainerFormular];
                     break;
-                case JalrotorContainerType.JalrotorContainerTypeDocument:
+                case JalrotorContainerType.ContainerDocument:
                     filterName = _listFilterTypes[ListFilterType.ListFilterTypeContainerDocument];
                     break;
                 default:
@@ -129,13 +129,13 @@ namespace PsrClientLayer.Handler
 
             switch (containerType)
             {
-                case JalrotorContainerType.JalrotorContainerTypePassword:
+                case JalrotorContainerType.ContainerPassword:
                     filterName = _listFilterTypes[ListFilterType.ListFilterTypeContainerPassword];
                     break;
-                case JalrotorContainerType.JalrotorContainerTypeForm:
+                case JalrotorContainerType.ContainerFormular:
                     filterName = _listFilterTypes[ListFilterType.ListFilterTypeContainerFormular];
                     break;
-                case JalrotorContainerType.JalrotorContainerTypeDocument:
+                case JalrotorContainerType.ContainerDocument:
                     filterName = _listFilterTypes[ListFilterType.ListFilterTypeContainerDocument];
                     break;
                 default:
@@ -181,7 +181,7 @@ namespace PsrClientLayer.Handler
                     // type filters removed. The null-conditionals make a missing type group or a
                     // null TypeFilters list a no-op.
                     if (!Connection.OrganisationOperations.LicenseAllowsLightClientUsers())
-                        (filter.FilterGroups.FirstOrDefault(g => g is ListFilterGroupOrganisationUnitType) as ListFilterGroupOrganisationUnitType)?.TypeFilters?.RemoveAll(t => t.OrganisationUnitType == FilterOrganisationUnitType.FilterOrganisationUnitTypeUserLight);
+                        (filter.FilterGroups.FirstOrDefault(g => g is ListFilterGroupOrganisationUnitType) as ListFilterGroupOrganisationUnitType)?.TypeFilters?.RemoveAll(t => t.OrganisationUnitType == FilterOrganisationUnitType.FilterOrganisationUnitTypeLightUser);
 
                     _listFilterCache.Add(filterName, filter, new CacheItemPolicy() { AbsoluteExpiration = DateTimeOffset.Now.AddSeconds(CacheExpiration) });
                 }

@@ -5,12 +5,9 @@ using MtoSerializationLib;
 using JalrotorStringLib;
 using PsrClientLayer.Base;
 using PsrClientLayer.BindingObjects;
-using PsrClientLayer.Dialogs.SettingsDialog;
 using PrisaRio;
 using AlleLio.Language;
 using PsrServiceClientLayer.ServiceOperations;
-using PsrServiceHelper.Extension.Documents.Encoding.Resmon;
-using PsrServiceHelperLib.Extension;
 using QuaveVia.PsrService;
 using System;
 using System.Collections.Generic;
@@ -200,7 +197,7 @@ namespace PsrClientLayer.Handler
             // Objects are stored as JSON inside a string option in the System group.
             // GetObjectOption reads them back the same way.
             var serializedObject = JsonSerializer.SerializeObject(obj);
-            UpdateOption(typeof(JalrotorOptionString), name, category, JalrotorOptionGroup.System, serializedObject, dataId);
+            UpdateOption(typeof(JalrotorOptionString), name, category, JalrotorOptionGroup.OptionGroupSystem, serializedObject, dataId);
         }
 
         /// <summary>
@@ -495,35 +492,35 @@ namespace PsrClientLayer.Handler
         {
             if (resource.Equals(OptionResources.OptionGroupSecurity1))
             {
-                return JalrotorOptionGroup.Security1;
+                return JalrotorOptionGroup.OptionGroupSecurity1;
             }
             if (resource.Equals(OptionResources.OptionGroupSecurity2))
             {
-                return JalrotorOptionGroup.Security2;
+                return JalrotorOptionGroup.OptionGroupSecurity2;
             }
             if (resource.Equals(OptionResources.OptionGroupSecurity3))
             {
-                return JalrotorOptionGroup.Security3;
+                return JalrotorOptionGroup.OptionGroupSecurity3;
             }
             if (resource.Equals(OptionResources.OptionGroupSecurity4))
             {
-                return JalrotorOptionGroup.Security4;
+                return JalrotorOptionGroup.OptionGroupSecurity4;
             }
             if (resource.Equals(OptionResources.OptionGroupSecurity5))
             {
-                return JalrotorOptionGroup.Security5;
+                return JalrotorOptionGroup.OptionGroupSecurity5;
             }
             if (resource.Equals(OptionResources.OptionGroupSystem))
             {
-                return JalrotorOptionGroup.System;
+                return JalrotorOptionGroup.OptionGroupSystem;
             }
             if (resource.Equals(OptionResources.OptionGroupUserRights))
             {
-                return JalrotorOptionGroup.UserRights;
+                return JalrotorOptionGroup.OptionGroupUserRights;
             }
 
             // Any resource text not matched above maps to System.
-            return JalrotorOptionGroup.System;
+            return JalrotorOptionGroup.OptionGroupSystem;
         }
 
         public override void InitializeHandlerLinks()
@@ -548,12 +545,12 @@ namespace PsrClientLayer.Handler
             // When the option is missing or unparsable, clearing falls back to one minute.
             var option = _optionHandler.GetOption("ClipboardClearingTime", CurrentSession.User) as MtoOptionList;
             var time = EnumUtils<OptionListDefaults.ClipboardClearing>
-                .ParseEnum(option?.ValueSelectedItem, OptionListDefaults.ClipboardClearing.AfterOneMinute);
+                .ParseEnum(option?.ValueSelectedItem, OptionListDefaults.ClipboardClearing.After60Seconds);
             // Any running timer is stopped first, so at most one clear is pending and each copy
             // restarts the delay. The cleanup also runs when clearing is Disabled, so switching it
             // off cancels a pending clear.
             CleanupTimer();
-            if (time == OptionListDefaults.ClipboardClearing.Disabled)
+            if (time == OptionListDefaults.ClipboardClearing.Never)
             {
                 return;
             }
@@ -602,7 +599,7 @@ namespace PsrClientLayer.Handler
         {
             // Inherit defaults to true when unset, while overwrite below defaults to false.
             get => (_optionHandler.GetOption("ContainerInheritRights", CurrentSession.User) as MtoOptionBoolean)?.ValueBoolean ?? true;
-            set => _optionHandler.UpdateOption(typeof(MtoOptionBoolean), "ContainerInheritRights", null, JalrotorOptionGroup.System,value, CurrentSession.User.Id);
+            set => _optionHandler.UpdateOption(typeof(MtoOptionBoolean), "ContainerInheritRights", null, JalrotorOptionGroup.OptionGroupSystem,value, CurrentSession.User.Id);
         }
         /// <summary>
         /// Get the top level container overwrite rights
@@ -610,7 +607,7 @@ namespace PsrClientLayer.Handler
         public bool ContainerOverwriteRights
         {
             get => (_optionHandler.GetOption("ContainerOverwriteRights", CurrentSession.User) as MtoOptionBoolean)?.ValueBoolean ?? false;
-            set => _optionHandler.UpdateOption(typeof(MtoOptionBoolean), "ContainerOverwriteRights", null, JalrotorOptionGroup.System, value, CurrentSession.User.Id);
+            set => _optionHandler.UpdateOption(typeof(MtoOptionBoolean), "ContainerOverwriteRights", null, JalrotorOptionGroup.OptionGroupSystem, value, CurrentSession.User.Id);
         }
         /// <summary>
         /// Get the organisation unit module inherit rights
@@ -618,7 +615,7 @@ namespace PsrClientLayer.Handler
         public bool OrganisationUnitModuleInheritRights
         {
             get => (_optionHandler.GetOption("OrganisationUnitModuleInheritRights", CurrentSession.User) as MtoOptionBoolean)?.ValueBoolean ?? false;
-            set => _optionHandler.UpdateOption(typeof(MtoOptionBoolean), "OrganisationUnitModuleInheritRights", null, JalrotorOptionGroup.System, value, CurrentSession.User.Id);
+            set => _optionHandler.UpdateOption(typeof(MtoOptionBoolean), "OrganisationUnitModuleInheritRights", null, JalrotorOptionGroup.OptionGroupSystem, value, CurrentSession.User.Id);
 
         }
 
@@ -655,7 +652,7 @@ namespace PsrClientLayer.Handler
             {
                 var option = _optionHandler.GetOption("ClipboardClearingTime", CurrentSession.User) as MtoOptionList;
                 var time = EnumUtils<OptionListDefaults.ClipboardClearing>
-                    .ParseEnum(option?.ValueSelectedItem, OptionListDefaults.ClipboardClearing.AfterOneMinute);
+                    .ParseEnum(option?.ValueSelectedItem, OptionListDefaults.ClipboardClearing.After60Seconds);
                 return time;
             }
         }
@@ -777,7 +774,7 @@ namespace PsrClientLayer.Handler
                     return;
                 }
 
-                _optionHandler.UpdateOption(typeof(MtoOptionDouble), "PasswordListGridWidth", null, JalrotorOptionGroup.System, value, CurrentSession.User.Id);
+                _optionHandler.UpdateOption(typeof(MtoOptionDouble), "PasswordListGridWidth", null, JalrotorOptionGroup.OptionGroupSystem, value, CurrentSession.User.Id);
             }
         }
         /// <summary>
@@ -801,7 +798,7 @@ namespace PsrClientLayer.Handler
                     return;
                 }
 
-                _optionHandler.UpdateOption(typeof(MtoOptionDouble), "DocumentListGridWidth", null, JalrotorOptionGroup.System, value, CurrentSession.User.Id);
+                _optionHandler.UpdateOption(typeof(MtoOptionDouble), "DocumentListGridWidth", null, JalrotorOptionGroup.OptionGroupSystem, value, CurrentSession.User.Id);
             }
         }
         /// <summary>
@@ -825,7 +822,7 @@ namespace PsrClientLayer.Handler
                     return;
                 }
 
-                _optionHandler.UpdateOption(typeof(MtoOptionDouble), "OrganisationUnitListGridWidth", null, JalrotorOptionGroup.System, value, CurrentSession.User.Id);
+                _optionHandler.UpdateOption(typeof(MtoOptionDouble), "OrganisationUnitListGridWidth", null, JalrotorOptionGroup.OptionGroupSystem, value, CurrentSession.User.Id);
             }
         }
         /// <summary>
@@ -849,7 +846,7 @@ namespace PsrClientLayer.Handler
                     return;
                 }
 
-                _optionHandler.UpdateOption(typeof(MtoOptionDouble), "RoleListGridWidth", null, JalrotorOptionGroup.System, value, CurrentSession.User.Id);
+                _optionHandler.UpdateOption(typeof(MtoOptionDouble), "RoleListGridWidth", null, JalrotorOptionGroup.OptionGroupSystem, value, CurrentSession.User.Id);
             }
         }
         /// <summary>
@@ -873,7 +870,7 @@ namespace PsrClientLayer.Handler
                     return;
                 }
 
-                _optionHandler.UpdateOption(typeof(MtoOptionDouble), "FormularListGridWidth", null, JalrotorOptionGroup.System, value, CurrentSession.User.Id);
+                _optionHandler.UpdateOption(typeof(MtoOptionDouble), "FormularListGridWidth", null, JalrotorOptionGroup.OptionGroupSystem, value, CurrentSession.User.Id);
             }
         }
         /// <summary>
@@ -897,7 +894,7 @@ namespace PsrClientLayer.Handler
                     return;
                 }
 
-                _optionHandler.UpdateOption(typeof(MtoOptionDouble), "ApplicationsListGridWidth", null, JalrotorOptionGroup.System, value, CurrentSession.User.Id);
+                _optionHandler.UpdateOption(typeof(MtoOptionDouble), "ApplicationsListGridWidth", null, JalrotorOptionGroup.OptionGroupSystem, value, CurrentSession.User.Id);
             }
         }
         /// <summary>
@@ -910,7 +907,7 @@ namespace PsrClientLayer.Handler
                 var option = _optionHandler.GetOption("PasswordUiOrientation", CurrentSession.User) as MtoOptionList;
                 // Unset or unparsable values give the TopDown layout.
                 var orientation = EnumUtils<OptionListDefaults.ReadingAreaOrientation>
-                    .ParseEnum(option?.ValueSelectedItem, OptionListDefaults.ReadingAreaOrientation.TopDown);
+                    .ParseEnum(option?.ValueSelectedItem, OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailBottom);
                 return orientation;
             }
         }
@@ -925,7 +922,7 @@ namespace PsrClientLayer.Handler
                 // option must use that exact name.
                 var option = _optionHandler.GetOption("OrganisationUiUnitOrientation", CurrentSession.User) as MtoOptionList;
                 var orientation = EnumUtils<OptionListDefaults.ReadingAreaOrientation>
-                    .ParseEnum(option?.ValueSelectedItem, OptionListDefaults.ReadingAreaOrientation.TopDown);
+                    .ParseEnum(option?.ValueSelectedItem, OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailBottom);
                 return orientation;
             }
         }
@@ -938,7 +935,7 @@ namespace PsrClientLayer.Handler
             {
                 var option = _optionHandler.GetOption("NotificationUiOrientation", CurrentSession.User) as MtoOptionList;
                 var orientation = EnumUtils<OptionListDefaults.ReadingAreaOrientation>
-                    .ParseEnum(option?.ValueSelectedItem, OptionListDefaults.ReadingAreaOrientation.TopDown);
+                    .ParseEnum(option?.ValueSelectedItem, OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailBottom);
                 return orientation;
             }
         }
@@ -952,7 +949,7 @@ namespace PsrClientLayer.Handler
             {
                 var option = _optionHandler.GetOption("RoleUiOrientation", CurrentSession.User) as MtoOptionList;
                 var orientation = EnumUtils<OptionListDefaults.ReadingAreaOrientation>
-                    .ParseEnum(option?.ValueSelectedItem, OptionListDefaults.ReadingAreaOrientation.TopDown);
+                    .ParseEnum(option?.ValueSelectedItem, OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailBottom);
                 return orientation;
             }
         }
@@ -966,7 +963,7 @@ namespace PsrClientLayer.Handler
             {
                 var option = _optionHandler.GetOption("FormularUiOrientation", CurrentSession.User) as MtoOptionList;
                 var orientation = EnumUtils<OptionListDefaults.ReadingAreaOrientation>
-                    .ParseEnum(option?.ValueSelectedItem, OptionListDefaults.ReadingAreaOrientation.TopDown);
+                    .ParseEnum(option?.ValueSelectedItem, OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailBottom);
                 return orientation;
             }
         }
@@ -979,7 +976,7 @@ namespace PsrClientLayer.Handler
             {
                 var option = _optionHandler.GetOption("DocumentUiOrientation", CurrentSession.User) as MtoOptionList;
                 var orientation = EnumUtils<OptionListDefaults.ReadingAreaOrientation>
-                    .ParseEnum(option?.ValueSelectedItem, OptionListDefaults.ReadingAreaOrientation.TopDown);
+                    .ParseEnum(option?.ValueSelectedItem, OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailBottom);
                 return orientation;
             }
         }
@@ -990,7 +987,7 @@ namespace PsrClientLayer.Handler
         {
             get => (_optionHandler.GetOption("ClearUserInputFieldAfterAdd", CurrentSession.User) as MtoOptionBoolean)?.ValueBoolean ?? false;
             // These input options are saved in the Security1 group rather than System.
-            set => _optionHandler.UpdateOption(typeof(MtoOptionBoolean), "ClearUserInputFieldAfterAdd", null, JalrotorOptionGroup.Security1,value, CurrentSession.User.Id);
+            set => _optionHandler.UpdateOption(typeof(MtoOptionBoolean), "ClearUserInputFieldAfterAdd", null, JalrotorOptionGroup.OptionGroupSecurity1,value, CurrentSession.User.Id);
         }
 
         /// <summary>
@@ -999,7 +996,7 @@ namespace PsrClientLayer.Handler
         public bool DataSearchSequentialAddMode
         {
             get => (_optionHandler.GetOption("DataSearchSequentialAddMode", CurrentSession.User) as MtoOptionBoolean)?.ValueBoolean ?? false;
-            set => _optionHandler.UpdateOption(typeof(MtoOptionBoolean), "DataSearchSequentialAddMode", null, JalrotorOptionGroup.Security1, value, CurrentSession.User.Id);
+            set => _optionHandler.UpdateOption(typeof(MtoOptionBoolean), "DataSearchSequentialAddMode", null, JalrotorOptionGroup.OptionGroupSecurity1, value, CurrentSession.User.Id);
         }
 
         /// <summary>
@@ -1009,7 +1006,7 @@ namespace PsrClientLayer.Handler
         {
             // The secret value is shown by default when the option is unset.
             get => ((_optionHandler.GetOption("QuickViewShowPasswordValue", CurrentSession.User) as MtoOptionBoolean)?.ValueBoolean ?? true);
-            set => _optionHandler.UpdateOption(typeof(MtoOptionBoolean), "QuickViewShowPasswordValue", null, JalrotorOptionGroup.Security1,value, CurrentSession.User.Id);
+            set => _optionHandler.UpdateOption(typeof(MtoOptionBoolean), "QuickViewShowPasswordValue", null, JalrotorOptionGroup.OptionGroupSecurity1,value, CurrentSession.User.Id);
         }
 
 
@@ -1035,7 +1032,7 @@ namespace PsrClientLayer.Handler
                     return;
                 }
 
-                _optionHandler.UpdateOption(typeof(MtoOptionDouble), "FilterPanelWidth", null, JalrotorOptionGroup.System, value, CurrentSession.User.Id);
+                _optionHandler.UpdateOption(typeof(MtoOptionDouble), "FilterPanelWidth", null, JalrotorOptionGroup.OptionGroupSystem, value, CurrentSession.User.Id);
             }
         }
 
@@ -1139,11 +1136,11 @@ namespace PsrClientLayer.Handler
                     .ParseEnum((_optionHandler.GetOption("ReadingAreaProfileImageSize", CurrentSession.User) as MtoOptionList)?.ValueSelectedItem);
                 switch (readingAreaProfileImageSize)
                 {
-                    case OptionListDefaults.ReadingAreaProfileImage.Small:
+                    case OptionListDefaults.ReadingAreaProfileImage.ReadingAreaProfileImageSizeSmall:
                             return DefaultReadingAreaProfileImageSizeSmall;
-                    case OptionListDefaults.ReadingAreaProfileImage.Medium:
+                    case OptionListDefaults.ReadingAreaProfileImage.ReadingAreaProfileImageSizeMedium:
                         return DefaultReadingAreaProfileImageSizeMedium;
-                    case OptionListDefaults.ReadingAreaProfileImage.Large:
+                    case OptionListDefaults.ReadingAreaProfileImage.ReadingAreaProfileImageSizeLarge:
                         return DefaultReadingAreaProfileImageSizeLarge;
                     default:
                         return DefaultReadingAreaProfileImageSizeMedium;
@@ -1163,11 +1160,11 @@ namespace PsrClientLayer.Handler
                     .ParseEnum((_optionHandler.GetOption("ReadingAreaProfileImageSize", CurrentSession.User) as MtoOptionList)?.ValueSelectedItem);
                 switch (readingAreaProfileImageSize)
                 {
-                    case OptionListDefaults.ReadingAreaProfileImage.Small:
+                    case OptionListDefaults.ReadingAreaProfileImage.ReadingAreaProfileImageSizeSmall:
                         return 34;
-                    case OptionListDefaults.ReadingAreaProfileImage.Medium:
+                    case OptionListDefaults.ReadingAreaProfileImage.ReadingAreaProfileImageSizeMedium:
                         return 38;
-                    case OptionListDefaults.ReadingAreaProfileImage.Large:
+                    case OptionListDefaults.ReadingAreaProfileImage.ReadingAreaProfileImageSizeLarge:
                         return 54;
                     default:
                         return 38;
@@ -1187,11 +1184,11 @@ namespace PsrClientLayer.Handler
                     .ParseEnum((_optionHandler.GetOption("ReadingAreaProfileImageSize", CurrentSession.User) as MtoOptionList)?.ValueSelectedItem);
                 switch (readingAreaProfileImageSize)
                 {
-                    case OptionListDefaults.ReadingAreaProfileImage.Small:
+                    case OptionListDefaults.ReadingAreaProfileImage.ReadingAreaProfileImageSizeSmall:
                         return 42;
-                    case OptionListDefaults.ReadingAreaProfileImage.Medium:
+                    case OptionListDefaults.ReadingAreaProfileImage.ReadingAreaProfileImageSizeMedium:
                         return 58;
-                    case OptionListDefaults.ReadingAreaProfileImage.Large:
+                    case OptionListDefaults.ReadingAreaProfileImage.ReadingAreaProfileImageSizeLarge:
                         return 74;
                     default:
                         return 58;
@@ -1374,7 +1371,7 @@ namespace PsrClientLayer.Handler
                 {
                     return;
                 }
-                _optionHandler.UpdateOption(typeof(JalrotorOptionString), "LastModule", null, JalrotorOptionGroup.System, value, CurrentSession.User.Id);
+                _optionHandler.UpdateOption(typeof(JalrotorOptionString), "LastModule", null, JalrotorOptionGroup.OptionGroupSystem, value, CurrentSession.User.Id);
             }
         }
 
@@ -1391,7 +1388,7 @@ namespace PsrClientLayer.Handler
                 {
                     return;
                 }
-                _optionHandler.UpdateOption(typeof(MtoOptionBoolean), "ActiveDirectorySyncAfterImport", null, JalrotorOptionGroup.System, value, CurrentSession.User.Id);
+                _optionHandler.UpdateOption(typeof(MtoOptionBoolean), "ActiveDirectorySyncAfterImport", null, JalrotorOptionGroup.OptionGroupSystem, value, CurrentSession.User.Id);
             }
         }
         /// <summary>
@@ -1403,18 +1400,18 @@ namespace PsrClientLayer.Handler
             {
                 var option = _optionHandler.GetOption("TabHeaderWidth", CurrentSession.User) as MtoOptionList;
                 var selection = EnumUtils<OptionListDefaults.TabHeaderWidthItem>
-                    .ParseEnum(option?.ValueSelectedItem, OptionListDefaults.TabHeaderWidthItem.Auto);
+                    .ParseEnum(option?.ValueSelectedItem, OptionListDefaults.TabHeaderWidthItem.TabHeaderWidthItemAutomatic);
                 // Auto and any unmatched value give 0; the other choices give fixed widths of 75,
                 // 115 and 170.
                 switch (selection)
                 {
-                    case OptionListDefaults.TabHeaderWidthItem.Auto:
+                    case OptionListDefaults.TabHeaderWidthItem.TabHeaderWidthItemAutomatic:
                         return 0d;
-                    case OptionListDefaults.TabHeaderWidthItem.Small:
+                    case OptionListDefaults.TabHeaderWidthItem.TabHeaderWidthItemSmall:
                         return 75d;
-                    case OptionListDefaults.TabHeaderWidthItem.Medium:
+                    case OptionListDefaults.TabHeaderWidthItem.TabHeaderWidthItemMedium:
                         return 115d;
-                    case OptionListDefaults.TabHeaderWidthItem.Large:
+                    case OptionListDefaults.TabHeaderWidthItem.TabHeaderWidthItemLarge:
                         return 170d;
                 }
                 return 0d;

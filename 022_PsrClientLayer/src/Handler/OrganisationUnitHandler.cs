@@ -16,11 +16,9 @@ using PsrClientLayer.BindingObjects;
 using PsrClientLayer.Singletons;
 using PsrClientLayer.Utils;
 using AlleLio;
-using PsrServiceClientLayer.Client;
 using QuaveVia.PsrService;
 using PsrClientLib;
 using PsrSsoLib;
-using MtoSerializationLib.JalrotorProperties;
 using TorsaRo.PBKDF2;
 using TorsaRo.RSA;
 
@@ -377,9 +375,9 @@ namespace PsrClientLayer.Handler
         {
             switch (ouType)
             {
-                case JalrotorEntityObjectType.OU_User:
+                case JalrotorEntityObjectType.EntityObjectTypeUser:
                     return GetOrganisationUnitUser(id);
-                case JalrotorEntityObjectType.OU_Group:
+                case JalrotorEntityObjectType.EntityObjectTypeGroup:
                     return GetOrganisationUnitGroup(id);
                 default:
                     return null;

@@ -9,26 +9,14 @@ using JalrotorExceptionLib;
 using AlleRo;
 using IxleTia;
 using JalrotorStringLib;
-using PsrClientLayer.Behaviors.Interface;
-using PsrClientLayer.Behaviours.Exceptions;
-using PsrClientLayer.Behaviours.Interface;
-using PsrClientLayer.Behaviours.Service;
 using PsrClientLayer.BindingObjects;
-using PsrClientLayer.Csv;
 using PsrClientLayer.Enums;
 using PsrClientLayer.Extensions;
-using PsrClientLayer.Files;
-using PsrClientLayer.Helpers;
-using PsrClientLayer.Messangers;
 using PsrClientLayer.Models;
-using PsrClientLayer.Properties;
-using PsrClientLayer.Services.Interface;
-using PsrClientLayer.Sessions;
 using PsrClientLayer.Utils;
 using AlleLio;
 using AlleLio.Language;
 using PsrServiceClientLayer.Service;
-using QuaveVia.Extensions;
 using QuaveVia.PsrService;
 
 namespace PsrClientLayer.Handler
@@ -62,10 +50,10 @@ namespace PsrClientLayer.Handler
             // negative points. The bands are: up to L1 is level 0, strictly between L1 and L2 is
             // level 1, and L2 or more is level 2. Example with L1=40 and L2=70: 40 gives level 0,
             // 69 gives level 1, 70 gives level 2.
-            JalrotorOptionInteger option =
-                _optionHandler.GetOption("PasswordQualityLevel1", CurrentSession.GetCurrentUser(SessionId), getDefaultOnNull: false) as JalrotorOptionInteger;
-            JalrotorOptionInteger option2 =
-                _optionHandler.GetOption("PasswordQualityLevel2", CurrentSession.GetCurrentUser(SessionId), getDefaultOnNull: false) as JalrotorOptionInteger;
+            MtoOptionInteger option =
+                _optionHandler.GetOption("PasswordQualityLevel1", CurrentSession.GetCurrentUser(SessionId), getDefaultOnNull: false) as MtoOptionInteger;
+            MtoOptionInteger option2 =
+                _optionHandler.GetOption("PasswordQualityLevel2", CurrentSession.GetCurrentUser(SessionId), getDefaultOnNull: false) as MtoOptionInteger;
 
             if (option == null || option2 == null)
             {
@@ -98,10 +86,10 @@ namespace PsrClientLayer.Handler
         /// </summary>
         public int GetPasswordQualityLevel(int qualityPoints)
         {
-            JalrotorOptionInteger option =
-                _optionHandler.GetOption("PasswordQualityLevel1", CurrentSession.GetCurrentUser(SessionId), getDefaultOnNull: false) as JalrotorOptionInteger;
-            JalrotorOptionInteger option2 =
-                _optionHandler.GetOption("PasswordQualityLevel2", CurrentSession.GetCurrentUser(SessionId), getDefaultOnNull: false) as JalrotorOptionInteger;
+            MtoOptionInteger option =
+                _optionHandler.GetOption("PasswordQualityLevel1", CurrentSession.GetCurrentUser(SessionId), getDefaultOnNull: false) as MtoOptionInteger;
+            MtoOptionInteger option2 =
+                _optionHandler.GetOption("PasswordQualityLevel2", CurrentSession.GetCurrentUser(SessionId), getDefaultOnNull: false) as MtoOptionInteger;
 
             if (option == null || option2 == null)
             {
@@ -131,7 +119,7 @@ namespace PsrClientLayer.Handler
         {
             // The binding is removed first so that adding it again never leaves a duplicate link.
             HandlerManager.GetSession(this.SessionId).DataBindingHandler.RemoveDataBinding(applicationId, containerId);
-            HandlerManager.GetSession(this.SessionId).DataBindingHandler.AddDataBinding(applicationId, JalrotorEntityObjectType.Application, containerId, JalrotorEntityObjectType.Container);
+            HandlerManager.GetSession(this.SessionId).DataBindingHandler.AddDataBinding(applicationId, JalrotorEntityObjectType.EntityObjectTypeApplication, containerId, JalrotorEntityObjectType.Container);
         }
         #endregion
 
@@ -261,7 +249,7 @@ namespace PsrClientLayer.Handler
 
             // A visible, non-history Text item is required. Without one, the binding is returned
             // unsaved with a message.
-            if (password.ContainerItems.Any(i => !i.IsHistoryItem && i.IsVisible && i.ContainerItem.ContainerItemType == JalrotorContainerItemType.Text) == false)
+            if (password.ContainerItems.Any(i => !i.IsHistoryItem && i.IsVisible && i.ContainerItem.ContainerItemType == JalrotorContainerItemType.ContainerItemText) == false)
             {
                 passwordFieldsPlausibility = PasswordHandlerResource.NoContainerItemText;
                 return password;
@@ -363,12 +351,12 @@ namespace PsrClientLayer.Handler
             string nonValidPolicyFields = string.Empty;
             // User names from the entry plus the current user are passed to the policy, which may
             // reject passwords that contain them.
-            var userNames = password.ContainerItems.Where(i => i.ContainerItem.ContainerItemType == JalrotorContainerItemType.UserName
+            var userNames = password.ContainerItems.Where(i => i.ContainerItem.ContainerItemType == JalrotorContainerItemType.ContainerItemUserName
              && i.ContainerItem.Value != null).Select(i => i.Value).ToList().Where(userNameItem => !string.IsNullOrEmpty(userNameItem)).ToList();
             userNames.Add(CurrentSession.User.UserName);
             foreach (ContainerItemBinding item in password.ContainerItems.Where(i => i.IsVisible && i.PasswordValue != null).Where(
                 item => (item.ContainerItem.ContainerItemType == JalrotorContainerItemType.Password
-                || item.ContainerItem.ContainerItemType == JalrotorContainerItemType.SecurePassword) && item.ContainerItem.CheckPolicy))
+                || item.ContainerItem.ContainerItemType == JalrotorContainerItemType.ContainerItemPassword) && item.ContainerItem.CheckPolicy))
             {
                 // Without PolicyId, the item's existing Policy is used. If that is null, the next
                 // call dereferences null.
@@ -779,7 +767,7 @@ namespace PsrClientLayer.Handler
                             new ListFilterObjectLogbookEvent
                             {
                             FilterActive = true,
-                            LogbookEvent = JalrotorLogbookEvent.ClientOpenDataEntry
+                            LogbookEvent = JalrotorLogbookEvent.MtoLogbookEventShow
                             }
                         }
                     }
@@ -806,7 +794,7 @@ namespace PsrClientLayer.Handler
                             new ListFilterObjectLogbookEvent()
                             {
                             FilterActive = true,
-                            LogbookEvent = JalrotorLogbookEvent.ClientUpdateData
+                            LogbookEvent = JalrotorLogbookEvent.MtoLogbookEventChange
                             }
                         }
                     }

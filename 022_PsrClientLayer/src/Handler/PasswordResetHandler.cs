@@ -22,8 +22,8 @@ namespace PsrClientLayer.Handler
     {
     }
 
-    public JalrotorPasswordReset AddPasswordReset(JalrotorPasswordReset reset, Guid? parentOrganisationUnitId,
-        List<JalrotorDataRightTemplate> rightList, Guid? templateGroupId, Action<Exception> inheritanceExceptionOccurred = null)
+    public JalrotorPasswordReset AddPasswordReset(JalrotorPasswordReset reset, Guid? parentOrganisationUnitId = null,
+        List<JalrotorDataRightTemplate> rightList = null, Guid? templateGroupId = null, Action<Exception> inheritanceExceptionOccurred = null)
     {
       // The callback is kept in a field, so a later call replaces the one stored by an earlier
       // call on the same handler instance.
@@ -89,7 +89,7 @@ namespace PsrClientLayer.Handler
       // Any existing binding between the pair is removed before adding, so linking the same
       // container and reset again sends a remove followed by an add.
       Connection.BindingOperations.RemoveDataBinding(container.Id, reset.Id);
-      Connection.BindingOperations.AddDataBinding(container.Id, JalrotorEntityObjectType.Container, reset.Id, JalrotorEntityObjectType.PasswordReset);
+      Connection.BindingOperations.AddDataBinding(container.Id, JalrotorEntityObjectType.Container, reset.Id, JalrotorEntityObjectType.EntityObjectPasswordReset);
     }
 
     public void DeletePasswordResetContainer(JalrotorContainer container, JalrotorPasswordReset reset)
@@ -172,7 +172,7 @@ namespace PsrClientLayer.Handler
             // Selects password containers that are bound as the target of this reset id.
             FilterActive = true,
             BindingsType = ListFilterObjectBindingType.Target,
-            ObjektType = JalrotorEntityObjectType.PasswordReset,
+            ObjektType = JalrotorEntityObjectType.EntityObjectPasswordReset,
             ObjectId = dataId
           }
         }
@@ -185,7 +185,7 @@ namespace PsrClientLayer.Handler
         }
       };
 
-      return HandlerManager.GetSession(SessionId).ContainerHandler.GetContainerList(JalrotorContainerType.PasswordContainer, filter, null);
+      return HandlerManager.GetSession(SessionId).ContainerHandler.GetContainerList(JalrotorContainerType.ContainerPassword, filter, null);
     }
 
     /// <summary>

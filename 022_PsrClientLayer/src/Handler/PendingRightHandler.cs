@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using PsrClientLayer.ExtensionsCommon;
 using PsrServiceClientLayer.Service;
 using System.Linq;
 using QuaveVia.PsrService;

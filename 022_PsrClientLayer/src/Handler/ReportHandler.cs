@@ -3,7 +3,6 @@ using AlleRo;
 using PsrClientLayer.Extensions;
 using PsrKeyLib;
 using PsrMaintenanceServiceLayer;
-using PsrMaintenanceServiceLayer.Const;
 using PsrServiceClientLayer.Service;
 using QuaveVia.PsrService;
 using System;
@@ -30,7 +29,7 @@ namespace PsrClientLayer.Handler
             // Only the password quality report is built on the client, because it needs passwords
             // decrypted with this session's keys. All other report types go to the server
             // unchanged.
-            if (queryConfig.ReportType == MtoReportTypes.PasswordQualityReport)
+            if (queryConfig.ReportType == MtoReportTypes.PasswordQuality)
             {
                 return GenerateClientOnlyReport(queryConfig);
             }
@@ -131,7 +130,7 @@ namespace PsrClientLayer.Handler
                 {
                     // The report type and the export event are passed to the decryption call, so
                     // every password read for the report is recorded under that event.
-                    decryptedPw = item.Decrypt(SessionId, queryConfig.ReportType.ToString(), JalrotorLogbookEvent.ExportContainer);
+                    decryptedPw = item.Decrypt(SessionId, queryConfig.ReportType.ToString(), JalrotorLogbookEvent.MtoLogbookEventExport);
 
                 }
                 catch (JalrotorExceptionRight ex)

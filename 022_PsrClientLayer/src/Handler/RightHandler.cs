@@ -111,14 +111,14 @@ namespace PsrClientLayer.Handler
         {
             switch (right)
             {
-                case Rights.Read: return RightHandlerResource.RightRead;
-                case Rights.Write: return RightHandlerResource.RightWrite;
-                case Rights.Delete: return RightHandlerResource.RightDelete;
-                case Rights.Right: return RightHandlerResource.RightRight;
-                case Rights.Move: return RightHandlerResource.RightMove;
-                case Rights.Export: return RightHandlerResource.RightExport;
-                case Rights.Print: return RightHandlerResource.RightPrint;
-                case Rights.Append: return RightHandlerResource.RightAppend;
+                case Rights.RightRead: return RightHandlerResource.RightRead;
+                case Rights.RightWrite: return RightHandlerResource.RightWrite;
+                case Rights.RightDelete: return RightHandlerResource.RightDelete;
+                case Rights.RightRight: return RightHandlerResource.RightRight;
+                case Rights.RightMove: return RightHandlerResource.RightMove;
+                case Rights.RightExport: return RightHandlerResource.RightExport;
+                case Rights.RightPrint: return RightHandlerResource.RightPrint;
+                case Rights.RightAppend: return RightHandlerResource.RightAppend;
                 default: return right.ToString();
             }
         }
@@ -225,7 +225,7 @@ namespace PsrClientLayer.Handler
         /// </summary>
         public JalrotorDataRight GetCurrentSessionDataRight(Guid dataId, Rights rights)
         {
-            var newData = GetLegitimateDataRight(dataId, Connection.CurrentUserId, Rights.Right);
+            var newData = GetLegitimateDataRight(dataId, Connection.CurrentUserId, Rights.RightRight);
 
             if (newData != null)
             {
@@ -234,7 +234,7 @@ namespace PsrClientLayer.Handler
 
             foreach (var key in Connection.CurrentUserKey.Keys)
             {
-                newData = GetLegitimateDataRight(dataId, key.Id, Rights.Right);
+                newData = GetLegitimateDataRight(dataId, key.Id, Rights.RightRight);
 
                 if (newData != null)
                 {
@@ -252,7 +252,7 @@ namespace PsrClientLayer.Handler
         /// </summary>
         public JalrotorDataRight GetCurrentSessionDataRightWithRightKey(Guid dataId, Rights rights)
         {
-            var newData = GetLegitimateDataRight(dataId, Connection.CurrentUserId, Rights.Right);
+            var newData = GetLegitimateDataRight(dataId, Connection.CurrentUserId, Rights.RightRight);
 
             if (newData?.RightKey != null)
             {
@@ -261,7 +261,7 @@ namespace PsrClientLayer.Handler
 
             foreach (var key in Connection.CurrentUserKey.Keys)
             {
-                newData = GetLegitimateDataRight(dataId, key.Id, Rights.Right);
+                newData = GetLegitimateDataRight(dataId, key.Id, Rights.RightRight);
 
                 if (newData?.RightKey != null)
                 {

@@ -126,7 +126,7 @@ namespace PsrClientLayer.Handler
             var entitiyObjectType = dataRightChange.EntityObjectType;
             // An Undefined entity type throws inside the callback, and nothing is published for
             // that change.
-            if (entitiyObjectType == JalrotorEntityObjectType.Undefined)
+            if (entitiyObjectType == JalrotorEntityObjectType.EntityObjectTypeUnknown)
             {
                 throw new ArgumentOutOfRangeException(nameof(entitiyObjectType), @"Invalid Entityobjecttype");
             }
@@ -155,7 +155,7 @@ namespace PsrClientLayer.Handler
                 case RealtimeEventType.Add:
                     CurrentSession.Aggregators?.PublishAddEvent(SessionId, data);
                     break;
-                case RealtimeEventType.Edit:
+                case RealtimeEventType.Update:
                     CurrentSession.Aggregators?.PublishEditEvent(SessionId, data);
                     break;
                 case RealtimeEventType.Remove:

@@ -1,11 +1,8 @@
 using TorsaRo;
 using JalrotorExceptionLib;
 using AlleRo;
-using PsrClientLib.Const;
 using PsrKeyLib;
-using PsrKeyLib.Const;
 using PsrMaintenanceServiceLayer;
-using PsrMaintenanceServiceLayer.Const;
 using PsrServiceClientLayer.Service;
 using QuaveVia.PsrService;
 using System;

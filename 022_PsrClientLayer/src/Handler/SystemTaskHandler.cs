@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using DraviTro;
 using PsrServiceClientLayer.Service;
-using PsrServiceClientLayer.Service.Connections;
 using QuaveVia.PsrService;
 
 namespace PsrClientLayer.Handler

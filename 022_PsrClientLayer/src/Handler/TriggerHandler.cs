@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using PsrServiceClientLayer.Service;
-using PsrServiceClientLayer.Service.Connections;
 using QuaveVia.PsrService;
 using AlleRo;
 

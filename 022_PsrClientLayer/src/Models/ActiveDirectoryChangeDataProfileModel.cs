@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using JalrotorExceptionLib;
 using PsrClientLayer.Base;
 using PsrClientLayer.Extensions;
-using PsrClientLayer.Loader;
 using PsrClientLayer.Singletons;
 using PrisaRio;
 using QuaveVia.PsrService;
@@ -93,7 +92,7 @@ namespace PsrClientLayer.Models
             {
                 return;
             }
-            if (newActiveDirectoryProfile.MasterKeyAdditionalLegitimates != null && (newActiveDirectoryProfile.MasterKeyAdditionalLegitimates.Any(l => l.DataId == signedInUserId && l.EntityObjectType == AlleRo.JalrotorEntityObjectType.JalrotorOrganisationUnitUser)))
+            if (newActiveDirectoryProfile.MasterKeyAdditionalLegitimates != null && (newActiveDirectoryProfile.MasterKeyAdditionalLegitimates.Any(l => l.DataId == signedInUserId && l.EntityObjectType == AlleRo.JalrotorEntityObjectType.EntityObjectTypeUser)))
             {
                 return;
             }

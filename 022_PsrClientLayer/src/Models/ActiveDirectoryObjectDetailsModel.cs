@@ -1,5 +1,4 @@
 using PsrClientLayer.Base;
-using PsrClientLayer.Loader;
 using QuaveVia.PsrService;
 using System;
 

@@ -51,7 +51,7 @@ namespace PsrClientLayer.Models
 
             // A new profile (empty Id) is always editable; an existing one needs the Edit right
             // for this session.
-            UserCanEdit = Profile.Id == System.Guid.Empty || Profile.CheckRights(SessionId, Rights.Edit);
+            UserCanEdit = Profile.Id == System.Guid.Empty || Profile.CheckRights(SessionId, Rights.RightWrite);
         }
 
         public JalrotorActiveDirectoryProfile Profile

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using PsrClientLayer.Base;
 using PsrClientLayer.Enums;
-using PsrClientLayer.Loader;
 using PsrClientLayer.Utils;
 using JalrotorExceptionLib;
 using PsrClientLib;
@@ -55,16 +54,14 @@ namespace PsrClientLayer.Models
             // The token id returned here identifies this run; GetActiveDirectorySummaryDetails
             // reads results by it, so a new run hides the results of the previous one.
             _tokenIdentity = ProgressbarHelper.RegisterTokenNameAndShowProgressbar(
-                token: "ActiveDirectoryUpdateSummary",
-                ressource: ActiveDirectoryImportViewResource.SummaryTaskName,
+                tokenName: "ActiveDirectoryUpdateSummary",
+                taskName: ActiveDirectoryImportViewResource.SummaryTaskName,
                 psrAction: PsrAction.AdSummary,
                 psrActionType: PsrActionType.None,
                 sessionId: SessionId,
-                psrProgressTaskFinishedAction: OnProgressFinished,
-                psrProgressExceptionAction: OnProgressException,
-                progressInfoSelector: ProgressInfoSelector,
-                updateProgressValue: null,
-                suppressEvents: true);
+                onProgressFinished: OnProgressFinished,
+                onProgressException: OnProgressException,
+                progressInfoSelector: ProgressInfoSelector);
             ProgressValue = ActiveDirectoryImportViewResource.CurrentProgressLoading;
             // Errors are cleared only after registration; errors from an earlier run stay until a
             // new run starts.

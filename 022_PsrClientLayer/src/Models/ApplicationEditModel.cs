@@ -83,7 +83,7 @@ namespace PsrClientLayer.Models
         #endregion
         #region Base Properties
 
-        internal override List<JalrotorDataTag> BaseJalrotorDataTags
+        internal override List<JalrotorDataTag> BaseMtoDataTags
         {
             get => Application?.Application?.DataTags;
             set
@@ -160,7 +160,7 @@ namespace PsrClientLayer.Models
         {
             // A new entry can always be placed in another unit. An existing one needs a writable
             // view and the Move right. A missing application gives false.
-            return IsNewApplication || (!IsReadonly && Application?.Application?.CheckRights(SessionId, Rights.Move) == true);
+            return IsNewApplication || (!IsReadonly && Application?.Application?.CheckRights(SessionId, Rights.RightMove) == true);
         }
 
         /// <summary>
@@ -192,7 +192,7 @@ namespace PsrClientLayer.Models
                 return true;
             }
 
-            return ou.CheckRights(SessionId, Rights.Append);
+            return ou.CheckRights(SessionId, Rights.RightAppend);
         }
 
         /// <summary>
@@ -212,7 +212,7 @@ namespace PsrClientLayer.Models
                 throw new JalrotorExceptionPlausibility("The container name must not exceed the length of 255 characters.", JalrotorExceptionCode.ApplicationNameTooLong);
             }
 
-            if (SelectedApplicationType == JalrotorApplicationType.Saml)
+            if (SelectedApplicationType == JalrotorApplicationType.MtoApplicationSaml)
             {
                 // Only one SAML mode is persisted. Automatic keeps ConfigContent and clears the
                 // manual fields; manual clears ConfigContent.
@@ -232,19 +232,19 @@ namespace PsrClientLayer.Models
             // untouched.
             switch (SelectedApplicationType)
             {
-                case JalrotorApplicationType.Sso:
+                case JalrotorApplicationType.MtoApplicationSso:
                     Application.Application.SetSettings(SsoSettings.SsoSettings);
                     break;
-                case JalrotorApplicationType.Rdp:
+                case JalrotorApplicationType.MtoApplicationRdp:
                     Application.Application.SetSettings(RdpSettings.RdpSettings);
                     break;
-                case JalrotorApplicationType.Ssh:
+                case JalrotorApplicationType.MtoApplicationSsh:
                     Application.Application.SetSettings(SshSettings.SshSettings);
                     break;
-                case JalrotorApplicationType.Web:
+                case JalrotorApplicationType.MtoApplicationWeb:
                     Application.Application.SetSettings(WebSettings.WebSettings);
                     break;
-                case JalrotorApplicationType.Saml:
+                case JalrotorApplicationType.MtoApplicationSaml:
                     Application.Application.SetSettings(SamlSettings.SamlSettings);
                     break;
             }
@@ -318,7 +318,7 @@ namespace PsrClientLayer.Models
         public void SetSsoConfig(SsoConfig config)
         {
             // SSO configuration applies only to SSO entries. Any other type, or no entry, throws.
-            if (Application == null || Application.ApplicationType != JalrotorApplicationType.Sso)
+            if (Application == null || Application.ApplicationType != JalrotorApplicationType.MtoApplicationSso)
             {
                 throw new InvalidOperationException("Application null or invalid Application type");
             }
@@ -361,10 +361,10 @@ namespace PsrClientLayer.Models
 
             switch (SelectedApplicationType)
             {
-                case JalrotorApplicationType.Rdp:
+                case JalrotorApplicationType.MtoApplicationRdp:
                     GetRdpErrors(ref errors);
                     break;
-                case JalrotorApplicationType.Saml:
+                case JalrotorApplicationType.MtoApplicationSaml:
                     GetSamlErrors(ref errors);
                     break;
             }
@@ -470,7 +470,7 @@ namespace PsrClientLayer.Models
 
             // Takes the first binding whose parent is a user or domain unit. It yields Guid.Empty
             // when no such binding exists.
-            return bindings?.FirstOrDefault(b => b.ParentDataType == JalrotorEntityObjectType.JalrotorOrganisationUnitUser || b.ParentDataType == JalrotorEntityObjectType.JalrotorOrganisationUnitDomain)?.ParentDataId ?? Guid.Empty;
+            return bindings?.FirstOrDefault(b => b.ParentDataType == JalrotorEntityObjectType.EntityObjectTypeUser || b.ParentDataType == JalrotorEntityObjectType.JalrotorOrganisationUnitDomain)?.ParentDataId ?? Guid.Empty;
         }
 
         /// <summary>
@@ -524,7 +524,7 @@ namespace PsrClientLayer.Models
             LoadingTime = stopWatch.ElapsedMilliseconds;
 
             // Check if current user has edit rights
-            UserCanEdit = _applicationId == Guid.Empty || application.CheckRights(SessionId, Rights.Edit);
+            UserCanEdit = _applicationId == Guid.Empty || application.CheckRights(SessionId, Rights.RightWrite);
 
             // A new entry keeps a unit picked before a reload. Otherwise the parent is reread and
             // becomes the baseline for CheckIfParentUnitHasChanged and OuHasChanged.
@@ -556,20 +556,20 @@ namespace PsrClientLayer.Models
 
             switch (Application.ApplicationType)
             {
-                case JalrotorApplicationType.Rdp:
+                case JalrotorApplicationType.MtoApplicationRdp:
                     // New entries get default settings instead of reading stored ones.
                     RdpSettings = new ApplicationRdpSettingsBinding(IsNewApplication ? new MtoRdpSettings() : Application.Application.GetSettings<MtoRdpSettings>());
                     RdpSettings.PropertyChanged += SettingsPropertyChanged;
                     break;
-                case JalrotorApplicationType.Ssh:
+                case JalrotorApplicationType.MtoApplicationSsh:
                     SshSettings = new ApplicationSshSettingsBinding(IsNewApplication ? new MtoSshSettings() : Application.Application.GetSettings<MtoSshSettings>());
                     SshSettings.PropertyChanged += SettingsPropertyChanged;
                     break;
-                case JalrotorApplicationType.Sso:
+                case JalrotorApplicationType.MtoApplicationSso:
                     SsoSettings = new ApplicationSsoSettingsBinding(IsNewApplication ? new SsoConfig() : Application.Application.GetSettings<SsoConfig>());
                     SsoSettings.PropertyChanged += SettingsPropertyChanged;
                     break;
-                case JalrotorApplicationType.Web:
+                case JalrotorApplicationType.MtoApplicationWeb:
                     FillScript fillScript;
                     if (IsNewApplication)
                     {
@@ -583,7 +583,7 @@ namespace PsrClientLayer.Models
                     WebSettings = new ApplicationWebSettingsBinding(fillScript);
                     WebSettings.PropertyChanged += SettingsPropertyChanged;
                     break;
-                case JalrotorApplicationType.Saml:
+                case JalrotorApplicationType.MtoApplicationSaml:
                     SamlSettings = new ApplicationSamlSettingsBinding(IsNewApplication ? new MtoSamlSettings() : Application.Application.GetSettings<MtoSamlSettings>());
                     // Stored metadata content means the entry was configured automatically.
                     // Otherwise the flag keeps its current value.
@@ -620,7 +620,7 @@ namespace PsrClientLayer.Models
                 return;
             }
 
-            UserCanEdit = Application.Application.CheckRights(SessionId, Rights.Edit);
+            UserCanEdit = Application.Application.CheckRights(SessionId, Rights.RightWrite);
             // The unit combobox depends on the rights, so its enabled state is refreshed as well.
             OnPropertyChanged(nameof(IsOrganisationUnitEnabled));
 
@@ -791,7 +791,7 @@ namespace PsrClientLayer.Models
         /// <summary>
         /// Gets the type of the selected application.
         /// </summary>
-        private JalrotorApplicationType SelectedApplicationType => Application?.ApplicationType ?? JalrotorApplicationType.Rdp;
+        private JalrotorApplicationType SelectedApplicationType => Application?.ApplicationType ?? JalrotorApplicationType.MtoApplicationRdp;
 
         /// <summary>
         /// Gets or sets the footer allow vertical sizing.
@@ -831,7 +831,7 @@ namespace PsrClientLayer.Models
         {
             get
             {
-                if (Application == null || Application.ApplicationType != JalrotorApplicationType.Sso)
+                if (Application == null || Application.ApplicationType != JalrotorApplicationType.MtoApplicationSso)
                 {
                     return false;
                 }
@@ -851,15 +851,15 @@ namespace PsrClientLayer.Models
                 // Every known type uses 205. Any other value gives NaN.
                 switch (SelectedApplicationType)
                 {
-                    case JalrotorApplicationType.Rdp:
+                    case JalrotorApplicationType.MtoApplicationRdp:
                         return 205;
-                    case JalrotorApplicationType.Ssh:
+                    case JalrotorApplicationType.MtoApplicationSsh:
                         return 205;
-                    case JalrotorApplicationType.Sso:
+                    case JalrotorApplicationType.MtoApplicationSso:
                         return 205;
-                    case JalrotorApplicationType.Web:
+                    case JalrotorApplicationType.MtoApplicationWeb:
                         return 205;
-                    case JalrotorApplicationType.Saml:
+                    case JalrotorApplicationType.MtoApplicationSaml:
                         return 205;
                     default:
                         return double.NaN;

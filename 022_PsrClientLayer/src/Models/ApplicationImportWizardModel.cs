@@ -5,7 +5,6 @@ using PsrClientLayer.Base;
 using QuaveVia.PsrService;
 using AlleLio;
 using AlleLio.Language;
-using PsrClientLayer.Controls;
 using MtoSerializationLib;
 using System.Collections.ObjectModel;
 using PsrSsoLib;
@@ -583,10 +582,10 @@ namespace PsrClientLayer.Models
                 Domain = lines[3],
                 UserName = lines[4],
                 Password = lines[5],
-                WindowStartMode = GetEnumTypeValue(lines[6], RdpWindowStartMode.AutoSize),
-                AudioRedirectionMode = GetEnumTypeValue(lines[7], AudioModes.None),
-                AuthenticationLevel = GetEnumTypeValue(lines[8], AuthenticationLevels.ServiceNoAuth),
-                ColorDepth = GetEnumTypeValue(lines[9], ColorDepthBpp.Thirty),
+                WindowStartMode = GetEnumTypeValue(lines[6], RdpWindowStartMode.StartInWindow),
+                AudioRedirectionMode = GetEnumTypeValue(lines[7], AudioModes.DoNotPlay),
+                AuthenticationLevel = GetEnumTypeValue(lines[8], AuthenticationLevels.ConnectAndDontWarn),
+                ColorDepth = GetEnumTypeValue(lines[9], ColorDepthBpp.Bpp32),
                 ConnectToAdministerServer = GetBoolValue(lines[10]),
                 DesktopHeight = GetIntValue(lines[11]),
                 DesktopWidth = GetIntValue(lines[12]),
@@ -594,7 +593,7 @@ namespace PsrClientLayer.Models
                 EnableAutoReconnect = GetBoolValue(lines[14]),
                 EnableCredSspSupport = GetBoolValue(lines[15]),
                 EnableWindowsKey = GetBoolValue(lines[17]),
-                KeyboardHookMode = GetEnumTypeValue(lines[18], KeyboardHooks.OnRemote),
+                KeyboardHookMode = GetEnumTypeValue(lines[18], KeyboardHooks.OnTheRemoteComputer),
                 RecordSession = GetBoolValue(lines[19]),
                 RedirectDrives = GetBoolValue(lines[20]),
                 RedirectPorts = GetBoolValue(lines[21]),
@@ -606,7 +605,7 @@ namespace PsrClientLayer.Models
             // Gateway fields keep their defaults for 25-field rows.
             if (lines.Length == 33)
             {
-                result.GatewayUsageMethod = GetEnumTypeValue(lines[25], RdpGatewayUsageMethod.None);
+                result.GatewayUsageMethod = GetEnumTypeValue(lines[25], RdpGatewayUsageMethod.GatewayUsageMethodNone);
                 result.GatewayHostName = lines[26];
                 result.GatewayBypassLocalAddresses = GetBoolValue(lines[27]);
                 result.GatewayProfileUsageMethod = GetBoolValue(lines[28]);
@@ -651,7 +650,7 @@ namespace PsrClientLayer.Models
                 RecordSession = GetBoolValue(lines[4]),
                 Server = lines[5],
                 Username = lines[6],
-                WindowStartMode = GetEnumTypeValue(lines[7], SshWindowStartMode.Window),
+                WindowStartMode = GetEnumTypeValue(lines[7], SshWindowStartMode.StartInWindow),
             };
         }
         
@@ -678,31 +677,31 @@ namespace PsrClientLayer.Models
             {
                 switch (application.ApplicationType)
                 {
-                    case JalrotorApplicationType.Rdp:
+                    case JalrotorApplicationType.MtoApplicationRdp:
                         {
                             var sett = GetRdpApplicationSettings(settings);
                             application.SetSettings(sett);
                             break;
                         }
-                    case JalrotorApplicationType.Ssh:
+                    case JalrotorApplicationType.MtoApplicationSsh:
                         {
                             var sett = GetSshApplicationSettings(settings);
                             application.SetSettings(sett);
                             break;
                         }
-                    case JalrotorApplicationType.Sso:
+                    case JalrotorApplicationType.MtoApplicationSso:
                         {
                             var sett = GetSsoApplicationSettings(settings);
                             application.SetSettings(sett);
                             break;
                         }
-                    case JalrotorApplicationType.Web:
+                    case JalrotorApplicationType.MtoApplicationWeb:
                         {
                             var sett = GetWebApplicationSettings(settings);
                             application.SetSettings(sett);
                             break;
                         }
-                    case JalrotorApplicationType.Saml:
+                    case JalrotorApplicationType.MtoApplicationSaml:
                         {
                             var sett = GetSamlApplicationSettings(settings);
                             application.SetSettings(sett);

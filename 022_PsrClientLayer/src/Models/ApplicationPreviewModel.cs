@@ -44,20 +44,20 @@ namespace PsrClientLayer.Models
 
             switch (data.ApplicationType)
             {
-                case JalrotorApplicationType.Rdp:
+                case JalrotorApplicationType.MtoApplicationRdp:
                     RdpSettings = new ApplicationRdpSettingsBinding(data.GetSettings<MtoRdpSettings>());
                     break;
-                case JalrotorApplicationType.Ssh:
+                case JalrotorApplicationType.MtoApplicationSsh:
                     SshSettings = new ApplicationSshSettingsBinding(data.GetSettings<MtoSshSettings>());
                     break;
-                case JalrotorApplicationType.Sso:
+                case JalrotorApplicationType.MtoApplicationSso:
                     SsoSettings = new ApplicationSsoSettingsBinding(data.GetSettings<SsoConfig>());
                     break;
-                case JalrotorApplicationType.Web:
+                case JalrotorApplicationType.MtoApplicationWeb:
                     // Web settings are exposed as the raw FillScript, without a binding wrapper.
                     WebSettings = data.GetSettings<FillScript>();
                     break;
-                case JalrotorApplicationType.Saml:
+                case JalrotorApplicationType.MtoApplicationSaml:
                     SamlSettings = new ApplicationSamlSettingsBinding(data.GetSettings<MtoSamlSettings>());
                     break;
                 default:
@@ -140,15 +140,15 @@ namespace PsrClientLayer.Models
             {
                 switch (Data?.ApplicationType)
                 {
-                    case JalrotorApplicationType.Rdp:
+                    case JalrotorApplicationType.MtoApplicationRdp:
                         return 205;
-                    case JalrotorApplicationType.Ssh:
+                    case JalrotorApplicationType.MtoApplicationSsh:
                         return 205;
-                    case JalrotorApplicationType.Sso:
+                    case JalrotorApplicationType.MtoApplicationSso:
                         return 205;
-                    case JalrotorApplicationType.Web:
+                    case JalrotorApplicationType.MtoApplicationWeb:
                         return 205;
-                    case JalrotorApplicationType.Saml:
+                    case JalrotorApplicationType.MtoApplicationSaml:
                         return 205;
                     default:
                         return double.NaN;

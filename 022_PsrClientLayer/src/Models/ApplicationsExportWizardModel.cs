@@ -11,9 +11,7 @@ using AlleRo;
 using WelroDex;
 using IxleTia;
 using PsrClientLayer.Base;
-using PsrClientLayer.Delegates;
 using PsrClientLayer.Extensions;
-using PsrClientLayer.Localization;
 using PsrClientLayer.Singletons;
 using PsrClientLayer.Utils;
 using AlleLio.Language;
@@ -265,7 +263,7 @@ namespace PsrClientLayer.Models
             var propertyValues = new List<Tuple<string, string>>();
             switch (application.ApplicationType)
             {
-                case JalrotorApplicationType.JalrotorApplicationSso:
+                case JalrotorApplicationType.MtoApplicationSso:
                     var ssoConfig = application.GetSettings<PsrSsoLib.SsoConfig>();
                     if (ssoConfig != null)
                     {
@@ -277,7 +275,7 @@ namespace PsrClientLayer.Models
                         propertyValues.Add(new Tuple<string, string>("Items", items));
                     }
                     break;
-                case JalrotorApplicationType.JalrotorApplicationRdp:
+                case JalrotorApplicationType.MtoApplicationRdp:
                     var jalrotorRdpSettings = application.GetSettings<QuaveVia.MtoRdpSettings>();
                     if (jalrotorRdpSettings != null)
                     {
@@ -316,7 +314,7 @@ namespace PsrClientLayer.Models
                         propertyValues.Add(new Tuple<string, string>("GatewayPassword", jalrotorRdpSettings.GatewayPassword));
                     }
                     break;
-                case JalrotorApplicationType.JalrotorApplicationSsh:
+                case JalrotorApplicationType.MtoApplicationSsh:
                     var jalrotorSshSettings = application.GetSettings<MtoSshSettings>();
                     if (jalrotorSshSettings != null)
                     {
@@ -330,7 +328,7 @@ namespace PsrClientLayer.Models
                         propertyValues.Add(new Tuple<string, string>("WindowStartMode", jalrotorSshSettings.WindowStartMode.ToString()));
                     }
                     break;
-                case JalrotorApplicationType.JalrotorApplicationWeb:
+                case JalrotorApplicationType.MtoApplicationWeb:
                     var jalrotorFillScript = application.GetSettings<FillScript>();
                     if (jalrotorFillScript != null)
                     {
@@ -354,7 +352,7 @@ namespace PsrClientLayer.Models
                         }
                     }
                     break;
-                case JalrotorApplicationType.JalrotorApplicationSaml:
+                case JalrotorApplicationType.MtoApplicationSaml:
                     var jalrotorSamlSettings = application.GetSettings<MtoSamlSettings>();
                     if (jalrotorSamlSettings != null)
                     {
@@ -438,7 +436,7 @@ namespace PsrClientLayer.Models
                         // The per-object export right is checked for each item on top of the
                         // global option checked earlier. A refusal throws into the catch below, so
                         // that item turns into an empty row instead of stopping the whole export.
-                        if (!application.CheckRights(SessionId, Rights.Export))
+                        if (!application.CheckRights(SessionId, Rights.RightExport))
                             throw new JalrotorExceptionRight("VerifyObjectRight: No export right", JalrotorExceptionCode.DoesNotHasObjectRight);
 
                         var strProperties = new List<Tuple<string, string>>
@@ -482,7 +480,7 @@ namespace PsrClientLayer.Models
                     // failure or a missing export right.
                     LogbookHelper.AddLogbookEntry(
                         SessionId,
-                        JalrotorLogbookEvent.LogExport,
+                        JalrotorLogbookEvent.MtoLogbookEventExport,
                         application.Id,
                         application.DataType(),
                         string.Empty

@@ -597,7 +597,7 @@ namespace PsrClientLayer.Models
                 });
 
                 int completeRecordCount = await LoadAsync(() =>
-                    Session.DataHandler.GetRecordsCount(JalrotorEntityObjectType.Application, Filter));
+                    Session.DataHandler.GetRecordsCount(JalrotorEntityObjectType.EntityObjectTypeApplication, Filter));
 
                 RunOnUiThread(() =>
                 {
@@ -703,7 +703,7 @@ namespace PsrClientLayer.Models
         /// </summary>
         private void OnDataRightsChanged(DataRightChangedEvent rightBindingObject)
         {
-            if (rightBindingObject.EntityObjectType != JalrotorEntityObjectType.Application ||
+            if (rightBindingObject.EntityObjectType != JalrotorEntityObjectType.EntityObjectTypeApplication ||
                 rightBindingObject.DataId == Guid.Empty)
             {
                 return;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using QuaveVia.PsrService;
 using PsrClientLayer.Handler;
-using PsrClientLayer.Services;
 using DevExpress.Mvvm.Native;
 using PsrClientLayer.Base;
 using PsrClientLayer.Extensions;
@@ -21,7 +20,7 @@ namespace PsrClientLayer.Models
         {
             var roles = 
                 Session.RoleHandler.GetRoleList(new ListFilter())
-                    .Select(role => Session.RightHandler.GetLegitimateDataRight(role.Id, Session.Connection.CurrentUserId, Rights.Read))
+                    .Select(role => Session.RightHandler.GetLegitimateDataRight(role.Id, Session.Connection.CurrentUserId, Rights.RightRead))
                     .Where(right => right?.RightKey != null)
                     .ToList();
 
@@ -43,9 +42,9 @@ namespace PsrClientLayer.Models
             return Session?.ListFilterHandler.GetRoleListFilter(defaultFilter);
         }
 
-        public JalrotorOptionInteger GetIntOption(string name, QuaveVia.PsrService.JalrotorData data)
+        public MtoOptionInteger GetIntOption(string name, QuaveVia.PsrService.JalrotorData data)
         {
-            return Session?.OptionHandler.GetOption(name, data) as JalrotorOptionInteger;
+            return Session?.OptionHandler.GetOption(name, data) as MtoOptionInteger;
         }
 
         /// <summary>
@@ -62,14 +61,14 @@ namespace PsrClientLayer.Models
                 return;
             }
 
-            Session?.OptionHandler.UpdateOption(typeof(JalrotorOptionDouble), listGridWidth, null, (JalrotorOptionGroup)0, listSize, userId);
+            Session?.OptionHandler.UpdateOption(typeof(MtoOptionDouble), listGridWidth, null, (JalrotorOptionGroup)0, listSize, userId);
 
             if (currentOrientation == null || selectedUiOrientation.ToString() == currentOrientation)
             {
                 return;
             }
 
-            Session?.OptionHandler.UpdateOption(typeof(JalrotorOptionList), orientation, null, (JalrotorOptionGroup)0, selectedUiOrientation.ToString(), userId);
+            Session?.OptionHandler.UpdateOption(typeof(MtoOptionList), orientation, null, (JalrotorOptionGroup)0, selectedUiOrientation.ToString(), userId);
         }
 
         public void UpdateOption(string optionKeyListFilterAllowNegation, bool listFilterAllowNegation)
@@ -81,7 +80,7 @@ namespace PsrClientLayer.Models
                 return;
             }
 
-            Session?.OptionHandler.UpdateOption(typeof(JalrotorOptionBoolean), optionKeyListFilterAllowNegation, null, (JalrotorOptionGroup)0, listFilterAllowNegation, userId);
+            Session?.OptionHandler.UpdateOption(typeof(MtoOptionBoolean), optionKeyListFilterAllowNegation, null, (JalrotorOptionGroup)0, listFilterAllowNegation, userId);
         }
 
         public void UpdateLayoutOption(string optionName, string optionValue)
@@ -199,7 +198,7 @@ namespace PsrClientLayer.Models
                         {
                             new ListFilterObjectLogbookEvent()
                             {
-                                LogbookEvent = JalrotorLogbookEvent.UserLogin, FilterActive = true
+                                LogbookEvent = JalrotorLogbookEvent.MtoLogbookEventLogin, FilterActive = true
                             }
                         }
                     },

@@ -2,7 +2,6 @@ namespace PsrClientLayer.Models
 {
     using PsrClientLayer.Base;
     using BridaTix.ViewModel;
-    using PsrSharedProperties;
 
     /// <summary>
     /// Contains the required data to change the second factor.

@@ -53,7 +53,7 @@ namespace PsrClientLayer.Models
                 {
                     for (int i = 0; i < histories.Count; i++)
                     {
-                        if (containerType == JalrotorContainerType.PasswordContainer)
+                        if (containerType == JalrotorContainerType.ContainerPassword)
                         {
                             // The list is taken in the order the service returns it, and each
                             // version is checked against the one before it. A password version
@@ -70,7 +70,7 @@ namespace PsrClientLayer.Models
                         {
                             item.IsHistoryItem = true;
                             item.IsReadonly = true;
-                            if (containerType == JalrotorContainerType.DocumentContainer)
+                            if (containerType == JalrotorContainerType.ContainerDocument)
                             {
                                 if (item.ContainerItem.Name == GuidSizeFieldName)
                                 {
@@ -190,10 +190,10 @@ namespace PsrClientLayer.Models
             switch (HistoryType)
             {
                 case HistoryType.HistoryTypePassword:
-                    inits = LoadHistory(Data, JalrotorContainerType.PasswordContainer, null);
+                    inits = LoadHistory(Data, JalrotorContainerType.ContainerPassword, null);
                     break;
                 case HistoryType.HistoryTypeDocuments:
-                    inits = LoadHistory(Data, JalrotorContainerType.DocumentContainer, openHistoryDocumentCommand);
+                    inits = LoadHistory(Data, JalrotorContainerType.ContainerDocument, openHistoryDocumentCommand);
                     break;
                 default:
                     break;
@@ -477,7 +477,7 @@ namespace PsrClientLayer.Models
             {
                 // Encrypted history values are decrypted here with the restore reason and a
                 // password-update logbook event, so each restore of a secret is recorded.
-                item.PasswordValue = historyItem.Decrypt(SessionId, HistoryViewResource.HistoryRestore, JalrotorLogbookEvent.LogbookEventUpdatePassword);
+                item.PasswordValue = historyItem.Decrypt(SessionId, HistoryViewResource.HistoryRestore, JalrotorLogbookEvent.MtoLogbookEventChange);
             }
             item.Value = historyItem.Value;
             item.ValueBool = historyItem.ValueBool;
@@ -525,7 +525,7 @@ namespace PsrClientLayer.Models
         {
             // Restoring needs a saved container, one with a non-empty id, on which the session has
             // edit rights.
-            UserCanRestore = Data != null && Data.Id != Guid.Empty && Data.CheckRights(SessionId, Rights.Edit);
+            UserCanRestore = Data != null && Data.Id != Guid.Empty && Data.CheckRights(SessionId, Rights.RightWrite);
         }
 
         protected void ConfigureCompare()
@@ -677,7 +677,7 @@ namespace PsrClientLayer.Models
         /// <summary>
         /// True when the selected version's container is not flagged as deleted.
         /// </summary>
-        public bool SelectedHistoryItemIsCurrentVersion => SelectedHistoryItem?.ContainerBinding?.Container != null && !SelectedHistoryItem.ContainerBinding.Container.DataStates.HasFlag(DataStates.Deleted);
+        public bool SelectedHistoryItemIsCurrentVersion => SelectedHistoryItem?.ContainerBinding?.Container != null && !SelectedHistoryItem.ContainerBinding.Container.DataStates.HasFlag(DataStates.StateDeleted);
 
         private readonly Stopwatch _stopwatch = new Stopwatch();
 

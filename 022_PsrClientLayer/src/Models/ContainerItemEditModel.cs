@@ -3,7 +3,6 @@ using PsrClientLayer.Base;
 using PsrClientLayer.BindingObjects;
 using PsrClientLayer.Extensions;
 using PsrClientLayer.Handler;
-using PsrClientLayer.Models.Ui;
 using PsrClientLayer.Utils;
 using AlleLio.Language;
 using QuaveVia.PsrService;
@@ -60,7 +59,7 @@ public class ContainerItemEditModel : BaseErrorCheckedModel
         // New items always start as Text. Initialize must run before the type or settings are
         // read, because those getters use ContainerItem without a null check.
         if (IsNewItem)
-            ContainerItem = Session.ContainerHandler.InitContainerItem(JalrotorContainerItemType.Text);
+            ContainerItem = Session.ContainerHandler.InitContainerItem(JalrotorContainerItemType.ContainerItemText);
 
         if (ContainerItem != null)
             ContainerItemType = ContainerItem.ContainerItemType;
@@ -89,7 +88,7 @@ public class ContainerItemEditModel : BaseErrorCheckedModel
     public bool AddListItem(string newItemText)
     {
         // A null item also returns false here, because its type compares as not List.
-        if (ContainerItem?.ContainerItemType != JalrotorContainerItemType.List)
+        if (ContainerItem?.ContainerItemType != JalrotorContainerItemType.ContainerItemList)
             return false;
 
         if (ContainerItemBinding.ListItems == null)
@@ -107,7 +106,7 @@ public class ContainerItemEditModel : BaseErrorCheckedModel
 
     public bool RemoveListItem()
     {
-        if (ContainerItem?.ContainerItemType != JalrotorContainerItemType.List)
+        if (ContainerItem?.ContainerItemType != JalrotorContainerItemType.ContainerItemList)
             return false;
 
         if (SelectedListItem == null)
@@ -124,7 +123,7 @@ public class ContainerItemEditModel : BaseErrorCheckedModel
 
     public bool RenameCurrentListItem(string newName)
     {
-        if (ContainerItem?.ContainerItemType != JalrotorContainerItemType.List)
+        if (ContainerItem?.ContainerItemType != JalrotorContainerItemType.ContainerItemList)
             return false;
 
         if (SelectedListItem == null)
@@ -206,7 +205,7 @@ public class ContainerItemEditModel : BaseErrorCheckedModel
     {
         // Only Text and Username show length and allowed-character settings. For every other type
         // these are reset to 0 and null so no hidden limits are stored.
-        if (ContainerItemType != JalrotorContainerItemType.Text && ContainerItemType != JalrotorContainerItemType.Username)
+        if (ContainerItemType != JalrotorContainerItemType.ContainerItemText && ContainerItemType != JalrotorContainerItemType.ContainerItemUserName)
         {
             ContainerItem.MaxLength = 0;
             ContainerItem.MinLength = 0;
@@ -335,7 +334,7 @@ public class ContainerItemEditModel : BaseErrorCheckedModel
                     // switching from a generatable type to a non generatable type. If not cleaned
                     // up the later binding would crash the app
                     case JalrotorContainerItemType.Password:
-                    case JalrotorContainerItemType.PasswordMemo:
+                    case JalrotorContainerItemType.ContainerItemPasswordMemo:
                         ContainerItem.Value = null;
                         break;
                 }
@@ -399,43 +398,43 @@ public class ContainerItemEditModel : BaseErrorCheckedModel
     {
         return type switch
         {
-            JalrotorContainerItemType.Ip => ContainerItemEditViewResource.FieldDefaultValueIp,
+            JalrotorContainerItemType.ContainerItemIp => ContainerItemEditViewResource.FieldDefaultValueIp,
             JalrotorContainerItemType.Password => ContainerItemEditViewResource.FieldDefaultValuePassword,
-            JalrotorContainerItemType.Username => ContainerItemEditViewResource.FieldDefaultValueUsername,
-            JalrotorContainerItemType.Text => ContainerItemEditViewResource.FieldDefaultValueText,
-            JalrotorContainerItemType.Url => ContainerItemEditViewResource.FieldDefaultValueUrl,
-            JalrotorContainerItemType.Email => ContainerItemEditViewResource.FieldDefaultValueEmail,
-            JalrotorContainerItemType.Phone => ContainerItemEditViewResource.FieldDefaultValuePhone,
-            JalrotorContainerItemType.Date => ContainerItemEditViewResource.FieldDefaultValueDate,
-            JalrotorContainerItemType.Check => ContainerItemEditViewResource.FieldDefaultValueCheck,
-            JalrotorContainerItemType.List => ContainerItemEditViewResource.FieldDefaultValueList,
-            JalrotorContainerItemType.Header => ContainerItemEditViewResource.FieldDefaultValueHeader,
-            JalrotorContainerItemType.Memo => ContainerItemEditViewResource.FieldDefaultValueMemo,
-            JalrotorContainerItemType.PasswordMemo => ContainerItemEditViewResource.FieldDefaultValuePasswordMemo,
-            JalrotorContainerItemType.Int => ContainerItemEditViewResource.FieldDefaultValueInt,
-            JalrotorContainerItemType.Decimal => ContainerItemEditViewResource.FieldDefaultValueDecimal,
-            JalrotorContainerItemType.HostName => ContainerItemEditViewResource.FieldDefaultValueHostName,
-            JalrotorContainerItemType.Otp => ContainerItemEditViewResource.FieldDefaultValueOtp,
+            JalrotorContainerItemType.ContainerItemUserName => ContainerItemEditViewResource.FieldDefaultValueUsername,
+            JalrotorContainerItemType.ContainerItemText => ContainerItemEditViewResource.FieldDefaultValueText,
+            JalrotorContainerItemType.ContainerItemUrl => ContainerItemEditViewResource.FieldDefaultValueUrl,
+            JalrotorContainerItemType.ContainerItemEmail => ContainerItemEditViewResource.FieldDefaultValueEmail,
+            JalrotorContainerItemType.ContainerItemPhone => ContainerItemEditViewResource.FieldDefaultValuePhone,
+            JalrotorContainerItemType.ContainerItemDate => ContainerItemEditViewResource.FieldDefaultValueDate,
+            JalrotorContainerItemType.ContainerItemCheck => ContainerItemEditViewResource.FieldDefaultValueCheck,
+            JalrotorContainerItemType.ContainerItemList => ContainerItemEditViewResource.FieldDefaultValueList,
+            JalrotorContainerItemType.ContainerItemHeader => ContainerItemEditViewResource.FieldDefaultValueHeader,
+            JalrotorContainerItemType.ContainerItemMemo => ContainerItemEditViewResource.FieldDefaultValueMemo,
+            JalrotorContainerItemType.ContainerItemPasswordMemo => ContainerItemEditViewResource.FieldDefaultValuePasswordMemo,
+            JalrotorContainerItemType.ContainerItemInt => ContainerItemEditViewResource.FieldDefaultValueInt,
+            JalrotorContainerItemType.ContainerItemDecimal => ContainerItemEditViewResource.FieldDefaultValueDecimal,
+            JalrotorContainerItemType.ContainerItemHostName => ContainerItemEditViewResource.FieldDefaultValueHostName,
+            JalrotorContainerItemType.ContainerItemOtp => ContainerItemEditViewResource.FieldDefaultValueOtp,
             _ => "Default text not found!"
         };
     }
 
-    public bool ContainerItemMandatoryVisibility => !(ContainerItem.ContainerItemType == JalrotorContainerItemType.Check || ContainerItem.ContainerItemType == JalrotorContainerItemType.Header);
+    public bool ContainerItemMandatoryVisibility => !(ContainerItem.ContainerItemType == JalrotorContainerItemType.ContainerItemCheck || ContainerItem.ContainerItemType == JalrotorContainerItemType.ContainerItemHeader);
 
-    public bool ContainerItemAllowedCharsVisibility => ContainerItem.ContainerItemType == JalrotorContainerItemType.Text || ContainerItem.ContainerItemType == JalrotorContainerItemType.Username;
-    public bool ContainerItemRegexVisibility => ContainerItem.ContainerItemType == JalrotorContainerItemType.Text || ContainerItem.ContainerItemType == JalrotorContainerItemType.Username;
-    public bool ContainerItemMinLengthVisibility => ContainerItem.ContainerItemType == JalrotorContainerItemType.Text || ContainerItem.ContainerItemType == JalrotorContainerItemType.Username;
-    public bool ContainerItemMaxLengthVisibility => ContainerItem.ContainerItemType == JalrotorContainerItemType.Text || ContainerItem.ContainerItemType == JalrotorContainerItemType.Username;
+    public bool ContainerItemAllowedCharsVisibility => ContainerItem.ContainerItemType == JalrotorContainerItemType.ContainerItemText || ContainerItem.ContainerItemType == JalrotorContainerItemType.ContainerItemUserName;
+    public bool ContainerItemRegexVisibility => ContainerItem.ContainerItemType == JalrotorContainerItemType.ContainerItemText || ContainerItem.ContainerItemType == JalrotorContainerItemType.ContainerItemUserName;
+    public bool ContainerItemMinLengthVisibility => ContainerItem.ContainerItemType == JalrotorContainerItemType.ContainerItemText || ContainerItem.ContainerItemType == JalrotorContainerItemType.ContainerItemUserName;
+    public bool ContainerItemMaxLengthVisibility => ContainerItem.ContainerItemType == JalrotorContainerItemType.ContainerItemText || ContainerItem.ContainerItemType == JalrotorContainerItemType.ContainerItemUserName;
     /// <summary>
     /// The generate-only and check-policy options appear only once a policy is chosen for a
     /// password-type field.
     /// </summary>
     public bool ContainerItemGenerateOnlyVisibility => ContainerItem.IsPasswordItem() && SelectedPolicy != null;
     public bool ContainerItemCheckPasswordPolicyVisibility => ContainerItem.IsPasswordItem() && SelectedPolicy != null;
-    public bool ContainerItemHeaderVisibility => ContainerItem.ContainerItemType != JalrotorContainerItemType.Header;
+    public bool ContainerItemHeaderVisibility => ContainerItem.ContainerItemType != JalrotorContainerItemType.ContainerItemHeader;
     public bool ContainerItemRevealOnlyWithReasonVisibility => ContainerItem.IsPasswordItem();
     public bool ContainerItemPolicyVisibility => ContainerItem.IsPasswordItem();
-    public bool ContainerItemListVisibility => ContainerItem.ContainerItemType == JalrotorContainerItemType.List;
+    public bool ContainerItemListVisibility => ContainerItem.ContainerItemType == JalrotorContainerItemType.ContainerItemList;
     /// <summary>
     /// A default value can be set only in Normal containers and never for OTP fields.
     /// </summary>
@@ -444,7 +443,7 @@ public class ContainerItemEditModel : BaseErrorCheckedModel
     /// Password, PasswordMemo and Header fields never show a default value, even where one could be
     /// set.
     /// </summary>
-    public bool IsDefaultValueVisible => !new[] { JalrotorContainerItemType.Password, JalrotorContainerItemType.PasswordMemo, JalrotorContainerItemType.Header }.Contains(ContainerItem.ContainerItemType) && CanSetDefaultValue;
+    public bool IsDefaultValueVisible => !new[] { JalrotorContainerItemType.Password, JalrotorContainerItemType.ContainerItemPasswordMemo, JalrotorContainerItemType.ContainerItemHeader }.Contains(ContainerItem.ContainerItemType) && CanSetDefaultValue;
 
     public IOrderedEnumerable<KeyValuePair<JalrotorContainerItemType, string>> ContainerItemTypeDictionary
     {

@@ -14,11 +14,8 @@ using WelroDex;
 using System.Security.Cryptography.X509Certificates;
 using PsrSsoLib;
 using System.Windows;
-using FaviconFetcher;
 using System.ComponentModel;
-using SharpVectors.Converters;
 using PrisaRio;
-using PsrClientLayer.Properties;
 
 namespace PsrClientLayer.Models
 {

@@ -5,16 +5,12 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Threading;
 using AlleRo;
-using AlleRo.DragDrop;
 using PsrClientLayer.Base;
-using PsrClientLayer.Dialogs;
-using PsrClientLayer.ViewModels;
 using PsrClientLib;
 using PsrCredentialExchangeLib;
 using AlleLio;
 using PsrServiceClientLayer;
 using QuaveVia.PsrService;
-using PsrSharedBase.Controller;
 using BridaTix;
 namespace PsrClientLayer.Models;
 public class DataFooterDocumentsModel : PsrModelBase
@@ -51,7 +47,7 @@ public class DataFooterDocumentsModel : PsrModelBase
 		// Documents to be touched safely.
 		_ = Task.Run(() =>
 		{
-			foreach (var container in documents.Where(container => container.ContainerType == JalrotorContainerType.Document && !Session.DataBindingHandler.BindingExists(container.Id, Data.Id)))
+			foreach (var container in documents.Where(container => container.ContainerType == JalrotorContainerType.ContainerDocument && !Session.DataBindingHandler.BindingExists(container.Id, Data.Id)))
 			{
 				Session.DataBindingHandler.AddDataBinding(container.Id, container.DataType(), Data.Id, Data.DataType());
 			}
@@ -224,7 +220,7 @@ public class DataFooterDocumentsModel : PsrModelBase
 
 	private bool CheckContainer(JalrotorContainer container)
 	{
-		return container != null && container.Id != Guid.Empty && container.ContainerType == JalrotorContainerType.Document;
+		return container != null && container.Id != Guid.Empty && container.ContainerType == JalrotorContainerType.ContainerDocument;
 	}
 
 	private void OnDataRightChanged(DataRightChangedEvent rightBindingObject)

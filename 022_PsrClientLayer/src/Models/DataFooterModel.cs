@@ -39,7 +39,7 @@ namespace PsrClientLayer.Models
         {
             // Falls back to collapsed when there is no session, the option is missing, or the
             // stored option is not a boolean.
-            if (Session?.OptionHandler.GetOption(IsCollapsedOptionName, CurrentSession.User, false) is JalrotorOptionBoolean isCollapsedOption)
+            if (Session?.OptionHandler.GetOption(IsCollapsedOptionName, CurrentSession.User, false) is MtoOptionBoolean isCollapsedOption)
             {
                 IsCollapsed = isCollapsedOption.ValueBoolean;
             }
@@ -90,7 +90,7 @@ namespace PsrClientLayer.Models
                     return;
                 }
 
-                Session.OptionHandler.UpdateOption(typeof(JalrotorOptionBoolean), IsCollapsedOptionName,
+                Session.OptionHandler.UpdateOption(typeof(MtoOptionBoolean), IsCollapsedOptionName,
                     null, JalrotorOptionGroup.Common, IsCollapsed,
                     CurrentSession.User.Id);
             });

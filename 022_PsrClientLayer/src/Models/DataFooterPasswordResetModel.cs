@@ -1,12 +1,10 @@
 using PsrClientLayer.BindingObjects;
-using PsrClientLayer.Common.ServiceConnectors;
 using PsrClientLayer.Base;
 using PsrClientLayer.Extensions;
 using PrisaRio;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using PsrClientLayer.ContainerViewModel.Services;
 using JalrotorExceptionLib;
 using AlleRo;
 using QuaveVia.PsrService;
@@ -167,7 +165,7 @@ namespace PsrClientLayer.Models
 
             // Only password containers can be linked; any other container type is rejected before
             // rights or the server are checked.
-            if (passwordContainer.ContainerType != JalrotorContainerType.Password)
+            if (passwordContainer.ContainerType != JalrotorContainerType.ContainerPassword)
             {
                 throw new InvalidOperationException("The container is not a password!");
             }
@@ -182,7 +180,7 @@ namespace PsrClientLayer.Models
 
             // Edit rights are checked only after the duplicate check, so an already linked reset
             // is reported even without rights.
-            if (!passwordContainer.CheckRights(SessionId, Rights.Edit))
+            if (!passwordContainer.CheckRights(SessionId, Rights.RightWrite))
             {
                 throw new JalrotorException("Insufficent rights", JalrotorExceptionCode.FktFailure);
             }
@@ -207,12 +205,12 @@ namespace PsrClientLayer.Models
         /// <param name="passwordReset">The jalrotor password reset.</param>
         public void RemovePasswordResetConnection(JalrotorContainer passwordContainer, JalrotorPasswordReset passwordReset)
         {
-            if (passwordContainer.ContainerType != JalrotorContainerType.Password)
+            if (passwordContainer.ContainerType != JalrotorContainerType.ContainerPassword)
             {
                 throw new InvalidOperationException("The container is not a password!");
             }
 
-            if (!passwordContainer.CheckRights(SessionId, Rights.Edit))
+            if (!passwordContainer.CheckRights(SessionId, Rights.RightWrite))
             {
                 throw new JalrotorException("Insufficent rights", JalrotorExceptionCode.FktFailure);
             }

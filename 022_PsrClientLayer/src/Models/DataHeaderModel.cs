@@ -505,19 +505,19 @@ namespace PsrClientLayer.Models
                             // previous tooltip in place.
                             switch (CredentialCheckResult?.Result)
                             {
-                                case QuaveVia.PsrService.CredentialCheckResult.Ok:
+                                case QuaveVia.PsrService.CredentialCheckResult.CredentialCheckResultTrue:
                                     CredentialCheckResultToolTip =
                                         PasswordListViewResource.CredentialCheckResultTrue;
                                     break;
-                                case QuaveVia.PsrService.CredentialCheckResult.NotOk:
+                                case QuaveVia.PsrService.CredentialCheckResult.CredentialCheckResultFalse:
                                     CredentialCheckResultToolTip =
                                         PasswordListViewResource.CredentialCheckResultFalse;
                                     break;
-                                case QuaveVia.PsrService.CredentialCheckResult.Unknown:
+                                case QuaveVia.PsrService.CredentialCheckResult.CredentialCheckResultUnknown:
                                     CredentialCheckResultToolTip =
                                         PasswordListViewResource.CredentialCheckResultUnknown;
                                     break;
-                                case QuaveVia.PsrService.CredentialCheckResult.Error:
+                                case QuaveVia.PsrService.CredentialCheckResult.CredentialCheckResultError:
                                     CredentialCheckResultToolTip =
                                         PasswordListViewResource.CredentialCheckResultError + ":\r\n\r\n" +
                                         CredentialCheckResult.LastError;

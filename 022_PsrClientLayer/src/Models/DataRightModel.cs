@@ -16,8 +16,6 @@ using PsrClientLayer.Enums;
 using PsrClientLayer.Extensions;
 using PsrClientLayer.Handler;
 using PsrClientLayer.Handler.Events;
-using PsrClientLayer.Progress;
-using PsrClientLayer.Properties;
 using PsrClientLayer.Singletons;
 using PsrClientLayer.Utils;
 using PsrClientLib;
@@ -25,7 +23,6 @@ using PsrLicenseLib;
 using AlleLio;
 using AlleLio.Language;
 using QuaveVia.PsrService;
-using SharpVectors.Converters;
 
 namespace PsrClientLayer.Models
 {
@@ -34,7 +31,7 @@ namespace PsrClientLayer.Models
         /// <summary>
         /// Append is left out and is handled separately where it is visible.
         /// </summary>
-        public const Rights AllRights = Rights.Read | Rights.Write | Rights.Delete | Rights.Right | Rights.Move | Rights.Export | Rights.Print;
+        public const Rights AllRights = Rights.RightRead | Rights.RightWrite | Rights.RightDelete | Rights.RightRight | Rights.RightMove | Rights.RightExport | Rights.RightPrint;
 
         private readonly List<JalrotorDataRight> _dataRights;
         /// <summary>
@@ -170,7 +167,7 @@ namespace PsrClientLayer.Models
         {
             switch (data?.DataType())
             {
-                case JalrotorEntityObjectType.OMO_JALROTOR_ROLE:
+                case JalrotorEntityObjectType.EntityObjectTypeRole:
                     return Session?.RoleHandler.IsActiveDirectoryJalrotorRoleInMasterKeyMode((JalrotorRole)data) ?? false;
                 case JalrotorEntityObjectType.OMO_JALROTOR_ORGANISATIONUNIT:
                     return (Session?.OrganisationUnitHandler.IsActiveDirectoryJalrotorOrganisationUnitInMasterKeyMode((JalrotorOrganisationUnit)data) ?? false);
@@ -208,7 +205,7 @@ namespace PsrClientLayer.Models
             var users = Session.OrganisationUnitHandler.GetOrganisationUnitUserList(filter);
             dataSearchBinding.AddRange(users.Select(item =>
                 new DataSearchBinding(item)));
-            if (jalrotorEntityObjectType != JalrotorEntityObjectType.OMO_JALROTOR_ROLE)
+            if (jalrotorEntityObjectType != JalrotorEntityObjectType.EntityObjectTypeRole)
             {
                 var roles = Session.RoleHandler.GetRoleList(filter);
                 dataSearchBinding.AddRange(roles.Select(item => new DataSearchBinding(item)));
@@ -282,7 +279,7 @@ namespace PsrClientLayer.Models
                     LegitimateId = legitimate.Id
                 });
                 // New entries start with Read only, the minimum the other rights depend on.
-                newRight.SetRight(Rights.Read, true);
+                newRight.SetRight(Rights.RightRead, true);
                 DataRights.Add(newRight);
                 OnPropertyChanged(nameof(IsProtectionEnabled));
                 OnPropertyChanged(nameof(SecuredData));
@@ -346,17 +343,17 @@ namespace PsrClientLayer.Models
             }
             // Matching is by substring of each flag name, so any text containing "Read" sets Read;
             // each setter also applies the value to all selected entries.
-            RightReadChecked = pastedText.Contains(Rights.Read.ToString());
-            RightWriteChecked = pastedText.Contains(Rights.Write.ToString());
-            RightDeleteChecked = pastedText.Contains(Rights.Delete.ToString());
-            RightRightChecked = pastedText.Contains(Rights.Right.ToString());
-            RightMoveChecked = pastedText.Contains(Rights.Move.ToString());
-            RightExportChecked = pastedText.Contains(Rights.Export.ToString());
-            RightPrintChecked = pastedText.Contains(Rights.Print.ToString());
+            RightReadChecked = pastedText.Contains(Rights.RightRead.ToString());
+            RightWriteChecked = pastedText.Contains(Rights.RightWrite.ToString());
+            RightDeleteChecked = pastedText.Contains(Rights.RightDelete.ToString());
+            RightRightChecked = pastedText.Contains(Rights.RightRight.ToString());
+            RightMoveChecked = pastedText.Contains(Rights.RightMove.ToString());
+            RightExportChecked = pastedText.Contains(Rights.RightExport.ToString());
+            RightPrintChecked = pastedText.Contains(Rights.RightPrint.ToString());
             // Append is only pasted where it can be shown, which is for organisation unit groups.
             if (IsAppendRightVisible)
             {
-                RightAppendChecked = pastedText.Contains(Rights.Append.ToString());
+                RightAppendChecked = pastedText.Contains(Rights.RightAppend.ToString());
             }
             OnPropertyChanged(nameof(IsProtectionEnabled));
             OnPropertyChanged(nameof(SecuredData));
@@ -423,7 +420,7 @@ namespace PsrClientLayer.Models
 
             switch (data.DataType())
             {
-                case JalrotorEntityObjectType.OMO_JALROTOR_ROLE:
+                case JalrotorEntityObjectType.EntityObjectTypeRole:
                     throw new JalrotorException("Roles from Active Directory are not allowed to edit!", JalrotorExceptionCode.ACTIVE_DIRECTORY_ROLES_CANT_EDIT);
 
                 case JalrotorEntityObjectType.OMO_JALROTOR_ORGANISATIONUNIT:
@@ -695,7 +692,7 @@ namespace PsrClientLayer.Models
             {
                 // A single edit must keep at least one entry with the Right flag, otherwise nobody
                 // could manage the rights later.
-                if (rights.Where(r => (r.DataRight.Rights & Rights.Right) == Rights.Right).ToList().Count == 0)
+                if (rights.Where(r => (r.DataRight.Rights & Rights.RightRight) == Rights.RightRight).ToList().Count == 0)
                 {
                     throw new JalrotorExceptionRight("SaveRights: Last Object Right can not be deleted",
                         JalrotorExceptionCode.DOMAIN_RIGHT_LAST_OBJECT_RIGHT_CAN_NOT_BE_DELETED);
@@ -704,7 +701,7 @@ namespace PsrClientLayer.Models
                 if (data is JalrotorOrganisationUnitUser)
                 {
                     // A user must keep Read on itself.
-                    if (!rights.Any(r => (r.DataRight.Rights & Rights.Read) == Rights.Read && r.DataRight.LegitimateId == data.Id))
+                    if (!rights.Any(r => (r.DataRight.Rights & Rights.RightRead) == Rights.RightRead && r.DataRight.LegitimateId == data.Id))
                     {
                         throw new JalrotorExceptionRight(ExceptionResource.UserNeedReadRight, JalrotorExceptionCode.EXCEPTION_USER_NEED_READ_RIGHT);
                     }
@@ -832,7 +829,7 @@ namespace PsrClientLayer.Models
             // edited; the wizard's temporary unit is such a case.
             if (Data?.TimeStampUtc != DateTime.MinValue)
             {
-                canLegitimate = Data?.CheckRights(SessionId, Rights.Right) ?? false;
+                canLegitimate = Data?.CheckRights(SessionId, Rights.RightRight) ?? false;
             }
 
             RunOnUiThread(() =>
@@ -943,7 +940,7 @@ namespace PsrClientLayer.Models
             var newRight = new DataRightBinding(new JalrotorDataRight
             {
                 Data = Data,
-                Rights = Rights.Read,
+                Rights = Rights.RightRead,
                 Legitimate = new JalrotorOrganisationUnitUser
                 {
                     Id = Guid.Empty,
@@ -1080,13 +1077,13 @@ namespace PsrClientLayer.Models
             {
                 if (IsAppendRightVisible)
                 {
-                    dataRight.SetRight(Rights.Read | Rights.Write | Rights.Delete | Rights.Right | Rights.Export |
-                                       Rights.Print | Rights.Move | Rights.Append, RightAllChecked);
+                    dataRight.SetRight(Rights.RightRead | Rights.RightWrite | Rights.RightDelete | Rights.RightRight | Rights.RightExport |
+                                       Rights.RightPrint | Rights.RightMove | Rights.RightAppend, RightAllChecked);
                 }
                 else
                 {
-                    dataRight.SetRight(Rights.Read | Rights.Write | Rights.Delete | Rights.Right | Rights.Export |
-                                       Rights.Print | Rights.Move, RightAllChecked);
+                    dataRight.SetRight(Rights.RightRead | Rights.RightWrite | Rights.RightDelete | Rights.RightRight | Rights.RightExport |
+                                       Rights.RightPrint | Rights.RightMove, RightAllChecked);
                 }
             }
             RefreshRights();
@@ -1213,27 +1210,27 @@ namespace PsrClientLayer.Models
             if (right == null)
                 return;
 
-            _rightReadChecked = right.IsRightSet(Rights.Read);
-            _rightWriteChecked = right.IsRightSet(Rights.Write);
-            _rightDeleteChecked = right.IsRightSet(Rights.Delete);
-            _rightRightChecked = right.IsRightSet(Rights.Right);
-            _rightMoveChecked = right.IsRightSet(Rights.Move);
-            _rightExportChecked = right.IsRightSet(Rights.Export);
-            _rightPrintChecked = right.IsRightSet(Rights.Print);
-            _rightAppendChecked = right.IsRightSet(Rights.Append);
+            _rightReadChecked = right.IsRightSet(Rights.RightRead);
+            _rightWriteChecked = right.IsRightSet(Rights.RightWrite);
+            _rightDeleteChecked = right.IsRightSet(Rights.RightDelete);
+            _rightRightChecked = right.IsRightSet(Rights.RightRight);
+            _rightMoveChecked = right.IsRightSet(Rights.RightMove);
+            _rightExportChecked = right.IsRightSet(Rights.RightExport);
+            _rightPrintChecked = right.IsRightSet(Rights.RightPrint);
+            _rightAppendChecked = right.IsRightSet(Rights.RightAppend);
 
         }
 
         private void SetUnitsRights()
         {
-            _rightReadChecked = GetCheckState(Rights.Read);
-            _rightWriteChecked = GetCheckState(Rights.Write);
-            _rightDeleteChecked = GetCheckState(Rights.Delete);
-            _rightRightChecked = GetCheckState(Rights.Right);
-            _rightMoveChecked = GetCheckState(Rights.Move);
-            _rightExportChecked = GetCheckState(Rights.Export);
-            _rightPrintChecked = GetCheckState(Rights.Print);
-            _rightAppendChecked = GetCheckState(Rights.Append);
+            _rightReadChecked = GetCheckState(Rights.RightRead);
+            _rightWriteChecked = GetCheckState(Rights.RightWrite);
+            _rightDeleteChecked = GetCheckState(Rights.RightDelete);
+            _rightRightChecked = GetCheckState(Rights.RightRight);
+            _rightMoveChecked = GetCheckState(Rights.RightMove);
+            _rightExportChecked = GetCheckState(Rights.RightExport);
+            _rightPrintChecked = GetCheckState(Rights.RightPrint);
+            _rightAppendChecked = GetCheckState(Rights.RightAppend);
         }
 
         /// <summary>
@@ -1361,7 +1358,7 @@ namespace PsrClientLayer.Models
                 // Read is applied to the selection before SetRightsOnReadDisabled, so clearing
                 // Read first removes Read and then clears the dependent rights.
                 SetProperty(ref _rightReadChecked, value);
-                RightChanged(Rights.Read, value);
+                RightChanged(Rights.RightRead, value);
                 SetRightsOnReadDisabled();
             }
         }
@@ -1372,7 +1369,7 @@ namespace PsrClientLayer.Models
             set
             {
                 SetProperty(ref _rightWriteChecked, value);
-                RightChanged(Rights.Write, value);
+                RightChanged(Rights.RightWrite, value);
             }
         }
 
@@ -1382,7 +1379,7 @@ namespace PsrClientLayer.Models
             set
             {
                 SetProperty(ref _rightDeleteChecked, value);
-                RightChanged(Rights.Delete, value);
+                RightChanged(Rights.RightDelete, value);
             }
         }
 
@@ -1392,7 +1389,7 @@ namespace PsrClientLayer.Models
             set
             {
                 SetProperty(ref _rightRightChecked, value);
-                RightChanged(Rights.Right, value);
+                RightChanged(Rights.RightRight, value);
             }
         }
 
@@ -1402,7 +1399,7 @@ namespace PsrClientLayer.Models
             set
             {
                 SetProperty(ref _rightExportChecked, value);
-                RightChanged(Rights.Export, value);
+                RightChanged(Rights.RightExport, value);
             }
         }
 
@@ -1412,7 +1409,7 @@ namespace PsrClientLayer.Models
             set
             {
                 SetProperty(ref _rightMoveChecked, value);
-                RightChanged(Rights.Move, value);
+                RightChanged(Rights.RightMove, value);
             }
         }
 
@@ -1422,7 +1419,7 @@ namespace PsrClientLayer.Models
             set
             {
                 SetProperty(ref _rightPrintChecked, value);
-                RightChanged(Rights.Print, value);
+                RightChanged(Rights.RightPrint, value);
             }
         }
 
@@ -1432,7 +1429,7 @@ namespace PsrClientLayer.Models
             set
             {
                 SetProperty(ref _rightAppendChecked, value);
-                RightChanged(Rights.Append, value);
+                RightChanged(Rights.RightAppend, value);
             }
         }
 
@@ -1491,7 +1488,7 @@ namespace PsrClientLayer.Models
 
             // Rights == (Rights | Right) is true exactly when the Right flag is set, so any
             // selected entry holding Right disables protection.
-            if (SelectedDataRights.Any(selectedRight => selectedRight.DataRight.Rights == (selectedRight.DataRight.Rights | Rights.Right)))
+            if (SelectedDataRights.Any(selectedRight => selectedRight.DataRight.Rights == (selectedRight.DataRight.Rights | Rights.RightRight)))
             {
                 return false;
             }
@@ -1571,7 +1568,7 @@ namespace PsrClientLayer.Models
                 List<NamedValue<Rights>> rights = new List<NamedValue<Rights>>();
                 foreach (Rights item in Enum.GetValues(typeof(Rights)))
                 {
-                    if (item == Rights.Append && !IsAppendRightVisible)
+                    if (item == Rights.RightAppend && !IsAppendRightVisible)
                     {
                         continue;
                     }

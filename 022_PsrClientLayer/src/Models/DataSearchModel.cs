@@ -85,7 +85,7 @@ namespace PsrClientLayer.Models
                     }
             }
 
-            if (_entityObjectType.Contains(JalrotorEntityObjectType.User))
+            if (_entityObjectType.Contains(JalrotorEntityObjectType.EntityObjectTypeUser))
             {
                 var users = Session.OrganisationUnitHandler.GetOrganisationUnitUserList(SearchListFilter)?.OrderBy(i => i.DataName()).ToList();
 
@@ -99,7 +99,7 @@ namespace PsrClientLayer.Models
                     }
             }
 
-            if (_entityObjectType.Contains(JalrotorEntityObjectType.Role))
+            if (_entityObjectType.Contains(JalrotorEntityObjectType.EntityObjectTypeRole))
             {
                 var roles = Session.RoleHandler.GetRoleList(SearchListFilter)?.OrderBy(i => i.DataName()).ToList();
 
@@ -111,7 +111,7 @@ namespace PsrClientLayer.Models
                     }
             }
 
-            if (_entityObjectType.Contains(JalrotorEntityObjectType.Application))
+            if (_entityObjectType.Contains(JalrotorEntityObjectType.EntityObjectTypeApplication))
             {
                 var applications = Session.ApplicationHandler.GetApplicationList(SearchListFilter)?.OrderBy(i => i.DataName()).ToList();
 
@@ -126,9 +126,9 @@ namespace PsrClientLayer.Models
                     }
             }
 
-            if (_entityObjectType.Contains(JalrotorEntityObjectType.Document))
+            if (_entityObjectType.Contains(JalrotorEntityObjectType.EntityObjectTypeDocument))
             {
-                var containers = Session.ContainerHandler.GetContainerList(JalrotorContainerType.Document, SearchListFilter)?.OrderBy(i => i.DataName()).ToList();
+                var containers = Session.ContainerHandler.GetContainerList(JalrotorContainerType.ContainerDocument, SearchListFilter)?.OrderBy(i => i.DataName()).ToList();
 
                 if (containers != null)
                     foreach (var container in containers)
@@ -137,7 +137,7 @@ namespace PsrClientLayer.Models
                     }
             }
 
-            if (_entityObjectType.Contains(JalrotorEntityObjectType.PasswordReset))
+            if (_entityObjectType.Contains(JalrotorEntityObjectType.EntityObjectPasswordReset))
             {
                 var passwordReset = Session.PasswordResetHandler.GetPasswortResetList(SearchListFilter)?.OrderBy(i => i.DataName()).ToList();
 
@@ -147,7 +147,7 @@ namespace PsrClientLayer.Models
                         SearchResults.Add(new DataSearchBinding(reset));
                     }
             }
-            if (_entityObjectType.Contains(JalrotorEntityObjectType.SealTemplate))
+            if (_entityObjectType.Contains(JalrotorEntityObjectType.EntityObjectTypeSealTemplate))
             {
                 var listSealTemplates = Session.SealHandler.GetSealTemplateList(SearchListFilter)?.OrderBy(i => i.DataName()).ToList();
 

@@ -10,18 +10,6 @@ using PsrClientLayer.Handler;
 using PsrClientLayer.Utils;
 using QuaveVia.PsrService;
 using PsrSsoLib;
-using PsrSsoLib.ClearImport;
-using PsrSsoLib.ClearImport.Services;
-using PsrSsoLib.ClearImport.Services.KeePass;
-using PsrSsoLib.ClearImport.Services.KeePassX;
-using PsrSsoLib.ClearImport.Services.KeepassXCE;
-using PsrSsoLib.ClearImport.Services.Lastpass;
-using PsrSsoLib.ClearImport.Services.Onepass;
-using PsrSsoLib.ClearImport.Services.PasswordDepot;
-using PsrSsoLib.ClearImport.Services.SessionBox;
-using PsrSsoLib.ClearImport.Services.Webbrowser;
-using PsrSsoLib.ClearImport.ExportModels;
-using Session = PsrSsoLib.PsrSsoSession;
 using System.Xml;
 
 namespace PsrClientLayer.Models
@@ -76,7 +64,7 @@ namespace PsrClientLayer.Models
 
             // All forms are written before the groups. The import relies on this order, because a
             // group only links to a form already created earlier in the same pass.
-            List<JalrotorContainer> systemFormils = Session.ContainerHandler.GetContainerList(JalrotorContainerType.CcForm, new ContainerListFilter(), null);
+            List<JalrotorContainer> systemFormils = Session.ContainerHandler.GetContainerList(JalrotorContainerType.ContainerFormular, new ContainerListFilter(), null);
             foreach(JalrotorContainer jalrotorContainer in systemFormils)
             {
                 root.AppendChild(AddFormular(document, jalrotorContainer));
@@ -152,7 +140,7 @@ namespace PsrClientLayer.Models
         private void AppendPasswordAttributes(XmlDocument doc, XmlElement element, Guid groupId)
         {
             // Passworte der Gruppe holen
-            var list = Session.ContainerHandler.GetContainerList(JalrotorContainerType.Password, CreateContainerListFilter(groupId), null);
+            var list = Session.ContainerHandler.GetContainerList(JalrotorContainerType.ContainerPassword, CreateContainerListFilter(groupId), null);
 
             // Anzahl Passworte in Gruppe holen
             int passwordCount = list?.Count ?? 0;

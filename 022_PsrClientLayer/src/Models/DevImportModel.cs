@@ -12,21 +12,8 @@ using PsrClientLayer.Base;
 using PsrClientLayer.BindingObjects;
 using PsrClientLayer.Handler;
 using PsrClientLayer.Utils;
-using PsrClientLayer.ViewModels.Modals;
 using QuaveVia.PsrService;
 using PsrSsoLib;
-using PsrSsoLib.ClearImport;
-using PsrSsoLib.ClearImport.ExportModels;
-using PsrSsoLib.ClearImport.Services;
-using PsrSsoLib.ClearImport.Services.KeePass;
-using PsrSsoLib.ClearImport.Services.KeePassX;
-using PsrSsoLib.ClearImport.Services.KeepassXCE;
-using PsrSsoLib.ClearImport.Services.Lastpass;
-using PsrSsoLib.ClearImport.Services.Onepass;
-using PsrSsoLib.ClearImport.Services.PasswordDepot;
-using PsrSsoLib.ClearImport.Services.SessionBox;
-using PsrSsoLib.ClearImport.Services.Webbrowser;
-using Session = PsrSsoLib.PsrSsoSession;
 
 namespace PsrClientLayer.Models
 {
@@ -168,7 +155,7 @@ namespace PsrClientLayer.Models
             string cInfo = e.Attribute("info").Value;
 
             // formular anlegen:
-            ContainerBinding container = new ContainerBinding(SessionId, Session.ContainerHandler.InitContainer(JalrotorContainerType.CcForm));
+            ContainerBinding container = new ContainerBinding(SessionId, Session.ContainerHandler.InitContainer(JalrotorContainerType.ContainerFormular));
             container.Container.Name = formName;
             container.Container.ContainerInfoConfig = cInfo;
 
@@ -244,7 +231,7 @@ namespace PsrClientLayer.Models
                 // usable form. A value of 4 gives Name, Benutzer, Passwort and Internet.
                 int fieldCount = Math.Max(Convert.ToInt32(e.Attribute("fields").Value), 1);
 
-                JalrotorContainer container = Session.ContainerHandler.InitContainer(JalrotorContainerType.CcForm);
+                JalrotorContainer container = Session.ContainerHandler.InitContainer(JalrotorContainerType.ContainerFormular);
                 container.Name = groupName;
 
                 ObservableCollection<ContainerItemBinding> fieldItems = new ObservableCollection<ContainerItemBinding>();
@@ -282,7 +269,7 @@ namespace PsrClientLayer.Models
                 for(int i = 0; i < amount; i++)
                 {
                     // create new container based on formular
-                    ContainerBinding container = new ContainerBinding(SessionId, Session.ContainerHandler.InitContainer(JalrotorContainerType.Password));
+                    ContainerBinding container = new ContainerBinding(SessionId, Session.ContainerHandler.InitContainer(JalrotorContainerType.ContainerPassword));
                     container.Container.Items = new List<JalrotorContainerItem>();
                     container.Container.BaseContainerId = baseContainer.Id;
 
@@ -372,13 +359,13 @@ namespace PsrClientLayer.Models
             switch(index)
             {
                 case 1:
-                    return JalrotorContainerItemType.CcEmail;
+                    return JalrotorContainerItemType.ContainerItemEmail;
                 case 2:
-                    return JalrotorContainerItemType.CcPasswordValue;
+                    return JalrotorContainerItemType.ContainerItemPassword;
                 case 3:
-                    return JalrotorContainerItemType.CcUrl;
+                    return JalrotorContainerItemType.ContainerItemUrl;
                 default:
-                    return JalrotorContainerItemType.CcText;
+                    return JalrotorContainerItemType.ContainerItemText;
             }
         }
 
@@ -386,13 +373,13 @@ namespace PsrClientLayer.Models
         {
             switch(type)
             {
-                case JalrotorContainerItemType.CcPasswordValue:
+                case JalrotorContainerItemType.ContainerItemPassword:
                     return DemoValues.PasswordValues[_random.Next(DemoValues.PasswordValues.Length)];
-                case JalrotorContainerItemType.CcUrl:
+                case JalrotorContainerItemType.ContainerItemUrl:
                     // URLs are lowercased. Other values are used exactly as they appear in the
                     // demo lists.
                     return DemoValues.UrlValues[_random.Next(DemoValues.UrlValues.Length)].ToLower();
-                case JalrotorContainerItemType.CcEmail:
+                case JalrotorContainerItemType.ContainerItemEmail:
                     return DemoValues.MailValues[_random.Next(DemoValues.MailValues.Length)];
                 default:
                     return DemoValues.NameValues[_random.Next(DemoValues.NameValues.Length)];

@@ -179,7 +179,7 @@ namespace PsrClientLayer.Models
                     // Only a DiscoverService task with this exact name is used; if none exists the
                     // run stops before any scan starts.
                     var selectedTask = Session.SystemTaskHandler.GetSystemTaskList(new ListFilter())
-                        .Where(x => ((MtoSystemTask)x).SystemTaskType == JalrotorSystemTaskType.DiscoverService)
+                        .Where(x => ((MtoSystemTask)x).SystemTaskType == JalrotorSystemTaskType.SystemTaskDiscoverService)
                         .FirstOrDefault(x => ((MtoSystemTask)x).Name == taskName);
 
                     if (selectedTask == null)
@@ -243,7 +243,7 @@ namespace PsrClientLayer.Models
 
                 for (var i = 0; i < count; i++)
                 {
-                    var vm = new ContainerBinding(SessionId, Session.ContainerHandler.InitContainer(JalrotorContainerType.Password))
+                    var vm = new ContainerBinding(SessionId, Session.ContainerHandler.InitContainer(JalrotorContainerType.ContainerPassword))
                     {
                         Container = new JalrotorContainer
                         {
@@ -309,10 +309,10 @@ namespace PsrClientLayer.Models
             {
                 case JalrotorContainerItemType.Password:
                     return DemoValues.PasswordValues[random.Next(DemoValues.PasswordValues.Length)];
-                case JalrotorContainerItemType.MailAddress:
+                case JalrotorContainerItemType.ContainerItemEmail:
                 case JalrotorContainerItemType.MailAddressWithHtml:
                     return DemoValues.MailValues[random.Next(DemoValues.MailValues.Length)];
-                case JalrotorContainerItemType.Uri:
+                case JalrotorContainerItemType.ContainerItemUrl:
                     // URLs are lower-cased; the other demo values are returned as stored.
                     return DemoValues.UrlValues[random.Next(DemoValues.UrlValues.Length)].ToLower();
             }
@@ -329,7 +329,7 @@ namespace PsrClientLayer.Models
                 Session.ContainerHandler.AddContainer(new JalrotorContainer
                 {
                     Name = $"Dokument {num}",
-                    ContainerType = JalrotorContainerType.Document, 
+                    ContainerType = JalrotorContainerType.ContainerDocument, 
                     DocumentPath = @"C:\SQL Backup\Demo.bak",
                     DocumentSize = 22376448,
                     DocumentType = ".bak"
@@ -372,11 +372,11 @@ namespace PsrClientLayer.Models
                     ContainerType = JalrotorContainerType.Container,
                     Items = new List<JalrotorContainerItem>
                     {
-                        new JalrotorContainerItem{ TimeStampUtc = utcNow, ContainerItemType = JalrotorContainerItemType.Text, Name = $"Beschreibung", Position = 0 },
+                        new JalrotorContainerItem{ TimeStampUtc = utcNow, ContainerItemType = JalrotorContainerItemType.ContainerItemText, Name = $"Beschreibung", Position = 0 },
                         new JalrotorContainerItem{ TimeStampUtc = utcNow, ContainerItemType = JalrotorContainerItemType.MailAddressWithHtml, Name = $"Benutzername", Position = 1 },
                         new JalrotorContainerItem{ TimeStampUtc = utcNow, ContainerItemType = JalrotorContainerItemType.Password, Name = $"Passwort", Position = 2 },
-                        new JalrotorContainerItem{ TimeStampUtc = utcNow, ContainerItemType = JalrotorContainerItemType.Uri, Name = $"Webseite", Position = 3 },
-                        new JalrotorContainerItem{ TimeStampUtc = utcNow, ContainerItemType = JalrotorContainerItemType.MailAddress, Name = $"E-Mail", Position = 4 }
+                        new JalrotorContainerItem{ TimeStampUtc = utcNow, ContainerItemType = JalrotorContainerItemType.ContainerItemUrl, Name = $"Webseite", Position = 3 },
+                        new JalrotorContainerItem{ TimeStampUtc = utcNow, ContainerItemType = JalrotorContainerItemType.ContainerItemEmail, Name = $"E-Mail", Position = 4 }
                     }
                 });
             }
@@ -450,7 +450,7 @@ namespace PsrClientLayer.Models
                 Session.SystemTaskHandler.AddSystemTask(new SystemTaskDiscoverService
                 {
                     Name = $"SystemTask {num}",
-                    SystemTaskType = JalrotorSystemTaskType.DiscoverService,
+                    SystemTaskType = JalrotorSystemTaskType.SystemTaskDiscoverService,
                     Settings = new SystemTaskDiscoverService.TaskSettings
                     {
                         Domain = "192.168.150.101"

@@ -385,7 +385,7 @@ namespace PsrClientLayer.Models
                         resetConfig.ResetTrigger |= (JalrotorPasswordResetTrigger)SelectedAfterRevealedTrigger;
                 if (AfterExpiredChecked)
                 {
-                    resetConfig.ResetTrigger |= JalrotorPasswordResetTrigger.AfterExpiredTrigger;
+                    resetConfig.ResetTrigger |= JalrotorPasswordResetTrigger.ResetTriggerExpired;
                     resetConfig.ResetTriggerExpiredDays = PasswordResetEditModel.SetAfterExpiredTrigger(this.SelectedAfterExpiredTrigger.GetValueOrDefault()) ?? 0;
                     
                 }
@@ -491,7 +491,7 @@ namespace PsrClientLayer.Models
                     {
                         try
                         {
-                            RightHelper.ApplyRightsForObject(SessionId, dataRightUpdateConfigItem.Data, new List<JalrotorDataRight>() { dataRightUpdateConfigItem });
+                            RightHelper.ApplyRightsForObject(SessionId, dataRightUpdateConfigItem.Data, new List<JalrotorDataRight>() { dataRightUpdateConfigItem }, ChangeRightsMode.ExpandRights);
                         }
                         catch (Exception ex)
                         {
@@ -549,14 +549,14 @@ namespace PsrClientLayer.Models
 
         public IList<JalrotorContainer> GetValidFormulars(ContainerListFilter containerListFilter)
         {
-            var formulars = this.Session?.ContainerHandler.GetContainerList(JalrotorContainerType.Formular, containerListFilter);
+            var formulars = this.Session?.ContainerHandler.GetContainerList(JalrotorContainerType.ContainerFormular, containerListFilter);
             // A missing session or result gives null, not an empty list.
             if (formulars == null)
                 return null;
 
             // nur passende Formulare liefern -> mind. 1 credential und 1 host data item vorhanden
             return formulars.Where(f => (f.Items?.Any(i => i.IsPasswordItem()) ?? false)
-                                        && (f.Items?.Any(i => i.ContainerItemType == JalrotorContainerItemType.ComputerName) ?? false)).ToList();
+                                        && (f.Items?.Any(i => i.ContainerItemType == JalrotorContainerItemType.ContainerItemHostName) ?? false)).ToList();
         }
 
         public void SetFormularByType(JalrotorContainer formular, JalrotorDiscoveredAccountSourceType discoveredType)

@@ -203,13 +203,13 @@ namespace PsrClientLayer.Models
                         Type valueType;
                         switch (discoveredItem.ValueType)
                         {
-                            case ValueType.Boolean:
+                            case ValueType.TypeBool:
                                 valueType = typeof(Boolean);
                                 bindingCollection?.AddProperty(columnOrPropertyName, valueType);
                                 dynamicBindingItem.AddIfNotExists(columnOrPropertyName, Convert.ToBoolean(discoveredItem.SerializedValue));
                                 break;
 
-                            case ValueType.Byte:
+                            case ValueType.TypeSByte:
                                 // ValueType.Byte is treated as signed (SByte) and UByte as Byte.
                                 // The Convert calls throw on text that is malformed or out of
                                 // range, which aborts the whole row build.
@@ -218,73 +218,73 @@ namespace PsrClientLayer.Models
                                 dynamicBindingItem.AddIfNotExists(columnOrPropertyName, Convert.ToSByte(discoveredItem.SerializedValue));
                                 break;
 
-                            case ValueType.Short:
+                            case ValueType.TypeShort:
                                 valueType = typeof(Int16);
                                 bindingCollection?.AddProperty(columnOrPropertyName, valueType);
                                 dynamicBindingItem.AddIfNotExists(columnOrPropertyName, Convert.ToInt16(discoveredItem.SerializedValue));
                                 break;
 
-                            case ValueType.Int:
+                            case ValueType.TypeInt:
                                 valueType = typeof(Int32);
                                 bindingCollection?.AddProperty(columnOrPropertyName, valueType);
                                 dynamicBindingItem.AddIfNotExists(columnOrPropertyName, Convert.ToInt32(discoveredItem.SerializedValue));
                                 break;
 
-                            case ValueType.Long:
+                            case ValueType.TypeLong:
                                 valueType = typeof(Int64);
                                 bindingCollection?.AddProperty(columnOrPropertyName, valueType);
                                 dynamicBindingItem.AddIfNotExists(columnOrPropertyName, Convert.ToInt64(discoveredItem.SerializedValue));
                                 break;
 
-                            case ValueType.UByte:
+                            case ValueType.TypeByte:
                                 valueType = typeof(Byte);
                                 bindingCollection?.AddProperty(columnOrPropertyName, valueType);
                                 dynamicBindingItem.AddIfNotExists(columnOrPropertyName, Convert.ToByte(discoveredItem.SerializedValue));
                                 break;
 
-                            case ValueType.UShort:
+                            case ValueType.TypeUShort:
                                 valueType = typeof(UInt16);
                                 bindingCollection?.AddProperty(columnOrPropertyName, valueType);
                                 dynamicBindingItem.AddIfNotExists(columnOrPropertyName, Convert.ToUInt16(discoveredItem.SerializedValue));
                                 break;
 
-                            case ValueType.UInt:
+                            case ValueType.TypeUInt:
                                 valueType = typeof(UInt32);
                                 bindingCollection?.AddProperty(columnOrPropertyName, valueType);
                                 dynamicBindingItem.AddIfNotExists(columnOrPropertyName, Convert.ToUInt32(discoveredItem.SerializedValue));
                                 break;
 
-                            case ValueType.ULong:
+                            case ValueType.TypeULong:
                                 valueType = typeof(UInt64);
                                 bindingCollection?.AddProperty(columnOrPropertyName, valueType);
                                 dynamicBindingItem.AddIfNotExists(columnOrPropertyName, Convert.ToUInt64(discoveredItem.SerializedValue));
                                 break;
 
-                            case ValueType.Float:
+                            case ValueType.TypeFloat:
                                 valueType = typeof(Single);
                                 bindingCollection?.AddProperty(columnOrPropertyName, valueType);
                                 dynamicBindingItem.AddIfNotExists(columnOrPropertyName, Convert.ToSingle(discoveredItem.SerializedValue));
                                 break;
 
-                            case ValueType.Double:
+                            case ValueType.TypeDouble:
                                 valueType = typeof(Double);
                                 bindingCollection?.AddProperty(columnOrPropertyName, valueType);
                                 dynamicBindingItem.AddIfNotExists(columnOrPropertyName, Convert.ToDouble(discoveredItem.SerializedValue));
                                 break;
 
-                            case ValueType.Char:
+                            case ValueType.TypeChar:
                                 valueType = typeof(Char);
                                 bindingCollection?.AddProperty(columnOrPropertyName, valueType);
                                 dynamicBindingItem.AddIfNotExists(columnOrPropertyName, Convert.ToChar(discoveredItem.SerializedValue));
                                 break;
 
-                            case ValueType.String:
+                            case ValueType.TypeString:
                                 valueType = typeof(String);
                                 bindingCollection?.AddProperty(columnOrPropertyName, valueType);
                                 dynamicBindingItem.AddIfNotExists(columnOrPropertyName, discoveredItem.SerializedValue ?? string.Empty);
                                 break;
 
-                            case ValueType.DateTime:
+                            case ValueType.TypeDateTime:
                                 valueType = typeof(DateTime?);
                                 bindingCollection?.AddProperty(columnOrPropertyName, valueType);
 

@@ -57,7 +57,7 @@ namespace PsrClientLayer.Models
 
             // A document without an id has not been stored yet, so it stays editable; otherwise
             // write rights are checked again against the current session.
-            _userCanEdit = Document.Container.Id == Guid.Empty || Document.Container.CheckRights(SessionId, Rights.Write);
+            _userCanEdit = Document.Container.Id == Guid.Empty || Document.Container.CheckRights(SessionId, Rights.RightWrite);
             OnPropertyChanged(nameof(UserCanEdit));
             OnPropertyChanged(nameof(IsOrganisationUnitEnabled));
 
@@ -129,7 +129,7 @@ namespace PsrClientLayer.Models
                 return;
             }
 
-            UserCanEdit = Document.Container.CheckRights(SessionId, Rights.Write);
+            UserCanEdit = Document.Container.CheckRights(SessionId, Rights.RightWrite);
             ParentOrganisationUnitId = GetParentId();
             // Snapshot of the parent at load time; save compares against it to decide whether a
             // move is needed.
@@ -197,7 +197,7 @@ namespace PsrClientLayer.Models
             var triggerConfig = new BindingTriggerConfig
             {
                 DataId = Document.Container.Id,
-                ObjectType = JalrotorEntityObjectType.DOCUMENT,
+                ObjectType = JalrotorEntityObjectType.EntityObjectTypeDocument,
                 HasTrigger = Document.Container.HasTrigger
             };
 
@@ -223,7 +223,7 @@ namespace PsrClientLayer.Models
         {
             // Moving needs both edit mode and MoveData rights; a missing container counts as not
             // movable.
-            return !IsReadonly && (Document?.Container?.CheckRights(SessionId, Rights.MoveData) ?? false);
+            return !IsReadonly && (Document?.Container?.CheckRights(SessionId, Rights.RightMove) ?? false);
         }
 
         public bool CheckIfParentUnitHasChanged()

@@ -20,7 +20,7 @@ namespace PsrClientLayer.Models
   {
     private void CheckDocumentContainerRights(JalrotorContainer container)
     {
-      if (container.CheckRights(SessionId, Rights.Print))
+      if (container.CheckRights(SessionId, Rights.RightPrint))
         return;
       throw new JalrotorExceptionRight("VerifyObjectRight: No print right", JalrotorExceptionCode.No_Print_Right);
     }
@@ -114,7 +114,7 @@ namespace PsrClientLayer.Models
     protected override int GetCount(ContainerListFilter listFilter)
     {
       // With no session the count is 0.
-      return this.Session?.ContainerHandler.GetContainerCount(JalrotorContainerType.Document, listFilter) ?? 0;
+      return this.Session?.ContainerHandler.GetContainerCount(JalrotorContainerType.ContainerDocument, listFilter) ?? 0;
     }
 
     protected override JalrotorEntityObjectType[] EntityObjectTypes
@@ -123,7 +123,7 @@ namespace PsrClientLayer.Models
       {
         return new JalrotorEntityObjectType[1]
         {
-          JalrotorEntityObjectType.Document
+          JalrotorEntityObjectType.EntityObjectTypeDocument
         };
       }
     }
@@ -137,13 +137,13 @@ namespace PsrClientLayer.Models
       get => DocumentPrintViewResource.PrintErrorsTitle;
     }
 
-    public override string DataBaseName => this.CurrentSession.DatabaseName;
+    public override string DataBaseName => CurrentSession.DatabaseName;
 
     public override string CreationInformation
     {
       get
       {
-        return $"{DateTime.Now}, {this.CurrentSession.User.ExtendedDataName()}";
+        return $"{DateTime.Now}, {CurrentSession.User.ExtendedDataName()}";
       }
     }
 
@@ -151,7 +151,7 @@ namespace PsrClientLayer.Models
 
     public override string ModuleName => MainNavigationResource.Documents;
 
-    public override JalrotorEntityObjectType PrintType => JalrotorEntityObjectType.Document;
+    public override JalrotorEntityObjectType PrintType => JalrotorEntityObjectType.EntityObjectTypeDocument;
 
     public override List<JalrotorContainer> InitializeTableData(
       bool checkRights,
@@ -192,25 +192,25 @@ namespace PsrClientLayer.Models
             TableCellHelper tableCellHelper1 = row.CellItems.FirstOrDefault<TableCellHelper>((Func<TableCellHelper, bool>) (e => e.ColumnName == DocumentPrintViewResource.TableColumnName));
             if (tableCellHelper1 != null)
             {
-              tableCellHelper1.Value = (object) container.Name;
+              tableCellHelper1.Value = container.Name;
               flag = true;
             }
             TableCellHelper tableCellHelper2 = row.CellItems.FirstOrDefault<TableCellHelper>((Func<TableCellHelper, bool>) (e => e.ColumnName == DocumentPrintViewResource.TableColumnDocumentSize));
             if (tableCellHelper2 != null)
             {
-              tableCellHelper2.Value = (object) JalrotorStringFunc.GetReadableFileSize(container.DocumentSize, true);
+              tableCellHelper2.Value = JalrotorStringFunc.GetReadableFileSize(container.DocumentSize, true);
               flag = true;
             }
             TableCellHelper tableCellHelper3 = row.CellItems.FirstOrDefault<TableCellHelper>((Func<TableCellHelper, bool>) (e => e.ColumnName == DocumentPrintViewResource.TableColumnDocumentType));
             if (tableCellHelper3 != null)
             {
-              tableCellHelper3.Value = (object) SingletonFileTypeDescription.GetInstance(this.SessionId).GetFileTypeDescription(container.DocumentType);
+              tableCellHelper3.Value = SingletonFileTypeDescription.GetInstance(this.SessionId).GetFileTypeDescription(container.DocumentType);
               flag = true;
             }
             TableCellHelper tableCellHelper4 = row.CellItems.FirstOrDefault<TableCellHelper>((Func<TableCellHelper, bool>) (e => e.ColumnName == DocumentPrintViewResource.TableColumnDocumentPath));
             if (tableCellHelper4 != null)
             {
-              tableCellHelper4.Value = (object) container.DocumentPath;
+              tableCellHelper4.Value = container.DocumentPath;
               flag = true;
             }
             // A row is added only if at least one of the four known columns was found by its

@@ -6,7 +6,6 @@ using PsrClientLayer.Base;
 using PsrClientLayer.Utils;
 using PrisaRio;
 using QuaveVia.PsrService;
-using PsrSharedBase.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -84,7 +83,7 @@ namespace PsrClientLayer.Models
         /// The base edit logic reads and writes tags on the selected document's container, so with
         /// no selection the getter returns null and the setter does nothing.
         /// </summary>
-        internal override List<JalrotorDataTag>? BaseJalrotorDataTags
+        internal override List<JalrotorDataTag>? BaseMtoDataTags
         {
             get => SelectedImportDocument?.Container?.DataTags;
             set
@@ -287,14 +286,14 @@ namespace PsrClientLayer.Models
                 foreach (var parent in ParentContainerIds.Where(parent => parent != Guid.Empty))
                 {
                     Session.DataBindingHandler!.AddDataBinding(newDocument!.Id, newDocument.DataType(), parent,
-                        JalrotorEntityObjectType.Group);
+                        JalrotorEntityObjectType.EntityObjectTypeGroup);
                 }
             }
 
             if (newDocument != null)
             {
                 // Subscribers are notified on the UI thread.
-                RunOnUiThread(() => { CurrentSession!.Aggregators?.PublishAddEvent(SessionId, newDocument); });
+                RunOnUiThread(() => { CurrentSession.Aggregators?.PublishAddEvent(SessionId, newDocument); });
             }
             
             return newContainerBinding;
@@ -326,7 +325,7 @@ namespace PsrClientLayer.Models
                 return;
             }
 
-            var newDocument = Session.ContainerHandler!.InitContainer(JalrotorContainerType.Document);
+            var newDocument = Session.ContainerHandler!.InitContainer(JalrotorContainerType.ContainerDocument);
 
             newDocument.DataTags = new List<JalrotorDataTag>();
             var allDataTagTemplates = CurrentDataTagTemplates.ToList();
@@ -385,7 +384,7 @@ namespace PsrClientLayer.Models
             {
                 // Any error while reading the option is logged and treated as no right to add
                 // tags.
-                return Session.OptionHandler!.GetBoolOption("UserRightOptionCanAddTag", trySession: false);
+                return Session.OptionHandler!.GetBoolOption("UserRightOptionCanAddTag", throwException: false);
             }
             catch (Exception ex)
             {

@@ -4,9 +4,6 @@ using AlleRo;
 using PsrClientLayer.BindingObjects;
 using PsrClientLayer.Enums;
 using PsrClientLayer.Extensions;
-using PsrClientLayer.Managements;
-using PsrClientLayer.Managements.Aggregators;
-using PsrClientLayer.ServiceHandler;
 using PsrClientLayer.Utils;
 using PsrClientLib;
 using PrisaRio;
@@ -114,7 +111,7 @@ namespace PsrClientLayer.Models
             // models; Load reads it afterwards as LoadingTime.
             _watch = new Stopwatch();
             _watch.Start();
-            var containers = Session.ContainerHandler.GetContainerList(JalrotorContainerType.Documents, Filter)
+            var containers = Session.ContainerHandler.GetContainerList(JalrotorContainerType.ContainerDocument, Filter)
                 ?.OrderBy(c => c?.DataName())
                 .ToList();
             _watch.Stop();
@@ -124,7 +121,7 @@ namespace PsrClientLayer.Models
 
         public ContainerListFilter LoadListFilter()
         {
-            return Session.ListFilterHandler.GetContainerListFilter(JalrotorContainerType.Documents, false);
+            return Session.ListFilterHandler.GetContainerListFilter(JalrotorContainerType.ContainerDocument, false);
         }
 
         /// <summary>
@@ -190,8 +187,7 @@ namespace PsrClientLayer.Models
                         // favourites at once.
                         OnRefreshRequired?.Invoke(this, null);
                         IsProcessingFavourites = false;
-                    },
-                    suppressRefreshCheck: true);
+                    });
 
                 var ids = SelectedDocumentModels.Select(d => d.Document.Container.Id).ToList();
                 Session.TagHandler.UpdateDataFavorites(ids, CurrentSession.User.Id, registeredTokenName);
@@ -469,7 +465,7 @@ namespace PsrClientLayer.Models
                 // shows the "all loaded" text.
                 if (Documents.Count != _completeRecordCount)
                 {
-                    var cnt = await LoadAsync(() => Session.ContainerHandler.GetContainerCount(JalrotorContainerType.Documents, Filter));
+                    var cnt = await LoadAsync(() => Session.ContainerHandler.GetContainerCount(JalrotorContainerType.ContainerDocument, Filter));
                     _completeRecordCount = cnt;
                 }
 
@@ -582,7 +578,7 @@ namespace PsrClientLayer.Models
         /// </summary>
         private void OnDataRightsChanged(DataRightChangedEvent rightBindingObject)
         {
-            if (rightBindingObject.EntityObjectType != JalrotorEntityObjectType.Documents || rightBindingObject.DataId == Guid.Empty) return;
+            if (rightBindingObject.EntityObjectType != JalrotorEntityObjectType.EntityObjectTypeDocument || rightBindingObject.DataId == Guid.Empty) return;
             Task.Run(() => Session.ContainerHandler.GetContainer(rightBindingObject.DataId)).ContinueWith(task =>
             {
                 // If we already have the document in the list
@@ -633,7 +629,7 @@ namespace PsrClientLayer.Models
             if (container == null)
                 return false;
 
-            return container.ContainerType == JalrotorContainerType.Documents;
+            return container.ContainerType == JalrotorContainerType.ContainerDocument;
         }
 
         /// <summary>

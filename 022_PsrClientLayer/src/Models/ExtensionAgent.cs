@@ -24,7 +24,7 @@ namespace PsrClientLayer.Models
             // Both handler calls may return null, so each falls back to an empty list before
             // template and web applications are merged into one list.
             var applicationList = Session.ApplicationHandler.GetLinkedApplications(JalrotorApplicationType.Template, JalrotorEntityObjectType.Data) ?? new List<JalrotorApplication>();
-            var webTemplatesList = Session.ApplicationHandler.GetLinkedApplications(JalrotorApplicationType.Web, JalrotorEntityObjectType.Data) ?? new List<JalrotorApplication>();
+            var webTemplatesList = Session.ApplicationHandler.GetLinkedApplications(JalrotorApplicationType.MtoApplicationWeb, JalrotorEntityObjectType.Data) ?? new List<JalrotorApplication>();
             applicationList.AddRange(webTemplatesList);
 
             return applicationList;
@@ -40,7 +40,7 @@ namespace PsrClientLayer.Models
                     {
                         FilterActive = true,
                         BindingsType = ListFilterObjectBindingType.WithDataBinding,
-                        ObjektType = JalrotorEntityObjectType.Applications,
+                        ObjektType = JalrotorEntityObjectType.EntityObjectTypeApplication,
                         ObjectId = applicationId
                     }
                 }
@@ -49,7 +49,7 @@ namespace PsrClientLayer.Models
             {
                 FilterGroups = new List<ListFilterGroup>() { bindingFilter }
             };
-            var ret = Session.ContainerHandler.GetContainerList(JalrotorContainerType.Password, containerListFilter);
+            var ret = Session.ContainerHandler.GetContainerList(JalrotorContainerType.ContainerPassword, containerListFilter);
             // Walks backwards so that removing an entry does not shift the indexes still to be
             // visited.
             for (int i = ret.Count - 1; i >= 0; i--)
@@ -116,17 +116,17 @@ namespace PsrClientLayer.Models
                             if (string.IsNullOrWhiteSpace(ci?.Value))
                             {
                                 // für Benutzername, wenn 'Benutzername' leer hier auf 'Email' achten
-                                if (filterType == JalrotorContainerItemType.Username)
+                                if (filterType == JalrotorContainerItemType.ContainerItemUserName)
                                 {
                                     // Username and Email stand in for each other when the
                                     // requested one is missing or blank; the fallback is taken
                                     // even if its own value is also empty.
-                                    ci = container.Items.FirstOrDefault(x => x.ContainerItemType == JalrotorContainerItemType.Email);
+                                    ci = container.Items.FirstOrDefault(x => x.ContainerItemType == JalrotorContainerItemType.ContainerItemEmail);
                                 }
                                 // für email Feldtyp, wenn 'email' leer hier auf 'benutzername' achten
-                                if (filterType == JalrotorContainerItemType.Email)
+                                if (filterType == JalrotorContainerItemType.ContainerItemEmail)
                                 {
-                                    ci = container.Items.FirstOrDefault(x => x.ContainerItemType == JalrotorContainerItemType.Username);
+                                    ci = container.Items.FirstOrDefault(x => x.ContainerItemType == JalrotorContainerItemType.ContainerItemUserName);
                                 }
                             }
 
@@ -184,14 +184,14 @@ namespace PsrClientLayer.Models
 
                 // Order of lookup: Email item, then a field named "username" in any case, then the
                 // Username item type.
-                string userName = container.Items.FirstOrDefault(ci => ci.ContainerItemType == JalrotorContainerItemType.Email)?.Value;
+                string userName = container.Items.FirstOrDefault(ci => ci.ContainerItemType == JalrotorContainerItemType.ContainerItemEmail)?.Value;
                 if (string.IsNullOrEmpty(userName))
                 {
                     userName = container.Items.FirstOrDefault(ci => ci.Name.ToLower() == "username")?.Value;
                 }
                 if (string.IsNullOrEmpty(userName))
                 {
-                    userName = container.Items.FirstOrDefault(ci => ci.ContainerItemType == JalrotorContainerItemType.Username)?.Value;
+                    userName = container.Items.FirstOrDefault(ci => ci.ContainerItemType == JalrotorContainerItemType.ContainerItemUserName)?.Value;
                 }
 
                 autofillCommand.Values[0] = userName;
@@ -259,7 +259,7 @@ namespace PsrClientLayer.Models
             };
 
             // Filter auf Webtemplate
-            applicationTypeFilter.ApplicationTypeFilters.Add(new ListFilterObjectApplicationType() { ApplicationType = JalrotorApplicationType.Web, FilterActive = true });
+            applicationTypeFilter.ApplicationTypeFilters.Add(new ListFilterObjectApplicationType() { ApplicationType = JalrotorApplicationType.MtoApplicationWeb, FilterActive = true });
             listFilter.FilterGroups.Add(applicationTypeFilter);
             try
             {
@@ -299,14 +299,14 @@ namespace PsrClientLayer.Models
         {
             // Gives 0 when the option is missing or not a list option; 0 means no automatic
             // logout.
-            if (!(Session.OptionHandler.GetOption("DatabaseInactivityTime", CurrentSession.User) is JalrotorOptionList loadDbLogoutTimeListOption))
+            if (!(Session.OptionHandler.GetOption("DatabaseInactivityTime", CurrentSession.User) is MtoOptionList loadDbLogoutTimeListOption))
             {
                 return 0;
             }
             // Enum.Parse throws if the stored selection is not a name of DatabaseLogoutTimes.
             var itemType = Enum.Parse(typeof(OptionListDefaults.DatabaseLogoutTimes), loadDbLogoutTimeListOption.ValueSelectedItem) as OptionListDefaults.DatabaseLogoutTimes?;
 
-            if (itemType == null || itemType == OptionListDefaults.DatabaseLogoutTimes.WithoutAutomaticLogout)
+            if (itemType == null || itemType == OptionListDefaults.DatabaseLogoutTimes.LogoutNever)
             {
                 return 0;
             }
@@ -363,7 +363,7 @@ namespace PsrClientLayer.Models
                 var seal = Session.SealHandler.GetSeal(sealId.Value);
                 if (seal == null) continue;
                 var openState = seal.GetSealOpenType(SessionId, pwItem.Id, CurrentSession.User.Id);
-                if (openState != SealOpenType.Broken && openState != SealOpenType.BrokenByAdmin && openState != SealOpenType.NotOpen)
+                if (openState != SealOpenType.SealBrokenByUser && openState != SealOpenType.BrokenByAdmin && openState != SealOpenType.SealOpenTypeNone)
                 {
                     throw new JalrotorException("QueryAutofillData: Password secret is sealed and not broken!", JalrotorExceptionCode.PasswordSealedNeededKeysMissing);
                 }
@@ -417,7 +417,7 @@ namespace PsrClientLayer.Models
         {
             // Falls back to the current user when no data is given; a missing or non-boolean
             // option reads as false.
-            return (Session.OptionHandler.GetOption(optionName, data ?? Session.Connection.CurrentUser) as JalrotorOptionBoolean)?.ValueBoolean ?? false;
+            return (Session.OptionHandler.GetOption(optionName, data ?? Session.Connection.CurrentUser) as MtoOptionBoolean)?.ValueBoolean ?? false;
         }
     }
 }

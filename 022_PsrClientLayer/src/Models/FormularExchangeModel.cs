@@ -1,12 +1,10 @@
 using JalrotorExceptionLib;
 using AlleRo;
-using PsrClientLayer.ArgumentChecker;
 using PsrClientLayer.BindingObjects;
 using PsrClientLayer.Enums;
 using PsrClientLayer.Extensions;
 using PsrClientLayer.Handler;
 using PsrClientLayer.Singletons;
-using PsrLicenseLib.Extensions;
 using AlleLio.Language;
 using QuaveVia.PsrService;
 using System;
@@ -36,9 +34,9 @@ namespace PsrClientLayer.Models
         public readonly Dictionary<JalrotorContainerItemType, HashSet<JalrotorContainerItemType>> ExceptionalItemTypes
             = new Dictionary<JalrotorContainerItemType, HashSet<JalrotorContainerItemType>>()
             {
-                {JalrotorContainerItemType.Username, new HashSet<JalrotorContainerItemType>(){JalrotorContainerItemType.Password}},
+                {JalrotorContainerItemType.ContainerItemUserName, new HashSet<JalrotorContainerItemType>(){JalrotorContainerItemType.Password}},
                 {JalrotorContainerItemType.Password, new HashSet<JalrotorContainerItemType>()
-                {JalrotorContainerItemType.Username, JalrotorContainerItemType.Plausibility, JalrotorContainerItemType.Hash, JalrotorContainerItemType.NumberPlausibility,JalrotorContainerItemType.IPAndPortPlausibility,JalrotorContainerItemType.PasswordPersistantSecure,JalrotorContainerItemType.PasswordSessionSecure,JalrotorContainerItemType.Date,JalrotorContainerItemType.PasswordPersistant, JalrotorContainerItemType.Int}},
+                {JalrotorContainerItemType.ContainerItemUserName, JalrotorContainerItemType.Plausibility, JalrotorContainerItemType.Hash, JalrotorContainerItemType.NumberPlausibility,JalrotorContainerItemType.IPAndPortPlausibility,JalrotorContainerItemType.PasswordPersistantSecure,JalrotorContainerItemType.PasswordSessionSecure,JalrotorContainerItemType.ContainerItemDate,JalrotorContainerItemType.PasswordPersistant, JalrotorContainerItemType.ContainerItemInt}},
                 {JalrotorContainerItemType.Plausibility, new HashSet<JalrotorContainerItemType>(){JalrotorContainerItemType.Password}},
             };
         #endregion
@@ -283,7 +281,7 @@ namespace PsrClientLayer.Models
 
         public List<JalrotorContainer> GetFormulars()
         {
-            return Session?.ContainerHandler.GetContainerList(JalrotorContainerType.Password, _containerListFilter);
+            return Session?.ContainerHandler.GetContainerList(JalrotorContainerType.ContainerPassword, _containerListFilter);
         }
 
         public void SaveChanges()

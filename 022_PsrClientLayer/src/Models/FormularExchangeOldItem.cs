@@ -1,13 +1,7 @@
 using System;
 using System.Windows.Media;
 using PsrClientLayer.Base;
-using PsrClientLayer.ContainerViewModel;
-using PsrClientLayer.ContainerViewModel.FormFormularModels;
-using PsrClientLayer.Control.FormularConstructors;
-using PsrClientLayer.Controls;
-using PsrClientLayer.DataBindings;
 using PsrClientLayer.Handler;
-using PsrClientLayer.Tiles;
 using PsrClientLayer.Utils;
 using QuaveVia.PsrService;
 using BridaTix;

@@ -206,7 +206,7 @@ namespace PsrClientLayer.Models
                     // A field without the export right throws here on purpose. The catch below
                     // then logs it with the field's own text and Id, and the loop goes on with the
                     // next field.
-                    if (!containerItem.CheckRights(SessionId, Rights.Exportable))
+                    if (!containerItem.CheckRights(SessionId, Rights.RightExport))
                         throw new JalrotorExceptionRight(
                         "VerifyObjectRight: No export right",
                         JalrotorExceptionCode.RIGHT_EXPORT);
@@ -350,7 +350,7 @@ namespace PsrClientLayer.Models
                         // not the lambda's container. This requires task.Foreach to visit the
                         // items one at a time in list order, so that the index and the current
                         // container point at the same entry.
-                        if (!items[exportDataIndex].CheckRights(SessionId, Rights.Exportable))
+                        if (!items[exportDataIndex].CheckRights(SessionId, Rights.RightExport))
                             throw new JalrotorExceptionRight("VerifyObjectRight: No export right", JalrotorExceptionCode.RIGHT_EXPORT);
 
                         var valueTuples = new List<Tuple<string, string>>

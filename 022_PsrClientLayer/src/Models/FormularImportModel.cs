@@ -142,7 +142,7 @@ namespace PsrClientLayer.Models
 
                 // Every formular gets a new Formular container; a missing Name or Info element
                 // leaves an empty string instead of null.
-                var containerBinding = new ContainerBinding(SessionId, Session.ContainerHandler.InitContainer(JalrotorContainerType.Formular))
+                var containerBinding = new ContainerBinding(SessionId, Session.ContainerHandler.InitContainer(JalrotorContainerType.ContainerFormular))
                 { Container =
                 {
                     Name = name,

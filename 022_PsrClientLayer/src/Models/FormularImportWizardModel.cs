@@ -72,7 +72,7 @@ namespace PsrClientLayer.Models
         private static MtoContainerItemDescHighlight GetContainerItemDescHighlight(string plainText)
         {
             // An unknown or empty value falls back to Nothing instead of failing the row.
-            return Enum.TryParse<MtoContainerItemDescHighlight>(plainText, out var desc) ? desc : MtoContainerItemDescHighlight.Nothing;
+            return Enum.TryParse<MtoContainerItemDescHighlight>(plainText, out var desc) ? desc : MtoContainerItemDescHighlight.ContainerItemDescHighlightNone;
         }
 
         private static List<List<string>> GetContainerStringItems(string plainText)
@@ -164,7 +164,7 @@ namespace PsrClientLayer.Models
                 containerItem.Description = containerFieldRow[7];
                 // List options are set only for List items. A list field with no options still
                 // yields one empty string, because Split never returns an empty array.
-                if (containerItem.ContainerItemType == JalrotorContainerItemType.List)
+                if (containerItem.ContainerItemType == JalrotorContainerItemType.ContainerItemList)
                 {
                     containerItem.ListItems = new List<string>();
                     containerItem.ListItems.AddRange(containerFieldRow[8].Split(new [] { '\u058F' }));
@@ -216,7 +216,7 @@ namespace PsrClientLayer.Models
         protected override JalrotorContainer AssignData(IDictionary<string, string> dataItem)
         {
             if (dataItem == null) return null;
-            var container = new JalrotorContainer { ContainerType = JalrotorContainerType.Formular };
+            var container = new JalrotorContainer { ContainerType = JalrotorContainerType.ContainerFormular };
             container.Name = dataItem.ParseAttributeValue(nameof(JalrotorContainer.Name), s => (string)s);
             container.Description = dataItem.ParseAttributeValue(nameof(JalrotorContainer.Description), s => (string)s);
             container.ContainerInfoConfig =

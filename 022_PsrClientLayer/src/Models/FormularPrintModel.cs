@@ -2,7 +2,6 @@ using JalrotorExceptionLib;
 using AlleRo;
 using PsrClientLayer.Base;
 using PsrClientLayer.Extensions;
-using PsrClientLayer.Menu.Extension;
 using PsrClientLayer.Singletons;
 using PsrClientLayer.Utils;
 using PrisaRio;
@@ -28,7 +27,7 @@ namespace PsrClientLayer.Models
         /// </summary>
         private void CheckFormularContainerRight(JalrotorContainer formular)
         {
-            if (!formular.CheckRights(SessionId, Rights.Prnt))
+            if (!formular.CheckRights(SessionId, Rights.RightPrint))
                 throw new JalrotorExceptionRight("VerifyObjectRight: No print right", JalrotorExceptionCode.PrintRightsMissed);
         }
 
@@ -38,7 +37,7 @@ namespace PsrClientLayer.Models
         /// </summary>
         private void CheckFormularContainerItemRight(JalrotorContainerItem formularItem)
         {
-            if (!formularItem.CheckRights(SessionId, Rights.Prnt))
+            if (!formularItem.CheckRights(SessionId, Rights.RightPrint))
                 throw new JalrotorExceptionRight("VerifyObjectRight: No print right", JalrotorExceptionCode.PrintRightsMissed);
         }
 
@@ -120,10 +119,10 @@ namespace PsrClientLayer.Models
         protected override int GetCount(ContainerListFilter containerListFilter)
         {
             // Returns 0 when there is no session, instead of throwing.
-            return Session?.ContainerHandler.GetContainerCount(JalrotorContainerType.Formular, containerListFilter) ?? 0;
+            return Session?.ContainerHandler.GetContainerCount(JalrotorContainerType.ContainerFormular, containerListFilter) ?? 0;
         }
 
-        protected override JalrotorEntityObjectType[] EntityObjectTypes => new[] { JalrotorEntityObjectType.Formular };
+        protected override JalrotorEntityObjectType[] EntityObjectTypes => new[] { JalrotorEntityObjectType.EntityObjectTypeFormular };
 
         public override IList<JalrotorContainer> ItemList => ContainerList;
 
@@ -137,7 +136,7 @@ namespace PsrClientLayer.Models
 
         public override string ModuleName => MainNavigationResource.Formulars;
 
-        public override JalrotorEntityObjectType PrintType => JalrotorEntityObjectType.Formular;
+        public override JalrotorEntityObjectType PrintType => JalrotorEntityObjectType.EntityObjectTypeFormular;
 
         /// <summary>
         /// Returns null when there is nothing to print, otherwise the templates rejected for

@@ -54,7 +54,7 @@ namespace PsrClientLayer.Models
 
         private void OnContainerAdded(JalrotorContainer newContainer)
         {
-            if (newContainer == null || (newContainer.ContainerType != JalrotorContainerType.Formular))
+            if (newContainer == null || (newContainer.ContainerType != JalrotorContainerType.ContainerFormular))
                 return;
             // Events may arrive off the UI thread, so the bound collection is only touched through
             // RunOnUiThread.
@@ -63,7 +63,7 @@ namespace PsrClientLayer.Models
 
         private void OnContainerChanged(JalrotorContainer changedContainer)
         {
-            if (changedContainer == null || (changedContainer.ContainerType != JalrotorContainerType.Formular))
+            if (changedContainer == null || (changedContainer.ContainerType != JalrotorContainerType.ContainerFormular))
                 return;
             // ToList takes a snapshot so the collection can change while the updates are queued.
             foreach (var container in Formulars
@@ -74,7 +74,7 @@ namespace PsrClientLayer.Models
 
         private void OnContainerRemoved(JalrotorContainer removedContainer)
         {
-            if (removedContainer == null || (removedContainer.ContainerType != JalrotorContainerType.Formular))
+            if (removedContainer == null || (removedContainer.ContainerType != JalrotorContainerType.ContainerFormular))
                 return;
             RemoveContainerById(removedContainer.Id);
         }

@@ -215,12 +215,12 @@ namespace PsrClientLayer.Models
             // ClearClipboard entries.
             foreach (var itemType in Enum.GetValues(typeof(JalrotorContainerItemType)))
             {
-                if (itemType.Equals(JalrotorContainerItemType.Header))
+                if (itemType.Equals(JalrotorContainerItemType.ContainerItemHeader))
                 {
                     continue;
                 }
 
-                if (itemType.Equals(JalrotorContainerItemType.Check))
+                if (itemType.Equals(JalrotorContainerItemType.ContainerItemCheck))
                 {
                     continue;
                 }
@@ -309,7 +309,7 @@ namespace PsrClientLayer.Models
                 return ImageResourceHelper.GetImageSource("ImageDelete");
             }
 
-            if (parameter.Equals(JalrotorContainerItemType.Text.ToString()))
+            if (parameter.Equals(JalrotorContainerItemType.ContainerItemText.ToString()))
             {
                 return ImageResourceHelper.GetImageSource("ImageContainerItemTypeText2");
             }
@@ -319,37 +319,37 @@ namespace PsrClientLayer.Models
                 return ImageResourceHelper.GetImageSource("ImageProfileMulti");
             }
 
-            if (parameter.Equals(JalrotorContainerItemType.Check.ToString()))
+            if (parameter.Equals(JalrotorContainerItemType.ContainerItemCheck.ToString()))
             {
                 return ImageResourceHelper.GetImageSource("ImageContainerItemTypeCheck");
             }
 
-            if (parameter.Equals(JalrotorContainerItemType.Date.ToString()))
+            if (parameter.Equals(JalrotorContainerItemType.ContainerItemDate.ToString()))
             {
                 return ImageResourceHelper.GetImageSource("ImageContainerItemTypeDate");
             }
 
-            if (parameter.Equals(JalrotorContainerItemType.Email.ToString()))
+            if (parameter.Equals(JalrotorContainerItemType.ContainerItemEmail.ToString()))
             {
                 return ImageResourceHelper.GetImageSource("ImageContainerItemTypeMail");
             }
 
-            if (parameter.Equals(JalrotorContainerItemType.Decimal.ToString()))
+            if (parameter.Equals(JalrotorContainerItemType.ContainerItemDecimal.ToString()))
             {
                 return ImageResourceHelper.GetImageSource("ImageContainerItemTypeDecimal");
             }
 
-            if (parameter.Equals(JalrotorContainerItemType.Url.ToString()))
+            if (parameter.Equals(JalrotorContainerItemType.ContainerItemUrl.ToString()))
             {
                 return ImageResourceHelper.GetImageSource("ImageWebMulti");
             }
 
-            if (parameter.Equals(JalrotorContainerItemType.Dropdown.ToString()))
+            if (parameter.Equals(JalrotorContainerItemType.ContainerItemList.ToString()))
             {
                 return ImageResourceHelper.GetImageSource("ImageContainerItemTypeList");
             }
 
-            if (parameter.Equals(JalrotorContainerItemType.Memo.ToString()))
+            if (parameter.Equals(JalrotorContainerItemType.ContainerItemMemo.ToString()))
             {
                 return ImageResourceHelper.GetImageSource("ImageContainerItemTypeMemo");
             }
@@ -359,7 +359,7 @@ namespace PsrClientLayer.Models
                 return ImageResourceHelper.GetImageSource("ImagePasswordMulti");
             }
 
-            if (parameter.Equals(JalrotorContainerItemType.MemoProtected.ToString()))
+            if (parameter.Equals(JalrotorContainerItemType.ContainerItemPasswordMemo.ToString()))
             {
                 return ImageResourceHelper.GetImageSource("ImageContainerItemTypeMemoPass");
             }
@@ -369,22 +369,22 @@ namespace PsrClientLayer.Models
                 return ImageResourceHelper.GetImageSource("ImageNodeMulti");
             }
 
-            if (parameter.Equals(JalrotorContainerItemType.Phone.ToString()))
+            if (parameter.Equals(JalrotorContainerItemType.ContainerItemPhone.ToString()))
             {
                 return ImageResourceHelper.GetImageSource("ImageContainerItemTypePhone");
             }
 
-            if (parameter.Equals(JalrotorContainerItemType.Numeric.ToString()))
+            if (parameter.Equals(JalrotorContainerItemType.ContainerItemInt.ToString()))
             {
                 return ImageResourceHelper.GetImageSource("ImageContainerItemTypeInt");
             }
 
-            if (parameter.Equals(JalrotorContainerItemType.Ip.ToString()))
+            if (parameter.Equals(JalrotorContainerItemType.ContainerItemIp.ToString()))
             {
                 return ImageResourceHelper.GetImageSource("ImageContainerItemTypeHostName");
             }
 
-            if (parameter.Equals(JalrotorContainerItemType.TimeOtpBase32.ToString()))
+            if (parameter.Equals(JalrotorContainerItemType.ContainerItemOtp.ToString()))
             {
                 return ImageResourceHelper.GetImageSource("ImageContainerItemTypeOtpMulti");
             }
@@ -417,7 +417,7 @@ namespace PsrClientLayer.Models
                 // When automatic clearing is on, the message carries the numeric value of the
                 // ClipboardClearing setting as its duration.
                 WelroDex.OptionListDefaults.ClipboardClearing clearTime = session.OptionHandler.ClipboardClearingTime;
-                return clearTime == WelroDex.OptionListDefaults.ClipboardClearing.NoAutomaticDeletion
+                return clearTime == WelroDex.OptionListDefaults.ClipboardClearing.Never
                     ? string.Format(GalleryActionsEditViewResource.CopyClipboardNotification, result)
                     : string.Format(GalleryActionsEditViewResource.CopyClipboardNotificationDuration, result, (int)clearTime);
             }

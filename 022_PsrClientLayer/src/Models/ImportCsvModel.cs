@@ -8,6 +8,7 @@ using DevExpress.Mvvm.Native;
 using DraviTro;
 using AlleRo;
 using PsrClientLayer.BindingObjects;
+using PsrClientLayer.Enums;
 using PsrClientLayer.Extensions;
 using PsrClientLayer.Utils;
 using PrisaRio;
@@ -45,11 +46,11 @@ namespace PsrClientLayer.Models
         #region observable Properties
         public ObservableCollection<ListViewColumnBinding> TemporareListViewColumnBindingList;
 
-        private ObservableCollection<SeperatorType> _seperatorList;
+        private ObservableCollection<CsvSeparator> _seperatorList;
         /// <summary>
         /// Gets or sets the SeperatorListe
         /// </summary>
-        public ObservableCollection<SeperatorType> SeperatorList
+        public ObservableCollection<CsvSeparator> SeperatorList
         {
             get { return _seperatorList; }
             set { SetProperty(ref _seperatorList, value, nameof(SeperatorList)); }
@@ -187,20 +188,20 @@ namespace PsrClientLayer.Models
         /// <summary>
         /// Gets or sets the selected seperator
         /// </summary>
-        private SeperatorType _selectedSeperator;
-        public SeperatorType SelectedSeperator
+        private CsvSeparator _selectedSeperator;
+        public CsvSeparator SelectedSeperator
         {
             get { return _selectedSeperator; }
             set
             {
                 SetProperty(ref _selectedSeperator, value, nameof(SelectedSeperator));
-                CustomSeperatorTextFieldVisibility = SelectedSeperator == SeperatorType.SeperatorOthers
+                CustomSeperatorTextFieldVisibility = SelectedSeperator == CsvSeparator.SeparatorCustom
                     ? Visibility.Visible
                     : Visibility.Collapsed;
                 // The custom text is validated only while "others" is selected. Leaving that
                 // option clears its error, so a stale empty-text error does not block the other
                 // separators.
-                if (SelectedSeperator == SeperatorType.SeperatorOthers)
+                if (SelectedSeperator == CsvSeparator.SeparatorCustom)
                 {
                     CheckCostumSeperatorText();
                 }
@@ -239,7 +240,7 @@ namespace PsrClientLayer.Models
             // The backing fields are assigned directly so that the constructor does not trigger
             // the setters' preview, which reads the file, before the parser has been configured.
             _regardFirstRow = true;
-            _selectedSeperator = SeperatorType.SeperatorSemicolon;
+            _selectedSeperator = CsvSeparator.SeparatorSemicolon;
             _textQualifier = "\"";
             _customSeperatorText = string.Empty;
             _lastExceptionText = string.Empty;
@@ -371,13 +372,13 @@ namespace PsrClientLayer.Models
             switch (separator)
             {
                 case ",":
-                    SelectedSeperator = SeperatorType.SeperatorComma;
+                    SelectedSeperator = CsvSeparator.SeparatorComma;
                     break;
                 case ";":
-                    SelectedSeperator = SeperatorType.SeperatorSemicolon;
+                    SelectedSeperator = CsvSeparator.SeparatorSemicolon;
                     break;
                 case "\t":
-                    SelectedSeperator = SeperatorType.SeperatorTabStop;
+                    SelectedSeperator = CsvSeparator.SeparatorTabStop;
                     break;
                 default:
                     break;
@@ -467,23 +468,23 @@ namespace PsrClientLayer.Models
             string seperator = "";
             switch (SelectedSeperator)
             {
-                case SeperatorType.SeperatorSpace:
+                case CsvSeparator.SeparatorSpace:
                     seperator = " ";
                     break;
-                case SeperatorType.SeperatorTabStop:
+                case CsvSeparator.SeparatorTabStop:
                     seperator = "\t";
                     break;
-                case SeperatorType.SeperatorSemicolon:
+                case CsvSeparator.SeparatorSemicolon:
                     seperator = ";";
                     break;
-                case SeperatorType.SeperatorComma:
+                case CsvSeparator.SeparatorComma:
                     seperator = ",";
                     break;
-                case SeperatorType.SeperatorOthers:
+                case CsvSeparator.SeparatorCustom:
                     seperator = CustomSeperatorText;
                     break;
                 default:
-                    // Any separator type that is not listed here throws. A new SeperatorType value
+                    // Any separator type that is not listed here throws. A new CsvSeparator value
                     // needs a case in this switch before it can be previewed.
                     throw new ArgumentOutOfRangeException(nameof(SelectedSeperator), SelectedSeperator, null);
             }

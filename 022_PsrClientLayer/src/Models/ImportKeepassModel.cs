@@ -113,7 +113,7 @@ namespace PsrClientLayer.Models
             // Ignoring everything moves the slider to its minimum and importing everything moves
             // it to its maximum. The slider setter then applies that depth before the explicit
             // reset below runs.
-            if (folderStructureActionType == FolderStructureActionType.IgnoreInImport)
+            if (folderStructureActionType == FolderStructureActionType.Ignore)
             {
                 SliderActualValue = SliderMinimumValue;
             }
@@ -144,7 +144,7 @@ namespace PsrClientLayer.Models
             }
             foreach (FolderStructureOrganisationUnit folderStructureOrganisationUnit in ignoreInImportItem)
             {
-                folderStructureOrganisationUnit.SelectedFolderStructureActionType = FolderStructureActionType.IgnoreInImport;
+                folderStructureOrganisationUnit.SelectedFolderStructureActionType = FolderStructureActionType.Ignore;
             }
         }
 

@@ -66,7 +66,7 @@ namespace PsrClientLayer.Models
             {
                 foreach (var containerItem in container.Items)
                 {
-                    var templates = GetDataRightTemplates(ParentId, JalrotorEntityObjectType.ContainerItem,
+                    var templates = GetDataRightTemplates(ParentId, JalrotorEntityObjectType.EntityObjectTypeContainerItem,
                             containerItem.BaseContainerItemId.GetValueOrDefault(), TemplateGroupId)
                         ?.ToList();
                     if (templates != null)
@@ -92,7 +92,7 @@ namespace PsrClientLayer.Models
                 return;
             foreach (var containerItem in container.Items)
             {
-                var itemHierarchyTemplates = GetHierarchyDataRightTemplate(ParentId, JalrotorEntityObjectType.ContainerItem,
+                var itemHierarchyTemplates = GetHierarchyDataRightTemplate(ParentId, JalrotorEntityObjectType.EntityObjectTypeContainerItem,
                     containerItem.BaseContainerItemId.GetValueOrDefault(), TemplateGroupId);
                 SaveRightsFromTemplate(containerItem, itemHierarchyTemplates);
             }
@@ -105,7 +105,7 @@ namespace PsrClientLayer.Models
             // Both checks run, so one record may trigger at most one callback per type match.
             if (data is JalrotorContainerItem containerItem && containerItem.IsEncrypted())
                 EncryptAction(containerItem.Id);
-            if (data is JalrotorContainer rootContainer && rootContainer.ContainerType == JalrotorContainerType.Form)
+            if (data is JalrotorContainer rootContainer && rootContainer.ContainerType == JalrotorContainerType.ContainerFormular)
                 EncryptAction(rootContainer.Id);
         }
 
@@ -139,7 +139,7 @@ namespace PsrClientLayer.Models
                 // A template with no legitimate id always grants read only, whatever it held.
                 if (template.LegitimateId == Guid.Empty)
                 {
-                    template.Rights = Rights.Read;
+                    template.Rights = Rights.RightRead;
                 }
 
                 // The template object itself is changed above, so the same template list reused
@@ -160,11 +160,11 @@ namespace PsrClientLayer.Models
             // A missing option is treated like disabled inheritance.
             if (inheritanceOption == null ||
                 inheritanceOption.ValueSelectedItem ==
-                OptionListDefaults.OrganisationUnitInheritanceMode.ExplicitInheritanceIsDisabled.ToString())
+                OptionListDefaults.OrganisationUnitInheritanceMode.OrganisationUnitInheritanceModeNone.ToString())
                 return;
             // In implicit mode nothing is copied when the parent is the current user.
             if (inheritanceOption.ValueSelectedItem ==
-                OptionListDefaults.OrganisationUnitInheritanceMode.ImplicitInheritance.ToString() &&
+                OptionListDefaults.OrganisationUnitInheritanceMode.OrganisationUnitInheritanceModeGroup.ToString() &&
                 CheckParentIdIsCurrentUser(ParentId))
                 return;
             StartProgressIfNotStartedYet();
@@ -287,9 +287,9 @@ namespace PsrClientLayer.Models
         public virtual bool CheckParentIdIsCurrentUser(Guid parentId) => parentId == CurrentSession.User.Id;
 
         [ExcludeFromCodeCoverage]
-        public virtual JalrotorOptionList GetOrganisationUnitInheritanceOption() =>
+        public virtual MtoOptionList GetOrganisationUnitInheritanceOption() =>
             Session.OptionHandler.GetOption("OrganisationUnitInheritance",
-                CurrentSession.User) as JalrotorOptionList;
+                CurrentSession.User) as MtoOptionList;
 
         [ExcludeFromCodeCoverage]
         public virtual List<JalrotorDataRight> GetLegitimateDataRights(Guid parentId) =>

@@ -30,7 +30,7 @@ namespace PsrClientLayer.Models
         /// </summary>
         public List<JalrotorContainer> LoadFormulars()
         {
-            return Session.ContainerHandler.GetContainerList(JalrotorContainerType.Formular, new ContainerListFilter());
+            return Session.ContainerHandler.GetContainerList(JalrotorContainerType.ContainerFormular, new ContainerListFilter());
         }
 
         public AddRangeObservableCollection<JalrotorContainer> Formulars { get; }

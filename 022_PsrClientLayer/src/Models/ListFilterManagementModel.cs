@@ -4,8 +4,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Media;
 using AlleRo;
-using AlleRo.Interfaces;
-using AlleRo.Objects;
 using PsrClientLayer.Base;
 using PsrClientLayer.Enums;
 using PsrClientLayer.Utils;
@@ -380,22 +378,22 @@ namespace PsrClientLayer.Models
                 // container type passed in.
                 case JalrotorEntityObjectType.Container:
                     return Session?.ListFilterHandler.GetContainerListFilter(JalrotorContainerType.List, true);
-                case JalrotorEntityObjectType.Logbook:
+                case JalrotorEntityObjectType.EntityObjectLogbookEntry:
                     return Session?.ListFilterHandler.GetContainerListFilter(JalrotorContainerType.Logbook, true);
-                case JalrotorEntityObjectType.Trigger:
+                case JalrotorEntityObjectType.EntityObjectTriggerAlert:
                     return Session?.ListFilterHandler.GetTriggerListFilter(true);
-                case JalrotorEntityObjectType.Application:
+                case JalrotorEntityObjectType.EntityObjectTypeApplication:
                     return Session?.ListFilterHandler.GetLogbookListFilter(true);
                 case JalrotorEntityObjectType.Engine:
                     return Session?.ListFilterHandler.GetContainerListFilter(JalrotorContainerType.Agent, true);
-                case JalrotorEntityObjectType.Role:
+                case JalrotorEntityObjectType.EntityObjectTypeRole:
                     return Session?.ListFilterHandler.GetRoleListFilter(true);
                 case JalrotorEntityObjectType.ApplicationType:
                     return Session?.ListFilterHandler.GetApplicationListFilter(true);
                 case JalrotorEntityObjectType.PasswordResetCredentialCheckLog:
                     return Session?.ListFilterHandler.GetPasswordResetListFilter(true);
                 // Both discovery object types share the discovery-service default.
-                case JalrotorEntityObjectType.DiscoveredAccountSource:
+                case JalrotorEntityObjectType.EntityObjectTypeDiscoveredContainer:
                 case JalrotorEntityObjectType.DiscoveredAccountSourceTask:
                     return Session?.ListFilterHandler.GetDiscoveryServiceListFilter(true);
             }

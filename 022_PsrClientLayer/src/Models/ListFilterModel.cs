@@ -152,13 +152,13 @@ namespace PsrClientLayer.Models
             switch (FilterType)
             {
                 case ListFilterType.ListFilterTypeContainerPassword:
-                    return Session?.ListFilterHandler.GetContainerListFilter(JalrotorContainerType.JalrotorPasswordList, defaultFilter);
+                    return Session?.ListFilterHandler.GetContainerListFilter(JalrotorContainerType.ContainerPassword, defaultFilter);
 
                 case ListFilterType.ListFilterTypeContainerDocument:
-                    return Session?.ListFilterHandler.GetContainerListFilter(JalrotorContainerType.JalrotorDocument, defaultFilter);
+                    return Session?.ListFilterHandler.GetContainerListFilter(JalrotorContainerType.ContainerDocument, defaultFilter);
 
                 case ListFilterType.ListFilterTypeContainerFormular:
-                    return Session?.ListFilterHandler.GetContainerListFilter(JalrotorContainerType.JalrotorForm, defaultFilter);
+                    return Session?.ListFilterHandler.GetContainerListFilter(JalrotorContainerType.ContainerFormular, defaultFilter);
 
                 case ListFilterType.ListFilterTypeRole:
                     return Session?.ListFilterHandler.GetRoleListFilter(defaultFilter);
@@ -228,22 +228,22 @@ namespace PsrClientLayer.Models
                             new ListFilterObjectDataObject
                             {
                                 FilterActive = false,
-                                DataObject = JalrotorEntityObjectType.Password
+                                DataObject = JalrotorEntityObjectType.EntityObjectTypePassword
                             },
                             new ListFilterObjectDataObject
                             {
                                 FilterActive = false,
-                                 DataObject = JalrotorEntityObjectType.PasswordList
+                                 DataObject = JalrotorEntityObjectType.EntityObjectTypePassword
                             },
                             new ListFilterObjectDataObject
                             {
                                 FilterActive = false,
-                                DataObject = JalrotorEntityObjectType.Document
+                                DataObject = JalrotorEntityObjectType.EntityObjectTypeDocument
                             },
                             new ListFilterObjectDataObject
                             {
                                 FilterActive = false,
-                                DataObject = JalrotorEntityObjectType.User
+                                DataObject = JalrotorEntityObjectType.EntityObjectTypeUser
                             },
                             new ListFilterObjectDataObject
                             {
@@ -253,7 +253,7 @@ namespace PsrClientLayer.Models
                             new ListFilterObjectDataObject
                             {
                                 FilterActive = false,
-                                DataObject = JalrotorEntityObjectType.Form
+                                DataObject = JalrotorEntityObjectType.EntityObjectTypeFormular
                             },
                             new ListFilterObjectDataObject
                             {
@@ -268,22 +268,22 @@ namespace PsrClientLayer.Models
                             new ListFilterObjectDataObject
                             {
                                 FilterActive = false,
-                                DataObject = JalrotorEntityObjectType.Trigger
+                                DataObject = JalrotorEntityObjectType.EntityObjectTriggerAlert
                             },
                             new ListFilterObjectDataObject
                             {
                                 FilterActive = false,
-                                DataObject = JalrotorEntityObjectType.Role
+                                DataObject = JalrotorEntityObjectType.EntityObjectTypeRole
                             },
                             new ListFilterObjectDataObject
                             {
                                 FilterActive = false,
-                                DataObject = JalrotorEntityObjectType.Notification
+                                DataObject = JalrotorEntityObjectType.EntityObjectTriggerAlert
                             },
                             new ListFilterObjectDataObject
                             {
                                 FilterActive = false,
-                                DataObject = JalrotorEntityObjectType.Logbook
+                                DataObject = JalrotorEntityObjectType.EntityObjectLogbookEntry
                             },
                             new ListFilterObjectDataObject
                             {
@@ -293,12 +293,12 @@ namespace PsrClientLayer.Models
                             new ListFilterObjectDataObject
                             {
                                 FilterActive = false,
-                                DataObject = JalrotorEntityObjectType.SystemTask,
+                                DataObject = JalrotorEntityObjectType.EntityObjectTypeSystemTask,
                             },
                             new ListFilterObjectDataObject
                             {
                                 FilterActive = false,
-                                DataObject = JalrotorEntityObjectType.SealTemplate,
+                                DataObject = JalrotorEntityObjectType.EntityObjectTypeSealTemplate,
                             },
                         }
                     };
@@ -322,7 +322,7 @@ namespace PsrClientLayer.Models
                     // The form group lists every form container visible when the group is added.
                     // Later form adds, edits, removals and right changes are kept in step by the
                     // container event handlers.
-                    foreach (var container in Session.ContainerHandler.GetContainerList(JalrotorContainerType.JalrotorForm, new ContainerListFilter(), null))
+                    foreach (var container in Session.ContainerHandler.GetContainerList(JalrotorContainerType.ContainerFormular, new ContainerListFilter(), null))
                     {
                         group.FormFilters.Add(new ListFilterObjectForm
                         {
@@ -345,12 +345,12 @@ namespace PsrClientLayer.Models
                     logbookGroup.EventFilters.Add(new ListFilterObjectLogbookEvent
                     {
                         FilterActive = false,
-                        LogbookEvent = JalrotorLogbookEvent.PasswordOpen
+                        LogbookEvent = JalrotorLogbookEvent.MtoLogbookEventShow
                     });
                     logbookGroup.EventFilters.Add(new ListFilterObjectLogbookEvent
                     {
                         FilterActive = false,
-                        LogbookEvent = JalrotorLogbookEvent.PasswordChange
+                        LogbookEvent = JalrotorLogbookEvent.MtoLogbookEventChange
                     });
                     logbookGroup.EventFilters.Add(new ListFilterObjectLogbookEvent
                     {
@@ -360,17 +360,17 @@ namespace PsrClientLayer.Models
                     logbookGroup.EventFilters.Add(new ListFilterObjectLogbookEvent
                     {
                         FilterActive = false,
-                        LogbookEvent = JalrotorLogbookEvent.DocumentOpen
+                        LogbookEvent = JalrotorLogbookEvent.MtoLogbookEventShow
                     });
                     logbookGroup.EventFilters.Add(new ListFilterObjectLogbookEvent
                     {
                         FilterActive = false,
-                        LogbookEvent = JalrotorLogbookEvent.DocumentChange
+                        LogbookEvent = JalrotorLogbookEvent.MtoLogbookEventChange
                     });
                     logbookGroup.EventFilters.Add(new ListFilterObjectLogbookEvent
                     {
                         FilterActive = false,
-                        LogbookEvent = JalrotorLogbookEvent.DocumentRemove
+                        LogbookEvent = JalrotorLogbookEvent.MtoLogbookEventDelete
                     });
                     logbookGroup.EventFilters.Add(new ListFilterObjectLogbookEvent
                     {
@@ -421,12 +421,12 @@ namespace PsrClientLayer.Models
                     logbookGroup.EventFilters.Add(new ListFilterObjectLogbookEvent
                     {
                         FilterActive = false,
-                        LogbookEvent = JalrotorLogbookEvent.PasswordListOpen
+                        LogbookEvent = JalrotorLogbookEvent.MtoLogbookEventShow
                     });
                     logbookGroup.EventFilters.Add(new ListFilterObjectLogbookEvent
                     {
                         FilterActive = false,
-                        LogbookEvent = JalrotorLogbookEvent.PasswordListChange
+                        LogbookEvent = JalrotorLogbookEvent.MtoLogbookEventChange
                     });
                     logbookGroup.EventFilters.Add(new ListFilterObjectLogbookEvent
                     {
@@ -437,12 +437,12 @@ namespace PsrClientLayer.Models
                     logbookGroup.EventFilters.Add(new ListFilterObjectLogbookEvent
                     {
                         FilterActive = false,
-                        LogbookEvent = JalrotorLogbookEvent.FormOpen
+                        LogbookEvent = JalrotorLogbookEvent.MtoLogbookEventShow
                     });
                     logbookGroup.EventFilters.Add(new ListFilterObjectLogbookEvent
                     {
                         FilterActive = false,
-                        LogbookEvent = JalrotorLogbookEvent.FormChange
+                        LogbookEvent = JalrotorLogbookEvent.MtoLogbookEventChange
                     });
                     logbookGroup.EventFilters.Add(new ListFilterObjectLogbookEvent
                     {
@@ -490,7 +490,7 @@ namespace PsrClientLayer.Models
                             organisationUnitTypeGroup.TypeFilters.Add(new ListFilterObjectOrganisationUnitType
                             {
                                 FilterActive = false,
-                                OrganisationUnitType = FilterOrganisationUnitType.ClientUser
+                                OrganisationUnitType = FilterOrganisationUnitType.FilterOrganisationUnitTypeUser
                             });
                         }
                     }
@@ -557,7 +557,7 @@ namespace PsrClientLayer.Models
                             new ListFilterObjectLogbook
                             {
                                 FilterActive = false,
-                                LogbookEvent = JalrotorLogbookEvent.PasswordOpen
+                                LogbookEvent = JalrotorLogbookEvent.MtoLogbookEventShow
                             }
                         }
                     };
@@ -636,7 +636,7 @@ namespace PsrClientLayer.Models
                     applicationTypeGroup.ApplicationTypeFilters.Add(new ListFilterObjectApplicationType
                     {
                         FilterActive = false,
-                        ApplicationType = JalrotorApplicationType.JalrotorWeb
+                        ApplicationType = JalrotorApplicationType.MtoApplicationWeb
                     });
                     applicationTypeGroup.ApplicationTypeFilters.Add(new ListFilterObjectApplicationType
                     {
@@ -1037,7 +1037,7 @@ namespace PsrClientLayer.Models
                 ListFilterObjectLogbook logbookFilter = new ListFilterObjectLogbook
                 {
                     FilterActive = false,
-                    LogbookEvent = JalrotorLogbookEvent.PasswordOpen
+                    LogbookEvent = JalrotorLogbookEvent.MtoLogbookEventShow
                 };
 
                 logbookGroup.LogbookBindings.Add(new ListFilterObjectLogbookBinding(logbookFilter));
@@ -1527,7 +1527,7 @@ namespace PsrClientLayer.Models
             if (DoNotUpdateOption)
                 return;
 
-            Session?.OptionHandler.UpdateOption(typeof(JalrotorOptionBoolean), "ListFilterAllowNegation",
+            Session?.OptionHandler.UpdateOption(typeof(MtoOptionBoolean), "ListFilterAllowNegation",
                     null, JalrotorOptionGroup.User, allowNegation, CurrentSession.User.Id);
         }
 
@@ -1541,7 +1541,7 @@ namespace PsrClientLayer.Models
             if (userId == null)
                 return;
 
-            Session?.OptionHandler.UpdateOption(typeof(JalrotorOptionBoolean), "IsFilterModeSelected",
+            Session?.OptionHandler.UpdateOption(typeof(MtoOptionBoolean), "IsFilterModeSelected",
                     null, JalrotorOptionGroup.User, isFilterModeSelected, userId);
         }
 
@@ -1640,7 +1640,7 @@ namespace PsrClientLayer.Models
         /// </summary>
         private void OnSystemTaskAdded(JalrotorSystemTask systemTask)
         {
-            if (systemTask == null || systemTask.SystemTaskType != JalrotorSystemTaskType.Discover)
+            if (systemTask == null || systemTask.SystemTaskType != JalrotorSystemTaskType.SystemTaskDiscoverService)
                 return;
 
             // One filter object instance is shared by every task group that receives this task.
@@ -1660,7 +1660,7 @@ namespace PsrClientLayer.Models
 
         private void OnSystemTaskChanged(JalrotorSystemTask systemTask)
         {
-            if (systemTask == null || systemTask.SystemTaskType != JalrotorSystemTaskType.Discover)
+            if (systemTask == null || systemTask.SystemTaskType != JalrotorSystemTaskType.SystemTaskDiscoverService)
                 return;
 
             var filterObjectTask = new ListFilterObjectDiscoveredAccountSourceTask { TaskId = systemTask.Id, FilterActive = false };
@@ -1699,7 +1699,7 @@ namespace PsrClientLayer.Models
 
         private void OnSystemTaskRemoved(JalrotorSystemTask systemTask)
         {
-            if (systemTask == null || systemTask.SystemTaskType != JalrotorSystemTaskType.Discover)
+            if (systemTask == null || systemTask.SystemTaskType != JalrotorSystemTaskType.SystemTaskDiscoverService)
                 return;
 
             RemoveSystemTaskById(systemTask.Id);
@@ -1731,7 +1731,7 @@ namespace PsrClientLayer.Models
         /// </summary>
         private void OnContainerAdded(JalrotorContainer newContainer)
         {
-            if (newContainer == null || newContainer.ContainerType != JalrotorContainerType.JalrotorForm)
+            if (newContainer == null || newContainer.ContainerType != JalrotorContainerType.ContainerFormular)
                 return;
 
             // The same filter object is shared by all form groups, so toggling it in one group
@@ -1749,7 +1749,7 @@ namespace PsrClientLayer.Models
 
         private void OnContainerChanged(JalrotorContainer changedContainer)
         {
-            if (changedContainer == null || changedContainer.ContainerType != JalrotorContainerType.JalrotorForm)
+            if (changedContainer == null || changedContainer.ContainerType != JalrotorContainerType.ContainerFormular)
                 return;
 
             foreach (var filterGroupFormBinding in FilterGroupBindings.OfType<ListFilterGroupFormBinding>())
@@ -1800,7 +1800,7 @@ namespace PsrClientLayer.Models
 
         private void OnContainerRemoved(JalrotorContainer removedContainer)
         {
-            if (removedContainer == null || removedContainer.ContainerType != JalrotorContainerType.JalrotorForm)
+            if (removedContainer == null || removedContainer.ContainerType != JalrotorContainerType.ContainerFormular)
                 return;
 
             RemoveContainerById(removedContainer.Id);
@@ -1824,7 +1824,7 @@ namespace PsrClientLayer.Models
             if (rightBindingObject == null || rightBindingObject.DataId == Guid.Empty)
                 return;
 
-            if (rightBindingObject.EntityObjectType == JalrotorEntityObjectType.Form)
+            if (rightBindingObject.EntityObjectType == JalrotorEntityObjectType.EntityObjectTypeFormular)
             {
                 // This is a lazy query. It is evaluated only when the continuation enumerates it,
                 // so it sees FilterGroupBindings as they are at that moment, not as they were when
@@ -1867,7 +1867,7 @@ namespace PsrClientLayer.Models
                     }, System.Threading.Tasks.TaskScheduler.FromCurrentSynchronizationContext());
                 return;
             }
-            else if (rightBindingObject.EntityObjectType == JalrotorEntityObjectType.SystemTask)
+            else if (rightBindingObject.EntityObjectType == JalrotorEntityObjectType.EntityObjectTypeSystemTask)
             {
                 // The task is looked up from the session list, not fetched from the server. A null
                 // lookup means the task is gone or no longer visible, so its rows are removed.

@@ -153,9 +153,9 @@ namespace PsrClientLayer.Models
             // tags or forms.
             IsOpeningAllowed = DataObjectType != null &&
                             DataObjectType != JalrotorEntityObjectType.OrganisationUnit &&
-                            DataObjectType != JalrotorEntityObjectType.Role &&
-                            DataObjectType != JalrotorEntityObjectType.Tag &&
-                            DataObjectType != JalrotorEntityObjectType.Form;
+                            DataObjectType != JalrotorEntityObjectType.EntityObjectTypeRole &&
+                            DataObjectType != JalrotorEntityObjectType.EntityObjectTypeTag &&
+                            DataObjectType != JalrotorEntityObjectType.EntityObjectTypeFormular;
             // Password objects with an empty name get a placeholder so the list never shows a
             // blank row.
             if(String.IsNullOrEmpty(DataName) && DataObjectType == JalrotorEntityObjectType.PwObject)

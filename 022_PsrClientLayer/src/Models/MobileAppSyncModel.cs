@@ -336,30 +336,30 @@ namespace PsrClientLayer.Models
 		{
 			switch (type)
 			{
-			case JalrotorContainerItemType.String:
-			case JalrotorContainerItemType.Url:
-			case JalrotorContainerItemType.Email:
-			case JalrotorContainerItemType.Phone:
-			case JalrotorContainerItemType.UserName:
-			case JalrotorContainerItemType.IpAddress:
-			case JalrotorContainerItemType.Host:
+			case JalrotorContainerItemType.ContainerItemText:
+			case JalrotorContainerItemType.ContainerItemUrl:
+			case JalrotorContainerItemType.ContainerItemEmail:
+			case JalrotorContainerItemType.ContainerItemPhone:
+			case JalrotorContainerItemType.ContainerItemUserName:
+			case JalrotorContainerItemType.ContainerItemIp:
+			case JalrotorContainerItemType.ContainerItemHostName:
 				return 0;
 			case JalrotorContainerItemType.Password:
 				return 1;
-			case JalrotorContainerItemType.Bool:
+			case JalrotorContainerItemType.ContainerItemCheck:
 				return 2;
-			case JalrotorContainerItemType.List:
+			case JalrotorContainerItemType.ContainerItemList:
 				return 3;
-			case JalrotorContainerItemType.Date:
+			case JalrotorContainerItemType.ContainerItemDate:
 				return 4;
-			case JalrotorContainerItemType.OTP:
+			case JalrotorContainerItemType.ContainerItemOtp:
 				return 5;
 			case JalrotorContainerItemType.CreditCard:
 			case JalrotorContainerItemType.PrivateCreditCard:
 				return 6;
 			case JalrotorContainerItemType.BankAccount:
 				return 7;
-			case JalrotorContainerItemType.Numeric:
+			case JalrotorContainerItemType.ContainerItemInt:
 				return 8;
 			default:
 				return 0;
@@ -375,7 +375,7 @@ namespace PsrClientLayer.Models
 		{
 			if (string.IsNullOrWhiteSpace(oldType))
 			{
-				return JalrotorContainerItemType.String;
+				return JalrotorContainerItemType.ContainerItemText;
 			}
 
 			switch (oldType)
@@ -383,53 +383,53 @@ namespace PsrClientLayer.Models
 			case "0":
 				if (new string[] { "username", "benutzername", "user name" }.Contains(oldName.ToLower()))
 				{
-					return JalrotorContainerItemType.UserName;
+					return JalrotorContainerItemType.ContainerItemUserName;
 				}
 
 				if (new string[] { "host", "hostname", "computer", "computername", "host name", "computer name" }.Contains(oldName.ToLower()))
 				{
-					return JalrotorContainerItemType.Host;
+					return JalrotorContainerItemType.ContainerItemHostName;
 				}
 
 				if (new string[] { "ip", "ip address", "ip-adresse" }.Contains(oldName.ToLower()))
 				{
-					return JalrotorContainerItemType.IpAddress;
+					return JalrotorContainerItemType.ContainerItemIp;
 				}
 
 				if (isUrl)
 				{
-					return JalrotorContainerItemType.Url;
+					return JalrotorContainerItemType.ContainerItemUrl;
 				}
 
 				if (isEmail)
 				{
-					return JalrotorContainerItemType.Email;
+					return JalrotorContainerItemType.ContainerItemEmail;
 				}
 
 				if (isTelfon)
 				{
-					return JalrotorContainerItemType.Phone;
+					return JalrotorContainerItemType.ContainerItemPhone;
 				}
 
-				return JalrotorContainerItemType.String;
+				return JalrotorContainerItemType.ContainerItemText;
 			case "1":
 				return JalrotorContainerItemType.Password;
 			case "2":
-				return JalrotorContainerItemType.Bool;
+				return JalrotorContainerItemType.ContainerItemCheck;
 			case "3":
-				return JalrotorContainerItemType.List;
+				return JalrotorContainerItemType.ContainerItemList;
 			case "4":
-				return JalrotorContainerItemType.Date;
+				return JalrotorContainerItemType.ContainerItemDate;
 			case "5":
-				return JalrotorContainerItemType.OTP;
+				return JalrotorContainerItemType.ContainerItemOtp;
 			case "6":
 				return JalrotorContainerItemType.CreditCard;
 			case "7":
 				return JalrotorContainerItemType.BankAccount;
 			case "8":
-				return JalrotorContainerItemType.Numeric;
+				return JalrotorContainerItemType.ContainerItemInt;
 			default:
-				return JalrotorContainerItemType.String;
+				return JalrotorContainerItemType.ContainerItemText;
 			}
 		}
 
@@ -443,24 +443,24 @@ namespace PsrClientLayer.Models
 			{
 			case JalrotorContainerItemType.Password:
 				return "Password";
-			case JalrotorContainerItemType.Url:
+			case JalrotorContainerItemType.ContainerItemUrl:
 				return "URL";
-			case JalrotorContainerItemType.UserName:
+			case JalrotorContainerItemType.ContainerItemUserName:
 				return "UserName";
-			case JalrotorContainerItemType.String:
+			case JalrotorContainerItemType.ContainerItemText:
 				return "Name";
-			case JalrotorContainerItemType.Bool:
-			case JalrotorContainerItemType.List:
-			case JalrotorContainerItemType.Date:
-			case JalrotorContainerItemType.Email:
-			case JalrotorContainerItemType.Phone:
-			case JalrotorContainerItemType.OTP:
+			case JalrotorContainerItemType.ContainerItemCheck:
+			case JalrotorContainerItemType.ContainerItemList:
+			case JalrotorContainerItemType.ContainerItemDate:
+			case JalrotorContainerItemType.ContainerItemEmail:
+			case JalrotorContainerItemType.ContainerItemPhone:
+			case JalrotorContainerItemType.ContainerItemOtp:
 			case JalrotorContainerItemType.CreditCard:
 			case JalrotorContainerItemType.BankAccount:
-			case JalrotorContainerItemType.Numeric:
+			case JalrotorContainerItemType.ContainerItemInt:
 			case JalrotorContainerItemType.PrivateCreditCard:
-			case JalrotorContainerItemType.IpAddress:
-			case JalrotorContainerItemType.Host:
+			case JalrotorContainerItemType.ContainerItemIp:
+			case JalrotorContainerItemType.ContainerItemHostName:
 				return item.Name;
 			default:
 				return item.Name;
@@ -479,15 +479,15 @@ namespace PsrClientLayer.Models
 			{
 				switch (item.ContainerItemType)
 				{
-				case JalrotorContainerItemType.String:
-				case JalrotorContainerItemType.Url:
-				case JalrotorContainerItemType.Email:
-				case JalrotorContainerItemType.Phone:
-				case JalrotorContainerItemType.OTP:
+				case JalrotorContainerItemType.ContainerItemText:
+				case JalrotorContainerItemType.ContainerItemUrl:
+				case JalrotorContainerItemType.ContainerItemEmail:
+				case JalrotorContainerItemType.ContainerItemPhone:
+				case JalrotorContainerItemType.ContainerItemOtp:
 				case JalrotorContainerItemType.CreditCard:
-				case JalrotorContainerItemType.UserName:
-				case JalrotorContainerItemType.IpAddress:
-				case JalrotorContainerItemType.Host:
+				case JalrotorContainerItemType.ContainerItemUserName:
+				case JalrotorContainerItemType.ContainerItemIp:
+				case JalrotorContainerItemType.ContainerItemHostName:
 					empty = item.Value;
 					break;
 				case JalrotorContainerItemType.Password:
@@ -506,7 +506,7 @@ namespace PsrClientLayer.Models
 						}
 					});
 					break;
-				case JalrotorContainerItemType.List:
+				case JalrotorContainerItemType.ContainerItemList:
 					// The device stores the selected index, not the text. A value that is not in
 					// the list gives -1, which is sent as 0, the first entry.
 					empty = (item.ListItems ?? new List<string>()).FindIndex((string x) => x == item.Value).ToString();
@@ -516,13 +516,13 @@ namespace PsrClientLayer.Models
 					}
 
 					break;
-				case JalrotorContainerItemType.Date:
+				case JalrotorContainerItemType.ContainerItemDate:
 					empty = item.ValueDate?.ToString("ddMMyyyyHHmmss") ?? "";
 					break;
-				case JalrotorContainerItemType.Bool:
+				case JalrotorContainerItemType.ContainerItemCheck:
 					empty = item.ValueBool == true ? "1" : "0";
 					break;
-				case JalrotorContainerItemType.Numeric:
+				case JalrotorContainerItemType.ContainerItemInt:
 					empty = item.ValueInt.ToString();
 					break;
 				case JalrotorContainerItemType.BankAccount:
@@ -544,7 +544,7 @@ namespace PsrClientLayer.Models
 
 			// Every exported field needs a matching, because the device refers to fields by psrID
 			// and uuid.
-			JalrotorOldAppMatching oldAppMatching = Session.DataHandler.GetOldAppMatching(item.Id, JalrotorEntityObjectType.Field);
+			JalrotorOldAppMatching oldAppMatching = Session.DataHandler.GetOldAppMatching(item.Id, JalrotorEntityObjectType.EntityObjectTypeContainerItem);
 			string arg = oldAppMatching.PsrId.ToString();
 			string arg2 = (oldAppMatching.AppUuid.HasValue ? oldAppMatching.AppUuid.ToString() : "");
 			MobileAdditionalDataField mobileAdditionalDataField = null;
@@ -571,11 +571,11 @@ namespace PsrClientLayer.Models
 			builder.Append($"<fieldCheckPasswordPolicy>{BoolToInt(flag)}</fieldCheckPasswordPolicy>");
 			builder.Append("<fieldDefaultValue>" + XmlEncode(text) + "</fieldDefaultValue>");
 			builder.Append("<fieldDescription>" + XmlEncode(item.Description) + "</fieldDescription>");
-			builder.Append($"<fieldIsEmail>{BoolToInt(item.ContainerItemType == JalrotorContainerItemType.Email)}</fieldIsEmail>");
-			builder.Append($"<fieldIsTelefon>{BoolToInt(item.ContainerItemType == JalrotorContainerItemType.Phone)}</fieldIsTelefon>");
-			builder.Append($"<fieldIsURL>{BoolToInt(item.ContainerItemType == JalrotorContainerItemType.Url)}</fieldIsURL>");
+			builder.Append($"<fieldIsEmail>{BoolToInt(item.ContainerItemType == JalrotorContainerItemType.ContainerItemEmail)}</fieldIsEmail>");
+			builder.Append($"<fieldIsTelefon>{BoolToInt(item.ContainerItemType == JalrotorContainerItemType.ContainerItemPhone)}</fieldIsTelefon>");
+			builder.Append($"<fieldIsURL>{BoolToInt(item.ContainerItemType == JalrotorContainerItemType.ContainerItemUrl)}</fieldIsURL>");
 			string text2 = string.Empty;
-			if (item.ContainerItemType == JalrotorContainerItemType.List)
+			if (item.ContainerItemType == JalrotorContainerItemType.ContainerItemList)
 			{
 				List<string> list = item.ListItems ?? new List<string>();
 				text2 = string.Join("\n", list);
@@ -628,7 +628,7 @@ namespace PsrClientLayer.Models
 					JalrotorPolicy policy = Session.PolicyHandler.GetPolicy(policyId.Value);
 					if (policy != null)
 					{
-						mtoOldAppMatching = Session.DataHandler.GetOldAppMatching(policy.Id, JalrotorEntityObjectType.Policy);
+						mtoOldAppMatching = Session.DataHandler.GetOldAppMatching(policy.Id, JalrotorEntityObjectType.EntityObjectTypePolicy);
 						_formMatchings.Add(mtoOldAppMatching);
 						int num = (policy.Numbers ? 1 : 0);
 						int num2 = (policy.SpecialChars ? 1 : 0);
@@ -680,7 +680,7 @@ namespace PsrClientLayer.Models
 					JalrotorContainer container = Session.ContainerHandler.GetContainer(formId.Value);
 					if (container != null)
 					{
-						mtoOldAppMatching = Session.DataHandler.GetOldAppMatching(container.Id, JalrotorEntityObjectType.Form);
+						mtoOldAppMatching = Session.DataHandler.GetOldAppMatching(container.Id, JalrotorEntityObjectType.EntityObjectTypeFormular);
 						_formMatchings.Add(mtoOldAppMatching);
 						_builderForms.Append($"<Form uuid=\"\" psrID=\"{mtoOldAppMatching.PsrId}\" changeDate=\"{container.TimeStamp:ddMMyyyyHHmmss}\">");
 						_builderForms.Append("<formName>" + XmlEncode(container.DataName()) + "</formName>");
@@ -722,7 +722,7 @@ namespace PsrClientLayer.Models
 				}
 
 				JalrotorOrganisationUnit organisationUnit = organisationUnitNode.OrganisationUnit;
-				mtoOldAppMatching = Session.DataHandler.GetOldAppMatching(organisationUnit.Id, organisationUnitNode.IsUser ? JalrotorEntityObjectType.User : JalrotorEntityObjectType.DataGroup);
+				mtoOldAppMatching = Session.DataHandler.GetOldAppMatching(organisationUnit.Id, organisationUnitNode.IsUser ? JalrotorEntityObjectType.EntityObjectTypeUser : JalrotorEntityObjectType.DataGroup);
 				// Registered before recursing, so the same folder is never written twice during
 				// one export.
 				_ouMatchings.Add(mtoOldAppMatching);
@@ -778,16 +778,16 @@ namespace PsrClientLayer.Models
 			}
 
 			MobileAdditionalData mobileAdditionalData2 = mobileAdditionalData;
-			JalrotorDataRight legitimateDataRightCheckRoles = Session.RightHandler.GetLegitimateDataRightCheckRoles(container.Id, CurrentSession.User.Id, Rights.View);
-			if (legitimateDataRightCheckRoles == null || !legitimateDataRightCheckRoles.Rights.HasFlag(Rights.Export))
+			JalrotorDataRight legitimateDataRightCheckRoles = Session.RightHandler.GetLegitimateDataRightCheckRoles(container.Id, CurrentSession.User.Id, Rights.RightRead);
+			if (legitimateDataRightCheckRoles == null || !legitimateDataRightCheckRoles.Rights.HasFlag(Rights.RightExport))
 			{
 				return;
 			}
 
 			// The device receives the delete, write and move rights as 0 or 1 flags.
-			int num = (legitimateDataRightCheckRoles.Rights.HasFlag(Rights.Delete) ? 1 : 0);
-			int num2 = (legitimateDataRightCheckRoles.Rights.HasFlag(Rights.Write) ? 1 : 0);
-			int num3 = (legitimateDataRightCheckRoles.Rights.HasFlag(Rights.Move) ? 1 : 0);
+			int num = (legitimateDataRightCheckRoles.Rights.HasFlag(Rights.RightDelete) ? 1 : 0);
+			int num2 = (legitimateDataRightCheckRoles.Rights.HasFlag(Rights.RightWrite) ? 1 : 0);
+			int num3 = (legitimateDataRightCheckRoles.Rights.HasFlag(Rights.RightMove) ? 1 : 0);
 			int num4 = (container.IsFavorite ? 1 : 0);
 			ObservableDictionary<Guid, TagBinding> tagsList = SingletonTagsList.GetInstance(SessionId).TagsList;
 			List<string> list = new List<string>();
@@ -875,7 +875,7 @@ namespace PsrClientLayer.Models
 			}
 
 			int intValue3 = GetIntValue(passwordNode.SelectSingleNode("form_psrID")?.InnerText);
-			JalrotorOldAppMatching oldAppMatchingFromPsrId2 = Session.DataHandler.GetOldAppMatchingFromPsrId(intValue3, JalrotorEntityObjectType.Form);
+			JalrotorOldAppMatching oldAppMatchingFromPsrId2 = Session.DataHandler.GetOldAppMatchingFromPsrId(intValue3, JalrotorEntityObjectType.EntityObjectTypeFormular);
 			// An unknown form falls back to BaseFormular. When neither exists, the entry is
 			// skipped.
 			Guid? formId = ((oldAppMatchingFromPsrId2 != null) ? new Guid?(oldAppMatchingFromPsrId2.DataId) : BaseFormular);
@@ -1034,7 +1034,7 @@ namespace PsrClientLayer.Models
 
 			if (containerItemBinding != null)
 			{
-				JalrotorOldAppMatching oldAppMatching = Session.DataHandler.GetOldAppMatching(containerItemBinding.ContainerItem.Id, JalrotorEntityObjectType.Field);
+				JalrotorOldAppMatching oldAppMatching = Session.DataHandler.GetOldAppMatching(containerItemBinding.ContainerItem.Id, JalrotorEntityObjectType.EntityObjectTypeContainerItem);
 				if (oldAppMatching != null && !oldAppMatching.AppUuid.HasValue && guidValue != Guid.Empty)
 				{
 					Session.DataHandler.UpdateOldAppMatchingUuid(oldAppMatching.Id, guidValue);
@@ -1094,22 +1094,22 @@ namespace PsrClientLayer.Models
 				string value = AesDecryptString(cipherText);
 				switch (containerItemBinding.ContainerItem.ContainerItemType)
 				{
-				case JalrotorContainerItemType.String:
-				case JalrotorContainerItemType.Url:
-				case JalrotorContainerItemType.Email:
-				case JalrotorContainerItemType.Phone:
-				case JalrotorContainerItemType.OTP:
+				case JalrotorContainerItemType.ContainerItemText:
+				case JalrotorContainerItemType.ContainerItemUrl:
+				case JalrotorContainerItemType.ContainerItemEmail:
+				case JalrotorContainerItemType.ContainerItemPhone:
+				case JalrotorContainerItemType.ContainerItemOtp:
 				case JalrotorContainerItemType.CreditCard:
-				case JalrotorContainerItemType.UserName:
-				case JalrotorContainerItemType.IpAddress:
-				case JalrotorContainerItemType.Host:
+				case JalrotorContainerItemType.ContainerItemUserName:
+				case JalrotorContainerItemType.ContainerItemIp:
+				case JalrotorContainerItemType.ContainerItemHostName:
 					containerItemBinding.Value = value;
 					break;
 				case JalrotorContainerItemType.Password:
 				case JalrotorContainerItemType.PrivateCreditCard:
 					containerItemBinding.PasswordValue = value;
 					break;
-				case JalrotorContainerItemType.List:
+				case JalrotorContainerItemType.ContainerItemList:
 				{
 					int intValue = GetIntValue(value);
 					// Indexes outside the list leave the current value unchanged.
@@ -1120,13 +1120,13 @@ namespace PsrClientLayer.Models
 
 					break;
 				}
-				case JalrotorContainerItemType.Date:
+				case JalrotorContainerItemType.ContainerItemDate:
 					containerItemBinding.ValueDate = GetDateTimeFromV7Format(value);
 					break;
-				case JalrotorContainerItemType.Bool:
+				case JalrotorContainerItemType.ContainerItemCheck:
 					containerItemBinding.ValueBool = GetBoolValue(value);
 					break;
-				case JalrotorContainerItemType.Numeric:
+				case JalrotorContainerItemType.ContainerItemInt:
 					containerItemBinding.ValueInt = GetIntValue(value);
 					break;
 				case JalrotorContainerItemType.BankAccount:

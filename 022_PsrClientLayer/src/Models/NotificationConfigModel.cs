@@ -97,14 +97,14 @@ namespace PsrClientLayer.Models
                 if (data.DataType() == JalrotorEntityObjectType.Oe
                     )
                 {
-                    hasOuRightToTriggerSubObjects = Session.RightHandler.HasCurrentUserRightTo(data.Id, Rights.Edit);
+                    hasOuRightToTriggerSubObjects = Session.RightHandler.HasCurrentUserRightTo(data.Id, Rights.RightWrite);
                 }
 
                 if (hasOuRightToTriggerSubObjects)
                 {
                     dataTriggers.AddRange(LoadNotifyTriggerBinding(data.Id, JalrotorEntityObjectType.Oe, false));
                     dataTriggers.AddRange(LoadNotifyTriggerBinding(data.Id, JalrotorEntityObjectType.Ounv, false));
-                    dataTriggers.AddRange(LoadNotifyTriggerBinding(data.Id, JalrotorEntityObjectType.UserObject, false));
+                    dataTriggers.AddRange(LoadNotifyTriggerBinding(data.Id, JalrotorEntityObjectType.EntityObjectTypeUser, false));
                     dataTriggers.AddRange(LoadNotifyTriggerBinding(data.Id, JalrotorEntityObjectType.Cpro, false));
                     dataTriggers.AddRange(LoadNotifyTriggerBinding(data.Id, JalrotorEntityObjectType.ServicePrincipalName, false));
 
@@ -204,7 +204,7 @@ namespace PsrClientLayer.Models
 
             List<JalrotorNotifyTriggerConfig> triggerConfigList = isMainObject ? _triggerHandler.GetTriggerConfigList(dataId).ToList() : _triggerHandler.GetTriggerConfigList(dataId, notifyObjectType).ToList();
 
-            bool isUo = notifyObjectType == JalrotorEntityObjectType.UserObject;
+            bool isUo = notifyObjectType == JalrotorEntityObjectType.EntityObjectTypeUser;
 
             
 
@@ -213,7 +213,7 @@ namespace PsrClientLayer.Models
             bool isCmDbEntry = notifyObjectType == JalrotorEntityObjectType.CmdbEntry;
 
             //set triggertyp for all trigger
-            JalrotorEntityObjectType notifyTriggerObjectType = isMainObject ? JalrotorEntityObjectType.Undefined : notifyObjectType;
+            JalrotorEntityObjectType notifyTriggerObjectType = isMainObject ? JalrotorEntityObjectType.EntityObjectTypeUnknown : notifyObjectType;
 
             //check witch trigger are possible for this data
             List<NotifyTriggerReasons> notifyTriggerReasons = new List<NotifyTriggerReasons>();
@@ -222,20 +222,20 @@ namespace PsrClientLayer.Models
             // Adding applies only to item types inside a unit, never to the item itself.
             if (!isMainObject)
             {
-                notifyTriggerReasons.Add(NotifyTriggerReasons.AddDataManual);
+                notifyTriggerReasons.Add(NotifyTriggerReasons.TriggerNew);
             } 
             notifyTriggerReasons.Add(NotifyTriggerReasons.MoveDataManual);
-            notifyTriggerReasons.Add(NotifyTriggerReasons.EditDataManual);
+            notifyTriggerReasons.Add(NotifyTriggerReasons.TriggerEdit);
 
             if (!isCmDbEntry)
             {
-                notifyTriggerReasons.Add(NotifyTriggerReasons.DeleteDataManual);
+                notifyTriggerReasons.Add(NotifyTriggerReasons.TriggerDelete);
             }
             // Groups and user objects get no ChangeRights reason. User objects get
             // ChangeRightsForSubObjects instead.
             if (!isGroup && !isUo)
             {
-                notifyTriggerReasons.Add(NotifyTriggerReasons.ChangeRights);
+                notifyTriggerReasons.Add(NotifyTriggerReasons.TriggerRightChange);
             }
 
             if (isUo)
@@ -292,7 +292,7 @@ namespace PsrClientLayer.Models
 
                             // Undefined marks a trigger on the item itself. Any other type is a
                             // unit trigger for that contained item type.
-                            if (trigger.TriggerObjectType == JalrotorEntityObjectType.Undefined)
+                            if (trigger.TriggerObjectType == JalrotorEntityObjectType.EntityObjectTypeUnknown)
                             {
                                 _triggerHandler.SetNotifyDataTriggerConfig(trigger.Reason, data.Id, trigger.TriggerType, trigger.CheckRights, configFilterObject);
                             }
@@ -303,7 +303,7 @@ namespace PsrClientLayer.Models
                         }
                         else
                         {
-                            if (trigger.TriggerObjectType == JalrotorEntityObjectType.Undefined)
+                            if (trigger.TriggerObjectType == JalrotorEntityObjectType.EntityObjectTypeUnknown)
                             {
                                 _triggerHandler.RemoveNotifyDataTriggerConfig(trigger.Reason, data.Id);
                             }

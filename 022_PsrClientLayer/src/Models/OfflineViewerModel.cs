@@ -144,7 +144,7 @@ namespace PsrClientLayer.Models
             {
                 // The master-key check runs once per instance and the result is cached for later
                 // reads.
-                return this.isCurrentUserMasterKey ?? (this.isCurrentUserMasterKey = this.Session.OrganisationUnitHandler.HasUserMasterKeyMode(this.CurrentSession.User.Id)).Value;
+                return this.isCurrentUserMasterKey ?? (this.isCurrentUserMasterKey = this.Session.OrganisationUnitHandler.HasUserMasterKeyMode(CurrentSession.User.Id)).Value;
             }
         }
 
@@ -176,7 +176,7 @@ namespace PsrClientLayer.Models
         {
             string message = "WebViewer OnProgressException: " + args.TokenErrorArgs.Message;
             this.writeErrorMsg?.Invoke(message);
-            PsrTrace.ReportMessage(this.CurrentSession.DatabaseName, message, EscalationLevels.Info, PsrTraceCategories.JalrotorDataTask);
+            PsrTrace.ReportMessage(CurrentSession.DatabaseName, message, EscalationLevels.Info, PsrTraceCategories.JalrotorDataTask);
         }
 
         /// <summary>
@@ -311,7 +311,7 @@ namespace PsrClientLayer.Models
             }
 
             // modify the user filter to include read right only
-            ListFilterHelper.ModifyFilterWithRight(this.UsedFilter, this.Session.CurrentUserId, Rights.RightR, false);
+            ListFilterHelper.ModifyFilterWithRight(this.UsedFilter, this.Session.CurrentUserId, Rights.RightRead, false);
             int count = this.Session.ContainerHandler.GetContainerCount(JalrotorContainerType.JALROTOR_CONTAINER_TYPE_UNDEFINED, this.UsedFilter);
 
             // remove again and readd the rights filter

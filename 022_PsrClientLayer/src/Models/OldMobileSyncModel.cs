@@ -142,7 +142,7 @@ public class OldMobileSyncModel : PsrModelBase
             var formulars = Session.ContainerHandler.GetContainerList(JalrotorContainerType.Address, new ContainerListFilter(), null);
             if (formulars != null && formulars.Count > 0)
             {
-                var syncFormulars = formulars.Where(f => f.Items != null && f.Items.Any(i => i.ContainerItemType == JalrotorContainerItemType.Title) && f.Items.Any(i => i.ContainerItemType == JalrotorContainerItemType.Tags) && f.Items.Any(i => i.ContainerItemType == JalrotorContainerItemType.Name) && f.Items.Any(i => i.ContainerItemType == JalrotorContainerItemType.UserName)).ToList();
+                var syncFormulars = formulars.Where(f => f.Items != null && f.Items.Any(i => i.ContainerItemType == JalrotorContainerItemType.Title) && f.Items.Any(i => i.ContainerItemType == JalrotorContainerItemType.Tags) && f.Items.Any(i => i.ContainerItemType == JalrotorContainerItemType.Name) && f.Items.Any(i => i.ContainerItemType == JalrotorContainerItemType.ContainerItemUserName)).ToList();
                 if (syncFormulars.Any())
                 {
                     if (syncFormulars.Count == 1)
@@ -180,7 +180,7 @@ public class OldMobileSyncModel : PsrModelBase
 
         if (_mobileSyncModel.ExportFilter == null)
         {
-            _mobileSyncModel.ExportFilter = Session.ListFilterHandler.GetContainerListFilter(JalrotorContainerType.Password, true);
+            _mobileSyncModel.ExportFilter = Session.ListFilterHandler.GetContainerListFilter(JalrotorContainerType.ContainerPassword, true);
         }
 
         _mobileSyncModel.ExportFilter.SaveFilter = false;
@@ -477,9 +477,9 @@ public class OldMobileSyncModel : PsrModelBase
 
                     var title = _mobileSyncModel.CurrentDataType switch
                     {
-                        JalrotorEntityObjectType.Password => OldMobileSyncWizardViewResource.SyncStateDataTypePasswords,
+                        JalrotorEntityObjectType.EntityObjectTypePassword => OldMobileSyncWizardViewResource.SyncStateDataTypePasswords,
                         JalrotorEntityObjectType.Container => OldMobileSyncWizardViewResource.SyncStateDataTypeFormulars,
-                        JalrotorEntityObjectType.Policy => OldMobileSyncWizardViewResource.SyncStateDataTypePolicies,
+                        JalrotorEntityObjectType.EntityObjectTypePolicy => OldMobileSyncWizardViewResource.SyncStateDataTypePolicies,
                         _ => OldMobileSyncWizardViewResource.SyncStateDataTypeUnknown
                     };
 

@@ -42,21 +42,21 @@ public class OptionEditModel : BaseErrorCheckedModel
 	/// </summary>
 	private void Initialize()
 	{
-		if (Option.Option is JalrotorOptionIntegerExt jalrotorOptionIntegerExt)
+		if (Option.Option is MtoOptionIntegerExt jalrotorOptionIntegerExt)
 		{
 			MinValue = jalrotorOptionIntegerExt.ValueMinInteger;
 			MaxValue = jalrotorOptionIntegerExt.ValueMaxInteger;
 		}
-		else if (Option.Option is JalrotorOptionDoubleExt jalrotorOptionDoubleExt)
+		else if (Option.Option is MtoOptionDoubleExt jalrotorOptionDoubleExt)
 		{
 			MinValue = jalrotorOptionDoubleExt.ValueDoubleMin;
 			MaxValue = jalrotorOptionDoubleExt.ValueDoubleMax;
 		}
-		else if (Option.Option is JalrotorOptionTime or JalrotorOptionInteger)
+		else if (Option.Option is JalrotorOptionTime or MtoOptionInteger)
 		{
 			MinValue = 0;
 		}
-		else if (Option.Option is JalrotorOptionDouble)
+		else if (Option.Option is MtoOptionDouble)
 		{
 			MinValue = 0;
 		}
@@ -93,11 +93,11 @@ public class OptionEditModel : BaseErrorCheckedModel
 	/// </summary>
 	private void CheckPlausibility()
 	{
-		if (Option.Option is JalrotorOptionIntegerExt)
+		if (Option.Option is MtoOptionIntegerExt)
 		{
 			CheckNumericOptionPlausibility();
 		}
-		else if (Option.Option is JalrotorOptionDoubleExt)
+		else if (Option.Option is MtoOptionDoubleExt)
 		{
 			CheckNumericOptionPlausibility();
 		}
@@ -105,11 +105,11 @@ public class OptionEditModel : BaseErrorCheckedModel
 		{
 			CheckNumericOptionPlausibility();
 		}
-		else if (Option.Option is JalrotorOptionInteger)
+		else if (Option.Option is MtoOptionInteger)
 		{
 			CheckNumericOptionPlausibility();
 		}
-		else if (Option.Option is JalrotorOptionDouble)
+		else if (Option.Option is MtoOptionDouble)
 		{
 			CheckNumericOptionPlausibility();
 		}

@@ -83,19 +83,19 @@ namespace PsrClientLayer.Models
             {
                 OptionDataType = OptionDataType.Container;
             }
-            else if (data.DataType() == JalrotorEntityObjectType.OrganisationUnitUser)
+            else if (data.DataType() == JalrotorEntityObjectType.EntityObjectTypeUser)
             {
                 OptionDataType = OptionDataType.OrganisationUnitUser;
             }
-            else if (data.DataType() == JalrotorEntityObjectType.OrganisationUnitGroup)
+            else if (data.DataType() == JalrotorEntityObjectType.EntityObjectTypeGroup)
             {
                 OptionDataType = OptionDataType.OrganisationUnitGroup;
             }
-            else if (data.DataType() == JalrotorEntityObjectType.Role)
+            else if (data.DataType() == JalrotorEntityObjectType.EntityObjectTypeRole)
             {
                 OptionDataType = OptionDataType.Role;
             }
-            else if (data.DataType() == JalrotorEntityObjectType.ActiveDirectoryProfile)
+            else if (data.DataType() == JalrotorEntityObjectType.EntityObjectTypeActiveDirectoryProfile)
             {
                 OptionDataType = OptionDataType.ActiveDirectoryProfile;
             }
@@ -268,7 +268,7 @@ namespace PsrClientLayer.Models
             IsLoading = true;
             return Task.Run(() =>
             {
-                JalrotorOptionList securityOption = Session.OptionHandler.GetOption("UserRightOptionGroupSecurity", CurrentSession.User) as JalrotorOptionList;
+                MtoOptionList securityOption = Session.OptionHandler.GetOption("UserRightOptionGroupSecurity", CurrentSession.User) as MtoOptionList;
                 if (securityOption != null)
                 {
                     if (Enum.TryParse(securityOption.ValueSelectedItem, out UserRightOptionGroupSecurity securityOptionGroup))
@@ -288,7 +288,7 @@ namespace PsrClientLayer.Models
                         // For a specific data object, ordinary options need ModifyRight, but once
                         // UserRightGroup is among the groups, AdministrationRight is needed
                         // instead.
-                        return Data.CheckRights(SessionId, QuaveVia.PsrService.Rights.ModifyRight);
+                        return Data.CheckRights(SessionId, QuaveVia.PsrService.Rights.RightRight);
                     }
                     return Data.CheckRights(SessionId, QuaveVia.PsrService.Rights.AdministrationRight);
                 }
@@ -296,7 +296,7 @@ namespace PsrClientLayer.Models
                 // depends on the current user's "UserRightOptionCanEditDefaultOptions" option. A
                 // missing option counts as no access.
                 JalrotorOption option3 = Session.OptionHandler.GetOption("UserRightOptionCanEditDefaultOptions", CurrentSession.User);
-                return option3 != null && ((JalrotorOptionBoolean)option3).ValueBoolean;
+                return option3 != null && ((MtoOptionBoolean)option3).ValueBoolean;
             }).ContinueWith(t =>
             {
                 IsLoading = false;
@@ -431,7 +431,7 @@ namespace PsrClientLayer.Models
                 {
                     if (o.Option.Name == "BrowserDefault")
                     {
-                        var browserDefaultOption = o.Option as JalrotorOptionList;
+                        var browserDefaultOption = o.Option as MtoOptionList;
                         if (browserDefaultOption != null)
                         {
                             // The localized display text for the default browser is turned back
@@ -439,7 +439,7 @@ namespace PsrClientLayer.Models
                             // depend on the UI language.
                             if (browserDefaultOption.ValueSelectedItem == OptionResources.DefaultWebBrowser)
                             {
-                                browserDefaultOption.ValueSelectedItem = BrowserDefaultItem.Standardbrowser.ToString();
+                                browserDefaultOption.ValueSelectedItem = BrowserDefaultItem.BrowserDefaultItemSystemDefault.ToString();
                             }
                         }
                     }
@@ -547,7 +547,7 @@ namespace PsrClientLayer.Models
 
         private bool IsUserRightGroup()
         {
-            return OptionGroups != null && OptionGroups.Any(i => i == JalrotorOptionGroup.UserRightGroup);
+            return OptionGroups != null && OptionGroups.Any(i => i == JalrotorOptionGroup.OptionGroupUserRights);
         }
 
         public IList<QuaveVia.PsrService.OptionChange> GetOptionChanges(string optionname)
@@ -595,7 +595,7 @@ namespace PsrClientLayer.Models
 
         public List<JalrotorContainer> GetFormulars()
         {
-            return Session?.ContainerHandler.GetContainerList(JalrotorContainerType.FormularContainer, new ContainerListFilter());
+            return Session?.ContainerHandler.GetContainerList(JalrotorContainerType.ContainerFormular, new ContainerListFilter());
         }
     }
 }

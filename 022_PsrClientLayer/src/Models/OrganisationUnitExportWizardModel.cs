@@ -69,8 +69,8 @@ namespace PsrClientLayer.Models
         {
             // Users and groups are counted separately and added up. Without a session, each part
             // counts as zero.
-            return (Session?.DataHandler.GetRecordsCount(JalrotorEntityObjectType.UserTypeId, listFilter) ?? 0) +
-                   (Session?.DataHandler.GetRecordsCount(JalrotorEntityObjectType.GroupTypeId, listFilter) ?? 0);
+            return (Session?.DataHandler.GetRecordsCount(JalrotorEntityObjectType.EntityObjectTypeUser, listFilter) ?? 0) +
+                   (Session?.DataHandler.GetRecordsCount(JalrotorEntityObjectType.EntityObjectTypeGroup, listFilter) ?? 0);
         }
 
         protected override IList<OrganisationUnitNode> GetList(ListFilter listFilter)
@@ -83,8 +83,8 @@ namespace PsrClientLayer.Models
 
         protected override JalrotorEntityObjectType[] EntityObjectTypes => new[]
                                                                       {
-                                                                              JalrotorEntityObjectType.UserTypeId,
-                                                                              JalrotorEntityObjectType.GroupTypeId
+                                                                              JalrotorEntityObjectType.EntityObjectTypeUser,
+                                                                              JalrotorEntityObjectType.EntityObjectTypeGroup
                                                                       };
 
         /// <summary>
@@ -176,7 +176,7 @@ namespace PsrClientLayer.Models
                     {
                         // A missing right on one record is thrown here and caught below like any
                         // other item error. The item then counts as failed and its row is cleared.
-                        if (!node.OrganisationUnit.CheckRights(SessionId, Rights.Export))
+                        if (!node.OrganisationUnit.CheckRights(SessionId, Rights.RightExport))
                         {
                             throw new JalrotorExceptionRight(
                                     "VerifyObjectRight: No export right", JalrotorExceptionCode.ObjectMissingSubmitTransactionRight);
@@ -243,7 +243,7 @@ namespace PsrClientLayer.Models
 
                         // A logbook entry is written only after the row is filled. Failed items
                         // are not logged as exported.
-                        LogbookHelper.AddLogbookEntry(SessionId, QuaveVia.PsrService.JalrotorLogbookEvent.Export, node.OrganisationUnit.Id, node.OrganisationUnit.DataType(), "");
+                        LogbookHelper.AddLogbookEntry(SessionId, QuaveVia.PsrService.JalrotorLogbookEvent.MtoLogbookEventExport, node.OrganisationUnit.Id, node.OrganisationUnit.DataType(), "");
                     }
                     catch (Exception ex)
                     {

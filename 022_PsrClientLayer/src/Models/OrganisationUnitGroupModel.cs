@@ -6,14 +6,9 @@ using AlleRo;
 using PsrClientLayer.BindingObjects;
 using PsrClientLayer.Extensions;
 using PsrClientLayer.Handler;
-using PsrClientLayer.Helper;
 using PsrClientLayer.Singletons;
 using PrisaRio;
 using AlleLio.Language;
-using BridaTix.AddTags;
-using BridaTix.MessageBox;
-using BridaTix.ModelDecorator;
-using BridaTix.Tags;
 using QuaveVia.PsrService;
 using DevExpress.Mvvm;
 using System.Collections.Generic;
@@ -301,7 +296,7 @@ namespace PsrClientLayer.Models
         {
             // ParentId is passed as both the source and the target of inheritance for the new
             // group.
-            var inheritance = new InheritanceModel(ParentId, JalrotorEntityObjectType.Group, ParentId, default, OrganisationUnit, null);
+            var inheritance = new InheritanceModel(ParentId, JalrotorEntityObjectType.EntityObjectTypeGroup, ParentId, default, OrganisationUnit, null);
             inheritance.InheritanceErrorOccurred += InheritanceErrorOccurred;
             // The handler is detached when inheritance finishes, so the InheritanceModel does not
             // keep this model referenced.
@@ -377,7 +372,7 @@ namespace PsrClientLayer.Models
 
         public void NotifyTriggerViewClose()
         {
-            var triggerConfig = new BindingTriggerConfig { DataId = OrganisationUnit.Id, ObjectType = JalrotorEntityObjectType.Group, HasTrigger = OrganisationUnit.HasTrigger };
+            var triggerConfig = new BindingTriggerConfig { DataId = OrganisationUnit.Id, ObjectType = JalrotorEntityObjectType.EntityObjectTypeGroup, HasTrigger = OrganisationUnit.HasTrigger };
             CurrentSession.Aggregators?.PublishEditEvent(SessionId, triggerConfig);
         }
 

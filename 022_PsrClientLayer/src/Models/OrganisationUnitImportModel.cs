@@ -120,7 +120,7 @@ namespace PsrClientLayer.Models
 
             switch (dataType)
             {
-                case JalrotorEntityObjectType.OrganisationUnitUser:
+                case JalrotorEntityObjectType.EntityObjectTypeUser:
                 {
                     var organisationUnitUser = new JalrotorOrganisationUnitUser
                                                {
@@ -154,7 +154,7 @@ namespace PsrClientLayer.Models
                                ParentOrganisationUnitId = dataItem.ParseAttributeValue(nameof(OrganisationUnitNode.ParentOrganisationUnitId), GetGuidValue)
                            };
                 }
-                case JalrotorEntityObjectType.OrganisationUnitGroup:
+                case JalrotorEntityObjectType.EntityObjectTypeGroup:
                 {
                     var organisationUnitGroup = new JalrotorOrganisationUnitGroup
                                                 {
@@ -232,7 +232,7 @@ namespace PsrClientLayer.Models
                 // The parent is looked up as a group. It is used as ParentData in the binding
                 // below.
                 JalrotorOrganisationUnit realParentOrganisationUnit = Session?.OrganisationUnitHandler.GetOrganisationUnit(realParentOrganisationUnitId,
-                    JalrotorEntityObjectType.OrganisationUnitGroup);
+                    JalrotorEntityObjectType.EntityObjectTypeGroup);
                 // Cancellation is checked after the parent lookup and before anything is added for
                 // this node, so a cancelled task adds nothing more.
                 task.CheckIfCancelRequested();
@@ -298,7 +298,7 @@ namespace PsrClientLayer.Models
                                             Data = node.OrganisationUnit,
                                             DataType = node.OrganisationUnit.DataType(),
                                             ParentDataId = node.ParentOrganisationUnitId,
-                                            ParentDataType = JalrotorEntityObjectType.OrganisationUnitGroup,
+                                            ParentDataType = JalrotorEntityObjectType.EntityObjectTypeGroup,
                                             ParentData = realParentOrganisationUnit
                                         };
                 }
@@ -373,7 +373,7 @@ namespace PsrClientLayer.Models
             parentOrganisationUnit = Session?.OrganisationUnitHandler.GetCachedOrganisationUnit(nodeParentOuId, null);
             if (parentOrganisationUnit == null)
             {
-                parentOrganisationUnit = Session?.OrganisationUnitHandler.GetOrganisationUnit(nodeParentOuId, JalrotorEntityObjectType.OrganisationUnitGroup);
+                parentOrganisationUnit = Session?.OrganisationUnitHandler.GetOrganisationUnit(nodeParentOuId, JalrotorEntityObjectType.EntityObjectTypeGroup);
                 if (parentOrganisationUnit != null)
                 {
                     SingletonOrganisationUnitNodesList.GetInstance(SessionId).AddOrganisationUnitToList(parentOrganisationUnit);

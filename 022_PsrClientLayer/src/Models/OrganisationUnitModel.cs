@@ -7,7 +7,6 @@ using PsrClientLayer.Handler;
 using PsrClientLayer.Singletons;
 using PrisaRio;
 using AlleLio.Language;
-using BridaTix.MessageBox;
 using QuaveVia.PsrService;
 using DevExpress.Mvvm;
 using System;
@@ -224,7 +223,7 @@ namespace PsrClientLayer.Models
 
             try
             {
-                bool hasWriteRight = OrganisationUnit.CheckRights(SessionId, Rights.Write);
+                bool hasWriteRight = OrganisationUnit.CheckRights(SessionId, Rights.RightWrite);
 
                 OnPropertyChanged(nameof(IsParentOrganisationUnitEnabled));
 

@@ -13,10 +13,7 @@ using PsrClientLayer.BindingObjects;
 using PsrClientLayer.Extensions;
 using PsrClientLayer.Singletons;
 using PsrClientLayer.Utils;
-using PsrClientLib.ClientObject;
-using PsrClientLib.SingletonClasses;
 using PrisaRio;
-using PsrServiceClientLayer.ClientObject;
 using QuaveVia;
 using QuaveVia.PsrService;
 using Language = AlleLio.Language;
@@ -37,7 +34,7 @@ namespace PsrClientLayer.Models
         private void CheckOrganisationUnitContainerRights(JalrotorOrganisationUnit organisationUnit)
         {
             // The check runs against the current session id and only asks for the print right.
-            bool rightVerify = organisationUnit.CheckRights(SessionId, Rights.Print);
+            bool rightVerify = organisationUnit.CheckRights(SessionId, Rights.RightPrint);
             
             if (!rightVerify)
             {
@@ -70,7 +67,7 @@ namespace PsrClientLayer.Models
             var dataBindings = Session?.DataBindingHandler.GetDataBindingByData(organisationUnit.Id);
             // Only a binding whose parent is a user or group unit counts. Bindings to other parent
             // types are ignored, so a unit bound only to those is treated as sitting at the root.
-            Guid? parentId = dataBindings?.FirstOrDefault(b => b.ParentDataType == JalrotorEntityObjectType.OrganisationUnitGroup || b.ParentDataType == JalrotorEntityObjectType.OrganisationUnitUser)?.ParentDataId;
+            Guid? parentId = dataBindings?.FirstOrDefault(b => b.ParentDataType == JalrotorEntityObjectType.EntityObjectTypeGroup || b.ParentDataType == JalrotorEntityObjectType.EntityObjectTypeUser)?.ParentDataId;
             // Guid.Empty means the root. Callers map it to the RootOrganisationUnit label instead
             // of looking up a name.
             return parentId ?? rootId;
@@ -350,8 +347,8 @@ namespace PsrClientLayer.Models
         {
             // Groups and users are counted separately with the same filter, matching the two types
             // listed in EntityObjectTypes.
-            int? organisationUnitgroupCount = Session?.DataHandler.GetRecordsCount(JalrotorEntityObjectType.OrganisationUnitGroup, listFilter);
-            int? userCount = Session?.DataHandler.GetRecordsCount(JalrotorEntityObjectType.OrganisationUnitUser, listFilter);
+            int? organisationUnitgroupCount = Session?.DataHandler.GetRecordsCount(JalrotorEntityObjectType.EntityObjectTypeGroup, listFilter);
+            int? userCount = Session?.DataHandler.GetRecordsCount(JalrotorEntityObjectType.EntityObjectTypeUser, listFilter);
             // If either count is null, which happens when Session is null, the lifted addition
             // yields null and the method returns 0. For example, 4 groups and 7 users give 11, but
             // a missing session gives 0 rather than a partial sum.
@@ -372,7 +369,7 @@ namespace PsrClientLayer.Models
         }
 
         /// <inheritdoc/>
-        protected override JalrotorEntityObjectType[] EntityObjectTypes => new[] { JalrotorEntityObjectType.OrganisationUnitUser, JalrotorEntityObjectType.OrganisationUnitGroup }; // Enthält die DataTypes auf die die PrintList zugriff hat.
+        protected override JalrotorEntityObjectType[] EntityObjectTypes => new[] { JalrotorEntityObjectType.EntityObjectTypeUser, JalrotorEntityObjectType.EntityObjectTypeGroup }; // Enthält die DataTypes auf die die PrintList zugriff hat.
 
         /// <inheritdoc/>
         public override IList<JalrotorOrganisationUnit> ItemList => OrganisationUnitList;
@@ -399,7 +396,7 @@ namespace PsrClientLayer.Models
         public override string ModuleName => Language.MainNavigationResource.OrganisationUnits;
 
         /// <inheritdoc/>
-        public override JalrotorEntityObjectType PrintType => JalrotorEntityObjectType.OrganisationUnitGroup; // Hauptbezug für LFilter & Rechte Prüfung 
+        public override JalrotorEntityObjectType PrintType => JalrotorEntityObjectType.EntityObjectTypeGroup; // Hauptbezug für LFilter & Rechte Prüfung 
 
         /// <inheritdoc/>
         public override List<JalrotorOrganisationUnit> InitializeTableData(bool checkRights, ProgressTask task)

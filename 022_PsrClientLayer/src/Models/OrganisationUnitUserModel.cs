@@ -370,7 +370,7 @@ namespace PsrClientLayer.Models
         public void ChangeCurrentOrganisationUnitUserPassword(string oldPassword, string newPassword, Action<byte[]> updateUserKey)
         {
             var policyModel = new PolicyCategoriesModel();
-            var categoryPolicy = policyModel.GetCategoryPolicy(JalrotorPolicyCategory.JalrotorPolicyCategoryPassword);
+            var categoryPolicy = policyModel.GetCategoryPolicy(JalrotorPolicyCategory.Password);
             // The current user's name is handed to the policy check, not this model's user name.
             var policyExceptions = categoryPolicy?.IsValidPolicyPassword(newPassword, new List<string>{CurrentSession.User.UserName});
             // A null result, or no password policy, lets the change go ahead.
@@ -388,7 +388,7 @@ namespace PsrClientLayer.Models
         public void ChangeOrganisationUnitUserPassword(string newPassword)
         {
             var policyModel = new PolicyCategoriesModel();
-            var categoryPolicy = policyModel.GetCategoryPolicy(JalrotorPolicyCategory.JalrotorPolicyCategoryPassword);
+            var categoryPolicy = policyModel.GetCategoryPolicy(JalrotorPolicyCategory.Password);
             var policyExceptions = categoryPolicy?.IsValidPolicyPassword(newPassword, new List<string> { CurrentSession.User.UserName });
             if (policyExceptions != null && policyExceptions.Count > 0)
             {
@@ -409,7 +409,7 @@ namespace PsrClientLayer.Models
         public void UseRightTemplate()
         {
             // The parent is passed as both source and target of the inheritance.
-            var inheritanceModel = new InheritanceModel(ParentId, JalrotorEntityObjectType.JalrotorEntityObjectTypeUser, ParentId, Guid.Empty, OrganisationUnit, null);
+            var inheritanceModel = new InheritanceModel(ParentId, JalrotorEntityObjectType.EntityObjectTypeUser, ParentId, Guid.Empty, OrganisationUnit, null);
             // Errors come back by event; they are only reported if a callback was given to
             // SaveOrganisationUnit.
             inheritanceModel.InheritanceErrorOccurred += InheritanceErrorOccurred;
@@ -495,7 +495,7 @@ namespace PsrClientLayer.Models
             var config = new BindingTriggerConfig
             {
                 DataId = this.OrganisationUnit.Id,
-                ObjectType = JalrotorEntityObjectType.JalrotorEntityObjectTypeUser,
+                ObjectType = JalrotorEntityObjectType.EntityObjectTypeUser,
                 HasTrigger = this.OrganisationUnit.HasTrigger
             };
             CurrentSession.Aggregators?.PublishEditEvent(SessionId, config);

@@ -41,15 +41,15 @@ namespace PsrClientLayer.Models
         {
             // Only the user and group unit types are accepted. Any other type throws before the
             // licence query runs.
-            if (organisationUnitType != JalrotorEntityObjectType.JalrotorOrganisationUnitUser &&
-                organisationUnitType != JalrotorEntityObjectType.JalrotorOrganisationUnitGroup)
+            if (organisationUnitType != JalrotorEntityObjectType.EntityObjectTypeUser &&
+                organisationUnitType != JalrotorEntityObjectType.EntityObjectTypeGroup)
                 throw new ArgumentException(
                     "Invalid JalrotorEntityObjectType for CreateOrganisationUnitWizard, only JalrotorOrganisationUnit types allowed");
 
             CurrentDataRightTemplates = new AddRangeObservableCollection<DataRightTemplateBinding>();
             OrganisationUnitType = organisationUnitType;
             // Groups always save rights, even if the rights list was never touched.
-            if (OrganisationUnitType == JalrotorEntityObjectType.JalrotorOrganisationUnitGroup) RightsChanged = true;
+            if (OrganisationUnitType == JalrotorEntityObjectType.EntityObjectTypeGroup) RightsChanged = true;
 
             LicenseAllowsLightUsers = Session.OrganisationUnitHandler.LicenseAllowsLightClientUsers();
         }
@@ -111,9 +111,9 @@ namespace PsrClientLayer.Models
         {
             // Either checker receives the unit cast to its own type. OrganisationUnit must already
             // match OrganisationUnitType or the cast throws.
-            if (OrganisationUnitType == JalrotorEntityObjectType.JalrotorOrganisationUnitGroup)
+            if (OrganisationUnitType == JalrotorEntityObjectType.EntityObjectTypeGroup)
                 OrganisationUnitGroupModel.CheckGroupPlausibilities((JalrotorOrganisationUnitGroup) OrganisationUnit);
-            if (OrganisationUnitType == JalrotorEntityObjectType.JalrotorOrganisationUnitUser)
+            if (OrganisationUnitType == JalrotorEntityObjectType.EntityObjectTypeUser)
                 OrganisationUnitUserModel.CheckUserPlausibilities((JalrotorOrganisationUnitUser) OrganisationUnit, true,
                     Password, ConfirmPassword);
         }
@@ -124,13 +124,13 @@ namespace PsrClientLayer.Models
         }
 
         public DataRightBinding CreateDataRightBinding(JalrotorData legitimate, Guid legitimateId,
-            Rights rights = Rights.ReadObject)
+            Rights rights = Rights.RightRead)
         {
             return CreateDataRightBinding(OrganisationUnit, legitimate, legitimateId, rights);
         }
 
         public DataRightTemplateBinding CreateDataRightTemplateBinding(JalrotorData legitimate,
-            Rights rights = Rights.ReadObject)
+            Rights rights = Rights.RightRead)
         {
             // An absent legitimate maps to Guid.Empty. Unlike data rights, template rights keep
             // CanHaveInnerSubs for every unit type.
@@ -150,7 +150,7 @@ namespace PsrClientLayer.Models
         /// </summary>
         public bool RoleValid()
         {
-            if (OrganisationUnitType == JalrotorEntityObjectType.JalrotorOrganisationUnitGroup)
+            if (OrganisationUnitType == JalrotorEntityObjectType.EntityObjectTypeGroup)
                 return !string.IsNullOrWhiteSpace(Role?.DataName());
             return false;
         }
@@ -170,7 +170,7 @@ namespace PsrClientLayer.Models
                 Role.Id = Guid.Empty;
             try
             {
-                if (OrganisationUnitType == JalrotorEntityObjectType.JalrotorOrganisationUnitUser)
+                if (OrganisationUnitType == JalrotorEntityObjectType.EntityObjectTypeUser)
                 {
                     try
                     {
@@ -203,7 +203,7 @@ namespace PsrClientLayer.Models
                             return;
                         }
                 }
-                else if (OrganisationUnitType == JalrotorEntityObjectType.JalrotorOrganisationUnitGroup)
+                else if (OrganisationUnitType == JalrotorEntityObjectType.EntityObjectTypeGroup)
                 {
                     try
                     {
@@ -355,19 +355,19 @@ namespace PsrClientLayer.Models
 
             var optionInheritanceMode =
                 Session.OptionHandler.GetOption("OrganisationUnitInheritance", CurrentSession.User)
-                    as JalrotorOptionList;
+                    as MtoOptionList;
 
             // No parent rights are copied when the option is absent or set to plain Inheritance.
             // The rights list then holds only the current user.
             if (optionInheritanceMode == null ||
                 optionInheritanceMode.ValueSelectedItem ==
-                OptionListDefaults.OrganisationUnitInheritanceMode.Inheritance.ToString())
+                OptionListDefaults.OrganisationUnitInheritanceMode.OrganisationUnitInheritanceModeNone.ToString())
                 return;
 
             // In InheritanceAfterUser mode nothing is copied when the parent is the current user
             // itself.
             if (optionInheritanceMode.ValueSelectedItem ==
-                OptionListDefaults.OrganisationUnitInheritanceMode.InheritanceAfterUser.ToString() &&
+                OptionListDefaults.OrganisationUnitInheritanceMode.OrganisationUnitInheritanceModeGroup.ToString() &&
                 ParentId == CurrentSession.User.Id)
                 return;
 
@@ -496,7 +496,7 @@ namespace PsrClientLayer.Models
 
 
         private static DataRightBinding CreateDataRightBinding(JalrotorData data, JalrotorData legitimate, Guid legitimateId,
-            Rights rights = Rights.ReadObject, bool includeDataRightKey = false)
+            Rights rights = Rights.RightRead, bool includeDataRightKey = false)
         {
             var dataRight = new JalrotorDataRight
             {
@@ -535,7 +535,7 @@ namespace PsrClientLayer.Models
                             Rights.Object & ~Rights.CanHaveInnerSubs);
                         newUserRight.IncludeDataRightKey = true;
                         users.Insert(0, newUserRight);
-                        users.Add(CreateDataRightBinding(role, OrganisationUnit, OrganisationUnit.Id, Rights.ReadObject,
+                        users.Add(CreateDataRightBinding(role, OrganisationUnit, OrganisationUnit.Id, Rights.RightRead,
                             true));
                         roleHandler.ChangesFromDataRightBindings(users);
                         roleHandler.SaveRights(null);
@@ -614,7 +614,7 @@ namespace PsrClientLayer.Models
                 // is inserted at index 0, ahead of the current user's entry.
                 if (OrganisationUnit is JalrotorOrganisationUnitUser)
                 {
-                    var ownUserRight = CreateDataRightBinding(OrganisationUnit, OrganisationUnit.Id, Rights.ReadObject |
+                    var ownUserRight = CreateDataRightBinding(OrganisationUnit, OrganisationUnit.Id, Rights.RightRead |
                                                                                                      Rights.ModifyObject);
                     ownUserRight.IncludeDataRightKey = true;
                     RightsModel.DataRights.Insert(0, ownUserRight);

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using BindingObjects;
 using Base;
-using LinkLayerBase.MenuItems;
 using QuaveVia.PsrService;
 using PsrWpfClient.Enums;
 

@@ -58,7 +58,7 @@ namespace PsrClientLayer.Models
         /// </summary>
         protected override int GetCount(ContainerListFilter listFilter)
         {
-            return Session?.ContainerHandler.GetContainerCount(JalrotorContainerType.ltlitPassword, listFilter) ?? 0;
+            return Session?.ContainerHandler.GetContainerCount(JalrotorContainerType.ContainerPassword, listFilter) ?? 0;
         }
 
         /// <summary>
@@ -66,10 +66,10 @@ namespace PsrClientLayer.Models
         /// </summary>
         protected override IList<JalrotorContainer> GetList(ContainerListFilter listFilter)
         {
-            return Session?.ContainerHandler.GetContainerList(JalrotorContainerType.ltlitPassword, listFilter);
+            return Session?.ContainerHandler.GetContainerList(JalrotorContainerType.ContainerPassword, listFilter);
         }
 
-        protected override JalrotorEntityObjectType[] EntityObjectTypes => new[] { JalrotorEntityObjectType.etPasswordList };
+        protected override JalrotorEntityObjectType[] EntityObjectTypes => new[] { JalrotorEntityObjectType.EntityObjectTypePassword };
 
         /// <summary>
         /// Maps each column name to its index. The organisation-unit column is always added first
@@ -166,7 +166,7 @@ namespace PsrClientLayer.Models
 
                     try
                     {
-                        if (!container.CheckRights(SessionId, Rights.READ))
+                        if (!container.CheckRights(SessionId, Rights.RightRead))
                         {
                             throw new JalrotorExceptionRight("VerifyObjectRight: No export right", JalrotorExceptionCode.EC_NoExportRightForContainer);
                         }
@@ -206,7 +206,7 @@ namespace PsrClientLayer.Models
                         
                             try
                             {
-                                if (!item.CheckRights(SessionId, Rights.READ))
+                                if (!item.CheckRights(SessionId, Rights.RightRead))
                                 {
                                     throw new JalrotorExceptionRight("VerifyObjectRight: No export right", JalrotorExceptionCode.EC_NoExportRightForContainer);
                                 }
@@ -228,7 +228,7 @@ namespace PsrClientLayer.Models
 
                                     valueString = item.Decrypt(SessionId,
                                         Language.PasswordExportWizardViewRessource.PasswordExportDecryptReason,
-                                        JalrotorLogbookEvent.doContainerDecryption);
+                                        JalrotorLogbookEvent.MtoLogbookEventExport);
                                 }
                             }
                             catch (Exception ex)

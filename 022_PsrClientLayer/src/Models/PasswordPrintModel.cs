@@ -58,7 +58,7 @@ namespace PsrClientLayer.Models
 
             // Only a binding to a user or organisation unit counts as the parent; the first such
             // binding wins and every other parent type is ignored.
-            JalrotorDataBinding binding = bindings.FirstOrDefault(b => b.ParentDataType == JalrotorEntityObjectType.User ||
+            JalrotorDataBinding binding = bindings.FirstOrDefault(b => b.ParentDataType == JalrotorEntityObjectType.EntityObjectTypeUser ||
                                                                   b.ParentDataType == JalrotorEntityObjectType.OrganisationUnit);
 
             return binding?.ParentDataId ?? Guid.Empty;
@@ -160,7 +160,7 @@ namespace PsrClientLayer.Models
         /// </summary>
         private void CheckPasswordContainerItemRights(JalrotorContainerItem containerItem)
         {
-            if (!containerItem.CheckRights(SessionId, Rights.ReadContent))
+            if (!containerItem.CheckRights(SessionId, Rights.RightRead))
             {
                 throw new JalrotorExceptionRight("VerifyObjectRight: No print right", JalrotorExceptionCode.VerifyObjectRightFaultNoPrintRight);
             }
@@ -178,7 +178,7 @@ namespace PsrClientLayer.Models
 
         private void CheckPasswordContainerRights(JalrotorContainer container)
         {
-            if (!container.CheckRights(SessionId, Rights.ReadContent))
+            if (!container.CheckRights(SessionId, Rights.RightRead))
             {
                 throw new JalrotorExceptionRight("VerifyObjectRight: No print right", JalrotorExceptionCode.VerifyObjectRightFaultNoPrintRight);
             }
@@ -201,7 +201,7 @@ namespace PsrClientLayer.Models
             JalrotorContainerItem passwordContainerItemHeaderUsername = tableContainerItems.FirstOrDefault(e => e.ContainerItemType == JalrotorContainerItemType.Testi15); // JalrotorContainerItemType.Username
             JalrotorContainerItem passwordContainerItemHeaderPassword = tableContainerItems.FirstOrDefault(e => e.IsPasswordItem());
             JalrotorContainerItem passwordContainerItemHeaderContainerName = tableContainerItems.FirstOrDefault(e => e.ContainerItemType == JalrotorContainerItemType.Testi5); // JalrotorContainerItemType.ContainerName
-            JalrotorContainerItem passwordContainerItemHeaderValidBefore = tableContainerItems.FirstOrDefault(e => e.ContainerItemType == JalrotorContainerItemType.String); // JalrotorContainerItemType.ValidBefore
+            JalrotorContainerItem passwordContainerItemHeaderValidBefore = tableContainerItems.FirstOrDefault(e => e.ContainerItemType == JalrotorContainerItemType.ContainerItemText); // JalrotorContainerItemType.ValidBefore
 
             // The organisation unit column always comes first and takes index 0, column number 1.
             tableColumns.Add(new TableColumnHelper(OrganisationUnitColumnIndicator, tableColumns.Count + 1));
@@ -273,7 +273,7 @@ namespace PsrClientLayer.Models
         protected override int GetCount(ContainerListFilter listFilter)
         {
             // Zero when there is no session.
-            return Session?.ContainerHandler.GetContainerCount(JalrotorContainerType.Password, listFilter) ?? 0;
+            return Session?.ContainerHandler.GetContainerCount(JalrotorContainerType.ContainerPassword, listFilter) ?? 0;
         }
 
         protected override JalrotorEntityObjectType[] EntityObjectTypes => new[] { JalrotorEntityObjectType.Container };
@@ -369,7 +369,7 @@ namespace PsrClientLayer.Models
                             List<JalrotorDataBinding> bindings = Session.DataBindingHandler.GetDataBindingByData(container.Id);
                             if (bindings != null && bindings.Count > 0)
                             {
-                                JalrotorDataBinding binding = bindings.FirstOrDefault(b => b.ParentDataType == JalrotorEntityObjectType.User ||
+                                JalrotorDataBinding binding = bindings.FirstOrDefault(b => b.ParentDataType == JalrotorEntityObjectType.EntityObjectTypeUser ||
                                                                                       b.ParentDataType == JalrotorEntityObjectType.OrganisationUnit);
                                 if (binding != null)
                                 {
@@ -402,7 +402,7 @@ namespace PsrClientLayer.Models
                                     // Encrypted values are decrypted with a logged reason under
                                     // the PDF export logbook event; plain values are read
                                     // directly.
-                                    tableCellHelper.Value = containerItem.IsEncrypted() ? containerItem.GetValueAsString(() => containerItem.Decrypt(SessionId, PasswordPrintViewResource.PasswordPrintDecryptReason, JalrotorLogbookEvent.PDFExport)) : containerItem.GetValueAsString();
+                                    tableCellHelper.Value = containerItem.IsEncrypted() ? containerItem.GetValueAsString(() => containerItem.Decrypt(SessionId, PasswordPrintViewResource.PasswordPrintDecryptReason, JalrotorLogbookEvent.MtoLogbookEventExport)) : containerItem.GetValueAsString();
                                 }
                                 catch (Exception e)
                                 {
@@ -515,7 +515,7 @@ namespace PsrClientLayer.Models
                         {
                             throw new JalrotorException("The password is protected!", JalrotorExceptionCode.DecryptionImpossible);
                         }
-                        containerItems.Add(new PrintExtendedCellHelper(containerItem.DataName(), containerItem.IsEncrypted() ? containerItem.GetValueAsString(() => containerItem.Decrypt(SessionId, PasswordPrintViewResource.PasswordPrintDecryptReason, JalrotorLogbookEvent.PDFExport)) : containerItem.GetValueAsString(), containerItem.ContainerItemType));
+                        containerItems.Add(new PrintExtendedCellHelper(containerItem.DataName(), containerItem.IsEncrypted() ? containerItem.GetValueAsString(() => containerItem.Decrypt(SessionId, PasswordPrintViewResource.PasswordPrintDecryptReason, JalrotorLogbookEvent.MtoLogbookEventExport)) : containerItem.GetValueAsString(), containerItem.ContainerItemType));
                     }
                     catch (Exception e)
                     {

@@ -50,11 +50,11 @@ namespace PsrClientLayer.Models
             }
 
 
-            if (SelectedScriptType == MtoPasswordResetScriptType.ResetWindowsUserPassword)
+            if (SelectedScriptType == MtoPasswordResetScriptType.PasswordResetScriptWindowsUser)
             {
                 ResetWindowUserHostName = GetValueFromScriptItems(ResetWindowsUserHostNameParam);
             }
-            if (SelectedScriptType == MtoPasswordResetScriptType.ResetUnixUserPassword)
+            if (SelectedScriptType == MtoPasswordResetScriptType.PasswordResetScriptUnixUser)
             {
                 ResetUnixUserHostName = GetValueFromScriptItems(ResetUnixUserHostNameParam);
 
@@ -69,11 +69,11 @@ namespace PsrClientLayer.Models
                     UnixSshPort = Convert.ToInt32(val);
                 }
             }
-            if (SelectedScriptType == MtoPasswordResetScriptType.ResetAdUserPassword)
+            if (SelectedScriptType == MtoPasswordResetScriptType.PasswordResetScriptAdUser)
             {
                 ResetAdUserHostName = GetValueFromScriptItems(ResetAdUserHostNameParam);
             }
-            if (SelectedScriptType == MtoPasswordResetScriptType.MsSqlUserPasswordReset)
+            if (SelectedScriptType == MtoPasswordResetScriptType.PasswordResetScriptMsSqlUser)
             {
                 MsSqlInstanceName = GetValueFromScriptItems(MsSqlHostNameParam);
                 var val = GetValueFromScriptItems(MsSqlPortParam);
@@ -85,7 +85,7 @@ namespace PsrClientLayer.Models
                 }
             }
 
-            if (SelectedScriptType == MtoPasswordResetScriptType.OwnScript)
+            if (SelectedScriptType == MtoPasswordResetScriptType.PasswordResetScriptCustom)
             {
                 // ScriptParams was set to a list just above, so this check always passes. Only
                 // ScriptSwitchs can still be null at this point.
@@ -106,13 +106,13 @@ namespace PsrClientLayer.Models
                 }
             }
 
-            if (SelectedScriptType == MtoPasswordResetScriptType.ServicePasswordReset)
+            if (SelectedScriptType == MtoPasswordResetScriptType.PasswordResetScriptService)
             {
                 ServiceHostName = GetValueFromScriptItems(ServiceHostNameParam);
                 ServiceServiceName = GetValueFromScriptItems(ServiceServiceNameParam);
             }
 
-            if (SelectedScriptType == MtoPasswordResetScriptType.ScheduledTaskPasswordReset)
+            if (SelectedScriptType == MtoPasswordResetScriptType.PasswordResetScriptScheduledTask)
             {
                 ScheduledTaskHostName = GetValueFromScriptItems(ScheduledTaskHostNameParam);
                 ScheduledTaskTaskName = GetValueFromScriptItems(ScheduledTaskTaskNameParam);
@@ -147,7 +147,7 @@ namespace PsrClientLayer.Models
             // this reset is removed.
             PasswordResetScript.ScriptParams = new List<MtoPasswordResetScriptParameter>();
 
-            if (SelectedScriptType == MtoPasswordResetScriptType.ResetWindowsUserPassword)
+            if (SelectedScriptType == MtoPasswordResetScriptType.PasswordResetScriptWindowsUser)
             {
                 // Parameter names are compared with ==, which is ordinal and case-sensitive.
                 // "hostname" would not match "HostName".
@@ -165,7 +165,7 @@ namespace PsrClientLayer.Models
                     hostNameScript.Value = ResetWindowUserHostName;
                 }
             }
-            if (SelectedScriptType == MtoPasswordResetScriptType.ResetUnixUserPassword)
+            if (SelectedScriptType == MtoPasswordResetScriptType.PasswordResetScriptUnixUser)
             {
                 var hostNameScript = PasswordResetScript.ScriptParams.FirstOrDefault(e => e.Name == ResetUnixUserHostNameParam);
                 if (hostNameScript is null)
@@ -195,7 +195,7 @@ namespace PsrClientLayer.Models
                     unixPortScript.Value = UnixSshPort;
                 }
             }
-            if (SelectedScriptType == MtoPasswordResetScriptType.ResetAdUserPassword)
+            if (SelectedScriptType == MtoPasswordResetScriptType.PasswordResetScriptAdUser)
             {
                 var hostNameScript = PasswordResetScript.ScriptParams.FirstOrDefault(e => e.Name == ResetAdUserHostNameParam);
                 if (hostNameScript is null)
@@ -211,7 +211,7 @@ namespace PsrClientLayer.Models
                     hostNameScript.Value = ResetAdUserHostName;
                 }
             }
-            if (SelectedScriptType == MtoPasswordResetScriptType.MsSqlUserPasswordReset)
+            if (SelectedScriptType == MtoPasswordResetScriptType.PasswordResetScriptMsSqlUser)
             {
 
                 var hostNameScript = PasswordResetScript.ScriptParams.FirstOrDefault(e => e.Name == MsSqlHostNameParam);
@@ -247,7 +247,7 @@ namespace PsrClientLayer.Models
 
             // A custom script saves exactly the parameters and switches edited in the grids, in
             // grid order. Duplicate names are kept as they are.
-            if (SelectedScriptType == MtoPasswordResetScriptType.OwnScript)
+            if (SelectedScriptType == MtoPasswordResetScriptType.PasswordResetScriptCustom)
             {
                 if (PasswordResetScript.ScriptParams is null)
                 {
@@ -275,7 +275,7 @@ namespace PsrClientLayer.Models
 
             }
 
-            if (SelectedScriptType == MtoPasswordResetScriptType.ServicePasswordReset)
+            if (SelectedScriptType == MtoPasswordResetScriptType.PasswordResetScriptService)
             {
                 var hostNameScript = PasswordResetScript.ScriptParams.FirstOrDefault(e => e.Name == ServiceHostNameParam);
                 var serviceNameScript = PasswordResetScript.ScriptParams.FirstOrDefault(e => e.Name == ServiceServiceNameParam);
@@ -304,7 +304,7 @@ namespace PsrClientLayer.Models
                     serviceNameScript.Value = ServiceServiceName;
                 }
             }
-            if (SelectedScriptType == MtoPasswordResetScriptType.ScheduledTaskPasswordReset)
+            if (SelectedScriptType == MtoPasswordResetScriptType.PasswordResetScriptScheduledTask)
             {
                 var hostNameScript = PasswordResetScript.ScriptParams.FirstOrDefault(e => e.Name == ScheduledTaskHostNameParam);
                 var taskNameScript = PasswordResetScript.ScriptParams.FirstOrDefault(e => e.Name == ScheduledTaskTaskNameParam);

@@ -247,7 +247,7 @@ namespace PsrClientLayer.Models
                     RecordsLoadingTime = string.Format(PoliciesListViewResource.PolicyCountCompleteAndLoadingTime, Policies.Count, "?", LoadingTime); ;
                 });
 
-                var completeRecordCount = await LoadAsync(() => Session.DataHandler.GetRecordsCount(JalrotorEntityObjectType.Policy, new ListFilter()));
+                var completeRecordCount = await LoadAsync(() => Session.DataHandler.GetRecordsCount(JalrotorEntityObjectType.EntityObjectTypePolicy, new ListFilter()));
 
                 RunOnUiThread(() =>
                 {

@@ -1,5 +1,5 @@
 using System;
-using static QuaveVia.PsrService;
+using QuaveVia.PsrService;
 
 namespace PsrClientLayer.Models
 {

@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
-using static PsrClientLayer.Sessions.PsrClientSession;
 namespace PsrClientLayer.Models
 {
     public class RightTemplatesModel : PsrModelBase
@@ -311,8 +310,8 @@ namespace PsrClientLayer.Models
             {
                 switch (container.ContainerType)
                 {
-                    case JalrotorContainerType.Password: return "user_passwordDataRightCollection";
-                    case JalrotorContainerType.Form: return "user_formularDataRightCollection";
+                    case JalrotorContainerType.ContainerPassword: return "user_passwordDataRightCollection";
+                    case JalrotorContainerType.ContainerFormular: return "user_formularDataRightCollection";
                     case JalrotorContainerType.File: return "user_documentDataRightCollection";
                     default: return string.Empty;
                 }

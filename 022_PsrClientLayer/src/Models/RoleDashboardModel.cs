@@ -2,7 +2,6 @@ using DevExpress.Mvvm;
 using PsrClientLayer.Handler;
 using PsrClientLib;
 using AlleLio.Language;
-using AlleLio.Wpf.ItemNode;
 
 namespace PsrClientLayer.Models
 {

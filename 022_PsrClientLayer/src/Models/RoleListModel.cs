@@ -419,7 +419,7 @@ namespace PsrClientLayer.Models
                 });
                 if (RoleModels.Count != _completeRecordCount)
                 {
-                    int recordCount = await this.LoadAsync<int>(() => Session.DataHandler.GetRecordsCount(JalrotorEntityObjectType.Role, _filter), null, null);
+                    int recordCount = await this.LoadAsync<int>(() => Session.DataHandler.GetRecordsCount(JalrotorEntityObjectType.EntityObjectTypeRole, _filter), null, null);
                     _completeRecordCount = recordCount;
                 }
                 PsrBindableBase.RunOnUiThread(() =>
@@ -577,7 +577,7 @@ namespace PsrClientLayer.Models
         private void OnDataRightsChanged(DataRightChangedEvent rightBindingObject)
         {
             // Events for other entity types and events without an id are ignored.
-            if (rightBindingObject.EntityObjectType != JalrotorEntityObjectType.Role || rightBindingObject.DataId == Guid.Empty)
+            if (rightBindingObject.EntityObjectType != JalrotorEntityObjectType.EntityObjectTypeRole || rightBindingObject.DataId == Guid.Empty)
             {
                 return;
             }

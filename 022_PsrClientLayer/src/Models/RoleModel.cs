@@ -186,7 +186,7 @@ namespace PsrClientLayer.Models
             var id = Role.Id;
             // A role that has never been saved has no server rights to check yet, so its creator
             // can always edit it.
-            UserCanEdit = id == Guid.Empty || Role.CheckRights(SessionId, Rights.Write);
+            UserCanEdit = id == Guid.Empty || Role.CheckRights(SessionId, Rights.RightWrite);
         }
 
         [ExcludeFromCodeCoverage]
@@ -426,7 +426,7 @@ namespace PsrClientLayer.Models
             var triggerBinding = new BindingTriggerConfig
             {
                 DataId = Role.Id,
-                ObjectType = AlleRo.JalrotorEntityObjectType.Role,
+                ObjectType = AlleRo.JalrotorEntityObjectType.EntityObjectTypeRole,
                 HasTrigger = Role.HasTrigger
             };
             CurrentSession.Aggregators?.PublishEditEvent(SessionId, triggerBinding);

@@ -25,7 +25,7 @@ namespace PsrClientLayer.Models
         /// </summary>
         private void CheckRoleRight(JalrotorRole role)
         {
-            if (!role.CheckRights(SessionId, Rights.Print))
+            if (!role.CheckRights(SessionId, Rights.RightPrint))
                 throw new JalrotorExceptionRight("VerifyObjectRight: No print right", JalrotorExceptionCode.PsrKeyNoPrintRights);
         }
 
@@ -124,13 +124,13 @@ namespace PsrClientLayer.Models
         protected override int GetCount(ListFilter listFilter)
         {
             // Returns 0 when there is no session, instead of throwing.
-            return Session?.DataHandler.GetRecordsCount(JalrotorEntityObjectType.JalrotorRole, listFilter) ?? 0;
+            return Session?.DataHandler.GetRecordsCount(JalrotorEntityObjectType.EntityObjectTypeRole, listFilter) ?? 0;
         }
         #endregion
 
         #region Überschriebene Properties
 
-        protected override JalrotorEntityObjectType[] EntityObjectTypes => new[] { JalrotorEntityObjectType.JalrotorRole };
+        protected override JalrotorEntityObjectType[] EntityObjectTypes => new[] { JalrotorEntityObjectType.EntityObjectTypeRole };
 
         public override IList<JalrotorRole> ItemList => RoleList;
 
@@ -144,7 +144,7 @@ namespace PsrClientLayer.Models
 
         public override string ModuleName => MainNavigationResource.Roles;
 
-        public override JalrotorEntityObjectType PrintType => JalrotorEntityObjectType.JalrotorRole;
+        public override JalrotorEntityObjectType PrintType => JalrotorEntityObjectType.EntityObjectTypeRole;
 
         #endregion Überschriebene Properties
 

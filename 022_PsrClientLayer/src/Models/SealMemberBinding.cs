@@ -84,7 +84,7 @@ namespace PsrClientLayer.Models {
 		/// IsSealed untouched. Flags are only ever set here, never cleared.
 		/// </summary>
 		public void SetBaseSettings(Rights rights) {
-			if (rights.HasFlag(Rights.View) && !rights.HasFlag(Rights.Courier)) {
+			if (rights.HasFlag(Rights.RightRead) && !rights.HasFlag(Rights.Courier)) {
 				IsSealed = true;
 			}
 			if (rights.HasFlag(Rights.Courier)) {

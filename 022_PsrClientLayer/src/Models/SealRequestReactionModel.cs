@@ -33,7 +33,7 @@ namespace PsrClientLayer.Models
             if (ProtectedData != null)
                 ProtectedDataName = data.DataName();
 
-            _requestReactionState = JalrotorSealState.JALROTOR_SEAL_STATE_PENDING;
+            _requestReactionState = JalrotorSealState.RequestOpen;
         }
 
         public void Load(Guid sealId)
@@ -80,7 +80,7 @@ namespace PsrClientLayer.Models
 
             // A pending state means the user has made no choice yet, so there is nothing to
             // record.
-            if (RequestReactionState == JalrotorSealState.JALROTOR_SEAL_STATE_PENDING)
+            if (RequestReactionState == JalrotorSealState.RequestOpen)
                 return;
 
             // Every record of the chosen release gets the same timestamp and reason, so all parts
@@ -90,7 +90,7 @@ namespace PsrClientLayer.Models
                 release.ReactionTimeStamp = DateTime.Now;
                 release.ReactionDescription = RequestReactionReason;
 
-                if (RequestReactionState == JalrotorSealState.JALROTOR_SEAL_STATE_ACCEPT)
+                if (RequestReactionState == JalrotorSealState.RequestGrant)
                 {
                     var legitimateUnit = Session.OrganisationUnitHandler.GetCachedOrganisationUnit(release.LegitimateId);
                     // Accepting needs the requester's unit and its public key; without it the
@@ -134,13 +134,13 @@ namespace PsrClientLayer.Models
         /// </summary>
         public bool IsSaveEnabled()
         {
-            if (RequestReactionState == JalrotorSealState.JALROTOR_SEAL_STATE_PENDING)
+            if (RequestReactionState == JalrotorSealState.RequestOpen)
                 return false;
 
             if (CurrentReleaseUser == null)
                 return false;
 
-            if (RequestReactionState == JalrotorSealState.JALROTOR_SEAL_STATE_DECLINE &&
+            if (RequestReactionState == JalrotorSealState.RequestDecline &&
                 string.IsNullOrWhiteSpace(RequestReactionReason))
                 return false;
 

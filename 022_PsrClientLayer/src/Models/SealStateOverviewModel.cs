@@ -145,7 +145,7 @@ namespace PsrClientLayer.Models
         public bool CanDeleteSealData(SealOverviewMemberBinding bindingObj)
         {
             return CurrentUserHasSealKey && bindingObj != null && !bindingObj.IsNoRight && !bindingObj.IsRole &&
-                   bindingObj.State != SealCurrentState.KeyAvailable;
+                   bindingObj.State != SealCurrentState.StateReleased;
         }
 
         public void DeleteSealDataForLegitimate(SealOverviewMemberBinding bindingObj)

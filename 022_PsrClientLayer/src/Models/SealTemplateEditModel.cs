@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using PsrClientLayer.Base;
-using PsrClientLayer.EventAggregatorBinding;
 using PsrClientLayer.Extensions;
 using PrisaRio;
 using AlleLio.Language;
@@ -76,7 +75,7 @@ namespace PsrClientLayer.Models
 
             // The creator of a new template can always edit it; an existing template needs write
             // rights.
-            UserCanEdit = IsNewTemplate || Template.CheckRights(SessionId, Rights.RightsWrite);
+            UserCanEdit = IsNewTemplate || Template.CheckRights(SessionId, Rights.RightWrite);
             TemplateKeysToBindingObject();
             // Validates the name straight away so an empty name shows an error before the user
             // types.
@@ -334,7 +333,7 @@ namespace PsrClientLayer.Models
                 return;
             }
 
-            UserCanEdit = Template.CheckRights(SessionId, Rights.RightsWrite);
+            UserCanEdit = Template.CheckRights(SessionId, Rights.RightWrite);
             if (!UserCanEdit)
             {
                 DataRightWriteLost?.Invoke();

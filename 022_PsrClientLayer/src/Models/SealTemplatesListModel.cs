@@ -7,7 +7,6 @@ using AlleRo;
 using PsrClientLayer.Base;
 using PsrClientLayer.Enums;
 using PsrClientLayer.Utils;
-using PsrClientLayer.ViewModels;
 using PsrClientLib;
 using PrisaRio;
 using AlleLio.Language;
@@ -343,7 +342,7 @@ namespace PsrClientLayer.Models
 
                 var completeRecordCount = await this.LoadAsync(() =>
                     Session.DataHandler.GetRecordsCount(
-                        JalrotorEntityObjectType.SealTemplate,
+                        JalrotorEntityObjectType.EntityObjectTypeSealTemplate,
                         _filter ?? new ListFilter()));
 
                 // refreshing end value
@@ -535,7 +534,7 @@ namespace PsrClientLayer.Models
         private void OnSealTemplateRightsChanged(DataRightChangedEvent rightBindingObject)
         {
             // Events for other entity types and empty ids are ignored.
-            if (rightBindingObject.EntityObjectType != JalrotorEntityObjectType.SealTemplate 
+            if (rightBindingObject.EntityObjectType != JalrotorEntityObjectType.EntityObjectTypeSealTemplate 
                 || rightBindingObject.DataId == Guid.Empty)
                 return;
 

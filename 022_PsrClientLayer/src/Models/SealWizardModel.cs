@@ -70,7 +70,7 @@ namespace PsrClientLayer.Models {
 							WasAddedFromRights = true
 						};
 
-						var legitimateRight = Session.RightHandler.GetLegitimateDataRight(passwordItem.Id, sealKey.LegitimateId, Rights.View);
+						var legitimateRight = Session.RightHandler.GetLegitimateDataRight(passwordItem.Id, sealKey.LegitimateId, Rights.RightRead);
 						// A key member is only listed while it still holds View on the password
 						// item.
 						if (legitimateRight != null) {
@@ -329,7 +329,7 @@ namespace PsrClientLayer.Models {
 			}
 
 			foreach (var right in HandlerManager.GetSession(SessionId).RightHandler.GetLegitimateDataRightsWithoutDeleted(passwordItem.Id)
-															.Where(right => right.LegitimateId != Guid.Empty && right.Rights.HasFlag(Rights.View))) {
+															.Where(right => right.LegitimateId != Guid.Empty && right.Rights.HasFlag(Rights.RightRead))) {
 				var memberBinding = new SealMemberBinding(right);
 				SealMembers.Add(memberBinding);
 			}

@@ -43,7 +43,7 @@ namespace PsrClientLayer.Models
             // targets, and the fields the application fills are shown again below.
             password.ContainerItems.ForEach(i=>i.ContainerItem.HideInUi = true);
 
-            var usernameField = password.ContainerItems.FirstOrDefault(i => i.ContainerItem.ContainerItemType == JalrotorContainerItemType.UserNameText)?.ContainerItem;
+            var usernameField = password.ContainerItems.FirstOrDefault(i => i.ContainerItem.ContainerItemType == JalrotorContainerItemType.ContainerItemUserName)?.ContainerItem;
             if (usernameField != null)
                 usernameField.HideInUi = false;
 
@@ -54,7 +54,7 @@ namespace PsrClientLayer.Models
             // A field literally named "name" (in any case) is preferred; otherwise the first text
             // field holds the generated entry name.
             var passwordNameField = password.ContainerItems.FirstOrDefault(i => i.ContainerItem?.Name?.ToLower() == "name")?? 
-                                    password.ContainerItems.FirstOrDefault(i=>i.ContainerItem?.ContainerItemType == JalrotorContainerItemType.Text);
+                                    password.ContainerItems.FirstOrDefault(i=>i.ContainerItem?.ContainerItemType == JalrotorContainerItemType.ContainerItemText);
             if (passwordNameField != null)
             {
                 var name = string.Format(SimpleModeWindowViewResource.NewPasswordName, application.DataName(), CurrentSession.User.DataName());
@@ -135,7 +135,7 @@ namespace PsrClientLayer.Models
                                 // field.
                                 if (Enum.TryParse(value, out JalrotorContainerItemType type))
                                 {
-                                    if (!new[] { JalrotorContainerItemType.Password, JalrotorContainerItemType.UserNameText }.Contains(type))
+                                    if (!new[] { JalrotorContainerItemType.Password, JalrotorContainerItemType.ContainerItemUserName }.Contains(type))
                                     {
                                         //if it is pwd or username do not create a flag, because only one username, and only one pwd must exist
                                         var available = password.ContainerItems.FirstOrDefault(i => i.ContainerItem.ContainerItemType == type)?.ContainerItem;
@@ -171,7 +171,7 @@ namespace PsrClientLayer.Models
                                         // Add throws on a duplicate key, so a template that names
                                         // the same field twice ends up in the outer catch; the
                                         // fields gathered up to that point are then never added.
-                                        fields.Add(fieldName, JalrotorContainerItemType.Text);
+                                        fields.Add(fieldName, JalrotorContainerItemType.ContainerItemText);
                                     }
                                 }
                             }//foreach (dynamic template in fillTemplates)
@@ -207,7 +207,7 @@ namespace PsrClientLayer.Models
                                 if (executeItem.ExecuteType == PsrSsoLib.SsoExecuteItemType.TypeData)
                                 {
                                     //type data must be added to container items if these do not exist
-                                    if (!new[] { JalrotorContainerItemType.Password, JalrotorContainerItemType.UserNameText }.Contains(executeItem.ItemType))
+                                    if (!new[] { JalrotorContainerItemType.Password, JalrotorContainerItemType.ContainerItemUserName }.Contains(executeItem.ItemType))
                                     {
                                         //if it is pwd or username do not create a flag, because only one username, and only one pwd must exist
                                         var available = password.ContainerItems.FirstOrDefault(i => i.ContainerItem.ContainerItemType == executeItem.ItemType)?.ContainerItem;
@@ -239,7 +239,7 @@ namespace PsrClientLayer.Models
                                         // A repeated ItemValue that is still missing throws here,
                                         // and the outer catch then drops every field gathered for
                                         // this application.
-                                        fields.Add(executeItem.ItemValue, JalrotorContainerItemType.Text);
+                                        fields.Add(executeItem.ItemValue, JalrotorContainerItemType.ContainerItemText);
                                     }
                                 }//else
                             }//if (executeItem != null)

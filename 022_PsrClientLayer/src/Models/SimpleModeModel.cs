@@ -31,7 +31,7 @@ namespace PsrClientLayer.Models
 
             // Only plain users may leave simple mode; for them it further depends on whether the
             // "UseLightClient" option may be changed by the user.
-            CanSwitchToFullMode = (this.CurrentSession.User.UserType == JalrotorOrganisationUnitUserType.UserType);
+            CanSwitchToFullMode = (CurrentSession.User.UserType == JalrotorOrganisationUnitUserType.UserType);
             if (CanSwitchToFullMode)
             {
                 var option = Session.OptionHandler.GetOption("UseLightClient", null, false, false);
@@ -66,7 +66,7 @@ namespace PsrClientLayer.Models
         {
             // Returns null both when the option is absent and when it is not a string option, so
             // callers must treat null as "nothing to restore".
-            if (!(this.Session.OptionHandler.GetOption("LightClientOpenedTabs", this.CurrentSession.User, false, false) is JalrotorOptionString option))
+            if (!(this.Session.OptionHandler.GetOption("LightClientOpenedTabs", CurrentSession.User, false, false) is JalrotorOptionString option))
             {
                 // no option exists
                 return null;
@@ -80,7 +80,7 @@ namespace PsrClientLayer.Models
         {
             // A missing option and an unparsable stored value both fall back to Guid.Empty,
             // meaning no tab to select.
-            if (!(this.Session.OptionHandler.GetOption("LightClientSelectedTab", this.CurrentSession.User, false, false) is JalrotorOptionString option))
+            if (!(this.Session.OptionHandler.GetOption("LightClientSelectedTab", CurrentSession.User, false, false) is JalrotorOptionString option))
             {
                 // no option exists
                 return Guid.Empty;

@@ -9,7 +9,7 @@ using Microsoft.Win32;
 using JalrotorExceptionLib;
 using AlleRo;
 using WelroDex;
-using WelroDex.OptionListDefaults;
+using static WelroDex.OptionListDefaults;
 using MtoSerializationLib;
 using PsrClientLayer.Base;
 using PsrClientLayer.BindingObjects;
@@ -212,7 +212,7 @@ namespace PsrClientLayer.Models
 
         public void LoadPasswordMode(string optionName)
         {
-            var cachedOption = Session.OptionHandler.GetOption(optionName, CurrentSession.User, false, false) as JalrotorOptionList;
+            var cachedOption = Session.OptionHandler.GetOption(optionName, CurrentSession.User, false, false) as MtoOptionList;
             if (cachedOption != null)
             {
                 var selectedItem = cachedOption.ValueSelectedItem;
@@ -253,8 +253,8 @@ namespace PsrClientLayer.Models
                             new ListFilterObjectDataBinding
                             {
                                 FilterActive = true,
-                                BindingsType = ListFilterObjectBindingType.ByParent,
-                                ObjektType = JalrotorEntityObjectType.JalrotorPassword,
+                                BindingsType = ListFilterObjectBindingType.ParentBinding,
+                                ObjektType = JalrotorEntityObjectType.EntityObjectTypePassword,
                                 ObjectId = dataId
                             },
                         }
@@ -301,7 +301,7 @@ namespace PsrClientLayer.Models
             // Load Passwords
             _passwordsWatch = new Stopwatch();
             _passwordsWatch.Start();
-            var passwords = Session.ContainerHandler.GetContainerList(JalrotorContainerType.Password, Filter)
+            var passwords = Session.ContainerHandler.GetContainerList(JalrotorContainerType.ContainerPassword, Filter)
                 ?.OrderBy(p => p.DataName()).ToList();
             _passwordsWatch.Stop();
 
@@ -310,7 +310,7 @@ namespace PsrClientLayer.Models
             // covers every matching password and not just the loaded page; First is restored
             // afterwards so later loads still use the page size.
             Filter.First = 0;
-            _allPasswordsCount = Session.ContainerHandler.GetContainerCount(JalrotorContainerType.Password, Filter);
+            _allPasswordsCount = Session.ContainerHandler.GetContainerCount(JalrotorContainerType.ContainerPassword, Filter);
             Filter.First = filterStart;
 
             // A null result from the server counts as an empty list, but the total count is still
@@ -400,7 +400,7 @@ namespace PsrClientLayer.Models
                 var rdpApplications = applications.Where((a) =>
                 {
                     var application = a.Application;
-                    return application?.ApplicationType == JalrotorApplicationType.RDP;
+                    return application?.ApplicationType == JalrotorApplicationType.MtoApplicationRdp;
                 });
                 var rdpAppIdsWithoutServerAndIp = new List<Guid>();
                 foreach (var rdpApplication in rdpApplications)
@@ -422,7 +422,7 @@ namespace PsrClientLayer.Models
                 var sshApplications = applications.Where((a) =>
                 {
                     var application = a.Application;
-                    return application?.ApplicationType == JalrotorApplicationType.SSH;
+                    return application?.ApplicationType == JalrotorApplicationType.MtoApplicationSsh;
                 });
                 var sshAppIdsWithoutServer = new List<Guid>();
                 foreach (var sshApplication in sshApplications)
@@ -472,8 +472,8 @@ namespace PsrClientLayer.Models
 
             // SAML applications are shown as password-like entries that open their sign-in URL;
             // they are placed after the passwords and before the other applications.
-            var samlApplications = _applications.Where(a => a.Application.ApplicationType == JalrotorApplicationType.Saml);
-            var otherApplications = _applications.Where(a => a.Application.ApplicationType != JalrotorApplicationType.Saml);
+            var samlApplications = _applications.Where(a => a.Application.ApplicationType == JalrotorApplicationType.MtoApplicationSaml);
+            var otherApplications = _applications.Where(a => a.Application.ApplicationType != JalrotorApplicationType.MtoApplicationSaml);
             newData.AddRange(samlApplications.Select(a => new SimpleListItemBinding(CreateFakeContainerFromSamlApplication(a, MaintenanceHelper.GetWebClientUrl(SessionId)))));
             newData.AddRange(otherApplications.Select(a => new SimpleListItemBinding(a)));
 
@@ -544,7 +544,7 @@ namespace PsrClientLayer.Models
         public JalrotorContainer GetForm(Guid formId)
         {
             var newContainerForForm = Session.ContainerHandler.GetContainer(formId);
-            return newContainerForForm?.ContainerType == JalrotorContainerType.Form ? newContainerForForm : null;
+            return newContainerForForm?.ContainerType == JalrotorContainerType.ContainerFormular ? newContainerForForm : null;
         }
 
         public ContainerBinding InitializePasswordFromBaseContainer(Guid baseContainerId)
@@ -564,21 +564,21 @@ namespace PsrClientLayer.Models
         /// <returns>if user can edit a container</returns>
         public bool CanEditPassword(Guid id)
         {
-            var passwordRightObject = Session.RightHandler.GetLegitimateDataRightCheckRoles(id, CurrentSession.User.Id, Rights.Editable);
-            return passwordRightObject?.Rights.HasFlag(Rights.Editable) == true;
+            var passwordRightObject = Session.RightHandler.GetLegitimateDataRightCheckRoles(id, CurrentSession.User.Id, Rights.RightWrite);
+            return passwordRightObject?.Rights.HasFlag(Rights.RightWrite) == true;
         }
 
         public bool HasAppendRightForCurrentOrganisationUnit()
         {
             // There is no single OU to append to for a missing OU or the all-passwords list.
             if (_organisationUnitId == null || IsAllPasswordsList) return false;
-            var ou = Session.RightHandler.GetLegitimateDataRightCheckRoles(_organisationUnitId.Value, CurrentSession.User.Id, Rights.AppendSubordinates);
-            return ou?.Rights.HasFlag(Rights.AppendSubordinates) == true;
+            var ou = Session.RightHandler.GetLegitimateDataRightCheckRoles(_organisationUnitId.Value, CurrentSession.User.Id, Rights.RightAppend);
+            return ou?.Rights.HasFlag(Rights.RightAppend) == true;
         }
 
         public void ConnectPasswordWithApplication(Guid passwordId, Guid applicationId)
         {
-            Session.DataBindingHandler.AddDataBinding(applicationId, JalrotorEntityObjectType.JalrotorApplication, passwordId, JalrotorEntityObjectType.JalrotorPassword);
+            Session.DataBindingHandler.AddDataBinding(applicationId, JalrotorEntityObjectType.EntityObjectTypeApplication, passwordId, JalrotorEntityObjectType.EntityObjectTypePassword);
         }
 
         public List<JalrotorContainer> GetPossiblePasswordsForApplication(JalrotorApplication application)
@@ -591,7 +591,7 @@ namespace PsrClientLayer.Models
             string url = null;
             var isRegex = false;
 
-            if (application.ApplicationType == JalrotorApplicationType.Browser)
+            if (application.ApplicationType == JalrotorApplicationType.MtoApplicationWeb)
             {
                 var script = application.GetSettings<PsrSsoLib.BrowserExtensions.FillScript>();
                 if (!string.IsNullOrWhiteSpace(script.Url))
@@ -615,14 +615,14 @@ namespace PsrClientLayer.Models
         private async void OnContainerAdded(JalrotorContainer newPassword)
         {
             // Only password containers matter; forms and other container types are ignored.
-            if (newPassword == null || newPassword.ContainerType != JalrotorContainerType.Password) return;
+            if (newPassword == null || newPassword.ContainerType != JalrotorContainerType.ContainerPassword) return;
 
             RemoveItemsWithoutRights(newPassword);
             await ExecuteFuncAsync(LoadPasswordsApplicationsInfo);
 
             // Applications newly linked to the added password are dropped from the application
             // list, as they are now shown with it.
-            var appBindings = Session.DataBindingHandler.GetDataBindingByParent(newPassword.Id, JalrotorEntityObjectType.JalrotorApplication);
+            var appBindings = Session.DataBindingHandler.GetDataBindingByParent(newPassword.Id, JalrotorEntityObjectType.EntityObjectTypeApplication);
             if (appBindings.Count > 0)
             {
                 foreach (var applicationBinding in appBindings)
@@ -634,7 +634,7 @@ namespace PsrClientLayer.Models
 
         private async void OnContainerChanged(JalrotorContainer changedPassword)
         {
-            if (changedPassword == null || changedPassword.ContainerType != JalrotorContainerType.Password) return;
+            if (changedPassword == null || changedPassword.ContainerType != JalrotorContainerType.ContainerPassword) return;
             RemoveItemsWithoutRights(changedPassword);
             await ExecuteFuncAsync(LoadPasswordsApplicationsInfo);
 
@@ -647,7 +647,7 @@ namespace PsrClientLayer.Models
 
         private void OnContainerRemoved(JalrotorContainer removedContainer)
         {
-            if (removedContainer == null || removedContainer.ContainerType != JalrotorContainerType.Password) return;
+            if (removedContainer == null || removedContainer.ContainerType != JalrotorContainerType.ContainerPassword) return;
 
             this.RemoveContainerById(removedContainer.Id);
             // In the personal list a removed password can free its linked applications, so they
@@ -665,7 +665,7 @@ namespace PsrClientLayer.Models
         private void OnDataRightsChanged(DataRightChangedEvent rightBindingObject)
         {
             // Only password rights are handled, and an empty id cannot be looked up.
-            if (rightBindingObject.EntityObjectType != JalrotorEntityObjectType.JalrotorPassword || rightBindingObject.DataId == Guid.Empty) return;
+            if (rightBindingObject.EntityObjectType != JalrotorEntityObjectType.EntityObjectTypePassword || rightBindingObject.DataId == Guid.Empty) return;
 
             // The container is fetched in the background; null means the user lost access. The
             // continuation returns to the calling context to touch DisplayData.
@@ -996,7 +996,7 @@ namespace PsrClientLayer.Models
         /// </summary>
         private PasswordListItem CreateFakeContainerFromSamlApplication(ApplicationListItem application, string webClientUrl)
         {
-            if (application == null || application.Application?.ApplicationType != JalrotorApplicationType.Saml) return null;
+            if (application == null || application.Application?.ApplicationType != JalrotorApplicationType.MtoApplicationSaml) return null;
 
             var samlAppUrl = GetSamlApplicationUrl(application.Application, webClientUrl);
             var samlSettings = application.Application.GetSettings<MtoSamlSettings>();
@@ -1017,7 +1017,7 @@ namespace PsrClientLayer.Models
                     new JalrotorContainerItem
                     {
                         Name = "Website",
-                        ContainerItemType = JalrotorContainerItemType.Url,
+                        ContainerItemType = JalrotorContainerItemType.ContainerItemUrl,
                         Value = samlAppUrl
                     }
                 },
@@ -1035,7 +1035,7 @@ namespace PsrClientLayer.Models
 
         private string GetSamlApplicationUrl(JalrotorApplication application, string webClientUrl)
         {
-            if (application.ApplicationType != JalrotorApplicationType.Saml)
+            if (application.ApplicationType != JalrotorApplicationType.MtoApplicationSaml)
             {
                 // Only SAML applications have these settings.
                 throw new Exception("Only SAML applications can have a SAML application URL");

@@ -107,7 +107,7 @@ namespace PsrClientLayer.Models
 
             // Every form is offered as an inactive filter entry. When there is no session or the
             // result is null, the form group stays empty.
-            List<JalrotorContainer> forms = Session?.ContainerHandler.GetContainerList(JalrotorContainerType.FORM, new ContainerListFilter(), null);
+            List<JalrotorContainer> forms = Session?.ContainerHandler.GetContainerList(JalrotorContainerType.ContainerFormular, new ContainerListFilter(), null);
             if (forms != null)
             {
                 foreach (JalrotorContainer form in forms)
@@ -315,7 +315,7 @@ namespace PsrClientLayer.Models
                         RecordsLoadingTime = string.Format(SystemTaskListViewResource.SystemTaskCountCompleteAndLoadingTime, SystemTasks.Count, "?", LoadingTime);
                     });
 
-                    int? recordsCount = await LoadAsync(() => Session?.DataHandler.GetRecordsCount(JalrotorEntityObjectType.SYSTEMTASK, this.Filter));
+                    int? recordsCount = await LoadAsync(() => Session?.DataHandler.GetRecordsCount(JalrotorEntityObjectType.EntityObjectTypeSystemTask, this.Filter));
                     // The count label is first shown with "?" on the UI thread, then replaced once
                     // the server count arrives. When the server count equals the loaded count, the
                     // shorter "all loaded" text is used; otherwise both numbers are shown.

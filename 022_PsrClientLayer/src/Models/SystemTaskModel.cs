@@ -179,7 +179,7 @@ namespace PsrClientLayer.Models
             {
                 // Rights are checked against the incoming value before the swap; a null value
                 // gives false.
-                UserCanEdit = value?.CheckRights(SessionId, Rights.WriteAccess) == true;
+                UserCanEdit = value?.CheckRights(SessionId, Rights.RightWrite) == true;
                 // Handlers are removed from the old task before the swap so that an old instance
                 // can no longer invoke the change callback.
                 if (_systemTaskBase != null)
@@ -802,7 +802,7 @@ namespace PsrClientLayer.Models
         /// </summary>
         /// <param name="currentFilter">The <see cref="ListFilter"/> to be added to the filterlist if it does not already exist.</param>
         /// <returns>the <see cref="ListFilter"/> which has been considered correct.</returns>
-        public ListFilter MatchListFilter(ListFilter currentFilter) => Session?.ListFilterHandler.MatchListFilter(currentFilter, JalrotorEntityObjectType.SystemTask);
+        public ListFilter MatchListFilter(ListFilter currentFilter) => Session?.ListFilterHandler.MatchListFilter(currentFilter, JalrotorEntityObjectType.EntityObjectTypeSystemTask);
 
         /// <summary>
         /// Checks if the <see cref="UserGroup"/> has <see cref="Rights"/> for given <see cref="JalrotorIData.Id"/>.
@@ -842,7 +842,7 @@ namespace PsrClientLayer.Models
 
             // An empty id means a task that has not been saved yet, which the current user may
             // always edit.
-            UserCanEdit = systemTaskId == Guid.Empty || CheckRights(systemTaskId, Rights.WriteAccess);
+            UserCanEdit = systemTaskId == Guid.Empty || CheckRights(systemTaskId, Rights.RightWrite);
         }
 
         /// <summary>
@@ -892,7 +892,7 @@ namespace PsrClientLayer.Models
                 throw new JalrotorExceptionNull($"The {nameof(DiscoverServiceCredentialContainer)} must not be empty", JalrotorExceptionCode.A_TOOLBOX_NULLEXCEPTION_SYSTEMTASK_DISCOVERY_SERVICE_CREDENTIAL_CONTAINER_MISSING);
             }
 
-            var usernameItem = DiscoverServiceCredentialContainer.Items?.FirstOrDefault(i => i.ContainerItemType == JalrotorContainerItemType.Username);
+            var usernameItem = DiscoverServiceCredentialContainer.Items?.FirstOrDefault(i => i.ContainerItemType == JalrotorContainerItemType.ContainerItemUserName);
             var passwordItem = DiscoverServiceCredentialContainer.Items?.FirstOrDefault(i => i.IsPasswordItem());
 
             CheckThrowDiscoveryServiceCredentialContainerPlausibilities();
@@ -923,7 +923,7 @@ namespace PsrClientLayer.Models
         {
             var systemTaskBase = await LoadAsync(() => Session?.SystemTaskHandler.GetSystemTask(_systemTaskId));
 
-            if (systemTaskBase?.SystemTaskType == JalrotorSystemTaskType.Report)
+            if (systemTaskBase?.SystemTaskType == JalrotorSystemTaskType.SystemTaskReport)
             {
                 var reportQueryConfigs = await LoadAsync(() => Session?.ReportQueryConfigHandler.GetReportQueryConfigList(new ListFilter()));
 
@@ -940,7 +940,7 @@ namespace PsrClientLayer.Models
         {
             // The network filter is enabled exactly when the Network scan method is ticked;
             // unticking it turns the filter off.
-            DiscoveryServiceIsNetworkFilterEnabled = DiscoveryServiceScanMethods.Any(i => i.IsSelected && i.EnumValue == ComputerScanMethods.Network);
+            DiscoveryServiceIsNetworkFilterEnabled = DiscoveryServiceScanMethods.Any(i => i.IsSelected && i.EnumValue == ComputerScanMethods.ScanPingNetwork);
 
             _hasSystemTaskChanged?.Invoke();
         }
@@ -1030,7 +1030,7 @@ namespace PsrClientLayer.Models
 
             switch (SystemTask.SystemTaskType)
             {
-                case JalrotorSystemTaskType.OfflineViewerExport:
+                case JalrotorSystemTaskType.SystemTaskOfflineViewExport:
                     // The old viewer's password is checked only after the password or the mode has
                     // been edited, so an unchanged stored task can still be saved.
                     if (UseOldWebViewer && (_offlineViewerPasswordChanged || WebViewerModeChanged))
@@ -1062,27 +1062,27 @@ namespace PsrClientLayer.Models
                         break;
                     }
                     break;
-                case JalrotorSystemTaskType.Report:
+                case JalrotorSystemTaskType.SystemTaskReport:
                     if (SelectedReportQueryConfig == null)
                     {
                         AddError(SystemTaskEditViewResource.PlausibilityReportQueryEmpty, nameof(SelectedReportQueryConfig));
                     }
                     break;
-                case JalrotorSystemTaskType.ActiveDirectorySync:
+                case JalrotorSystemTaskType.SystemTaskActiveDirectorySync:
                     // A selected profile with an empty Guid key counts as no selection.
                     if (SelectedActiveDirectoryProfile == null || SelectedActiveDirectoryProfile.Value.Key == Guid.Empty)
                     {
                         AddError(SystemTaskEditViewResource.PlausibilitySelectedAdProfileEmpty, nameof(SelectedActiveDirectoryProfile));
                     }
                     break;
-                case JalrotorSystemTaskType.DiscoverService:
+                case JalrotorSystemTaskType.SystemTaskDiscoverService:
                     if (DiscoverServiceCredentialContainer?.Items == null)
                     {
                         AddError(SystemTaskEditViewResource.PlausibilityPasswordEmpty, nameof(DiscoverServiceCredentialContainerName));
                     }
                     else
                     {
-                        if (DiscoverServiceCredentialContainer.Items.All(i => i.ContainerItemType != JalrotorContainerItemType.Username))
+                        if (DiscoverServiceCredentialContainer.Items.All(i => i.ContainerItemType != JalrotorContainerItemType.ContainerItemUserName))
                         {
                             AddError(SystemTaskEditViewResource.CredentialContainerNoUsernameField, nameof(DiscoverServiceCredentialContainerName));
                         }
@@ -1129,7 +1129,7 @@ namespace PsrClientLayer.Models
                     }
 
                     break;
-                case JalrotorSystemTaskType.DesasterHtmlWebViewerExport:
+                case JalrotorSystemTaskType.SystemTaskDesasterHtmlWebViewer:
                     if (string.IsNullOrWhiteSpace(DesasterHtmlWebViewerExportFilePath))
                     {
                         AddError(SystemTaskEditViewResource.PlausibilityEmptyDesasterWebViewerPath, nameof(DesasterHtmlWebViewerExportFilePath));
@@ -1157,7 +1157,7 @@ namespace PsrClientLayer.Models
                 throw new JalrotorExceptionNull($"The {nameof(DiscoverServiceCredentialContainer)} must not be empty", JalrotorExceptionCode.A_TOOLBOX_NULLEXCEPTION_SYSTEMTASK_DISCOVERY_SERVICE_CREDENTIAL_CONTAINER_MISSING);
             }
 
-            if (DiscoverServiceCredentialContainer.Items.All(i => i.ContainerItemType != JalrotorContainerItemType.Username))
+            if (DiscoverServiceCredentialContainer.Items.All(i => i.ContainerItemType != JalrotorContainerItemType.ContainerItemUserName))
             {
                 throw new JalrotorException("The selected password has no username field!", JalrotorExceptionCode.A_TOOLBOX_EXCEPTION_PW_RESET_NO_USERNAME_ITEM);
             }
@@ -1207,7 +1207,7 @@ namespace PsrClientLayer.Models
 
                 // When the license allows no light client users, new users are always created as
                 // Normal, whatever type was selected.
-                settings.NewUsersType = Session.OrganisationUnitHandler.LicenseAllowsLightClientUsers() ? ActiveDirectorySelectedUserType : JalrotorOrganisationUnitUserType.Normal;
+                settings.NewUsersType = Session.OrganisationUnitHandler.LicenseAllowsLightClientUsers() ? ActiveDirectorySelectedUserType : JalrotorOrganisationUnitUserType.NormalUser;
             }
 
             if (SystemTask is SystemTaskDiscoverService discoverParametersTask)
@@ -1237,7 +1237,7 @@ namespace PsrClientLayer.Models
 
                 // The network filter is written only when the Network method is selected;
                 // otherwise any earlier filter in the settings stays as it was.
-                if (settings.ComputerScanMethods.HasFlag(ComputerScanMethods.Network))
+                if (settings.ComputerScanMethods.HasFlag(ComputerScanMethods.ScanPingNetwork))
                 {
                     if (IsDiscoveryServiceNetworkFilterRange)
                     {
@@ -1396,7 +1396,7 @@ namespace PsrClientLayer.Models
                 return;
             }
 
-            UserCanEdit = SystemTask.CheckRights(SessionId, Rights.WriteAccess);
+            UserCanEdit = SystemTask.CheckRights(SessionId, Rights.RightWrite);
 
             // The lost-write callback fires only while the view is in edit mode; in read-only mode
             // only UserCanEdit changes.

@@ -31,11 +31,11 @@ namespace PsrClientLayer.Models
 
             // These handlers keep the list in step with tags added, edited or removed elsewhere in
             // the session.
-            if (this.CurrentSession.Aggregators != null)
+            if (CurrentSession.Aggregators != null)
             {
-                this.CurrentSession.Aggregators?.SubscribeAddEvent<JalrotorTag>(OnTagAdded);
-                this.CurrentSession.Aggregators?.SubscribeEditEvent<JalrotorTag>(OnTagChanged);
-                this.CurrentSession.Aggregators?.SubscribeRemoveEvent<JalrotorTag>(OnTagRemoved);
+                CurrentSession.Aggregators?.SubscribeAddEvent<JalrotorTag>(OnTagAdded);
+                CurrentSession.Aggregators?.SubscribeEditEvent<JalrotorTag>(OnTagChanged);
+                CurrentSession.Aggregators?.SubscribeRemoveEvent<JalrotorTag>(OnTagRemoved);
             }
         }
 
@@ -107,7 +107,7 @@ namespace PsrClientLayer.Models
             TagBinding tag = new TagBinding(addedTag, DateTime.MinValue, 0);
             this.TagsList.Add(addedTag.Id, tag);
 
-            this.CurrentSession.Aggregators?.PublishAddEvent(this.SessionId, addedTag);
+            CurrentSession.Aggregators?.PublishAddEvent(this.SessionId, addedTag);
 
             return tag;
         }
@@ -138,7 +138,7 @@ namespace PsrClientLayer.Models
             PsrBindableBase.RunOnUiThread(() =>
             {
                 this.TagsList.Remove(jalrotorTag.Id);
-                this.CurrentSession.Aggregators?.PublishRemoveEvent(this.SessionId, jalrotorTag);
+                CurrentSession.Aggregators?.PublishRemoveEvent(this.SessionId, jalrotorTag);
             });
         }
 
@@ -157,7 +157,7 @@ namespace PsrClientLayer.Models
                     this.TagsList[jalrotorTag.Id].LastGlobalUsage,
                     this.TagsList[jalrotorTag.Id].GlobalUsageCount);
                 this.TagsList[jalrotorTag.Id] = tag;
-                this.CurrentSession.Aggregators?.PublishEditEvent(this.SessionId, jalrotorTag);
+                CurrentSession.Aggregators?.PublishEditEvent(this.SessionId, jalrotorTag);
             }
             else
             {
@@ -166,7 +166,7 @@ namespace PsrClientLayer.Models
                 // A tag not yet in the list becomes the only selected tag.
                 this.SelectedTags.Clear();
                 this.SelectedTags.Add(new KeyValuePair<Guid, TagBinding>(jalrotorTag.Id, tag));
-                this.CurrentSession.Aggregators?.PublishAddEvent(this.SessionId, jalrotorTag);
+                CurrentSession.Aggregators?.PublishAddEvent(this.SessionId, jalrotorTag);
             }
         }
 

@@ -7,7 +7,6 @@ using PsrClientLayer.Utils;
 using PsrClientLib;
 using PsrCredentialExchangeLib;
 using PsrKeyLib;
-using PsrKeyLib.NfcTransmittingTypes;
 using AlleLio.Language;
 using QuaveVia.PsrService;
 
@@ -78,7 +77,7 @@ namespace PsrClientLayer.Models
                 // synchronization context, so WidgetChartPoints is only reassigned there. This
                 // method must therefore be called from the UI thread. Results arrive in any order,
                 // so point order is not fixed.
-                Task.Run(() => Session.ContainerHandler.GetContainerCount(JalrotorContainerType.Password, containerListFilter)).ContinueWith(t =>
+                Task.Run(() => Session.ContainerHandler.GetContainerCount(JalrotorContainerType.ContainerPassword, containerListFilter)).ContinueWith(t =>
                 {
                     if (!t.IsFaulted && t.Result != 0)
                     {
@@ -110,7 +109,7 @@ namespace PsrClientLayer.Models
         /// </summary>
         private void RefreshWidgetChartPointsByObjectTypeFormular(Guid parentGroupId)
         {
-            Task.Run(() => Session.ContainerHandler.GetContainerList(JalrotorContainerType.Formular, new ContainerListFilter
+            Task.Run(() => Session.ContainerHandler.GetContainerList(JalrotorContainerType.ContainerFormular, new ContainerListFilter
             {
                 SaveFilter = false //To prevent saving filter in database, which can cause problems sometimes
             })).ContinueWith(t =>
@@ -168,7 +167,7 @@ namespace PsrClientLayer.Models
 
                 var ou = jalrotorOrganisationUnit;
                 Task.Run(() => Session.ContainerHandler
-                    .GetContainerCount(JalrotorContainerType.Document, containerListFilter)).ContinueWith(t =>
+                    .GetContainerCount(JalrotorContainerType.ContainerDocument, containerListFilter)).ContinueWith(t =>
                 {
                     if (!t.IsFaulted && t.Result != 0)
                     {
@@ -349,8 +348,8 @@ namespace PsrClientLayer.Models
                 {
                     // Groups are loaded only when groups or seals are selected. Otherwise null is
                     // stored, and the group count then adds nothing.
-                    if (Settings.SelectedEntityObjectTypes.Contains(JalrotorEntityObjectType.OrganisationUnitGroup) ||
-                        Settings.SelectedEntityObjectTypes.Contains(JalrotorEntityObjectType.CryptoSeal))
+                    if (Settings.SelectedEntityObjectTypes.Contains(JalrotorEntityObjectType.EntityObjectTypeGroup) ||
+                        Settings.SelectedEntityObjectTypes.Contains(JalrotorEntityObjectType.EntityObjectTypeSeal))
                     {
                         Guid groupId = Settings.ParentGroupId ?? CurrentSession.User.Id;
                         return (Session.OrganisationUnitHandler
@@ -470,37 +469,37 @@ namespace PsrClientLayer.Models
             }
             else
             {
-                if (Settings.SelectedEntityObjectTypes.Contains(JalrotorEntityObjectType.Password))
+                if (Settings.SelectedEntityObjectTypes.Contains(JalrotorEntityObjectType.EntityObjectTypePassword))
                 {
                     RefreshWidgetChartPointsByObjectTypePassword(organisationUnits);
                 }
 
-                if (Settings.SelectedEntityObjectTypes.Contains(JalrotorEntityObjectType.Formular))
+                if (Settings.SelectedEntityObjectTypes.Contains(JalrotorEntityObjectType.EntityObjectTypeFormular))
                 {
                     RefreshWidgetChartPointsByObjectTypeFormular(parentGroupId);
                 }
 
-                if (Settings.SelectedEntityObjectTypes.Contains(JalrotorEntityObjectType.FileDataDocument))
+                if (Settings.SelectedEntityObjectTypes.Contains(JalrotorEntityObjectType.EntityObjectTypeDocument))
                 {
                     RefreshWidgetChartPointsByObjectTypeDocument(organisationUnits);
                 }
 
-                if (Settings.SelectedEntityObjectTypes.Contains(JalrotorEntityObjectType.Role))
+                if (Settings.SelectedEntityObjectTypes.Contains(JalrotorEntityObjectType.EntityObjectTypeRole))
                 {
                     RefreshWidgetChartPointsByObjectTypeRole(parentGroupId);
                 }
 
-                if (Settings.SelectedEntityObjectTypes.Contains(JalrotorEntityObjectType.User))
+                if (Settings.SelectedEntityObjectTypes.Contains(JalrotorEntityObjectType.EntityObjectTypeUser))
                 {
                     RefreshWidgetChartPointsByObjectTypeUser(parentGroupId);
                 }
 
-                if (Settings.SelectedEntityObjectTypes.Contains(JalrotorEntityObjectType.OrganisationUnitGroup))
+                if (Settings.SelectedEntityObjectTypes.Contains(JalrotorEntityObjectType.EntityObjectTypeGroup))
                 {
                     RefreshWidgetChartPointsByObjectTypeGroup();
                 }
 
-                if (Settings.SelectedEntityObjectTypes.Contains(JalrotorEntityObjectType.CryptoSeal))
+                if (Settings.SelectedEntityObjectTypes.Contains(JalrotorEntityObjectType.EntityObjectTypeSeal))
                 {
                     RefreshWidgetChartPointsByObjectTypeSeal(organisationUnits);
                 }
@@ -543,7 +542,7 @@ namespace PsrClientLayer.Models
                 if (_entityObjectTypeDictionary != null) return _entityObjectTypeDictionary;
                 IEnumerable<JalrotorEntityObjectType> helper = Enum.GetValues(typeof(JalrotorEntityObjectType)).Cast<JalrotorEntityObjectType>();
                 _entityObjectTypeDictionary = new ObservableDictionary<JalrotorEntityObjectType, string>(helper
-                    .Where(e => e != JalrotorEntityObjectType.OrganisationUnit && e != JalrotorEntityObjectType.None)
+                    .Where(e => e != JalrotorEntityObjectType.OrganisationUnit && e != JalrotorEntityObjectType.EntityObjectTypeUnknown)
                     .ToDictionary(e => e, e => e.ToString().GetStringResourceByName(typeof(Global))));
 
                 return _entityObjectTypeDictionary;

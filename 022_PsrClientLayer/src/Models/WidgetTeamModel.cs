@@ -1,8 +1,6 @@
 using JalrotorExceptionLib;
 using PsrClientLayer.Base;
 using PsrClientLayer.Utils;
-using PsrClientLib.Base;
-using PsrClientLib.Handler;
 using PrisaRio;
 using QuaveVia.PsrService;
 using System;

@@ -1,7 +1,6 @@
 using AlleRo;
 using PsrClientLayer.BindingObjects;
 using PsrClientLayer.Enums;
-using PsrClientLayer.Singletons.TaskManager;
 using PsrClientLayer.Utils;
 using PrisaRio;
 using AlleLio;

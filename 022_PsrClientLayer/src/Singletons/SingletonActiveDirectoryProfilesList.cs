@@ -205,7 +205,7 @@ namespace PsrClientLayer.Singletons
 
             try
             {
-                if (rightBindingObject.EntityObjectType != JalrotorEntityObjectType.ActiveDirectoryProfile || rightBindingObject.DataId == Guid.Empty)
+                if (rightBindingObject.EntityObjectType != JalrotorEntityObjectType.EntityObjectTypeActiveDirectoryProfile || rightBindingObject.DataId == Guid.Empty)
                 {
                     return;
                 }

@@ -11,7 +11,6 @@ using System.Windows.Media.Imaging;
 using PsrClientLayer.Handler;
 using PsrClientLayer.Utils;
 using PrisaRio;
-using PrisaRio.Tracing;
 
 namespace PsrClientLayer.Singletons
 {

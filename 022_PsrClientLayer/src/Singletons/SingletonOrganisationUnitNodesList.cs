@@ -6,7 +6,6 @@ using PsrClientLayer.BindingObjects;
 using PsrClientLayer.Handler;
 using PsrClientLayer.Base;
 using PrisaRio;
-using PrisaRio.Tracing;
 using QuaveVia.PsrService;
 
 namespace PsrClientLayer.Singletons
@@ -315,8 +314,8 @@ namespace PsrClientLayer.Singletons
         /// <param name="rightBindingObject"> contains information about the changed right Binding like data Id and EntityObjectType.</param>
         private void OnDataRightsChanged(DataRightChangedEvent rightBindingObject)
         {
-            if ((rightBindingObject.EntityObjectType != JalrotorEntityObjectType.OrganisationUnitUser) &&
-                (rightBindingObject.EntityObjectType != JalrotorEntityObjectType.OrganisationUnitGroup) ||
+            if ((rightBindingObject.EntityObjectType != JalrotorEntityObjectType.EntityObjectTypeUser) &&
+                (rightBindingObject.EntityObjectType != JalrotorEntityObjectType.EntityObjectTypeGroup) ||
                 rightBindingObject.DataId == Guid.Empty)
                 return;
 

@@ -253,7 +253,7 @@ namespace PsrClientLayer.Singletons
 
         private void OnDataRightsChanged(DataRightChangedEvent rightBindingObject)
         {
-            if (rightBindingObject.EntityObjectType != AlleRo.JalrotorEntityObjectType.SystemTask || rightBindingObject.DataId == Guid.Empty)
+            if (rightBindingObject.EntityObjectType != AlleRo.JalrotorEntityObjectType.EntityObjectTypeSystemTask || rightBindingObject.DataId == Guid.Empty)
             {
                 return;
             }

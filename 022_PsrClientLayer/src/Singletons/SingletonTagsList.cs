@@ -7,6 +7,7 @@ using PsrClientLayer.Handler;
 using PsrClientLayer.Utils;
 using PrisaRio;
 using QuaveVia;
+using PsrService = QuaveVia.PsrService;
 
 namespace PsrClientLayer.Singletons;
 

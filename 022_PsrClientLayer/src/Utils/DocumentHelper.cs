@@ -219,7 +219,7 @@ namespace PsrClientLayer.Utils
                     throw new ArgumentNullException("container", "process_ChangeDetection: No Container");
                 }
 
-                if (container.ContainerType != JalrotorContainerType.Document)
+                if (container.ContainerType != JalrotorContainerType.ContainerDocument)
                 {
                     throw new Exception("process_ChangeDetection: Wrong Container Type");
                 }
@@ -229,7 +229,7 @@ namespace PsrClientLayer.Utils
                     throw new Exception("process_ChangeDetection: No Public Key");
                 }
 
-                if (!container.CheckRights(sessionId, Rights.Edit))
+                if (!container.CheckRights(sessionId, Rights.RightWrite))
                 {
                     onInsufficientRights?.Invoke();
                     return;
@@ -296,12 +296,12 @@ namespace PsrClientLayer.Utils
                     throw new ArgumentNullException("container", "UpdateDocumentProperties: No Container");
                 }
 
-                if (container.ContainerType != JalrotorContainerType.Document)
+                if (container.ContainerType != JalrotorContainerType.ContainerDocument)
                 {
                     throw new Exception("UpdateDocumentProperties: Wrong Container Type");
                 }
 
-                if (!container.CheckRights(sessionId, Rights.Edit))
+                if (!container.CheckRights(sessionId, Rights.RightWrite))
                 {
                     return;
                 }

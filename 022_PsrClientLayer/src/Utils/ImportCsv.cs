@@ -4,8 +4,6 @@ using System.IO;
 using System.Security.Policy;
 using System.Text;
 using JalrotorExceptionLib;
-using JalrotorLogingAndTracingLib;
-using PsrClientLibModelStandard;
 using QuaveVia;
 using static QuaveVia.FolderStructureBase;
 

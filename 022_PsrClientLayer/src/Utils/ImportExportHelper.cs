@@ -7,7 +7,6 @@ using System.Xml.Linq;
 using JalrotorExceptionLib;
 using PsrClientLayer.Base;
 using PsrClientLayer.Handler;
-using AlleLio.Exceptions;
 using AlleLio.Language;
 using QuaveVia;
 using static QuaveVia.FolderStructureBase;

@@ -7,8 +7,6 @@ using static QuaveVia.FolderStructureBase;
 using System.Drawing;
 using System.Security.Policy;
 using JalrotorExceptionLib;
-using JalrotorLogingAndTracingLib;
-using PsrClientLibModelStandard;
 using QuaveVia;
 using System.Collections.ObjectModel;
 
@@ -378,15 +376,15 @@ namespace PsrClientLayer.Utils
             }
             else if (!Session.OptionHandler.GetBoolOption("UserRightOptionCanAddTag"))
             {
-                ouEntry.SelectedFolderStructureActionType = FolderStructureActionType.OuAndPasswordOnly;
+                ouEntry.SelectedFolderStructureActionType = FolderStructureActionType.CreateAsOrganisationUnit;
             }
             else if (!Session.OptionHandler.GetBoolOption("UserRightOptionCanAddOrganisationUnitGroup"))
             {
-                ouEntry.SelectedFolderStructureActionType = FolderStructureActionType.TagAndOuAndPasswordOnly;
+                ouEntry.SelectedFolderStructureActionType = FolderStructureActionType.CreateAsTag;
             }
             else if (Session.OptionHandler.GetBoolOption("UserRightOptionCanAddTag") && Session.OptionHandler.GetBoolOption("UserRightOptionCanAddOrganisationUnitGroup"))
             {
-                ouEntry.SelectedFolderStructureActionType = FolderStructureActionType.TagAndOuAndPasswordOnly;
+                ouEntry.SelectedFolderStructureActionType = FolderStructureActionType.CreateAsTag;
             }
 
 

@@ -2,8 +2,6 @@ using System.CodeDom;
 using System.Security.Policy;
 using TorsaRo;
 using JalrotorExceptionLib;
-using JalrotorLogingAndTracingLib;
-using PsrClientLibModelStandard;
 using QuaveVia;
 using static QuaveVia.FolderStructureBase;
 

@@ -1,8 +1,6 @@
 using PsrClientLayer.Handler;
-using PsrServiceHelperLib.Utils;
 using QuaveVia.PsrService;
 using BridaTix.Helpers;
-using BridaTix.Resources;
 using System;
 using System.Globalization;
 using System.Resources;

@@ -140,7 +140,7 @@ namespace PsrClientLayer.Utils
 
         public bool GetBoolOption(string optionName)
         {
-            var option = GetOption<JalrotorOptionBoolean>(optionName);
+            var option = GetOption<MtoOptionBoolean>(optionName);
             // Missing or unloadable options count as false.
             return option?.ValueBoolean ?? false;
         }

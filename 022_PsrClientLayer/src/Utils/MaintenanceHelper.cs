@@ -4,8 +4,6 @@ using WelroDex;
 using MtoSerializationLib;
 using JalrotorStringLib;
 using PsrClientLayer.Handler;
-using PsrClientLayer.Login;
-using PsrClientLayer.Update;
 using PsrKeyLib;
 using PsrLicenseLib;
 using PrisaRio;

@@ -5,7 +5,6 @@ namespace PsrClientLayer.Utils
     using BindingObjects;
     using Handler;
     using WelroDex;
-    using MtoSerializationLib.Base;
     using QuaveVia.PsrService;
 
     /// <summary>

@@ -128,29 +128,29 @@ namespace PsrClientLayer.Utils
                     {
                         // Merging only ever adds flags: a flag held in the stored right is kept,
                         // so Read stored plus Write new gives Read|Write.
-                        if (!newRight.Rights.HasFlag(Rights.Read) && oldRight.Rights.HasFlag(Rights.Read))
+                        if (!newRight.Rights.HasFlag(Rights.RightRead) && oldRight.Rights.HasFlag(Rights.RightRead))
                         {
-                            newRight.Rights |= Rights.Read;
+                            newRight.Rights |= Rights.RightRead;
                         }
 
-                        if (!newRight.Rights.HasFlag(Rights.Write) && oldRight.Rights.HasFlag(Rights.Write))
+                        if (!newRight.Rights.HasFlag(Rights.RightWrite) && oldRight.Rights.HasFlag(Rights.RightWrite))
                         {
-                            newRight.Rights |= Rights.Write;
+                            newRight.Rights |= Rights.RightWrite;
                         }
 
-                        if (!newRight.Rights.HasFlag(Rights.Delete) && oldRight.Rights.HasFlag(Rights.Delete))
+                        if (!newRight.Rights.HasFlag(Rights.RightDelete) && oldRight.Rights.HasFlag(Rights.RightDelete))
                         {
-                            newRight.Rights |= Rights.Delete;
+                            newRight.Rights |= Rights.RightDelete;
                         }
 
-                        if (!newRight.Rights.HasFlag(Rights.Permission) && oldRight.Rights.HasFlag(Rights.Permission))
+                        if (!newRight.Rights.HasFlag(Rights.RightRight) && oldRight.Rights.HasFlag(Rights.RightRight))
                         {
-                            newRight.Rights |= Rights.Permission;
+                            newRight.Rights |= Rights.RightRight;
                         }
 
-                        if (!newRight.Rights.HasFlag(Rights.Export) && oldRight.Rights.HasFlag(Rights.Export))
+                        if (!newRight.Rights.HasFlag(Rights.RightExport) && oldRight.Rights.HasFlag(Rights.RightExport))
                         {
-                            newRight.Rights |= Rights.Export;
+                            newRight.Rights |= Rights.RightExport;
                         }
                         if (!newRight.Rights.HasFlag(Rights.Share) && oldRight.Rights.HasFlag(Rights.Share))
                         {

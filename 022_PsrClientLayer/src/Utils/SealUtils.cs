@@ -107,7 +107,7 @@ namespace PsrClientLayer.Utils
         {
           Legitimate = sealMember.LegitimateObject,
           LegitimatePublicKey = sealMember.LegitimateObject.PublicKey,
-          Rights = sealMember.CanRelease ? Rights.Read | Rights.Release | Rights.Seal | Rights.Break : Rights.Read
+          Rights = sealMember.CanRelease ? Rights.RightRead | Rights.Release | Rights.Seal | Rights.Break : Rights.RightRead
         });
       }
 
@@ -146,7 +146,7 @@ namespace PsrClientLayer.Utils
         {
           // A member that already holds Read on an item reuses that right and has Release, Seal
           // and Break added. Members without Read on the item are skipped for that item.
-          var sealMember = session.RightHandler.GetLegitimateDataRight(item.Id, r.LegitimateId, Rights.Read);
+          var sealMember = session.RightHandler.GetLegitimateDataRight(item.Id, r.LegitimateId, Rights.RightRead);
           if (sealMember == null) continue;
           sealMember.Rights |= Rights.Release | Rights.Seal | Rights.Break;
           sealMember.Legitimate = r.LegitimateObject;
@@ -217,7 +217,7 @@ namespace PsrClientLayer.Utils
 
           // The flags are only ever added here, never removed. This loop cannot take Release away
           // from a right.
-          currentRight.Rights |= Rights.Read | Rights.Release | Rights.Seal | Rights.Break;
+          currentRight.Rights |= Rights.RightRead | Rights.Release | Rights.Seal | Rights.Break;
           try
           {
             session.RightHandler.UpdateLegitimateDataRight(currentRight.DataId, currentRight.LegitimateId, currentRight.Rights);
@@ -237,7 +237,7 @@ namespace PsrClientLayer.Utils
             session.RightHandler.UpdateLegitimateSealId(currentRight.DataId, currentRight.LegitimateId, null);
             // If the current session has no Read right, the seal is cleared but no key is written.
             // The exception stops the whole update.
-            var sessionRight = session.RightHandler.GetCurrentSessionDataRight(item.Id, Rights.Read);
+            var sessionRight = session.RightHandler.GetCurrentSessionDataRight(item.Id, Rights.RightRead);
             if (sessionRight == null)
             {
               throw new JalrotorExceptionRight("UpdateSeal: Insufficient right", JalrotorExceptionCode.RightInsufficient);
@@ -332,7 +332,7 @@ namespace PsrClientLayer.Utils
           Legitimate = sealMember.LegitimateObject,
           LegitimateId = sealMember.LegitimateId,
           LegitimatePublicKey = sealMember.LegitimateObject.PublicKey,
-          Rights = sealMember.CanRelease ? Rights.Read | Rights.Release | Rights.Seal | Rights.Break : Rights.Read
+          Rights = sealMember.CanRelease ? Rights.RightRead | Rights.Release | Rights.Seal | Rights.Break : Rights.RightRead
         });
       }
       //Sealed Sealmembers
@@ -340,7 +340,7 @@ namespace PsrClientLayer.Utils
       {
         foreach (var item in container.Items.Where(i => i.ContainerId != Guid.Empty))
         {
-          var sealMember = session.RightHandler.GetLegitimateDataRight(item.Id, m.LegitimateId, Rights.Read);
+          var sealMember = session.RightHandler.GetLegitimateDataRight(item.Id, m.LegitimateId, Rights.RightRead);
           if (sealMember == null) continue;
           sealMember.Rights |= Rights.Release | Rights.Seal | Rights.Break;
           sealMember.Legitimate = m.LegitimateObject;

@@ -2,7 +2,6 @@ using PsrClientLayer.Handler;
 using QuaveVia.PsrService;
 using System;
 using System.Collections.Generic;
-using PsrSharedBase.Logging;
 using AlleRo;
 
 namespace PsrClientLayer.Utils

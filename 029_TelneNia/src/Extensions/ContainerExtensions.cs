@@ -4,7 +4,6 @@ using JalrotorStringLib;
 using TelneNia.Handler;
 using ElnoTra;
 using PelreTec.Structure;
-using DalvoFen.DataBase;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -137,16 +136,12 @@ namespace TelneNia.Extensions
                 Id = containerToCopy.Id,
                 DataRights = containerToCopy.DataRights,
                 DataTags = containerToCopy.DataTags,
-                Description = containerToCopy.Description,
-                HasTrigger = containerToCopy.HasTrigger,
-                HasTriggerAlert = containerToCopy.HasTriggerAlert,
                 Name = containerToCopy.Name,
                 ValidTimeStamp = containerToCopy.ValidTimeStamp,
                 TimeStamp = containerToCopy.TimeStamp,
                 ContainerInfoConfig = containerToCopy.ContainerInfoConfig,
                 ContainerType = containerToCopy.ContainerType,
                 BaseContainerId = containerToCopy.BaseContainerId,
-                ChangedOrganisationUnit = containerToCopy.ChangedOrganisationUnit,
                 ChangedOrganisationUnitId = containerToCopy.ChangedOrganisationUnitId,
                 IsFavorite = containerToCopy.IsFavorite,
                 Items = new List<OmContainerItem>(),
@@ -193,7 +188,7 @@ namespace TelneNia.Extensions
         /// </summary>
         public static bool IsDocumentLink(this OmContainer container)
         {
-            if (container == null || container.ContainerType != OmContainer.OmContainerType.DocumentLink)
+            if (container == null || container.ContainerType != OmContainer.OmContainerType.ContainerDocument)
                 return false;
             
             if(container.DocumentPath != null)

@@ -35,7 +35,7 @@ namespace TelneNia.Extensions
             // This yields null, and so the exception, when the session has no CurrentUserKey.
             var key = session.CurrentUserKey?.DecryptDataRight(rights);
             if (key == null)
-                throw new MtoExceptionLib.MtoExceptionRight("No right key");
+                throw new JalrotorExceptionLib.JalrotorExceptionRight("No right key");
 
             // The secret value is fetched separately. Reason is passed along, for items that
             // require a reason before the secret can be read.
@@ -44,7 +44,7 @@ namespace TelneNia.Extensions
                 return null;
 
             //Chiffre auflösen
-            return MtoStringFunc.GetText(TorsaRo.MtoEncryption.DecryptWithPrivateKey(key, Convert.FromBase64String(valueItem.Value)));
+            return JalrotorStringFunc.GetText(TorsaRo.JalrotorEncryption.DecryptWithPrivateKey(key, Convert.FromBase64String(valueItem.Value)));
         }
 
         /// <summary>
@@ -55,7 +55,7 @@ namespace TelneNia.Extensions
         public static bool IsPasswordItem(this OmContainerItem item)
         {
             // Both password types also count as encrypted in IsEncrypted.
-            return item.CompareType(OmContainerItem.OmContainerItemType.PasswordPlain, OmContainerItem.OmContainerItemType.PasswordOneWay);
+            return item.CompareType(OmContainerItem.OmContainerItemType.ContainerItemPassword, OmContainerItem.OmContainerItemType.ContainerItemPasswordMemo);
         }
 
         /// <summary>
@@ -65,7 +65,7 @@ namespace TelneNia.Extensions
         /// <returns>true if the item is an encrypted item</returns>
         public static bool IsEncrypted(this OmContainerItem item)
         {
-            return item.CompareType(OmContainerItem.OmContainerItemType.Encrypted, OmContainerItem.OmContainerItemType.PasswordPlain, OmContainerItem.OmContainerItemType.PasswordOneWay);
+            return item.CompareType(OmContainerItem.OmContainerItemType.ContainerItemOtp, OmContainerItem.OmContainerItemType.ContainerItemPassword, OmContainerItem.OmContainerItemType.ContainerItemPasswordMemo);
         }
 
         /// <summary>
@@ -140,20 +140,14 @@ namespace TelneNia.Extensions
             var item = new OmContainerItem(iteOmCopy.ContainerItemType)
             {
                 Id = iteOmCopy.Id,
-                Container = iteOmCopy.Container,
                 ContainerId = iteOmCopy.ContainerId,
-                BaseContainerItem = iteOmCopy.BaseContainerItem,
                 BaseContainerItemId = iteOmCopy.BaseContainerItemId,
                 AllowOnlyGeneratedPasswords = iteOmCopy.AllowOnlyGeneratedPasswords,
                 AllowedChars = iteOmCopy.AllowedChars,
-                ChangedOrganisationUnit = iteOmCopy.ChangedOrganisationUnit,
                 ChangedOrganisationUnitId = iteOmCopy.ChangedOrganisationUnitId,
-                ContainerItemDescHighlightType = iteOmCopy.ContainerItemDescHighlightType,
                 DataRights = iteOmCopy.DataRights,
                 DataTags = iteOmCopy.DataTags,
                 Description = iteOmCopy.Description,
-                HasTrigger = iteOmCopy.HasTrigger,
-                HasTriggerAlert = iteOmCopy.HasTriggerAlert,
                 IsFavorite = iteOmCopy.IsFavorite,
                 Mandatory = iteOmCopy.Mandatory,
                 MaxLength = iteOmCopy.MaxLength,
@@ -205,10 +199,10 @@ namespace TelneNia.Extensions
                     if (!item.ValueDecimal.HasValue)
                         return String.Empty;
                     return Convert.ToString(item.ValueDecimal);
-                case OmContainerItem.OmContainerItemType.Link:
+                case OmContainerItem.OmContainerItemType.ContainerItemUrl:
                     // A Link item returns its Name and not its Value.
                     return Convert.ToString(item.Name);
-                case OmContainerItem.OmContainerItemType.Number:
+                case OmContainerItem.OmContainerItemType.ContainerItemInt:
                     if (!item.ValueInt.HasValue)
                         return String.Empty;
                     return Convert.ToString(item.ValueInt);
@@ -240,7 +234,7 @@ namespace TelneNia.Extensions
                     case OmContainerItem.OmContainerItemType.Decimal:
                         item.ValueDecimal = Convert.ToDecimal(value);
                         break;
-                    case OmContainerItem.OmContainerItemType.Number:
+                    case OmContainerItem.OmContainerItemType.ContainerItemInt:
                         item.ValueInt = Convert.ToInt32(value);
                         break;
                     default:

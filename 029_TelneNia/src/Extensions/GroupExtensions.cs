@@ -19,18 +19,13 @@ namespace TelneNia.Extensions
             var clone = new OmOrganisationUnitGroup()
             {
                 Id = group.Id,
-                Color = group.Color,
                 GroupName = group.GroupName,
                 DataRights = group.DataRights,
                 DataTags = group.DataTags,
                 EntityState = group.EntityState,
-                HasTrigger = group.HasTrigger,
-                HasTriggerAlert = group.HasTriggerAlert,
                 IsFavorite = group.IsFavorite,
-                ChangedOrganisationUnit = group.ChangedOrganisationUnit,
                 ChangedOrganisationUnitId = group.ChangedOrganisationUnitId,
                 ParentDataBindings = group.ParentDataBindings,
-                ChildDataBindings = group.ChildDataBindings,
                 PublicKey = group.PublicKey,
                 TimeStamp = group.TimeStamp,
                 ValidTimeStamp = group.ValidTimeStamp,

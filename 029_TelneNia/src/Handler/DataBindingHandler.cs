@@ -48,7 +48,7 @@ namespace TelneNia.Handler
         /// </summary>
         public bool MoveDataBinding(Guid dataId, JalrotorEntityObjectType dataType, Guid parentId, JalrotorEntityObjectType parentType)
         {
-            if (!Connection.User.HasLegitimateDataRight(SessionId, dataId, OmRights.MoveReference))
+            if (!Connection.User.HasLegitimateDataRight(SessionId, dataId, OmRights.RightMove))
             {
                 return false;
             }

@@ -203,7 +203,7 @@ namespace TelneNia.Handler
                 // missing unit id is looked up as Guid.Empty.
                 IDictionary<string, object> expatifier = new ExpandoObject();
                 expatifier["bc2a41d46f494f23bdd9421a97da8df8"] = new ExpandoStringObject { Value = Convert.ToString(data.Id) };
-                expatifier["psrDataTimeStamp"] = new ExpandoDateObject { Value = data.TimeStamp.ToString(CultureInfo.CurrentCulture) };
+                expatifier["psrDataTimeStamp"] = new ExpandoDateObject { Value = data.TimeStamp?.ToString(CultureInfo.CurrentCulture) };
                 expatifier["psrDataChangedOrganisationUnit"] = new ExpandoStringObject { Value = ouHandler.GetCachedOrganisationUnitName(data.ChangedOrganisationUnitId ?? Guid.Empty) };
                 expatifier["psrDataName"] = new ExpandoStringObject { Value = data.DataName() };
                 // The validity column appears only for rows that have one, so rows can differ in
@@ -242,23 +242,25 @@ namespace TelneNia.Handler
                 switch (item.ContainerItemType)
                 {
                     case OmContainerItem.OmContainerItemType.String:
-                    case OmContainerItem.OmContainerItemType.Text:
-                    case OmContainerItem.OmContainerItemType.EMail:
-                    case OmContainerItem.OmContainerItemType.Multiline:
-                    case OmContainerItem.OmContainerItemType.PlainAndEncryptedCaptions:
-                    case OmContainerItem.OmContainerItemType.SecureText:
+                    case OmContainerItem.OmContainerItemType.ContainerItemEmail:
+                    case OmContainerItem.OmContainerItemType.ContainerItemUserName:
+                    case OmContainerItem.OmContainerItemType.ContainerItemPhone:
+                    case OmContainerItem.OmContainerItemType.ContainerItemList:
+                    case OmContainerItem.OmContainerItemType.ContainerItemIp:
+                    case OmContainerItem.OmContainerItemType.ContainerItemHostName:
+                    case OmContainerItem.OmContainerItemType.ContainerItemMemo:
                         {
                             expando[name] = new ExpandoStringObject { Value = item.Value };
                             break;
                         }
                     case OmContainerItem.OmContainerItemType.Password:
-                    case OmContainerItem.OmContainerItemType.SecurePassword:
+                    case OmContainerItem.OmContainerItemType.ContainerItemPasswordMemo:
                         {
                             // Only the quality score goes into the row.
                             expando[name] = new ExpandoPasswordObject { Value = item.Quality.ToString() };
                             break;
                         }
-                    case OmContainerItem.OmContainerItemType.Date:
+                    case OmContainerItem.OmContainerItemType.ContainerItemDate:
                         {
                             expando[name] = new ExpandoDateObject
                             {
@@ -266,28 +268,27 @@ namespace TelneNia.Handler
                             };
                             break;
                         }
-                    case OmContainerItem.OmContainerItemType.Checkbox:
+                    case OmContainerItem.OmContainerItemType.ContainerItemCheck:
                         {
                             expando[name] = new ExpandoCheckBoxObject { Value = item.ValueBool.ToString() };
                             break;
                         }
-                    case OmContainerItem.OmContainerItemType.Link:
-                    case OmContainerItem.OmContainerItemType.SecureLink:
+                    case OmContainerItem.OmContainerItemType.ContainerItemUrl:
                         {
                             expando[name] = new ExpandoHyperLinkObject { Value = item.Value };
                             break;
                         }
-                    case OmContainerItem.OmContainerItemType.Section:
+                    case OmContainerItem.OmContainerItemType.ContainerItemHeader:
                         {
                             expando[name] = new ExpandoStringObject { Value = item.Name };
                             break;
                         }
-                    case OmContainerItem.OmContainerItemType.MultilineFormat:
+                    case OmContainerItem.OmContainerItemType.ContainerItemHtml:
                         {
                             expando[name] = new ExpandoStringObject { Value = item.Value.ReplaceLineBreaks(" ") };
                             break;
                         }
-                    case OmContainerItem.OmContainerItemType.Integer:
+                    case OmContainerItem.OmContainerItemType.ContainerItemInt:
                         {
                             expando[name] = new ExpandoIntObject { Value = item.ValueInt.ToString() };
                             break;
@@ -298,7 +299,8 @@ namespace TelneNia.Handler
                             break;
                         }
                     // PDF tables get no cell, and the check below then adds no column for them.
-                    case OmContainerItem.OmContainerItemType.PdfTable:
+                    case OmContainerItem.OmContainerItemType.ContainerItemOtp:
+                    case OmContainerItem.OmContainerItemType.ContainerItemCommand:
                         {
                             break;
                         }
@@ -328,7 +330,7 @@ namespace TelneNia.Handler
             {
                 IDictionary<string, object> expatifier = new ExpandoObject();
                 expatifier["bc2a41d46f494f23bdd9421a97da8df8"] = new ExpandoStringObject { Value = Convert.ToString(data.Id) };
-                expatifier["psrDataTimeStamp"] = new ExpandoDateObject { Value = data.TimeStamp.ToString(CultureInfo.CurrentCulture) };
+                expatifier["psrDataTimeStamp"] = new ExpandoDateObject { Value = data.TimeStamp?.ToString(CultureInfo.CurrentCulture) };
                 expatifier["psrDataChangedOrganisationUnit"] = new ExpandoStringObject { Value = ouHandler.GetCachedOrganisationUnitName(data.ChangedOrganisationUnitId ?? Guid.Empty) };
                 if (data.ValidTimeStamp != null)
                 {
@@ -339,7 +341,7 @@ namespace TelneNia.Handler
 
                 switch (data.ContainerType)
                 {
-                    case OmContainerBase.OmContainerType.DataContainer:
+                    case OmContainerBase.OmContainerType.ContainerPassword:
                         {
                             if ((data.Items == null) || (data.Items.Count == 0))
                             {
@@ -351,8 +353,8 @@ namespace TelneNia.Handler
                             FillPasswordExpandoItem(ref expatifier, data);
                             break;
                         }
-                    case OmContainerBase.OmContainerType.Calculation:
-                    case OmContainerBase.OmContainerType.Inheritance:
+                    case OmContainerBase.OmContainerType.ContainerDocument:
+                    case OmContainerBase.OmContainerType.ContainerFormular:
                         {
                             expatifier["psrDataName"] = new ExpandoStringObject { Value = data.DataName() };
                             break;

@@ -12,7 +12,6 @@ using DalvoFen;
 using DalvoFen.DataObjects;
 using AlleLio;
 using AlleLio.Language;
-using PsrSsoLib.Structure;
 
 namespace TelneNia.Handler
 {
@@ -338,7 +337,7 @@ namespace TelneNia.Handler
         /// </summary>
         private void SaveInternalDataRights(OmDataEntity data, bool allowSealChange = true)
         {
-            var ownRight = _rightHandler.GetCurrentSessionDataRight(((OmEntityWithGuid)data).Id, OmRights.Alter); //Modify
+            var ownRight = _rightHandler.GetCurrentSessionDataRight(((OmEntityWithGuid)data).Id, OmRights.RightRight); //Modify
 
             if (ownRight == null)
                 throw new JalrotorExceptionRight("SaveInternalDataRights: Insufficient right",
@@ -370,7 +369,7 @@ namespace TelneNia.Handler
         {
             // RemoveAllRights returns the current user's id. That user's change is held back and
             // applied last through an update instead of an add.
-            var currentUserId = _rightHandler.RemoveAllRights(data.Id);
+            var currentUserId = _rightHandler.RemoveAllRights(data.Id, false);
 
             RightHandlerChanges currentUserRightChange = null;
 
@@ -419,7 +418,7 @@ namespace TelneNia.Handler
                 if (!allowSealChange)
                 {
                     var currentRight = _rightHandler.GetLegitimateDataRight(((OmEntityWithGuid)data).Id,
-                        rightChange.LegitimateId, OmRights.Seal);
+                        rightChange.LegitimateId, OmRights.Read);
                 }
 
                 // The first change that removes Alter from the current user, directly or through
@@ -430,7 +429,7 @@ namespace TelneNia.Handler
                     Connection.UserKey.Keys.Select(k => k.Id).Contains(rightChange.LegitimateId)))
                 {
                     if (!rightChange.LegitimateRightsAdd &&
-                        (rightChange.LegitimateRights & OmRights.Alter) == OmRights.Alter)
+                        (rightChange.LegitimateRights & OmRights.RightRight) == OmRights.RightRight)
                     {
                         currentUserRightChange = rightChange;
                         continue;
@@ -462,7 +461,7 @@ namespace TelneNia.Handler
                 _rightHandler.RemoveLegitimateDataRight(data.Id, currentUserRightChange.LegitimateId,
                     currentUserRightChange.LegitimateRights);
 
-                if ((currentUserRightChange.LegitimateRights | OmRights.Alter) != OmRights.Alter)
+                if ((currentUserRightChange.LegitimateRights | OmRights.RightRight) != OmRights.RightRight)
                     return;
 
                 _rightHandler.UpdateLegitimateDataRightOwnerRight(data.Id, currentUserRightChange.LegitimateId,

@@ -12,7 +12,6 @@ using AlleLio.Language;
 using BridaTix.Helpers;
 using DalvoFen;
 using Clipboard = System.Windows.Clipboard;
-using DllResources = AlleLio.Language.DllResources;
 
 namespace TelneNia.Handler
 {
@@ -192,21 +191,21 @@ namespace TelneNia.Handler
 		public OmOptionGroup GetOptionGroupForResource(string resource)
 		{
 			if (resource.Equals(OptionResources.OptionGroupSecurity1))
-				return OmOptionGroup.Sicherheitsstufe1;
+				return OmOptionGroup.OptionGroupSecurity1;
 			if (resource.Equals(OptionResources.OptionGroupSecurity2))
-				return OmOptionGroup.Sicherheitsstufe2;
+				return OmOptionGroup.OptionGroupSecurity2;
 			if (resource.Equals(OptionResources.OptionGroupSecurity3))
-				return OmOptionGroup.Sicherheitsstufe3;
+				return OmOptionGroup.OptionGroupSecurity3;
 			if (resource.Equals(OptionResources.OptionGroupSecurity4))
-				return OmOptionGroup.Sicherheitsstufe4;
+				return OmOptionGroup.OptionGroupSecurity4;
 			if (resource.Equals(OptionResources.OptionGroupSecurity5))
-				return OmOptionGroup.Sicherheitsstufe5;
+				return OmOptionGroup.OptionGroupSecurity5;
 			if (resource.Equals(OptionResources.OptionGroupSystem))
-				return OmOptionGroup.System;
+				return OmOptionGroup.OptionGroupSystem;
 			if (resource.Equals(OptionResources.OptionGroupUserRights))
-				return OmOptionGroup.Benutzerrechte;
+				return OmOptionGroup.OptionGroupUserRights;
 
-			return OmOptionGroup.System;
+			return OmOptionGroup.OptionGroupSystem;
 		}
 
 		public List<OmOption> GetOptions(List<OmOptionGroup> groups, OmDataEntity data)
@@ -244,7 +243,7 @@ namespace TelneNia.Handler
 		public void UpdateOptionObject(string name, string category, object obj, Guid? dataId)
 		{
 			var json = JsonSerializer.SerializeObject(obj);
-			UpdateOption<OmOptionString>(name, category, OmOptionGroup.System, json, dataId);
+			UpdateOption<OmOptionString>(name, category, OmOptionGroup.OptionGroupSystem, json, dataId);
 		}
 		#region Properties
 
@@ -273,7 +272,7 @@ namespace TelneNia.Handler
 					return true;
 				return option.ValueBoolean;
 			}
-			set => _optionHandler.UpdateOption<OmOptionBoolean>("ContainerInheritRights", null, OmOptionGroup.System, value, Connection.User.Id);
+			set => _optionHandler.UpdateOption<OmOptionBoolean>("ContainerInheritRights", null, OmOptionGroup.OptionGroupSystem, value, Connection.User.Id);
 		}
 
 		public bool ContainerOverwriteRights
@@ -284,7 +283,7 @@ namespace TelneNia.Handler
 					return false;
 				return option.ValueBoolean;
 			}
-			set => _optionHandler.UpdateOption<OmOptionBoolean>("ContainerOverwriteRights", null, OmOptionGroup.System, value, Connection.User.Id);
+			set => _optionHandler.UpdateOption<OmOptionBoolean>("ContainerOverwriteRights", null, OmOptionGroup.OptionGroupSystem, value, Connection.User.Id);
 		}
 
 		public bool OrganisationUnitModuleInheritRights
@@ -295,7 +294,7 @@ namespace TelneNia.Handler
 					return false;
 				return option.ValueBoolean;
 			}
-			set => _optionHandler.UpdateOption<OmOptionBoolean>("OrganisationUnitModuleInheritRights", null, OmOptionGroup.System, value, Connection.User.Id);
+			set => _optionHandler.UpdateOption<OmOptionBoolean>("OrganisationUnitModuleInheritRights", null, OmOptionGroup.OptionGroupSystem, value, Connection.User.Id);
 		}
 
 		public int PasswordQualityLevel1Percentage
@@ -338,7 +337,7 @@ namespace TelneNia.Handler
 					return false;
 				return option.ValueBoolean;
 			}
-			set => _optionHandler.UpdateOption<OmOptionBoolean>("OrganisationUnitModuleOverwriteRights", null, OmOptionGroup.System, value, Connection.User.Id);
+			set => _optionHandler.UpdateOption<OmOptionBoolean>("OrganisationUnitModuleOverwriteRights", null, OmOptionGroup.OptionGroupSystem, value, Connection.User.Id);
 		}
 
 		public bool OtherInheritRights
@@ -349,7 +348,7 @@ namespace TelneNia.Handler
 					return false;
 				return option.ValueBoolean;
 			}
-			set => _optionHandler.UpdateOption<OmOptionBoolean>("OtherInheritRights", null, OmOptionGroup.System, value, Connection.User.Id);
+			set => _optionHandler.UpdateOption<OmOptionBoolean>("OtherInheritRights", null, OmOptionGroup.OptionGroupSystem, value, Connection.User.Id);
 		}
 
 		public bool OtherOverwriteRights
@@ -360,7 +359,7 @@ namespace TelneNia.Handler
 					return false;
 				return option.ValueBoolean;
 			}
-			set => _optionHandler.UpdateOption<OmOptionBoolean>("OtherOverwriteRights", null, OmOptionGroup.System, value, Connection.User.Id);
+			set => _optionHandler.UpdateOption<OmOptionBoolean>("OtherOverwriteRights", null, OmOptionGroup.OptionGroupSystem, value, Connection.User.Id);
 		}
 
 		/// <summary>
@@ -369,7 +368,7 @@ namespace TelneNia.Handler
 		public ClipboardClearing ClipboardClearingTime =>
 			EnumUtils<ClipboardClearing>.ParseEnum(
 				(_optionHandler.GetOption("ClipboardClearingTime", Connection.User) as
-					OmOptionList)?.ValueSelectedItem, ClipboardClearing.s60);
+					OmOptionList)?.ValueSelectedItem, ClipboardClearing.After60Seconds);
 
 		public bool DashboardShowOnApplicationStart
 		{
@@ -510,7 +509,7 @@ namespace TelneNia.Handler
 				// cannot overwrite a saved width.
 				if (value <= 0)
 					return;
-				_optionHandler.UpdateOption<OmOptionDouble>("PasswordListGridWidth", null, OmOptionGroup.System, value, Connection.User.Id);
+				_optionHandler.UpdateOption<OmOptionDouble>("PasswordListGridWidth", null, OmOptionGroup.OptionGroupSystem, value, Connection.User.Id);
 			}
 		}
 
@@ -527,7 +526,7 @@ namespace TelneNia.Handler
 			{
 				if (value <= 0)
 					return;
-				_optionHandler.UpdateOption<OmOptionDouble>("DocumentListGridWidth", null, OmOptionGroup.System, value, Connection.User.Id);
+				_optionHandler.UpdateOption<OmOptionDouble>("DocumentListGridWidth", null, OmOptionGroup.OptionGroupSystem, value, Connection.User.Id);
 			}
 		}
 
@@ -544,7 +543,7 @@ namespace TelneNia.Handler
 			{
 				if (value <= 0)
 					return;
-				_optionHandler.UpdateOption<OmOptionDouble>("OrganisationUnitListGridWidth", null, OmOptionGroup.System, value, Connection.User.Id);
+				_optionHandler.UpdateOption<OmOptionDouble>("OrganisationUnitListGridWidth", null, OmOptionGroup.OptionGroupSystem, value, Connection.User.Id);
 			}
 		}
 
@@ -572,7 +571,7 @@ namespace TelneNia.Handler
 			{
 				if (value <= 0)
 					return;
-				_optionHandler.UpdateOption<OmOptionDouble>("RoleListGridWidth", null, OmOptionGroup.System, value, Connection.User.Id);
+				_optionHandler.UpdateOption<OmOptionDouble>("RoleListGridWidth", null, OmOptionGroup.OptionGroupSystem, value, Connection.User.Id);
 			}
 		}
 
@@ -589,7 +588,7 @@ namespace TelneNia.Handler
 			{
 				if (value <= 0)
 					return;
-				_optionHandler.UpdateOption<OmOptionDouble>("FormularListGridWidth", null, OmOptionGroup.System, value, Connection.User.Id);
+				_optionHandler.UpdateOption<OmOptionDouble>("FormularListGridWidth", null, OmOptionGroup.OptionGroupSystem, value, Connection.User.Id);
 			}
 		}
 
@@ -606,14 +605,14 @@ namespace TelneNia.Handler
 			{
 				if (value <= 0)
 					return;
-				_optionHandler.UpdateOption<OmOptionDouble>("ApplicationsListGridWidth", null, OmOptionGroup.System, value, Connection.User.Id);
+				_optionHandler.UpdateOption<OmOptionDouble>("ApplicationsListGridWidth", null, OmOptionGroup.OptionGroupSystem, value, Connection.User.Id);
 			}
 		}
 
 		public ReadingAreaOrientation PasswordUiOrientation =>
 			EnumUtils<ReadingAreaOrientation>.ParseEnum(
 				(_optionHandler.GetOption("PasswordUiOrientation", Connection.User) as
-					OmOptionList)?.ValueSelectedItem, ReadingAreaOrientation.Horizontal);
+					OmOptionList)?.ValueSelectedItem, ReadingAreaOrientation.UiOrientationDetailRight);
 
 		/// <summary>
 		/// Reads the key "OrganisationUiUnitOrientation", spelled differently from the property.
@@ -622,27 +621,27 @@ namespace TelneNia.Handler
 		public ReadingAreaOrientation OrganisationUnitUiOrientation =>
 			EnumUtils<ReadingAreaOrientation>.ParseEnum(
 				(_optionHandler.GetOption("OrganisationUiUnitOrientation", Connection.User) as
-					OmOptionList)?.ValueSelectedItem, ReadingAreaOrientation.Horizontal);
+					OmOptionList)?.ValueSelectedItem, ReadingAreaOrientation.UiOrientationDetailRight);
 
 		public ReadingAreaOrientation NotificationUiOrientation =>
 			EnumUtils<ReadingAreaOrientation>.ParseEnum(
 				(_optionHandler.GetOption("NotificationUiOrientation", Connection.User) as
-					OmOptionList)?.ValueSelectedItem, ReadingAreaOrientation.Horizontal);
+					OmOptionList)?.ValueSelectedItem, ReadingAreaOrientation.UiOrientationDetailRight);
 
 		public ReadingAreaOrientation RoleUiOrientation =>
 			EnumUtils<ReadingAreaOrientation>.ParseEnum(
 				(_optionHandler.GetOption("RoleUiOrientation", Connection.User) as
-					OmOptionList)?.ValueSelectedItem, ReadingAreaOrientation.Horizontal);
+					OmOptionList)?.ValueSelectedItem, ReadingAreaOrientation.UiOrientationDetailRight);
 
 		public ReadingAreaOrientation FormularUiOrientation =>
 			EnumUtils<ReadingAreaOrientation>.ParseEnum(
 				(_optionHandler.GetOption("FormularUiOrientation", Connection.User) as
-					OmOptionList)?.ValueSelectedItem, ReadingAreaOrientation.Horizontal);
+					OmOptionList)?.ValueSelectedItem, ReadingAreaOrientation.UiOrientationDetailRight);
 
 		public ReadingAreaOrientation DocumentUiOrientation =>
 			EnumUtils<ReadingAreaOrientation>.ParseEnum(
 				(_optionHandler.GetOption("DocumentUiOrientation", Connection.User) as
-					OmOptionList)?.ValueSelectedItem, ReadingAreaOrientation.Horizontal);
+					OmOptionList)?.ValueSelectedItem, ReadingAreaOrientation.UiOrientationDetailRight);
 
 		public bool ClearUserInputFieldAfterAdd
 		{
@@ -653,7 +652,7 @@ namespace TelneNia.Handler
 					return false;
 				return optionBool.ValueBoolean;
 			}
-			set => _optionHandler.UpdateOption<OmOptionBoolean>("ClearUserInputFieldAfterAdd", null, OmOptionGroup.Sicherheitsstufe1, value, Connection.User.Id);
+			set => _optionHandler.UpdateOption<OmOptionBoolean>("ClearUserInputFieldAfterAdd", null, OmOptionGroup.OptionGroupSecurity1, value, Connection.User.Id);
 		}
 
 		public bool DataSearchSequentialAddMode
@@ -665,7 +664,7 @@ namespace TelneNia.Handler
 					return false;
 				return optionBool.ValueBoolean;
 			}
-			set => _optionHandler.UpdateOption<OmOptionBoolean>("DataSearchSequentialAddMode", null, OmOptionGroup.Sicherheitsstufe1, value, Connection.User.Id);
+			set => _optionHandler.UpdateOption<OmOptionBoolean>("DataSearchSequentialAddMode", null, OmOptionGroup.OptionGroupSecurity1, value, Connection.User.Id);
 		}
 
 		/// <summary>
@@ -680,7 +679,7 @@ namespace TelneNia.Handler
 					return true;
 				return optionBool.ValueBoolean;
 			}
-			set => _optionHandler.UpdateOption<OmOptionBoolean>("QuickViewShowPasswordValue", null, OmOptionGroup.Sicherheitsstufe1, value, Connection.User.Id);
+			set => _optionHandler.UpdateOption<OmOptionBoolean>("QuickViewShowPasswordValue", null, OmOptionGroup.OptionGroupSecurity1, value, Connection.User.Id);
 		}
 
 		/// <summary>
@@ -699,7 +698,7 @@ namespace TelneNia.Handler
 			{
 				if (value <= 0)
 					return;
-				_optionHandler.UpdateOption<OmOptionDouble>("FilterPanelWidth", null, OmOptionGroup.System, value, Connection.User.Id);
+				_optionHandler.UpdateOption<OmOptionDouble>("FilterPanelWidth", null, OmOptionGroup.OptionGroupSystem, value, Connection.User.Id);
 			}
 		}
 
@@ -787,13 +786,13 @@ namespace TelneNia.Handler
 			{
 				switch (EnumUtils<ReadingAreaProfileImage>.ParseEnum(
 					(_optionHandler.GetOption("ReadingAreaProfileImageSize", Connection.User) as
-						OmOptionList)?.ValueSelectedItem, ReadingAreaProfileImage.Medium))
+						OmOptionList)?.ValueSelectedItem, ReadingAreaProfileImage.ReadingAreaProfileImageSizeMedium))
 				{
-					case ReadingAreaProfileImage.Small:
+					case ReadingAreaProfileImage.ReadingAreaProfileImageSizeSmall:
 						return DefaultReadingAreaProfileImageSizeSmall;
-					case ReadingAreaProfileImage.Medium:
+					case ReadingAreaProfileImage.ReadingAreaProfileImageSizeMedium:
 						return DefaultReadingAreaProfileImageSizeMedium;
-					case ReadingAreaProfileImage.Large:
+					case ReadingAreaProfileImage.ReadingAreaProfileImageSizeLarge:
 						return DefaultReadingAreaProfileImageSizeLarge;
 					default:
 						return DefaultReadingAreaProfileImageSizeMedium;
@@ -811,13 +810,13 @@ namespace TelneNia.Handler
 			{
 				switch (EnumUtils<ReadingAreaProfileImage>.ParseEnum(
 					(_optionHandler.GetOption("ReadingAreaProfileImageSize", Connection.User) as
-						OmOptionList)?.ValueSelectedItem, ReadingAreaProfileImage.Medium))
+						OmOptionList)?.ValueSelectedItem, ReadingAreaProfileImage.ReadingAreaProfileImageSizeMedium))
 				{
-					case ReadingAreaProfileImage.Small:
+					case ReadingAreaProfileImage.ReadingAreaProfileImageSizeSmall:
 						return 34;
-					case ReadingAreaProfileImage.Medium:
+					case ReadingAreaProfileImage.ReadingAreaProfileImageSizeMedium:
 						return 38;
-					case ReadingAreaProfileImage.Large:
+					case ReadingAreaProfileImage.ReadingAreaProfileImageSizeLarge:
 						return 54;
 					default:
 						return 38;
@@ -835,13 +834,13 @@ namespace TelneNia.Handler
 			{
 				switch (EnumUtils<ReadingAreaProfileImage>.ParseEnum(
 					(_optionHandler.GetOption("ReadingAreaProfileImageSize", Connection.User) as
-						OmOptionList)?.ValueSelectedItem, ReadingAreaProfileImage.Medium))
+						OmOptionList)?.ValueSelectedItem, ReadingAreaProfileImage.ReadingAreaProfileImageSizeMedium))
 				{
-					case ReadingAreaProfileImage.Small:
+					case ReadingAreaProfileImage.ReadingAreaProfileImageSizeSmall:
 						return 42;
-					case ReadingAreaProfileImage.Medium:
+					case ReadingAreaProfileImage.ReadingAreaProfileImageSizeMedium:
 						return 58;
-					case ReadingAreaProfileImage.Large:
+					case ReadingAreaProfileImage.ReadingAreaProfileImageSizeLarge:
 						return 74;
 					default:
 						return 58;
@@ -915,7 +914,7 @@ namespace TelneNia.Handler
 			{
 				if (string.IsNullOrWhiteSpace(value) || Connection.User == null)
 					return;
-				_optionHandler.UpdateOption<OmOptionString>("LastModule", null, OmOptionGroup.System, value, Connection.User.Id);
+				_optionHandler.UpdateOption<OmOptionString>("LastModule", null, OmOptionGroup.OptionGroupSystem, value, Connection.User.Id);
 			}
 		}
 
@@ -929,15 +928,15 @@ namespace TelneNia.Handler
 			{
 				switch (EnumUtils<TabHeaderWidthItem>.ParseEnum(
 					(_optionHandler.GetOption("TabHeaderWidth", Connection.User) as
-						OmOptionList)?.ValueSelectedItem, TabHeaderWidthItem.Dynamic))
+						OmOptionList)?.ValueSelectedItem, TabHeaderWidthItem.TabHeaderWidthItemAutomatic))
 				{
-					case TabHeaderWidthItem.Dynamic:
+					case TabHeaderWidthItem.TabHeaderWidthItemAutomatic:
 						return 0; // 0 == dynamic
-					case TabHeaderWidthItem.Small:
+					case TabHeaderWidthItem.TabHeaderWidthItemSmall:
 						return 75;
-					case TabHeaderWidthItem.Medium:
+					case TabHeaderWidthItem.TabHeaderWidthItemMedium:
 						return 115;
-					case TabHeaderWidthItem.Large:
+					case TabHeaderWidthItem.TabHeaderWidthItemLarge:
 						return 170;
 					default:
 						return 0; // 0 == dynamic
@@ -1024,12 +1023,12 @@ namespace TelneNia.Handler
 		public void StartClearClipboardTimer()
 		{
 			var option = _optionHandler.GetOption("ClipboardClearingTime", Connection.User) as OmOptionList;
-			var seconds = EnumUtils<ClipboardClearing>.ParseEnum(option?.ValueSelectedItem, ClipboardClearing.s60);
+			var seconds = EnumUtils<ClipboardClearing>.ParseEnum(option?.ValueSelectedItem, ClipboardClearing.After60Seconds);
 
 			CleanupTimer();
 			// With clearing disabled the old timer is still cancelled, so a pending clear from an
 			// earlier setting does not fire.
-			if (seconds == ClipboardClearing.Disable)
+			if (seconds == ClipboardClearing.Never)
 				return;
 			// The enum's numeric value is taken as seconds. Multiplying by 1000 converts it to the
 			// milliseconds the timer expects.

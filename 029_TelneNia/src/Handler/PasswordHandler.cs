@@ -240,7 +240,7 @@ namespace TelneNia.Handler
             // Removing the binding first means linking the same pair again leaves only one
             // binding.
             dataBindingHandler.RemoveDataBinding(applicationId, containerId);
-            dataBindingHandler.AddDataBinding(applicationId, JalrotorEntityObjectType.PasswordContainer, containerId, JalrotorEntityObjectType.Application);
+            dataBindingHandler.AddDataBinding(applicationId, JalrotorEntityObjectType.EntityObjectTypePassword, containerId, JalrotorEntityObjectType.EntityObjectTypeApplication);
         }
 
         /// <summary>

@@ -51,17 +51,17 @@ namespace TelneNia.Handler
             {
                 case OmRights.Read:
                     return RightHandlerResource.RightRead;
-                case OmRights.Write:
+                case OmRights.RightWrite:
                     return RightHandlerResource.RightWrite;
                 case OmRights.Delete:
                     return RightHandlerResource.RightDelete;
-                case OmRights.Right:
+                case OmRights.RightRight:
                     return RightHandlerResource.RightRight;
-                case OmRights.Move:
+                case OmRights.RightMove:
                     return RightHandlerResource.RightMove;
-                case OmRights.Export:
+                case OmRights.RightExport:
                     return RightHandlerResource.RightExport;
-                case OmRights.Print:
+                case OmRights.RightPrint:
                     return RightHandlerResource.RightPrint;
                 default:
                     return right.ToString();
@@ -119,7 +119,7 @@ namespace TelneNia.Handler
         /// </summary>
         public OmDataRight GetCurrentSessionDataRight(Guid dataId, OmRights rights)
         {
-            var dataRight = GetLegitimateDataRight(dataId, Connection.User.Id, OmRights.Right);
+            var dataRight = GetLegitimateDataRight(dataId, Connection.User.Id, OmRights.RightRight);
 
             if (dataRight != null)
             {
@@ -129,7 +129,7 @@ namespace TelneNia.Handler
             // The first key with an entry wins. If no key has one, null is returned.
             foreach (var userKey in Connection.UserKey.Keys)
             {
-                dataRight = GetLegitimateDataRight(dataId, userKey.Id, OmRights.Right);
+                dataRight = GetLegitimateDataRight(dataId, userKey.Id, OmRights.RightRight);
                 if (dataRight != null)
                 {
                     break;

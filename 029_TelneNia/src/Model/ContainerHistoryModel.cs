@@ -1,8 +1,6 @@
 using PrisaRio;
 using TelneNia.BindingObjects;
 using TelneNia.Handler;
-using TelneNia.Properties;
-using TelneNia.ViewModel;
 using PelreTec.Structure;
 using AlleLio.Language;
 using System.Windows.Media;

@@ -96,7 +96,7 @@ namespace TelneNia.Model
                 // Only Password and PasswordMemo keep a policy; any other type drops it so a stale
                 // policy is not saved with the field. PolicyId is left untouched here.
                 if (ContainerItem.ContainerItemType != OmContainerItem.OmContainerItemType.Password &&
-                    ContainerItem.ContainerItemType != OmContainerItem.OmContainerItemType.PasswordMemo)
+                    ContainerItem.ContainerItemType != OmContainerItem.OmContainerItemType.ContainerItemPasswordMemo)
                 {
                     ContainerItem.Policy = null;
                 }
@@ -180,23 +180,23 @@ namespace TelneNia.Model
         {
             return type switch
             {
-                OmContainerItem.OmContainerItemType.Ip => ContainerItemEditViewResource.FieldDefaultValueIp,
+                OmContainerItem.OmContainerItemType.ContainerItemIp => ContainerItemEditViewResource.FieldDefaultValueIp,
                 OmContainerItem.OmContainerItemType.Password => ContainerItemEditViewResource.FieldDefaultValuePassword,
-                OmContainerItem.OmContainerItemType.UserName => ContainerItemEditViewResource.FieldDefaultValueUsername,
+                OmContainerItem.OmContainerItemType.ContainerItemUserName => ContainerItemEditViewResource.FieldDefaultValueUsername,
                 OmContainerItem.OmContainerItemType.String => ContainerItemEditViewResource.FieldDefaultValueText,
                 OmContainerItem.OmContainerItemType.Url => ContainerItemEditViewResource.FieldDefaultValueUrl,
                 OmContainerItem.OmContainerItemType.Email => ContainerItemEditViewResource.FieldDefaultValueEmail,
-                OmContainerItem.OmContainerItemType.Phone => ContainerItemEditViewResource.FieldDefaultValuePhone,
-                OmContainerItem.OmContainerItemType.Date => ContainerItemEditViewResource.FieldDefaultValueDate,
-                OmContainerItem.OmContainerItemType.CheckBox => ContainerItemEditViewResource.FieldDefaultValueCheck,
-                OmContainerItem.OmContainerItemType.List => ContainerItemEditViewResource.FieldDefaultValueList,
-                OmContainerItem.OmContainerItemType.Header => ContainerItemEditViewResource.FieldDefaultValueHeader,
+                OmContainerItem.OmContainerItemType.ContainerItemPhone => ContainerItemEditViewResource.FieldDefaultValuePhone,
+                OmContainerItem.OmContainerItemType.ContainerItemDate => ContainerItemEditViewResource.FieldDefaultValueDate,
+                OmContainerItem.OmContainerItemType.ContainerItemCheck => ContainerItemEditViewResource.FieldDefaultValueCheck,
+                OmContainerItem.OmContainerItemType.ContainerItemList => ContainerItemEditViewResource.FieldDefaultValueList,
+                OmContainerItem.OmContainerItemType.ContainerItemHeader => ContainerItemEditViewResource.FieldDefaultValueHeader,
                 OmContainerItem.OmContainerItemType.Memo => ContainerItemEditViewResource.FieldDefaultValueMemo,
-                OmContainerItem.OmContainerItemType.PasswordMemo => ContainerItemEditViewResource.FieldDefaultValuePasswordMemo,
+                OmContainerItem.OmContainerItemType.ContainerItemPasswordMemo => ContainerItemEditViewResource.FieldDefaultValuePasswordMemo,
                 OmContainerItem.OmContainerItemType.Int => ContainerItemEditViewResource.FieldDefaultValueInt,
                 OmContainerItem.OmContainerItemType.Decimal => ContainerItemEditViewResource.FieldDefaultValueDecimal,
-                OmContainerItem.OmContainerItemType.HostName => ContainerItemEditViewResource.FieldDefaultValueHostName,
-                OmContainerItem.OmContainerItemType.Otp => ContainerItemEditViewResource.FieldDefaultValueOtp,
+                OmContainerItem.OmContainerItemType.ContainerItemHostName => ContainerItemEditViewResource.FieldDefaultValueHostName,
+                OmContainerItem.OmContainerItemType.ContainerItemOtp => ContainerItemEditViewResource.FieldDefaultValueOtp,
                 _ => "Default text not found!"
             };
         }
@@ -209,7 +209,7 @@ namespace TelneNia.Model
         {
             if (IsNewItem)
             {
-                ContainerItem = Session.ContainerHandler.InitContainerItem(OmContainerItem.OmContainerItemType.String);
+                ContainerItem = Session.ContainerHandler.InitContainerItem(OmContainerItem.OmContainerItemType.ContainerItemText);
             }
 
             // Assigning the type to itself runs the setter's side effects: policy reset,
@@ -232,32 +232,32 @@ namespace TelneNia.Model
 
         public bool ContainerItemMandatoryVisibility
         {
-            get => ContainerItem.ContainerItemType != OmContainerItem.OmContainerItemType.CheckBox &&
-                   ContainerItem.ContainerItemType != OmContainerItem.OmContainerItemType.Header;
+            get => ContainerItem.ContainerItemType != OmContainerItem.OmContainerItemType.ContainerItemCheck &&
+                   ContainerItem.ContainerItemType != OmContainerItem.OmContainerItemType.ContainerItemHeader;
         }
 
         public bool ContainerItemAllowedCharsVisibility
         {
             get => ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.String ||
-                   ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.UserName;
+                   ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemUserName;
         }
 
         public bool ContainerItemRegexVisibility
         {
             get => ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.String ||
-                   ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.UserName;
+                   ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemUserName;
         }
 
         public bool ContainerItemMinLengthVisibility
         {
             get => ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.String ||
-                   ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.UserName;
+                   ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemUserName;
         }
 
         public bool ContainerItemMaxLengthVisibility
         {
             get => ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.String ||
-                   ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.UserName;
+                   ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemUserName;
         }
 
         /// <summary>
@@ -267,44 +267,44 @@ namespace TelneNia.Model
         public bool ContainerItemGenerateOnlyVisibility
         {
             get => (ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.Password ||
-                    ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.PasswordMemo) &&
+                    ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemPasswordMemo) &&
                     SelectedPolicy != null;
         }
 
         public bool ContainerItemCheckPasswordPolicyVisibility
         {
             get => (ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.Password ||
-                    ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.PasswordMemo) &&
+                    ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemPasswordMemo) &&
                     SelectedPolicy != null;
         }
 
         public bool ContainerItemHeaderVisibility
         {
-            get => ContainerItem.ContainerItemType != OmContainerItem.OmContainerItemType.CheckBox &&
-                   ContainerItem.ContainerItemType != OmContainerItem.OmContainerItemType.Header;
+            get => ContainerItem.ContainerItemType != OmContainerItem.OmContainerItemType.ContainerItemCheck &&
+                   ContainerItem.ContainerItemType != OmContainerItem.OmContainerItemType.ContainerItemHeader;
         }
 
         public bool ContainerItemRevealOnlyWithReasonVisibility
         {
             get => ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.Password ||
-                   ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.PasswordMemo;
+                   ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemPasswordMemo;
         }
 
         public bool ContainerItemPolicyVisibility
         {
             get => ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.Password ||
-                   ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.PasswordMemo;
+                   ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemPasswordMemo;
         }
 
         public bool ContainerItemListVisibility
         {
-            get => ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.List;
+            get => ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemList;
         }
 
         public bool IsPolicyTypeSelected()
         {
             return IsReadonly == false && (ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.Password
-            || ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.PasswordMemo);
+            || ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemPasswordMemo);
         }
 
         /// <summary>
@@ -355,7 +355,7 @@ namespace TelneNia.Model
         /// </summary>
         public bool AddListItem(string newItemText)
         {
-            if (ContainerItem?.ContainerItemType != OmContainerItem.OmContainerItemType.List)
+            if (ContainerItem?.ContainerItemType != OmContainerItem.OmContainerItemType.ContainerItemList)
             {
                 return false;
             }
@@ -380,7 +380,7 @@ namespace TelneNia.Model
 
         public bool RemoveListItem()
         {
-            if (ContainerItem?.ContainerItemType != OmContainerItem.OmContainerItemType.List)
+            if (ContainerItem?.ContainerItemType != OmContainerItem.OmContainerItemType.ContainerItemList)
             {
                 return false;
             }
@@ -406,7 +406,7 @@ namespace TelneNia.Model
         /// </summary>
         public bool RenameCurrentListItem(string newName)
         {
-            if (ContainerItem?.ContainerItemType != OmContainerItem.OmContainerItemType.List)
+            if (ContainerItem?.ContainerItemType != OmContainerItem.OmContainerItemType.ContainerItemList)
             {
                 return false;
             }
@@ -435,7 +435,7 @@ namespace TelneNia.Model
         /// </summary>
         public void SaveContainerItemFieldes()
         {
-            if (ContainerItem?.ContainerItemType != OmContainerItem.OmContainerItemType.List)
+            if (ContainerItem?.ContainerItemType != OmContainerItem.OmContainerItemType.ContainerItemList)
             {
                 return;
             }
@@ -515,7 +515,7 @@ namespace TelneNia.Model
         /// </summary>
         private void LoadContainerItemFields()
         {
-            if (ContainerItem?.ContainerItemType != OmContainerItem.OmContainerItemType.List)
+            if (ContainerItem?.ContainerItemType != OmContainerItem.OmContainerItemType.ContainerItemList)
             {
                 return;
             }

@@ -102,7 +102,7 @@ namespace TelneNia.Model
 
             Task.Run(() =>
             {
-                foreach (var container in documents.Where(container => container.ContainerType == OmContainerBase.OmContainerType.File))
+                foreach (var container in documents.Where(container => container.ContainerType == OmContainerBase.OmContainerType.ContainerDocument))
                 {
                 }
             }).ContinueWith(s =>

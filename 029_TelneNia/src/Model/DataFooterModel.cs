@@ -96,7 +96,7 @@ namespace TelneNia.Model
                 }
 
                 // IsCollapsed is read inside the task, not when this method is called.
-                this.Session.OptionHandler.UpdateOption<OmOptionBoolean>(this.IsCollapsedOptionName, null, OmOptionGroup.Client, this.IsCollapsed, currentUserId);
+                this.Session.OptionHandler.UpdateOption<OmOptionBoolean>(this.IsCollapsedOptionName, null, OmOptionGroup.OptionGroupSystem, this.IsCollapsed, currentUserId);
             });
         }
 

@@ -48,7 +48,7 @@ namespace TelneNia.Model
             this.ShowChangeDate = true;
             // Subscribes to picture edits so a profile image changed elsewhere also refreshes this
             // header.
-            this.OfflineSession.Aggregators.SubscribeEditEvent<PictureBindingObject>(this.OnPictureChanged);
+            OfflineSession.Aggregators.SubscribeEditEvent<PictureBindingObject>(this.OnPictureChanged);
         }
 
         #endregion
@@ -176,7 +176,7 @@ namespace TelneNia.Model
             this.Session.OrganisationUnitHandler.UpdateOrganisationUnitImage(this.Data.Id, fileName);
             // The edit event makes every subscribed header, this one included, reload the image
             // through OnPictureChanged.
-            this.OfflineSession.Aggregators.PublishEditEvent(new PictureBindingObject() { DataId = this.Data.Id });
+            OfflineSession.Aggregators.PublishEditEvent(new PictureBindingObject() { DataId = this.Data.Id });
         }
 
         public void ProfileImageDelete()
@@ -189,7 +189,7 @@ namespace TelneNia.Model
             this.Session.OrganisationUnitHandler.DeleteOrganisationUnitImage(this.Data.Id);
             PictureBindingObject bindingObject = new() { DataId = this.Data.Id };
 
-            this.OfflineSession.Aggregators.PublishEditEvent(bindingObject);
+            OfflineSession.Aggregators.PublishEditEvent(bindingObject);
         }
 
         #endregion

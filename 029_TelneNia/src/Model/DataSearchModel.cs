@@ -66,11 +66,11 @@ namespace TelneNia.Model
 				return SearchResults;
 			}
 			SearchListFilter.SaveFilter = false;
-			if (_entityObjectType.Contains(JalrotorEntityObjectType.Container))
+			if (_entityObjectType.Contains(JalrotorEntityObjectType.EntityObjectTypePassword))
 			{
 				// The cast throws InvalidCastException when the filter assigned to
 				// SearchListFilter is not a ContainerListFilter.
-				var containers = Session.ContainerHandler.GetContainerList(OmContainerBase.OmContainerType.DataContainer, (ContainerListFilter)SearchListFilter)?.OrderBy(i => i.DataName())?.ToList();
+				var containers = Session.ContainerHandler.GetContainerList(OmContainerBase.OmContainerType.Password, (ContainerListFilter)SearchListFilter)?.OrderBy(i => i.DataName())?.ToList();
 				if (containers != null)
 				{
 					foreach (var item in containers)
@@ -79,7 +79,7 @@ namespace TelneNia.Model
 					}
 				}
 			}
-			if (_entityObjectType.Contains(JalrotorEntityObjectType.OrganisationUnitUser))
+			if (_entityObjectType.Contains(JalrotorEntityObjectType.EntityObjectTypeUser))
 			{
 				var ous = Session.OrganisationUnitHandler.GetOrganisationUnitUserList(SearchListFilter)?.OrderBy(i => i.DataName())?.ToList();
 				if (ous != null)
@@ -90,7 +90,7 @@ namespace TelneNia.Model
 					}
 				}
 			}
-			if (_entityObjectType.Contains(JalrotorEntityObjectType.Role))
+			if (_entityObjectType.Contains(JalrotorEntityObjectType.EntityObjectTypeRole))
 			{
 				var roles = Session.RoleHandler.GetRoleList(SearchListFilter)?.OrderBy(i => i.DataName())?.ToList();
 				if (roles != null)
@@ -101,7 +101,7 @@ namespace TelneNia.Model
 					}
 				}
 			}
-			if (_entityObjectType.Contains(JalrotorEntityObjectType.Application))
+			if (_entityObjectType.Contains(JalrotorEntityObjectType.EntityObjectTypeApplication))
 			{
 				var applications = Session.ApplicationHandler.GetApplicationList(SearchListFilter)?.OrderBy(i => i.DataName())?.ToList();
 				if (applications != null)
@@ -112,9 +112,9 @@ namespace TelneNia.Model
 					}
 				}
 			}
-			if (_entityObjectType.Contains(JalrotorEntityObjectType.ApplicationForm))
+			if (_entityObjectType.Contains(JalrotorEntityObjectType.EntityObjectTypeFormular))
 			{
-				var formulars = Session.ContainerHandler.GetContainerList(OmContainerBase.OmContainerType.Form, (ContainerListFilter)SearchListFilter)?.OrderBy(i => i.DataName())?.ToList();
+				var formulars = Session.ContainerHandler.GetContainerList(OmContainerBase.OmContainerType.Formular, (ContainerListFilter)SearchListFilter)?.OrderBy(i => i.DataName())?.ToList();
 				if (formulars != null)
 				{
 					foreach (var item in formulars)

@@ -20,7 +20,6 @@ namespace TelneNia.Model
     using PelreTec.Structure;
 
     using DalvoFen;
-    using DalvoFen.Structure;
 
     using AlleLio.Language;
 
@@ -122,7 +121,7 @@ namespace TelneNia.Model
             {
                 // Every option other than the clipboard one is saved with an empty category and
                 // the White group.
-                Session.OptionHandler.UpdateOption<OmOptionString>(OptionName, string.Empty, OmOptionGroup.White, newValue, Session.CurrentUserId);
+                Session.OptionHandler.UpdateOption<OmOptionString>(OptionName, string.Empty, OmOptionGroup.OptionGroupSystem, newValue, Session.CurrentUserId);
             }
         }
 
@@ -196,9 +195,9 @@ namespace TelneNia.Model
 
             // Binary and Bool fields are never offered as copy actions. Each remaining enum name
             // becomes the Parameter, which ClipboardGalleryCopy later parses back with Enum.Parse.
-            foreach (OmContainerItem.OmContainerItemType x in System.Enum.GetValues(typeof(OmContainerItem.OmContainerItemType)))
+            foreach (var x in System.Enum.GetValues(typeof(OmContainerItem.OmContainerItemType)).Cast<OmContainerItem.OmContainerItemType>().Distinct())
             {
-                if (!x.Equals(OmContainerItem.OmContainerItemType.Binary) && !x.Equals(OmContainerItem.OmContainerItemType.Bool))
+                if (!x.Equals(OmContainerItem.OmContainerItemType.Bool))
                 {
                     var itemTypeString = Session.ContainerItemHandler.ContainerItemTypeToResource(x);
                     var action = RibbonHelper.CreateGalleryItem(SessionId, itemTypeString, GetIconSourceForParameter(x.ToString()), null, x.ToString());
@@ -237,82 +236,82 @@ namespace TelneNia.Model
                 return ImageResourceHelper.GetImageSource("ImageDelete");
             }
 
-            if (parameter.Equals(nameof(OmContainerItem.OmContainerItemType.Text)))
+            if (parameter.Equals(nameof(OmContainerItem.OmContainerItemType.ContainerItemText)))
             {
                 return ImageResourceHelper.GetImageSource("ImageContainerItemTypeText2");
             }
 
-            if (parameter.Equals(nameof(OmContainerItem.OmContainerItemType.User)))
+            if (parameter.Equals(nameof(OmContainerItem.OmContainerItemType.ContainerItemUserName)))
             {
                 return ImageResourceHelper.GetImageSource("ImageProfileMulti");
             }
 
-            if (parameter.Equals(nameof(OmContainerItem.OmContainerItemType.Bool)))
+            if (parameter.Equals(nameof(OmContainerItem.OmContainerItemType.ContainerItemCheck)))
             {
                 return ImageResourceHelper.GetImageSource("ImageContainerItemTypeCheck");
             }
 
-            if (parameter.Equals(nameof(OmContainerItem.OmContainerItemType.Date)))
+            if (parameter.Equals(nameof(OmContainerItem.OmContainerItemType.ContainerItemDate)))
             {
                 return ImageResourceHelper.GetImageSource("ImageContainerItemTypeDate");
             }
 
-            if (parameter.Equals(nameof(OmContainerItem.OmContainerItemType.Email)))
+            if (parameter.Equals(nameof(OmContainerItem.OmContainerItemType.ContainerItemEmail)))
             {
                 return ImageResourceHelper.GetImageSource("ImageContainerItemTypeMail");
             }
 
-            if (parameter.Equals(nameof(OmContainerItem.OmContainerItemType.Float)))
+            if (parameter.Equals(nameof(OmContainerItem.OmContainerItemType.ContainerItemDecimal)))
             {
                 return ImageResourceHelper.GetImageSource("ImageContainerItemTypeDecimal");
             }
 
-            if (parameter.Equals(nameof(OmContainerItem.OmContainerItemType.Url)))
+            if (parameter.Equals(nameof(OmContainerItem.OmContainerItemType.ContainerItemUrl)))
             {
                 return ImageResourceHelper.GetImageSource("ImageWebMulti");
             }
 
-            if (parameter.Equals(nameof(OmContainerItem.OmContainerItemType.SingleList)))
+            if (parameter.Equals(nameof(OmContainerItem.OmContainerItemType.ContainerItemList)))
             {
                 return ImageResourceHelper.GetImageSource("ImageContainerItemTypeList");
             }
 
-            if (parameter.Equals(nameof(OmContainerItem.OmContainerItemType.Memo)))
+            if (parameter.Equals(nameof(OmContainerItem.OmContainerItemType.ContainerItemMemo)))
             {
                 return ImageResourceHelper.GetImageSource("ImageContainerItemTypeMemo");
             }
 
-            if (parameter.Equals(nameof(OmContainerItem.OmContainerItemType.ExpiringPassword)))
+            if (parameter.Equals(nameof(OmContainerItem.OmContainerItemType.ContainerItemPassword)))
             {
                 return ImageResourceHelper.GetImageSource("ImagePasswordMulti");
             }
 
-            if (parameter.Equals(nameof(OmContainerItem.OmContainerItemType.MemoPassword)))
+            if (parameter.Equals(nameof(OmContainerItem.OmContainerItemType.ContainerItemPasswordMemo)))
             {
                 return ImageResourceHelper.GetImageSource("ImageContainerItemTypeMemoPass");
             }
 
-            if (parameter.Equals(nameof(OmContainerItem.OmContainerItemType.Node)))
+            if (parameter.Equals(nameof(OmContainerItem.OmContainerItemType.ContainerItemHostName)))
             {
                 return ImageResourceHelper.GetImageSource("ImageNodeMulti");
             }
 
-            if (parameter.Equals(nameof(OmContainerItem.OmContainerItemType.Phone)))
+            if (parameter.Equals(nameof(OmContainerItem.OmContainerItemType.ContainerItemPhone)))
             {
                 return ImageResourceHelper.GetImageSource("ImageContainerItemTypePhone");
             }
 
-            if (parameter.Equals(nameof(OmContainerItem.OmContainerItemType.Integer)))
+            if (parameter.Equals(nameof(OmContainerItem.OmContainerItemType.ContainerItemInt)))
             {
                 return ImageResourceHelper.GetImageSource("ImageContainerItemTypeInt");
             }
 
-            if (parameter.Equals(nameof(OmContainerItem.OmContainerItemType.Ip)))
+            if (parameter.Equals(nameof(OmContainerItem.OmContainerItemType.ContainerItemIp)))
             {
                 return ImageResourceHelper.GetImageSource("ImageContainerItemTypeHostName");
             }
 
-            if (parameter.Equals(nameof(OmContainerItem.OmContainerItemType.OtpData)))
+            if (parameter.Equals(nameof(OmContainerItem.OmContainerItemType.ContainerItemOtp)))
             {
                 return ImageResourceHelper.GetImageSource("ImageContainerItemTypeOtpMulti");
             }
@@ -349,7 +348,7 @@ namespace TelneNia.Model
             {
                 OptionListDefaults.ClipboardClearing clipboardSeconds = session.OptionHandler.ClipboardClearingTime;
 
-                if (clipboardSeconds == OptionListDefaults.ClipboardClearing.NeverDelete)
+                if (clipboardSeconds == OptionListDefaults.ClipboardClearing.Never)
                 {
                     return string.Format(GalleryActionsEditViewResource.CopyClipboardNotification, containerItemName);
                 }

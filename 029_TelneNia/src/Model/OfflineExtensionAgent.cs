@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
-using TorsaRo.MtoCryptoFunctions;
 using AlleRo;
 using WelroDex;
 using PrisaRio;
@@ -10,7 +9,6 @@ using TelneNia.Base;
 using TelneNia.Extensions;
 using TelneNia.Handler;
 using ElnoTra.FilterObjects;
-using PelreTec.Enum;
 using PelreTec.Structure;
 using DalvoFen.DataObjects;
 using AlleLio.Language;
@@ -35,11 +33,11 @@ namespace TelneNia.Model
         {
             // A null result from the handler is swapped for an empty list, so the caller always
             // gets a list, possibly empty.
-            var apps = Session.ApplicationHandler.GetLinkedApplications(OmApplication.OmApplicationType.Password,
-                                                                        MtoEntityObjectType.OmContainer) ??
+            var apps = Session.ApplicationHandler.GetLinkedApplications(OmApplication.OmApplicationType.JalrotorApplicationSso,
+                                                                        JalrotorEntityObjectType.EntityObjectTypePassword) ??
                        new List<OmApplication>();
-            var webs = Session.ApplicationHandler.GetLinkedApplications(OmApplication.OmApplicationType.WebForm,
-                                                                        MtoEntityObjectType.OmContainer) ??
+            var webs = Session.ApplicationHandler.GetLinkedApplications(OmApplication.OmApplicationType.JalrotorApplicationWeb,
+                                                                        JalrotorEntityObjectType.EntityObjectTypePassword) ??
                        new List<OmApplication>();
             // Password applications come first and web form applications follow, each in the order
             // the handler returned them.
@@ -58,8 +56,8 @@ namespace TelneNia.Model
                     new ListFilterObjectDataBinding
                     {
                         FilterActive = true,
-                        BindingsType = ListFilterObjectBindingType.Parent,
-                        ObjektType = MtoEntityObjectType.OmApplication,
+                        BindingsType = ListFilterObjectBindingType.ParentBinding,
+                        ObjektType = JalrotorEntityObjectType.EntityObjectTypeApplication,
                         ObjectId = applicationId
                     }
                 }
@@ -73,7 +71,7 @@ namespace TelneNia.Model
                 }
             };
 
-            return Session.ContainerHandler.GetContainerList(OmContainerBase.OmContainerType.General, containerFilter);
+            return Session.ContainerHandler.GetContainerList(OmContainerBase.OmContainerType.Password, containerFilter);
         }
 
 
@@ -115,9 +113,9 @@ namespace TelneNia.Model
                             {
                                 containerItem =
                                     container.Items.FirstOrDefault(ci =>
-                                        ci.ContainerItemType == OmContainerItem.OmContainerItemType.UserName);
+                                        ci.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemUserName);
                             }
-                            if (containerItemType == OmContainerItem.OmContainerItemType.UserName)
+                            if (containerItemType == OmContainerItem.OmContainerItemType.ContainerItemUserName)
                             {
                                 containerItem =
                                     container.Items.FirstOrDefault(ci =>
@@ -130,7 +128,7 @@ namespace TelneNia.Model
                             {
                                 // The decrypt reason is TemplateReason formatted with the domain
                                 // of the command's URL.
-                                autofillCommand.Values[i] = containerItem.Decrypt(SessionId, string.Format(TemplateReason, MtoStringFunc.GetDomain(autofillCommand.Url, false)));
+                                autofillCommand.Values[i] = containerItem.Decrypt(SessionId, string.Format(TemplateReason, JalrotorStringFunc.GetDomain(autofillCommand.Url, false)));
                             }
                             else
                             {
@@ -165,7 +163,7 @@ namespace TelneNia.Model
                 // Without filters the answer is always two slots: index 0 holds the user name and
                 // index 1 holds the password.
                 autofillCommand.Values = new string[2];
-                string userName = container.Items.FirstOrDefault(ci => ci.ContainerItemType == OmContainerItem.OmContainerItemType.UserName)?.Value;
+                string userName = container.Items.FirstOrDefault(ci => ci.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemUserName)?.Value;
                 if (string.IsNullOrEmpty(userName))
                 {
                     // The fallback matches the name "username" case-insensitively. An item whose
@@ -175,7 +173,7 @@ namespace TelneNia.Model
                 autofillCommand.Values[0] = userName;
 
                 // When no password item exists, slot 1 stays null.
-                autofillCommand.Values[1] =  container.Items.FirstOrDefault(ci => ci.ContainerItemType == OmContainerItem.OmContainerItemType.Password)?.Decrypt(SessionId, string.Format(AutofillReason, MtoStringFunc.GetDomain(autofillCommand.Url, false)));
+                autofillCommand.Values[1] =  container.Items.FirstOrDefault(ci => ci.ContainerItemType == OmContainerItem.OmContainerItemType.Password)?.Decrypt(SessionId, string.Format(AutofillReason, JalrotorStringFunc.GetDomain(autofillCommand.Url, false)));
             }
 
             // Non-blank values are HTML-encoded before they leave, so "<a&b>" becomes
@@ -272,7 +270,7 @@ namespace TelneNia.Model
             // Enum.Parse throws on a stored name it does not know, so such a value is not turned
             // into 0.
             var selectedValue = Enum.Parse(typeof(WelroDex.OptionListDefaults.DatabaseLogoutTimes), databaseInactivityTimeOption.ValueSelectedItem) as WelroDex.OptionListDefaults.DatabaseLogoutTimes?;
-            if (selectedValue == WelroDex.OptionListDefaults.DatabaseLogoutTimes.Never || selectedValue == null)
+            if (selectedValue == WelroDex.OptionListDefaults.DatabaseLogoutTimes.LogoutNever || selectedValue == null)
             {
                 return 0;
             }

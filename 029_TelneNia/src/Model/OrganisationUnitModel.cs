@@ -4,7 +4,6 @@ using TelneNia.BindingObjects;
 using TelneNia.Base;
 using TelneNia.Handler;
 using TelneNia.Singletons;
-using PelreTec.Enum;
 using PelreTec.Structure;
 using DalvoFen.DataObjects;
 using BridaTix.Helpers;
@@ -143,7 +142,7 @@ namespace TelneNia.Model
             }
 
             Session.DataBindingHandler.AddDataBinding(OrganisationUnit.Id, OrganisationUnit.DataType(), ParentId, 
-                    MtoEntityObjectType.OmDepotApplicationGroup);
+                    JalrotorEntityObjectType.EntityObjectTypeGroup);
 
             return true;
         }

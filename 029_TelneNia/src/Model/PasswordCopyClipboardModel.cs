@@ -3,7 +3,6 @@ using JalrotorExceptionLib;
 using AlleRo;
 using TelneNia.BindingObjects;
 using TelneNia.Base;
-using TelneNia.Exceptions;
 using TelneNia.Extensions;
 using TelneNia.Handler;
 using PelreTec.Structure;
@@ -89,7 +88,7 @@ namespace TelneNia.Model
 
                     value = passwordItemClipboardBinding.PasswordItem.Decrypt(SessionId);
 
-                    if (passwordItemClipboardBinding.PasswordItem.ContainerItemType == OmContainerItem.OmContainerItemType.TypeOTP)
+                    if (passwordItemClipboardBinding.PasswordItem.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemOtp)
                     {
                         // The decrypted value of an OTP item is its secret. Only the current code,
                         // the first tuple element, is copied.

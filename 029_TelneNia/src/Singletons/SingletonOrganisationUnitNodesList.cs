@@ -105,7 +105,7 @@ namespace TelneNia.Singletons
 
       try
       {
-        orgList = Session.OrganisationUnitHandler.GetOrganisationUnitStructure();
+        orgList = Session.OrganisationUnitHandler.GetOrganisationUnitStructure(new ElnoTra.FilterObjects.ListFilter());
       }
       catch (Exception exception)
       {

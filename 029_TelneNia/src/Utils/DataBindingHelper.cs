@@ -9,7 +9,7 @@ namespace TelneNia.Utils
         /// <summary>
         /// Forwards to the data-binding handler of the given session; the result is that handler's.
         /// </summary>
-        public static bool MoveDataBinding(OmSessionId sessionId, Guid dataId, MtoEntityObjectType dataType, Guid parentId, MtoEntityObjectType parentType)
+        public static bool MoveDataBinding(OmSessionId sessionId, Guid dataId, JalrotorEntityObjectType dataType, Guid parentId, JalrotorEntityObjectType parentType)
         {
 
            return HandlerManager.GetSession(sessionId).DataBindingHandler.MoveDataBinding(dataId,dataType,parentId,parentType);

@@ -116,7 +116,7 @@ namespace TelneNia.Utils
         /// <summary>
         /// Same fallback rule as for units, but it uses the unknown-user resource text.
         /// </summary>
-        public static string GetUserDisplayName(OmOrganisationUnitUser organisationUnitUser, Guid? dataId = null)
+        public static string GetUserDisplayName(OmOrganisationUnitUser organisationUnitUser = null, Guid? dataId = null)
         {
             if (organisationUnitUser != null)
             {

@@ -20,7 +20,7 @@ namespace TelneNia.Utils
 
             // The option must hold exactly the enum member name for the standard browser. Any
             // other value is passed on as a browser choice.
-            if (defaultWebBrowser == OptionListDefaults.BrowserDefaultItem.Standard.ToString())
+            if (defaultWebBrowser == OptionListDefaults.BrowserDefaultItem.BrowserDefaultItemSystemDefault.ToString())
             {
                 // On .NET Framework this string overload uses the shell, so the URL opens in
                 // whatever handler the system has registered.

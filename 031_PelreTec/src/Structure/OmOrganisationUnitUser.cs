@@ -38,6 +38,15 @@ namespace PelreTec.Structure
 
         public bool HasToChangePasswordOnNextLogin { get => _hasToChangePasswordOnNextLogin; set => SetProperty(ref _hasToChangePasswordOnNextLogin, value); }
 
+        /// <summary>
+        /// Avatar colour and initials are not kept in the offline database; the avatar falls back to the names.
+        /// </summary>
+        [NotMapped]
+        public int Color { get; set; }
+
+        [NotMapped]
+        public string Initials { get; set; }
+
         public override JalrotorEntityObjectType DataType() => JalrotorEntityObjectType.EntityObjectTypeUser;
         public override string DataName() => UserName;
 

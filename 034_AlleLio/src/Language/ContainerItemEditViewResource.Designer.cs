@@ -56,5 +56,221 @@ namespace AlleLio.Language {
                 return ResourceManager.GetString("SelectPolicyWindowTitle", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Apply ähnelt.
+        /// </summary>
+        public static string Apply {
+            get {
+                return ResourceManager.GetString("Apply", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die ChangeListItemDescriptionHead ähnelt.
+        /// </summary>
+        public static string ChangeListItemDescriptionHead {
+            get {
+                return ResourceManager.GetString("ChangeListItemDescriptionHead", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Close ähnelt.
+        /// </summary>
+        public static string Close {
+            get {
+                return ResourceManager.GetString("Close", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die EditListItemDescription ähnelt.
+        /// </summary>
+        public static string EditListItemDescription {
+            get {
+                return ResourceManager.GetString("EditListItemDescription", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die FieldDefaultValueCheck ähnelt.
+        /// </summary>
+        public static string FieldDefaultValueCheck {
+            get {
+                return ResourceManager.GetString("FieldDefaultValueCheck", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die FieldDefaultValueDate ähnelt.
+        /// </summary>
+        public static string FieldDefaultValueDate {
+            get {
+                return ResourceManager.GetString("FieldDefaultValueDate", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die FieldDefaultValueDecimal ähnelt.
+        /// </summary>
+        public static string FieldDefaultValueDecimal {
+            get {
+                return ResourceManager.GetString("FieldDefaultValueDecimal", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die FieldDefaultValueEmail ähnelt.
+        /// </summary>
+        public static string FieldDefaultValueEmail {
+            get {
+                return ResourceManager.GetString("FieldDefaultValueEmail", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die FieldDefaultValueHeader ähnelt.
+        /// </summary>
+        public static string FieldDefaultValueHeader {
+            get {
+                return ResourceManager.GetString("FieldDefaultValueHeader", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die FieldDefaultValueHostName ähnelt.
+        /// </summary>
+        public static string FieldDefaultValueHostName {
+            get {
+                return ResourceManager.GetString("FieldDefaultValueHostName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die FieldDefaultValueInt ähnelt.
+        /// </summary>
+        public static string FieldDefaultValueInt {
+            get {
+                return ResourceManager.GetString("FieldDefaultValueInt", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die FieldDefaultValueIp ähnelt.
+        /// </summary>
+        public static string FieldDefaultValueIp {
+            get {
+                return ResourceManager.GetString("FieldDefaultValueIp", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die FieldDefaultValueList ähnelt.
+        /// </summary>
+        public static string FieldDefaultValueList {
+            get {
+                return ResourceManager.GetString("FieldDefaultValueList", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die FieldDefaultValueMemo ähnelt.
+        /// </summary>
+        public static string FieldDefaultValueMemo {
+            get {
+                return ResourceManager.GetString("FieldDefaultValueMemo", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die FieldDefaultValueOtp ähnelt.
+        /// </summary>
+        public static string FieldDefaultValueOtp {
+            get {
+                return ResourceManager.GetString("FieldDefaultValueOtp", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die FieldDefaultValuePassword ähnelt.
+        /// </summary>
+        public static string FieldDefaultValuePassword {
+            get {
+                return ResourceManager.GetString("FieldDefaultValuePassword", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die FieldDefaultValuePasswordMemo ähnelt.
+        /// </summary>
+        public static string FieldDefaultValuePasswordMemo {
+            get {
+                return ResourceManager.GetString("FieldDefaultValuePasswordMemo", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die FieldDefaultValuePhone ähnelt.
+        /// </summary>
+        public static string FieldDefaultValuePhone {
+            get {
+                return ResourceManager.GetString("FieldDefaultValuePhone", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die FieldDefaultValueText ähnelt.
+        /// </summary>
+        public static string FieldDefaultValueText {
+            get {
+                return ResourceManager.GetString("FieldDefaultValueText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die FieldDefaultValueUrl ähnelt.
+        /// </summary>
+        public static string FieldDefaultValueUrl {
+            get {
+                return ResourceManager.GetString("FieldDefaultValueUrl", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die FieldDefaultValueUsername ähnelt.
+        /// </summary>
+        public static string FieldDefaultValueUsername {
+            get {
+                return ResourceManager.GetString("FieldDefaultValueUsername", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die InvalidRegex ähnelt.
+        /// </summary>
+        public static string InvalidRegex {
+            get {
+                return ResourceManager.GetString("InvalidRegex", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die InvalidRegexTitle ähnelt.
+        /// </summary>
+        public static string InvalidRegexTitle {
+            get {
+                return ResourceManager.GetString("InvalidRegexTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die ListItemDescriptionEmpty ähnelt.
+        /// </summary>
+        public static string ListItemDescriptionEmpty {
+            get {
+                return ResourceManager.GetString("ListItemDescriptionEmpty", resourceCulture);
+            }
+        }
     }
 }

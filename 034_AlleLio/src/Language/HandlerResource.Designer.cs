@@ -153,5 +153,161 @@ namespace AlleLio.Language {
                 return ResourceManager.GetString("JalrotorApplicationWeb", resourceCulture);
             }
         }
+        
+        public static string ApplicationDecryptPassword {
+            get {
+                return ResourceManager.GetString("ApplicationDecryptPassword", resourceCulture);
+            }
+        }
+        
+        public static string ContainerItemCheck {
+            get {
+                return ResourceManager.GetString("ContainerItemCheck", resourceCulture);
+            }
+        }
+        
+        public static string ContainerItemDate {
+            get {
+                return ResourceManager.GetString("ContainerItemDate", resourceCulture);
+            }
+        }
+        
+        public static string ContainerItemDecimal {
+            get {
+                return ResourceManager.GetString("ContainerItemDecimal", resourceCulture);
+            }
+        }
+        
+        public static string ContainerItemEmail {
+            get {
+                return ResourceManager.GetString("ContainerItemEmail", resourceCulture);
+            }
+        }
+        
+        public static string ContainerItemHeader {
+            get {
+                return ResourceManager.GetString("ContainerItemHeader", resourceCulture);
+            }
+        }
+        
+        public static string ContainerItemHostName {
+            get {
+                return ResourceManager.GetString("ContainerItemHostName", resourceCulture);
+            }
+        }
+        
+        public static string ContainerItemInt {
+            get {
+                return ResourceManager.GetString("ContainerItemInt", resourceCulture);
+            }
+        }
+        
+        public static string ContainerItemIp {
+            get {
+                return ResourceManager.GetString("ContainerItemIp", resourceCulture);
+            }
+        }
+        
+        public static string ContainerItemList {
+            get {
+                return ResourceManager.GetString("ContainerItemList", resourceCulture);
+            }
+        }
+        
+        public static string ContainerItemMemo {
+            get {
+                return ResourceManager.GetString("ContainerItemMemo", resourceCulture);
+            }
+        }
+        
+        public static string ContainerItemOtp {
+            get {
+                return ResourceManager.GetString("ContainerItemOtp", resourceCulture);
+            }
+        }
+        
+        public static string ContainerItemPassword {
+            get {
+                return ResourceManager.GetString("ContainerItemPassword", resourceCulture);
+            }
+        }
+        
+        public static string ContainerItemPasswordMemo {
+            get {
+                return ResourceManager.GetString("ContainerItemPasswordMemo", resourceCulture);
+            }
+        }
+        
+        public static string ContainerItemPhone {
+            get {
+                return ResourceManager.GetString("ContainerItemPhone", resourceCulture);
+            }
+        }
+        
+        public static string ContainerItemText {
+            get {
+                return ResourceManager.GetString("ContainerItemText", resourceCulture);
+            }
+        }
+        
+        public static string ContainerItemUrl {
+            get {
+                return ResourceManager.GetString("ContainerItemUrl", resourceCulture);
+            }
+        }
+        
+        public static string ContainerItemUserName {
+            get {
+                return ResourceManager.GetString("ContainerItemUserName", resourceCulture);
+            }
+        }
+        
+        public static string PasswordQualityLevel0Name {
+            get {
+                return ResourceManager.GetString("PasswordQualityLevel0Name", resourceCulture);
+            }
+        }
+        
+        public static string PasswordQualityLevel1Name {
+            get {
+                return ResourceManager.GetString("PasswordQualityLevel1Name", resourceCulture);
+            }
+        }
+        
+        public static string PasswordQualityLevel2Name {
+            get {
+                return ResourceManager.GetString("PasswordQualityLevel2Name", resourceCulture);
+            }
+        }
+        
+        public static string RootOrganisationUnitNode {
+            get {
+                return ResourceManager.GetString("RootOrganisationUnitNode", resourceCulture);
+            }
+        }
+        
+        public static string UnknownGroup {
+            get {
+                return ResourceManager.GetString("UnknownGroup", resourceCulture);
+            }
+        }
+        
+        public static string UnknownJalrotorDataName {
+            get {
+                return ResourceManager.GetString("UnknownJalrotorDataName", resourceCulture);
+            }
+        }
+        
+        public static string UnknownRole {
+            get {
+                return ResourceManager.GetString("UnknownRole", resourceCulture);
+            }
+        }
+        
+        public static string UnknownUser {
+            get {
+                return ResourceManager.GetString("UnknownUser", resourceCulture);
+            }
+        }
     }
 }

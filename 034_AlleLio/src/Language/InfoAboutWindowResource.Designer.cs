@@ -65,5 +65,14 @@ namespace AlleLio.Language {
                 return ResourceManager.GetString("LightHelpUrl", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die AboutTitle ähnelt.
+        /// </summary>
+        public static string AboutTitle {
+            get {
+                return ResourceManager.GetString("AboutTitle", resourceCulture);
+            }
+        }
     }
 }

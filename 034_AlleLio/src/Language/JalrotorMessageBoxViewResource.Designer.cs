@@ -110,5 +110,23 @@ namespace AlleLio.Language {
                 return ResourceManager.GetString("Yes", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die CanNotAddRecords ähnelt.
+        /// </summary>
+        public static string CanNotAddRecords {
+            get {
+                return ResourceManager.GetString("CanNotAddRecords", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Warning ähnelt.
+        /// </summary>
+        public static string Warning {
+            get {
+                return ResourceManager.GetString("Warning", resourceCulture);
+            }
+        }
     }
 }

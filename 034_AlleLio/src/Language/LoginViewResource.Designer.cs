@@ -146,5 +146,77 @@ namespace AlleLio.Language {
                 return ResourceManager.GetString("UserNameEmpty", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die AuthenticatorNewPin ähnelt.
+        /// </summary>
+        public static string AuthenticatorNewPin {
+            get {
+                return ResourceManager.GetString("AuthenticatorNewPin", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die AuthenticatorNextTokenCode ähnelt.
+        /// </summary>
+        public static string AuthenticatorNextTokenCode {
+            get {
+                return ResourceManager.GetString("AuthenticatorNextTokenCode", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die AuthenticatorPin ähnelt.
+        /// </summary>
+        public static string AuthenticatorPin {
+            get {
+                return ResourceManager.GetString("AuthenticatorPin", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die AuthenticatorTokenPassword ähnelt.
+        /// </summary>
+        public static string AuthenticatorTokenPassword {
+            get {
+                return ResourceManager.GetString("AuthenticatorTokenPassword", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die ScanQrCode ähnelt.
+        /// </summary>
+        public static string ScanQrCode {
+            get {
+                return ResourceManager.GetString("ScanQrCode", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die ServerTokenTimeDifference ähnelt.
+        /// </summary>
+        public static string ServerTokenTimeDifference {
+            get {
+                return ResourceManager.GetString("ServerTokenTimeDifference", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die UserName ähnelt.
+        /// </summary>
+        public static string UserName {
+            get {
+                return ResourceManager.GetString("UserName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die UserPassword ähnelt.
+        /// </summary>
+        public static string UserPassword {
+            get {
+                return ResourceManager.GetString("UserPassword", resourceCulture);
+            }
+        }
     }
 }

@@ -83,5 +83,23 @@ namespace AlleLio.Language {
                 return ResourceManager.GetString("PrivateKeyMissingTitle", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die RsaUserName ähnelt.
+        /// </summary>
+        public static string RsaUserName {
+            get {
+                return ResourceManager.GetString("RsaUserName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die SafeNetUserName ähnelt.
+        /// </summary>
+        public static string SafeNetUserName {
+            get {
+                return ResourceManager.GetString("SafeNetUserName", resourceCulture);
+            }
+        }
     }
 }

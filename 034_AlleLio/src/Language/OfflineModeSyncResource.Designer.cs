@@ -230,5 +230,41 @@ namespace AlleLio.Language {
                 return ResourceManager.GetString("UnknownForm", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die OfflineModeSyncInsertNewOfflineDbPassword ähnelt.
+        /// </summary>
+        public static string OfflineModeSyncInsertNewOfflineDbPassword {
+            get {
+                return ResourceManager.GetString("OfflineModeSyncInsertNewOfflineDbPassword", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die OfflineModeSyncInsertNewOfflineDbPasswordTitle ähnelt.
+        /// </summary>
+        public static string OfflineModeSyncInsertNewOfflineDbPasswordTitle {
+            get {
+                return ResourceManager.GetString("OfflineModeSyncInsertNewOfflineDbPasswordTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die OfflineModeSyncInsertOfflineDbPassword ähnelt.
+        /// </summary>
+        public static string OfflineModeSyncInsertOfflineDbPassword {
+            get {
+                return ResourceManager.GetString("OfflineModeSyncInsertOfflineDbPassword", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die OfflineModeSyncInsertOfflineDbPasswordTitle ähnelt.
+        /// </summary>
+        public static string OfflineModeSyncInsertOfflineDbPasswordTitle {
+            get {
+                return ResourceManager.GetString("OfflineModeSyncInsertOfflineDbPasswordTitle", resourceCulture);
+            }
+        }
     }
 }

@@ -56,5 +56,257 @@ namespace AlleLio.Language {
                 return ResourceManager.GetString("EnterPatternTitle", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die ConfigureExportFilter ähnelt.
+        /// </summary>
+        public static string ConfigureExportFilter {
+            get {
+                return ResourceManager.GetString("ConfigureExportFilter", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die ErrorNoFormularSelected ähnelt.
+        /// </summary>
+        public static string ErrorNoFormularSelected {
+            get {
+                return ResourceManager.GetString("ErrorNoFormularSelected", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die ErrorServerNotStartAddressAlreadyInUse ähnelt.
+        /// </summary>
+        public static string ErrorServerNotStartAddressAlreadyInUse {
+            get {
+                return ResourceManager.GetString("ErrorServerNotStartAddressAlreadyInUse", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die ErrorServerNotStarted ähnelt.
+        /// </summary>
+        public static string ErrorServerNotStarted {
+            get {
+                return ResourceManager.GetString("ErrorServerNotStarted", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die ErrorWrongPassword ähnelt.
+        /// </summary>
+        public static string ErrorWrongPassword {
+            get {
+                return ResourceManager.GetString("ErrorWrongPassword", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die FileSyncFilePath ähnelt.
+        /// </summary>
+        public static string FileSyncFilePath {
+            get {
+                return ResourceManager.GetString("FileSyncFilePath", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die FileSyncFolderPath ähnelt.
+        /// </summary>
+        public static string FileSyncFolderPath {
+            get {
+                return ResourceManager.GetString("FileSyncFolderPath", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die FileSyncStepReadData ähnelt.
+        /// </summary>
+        public static string FileSyncStepReadData {
+            get {
+                return ResourceManager.GetString("FileSyncStepReadData", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die FileSyncStepWriteFile ähnelt.
+        /// </summary>
+        public static string FileSyncStepWriteFile {
+            get {
+                return ResourceManager.GetString("FileSyncStepWriteFile", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die FileSyncTaskName ähnelt.
+        /// </summary>
+        public static string FileSyncTaskName {
+            get {
+                return ResourceManager.GetString("FileSyncTaskName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die MobileDeviceBackupFilterDescription ähnelt.
+        /// </summary>
+        public static string MobileDeviceBackupFilterDescription {
+            get {
+                return ResourceManager.GetString("MobileDeviceBackupFilterDescription", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die MobileSyncTimeout ähnelt.
+        /// </summary>
+        public static string MobileSyncTimeout {
+            get {
+                return ResourceManager.GetString("MobileSyncTimeout", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die PatternErrorOccurred ähnelt.
+        /// </summary>
+        public static string PatternErrorOccurred {
+            get {
+                return ResourceManager.GetString("PatternErrorOccurred", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die ProgressMobileFileSyncFormat ähnelt.
+        /// </summary>
+        public static string ProgressMobileFileSyncFormat {
+            get {
+                return ResourceManager.GetString("ProgressMobileFileSyncFormat", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die ProgressMobileSyncFormat ähnelt.
+        /// </summary>
+        public static string ProgressMobileSyncFormat {
+            get {
+                return ResourceManager.GetString("ProgressMobileSyncFormat", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die SelectFormular ähnelt.
+        /// </summary>
+        public static string SelectFormular {
+            get {
+                return ResourceManager.GetString("SelectFormular", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die SubStepExportPassword ähnelt.
+        /// </summary>
+        public static string SubStepExportPassword {
+            get {
+                return ResourceManager.GetString("SubStepExportPassword", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die SyncStateDataTypeFormulars ähnelt.
+        /// </summary>
+        public static string SyncStateDataTypeFormulars {
+            get {
+                return ResourceManager.GetString("SyncStateDataTypeFormulars", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die SyncStateDataTypePasswords ähnelt.
+        /// </summary>
+        public static string SyncStateDataTypePasswords {
+            get {
+                return ResourceManager.GetString("SyncStateDataTypePasswords", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die SyncStateDataTypePolicies ähnelt.
+        /// </summary>
+        public static string SyncStateDataTypePolicies {
+            get {
+                return ResourceManager.GetString("SyncStateDataTypePolicies", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die SyncStateDataTypeUnknown ähnelt.
+        /// </summary>
+        public static string SyncStateDataTypeUnknown {
+            get {
+                return ResourceManager.GetString("SyncStateDataTypeUnknown", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die SyncStateStr ähnelt.
+        /// </summary>
+        public static string SyncStateStr {
+            get {
+                return ResourceManager.GetString("SyncStateStr", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die SyncStepExportData ähnelt.
+        /// </summary>
+        public static string SyncStepExportData {
+            get {
+                return ResourceManager.GetString("SyncStepExportData", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die SyncStepReceivingData ähnelt.
+        /// </summary>
+        public static string SyncStepReceivingData {
+            get {
+                return ResourceManager.GetString("SyncStepReceivingData", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die SyncStepSyncData ähnelt.
+        /// </summary>
+        public static string SyncStepSyncData {
+            get {
+                return ResourceManager.GetString("SyncStepSyncData", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die SyncStepTransferToMobileDevice ähnelt.
+        /// </summary>
+        public static string SyncStepTransferToMobileDevice {
+            get {
+                return ResourceManager.GetString("SyncStepTransferToMobileDevice", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die SyncTaskName ähnelt.
+        /// </summary>
+        public static string SyncTaskName {
+            get {
+                return ResourceManager.GetString("SyncTaskName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die FileSyncSelectFolderDescription ähnelt.
+        /// </summary>
+        public static string FileSyncSelectFolderDescription {
+            get {
+                return ResourceManager.GetString("FileSyncSelectFolderDescription", resourceCulture);
+            }
+        }
     }
 }

@@ -155,5 +155,104 @@ namespace AlleLio.Language {
                 return ResourceManager.GetString("Uppercase", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die PolicyCheckLowerCase ähnelt.
+        /// </summary>
+        public static string PolicyCheckLowerCase {
+            get {
+                return ResourceManager.GetString("PolicyCheckLowerCase", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die PolicyCheckNotAllowedChars ähnelt.
+        /// </summary>
+        public static string PolicyCheckNotAllowedChars {
+            get {
+                return ResourceManager.GetString("PolicyCheckNotAllowedChars", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die PolicyCheckNotAllowedPassword ähnelt.
+        /// </summary>
+        public static string PolicyCheckNotAllowedPassword {
+            get {
+                return ResourceManager.GetString("PolicyCheckNotAllowedPassword", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die PolicyCheckNumbers ähnelt.
+        /// </summary>
+        public static string PolicyCheckNumbers {
+            get {
+                return ResourceManager.GetString("PolicyCheckNumbers", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die PolicyCheckPasswordLength ähnelt.
+        /// </summary>
+        public static string PolicyCheckPasswordLength {
+            get {
+                return ResourceManager.GetString("PolicyCheckPasswordLength", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die PolicyCheckSimilarChars ähnelt.
+        /// </summary>
+        public static string PolicyCheckSimilarChars {
+            get {
+                return ResourceManager.GetString("PolicyCheckSimilarChars", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die PolicyCheckSpace ähnelt.
+        /// </summary>
+        public static string PolicyCheckSpace {
+            get {
+                return ResourceManager.GetString("PolicyCheckSpace", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die PolicyCheckSpecialCharList ähnelt.
+        /// </summary>
+        public static string PolicyCheckSpecialCharList {
+            get {
+                return ResourceManager.GetString("PolicyCheckSpecialCharList", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die PolicyCheckSpecialChars ähnelt.
+        /// </summary>
+        public static string PolicyCheckSpecialChars {
+            get {
+                return ResourceManager.GetString("PolicyCheckSpecialChars", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die PolicyCheckUpperCase ähnelt.
+        /// </summary>
+        public static string PolicyCheckUpperCase {
+            get {
+                return ResourceManager.GetString("PolicyCheckUpperCase", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die PolicyCheckUsernames ähnelt.
+        /// </summary>
+        public static string PolicyCheckUsernames {
+            get {
+                return ResourceManager.GetString("PolicyCheckUsernames", resourceCulture);
+            }
+        }
     }
 }

@@ -6,6 +6,13 @@ namespace QuaveVia.PsrService {
     [System.Runtime.Serialization.DataContractAttribute(Name="MtoOption", Namespace="http://schemas.datacontract.org/2004/07/PsrDataLayer.Structure")]
     [System.Runtime.Serialization.KnownTypeAttribute(typeof(JalrotorOptionString))]
     [System.Runtime.Serialization.KnownTypeAttribute(typeof(MtoOptionDateTime))]
+    [System.Runtime.Serialization.KnownTypeAttribute(typeof(MtoOptionBoolean))]
+    [System.Runtime.Serialization.KnownTypeAttribute(typeof(MtoOptionInteger))]
+    [System.Runtime.Serialization.KnownTypeAttribute(typeof(MtoOptionIntegerExt))]
+    [System.Runtime.Serialization.KnownTypeAttribute(typeof(MtoOptionDouble))]
+    [System.Runtime.Serialization.KnownTypeAttribute(typeof(MtoOptionDoubleExt))]
+    [System.Runtime.Serialization.KnownTypeAttribute(typeof(MtoOptionList))]
+    [System.Runtime.Serialization.KnownTypeAttribute(typeof(MtoOptionFolder))]
     public class JalrotorOption : object, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged {
         
         [global::System.ComponentModel.BrowsableAttribute(false)]

@@ -4,6 +4,8 @@ namespace QuaveVia.PsrService {
     [System.SerializableAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Runtime.Serialization.DataContractAttribute(Name="SystemTaskBase", Namespace="http://schemas.datacontract.org/2004/07/PsrBusinessLayer", IsReference=true)]
+    [System.Runtime.Serialization.KnownTypeAttribute(typeof(JalrotorSystemTask))]
+    [System.Runtime.Serialization.KnownTypeAttribute(typeof(SystemTaskDiscoverService))]
     public class SystemTaskBase : JalrotorData {
     }
 }

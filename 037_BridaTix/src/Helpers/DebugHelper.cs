@@ -30,7 +30,12 @@ namespace BridaTix.Helpers
       AddDebugEntry(text + Environment.NewLine + exception, PsrTraceCategories.ExceptionCatch, true);
     }
 
-    public static void AddDebugEntry(string text, PsrTraceCategories category, bool isWarningOrError = false)
+    public static void AddDebugEntry(Exception exception, PsrTraceCategories category, string text)
+    {
+      AddDebugEntry(text + Environment.NewLine + exception, category, true);
+    }
+
+    public static void AddDebugEntry(string text, PsrTraceCategories category = PsrTraceCategories.Unknown, bool isWarningOrError = false)
     {
       PsrTrace.ReportMessage(null, text, isWarningOrError ? EscalationLevels.WarningMessage : EscalationLevels.VerboseMessage, category);
 

@@ -35,7 +35,7 @@ namespace PsrClientLayer.ClientEmulation.Tests
 
 			var filter = new ContainerListFilter();
 
-			_session.ContainerHandler.GetContainerList(JalrotorContainerType.Password, filter);
+			_session.ContainerHandler.GetContainerList(JalrotorContainerType.ContainerPassword, filter);
 		}
 	}
 }

@@ -37,7 +37,7 @@ namespace PsrClientLayer.ClientEmulation.Tests
 			clientStatus.CurrentAction = StressTestActionResource.LoadingContainerList;
 
 			var filter = new ContainerListFilter();
-			var containers = _session.ContainerHandler.GetContainerList(JalrotorContainerType.Password, filter);
+			var containers = _session.ContainerHandler.GetContainerList(JalrotorContainerType.ContainerPassword, filter);
 
 			clientStatus.CurrentAction = StressTestActionResource.LoadingContainerList;
 

@@ -33,7 +33,7 @@ namespace PsrClientLayer.ClientEmulation.Tests
 		{
 			clientStatus.CurrentAction = StressTestActionResource.LoadingListFilter;
 
-			_session.ListFilterHandler.GetContainerListFilter(JalrotorContainerType.Password, false);
+			_session.ListFilterHandler.GetContainerListFilter(JalrotorContainerType.ContainerPassword, false);
 		}
 	}
 }

@@ -1,0 +1,13 @@
+using System;
+
+// ReSharper disable once CheckNamespace
+namespace PsrClientLayer.Annotations
+{
+    /// <summary>
+    /// Marks the method that raises PropertyChanged.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Method)]
+    public sealed class NotifyPropertyChangedInvocatorAttribute : Attribute
+    {
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+using System.Collections.ObjectModel;
+using PsrClientLayer.Base;
+using PsrClientLayer.Handler;
+using QuaveVia.PsrService;
+
+namespace PsrClientLayer.BindingObjects
+{
+    /// <summary>
+    /// Wraps a content (text search) filter criterion.
+    /// </summary>
+    public class ListFilterObjectContentBinding : ListFilterObjectBinding<ListFilterObjectContent>
+    {
+        public ListFilterObjectContentBinding(ListFilterObjectContent filterObjectContent) : base(filterObjectContent)
+        {
+
+        }
+
+    }
+}

@@ -1,0 +1,14 @@
+namespace QuaveVia.PsrService {
+    
+    
+    [System.Runtime.Serialization.DataContractAttribute(Name="PsrResourceLanguages", Namespace="http://schemas.datacontract.org/2004/07/PsrDataLayer.Structure")]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    public enum PsrResourceLanguages {
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DE,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        EN,
+    }
+}

@@ -1,0 +1,17 @@
+namespace QuaveVia.PsrService {
+    
+    
+    [System.SerializableAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Name="SystemTaskDiscoverService", Namespace="http://schemas.datacontract.org/2004/07/PsrBusinessLayer", IsReference=true)]
+    public class SystemTaskDiscoverService : JalrotorSystemTask {
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public TaskSettings Settings { get; set; }
+        
+        [System.SerializableAttribute()]
+        [System.Runtime.Serialization.DataContractAttribute(Name="SystemTaskDiscoverService.TaskSettings", Namespace="http://schemas.datacontract.org/2004/07/PsrBusinessLayer")]
+        public class TaskSettings : object {
+        }
+    }
+}
