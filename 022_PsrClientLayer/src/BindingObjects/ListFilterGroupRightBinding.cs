@@ -56,7 +56,7 @@ public class ListFilterGroupRightBinding : ListFilterGroupBinding, IDisposable
             {
                 // Looks the id up as an organisational unit first and falls back to a role; if
                 // neither is cached the binding keeps its current text.
-                var data = Session?.OrganisationUnitHandler!.GetCachedOrganisationUnit(binding.ListFilterObject.LegitimateId)
+                var data = (JalrotorData)Session?.OrganisationUnitHandler!.GetCachedOrganisationUnit(binding.ListFilterObject.LegitimateId)
                     ?? Session?.RoleHandler!.GetCachedRole(binding.ListFilterObject.LegitimateId);
 
                 if (data != null)

@@ -3,7 +3,7 @@ using PsrClientLayer.Extensions;
 namespace PsrClientLayer.Enums
 {
     /// <summary>
-    /// Values are the row counts shown; DataCountAll is zero, which stands for no limit.
+    /// Values are the row counts shown; All is zero, which stands for no limit.
     /// </summary>
     public enum WidgetDataCount
     {
@@ -11,6 +11,6 @@ namespace PsrClientLayer.Enums
         DataCount10 = 10,
         DataCount20 = 20,
         DataCount50 = 50,
-        DataCountAll = 0,
+        All = 0,
     }
 }

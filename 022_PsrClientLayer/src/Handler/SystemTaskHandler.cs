@@ -30,7 +30,7 @@ namespace PsrClientLayer.Handler
     /// With no interval, the task is sent as given. Otherwise the interval's type, configuration
     /// and next run are copied onto the task first.
     /// </summary>
-    public SystemTaskBase AddSystemTask(SystemTaskBase task, JalrotorIntervalBase interval = null)
+    public SystemTaskBase AddSystemTask(SystemTaskBase task, MtoIntervalBase interval = null)
     {
       // apply interval settings
       if (interval != null)

@@ -179,8 +179,8 @@ namespace PsrClientLayer.Models
                     // Only a DiscoverService task with this exact name is used; if none exists the
                     // run stops before any scan starts.
                     var selectedTask = Session.SystemTaskHandler.GetSystemTaskList(new ListFilter())
-                        .Where(x => ((MtoSystemTask)x).SystemTaskType == JalrotorSystemTaskType.SystemTaskDiscoverService)
-                        .FirstOrDefault(x => ((MtoSystemTask)x).Name == taskName);
+                        .Where(x => ((JalrotorSystemTask)x).SystemTaskType == JalrotorSystemTaskType.SystemTaskDiscoverService)
+                        .FirstOrDefault(x => ((JalrotorSystemTask)x).Name == taskName);
 
                     if (selectedTask == null)
                     {

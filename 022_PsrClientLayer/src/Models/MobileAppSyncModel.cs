@@ -892,7 +892,7 @@ namespace PsrClientLayer.Models
 			JalrotorOldAppMatching mtoOldAppMatching = Session.DataHandler.GetOldAppMatchingFromPsrId(intValue, JalrotorEntityObjectType.Container);
 			if (mtoOldAppMatching == null)
 			{
-				ContainerBinding containerBinding = Session.PasswordHandler.InitializeNewPassword(formId.Value, showOnlySearchFields: false);
+				ContainerBinding containerBinding = Session.PasswordHandler.InitializeNewPassword(formId.Value, showQuality: false);
 				if (containerBinding == null)
 				{
 					return;
@@ -912,7 +912,7 @@ namespace PsrClientLayer.Models
 					// New entries are saved with force and with the data right templates of the
 					// target folder, so they get the same rights as entries created on the
 					// desktop.
-					ContainerBinding containerBinding2 = Session.PasswordHandler.SavePassword(containerBinding, ref sLastError, ref sLastError, force: true, dataId, formId.Value, dataRightTemplates, defaultOrganisationUnitTemplateGroupId, delegate(Exception ex)
+					ContainerBinding containerBinding2 = Session.PasswordHandler.SavePassword(containerBinding, ref sLastError, ref sLastError, isNewPassword: true, dataId, formId.Value, dataRightTemplates, defaultOrganisationUnitTemplateGroupId, delegate(Exception ex)
 					{
 						ProgressTask?.AddError(ExceptionHelper.GetExceptionText(ex), containerBinding.Container.DataName(), Guid.Empty);
 					});
@@ -971,7 +971,7 @@ namespace PsrClientLayer.Models
 				string sLastError2 = string.Empty;
 				try
 				{
-					Session.PasswordHandler.SavePassword(containerBinding, ref sLastError2, ref sLastError2, force: false, dataId, formId.Value, null, null, delegate(Exception ex)
+					Session.PasswordHandler.SavePassword(containerBinding, ref sLastError2, ref sLastError2, isNewPassword: false, dataId, formId.Value, null, null, delegate(Exception ex)
 					{
 						ProgressTask?.AddError(ExceptionHelper.GetExceptionText(ex), containerBinding.Container.DataName(), Guid.Empty);
 					});
@@ -1219,7 +1219,7 @@ namespace PsrClientLayer.Models
 
 		public void ExportV7Xml()
 		{
-			ProgressTask?.SetProgressInfo(OldMobileSyncWizardViewResource.SyncStepExportData, showProgress: true);
+			ProgressTask?.SetProgressInfo(OldMobileSyncWizardViewResource.SyncStepExportData, progressStep: true);
 			// The header declares ISO-8859-1; StartFileSync writes the text with
 			// File.WriteAllText's default encoding.
 			_builder.Append("<?xml version=\"1.0\" encoding=\"ISO-8859-1\"?>");
@@ -1293,7 +1293,7 @@ namespace PsrClientLayer.Models
 
 		public void SyncV7Xml(string xml)
 		{
-			ProgressTask?.SetProgressInfo(OldMobileSyncWizardViewResource.SyncStepSyncData, showProgress: false);
+			ProgressTask?.SetProgressInfo(OldMobileSyncWizardViewResource.SyncStepSyncData, progressStep: false);
 			XmlDocument xmlDocument = new XmlDocument();
 			xmlDocument.LoadXml(xml);
 			XmlElement xmlElement = xmlDocument.DocumentElement?["Repository"];
@@ -1332,7 +1332,7 @@ namespace PsrClientLayer.Models
 				{
 					if (!string.IsNullOrWhiteSpace(xmlData))
 					{
-						ProgressTask?.SetProgressInfo(OldMobileSyncWizardViewResource.FileSyncStepWriteFile, showProgress: true);
+						ProgressTask?.SetProgressInfo(OldMobileSyncWizardViewResource.FileSyncStepWriteFile, progressStep: true);
 						File.WriteAllText(filePath, xmlData);
 					}
 				};
@@ -1345,7 +1345,7 @@ namespace PsrClientLayer.Models
 			{
 				if (!string.IsNullOrWhiteSpace(xmlData))
 				{
-					ProgressTask?.SetProgressInfo(OldMobileSyncWizardViewResource.FileSyncStepWriteFile, showProgress: true);
+					ProgressTask?.SetProgressInfo(OldMobileSyncWizardViewResource.FileSyncStepWriteFile, progressStep: true);
 					if (File.Exists(path))
 					{
 						File.Delete(path);
@@ -1357,7 +1357,7 @@ namespace PsrClientLayer.Models
 			Session.OptionHandler.UpdateOption(typeof(JalrotorOptionString), "LastMobileSyncFileName", "OptionCategoryMobileSync", JalrotorOptionGroup.Private, path, Session.CurrentUserId);
 			if (File.Exists(path))
 			{
-				ProgressTask?.SetProgressInfo(OldMobileSyncWizardViewResource.FileSyncStepReadData, showProgress: true);
+				ProgressTask?.SetProgressInfo(OldMobileSyncWizardViewResource.FileSyncStepReadData, progressStep: true);
 				StringBuilder stringBuilder = new StringBuilder();
 				char[] array = new char[1024];
 				int num = 1024;

@@ -2,6 +2,7 @@ namespace PsrClientLayer.Models;
 
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using Base;
 using BindingObjects;
 using AlleLio.Language;
@@ -24,7 +25,7 @@ public class OptionEditModel : BaseErrorCheckedModel
 	{
 		Data = data;
 		Option = option;
-		AllGroups = new ObservableCollection<JalrotorOptionGroup>(optionGroups);
+		AllGroups = new ObservableCollection<JalrotorOptionGroup?>(optionGroups.Select(g => (JalrotorOptionGroup?)g));
 
 		// Encrypted global options keep their value in EncryptedValue, so the working copy must be
 		// read from there and written back there in Confirm.

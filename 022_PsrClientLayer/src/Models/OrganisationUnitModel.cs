@@ -323,6 +323,15 @@ namespace PsrClientLayer.Models
         }
 
         /// <summary>
+        /// Checks if the unit may be put into another parent unit: new units always, existing
+        /// ones in edit mode with the Move right.
+        /// </summary>
+        public bool CheckIfOrganisationUnitCanMove()
+        {
+            return IsNewOrganisationUnit || (!IsReadonly && OrganisationUnit?.CheckRights(SessionId, Rights.RightMove) == true);
+        }
+
+        /// <summary>
         /// Checks if the OU exists.
         /// </summary>
         /// <returns>true if the OU was found, else false</returns>

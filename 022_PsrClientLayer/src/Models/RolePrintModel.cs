@@ -180,7 +180,7 @@ namespace PsrClientLayer.Models
                             // role; task.Foreach receives the rethrown exception, and whether the
                             // loop goes on with the next role depends on the progress loop
                             // behaviour.
-                            if (ex.ExceptionCode == (int)JalrotorExceptionCode.PsrKeyNoPrintRights)
+                            if (ex.ExceptionCode == JalrotorExceptionCode.PsrKeyNoPrintRights)
                             {
                                 rolesWithoutPrintRight.Add(role);
                             }
@@ -244,7 +244,7 @@ namespace PsrClientLayer.Models
                         }
                         catch (JalrotorExceptionRight ex)
                         {
-                            if (ex.ExceptionCode == (int)JalrotorExceptionCode.PsrKeyNoPrintRights)
+                            if (ex.ExceptionCode == JalrotorExceptionCode.PsrKeyNoPrintRights)
                             {
                                 rolesWithoutPrintRight.Add(role);
                             }

@@ -174,7 +174,7 @@ namespace PsrClientLayer.Models
                 return;
             }
 
-            Data = Session.ContainerHandler.GetContainer(_dataId) ?? Session.ContainerHandler.GetContainerItem(_dataId);
+            Data = (JalrotorData)Session.ContainerHandler.GetContainer(_dataId) ?? Session.ContainerHandler.GetContainerItem(_dataId);
             if (Data == null)
             {
                 return;

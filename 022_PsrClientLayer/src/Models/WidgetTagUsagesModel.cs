@@ -87,7 +87,7 @@ namespace PsrClientLayer.Models
                 // the exception after it is reported.
                 _tagUsageInfoEntrys = await Task.Run(() =>
                 {
-                    return Session.TagHandler.GetTagGlobalUsageInfos();
+                    return Session.TagHandler.GetTagGlobalUsageInfos((int)WidgetDataCount.All);
                 });
                 finished?.Invoke(null);
             }

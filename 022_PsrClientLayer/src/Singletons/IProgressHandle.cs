@@ -23,7 +23,7 @@ namespace PsrClientLayer.Singletons
         /// Runs loopAction once per item and passes a handle that reports against that item. With
         /// useParentProgress the parent's progress may be reused.
         /// </summary>
-        void Foreach<TItem>(System.Collections.Generic.IEnumerable<TItem> items, Action<TItem, ILoopHandle<TItem>> loopAction, ProgressLoopBehaviour<TItem> progressLoopBehaviour = null, bool useParentProgress = false);
+        void Foreach<TItem>(System.Collections.Generic.IEnumerable<TItem> items, Action<TItem, ILoopHandle<TItem>> loopAction, ProgressLoopBehaviour<TItem> progressLoopBehaviour = null, bool useParentProgress = false, bool writeError = true);
 
         void DoServerProgressAction(PsrAction psrAction, PsrActionType psrActionType, SessionId sessionId, Action<int> serverAction, bool useCurrentBinding = false, Action<ProgressTaskEventArgs> onProgressFinished = null, Action<ProgressExceptionEventArgs> onProgressException = null, Func<string, ProgressTaskEventArgs, string> progressInfoSelector = null);
         /// <summary>

@@ -306,9 +306,9 @@ namespace PsrClientLayer.Singletons
             IEnumerable<TItem> items, 
             Action<TItem, ILoopHandle<TItem>> loopAction, 
             ProgressLoopBehaviour<TItem> progressLoopBehaviour = null, 
-            bool useParentProgress = false)
+            bool useParentProgress = false, bool writeError = true)
         {
-            InternalForeach<TItem>(this, items, loopAction, progressLoopBehaviour, null, useParentProgress);
+            InternalForeach<TItem>(this, items, loopAction, progressLoopBehaviour, null, useParentProgress, writeError);
         }
 
 
@@ -318,7 +318,7 @@ namespace PsrClientLayer.Singletons
             Action<TItem, ILoopHandle<TItem>> loopAction, 
             ProgressLoopBehaviour<TItem> progressLoopBehaviour = null, 
             ProgressBinding parentProgressBinding = null,
-            bool useParentProgress = false)
+            bool useParentProgress = false, bool writeError = true)
         {
             if (parentProgressBinding == null) parentProgressBinding = ProgressBinding;
 
@@ -376,7 +376,8 @@ namespace PsrClientLayer.Singletons
 
                         IList<Tuple<string, string, Guid>> errors = progressList.GetErrors(item, ex);
 
-                        AddErrors(errors);
+                        if (writeError)
+                            AddErrors(errors);
                     }
                 }
             }

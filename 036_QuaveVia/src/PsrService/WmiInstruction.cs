@@ -7,6 +7,6 @@ namespace QuaveVia.PsrService {
     public class WmiInstruction : object {
         
         [System.Runtime.Serialization.DataMemberAttribute()]
-        public WmiClass WmiClass { get; set; }
+        public AlleRo.WmiClass WmiClass { get; set; }
     }
 }

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using PrisaRio;
 
-namespace PsrClientLayer.Models
+namespace PsrClientLayer.ClientEmulation
 {
     /// <summary>
     /// State of one simulated client of the stress test: current action, run count, errors and its log.

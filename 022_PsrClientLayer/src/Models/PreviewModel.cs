@@ -1,0 +1,33 @@
+using PsrClientLayer.Base;
+
+namespace PsrClientLayer.Models
+{
+    /// <summary>
+    /// Base of the preview models: holds the shown object, which <see cref="ChangeData"/> replaces.
+    /// </summary>
+    public abstract class PreviewModel<T> : PsrModelBase
+    {
+        private T _data;
+
+        protected PreviewModel(bool isQuickView)
+        {
+            IsQuickView = isQuickView;
+        }
+
+        /// <summary>
+        /// The preview is shown in the quick view rather than in its own pane.
+        /// </summary>
+        public bool IsQuickView { get; }
+
+        public T Data
+        {
+            get => _data;
+            protected set => SetProperty(ref _data, value, nameof(Data));
+        }
+
+        public virtual void ChangeData(T data)
+        {
+            Data = data;
+        }
+    }
+}
