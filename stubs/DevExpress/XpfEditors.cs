@@ -62,7 +62,10 @@ namespace DevExpress.Xpf.Editors
     {
         public int MaxLength { get; set; }
     }
-    public class SearchControl : Control { }
+    public class SearchControl : Control
+    {
+        public string SearchText { get; set; }
+    }
 
     public class ComboBoxEdit : TextEdit
     {

@@ -16,7 +16,7 @@ namespace PsrClientLayer.BindingObjects
         }
 
         public ListFilterObjectDiscoveredAccountSourceTaskBinding(
-            ListFilterObjectDiscoveredAccountSourceTask filterObject, JalrotorSystemTask systemTask = null) : base(
+            ListFilterObjectDiscoveredAccountSourceTask filterObject, SystemTaskBase systemTask = null) : base(
             filterObject)
         {
 

@@ -31,5 +31,13 @@ namespace PsrClientLayer.Extensions
             return HandlerManager.GetSession(sessionId).TemplateHandler
                 .GetTemplateGroupCount(organisationUnit.Id);
         }
+
+        /// <summary>
+        /// Gets if the given organisation unit was imported from Active Directory
+        /// </summary>
+        public static bool IsActiveDirectoryObject(this JalrotorOrganisationUnit organisationUnit)
+        {
+            return (organisationUnit.ActiveDirectoryObjektId ?? System.Guid.Empty) != System.Guid.Empty;
+        }
     }
 }

@@ -81,10 +81,10 @@ namespace PsrClientLayer.Handler
         {
             switch (directoryObject.ObjectType)
             {
-                case JalrotorActiveDirectoryObjectType.JalrotorUser:
-                case JalrotorActiveDirectoryObjectType.JalrotorOrganisationalUnit:
+                case JalrotorActiveDirectoryObjectType.User:
+                case JalrotorActiveDirectoryObjectType.OrganisationUnit:
                     return new List<JalrotorActiveDirectoryObject>();
-                case JalrotorActiveDirectoryObjectType.JalrotorGroup:
+                case JalrotorActiveDirectoryObjectType.Group:
                     return Connection.ActiveDirectoryOperations.GetActiveDirectoryMembersOfGroup(profileId, directoryObject.ObjectGuid);
                 default:
                     // Guid.ToString() yields the default hyphenated "D" format inside the angle

@@ -16,7 +16,7 @@ namespace PsrClientLayer.Handler
     /// </summary>
     internal class ServerKeyHandler : HandlerBase
     {
-        private const Rights MasterKeyAllRights = Rights.All;
+        private const Rights MasterKeyAllRights = Rights.RightRead | Rights.RightWrite | Rights.RightDelete | Rights.RightRight | Rights.RightMove | Rights.RightExport | Rights.RightPrint | Rights.RightAppend;
         /// <summary>
         /// Server keys get view and receive access only. Master keys, in contrast, receive
         /// Rights.All.

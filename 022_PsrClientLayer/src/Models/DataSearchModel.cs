@@ -65,7 +65,7 @@ namespace PsrClientLayer.Models
             // then local entries. Each group is sorted by name on its own.
             if (_entityObjectType.Contains(JalrotorEntityObjectType.Act))
             {
-                var containers = Session.ContainerHandler.GetContainerList(JalrotorContainerType.Act, SearchListFilter)?.OrderBy(i => i.DataName()).ToList();
+                var containers = Session.ContainerHandler.GetContainerList(JalrotorContainerType.Act, (ContainerListFilter)SearchListFilter)?.OrderBy(i => i.DataName()).ToList();
 
                 if (containers != null)
                     foreach (var container in containers)
@@ -76,7 +76,7 @@ namespace PsrClientLayer.Models
 
             if (_entityObjectType.Contains(JalrotorEntityObjectType.Cabinet))
             {
-                var containers = Session.ContainerHandler.GetContainerList(JalrotorContainerType.Cabinet, SearchListFilter)?.OrderBy(i => i.DataName()).ToList();
+                var containers = Session.ContainerHandler.GetContainerList(JalrotorContainerType.Cabinet, (ContainerListFilter)SearchListFilter)?.OrderBy(i => i.DataName()).ToList();
 
                 if (containers != null)
                     foreach (var container in containers)
@@ -128,7 +128,7 @@ namespace PsrClientLayer.Models
 
             if (_entityObjectType.Contains(JalrotorEntityObjectType.EntityObjectTypeDocument))
             {
-                var containers = Session.ContainerHandler.GetContainerList(JalrotorContainerType.ContainerDocument, SearchListFilter)?.OrderBy(i => i.DataName()).ToList();
+                var containers = Session.ContainerHandler.GetContainerList(JalrotorContainerType.ContainerDocument, (ContainerListFilter)SearchListFilter)?.OrderBy(i => i.DataName()).ToList();
 
                 if (containers != null)
                     foreach (var container in containers)

@@ -1638,7 +1638,7 @@ namespace PsrClientLayer.Models
         /// Only Discover tasks appear in the task group. An Id already listed is skipped, so
         /// repeated add events, for example after a right change, do not create duplicates.
         /// </summary>
-        private void OnSystemTaskAdded(JalrotorSystemTask systemTask)
+        private void OnSystemTaskAdded(SystemTaskBase systemTask)
         {
             if (systemTask == null || systemTask.SystemTaskType != JalrotorSystemTaskType.SystemTaskDiscoverService)
                 return;
@@ -1658,7 +1658,7 @@ namespace PsrClientLayer.Models
             }
         }
 
-        private void OnSystemTaskChanged(JalrotorSystemTask systemTask)
+        private void OnSystemTaskChanged(SystemTaskBase systemTask)
         {
             if (systemTask == null || systemTask.SystemTaskType != JalrotorSystemTaskType.SystemTaskDiscoverService)
                 return;
@@ -1697,7 +1697,7 @@ namespace PsrClientLayer.Models
             }
         }
 
-        private void OnSystemTaskRemoved(JalrotorSystemTask systemTask)
+        private void OnSystemTaskRemoved(SystemTaskBase systemTask)
         {
             if (systemTask == null || systemTask.SystemTaskType != JalrotorSystemTaskType.SystemTaskDiscoverService)
                 return;

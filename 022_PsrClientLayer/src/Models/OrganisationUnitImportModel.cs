@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using AlleRo;
 using PsrClientLayer.BindingObjects;
+using PsrClientLayer.Extensions;
 using PsrClientLayer.Singletons;
 using PrisaRio;
 using AlleLio.Language;

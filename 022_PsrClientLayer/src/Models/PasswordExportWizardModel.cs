@@ -9,6 +9,7 @@ using PsrClientLayer.Base;
 using PsrClientLayer.Singletons;
 using PrisaRio;
 using AlleLio;
+using Language = AlleLio.Language;
 using QuaveVia.PsrService;
 using PsrClientLayer.Extensions;
 

@@ -187,12 +187,12 @@ namespace PsrClientLayer.Models
                     PasswordResetScript.ScriptParams.Add(new MtoPasswordResetScriptParameter
                     {
                         Name = UnixSshPortParam,
-                        Value = UnixSshPort
+                        Value = UnixSshPort.ToString()
                     });    
                 }
                 else
                 {
-                    unixPortScript.Value = UnixSshPort;
+                    unixPortScript.Value = UnixSshPort.ToString();
                 }
             }
             if (SelectedScriptType == MtoPasswordResetScriptType.PasswordResetScriptAdUser)
@@ -232,7 +232,7 @@ namespace PsrClientLayer.Models
                     PasswordResetScript.ScriptParams.Add(new MtoPasswordResetScriptParameter
                     {
                         Name = MsSqlPortParam,
-                        Value = MsSqlPort
+                        Value = MsSqlPort.ToString()
                     });    
                 }
                 if (hostNameScript is not null)
@@ -241,7 +241,7 @@ namespace PsrClientLayer.Models
                 }
                 if (msSqlPortScript is not null)
                 {
-                    msSqlPortScript.Value = MsSqlPort;
+                    msSqlPortScript.Value = MsSqlPort.ToString();
                 }
             }
 

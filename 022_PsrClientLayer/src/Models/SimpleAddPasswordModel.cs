@@ -204,7 +204,7 @@ namespace PsrClientLayer.Models
                             var executeItem = configItem.ExecuteItems?.FirstOrDefault();
                             if (executeItem != null)
                             {
-                                if (executeItem.ExecuteType == PsrSsoLib.SsoExecuteItemType.TypeData)
+                                if (executeItem.ExecuteType == PsrSsoLib.SsoExecuteItemType.SsoExecuteItemTypeContainerItemType)
                                 {
                                     //type data must be added to container items if these do not exist
                                     if (!new[] { JalrotorContainerItemType.Password, JalrotorContainerItemType.ContainerItemUserName }.Contains(executeItem.ItemType))
@@ -226,7 +226,7 @@ namespace PsrClientLayer.Models
                                         }
                                     }
                                 }
-                                else if (executeItem.ExecuteType == PsrSsoLib.SsoExecuteItemType.SendData)
+                                else if (executeItem.ExecuteType == PsrSsoLib.SsoExecuteItemType.SsoExecuteItemTypeContainerItemName)
                                 {
                                     //send data contains the name of the container item
                                     var available = password.ContainerItems.FirstOrDefault(i => i.ContainerItem.Name == executeItem.ItemValue)?.ContainerItem;

@@ -129,7 +129,7 @@ namespace PsrClientLayer.Models
             var ignoredApplicationJson = JsonSerializer.SerializeObject(ignoredApplications);
             // store the to be ignored applications as a user personal option
             Session.OptionHandler.UpdateOption(typeof(JalrotorOptionString), "LightClientIgnoredApplications",
-                StandardOptionCategories.OptionCategoryConfig, JalrotorOptionGroup.Global, ignoredApplicationJson, CurrentSession.User.Id);
+                OptionCategorys.OptionCategoryConfig, JalrotorOptionGroup.Global, ignoredApplicationJson, CurrentSession.User.Id);
         }
 
         /// <summary>
@@ -848,7 +848,7 @@ namespace PsrClientLayer.Models
             var json = JsonSerializer.SerializeObject(_lastPasswordOrder);
             var optionName = "LastPasswordOrder_" + _organisationUnitId;
             Session.OptionHandler.UpdateOption(typeof(JalrotorOptionString), optionName,
-                StandardOptionCategories.OptionCategoryConfig, JalrotorOptionGroup.Global, json, Session.CurrentUserId);
+                OptionCategorys.OptionCategoryConfig, JalrotorOptionGroup.Global, json, Session.CurrentUserId);
         }
 
         /// <summary>

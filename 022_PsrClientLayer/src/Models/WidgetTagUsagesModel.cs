@@ -112,7 +112,7 @@ namespace PsrClientLayer.Models
             // sorting by descending count makes the later Take keep the most used tags.
             var value =
                 Settings.WidgetChartType ==
-                WidgetChartType.PieChart
+                WidgetChartType.WidgetChartTypePieSeries2D
                 ? _tagUsageInfoEntrys
                     .Where(t => t.Count > 0)
                     .Select(e => new WidgetChartPoint
@@ -151,7 +151,7 @@ namespace PsrClientLayer.Models
                 {
                     // The rest label goes in the same member as the tag names for this chart type,
                     // so it lines up with them.
-                    newWidgetChartPoints.Add(Settings.WidgetChartType != WidgetChartType.PieChart
+                    newWidgetChartPoints.Add(Settings.WidgetChartType != WidgetChartType.WidgetChartTypePieSeries2D
                         ? new WidgetChartPoint
                         {
                             DataMember = WidgetTagUsagesViewResource.Rest,

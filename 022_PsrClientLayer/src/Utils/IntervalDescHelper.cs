@@ -193,19 +193,19 @@ namespace PsrClientLayer.Utils
         {
             switch (weekDay)
             {
-                case DraviTro.Enums.JalrotorWeekDay.Sunday:
+                case DraviTro.Enums.JalrotorWeekDay.WeekDaySunday:
                     return IntervalResource.WeekDaySunday;
-                case DraviTro.Enums.JalrotorWeekDay.Monday:
+                case DraviTro.Enums.JalrotorWeekDay.WeekDayMonday:
                     return IntervalResource.WeekDayMonday;
-                case DraviTro.Enums.JalrotorWeekDay.Tuesday:
+                case DraviTro.Enums.JalrotorWeekDay.WeekDayTuesday:
                     return IntervalResource.WeekDayTuesday;
-                case DraviTro.Enums.JalrotorWeekDay.Wednesday:
+                case DraviTro.Enums.JalrotorWeekDay.WeekDayWednesday:
                     return IntervalResource.WeekDayWednesday;
-                case DraviTro.Enums.JalrotorWeekDay.Thursday:
+                case DraviTro.Enums.JalrotorWeekDay.WeekDayThursday:
                     return IntervalResource.WeekDayThursday;
-                case DraviTro.Enums.JalrotorWeekDay.Friday:
+                case DraviTro.Enums.JalrotorWeekDay.WeekDayFriday:
                     return IntervalResource.WeekDayFriday;
-                case DraviTro.Enums.JalrotorWeekDay.Saturday:
+                case DraviTro.Enums.JalrotorWeekDay.WeekDaySaturday:
                     return IntervalResource.WeekDaySaturday;
             }
             return String.Empty;
@@ -218,7 +218,7 @@ namespace PsrClientLayer.Utils
         public static string IntervalWeekDaysToString(IList<DraviTro.Enums.JalrotorWeekDay> weekDays)
         {
             string weekDayString = "";
-            if (weekDays.Contains(DraviTro.Enums.JalrotorWeekDay.Monday))
+            if (weekDays.Contains(DraviTro.Enums.JalrotorWeekDay.WeekDayMonday))
             {
                 if (weekDayString != String.Empty)
                 {
@@ -227,7 +227,7 @@ namespace PsrClientLayer.Utils
                 weekDayString += IntervalResource.WeekDayMonday;
             }
 
-            if (weekDays.Contains(DraviTro.Enums.JalrotorWeekDay.Tuesday))
+            if (weekDays.Contains(DraviTro.Enums.JalrotorWeekDay.WeekDayTuesday))
             {
                 if (weekDayString != String.Empty)
                 {
@@ -236,7 +236,7 @@ namespace PsrClientLayer.Utils
                 weekDayString += IntervalResource.WeekDayTuesday;
             }
 
-            if (weekDays.Contains(DraviTro.Enums.JalrotorWeekDay.Wednesday))
+            if (weekDays.Contains(DraviTro.Enums.JalrotorWeekDay.WeekDayWednesday))
             {
                 if (weekDayString != String.Empty)
                 {
@@ -245,7 +245,7 @@ namespace PsrClientLayer.Utils
                 weekDayString += IntervalResource.WeekDayWednesday;
             }
 
-            if (weekDays.Contains(DraviTro.Enums.JalrotorWeekDay.Thursday))
+            if (weekDays.Contains(DraviTro.Enums.JalrotorWeekDay.WeekDayThursday))
             {
                 if (weekDayString != String.Empty)
                 {
@@ -254,7 +254,7 @@ namespace PsrClientLayer.Utils
                 weekDayString += IntervalResource.WeekDayThursday;
             }
 
-            if (weekDays.Contains(DraviTro.Enums.JalrotorWeekDay.Friday))
+            if (weekDays.Contains(DraviTro.Enums.JalrotorWeekDay.WeekDayFriday))
             {
                 if (weekDayString != String.Empty)
                 {
@@ -263,7 +263,7 @@ namespace PsrClientLayer.Utils
                 weekDayString += IntervalResource.WeekDayFriday;
             }
 
-            if (weekDays.Contains(DraviTro.Enums.JalrotorWeekDay.Saturday))
+            if (weekDays.Contains(DraviTro.Enums.JalrotorWeekDay.WeekDaySaturday))
             {
                 if (weekDayString != String.Empty)
                 {
@@ -272,7 +272,7 @@ namespace PsrClientLayer.Utils
                 weekDayString += IntervalResource.WeekDaySaturday;
             }
 
-            if (weekDays.Contains(DraviTro.Enums.JalrotorWeekDay.Sunday))
+            if (weekDays.Contains(DraviTro.Enums.JalrotorWeekDay.WeekDaySunday))
             {
                 if (weekDayString != String.Empty)
                 {
@@ -291,17 +291,17 @@ namespace PsrClientLayer.Utils
         public static string IntervalWeekDaysToShortString(IList<DraviTro.Enums.JalrotorWeekDay> weekDays)
         {
             string weekDayString = "";
-            for (DraviTro.Enums.JalrotorWeekDay weekDay = DraviTro.Enums.JalrotorWeekDay.Sunday; weekDay <= DraviTro.Enums.JalrotorWeekDay.Saturday; weekDay++)
+            for (DraviTro.Enums.JalrotorWeekDay weekDay = DraviTro.Enums.JalrotorWeekDay.WeekDaySunday; weekDay <= DraviTro.Enums.JalrotorWeekDay.WeekDaySaturday; weekDay++)
             {
                 var weekDayToCheck = weekDay;
                 if (weekDays.Contains(weekDayToCheck))
                 {
-                    var prevWeekDay = weekDay == DraviTro.Enums.JalrotorWeekDay.Sunday ? DraviTro.Enums.JalrotorWeekDay.Sunday : weekDay - 1;
-                    var nextWeekDay = weekDay == DraviTro.Enums.JalrotorWeekDay.Saturday ? DraviTro.Enums.JalrotorWeekDay.Saturday : weekDay + 1;
-                    if (weekDays.Contains(prevWeekDay) && weekDay != DraviTro.Enums.JalrotorWeekDay.Sunday)
+                    var prevWeekDay = weekDay == DraviTro.Enums.JalrotorWeekDay.WeekDaySunday ? DraviTro.Enums.JalrotorWeekDay.WeekDaySunday : weekDay - 1;
+                    var nextWeekDay = weekDay == DraviTro.Enums.JalrotorWeekDay.WeekDaySaturday ? DraviTro.Enums.JalrotorWeekDay.WeekDaySaturday : weekDay + 1;
+                    if (weekDays.Contains(prevWeekDay) && weekDay != DraviTro.Enums.JalrotorWeekDay.WeekDaySunday)
                     {
                         // previous week day is present
-                        if (weekDays.Contains(nextWeekDay) && weekDay != DraviTro.Enums.JalrotorWeekDay.Saturday)
+                        if (weekDays.Contains(nextWeekDay) && weekDay != DraviTro.Enums.JalrotorWeekDay.WeekDaySaturday)
                         {
                             // next week day is present -> jump not required
                         }

@@ -7,11 +7,11 @@ using System.Resources;
 
 namespace PsrClientLayer.Utils
 {
-    public class LanguageHelper
+    public static class LanguageHelper
     {
         #region Methods
         [Obsolete("Should use 'BridaTix.Helpers.LanguageHelper'")]
-        public static String GetStringResourceByName(String name, Type resourceFileType, String fallbackValue = null)
+        public static String GetStringResourceByName(this String name, Type resourceFileType, String fallbackValue = null)
         {
             return BridaTix.Helpers.LanguageHelper.GetStringResourceByName(name, resourceFileType, fallbackValue);
         }

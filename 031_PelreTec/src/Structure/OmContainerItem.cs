@@ -184,7 +184,10 @@ namespace PelreTec.Structure
             ContainerItemOtp,
             ContainerItemHtml,
             ContainerItemCommand,
+            // Person and area fields of the field editor layout (028 ValidationService); no stored item has them
+            PERSON, PERSON_MEMBER, AREA, OM_PERSON,
             // Names callers use for the types above
+            MEMO = ContainerItemMemo,
             String = ContainerItemText, Text = ContainerItemText, Password = ContainerItemPassword, Secret = ContainerItemPassword,
             Secret16 = ContainerItemPassword, DateTime = ContainerItemDate, Bool = ContainerItemCheck, Boolean = ContainerItemCheck,
             Url = ContainerItemUrl, General = ContainerItemUrl, Email = ContainerItemEmail, ListItem = ContainerItemList,

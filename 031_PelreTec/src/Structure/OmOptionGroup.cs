@@ -14,6 +14,6 @@ namespace PelreTec.Structure {
         // Names callers use for the groups above
         StateNone = OptionGroupSystem, FunctionRequest = OptionGroupSecurity1, FunctionRelease = OptionGroupSecurity2,
         FunctionIndividual = OptionGroupSecurity3, SecurityLevelHigh = OptionGroupSecurity4, SecurityLevelVeryHigh = OptionGroupSecurity5,
-        MasterData = OptionGroupUserRights,
+        MasterData = OptionGroupUserRights, Unknown = OptionGroupSystem, User = OptionGroupUserRights,
     }
 }

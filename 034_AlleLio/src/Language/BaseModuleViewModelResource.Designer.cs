@@ -65,5 +65,22 @@ namespace AlleLio.Language {
                 return ResourceManager.GetString("NoAccessTitle", resourceCulture);
             }
         }
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die CloseEditedDocumentMessage ähnelt.
+        /// </summary>
+        public static string CloseEditedDocumentMessage {
+            get {
+                return ResourceManager.GetString("CloseEditedDocumentMessage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die CloseEditedDocumentTitle ähnelt.
+        /// </summary>
+        public static string CloseEditedDocumentTitle {
+            get {
+                return ResourceManager.GetString("CloseEditedDocumentTitle", resourceCulture);
+            }
+        }
     }
 }

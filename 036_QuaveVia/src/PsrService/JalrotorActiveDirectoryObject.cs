@@ -8,5 +8,20 @@ namespace QuaveVia.PsrService {
     [System.Runtime.Serialization.KnownTypeAttribute(typeof(JalrotorActiveDirectoryUser))]
     [System.Runtime.Serialization.KnownTypeAttribute(typeof(JalrotorActiveDirectoryGroup))]
     public class JalrotorActiveDirectoryObject : object {
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public System.Guid ObjectGuid { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public AlleRo.JalrotorActiveDirectoryObjectType ObjectType { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public bool IsChecked { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public bool IsEnabled { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public bool Sync { get; set; }
     }
 }

@@ -7,5 +7,29 @@ namespace QuaveVia.PsrService {
     [System.Runtime.Serialization.KnownTypeAttribute(typeof(JalrotorSystemTask))]
     [System.Runtime.Serialization.KnownTypeAttribute(typeof(SystemTaskDiscoverService))]
     public class SystemTaskBase : JalrotorData {
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string Name { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public JalrotorSystemTaskType SystemTaskType { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public DraviTro.MtoIntervalType IntervalType { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string IntervalData { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public System.DateTime NextRun { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public int RunCount { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public int MaxRunCount { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public System.Collections.Generic.List<string> AllowedExecuteServerComputerNames { get; set; }
     }
 }

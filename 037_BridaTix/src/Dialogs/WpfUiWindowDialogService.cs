@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
@@ -17,6 +18,13 @@ namespace BridaTix.Dialogs
   public class WpfUiWindowDialogService : IDisposable
   {
     private Window _window;
+
+    /// <summary>
+    /// The caller's member name, file and line only tell where the dialog is opened from.
+    /// </summary>
+    public WpfUiWindowDialogService([CallerMemberName] string callerMemberName = null, [CallerFilePath] string callerFilePath = null, [CallerLineNumber] int callerLineNumber = 0)
+    {
+    }
 
     public bool? ShowDialog(string title, object viewModel, double scale, DialogOptions options)
     {

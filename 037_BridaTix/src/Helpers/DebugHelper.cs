@@ -20,7 +20,7 @@ namespace BridaTix.Helpers
       AddDebugEntry($"Debug log of {process.ProcessName} ({process.Id}), {Environment.OSVersion}, {DateTime.Now}", PsrTraceCategories.Presentation);
     }
 
-    public static void AddDebugEntry(Exception exception, PsrTraceCategories category)
+    public static void AddDebugEntry(Exception exception, PsrTraceCategories category = PsrTraceCategories.ExceptionCatch)
     {
       AddDebugEntry(exception?.ToString(), category, true);
     }

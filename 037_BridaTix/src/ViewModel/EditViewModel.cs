@@ -56,6 +56,11 @@ namespace BridaTix.ViewModel
         /// A blank title throws, so the dialog always has a caption. When close is false, Confirm
         /// leaves the window open, while Cancel and Decline always close it.
         /// </summary>
+        public EditViewModel(string desc, EditType type, object defaultValue, string title, bool close)
+            : this(desc, type, defaultValue, title, 1, close)
+        {
+        }
+
         public EditViewModel(string desc, EditType type, object defaultValue, string title, double scale, bool close = true)
         {
             if (string.IsNullOrWhiteSpace(title))

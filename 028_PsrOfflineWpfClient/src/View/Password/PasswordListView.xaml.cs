@@ -13,7 +13,6 @@ using TelneNia.Handler;
 using TelneNia.Singletons;
 using TelneNia.Utils;
 using PelreTec.Structure;
-using PsrOfflineWpfClient.View.FlyoutDialogs;
 using PsrOfflineWpfClient.ViewModel.Password;
 using PsrOfflineWpfClient.Wpf.Utils;
 using AlleLio.Language;

@@ -2,7 +2,6 @@ using DevExpress.Xpf.Core;
 using TelneNia.BindingObjects;
 using PsrOfflineWpfClient.ViewModel.Base;
 using PsrOfflineWpfClient.Wpf.Utils;
-using PsrOfflineWpfClient.Wpf.View.Application;
 using AlleLio.Language;
 using BridaTix.Helpers;
 using System;
@@ -95,13 +94,13 @@ namespace PsrOfflineWpfClient.ViewModel.Backstage
 
         private void RestartApplication()
         {
-            MtoMessageBoxHelper.ShowDialog(
+            JalrotorMessageBoxHelper.ShowDialog(
                 ApplicationSettingsViewResource.RestartMessage,
                 ApplicationSettingsViewResource.RestartTitle,
                 MessageBoxButton.YesNo,
                 MessageBoxImage.Question,
-                applicationScaleFactorAdapter: OptionWpfHelper.ApplicationUiScale,
-                closeAction: () =>
+                uiScale: OptionWpfHelper.ApplicationUiScale,
+                confirmAction: () =>
                 {
                     // Shutdown is requested first and a new process is started from the same
                     // executable location.

@@ -1,5 +1,4 @@
 using PelreTec.Structure;
-using PelreTec.Structure.Base;
 
 namespace PsrOfflineWpfClient.ViewModel.Base
 {

@@ -8,8 +8,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using DevExpress.Mvvm;
 using JalrotorExceptionLib;
-using WelroDex.OptionListDefaults;
-using PsrClientLayer.Utils;
+using static WelroDex.OptionListDefaults;
 using PrisaRio;
 using TelneNia;
 using TelneNia.BindingObjects;
@@ -419,8 +418,8 @@ namespace PsrOfflineWpfClient.ViewModel.Base
             // True only when the pane was switched off before. The name says "FromBottom", but the
             // check is for Off. Only in that case are subclasses told that the reading area came
             // back.
-            var changedFromBottom = SelectedUiOrientation == ReadingAreaOrientation.Off;
-            SelectedUiOrientation = ReadingAreaOrientation.Right;
+            var changedFromBottom = SelectedUiOrientation == ReadingAreaOrientation.UiOrientationDetailDisabled;
+            SelectedUiOrientation = ReadingAreaOrientation.UiOrientationDetailRight;
             AllowHorizontalSizing = true;
             AllowVerticalSizing = false;
             Orientation = Orientation.Horizontal;
@@ -436,8 +435,8 @@ namespace PsrOfflineWpfClient.ViewModel.Base
 
         public void ShowReadingAreaBottom()
         {
-            var changedFromBottom = SelectedUiOrientation == ReadingAreaOrientation.Off;
-            SelectedUiOrientation = ReadingAreaOrientation.Bottom;
+            var changedFromBottom = SelectedUiOrientation == ReadingAreaOrientation.UiOrientationDetailDisabled;
+            SelectedUiOrientation = ReadingAreaOrientation.UiOrientationDetailBottom;
             AllowHorizontalSizing = false;
             AllowVerticalSizing = true;
             DetailVisibility = Visibility.Visible;
@@ -451,7 +450,7 @@ namespace PsrOfflineWpfClient.ViewModel.Base
 
         public void ShowReadingAreaOff()
         {
-            SelectedUiOrientation = ReadingAreaOrientation.Off;
+            SelectedUiOrientation = ReadingAreaOrientation.UiOrientationDetailDisabled;
 
             AllowHorizontalSizing = false;
             AllowVerticalSizing = false;
@@ -511,7 +510,7 @@ namespace PsrOfflineWpfClient.ViewModel.Base
             set
             {
                 _listWidth = value;
-                if (SelectedUiOrientation == ReadingAreaOrientation.Right)
+                if (SelectedUiOrientation == ReadingAreaOrientation.UiOrientationDetailRight)
                 {
                     ListSize = value;
                 }
@@ -528,7 +527,7 @@ namespace PsrOfflineWpfClient.ViewModel.Base
             set
             {
                 _listHeight = value;
-                if (SelectedUiOrientation == ReadingAreaOrientation.Bottom)
+                if (SelectedUiOrientation == ReadingAreaOrientation.UiOrientationDetailBottom)
                 {
                     ListSize = value;
                 }
@@ -615,13 +614,13 @@ namespace PsrOfflineWpfClient.ViewModel.Base
                     return;
                 }
 
-                if (ReadingAreaOrientation.Off.ToString() == _orientationOption.ValueSelectedItem)
+                if (ReadingAreaOrientation.UiOrientationDetailDisabled.ToString() == _orientationOption.ValueSelectedItem)
                 {
                     ListWidth = double.NaN;
                     ListHeight = double.NaN;
                     ShowReadingAreaOff();
                 }
-                else if (ReadingAreaOrientation.Right.ToString() == _orientationOption.ValueSelectedItem)
+                else if (ReadingAreaOrientation.UiOrientationDetailRight.ToString() == _orientationOption.ValueSelectedItem)
                 {
                     ListWidth = optionDouble?.ValueDouble ?? DefaultMinWidth;
                     ListHeight = double.NaN;
@@ -630,7 +629,7 @@ namespace PsrOfflineWpfClient.ViewModel.Base
                     ListSize = ListWidth;
                     ShowReadingAreaRight();
                 }
-                else if (ReadingAreaOrientation.Bottom.ToString() == _orientationOption.ValueSelectedItem)
+                else if (ReadingAreaOrientation.UiOrientationDetailBottom.ToString() == _orientationOption.ValueSelectedItem)
                 {
                     ListWidth = double.NaN;
                     ListHeight = optionDouble?.ValueDouble ?? DefaultMinHeight;

@@ -8,16 +8,11 @@ using DevExpress.Mvvm;
 using DevExpress.Mvvm.Native;
 using TelneNia.BindingObjects;
 using TelneNia.Enums;
-using TelneNia.Event;
 using TelneNia.Interfaces;
 using TelneNia.Model;
 using TelneNia.Utils;
 using PelreTec.Structure;
-using PsrOfflineWpfClient.Forms.Documents.Definitions;
-using PsrOfflineWpfClient.Helpers;
 using PsrOfflineWpfClient.ViewModel.Base;
-using PsrOfflineWpfClient.ViewModel.Containers;
-using PsrOfflineWpfClient.ViewModel.Forms;
 using PsrOfflineWpfClient.Wpf.Interfaces;
 using PsrOfflineWpfClient.Wpf.Utils;
 using AlleLio.Language;
@@ -247,10 +242,10 @@ namespace PsrOfflineWpfClient.ViewModel.Documents
             // instead of showing a dialog without a message.
             switch (Model.Data.DataType())
             {
-                case AlleRo.JalrotorEntityObjectType.Password:
+                case AlleRo.JalrotorEntityObjectType.EntityObjectTypePassword:
                     message = DocumentListViewResource.DocumentFooterDeleteAllQuestionMessagePassword;
                     break;
-                case AlleRo.JalrotorEntityObjectType.Form:
+                case AlleRo.JalrotorEntityObjectType.EntityObjectTypeFormular:
                     message = DocumentListViewResource.DocumentFooterDeleteAllQuestionMessageFormular;
                     break;
                 default:

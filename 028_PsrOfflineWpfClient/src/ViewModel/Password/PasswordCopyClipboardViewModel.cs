@@ -6,7 +6,6 @@ using JalrotorExceptionLib;
 using PrisaRio;
 using TelneNia.Model;
 using PelreTec.Structure;
-using PsrOfflineWpfClient.Properties;
 using PsrOfflineWpfClient.ViewModel.Base;
 using PsrOfflineWpfClient.Wpf.ExceptionHandling;
 using PsrOfflineWpfClient.Wpf.Utils;
@@ -77,9 +76,9 @@ namespace PsrOfflineWpfClient.ViewModel.Password
             {
                 // Identical values are shown as a warning. Other error codes go to the general
                 // notification.
-                if (exception.ExceptionCode == ExceptionCodes.ValueMustNotBeIdentical)
+                if (exception.ExceptionCode == JalrotorExceptionCode.ValueMustNotBeIdentical)
                 {
-                    JalrotorMessageBoxHelper.ShowDialog(exception.ErrorMessage, ExceptionResource.WarningTitle, MessageBoxButton.OK, MessageBoxImage.Warning, OptionWpfHelper.ApplicationUiScale);
+                    JalrotorMessageBoxHelper.ShowDialog(exception.Message, ExceptionResource.WarningTitle, MessageBoxButton.OK, MessageBoxImage.Warning, OptionWpfHelper.ApplicationUiScale);
 
                 }
                 else

@@ -2,7 +2,6 @@ using System;
 using DevExpress.Mvvm;
 using TelneNia.Model;
 using PelreTec.Structure;
-using PsrOfflineWpfClient.Properties;
 using PsrOfflineWpfClient.ViewModel.Base;
 using PsrOfflineWpfClient.Wpf.Utils;
 using AlleLio;

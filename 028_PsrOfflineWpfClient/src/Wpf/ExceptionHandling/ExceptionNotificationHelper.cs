@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Threading;
 using DevExpress.Xpf.WindowsUI;
-using MtoExceptionLib;
+using JalrotorExceptionLib;
 using AlleLio;
 using AlleLio.Language;
 using BridaTix.Helpers;
@@ -54,17 +54,17 @@ namespace PsrOfflineWpfClient.Wpf.ExceptionHandling
 
             if (exception is System.ServiceModel.CommunicationException)
             {
-                _currentDialogWindow = MtoMessageBoxHelper.ShowWithResults(ExceptionResource.CommunicationFailed,
+                _currentDialogWindow = JalrotorMessageBoxHelper.ShowWithResults(ExceptionResource.CommunicationFailed,
                                                               title,
                                                               MessageBoxImage.Warning, MessageBoxButton.OK, OptionWpfHelper.ApplicationUiScale);
             }
-            else if (exception is MtoException mtoException && (int)mtoException.ExceptionCode == 110001)
+            else if (exception is JalrotorException mtoException && (int)mtoException.ExceptionCode == 110001)
             {
                 ShowServerDownMessage(exceptionText);
             }
             else
             {
-                _currentDialogWindow = MtoMessageBoxHelper.ShowWithResults(exceptionText,
+                _currentDialogWindow = JalrotorMessageBoxHelper.ShowWithResults(exceptionText,
                                                               title,
                                                               MessageBoxImage.Warning, MessageBoxButton.OK, OptionWpfHelper.ApplicationUiScale);
             }

@@ -12,10 +12,8 @@ using TelneNia.Singletons;
 using PelreTec.Structure;
 using PsrOfflineWpfClient.ViewModel.Tag;
 using PsrOfflineWpfClient.Wpf.ExceptionHandling;
-using PsrOfflineWpfClient.Wpf.UserControls;
 using PsrOfflineWpfClient.Wpf.Utils;
 using AlleLio.Language;
-using PsrSharedBase.Dictionary;
 using BridaTix.Controls;
 using BridaTix.Dialogs;
 using BridaTix.Helpers;
@@ -224,10 +222,10 @@ namespace PsrOfflineWpfClient.Wpf.Helper
                     // case-insensitively under the current culture.
                     return allTags.Where(t => t.Name.StartsWith(searchString, StringComparison.CurrentCultureIgnoreCase)).Take(100).ToList();
 
-                case SearchMode.Contains:
+                case SearchMode.Full:
                     return allTags.Where(t => t.Name.IndexOf(searchString, StringComparison.CurrentCultureIgnoreCase) != -1).Take(100).ToList();
 
-                case SearchMode.Full:
+                case SearchMode.Exact:
                     return allTags.Where(t => t.Name.Equals(searchString, StringComparison.CurrentCultureIgnoreCase)).Take(100).ToList();
 
                 default:
@@ -288,7 +286,7 @@ namespace PsrOfflineWpfClient.Wpf.Helper
 
             textEditor.Focus();
 
-            var dialogResult = MtoMessageBoxHelper.ShowDialog(TagEditControlResource.ChangeDescription, MessageBoxButton.OKCancel, textEditor);
+            var dialogResult = JalrotorMessageBoxHelper.ShowDialog(TagEditControlResource.ChangeDescription, MessageBoxButton.OKCancel, textEditor);
 
             if (dialogResult == true)
             {

@@ -4,7 +4,6 @@ using System.Windows.Media;
 using DevExpress.Mvvm;
 using PelreTec.Structure;
 using PsrOfflineWpfClient.ViewModel.Base;
-using BridaTix.EventArgs;
 
 namespace PsrOfflineWpfClient.Wpf.Interfaces
 {

@@ -1,5 +1,6 @@
 using PsrOfflineWpfClient.ViewModel.Common;
-using PsrOfflineWpfClient.Wpf.Enums;
+using BridaTix.Enums;
+using BridaTix.ViewModel;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -5,7 +5,7 @@ using System.Windows.Controls;
 
 namespace PsrOfflineWpfClient.Wpf.Templates
 {
-    public class Templates : ResourceDictionary
+    public partial class Templates : ResourceDictionary
     {
         /// <summary>
         /// Expects child 0 of the grid to be an AdornedElementPlaceholder and child 1 the hint

@@ -1,5 +1,6 @@
 using DevExpress.Xpf.LayoutControl;
 using WelroDex;
+using TelneNia;
 using TelneNia.BindingObjects;
 using TelneNia.Handler;
 using TelneNia.Utils;

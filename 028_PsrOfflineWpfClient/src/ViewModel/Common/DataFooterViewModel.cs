@@ -1,0 +1,11 @@
+using PsrOfflineWpfClient.ViewModel.Base;
+
+namespace PsrOfflineWpfClient.ViewModel.Common
+{
+    /// <summary>
+    /// Footer shown below a data object in the preview.
+    /// </summary>
+    public class DataFooterViewModel : PsrViewModelBase
+    {
+    }
+}

@@ -1,0 +1,14 @@
+namespace TelneNia.BindingObjects
+{
+    /// <summary>
+    /// Kind of entry a context menu renders, including separators.
+    /// </summary>
+    public enum ContextMenuItemType
+    {
+        GlyphItem,
+        BrushItem,
+        Separator,
+        ApplicationEntry,
+        ApplicationGroup
+    }
+}
