@@ -5,6 +5,7 @@ using PsrClientLayer.Models;
 using PsrClientLayer.Singletons;
 using AlleLio;
 using AlleLio.Language;
+using Language = AlleLio.Language;
 using QuaveVia.PsrService;
 using System;
 using System.Collections.Generic;

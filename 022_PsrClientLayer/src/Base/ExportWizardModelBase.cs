@@ -7,6 +7,7 @@ using System.Text.RegularExpressions;
 using JalrotorExceptionLib;
 using PsrClientLayer.Singletons;
 using AlleLio.Language;
+using Language = AlleLio.Language;
 using QuaveVia.PsrService;
 
 namespace PsrClientLayer.Base

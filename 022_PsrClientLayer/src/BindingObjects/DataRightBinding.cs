@@ -7,14 +7,17 @@ using QuaveVia.PsrService;
 namespace PsrClientLayer.BindingObjects
 {
     /// <summary>
-    /// Binds one data right of a legitimate.
+    /// Binds one data right of a legitimate. IncludeDataRightKey starts as whether a right key is stored.
     /// </summary>
     public class DataRightBinding : PsrBindableBase
     {
         public DataRightBinding(JalrotorDataRight dataRight)
         {
             DataRight = dataRight;
+            _includeDataRightKey = dataRight.RightKey != null;
         }
+
+        private bool _includeDataRightKey;
 
         private JalrotorDataRight _dataRight;
         public JalrotorDataRight DataRight
@@ -22,5 +25,24 @@ namespace PsrClientLayer.BindingObjects
             get => _dataRight;
             set => SetProperty(ref _dataRight, value);
         }
+
+        public JalrotorData Legitimate => DataRight.Legitimate;
+
+        public Guid LegitimateId => DataRight.LegitimateId;
+
+        /// <summary>
+        /// In a multi edit: true adds the rights to each object, false removes them.
+        /// </summary>
+        public bool MultiEditAdd { get; set; }
+
+        public bool IncludeDataRightKey { get => _includeDataRightKey; set => SetProperty(ref _includeDataRightKey, value); }
+
+        public bool OwnerRight { get => DataRight.OwnerRight; set => DataRight.OwnerRight = value; }
+
+        public bool SecuredData { get => DataRight.SecuredData; set => DataRight.SecuredData = value; }
+
+        public DateTime? ValidFrom { get => DataRight.ValidFrom; set => DataRight.ValidFrom = value; }
+
+        public DateTime? ValidTo { get => DataRight.ValidTo; set => DataRight.ValidTo = value; }
     }
 }

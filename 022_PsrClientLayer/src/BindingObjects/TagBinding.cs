@@ -7,7 +7,7 @@ using QuaveVia.PsrService;
 namespace PsrClientLayer.BindingObjects
 {
     /// <summary>
-    /// Binds one tag.
+    /// Binds one tag, with its global usage (last use and number of assignments), counted on while it is loaded.
     /// </summary>
     public class TagBinding : PsrBindableBase
     {
@@ -15,6 +15,26 @@ namespace PsrClientLayer.BindingObjects
         {
             Tag = tag;
         }
+
+        public TagBinding(JalrotorTag tag, DateTime lastGlobalUsage, int globalUsageCount) : this(tag)
+        {
+            _lastGlobalUsage = lastGlobalUsage;
+            _globalUsageCount = globalUsageCount;
+        }
+
+        private DateTime _lastGlobalUsage;
+        public DateTime LastGlobalUsage { get => _lastGlobalUsage; private set => SetProperty(ref _lastGlobalUsage, value); }
+
+        private int _globalUsageCount;
+        public int GlobalUsageCount { get => _globalUsageCount; private set => SetProperty(ref _globalUsageCount, value); }
+
+        public void IncremetUsage()
+        {
+            GlobalUsageCount++;
+            LastGlobalUsage = DateTime.Now;
+        }
+
+        public void DecremetUsage() => GlobalUsageCount--;
 
         private JalrotorTag _tag;
         public JalrotorTag Tag

@@ -39,5 +39,12 @@ namespace PsrClientLayer.Extensions
         {
             return (organisationUnit.ActiveDirectoryObjektId ?? System.Guid.Empty) != System.Guid.Empty;
         }
+
+        /// <summary>
+        /// Copy kept for undo.
+        /// </summary>
+        public static JalrotorOrganisationUnitUser Clone(this JalrotorOrganisationUnitUser user) => user.DeepClone();
+
+        public static JalrotorOrganisationUnitGroup Clone(this JalrotorOrganisationUnitGroup group) => group.DeepClone();
     }
 }

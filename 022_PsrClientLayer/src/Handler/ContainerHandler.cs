@@ -6,6 +6,7 @@ using TorsaRo;
 using JalrotorStringLib;
 using PsrClientLayer.Extensions;
 using AlleLio;
+using Language = AlleLio.Language;
 using QuaveVia.PsrService;
 using JalrotorException = JalrotorExceptionLib.JalrotorException;
 using JalrotorExceptionCode = JalrotorExceptionLib.JalrotorExceptionCode;

@@ -135,7 +135,7 @@ public class SingletonTagsList : PsrBindableBase
         IEnumerable<KeyValuePair<Guid, TagBinding>> tags = null;
         try
         {
-            tags = Session?.TagHandler.GetTagList()?.Select(t => new KeyValuePair<Guid, TagBinding>(t.Id, (TagBinding)t));
+            tags = Session?.TagHandler.GetTagList()?.Select(t => new KeyValuePair<Guid, TagBinding>(t.Id, new TagBinding(t)));
         }
         catch (Exception e)
         {

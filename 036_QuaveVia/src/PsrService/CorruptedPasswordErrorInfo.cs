@@ -11,5 +11,8 @@ namespace QuaveVia.PsrService {
         
         [System.Runtime.Serialization.DataMemberAttribute()]
         public System.Collections.Generic.List<JalrotorContainer> CorruptedContainers { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public System.Collections.Generic.List<RepairableContainerItem> RepairableContainerItems { get; set; }
     }
 }

@@ -5,5 +5,11 @@ namespace QuaveVia.PsrService {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Runtime.Serialization.DataContractAttribute(Name="DuplicatePasswordOptions", Namespace="http://schemas.datacontract.org/2004/07/PsrDataLayer.AdditionalObjects")]
     public class DuplicatePasswordOptions : object {
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public System.Guid SourcePasswordId { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public System.Collections.Generic.List<AsymmetricRightKey> Keys { get; set; }
     }
 }

@@ -8,5 +8,20 @@ namespace QuaveVia.PsrService {
         
         [System.Runtime.Serialization.DataMemberAttribute()]
         public System.Guid ParentDataId { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public System.Guid DataId { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public JalrotorData Data { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public new AlleRo.JalrotorEntityObjectType DataType { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public JalrotorData ParentData { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public AlleRo.JalrotorEntityObjectType ParentDataType { get; set; }
     }
 }

@@ -5,5 +5,14 @@ namespace QuaveVia.PsrService {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Runtime.Serialization.DataContractAttribute(Name="JalrotorDataImage", Namespace="http://schemas.datacontract.org/2004/07/PsrDataLayer.Structure", IsReference=true)]
     public class JalrotorDataImage : JalrotorData {
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string Name { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public System.Guid IconFileHandle { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string SearchValue { get; set; }
     }
 }

@@ -11,5 +11,8 @@ namespace QuaveVia.PsrService {
         
         [System.Runtime.Serialization.DataMemberAttribute()]
         public string SerializedValue { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public ValueType ValueType { get; set; }
     }
 }

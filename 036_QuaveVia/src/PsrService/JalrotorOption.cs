@@ -32,5 +32,8 @@ namespace QuaveVia.PsrService {
                 propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
             }
         }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public System.Nullable<System.Guid> DataId { get; set; }
     }
 }

@@ -5,5 +5,11 @@ namespace QuaveVia.PsrService {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Runtime.Serialization.DataContractAttribute(Name="MtoOptionString", Namespace="http://schemas.datacontract.org/2004/07/PsrDataLayer.Structure")]
     public class JalrotorOptionString : JalrotorOption {
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string Category { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string ValueString { get; set; }
     }
 }

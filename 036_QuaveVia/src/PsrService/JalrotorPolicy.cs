@@ -41,5 +41,14 @@ namespace QuaveVia.PsrService {
         
         [System.Runtime.Serialization.DataMemberAttribute()]
         public int MinimumPasswordQuality { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string Name { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string Description { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public bool Space { get; set; }
     }
 }

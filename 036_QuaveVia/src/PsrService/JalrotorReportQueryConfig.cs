@@ -5,5 +5,20 @@ namespace QuaveVia.PsrService {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Runtime.Serialization.DataContractAttribute(Name="JalrotorReportQueryConfig", Namespace="http://schemas.datacontract.org/2004/07/PsrDataLayer.Structure", IsReference=true)]
     public class JalrotorReportQueryConfig : JalrotorData {
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string ConfigName { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public MtoReportTypes ReportType { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public PsrResourceLanguages ReportLanguage { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public ListFilter Filter { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public System.Nullable<System.Guid> GuidForFilteringPurposes { get; set; }
     }
 }

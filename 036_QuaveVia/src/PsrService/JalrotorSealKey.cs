@@ -14,5 +14,11 @@ namespace QuaveVia.PsrService {
         
         [System.Runtime.Serialization.DataMemberAttribute()]
         public System.Collections.Generic.List<QuaveVia.PsrService.JalrotorSealKeyRelease> KeyReleases { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public JalrotorData Legitimate { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public int Required { get; set; }
     }
 }

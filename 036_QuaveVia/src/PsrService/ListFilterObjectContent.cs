@@ -14,5 +14,8 @@ namespace QuaveVia.PsrService {
         
         [System.Runtime.Serialization.DataMemberAttribute()]
         public string ExtendedSearch { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public bool ExactSearch { get; set; }
     }
 }

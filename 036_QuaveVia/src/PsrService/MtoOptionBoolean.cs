@@ -5,5 +5,8 @@ namespace QuaveVia.PsrService {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Runtime.Serialization.DataContractAttribute(Name="MtoOptionBoolean", Namespace="http://schemas.datacontract.org/2004/07/PsrDataLayer.Structure")]
     public class MtoOptionBoolean : JalrotorOption {
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public bool ValueBoolean { get; set; }
     }
 }

@@ -5,5 +5,8 @@ namespace QuaveVia.PsrService {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Runtime.Serialization.DataContractAttribute(Name="MtoOptionDouble", Namespace="http://schemas.datacontract.org/2004/07/PsrDataLayer.Structure")]
     public class MtoOptionDouble : JalrotorOption {
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public double ValueDouble { get; set; }
     }
 }
