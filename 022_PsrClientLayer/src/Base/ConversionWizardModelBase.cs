@@ -88,7 +88,7 @@ namespace PsrClientLayer.Base
             }
             if (_currentRightTemplateData == null)
             {
-                _task.AddError(ExceptionHelper.GetExceptionText(args.Exception));
+                _task.AddError(ExceptionHelper.GetExceptionText(args.Exception), null, Guid.Empty);
                 return;
             }
             _task.AddError(ExceptionHelper.GetExceptionText(args.Exception), _currentRightTemplateData.DataName(), _currentRightTemplateData.Id);

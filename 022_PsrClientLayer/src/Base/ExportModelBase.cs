@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using JalrotorExceptionLib;
 using AlleRo;
+using PsrClientLayer.BindingObjects;
 using PsrClientLayer.Extensions;
 using PsrClientLayer.Handler;
 using PsrClientLayer.Utils;

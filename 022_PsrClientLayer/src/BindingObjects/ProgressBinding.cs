@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Threading;
@@ -24,7 +25,17 @@ namespace PsrClientLayer.BindingObjects
 
         public event PropertyChangedEventHandler PropertyChanged;
 
-        public string TaskName { get; }
+        private string _taskName;
+        public string TaskName
+        {
+            get => _taskName;
+            protected set { _taskName = value; OnPropertyChanged(); }
+        }
+
+        /// <summary>
+        /// When the value or the info text last changed.
+        /// </summary>
+        public DateTime LastUpdate { get; private set; }
 
         public SolidColorBrush ColorBrush { get; }
 
@@ -41,7 +52,7 @@ namespace PsrClientLayer.BindingObjects
         public double CurrentValue
         {
             get => _currentValue;
-            set { _currentValue = value; OnPropertyChanged(); }
+            set { _currentValue = value; LastUpdate = DateTime.Now; OnPropertyChanged(); }
         }
 
         public double MaxValue
@@ -59,7 +70,7 @@ namespace PsrClientLayer.BindingObjects
         public string Info
         {
             get => _info;
-            set { _info = value; OnPropertyChanged(); }
+            set { _info = value; LastUpdate = DateTime.Now; OnPropertyChanged(); }
         }
 
         protected void OnPropertyChanged([CallerMemberName] string propertyName = null)

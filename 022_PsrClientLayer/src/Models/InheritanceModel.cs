@@ -26,7 +26,7 @@ namespace PsrClientLayer.Models
         private BindingObjects.ProgressBinding _progressBinding;
         private bool _useProgress;
 
-        public InheritanceModel(List<JalrotorDataRightTemplate> rightTemplates, JalrotorData data, Action<Guid> encryptAction)
+        public InheritanceModel(List<JalrotorDataRightTemplate> rightTemplates, JalrotorData data, Action<Guid> encryptAction = null)
         {
             RightTemplates = rightTemplates;
             Data = data;

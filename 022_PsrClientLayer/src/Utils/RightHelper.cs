@@ -52,8 +52,8 @@ namespace PsrClientLayer.Utils
         /// <param name="mode">how the rights should get handeled.</param>
         public static void ApplyRightsForObjects<T>(SessionId sessionId, IEnumerable<T> dataList, List<JalrotorDataRight> newRights, ChangeRightsMode mode) where T : JalrotorData
         {
-            // In None mode, nothing is changed, not even the incoming rights.
-            if (mode == ChangeRightsMode.None)
+            // In DoNotChangeRights mode, nothing is changed, not even the incoming rights.
+            if (mode == ChangeRightsMode.DoNotChangeRights)
                 return;
 
             foreach (T data in dataList)

@@ -68,5 +68,33 @@ namespace QuaveVia.PsrService {
         
         [System.Runtime.Serialization.DataMemberAttribute()]
         public string ZipCode { get; set; }
+        
+        /// <summary>
+        /// LastLoginUtc in local time
+        /// </summary>
+        public System.Nullable<System.DateTime> LastLogin {
+            get { return LastLoginUtc?.ToLocalTime(); }
+            set {
+                var convertedDate = (AlleRo.HelperExtensions.CorrectDateTimeKind(value))?.ToUniversalTime();
+                if (LastLoginUtc.Equals(convertedDate))
+                    return;
+                LastLoginUtc = convertedDate;
+                RaisePropertyChanged("LastLogin");
+            }
+        }
+        
+        /// <summary>
+        /// LastPasswordChangeUtc in local time
+        /// </summary>
+        public System.Nullable<System.DateTime> LastPasswordChange {
+            get { return LastPasswordChangeUtc?.ToLocalTime(); }
+            set {
+                var convertedDate = (AlleRo.HelperExtensions.CorrectDateTimeKind(value))?.ToUniversalTime();
+                if (LastPasswordChangeUtc.Equals(convertedDate))
+                    return;
+                LastPasswordChangeUtc = convertedDate;
+                RaisePropertyChanged("LastPasswordChange");
+            }
+        }
     }
 }

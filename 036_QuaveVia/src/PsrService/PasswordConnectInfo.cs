@@ -7,6 +7,6 @@ namespace QuaveVia.PsrService {
     public class PasswordConnectInfo : object {
         
         [System.Runtime.Serialization.DataMemberAttribute()]
-        public System.Guid ConnectedContainerId { get; set; }
+        public System.Nullable<System.Guid> ConnectedContainerId { get; set; }
     }
 }

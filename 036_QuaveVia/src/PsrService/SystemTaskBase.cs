@@ -31,5 +31,12 @@ namespace QuaveVia.PsrService {
         
         [System.Runtime.Serialization.DataMemberAttribute()]
         public System.Collections.Generic.List<string> AllowedExecuteServerComputerNames { get; set; }
+        
+        /// <summary>
+        /// The settings object of the task type, if it has one
+        /// </summary>
+        public virtual System.ComponentModel.INotifyPropertyChanged ISettings {
+            get { return null; }
+        }
     }
 }
