@@ -5,6 +5,7 @@ namespace AlleRo
     /// </summary>
     public enum AdClass
     {
-        User = 1
+        User = 1,
+        OrganisationalPerson = 3
     }
 }

@@ -3,6 +3,7 @@ using PsrClientLayer.Handler;
 using PsrClientLib;
 using PsrCredentialExchangeLib;
 using PsrKeyLib;
+using PsrServiceClientLayer.Service;
 using System;
 using System.Linq;
 

@@ -16,7 +16,7 @@ public static class ExceptionHelper
     /// </summary>
     /// <param name="exception">Exception to get the text</param>
     /// <returns>Returns the exception msg text</returns>
-    public static string GetExceptionText(Exception exception)
+    public static string GetExceptionText(this Exception exception)
     {
         if (exception == null)
         {

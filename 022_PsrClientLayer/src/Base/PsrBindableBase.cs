@@ -184,7 +184,7 @@ namespace PsrClientLayer.Base
             OnRunOnUiThread(action, false, System.Windows.Threading.DispatcherPriority.Normal);
         }
 
-        public static void BeginRunOnUiThread(Action action, System.Windows.Threading.DispatcherPriority dispatcherPriority)
+        public static void BeginRunOnUiThread(Action action, System.Windows.Threading.DispatcherPriority dispatcherPriority = System.Windows.Threading.DispatcherPriority.Normal)
         {
             // Without a hook the priority is ignored and the action runs at once on the caller's
             // thread.

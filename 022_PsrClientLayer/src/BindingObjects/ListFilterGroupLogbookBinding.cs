@@ -49,7 +49,7 @@ namespace PsrClientLayer.BindingObjects
 			{
 				logbookBinding.ListFilterObject.FilterActive = false;
 				logbookBinding.ListFilterObject.OrganisationUnitId = null;
-				logbookBinding.ListFilterObject.DatePeriod = ListFilterObjectLogbookDatePeriod.All;
+				logbookBinding.ListFilterObject.DatePeriod = ListFilterObjectLogbookDatePeriod.LogbookDatePeriodNone;
 				logbookBinding.ListFilterObject.LogbookEvent = JalrotorLogbookEvent.MtoLogbookEventUnknown;
 				// Refreshes the binding's fields after the model values above have been changed.
 				logbookBinding.UpdateAllFields();

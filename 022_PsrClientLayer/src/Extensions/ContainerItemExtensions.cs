@@ -76,7 +76,7 @@ namespace PsrClientLayer.Extensions
       JalrotorContainerItem itemWithSecretValue = session.ContainerHandler.GetContainerItemWithSecretValue(item.Id, reason, logbookEvent);
       // The stored value is Base64 ciphertext, decrypted with the recovered private key and turned
       // into text.
-      return itemWithSecretValue?.Value == null ? (string) null : rsaPrivateKey.DecryptWithPrivateKey(Convert.FromBase64String(itemWithSecretValue.Value)).GetText();
+      return itemWithSecretValue?.Value == null ? (string) null : JalrotorEncryption.DecryptWithPrivateKey(rsaPrivateKey, Convert.FromBase64String(itemWithSecretValue.Value)).GetText();
     }
 
     /// <summary>
@@ -237,6 +237,11 @@ namespace PsrClientLayer.Extensions
       };
     }
 
+    /// <summary>
+    /// A discovered value is kept as text already; a missing one gives an empty string.
+    /// </summary>
+    public static string GetValueAsString(this JalrotorDiscoveredContainerItem item) => item?.SerializedValue ?? string.Empty;
+
     public static string GetValueAsString(
       this JalrotorContainerItem item,
       Func<string> getPasswordValue = null)
@@ -375,6 +380,16 @@ namespace PsrClientLayer.Extensions
       // A null item or session id gives null.
       return item == null || sessionId == null ? (JalrotorDataRight) null : HandlerManager.GetSession(sessionId).RightHandler.GetLegitimateDataRight(item.Id, legitimateId, rights);
     }
+
+    public static bool IsPasswordItem(this JalrotorContainerItem item) =>
+      item.ContainerItemType == JalrotorContainerItemType.ContainerItemPassword || item.ContainerItemType == JalrotorContainerItemType.ContainerItemPasswordMemo;
+
+    public static bool IsOtpItem(this JalrotorContainerItem item) => item.ContainerItemType == JalrotorContainerItemType.ContainerItemOtp;
+
+    /// <summary>
+    /// Password, password memo and OTP items hold their value encrypted.
+    /// </summary>
+    public static bool IsEncrypted(this JalrotorContainerItem item) => item.IsPasswordItem() || item.IsOtpItem();
 
     public static bool IsSealed(this JalrotorContainerItem item, SessionId sessionId)
     {

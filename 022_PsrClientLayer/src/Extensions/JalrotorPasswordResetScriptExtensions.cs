@@ -39,7 +39,7 @@ namespace PsrClientLayer.Extensions
 
             if (scriptToCopy.ScriptParams != null)
             {
-                copy.ScriptParams = new List<JalrotorPasswordResetScriptParameter>();
+                copy.ScriptParams = new List<MtoPasswordResetScriptParameter>();
                 foreach (var param in scriptToCopy.ScriptParams)
                 {
                     // A null entry in ScriptParams is passed to DeepClone as it is.

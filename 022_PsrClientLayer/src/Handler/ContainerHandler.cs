@@ -476,7 +476,7 @@ namespace PsrClientLayer.Handler
             
             // When protecting, only non-owner rights that lack ReadEncrypted are touched. When
             // unprotecting, every right is included, owners too.
-            var rights = protect ? Connection.RightOperations.GetLegitimateDataRights(containerItem.Id)?.Where(r => (r.Rights & JalrotorRights.ReadEncrypted) != JalrotorRights.ReadEncrypted && !r.OwnerRight).ToList() :
+            var rights = protect ? Connection.RightOperations.GetLegitimateDataRights(containerItem.Id)?.Where(r => (r.Rights & Rights.ReadEncrypted) != Rights.ReadEncrypted && !r.OwnerRight).ToList() :
                 Connection.RightOperations.GetLegitimateDataRights(containerItem.Id).ToList();
 
             // Returns false when nothing is eligible. True does not mean that any right actually

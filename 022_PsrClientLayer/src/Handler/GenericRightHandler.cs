@@ -23,7 +23,7 @@ namespace PsrClientLayer.Handler
         private bool _overwrite;
         private List<Guid> _savedRightsDataIds;
 
-        public GenericRightHandler(SessionId sessionId, JalrotorData data, bool inherit, bool overwrite)
+        public GenericRightHandler(SessionId sessionId, JalrotorData data, bool inherit, bool overwrite = false)
                 : this(sessionId, HandlerManager.GetConnection(sessionId), data)
         {
             _inherit = inherit;
@@ -344,7 +344,7 @@ namespace PsrClientLayer.Handler
             if (item != null && item.IsEncrypted())
             {
                 var container = HandlerManager.GetSession(this.SessionId)?.ContainerHandler.GetContainer(item.ContainerId, null);
-                if (container == null || container.ContainerType != ContainerType.Folder)
+                if (container == null || container.ContainerType != JalrotorContainerType.Folder)
                 {
                     item = null;
                 }

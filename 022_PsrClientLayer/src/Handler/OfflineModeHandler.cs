@@ -352,8 +352,7 @@ namespace PsrClientLayer.Handler
 				new ProgressBehaviour
 				{
 					ProgressInfoFormatString = OfflineModeSyncResource.OfflineModeSyncTaskName + ": {0}"
-				},
-				PsrStates.IsCancelable | PsrStates.AllowMultipleProgressDialogs | PsrStates.NotOnUi);
+				});
 
 			await SingletonTaskManager.Instance.StartTask(syncTask);
 

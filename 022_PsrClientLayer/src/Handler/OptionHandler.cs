@@ -637,7 +637,7 @@ namespace PsrClientLayer.Handler
         {
             // Without a session user the scale is 1 and no lookup is made.
             get =>
-            CurrentSession?.User == null
+            CurrentSession.User == null
                 ? 1d
                 : (_optionHandler.GetOption("ApplicationUiScale", CurrentSession.User) as MtoOptionDouble)
                      ?.ValueDouble ?? 1d;

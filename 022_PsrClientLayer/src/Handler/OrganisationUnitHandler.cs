@@ -1090,7 +1090,7 @@ namespace PsrClientLayer.Handler
 
             try
             {
-                Connection.EmailOperations.SendEmailMessage(subject, formatedBodyText);
+                Connection.EmailOperations.SendEmailMessage(subject, formatedBodyText, false);
             }
             catch (Exception exception)
             {

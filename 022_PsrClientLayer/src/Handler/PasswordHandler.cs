@@ -51,9 +51,9 @@ namespace PsrClientLayer.Handler
             // level 1, and L2 or more is level 2. Example with L1=40 and L2=70: 40 gives level 0,
             // 69 gives level 1, 70 gives level 2.
             MtoOptionInteger option =
-                _optionHandler.GetOption("PasswordQualityLevel1", CurrentSession.GetCurrentUser(SessionId), getDefaultOnNull: false) as MtoOptionInteger;
+                _optionHandler.GetOption("PasswordQualityLevel1", CurrentSession.GetCurrentUser(SessionId)) as MtoOptionInteger;
             MtoOptionInteger option2 =
-                _optionHandler.GetOption("PasswordQualityLevel2", CurrentSession.GetCurrentUser(SessionId), getDefaultOnNull: false) as MtoOptionInteger;
+                _optionHandler.GetOption("PasswordQualityLevel2", CurrentSession.GetCurrentUser(SessionId)) as MtoOptionInteger;
 
             if (option == null || option2 == null)
             {
@@ -87,9 +87,9 @@ namespace PsrClientLayer.Handler
         public int GetPasswordQualityLevel(int qualityPoints)
         {
             MtoOptionInteger option =
-                _optionHandler.GetOption("PasswordQualityLevel1", CurrentSession.GetCurrentUser(SessionId), getDefaultOnNull: false) as MtoOptionInteger;
+                _optionHandler.GetOption("PasswordQualityLevel1", CurrentSession.GetCurrentUser(SessionId)) as MtoOptionInteger;
             MtoOptionInteger option2 =
-                _optionHandler.GetOption("PasswordQualityLevel2", CurrentSession.GetCurrentUser(SessionId), getDefaultOnNull: false) as MtoOptionInteger;
+                _optionHandler.GetOption("PasswordQualityLevel2", CurrentSession.GetCurrentUser(SessionId)) as MtoOptionInteger;
 
             if (option == null || option2 == null)
             {

@@ -72,7 +72,7 @@ namespace PsrClientLayer.Models
                 }
                 catch (Exception ex)
                 {
-                    ex.ReportMessage(additionalMessage: "Exception on UpdateSelectedDetailOption");
+                    PsrTrace.ReportMessage(null, "Exception on UpdateSelectedDetailOption", ex);
                 }
             });
         }
@@ -180,7 +180,7 @@ namespace PsrClientLayer.Models
                     }
                     catch (Exception ex)
                     {
-                        ex.ReportMessage(additionalMessage: "Exception on DataFooterModel LoadTemplateGroups",
+                        PsrTrace.ReportMessage(null, "Exception on DataFooterModel LoadTemplateGroups", ex,
                             category: PsrTraceCategories.Communication);
                     }
 

@@ -214,7 +214,7 @@ namespace PsrClientLayer.Models
                     {
                         SynchronizeWithDatabase = true,
                         Credentials = credentials,
-                        ComputerScanMethods = ComputerScanMethods.Wmi,
+                        ComputerScanMethods = ComputerScanMethods.ScanPingNetwork,
                         NetworkFilter = adress,
                         WmiInstructions = instructions,
                         DiscoveryTaskId = selectedTask.Id

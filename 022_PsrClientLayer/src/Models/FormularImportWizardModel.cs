@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using JalrotorExceptionLib;
 using PsrClientLayer.Base;
+using PsrClientLayer.Extensions;
 using PsrClientLayer.Handler;
 using PsrClientLayer.Singletons;
 using PrisaRio;

@@ -124,7 +124,7 @@ namespace PsrClientLayer.Models
             {
                 // ORs the selected reasons into one flags value before comparing with the saved
                 // rule. For example, two selected flags 1 and 4 give 5. An empty list gives None.
-                var edited = value.Aggregate(NotifyTriggerReasons.None,
+                var edited = value.Aggregate(default(NotifyTriggerReasons),
                                  (current, selectedReason) => current | selectedReason) !=
                              SelectedForwardingRule.NotifyTriggerReasons;
                 if (InvokeForwardingRulePropertyChanged && edited)
@@ -166,7 +166,7 @@ namespace PsrClientLayer.Models
             var copyInvokeProp = InvokeForwardingRulePropertyChanged;
             InvokeForwardingRulePropertyChanged = false; //deactivate while in method
             SelectedForwardingRule.Source = PsrEventSources.Administration;
-            SelectedForwardingRule.NotifyTriggerReasons = SelectedNotifyTriggerReasons.Aggregate(NotifyTriggerReasons.None,
+            SelectedForwardingRule.NotifyTriggerReasons = SelectedNotifyTriggerReasons.Aggregate(default(NotifyTriggerReasons),
                                                               (current, selectedReason) => current | selectedReason);
             SelectedForwardingRule.NotifyTriggerDataTypes = new List<JalrotorEntityObjectType>(SelectedEntityObjectTypes);
             SelectedForwardingRule.NotifyTriggerMinimumEscalationLevel = SelectedNotifyTriggerType;

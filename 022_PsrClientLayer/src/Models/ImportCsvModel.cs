@@ -7,6 +7,7 @@ using System.Windows;
 using DevExpress.Mvvm.Native;
 using DraviTro;
 using AlleRo;
+using PsrClientLayer.Base;
 using PsrClientLayer.BindingObjects;
 using PsrClientLayer.Enums;
 using PsrClientLayer.Extensions;

@@ -29,7 +29,7 @@ public class OptionEditModel : BaseErrorCheckedModel
 
 		// Encrypted global options keep their value in EncryptedValue, so the working copy must be
 		// read from there and written back there in Confirm.
-		Value = Option.OptionType == typeof(JalrotorOptionGlobalEncrypted) ? Option.EncryptedValue : Option.Value;
+		Value = Option.OptionType == typeof(MtoOptionGlobalEncrypted) ? Option.EncryptedValue : Option.Value;
 
 		Group = Option.Group;
 
@@ -53,7 +53,7 @@ public class OptionEditModel : BaseErrorCheckedModel
 			MinValue = jalrotorOptionDoubleExt.ValueDoubleMin;
 			MaxValue = jalrotorOptionDoubleExt.ValueDoubleMax;
 		}
-		else if (Option.Option is JalrotorOptionTime or MtoOptionInteger)
+		else if (Option.Option is MtoOptionTime or MtoOptionInteger)
 		{
 			MinValue = 0;
 		}
@@ -102,7 +102,7 @@ public class OptionEditModel : BaseErrorCheckedModel
 		{
 			CheckNumericOptionPlausibility();
 		}
-		else if (Option.Option is JalrotorOptionTime)
+		else if (Option.Option is MtoOptionTime)
 		{
 			CheckNumericOptionPlausibility();
 		}
@@ -118,7 +118,7 @@ public class OptionEditModel : BaseErrorCheckedModel
 
 	public void Confirm()
 	{
-		if (Option.OptionType == typeof(JalrotorOptionGlobalEncrypted))
+		if (Option.OptionType == typeof(MtoOptionGlobalEncrypted))
 		{
 			Option.EncryptedValue = (string?)Value;
 		}

@@ -420,7 +420,7 @@ namespace PsrClientLayer.Models
             {
                 // A null dataId saves the option as a global default.
                 Guid? dataId = Data?.Id;
-                if (o.OptionType == typeof(JalrotorOptionGlobalEncrypted))
+                if (o.OptionType == typeof(MtoOptionGlobalEncrypted))
                 {
                     // Encrypted global options are sent as bytes made from EncryptedValue, or as
                     // null when that value is null, instead of as o.Value.

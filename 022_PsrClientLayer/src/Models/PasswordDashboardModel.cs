@@ -28,7 +28,7 @@ namespace PsrClientLayer.Models
         /// </summary>
         public static string GetDisplayName(SessionId sessionId)
         {
-            ClientHandle clientHandle = HandlerManager.GetSession(sessionId);
+            HandlerSession clientHandle = HandlerManager.GetSession(sessionId);
             // The passwords module name appears only when this session's options ask for it.
             if(clientHandle.OptionHandler.ShowModuleNameInDashboardTab) return PasswordDashboardViewResource.DashboardPasswords;
             else return PasswordDashboardViewResource.Dashboard;

@@ -1,4 +1,5 @@
 using PsrClientLayer.Base;
+using PsrClientLayer.Handler;
 
 namespace PsrClientLayer.Models
 {
@@ -10,6 +11,11 @@ namespace PsrClientLayer.Models
         private T _data;
 
         protected PreviewModel(bool isQuickView)
+        {
+            IsQuickView = isQuickView;
+        }
+
+        protected PreviewModel(SessionId sessionId, bool isQuickView) : base(sessionId)
         {
             IsQuickView = isQuickView;
         }

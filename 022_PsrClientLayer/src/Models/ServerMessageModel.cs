@@ -103,7 +103,7 @@ namespace PsrClientLayer.Models
                         // the repaired container items will be added here   
                         var repairedContainerItems = new List<JalrotorContainerItem>();
 
-                        // Runs sequentially because runParallel is false. Repaired items are added
+                        // Foreach runs sequentially. Repaired items are added
                         // to a plain List, which would not be safe under parallel runs.
                         task.Foreach(containerItems, (containerItem, handle) =>
                         {
@@ -140,8 +140,7 @@ namespace PsrClientLayer.Models
                         }, new ProgressLoopBehaviour<JalrotorContainerItem>
                         {
                             DataProgressInfoSelector = item => item.DataName()
-                        }
-                        , runParallel: false);
+                        });
 
                         // The log entry is written even when nothing was repaired, in which case
                         // the string is empty.

@@ -31,7 +31,7 @@ namespace PsrClientLayer.Models
 
             // Only plain users may leave simple mode; for them it further depends on whether the
             // "UseLightClient" option may be changed by the user.
-            CanSwitchToFullMode = (CurrentSession.User.UserType == JalrotorOrganisationUnitUserType.UserType);
+            CanSwitchToFullMode = (CurrentSession.User.UserType == JalrotorOrganisationUnitUserType.NormalUser);
             if (CanSwitchToFullMode)
             {
                 var option = Session.OptionHandler.GetOption("UseLightClient", null, false, false);

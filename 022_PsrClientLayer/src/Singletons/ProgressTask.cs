@@ -422,7 +422,7 @@ namespace PsrClientLayer.Singletons
                                 onProgressException,
                                 progressInfoSelector,
                                 progressBinding: progressBinding,
-                                useChildProgress: !useCurrentBinding);
+                                finishProgress: !useCurrentBinding);
 
             // Called only after registration, so the finished notification for this token cannot
             // arrive unobserved.

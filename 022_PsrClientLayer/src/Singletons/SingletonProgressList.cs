@@ -308,15 +308,12 @@ namespace PsrClientLayer.Singletons
             parentProgress.SubProgress = null;
         }
 
-        public void FinishProgress(ProgressBinding progress,PsrAction psrAction, PsrActionType psrActionType, bool wasCanceled = false,
+        public void FinishProgress(ProgressBinding progressBinding,PsrAction finishedPsrAction, PsrActionType finishedPsrActionType, bool hasError = false,
             bool showMsgBox = false, string msgBoxTitle = "", string msgBoxMessage = "",
-            Exception exception = null, List<Tuple<string, string, Guid>> errorList = null, string errorListTitle = "",
-            bool errorListShowDataNameOnSingleError = true)
+            Exception exception = null, List<Tuple<string, string, Guid>> dataErrorList = null, string dataErrorTitle = "",
+            bool dataErrorShowDataNameOnOne = true)
         {
-            if (progress == null)
-            {
-                throw new ArgumentNullException(nameof(progress));
-            }
+            var progress = progressBinding ?? throw new ArgumentNullException(nameof(progressBinding));
 
             // The bar is set full at once, before the removal queued to the UI thread runs.
             progress.CurrentValue = progress.MaxValue;
@@ -331,9 +328,9 @@ namespace PsrClientLayer.Singletons
 
                 // Listeners run on the UI thread after the task has left the list. The sender is
                 // the finished progress, not this list.
-                ProgressFinished?.Invoke(progress, new ProgressEventArgs(progress,  psrAction, psrActionType, wasCanceled,
+                ProgressFinished?.Invoke(progress, new ProgressEventArgs(progress,  finishedPsrAction, finishedPsrActionType, hasError,
                     showMsgBox, msgBoxTitle, msgBoxMessage,
-                    exception, errorList, errorListTitle, errorListShowDataNameOnSingleError));
+                    exception, dataErrorList, dataErrorTitle, dataErrorShowDataNameOnOne));
             }, DispatcherPriority.DataBind);
         }
 

@@ -157,7 +157,7 @@ namespace PsrClientLayer.Utils
       JalrotorSeal createdSeal;
       try
       {
-        session.SealHandler.UpdateSeal(sealWizardModel.Seal, container.Id);
+        session.SealHandler.UpdateSeal(sealWizardModel.Seal, container.Id, container.DataType());
         createdSeal = session.SealHandler.GetSeal(sealWizardModel.Seal.Id);
       }
       catch (Exception e)
@@ -355,7 +355,7 @@ namespace PsrClientLayer.Utils
       // If AddSeal fails, nothing else has been written, so the method can simply return.
       try
       {
-        createdSeal = session.SealHandler.AddSeal(sealWizardModel.Seal, container.Id);
+        createdSeal = session.SealHandler.AddSeal(sealWizardModel.Seal, container.Id, container.DataType());
       }
       catch (Exception e)
       {

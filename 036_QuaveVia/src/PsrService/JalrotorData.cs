@@ -28,7 +28,7 @@ namespace QuaveVia.PsrService {
     [System.Runtime.Serialization.KnownTypeAttribute(typeof(JalrotorReportQueryConfig))]
     [System.Runtime.Serialization.KnownTypeAttribute(typeof(JalrotorTemplateGroup))]
     [System.Runtime.Serialization.KnownTypeAttribute(typeof(SystemTaskBase))]
-    public abstract class JalrotorData : object, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged {
+    public abstract class JalrotorData : object, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged, AlleRo.INamedObject, AlleRo.IObjectWithId {
         
         [global::System.ComponentModel.BrowsableAttribute(false)]
         public System.Runtime.Serialization.ExtensionDataObject ExtensionData { get; set; }

@@ -13,5 +13,17 @@ namespace QuaveVia.PsrService {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Error,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MmcOnly,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Content,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OrganisationUnit,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Application,
     }
 }

@@ -13,6 +13,10 @@ namespace QuaveVia.PsrService {
     [System.Runtime.Serialization.KnownTypeAttribute(typeof(MtoOptionDoubleExt))]
     [System.Runtime.Serialization.KnownTypeAttribute(typeof(MtoOptionList))]
     [System.Runtime.Serialization.KnownTypeAttribute(typeof(MtoOptionFolder))]
+    [System.Runtime.Serialization.KnownTypeAttribute(typeof(MtoOptionFile))]
+    [System.Runtime.Serialization.KnownTypeAttribute(typeof(MtoOptionTime))]
+    [System.Runtime.Serialization.KnownTypeAttribute(typeof(MtoOptionGlobalEncrypted))]
+    [System.Runtime.Serialization.KnownTypeAttribute(typeof(MtoOptionSigned))]
     public class JalrotorOption : object, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged {
         
         [global::System.ComponentModel.BrowsableAttribute(false)]

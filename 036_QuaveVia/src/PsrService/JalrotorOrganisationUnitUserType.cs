@@ -7,5 +7,8 @@ namespace QuaveVia.PsrService {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         NormalUser,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        StructureBuilder,
     }
 }

@@ -6,6 +6,10 @@ namespace QuaveVia.PsrService {
     [System.Runtime.Serialization.DataContractAttribute(Name="SystemTaskBase", Namespace="http://schemas.datacontract.org/2004/07/PsrBusinessLayer", IsReference=true)]
     [System.Runtime.Serialization.KnownTypeAttribute(typeof(JalrotorSystemTask))]
     [System.Runtime.Serialization.KnownTypeAttribute(typeof(SystemTaskDiscoverService))]
+    [System.Runtime.Serialization.KnownTypeAttribute(typeof(SystemTaskOfflineViewExport))]
+    [System.Runtime.Serialization.KnownTypeAttribute(typeof(SystemTaskReport))]
+    [System.Runtime.Serialization.KnownTypeAttribute(typeof(SystemTaskActiveDirectorySync))]
+    [System.Runtime.Serialization.KnownTypeAttribute(typeof(SystemTaskDesasterHtmlWebViewerExport))]
     public class SystemTaskBase : JalrotorData {
         
         [System.Runtime.Serialization.DataMemberAttribute()]

@@ -55,8 +55,8 @@ namespace BridaTix.Converters
             for (var i = 0; i < valueAsList.Count; i++)
             {
                 returnValue = (i == 0)
-                                ? ResourceHelper.GetStringResourceByName(valueAsList[i].ToString(), type)
-                                : returnValue + ", " + ResourceHelper.GetStringResourceByName(valueAsList[i].ToString(), type);
+                                ? LanguageHelper.GetStringResourceByName(valueAsList[i].ToString(), type)
+                                : returnValue + ", " + LanguageHelper.GetStringResourceByName(valueAsList[i].ToString(), type);
             }
 
             return returnValue;

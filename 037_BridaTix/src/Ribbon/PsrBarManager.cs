@@ -25,10 +25,10 @@ namespace BridaTix.Ribbon
         {
             // These split buttons always exist before any screen model adds items. FindResource
             // throws if a glyph key is missing.
-            Items.Add(new BarSplitButtonItem { Name = "SplitButtonRights", Glyph = FindResource("ImageRelease") as ImageSource, Content = ResourceHelper.GetStringResourceByName("SplitButtonRights", typeof(RibbonResource)), PopupControl = new PopupMenu(), ActAsDropDown = true });
-            Items.Add(new BarSplitButtonItem { Name = "SplitButtonExternalLink", Glyph = FindResource("ImageNewTab") as ImageSource, Content = ResourceHelper.GetStringResourceByName("SplitButtonExternalLink", typeof(RibbonResource)), PopupControl = new PopupMenu(), ActAsDropDown = true });
-            Items.Add(new BarSplitButtonItem { Name = "SplitButtonExport", Glyph = FindResource("ImageWizardExportCombi") as ImageSource, Content = ResourceHelper.GetStringResourceByName("SplitButtonExport", typeof(RibbonResource)), PopupControl = new PopupMenu(), ActAsDropDown = true });
-            Items.Add(new BarSplitButtonItem { Name = "SplitButtonPrint", Glyph = FindResource("ImagePrintCombi") as ImageSource, Content = ResourceHelper.GetStringResourceByName("SplitButtonPrint", typeof(RibbonResource)), PopupControl = new PopupMenu(), ActAsDropDown = true });
+            Items.Add(new BarSplitButtonItem { Name = "SplitButtonRights", Glyph = FindResource("ImageRelease") as ImageSource, Content = LanguageHelper.GetStringResourceByName("SplitButtonRights", typeof(RibbonResource)), PopupControl = new PopupMenu(), ActAsDropDown = true });
+            Items.Add(new BarSplitButtonItem { Name = "SplitButtonExternalLink", Glyph = FindResource("ImageNewTab") as ImageSource, Content = LanguageHelper.GetStringResourceByName("SplitButtonExternalLink", typeof(RibbonResource)), PopupControl = new PopupMenu(), ActAsDropDown = true });
+            Items.Add(new BarSplitButtonItem { Name = "SplitButtonExport", Glyph = FindResource("ImageWizardExportCombi") as ImageSource, Content = LanguageHelper.GetStringResourceByName("SplitButtonExport", typeof(RibbonResource)), PopupControl = new PopupMenu(), ActAsDropDown = true });
+            Items.Add(new BarSplitButtonItem { Name = "SplitButtonPrint", Glyph = FindResource("ImagePrintCombi") as ImageSource, Content = LanguageHelper.GetStringResourceByName("SplitButtonPrint", typeof(RibbonResource)), PopupControl = new PopupMenu(), ActAsDropDown = true });
             Items.Add(new BarSplitButtonItem { Name = "SplitButtonApplications", PopupControl = new PopupMenu() });
             Items.Add(new BarSplitButtonItem { Name = "SplitButtonDocuments", PopupControl = new PopupMenu() });
             Items.Add(new BarSplitButtonItem { Name = "SplitButtonOrganisationUnit", PopupControl = new PopupMenu() });
@@ -119,7 +119,7 @@ namespace BridaTix.Ribbon
             // but it is still enabled.
             var splitButtonItem = Items.FirstOrDefault(i => i.Name == attr.Name);
 
-            barItem.Content = ResourceHelper.GetStringResourceByName(attr.LanguageKey, typeof(RibbonResource));
+            barItem.Content = LanguageHelper.GetStringResourceByName(attr.LanguageKey, typeof(RibbonResource));
             barItem.Glyph = FindResource(attr.Glyph) as ImageSource;
             barItem.LargeGlyph = barItem.Glyph;
             barItem.KeyGesture = splitButtonItem?.KeyGesture;
@@ -197,10 +197,10 @@ namespace BridaTix.Ribbon
             {
                 // FindResource throws if a glyph key is set but not found in the resource tree.
                 var glyphImage = !string.IsNullOrWhiteSpace(attr.Glyph) ? FindResource(attr.Glyph) as ImageSource : null;
-                var displayText = ResourceHelper.GetStringResourceByName(attr.LanguageKey, typeof(RibbonResource));
+                var displayText = LanguageHelper.GetStringResourceByName(attr.LanguageKey, typeof(RibbonResource));
                 // Throws if the gesture text cannot be parsed. Null or blank means no shortcut.
                 var keyGesture = GetKeyGesture(attr.KeyGesture);
-                var nullText = string.IsNullOrWhiteSpace(attr.NullText) ? null : ResourceHelper.GetStringResourceByName(attr.NullText, typeof(RibbonResource));
+                var nullText = string.IsNullOrWhiteSpace(attr.NullText) ? null : LanguageHelper.GetStringResourceByName(attr.NullText, typeof(RibbonResource));
 
                 // Items are unique by name. An attribute whose name already exists is skipped, and
                 // the existing item keeps its command and bindings.
@@ -401,7 +401,7 @@ namespace BridaTix.Ribbon
 
             if (!string.IsNullOrEmpty(updateBarItem.LanguageResource))
             {
-                barItem.Content = ResourceHelper.GetStringResourceByName(updateBarItem.LanguageResource, typeof(RibbonResource));
+                barItem.Content = LanguageHelper.GetStringResourceByName(updateBarItem.LanguageResource, typeof(RibbonResource));
             }
 
             // Plain display text is applied after the resource text, so it wins when both are set.

@@ -38,10 +38,10 @@ namespace BridaTix.Ribbon
 
       BarManager.UpdateBarItems(attributes);
 
-      var page = new RibbonPage { Caption = ResourceHelper.GetStringResourceByName(pageAttribute.PageName, typeof(RibbonResource)) };
+      var page = new RibbonPage { Caption = LanguageHelper.GetStringResourceByName(pageAttribute.PageName, typeof(RibbonResource)) };
       foreach (var groupName in pageAttribute.Groups)
       {
-        var group = new RibbonPageGroup { Caption = ResourceHelper.GetStringResourceByName(groupName, typeof(RibbonResource)) };
+        var group = new RibbonPageGroup { Caption = LanguageHelper.GetStringResourceByName(groupName, typeof(RibbonResource)) };
         foreach (var attribute in attributes.Where(a => a.Group == groupName).OrderBy(a => a.Order))
         {
           var barItem = BarManager.Items.FirstOrDefault(i => i.Name == attribute.Name);

@@ -5,13 +5,14 @@ using System.Resources;
 
 namespace BridaTix.Helpers
 {
-  public static class ResourceHelper
+  public static class LanguageHelper
   {
     /// <summary>
     /// Reads a string by key from a resource class (its static ResourceManager and Culture). A key
-    /// that is missing gives the key itself; a null or empty key gives an empty string.
+    /// that is missing gives the fallback value, or the key itself without one; a null or empty key
+    /// gives an empty string.
     /// </summary>
-    public static string GetStringResourceByName(string name, Type resourceType)
+    public static string GetStringResourceByName(string name, Type resourceType, string fallbackValue = null)
     {
       if (string.IsNullOrEmpty(name) || resourceType == null)
         return string.Empty;
@@ -20,7 +21,7 @@ namespace BridaTix.Helpers
       var resourceManager = resourceType.GetProperty("ResourceManager", flags)?.GetValue(null) as ResourceManager;
       var culture = resourceType.GetProperty("Culture", flags)?.GetValue(null) as CultureInfo;
 
-      return resourceManager?.GetString(name, culture) ?? name;
+      return resourceManager?.GetString(name, culture) ?? fallbackValue ?? name;
     }
   }
 }

@@ -1,0 +1,20 @@
+namespace QuaveVia.PsrService {
+    
+    
+    [System.SerializableAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Name="SystemTaskReport", Namespace="http://schemas.datacontract.org/2004/07/PsrBusinessLayer", IsReference=true)]
+    public class SystemTaskReport : JalrotorSystemTask {
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public TaskSettings Settings { get; set; }
+        
+        [System.SerializableAttribute()]
+        [System.Runtime.Serialization.DataContractAttribute(Name="SystemTaskReport.TaskSettings", Namespace="http://schemas.datacontract.org/2004/07/PsrBusinessLayer")]
+        public class TaskSettings : object {
+            
+            [System.Runtime.Serialization.DataMemberAttribute()]
+            public System.Guid ReportQueryConfigId { get; set; }
+        }
+    }
+}
