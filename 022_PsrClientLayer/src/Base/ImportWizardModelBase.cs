@@ -289,7 +289,7 @@ namespace PsrClientLayer.Base
                         // the requested parent, the binding is skipped. Otherwise every existing
                         // cluster or organisation-unit parent binding that points elsewhere is
                         // removed first.
-                        var parentBindings = Session?.DataBindingHandler.GetDataBindingByData(dataBinding.Data.Id, JalrotorEntityObjectType.OrganisationUnit);
+                        var parentBindings = Session?.DataBindingHandler.GetDataBindingByData(dataBinding.Data.Id, JalrotorEntityObjectType.EntityObjectTypeGroup);
                         if (parentBindings != null && parentBindings.Count > 0)
                         {
                             if (parentBindings.Any(b => b.ParentDataId == dataBinding.ParentDataId)) //exists already
@@ -299,7 +299,7 @@ namespace PsrClientLayer.Base
 
                             foreach (var existingBinding in parentBindings)
                             {
-                                if (existingBinding.ParentDataType == JalrotorEntityObjectType.Cluster || existingBinding.ParentDataType == JalrotorEntityObjectType.OrganisationUnit)
+                                if (existingBinding.ParentDataType == JalrotorEntityObjectType.EntityObjectTypeUser || existingBinding.ParentDataType == JalrotorEntityObjectType.EntityObjectTypeGroup)
                                 {
                                     if (existingBinding.ParentDataId != dataBinding.ParentDataId)
                                     {
@@ -318,7 +318,7 @@ namespace PsrClientLayer.Base
                         // After the old parents are removed, a new binding is added only when the
                         // new parent is itself an organisation unit. A cluster parent therefore
                         // ends up with the old binding removed and nothing added.
-                        if (dataBinding.ParentDataType != JalrotorEntityObjectType.OrganisationUnit) continue;
+                        if (dataBinding.ParentDataType != JalrotorEntityObjectType.EntityObjectTypeGroup) continue;
                     }
 
                     Session?.DataBindingHandler.AddDataBinding(dataBinding.DataId, dataBinding.DataType, dataBinding.ParentDataId, dataBinding.ParentDataType);

@@ -171,7 +171,7 @@ namespace PsrClientLayer.Base
                 {
                     // Protected containers with any protected entry are reported and removed from
                     // the print list; Remove on a null match just returns false.
-                    if (container.ContainerType == JalrotorContainerType.Protected && container.Items != null &&
+                    if (container.ContainerType == JalrotorContainerType.ContainerPassword && container.Items != null &&
                         container.Items.Any(ci => ci.IsProtected(SessionId)))
                     {
                         task.AddError(ExceptionResource.ContainerItemPasswordIsProtected,
@@ -182,7 +182,7 @@ namespace PsrClientLayer.Base
 
                     // Sealed entries whose seal is still intact for this user keep the whole
                     // container out of the print list.
-                    if (container.ContainerType == JalrotorContainerType.Protected && container.Items != null &&
+                    if (container.ContainerType == JalrotorContainerType.ContainerPassword && container.Items != null &&
                         container.Items.Any(ci => ci.IsEncrypted() && ci.IsSealedAndSealNotBrokenForCurrentUser(SessionId)))
                     {
                         task.AddError(ExceptionResource.PasswordIsSealed, item.DataName(), item.Id);

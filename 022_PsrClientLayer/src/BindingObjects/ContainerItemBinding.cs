@@ -1,5 +1,9 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Linq;
+using System.Windows.Input;
+using System.Windows.Media;
+using AlleRo;
 using JalriZa;
 using JalrotorExceptionLib;
 using PsrClientLayer.Base;
@@ -40,7 +44,89 @@ namespace PsrClientLayer.BindingObjects
                 ContainerItem.Value = value;
                 HasChanged = true;
                 OnPropertyChanged();
+                ItemValueChanged?.Invoke();
             }
+        }
+
+        /// <summary>
+        /// Called after Value was set.
+        /// </summary>
+        public Action ItemValueChanged { get; set; }
+
+        /// <summary>
+        /// A value held back while the fields of an entry are rebuilt, then written to the item.
+        /// </summary>
+        public string TempValue { get; set; }
+
+        private AddRangeObservableCollection<string> _listItems;
+        /// <summary>
+        /// The entries of a list field, null while the item has none; each change is written to ContainerItem.ListItems.
+        /// </summary>
+        public AddRangeObservableCollection<string> ListItems
+        {
+            get
+            {
+                if (_listItems == null && ContainerItem.ListItems != null)
+                {
+                    ListItems = new AddRangeObservableCollection<string>(ContainerItem.ListItems);
+                }
+                return _listItems;
+            }
+            set
+            {
+                _listItems = value;
+                ContainerItem.ListItems = value?.ToList();
+                if (value != null)
+                {
+                    value.CollectionChanged += (s, e) => ContainerItem.ListItems = value.ToList();
+                }
+                OnPropertyChanged();
+            }
+        }
+
+        private Brush _backgroundBrush;
+        /// <summary>
+        /// Marks the field, e.g. as changed between two versions; null shows no mark.
+        /// </summary>
+        public Brush BackgroundBrush { get => _backgroundBrush; set => SetProperty(ref _backgroundBrush, value); }
+
+        private bool _isProtected;
+        public bool IsProtected { get => _isProtected; private set => SetProperty(ref _isProtected, value); }
+
+        /// <summary>
+        /// Opens the rights of a protected field.
+        /// </summary>
+        public ICommand ProtectionCommand { get; private set; }
+
+        /// <summary>
+        /// Reads whether the secured rights of the current user protect the stored field.
+        /// </summary>
+        public void CheckProtected(ICommand rightsCommand)
+        {
+            ProtectionCommand = rightsCommand;
+            IsProtected = ContainerItem.Id != Guid.Empty && ContainerItem.IsProtected(SessionId);
+        }
+
+        /// <summary>
+        /// Notifies all value properties, e.g. after the list entry they showed was removed.
+        /// </summary>
+        public void UpdateValueProperties()
+        {
+            OnPropertyChanged(nameof(Value));
+            OnPropertyChanged(nameof(ValueDate));
+            OnPropertyChanged(nameof(ValueBool));
+            OnPropertyChanged(nameof(ValueInt));
+            OnPropertyChanged(nameof(ValueDecimal));
+            OnPropertyChanged(nameof(PasswordValue));
+        }
+
+        /// <summary>
+        /// Takes the type, list and values anew from the item, after they were set on the item directly.
+        /// </summary>
+        public void InitTypeFields()
+        {
+            _listItems = null;
+            OnPropertyChanged(string.Empty);
         }
 
         public DateTime? ValueDate { get => ContainerItem.ValueDate; set { ContainerItem.ValueDate = value; HasChanged = true; OnPropertyChanged(); } }

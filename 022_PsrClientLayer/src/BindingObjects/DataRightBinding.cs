@@ -26,7 +26,15 @@ namespace PsrClientLayer.BindingObjects
             set => SetProperty(ref _dataRight, value);
         }
 
-        public JalrotorData Legitimate => DataRight.Legitimate;
+        public JalrotorData Legitimate
+        {
+            get => DataRight.Legitimate;
+            set
+            {
+                DataRight.Legitimate = value;
+                OnPropertyChanged();
+            }
+        }
 
         public Guid LegitimateId => DataRight.LegitimateId;
 
@@ -34,6 +42,29 @@ namespace PsrClientLayer.BindingObjects
         /// In a multi edit: true adds the rights to each object, false removes them.
         /// </summary>
         public bool MultiEditAdd { get; set; }
+
+        /// <summary>
+        /// False for a locked entry (e.g. the creator's own right in a wizard): its rights are not edited in the list.
+        /// </summary>
+        public bool AllowUserManipulation { get; set; } = true;
+
+        /// <summary>
+        /// A user's right on its own entry keeps its key (see GenericRightHandler.UpdateDataRightKey).
+        /// </summary>
+        public bool CanEditDataRightKey => (DataRight.Data?.Id ?? DataRight.DataId) != LegitimateId;
+
+        /// <summary>
+        /// Sets or clears every bit in the mask.
+        /// </summary>
+        public void SetRight(Rights right, bool add)
+        {
+            DataRight.Rights = add ? DataRight.Rights | right : DataRight.Rights & ~right;
+        }
+
+        /// <summary>
+        /// True only when all bits of the mask are set.
+        /// </summary>
+        public bool IsRightSet(Rights right) => (DataRight.Rights & right) == right;
 
         public bool IncludeDataRightKey { get => _includeDataRightKey; set => SetProperty(ref _includeDataRightKey, value); }
 

@@ -546,12 +546,12 @@ namespace PsrClientLayer.BindingObjects
                 TargetName = Target.DataName();
                 Image = Target.GetImage();
             }
-            else if (DataType == JalrotorEntityObjectType.Account && Target is JalrotorContainerItem)
+            else if (DataType == JalrotorEntityObjectType.EntityObjectTypeContainerItem && Target is JalrotorContainerItem)
             {
                 TargetName = Target.DataName();
                 Image = Target.GetImage();
             }
-            else if (DataType == JalrotorEntityObjectType.Container && Target is JalrotorContainer)
+            else if (DataType == JalrotorEntityObjectType.EntityObjectTypeFormular && Target is JalrotorContainer)
             {
                 TargetName = Target.DataName();
                 Image = Target.GetImage();

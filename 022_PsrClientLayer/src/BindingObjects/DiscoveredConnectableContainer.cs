@@ -71,7 +71,7 @@ namespace PsrClientLayer.BindingObjects
             // Only a binding whose parent is an organisation unit or unit group counts, and the
             // first such binding wins.
             var ouDataBinding = databindings?.FirstOrDefault(p =>
-                p.ParentDataType == JalrotorEntityObjectType.EntityObjectTypeGroup || p.ParentDataType == JalrotorEntityObjectType.OrganisationUnit);
+                p.ParentDataType == JalrotorEntityObjectType.EntityObjectTypeGroup || p.ParentDataType == JalrotorEntityObjectType.EntityObjectTypeUser);
 
             if (ouDataBinding != null)
             {

@@ -114,7 +114,7 @@ public class ListFilterGroupRightTemplateBinding : ListFilterGroupRightBinding
         else if (ListFilterType == Enums.ListFilterType.ListFilterTypeContainerDocument)
             dataType = JalrotorEntityObjectType.EntityObjectTypeDocument;
         else if (ListFilterType == Enums.ListFilterType.ListFilterTypeApplication)
-            dataType = JalrotorEntityObjectType.JalrotorClient;
+            dataType = JalrotorEntityObjectType.EntityObjectTypeApplication;
 
         var dataRightTemplateList = (await AsyncHelper.LoadFuncAsync(() => Session.TemplateHandler.GetHierarchyDataRightTemplate(_selectedOrganisationUnitId.Value, dataType, _selectedOrganisationUnitId.Value, SelectedTemplateGroup.Id)))?.ToList();
 

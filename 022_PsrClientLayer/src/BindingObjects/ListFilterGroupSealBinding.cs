@@ -60,7 +60,7 @@ namespace PsrClientLayer.BindingObjects
             {
                 // Each seal returns to the Original type with no id or ident, as well as being
                 // switched off.
-                s.FilterType = ListFilterObjectSealType.Original;
+                s.FilterType = ListFilterObjectSealType.ListFilterObjectSealTypeSealed;
                 s.LegitimateId = null;
                 s.Ident = null;
                 s.FilterActive = false;

@@ -40,7 +40,7 @@ namespace PsrClientLayer.BindingObjects
             {
                 // Only the first filter with the Unspecified state is looked at; any later ones
                 // keep their ExpireBefore as it is.
-                ListFilterObjectValidStateBinding unspecified = validStates.FirstOrDefault(i => i.ListFilterObject.State == ValidState.Unspecified);
+                ListFilterObjectValidStateBinding unspecified = validStates.FirstOrDefault(i => i.ListFilterObject.State == ValidState.ExpiringBefore);
 
                 if (unspecified != null)
                 {

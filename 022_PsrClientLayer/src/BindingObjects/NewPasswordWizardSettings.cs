@@ -67,9 +67,9 @@ namespace PsrClientLayer.BindingObjects
                 // A folder binding takes precedence; an external folder is used only when no
                 // folder binding exists.
                 var parentBinding = parentDataBindings.FirstOrDefault(b =>
-                    b.ParentDataType == JalrotorEntityObjectType.Folder) ??
+                    b.ParentDataType == JalrotorEntityObjectType.EntityObjectTypeGroup) ??
                     parentDataBindings.FirstOrDefault(b =>
-                    b.ParentDataType == JalrotorEntityObjectType.ExternalFolder);
+                    b.ParentDataType == JalrotorEntityObjectType.EntityObjectTypeUser);
 
                 // Both the current and the original parent are set so a later change of folder can
                 // be detected.
@@ -430,7 +430,7 @@ namespace PsrClientLayer.BindingObjects
                 // Items whose rights are unknown keep their current rights.
                 if (!rights.HasValue) { continue; }
                 var write = rights.Value.HasFlag(Rights.RightWrite);
-                var copy = rights.Value.HasFlag(Rights.Copy);
+                var copy = rights.Value.HasFlag(Rights.RightExport);
 
                 item.SetItemRights(write, copy);
             }

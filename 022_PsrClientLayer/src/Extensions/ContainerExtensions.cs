@@ -150,7 +150,7 @@ namespace PsrClientLayer.Extensions
 			if (container == null)
 				return false;
 
-			if (container.ContainerType != JalrotorContainerType.Stage)
+			if (container.ContainerType != JalrotorContainerType.ContainerPassword)
 				return false;
 
 			if (container.Items == null)
@@ -189,7 +189,7 @@ namespace PsrClientLayer.Extensions
 			if (container == null)
 				return false;
 
-			if (container.ContainerType != JalrotorContainerType.Stage)
+			if (container.ContainerType != JalrotorContainerType.ContainerPassword)
 				return false;
 
 			if (container.Items == null)
@@ -210,7 +210,7 @@ namespace PsrClientLayer.Extensions
 			if (container == null)
 				return false;
 
-			if (container.ContainerType != JalrotorContainerType.Stage)
+			if (container.ContainerType != JalrotorContainerType.ContainerPassword)
 				return false;
 
 			if (container.Items == null)

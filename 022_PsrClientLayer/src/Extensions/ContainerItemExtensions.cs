@@ -427,8 +427,8 @@ namespace PsrClientLayer.Extensions
       // still stands.
       switch (seal.GetSealOpenType(sessionId, item.Id, CurrentSession.User.Id, true))
       {
-        case SealOpenType.Denied:
-        case SealOpenType.Aquired:
+        case SealOpenType.SealOpenTypeNone:
+        case SealOpenType.SealBrokenByUser:
           return false;
         default:
           return true;

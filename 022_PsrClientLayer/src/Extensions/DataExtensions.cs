@@ -25,7 +25,7 @@ namespace PsrClientLayer.Extensions
       if (session == null)
         return false;
       JalrotorContainer container = session.ContainerHandler.GetContainer(containerItem.ContainerId);
-      return container != null && container.ContainerType == JalrotorContainerType.Login;
+      return container != null && container.ContainerType == JalrotorContainerType.ContainerPassword;
     }
 
     public static Rights? GetRights(this JalrotorData data, SessionId sessionId)

@@ -259,7 +259,7 @@ namespace PsrClientLayer.Handler
             // below. Only organisation unit and group parents count. With none, the parent id
             // passed on is null.
             var parentOrganisationUnitIds = Connection.BindingOperations.GetDataBindingByData(containerId)
-                .Where(b => b.ParentDataType == AlleRo.JalrotorEntityObjectType.OrganisationUnit ||
+                .Where(b => b.ParentDataType == AlleRo.JalrotorEntityObjectType.EntityObjectTypeUser ||
                         b.ParentDataType == AlleRo.JalrotorEntityObjectType.EntityObjectTypeGroup)
                 .Select(b => b.ParentDataId);
 
@@ -311,7 +311,7 @@ namespace PsrClientLayer.Handler
                         item.Value = $"{item.Value} {Language.PasswordListViewResource.Copy}";
                     break;
 
-                case JalrotorContainerType.Entry:
+                case JalrotorContainerType.ContainerDocument:
                     var a = container;
                     a.Name = a.Name += Language.PasswordListViewResource.Copy;
                     break;
@@ -476,7 +476,7 @@ namespace PsrClientLayer.Handler
             
             // When protecting, only non-owner rights that lack ReadEncrypted are touched. When
             // unprotecting, every right is included, owners too.
-            var rights = protect ? Connection.RightOperations.GetLegitimateDataRights(containerItem.Id)?.Where(r => (r.Rights & Rights.ReadEncrypted) != Rights.ReadEncrypted && !r.OwnerRight).ToList() :
+            var rights = protect ? Connection.RightOperations.GetLegitimateDataRights(containerItem.Id)?.Where(r => (r.Rights & Rights.RightRead) != Rights.RightRead && !r.OwnerRight).ToList() :
                 Connection.RightOperations.GetLegitimateDataRights(containerItem.Id).ToList();
 
             // Returns false when nothing is eligible. True does not mean that any right actually

@@ -38,8 +38,8 @@ namespace PsrClientLayer.Handler
             // longer be announced as removed.
             var bindingFromList =
                 Connection.BindingOperations.GetDataBindingByData(dataId).Where(x =>
-                    x.ParentDataType == JalrotorEntityObjectType.OrganisationUnit ||
-                    x.ParentDataType == JalrotorEntityObjectType.Folder).ToList();
+                    x.ParentDataType == JalrotorEntityObjectType.EntityObjectTypeGroup ||
+                    x.ParentDataType == JalrotorEntityObjectType.EntityObjectTypeUser).ToList();
 
             var returned = Connection.DataOperations.MoveData(dataId, organisationUnitId);
 

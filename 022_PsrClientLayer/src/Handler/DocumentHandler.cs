@@ -132,7 +132,7 @@ namespace PsrClientLayer.Handler
         public List<JalrotorContainer> GetLinkedDocuments(Guid dataId)
         {
             var session = HandlerManager.GetSession(SessionId);
-            var dataBindings = session.DataBindingHandler.GetDataBindingByParent(dataId, JalrotorEntityObjectType.JalrotorContainer);
+            var dataBindings = session.DataBindingHandler.GetDataBindingByParent(dataId, JalrotorEntityObjectType.EntityObjectTypeDocument);
             // A null result from the binding lookup gives null, not an empty list; callers must
             // tell the two apart.
             if (dataBindings == null) return null;

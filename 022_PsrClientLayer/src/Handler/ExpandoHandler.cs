@@ -298,8 +298,8 @@ namespace PsrClientLayer.Handler
                     case JalrotorContainerType.ContainerPassword:
                         FillPasswordExpandoItem(ref expListContainer, container);
                         break;
-                    case JalrotorContainerType.Certificate:
-                    case JalrotorContainerType.TrustCenterAccess:
+                    case JalrotorContainerType.ContainerFormular:
+                    case JalrotorContainerType.ContainerDocument:
                         expListContainer["psrDataName"] =
                             new ExpandoStringObject { Value = container.DataName() };
                         break;

@@ -201,7 +201,7 @@ namespace PsrClientLayer.Handler
         {
             // Only the complete seal type is matched. withSeal false is passed on inverted, which
             // selects unsealed records.
-            ListFilterHelper.ModifyFilterWithSeal(filter, ListFilterObjectSealType.Complete, !withSeal);
+            ListFilterHelper.ModifyFilterWithSeal(filter, ListFilterObjectSealType.ListFilterObjectSealTypeSealed, !withSeal);
 
         }
 
@@ -217,9 +217,9 @@ namespace PsrClientLayer.Handler
         /// </summary>
         private int CountItems(ListFilter filter, JalrotorEntityObjectType filterType)
         {
-            if (filterType == JalrotorEntityObjectType.JalrotorContainerTypeIcs
-                || filterType == JalrotorEntityObjectType.JalrotorContainerTypeOrganisationUnit
-                || filterType == JalrotorEntityObjectType.JalrotorContainerTypePsr)
+            if (filterType == JalrotorEntityObjectType.EntityObjectTypePassword
+                || filterType == JalrotorEntityObjectType.EntityObjectTypeFormular
+                || filterType == JalrotorEntityObjectType.EntityObjectTypeDocument)
             {
                 var containerHandler = HandlerManager.GetSession(SessionId).ContainerHandler;
                 var containerType = ObjectTypeToContainerType(filterType);
@@ -284,9 +284,9 @@ namespace PsrClientLayer.Handler
             var count = CountItems(usedFilter, _filterType);
             switch (_filterType)
             {
-                case JalrotorEntityObjectType.JalrotorContainerTypeIcs:
-                case JalrotorEntityObjectType.JalrotorContainerTypeOrganisationUnit:
-                case JalrotorEntityObjectType.JalrotorContainerTypePsr:
+                case JalrotorEntityObjectType.EntityObjectTypePassword:
+                case JalrotorEntityObjectType.EntityObjectTypeFormular:
+                case JalrotorEntityObjectType.EntityObjectTypeDocument:
                     var filter = usedFilter.CopyListFilter() as ContainerListFilter;
                     if (filter == null)
                     {
@@ -366,14 +366,14 @@ namespace PsrClientLayer.Handler
         {
             switch (objectType)
             {
-                case JalrotorEntityObjectType.JalrotorContainerTypeIcs:
-                    return JalrotorContainerType.ICS;
-                case JalrotorEntityObjectType.JalrotorContainerTypeOrganisationUnit:
+                case JalrotorEntityObjectType.EntityObjectTypePassword:
+                    return JalrotorContainerType.ContainerPassword;
+                case JalrotorEntityObjectType.EntityObjectTypeFormular:
                     // The organisation unit object type maps to the organisation unit group
                     // container type.
-                    return JalrotorContainerType.OrganisationUnitGroup;
-                case JalrotorEntityObjectType.JalrotorContainerTypePsr:
-                    return JalrotorContainerType.PSR;
+                    return JalrotorContainerType.ContainerFormular;
+                case JalrotorEntityObjectType.EntityObjectTypeDocument:
+                    return JalrotorContainerType.ContainerDocument;
 
                 default:
                     throw new NotSupportedException("ObjectTypeToContainerType - ObjectType is not a ContainerType");

@@ -344,7 +344,7 @@ namespace PsrClientLayer.Handler
             if (item != null && item.IsEncrypted())
             {
                 var container = HandlerManager.GetSession(this.SessionId)?.ContainerHandler.GetContainer(item.ContainerId, null);
-                if (container == null || container.ContainerType != JalrotorContainerType.Folder)
+                if (container == null || container.ContainerType != JalrotorContainerType.ContainerPassword)
                 {
                     item = null;
                 }

@@ -418,7 +418,7 @@ namespace PsrClientLayer.Handler
             {
                 CheckRightKey = true,
                 FilterActive = false,
-                Right = Rights.RightsContainerEntry,
+                Right = Rights.RightRead,
                 SearchMembers = true
             });
             filter.FilterGroups.Add(filterGroupRight);

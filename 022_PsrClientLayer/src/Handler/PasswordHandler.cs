@@ -119,7 +119,7 @@ namespace PsrClientLayer.Handler
         {
             // The binding is removed first so that adding it again never leaves a duplicate link.
             HandlerManager.GetSession(this.SessionId).DataBindingHandler.RemoveDataBinding(applicationId, containerId);
-            HandlerManager.GetSession(this.SessionId).DataBindingHandler.AddDataBinding(applicationId, JalrotorEntityObjectType.EntityObjectTypeApplication, containerId, JalrotorEntityObjectType.Container);
+            HandlerManager.GetSession(this.SessionId).DataBindingHandler.AddDataBinding(applicationId, JalrotorEntityObjectType.EntityObjectTypeApplication, containerId, JalrotorEntityObjectType.EntityObjectTypePassword);
         }
         #endregion
 

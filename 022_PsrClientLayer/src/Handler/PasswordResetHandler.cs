@@ -89,7 +89,7 @@ namespace PsrClientLayer.Handler
       // Any existing binding between the pair is removed before adding, so linking the same
       // container and reset again sends a remove followed by an add.
       Connection.BindingOperations.RemoveDataBinding(container.Id, reset.Id);
-      Connection.BindingOperations.AddDataBinding(container.Id, JalrotorEntityObjectType.Container, reset.Id, JalrotorEntityObjectType.EntityObjectPasswordReset);
+      Connection.BindingOperations.AddDataBinding(container.Id, JalrotorEntityObjectType.EntityObjectTypePassword, reset.Id, JalrotorEntityObjectType.EntityObjectPasswordReset);
     }
 
     public void DeletePasswordResetContainer(JalrotorContainer container, JalrotorPasswordReset reset)
@@ -138,8 +138,8 @@ namespace PsrClientLayer.Handler
           new ListFilterObjectDataBinding()
           {
             FilterActive = true,
-            BindingsType = ListFilterObjectBindingType.Datasource,
-            ObjektType = JalrotorEntityObjectType.Container,
+            BindingsType = ListFilterObjectBindingType.ChildBinding,
+            ObjektType = JalrotorEntityObjectType.EntityObjectTypePassword,
             ObjectId = dataId
           }
         }
@@ -171,7 +171,7 @@ namespace PsrClientLayer.Handler
           {
             // Selects password containers that are bound as the target of this reset id.
             FilterActive = true,
-            BindingsType = ListFilterObjectBindingType.Target,
+            BindingsType = ListFilterObjectBindingType.ParentBinding,
             ObjektType = JalrotorEntityObjectType.EntityObjectPasswordReset,
             ObjectId = dataId
           }

@@ -84,7 +84,7 @@ namespace PsrClientLayer.Handler
                 pwPolicyName = pwPolicy.Name;
             }
 
-            var containers = Connection.ContainerOperations.GetContainerList(JalrotorContainerType.Items, filter);
+            var containers = Connection.ContainerOperations.GetContainerList(JalrotorContainerType.ContainerPassword, filter);
             var pwItemsQualityInfos = new List<PasswortQualityInfo>();
 
             foreach (var pw in containers)

@@ -21,7 +21,7 @@ namespace PsrClientLayer.Handler
         /// Server keys get view and receive access only. Master keys, in contrast, receive
         /// Rights.All.
         /// </summary>
-        private Rights _serverKeyRights = Rights.Display | Rights.Receive;
+        private Rights _serverKeyRights = Rights.RightRead | Rights.RightRead;
 
         public ServerKeyHandler(SessionId sessionId, Connection connection) : base(sessionId, connection) { }
 
@@ -69,7 +69,7 @@ namespace PsrClientLayer.Handler
             }
 
             // Organisation unit groups also grant ownership. Everything else gets Rights.All only.
-            var masterKeyRight = data is JalrotorOrganisationUnitGroup ? Rights.All | Rights.Owner : MasterKeyAllRights;
+            var masterKeyRight = data is JalrotorOrganisationUnitGroup ? Rights.All | Rights.RightAppend : MasterKeyAllRights;
             Connection.RightOperations.AddLegitimateDataRight(data.Id, serverKey.Id, masterKeyRight);
             Connection.RightOperations.UpdateLegitimateDataRightKey(data.Id, serverKey.Id, encryptedWithPublicKey);
         }

@@ -126,7 +126,7 @@ namespace PsrClientLayer.Models
                     throw new JalrotorException("The new Profile is in master key mode but has no master key user configured!", JalrotorExceptionCode.SaveIsNotPossible);
                 }
             }
-            if (Session.RightHandler.GetCurrentSessionDataRight(data.Id, Rights.AD) == null)
+            if (Session.RightHandler.GetCurrentSessionDataRight(data.Id, Rights.RightRight) == null)
             {
                 throw new JalrotorExceptionRight("ChangeProfile: Insufficient right", JalrotorExceptionCode.InsufficientRights);
             }
@@ -137,11 +137,11 @@ namespace PsrClientLayer.Models
             {
                 throw new JalrotorException("Insufficient rights or profile does not exists!", JalrotorExceptionCode.AdProfileNotFound);
             }
-            if (!currentProfile.CheckRights(SessionId, Rights.AD))
+            if (!currentProfile.CheckRights(SessionId, Rights.RightRight))
             {
                 throw new JalrotorException("Insufficient rights to the current profile of '" + data.DataName() + "'.", JalrotorExceptionCode.AdChangeProfileInsufficientRightsCurrentProfile);
             }
-            if (!newProfile.CheckRights(SessionId, Rights.AD))
+            if (!newProfile.CheckRights(SessionId, Rights.RightRight))
             {
                 throw new JalrotorException("Insufficient rights to the new profile of '" + data.DataName() + "'.", JalrotorExceptionCode.AdChangeProfileInsufficientRightsNewProfile);
             }

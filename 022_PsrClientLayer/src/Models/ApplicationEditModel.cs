@@ -470,7 +470,7 @@ namespace PsrClientLayer.Models
 
             // Takes the first binding whose parent is a user or domain unit. It yields Guid.Empty
             // when no such binding exists.
-            return bindings?.FirstOrDefault(b => b.ParentDataType == JalrotorEntityObjectType.EntityObjectTypeUser || b.ParentDataType == JalrotorEntityObjectType.JalrotorOrganisationUnitDomain)?.ParentDataId ?? Guid.Empty;
+            return bindings?.FirstOrDefault(b => b.ParentDataType == JalrotorEntityObjectType.EntityObjectTypeUser || b.ParentDataType == JalrotorEntityObjectType.EntityObjectTypeGroup)?.ParentDataId ?? Guid.Empty;
         }
 
         /// <summary>

@@ -158,8 +158,8 @@ namespace PsrClientLayer.Models
                 return null;
 
             result.DisplayText = lines[0];
-            result.Mode = GetEnumTypeValue(lines[1], SsoConfigMode.Recorded);
-            result.ExecuteType = GetEnumTypeValue(lines[2], SsoExecuteItemType.Sso);
+            result.Mode = GetEnumTypeValue(lines[1], SsoConfigMode.SsoConfigModeAssignByElement);
+            result.ExecuteType = GetEnumTypeValue(lines[2], SsoExecuteItemType.SsoExecuteItemTypeScript);
             result.ItemGuid = GetGuidValue(lines[3]);
             result.ItemValue = lines[4];
             result.ItemType = GetEnumTypeValue(lines[5], JalrotorContainerItemType.None);
@@ -257,7 +257,7 @@ namespace PsrClientLayer.Models
                             throw new JalrotorException("The SsoConfig-Count is invalid!", (JalrotorExceptionCode)100007);
                         }
 
-                        currentConfigItem.Mode = GetEnumTypeValue(lines[1], SsoConfigMode.Recorded);
+                        currentConfigItem.Mode = GetEnumTypeValue(lines[1], SsoConfigMode.SsoConfigModeAssignByElement);
                         currentConfigItem.ClickPosition = GetClickPositionValue(lines[2]);
                         currentConfigItem.LastExecute = GetNullableDateTimeValue(lines[4]);
 
@@ -609,7 +609,7 @@ namespace PsrClientLayer.Models
                 result.GatewayHostName = lines[26];
                 result.GatewayBypassLocalAddresses = GetBoolValue(lines[27]);
                 result.GatewayProfileUsageMethod = GetBoolValue(lines[28]);
-                result.GatewayCredsSource = GetEnumTypeValue(lines[29], RdpGatewayCredsSource.BlobCreds);
+                result.GatewayCredsSource = GetEnumTypeValue(lines[29], RdpGatewayCredsSource.CredsModeUserpass);
                 result.GatewayDomain = lines[30];
                 result.GatewayUsername = lines[31];
                 result.GatewayPassword = lines[32];

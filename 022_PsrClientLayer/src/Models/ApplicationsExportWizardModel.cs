@@ -77,7 +77,7 @@ namespace PsrClientLayer.Models
         /// <summary>
         /// Without a session this returns 0 instead of throwing.
         /// </summary>
-        protected override int GetCount(ListFilter listFilter) => Session?.DataHandler.GetRecordsCount(JalrotorEntityObjectType.JalrotorApplicationObjectType, listFilter) ?? 0;
+        protected override int GetCount(ListFilter listFilter) => Session?.DataHandler.GetRecordsCount(JalrotorEntityObjectType.EntityObjectTypeApplication, listFilter) ?? 0;
 
         /// <summary>
         /// This can return null when there is no session or when the handler returns null. The
@@ -87,7 +87,7 @@ namespace PsrClientLayer.Models
 
         protected override JalrotorEntityObjectType[] EntityObjectTypes { get; } =
         {
-            JalrotorEntityObjectType.JalrotorApplicationObjectType
+            JalrotorEntityObjectType.EntityObjectTypeApplication
         };
         #endregion
 

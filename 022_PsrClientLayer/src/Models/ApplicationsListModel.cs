@@ -389,8 +389,8 @@ namespace PsrClientLayer.Models
             List<JalrotorDataBinding> datasBindings = Session.DataBindingHandler.GetDataBindingByData(applicationId);
             JalrotorDataBinding datasBinding =
                 datasBindings?.FirstOrDefault(b =>
-                    b.ParentDataType == JalrotorEntityObjectType.SharedFolder ||
-                    b.ParentDataType == JalrotorEntityObjectType.PhysicalFolder);
+                    b.ParentDataType == JalrotorEntityObjectType.EntityObjectTypeGroup ||
+                    b.ParentDataType == JalrotorEntityObjectType.EntityObjectTypeUser);
             if (datasBinding == null) return null;
 
             return datasBinding.ParentDataId;

@@ -438,7 +438,7 @@ public class ContainerItemEditModel : BaseErrorCheckedModel
     /// <summary>
     /// A default value can be set only in Normal containers and never for OTP fields.
     /// </summary>
-    public bool CanSetDefaultValue => JalrotorContainerType.Normal == _containerType && !ContainerItem.IsOtpItem();
+    public bool CanSetDefaultValue => JalrotorContainerType.ContainerFormular == _containerType && !ContainerItem.IsOtpItem();
     /// <summary>
     /// Password, PasswordMemo and Header fields never show a default value, even where one could be
     /// set.

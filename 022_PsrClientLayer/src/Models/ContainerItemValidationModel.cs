@@ -253,22 +253,22 @@ namespace PsrClientLayer.Models
                 // Only personal web password and database containers get an error text; for any
                 // other container type an empty or overlong name leaves ErrorText empty and
                 // therefore passes.
-                if (this.Container.ContainerType == JalrotorContainerType.JALROTOR_CONTAINER_TYPE_PERSONALWEBPASSWORD)
+                if (this.Container.ContainerType == JalrotorContainerType.ContainerPassword)
                 {
                     this.ErrorText = ExceptionHelper.GetExceptionText(new JalrotorExceptionLib.JalrotorExceptionPlausibility(string.Empty, JalrotorExceptionLib.JalrotorExceptionCode.MsgNoNameSpecifiedPassword));
                 }
-                else if (this.Container.ContainerType == JalrotorContainerType.JALROTOR_CONTAINER_TYPE_DATABASE)
+                else if (this.Container.ContainerType == JalrotorContainerType.ContainerFormular)
                 {
                     this.ErrorText = ExceptionHelper.GetExceptionText(new JalrotorExceptionLib.JalrotorExceptionPlausibility(string.Empty, JalrotorExceptionLib.JalrotorExceptionCode.MsgNoNameSpecifiedDatabase));
                 }
             }
             else if (containerName.Length > 50)
             {
-                if (this.Container.ContainerType == JalrotorContainerType.JALROTOR_CONTAINER_TYPE_PERSONALWEBPASSWORD)
+                if (this.Container.ContainerType == JalrotorContainerType.ContainerPassword)
                 {
                     this.ErrorText = ExceptionHelper.GetExceptionText(new JalrotorExceptionLib.JalrotorExceptionPlausibility(string.Empty, JalrotorExceptionLib.JalrotorExceptionCode.MsgNameTooLongPassword));
                 }
-                else if (this.Container.ContainerType == JalrotorContainerType.JALROTOR_CONTAINER_TYPE_DATABASE)
+                else if (this.Container.ContainerType == JalrotorContainerType.ContainerFormular)
                 {
                     this.ErrorText = ExceptionHelper.GetExceptionText(new JalrotorExceptionLib.JalrotorExceptionPlausibility(string.Empty, JalrotorExceptionLib.JalrotorExceptionCode.MsgNameTooLongDatabase));
                 }

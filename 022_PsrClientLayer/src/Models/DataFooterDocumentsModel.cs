@@ -225,7 +225,7 @@ public class DataFooterDocumentsModel : PsrModelBase
 
 	private void OnDataRightChanged(DataRightChangedEvent rightBindingObject)
 	{
-		if (rightBindingObject.EntityObjectType != JalrotorEntityObjectType.Data || rightBindingObject.DataId == Guid.Empty)
+		if (rightBindingObject.EntityObjectType != JalrotorEntityObjectType.EntityObjectTypeDocument || rightBindingObject.DataId == Guid.Empty)
 		{
 			return;
 		}

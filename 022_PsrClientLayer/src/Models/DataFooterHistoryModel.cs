@@ -79,7 +79,7 @@ public class DataFooterHistoryModel : PsrModelBase
 		{
 			for (var i = 0; i < containerHistoryItemList.Count; i++)
 			{
-				if (Container.ContainerType == JalrotorContainerType.School)
+				if (Container.ContainerType == JalrotorContainerType.ContainerPassword)
 				{
 					// For School containers each entry is checked against the previous raw entry,
 					// not the previous one kept, to decide whether it is shown.

@@ -91,7 +91,7 @@ namespace PsrClientLayer.Models
                 }
 
                 Session.OptionHandler.UpdateOption(typeof(MtoOptionBoolean), IsCollapsedOptionName,
-                    null, JalrotorOptionGroup.Common, IsCollapsed,
+                    null, JalrotorOptionGroup.OptionGroupSystem, IsCollapsed,
                     CurrentSession.User.Id);
             });
         }

@@ -354,8 +354,8 @@ namespace PsrClientLayer.Models
                             // Only a binding to a Mandant or User_Mandant parent counts as the
                             // owning unit. Any other bindings of the item are ignored.
                             var dataBinding = Session.DataBindingHandler.GetDataBindingByData(dataId)
-                                ?.FirstOrDefault(b => b.ParentDataType == JalrotorEntityObjectType.User_Mandant ||
-                                                      b.ParentDataType == JalrotorEntityObjectType.Mandant);
+                                ?.FirstOrDefault(b => b.ParentDataType == JalrotorEntityObjectType.EntityObjectTypeUser ||
+                                                      b.ParentDataType == JalrotorEntityObjectType.EntityObjectTypeGroup);
 
                             if (dataBinding != null)
                                 parentId = dataBinding.ParentDataId;
@@ -495,7 +495,7 @@ namespace PsrClientLayer.Models
                 if (ShowCredentialCheckResult)
                 {
                     // The credential check is only loaded for containers of type User.
-                    if (data is JalrotorContainer jalrotorContainer && jalrotorContainer.ContainerType == JalrotorContainerType.User)
+                    if (data is JalrotorContainer jalrotorContainer && jalrotorContainer.ContainerType == JalrotorContainerType.ContainerPassword)
                     {
                         Task credCheckTask = this.LoadAsync(GetCredentialCheck).ContinueWith(task =>
                         {

@@ -169,7 +169,7 @@ namespace PsrClientLayer.Models
             {
                 case JalrotorEntityObjectType.EntityObjectTypeRole:
                     return Session?.RoleHandler.IsActiveDirectoryJalrotorRoleInMasterKeyMode((JalrotorRole)data) ?? false;
-                case JalrotorEntityObjectType.OMO_JALROTOR_ORGANISATIONUNIT:
+                case JalrotorEntityObjectType.EntityObjectTypeGroup:
                     return (Session?.OrganisationUnitHandler.IsActiveDirectoryJalrotorOrganisationUnitInMasterKeyMode((JalrotorOrganisationUnit)data) ?? false);
                 default:
                     return false;
@@ -390,7 +390,7 @@ namespace PsrClientLayer.Models
             // A plain OMO_JALROTOR_DATA type has no specific entity type to publish and is
             // rejected.
             var entitiyObjectType = data.DataType();
-            if (entitiyObjectType == JalrotorEntityObjectType.OMO_JALROTOR_DATA)
+            if (entitiyObjectType == JalrotorEntityObjectType.EntityObjectTypeUnknown)
             {
                 throw new ArgumentOutOfRangeException(nameof(entitiyObjectType));
             }
@@ -423,7 +423,7 @@ namespace PsrClientLayer.Models
                 case JalrotorEntityObjectType.EntityObjectTypeRole:
                     throw new JalrotorException("Roles from Active Directory are not allowed to edit!", JalrotorExceptionCode.ACTIVE_DIRECTORY_ROLES_CANT_EDIT);
 
-                case JalrotorEntityObjectType.OMO_JALROTOR_ORGANISATIONUNIT:
+                case JalrotorEntityObjectType.EntityObjectTypeGroup:
                     throw new JalrotorException("Users from Active Directory are not allowed to edit!", JalrotorExceptionCode.ACTIVE_DIRECTORY_USERS_CANT_EDIT);
             }
         }
@@ -737,7 +737,7 @@ namespace PsrClientLayer.Models
         {
             // Overwriting is never offered for multi edit, groups or normal containers, and
             // otherwise requires the option.
-            _userCanOverwriteRights = !IsMultiEdit && !(_data is JalrotorOrganisationUnitGroup || (_data is JalrotorContainer container && container.ContainerType == JalrotorContainerType.MCT_NORMAL)) &&
+            _userCanOverwriteRights = !IsMultiEdit && !(_data is JalrotorOrganisationUnitGroup || (_data is JalrotorContainer container && container.ContainerType == JalrotorContainerType.ContainerPassword)) &&
                                       Session.OptionHandler.GetBoolOption("UserRightOptionCanOverwriteRights",
                                           false);
 
@@ -790,7 +790,7 @@ namespace PsrClientLayer.Models
             bool canInheritRights =
                 Session.OptionHandler.GetBoolOption("UserRightOptionCanInheritRights", false);
             _showInheritRights = !(_data is JalrotorOrganisationUnitGroup ||
-                                  (_data is JalrotorContainer dataContainer && dataContainer.ContainerType == JalrotorContainerType.MCT_NORMAL)) && canInheritRights;
+                                  (_data is JalrotorContainer dataContainer && dataContainer.ContainerType == JalrotorContainerType.ContainerPassword)) && canInheritRights;
 
 
             // Default inherit/overwrite flags: containers inherit, groups do neither, and types

@@ -63,9 +63,9 @@ namespace PsrClientLayer.Models
             // Result order follows these blocks, not the order of the requested types: acts,
             // cabinets, users, roles, applications, documents, password resets, seal templates,
             // then local entries. Each group is sorted by name on its own.
-            if (_entityObjectType.Contains(JalrotorEntityObjectType.Act))
+            if (_entityObjectType.Contains(JalrotorEntityObjectType.EntityObjectTypePassword))
             {
-                var containers = Session.ContainerHandler.GetContainerList(JalrotorContainerType.Act, (ContainerListFilter)SearchListFilter)?.OrderBy(i => i.DataName()).ToList();
+                var containers = Session.ContainerHandler.GetContainerList(JalrotorContainerType.ContainerPassword, (ContainerListFilter)SearchListFilter)?.OrderBy(i => i.DataName()).ToList();
 
                 if (containers != null)
                     foreach (var container in containers)
@@ -74,9 +74,9 @@ namespace PsrClientLayer.Models
                     }
             }
 
-            if (_entityObjectType.Contains(JalrotorEntityObjectType.Cabinet))
+            if (_entityObjectType.Contains(JalrotorEntityObjectType.EntityObjectTypeFormular))
             {
-                var containers = Session.ContainerHandler.GetContainerList(JalrotorContainerType.Cabinet, (ContainerListFilter)SearchListFilter)?.OrderBy(i => i.DataName()).ToList();
+                var containers = Session.ContainerHandler.GetContainerList(JalrotorContainerType.ContainerFormular, (ContainerListFilter)SearchListFilter)?.OrderBy(i => i.DataName()).ToList();
 
                 if (containers != null)
                     foreach (var container in containers)

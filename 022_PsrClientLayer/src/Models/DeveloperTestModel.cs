@@ -39,7 +39,7 @@ namespace PsrClientLayer.Models
         {
             // The result is turned into a string and thrown away; the call is here only to be
             // stepped through at the break below.
-            Session.OrganisationUnitHandler.GetOrganisationUnitIdsWithRight(Rights.OuReader).ToString();
+            Session.OrganisationUnitHandler.GetOrganisationUnitIdsWithRight(Rights.RightRead).ToString();
 
             Debugger.Break();
         }
@@ -369,7 +369,7 @@ namespace PsrClientLayer.Models
                 {
                     Name = containerName,
                     TimeStampUtc = utcNow,
-                    ContainerType = JalrotorContainerType.Container,
+                    ContainerType = JalrotorContainerType.ContainerPassword,
                     Items = new List<JalrotorContainerItem>
                     {
                         new JalrotorContainerItem{ TimeStampUtc = utcNow, ContainerItemType = JalrotorContainerItemType.ContainerItemText, Name = $"Beschreibung", Position = 0 },
@@ -399,7 +399,7 @@ namespace PsrClientLayer.Models
                 Session.ApplicationHandler.AddApplication(new JalrotorApplication
                 {
                     Name = $"Anwendung {num}",
-                    ApplicationType = JalrotorApplicationType.LocalApplication
+                    ApplicationType = JalrotorApplicationType.MtoApplicationSso
                 });
             }
         }

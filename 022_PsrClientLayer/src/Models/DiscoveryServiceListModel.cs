@@ -499,7 +499,7 @@ namespace PsrClientLayer.Models
             var session = Session;
             if (session == null) return 0;
 
-            return session.DataHandler.GetRecordsCount(JalrotorEntityObjectType.DiscoveredAccountSourceOnComputer, Filter);
+            return session.DataHandler.GetRecordsCount(JalrotorEntityObjectType.EntityObjectTypeDiscoveredContainer, Filter);
         }
 
         public void DeleteDiscoveredContainers(IList<DynamicBindingItem<JalrotorDiscoveredAccountSource>> items)

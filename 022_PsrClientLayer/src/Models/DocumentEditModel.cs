@@ -186,8 +186,8 @@ namespace PsrClientLayer.Models
             // Only the first binding under an organisational unit or project counts; other parent
             // types are ignored, and no match yields Guid.Empty.
             return parents.FirstOrDefault(binding =>
-                binding.ParentDataType == JalrotorEntityObjectType.ORGANISATION_UNIT ||
-                binding.ParentDataType == JalrotorEntityObjectType.PROJECT)?.ParentDataId ?? Guid.Empty;
+                binding.ParentDataType == JalrotorEntityObjectType.EntityObjectTypeGroup ||
+                binding.ParentDataType == JalrotorEntityObjectType.EntityObjectTypeUser)?.ParentDataId ?? Guid.Empty;
         }
 
         public void NotifyTriggerViewClose()

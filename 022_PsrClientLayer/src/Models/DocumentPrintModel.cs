@@ -37,8 +37,8 @@ namespace PsrClientLayer.Models
       // any other parent type are skipped.
       JalrotorDataBinding mtoDataBinding = dataBindingByData.FirstOrDefault<JalrotorDataBinding>((Func<JalrotorDataBinding, bool>) (b =>
       {
-        if (b.ParentDataType != JalrotorEntityObjectType.Person)
-          return b.ParentDataType == JalrotorEntityObjectType.OrganisationUnit;
+        if (b.ParentDataType != JalrotorEntityObjectType.EntityObjectTypeUser)
+          return b.ParentDataType == JalrotorEntityObjectType.EntityObjectTypeGroup;
         return true;
       }));
       return mtoDataBinding == null ? Guid.Empty : mtoDataBinding.ParentDataId;

@@ -391,7 +391,7 @@ namespace PsrClientLayer.Models
 
             // Takes the first binding whose parent is a project or requirement; other parent types
             // are ignored.
-            var documentBinding = bindings?.FirstOrDefault(b => b.ParentDataType == JalrotorEntityObjectType.Project || b.ParentDataType == JalrotorEntityObjectType.Requirement);
+            var documentBinding = bindings?.FirstOrDefault(b => b.ParentDataType == JalrotorEntityObjectType.EntityObjectTypeGroup || b.ParentDataType == JalrotorEntityObjectType.EntityObjectTypeUser);
 
             return documentBinding?.ParentDataId;
         }

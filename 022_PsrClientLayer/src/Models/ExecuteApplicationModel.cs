@@ -38,7 +38,7 @@ namespace PsrClientLayer.Models
             // Only bindings from a data entry to an application count; other binding kinds under
             // the same parent are ignored.
             foreach (var applicationBinding in applicationsForDatabase.Where(b =>
-                b.DataType == JalrotorEntityObjectType.EntityObjectTypeApplication && b.ParentDataType == JalrotorEntityObjectType.Data))
+                b.DataType == JalrotorEntityObjectType.EntityObjectTypeApplication && b.ParentDataType == JalrotorEntityObjectType.EntityObjectTypePassword))
             {
                 var application = Session.ApplicationHandler.GetApplication(applicationBinding.DataId);
                 // Applications that can no longer be loaded, or that are of another type than the

@@ -23,8 +23,8 @@ namespace PsrClientLayer.Models
         {
             // Both handler calls may return null, so each falls back to an empty list before
             // template and web applications are merged into one list.
-            var applicationList = Session.ApplicationHandler.GetLinkedApplications(JalrotorApplicationType.Template, JalrotorEntityObjectType.Data) ?? new List<JalrotorApplication>();
-            var webTemplatesList = Session.ApplicationHandler.GetLinkedApplications(JalrotorApplicationType.MtoApplicationWeb, JalrotorEntityObjectType.Data) ?? new List<JalrotorApplication>();
+            var applicationList = Session.ApplicationHandler.GetLinkedApplications(JalrotorApplicationType.MtoApplicationSaml, JalrotorEntityObjectType.EntityObjectTypePassword) ?? new List<JalrotorApplication>();
+            var webTemplatesList = Session.ApplicationHandler.GetLinkedApplications(JalrotorApplicationType.MtoApplicationWeb, JalrotorEntityObjectType.EntityObjectTypePassword) ?? new List<JalrotorApplication>();
             applicationList.AddRange(webTemplatesList);
 
             return applicationList;
@@ -39,7 +39,7 @@ namespace PsrClientLayer.Models
                     new ListFilterObjectDataBinding()
                     {
                         FilterActive = true,
-                        BindingsType = ListFilterObjectBindingType.WithDataBinding,
+                        BindingsType = ListFilterObjectBindingType.ChildBinding,
                         ObjektType = JalrotorEntityObjectType.EntityObjectTypeApplication,
                         ObjectId = applicationId
                     }
@@ -363,7 +363,7 @@ namespace PsrClientLayer.Models
                 var seal = Session.SealHandler.GetSeal(sealId.Value);
                 if (seal == null) continue;
                 var openState = seal.GetSealOpenType(SessionId, pwItem.Id, CurrentSession.User.Id);
-                if (openState != SealOpenType.SealBrokenByUser && openState != SealOpenType.BrokenByAdmin && openState != SealOpenType.SealOpenTypeNone)
+                if (openState != SealOpenType.SealBrokenByUser && openState != SealOpenType.SealBrokenByUser && openState != SealOpenType.SealOpenTypeNone)
                 {
                     throw new JalrotorException("QueryAutofillData: Password secret is sealed and not broken!", JalrotorExceptionCode.PasswordSealedNeededKeysMissing);
                 }

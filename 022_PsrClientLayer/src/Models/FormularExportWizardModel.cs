@@ -141,21 +141,21 @@ namespace PsrClientLayer.Models
         protected override int GetCount(ContainerListFilter listFilter)
         {
             // Without a session the count is 0, not an exception.
-            return Session?.ContainerHandler.GetContainerCount(JalrotorContainerType.RegularContainer, listFilter) ?? 0;
+            return Session?.ContainerHandler.GetContainerCount(JalrotorContainerType.ContainerFormular, listFilter) ?? 0;
         }
 
         protected override IList<JalrotorContainer> GetList(ContainerListFilter listFilter)
         {
             // Without a session this returns null, and RunCsvExport rejects a null list.
             return Session?.ContainerHandler.GetContainerList(
-                JalrotorContainerType.RegularContainer, listFilter, null);
+                JalrotorContainerType.ContainerFormular, listFilter, null);
         }
 
         protected override AlleRo.JalrotorEntityObjectType[] EntityObjectTypes
         {
             get
             {
-                return new[] { AlleRo.JalrotorEntityObjectType.Container };
+                return new[] { AlleRo.JalrotorEntityObjectType.EntityObjectTypeFormular };
             }
         }
         

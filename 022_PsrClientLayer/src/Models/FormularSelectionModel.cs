@@ -94,7 +94,7 @@ namespace PsrClientLayer.Models
         private void OnDataRightsChanged(DataRightChangedEvent rightBindingObject)
         {
             // Only container rights with a real id matter here.
-            if (rightBindingObject.EntityObjectType != JalrotorEntityObjectType.Container || rightBindingObject.DataId == Guid.Empty)
+            if (rightBindingObject.EntityObjectType != JalrotorEntityObjectType.EntityObjectTypeFormular || rightBindingObject.DataId == Guid.Empty)
                 return;
             // The container is fetched off the UI thread and the result handled on the calling
             // synchronization context.

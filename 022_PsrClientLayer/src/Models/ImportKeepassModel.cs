@@ -117,7 +117,7 @@ namespace PsrClientLayer.Models
             {
                 SliderActualValue = SliderMinimumValue;
             }
-            else if (folderStructureActionType == FolderStructureActionType.Import)
+            else if (folderStructureActionType == FolderStructureActionType.CreateAsOrganisationUnit)
             {
                 SliderActualValue = SliderMaximumValue;
             }
@@ -140,7 +140,7 @@ namespace PsrClientLayer.Models
             var ignoreInImportItem = FolderStructureOrganisationUnits.Where(f => f.NestingDepth > depth).ToList();
             foreach (FolderStructureOrganisationUnit folderStructureOrganisationUnit in importFolderItem)
             {
-                folderStructureOrganisationUnit.SelectedFolderStructureActionType = FolderStructureActionType.Import;
+                folderStructureOrganisationUnit.SelectedFolderStructureActionType = FolderStructureActionType.CreateAsOrganisationUnit;
             }
             foreach (FolderStructureOrganisationUnit folderStructureOrganisationUnit in ignoreInImportItem)
             {

@@ -371,30 +371,30 @@ namespace PsrClientLayer.Models
             switch (objectType)
             {
                 // Right and RightTemplate both use the organisation-unit default.
-                case JalrotorEntityObjectType.Right:
-                case JalrotorEntityObjectType.RightTemplate:
+                case JalrotorEntityObjectType.EntityObjectTypeGroup:
+                case JalrotorEntityObjectType.EntityObjectTypeUser:
                     return Session?.ListFilterHandler.GetOrganisationUnitListFilter(true);
                 // Container, Logbook and Engine share one handler method and are told apart by the
                 // container type passed in.
-                case JalrotorEntityObjectType.Container:
-                    return Session?.ListFilterHandler.GetContainerListFilter(JalrotorContainerType.List, true);
+                case JalrotorEntityObjectType.EntityObjectTypePassword:
+                    return Session?.ListFilterHandler.GetContainerListFilter(JalrotorContainerType.ContainerPassword, true);
                 case JalrotorEntityObjectType.EntityObjectLogbookEntry:
-                    return Session?.ListFilterHandler.GetContainerListFilter(JalrotorContainerType.Logbook, true);
+                    return Session?.ListFilterHandler.GetContainerListFilter(JalrotorContainerType.ContainerFormular, true);
                 case JalrotorEntityObjectType.EntityObjectTriggerAlert:
                     return Session?.ListFilterHandler.GetTriggerListFilter(true);
                 case JalrotorEntityObjectType.EntityObjectTypeApplication:
                     return Session?.ListFilterHandler.GetLogbookListFilter(true);
-                case JalrotorEntityObjectType.Engine:
-                    return Session?.ListFilterHandler.GetContainerListFilter(JalrotorContainerType.Agent, true);
+                case JalrotorEntityObjectType.EntityObjectTypeDocument:
+                    return Session?.ListFilterHandler.GetContainerListFilter(JalrotorContainerType.ContainerDocument, true);
                 case JalrotorEntityObjectType.EntityObjectTypeRole:
                     return Session?.ListFilterHandler.GetRoleListFilter(true);
                 case JalrotorEntityObjectType.ApplicationType:
                     return Session?.ListFilterHandler.GetApplicationListFilter(true);
-                case JalrotorEntityObjectType.PasswordResetCredentialCheckLog:
+                case JalrotorEntityObjectType.EntityObjectPasswordReset:
                     return Session?.ListFilterHandler.GetPasswordResetListFilter(true);
                 // Both discovery object types share the discovery-service default.
                 case JalrotorEntityObjectType.EntityObjectTypeDiscoveredContainer:
-                case JalrotorEntityObjectType.DiscoveredAccountSourceTask:
+                case JalrotorEntityObjectType.EntityObjectTypeDiscoveredContainerItem:
                     return Session?.ListFilterHandler.GetDiscoveryServiceListFilter(true);
             }
 

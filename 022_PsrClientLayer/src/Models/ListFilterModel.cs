@@ -248,7 +248,7 @@ namespace PsrClientLayer.Models
                             new ListFilterObjectDataObject
                             {
                                 FilterActive = false,
-                                DataObject = JalrotorEntityObjectType.OrganisationUnit
+                                DataObject = JalrotorEntityObjectType.EntityObjectTypeGroup
                             },
                             new ListFilterObjectDataObject
                             {
@@ -258,12 +258,12 @@ namespace PsrClientLayer.Models
                             new ListFilterObjectDataObject
                             {
                                 FilterActive = false,
-                                DataObject = JalrotorEntityObjectType.Legitimation
+                                DataObject = JalrotorEntityObjectType.EntityObjectTypeRole
                             },
                             new ListFilterObjectDataObject
                             {
                                 FilterActive = false,
-                                DataObject = JalrotorEntityObjectType.Message
+                                DataObject = JalrotorEntityObjectType.EntityObjectTriggerAlert
                             },
                             new ListFilterObjectDataObject
                             {
@@ -288,7 +288,7 @@ namespace PsrClientLayer.Models
                             new ListFilterObjectDataObject
                             {
                                 FilterActive = false,
-                                DataObject = JalrotorEntityObjectType.OrganisationUnitType
+                                DataObject = JalrotorEntityObjectType.EntityObjectTypeGroup
                             },
                             new ListFilterObjectDataObject
                             {
@@ -479,7 +479,7 @@ namespace PsrClientLayer.Models
                     organisationUnitTypeGroup.TypeFilters.Add(new ListFilterObjectOrganisationUnitType
                     {
                         FilterActive = false,
-                        OrganisationUnitType = FilterOrganisationUnitType.OrganisationUnit
+                        OrganisationUnitType = FilterOrganisationUnitType.FilterOrganisationUnitTypeGroup
                     });
                     // If the license lookup fails, the error is logged and the client-user option
                     // is left out, but the group is still created with the other two types.
@@ -490,7 +490,7 @@ namespace PsrClientLayer.Models
                             organisationUnitTypeGroup.TypeFilters.Add(new ListFilterObjectOrganisationUnitType
                             {
                                 FilterActive = false,
-                                OrganisationUnitType = FilterOrganisationUnitType.FilterOrganisationUnitTypeUser
+                                OrganisationUnitType = FilterOrganisationUnitType.FilterOrganisationUnitTypeLightUser
                             });
                         }
                     }
@@ -502,7 +502,7 @@ namespace PsrClientLayer.Models
                     organisationUnitTypeGroup.TypeFilters.Add(new ListFilterObjectOrganisationUnitType
                     {
                         FilterActive = false,
-                        OrganisationUnitType = FilterOrganisationUnitType.Structure
+                        OrganisationUnitType = FilterOrganisationUnitType.FilterOrganisationUnitTypeUser
                     });
                     filterGroupBinding = new ListFilterGroupOrganisationUnitTypeBinding(organisationUnitTypeGroup);
                     break;
@@ -515,7 +515,7 @@ namespace PsrClientLayer.Models
                             new ListFilterObjectRight
                             {
                                 FilterActive = false,
-                                Right = Rights.List,
+                                Right = Rights.RightRead,
                                 OwnerRight = false
                             }
                         }
@@ -631,7 +631,7 @@ namespace PsrClientLayer.Models
                     applicationTypeGroup.ApplicationTypeFilters.Add(new ListFilterObjectApplicationType
                     {
                         FilterActive = false,
-                        ApplicationType = JalrotorApplicationType.JalrotorWindows
+                        ApplicationType = JalrotorApplicationType.MtoApplicationSso
                     });
                     applicationTypeGroup.ApplicationTypeFilters.Add(new ListFilterObjectApplicationType
                     {
@@ -641,17 +641,17 @@ namespace PsrClientLayer.Models
                     applicationTypeGroup.ApplicationTypeFilters.Add(new ListFilterObjectApplicationType
                     {
                         FilterActive = false,
-                        ApplicationType = JalrotorApplicationType.JalrotorGeneric
+                        ApplicationType = JalrotorApplicationType.MtoApplicationRdp
                     });
                     applicationTypeGroup.ApplicationTypeFilters.Add(new ListFilterObjectApplicationType
                     {
                         FilterActive = false,
-                        ApplicationType = JalrotorApplicationType.JalrotorSystem
+                        ApplicationType = JalrotorApplicationType.MtoApplicationSsh
                     });
                     applicationTypeGroup.ApplicationTypeFilters.Add(new ListFilterObjectApplicationType
                     {
                         FilterActive = false,
-                        ApplicationType = JalrotorApplicationType.JalrotorLink
+                        ApplicationType = JalrotorApplicationType.MtoApplicationSaml
                     });
 
                     filterGroupBinding =
@@ -1047,7 +1047,7 @@ namespace PsrClientLayer.Models
                 ListFilterObjectRight rightFilter = new ListFilterObjectRight
                 {
                     FilterActive = false,
-                    Right = Rights.List
+                    Right = Rights.RightRead
                 };
 
                 rightGroup.RightBindings.Add(new ListFilterObjectRightBinding(rightFilter));
@@ -1227,7 +1227,7 @@ namespace PsrClientLayer.Models
         {
             var lastOuOptionname = LastSelectedStructureOuOptionName(moduleType);
 
-            Handler.HandlerManager.GetSession(SessionId).OptionHandler.UpdateOption(typeof(JalrotorOptionString), lastOuOptionname, null, JalrotorOptionGroup.User, ouId.ToString(), CurrentSession.User.Id);
+            Handler.HandlerManager.GetSession(SessionId).OptionHandler.UpdateOption(typeof(JalrotorOptionString), lastOuOptionname, null, JalrotorOptionGroup.OptionGroupUserRights, ouId.ToString(), CurrentSession.User.Id);
         }
 
         /// <summary>
@@ -1528,7 +1528,7 @@ namespace PsrClientLayer.Models
                 return;
 
             Session?.OptionHandler.UpdateOption(typeof(MtoOptionBoolean), "ListFilterAllowNegation",
-                    null, JalrotorOptionGroup.User, allowNegation, CurrentSession.User.Id);
+                    null, JalrotorOptionGroup.OptionGroupUserRights, allowNegation, CurrentSession.User.Id);
         }
 
         public void SaveIsFilterModeSelected(bool isFilterModeSelected)
@@ -1542,7 +1542,7 @@ namespace PsrClientLayer.Models
                 return;
 
             Session?.OptionHandler.UpdateOption(typeof(MtoOptionBoolean), "IsFilterModeSelected",
-                    null, JalrotorOptionGroup.User, isFilterModeSelected, userId);
+                    null, JalrotorOptionGroup.OptionGroupUserRights, isFilterModeSelected, userId);
         }
 
         #endregion Methods

@@ -74,11 +74,11 @@ namespace PsrClientLayer.Models
                         {
                             // These returns bypass the _dataImageName cache, so for AD entries the
                             // switch runs again on every read.
-                            case JalrotorEntityObjectType.AdGroup:
+                            case JalrotorEntityObjectType.EntityObjectTypeGroup:
                                 return "ImageActiveDirectoryGroup";
-                            case JalrotorEntityObjectType.AdUser:
+                            case JalrotorEntityObjectType.EntityObjectTypeUser:
                                 return "ImageActiveDirectoryUser";
-                            case JalrotorEntityObjectType.AdRole:
+                            case JalrotorEntityObjectType.EntityObjectTypeRole:
                                 return "ImageActiveDirectoryRole";
                         }
                     }
@@ -152,13 +152,13 @@ namespace PsrClientLayer.Models
             // Opening is only offered for typed entries that are not organisation units, roles,
             // tags or forms.
             IsOpeningAllowed = DataObjectType != null &&
-                            DataObjectType != JalrotorEntityObjectType.OrganisationUnit &&
+                            DataObjectType != JalrotorEntityObjectType.EntityObjectTypeGroup &&
                             DataObjectType != JalrotorEntityObjectType.EntityObjectTypeRole &&
                             DataObjectType != JalrotorEntityObjectType.EntityObjectTypeTag &&
                             DataObjectType != JalrotorEntityObjectType.EntityObjectTypeFormular;
             // Password objects with an empty name get a placeholder so the list never shows a
             // blank row.
-            if(String.IsNullOrEmpty(DataName) && DataObjectType == JalrotorEntityObjectType.PwObject)
+            if(String.IsNullOrEmpty(DataName) && DataObjectType == JalrotorEntityObjectType.EntityObjectTypePassword)
             {
                 DataName = LogbookListViewResource.NoPasswordName;
             }

@@ -356,7 +356,7 @@ namespace PsrClientLayer.Models
             var session = HandlerManager.GetSession(sessionId ?? SessionId);
             return session.RoleHandler.GetRoleList(new ListFilter()).Select(role =>
                 session.RightHandler.GetLegitimateDataRight(role.Id,
-                    session.Connection.CurrentUserId, Rights.LimitedWrite)).Where(right => right?.RightKey != null).ToList();
+                    session.Connection.CurrentUserId, Rights.RightWrite)).Where(right => right?.RightKey != null).ToList();
         }
 
         public AutoLogonData GetAutoLogonData()

@@ -722,7 +722,7 @@ namespace PsrClientLayer.Models
 				}
 
 				JalrotorOrganisationUnit organisationUnit = organisationUnitNode.OrganisationUnit;
-				mtoOldAppMatching = Session.DataHandler.GetOldAppMatching(organisationUnit.Id, organisationUnitNode.IsUser ? JalrotorEntityObjectType.EntityObjectTypeUser : JalrotorEntityObjectType.DataGroup);
+				mtoOldAppMatching = Session.DataHandler.GetOldAppMatching(organisationUnit.Id, organisationUnitNode.IsUser ? JalrotorEntityObjectType.EntityObjectTypeUser : JalrotorEntityObjectType.EntityObjectTypeGroup);
 				// Registered before recursing, so the same folder is never written twice during
 				// one export.
 				_ouMatchings.Add(mtoOldAppMatching);
@@ -762,7 +762,7 @@ namespace PsrClientLayer.Models
 		private void ExportPassword(JalrotorContainer container, IProgressHandle handle)
 		{
 			CurrentTypeActual++;
-			JalrotorOldAppMatching oldAppMatching = Session.DataHandler.GetOldAppMatching(container.Id, JalrotorEntityObjectType.Container);
+			JalrotorOldAppMatching oldAppMatching = Session.DataHandler.GetOldAppMatching(container.Id, JalrotorEntityObjectType.EntityObjectTypePassword);
 			MobileAdditionalData mobileAdditionalData = null;
 			if (oldAppMatching.AdditionalData != null)
 			{
@@ -826,7 +826,7 @@ namespace PsrClientLayer.Models
 			{
 				// Only data group parents are exported as folders; other parent types are not sent
 				// to the device.
-				if (dataBindingByData.ParentDataType == JalrotorEntityObjectType.DataGroup)
+				if (dataBindingByData.ParentDataType == JalrotorEntityObjectType.EntityObjectTypeGroup)
 				{
 					ExportOrganisationUnit(dataBindingByData.ParentDataId, _builderPasswords);
 				}
@@ -861,7 +861,7 @@ namespace PsrClientLayer.Models
 			if (xmlNode != null)
 			{
 				int intValue2 = GetIntValue(xmlNode.SelectSingleNode("psrID")?.InnerText);
-				JalrotorOldAppMatching oldAppMatchingFromPsrId = Session.DataHandler.GetOldAppMatchingFromPsrId(intValue2, JalrotorEntityObjectType.DataGroup);
+				JalrotorOldAppMatching oldAppMatchingFromPsrId = Session.DataHandler.GetOldAppMatchingFromPsrId(intValue2, JalrotorEntityObjectType.EntityObjectTypeGroup);
 				if (oldAppMatchingFromPsrId != null)
 				{
 					dataId = oldAppMatchingFromPsrId.DataId;
@@ -889,7 +889,7 @@ namespace PsrClientLayer.Models
 				GeoFavLatitude = passwordNode.SelectSingleNode("geoFavLatitude")?.InnerText,
 				GeoFavLongitude = passwordNode.SelectSingleNode("geoFavLongitude")?.InnerText
 			};
-			JalrotorOldAppMatching mtoOldAppMatching = Session.DataHandler.GetOldAppMatchingFromPsrId(intValue, JalrotorEntityObjectType.Container);
+			JalrotorOldAppMatching mtoOldAppMatching = Session.DataHandler.GetOldAppMatchingFromPsrId(intValue, JalrotorEntityObjectType.EntityObjectTypePassword);
 			if (mtoOldAppMatching == null)
 			{
 				ContainerBinding containerBinding = Session.PasswordHandler.InitializeNewPassword(formId.Value, showQuality: false);
@@ -905,7 +905,7 @@ namespace PsrClientLayer.Models
 				}
 
 				Guid defaultOrganisationUnitTemplateGroupId = Session.TemplateHandler.GetDefaultOrganisationUnitTemplateGroupId(dataId);
-				List<DataRightTemplateBinding> dataRightTemplates = Session.TemplateHandler.GetHierarchyDataRightTemplate(dataId, JalrotorEntityObjectType.DataGroup, formId.Value, defaultOrganisationUnitTemplateGroupId).Select((JalrotorDataRightTemplate d) => new DataRightTemplateBinding(d)).ToList();
+				List<DataRightTemplateBinding> dataRightTemplates = Session.TemplateHandler.GetHierarchyDataRightTemplate(dataId, JalrotorEntityObjectType.EntityObjectTypeGroup, formId.Value, defaultOrganisationUnitTemplateGroupId).Select((JalrotorDataRightTemplate d) => new DataRightTemplateBinding(d)).ToList();
 				string sLastError = string.Empty;
 				try
 				{
@@ -918,7 +918,7 @@ namespace PsrClientLayer.Models
 					});
 					if (containerBinding2 != null)
 					{
-						mtoOldAppMatching = Session.DataHandler.GetOldAppMatching(containerBinding2.Container.Id, JalrotorEntityObjectType.Container);
+						mtoOldAppMatching = Session.DataHandler.GetOldAppMatching(containerBinding2.Container.Id, JalrotorEntityObjectType.EntityObjectTypePassword);
 						if (boolValue)
 						{
 							Session.TagHandler.AddDataFavorite(containerBinding2.Container.Id);
@@ -1226,7 +1226,7 @@ namespace PsrClientLayer.Models
 			_builder.Append("<xmlBackup version=\"12\" os=\"win\">");
 			FilterOperationHandler filterOperationHandler = new FilterOperationHandler(base.SessionId);
 			ExportRepository();
-			CurrentDataType = JalrotorEntityObjectType.Container;
+			CurrentDataType = JalrotorEntityObjectType.EntityObjectTypePassword;
 			ContainerListFilter exportFilter = ExportFilter ?? new ContainerListFilter
 			{
 				SaveFilter = false
@@ -1240,7 +1240,7 @@ namespace PsrClientLayer.Models
 					new ListFilterObjectSeal
 					{
 						FilterActive = null,
-						FilterType = ListFilterObjectSealType.Deactivated
+						FilterType = ListFilterObjectSealType.ListFilterObjectSealTypeSealed
 					}
 				}
 			};
@@ -1257,7 +1257,7 @@ namespace PsrClientLayer.Models
 				}
 			};
 			exportFilter.FilterGroups.Add(item2);
-			filterOperationHandler.SetFilter(exportFilter, JalrotorEntityObjectType.Container);
+			filterOperationHandler.SetFilter(exportFilter, JalrotorEntityObjectType.EntityObjectTypePassword);
 			List<JalrotorContainer> list = filterOperationHandler.GetItemsFromFilter() as List<JalrotorContainer>;
 			CurrentTypeMax = list?.Count ?? 0;
 			CurrentTypeActual = 0;
@@ -1327,7 +1327,7 @@ namespace PsrClientLayer.Models
 			{
 				string hash = JalrotorStringFunc.GetMd5Hash(__mobile_salt + _syncPassword);
 				string filePath = Path.Combine(path, "sync_" + mobileDatabaseName + "_" + hash + ".psmobile");
-				Session.OptionHandler.UpdateOption(typeof(JalrotorOptionString), "LastMobileSyncFileName", "OptionCategoryMobileSync", JalrotorOptionGroup.Private, filePath, Session.CurrentUserId);
+				Session.OptionHandler.UpdateOption(typeof(JalrotorOptionString), "LastMobileSyncFileName", "OptionCategoryMobileSync", JalrotorOptionGroup.OptionGroupUserRights, filePath, Session.CurrentUserId);
 				this.OnSyncFinished += delegate(object sender, string xmlData)
 				{
 					if (!string.IsNullOrWhiteSpace(xmlData))
@@ -1354,7 +1354,7 @@ namespace PsrClientLayer.Models
 					File.WriteAllText(path, xmlData);
 				}
 			};
-			Session.OptionHandler.UpdateOption(typeof(JalrotorOptionString), "LastMobileSyncFileName", "OptionCategoryMobileSync", JalrotorOptionGroup.Private, path, Session.CurrentUserId);
+			Session.OptionHandler.UpdateOption(typeof(JalrotorOptionString), "LastMobileSyncFileName", "OptionCategoryMobileSync", JalrotorOptionGroup.OptionGroupUserRights, path, Session.CurrentUserId);
 			if (File.Exists(path))
 			{
 				ProgressTask?.SetProgressInfo(OldMobileSyncWizardViewResource.FileSyncStepReadData, progressStep: true);

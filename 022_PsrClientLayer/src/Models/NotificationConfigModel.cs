@@ -88,13 +88,13 @@ namespace PsrClientLayer.Models
 
 
             dataTriggers.AddRange(LoadNotifyTriggerBinding(data.Id, data.DataType()));
-            if (data.DataType() == JalrotorEntityObjectType.Oe || data.DataType() == JalrotorEntityObjectType.Ounv
+            if (data.DataType() == JalrotorEntityObjectType.EntityObjectTypeGroup || data.DataType() == JalrotorEntityObjectType.EntityObjectTypeUser
                 )
             {
                 // Ounv always gets the item-type triggers. Oe gets them only if the current user
                 // may edit that unit.
                 bool hasOuRightToTriggerSubObjects = true;
-                if (data.DataType() == JalrotorEntityObjectType.Oe
+                if (data.DataType() == JalrotorEntityObjectType.EntityObjectTypeGroup
                     )
                 {
                     hasOuRightToTriggerSubObjects = Session.RightHandler.HasCurrentUserRightTo(data.Id, Rights.RightWrite);
@@ -102,16 +102,16 @@ namespace PsrClientLayer.Models
 
                 if (hasOuRightToTriggerSubObjects)
                 {
-                    dataTriggers.AddRange(LoadNotifyTriggerBinding(data.Id, JalrotorEntityObjectType.Oe, false));
-                    dataTriggers.AddRange(LoadNotifyTriggerBinding(data.Id, JalrotorEntityObjectType.Ounv, false));
+                    dataTriggers.AddRange(LoadNotifyTriggerBinding(data.Id, JalrotorEntityObjectType.EntityObjectTypeGroup, false));
                     dataTriggers.AddRange(LoadNotifyTriggerBinding(data.Id, JalrotorEntityObjectType.EntityObjectTypeUser, false));
-                    dataTriggers.AddRange(LoadNotifyTriggerBinding(data.Id, JalrotorEntityObjectType.Cpro, false));
-                    dataTriggers.AddRange(LoadNotifyTriggerBinding(data.Id, JalrotorEntityObjectType.ServicePrincipalName, false));
+                    dataTriggers.AddRange(LoadNotifyTriggerBinding(data.Id, JalrotorEntityObjectType.EntityObjectTypeUser, false));
+                    dataTriggers.AddRange(LoadNotifyTriggerBinding(data.Id, JalrotorEntityObjectType.EntityObjectTypePassword, false));
+                    dataTriggers.AddRange(LoadNotifyTriggerBinding(data.Id, JalrotorEntityObjectType.EntityObjectTypeFormular, false));
 
                     // Cmdb triggers are offered only when the connection has the Rac module.
                     if (_connection.HasModule(Modules.Rac))
                     {
-                        dataTriggers.AddRange(LoadNotifyTriggerBinding(data.Id, JalrotorEntityObjectType.Cmdb, false));
+                        dataTriggers.AddRange(LoadNotifyTriggerBinding(data.Id, JalrotorEntityObjectType.EntityObjectTypeDocument, false));
                     }
                     
                 };
@@ -208,9 +208,9 @@ namespace PsrClientLayer.Models
 
             
 
-            bool isGroup = notifyObjectType == JalrotorEntityObjectType.Oe || notifyObjectType == JalrotorEntityObjectType.Ounv;
+            bool isGroup = notifyObjectType == JalrotorEntityObjectType.EntityObjectTypeGroup || notifyObjectType == JalrotorEntityObjectType.EntityObjectTypeUser;
 
-            bool isCmDbEntry = notifyObjectType == JalrotorEntityObjectType.CmdbEntry;
+            bool isCmDbEntry = notifyObjectType == JalrotorEntityObjectType.EntityObjectTypeDocument;
 
             //set triggertyp for all trigger
             JalrotorEntityObjectType notifyTriggerObjectType = isMainObject ? JalrotorEntityObjectType.EntityObjectTypeUnknown : notifyObjectType;
@@ -240,7 +240,7 @@ namespace PsrClientLayer.Models
 
             if (isUo)
             {
-                notifyTriggerReasons.Add(NotifyTriggerReasons.ChangeRightsForSubObjects);
+                notifyTriggerReasons.Add(NotifyTriggerReasons.TriggerRightChange);
             }
 
             foreach (NotifyTriggerReasons reason in notifyTriggerReasons)

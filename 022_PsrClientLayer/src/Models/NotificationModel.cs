@@ -63,7 +63,7 @@ namespace PsrClientLayer.Models
             get
             {
                 if (DataObjectType != null)
-                    return DataObjectType != JalrotorEntityObjectType.OrganisationUnit;
+                    return DataObjectType != JalrotorEntityObjectType.EntityObjectTypeGroup;
                 return false;
             }
         }

@@ -266,7 +266,7 @@ namespace PsrClientLayer.Models
         /// </summary>
         public void MatchListFilter()
         {
-            this.UsedFilter = this.Session?.ListFilterHandler.MatchListFilter(this.UsedFilter, JalrotorEntityObjectType.Container) as ContainerListFilter;
+            this.UsedFilter = this.Session?.ListFilterHandler.MatchListFilter(this.UsedFilter, JalrotorEntityObjectType.EntityObjectTypePassword) as ContainerListFilter;
         }
 
         /// <summary>
@@ -312,7 +312,7 @@ namespace PsrClientLayer.Models
 
             // modify the user filter to include read right only
             ListFilterHelper.ModifyFilterWithRight(this.UsedFilter, this.Session.CurrentUserId, Rights.RightRead, false);
-            int count = this.Session.ContainerHandler.GetContainerCount(JalrotorContainerType.JALROTOR_CONTAINER_TYPE_UNDEFINED, this.UsedFilter);
+            int count = this.Session.ContainerHandler.GetContainerCount(JalrotorContainerType.ContainerPassword, this.UsedFilter);
 
             // remove again and readd the rights filter
             this.UsedFilter.FilterGroups.RemoveAll(x => x is ListFilterGroupRight);

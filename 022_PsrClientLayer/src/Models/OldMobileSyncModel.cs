@@ -127,7 +127,7 @@ public class OldMobileSyncModel : PsrModelBase
 
         if (Session.OptionHandler.GetOption("LastMobileSyncBaseFormular", CurrentSession.User, false, false) is JalrotorOptionString lastMobileSyncTemplateFormular && !string.IsNullOrWhiteSpace(lastMobileSyncTemplateFormular.ValueString) && Guid.TryParse(lastMobileSyncTemplateFormular.ValueString, out var id))
         {
-            var container = Session.ContainerHandler.GetContainerList(JalrotorContainerType.Address, new ContainerListFilter
+            var container = Session.ContainerHandler.GetContainerList(JalrotorContainerType.ContainerFormular, new ContainerListFilter
             {
                 DataId = id
             }, null)?.FirstOrDefault();
@@ -139,7 +139,7 @@ public class OldMobileSyncModel : PsrModelBase
         }
         if (SyncBaseFormularId == null || SyncBaseFormularId == Guid.Empty)
         {
-            var formulars = Session.ContainerHandler.GetContainerList(JalrotorContainerType.Address, new ContainerListFilter(), null);
+            var formulars = Session.ContainerHandler.GetContainerList(JalrotorContainerType.ContainerFormular, new ContainerListFilter(), null);
             if (formulars != null && formulars.Count > 0)
             {
                 var syncFormulars = formulars.Where(f => f.Items != null && f.Items.Any(i => i.ContainerItemType == JalrotorContainerItemType.Title) && f.Items.Any(i => i.ContainerItemType == JalrotorContainerItemType.Tags) && f.Items.Any(i => i.ContainerItemType == JalrotorContainerItemType.Name) && f.Items.Any(i => i.ContainerItemType == JalrotorContainerItemType.ContainerItemUserName)).ToList();
@@ -437,13 +437,13 @@ public class OldMobileSyncModel : PsrModelBase
                     if (accept) // user has accepted device
                     {
                         // Update options with current sync mode, selected IP and port
-                        Session.OptionHandler.UpdateOption(typeof(MtoOptionInteger), "LastMobileSyncMode", "OptionCategoryMobileSync", JalrotorOptionGroup.User, 1, Session.CurrentUserId);
-                        Session.OptionHandler.UpdateOption(typeof(JalrotorOptionString), "LastMobileSyncIp", "OptionCategoryMobileSync", JalrotorOptionGroup.User, SelectedIpAddress, Session.CurrentUserId);
-                        Session.OptionHandler.UpdateOption(typeof(MtoOptionInteger), "LastMobileSyncPort", "OptionCategoryMobileSync", JalrotorOptionGroup.User, TcpServerPort, Session.CurrentUserId);
+                        Session.OptionHandler.UpdateOption(typeof(MtoOptionInteger), "LastMobileSyncMode", "OptionCategoryMobileSync", JalrotorOptionGroup.OptionGroupUserRights, 1, Session.CurrentUserId);
+                        Session.OptionHandler.UpdateOption(typeof(JalrotorOptionString), "LastMobileSyncIp", "OptionCategoryMobileSync", JalrotorOptionGroup.OptionGroupUserRights, SelectedIpAddress, Session.CurrentUserId);
+                        Session.OptionHandler.UpdateOption(typeof(MtoOptionInteger), "LastMobileSyncPort", "OptionCategoryMobileSync", JalrotorOptionGroup.OptionGroupUserRights, TcpServerPort, Session.CurrentUserId);
                         // Update option with last used formular id
-                        Session.OptionHandler.UpdateOption(typeof(JalrotorOptionString), "LastMobileSyncBaseFormular", "OptionCategoryMobileSync", JalrotorOptionGroup.User, SyncBaseFormularId?.ToString(), Session.CurrentUserId);
+                        Session.OptionHandler.UpdateOption(typeof(JalrotorOptionString), "LastMobileSyncBaseFormular", "OptionCategoryMobileSync", JalrotorOptionGroup.OptionGroupUserRights, SyncBaseFormularId?.ToString(), Session.CurrentUserId);
                         // Update last used filter
-                        Session.OptionHandler.UpdateOption(typeof(JalrotorOptionString), "MobileSyncExportFilter", "OptionCategoryMobileSync", JalrotorOptionGroup.User, JsonSerializer.SerializeObject(_mobileSyncModel.ExportFilter), Session.CurrentUserId);
+                        Session.OptionHandler.UpdateOption(typeof(JalrotorOptionString), "MobileSyncExportFilter", "OptionCategoryMobileSync", JalrotorOptionGroup.OptionGroupUserRights, JsonSerializer.SerializeObject(_mobileSyncModel.ExportFilter), Session.CurrentUserId);
 
                         return "<connect>2</connect>";
                     }
@@ -478,7 +478,7 @@ public class OldMobileSyncModel : PsrModelBase
                     var title = _mobileSyncModel.CurrentDataType switch
                     {
                         JalrotorEntityObjectType.EntityObjectTypePassword => OldMobileSyncWizardViewResource.SyncStateDataTypePasswords,
-                        JalrotorEntityObjectType.Container => OldMobileSyncWizardViewResource.SyncStateDataTypeFormulars,
+                        JalrotorEntityObjectType.EntityObjectTypeFormular => OldMobileSyncWizardViewResource.SyncStateDataTypeFormulars,
                         JalrotorEntityObjectType.EntityObjectTypePolicy => OldMobileSyncWizardViewResource.SyncStateDataTypePolicies,
                         _ => OldMobileSyncWizardViewResource.SyncStateDataTypeUnknown
                     };
@@ -569,11 +569,11 @@ public class OldMobileSyncModel : PsrModelBase
         }
 
         // Update option with current sync mode
-        Session.OptionHandler.UpdateOption(typeof(MtoOptionInteger), "LastMobileSyncMode", "OptionCategoryMobileSync", JalrotorOptionGroup.User, 2, Session.CurrentUserId);
+        Session.OptionHandler.UpdateOption(typeof(MtoOptionInteger), "LastMobileSyncMode", "OptionCategoryMobileSync", JalrotorOptionGroup.OptionGroupUserRights, 2, Session.CurrentUserId);
         // Update option with last used formular id
-        Session.OptionHandler.UpdateOption(typeof(JalrotorOptionString), "LastMobileSyncBaseFormular", "OptionCategoryMobileSync", JalrotorOptionGroup.User, SyncBaseFormularId?.ToString(), Session.CurrentUserId);
+        Session.OptionHandler.UpdateOption(typeof(JalrotorOptionString), "LastMobileSyncBaseFormular", "OptionCategoryMobileSync", JalrotorOptionGroup.OptionGroupUserRights, SyncBaseFormularId?.ToString(), Session.CurrentUserId);
         // Update last used filter
-        Session.OptionHandler.UpdateOption(typeof(JalrotorOptionString), "MobileSyncExportFilter", "OptionCategoryMobileSync", JalrotorOptionGroup.User, JsonSerializer.SerializeObject(_mobileSyncModel.ExportFilter), Session.CurrentUserId);
+        Session.OptionHandler.UpdateOption(typeof(JalrotorOptionString), "MobileSyncExportFilter", "OptionCategoryMobileSync", JalrotorOptionGroup.OptionGroupUserRights, JsonSerializer.SerializeObject(_mobileSyncModel.ExportFilter), Session.CurrentUserId);
 
         _mobileSyncModel.OnSyncFinished += (sender, _) => _fileSyncResetEvent.Set();
         _mobileSyncModel.StartFileSync(SyncWithExistingFile, FileSyncFolderOrFile, FileSyncMobileDatabaseName);

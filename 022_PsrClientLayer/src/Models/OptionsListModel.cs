@@ -79,7 +79,7 @@ namespace PsrClientLayer.Models
             {
                 OptionDataType = OptionDataType.GlobalOptions;
             }
-            else if (data.DataType() == JalrotorEntityObjectType.Container)
+            else if (data.DataType() == JalrotorEntityObjectType.EntityObjectTypePassword)
             {
                 OptionDataType = OptionDataType.Container;
             }
@@ -290,7 +290,7 @@ namespace PsrClientLayer.Models
                         // instead.
                         return Data.CheckRights(SessionId, QuaveVia.PsrService.Rights.RightRight);
                     }
-                    return Data.CheckRights(SessionId, QuaveVia.PsrService.Rights.AdministrationRight);
+                    return Data.CheckRights(SessionId, QuaveVia.PsrService.Rights.RightRight);
                 }
                 // With no data object the global defaults are being edited, so write access
                 // depends on the current user's "UserRightOptionCanEditDefaultOptions" option. A

@@ -321,7 +321,7 @@ namespace PsrClientLayer.Models
                     continue;
                 var newDataRight = CreateDataRightBinding(template.Legitimate, template.LegitimateId,
                     template.DataRightTemplate.Rights);
-                newDataRight.IncludeDataRightKey = template.DataRightTemplate.Rights.HasFlag(Rights.GetKey);
+                newDataRight.IncludeDataRightKey = template.DataRightTemplate.Rights.HasFlag(Rights.RightRead);
                 RightsModel.DataRights.Add(newDataRight);
             }
 
@@ -345,7 +345,7 @@ namespace PsrClientLayer.Models
                     RightsModel.DataRights.All(x => x.LegitimateId != CurrentSession.User.Id))
                 {
                     DataRightBinding userRight = CreateDataRightBinding(OrganisationUnit, CurrentSession.User,
-                        CurrentSession.User.Id, Rights.Object);
+                        CurrentSession.User.Id, Rights.RightWrite);
                     userRight.IncludeDataRightKey = true;
                     RightsModel?.DataRights?.Add(userRight);
                 }
@@ -383,7 +383,7 @@ namespace PsrClientLayer.Models
                 if (existingItem != null)
                     continue;
                 var newRightBinding = CreateDataRightBinding(right.Legitimate, right.LegitimateId, right.Rights);
-                newRightBinding.IncludeDataRightKey = right.Rights.HasFlag(Rights.GetKey);
+                newRightBinding.IncludeDataRightKey = right.Rights.HasFlag(Rights.RightRead);
                 RightsModel.DataRights?.Add(newRightBinding);
             }
 
@@ -393,7 +393,7 @@ namespace PsrClientLayer.Models
                 RightsModel.DataRights.All(x => x.LegitimateId != CurrentSession.User.Id))
             {
                 DataRightBinding userRight = CreateDataRightBinding(OrganisationUnit, CurrentSession.User,
-                    CurrentSession.User.Id, Rights.Object);
+                    CurrentSession.User.Id, Rights.RightWrite);
                 userRight.IncludeDataRightKey = true;
                 RightsModel?.DataRights?.Add(userRight);
             }
@@ -447,7 +447,7 @@ namespace PsrClientLayer.Models
                 RightsModel.DataRights.All(x => x.LegitimateId != CurrentSession.User.Id))
             {
                 DataRightBinding userRight = CreateDataRightBinding(OrganisationUnit, CurrentSession.User,
-                    CurrentSession.User.Id, Rights.Object);
+                    CurrentSession.User.Id, Rights.RightWrite);
                 userRight.IncludeDataRightKey = true;
                 // The creator's own right is locked against edits in the list. It is only added
                 // when absent, so calling this twice adds one entry.
@@ -474,7 +474,7 @@ namespace PsrClientLayer.Models
             {
                 FilterActive = true,
                 LegitimateId = CurrentSession.User.Id,
-                Right = Rights.GetKey
+                Right = Rights.RightRead
             };
 
             listFilterGroup.RightFilters =
@@ -509,7 +509,7 @@ namespace PsrClientLayer.Models
             // Only groups can hold inner subs. For users and roles the CanHaveInnerSubs flag is
             // removed from any right, including rights copied from templates or the parent.
             if (!(data is JalrotorOrganisationUnitGroup))
-                dataRight.Rights &= ~Rights.CanHaveInnerSubs;
+                dataRight.Rights &= ~Rights.RightAppend;
             return new DataRightBinding(dataRight){ IncludeDataRightKey = includeDataRightKey };
         }
 
@@ -532,7 +532,7 @@ namespace PsrClientLayer.Models
                         // first with object rights minus CanHaveInnerSubs, and the new unit is
                         // appended with read rights and key access.
                         var newUserRight = CreateDataRightBinding(role, CurrentSession.User, CurrentSession.User.Id,
-                            Rights.Object & ~Rights.CanHaveInnerSubs);
+                            Rights.RightWrite & ~Rights.RightAppend);
                         newUserRight.IncludeDataRightKey = true;
                         users.Insert(0, newUserRight);
                         users.Add(CreateDataRightBinding(role, OrganisationUnit, OrganisationUnit.Id, Rights.RightRead,
@@ -604,7 +604,7 @@ namespace PsrClientLayer.Models
                 if (userRight == null)
                 {
                     userRight = CreateDataRightBinding(CurrentSession.User, CurrentSession.User.Id,
-                        Rights.Object);
+                        Rights.RightWrite);
                     RightsModel.DataRights.Insert(0, userRight);
                 }
 
@@ -615,7 +615,7 @@ namespace PsrClientLayer.Models
                 if (OrganisationUnit is JalrotorOrganisationUnitUser)
                 {
                     var ownUserRight = CreateDataRightBinding(OrganisationUnit, OrganisationUnit.Id, Rights.RightRead |
-                                                                                                     Rights.ModifyObject);
+                                                                                                     Rights.RightWrite);
                     ownUserRight.IncludeDataRightKey = true;
                     RightsModel.DataRights.Insert(0, ownUserRight);
                 }

@@ -186,8 +186,8 @@ namespace PsrClientLayer.Models
                                 // container supplies the name. With no such binding the cell stays
                                 // empty.
                                 var binding = bindings.FirstOrDefault(dataBinding =>
-                                    dataBinding.ParentDataType == JalrotorEntityObjectType.etOrganisationUnit ||
-                                    dataBinding.ParentDataType == JalrotorEntityObjectType.etUnitContainer);
+                                    dataBinding.ParentDataType == JalrotorEntityObjectType.EntityObjectTypeGroup ||
+                                    dataBinding.ParentDataType == JalrotorEntityObjectType.EntityObjectTypeUser);
                                 if (binding != null)
                                 {
                                     parentOuResult = Session.OrganisationUnitHandler.GetCachedOrganisationUnitName(binding.ParentDataId);

@@ -59,7 +59,7 @@ namespace PsrClientLayer.Models
             // Only a binding to a user or organisation unit counts as the parent; the first such
             // binding wins and every other parent type is ignored.
             JalrotorDataBinding binding = bindings.FirstOrDefault(b => b.ParentDataType == JalrotorEntityObjectType.EntityObjectTypeUser ||
-                                                                  b.ParentDataType == JalrotorEntityObjectType.OrganisationUnit);
+                                                                  b.ParentDataType == JalrotorEntityObjectType.EntityObjectTypeGroup);
 
             return binding?.ParentDataId ?? Guid.Empty;
         }
@@ -276,7 +276,7 @@ namespace PsrClientLayer.Models
             return Session?.ContainerHandler.GetContainerCount(JalrotorContainerType.ContainerPassword, listFilter) ?? 0;
         }
 
-        protected override JalrotorEntityObjectType[] EntityObjectTypes => new[] { JalrotorEntityObjectType.Container };
+        protected override JalrotorEntityObjectType[] EntityObjectTypes => new[] { JalrotorEntityObjectType.EntityObjectTypePassword };
 
         public List<int?> PasswordTableViewColumnIndexes { get; set; }
 
@@ -294,7 +294,7 @@ namespace PsrClientLayer.Models
 
         public override string ModuleName => MainNavigationResource.Passwords;
 
-        public override JalrotorEntityObjectType PrintType => JalrotorEntityObjectType.Container;
+        public override JalrotorEntityObjectType PrintType => JalrotorEntityObjectType.EntityObjectTypePassword;
 
         public IList<JalrotorContainer> ContainerList { get; set; }
 
@@ -370,7 +370,7 @@ namespace PsrClientLayer.Models
                             if (bindings != null && bindings.Count > 0)
                             {
                                 JalrotorDataBinding binding = bindings.FirstOrDefault(b => b.ParentDataType == JalrotorEntityObjectType.EntityObjectTypeUser ||
-                                                                                      b.ParentDataType == JalrotorEntityObjectType.OrganisationUnit);
+                                                                                      b.ParentDataType == JalrotorEntityObjectType.EntityObjectTypeGroup);
                                 if (binding != null)
                                 {
                                     name = Session.OrganisationUnitHandler.GetCachedOrganisationUnitName(binding.ParentDataId);

@@ -561,7 +561,7 @@ namespace PsrClientLayer.Models
 
             // The session is looked up through SessionId every time, so this check needs a valid
             // session whenever the container changes, including during construction.
-            if(!HandlerManager.GetSession(SessionId).PasswordResetHandler.ContainerAndItemsHaveRight(CredentialContainer, Rights.Password))
+            if(!HandlerManager.GetSession(SessionId).PasswordResetHandler.ContainerAndItemsHaveRight(CredentialContainer, Rights.RightRead))
                 AddError(ExceptionResource.PasswordResetNoPasswordRight, nameof(CredentialContainer));
         }
     }

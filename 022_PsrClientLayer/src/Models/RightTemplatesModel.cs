@@ -312,7 +312,7 @@ namespace PsrClientLayer.Models
                 {
                     case JalrotorContainerType.ContainerPassword: return "user_passwordDataRightCollection";
                     case JalrotorContainerType.ContainerFormular: return "user_formularDataRightCollection";
-                    case JalrotorContainerType.File: return "user_documentDataRightCollection";
+                    case JalrotorContainerType.ContainerDocument: return "user_documentDataRightCollection";
                     default: return string.Empty;
                 }
             }

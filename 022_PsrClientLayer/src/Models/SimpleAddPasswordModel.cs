@@ -64,7 +64,7 @@ namespace PsrClientLayer.Models
             var urlField = password.ContainerItems.FirstOrDefault(i => i.IsUrlItem);
             // For legacy browser-extension applications, the configured target URL becomes the
             // entry's login URL.
-            if (application.ApplicationType == JalrotorApplicationType.BrowserExtensionLegacy)
+            if (application.ApplicationType == JalrotorApplicationType.MtoApplicationWeb)
             {
                 //use target url as login url
                 var conf = application.GetSettings<FillScript>();
@@ -188,7 +188,7 @@ namespace PsrClientLayer.Models
                 }//if (conf.Templates != null)
             }//if (application.ApplicationType == JalrotorApplicationType.BrowserExtensionLegacy)
 
-            if (application.ApplicationType == JalrotorApplicationType.HttpSso)
+            if (application.ApplicationType == JalrotorApplicationType.MtoApplicationSaml)
             {
                 //detect custom fields
                 var config = application.GetSettings<PsrSsoLib.SsoConfig>();
@@ -272,7 +272,7 @@ namespace PsrClientLayer.Models
             if (organisationUnitTemplateGroupId != Guid.Empty)
             {
                 var components = Session.TemplateHandler.GetHierarchyDataRightTemplate(_parentOrganisationUnitId,
-                    JalrotorEntityObjectType.OrganisationUnitRefRight, Container.Container.BaseContainerId ?? _parentOrganisationUnitId, organisationUnitTemplateGroupId).ToList();
+                    JalrotorEntityObjectType.EntityObjectTypeGroup, Container.Container.BaseContainerId ?? _parentOrganisationUnitId, organisationUnitTemplateGroupId).ToList();
 
                 if (components.Any())
                 {
@@ -320,7 +320,7 @@ namespace PsrClientLayer.Models
             if (Container?.Container?.Id == null || Container.Container.Id.IsNullOrEmpty())
                 throw new ArgumentOutOfRangeException(nameof(Container.Container.Id));
 
-            Session.DataBindingHandler.AddDataBinding(_applicationId, JalrotorEntityObjectType.ContainerRightCategory, Container.Container.Id, JalrotorEntityObjectType.ApplicationRefRight);
+            Session.DataBindingHandler.AddDataBinding(_applicationId, JalrotorEntityObjectType.EntityObjectTypeApplication, Container.Container.Id, JalrotorEntityObjectType.EntityObjectTypePassword);
         }
 
         /// <summary>

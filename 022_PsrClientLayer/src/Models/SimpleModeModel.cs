@@ -97,18 +97,18 @@ namespace PsrClientLayer.Models
 
         public JalrotorOrganisationUnit GetOrganisationUnit(Guid id)
         {
-            return this.Session.OrganisationUnitHandler.GetOrganisationUnit(id, JalrotorEntityObjectType.OrganisationUnit);
+            return this.Session.OrganisationUnitHandler.GetOrganisationUnit(id, JalrotorEntityObjectType.EntityObjectTypeGroup);
         }
 
         public JalrotorOrganisationUnit GetCurrentUserParentOrganisationUnit()
         {
-            var userBindings = this.Session.DataBindingHandler.GetDataBindingByData(this.Session.CurrentUserId, JalrotorEntityObjectType.OrganisationUnit);
+            var userBindings = this.Session.DataBindingHandler.GetDataBindingByData(this.Session.CurrentUserId, JalrotorEntityObjectType.EntityObjectTypeGroup);
             // Only the first binding is taken as the parent unit; with no bindings or a null
             // result the method returns null.
             var parentBinding = userBindings?.FirstOrDefault();
             if (parentBinding != null)
             {
-                var ou = this.Session.OrganisationUnitHandler.GetOrganisationUnit(parentBinding.ParentDataId, JalrotorEntityObjectType.OrganisationUnit);
+                var ou = this.Session.OrganisationUnitHandler.GetOrganisationUnit(parentBinding.ParentDataId, JalrotorEntityObjectType.EntityObjectTypeGroup);
                 return ou;
             }
 

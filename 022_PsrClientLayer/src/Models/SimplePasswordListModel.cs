@@ -79,7 +79,7 @@ namespace PsrClientLayer.Models
         // used for saving the last sorting and using it at runtime when reopening the password list
         private Dictionary<Guid, int> _lastPasswordOrder = new Dictionary<Guid, int>();
 
-        private PasswordDisplayContainerMode _passwordDisplayMode = PasswordDisplayContainerMode.WithApplication;
+        private PasswordDisplayContainerMode _passwordDisplayMode = PasswordDisplayContainerMode.DisplayModeIcon;
 
         public SimplePasswordListModel(ContainerListFilter filter, Guid organisationUnitId)
         {
@@ -129,7 +129,7 @@ namespace PsrClientLayer.Models
             var ignoredApplicationJson = JsonSerializer.SerializeObject(ignoredApplications);
             // store the to be ignored applications as a user personal option
             Session.OptionHandler.UpdateOption(typeof(JalrotorOptionString), "LightClientIgnoredApplications",
-                OptionCategorys.OptionCategoryConfig, JalrotorOptionGroup.Global, ignoredApplicationJson, CurrentSession.User.Id);
+                OptionCategorys.OptionCategoryConfig, JalrotorOptionGroup.OptionGroupSystem, ignoredApplicationJson, CurrentSession.User.Id);
         }
 
         /// <summary>
@@ -154,7 +154,7 @@ namespace PsrClientLayer.Models
                     // A password counts as sealed when any password item's seal is in one of these
                     // states for the current user; one such item is enough to stop the delete, and
                     // items without a seal id are skipped.
-                    if (new[] { SealOpenType.Locked, SealOpenType.Requested, SealOpenType.RestrictionRequested, SealOpenType.RestrictionUnSealRequested }.Contains(sealOpenType))
+                    if (new[] { SealOpenType.SealOpenTypeRequestPermission, SealOpenType.SealOpenTypeViewRequestState, SealOpenType.SealOpenTypeRequestReaction, SealOpenType.SealOpenTypeBreak }.Contains(sealOpenType))
                     {
                         hasSealedPasswordItems = true;
                         break;
@@ -226,7 +226,7 @@ namespace PsrClientLayer.Models
             {
                 // Without a stored option the list shows passwords without applications, unlike
                 // the field's initial value.
-                _passwordDisplayMode = PasswordDisplayContainerMode.WithoutApplication;
+                _passwordDisplayMode = PasswordDisplayContainerMode.DisplayModeText;
             }
         }
 
@@ -608,7 +608,7 @@ namespace PsrClientLayer.Models
         {
             var dataBindings = Session.DataBindingHandler.GetDataBindingByData(passwordId);
             var folderBinding = dataBindings?.FirstOrDefault(b =>
-                b.ParentDataType == JalrotorEntityObjectType.JalrotorOrganisationUnit || b.ParentDataType == JalrotorEntityObjectType.JalrotorContainerPatternDir);
+                b.ParentDataType == JalrotorEntityObjectType.EntityObjectTypeGroup || b.ParentDataType == JalrotorEntityObjectType.EntityObjectTypeUser);
             return folderBinding?.ParentDataId;
         }
 
@@ -848,7 +848,7 @@ namespace PsrClientLayer.Models
             var json = JsonSerializer.SerializeObject(_lastPasswordOrder);
             var optionName = "LastPasswordOrder_" + _organisationUnitId;
             Session.OptionHandler.UpdateOption(typeof(JalrotorOptionString), optionName,
-                OptionCategorys.OptionCategoryConfig, JalrotorOptionGroup.Global, json, Session.CurrentUserId);
+                OptionCategorys.OptionCategoryConfig, JalrotorOptionGroup.OptionGroupSystem, json, Session.CurrentUserId);
         }
 
         /// <summary>

@@ -542,7 +542,7 @@ namespace PsrClientLayer.Models
                 if (_entityObjectTypeDictionary != null) return _entityObjectTypeDictionary;
                 IEnumerable<JalrotorEntityObjectType> helper = Enum.GetValues(typeof(JalrotorEntityObjectType)).Cast<JalrotorEntityObjectType>();
                 _entityObjectTypeDictionary = new ObservableDictionary<JalrotorEntityObjectType, string>(helper
-                    .Where(e => e != JalrotorEntityObjectType.OrganisationUnit && e != JalrotorEntityObjectType.EntityObjectTypeUnknown)
+                    .Where(e => e != JalrotorEntityObjectType.EntityObjectTypeGroup && e != JalrotorEntityObjectType.EntityObjectTypeUnknown)
                     .ToDictionary(e => e, e => e.ToString().GetStringResourceByName(typeof(Global))));
 
                 return _entityObjectTypeDictionary;

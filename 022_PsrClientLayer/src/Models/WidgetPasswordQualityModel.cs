@@ -154,7 +154,7 @@ namespace PsrClientLayer.Models
 
             try
             {
-                var data = await AsyncHelper.LoadFuncAsync(() => Session.ContainerHandler.GetContainerListWithParentBindings(JalrotorContainerType.Container, ContainerListFilter));
+                var data = await AsyncHelper.LoadFuncAsync(() => Session.ContainerHandler.GetContainerListWithParentBindings(JalrotorContainerType.ContainerPassword, ContainerListFilter));
 
                 // The list is cleared only after loading succeeds, so a failed load leaves the
                 // previous containers in place.

@@ -251,7 +251,7 @@ namespace PsrClientLayer.Singletons
         {
             // Only right changes on roles or recertifiers with a real id count; all others are
             // ignored.
-            if (rightBindingObject.EntityObjectType != JalrotorEntityObjectType.EntityObjectTypeRole && rightBindingObject.EntityObjectType != JalrotorEntityObjectType.Recertifier || rightBindingObject.DataId == Guid.Empty)
+            if (rightBindingObject.EntityObjectType != JalrotorEntityObjectType.EntityObjectTypeRole && rightBindingObject.EntityObjectType != JalrotorEntityObjectType.EntityObjectTypeUser || rightBindingObject.DataId == Guid.Empty)
             {
                 return;
             }

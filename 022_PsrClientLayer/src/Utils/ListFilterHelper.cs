@@ -212,9 +212,9 @@ namespace PsrClientLayer.Utils
         {
             var availableTypesForDefaultFilter = new List<JalrotorEntityObjectType>()
             {
-                JalrotorEntityObjectType.Account,
-                JalrotorEntityObjectType.Safe,
-                JalrotorEntityObjectType.Folder
+                JalrotorEntityObjectType.EntityObjectTypePassword,
+                JalrotorEntityObjectType.EntityObjectTypeFormular,
+                JalrotorEntityObjectType.EntityObjectTypeDocument
             };
 
             if (availableTypesForDefaultFilter.Contains(type))
@@ -223,14 +223,14 @@ namespace PsrClientLayer.Utils
 
                 switch (type)
                 {
-                    case JalrotorEntityObjectType.Account:
-                        containerFilter.ContainerType = JalrotorContainerType.Account;
+                    case JalrotorEntityObjectType.EntityObjectTypePassword:
+                        containerFilter.ContainerType = JalrotorContainerType.ContainerPassword;
                         break;
-                    case JalrotorEntityObjectType.Folder:
-                        containerFilter.ContainerType = JalrotorContainerType.Folder;
+                    case JalrotorEntityObjectType.EntityObjectTypeDocument:
+                        containerFilter.ContainerType = JalrotorContainerType.ContainerDocument;
                         break;
-                    case JalrotorEntityObjectType.Safe:
-                        containerFilter.ContainerType = JalrotorContainerType.Safe;
+                    case JalrotorEntityObjectType.EntityObjectTypeFormular:
+                        containerFilter.ContainerType = JalrotorContainerType.ContainerFormular;
                         break;
                 }
 

@@ -28,6 +28,9 @@ namespace QuaveVia.PsrService {
         [System.Runtime.Serialization.DataMemberAttribute()]
         public JalrotorOptionGroup Group { get; set; }
         
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string Category { get; set; }
+        
         public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
         
         protected void RaisePropertyChanged(string propertyName) {

@@ -7,9 +7,6 @@ namespace QuaveVia.PsrService {
     public class JalrotorOptionString : JalrotorOption {
         
         [System.Runtime.Serialization.DataMemberAttribute()]
-        public string Category { get; set; }
-        
-        [System.Runtime.Serialization.DataMemberAttribute()]
         public string ValueString { get; set; }
     }
 }
