@@ -55,7 +55,7 @@ namespace PsrClientLayer.BindingObjects
                 (
                      SessionId
                    , string.Format(HandlerResource.ApplicationDecryptPassword, applicationName)
-                   , JalrotorLogbookEvent.InfoMedium
+                   , JalrotorLogbookEvent.MtoLogbookEventShow
                 );
 
             // A blank domain in the container never clears a domain that is already set.
@@ -91,7 +91,7 @@ namespace PsrClientLayer.BindingObjects
 
                 if (string.IsNullOrWhiteSpace(RdpSettings.IpAddress))
                 {
-                    var domainGroupItem = container.Items.FirstOrDefault(i => i.ContainerItemType == JalrotorContainerItemType.TypeDomainGroup);
+                    var domainGroupItem = container.Items.FirstOrDefault(i => i.ContainerItemType == JalrotorContainerItemType.ContainerItemIp);
 
                     RdpSettings.IpAddress = domainGroupItem?.GetValueAsString();
                 }

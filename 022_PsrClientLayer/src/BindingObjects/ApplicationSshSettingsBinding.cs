@@ -111,11 +111,11 @@ namespace PsrClientLayer.BindingObjects
             if (string.IsNullOrWhiteSpace(SshSettings.Server))
             {
                 SshSettings.Server = container.Items
-                    .FirstOrDefault(i => i.ContainerItemType == JalrotorContainerItemType.ApplicationNameOrUrl)
+                    .FirstOrDefault(i => i.ContainerItemType == JalrotorContainerItemType.ContainerItemHostName)
                     ?.GetValueAsString();
                 if (string.IsNullOrWhiteSpace(SshSettings.Server))
                     SshSettings.Server = container.Items
-                        .FirstOrDefault(i => i.ContainerItemType == JalrotorContainerItemType.ApplicationNameOrUrl2)
+                        .FirstOrDefault(i => i.ContainerItemType == JalrotorContainerItemType.ContainerItemIp)
                         ?.GetValueAsString();
             }
         }

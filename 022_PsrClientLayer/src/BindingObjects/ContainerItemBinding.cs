@@ -5,6 +5,8 @@ using System.Windows.Input;
 using System.Windows.Media;
 using AlleRo;
 using JalriZa;
+using JalrotorClipboardLib;
+using PsrClientLayer.Utils;
 using JalrotorExceptionLib;
 using PsrClientLayer.Base;
 using PsrClientLayer.Extensions;
@@ -108,6 +110,55 @@ namespace PsrClientLayer.BindingObjects
         }
 
         /// <summary>
+        /// Copies the plain value (the current code of an OTP field). A sealed secret is copied only once
+        /// its seal is open for the current user: a breakable seal is broken if askIfBreakSeal agrees,
+        /// otherwise permission is requested or the seal overview shown. A secret that cannot be read is
+        /// reported through showInformationMessage (title, text). False when nothing was copied.
+        /// </summary>
+        public bool CopyToClipboard(SessionId sessionId, Func<bool> askIfBreakSeal, Action<string, string> showInformationMessage,
+            Action<Guid> requestSealPermission, Action<Guid> showSealOverview, string reason = "")
+        {
+            var sealId = ContainerItem.IsSealedAndSealNotBrokenForCurrentUser(sessionId) ? ContainerItem.GetSealId(sessionId) : null;
+            if (sealId.HasValue)
+            {
+                switch (SealUtils.GetSeal(sessionId, sealId.Value)?.GetSealOpenType(sessionId, ContainerItem.Id, CurrentSession.User.Id))
+                {
+                    case SealOpenType.SealOpenTypeBreak:
+                        if (askIfBreakSeal?.Invoke() == true && SealUtils.BreakSeal(sessionId, sealId.Value))
+                        {
+                            break;
+                        }
+                        return false;
+                    case SealOpenType.SealOpenTypeRequestPermission:
+                        requestSealPermission?.Invoke(sealId.Value);
+                        return false;
+                    default:
+                        showSealOverview?.Invoke(sealId.Value);
+                        return false;
+                }
+            }
+
+            string value;
+            try
+            {
+                value = IsEncrypted ? ContainerItem.Decrypt(sessionId, reason) : ContainerItem.GetValueAsString();
+                if (IsOtpItem && value != null)
+                {
+                    value = GoogleAuth.GetOneTimePasswordWithSecretString(value, null).Item1;
+                }
+            }
+            catch (JalrotorException exception)
+            {
+                showInformationMessage?.Invoke(ContainerItem.Name, AlleLio.ExceptionHelper.GetExceptionText(exception));
+                return false;
+            }
+
+            var bypassWindowsClipboardHistory = HandlerManager.GetSession(sessionId).OptionHandler.GetBoolOption("BypassWindowsClipboardHistory", false, false, false);
+            ClipboardHelper.CopyToClipboard(value, bypassWindowsClipboardHistory);
+            return true;
+        }
+
+        /// <summary>
         /// Notifies all value properties, e.g. after the list entry they showed was removed.
         /// </summary>
         public void UpdateValueProperties()
@@ -159,6 +210,11 @@ namespace PsrClientLayer.BindingObjects
         public bool HasChanged { get; set; }
 
         public bool IsHistoryItem { get; set; }
+
+        /// <summary>
+        /// Opens the document of a history version (set on its size field).
+        /// </summary>
+        public DevExpress.Mvvm.ICommand<ContainerItemBinding> OpenHistoryDocumentCommand { get; set; }
 
         public bool IsPasswordItem => ContainerItem.IsPasswordItem();
 

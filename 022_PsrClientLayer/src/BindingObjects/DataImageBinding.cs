@@ -58,6 +58,20 @@ namespace PsrClientLayer.BindingObjects
         }
 
         /// <summary>
+        /// Gets the icon and logo files from the server again (e.g. after the entry changed) and drops
+        /// the loaded images, so the view reads them anew.
+        /// </summary>
+        public void ForceReloadImages()
+        {
+            ImageIconData = null;
+            ImageLogoData = null;
+            _iconPath = Session.DataImageHandler.GetIcon(DataImage.Id);
+            _logoPath = Session.DataImageHandler.GetLogo(DataImage.Id);
+            OnPropertyChanged(nameof(IconPath));
+            OnPropertyChanged(nameof(LogoPath));
+        }
+
+        /// <summary>
         /// Reads the image file fully, so the file is not kept open and can be replaced.
         /// </summary>
         public object GetImageData(string imagePath)

@@ -81,7 +81,7 @@ namespace PsrClientLayer.BindingObjects
                 // flag is joined with "/" in enum order, e.g. Read|Write gives "<read>/<write>".
                 if (DataRightTemplate.Rights == AllRights)
                     return DataRightViewResource.RightsAll;
-                if (DataRightTemplate.Rights == Rights.Custom)
+                if (DataRightTemplate.Rights == (AllRights | Rights.RightAppend))
                     return $"{DataRightViewResource.RightsAll} + ({RightHandlerResource.RightAppend})";
 
                 var stringRight = string.Empty;

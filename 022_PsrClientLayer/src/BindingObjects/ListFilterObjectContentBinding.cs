@@ -13,8 +13,13 @@ namespace PsrClientLayer.BindingObjects
     {
         public ListFilterObjectContentBinding(ListFilterObjectContent filterObjectContent) : base(filterObjectContent)
         {
-
+            UpdateDisplayText();
         }
+
+        /// <summary>
+        /// The display text shows the extended search of the criterion.
+        /// </summary>
+        public void UpdateDisplayText() => DisplayText = ListFilterObject.ExtendedSearch;
 
     }
 }

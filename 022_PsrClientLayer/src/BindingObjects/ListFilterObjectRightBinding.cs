@@ -60,11 +60,11 @@ namespace PsrClientLayer.BindingObjects
             // A zero right leaves RightDisplayText as it was, not cleared.
             if (ListFilterObject.Right != 0)
             {
-                if (ListFilterObject.Right == Rights.RIGHTS_ALL)
+                if (ListFilterObject.Right == DataRightTemplateBinding.AllRights)
                 {
                     RightDisplayText = DataRightViewResource.RightsAll;
                 }
-                else if (ListFilterObject.Right == Rights.RIGHTS_AND_APPEND)
+                else if (ListFilterObject.Right == (DataRightTemplateBinding.AllRights | Rights.RightAppend))
                 {
                     RightDisplayText = DataRightViewResource.RightsAll + " + (" + RightHandlerResource.RightAppend + ")";
                 }

@@ -22,5 +22,9 @@ namespace PsrClientLayer.BindingObjects
         public object Data { get; }
 
         public bool IsPassword { get; }
+
+        public PasswordListItem Password => Data as PasswordListItem;
+
+        public ApplicationListItem Application => Data as ApplicationListItem;
     }
 }

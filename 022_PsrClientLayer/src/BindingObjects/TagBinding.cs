@@ -20,13 +20,39 @@ namespace PsrClientLayer.BindingObjects
         {
             _lastGlobalUsage = lastGlobalUsage;
             _globalUsageCount = globalUsageCount;
+            _usagesLoaded = true;
         }
 
+        private bool _usagesLoaded;
+
         private DateTime _lastGlobalUsage;
-        public DateTime LastGlobalUsage { get => _lastGlobalUsage; private set => SetProperty(ref _lastGlobalUsage, value); }
+        public DateTime LastGlobalUsage { get { LoadUsages(); return _lastGlobalUsage; } private set => SetProperty(ref _lastGlobalUsage, value); }
 
         private int _globalUsageCount;
-        public int GlobalUsageCount { get => _globalUsageCount; private set => SetProperty(ref _globalUsageCount, value); }
+        public int GlobalUsageCount { get { LoadUsages(); return _globalUsageCount; } private set => SetProperty(ref _globalUsageCount, value); }
+
+        /// <summary>
+        /// The usage is read from the server on first use, and again after this.
+        /// </summary>
+        public void ResetUsagesLoaded()
+        {
+            _usagesLoaded = false;
+            OnPropertyChanged(nameof(LastGlobalUsage));
+            OnPropertyChanged(nameof(GlobalUsageCount));
+        }
+
+        private void LoadUsages()
+        {
+            if (_usagesLoaded)
+            {
+                return;
+            }
+
+            _usagesLoaded = true;
+            var usage = Session.TagHandler.GetTagGlobalUsageInfo(Tag.Id);
+            _lastGlobalUsage = usage?.LastUsage ?? DateTime.MinValue;
+            _globalUsageCount = usage?.Count ?? 0;
+        }
 
         public void IncremetUsage()
         {

@@ -261,15 +261,15 @@ namespace PsrClientLayer.Extensions
         case JalrotorContainerItemType.ContainerItemDecimal:
           Decimal? valueDecimal = item.ValueDecimal;
           return !valueDecimal.HasValue ? string.Empty : Convert.ToString((object) valueDecimal);
-        case JalrotorContainerItemType.Dynamic:
+        case JalrotorContainerItemType.ContainerItemHeader:
           // Dynamic items show their name, not a value.
           return Convert.ToString(item.Name);
         case JalrotorContainerItemType.ContainerItemInt:
           int? valueInt = item.ValueInt;
           return !valueInt.HasValue ? string.Empty : Convert.ToString((object) valueInt);
         case JalrotorContainerItemType.Password:
-        case JalrotorContainerItemType.Encrypted:
-        case JalrotorContainerItemType.EncryptedSharable:
+        case JalrotorContainerItemType.ContainerItemPasswordMemo:
+        case JalrotorContainerItemType.ContainerItemOtp:
           // Secret types never expose the stored value; text comes only from the supplied
           // callback, else empty.
           return getPasswordValue == null ? string.Empty : getPasswordValue();
@@ -355,7 +355,7 @@ namespace PsrClientLayer.Extensions
             item.Value = value;
             item.ContainerItemType = JalrotorContainerItemType.ContainerItemText;
             break;
-          case JalrotorContainerItemType.Dynamic:
+          case JalrotorContainerItemType.ContainerItemHeader:
             item.Name = value;
             break;
           default:

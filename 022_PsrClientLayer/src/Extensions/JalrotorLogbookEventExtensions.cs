@@ -25,68 +25,68 @@ namespace PsrClientLayer.Extensions
                     return ImageResourceHelper.GetImageSource("ImageDelete");
                 case JalrotorLogbookEvent.MtoLogbookEventPrint:
                     return ImageResourceHelper.GetImageSource("ImagePrint");
-                case JalrotorLogbookEvent.LogbookEventRelease:
+                case JalrotorLogbookEvent.MtoLogbookEventSealReaction:
                     return ImageResourceHelper.GetImageSource("ImageReleaseMulti");
-                case JalrotorLogbookEvent.LogbookEventOperationReceive:
+                case JalrotorLogbookEvent.MtoLogbookEventApplicationRecordingAccepted:
                     return ImageResourceHelper.GetImageSource("ImageArrowLeft");
-                case JalrotorLogbookEvent.LogbookEventOperationRequest:
+                case JalrotorLogbookEvent.MtoLogbookEventSealRequest:
                     return ImageResourceHelper.GetImageSource("ImageArrowRight");
                 // Process and ScriptExecuted share the execute icon.
-                case JalrotorLogbookEvent.LogbookEventOperationProcess:
+                case JalrotorLogbookEvent.MtoLogbookEventExecuteRoleback:
                 case JalrotorLogbookEvent.MtoLogbookEventExecute:
                     return ImageResourceHelper.GetImageSource("ImageExecuteMulti");
-                case JalrotorLogbookEvent.LogbookEventHeartbeatOk:
+                case JalrotorLogbookEvent.MtoLogbookEventCredentialCheckCorrect:
                     return ImageResourceHelper.GetImageSource("ImageHeartbeatSignalOk");
-                case JalrotorLogbookEvent.LogbookEventHeartbeatError:
+                case JalrotorLogbookEvent.MtoLogbookEventCredentialCheckIncorrect:
                     return ImageResourceHelper.GetImageSource("ImageHeartbeatSignalError");
-                case JalrotorLogbookEvent.LogbookEventHeartbeatWarning:
+                case JalrotorLogbookEvent.MtoLogbookEventExecuteErrorCredentialCheck:
                     return ImageResourceHelper.GetImageSource("ImageHeartbeatSignalWarning");
                 // Operation and script errors share the error icon.
-                case JalrotorLogbookEvent.LogbookEventOperationError:
+                case JalrotorLogbookEvent.MtoLogbookEventExecuteErrorRoleback:
                 case JalrotorLogbookEvent.MtoLogbookEventExecuteError:
                     return ImageResourceHelper.GetImageSource("ImageError");
-                case JalrotorLogbookEvent.LogbookEventOperationCancel:
+                case JalrotorLogbookEvent.MtoLogbookEventExecuteStop:
                     return ImageResourceHelper.GetImageSource("ImageStopMulti");
-                case JalrotorLogbookEvent.LogbookEventWebServerConnect:
+                case JalrotorLogbookEvent.MtoLogbookEventCallWebsite:
                     return ImageResourceHelper.GetImageSource("ImageWebMulti");
                 case JalrotorLogbookEvent.MtoLogbookEventCopyToClipboard:
                     return ImageResourceHelper.GetImageSource("ImageCopyMulti");
-                case JalrotorLogbookEvent.LogbookEventPasteFromClipboard:
+                case JalrotorLogbookEvent.MtoLogbookEventDuplicate:
                     return ImageResourceHelper.GetImageSource("ImageClipboardMulti");
-                case JalrotorLogbookEvent.LogbookEventCheckin:
+                case JalrotorLogbookEvent.MtoLogbookEventLogin:
                     return ImageResourceHelper.GetImageSource("ImageArrowDownMulti");
-                case JalrotorLogbookEvent.LogbookEventCheckout:
+                case JalrotorLogbookEvent.MtoLogbookEventLogout:
                     return ImageResourceHelper.GetImageSource("ImageArrowUpMulti");
                 case JalrotorLogbookEvent.MtoLogbookEventExport:
                     return null;
                 case JalrotorLogbookEvent.MtoLogbookEventImport:
                     return null;
-                case JalrotorLogbookEvent.LogbookEventSetup:
+                case JalrotorLogbookEvent.MtoLogbookEventDatabaseOptions:
                     return null;
-                case JalrotorLogbookEvent.LogbookEventFavorit:
+                case JalrotorLogbookEvent.MtoLogbookEventMove:
                     return ImageResourceHelper.GetImageSource("ImageArrowRightMulti");
-                case JalrotorLogbookEvent.LogbookEventOpenHelp:
+                case JalrotorLogbookEvent.MtoLogbookEventUnknown:
                     return ImageResourceHelper.GetImageSource("ImageHelpMulti");
-                case JalrotorLogbookEvent.LogbookEventOpenTask:
+                case JalrotorLogbookEvent.MtoLogbookEventEvents:
                     return ImageResourceHelper.GetImageSource("ImageTaskMulti");
-                case JalrotorLogbookEvent.LogbookEventUnlock:
+                case JalrotorLogbookEvent.MtoLogbookEventSealBreak:
                     return ImageResourceHelper.GetImageSource("ImageUnlock");
-                case JalrotorLogbookEvent.LogbookEventOpenRemoteSession:
+                case JalrotorLogbookEvent.MtoLogbookEventOfflineMode:
                     return null;
                 // History deletion and addition reuse the plain delete and add icons.
-                case JalrotorLogbookEvent.LogbookEventDeleteHistorie:
+                case JalrotorLogbookEvent.MtoLogbookEventMultifactorAuthRemoved:
                     return ImageResourceHelper.GetImageSource("ImageDelete"); 
-                case JalrotorLogbookEvent.LogbookEventAddHistorie:
+                case JalrotorLogbookEvent.MtoLogbookEventMultifactorAuthAdded:
                     return ImageResourceHelper.GetImageSource("ImageAdd"); 
                 // All states of the operation lifecycle share the history icon.
-                case JalrotorLogbookEvent.LogbookEventOperationPendingToReceive:
-                case JalrotorLogbookEvent.LogbookEventOperationCompleted:
-                case JalrotorLogbookEvent.LogbookEventOperationStart:
-                case JalrotorLogbookEvent.LogbookEventOperationPending:
+                case JalrotorLogbookEvent.MtoLogbookEventLogbookCleanup:
+                case JalrotorLogbookEvent.MtoLogbookEventNotificationCleanup:
+                case JalrotorLogbookEvent.MtoLogbookEventApplicationRecordCleanup:
+                case JalrotorLogbookEvent.MtoLogbookEventDocumentHistoryCleanup:
                     return ImageResourceHelper.GetImageSource("ImageHistorieMulti");
-                case JalrotorLogbookEvent.LogbookEventOpenWarning:
+                case JalrotorLogbookEvent.MtoLogbookEventPasswordResetBlocked:
                     return ImageResourceHelper.GetImageSource("ImageWarning");
-                case JalrotorLogbookEvent.LogbookEventMailNotification:
+                case JalrotorLogbookEvent.MtoLogbookEventUserEmailChanged:
                     return ImageResourceHelper.GetImageSource("ImageContainerItemTypeMail");
                 default:
                     return null;

@@ -306,7 +306,7 @@ namespace PsrClientLayer.Handler
                     var def = container;
                     // For passwords the name stays as it is. The suffix goes on the first
                     // Description item by Position, and only when that item has a non-blank value.
-                    var item = def.Items.Where(i => i.ContainerItemType == JalrotorContainerItemType.Description).OrderBy(i => i.Position).FirstOrDefault();
+                    var item = def.Items.Where(i => i.ContainerItemType == JalrotorContainerItemType.ContainerItemText).OrderBy(i => i.Position).FirstOrDefault();
                     if (item != null && !string.IsNullOrWhiteSpace(item.Value))
                         item.Value = $"{item.Value} {Language.PasswordListViewResource.Copy}";
                     break;

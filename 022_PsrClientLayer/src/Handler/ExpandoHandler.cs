@@ -202,14 +202,15 @@ namespace PsrClientLayer.Handler
                 {
                     case JalrotorContainerItemType.ContainerItemText:
                     case JalrotorContainerItemType.File:
-                    case JalrotorContainerItemType.JSONString:
-                    case JalrotorContainerItemType.OwnerString1:
-                    case JalrotorContainerItemType.OwnerString2:
-                    case JalrotorContainerItemType.OwnerString3:
+                    case JalrotorContainerItemType.ContainerItemList:
+                    case JalrotorContainerItemType.ContainerItemUserName:
+                    case JalrotorContainerItemType.ContainerItemPhone:
+                    case JalrotorContainerItemType.ContainerItemIp:
+                    case JalrotorContainerItemType.ContainerItemHostName:
                         expando[itemName] = new ExpandoStringObject { Value = containerItem.Value };
                         break;
                     case JalrotorContainerItemType.Password:
-                    case JalrotorContainerItemType.Cryptographic:
+                    case JalrotorContainerItemType.ContainerItemPasswordMemo:
                         // Password cells show the quality score, never the secret, and sort
                         // numerically by it.
                         expando[itemName] = new ExpandoPasswordObject
@@ -240,7 +241,7 @@ namespace PsrClientLayer.Handler
                     case JalrotorContainerItemType.ContainerItemDecimal:
                         expando[itemName] = new ExpandoStringObject { Value = containerItem.ValueDecimal.ToString() };
                         break;
-                    case JalrotorContainerItemType.Hidden:
+                    case JalrotorContainerItemType.ContainerItemOtp:
                         break;
                     // An unknown item type stops the conversion instead of silently leaving a
                     // column out.

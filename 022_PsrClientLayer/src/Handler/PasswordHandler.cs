@@ -589,7 +589,7 @@ namespace PsrClientLayer.Handler
             // Same selection as GetAndPreparePrivateKeys, but it picks password items and
             // DualPasswords by type instead of IsEncrypted, and it also runs on ASP.
             foreach (ContainerItemBinding item in password.ContainerItems.Where(i =>
-                (i.ContainerItem.IsPasswordItem() || i.ContainerItem.ContainerItemType == JalrotorContainerItemType.DualPasswords) &&
+                (i.ContainerItem.IsPasswordItem() || i.ContainerItem.ContainerItemType == JalrotorContainerItemType.ContainerItemOtp) &&
                 ((i.PasswordValue != null && i.IsPasswordValueChanged) ||
                  ((JalrotorData)i.ContainerItem).Id == Guid.Empty)))
             {
@@ -618,7 +618,7 @@ namespace PsrClientLayer.Handler
                 // Only items with a key in privateKeys get one. Unchanged, existing password items
                 // get a null private key passed to EncryptDataRightKey.
                 keys =
-                    password.ContainerItems.Where(i => i.ContainerItem.IsPasswordItem() || i.ContainerItem.ContainerItemType == JalrotorContainerItemType.DualPasswords)
+                    password.ContainerItems.Where(i => i.ContainerItem.IsPasswordItem() || i.ContainerItem.ContainerItemType == JalrotorContainerItemType.ContainerItemOtp)
                     .Select(item => new AsymmetricRightKey
                     {
                         PublicKey = item.ContainerItem.PublicKey,

@@ -69,7 +69,7 @@ namespace PsrClientLayer.Handler
             }
 
             // Organisation unit groups also grant ownership. Everything else gets Rights.All only.
-            var masterKeyRight = data is JalrotorOrganisationUnitGroup ? Rights.All | Rights.RightAppend : MasterKeyAllRights;
+            var masterKeyRight = data is JalrotorOrganisationUnitGroup ? Models.DataRightModel.AllRights | Rights.RightAppend : MasterKeyAllRights;
             Connection.RightOperations.AddLegitimateDataRight(data.Id, serverKey.Id, masterKeyRight);
             Connection.RightOperations.UpdateLegitimateDataRightKey(data.Id, serverKey.Id, encryptedWithPublicKey);
         }

@@ -181,7 +181,7 @@ namespace PsrClientLayer.Handler
             Connection.OptionOperations.UpdateStringOption(
                 $"TemplateGroupDefault_{organisationUnitId}",
                 "OptionCategoryConfig",
-                JalrotorOptionGroup.Client,
+                JalrotorOptionGroup.OptionGroupSystem,
                 templateId.ToString());
         }
 
@@ -194,7 +194,7 @@ namespace PsrClientLayer.Handler
             Connection.OptionOperations.UpdateStringOption(
                 $"TemplateGroupDefault_{organisationUnitId}"
                 , "OptionCategoryConfig"
-                , JalrotorOptionGroup.Client
+                , JalrotorOptionGroup.OptionGroupSystem
                 , null);
         }
 

@@ -98,7 +98,7 @@ namespace PsrClientLayer.Models
             }
             // Groups also lose indirect rights, so rights passed on through group membership are
             // removed too.
-            rights = data is JalrotorOrganisationUnitGroup ? Rights.AllAndIndirect : Rights.All;
+            rights = data is JalrotorOrganisationUnitGroup ? DataRightModel.AllRights | Rights.RightAppend : DataRightModel.AllRights;
             Session.RightHandler.RemoveLegitimateDataRight(data.Id, CurrentSession.User.Id, rights);
         }
 

@@ -162,7 +162,7 @@ namespace PsrClientLayer.Models
             result.ExecuteType = GetEnumTypeValue(lines[2], SsoExecuteItemType.SsoExecuteItemTypeScript);
             result.ItemGuid = GetGuidValue(lines[3]);
             result.ItemValue = lines[4];
-            result.ItemType = GetEnumTypeValue(lines[5], JalrotorContainerItemType.None);
+            result.ItemType = GetEnumTypeValue(lines[5], JalrotorContainerItemType.ContainerItemText);
             return result;
         }
 

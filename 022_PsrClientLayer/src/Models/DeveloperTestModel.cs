@@ -310,7 +310,7 @@ namespace PsrClientLayer.Models
                 case JalrotorContainerItemType.Password:
                     return DemoValues.PasswordValues[random.Next(DemoValues.PasswordValues.Length)];
                 case JalrotorContainerItemType.ContainerItemEmail:
-                case JalrotorContainerItemType.MailAddressWithHtml:
+                case JalrotorContainerItemType.ContainerItemUserName:
                     return DemoValues.MailValues[random.Next(DemoValues.MailValues.Length)];
                 case JalrotorContainerItemType.ContainerItemUrl:
                     // URLs are lower-cased; the other demo values are returned as stored.
@@ -373,7 +373,7 @@ namespace PsrClientLayer.Models
                     Items = new List<JalrotorContainerItem>
                     {
                         new JalrotorContainerItem{ TimeStampUtc = utcNow, ContainerItemType = JalrotorContainerItemType.ContainerItemText, Name = $"Beschreibung", Position = 0 },
-                        new JalrotorContainerItem{ TimeStampUtc = utcNow, ContainerItemType = JalrotorContainerItemType.MailAddressWithHtml, Name = $"Benutzername", Position = 1 },
+                        new JalrotorContainerItem{ TimeStampUtc = utcNow, ContainerItemType = JalrotorContainerItemType.ContainerItemUserName, Name = $"Benutzername", Position = 1 },
                         new JalrotorContainerItem{ TimeStampUtc = utcNow, ContainerItemType = JalrotorContainerItemType.Password, Name = $"Passwort", Position = 2 },
                         new JalrotorContainerItem{ TimeStampUtc = utcNow, ContainerItemType = JalrotorContainerItemType.ContainerItemUrl, Name = $"Webseite", Position = 3 },
                         new JalrotorContainerItem{ TimeStampUtc = utcNow, ContainerItemType = JalrotorContainerItemType.ContainerItemEmail, Name = $"E-Mail", Position = 4 }

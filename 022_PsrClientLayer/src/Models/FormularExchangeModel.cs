@@ -36,8 +36,8 @@ namespace PsrClientLayer.Models
             {
                 {JalrotorContainerItemType.ContainerItemUserName, new HashSet<JalrotorContainerItemType>(){JalrotorContainerItemType.Password}},
                 {JalrotorContainerItemType.Password, new HashSet<JalrotorContainerItemType>()
-                {JalrotorContainerItemType.ContainerItemUserName, JalrotorContainerItemType.Plausibility, JalrotorContainerItemType.Hash, JalrotorContainerItemType.NumberPlausibility,JalrotorContainerItemType.IPAndPortPlausibility,JalrotorContainerItemType.PasswordPersistantSecure,JalrotorContainerItemType.PasswordSessionSecure,JalrotorContainerItemType.ContainerItemDate,JalrotorContainerItemType.PasswordPersistant, JalrotorContainerItemType.ContainerItemInt}},
-                {JalrotorContainerItemType.Plausibility, new HashSet<JalrotorContainerItemType>(){JalrotorContainerItemType.Password}},
+                {JalrotorContainerItemType.ContainerItemUserName, JalrotorContainerItemType.ContainerItemPasswordMemo, JalrotorContainerItemType.ContainerItemText, JalrotorContainerItemType.ContainerItemDecimal,JalrotorContainerItemType.ContainerItemIp,JalrotorContainerItemType.ContainerItemPasswordMemo,JalrotorContainerItemType.ContainerItemOtp,JalrotorContainerItemType.ContainerItemDate,JalrotorContainerItemType.ContainerItemMemo, JalrotorContainerItemType.ContainerItemInt}},
+                {JalrotorContainerItemType.ContainerItemPasswordMemo, new HashSet<JalrotorContainerItemType>(){JalrotorContainerItemType.Password}},
             };
         #endregion
 

@@ -134,7 +134,7 @@ namespace PsrClientLayer.Models
                 _currentClipboardOption = Session.OptionHandler.GetOption(OptionName, CurrentSession.User) as JalrotorOptionString;
                 value = _currentClipboardOption?.ValueString;
                 // Shows the stored group, or Generic when the option does not exist.
-                SelectedGroup = _currentClipboardOption?.Group ?? JalrotorOptionGroup.Generic;
+                SelectedGroup = _currentClipboardOption?.Group ?? JalrotorOptionGroup.OptionGroupSystem;
             }
 
             // A missing, empty or blank value shows the default action set rather than an empty
@@ -263,7 +263,7 @@ namespace PsrClientLayer.Models
         }
 
         public ObservableCollection<JalrotorOptionGroup> AllGroups => new ObservableCollection<JalrotorOptionGroup>()
-            { JalrotorOptionGroup.Generic, JalrotorOptionGroup.Deleting, JalrotorOptionGroup.Logoff, JalrotorOptionGroup.Remote, JalrotorOptionGroup.History };
+            { JalrotorOptionGroup.OptionGroupSystem, JalrotorOptionGroup.OptionGroupSecurity1, JalrotorOptionGroup.OptionGroupSecurity2, JalrotorOptionGroup.OptionGroupSecurity3, JalrotorOptionGroup.OptionGroupSecurity4 };
 
         public JalrotorOptionGroup? SelectedGroup
         {
@@ -314,7 +314,7 @@ namespace PsrClientLayer.Models
                 return ImageResourceHelper.GetImageSource("ImageContainerItemTypeText2");
             }
 
-            if (parameter.Equals(JalrotorContainerItemType.UserRelation.ToString()))
+            if (parameter.Equals(JalrotorContainerItemType.ContainerItemUserName.ToString()))
             {
                 return ImageResourceHelper.GetImageSource("ImageProfileMulti");
             }
@@ -364,7 +364,7 @@ namespace PsrClientLayer.Models
                 return ImageResourceHelper.GetImageSource("ImageContainerItemTypeMemoPass");
             }
 
-            if (parameter.Equals(JalrotorContainerItemType.CombinationItem.ToString()))
+            if (parameter.Equals(JalrotorContainerItemType.ContainerItemHostName.ToString()))
             {
                 return ImageResourceHelper.GetImageSource("ImageNodeMulti");
             }

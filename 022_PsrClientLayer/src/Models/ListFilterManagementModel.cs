@@ -378,17 +378,17 @@ namespace PsrClientLayer.Models
                 // container type passed in.
                 case JalrotorEntityObjectType.EntityObjectTypePassword:
                     return Session?.ListFilterHandler.GetContainerListFilter(JalrotorContainerType.ContainerPassword, true);
-                case JalrotorEntityObjectType.EntityObjectLogbookEntry:
+                case JalrotorEntityObjectType.EntityObjectTypeFormular:
                     return Session?.ListFilterHandler.GetContainerListFilter(JalrotorContainerType.ContainerFormular, true);
                 case JalrotorEntityObjectType.EntityObjectTriggerAlert:
                     return Session?.ListFilterHandler.GetTriggerListFilter(true);
-                case JalrotorEntityObjectType.EntityObjectTypeApplication:
+                case JalrotorEntityObjectType.EntityObjectLogbookEntry:
                     return Session?.ListFilterHandler.GetLogbookListFilter(true);
                 case JalrotorEntityObjectType.EntityObjectTypeDocument:
                     return Session?.ListFilterHandler.GetContainerListFilter(JalrotorContainerType.ContainerDocument, true);
                 case JalrotorEntityObjectType.EntityObjectTypeRole:
                     return Session?.ListFilterHandler.GetRoleListFilter(true);
-                case JalrotorEntityObjectType.ApplicationType:
+                case JalrotorEntityObjectType.EntityObjectTypeApplication:
                     return Session?.ListFilterHandler.GetApplicationListFilter(true);
                 case JalrotorEntityObjectType.EntityObjectPasswordReset:
                     return Session?.ListFilterHandler.GetPasswordResetListFilter(true);

@@ -355,7 +355,7 @@ namespace PsrClientLayer.Models
                     logbookGroup.EventFilters.Add(new ListFilterObjectLogbookEvent
                     {
                         FilterActive = false,
-                        LogbookEvent = JalrotorLogbookEvent.PasswordList_ConfirmAttest
+                        LogbookEvent = JalrotorLogbookEvent.MtoLogbookEventSealReaction
                     });
                     logbookGroup.EventFilters.Add(new ListFilterObjectLogbookEvent
                     {
@@ -375,48 +375,48 @@ namespace PsrClientLayer.Models
                     logbookGroup.EventFilters.Add(new ListFilterObjectLogbookEvent
                     {
                         FilterActive = false,
-                        LogbookEvent = JalrotorLogbookEvent.DocumentCommit
+                        LogbookEvent = JalrotorLogbookEvent.MtoLogbookEventNew
                     });
 
                     logbookGroup.EventFilters.Add(new ListFilterObjectLogbookEvent
                     {
                         FilterActive = false,
-                        LogbookEvent = JalrotorLogbookEvent.Document_ConfirmAttest
+                        LogbookEvent = JalrotorLogbookEvent.MtoLogbookEventSealReaction
                     });
                     logbookGroup.EventFilters.Add(new ListFilterObjectLogbookEvent
                     {
                         FilterActive = false,
-                        LogbookEvent = JalrotorLogbookEvent.Form_ConfirmUserRight
+                        LogbookEvent = JalrotorLogbookEvent.MtoLogbookEventRights
                     });
                     logbookGroup.EventFilters.Add(new ListFilterObjectLogbookEvent
                     {
                         FilterActive = false,
-                        LogbookEvent = JalrotorLogbookEvent.Form_ConfirmAttest
+                        LogbookEvent = JalrotorLogbookEvent.MtoLogbookEventSealReaction
                     });
                     logbookGroup.EventFilters.Add(new ListFilterObjectLogbookEvent
                     {
                         FilterActive = false,
-                        LogbookEvent = JalrotorLogbookEvent.Member_ConfirmAttest
+                        LogbookEvent = JalrotorLogbookEvent.MtoLogbookEventSealReaction
                     });
                     logbookGroup.EventFilters.Add(new ListFilterObjectLogbookEvent
                     {
                         FilterActive = false,
-                        LogbookEvent = JalrotorLogbookEvent.PasswordList_ConfirmRequestAttest
+                        LogbookEvent = JalrotorLogbookEvent.MtoLogbookEventSealRequest
                     });
                     logbookGroup.EventFilters.Add(new ListFilterObjectLogbookEvent
                     {
                         FilterActive = false,
-                        LogbookEvent = JalrotorLogbookEvent.Document_ConfirmRequestAttest
+                        LogbookEvent = JalrotorLogbookEvent.MtoLogbookEventSealRequest
                     });
                     logbookGroup.EventFilters.Add(new ListFilterObjectLogbookEvent
                     {
                         FilterActive = false,
-                        LogbookEvent = JalrotorLogbookEvent.Form_ConfirmRequestAttest
+                        LogbookEvent = JalrotorLogbookEvent.MtoLogbookEventSealRequest
                     });
                     logbookGroup.EventFilters.Add(new ListFilterObjectLogbookEvent
                     {
                         FilterActive = false,
-                        LogbookEvent = JalrotorLogbookEvent.Member_ConfirmRequestAttest
+                        LogbookEvent = JalrotorLogbookEvent.MtoLogbookEventSealRequest
                     });
                     logbookGroup.EventFilters.Add(new ListFilterObjectLogbookEvent
                     {
@@ -431,7 +431,7 @@ namespace PsrClientLayer.Models
                     logbookGroup.EventFilters.Add(new ListFilterObjectLogbookEvent
                     {
                         FilterActive = false,
-                        LogbookEvent = JalrotorLogbookEvent.PasswordOpenInApp
+                        LogbookEvent = JalrotorLogbookEvent.MtoLogbookEventExecute
                     });
 
                     logbookGroup.EventFilters.Add(new ListFilterObjectLogbookEvent
@@ -447,12 +447,12 @@ namespace PsrClientLayer.Models
                     logbookGroup.EventFilters.Add(new ListFilterObjectLogbookEvent
                     {
                         FilterActive = false,
-                        LogbookEvent = JalrotorLogbookEvent.FormSubmit
+                        LogbookEvent = JalrotorLogbookEvent.MtoLogbookEventNew
                     });
                     logbookGroup.EventFilters.Add(new ListFilterObjectLogbookEvent
                     {
                         FilterActive = false,
-                        LogbookEvent = JalrotorLogbookEvent.DocumentDownload
+                        LogbookEvent = JalrotorLogbookEvent.MtoLogbookEventExport
                     });
 
                     filterGroupBinding = new ListFilterGroupLogbookEventBinding(logbookGroup);

@@ -128,16 +128,16 @@ namespace PsrClientLayer.Models
             // sentence; every other event keeps the raw Info text.
             switch (logbook.LogbookEvent)
             {
-                case JalrotorLogbookEvent.RecordListViewLogbookEntriesCountRead:
+                case JalrotorLogbookEvent.MtoLogbookEventLogbookCleanup:
                     Info = string.Format(EditLogbookEntryViewResource.DescriptionLogbookEntriesCount, logbook.Info);
                     break;
-                case JalrotorLogbookEvent.NotificationsCountRead:
+                case JalrotorLogbookEvent.MtoLogbookEventNotificationCleanup:
                     Info = string.Format(EditLogbookEntryViewResource.DescriptionNotificationsCount, logbook.Info);
                     break;
-                case JalrotorLogbookEvent.ApplicationLogRecordsCountRead:
+                case JalrotorLogbookEvent.MtoLogbookEventApplicationRecordCleanup:
                     Info = string.Format(EditLogbookEntryViewResource.DescriptionApplicationRecordsCount, logbook.Info);
                     break;
-                case JalrotorLogbookEvent.DocumentCountRead:
+                case JalrotorLogbookEvent.MtoLogbookEventDocumentHistoryCleanup:
                     Info = string.Format(EditLogbookEntryViewResource.DescriptionHistoricalDocumentsCount, logbook.Info);
                     break;
             }

@@ -354,10 +354,10 @@ namespace PsrClientLayer.Models
 				return 4;
 			case JalrotorContainerItemType.ContainerItemOtp:
 				return 5;
-			case JalrotorContainerItemType.CreditCard:
-			case JalrotorContainerItemType.PrivateCreditCard:
+			case JalrotorContainerItemType.ContainerItemMemo:
+			case JalrotorContainerItemType.ContainerItemPasswordMemo:
 				return 6;
-			case JalrotorContainerItemType.BankAccount:
+			case JalrotorContainerItemType.ContainerItemDecimal:
 				return 7;
 			case JalrotorContainerItemType.ContainerItemInt:
 				return 8;
@@ -423,9 +423,9 @@ namespace PsrClientLayer.Models
 			case "5":
 				return JalrotorContainerItemType.ContainerItemOtp;
 			case "6":
-				return JalrotorContainerItemType.CreditCard;
+				return JalrotorContainerItemType.ContainerItemMemo;
 			case "7":
-				return JalrotorContainerItemType.BankAccount;
+				return JalrotorContainerItemType.ContainerItemDecimal;
 			case "8":
 				return JalrotorContainerItemType.ContainerItemInt;
 			default:
@@ -455,10 +455,10 @@ namespace PsrClientLayer.Models
 			case JalrotorContainerItemType.ContainerItemEmail:
 			case JalrotorContainerItemType.ContainerItemPhone:
 			case JalrotorContainerItemType.ContainerItemOtp:
-			case JalrotorContainerItemType.CreditCard:
-			case JalrotorContainerItemType.BankAccount:
+			case JalrotorContainerItemType.ContainerItemMemo:
+			case JalrotorContainerItemType.ContainerItemDecimal:
 			case JalrotorContainerItemType.ContainerItemInt:
-			case JalrotorContainerItemType.PrivateCreditCard:
+			case JalrotorContainerItemType.ContainerItemPasswordMemo:
 			case JalrotorContainerItemType.ContainerItemIp:
 			case JalrotorContainerItemType.ContainerItemHostName:
 				return item.Name;
@@ -484,14 +484,14 @@ namespace PsrClientLayer.Models
 				case JalrotorContainerItemType.ContainerItemEmail:
 				case JalrotorContainerItemType.ContainerItemPhone:
 				case JalrotorContainerItemType.ContainerItemOtp:
-				case JalrotorContainerItemType.CreditCard:
+				case JalrotorContainerItemType.ContainerItemMemo:
 				case JalrotorContainerItemType.ContainerItemUserName:
 				case JalrotorContainerItemType.ContainerItemIp:
 				case JalrotorContainerItemType.ContainerItemHostName:
 					empty = item.Value;
 					break;
 				case JalrotorContainerItemType.Password:
-				case JalrotorContainerItemType.PrivateCreditCard:
+				case JalrotorContainerItemType.ContainerItemPasswordMemo:
 					// Decryption failures turn into an empty string. The value element is then
 					// left out rather than the export being aborted.
 					empty = item.GetValueAsString(delegate
@@ -525,7 +525,7 @@ namespace PsrClientLayer.Models
 				case JalrotorContainerItemType.ContainerItemInt:
 					empty = item.ValueInt.ToString();
 					break;
-				case JalrotorContainerItemType.BankAccount:
+				case JalrotorContainerItemType.ContainerItemDecimal:
 					// Written with a dot whatever the current culture, for example 12,5 becomes
 					// 12.5; GetDecimalValue reads it back.
 					empty = item.ValueDecimal.ToString().Replace(",", ".");
@@ -1099,14 +1099,14 @@ namespace PsrClientLayer.Models
 				case JalrotorContainerItemType.ContainerItemEmail:
 				case JalrotorContainerItemType.ContainerItemPhone:
 				case JalrotorContainerItemType.ContainerItemOtp:
-				case JalrotorContainerItemType.CreditCard:
+				case JalrotorContainerItemType.ContainerItemMemo:
 				case JalrotorContainerItemType.ContainerItemUserName:
 				case JalrotorContainerItemType.ContainerItemIp:
 				case JalrotorContainerItemType.ContainerItemHostName:
 					containerItemBinding.Value = value;
 					break;
 				case JalrotorContainerItemType.Password:
-				case JalrotorContainerItemType.PrivateCreditCard:
+				case JalrotorContainerItemType.ContainerItemPasswordMemo:
 					containerItemBinding.PasswordValue = value;
 					break;
 				case JalrotorContainerItemType.ContainerItemList:
@@ -1129,7 +1129,7 @@ namespace PsrClientLayer.Models
 				case JalrotorContainerItemType.ContainerItemInt:
 					containerItemBinding.ValueInt = GetIntValue(value);
 					break;
-				case JalrotorContainerItemType.BankAccount:
+				case JalrotorContainerItemType.ContainerItemDecimal:
 					containerItemBinding.ValueDecimal = GetDecimalValue(value);
 					break;
 				default:

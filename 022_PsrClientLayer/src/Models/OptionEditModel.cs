@@ -136,7 +136,7 @@ public class OptionEditModel : BaseErrorCheckedModel
 		// an unchanged selection.
 		if (Group != Option.Group)
 		{
-			Option.Group = Group;
+			Option.Group = Group.Value;
 			if (Data != null)
 			{
 				Option.DataId = Data.Id;

@@ -47,11 +47,11 @@ namespace PsrClientLayer.Models
             {
                 OptionGroups = new List<JalrotorOptionGroup>
                 {
-                    JalrotorOptionGroup.SettingGroup,
-                    JalrotorOptionGroup.PlausibilityCheckGroup,
-                    JalrotorOptionGroup.SessionGroup,
-                    JalrotorOptionGroup.DefaultGroup,
-                    JalrotorOptionGroup.LicenseGroup
+                    JalrotorOptionGroup.OptionGroupSystem,
+                    JalrotorOptionGroup.OptionGroupSecurity1,
+                    JalrotorOptionGroup.OptionGroupSecurity2,
+                    JalrotorOptionGroup.OptionGroupSecurity3,
+                    JalrotorOptionGroup.OptionGroupSecurity4
                 };
             }
             else
@@ -278,7 +278,7 @@ namespace PsrClientLayer.Models
                         // OptionGroups, except LicenseGroup, which always stays. If the text does
                         // not parse, the list is left as it is. The list is changed in place, so a
                         // list passed into the constructor by the caller is changed too.
-                        OptionGroups.RemoveAll(g => g != JalrotorOptionGroup.LicenseGroup && (int)g > (int)securityOptionGroup);
+                        OptionGroups.RemoveAll(g => g != JalrotorOptionGroup.OptionGroupSecurity4 && (int)g > (int)securityOptionGroup);
                     }
                 }
                 if (Data != null)
@@ -358,7 +358,7 @@ namespace PsrClientLayer.Models
                     if (!mobileDatabaseEnabled && MobileSyncRightNames.Contains(option.Name)) { continue; }
                     if (!mobileSyncEnabled && MobileSyncOptionNames.Contains(option.Name)) { continue; }
                     // CredentialCheckRefreshTime is shown only for global options and containers.
-                    if (option.Name == nameof(JalrotorOrganisationUnit.CredentialCheckRefreshTime) && OptionDataType != OptionDataType.GlobalOptions && OptionDataType != OptionDataType.Container) { continue; }
+                    if (option.Name == WelroDex.OptionDefaults.CredentialCheckRefreshTime && OptionDataType != OptionDataType.GlobalOptions && OptionDataType != OptionDataType.Container) { continue; }
                     
                     if (_adList == null)
                     {

@@ -29,9 +29,9 @@ namespace PsrClientLayer.Models
         /// </summary>
         public static readonly JalrotorContainerItemType[] SpecialFontContainerItemTypes =
         {
-            JalrotorContainerItemType.NewVideoChat,
-            JalrotorContainerItemType.NewUrl,
-            JalrotorContainerItemType.ContainerType11
+            JalrotorContainerItemType.Password,
+            JalrotorContainerItemType.ContainerItemPasswordMemo,
+            JalrotorContainerItemType.ContainerItemOtp
         };
 
         public PasswordPrintModel()
@@ -197,10 +197,10 @@ namespace PsrClientLayer.Models
             // Use ToList because of the following add calls
             var tableContainerItems = container.Items.OrderBy(i => i.Position).ToList();
 
-            JalrotorContainerItem passwordContainerItemHeaderComma = tableContainerItems.FirstOrDefault(e => e.ContainerItemType == JalrotorContainerItemType.Testi4); // JalrotorContainerItemType.Comma
-            JalrotorContainerItem passwordContainerItemHeaderUsername = tableContainerItems.FirstOrDefault(e => e.ContainerItemType == JalrotorContainerItemType.Testi15); // JalrotorContainerItemType.Username
+            JalrotorContainerItem passwordContainerItemHeaderComma = tableContainerItems.FirstOrDefault(e => e.ContainerItemType == JalrotorContainerItemType.ContainerItemHostName); // JalrotorContainerItemType.Comma
+            JalrotorContainerItem passwordContainerItemHeaderUsername = tableContainerItems.FirstOrDefault(e => e.ContainerItemType == JalrotorContainerItemType.ContainerItemUserName); // JalrotorContainerItemType.Username
             JalrotorContainerItem passwordContainerItemHeaderPassword = tableContainerItems.FirstOrDefault(e => e.IsPasswordItem());
-            JalrotorContainerItem passwordContainerItemHeaderContainerName = tableContainerItems.FirstOrDefault(e => e.ContainerItemType == JalrotorContainerItemType.Testi5); // JalrotorContainerItemType.ContainerName
+            JalrotorContainerItem passwordContainerItemHeaderContainerName = tableContainerItems.FirstOrDefault(e => e.ContainerItemType == JalrotorContainerItemType.ContainerItemUrl); // JalrotorContainerItemType.ContainerName
             JalrotorContainerItem passwordContainerItemHeaderValidBefore = tableContainerItems.FirstOrDefault(e => e.ContainerItemType == JalrotorContainerItemType.ContainerItemText); // JalrotorContainerItemType.ValidBefore
 
             // The organisation unit column always comes first and takes index 0, column number 1.

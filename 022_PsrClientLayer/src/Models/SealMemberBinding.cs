@@ -84,10 +84,10 @@ namespace PsrClientLayer.Models {
 		/// IsSealed untouched. Flags are only ever set here, never cleared.
 		/// </summary>
 		public void SetBaseSettings(Rights rights) {
-			if (rights.HasFlag(Rights.RightRead) && !rights.HasFlag(Rights.Courier)) {
+			if (rights.HasFlag(Rights.RightRead) && !rights.HasFlag(Rights.Release)) {
 				IsSealed = true;
 			}
-			if (rights.HasFlag(Rights.Courier)) {
+			if (rights.HasFlag(Rights.Release)) {
 				CanRelease = true;
 			}
 		}

@@ -154,7 +154,7 @@ namespace PsrClientLayer.Models
                     // A password counts as sealed when any password item's seal is in one of these
                     // states for the current user; one such item is enough to stop the delete, and
                     // items without a seal id are skipped.
-                    if (new[] { SealOpenType.SealOpenTypeRequestPermission, SealOpenType.SealOpenTypeViewRequestState, SealOpenType.SealOpenTypeRequestReaction, SealOpenType.SealOpenTypeBreak }.Contains(sealOpenType))
+                    if (new SealOpenType?[] { SealOpenType.SealOpenTypeRequestPermission, SealOpenType.SealOpenTypeViewRequestState, SealOpenType.SealOpenTypeRequestReaction, SealOpenType.SealOpenTypeBreak }.Contains(sealOpenType))
                     {
                         hasSealedPasswordItems = true;
                         break;
@@ -1011,7 +1011,7 @@ namespace PsrClientLayer.Models
                     new JalrotorContainerItem
                     {
                         Name = "Name",
-                        ContainerItemType = JalrotorContainerItemType.Application,
+                        ContainerItemType = JalrotorContainerItemType.ContainerItemText,
                         Value = application.Application.DataName()
                     },
                     new JalrotorContainerItem

@@ -88,7 +88,7 @@ namespace PsrClientLayer.Singletons
                 {
                     // The server call runs outside the lock so a slow request does not block other
                     // cache users; two threads may both fetch, but only the first result is kept.
-                    tasksFromServer = Session?.SystemTaskHandler.GetSystemTaskList(new ListFilter());
+                    tasksFromServer = Session?.SystemTaskHandler.GetSystemTaskList(new ListFilter())?.OfType<JalrotorSystemTask>();
                 }
                 catch (Exception e)
                 {
@@ -181,8 +181,9 @@ namespace PsrClientLayer.Singletons
             }
         }
 
-        private void OnSystemTaskAdded(JalrotorSystemTask systemTask)
+        private void OnSystemTaskAdded(SystemTaskBase systemTaskBase)
         {
+            var systemTask = systemTaskBase as JalrotorSystemTask;
             if (systemTask == null)
             {
                 return;
@@ -202,8 +203,9 @@ namespace PsrClientLayer.Singletons
             }
         }
 
-        private void OnSystemTaskChanged(JalrotorSystemTask systemTask)
+        private void OnSystemTaskChanged(SystemTaskBase systemTaskBase)
         {
+            var systemTask = systemTaskBase as JalrotorSystemTask;
             if (systemTask == null)
             {
                 return;
@@ -225,7 +227,7 @@ namespace PsrClientLayer.Singletons
             }
         }
 
-        private void OnSystemTaskRemoved(JalrotorSystemTask removedSystemTask)
+        private void OnSystemTaskRemoved(SystemTaskBase removedSystemTask)
         {
             if (removedSystemTask == null)
             {

@@ -152,13 +152,13 @@ namespace PsrClientLayer.Utils
                         {
                             newRight.Rights |= Rights.RightExport;
                         }
-                        if (!newRight.Rights.HasFlag(Rights.Share) && oldRight.Rights.HasFlag(Rights.Share))
+                        if (!newRight.Rights.HasFlag(Rights.RightMove) && oldRight.Rights.HasFlag(Rights.RightMove))
                         {
-                            newRight.Rights |= Rights.Share;
+                            newRight.Rights |= Rights.RightMove;
                         }
-                        if (!newRight.Rights.HasFlag(Rights.HidePasswords) && oldRight.Rights.HasFlag(Rights.HidePasswords))
+                        if (!newRight.Rights.HasFlag(Rights.RightPrint) && oldRight.Rights.HasFlag(Rights.RightPrint))
                         {
-                            newRight.Rights |= Rights.HidePasswords;
+                            newRight.Rights |= Rights.RightPrint;
                         }
 
                     }

@@ -107,7 +107,7 @@ namespace PsrClientLayer.Utils
         {
           Legitimate = sealMember.LegitimateObject,
           LegitimatePublicKey = sealMember.LegitimateObject.PublicKey,
-          Rights = sealMember.CanRelease ? Rights.RightRead | Rights.Release | Rights.Seal | Rights.Break : Rights.RightRead
+          Rights = sealMember.CanRelease ? Rights.RightRead | Rights.Release : Rights.RightRead
         });
       }
 
@@ -144,11 +144,11 @@ namespace PsrClientLayer.Utils
         // Items with an empty ContainerId are skipped here and when allItems is built below.
         foreach (var item in container.Items.Where(i => i.ContainerId != Guid.Empty))
         {
-          // A member that already holds Read on an item reuses that right and has Release, Seal
-          // and Break added. Members without Read on the item are skipped for that item.
+          // A member that already holds Read on an item reuses that right and has Release
+          // added. Members without Read on the item are skipped for that item.
           var sealMember = session.RightHandler.GetLegitimateDataRight(item.Id, r.LegitimateId, Rights.RightRead);
           if (sealMember == null) continue;
-          sealMember.Rights |= Rights.Release | Rights.Seal | Rights.Break;
+          sealMember.Rights |= Rights.Release;
           sealMember.Legitimate = r.LegitimateObject;
           sealMembers.Add(sealMember);
         }
@@ -217,7 +217,7 @@ namespace PsrClientLayer.Utils
 
           // The flags are only ever added here, never removed. This loop cannot take Release away
           // from a right.
-          currentRight.Rights |= Rights.RightRead | Rights.Release | Rights.Seal | Rights.Break;
+          currentRight.Rights |= Rights.RightRead | Rights.Release;
           try
           {
             session.RightHandler.UpdateLegitimateDataRight(currentRight.DataId, currentRight.LegitimateId, currentRight.Rights);
@@ -332,7 +332,7 @@ namespace PsrClientLayer.Utils
           Legitimate = sealMember.LegitimateObject,
           LegitimateId = sealMember.LegitimateId,
           LegitimatePublicKey = sealMember.LegitimateObject.PublicKey,
-          Rights = sealMember.CanRelease ? Rights.RightRead | Rights.Release | Rights.Seal | Rights.Break : Rights.RightRead
+          Rights = sealMember.CanRelease ? Rights.RightRead | Rights.Release : Rights.RightRead
         });
       }
       //Sealed Sealmembers
@@ -342,7 +342,7 @@ namespace PsrClientLayer.Utils
         {
           var sealMember = session.RightHandler.GetLegitimateDataRight(item.Id, m.LegitimateId, Rights.RightRead);
           if (sealMember == null) continue;
-          sealMember.Rights |= Rights.Release | Rights.Seal | Rights.Break;
+          sealMember.Rights |= Rights.Release;
           sealMember.Legitimate = m.LegitimateObject;
           sealMembers.Add(sealMember);
         }

@@ -26,7 +26,7 @@ namespace PsrServiceClientLayer.ServiceOperations
         /// A null dataId is passed through as null, leaving it to the service to decide which
         /// setting scope that means.
         /// </summary>
-        public void UpdateStringOption(string name, string category, JalrotorOptionGroup group, string value, Guid? dataId)
+        public void UpdateStringOption(string name, string category, JalrotorOptionGroup group, string value, Guid? dataId = null)
         {
             _connection.PsrServiceOperation(x => x.UpdateStringOption(name, category, group, value, dataId));
         }

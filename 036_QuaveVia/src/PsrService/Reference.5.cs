@@ -623,6 +623,9 @@ namespace QuaveVia.PsrService {
         /// <remarks/>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         TriggerSealRelease = 16384,
+        /// <remarks/>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MoveDataManual = 32768,
     }
     /// <remarks/>
     [System.Runtime.Serialization.DataContractAttribute(Name="ResetImportance", Namespace="http://schemas.datacontract.org/2004/07/PsrDataLayer.Structure")]
@@ -670,6 +673,9 @@ namespace QuaveVia.PsrService {
         /// <remarks/>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         RightAppend = 128,
+        /// <remarks/>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Release = 256,
     }
     /// <remarks/>
     [System.Runtime.Serialization.DataContractAttribute(Name="SealCurrentState", Namespace="http://schemas.datacontract.org/2004/07/PsrDataLayer.AdditionalObjects")]
