@@ -69,6 +69,8 @@ namespace ElnoTra {
 		/// </value>
 		public string DatabaseName { get; set; }
 
+		public IGenericDataRepository<T> GetRepository<T>() where T : OmEntityWithStringId => OmDatabase.GetRepository<T>(this);
+
 		/// <summary>
 		/// Clones this instance.
 		/// </summary>

@@ -5,13 +5,13 @@ using System.Linq;
 using Microsoft.VisualBasic.Devices;
 using TorsaRo;
 using TorsaRo.RSA;
-using MtoExceptionLib;
+using JalrotorExceptionLib;
 using PsrClientLayer;
 using PsrClientLayer.Handler;
 using AlleRo;
 using WelroDex;
-using MtoStringLib;
-using MtoThreadingLib;
+using JalrotorStringLib;
+using JalrotorThreadingLib;
 using PsrClientLayer.Interfaces;
 using PsrClientLayer.Models;
 using PsrClientLayer.Singletons;
@@ -204,7 +204,7 @@ namespace JalneRio
             var conString = offlineSettings.OdbcConnectionString;
             dbPath = dbPath ?? offlineSettings.DbDirectoryPath;
 
-            var offlineUserKey = new OmUserKey(connection.CurrentUserKey.Keys.Select(k => new KeyValuePair<Guid, MtoRsa>(k.Id, k.Rsa)));
+            var offlineUserKey = new OmUserKey(connection.CurrentUserKey.Keys.Select(k => new KeyValuePair<Guid, JalrotorRsa>(k.Id, k.Rsa)));
             var omCurrentUser = connection.CurrentUser.Convert();
 
             return OmDatabase.GetConnection(conString, dbPath, ref omCurrentUser, offlineUserKey, createIfNotExists, UseHardwareEncryption);
@@ -260,13 +260,13 @@ namespace JalneRio
         {
             HandlerSession srvConnection = HandlerManager.GetSession(session);
 
-            foreach (var data in syncItemInfo.NewMtoContainers)
+            foreach (var data in syncItemInfo.NewJalrotorContainers)
             {
                 UseTemplate(srvConnection, data);
             }
         }
 
-        internal void UseTemplate(HandlerSession srvConnection, MtoContainer data)
+        internal void UseTemplate(HandlerSession srvConnection, JalrotorContainer data)
         {
             Guid parentOrganisationUnitId = Guid.Empty;
 
@@ -284,7 +284,7 @@ namespace JalneRio
 
             UseRightTemplate(srvConnection, data, parentOrganisationUnitId, baseContainer, templateId);
         }
-        internal void UseRightTemplate(HandlerSession srvConnection, MtoContainer data, Guid parentOrganisationUnitId, Guid dataBaseContainer, Guid templateId)
+        internal void UseRightTemplate(HandlerSession srvConnection, JalrotorContainer data, Guid parentOrganisationUnitId, Guid dataBaseContainer, Guid templateId)
         {
 
             // The callback decrypts the rights the user holds on each container and encrypts those
@@ -305,7 +305,7 @@ namespace JalneRio
 
         }
 
-        internal void UseTagTemplate(HandlerSession srvConnection, MtoContainer data, Guid parentOrganisationUnitId, Guid dataBaseContainer, Guid templateId)
+        internal void UseTagTemplate(HandlerSession srvConnection, JalrotorContainer data, Guid parentOrganisationUnitId, Guid dataBaseContainer, Guid templateId)
         {
             var tagTemplates = srvConnection.TemplateHandler.GetHierarchyDataTagTemplate(parentOrganisationUnitId, data.DataType(), dataBaseContainer, templateId);
             // Distinct stops a tag that appears in several templates from being added more than
@@ -328,7 +328,7 @@ namespace JalneRio
                     var conString = offlineSettings.OdbcConnectionString;
                     var rootDbPath = offlineSettings.DbDirectoryPath;
 
-                    var offlineUserKey = new OmUserKey(connection.CurrentUserKey.Keys.Select(k => new KeyValuePair<Guid, MtoRsa>(k.Id, k.Rsa)));
+                    var offlineUserKey = new OmUserKey(connection.CurrentUserKey.Keys.Select(k => new KeyValuePair<Guid, JalrotorRsa>(k.Id, k.Rsa)));
 
                     var omCurrentUser = connection.CurrentUser.Convert();
 

@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using DevExpress.Mvvm;
-using MtoWindowLib;
+using JalrotorWindowLib;
 using PsrClientLayer;
 using PsrClientLayer.Annotations;
 using PsrClientLayer.Handler;

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using MtoWindowLib;
+using JalrotorWindowLib;
 
 namespace PsrWpfClient.Utils {
     /// <summary>

@@ -9,14 +9,14 @@ namespace PsrWpfClient.Utils {
 	using QuaveVia.PsrService;
 	using BridaTix.Helpers;
 	using WelroDex.OptionListDefaults;
-	using MtoStringLib;
+	using JalrotorStringLib;
 	
 	public static class WebBrowserHelper {
-		public static void OpenUrlInWebBrowser(string urlString, SessionId sessionId, MtoData data = null) {
+		public static void OpenUrlInWebBrowser(string urlString, SessionId sessionId, JalrotorData data = null) {
 			// A second and third character of ":\" mark a local path like "C:\x", which is left as
 			// is. Strings shorter than three characters are not checked.
 			if (urlString.Length >= 3 && urlString.Substring(1, 2) != ":\\")
-				urlString = MtoStringFunc.CheckAndCorrectUrl(urlString);
+				urlString = JalrotorStringFunc.CheckAndCorrectUrl(urlString);
 
 			if (data == null)
 				data = CurrentSession.User;

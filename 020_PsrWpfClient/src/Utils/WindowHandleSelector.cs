@@ -1,6 +1,6 @@
 using System;
 using System.Drawing;
-using MtoWindowLib;
+using JalrotorWindowLib;
 
 namespace PsrWpfClient.Utils {
     /// <summary>

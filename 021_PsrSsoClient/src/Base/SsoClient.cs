@@ -13,17 +13,16 @@ using System.Windows;
 using System.Windows.Input;
 using DevExpress.Mvvm;
 using Hardcodet.Wpf.TaskbarNotification;
-using MtoClipboardLib;
+using JalrotorClipboardLib;
 using TorsaRo.AES;
 using TorsaRo.PBKDF2;
 using TorsaRo.RSA;
-using MtoExceptionLib;
+using JalrotorExceptionLib;
 using AlleRo;
 using WelroDex;
 using MtoSerializationLib;
-using MtoStringLib;
+using JalrotorStringLib;
 using SeltaTra;
-using MtoWindowLib;
 using PsrAuthenticationObjectLib;
 using PsrClientLayer;
 using PsrClientLayer.Extensions;
@@ -33,7 +32,6 @@ using PsrClientLayer.Models;
 using PsrClientLayer.Utils;
 using PsrClientLib;
 using PsrCredentialExchangeLib;
-using PsrCredentialExchangeLib.Interfaces;
 using PsrKeyLib;
 using PrisaRio;
 using TelneNia.Base;
@@ -44,14 +42,12 @@ using ElnoTra;
 using PelreTec.Structure;
 using JalneRio.DataConversion;
 using DalvoFen.DataObjects;
-using DalvoFen.OdbcWrapper;
 using AlleLio;
 using AlleLio.Language;
 using PsrServiceClientLayer.Service;
 using QuaveVia.PsrService;
 using BridaTix.Controls;
 using BridaTix.Dialogs;
-using BridaTix.Extensions;
 using BridaTix.Helpers;
 using BridaTix.Interfaces;
 using BridaTix.ViewModel;
@@ -237,11 +233,11 @@ namespace PsrSsoClient.Base
             {
                 foreach (SsoSession session in Sessions)
                 {
-                    session.Templates = new List<MtoApplication>();
+                    session.Templates = new List<JalrotorApplication>();
 
                     if (session.Agent != null)
                     {
-                        List<MtoApplication> templates = session.Agent?.LoadTemplates();
+                        List<JalrotorApplication> templates = session.Agent?.LoadTemplates();
                         if (templates != null)
                         {
                             session.Templates.AddRange(templates);
@@ -963,7 +959,7 @@ namespace PsrSsoClient.Base
                 return null;
             }
 
-            MtoContainer container = selectedApplication.Container as MtoContainer;
+            JalrotorContainer container = selectedApplication.Container as JalrotorContainer;
 
             foreach (SsoConfigItem configItem in selectedApplication.SsoConfig.Items)
             {
@@ -971,15 +967,15 @@ namespace PsrSsoClient.Base
                 {
                     // These steps only wait or repeat. They carry no item value and are left
                     // untouched.
-                    if (executeItem.ExecuteType == SsoExecuteItemType.Sleep || executeItem.ExecuteType == SsoExecuteItemType.TimedRepeatAction || executeItem.ExecuteType == SsoExecuteItemType.WaitOnWindow)
+                    if (executeItem.ExecuteType == SsoExecuteItemType.SsoExecuteItemTypeSleep || executeItem.ExecuteType == SsoExecuteItemType.SsoExecuteItemTypeClick || executeItem.ExecuteType == SsoExecuteItemType.SsoExecuteItemCheck)
                         continue;
 
                     // For RequestSecret, ItemValue names the container item and is replaced by
                     // that item's value. A missing item or a failed decrypt leaves an empty
                     // string.
-                    if (executeItem.ExecuteType == SsoExecuteItemType.RequestSecret)
+                    if (executeItem.ExecuteType == SsoExecuteItemType.SsoExecuteItemTypeContainerItemName)
                     {
-                        MtoContainerItem item = container.Items.FirstOrDefault(i => i.Name == executeItem.ItemValue);
+                        JalrotorContainerItem item = container.Items.FirstOrDefault(i => i.Name == executeItem.ItemValue);
                         if (item == null)
                         {
                             executeItem.ItemValue = string.Empty;
@@ -994,7 +990,7 @@ namespace PsrSsoClient.Base
 
                                 // A Google Authenticator secret is swapped for the current
                                 // one-time code, which is computed after removing whitespace.
-                                if (item.ContainerItemType == MtoContainerItemType.GoogleAuthItem)
+                                if (item.ContainerItemType == JalrotorContainerItemType.ContainerItemOtp)
                                 {
                                     Tuple<string, long> otp = GoogleAuth.GetOneTimePasswordWithSecretString(executeItem.ItemValue.RemoveWhitespace(true));
                                     executeItem.ItemValue = otp.Item1;
@@ -1014,9 +1010,9 @@ namespace PsrSsoClient.Base
                         continue;
                     }
 
-                    if (executeItem.ItemType == MtoContainerItemType.PasswordItem
-                        || executeItem.ItemType == MtoContainerItemType.ParameterItem
-                        || executeItem.ItemType == MtoContainerItemType.GoogleAuthItem)
+                    if (executeItem.ItemType == JalrotorContainerItemType.ContainerItemPassword
+                        || executeItem.ItemType == JalrotorContainerItemType.ContainerItemPasswordMemo
+                        || executeItem.ItemType == JalrotorContainerItemType.ContainerItemOtp)
                     {
                         try
                         {
@@ -1030,9 +1026,9 @@ namespace PsrSsoClient.Base
                                     continue;
                                 }
 
-                                if (executeItem.ItemType == MtoContainerItemType.GoogleAuthItem)
+                                if (executeItem.ItemType == JalrotorContainerItemType.ContainerItemOtp)
                                 {
-                                    MtoContainerItem item = container?.Items.FirstOrDefault(x => x.ContainerItemType == MtoContainerItemType.GoogleAuthItem);
+                                    JalrotorContainerItem item = container?.Items.FirstOrDefault(x => x.ContainerItemType == JalrotorContainerItemType.ContainerItemOtp);
                                     string value = null;
                                     if (session.Agent != null)
                                     {
@@ -1058,7 +1054,7 @@ namespace PsrSsoClient.Base
                                 }
                                 else
                                 {
-                                    MtoContainerItem item = container?.Items.FirstOrDefault(x => x.ContainerItemType == MtoContainerItemType.PasswordItem  || x.ContainerItemType == MtoContainerItemType.ParameterItem);
+                                    JalrotorContainerItem item = container?.Items.FirstOrDefault(x => x.ContainerItemType == JalrotorContainerItemType.ContainerItemPassword  || x.ContainerItemType == JalrotorContainerItemType.ContainerItemPasswordMemo);
                                     string value = string.Empty;
 
                                     if (session.Agent != null)
@@ -1123,7 +1119,7 @@ namespace PsrSsoClient.Base
                 {
                     if (session.Agent != null)
                     {
-                        List<MtoContainer> loadedContainers = session.Agent.LoadContainers(applicationId);
+                        List<JalrotorContainer> loadedContainers = session.Agent.LoadContainers(applicationId);
                         if (loadedContainers != null && loadedContainers.Count > 0)
                         {
                             containers.AddRange(loadedContainers.Select(container => new SsoDataBinding(container, session.DatabaseName)));
@@ -1198,9 +1194,9 @@ namespace PsrSsoClient.Base
 
         private void ExchangeKey(Guid id, string messageId, SsoExtensionSettings extension, bool templatesAdded = false)
         {
-            // MtoRsa gets the stored PublicKeyXml as bytes, base64-encodes them, and turns that
+            // JalrotorRsa gets the stored PublicKeyXml as bytes, base64-encodes them, and turns that
             // text back into bytes. Both ends must agree on this encoding.
-            var rsaCrypto = new MtoRsa
+            var rsaCrypto = new JalrotorRsa
             {
                 PublicKey = Convert.ToBase64String(extension.PublicKeyXml.GetBytes()).GetBytes()
             };
@@ -1245,7 +1241,7 @@ namespace PsrSsoClient.Base
 
             // Only Windows applications are registered with SsoService. Browser applications are
             // served through the extension instead.
-            foreach (MtoApplication application in _applications.Select(i => i.Data as MtoApplication).Where(d => d.ApplicationType == MtoApplicationType.WindowsApplication))
+            foreach (JalrotorApplication application in _applications.Select(i => i.Data as JalrotorApplication).Where(d => d.ApplicationType == JalrotorApplicationType.MtoApplicationSso))
             {
                 SsoConfig config;
 
@@ -1284,7 +1280,7 @@ namespace PsrSsoClient.Base
         }
 
         /// <summary>
-        /// Builds a fresh session key from a new 32-byte random salt through MtoPbkdf2, with the
+        /// Builds a fresh session key from a new 32-byte random salt through JalrotorPbkdf2, with the
         /// arguments shown. Each call gives a different key.
         /// </summary>
         private byte[] GenerateAesKey()
@@ -1298,14 +1294,14 @@ namespace PsrSsoClient.Base
 
             byte[] key;
 
-            using (var pbkdf2 = new MtoPbkdf2(salt, 1000, 16, 32))
+            using (var pbkdf2 = new JalrotorPbkdf2(salt, 1000, 16, 32))
             {
                 key = pbkdf2.Key;
             }
 
             // This replaces the shared _aes field, so every later ExchangeKey call also swaps the
             // AES object used for new sockets. StopWebsocket sets it back to null.
-            _aes = new MtoAes(key);
+            _aes = new JalrotorAes(key);
 
             return key;
         }
@@ -1340,8 +1336,8 @@ namespace PsrSsoClient.Base
             {
                 // The remembered click overrides the container only for browser applications, and
                 // is then consumed.
-                if (_applications.FirstOrDefault(a => a.Data.Id == _lastClickedApplicationId.Value)?.Data is MtoApplication application
-                    && application.ApplicationType == MtoApplicationType.BrowserApplication)
+                if (_applications.FirstOrDefault(a => a.Data.Id == _lastClickedApplicationId.Value)?.Data is JalrotorApplication application
+                    && application.ApplicationType == JalrotorApplicationType.MtoApplicationWeb)
                 {
                     command.ContainerId = _lastClickedContainerId.Value;
                     _lastClickedApplicationId = null;
@@ -1383,11 +1379,11 @@ namespace PsrSsoClient.Base
             }
         }
 
-        private MtoApplication GetTemplateForUrl(string url)
+        private JalrotorApplication GetTemplateForUrl(string url)
         {
             foreach (SsoSession session in Sessions)
             {
-                foreach (var template in session.Templates.Where(a => a.ApplicationType == MtoApplicationType.BrowserApplication))
+                foreach (var template in session.Templates.Where(a => a.ApplicationType == JalrotorApplicationType.MtoApplicationWeb))
                 {
                     try
                     {
@@ -1505,7 +1501,7 @@ namespace PsrSsoClient.Base
         private List<SsoDataBinding> _applications;
         private readonly List<string> _untrustedExtensions = new List<string>();
 
-        private MtoAes _aes;
+        private JalrotorAes _aes;
         private string _currentSession;
 
         private List<Tuple<string, Guid>> _applicationList;
@@ -1620,7 +1616,7 @@ namespace PsrSsoClient.Base
             // Template sharing is offered when any online session allows it.
             bool templateOption = Sessions.Any(s => s.Agent?.UserCanShareWebTemplates() ?? false);
 
-            List<MtoApplication> templates = Sessions
+            List<JalrotorApplication> templates = Sessions
                 .Where(i => i.Templates != null)
                 .SelectMany(i => i.Templates)
                 .ToList();
@@ -1645,9 +1641,9 @@ namespace PsrSsoClient.Base
             {
                 result = QueryAutofillData(command.ContainerId, command);
             }
-            catch (MtoException ex)
+            catch (JalrotorException ex)
             {
-                if (ex.ExceptionCode == (int)MtoExceptionCode.MtoSealFailed)
+                if (ex.ExceptionCode == JalrotorExceptionCode.MtoSealFailed)
                 {
                     DebugHelper.AddDebugEntry(String.Format("At least one secret of password {0} is sealed and not broken", id));
                     ShowNotification(SsoBaseResource.PasswordFieldSealed);
@@ -1679,7 +1675,7 @@ namespace PsrSsoClient.Base
 
             bool templateOption = Sessions.Any(s => s.Agent?.UserCanShareWebTemplates() ?? false);
 
-            List<MtoApplication> templates = Sessions
+            List<JalrotorApplication> templates = Sessions
                 .Where(i => i.Templates != null)
                 .SelectMany(i => i.Templates)
                 .ToList();
@@ -1722,10 +1718,10 @@ namespace PsrSsoClient.Base
                 // Templates arrives as raw JSON and is turned into FillTemplate items before
                 // saving.
                 script.Templates = JsonSerializer.DeserializeObject<FillTemplate[]>(script.Templates.ToString());
-                MtoApplication existingApplication = GetTemplateForUrl(script?.Url);
+                JalrotorApplication existingApplication = GetTemplateForUrl(script?.Url);
                 if (existingApplication == null)
                 {
-                    List<MtoApplication> newModels = TemplatesHelper.FillScriptToApplications(new List<FillScript> { script });
+                    List<JalrotorApplication> newModels = TemplatesHelper.FillScriptToApplications(new List<FillScript> { script });
                     foreach (SsoSession session in Sessions)
                     {
                         if (!session.Agent.UserCanShareWebTemplates())
@@ -1734,7 +1730,7 @@ namespace PsrSsoClient.Base
                             continue;
                         }
 
-                        MtoApplication savedApplication = session.Agent?.AddTemplate(newModels.FirstOrDefault());
+                        JalrotorApplication savedApplication = session.Agent?.AddTemplate(newModels.FirstOrDefault());
                         session.Templates.Add(savedApplication);
 
                         result = true;
@@ -1775,7 +1771,7 @@ namespace PsrSsoClient.Base
             {
                 try
                 {
-                    MtoContainer container = null;
+                    JalrotorContainer container = null;
                     if (session.Agent != null)
                     {
                         container = session.Agent.GetContainer(command.ContainerId);
@@ -1793,9 +1789,9 @@ namespace PsrSsoClient.Base
                     if (item == null)
                     {
                         // If UserPassword item is null, check for normal Password item as a fallback
-                        if (command.ContainerItemType == MtoContainerItemType.UserPasswordItem.ToString())
+                        if (command.ContainerItemType == JalrotorContainerItemType.ContainerItemPasswordMemo.ToString())
                         {
-                            item = container?.Items.FirstOrDefault(i => i.ContainerItemType == MtoContainerItemType.PasswordItem);
+                            item = container?.Items.FirstOrDefault(i => i.ContainerItemType == JalrotorContainerItemType.ContainerItemPassword);
                         }
 
                         if (item == null)
@@ -1877,9 +1873,9 @@ namespace PsrSsoClient.Base
                         });
                     }
                 }
-                catch (MtoException ex)
+                catch (JalrotorException ex)
                 {
-                    if (ex.ExceptionCode == (int)MtoExceptionCode.MtoSealFailed)
+                    if (ex.ExceptionCode == JalrotorExceptionCode.MtoSealFailed)
                     {
                         ShowNotification(SsoBaseResource.PasswordFieldSealedCopy);
                     }
@@ -1901,7 +1897,7 @@ namespace PsrSsoClient.Base
 
                 foreach (SsoSession session in sessions)
                 {
-                    MtoApplication template = session.Templates.FirstOrDefault(a =>
+                    JalrotorApplication template = session.Templates.FirstOrDefault(a =>
                     {
                         try
                         {

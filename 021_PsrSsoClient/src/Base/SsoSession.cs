@@ -32,7 +32,7 @@ namespace PsrSsoClient.Base
 
         public string UserName { get; set; }
 
-        public List<QuaveVia.PsrService.MtoApplication> Templates { get; set; }
+        public List<QuaveVia.PsrService.JalrotorApplication> Templates { get; set; }
 
         public ExtensionAgent Agent { get; set; }
 

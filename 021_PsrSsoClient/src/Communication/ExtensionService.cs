@@ -15,8 +15,8 @@ namespace PsrSsoClient.Communication
 	public class ExtensionService : IDisposable
 	{
 		private readonly IExtensionListener _listener;
-		private readonly MtoWebSocketServer _websocket;
-		private readonly Dictionary<Guid, MtoAes> _connections;
+		private readonly JalrotorWebSocketServer _websocket;
+		private readonly Dictionary<Guid, JalrotorAes> _connections;
 		private readonly string _terminalId;
 		private bool _userLocked;
 
@@ -29,8 +29,8 @@ namespace PsrSsoClient.Communication
 
 			_listener = listener;
 			_terminalId = terminalId;
-			_connections = new Dictionary<Guid, MtoAes>();
-			_websocket = new MtoWebSocketServer($@"ws://127.0.0.1:{port}");
+			_connections = new Dictionary<Guid, JalrotorAes>();
+			_websocket = new JalrotorWebSocketServer($@"ws://127.0.0.1:{port}");
 			_websocket.Open += OnWebsocketOpen;
 			_websocket.Error += OnWebsocketError;
 			_websocket.MessageReceived += OnWebsocketMessage;
@@ -214,7 +214,7 @@ namespace PsrSsoClient.Communication
 
 		private string Encrypt(Guid id, string plain)
 		{
-			MtoAes aes = _connections?[id];
+			JalrotorAes aes = _connections?[id];
 			if (aes == null)
 			{
 				return string.Empty;
@@ -226,7 +226,7 @@ namespace PsrSsoClient.Communication
 			return System.Convert.ToBase64String(encrypted);
 		}
 
-		public void SetAes(Guid id, MtoAes aes)
+		public void SetAes(Guid id, JalrotorAes aes)
 		{
 			_connections[id] = aes;
 		}

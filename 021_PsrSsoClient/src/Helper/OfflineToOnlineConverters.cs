@@ -252,7 +252,7 @@ namespace PsrSsoClient.Helper
                 case OmApplication.OmApplicationType.WebFormNewStyle:
                     return JalrotorApplicationType.WebFormNewStyle;
                 case OmApplication.OmApplicationType.WebForm:
-                    return JalrotorApplicationType.WebForm;
+                    return JalrotorApplicationType.MtoApplicationWeb;
                 case OmApplication.OmApplicationType.Combined:
                     return JalrotorApplicationType.Combined;
                 default:

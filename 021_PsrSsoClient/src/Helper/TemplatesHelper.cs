@@ -40,7 +40,7 @@ namespace PsrSsoClient.Helper
             {
                 var application = new JalrotorApplication();
                 application.Name = GetHostNameFromUrl(template.Url);
-                application.ApplicationType = JalrotorApplicationType.WebForm;
+                application.ApplicationType = JalrotorApplicationType.MtoApplicationWeb;
                 application.SetSettings(template);
                 applications.Add(application);
             }

@@ -267,7 +267,7 @@ namespace PsrClientLayer.Extensions
         case JalrotorContainerItemType.ContainerItemInt:
           int? valueInt = item.ValueInt;
           return !valueInt.HasValue ? string.Empty : Convert.ToString((object) valueInt);
-        case JalrotorContainerItemType.Password:
+        case JalrotorContainerItemType.ContainerItemPassword:
         case JalrotorContainerItemType.ContainerItemPasswordMemo:
         case JalrotorContainerItemType.ContainerItemOtp:
           // Secret types never expose the stored value; text comes only from the supplied

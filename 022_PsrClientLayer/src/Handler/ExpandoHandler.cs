@@ -209,7 +209,7 @@ namespace PsrClientLayer.Handler
                     case JalrotorContainerItemType.ContainerItemHostName:
                         expando[itemName] = new ExpandoStringObject { Value = containerItem.Value };
                         break;
-                    case JalrotorContainerItemType.Password:
+                    case JalrotorContainerItemType.ContainerItemPassword:
                     case JalrotorContainerItemType.ContainerItemPasswordMemo:
                         // Password cells show the quality score, never the secret, and sort
                         // numerically by it.

@@ -10,6 +10,8 @@ using PsrServiceClientLayer.Service;
 using SessionId = PsrClientLayer.Handler.SessionId;
 using UserKey = PsrClientLib.UserKey;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("JalneRio")]
+
 namespace PsrClientLayer.Handler
 {
     /// <summary>

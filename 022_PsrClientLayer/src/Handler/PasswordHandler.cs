@@ -355,7 +355,7 @@ namespace PsrClientLayer.Handler
              && i.ContainerItem.Value != null).Select(i => i.Value).ToList().Where(userNameItem => !string.IsNullOrEmpty(userNameItem)).ToList();
             userNames.Add(CurrentSession.User.UserName);
             foreach (ContainerItemBinding item in password.ContainerItems.Where(i => i.IsVisible && i.PasswordValue != null).Where(
-                item => (item.ContainerItem.ContainerItemType == JalrotorContainerItemType.Password
+                item => (item.ContainerItem.ContainerItemType == JalrotorContainerItemType.ContainerItemPassword
                 || item.ContainerItem.ContainerItemType == JalrotorContainerItemType.ContainerItemPassword) && item.ContainerItem.CheckPolicy))
             {
                 // Without PolicyId, the item's existing Policy is used. If that is null, the next

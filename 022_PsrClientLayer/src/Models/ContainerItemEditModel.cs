@@ -333,7 +333,7 @@ public class ContainerItemEditModel : BaseErrorCheckedModel
                     // clean up the value in the following cases
                     // switching from a generatable type to a non generatable type. If not cleaned
                     // up the later binding would crash the app
-                    case JalrotorContainerItemType.Password:
+                    case JalrotorContainerItemType.ContainerItemPassword:
                     case JalrotorContainerItemType.ContainerItemPasswordMemo:
                         ContainerItem.Value = null;
                         break;
@@ -399,7 +399,7 @@ public class ContainerItemEditModel : BaseErrorCheckedModel
         return type switch
         {
             JalrotorContainerItemType.ContainerItemIp => ContainerItemEditViewResource.FieldDefaultValueIp,
-            JalrotorContainerItemType.Password => ContainerItemEditViewResource.FieldDefaultValuePassword,
+            JalrotorContainerItemType.ContainerItemPassword => ContainerItemEditViewResource.FieldDefaultValuePassword,
             JalrotorContainerItemType.ContainerItemUserName => ContainerItemEditViewResource.FieldDefaultValueUsername,
             JalrotorContainerItemType.ContainerItemText => ContainerItemEditViewResource.FieldDefaultValueText,
             JalrotorContainerItemType.ContainerItemUrl => ContainerItemEditViewResource.FieldDefaultValueUrl,
@@ -443,7 +443,7 @@ public class ContainerItemEditModel : BaseErrorCheckedModel
     /// Password, PasswordMemo and Header fields never show a default value, even where one could be
     /// set.
     /// </summary>
-    public bool IsDefaultValueVisible => !new[] { JalrotorContainerItemType.Password, JalrotorContainerItemType.ContainerItemPasswordMemo, JalrotorContainerItemType.ContainerItemHeader }.Contains(ContainerItem.ContainerItemType) && CanSetDefaultValue;
+    public bool IsDefaultValueVisible => !new[] { JalrotorContainerItemType.ContainerItemPassword, JalrotorContainerItemType.ContainerItemPasswordMemo, JalrotorContainerItemType.ContainerItemHeader }.Contains(ContainerItem.ContainerItemType) && CanSetDefaultValue;
 
     public IOrderedEnumerable<KeyValuePair<JalrotorContainerItemType, string>> ContainerItemTypeDictionary
     {

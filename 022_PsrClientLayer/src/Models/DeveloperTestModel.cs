@@ -307,7 +307,7 @@ namespace PsrClientLayer.Models
         {
             switch (type)
             {
-                case JalrotorContainerItemType.Password:
+                case JalrotorContainerItemType.ContainerItemPassword:
                     return DemoValues.PasswordValues[random.Next(DemoValues.PasswordValues.Length)];
                 case JalrotorContainerItemType.ContainerItemEmail:
                 case JalrotorContainerItemType.ContainerItemUserName:
@@ -374,7 +374,7 @@ namespace PsrClientLayer.Models
                     {
                         new JalrotorContainerItem{ TimeStampUtc = utcNow, ContainerItemType = JalrotorContainerItemType.ContainerItemText, Name = $"Beschreibung", Position = 0 },
                         new JalrotorContainerItem{ TimeStampUtc = utcNow, ContainerItemType = JalrotorContainerItemType.ContainerItemUserName, Name = $"Benutzername", Position = 1 },
-                        new JalrotorContainerItem{ TimeStampUtc = utcNow, ContainerItemType = JalrotorContainerItemType.Password, Name = $"Passwort", Position = 2 },
+                        new JalrotorContainerItem{ TimeStampUtc = utcNow, ContainerItemType = JalrotorContainerItemType.ContainerItemPassword, Name = $"Passwort", Position = 2 },
                         new JalrotorContainerItem{ TimeStampUtc = utcNow, ContainerItemType = JalrotorContainerItemType.ContainerItemUrl, Name = $"Webseite", Position = 3 },
                         new JalrotorContainerItem{ TimeStampUtc = utcNow, ContainerItemType = JalrotorContainerItemType.ContainerItemEmail, Name = $"E-Mail", Position = 4 }
                     }

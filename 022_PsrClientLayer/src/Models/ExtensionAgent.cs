@@ -197,7 +197,7 @@ namespace PsrClientLayer.Models
                 autofillCommand.Values[0] = userName;
                 // The password is read only when encrypted; an unencrypted or missing password
                 // item gives null, which later becomes an empty string.
-                autofillCommand.Values[1] = DecryptPasswordItemValue(container.Items.FirstOrDefault(ci => ci.ContainerItemType == JalrotorContainerItemType.Password), string.Format(AutofillReason, JalrotorStringFunc.GetDomain(autofillCommand.Url)));
+                autofillCommand.Values[1] = DecryptPasswordItemValue(container.Items.FirstOrDefault(ci => ci.ContainerItemType == JalrotorContainerItemType.ContainerItemPassword), string.Format(AutofillReason, JalrotorStringFunc.GetDomain(autofillCommand.Url)));
             }
 
             // Every slot that found nothing becomes an empty string, so callers never get null

@@ -34,10 +34,10 @@ namespace PsrClientLayer.Models
         public readonly Dictionary<JalrotorContainerItemType, HashSet<JalrotorContainerItemType>> ExceptionalItemTypes
             = new Dictionary<JalrotorContainerItemType, HashSet<JalrotorContainerItemType>>()
             {
-                {JalrotorContainerItemType.ContainerItemUserName, new HashSet<JalrotorContainerItemType>(){JalrotorContainerItemType.Password}},
-                {JalrotorContainerItemType.Password, new HashSet<JalrotorContainerItemType>()
+                {JalrotorContainerItemType.ContainerItemUserName, new HashSet<JalrotorContainerItemType>(){JalrotorContainerItemType.ContainerItemPassword}},
+                {JalrotorContainerItemType.ContainerItemPassword, new HashSet<JalrotorContainerItemType>()
                 {JalrotorContainerItemType.ContainerItemUserName, JalrotorContainerItemType.ContainerItemPasswordMemo, JalrotorContainerItemType.ContainerItemText, JalrotorContainerItemType.ContainerItemDecimal,JalrotorContainerItemType.ContainerItemIp,JalrotorContainerItemType.ContainerItemPasswordMemo,JalrotorContainerItemType.ContainerItemOtp,JalrotorContainerItemType.ContainerItemDate,JalrotorContainerItemType.ContainerItemMemo, JalrotorContainerItemType.ContainerItemInt}},
-                {JalrotorContainerItemType.ContainerItemPasswordMemo, new HashSet<JalrotorContainerItemType>(){JalrotorContainerItemType.Password}},
+                {JalrotorContainerItemType.ContainerItemPasswordMemo, new HashSet<JalrotorContainerItemType>(){JalrotorContainerItemType.ContainerItemPassword}},
             };
         #endregion
 

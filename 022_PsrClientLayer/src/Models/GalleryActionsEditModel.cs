@@ -354,7 +354,7 @@ namespace PsrClientLayer.Models
                 return ImageResourceHelper.GetImageSource("ImageContainerItemTypeMemo");
             }
 
-            if (parameter.Equals(JalrotorContainerItemType.Password.ToString()))
+            if (parameter.Equals(JalrotorContainerItemType.ContainerItemPassword.ToString()))
             {
                 return ImageResourceHelper.GetImageSource("ImagePasswordMulti");
             }

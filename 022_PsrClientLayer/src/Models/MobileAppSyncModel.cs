@@ -344,7 +344,7 @@ namespace PsrClientLayer.Models
 			case JalrotorContainerItemType.ContainerItemIp:
 			case JalrotorContainerItemType.ContainerItemHostName:
 				return 0;
-			case JalrotorContainerItemType.Password:
+			case JalrotorContainerItemType.ContainerItemPassword:
 				return 1;
 			case JalrotorContainerItemType.ContainerItemCheck:
 				return 2;
@@ -413,7 +413,7 @@ namespace PsrClientLayer.Models
 
 				return JalrotorContainerItemType.ContainerItemText;
 			case "1":
-				return JalrotorContainerItemType.Password;
+				return JalrotorContainerItemType.ContainerItemPassword;
 			case "2":
 				return JalrotorContainerItemType.ContainerItemCheck;
 			case "3":
@@ -441,7 +441,7 @@ namespace PsrClientLayer.Models
 		{
 			switch (item.ContainerItemType)
 			{
-			case JalrotorContainerItemType.Password:
+			case JalrotorContainerItemType.ContainerItemPassword:
 				return "Password";
 			case JalrotorContainerItemType.ContainerItemUrl:
 				return "URL";
@@ -490,7 +490,7 @@ namespace PsrClientLayer.Models
 				case JalrotorContainerItemType.ContainerItemHostName:
 					empty = item.Value;
 					break;
-				case JalrotorContainerItemType.Password:
+				case JalrotorContainerItemType.ContainerItemPassword:
 				case JalrotorContainerItemType.ContainerItemPasswordMemo:
 					// Decryption failures turn into an empty string. The value element is then
 					// left out rather than the export being aborted.
@@ -1105,7 +1105,7 @@ namespace PsrClientLayer.Models
 				case JalrotorContainerItemType.ContainerItemHostName:
 					containerItemBinding.Value = value;
 					break;
-				case JalrotorContainerItemType.Password:
+				case JalrotorContainerItemType.ContainerItemPassword:
 				case JalrotorContainerItemType.ContainerItemPasswordMemo:
 					containerItemBinding.PasswordValue = value;
 					break;

@@ -142,7 +142,7 @@ public class OldMobileSyncModel : PsrModelBase
             var formulars = Session.ContainerHandler.GetContainerList(JalrotorContainerType.ContainerFormular, new ContainerListFilter(), null);
             if (formulars != null && formulars.Count > 0)
             {
-                var syncFormulars = formulars.Where(f => f.Items != null && f.Items.Any(i => i.ContainerItemType == JalrotorContainerItemType.ContainerItemText) && f.Items.Any(i => i.ContainerItemType == JalrotorContainerItemType.ContainerItemUrl) && f.Items.Any(i => i.ContainerItemType == JalrotorContainerItemType.Password) && f.Items.Any(i => i.ContainerItemType == JalrotorContainerItemType.ContainerItemUserName)).ToList();
+                var syncFormulars = formulars.Where(f => f.Items != null && f.Items.Any(i => i.ContainerItemType == JalrotorContainerItemType.ContainerItemText) && f.Items.Any(i => i.ContainerItemType == JalrotorContainerItemType.ContainerItemUrl) && f.Items.Any(i => i.ContainerItemType == JalrotorContainerItemType.ContainerItemPassword) && f.Items.Any(i => i.ContainerItemType == JalrotorContainerItemType.ContainerItemUserName)).ToList();
                 if (syncFormulars.Any())
                 {
                     if (syncFormulars.Count == 1)

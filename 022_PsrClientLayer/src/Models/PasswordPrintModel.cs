@@ -29,7 +29,7 @@ namespace PsrClientLayer.Models
         /// </summary>
         public static readonly JalrotorContainerItemType[] SpecialFontContainerItemTypes =
         {
-            JalrotorContainerItemType.Password,
+            JalrotorContainerItemType.ContainerItemPassword,
             JalrotorContainerItemType.ContainerItemPasswordMemo,
             JalrotorContainerItemType.ContainerItemOtp
         };

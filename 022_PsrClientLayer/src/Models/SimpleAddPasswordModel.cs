@@ -135,7 +135,7 @@ namespace PsrClientLayer.Models
                                 // field.
                                 if (Enum.TryParse(value, out JalrotorContainerItemType type))
                                 {
-                                    if (!new[] { JalrotorContainerItemType.Password, JalrotorContainerItemType.ContainerItemUserName }.Contains(type))
+                                    if (!new[] { JalrotorContainerItemType.ContainerItemPassword, JalrotorContainerItemType.ContainerItemUserName }.Contains(type))
                                     {
                                         //if it is pwd or username do not create a flag, because only one username, and only one pwd must exist
                                         var available = password.ContainerItems.FirstOrDefault(i => i.ContainerItem.ContainerItemType == type)?.ContainerItem;
@@ -207,7 +207,7 @@ namespace PsrClientLayer.Models
                                 if (executeItem.ExecuteType == PsrSsoLib.SsoExecuteItemType.SsoExecuteItemTypeContainerItemType)
                                 {
                                     //type data must be added to container items if these do not exist
-                                    if (!new[] { JalrotorContainerItemType.Password, JalrotorContainerItemType.ContainerItemUserName }.Contains(executeItem.ItemType))
+                                    if (!new[] { JalrotorContainerItemType.ContainerItemPassword, JalrotorContainerItemType.ContainerItemUserName }.Contains(executeItem.ItemType))
                                     {
                                         //if it is pwd or username do not create a flag, because only one username, and only one pwd must exist
                                         var available = password.ContainerItems.FirstOrDefault(i => i.ContainerItem.ContainerItemType == executeItem.ItemType)?.ContainerItem;

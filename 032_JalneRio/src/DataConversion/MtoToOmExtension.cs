@@ -16,7 +16,7 @@ namespace JalneRio.DataConversion {
         /// <summary>
         /// Shared by all container kinds.
         /// </summary>
-        private static void SetContainerBaseProperties(MtoContainer src, OmContainerBase dst)
+        private static void SetContainerBaseProperties(JalrotorContainer src, OmContainerBase dst)
         {
             dst.Name = src.Name;
             dst.Description = src.Description;
@@ -29,7 +29,7 @@ namespace JalneRio.DataConversion {
         /// Copies what every stored entity carries: id, both timestamps, flags, public key and
         /// tags.
         /// </summary>
-        private static void SetOmDataEntityProperties(MtoData src, OmDataEntity dst)
+        private static void SetOmDataEntityProperties(JalrotorData src, OmDataEntity dst)
         {
             dst.Id = src.Id;
 
@@ -46,7 +46,7 @@ namespace JalneRio.DataConversion {
             dst.PublicKey = src.PublicKey;
             if (src.DataTags != null)
             {
-                // Each tag goes through the MtoDataTag overload; a null element in the source list
+                // Each tag goes through the JalrotorDataTag overload; a null element in the source list
                 // would throw there.
                 dst.DataTags.AddRange(src.DataTags.Select(t => t.Convert()));
             }
@@ -56,28 +56,28 @@ namespace JalneRio.DataConversion {
         /// Dispatches on the caller-supplied type rather than the runtime type of src. If src is
         /// not the expected class, the "as" cast yields null and the overload is called with null.
         /// </summary>
-        public static OmDataEntity Convert(this MtoData src, MtoEntityObjectType type)
+        public static OmDataEntity Convert(this JalrotorData src, JalrotorEntityObjectType type)
         {
             switch (type)
             {
                 // Group, Conteiner and PasswordList records are all containers and share one
                 // conversion.
-                case MtoEntityObjectType.Group:
-                case MtoEntityObjectType.Conteiner:
-                case MtoEntityObjectType.PasswordList:
-                    return (src as MtoContainer).Convert();
-                case MtoEntityObjectType.Role:
-                    return (src as MtoRole).Convert();
-                case MtoEntityObjectType.User:
-                    return (src as MtoOrganisationUnitUser).Convert();
-                case MtoEntityObjectType.EntityGroup:
-                    return (src as MtoOrganisationUnitGroup).Convert();
-                case MtoEntityObjectType.ContainerItem:
-                    return (src as MtoContainerItem).Convert();
-                case MtoEntityObjectType.Application:
-                    return (src as MtoApplication).Convert();
-                case MtoEntityObjectType.Tag:
-                    return (src as MtoTag).Convert();
+                case JalrotorEntityObjectType.Group:
+                case JalrotorEntityObjectType.Conteiner:
+                case JalrotorEntityObjectType.PasswordList:
+                    return (src as JalrotorContainer).Convert();
+                case JalrotorEntityObjectType.Role:
+                    return (src as JalrotorRole).Convert();
+                case JalrotorEntityObjectType.User:
+                    return (src as JalrotorOrganisationUnitUser).Convert();
+                case JalrotorEntityObjectType.EntityGroup:
+                    return (src as JalrotorOrganisationUnitGroup).Convert();
+                case JalrotorEntityObjectType.ContainerItem:
+                    return (src as JalrotorContainerItem).Convert();
+                case JalrotorEntityObjectType.Application:
+                    return (src as JalrotorApplication).Convert();
+                case JalrotorEntityObjectType.Tag:
+                    return (src as JalrotorTag).Convert();
                 default:
                     // Other entity types (e.g. policies, rights, bindings) have their own
                     // overloads and are not reachable through this method.
@@ -85,7 +85,7 @@ namespace JalneRio.DataConversion {
             }
         }
 
-        public static OmApplication Convert(this MtoApplication src)
+        public static OmApplication Convert(this JalrotorApplication src)
         {
             var result = new OmApplication();
             SetOmDataEntityProperties(src, result);
@@ -99,7 +99,7 @@ namespace JalneRio.DataConversion {
             return result;
         }
 
-        public static OmContainer Convert(this MtoContainer src)
+        public static OmContainer Convert(this JalrotorContainer src)
         {
             var result = new OmContainer();
             SetOmDataEntityProperties(src, result);
@@ -123,7 +123,7 @@ namespace JalneRio.DataConversion {
             return result;
         }
 
-        public static OmContainerItem Convert(this MtoContainerItem src)
+        public static OmContainerItem Convert(this JalrotorContainerItem src)
         {
             // The item type goes to the constructor, so it is fixed before the other properties
             // are copied; an unmatched enum name throws here.
@@ -155,8 +155,8 @@ namespace JalneRio.DataConversion {
             // Memo and Document items store their value in ValueMemo; every type except Memo also
             // keeps it in Value, so a Document item carries it in both fields and a Memo item only
             // in ValueMemo.
-            result.ValueMemo = (src.ContainerItemType == MtoContainerItemType.Memo || src.ContainerItemType == MtoContainerItemType.Document) ? src.Value : null;
-            result.Value = (src.ContainerItemType != MtoContainerItemType.Memo) ? src.Value : null;
+            result.ValueMemo = (src.ContainerItemType == JalrotorContainerItemType.Memo || src.ContainerItemType == JalrotorContainerItemType.Document) ? src.Value : null;
+            result.Value = (src.ContainerItemType != JalrotorContainerItemType.Memo) ? src.Value : null;
             result.NoPermission = src.NoPermission;
             result.CheckPolicy = src.CheckPolicy;
 
@@ -165,13 +165,13 @@ namespace JalneRio.DataConversion {
             return result;
         }
 
-        public static OmDataBinding Convert(this MtoDataBinding src)
+        public static OmDataBinding Convert(this JalrotorDataBinding src)
         {
             // Only the id and type of the data and of its parent are kept.
             return new OmDataBinding(src.DataId, src.DataType, src.ParentDataId, src.ParentDataType);
         }
 
-        public static OmDataRight Convert(this MtoDataRight src)
+        public static OmDataRight Convert(this JalrotorDataRight src)
         {
             // Rights are mapped by enum name; an unmatched name throws. The right key and secured
             // data are copied as they are.
@@ -194,7 +194,7 @@ namespace JalneRio.DataConversion {
         /// Not an OmDataEntity: only the ids linking a tag, its data and its organisation unit are
         /// kept.
         /// </summary>
-        public static OmDataTag Convert(this MtoDataTag src)
+        public static OmDataTag Convert(this JalrotorDataTag src)
         {
             var result = new OmDataTag();
 
@@ -210,7 +210,7 @@ namespace JalneRio.DataConversion {
         /// <summary>
         /// Holds only the id and the document content, without entity metadata.
         /// </summary>
-        public static OmDocumentData Convert(this MtoDocumentData src)
+        public static OmDocumentData Convert(this JalrotorDocumentData src)
         {
             var result = new OmDocumentData();
 
@@ -224,13 +224,13 @@ namespace JalneRio.DataConversion {
         /// Chooses the converter by runtime type, so callers can pass the base type. A null src
         /// falls through to default and throws a NullReferenceException from GetType.
         /// </summary>
-        public static OmOrganisationUnit Convert(this MtoOrganisationUnit src)
+        public static OmOrganisationUnit Convert(this JalrotorOrganisationUnit src)
         {
             switch (src)
             {
-                case MtoOrganisationUnitUser user:
+                case JalrotorOrganisationUnitUser user:
                     return user.Convert();
-                case MtoOrganisationUnitGroup group:
+                case JalrotorOrganisationUnitGroup group:
                     return group.Convert();
                 default:
                     // A new organisation-unit subclass needs its own case here.
@@ -238,7 +238,7 @@ namespace JalneRio.DataConversion {
             }
         }
 
-        public static OmOrganisationUnitUser Convert(this MtoOrganisationUnitUser src)
+        public static OmOrganisationUnitUser Convert(this JalrotorOrganisationUnitUser src)
         {
             var result = new OmOrganisationUnitUser();
             SetOmDataEntityProperties(src, result);
@@ -269,7 +269,7 @@ namespace JalneRio.DataConversion {
             return result;
         }
 
-        public static OmOrganisationUnitGroup Convert(this MtoOrganisationUnitGroup src)
+        public static OmOrganisationUnitGroup Convert(this JalrotorOrganisationUnitGroup src)
         {
             var result = new OmOrganisationUnitGroup();
 
@@ -285,7 +285,7 @@ namespace JalneRio.DataConversion {
         /// <summary>
         /// Policies carry no entity metadata; only their id and rule settings are copied.
         /// </summary>
-        public static OmPolicy Convert(this MtoPolicy src)
+        public static OmPolicy Convert(this JalrotorPolicy src)
         {
             var result = new OmPolicy();
 
@@ -310,7 +310,7 @@ namespace JalneRio.DataConversion {
             return result;
         }
 
-        public static OmRole Convert(this MtoRole src)
+        public static OmRole Convert(this JalrotorRole src)
         {
             var result = new OmRole();
             SetOmDataEntityProperties(src, result);
@@ -321,7 +321,7 @@ namespace JalneRio.DataConversion {
             return result;
         }
 
-        public static OmTag Convert(this MtoTag src)
+        public static OmTag Convert(this JalrotorTag src)
         {
             var result = new OmTag();
             SetOmDataEntityProperties(src, result);

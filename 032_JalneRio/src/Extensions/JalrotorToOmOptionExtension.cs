@@ -26,77 +26,77 @@ namespace JalneRio.Extensions
             return result;
         }
 
-        public static OmOptionPassword Convert(this JalrotorOptionPassword src)
+        public static OmOptionPassword Convert(this MtoOptionPassword src)
         {
             var group = GetGroup(src);
             var result = new OmOptionPassword(src.Id, src.ParentDataId, src.DataId, src.Name, src.Category, group, src.EncryptedPassword);
             return result;
         }
 
-        public static OmOptionInteger Convert(this JalrotorOptionInteger src)
+        public static OmOptionInteger Convert(this MtoOptionInteger src)
         {
             var group = GetGroup(src);
             var result = new OmOptionInteger(src.Id, src.ParentDataId, src.DataId, src.Name, src.Category, group, src.ValueInteger);
             return result;
         }
 
-        public static OmOptionIntegerExt Convert(this JalrotorOptionIntegerExt src)
+        public static OmOptionIntegerExt Convert(this MtoOptionIntegerExt src)
         {
             var group = GetGroup(src);
             var result = new OmOptionIntegerExt(src.Id, src.ParentDataId, src.DataId, src.Name, src.Category, group, src.ValueInteger, src.ValueMinInteger, src.ValueMaxInteger);
             return result;
         }
 
-        public static OmOptionDouble Convert(this JalrotorOptionDouble src)
+        public static OmOptionDouble Convert(this MtoOptionDouble src)
         {
             var group = GetGroup(src);
             var result = new OmOptionDouble(src.Id, src.ParentDataId, src.DataId, src.Name, src.Category, group, src.ValueDouble);
             return result;
         }
 
-        public static OmOptionDoubleExt Convert(this JalrotorOptionDoubleExt src)
+        public static OmOptionDoubleExt Convert(this MtoOptionDoubleExt src)
         {
             var group = GetGroup(src);
             var result = new OmOptionDoubleExt(src.Id, src.ParentDataId, src.DataId, src.Name, src.Category, group, src.ValueDouble, src.ValueDoubleMin, src.ValueDoubleMax);
             return result;
         }
 
-        public static OmOptionDateTime Convert(this JalrotorOptionDateTime src)
+        public static OmOptionDateTime Convert(this MtoOptionDateTime src)
         {
             var group = GetGroup(src);
             var result = new OmOptionDateTime(src.Id, src.ParentDataId, src.DataId, src.Name, src.Category, group, src.ValueDateTime);
             return result;
         }
 
-        public static OmOptionBoolean Convert(this JalrotorOptionBoolean src)
+        public static OmOptionBoolean Convert(this MtoOptionBoolean src)
         {
             var group = GetGroup(src);
             var result = new OmOptionBoolean(src.Id, src.ParentDataId, src.DataId, src.Name, src.Category, group, src.ValueBoolean);
             return result;
         }
 
-        public static OmOptionList Convert(this JalrotorOptionList src)
+        public static OmOptionList Convert(this MtoOptionList src)
         {
             var group = GetGroup(src);
             var result = new OmOptionList(src.Id, src.ParentDataId, src.DataId, src.Name, src.Category, group, src.ValueSelectedItem, src.Items);
             return result;
         }
 
-        public static OmOptionFile Convert(this JalrotorOptionFile src)
+        public static OmOptionFile Convert(this MtoOptionFile src)
         {
             var group = GetGroup(src);
             var result = new OmOptionFile(src.Id, src.ParentDataId, src.DataId, src.Name, src.Category, group, src.ValueFilePath);
             return result;
         }
 
-        public static OmOptionFolder Convert(this JalrotorOptionFolder src)
+        public static OmOptionFolder Convert(this MtoOptionFolder src)
         {
             var group = GetGroup(src);
             var result = new OmOptionFolder(src.Id, src.ParentDataId, src.DataId, src.Name, src.Category, group, src.ValueFolderPath);
             return result;
         }
 
-        public static OmOptionTime Convert(this JalrotorOptionTime src)
+        public static OmOptionTime Convert(this MtoOptionTime src)
         {
             var group = GetGroup(src);
             var result = new OmOptionTime(src.Id, src.ParentDataId, src.DataId, src.Name, src.Category, group, src.ValueTime);
@@ -105,7 +105,7 @@ namespace JalneRio.Extensions
 
         /// <summary>
         /// Tests run from the most derived type to the least. Ext types are checked before their
-        /// base types, because if JalrotorOptionIntegerExt derives from JalrotorOptionInteger,
+        /// base types, because if MtoOptionIntegerExt derives from MtoOptionInteger,
         /// testing the base first would drop the min and max values. Keep that order when adding
         /// types.
         /// </summary>
@@ -117,69 +117,69 @@ namespace JalneRio.Extensions
                 return textOption.Convert();
             }
 
-            var passwordOption = src as JalrotorOptionPassword;
+            var passwordOption = src as MtoOptionPassword;
             if (passwordOption != null)
             {
                 return passwordOption.Convert();
             }
 
             // Must stay above the plain integer check.
-            var extIntOption = src as JalrotorOptionIntegerExt;
+            var extIntOption = src as MtoOptionIntegerExt;
             if (extIntOption != null)
             {
                 return extIntOption.Convert();
             }
 
-            var intOption = src as JalrotorOptionInteger;
+            var intOption = src as MtoOptionInteger;
             if (intOption != null)
             {
                 return intOption.Convert();
             }
 
             // Must stay above the plain double check.
-            var extDoubleOption = src as JalrotorOptionDoubleExt;
+            var extDoubleOption = src as MtoOptionDoubleExt;
             if (extDoubleOption != null)
             {
                 return extDoubleOption.Convert();
             }
 
-            var doubleOption = src as JalrotorOptionDouble;
+            var doubleOption = src as MtoOptionDouble;
             if (doubleOption != null)
             {
                 return doubleOption.Convert();
             }
 
-            var dateTimeOption = src as JalrotorOptionDateTime;
+            var dateTimeOption = src as MtoOptionDateTime;
             if (dateTimeOption != null)
             {
                 return dateTimeOption.Convert();
             }
 
-            var booleanOption = src as JalrotorOptionBoolean;
+            var booleanOption = src as MtoOptionBoolean;
             if (booleanOption != null)
             {
                 return booleanOption.Convert();
             }
 
-            var listOption = src as JalrotorOptionList;
+            var listOption = src as MtoOptionList;
             if (listOption != null)
             {
                 return listOption.Convert();
             }
 
-            var fileOption = src as JalrotorOptionFile;
+            var fileOption = src as MtoOptionFile;
             if (fileOption != null)
             {
                 return fileOption.Convert();
             }
 
-            var folderOption = src as JalrotorOptionFolder;
+            var folderOption = src as MtoOptionFolder;
             if (folderOption != null)
             {
                 return folderOption.Convert();
             }
 
-            var timeOption = src as JalrotorOptionTime;
+            var timeOption = src as MtoOptionTime;
             if (timeOption != null)
             {
                 return timeOption.Convert();

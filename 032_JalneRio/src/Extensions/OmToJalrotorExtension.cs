@@ -146,7 +146,7 @@ namespace JalneRio.Extensions
             result.ContainerItemType = jalrotorContainerItemType;
             result.Name = src.Name;
             result.Description = src.Description;
-            result.ContainerItemDescHighlightType = (JalrotorContainerItemDescHighlight) Enum.Parse(typeof(JalrotorContainerItemDescHighlight), src.ContainerItemDescHighlightType.ToString());
+            result.ContainerItemDescHighlightType = (MtoContainerItemDescHighlight) Enum.Parse(typeof(MtoContainerItemDescHighlight), src.ContainerItemDescHighlightType.ToString());
             result.ValueDate = src.ValueDate;
             result.ValueBool = src.ValueBool;
             result.ValueInt = src.ValueInt;

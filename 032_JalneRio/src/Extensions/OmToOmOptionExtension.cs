@@ -9,15 +9,15 @@ namespace JalneRio.Extensions
     /// </summary>
     internal static class OmToOmOptionExtension
     {
-        private static MtoOptionGroup GetGroup(OmOption src)
+        private static JalrotorOptionGroup GetGroup(OmOption src)
         {
             // The group is mapped by enum member name, not by numeric value, so both enums must
-            // share member names. A name missing from MtoOptionGroup makes Enum.Parse throw an
+            // share member names. A name missing from JalrotorOptionGroup makes Enum.Parse throw an
             // ArgumentException and stops the conversion of that option.
-            return (MtoOptionGroup)System.Enum.Parse(typeof(MtoOptionGroup), src.Group.ToString());
+            return (JalrotorOptionGroup)System.Enum.Parse(typeof(JalrotorOptionGroup), src.Group.ToString());
         }
 
-        public static MtoOptionString Convert(this OmOptionString src) { var group = GetGroup(src); return new MtoOptionString { Id = src.Id, ParentDataId = src.ParentDataId, DataId = src.DataId, Name = src.Name, Category = src.Category, Group = group, ValueString = src.ValueString }; }
+        public static JalrotorOptionString Convert(this OmOptionString src) { var group = GetGroup(src); return new JalrotorOptionString { Id = src.Id, ParentDataId = src.ParentDataId, DataId = src.DataId, Name = src.Name, Category = src.Category, Group = group, ValueString = src.ValueString }; }
         public static MtoOptionPassword Convert(this OmOptionPassword src) { var group = GetGroup(src); return new MtoOptionPassword { Id = src.Id, ParentDataId = src.ParentDataId, DataId = src.DataId, Name = src.Name, Category = src.Category, Group = group, EncryptedPassword = src.EncryptedPassword }; }
         public static MtoOptionInteger Convert(this OmOptionInteger src) { var group = GetGroup(src); return new MtoOptionInteger { Id = src.Id, ParentDataId = src.ParentDataId, DataId = src.DataId, Name = src.Name, Category = src.Category, Group = group, ValueInteger = src.ValueInteger }; }
         public static MtoOptionIntegerExt Convert(this OmOptionIntegerExt src) { var group = GetGroup(src); return new MtoOptionIntegerExt { Id = src.Id, ParentDataId = src.ParentDataId, DataId = src.DataId, Name = src.Name, Category = src.Category, Group = group, ValueInteger = src.ValueInteger, ValueMinInteger = src.ValueMinInteger, ValueMaxInteger = src.ValueMaxInteger }; }
@@ -38,7 +38,7 @@ namespace JalneRio.Extensions
         /// list of base OmOption values. A subtype must be listed before any type it derives from,
         /// because the first matching case wins.
         /// </summary>
-        public static MtoOption GetOption(this OmOption src)
+        public static JalrotorOption GetOption(this OmOption src)
         {
             switch (src)
             {

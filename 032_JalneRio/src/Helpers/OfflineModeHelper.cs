@@ -9,7 +9,6 @@ using PsrClientLayer.Handler;
 using PsrClientLayer.Utils;
 using ElnoTra;
 using ElnoTra.Registry;
-using PelreTec.Entities;
 using QuaveVia.PsrService;
 using PsrClientLayer;
 
@@ -61,7 +60,7 @@ namespace JalneRio.Helpers
         /// <returns></returns>
         private static TimeSpan GetLockTimeout(SessionId sessionId)
         {
-            var option = OptionHelper.GetInstance(sessionId).GetOption("OfflineModeLockTimeout", CurrentSession.User, false, false) as JalrotorOptionList;
+            var option = OptionHelper.GetInstance(sessionId).GetOption("OfflineModeLockTimeout", CurrentSession.User, false, false) as MtoOptionList;
             // The selected enum member's integer value is used as a day count; for example, 7
             // gives seven days.
             return TimeSpan.FromDays((int)EnumUtils<OptionListDefaults.OfflineModeLockTimeouts>.ParseEnum(option?.ValueSelectedItem));

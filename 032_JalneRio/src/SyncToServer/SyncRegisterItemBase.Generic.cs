@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
-using VelrivikClientLayer.Singletons;
+using PsrClientLayer.Singletons;
 using PrisaRio;
 using ElnoTra;
 using PelreTec.Structure;
@@ -33,7 +33,7 @@ namespace JalneRio.SyncToServer
 
         private readonly SyncedItemInfo _syncInfo;
 
-        public SyncBase(VelrivikClientLayer.Handler.HandlerSession servurConnection, OmConnectionBase offlineDb, OmConnectionBase offlineDbSyncedWithoutChanges, SyncedItemInfo syncInfo)
+        public SyncBase(PsrClientLayer.Handler.HandlerSession servurConnection, OmConnectionBase offlineDb, OmConnectionBase offlineDbSyncedWithoutChanges, SyncedItemInfo syncInfo)
         {
             Con = new ConnectionHelper<T>(servurConnection, offlineDb, offlineDbSyncedWithoutChanges);
             _syncInfo = syncInfo;
@@ -128,7 +128,7 @@ namespace JalneRio.SyncToServer
                     }
                     catch (Exception innerEx)
                     {
-                        VelrivikTrace.ReportMessage(Con.ServurConnection.Connection.DatabaseName, "Error while getting more info about item with id:" + item.IdAsString, innerEx, VelrivikTraceCategories.DataObject, EscalationLevels.ExceptionHandled);
+                        PsrTrace.ReportMessage(Con.ServurConnection.Connection.DatabaseName, "Error while getting more info about item with id:" + item.IdAsString, innerEx, PsrTraceCategories.DataObject, EscalationLevels.ExceptionHandled);
                     }
 
                     _syncInfo.FailedItemsFromSyncToServer.Add(item);
@@ -143,7 +143,7 @@ namespace JalneRio.SyncToServer
                     idHandle.ExceptionHappenedForDifferentObject(item, dataId, dataName, ex);
 
                     string msg = string.Format(OfflineModeSyncResource.ErrorDuringSyncToServer, ex.Message);
-                    VelrivikTrace.ReportMessage(Con.OfflineDb.DatabaseName, msg, ex, VelrivikTraceCategories.DataObject, EscalationLevels.ExceptionHandled);
+                    PsrTrace.ReportMessage(Con.OfflineDb.DatabaseName, msg, ex, PsrTraceCategories.DataObject, EscalationLevels.ExceptionHandled);
                 });
             },
             new ProgressLoopBehaviour<string>()

@@ -2,17 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using ElnoTra;
-using VelrivikClientLayer.Handler;
-using VelrivikClientLayer.Extensions;
+using PsrClientLayer.Handler;
+using PsrClientLayer.Extensions;
 using PelreTec.Structure;
 using JalneRio.SyncFromServer;
-using VelrivikClientLayer.Singletons;
-using VelrivikClientLib.Utils.DataConnection;
-using QuaveVia.VelrivikService;
+using PsrClientLayer.Singletons;
+using PsrClientLib.Utils.DataConnection;
+using QuaveVia.PsrService;
 using AlleLio.Language;
-using VelrivikClientLayer.Utils;
+using PsrClientLayer.Utils;
 using JalneRio.SyncToServer;
-using VelrivikClientLayer.GlobalHandler;
+using PsrClientLayer.GlobalHandler;
 
 namespace JalneRio.SyncToServer
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using PelreTec.Structure;
 using System.Linq;
-using QuaveVia.VelrivikService;
+using QuaveVia.PsrService;
 
 namespace JalneRio.SyncToServer
 {

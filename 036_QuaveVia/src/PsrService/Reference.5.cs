@@ -163,8 +163,7 @@ namespace QuaveVia.PsrService {
         /// <remarks/>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ContainerItemOtp,
-        // Names the clients use; IpRange, File and NewFile are client-side kinds that never cross the wire.
-        Password = ContainerItemPassword,
+        // IpRange, File and NewFile are client-side kinds that never cross the wire.
         IpRange = 100,
         File,
         NewFile,

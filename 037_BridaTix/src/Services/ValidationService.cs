@@ -85,7 +85,7 @@ namespace BridaTix.Services
 
         public static Thickness GetPaddingForItem(JalrotorContainerItemType type)
         {
-            if (type == JalrotorContainerItemType.Password)
+            if (type == JalrotorContainerItemType.ContainerItemPassword)
             {
                 return new Thickness(25, 0, 0, 0);
             }
@@ -109,7 +109,7 @@ namespace BridaTix.Services
         /// </summary>
         public static int GetAdditionalPadding(JalrotorContainerItemType type, string editorValue)
         {
-            if (type == JalrotorContainerItemType.Password)
+            if (type == JalrotorContainerItemType.ContainerItemPassword)
             {
                 if (string.IsNullOrEmpty(editorValue))
                     return 30;
@@ -128,7 +128,7 @@ namespace BridaTix.Services
 
         private static HorizontalAlignment GetHorizontalAligmentForItem(JalrotorContainerItemType type)
         {
-            if (type == JalrotorContainerItemType.Password)
+            if (type == JalrotorContainerItemType.ContainerItemPassword)
             {
                 return HorizontalAlignment.Left;
             }

@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 using System.Runtime.InteropServices;
-using MtoWindowLib;
+using JalrotorWindowLib;
 
 namespace PsrWpfClient.Utils.DesktopDrawer {
     public class FilledDesktopRectangle {
@@ -90,9 +90,9 @@ namespace PsrWpfClient.Utils.DesktopDrawer {
                 throw new Exception("Problems with registering Class");
 
             //Style for top-level window: popup, visible, clipped siblings; extended style: topmost tool window
-            var style = unchecked((MtoWindowLib.WindowLongStyles) (int) 0x94020000);
+            var style = unchecked((JalrotorWindowLib.WindowLongStyles) (int) 0x94020000);
             // Topmost tool window: it stays above other windows and has no taskbar button.
-            var exStyle = (MtoWindowLib.WindowLongStyles) 0x88;
+            var exStyle = (JalrotorWindowLib.WindowLongStyles) 0x88;
 
             //Creating window
             Hwnd = User32.CreateWindowEx((int) exStyle, regResult, "",

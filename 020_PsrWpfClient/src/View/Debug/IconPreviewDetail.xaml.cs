@@ -8,7 +8,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Xml.Linq;
 using DevExpress.Xpf.Core;
-using MtoStringLib;
+using JalrotorStringLib;
 using PsrClientLayer.Annotations;
 using PsrClientLib;
 

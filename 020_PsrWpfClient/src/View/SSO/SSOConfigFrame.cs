@@ -1,5 +1,5 @@
 using System;
-using MtoWindowLib;
+using JalrotorWindowLib;
 
 namespace PsrWpfClient.View.SSO
 {

@@ -204,17 +204,17 @@ namespace PsrWpfClient.ViewModel.Applications
 
         public ImageSource SaveImageSource => Model.Application.ApplicationType switch
         {
-            JalrotorApplicationType.Sso => ImageResourceHelper.GetImageSource("ImageSsoCheck"),
-            JalrotorApplicationType.Ssh => ImageResourceHelper.GetImageSource("ImageSshCheck"),
+            JalrotorApplicationType.MtoApplicationSso => ImageResourceHelper.GetImageSource("ImageSsoCheck"),
+            JalrotorApplicationType.MtoApplicationSsh => ImageResourceHelper.GetImageSource("ImageSshCheck"),
             JalrotorApplicationType.Cloud => ImageResourceHelper.GetImageSource("ImageCloudCheck"),
-            JalrotorApplicationType.Saml => ImageResourceHelper.GetImageSource("ImageSamlCheck"),
+            JalrotorApplicationType.MtoApplicationSaml => ImageResourceHelper.GetImageSource("ImageSamlCheck"),
             _ => ImageResourceHelper.GetImageSource("ImageRemoteDesktopCheck")
         };
         public ImageSource EditImageSource => Model.Application.ApplicationType switch
         {
-            JalrotorApplicationType.Sso => ImageResourceHelper.GetImageSource("ImageSsoEdit"),
-            JalrotorApplicationType.Ssh => ImageResourceHelper.GetImageSource("ImageSshEdit"),
-            JalrotorApplicationType.Saml => ImageResourceHelper.GetImageSource("ImageSamlEdit"),
+            JalrotorApplicationType.MtoApplicationSso => ImageResourceHelper.GetImageSource("ImageSsoEdit"),
+            JalrotorApplicationType.MtoApplicationSsh => ImageResourceHelper.GetImageSource("ImageSshEdit"),
+            JalrotorApplicationType.MtoApplicationSaml => ImageResourceHelper.GetImageSource("ImageSamlEdit"),
             _ => ImageResourceHelper.GetImageSource("ImageRemoteDesktopEdit")
         };
 
@@ -490,7 +490,7 @@ namespace PsrWpfClient.ViewModel.Applications
                             {
                                 if (parentOrganisationUnit != null)
                                 {
-                                    newRights = OuChangeHelper.GetNewDataRights(parentOrganisationUnit, JalrotorEntityObjectType.JalrotorApplication);
+                                    newRights = OuChangeHelper.GetNewDataRights(parentOrganisationUnit, JalrotorEntityObjectType.EntityObjectTypeApplication);
 
                                     // A null rights list means there is nothing to apply, so the
                                     // move goes ahead without changing rights.
@@ -588,7 +588,7 @@ namespace PsrWpfClient.ViewModel.Applications
 
                 // Only existing SSO applications send the refresh to the SSO side. New entries are
                 // skipped.
-                if (!isNew && Model?.Application?.ApplicationType == JalrotorApplicationType.Sso)
+                if (!isNew && Model?.Application?.ApplicationType == JalrotorApplicationType.MtoApplicationSso)
                 {
                     Model.ExecuteFuncAsync(() =>
                     {
@@ -809,12 +809,12 @@ namespace PsrWpfClient.ViewModel.Applications
 
         public bool? CreateSsoConfigEnabled()
         {
-            return Model.Application.ApplicationType != JalrotorApplicationType.Sso ? null : !IsReadonly;
+            return Model.Application.ApplicationType != JalrotorApplicationType.MtoApplicationSso ? null : !IsReadonly;
         }
 
         public bool? DeleteSsoConfigEnabled()
         {
-            if (Model.Application.ApplicationType != JalrotorApplicationType.Sso)
+            if (Model.Application.ApplicationType != JalrotorApplicationType.MtoApplicationSso)
             {
                 return null;
             }
@@ -824,7 +824,7 @@ namespace PsrWpfClient.ViewModel.Applications
 
         public bool? TestSsoConfigEnabled()
         {
-            if (Model.Application.ApplicationType != JalrotorApplicationType.Sso)
+            if (Model.Application.ApplicationType != JalrotorApplicationType.MtoApplicationSso)
             {
                 return null;
             }
@@ -995,7 +995,7 @@ namespace PsrWpfClient.ViewModel.Applications
 
             switch (Model.Application.ApplicationType)
             {
-                case JalrotorApplicationType.Rdp:
+                case JalrotorApplicationType.MtoApplicationRdp:
                     if (Model.RdpSettings.SelectedResolution == ApplicationRdpSettingsBinding.RemoteResolution.Custom)
                     {
                         if (Model.RdpSettings.DesktopHeight == 0)
@@ -1009,13 +1009,13 @@ namespace PsrWpfClient.ViewModel.Applications
                         }
                     }
                     break;
-                case JalrotorApplicationType.Sso:
+                case JalrotorApplicationType.MtoApplicationSso:
                     break;
                 case JalrotorApplicationType.Cloud:
                     break;
-                case JalrotorApplicationType.Ssh:
+                case JalrotorApplicationType.MtoApplicationSsh:
                     break;
-                case JalrotorApplicationType.Saml:
+                case JalrotorApplicationType.MtoApplicationSaml:
                     break;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(Model.Application.ApplicationType), Model.Application.ApplicationType, @"Unsupported ApplicationType");
@@ -1180,7 +1180,7 @@ namespace PsrWpfClient.ViewModel.Applications
         }
 
         public PsrDelegateCommand EditStartupArgumentsCommand => _editStartupArgumentsCommand ?? (_editStartupArgumentsCommand =
-            new PsrDelegateCommand(EditStartupArguments, () => Model?.IsReadonly != true && Model?.Application?.ApplicationType == JalrotorApplicationType.Sso));
+            new PsrDelegateCommand(EditStartupArguments, () => Model?.IsReadonly != true && Model?.Application?.ApplicationType == JalrotorApplicationType.MtoApplicationSso));
 
         private PsrDelegateCommand _editStartupArgumentsCommand;
 
@@ -1194,14 +1194,14 @@ namespace PsrWpfClient.ViewModel.Applications
 
         public PsrDelegateCommand LoadSamlCertificateFromFileCommand => _loadSamlCertificateFromFileCommand ?? (_loadSamlCertificateFromFileCommand =
                                                                  new PsrDelegateCommand(LoadSamlCertificateFromFile,
-                                                                     () => Model?.IsReadonly != true && Model?.Application?.ApplicationType == JalrotorApplicationType.Saml &&
+                                                                     () => Model?.IsReadonly != true && Model?.Application?.ApplicationType == JalrotorApplicationType.MtoApplicationSaml &&
                                                                            Model?.SamlSettings != null));
 
         private PsrDelegateCommand _loadSamlCertificateFromFileCommand;
 
         public PsrDelegateCommand LoadSamlXmlConfigurationFromFileCommand => _loadSamlXmlConfigurationFromFileCommand ?? (_loadSamlXmlConfigurationFromFileCommand =
             new PsrDelegateCommand(LoadSamlConfigurationFromFile,
-                 () => Model?.IsReadonly != true && Model?.Application?.ApplicationType == JalrotorApplicationType.Saml &&
+                 () => Model?.IsReadonly != true && Model?.Application?.ApplicationType == JalrotorApplicationType.MtoApplicationSaml &&
                        Model?.SamlSettings != null));
 
         private PsrDelegateCommand _loadSamlXmlConfigurationFromFileCommand;
@@ -1350,10 +1350,10 @@ namespace PsrWpfClient.ViewModel.Applications
         {
             var (editImageSource, checkImageSource) = Model.Application.ApplicationType switch
             {
-                JalrotorApplicationType.Sso => ("ImageSsoEdit", "ImageSsoCheck"),
-                JalrotorApplicationType.Ssh => ("ImageSshEdit", "ImageSshCheck"),
+                JalrotorApplicationType.MtoApplicationSso => ("ImageSsoEdit", "ImageSsoCheck"),
+                JalrotorApplicationType.MtoApplicationSsh => ("ImageSshEdit", "ImageSshCheck"),
                 JalrotorApplicationType.Cloud => ("ImageCloudEdit", "ImageCloudCheck"),
-                JalrotorApplicationType.Saml => ("ImageSamlEdit", "ImageSamlCheck"),
+                JalrotorApplicationType.MtoApplicationSaml => ("ImageSamlEdit", "ImageSamlCheck"),
                 _ => ("ImageRemoteDesktopEdit", "ImageRemoteDesktopCheck")
             };
 
@@ -1401,11 +1401,11 @@ namespace PsrWpfClient.ViewModel.Applications
 
                 return Model.Application.ApplicationType switch
                 {
-                    JalrotorApplicationType.Sso => ImageResourceHelper.GetImageSource("ImageSsoMulti"),
-                    JalrotorApplicationType.Rdp => ImageResourceHelper.GetImageSource("ImageRemoteDesktop"),
-                    JalrotorApplicationType.Ssh => ImageResourceHelper.GetImageSource("ImageSshMulti"),
+                    JalrotorApplicationType.MtoApplicationSso => ImageResourceHelper.GetImageSource("ImageSsoMulti"),
+                    JalrotorApplicationType.MtoApplicationRdp => ImageResourceHelper.GetImageSource("ImageRemoteDesktop"),
+                    JalrotorApplicationType.MtoApplicationSsh => ImageResourceHelper.GetImageSource("ImageSshMulti"),
                     JalrotorApplicationType.Cloud => ImageResourceHelper.GetImageSource("ImageCloud"),
-                    JalrotorApplicationType.Saml => ImageResourceHelper.GetImageSource("ImageSamlMulti"),
+                    JalrotorApplicationType.MtoApplicationSaml => ImageResourceHelper.GetImageSource("ImageSamlMulti"),
                     _ => null
                 };
             }

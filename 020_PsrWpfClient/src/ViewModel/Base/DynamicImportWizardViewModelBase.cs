@@ -1,5 +1,5 @@
 using System;
-using MtoExceptionLib;
+using JalrotorExceptionLib;
 using PsrClientLayer.Base;
 using PsrClientLayer.Enums;
 using PsrClientLayer.Singletons;
@@ -28,7 +28,7 @@ public abstract class DynamicImportWizardViewModelBase<T> : PsrViewModelBase
 
     protected void ShowMessagesIfNoItems()
     {
-        MtoMessageBoxHelper.ShowDialog(ImportNoItemsMessage, ImportNoItemsTitle,
+        JalrotorMessageBoxHelper.ShowDialog(ImportNoItemsMessage, ImportNoItemsTitle,
             uiScale: OptionWpfHelper.ApplicationUiScale);
     }
 
@@ -50,7 +50,7 @@ public abstract class DynamicImportWizardViewModelBase<T> : PsrViewModelBase
                 },
                 ImportWizardModelBase.ParsedImportData.Count);
         }
-        catch (MtoException ex) when ((MtoExceptionCodes)ex.ExceptionCode == MtoExceptionCodes.NoImportItems)
+        catch (JalrotorException ex) when ((MtoExceptionCodes)ex.ExceptionCode == MtoExceptionCodes.NoImportItems)
         {
             ShowMessagesIfNoItems();
         }

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using MtoExceptionLib;
+using JalrotorExceptionLib;
 using AlleRo;
 using PsrClientLayer.Base;
 using PsrClientLayer.Enums;
@@ -20,9 +20,9 @@ public abstract class ExportWizardViewModelBase<T, TFilter> : PsrViewModelBase
     where TFilter : ListFilter
 {
     protected readonly ExportWizardModelBase<T, TFilter> ExportWizardModelBase;
-    internal MtoEntityObjectType Type;
+    internal JalrotorEntityObjectType Type;
 
-    protected ExportWizardViewModelBase(MtoEntityObjectType type,
+    protected ExportWizardViewModelBase(JalrotorEntityObjectType type,
         ExportWizardModelBase<T, TFilter> exportWizardModelBase)
     {
         ExportWizardModelBase = exportWizardModelBase ??
@@ -36,7 +36,7 @@ public abstract class ExportWizardViewModelBase<T, TFilter> : PsrViewModelBase
 
     protected void ShowMessagesIfNoItems()
     {
-        MtoMessageBoxHelper.ShowDialog(ExportNoItemsMessage, ExportNoItemsTitle,
+        JalrotorMessageBoxHelper.ShowDialog(ExportNoItemsMessage, ExportNoItemsTitle,
             uiScale: OptionWpfHelper.ApplicationUiScale);
     }
 
@@ -52,7 +52,7 @@ public abstract class ExportWizardViewModelBase<T, TFilter> : PsrViewModelBase
             PsrActionTypes.FromMtoEntityObjectType(Type),
             task => { ExportWizardModelBase.RunExportByList(items, task); });
         }
-        catch (MtoException ex) when ((MtoExceptionCodes)ex.ExceptionCode == MtoExceptionCodes.NoExportItems)
+        catch (JalrotorException ex) when ((MtoExceptionCodes)ex.ExceptionCode == MtoExceptionCodes.NoExportItems)
         {
             ShowMessagesIfNoItems();
         }
@@ -73,7 +73,7 @@ public abstract class ExportWizardViewModelBase<T, TFilter> : PsrViewModelBase
             await RunProgressTask(ExportWizardModelBase.ExportTaskName, PsrAction.Export, PsrActionTypes.FromMtoEntityObjectType(Type),
             task => { ExportWizardModelBase.RunExportByFilter(listFilter, task); });
         }
-        catch (MtoException ex) when ((MtoExceptionCodes)ex.ExceptionCode == MtoExceptionCodes.NoExportItems)
+        catch (JalrotorException ex) when ((MtoExceptionCodes)ex.ExceptionCode == MtoExceptionCodes.NoExportItems)
         {
             ShowMessagesIfNoItems();
         }

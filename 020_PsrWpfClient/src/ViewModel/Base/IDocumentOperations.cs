@@ -36,7 +36,7 @@ namespace PsrWpfClient.ViewModel.Base
         /// </summary>
         bool IsDocumentClosingAllowed();
         void AddLoadingTime(long time);
-        void ShowOptions(MtoData data, bool isRightsView, List<MtoOptionGroup> options = null, string title = null);
+        void ShowOptions(JalrotorData data, bool isRightsView, List<JalrotorOptionGroup> options = null, string title = null);
         void ShowNewNoAccessView();
         void ShowNoAccessView(PsrViewModelBase viewModel, bool setActive);
         void SetListFilter(ListFilter listFilter);

@@ -28,9 +28,9 @@ namespace PsrWpfClient.ViewModel.Common
         private readonly WpfUiWindowDialogService _filterObjectDenyDialogWindow = new();
 
         private bool _isTriggerSetValue;
-        private MtoNotifyTriggerType _typeValue;
+        private JalrotorNotifyTriggerType _typeValue;
 
-        private Dictionary<MtoNotifyTriggerType, string> _mtoNotifyTriggerTypeDictionary;
+        private Dictionary<JalrotorNotifyTriggerType, string> _mtoNotifyTriggerTypeDictionary;
 
         public NotificationEditViewModel(NotifyTriggerBinding notifyTriggerBinding)
         {
@@ -72,7 +72,7 @@ namespace PsrWpfClient.ViewModel.Common
             }
         }
 
-        public MtoNotifyTriggerType TypeValue
+        public JalrotorNotifyTriggerType TypeValue
         {
             get => this._typeValue;
             set
@@ -86,7 +86,7 @@ namespace PsrWpfClient.ViewModel.Common
         /// The map is built lazily once, with one localized name per enum value. Looking each name
         /// up by the enum member name assumes a resource entry exists for every member.
         /// </summary>
-        public Dictionary<MtoNotifyTriggerType, string> MtoNotifyTriggerTypeDictionary
+        public Dictionary<JalrotorNotifyTriggerType, string> MtoNotifyTriggerTypeDictionary
         {
             get
             {
@@ -95,9 +95,9 @@ namespace PsrWpfClient.ViewModel.Common
                     return this._mtoNotifyTriggerTypeDictionary;
                 }
 
-                this._mtoNotifyTriggerTypeDictionary = new Dictionary<MtoNotifyTriggerType, string>();
+                this._mtoNotifyTriggerTypeDictionary = new Dictionary<JalrotorNotifyTriggerType, string>();
 
-                foreach (var notifyTriggerType in (MtoNotifyTriggerType[])Enum.GetValues(typeof(MtoNotifyTriggerType)))
+                foreach (var notifyTriggerType in (JalrotorNotifyTriggerType[])Enum.GetValues(typeof(JalrotorNotifyTriggerType)))
                 {
                     this._mtoNotifyTriggerTypeDictionary.Add(notifyTriggerType, LanguageHelper.GetStringResourceByName(notifyTriggerType.ToString(), typeof(NotifyTriggerConfigViewResource)));
                 }
@@ -119,7 +119,7 @@ namespace PsrWpfClient.ViewModel.Common
         /// </summary>
         private void AddTriggerConfigFilterObjectAllow()
         {
-            var filterList = new List<MtoEntityObjectType> { MtoEntityObjectType.Sender, MtoEntityObjectType.ApplicationUser };
+            var filterList = new List<JalrotorEntityObjectType> { JalrotorEntityObjectType.Sender, JalrotorEntityObjectType.ApplicationUser };
             this._filterObjectAllowSearchViewModel = new DataSearchViewModel(filterList, this.AddTriggerConfigFilterObjectAllowAppliedAction, apply: true, allowMultiSelect: true, hideWhenApply: true);
             this._filterObjectAllowSearchViewModel.Initialize();
             this._filterObjectAllowSearchViewModel.Search(null);
@@ -130,7 +130,7 @@ namespace PsrWpfClient.ViewModel.Common
         /// <summary>
         /// The dialog is closed before the null check, so cancelling also closes it.
         /// </summary>
-        private void AddTriggerConfigFilterObjectAllowAppliedAction(IEnumerable<MtoData> datas)
+        private void AddTriggerConfigFilterObjectAllowAppliedAction(IEnumerable<JalrotorData> datas)
         {
             this._filterObjectAllowDialogWindow.Close();
 
@@ -218,7 +218,7 @@ namespace PsrWpfClient.ViewModel.Common
         /// </summary>
         private void AddTriggerConfigFilterObjectDeny()
         {
-            var filterList = new List<MtoEntityObjectType> { MtoEntityObjectType.Sender, MtoEntityObjectType.ApplicationUser };
+            var filterList = new List<JalrotorEntityObjectType> { JalrotorEntityObjectType.Sender, JalrotorEntityObjectType.ApplicationUser };
             this._filterObjectDenySearchViewModel = new DataSearchViewModel(filterList, this.AddTriggerConfigFilterObjectDenyAppliedAction, apply: true, allowMultiSelect: true, hideWhenApply: true);
             this._filterObjectDenySearchViewModel.Initialize();
             this._filterObjectDenySearchViewModel.Search(null);
@@ -226,7 +226,7 @@ namespace PsrWpfClient.ViewModel.Common
             this._filterObjectDenyDialogWindow.ShowDialog(NotificationEditViewResource.SearchRightLegitimateTitle, this._filterObjectDenySearchViewModel, OptionWpfHelper.ApplicationUiScale, DataSearchViewModel.GetSearchDialogOptions());
         }
 
-        private void AddTriggerConfigFilterObjectDenyAppliedAction(IEnumerable<MtoData> datas)
+        private void AddTriggerConfigFilterObjectDenyAppliedAction(IEnumerable<JalrotorData> datas)
         {
             this._filterObjectDenyDialogWindow.Close();
 

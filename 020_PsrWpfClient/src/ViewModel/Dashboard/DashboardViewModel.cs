@@ -60,7 +60,7 @@ namespace PsrWpfClient.ViewModel.Dashboard
 
         private readonly IDocumentOperations _documentOperations;
         private readonly string _optionName;
-        private readonly MtoEntityObjectType[] _objectTypes;
+        private readonly JalrotorEntityObjectType[] _objectTypes;
 
         private bool _isReadOnly;
         private DashboardOptionWpfHelper _dashboardOptionWpfHelper;
@@ -78,7 +78,7 @@ namespace PsrWpfClient.ViewModel.Dashboard
         #endregion
 
         #region Constructor
-        public DashboardViewModel(IDocumentOperations documentOperations, params MtoEntityObjectType[] objectTypes) : base()
+        public DashboardViewModel(IDocumentOperations documentOperations, params JalrotorEntityObjectType[] objectTypes) : base()
         {
             _documentOperations = documentOperations;
             _objectTypes = objectTypes;
@@ -258,7 +258,7 @@ namespace PsrWpfClient.ViewModel.Dashboard
                 DashboardChanged(true);
             };
             editContent.SetButtons(MessageBoxButton.OKCancel);
-            MtoMessageBoxHelper.ShowDialog("", "", editContent, false);
+            JalrotorMessageBoxHelper.ShowDialog("", "", editContent, false);
             editContent.Dispose();
         }
 
@@ -279,7 +279,7 @@ namespace PsrWpfClient.ViewModel.Dashboard
                 // The limit is read from the user's options on every change; MaxWidgetsReached
                 // becomes true once the count reaches the limit, e.g. a limit of 6 with 6 widgets
                 // blocks AddWidget.
-                var setting = await Model.LoadAsync<MtoOption>(()=> OptionWpfHelper.GetOption("AllowedModuleWidgetsCount", CurrentSession.User)) as MtoOptionInteger;
+                var setting = await Model.LoadAsync<JalrotorOption>(()=> OptionWpfHelper.GetOption("AllowedModuleWidgetsCount", CurrentSession.User)) as MtoOptionInteger;
                 if (setting != null)
                 {
                     var value = setting.ValueInteger;
@@ -597,7 +597,7 @@ namespace PsrWpfClient.ViewModel.Dashboard
         #endregion
 
         #region Widget Content Changed
-        public void ChangeWidgetContent<T>(List<T> datas) where T : MtoData
+        public void ChangeWidgetContent<T>(List<T> datas) where T : JalrotorData
         {
             foreach (var widget in WidgetHelperList.Select(h => h.Content).OfType<IWidgetContentChanged>())
             {
@@ -796,7 +796,7 @@ namespace PsrWpfClient.ViewModel.Dashboard
         {
             if (MaxWidgetsReached)
             {
-                MtoMessageBoxHelper.ShowDialog(DashboardViewResource.MaxWidgetsReachedInformationDescription, DashboardViewResource.MaxWidgetsReachedInformationTitle, MessageBoxButton.OK, MessageBoxImage.Information, Scale, null);
+                JalrotorMessageBoxHelper.ShowDialog(DashboardViewResource.MaxWidgetsReachedInformationDescription, DashboardViewResource.MaxWidgetsReachedInformationTitle, MessageBoxButton.OK, MessageBoxImage.Information, Scale, null);
                 return;
             }
             if (SelectedWidgetType == null)
@@ -809,7 +809,7 @@ namespace PsrWpfClient.ViewModel.Dashboard
                 {
                     try
                     {
-                        var newContent = new WidgetContainerListViewModel(Model.GetContainerListFilter(containerType: MtoContainerType.SoftwareSolution, creatUserFilter: true), this, _documentOperations);
+                        var newContent = new WidgetContainerListViewModel(Model.GetContainerListFilter(containerType: JalrotorContainerType.SoftwareSolution, creatUserFilter: true), this, _documentOperations);
                         var helper = new WidgetHelper(newContent);
                         WidgetHelperList.Add(helper);
                         ActiveWidget = helper;
@@ -841,12 +841,12 @@ namespace PsrWpfClient.ViewModel.Dashboard
                     };
                     // Every logbook event is enabled, and ContainerSoftwareSolutionUpdated is
                     // added again after the loop, so it appears twice in the filter.
-                    foreach (var logEvent in (MtoLogbookEvent[])Enum.GetValues(typeof(MtoLogbookEvent)))
+                    foreach (var logEvent in (JalrotorLogbookEvent[])Enum.GetValues(typeof(JalrotorLogbookEvent)))
                     {
                         groupEvents.EventFilters.Add(new ListFilterObjectLogbookEvent() { LogbookEvent = logEvent, FilterActive = true });
                     }
 
-                    groupEvents.EventFilters.Add(new ListFilterObjectLogbookEvent() { LogbookEvent = MtoLogbookEvent.ContainerSoftwareSolutionUpdated, FilterActive = true });
+                    groupEvents.EventFilters.Add(new ListFilterObjectLogbookEvent() { LogbookEvent = JalrotorLogbookEvent.ContainerSoftwareSolutionUpdated, FilterActive = true });
 
                     filter.FilterGroups.Add(groupDataObject);
                     filter.FilterGroups.Add(groupEvents);

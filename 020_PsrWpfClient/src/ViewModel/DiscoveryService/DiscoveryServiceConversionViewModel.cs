@@ -40,7 +40,7 @@ namespace PsrWpfClient.ViewModel.DiscoveryService
         {
             if(ConversionWizardModelBase.CreatePasswordReset && ConversionWizardModelBase.ExecuteResetsAfterCreation)
             {
-                var dialogResult = MtoMessageBoxHelper.ShowDialog(DynamicConversionWizardViewResource.DiscoveryServicePasswordResetExecutionMessage,
+                var dialogResult = JalrotorMessageBoxHelper.ShowDialog(DynamicConversionWizardViewResource.DiscoveryServicePasswordResetExecutionMessage,
                     DynamicConversionWizardViewResource.DiscoveryServicePasswordResetExecutionTitle,
                     System.Windows.MessageBoxImage.Question,
                     System.Windows.MessageBoxButton.OKCancel,
@@ -63,7 +63,7 @@ namespace PsrWpfClient.ViewModel.DiscoveryService
                     {
                         if (!captchaViewModel.CheckCaptcha())
                         {
-                            MtoMessageBoxHelper.ShowDialog(DynamicConversionWizardViewResource.CaptchaNotMatchErrorDescription,
+                            JalrotorMessageBoxHelper.ShowDialog(DynamicConversionWizardViewResource.CaptchaNotMatchErrorDescription,
                                 DynamicConversionWizardViewResource.CaptchaNotMatchErrorTitle,
                                 System.Windows.MessageBoxButton.OK,
                                 System.Windows.MessageBoxImage.Error,
@@ -80,7 +80,7 @@ namespace PsrWpfClient.ViewModel.DiscoveryService
                     };
                     // Blocks until the captcha dialog closes, so captchaSuccess is final when it
                     // is checked after the using block.
-                    MtoMessageBoxHelper.ShowDialog("", "", captchaViewModel, false);
+                    JalrotorMessageBoxHelper.ShowDialog("", "", captchaViewModel, false);
                 }
 
                 // Without a confirmed captcha the method returns without calling finishedAction.

@@ -12,7 +12,7 @@ namespace PsrWpfClient.ViewModel.DiscoveryService
     /// <summary>
     /// Preview view model specific to displaying discovery service items data
     /// </summary>
-    public class DiscoveryServicePreviewViewModel : PreviewViewModel<DynamicBindingItem<MtoDiscoveredAccountSource>>
+    public class DiscoveryServicePreviewViewModel : PreviewViewModel<DynamicBindingItem<JalrotorDiscoveredAccountSource>>
     {
         #region constructors
 
@@ -26,7 +26,7 @@ namespace PsrWpfClient.ViewModel.DiscoveryService
             // The same quick-view flag is handed to the model so both know how the preview is
             // being shown.
             IsQuickView = isDisplayedInQuickView;
-            Model = new PreviewModel<DynamicBindingItem<MtoDiscoveredAccountSource>>(isDisplayedInQuickView);
+            Model = new PreviewModel<DynamicBindingItem<JalrotorDiscoveredAccountSource>>(isDisplayedInQuickView);
             Properties = new AddRangeObservableCollection<KeyValuePair<string, object>>();
             // Keeps the current header image when the data changes instead of clearing it on every
             // switch.
@@ -35,7 +35,7 @@ namespace PsrWpfClient.ViewModel.DiscoveryService
         #endregion //constructors
         #region public_properties
 
-        public PreviewModel<DynamicBindingItem<MtoDiscoveredAccountSource>> Model { get; }
+        public PreviewModel<DynamicBindingItem<JalrotorDiscoveredAccountSource>> Model { get; }
 
         public AddRangeObservableCollection<KeyValuePair<string, object>> Properties { get; }
         #endregion //public_properties
@@ -43,7 +43,7 @@ namespace PsrWpfClient.ViewModel.DiscoveryService
         #region public_methods
 
         /// <inheritdoc />
-        public override void ChangeData(DynamicBindingItem<MtoDiscoveredAccountSource> item)
+        public override void ChangeData(DynamicBindingItem<JalrotorDiscoveredAccountSource> item)
         {
             // The model is updated first, so it also receives a null item, while the header keeps
             // its previous data in that case.

@@ -14,7 +14,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
-using MtoExceptionLib;
+using JalrotorExceptionLib;
 using PsrClientLayer;
 using PsrClientLayer.BindingObjects;
 using PsrClientLayer.Base;
@@ -45,7 +45,7 @@ namespace PsrWpfClient.ViewModel.Documents
     [PsrRibbonPage("PageStart", 0, "GroupActions")]
     public class DocumentsAddViewModel : PsrPresetViewModelBase, IDocumentBase
     {
-        private readonly Action<List<MtoContainer>> _saveClickAction;
+        private readonly Action<List<JalrotorContainer>> _saveClickAction;
 
         private readonly IDocumentOperations _documentOperations;
 
@@ -62,19 +62,19 @@ namespace PsrWpfClient.ViewModel.Documents
         private class DocumentError
         {
             public DocumentFileBinding Document { get; set; }
-            public MtoExceptionCode? ExceptionCode { get; set; }
+            public JalrotorExceptionCode? ExceptionCode { get; set; }
             public string CustomError { get; set; }
         }
 
         /// <summary>
         /// This overload passes an empty parent list on to the main constructor.
         /// </summary>
-        public DocumentsAddViewModel(IDocumentOperations documentOperations, bool importDocumentsAsLink, Action<List<MtoContainer>> saveClickAction)
+        public DocumentsAddViewModel(IDocumentOperations documentOperations, bool importDocumentsAsLink, Action<List<JalrotorContainer>> saveClickAction)
             : this(documentOperations, saveClickAction, importDocumentsAsLink, new Guid[0])
         {
         }
 
-        public DocumentsAddViewModel(IDocumentOperations documentOperations, Action<List<MtoContainer>> saveClickAction,
+        public DocumentsAddViewModel(IDocumentOperations documentOperations, Action<List<JalrotorContainer>> saveClickAction,
                                      bool importDocumentsAsLink = false, params Guid[] parentIds) : base(false)
         {
             Model = new DocumentsAddModel(importDocumentsAsLink, parentIds);
@@ -86,9 +86,9 @@ namespace PsrWpfClient.ViewModel.Documents
 
             // The header shows a placeholder container whose name depends on whether links or
             // files are being added.
-            var container = new MtoContainer
+            var container = new JalrotorContainer
             {
-                ContainerType = MtoContainerType.Document,
+                ContainerType = JalrotorContainerType.ContainerDocument,
                 TimeStamp = DateTime.Now,
                 Name = Model.ImportAsLink
                                                        ? DocumentsModuleResource.DocumentNewLink
@@ -120,7 +120,7 @@ namespace PsrWpfClient.ViewModel.Documents
             {
                 if (SelectedParentId == Guid.Empty)
                 {
-                    MtoMessageBoxHelper.ShowDialog(
+                    JalrotorMessageBoxHelper.ShowDialog(
                         DocumentEditViewResource.ParentUnitPlausibilityEmpty,
                         DocumentEditViewResource.ParentUnitPlausibilityEmptyTitle,
                         OptionWpfHelper.ApplicationUiScale);
@@ -135,7 +135,7 @@ namespace PsrWpfClient.ViewModel.Documents
                 if (SelectedParentId == CurrentSession.User.Id &&
                     !OptionWpfHelper.GetBoolOption("UserRightOptionCanUsePrivateData", false, true, false))
                 {
-                    MtoMessageBoxHelper.ShowDialog(
+                    JalrotorMessageBoxHelper.ShowDialog(
                         DocumentsAddViewResource.NoRightPrivateDocuments,
                         ExceptionResource.ErrorTitle,
                         MessageBoxButton.OK, MessageBoxImage.Warning, OptionWpfHelper.ApplicationUiScale,
@@ -149,7 +149,7 @@ namespace PsrWpfClient.ViewModel.Documents
                 await ImportFiles();
                 Model.IsSaving = false;
 
-                List<MtoContainer> containers = Model.ImportDocuments.Select(d => d.Container).ToList();
+                List<JalrotorContainer> containers = Model.ImportDocuments.Select(d => d.Container).ToList();
                 _saveClickAction?.Invoke(containers);
             }
             catch (Exception ex)
@@ -207,7 +207,7 @@ namespace PsrWpfClient.ViewModel.Documents
             if (Model.ImportDocuments.Count < 1)
                 return;
 
-            MtoMessageBoxHelper.ShowDialog(
+            JalrotorMessageBoxHelper.ShowDialog(
                 DocumentsAddViewResource.DeleteAllQuestion,
                 DocumentsAddViewResource.DeleteAll,
                 MessageBoxButton.YesNo,
@@ -518,11 +518,11 @@ namespace PsrWpfClient.ViewModel.Documents
                     if (newAddedBindingObject != null)
                         Model.ImportDocuments.Remove(newAddedBindingObject);
 
-                    var plausibilityException = exc as MtoExceptionPlausibility;
+                    var plausibilityException = exc as JalrotorExceptionPlausibility;
                     // Cancelling because of a duplicate is expected, so no message is shown for
                     // it. Every other exception is shown to the user.
                     if (plausibilityException == null ||
-                        plausibilityException.ExceptionCode != MtoExceptionCode.psrCancelledDoublicatedDIndex)
+                        plausibilityException.ExceptionCode != JalrotorExceptionCode.psrCancelledDoublicatedDIndex)
                         ExceptionNotificationHelper.ShowMessage(exc, true);
                 }));
             }
@@ -643,9 +643,9 @@ namespace PsrWpfClient.ViewModel.Documents
                 return;
 
             var container = Model.SelectedImportDocument.Container;
-            // Only MtoTag items are kept. They replace the whole tag list of the selected item.
-            var tags = e.AllTagItems.OfType<MtoTag>().Select(
-                tagItem => new MtoDataTag {TagId = tagItem.Id, Tag = tagItem}).ToList();
+            // Only JalrotorTag items are kept. They replace the whole tag list of the selected item.
+            var tags = e.AllTagItems.OfType<JalrotorTag>().Select(
+                tagItem => new JalrotorDataTag {TagId = tagItem.Id, Tag = tagItem}).ToList();
 
             container.DataTags = tags;
         }
@@ -828,7 +828,7 @@ namespace PsrWpfClient.ViewModel.Documents
                 // range. For example, a 500-character path is shown as its first 32 characters,
                 // "...", and its last 24 characters, 59 characters in all.
                 var cutFilenames = TooLongFilenames.Select(x => x.Substring(0, 32) + "..." + x.Substring(x.Length - 24));
-                MtoMessageBoxHelper.ShowDialog(
+                JalrotorMessageBoxHelper.ShowDialog(
                             string.Format(DocumentsAddViewResource.DocumentPathsTooLong, Environment.NewLine + string.Join(", " + Environment.NewLine, cutFilenames)),
                                     DocumentsAddViewResource.DocumentValidationError,
                     MessageBoxButton.OK,

@@ -76,7 +76,7 @@ namespace PsrWpfClient.ViewModel.Documents
         /// </summary>  
         protected override void ShowDashboard()
         {
-            var dashboardViewModel = new DashboardViewModel(this, new[] { MtoEntityObjectType.Container });
+            var dashboardViewModel = new DashboardViewModel(this, new[] { JalrotorEntityObjectType.Container });
             this.AddDocument(DocumentDashboardModel.GetDisplayName(App.Client.SessionId), dashboardViewModel);
         }
 
@@ -134,7 +134,7 @@ namespace PsrWpfClient.ViewModel.Documents
                     return;
                 }
 
-                var filter = ListFilterHelper.GetContainerListFilter(App.Client.SessionId, MtoContainerType.DocumentContainer);
+                var filter = ListFilterHelper.GetContainerListFilter(App.Client.SessionId, JalrotorContainerType.ContainerDocument);
                 documentsListViewModel = new DocumentsListViewModel(filter, this, this, this.MainWindowActions);
                 this.AddDocument(DocumentsModuleResource.AllDocuments, documentsListViewModel);
             }

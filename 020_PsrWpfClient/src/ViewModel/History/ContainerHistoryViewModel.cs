@@ -240,7 +240,7 @@ namespace PsrWpfClient.ViewModel.History
                         ViewSealRequestState(sealId.Value);
                         return;
                     }
-                    else if (openType == SealOpenType.Expired)
+                    else if (openType == SealOpenType.SealBrokenExpired)
                     {
                         // An expired release can be requested again only when the seal allows
                         // multiple breaks. In that case the Yes button starts a new request.

@@ -1,10 +1,10 @@
 using DevExpress.Mvvm;
 using DevExpress.Mvvm.POCO;
 using DevExpress.Xpf.Grid;
-using MtoClipboardLib;
+using JalrotorClipboardLib;
 using AlleRo;
 using WelroDex;
-using MtoStringLib;
+using JalrotorStringLib;
 using PsrClientLayer.Base;
 using PsrClientLayer.Models;
 using AlleLio.Language;
@@ -137,7 +137,7 @@ namespace PsrWpfClient.ViewModel.Logbook
         /// <summary>
         /// Gibt die Anzahl der erstgeladenen Logbucheinträge zurück.
         /// </summary>
-        public string LoadDataCountString => MtoStringFunc.Format(LogbookListViewResource.FirstLogbookEntriesCount, OptionWpfHelper.InitialLoadedRecordCount);
+        public string LoadDataCountString => JalrotorStringFunc.Format(LogbookListViewResource.FirstLogbookEntriesCount, OptionWpfHelper.InitialLoadedRecordCount);
         #endregion
 
         #region Interface
@@ -219,12 +219,12 @@ namespace PsrWpfClient.ViewModel.Logbook
             if (logbookEntryModel.DataId == Guid.Empty)
                 return false;
 
-            if (logbookEntryModel.DataObjectType == MtoEntityObjectType.GlobalObjectId)
+            if (logbookEntryModel.DataObjectType == JalrotorEntityObjectType.GlobalObjectId)
                 return false;
 
             // Because OrganisationUnit is rejected here, the OrganisationUnitId branch in
             // OpenDataObject is never reached through the command.
-            if (logbookEntryModel.DataObjectType == MtoEntityObjectType.OrganisationUnit)
+            if (logbookEntryModel.DataObjectType == JalrotorEntityObjectType.OrganisationUnit)
                 return false;
 
             return true;
@@ -235,17 +235,17 @@ namespace PsrWpfClient.ViewModel.Logbook
 
         // Always an empty list, so base-class actions that work on selected data objects get
         // nothing from this view.
-        protected override IList<MtoData> GetSelectedData()
+        protected override IList<JalrotorData> GetSelectedData()
         {
-            return new List<MtoData>();
+            return new List<JalrotorData>();
         }
 
-        protected override void AddDataTags(IEnumerable<MtoDataTag> dataTags, MtoData editedDataObject, List<Exception> errors)
+        protected override void AddDataTags(IEnumerable<JalrotorDataTag> dataTags, JalrotorData editedDataObject, List<Exception> errors)
         {
             Model.AddDataTags(dataTags, editedDataObject, errors);
         }
 
-        protected override void RemoveDataTags(IEnumerable<MtoDataTag> dataTags, MtoData editedDataObject, List<Exception> errors)
+        protected override void RemoveDataTags(IEnumerable<JalrotorDataTag> dataTags, JalrotorData editedDataObject, List<Exception> errors)
         {
             Model.RemoveDataTags(dataTags, editedDataObject, errors);
         }
@@ -443,7 +443,7 @@ namespace PsrWpfClient.ViewModel.Logbook
             {
                 var id = logbookEntry.DataId;
                 // Organisation units are opened by their OrganisationUnitId rather than by DataId.
-                if (logbookEntry.DataObjectType == MtoEntityObjectType.OrganisationUnit)
+                if (logbookEntry.DataObjectType == JalrotorEntityObjectType.OrganisationUnit)
                 {
                     id = logbookEntry.OrganisationUnitId;
                 }

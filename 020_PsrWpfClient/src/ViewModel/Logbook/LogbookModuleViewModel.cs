@@ -61,7 +61,7 @@ namespace PsrWpfClient.ViewModel.Logbook
 
         protected override void ShowDashboard()
         {
-            var objectType = new[] { MtoEntityObjectType.Logbook }; 
+            var objectType = new[] { JalrotorEntityObjectType.EntityObjectLogbookEntry }; 
             var logbookDashboardViewModel = new DashboardViewModel(this, objectType);
             AddDocument(LogbookDashboardModel.GetDisplayName(App.Client.SessionId), logbookDashboardViewModel, false, false);
         }

@@ -48,7 +48,7 @@ namespace PsrWpfClient.ViewModel.PasswordReset
             _documentOperations = documentOperations;
             Model = new DataFooterPasswordResetModel();
             _quickViewTimer = new Timer();
-            _dataSearchViewModel = new DataSearchViewModel(MtoEntityObjectType.MtoPasswordReset, DatasSelected);
+            _dataSearchViewModel = new DataSearchViewModel(JalrotorEntityObjectType.MtoPasswordReset, DatasSelected);
         }
 
         public DataFooterPasswordResetModel Model { get; }
@@ -71,7 +71,7 @@ namespace PsrWpfClient.ViewModel.PasswordReset
             }
         }
 
-        public async void ChangeData(MtoData data)
+        public async void ChangeData(JalrotorData data)
         {
             try
             {
@@ -87,7 +87,7 @@ namespace PsrWpfClient.ViewModel.PasswordReset
                     return;
                 }
 
-                List<MtoPasswordReset> passwordResets = await Model.LoadAsync(Model.LoadPasswordResets);
+                List<JalrotorPasswordReset> passwordResets = await Model.LoadAsync(Model.LoadPasswordResets);
                 Model.UnfilteredPasswordResets = passwordResets;
                 // When the load returns null, the visible PasswordResets collection is not cleared
                 // and keeps its earlier items.
@@ -155,20 +155,20 @@ namespace PsrWpfClient.ViewModel.PasswordReset
             _searchWindow.ShowDialog(DataRightViewResource.Search, _dataSearchViewModel, OptionWpfHelper.ApplicationUiScale, DataSearchViewModel.GetSearchDialogOptions());
         }
 
-        private void DatasSelected(IEnumerable<MtoData> selectedDatas)
+        private void DatasSelected(IEnumerable<JalrotorData> selectedDatas)
         {
             if (selectedDatas != null)
             {
                 // Links are only made when the current data is a container. Selected items that
                 // are not password resets are skipped.
-                MtoContainer container = Model.Data as MtoContainer;
+                JalrotorContainer container = Model.Data as JalrotorContainer;
                 if (container != null)
                 {
                     try
                     {
-                        foreach (MtoData data in selectedDatas)
+                        foreach (JalrotorData data in selectedDatas)
                         {
-                            MtoPasswordReset passwordReset = data as MtoPasswordReset;
+                            JalrotorPasswordReset passwordReset = data as JalrotorPasswordReset;
                             if (passwordReset != null)
                             {
                                 Model.ConnectPasswordResetWithPassword(container, passwordReset);
@@ -205,7 +205,7 @@ namespace PsrWpfClient.ViewModel.PasswordReset
 
             // Only plain containers, not other container types, are added to the new definition in
             // advance.
-            if (Model.Data is MtoContainer container && container.ContainerType == MtoContainerType.Container)
+            if (Model.Data is JalrotorContainer container && container.ContainerType == JalrotorContainerType.Container)
             {
                 viewModel.Model.ResetPasswords.Add(container);
             }
@@ -219,7 +219,7 @@ namespace PsrWpfClient.ViewModel.PasswordReset
             {
                 return;
             }
-            if (Model.Data is MtoContainer password)
+            if (Model.Data is JalrotorContainer password)
             {
                 // The removal runs as the message box callback, presumably when the user confirms.
                 // The wait indicator is hidden in finally, even if the removal fails.
@@ -239,7 +239,7 @@ namespace PsrWpfClient.ViewModel.PasswordReset
                         App.Client.HideApplicationWaitIndicator();
                     }
                 };
-                MtoMessageBoxHelper.ShowDialog(PasswordResetListViewResource.FooterRibbonRemovePasswortResetConnectionAsk, PasswordResetListViewResource.FooterRibbonRemovePasswortResetConnection, MessageBoxButton.YesNo, MessageBoxImage.Question, OptionWpfHelper.ApplicationUiScale, action);
+                JalrotorMessageBoxHelper.ShowDialog(PasswordResetListViewResource.FooterRibbonRemovePasswortResetConnectionAsk, PasswordResetListViewResource.FooterRibbonRemovePasswortResetConnection, MessageBoxButton.YesNo, MessageBoxImage.Question, OptionWpfHelper.ApplicationUiScale, action);
             }
         }
 

@@ -93,7 +93,7 @@ namespace PsrWpfClient.ViewModel.Passwords
         {
             // sealOrNull and sealId stay null unless a sealed item is found below. Several cases
             // in the switch depend on that.
-            MtoSeal sealOrNull = null;
+            JalrotorSeal sealOrNull = null;
             Guid? sealId = null;
 
             // This defaults to CanSeal. If the container is not sealed, or no item reports a seal,
@@ -184,7 +184,7 @@ namespace PsrWpfClient.ViewModel.Passwords
                             RequestSealPermission(sealId.GetValueOrDefault());                            
                         }
 
-                        MtoMessageBoxHelper.ShowDialog(
+                        JalrotorMessageBoxHelper.ShowDialog(
                             PasswordEditViewResource.SealReleaseExpiredRequestAgain,
                             PasswordEditViewResource.SealReleaseExpiredHead,
                             MessageBoxButton.YesNo,
@@ -194,7 +194,7 @@ namespace PsrWpfClient.ViewModel.Passwords
                     }
                     else
                     {
-                        MtoMessageBoxHelper.ShowDialog(PasswordEditViewResource.SealReleaseExpired,
+                        JalrotorMessageBoxHelper.ShowDialog(PasswordEditViewResource.SealReleaseExpired,
                             PasswordEditViewResource.SealReleaseExpiredHead,
                             MessageBoxButton.OK,
                             MessageBoxImage.Warning,
@@ -213,7 +213,7 @@ namespace PsrWpfClient.ViewModel.Passwords
             }
 
             // This is reached only from a status case that had no seal id.
-            MtoMessageBoxHelper.ShowDialog(PasswordEditViewResource.CanNotSealPassword, PasswordEditViewResource.CanNotSealHead, MessageBoxButton.OK, MessageBoxImage.Warning, OptionWpfHelper.ApplicationUiScale);
+            JalrotorMessageBoxHelper.ShowDialog(PasswordEditViewResource.CanNotSealPassword, PasswordEditViewResource.CanNotSealHead, MessageBoxButton.OK, MessageBoxImage.Warning, OptionWpfHelper.ApplicationUiScale);
         }
 
         [PsrRibbonItem("GroupPassword", "DecryptPassword", "ImageLockMulti", 4, false, KeyGesture = "F12")]
@@ -234,8 +234,8 @@ namespace PsrWpfClient.ViewModel.Passwords
                     {
                         // If the seal module is not licensed, an exception is thrown. The outer
                         // catch passes it to RequestRightKey.
-                        throw new MtoExceptionLib.MtoException("Seal module is not available.",
-                            MtoExceptionLib.MtoExceptionCode.LicenseModuleNotAvailable);
+                        throw new MtoExceptionLib.JalrotorException("Seal module is not available.",
+                            MtoExceptionLib.JalrotorExceptionCode.LicenseModuleNotAvailable);
                     }
 
                     var itemOrNull = container.Items?.FirstOrDefault(i => i.IsSealed(Model.SessionId));
@@ -281,7 +281,7 @@ namespace PsrWpfClient.ViewModel.Passwords
                                 RequestSealPermission(sealId.Value);
                             }
 
-                            MtoMessageBoxHelper.ShowDialog(
+                            JalrotorMessageBoxHelper.ShowDialog(
                                 PasswordEditViewResource.SealReleaseExpiredRequestAgain,
                                 PasswordEditViewResource.SealReleaseExpiredHead,
                                 MessageBoxButton.YesNo,
@@ -291,7 +291,7 @@ namespace PsrWpfClient.ViewModel.Passwords
                         }
                         else
                         {
-                            MtoMessageBoxHelper.ShowDialog(PasswordEditViewResource.SealReleaseExpired,
+                            JalrotorMessageBoxHelper.ShowDialog(PasswordEditViewResource.SealReleaseExpired,
                                 PasswordEditViewResource.SealReleaseExpiredHead,
                                 MessageBoxButton.OK,
                                 MessageBoxImage.Warning,
@@ -316,13 +316,13 @@ namespace PsrWpfClient.ViewModel.Passwords
                     {
                         Model.ShowOrHidePasswordValues("", null, UpdateDecryptItem);
                     }
-                    catch (MtoExceptionLib.MtoSealReleaseExpiredException ex)
+                    catch (MtoExceptionLib.JalrotorSealReleaseExpiredException ex)
                     {
                         // An expired release found while revealing is reported in the same way as
                         // MultiBreaksealable above.
                         if (!ex.IsMultiBreakAllowed)
                         {
-                            MtoMessageBoxHelper.ShowDialog(PasswordEditViewResource.SealReleaseExpired,
+                            JalrotorMessageBoxHelper.ShowDialog(PasswordEditViewResource.SealReleaseExpired,
                                 PasswordEditViewResource.SealReleaseExpiredHead,
                                 MessageBoxButton.OK,
                                 MessageBoxImage.Warning,
@@ -335,7 +335,7 @@ namespace PsrWpfClient.ViewModel.Passwords
                                 RequestSealPermission(ex.SealId);
                             }
 
-                            MtoMessageBoxHelper.ShowDialog(
+                            JalrotorMessageBoxHelper.ShowDialog(
                                 PasswordEditViewResource.SealReleaseExpiredRequestAgain,
                                 PasswordEditViewResource.SealReleaseExpiredHead,
                                 MessageBoxButton.YesNo,
@@ -398,7 +398,7 @@ namespace PsrWpfClient.ViewModel.Passwords
                 {
                     // Dispose runs only when ShowDialog returns normally. If it throws, the error
                     // is written to the dialog model instead.
-                    MtoMessageBoxHelper.ShowDialog("", "", evm);
+                    JalrotorMessageBoxHelper.ShowDialog("", "", evm);
                     evm.Dispose();
                 }
                 catch (Exception ex)

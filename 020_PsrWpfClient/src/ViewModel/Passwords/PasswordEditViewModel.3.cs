@@ -72,7 +72,7 @@ namespace PsrWpfClient.ViewModel.Passwords
         /// Closing the container this entry belongs to leaves the tab open but replaces its content
         /// with the no-access view.
         /// </summary>
-        private void OnContainerRemoved(MtoContainer removedContainer)
+        private void OnContainerRemoved(JalrotorContainer removedContainer)
         {
             if (removedContainer == null || Model.Password?.Container == null)
             {
@@ -91,7 +91,7 @@ namespace PsrWpfClient.ViewModel.Passwords
         /// </summary>
         private void OnDataRightsChanged(DataRightChangedEvent rightBindingObject)
         {
-            if (rightBindingObject?.EntityObjectType != MtoEntityObjectType.Data || Model.Password?.Container == null)
+            if (rightBindingObject?.EntityObjectType != JalrotorEntityObjectType.Data || Model.Password?.Container == null)
             {
                 return;
             }

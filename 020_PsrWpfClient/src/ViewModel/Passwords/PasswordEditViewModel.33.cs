@@ -7,9 +7,9 @@ namespace PsrWpfClient.ViewModel.Passwords
     using System.Windows;
     using DevExpress.Mvvm;
     using DevExpress.Xpf.Docking;
-    using MtoExceptionLib;
+    using JalrotorExceptionLib;
     using AlleRo;
-    using MtoWindowLib;
+    using JalrotorWindowLib;
     using PsrClientLayer;
     using PsrClientLayer.Base;
     using PsrClientLayer.Enums;
@@ -91,21 +91,21 @@ namespace PsrWpfClient.ViewModel.Passwords
                 // Checks on the parent unit and the unit move are skipped when duplicating.
                 if (!Model.Duplicate && !Model.CheckSelectedParentUnit())
                 {
-                    MtoMessageBoxHelper.ShowDialog(PasswordEditViewResource.ParentUnitPlausibility, PasswordEditViewResource.ParentUnitPlausibilityTitle, MessageBoxImage.Hand, OptionWpfHelper.ApplicationUiScale);
+                    JalrotorMessageBoxHelper.ShowDialog(PasswordEditViewResource.ParentUnitPlausibility, PasswordEditViewResource.ParentUnitPlausibilityTitle, MessageBoxImage.Hand, OptionWpfHelper.ApplicationUiScale);
                     return;
                 }
                 // A new entry placed directly under the current user counts as private data and
                 // needs the private-data user right.
                 if (Model.IsNewPassword && ParentId == PsrClientLayer.CurrentSession.User.Id && !OptionWpfHelper.GetBoolOption("UserRightOptionCanUsePrivateData", false, true, false))
                 {
-                    MtoMessageBoxHelper.ShowDialog(PasswordEditViewResource.NoRightPrivatePasswords, ExceptionResource.ErrorTitle, MessageBoxButton.OK, MessageBoxImage.Exclamation, OptionWpfHelper.ApplicationUiScale);
+                    JalrotorMessageBoxHelper.ShowDialog(PasswordEditViewResource.NoRightPrivatePasswords, ExceptionResource.ErrorTitle, MessageBoxButton.OK, MessageBoxImage.Exclamation, OptionWpfHelper.ApplicationUiScale);
                     return;
                 }
                 if (!Model.Duplicate && Model.OuHasChanged)
                 {
-                    MtoOrganisationUnit cachedOrganisationUnit = OrganisationUnitHelper.GetCachedOrganisationUnit(App.Client.SessionId, Model.ParentId);
+                    JalrotorOrganisationUnit cachedOrganisationUnit = OrganisationUnitHelper.GetCachedOrganisationUnit(App.Client.SessionId, Model.ParentId);
                     bool flag = false;
-                    List<MtoDataRight> newRights = null;
+                    List<JalrotorDataRight> newRights = null;
                     ChangeRightsMode changeRightsModeOption = ChangeRightsMode.NoChanges;
                     // A new entry has no rights yet, so it only moves to the selected unit; rights
                     // are offered for change only on existing entries.
@@ -164,7 +164,7 @@ namespace PsrWpfClient.ViewModel.Passwords
                             {
                                 if (cachedOrganisationUnit != null)
                                 {
-                                    newRights = OuChangeHelper.GetNewDataRights(cachedOrganisationUnit, MtoEntityObjectType.ptPassword, Guid.Empty);
+                                    newRights = OuChangeHelper.GetNewDataRights(cachedOrganisationUnit, JalrotorEntityObjectType.ptPassword, Guid.Empty);
                                     // A null result from GetNewDataRights means no rights were
                                     // chosen, so the move goes ahead with the existing rights
                                     // rather than applying an empty list.
@@ -174,7 +174,7 @@ namespace PsrWpfClient.ViewModel.Passwords
                                     }
                                 }
                             }
-                            catch (MtoException ex) when (ex.ExceptionCode == MtoExceptionCode.ptUserCancelRightsDialog)
+                            catch (JalrotorException ex) when (ex.ExceptionCode == JalrotorExceptionCode.ptUserCancelRightsDialog)
                             {
                                 // Cancelling the rights dialog abandons the whole save before the
                                 // entry is moved, so the parent unit stays unchanged.
@@ -189,7 +189,7 @@ namespace PsrWpfClient.ViewModel.Passwords
                     {
                         await AsyncHelper.ExecuteFuncAsync(delegate
                         {
-                            RightHelper.ApplyRightsForObjects(App.Client.SessionId, new List<MtoContainer> { Model.Password.Container }, newRights, changeRightsModeOption);
+                            RightHelper.ApplyRightsForObjects(App.Client.SessionId, new List<JalrotorContainer> { Model.Password.Container }, newRights, changeRightsModeOption);
                         });
                     }
                 }
@@ -251,7 +251,7 @@ namespace PsrWpfClient.ViewModel.Passwords
                 ExceptionNotificationHelper.ShowMessage(ex2, true);
                 // A lock error marks the document as inactive, after the exception message has
                 // been shown.
-                if (ex2 is MtoException { ExceptionCode: MtoExceptionCode.ptDataIsLocked })
+                if (ex2 is JalrotorException { ExceptionCode: JalrotorExceptionCode.ptDataIsLocked })
                 {
                     _documentOperations.SetDataNotActive(this, isActive: true);
                 }

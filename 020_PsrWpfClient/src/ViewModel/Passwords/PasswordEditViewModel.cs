@@ -1,6 +1,6 @@
 using DevExpress.Mvvm.UI;
 using DevExpress.XtraSpreadsheet.Model.History;
-using MtoExceptionLib;
+using JalrotorExceptionLib;
 using WelroDex;
 using PsrClientLayer;
 using PsrClientLayer.BindingObjects;
@@ -60,7 +60,7 @@ namespace PsrWpfClient.ViewModel.Passwords
                 return;
             }
 
-            if (!(containerItem.ContainerItem is MtoContainerItem selectedItem))
+            if (!(containerItem.ContainerItem is JalrotorContainerItem selectedItem))
             {
                 return;
             }
@@ -109,14 +109,14 @@ namespace PsrWpfClient.ViewModel.Passwords
                 return;
             }
 
-            if (!(Model.Password?.Container is MtoContainer selectedPassword))
+            if (!(Model.Password?.Container is JalrotorContainer selectedPassword))
             {
                 return;
             }
 
             if (PasswordResetHelper.LoadLinkedPasswordResets(Model.SessionId, selectedPassword.Id).Any())
             {
-                MtoMessageBoxHelper.ShowDialog(PasswordListViewResource.PasswordResetCanNotSeal,
+                JalrotorMessageBoxHelper.ShowDialog(PasswordListViewResource.PasswordResetCanNotSeal,
                     PasswordListViewResource.PasswordResetCanNotSealTitle,
                     MessageBoxButton.OK, MessageBoxImage.Warning,
                     OptionWpfHelper.ApplicationUiScale);
@@ -161,7 +161,7 @@ namespace PsrWpfClient.ViewModel.Passwords
                         frag = PasswordEditViewResource.MultipleUsersKnowSecret;
                     }
 
-                    MtoMessageBoxHelper.ShowDialog(string.Format(frag, info), PasswordEditViewResource.Seal,
+                    JalrotorMessageBoxHelper.ShowDialog(string.Format(frag, info), PasswordEditViewResource.Seal,
                         MessageBoxButton.YesNo, MessageBoxImage.Question, OptionWpfHelper.ApplicationUiScale,
                         () =>
                         {
@@ -195,7 +195,7 @@ namespace PsrWpfClient.ViewModel.Passwords
                 // is refused.
                 if (selectedItemRights != null && selectedItemRights.Any(r => r.Legitimate == null))
                 {
-                    MtoMessageBoxHelper.ShowDialog(SealWizardResource.NoRightForAllLegitimates,
+                    JalrotorMessageBoxHelper.ShowDialog(SealWizardResource.NoRightForAllLegitimates,
                         SealWizardResource.NoRightForAllLegitimatesHead, MessageBoxButton.OK,
                         MessageBoxImage.Exclamation, OptionWpfHelper.ApplicationUiScale);
                     return;
@@ -206,7 +206,7 @@ namespace PsrWpfClient.ViewModel.Passwords
             // seal can be built over them.
             if (!Model.CheckIfRightsAreEqual(selectedPassword))
             {
-                MtoMessageBoxHelper.ShowDialog(SealWizardResource.ItemRightsNotMatchingDesc,
+                JalrotorMessageBoxHelper.ShowDialog(SealWizardResource.ItemRightsNotMatchingDesc,
                     SealWizardResource.ItemRightsNotMatching, MessageBoxButton.OK, MessageBoxImage.Error,
                     OptionWpfHelper.ApplicationUiScale);
                 return;
@@ -297,7 +297,7 @@ namespace PsrWpfClient.ViewModel.Passwords
             // is warned and no request is sent.
             if (!SealUtils.CanMultiBreak(Model.SessionId, sealId))
             {
-                MtoMessageBoxHelper.ShowDialog(
+                JalrotorMessageBoxHelper.ShowDialog(
                     ExceptionResource.SealReleaseBroken,
                     ExceptionResource.WarningTitle,
                     MessageBoxButton.OK, MessageBoxImage.Exclamation,
@@ -307,11 +307,11 @@ namespace PsrWpfClient.ViewModel.Passwords
 
             try
             {
-                // Any reason that forbids a new request comes back as an MtoException; it is shown
+                // Any reason that forbids a new request comes back as an JalrotorException; it is shown
                 // and the dialog for the reason is never opened.
                 SealUtils.CheckIfCanSendRequest(Model.SessionId, sealId);
             }
-            catch (MtoException x)
+            catch (JalrotorException x)
             {
                 ExceptionNotificationHelper.ShowMessage(x);
                 return;
@@ -367,7 +367,7 @@ namespace PsrWpfClient.ViewModel.Passwords
 
             // Ausführung
             editViewModel.Value = editViewModel.Value;
-            MtoMessageBoxHelper.ShowDialog("", "", editViewModel, false);
+            JalrotorMessageBoxHelper.ShowDialog("", "", editViewModel, false);
 
             if (string.IsNullOrWhiteSpace(breakReason))
             {
@@ -385,18 +385,18 @@ namespace PsrWpfClient.ViewModel.Passwords
                 {
                     App.Client.HideApplicationWaitIndicator();
 
-                    // Only MtoException failures are shown to the user; other failures of the send
+                    // Only JalrotorException failures are shown to the user; other failures of the send
                     // task are not reported here.
                     if (!r.IsFaulted && r.Exception == null)
                     {
-                        MtoMessageBoxHelper.ShowDialog(PasswordListViewResource.ReleaseRequestSaved,
+                        JalrotorMessageBoxHelper.ShowDialog(PasswordListViewResource.ReleaseRequestSaved,
                             PasswordListViewResource.ReleaseRequestSavedHead, MessageBoxButton.OK,
                             MessageBoxImage.Asterisk, OptionWpfHelper.ApplicationUiScale);
 
                         return;
                     }
 
-                    if (r.Exception?.InnerException is MtoException)
+                    if (r.Exception?.InnerException is JalrotorException)
                     {
                         ExceptionNotificationHelper.ShowMessage(r.Exception.InnerException);
                     }
@@ -416,7 +416,7 @@ namespace PsrWpfClient.ViewModel.Passwords
             }
 
             var breakSeal = false;
-            MtoMessageBoxHelper.ShowDialog(PasswordEditViewResource.BreakSeal,
+            JalrotorMessageBoxHelper.ShowDialog(PasswordEditViewResource.BreakSeal,
                 PasswordEditViewResource.BreakSealHead, MessageBoxButton.YesNo, MessageBoxImage.Asterisk,
                 OptionWpfHelper.ApplicationUiScale, () =>
                 {
@@ -451,7 +451,7 @@ namespace PsrWpfClient.ViewModel.Passwords
 
                 if (showResultMessage)
                 {
-                    MtoMessageBoxHelper.ShowDialog(PasswordEditViewResource.BreakSealResultSuccess,
+                    JalrotorMessageBoxHelper.ShowDialog(PasswordEditViewResource.BreakSealResultSuccess,
                         PasswordEditViewResource.BreakSealResultHead, MessageBoxButton.OK,
                         MessageBoxImage.Asterisk, OptionWpfHelper.ApplicationUiScale);
                 }
@@ -466,7 +466,7 @@ namespace PsrWpfClient.ViewModel.Passwords
                 return false;
             }
 
-            MtoMessageBoxHelper.ShowDialog(PasswordEditViewResource.BreakSealResultFail,
+            JalrotorMessageBoxHelper.ShowDialog(PasswordEditViewResource.BreakSealResultFail,
                 PasswordEditViewResource.BreakSealResultHead,
                 MessageBoxButton.OK, MessageBoxImage.Error, OptionWpfHelper.ApplicationUiScale);
             return false;
@@ -497,7 +497,7 @@ namespace PsrWpfClient.ViewModel.Passwords
             // Only the first URL item is opened; an item whose value is not a well-formed absolute
             // URI is ignored without a message.
             var selectedItem = Model.Password?.Container?.Items
-                ?.FirstOrDefault(i => i.ContainerItemType == MtoContainerItemType.URL);
+                ?.FirstOrDefault(i => i.ContainerItemType == JalrotorContainerItemType.URL);
             if (selectedItem == null)
             {
                 return;

@@ -10,10 +10,10 @@ namespace PsrWpfClient.ViewModel.Passwords
 	/// Export wizard for passwords; it supplies only the container object type and the messages
 	/// shown to the user.
 	/// </summary>
-	public class PasswordExportViewModel : ExportWizardViewModelBase<MtoContainer, ContainerListFilter>
+	public class PasswordExportViewModel : ExportWizardViewModelBase<JalrotorContainer, ContainerListFilter>
 	{
-		public PasswordExportViewModel(ExportWizardModelBase<MtoContainer, ContainerListFilter> passwordExportWizardModel) :
-			base(AlleRo.MtoEntityObjectType.Container, passwordExportWizardModel)
+		public PasswordExportViewModel(ExportWizardModelBase<JalrotorContainer, ContainerListFilter> passwordExportWizardModel) :
+			base(AlleRo.JalrotorEntityObjectType.Container, passwordExportWizardModel)
 		{
 		}
 

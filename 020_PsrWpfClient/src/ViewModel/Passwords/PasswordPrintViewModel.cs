@@ -13,7 +13,7 @@ namespace PsrWpfClient.ViewModel.Passwords
 	/// Prints passwords and shows their values in a fixed-width font so that similar characters can
 	/// be told apart.
 	/// </summary>
-	public class PasswordPrintViewModel : PrintViewModelBase<MtoContainer, ContainerListFilter>
+	public class PasswordPrintViewModel : PrintViewModelBase<JalrotorContainer, ContainerListFilter>
 	{
 		private readonly PasswordPrintModel _passwordPrintModel;
 

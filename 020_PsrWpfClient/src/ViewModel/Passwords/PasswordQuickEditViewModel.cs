@@ -27,7 +27,7 @@ namespace PsrWpfClient.ViewModel.Passwords
 
 		private readonly WpfUiWindowDialogService _dialogWindow = new WpfUiWindowDialogService();
 		private readonly DataSearchViewModel _searchPasswordViewModel;
-		private Action<MtoContainer> _finishedAction;
+		private Action<JalrotorContainer> _finishedAction;
 		private bool _isInWizard;
 		private PsrDelegateCommand _selectFormularCommand;
 		private PsrDelegateCommand _selectPasswordCommand;
@@ -36,14 +36,14 @@ namespace PsrWpfClient.ViewModel.Passwords
 
 		#region Config
 
-		public PasswordQuickEditViewModel(Action<MtoContainer> finishedAction)
+		public PasswordQuickEditViewModel(Action<JalrotorContainer> finishedAction)
 			: base()
 		{
 			_finishedAction = finishedAction;
 			Model = new PasswordQuickEditModel();
 
 			// Search dialog limited to passwords; PasswordsSelected receives the result.
-			_searchPasswordViewModel = new DataSearchViewModel(AlleRo.MtoEntityObjectType.Password, PasswordsSelected, true, false, false);
+			_searchPasswordViewModel = new DataSearchViewModel(AlleRo.JalrotorEntityObjectType.Password, PasswordsSelected, true, false, false);
 			_searchPasswordViewModel.Initialize();
 
 		}
@@ -73,10 +73,10 @@ namespace PsrWpfClient.ViewModel.Passwords
 		#endregion Command Methods
 		#region Event Methods
 
-		private void PasswordsSelected(IEnumerable<MtoData> passwords)
+		private void PasswordsSelected(IEnumerable<JalrotorData> passwords)
 		{
 			// Takes only the first selected item and ignores anything that is not a container.
-			if (!((passwords?.FirstOrDefault() as MtoContainer) is MtoContainer container))
+			if (!((passwords?.FirstOrDefault() as JalrotorContainer) is JalrotorContainer container))
 				return;
 
 			Model.Password = new ContainerBinding(Model.SessionId, container, null);

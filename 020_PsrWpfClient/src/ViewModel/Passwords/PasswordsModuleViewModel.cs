@@ -55,7 +55,7 @@ namespace PsrWpfClient.ViewModel.Passwords
 
         protected override void ShowDashboard()
         {
-            DashboardViewModel viewModel = new DashboardViewModel(this, new[] { MtoEntityObjectType.MtoPassword });
+            DashboardViewModel viewModel = new DashboardViewModel(this, new[] { JalrotorEntityObjectType.MtoPassword });
             AddDocument(PasswordDashboardModel.GetDisplayName(App.Client.SessionId), viewModel);
         }
 
@@ -108,7 +108,7 @@ namespace PsrWpfClient.ViewModel.Passwords
                 // If no list is open yet, one opens with the session's default container filter.
                 // An existing list is reused and left unchanged.
                 listViewModel = new PasswordListViewModel(ListFilterHelper.GetContainerListFilter(App.Client.SessionId,
-                        MtoContainerType.Container), this,
+                        JalrotorContainerType.Container), this,
                     this, MainWindowActions, this);
 
                 AddDocument(PasswordListModel.GetDisplayName(), listViewModel);

@@ -63,7 +63,7 @@ namespace PsrWpfClient.ViewModel.Policy
 
 		// Used when the policy object is already at hand; a null policy gives a null id, so
 		// Initialize loads nothing.
-		public PolicyEditViewModel(IDocumentOperations documentOperations, MtoPolicy policy = null) :
+		public PolicyEditViewModel(IDocumentOperations documentOperations, JalrotorPolicy policy = null) :
 			base(null)
 		{
 			_documentOperations = documentOperations;
@@ -161,9 +161,9 @@ namespace PsrWpfClient.ViewModel.Policy
 				// editing.
 				Model.Policy.PropertyChanged += OnPolicyPropertyChanged;
 
-				if (ex is MtoExceptionLib.MtoException mtoException
+				if (ex is MtoExceptionLib.JalrotorException mtoException
 					&& mtoException != null
-					&& mtoException.ExceptionCode == MtoExceptionLib.MtoExceptionCode.DBItemNotActive)
+					&& mtoException.ExceptionCode == MtoExceptionLib.JalrotorExceptionCode.DBItemNotActive)
 				{
 					// The server reports the item as no longer active, so the document is flagged
 					// and DiscardChanges no longer asks before closing.
@@ -233,8 +233,8 @@ namespace PsrWpfClient.ViewModel.Policy
 			IsPolicyChanged = !Model.IsReadonly;
 
 			// Name and Description do not affect the policy check, so it is not rerun for them.
-			if (e.PropertyName == nameof(MtoPolicy.Name)
-				|| e.PropertyName == nameof(MtoPolicy.Description))
+			if (e.PropertyName == nameof(JalrotorPolicy.Name)
+				|| e.PropertyName == nameof(JalrotorPolicy.Description))
 			{
 				return;
 			}
@@ -348,7 +348,7 @@ namespace PsrWpfClient.ViewModel.Policy
 
 			try
 			{
-				MtoMessageBoxHelper.ShowDialog("", "", evm);
+				JalrotorMessageBoxHelper.ShowDialog("", "", evm);
 				evm.Dispose();
 			}
 

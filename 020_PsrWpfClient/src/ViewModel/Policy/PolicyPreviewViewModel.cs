@@ -12,7 +12,7 @@ namespace PsrWpfClient.ViewModel.Policy
 	/// Read-only preview of a policy, shown either in a quick view or in a panel.
 	/// </summary>
 	public class PolicyPreviewViewModel :
-		PreviewViewModel<MtoPolicy>
+		PreviewViewModel<JalrotorPolicy>
 	{
 		#region Config
 
@@ -20,7 +20,7 @@ namespace PsrWpfClient.ViewModel.Policy
 		{
 			IsQuickView = isDisplayedInQuickView;
 
-			Model = new PreviewModel<MtoPolicy>(isDisplayedInQuickView);
+			Model = new PreviewModel<JalrotorPolicy>(isDisplayedInQuickView);
 
 			//Initialize Header
 			CustomHeaderViewModel = new CustomHeaderViewModel(null, ImageResourceHelper.GetImageSource("ImagePolicyMulti"));
@@ -31,7 +31,7 @@ namespace PsrWpfClient.ViewModel.Policy
 
 		#region Properties
 
-		public PreviewModel<MtoPolicy> Model { get; }
+		public PreviewModel<JalrotorPolicy> Model { get; }
 
 		public CustomHeaderViewModel CustomHeaderViewModel { get; }
 
@@ -48,7 +48,7 @@ namespace PsrWpfClient.ViewModel.Policy
 			DataFooterViewModel?.Refresh();
 		}
 
-		public override void ChangeData(MtoPolicy policy)
+		public override void ChangeData(JalrotorPolicy policy)
 		{
 			Model.ChangeData(policy);
 

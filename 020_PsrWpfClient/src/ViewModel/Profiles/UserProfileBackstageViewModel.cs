@@ -24,7 +24,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using AlleRo.Data;
-using JalrotorSerializationLib;
+using MtoSerializationLib;
 using Action = System.Action;
 using DialogWindow = DevExpress.Xpf.Core.DXDialogWindow;
 using OpenFileDialog = System.Windows.Forms.OpenFileDialog;

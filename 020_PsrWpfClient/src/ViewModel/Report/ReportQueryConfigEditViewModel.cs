@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Media;
 using DevExpress.Mvvm;
-using MtoExceptionLib;
+using JalrotorExceptionLib;
 using AlleRo;
 using PsrClientLayer;
 using PsrClientLayer.Base;
@@ -155,14 +155,14 @@ namespace PsrWpfClient.ViewModel.Report
         {
             _reportQueryId = configId;
             Model = new ReportQueryConfigEditModel( configId, OnConfigChanged, OnConfigReportTypeChanged, OpenReport ) { DataRightWriteLost = DataRightWriteLost };
-            CurrentSession.Aggregators?.SubscribeRemoveEvent<MtoReportQueryConfig>( OnConfigRemoved );
+            CurrentSession.Aggregators?.SubscribeRemoveEvent<JalrotorReportQueryConfig>( OnConfigRemoved );
         }
         
-        public ReportQueryConfigEditViewModel( IDocumentOperations documentOperations, MtoReportQueryConfig config = null ) : this( documentOperations )
+        public ReportQueryConfigEditViewModel( IDocumentOperations documentOperations, JalrotorReportQueryConfig config = null ) : this( documentOperations )
         {
             _reportQueryId = config?.Id ?? Guid.Empty;
             Model = new ReportQueryConfigEditModel( config, OnConfigChanged, OnConfigReportTypeChanged, OpenReport ) { DataRightWriteLost = DataRightWriteLost };
-            CurrentSession.Aggregators?.SubscribeRemoveEvent<MtoReportQueryConfig>( OnConfigRemoved );
+            CurrentSession.Aggregators?.SubscribeRemoveEvent<JalrotorReportQueryConfig>( OnConfigRemoved );
         }
 
         #endregion
@@ -207,12 +207,12 @@ namespace PsrWpfClient.ViewModel.Report
             {
                 if(string.IsNullOrWhiteSpace(Model.Config.ConfigName))
                 {
-                    MtoMessageBoxHelper.ShowDialog(ExceptionResource.ReportQueryConfigNameEmpty, ExceptionResource.WarningTitle, uiScale: OptionWpfHelper.ApplicationUiScale);
+                    JalrotorMessageBoxHelper.ShowDialog(ExceptionResource.ReportQueryConfigNameEmpty, ExceptionResource.WarningTitle, uiScale: OptionWpfHelper.ApplicationUiScale);
                     return;
                 }
                 if( Model.Config.ConfigName != null && Model.Config.ConfigName.Length > 255 )
                 {
-                    MtoMessageBoxHelper.ShowDialog( ExceptionResource.ReportQueryConfigNameTooLong, ReportQueryConfigEditViewResource.Save, uiScale: OptionWpfHelper.ApplicationUiScale );
+                    JalrotorMessageBoxHelper.ShowDialog( ExceptionResource.ReportQueryConfigNameTooLong, ReportQueryConfigEditViewResource.Save, uiScale: OptionWpfHelper.ApplicationUiScale );
                     return;
                 }
                 Model.SaveConfig();
@@ -237,7 +237,7 @@ namespace PsrWpfClient.ViewModel.Report
                 ExceptionNotificationHelper.ShowMessage( ex );
                 // Exception code 360000 marks the document's data as not active. DiscardChanges
                 // then stops asking before dropping edits, because DataNotActive is checked there.
-                if( ex is MtoException exception &&  (int)exception.ExceptionCode == 360000 )
+                if( ex is JalrotorException exception &&  (int)exception.ExceptionCode == 360000 )
                 {
                     _documentOperations.SetDataNotActive( this );
                 }
@@ -264,7 +264,7 @@ namespace PsrWpfClient.ViewModel.Report
             // The flag is set only by the OK callback, so cancelling or closing the dialog leaves
             // generation off.
             var generateReport = false;
-            MtoMessageBoxHelper.ShowDialog( ReportQueryConfigListViewResource.CreatingReportInBackground, MtoMessageBoxViewResource.Information,
+            JalrotorMessageBoxHelper.ShowDialog( ReportQueryConfigListViewResource.CreatingReportInBackground, JalrotorMessageBoxViewResource.Information,
                 MessageBoxButton.OKCancel, MessageBoxImage.Information, OptionWpfHelper.ApplicationUiScale, () => { generateReport = true; } );
             if( !generateReport )
             {
@@ -386,7 +386,7 @@ namespace PsrWpfClient.ViewModel.Report
                     // A new config gets a placeholder with the default name and current time for
                     // the header, because Model.Config may not yet be usable for display.
                     var config = Model.IsNewConfig
-                        ? new MtoReportQueryConfig { ConfigName = ReportQueryConfigEditViewResource.NewReport, TimeStamp = DateTime.Now }
+                        ? new JalrotorReportQueryConfig { ConfigName = ReportQueryConfigEditViewResource.NewReport, TimeStamp = DateTime.Now }
                         : Model.Config;
                                                 
                     DataHeaderViewModel = new DataHeaderViewModel( false, _documentOperations );
@@ -467,7 +467,7 @@ namespace PsrWpfClient.ViewModel.Report
             RunOnUiThread( () =>
             {
                 var objectData = new ObjectDataBase( _documentOperations );
-                objectData.ShowViewModelByObjectData( dataId, MtoEntityObjectType.Report, dataName, reportResult.HtmlResult, Array.Empty<MtoNotifyTriggerAlertAdditionalData>() );
+                objectData.ShowViewModelByObjectData( dataId, JalrotorEntityObjectType.Report, dataName, reportResult.HtmlResult, Array.Empty<JalrotorNotifyTriggerAlertAdditionalData>() );
             } );
         }
 
@@ -630,12 +630,12 @@ namespace PsrWpfClient.ViewModel.Report
 
             if( Model.Config.DataTags == null )
             {
-                Model.Config.DataTags = new List<MtoDataTag>();
+                Model.Config.DataTags = new List<JalrotorDataTag>();
             }
 
-            // Only items of type MtoTag are kept. The tag list is replaced as a whole, so tags
+            // Only items of type JalrotorTag are kept. The tag list is replaced as a whole, so tags
             // removed in the control are dropped from the config.
-            var tags = e.AllTagItems.OfType<MtoTag>().Select( tagItem => new MtoDataTag { TagId = tagItem.Id, Tag = tagItem, DataId = Model.Config.Id, Data = Model.Config } ).ToList();
+            var tags = e.AllTagItems.OfType<JalrotorTag>().Select( tagItem => new JalrotorDataTag { TagId = tagItem.Id, Tag = tagItem, DataId = Model.Config.Id, Data = Model.Config } ).ToList();
             Model.Config.DataTags = tags;
 
             // In read-only mode, tag changes on an existing config are saved at once. While
@@ -682,7 +682,7 @@ namespace PsrWpfClient.ViewModel.Report
             FilterWindowHelper.ShowFilter( clonedFilter, ReportQueryConfigEditViewResource.FilterWindowTitle, updateFilterAction, options );
         }
 
-        private void OnConfigRemoved( MtoReportQueryConfig removedConfig )
+        private void OnConfigRemoved( JalrotorReportQueryConfig removedConfig )
         {
             // Only the removal of this exact config, with a non-empty id, switches the tab to the
             // no-access view. Other removals and unsaved configs are ignored.

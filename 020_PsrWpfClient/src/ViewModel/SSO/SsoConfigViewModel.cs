@@ -7,7 +7,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Media;
-using MtoWindowLib;
+using JalrotorWindowLib;
 using AlleLio.Language;
 using PsrWpfClient.Utils;
 

@@ -5,7 +5,7 @@ using System.Windows.Input;
 using DevExpress.Mvvm;
 using DevExpress.Xpf.WindowsUI;
 using JalrotorExceptionLib;
-using JalrotorSerializationLib;
+using MtoSerializationLib;
 using PsrClientLayer;
 using PsrClientLayer.Base;
 using PsrClientLayer.Enums;
@@ -408,7 +408,7 @@ namespace PsrWpfClient.ViewModel.SimpleMode
             {
                 // The mode is only switched after the option has been persisted. If the save
                 // fails, the client stays in simple mode.
-                Utils.OptionWpfHelper.UpdateOption(typeof(JalrotorOptionBoolean), "UseLightClient", "OptionCategoryConfig", JalrotorOptionGroup.Configuration, false, CurrentSession.User.Id);
+                Utils.OptionWpfHelper.UpdateOption(typeof(MtoOptionBoolean), "UseLightClient", "OptionCategoryConfig", JalrotorOptionGroup.Configuration, false, CurrentSession.User.Id);
             }
             catch (Exception exception)
             {

@@ -10,7 +10,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using DevExpress.Mvvm;
 using TorsaRo.RSA;
-using MtoExceptionLib;
+using JalrotorExceptionLib;
 using DraviTro;
 using DraviTro.Enums;
 using AlleRo;
@@ -59,7 +59,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     private Dictionary<bool, string> _statusDictionary;
     private string _selectedServerComputerName;
     private bool? _licenseAllowsLightUsers;
-    private List<MtoOrganisationUnitUserType> _allUserTypes;
+    private List<JalrotorOrganisationUnitUserType> _allUserTypes;
     private bool _isServiceWmiInstructionConfigured;
     private bool _isUserAccountWmiInstructionWithServicesConfigured;
     private bool _isActiveDirectoryUserInstructionWithServicesConfigured;
@@ -107,7 +107,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       this._systemTaskId = systemTask.Id;
       this._documentOperations = documentOperations;
       this.DataHeaderViewModel = new DataHeaderViewModel(false, this._documentOperations);
-      this.DataHeaderViewModel.ChangeData((MtoData) systemTask);
+      this.DataHeaderViewModel.ChangeData((JalrotorData) systemTask);
       this.CreateDataFooter();
       this.AddTabDocumentOptions((object) systemTask.Id, (object) documentOperations);
       // A new task always opens in edit mode. An existing one does so only if the user may edit
@@ -173,15 +173,15 @@ namespace PsrWpfClient.ViewModel.SystemTasks
           // A newly generated disaster key pair exists only in memory. Saving is refused until the
           // private key has been written to a file, because only the public key is stored with the
           // task.
-          if (this.Model.SystemTask.SystemTaskType == MtoSystemTaskType.DesasterHtmlPasswordPlugin && this.Model.NewDesasterHtmlWebViewerRsa != null && !this._hasSavedDesasterWebViewerPrivateKey)
+          if (this.Model.SystemTask.SystemTaskType == JalrotorSystemTaskType.DesasterHtmlPasswordPlugin && this.Model.NewDesasterHtmlWebViewerRsa != null && !this._hasSavedDesasterWebViewerPrivateKey)
           {
-            MtoMessageBoxHelper.ShowDialog(SystemTaskEditViewResource.NeedToSaveDesasterPrivateKey, MtoMessageBoxViewResource.Warning, icon: MessageBoxImage.Exclamation);
+            JalrotorMessageBoxHelper.ShowDialog(SystemTaskEditViewResource.NeedToSaveDesasterPrivateKey, JalrotorMessageBoxViewResource.Warning, icon: MessageBoxImage.Exclamation);
             return;
           }
           this.Model.SystemTask.AllowedExecuteServerComputerNames = this.Model.ServerComputerNames.ToList<string>();
           // A discovery task runs a connection test before saving. If the test fails, saving
           // continues only when the user explicitly answers Yes.
-          if (this.Model.SystemTask.SystemTaskType == MtoSystemTaskType.DiscoverService)
+          if (this.Model.SystemTask.SystemTaskType == JalrotorSystemTaskType.DiscoverService)
           {
             ProgressBarViewModel progressBarViewModel = new ProgressBarViewModel();
             progressBarViewModel.ShowEndless(SystemTaskEditViewResource.ConnectionTestInProgress);
@@ -193,14 +193,14 @@ namespace PsrWpfClient.ViewModel.SystemTasks
             App.Client.ClosePopup();
             if (connectionSuccessful)
             {
-              MtoMessageBoxHelper.ShowDialog(SystemTaskEditViewResource.ConnectionTestSuccessful, SystemTaskEditViewResource.TestConnection, icon: MessageBoxImage.Asterisk);
+              JalrotorMessageBoxHelper.ShowDialog(SystemTaskEditViewResource.ConnectionTestSuccessful, SystemTaskEditViewResource.TestConnection, icon: MessageBoxImage.Asterisk);
             }
             else
             {
               string str = SystemTaskEditViewResource.ConnectionTestIgnore;
               if (exception != null)
                 str = ExceptionHelper.GetExceptionText(exception) + Environment.NewLine + str;
-              bool? answer = MtoMessageBoxHelper.ShowDialog(str, SystemTaskEditViewResource.TestConnection, MessageBoxImage.Exclamation, MessageBoxButton.YesNo, OptionWpfHelper.ApplicationUiScale, (string) null, (string) null);
+              bool? answer = JalrotorMessageBoxHelper.ShowDialog(str, SystemTaskEditViewResource.TestConnection, MessageBoxImage.Exclamation, MessageBoxButton.YesNo, OptionWpfHelper.ApplicationUiScale, (string) null, (string) null);
               if (answer != true)
                 return;
             }
@@ -228,7 +228,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       {
         // Exception code 250016 carries policy violations as inner exceptions, and each one
         // becomes its own entry in the error list.
-        if (ex is MtoAggregateException aggregateException && (int) aggregateException.ExceptionCode == 250016)
+        if (ex is JalrotorAggregateException aggregateException && (int) aggregateException.ExceptionCode == 250016)
         {
           ErrorListHelper.ShowErrorList((ICollection<ErrorListItem>) ((AggregateException) ex).InnerExceptions.Select<Exception, ErrorListItem>((Func<Exception, ErrorListItem>) (e => new ErrorListItem()
           {
@@ -239,7 +239,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
         {
           ExceptionNotificationHelper.ShowMessage(ex);
           // Exception code 360000 marks the data as no longer active for this document.
-          if (ex is MtoException mtoException && (int) mtoException.ExceptionCode == 360000)
+          if (ex is JalrotorException mtoException && (int) mtoException.ExceptionCode == 360000)
             this._documentOperations.SetDataNotActive((IDocumentBase) this, true);
         }
       }
@@ -258,8 +258,8 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     {
       if (this.Model.IsNewSystemTask)
         return;
-      DataRightViewModel documentContent = new DataRightViewModel((MtoData) this.Model.SystemTask, this._documentOperations);
-      this._documentOperations.AddDocument(DataRightModel.GetDisplayName((MtoData) this.Model.SystemTask), DataRightModel.GetDisplayHeader((MtoData) this.Model.SystemTask), (PsrViewModelBase) documentContent, false, true, false, true);
+      DataRightViewModel documentContent = new DataRightViewModel((JalrotorData) this.Model.SystemTask, this._documentOperations);
+      this._documentOperations.AddDocument(DataRightModel.GetDisplayName((JalrotorData) this.Model.SystemTask), DataRightModel.GetDisplayHeader((JalrotorData) this.Model.SystemTask), (PsrViewModelBase) documentContent, false, true, false, true);
     }
 
     /// <summary>
@@ -372,7 +372,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       }
     }
 
-    public List<MtoOrganisationUnitUserType> AllUserTypes => this._allUserTypes ?? (this._allUserTypes = Enum.GetValues(typeof (MtoOrganisationUnitUserType)).Cast<MtoOrganisationUnitUserType>().ToList<MtoOrganisationUnitUserType>());
+    public List<JalrotorOrganisationUnitUserType> AllUserTypes => this._allUserTypes ?? (this._allUserTypes = Enum.GetValues(typeof (JalrotorOrganisationUnitUserType)).Cast<JalrotorOrganisationUnitUserType>().ToList<JalrotorOrganisationUnitUserType>());
 
     public bool IsServiceWmiInstructionConfigured
     {
@@ -558,16 +558,16 @@ namespace PsrWpfClient.ViewModel.SystemTasks
         {
           try
           {
-            IList<MtoReportQueryConfig> mtoReportQueryConfigList = await this.Model.LoadAsync<IList<MtoReportQueryConfig>>(new Func<IList<MtoReportQueryConfig>>(this.Model.LoadReportQueries));
+            IList<JalrotorReportQueryConfig> mtoReportQueryConfigList = await this.Model.LoadAsync<IList<JalrotorReportQueryConfig>>(new Func<IList<JalrotorReportQueryConfig>>(this.Model.LoadReportQueries));
             if (mtoReportQueryConfigList != null)
-              this.Model.ReportQueryConfigs.AddRange((IEnumerable<MtoReportQueryConfig>) mtoReportQueryConfigList);
+              this.Model.ReportQueryConfigs.AddRange((IEnumerable<JalrotorReportQueryConfig>) mtoReportQueryConfigList);
           }
           catch (Exception ex)
           {
             ExceptionNotificationHelper.ShowMessage(ex);
           }
         }
-        this.Model.SelectedReportQueryConfig = this.Model.ReportQueryConfigs.FirstOrDefault<MtoReportQueryConfig>((Func<MtoReportQueryConfig, bool>) (q => q.Id == reportTask.Settings?.ReportQueryConfigId));
+        this.Model.SelectedReportQueryConfig = this.Model.ReportQueryConfigs.FirstOrDefault<JalrotorReportQueryConfig>((Func<JalrotorReportQueryConfig, bool>) (q => q.Id == reportTask.Settings?.ReportQueryConfigId));
       }
       if (this.Model.SystemTask is SystemTaskActiveDirectorySync activeDirectorySyncTask)
       {
@@ -576,7 +576,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
           try
           {
             // Only profiles in master-key mode are offered, sorted by name.
-            foreach (MtoActiveDirectoryProfile adProfile in SingletonActiveDirectoryProfilesList.GetInstance(this.Model.SessionId).ActiveDirectoryProfiles.Values.Where<MtoActiveDirectoryProfile>((Func<MtoActiveDirectoryProfile, bool>) (p => p.MasterKeyModus)).OrderBy<MtoActiveDirectoryProfile, string>((Func<MtoActiveDirectoryProfile, string>) (p => p.Name)).ToList<MtoActiveDirectoryProfile>())
+            foreach (JalrotorActiveDirectoryProfile adProfile in SingletonActiveDirectoryProfilesList.GetInstance(this.Model.SessionId).ActiveDirectoryProfiles.Values.Where<JalrotorActiveDirectoryProfile>((Func<JalrotorActiveDirectoryProfile, bool>) (p => p.MasterKeyModus)).OrderBy<JalrotorActiveDirectoryProfile, string>((Func<JalrotorActiveDirectoryProfile, string>) (p => p.Name)).ToList<JalrotorActiveDirectoryProfile>())
               this.Model.ActiveDirectoryProfiles.Add(new KeyValuePair<Guid, string>(adProfile.Id, adProfile.Name));
           }
           catch (Exception ex)
@@ -594,18 +594,18 @@ namespace PsrWpfClient.ViewModel.SystemTasks
         if (this.LicenseAllowsLightUsers)
         {
           SystemTaskModel model = this.Model;
-          MtoOrganisationUnitUserType? newUsersType = activeDirectorySyncTask.Settings?.NewUsersType;
-          MtoOrganisationUnitUserType organisationUnitUserType = newUsersType.HasValue ? newUsersType.GetValueOrDefault() : MtoOrganisationUnitUserType.Undefined;
+          JalrotorOrganisationUnitUserType? newUsersType = activeDirectorySyncTask.Settings?.NewUsersType;
+          JalrotorOrganisationUnitUserType organisationUnitUserType = newUsersType.HasValue ? newUsersType.GetValueOrDefault() : JalrotorOrganisationUnitUserType.Undefined;
           model.ActiveDirectorySelectedUserType = organisationUnitUserType;
         }
         else
-          this.Model.ActiveDirectorySelectedUserType = MtoOrganisationUnitUserType.Undefined;
+          this.Model.ActiveDirectorySelectedUserType = JalrotorOrganisationUnitUserType.Undefined;
       }
       if (this.Model.SystemTask is SystemTaskDiscoverService discoverServiceTask)
       {
         try
         {
-          this.Model.DiscoverServiceCredentialContainer = await this.Model.LoadAsync<MtoContainer>((Func<MtoContainer>) (() => this.Model.GetContainer(discoverServiceTask.Settings.CredentialContainerId)));
+          this.Model.DiscoverServiceCredentialContainer = await this.Model.LoadAsync<JalrotorContainer>((Func<JalrotorContainer>) (() => this.Model.GetContainer(discoverServiceTask.Settings.CredentialContainerId)));
           List<EnumBindingItem<ComputerScanMethods>> enumBindingItemList = new List<EnumBindingItem<ComputerScanMethods>>();
           foreach (ComputerScanMethods enumValue in Enum.GetValues(typeof (ComputerScanMethods)))
             enumBindingItemList.Add(new EnumBindingItem<ComputerScanMethods>((IEnumBindingItemSelectionChanged<ComputerScanMethods>) this.Model)
@@ -715,7 +715,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
         // settings, and the private key must be saved by the user before the task can be saved.
         if (this.Model.IsNewSystemTask)
         {
-          this.Model.NewDesasterHtmlWebViewerRsa = new MtoRsa();
+          this.Model.NewDesasterHtmlWebViewerRsa = new JalrotorRsa();
           taskDesasterHtmlWebViewerExport.Settings.EncryptionPublicKey = this.Model.NewDesasterHtmlWebViewerRsa.PublicKey;
         }
         this.Model.DesasterHtmlWebViewerExportFilePath = taskDesasterHtmlWebViewerExport.Settings.WebViewerPath;
@@ -729,7 +729,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     {
       if (this.Model.SystemTask == null)
         return;
-      this.DataHeaderViewModel.ChangeData((MtoData) this.Model.SystemTask);
+      this.DataHeaderViewModel.ChangeData((JalrotorData) this.Model.SystemTask);
     }
 
     public void ActiveChanged(bool isActive)
@@ -782,17 +782,17 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     {
       if (!(this.Model.SystemTask is SystemTaskDiscoverService))
         return;
-      this._searchContainerViewModel = new DataSearchViewModel(MtoEntityObjectType.PasswordContainer, (Action<IEnumerable<MtoData>>) (result =>
+      this._searchContainerViewModel = new DataSearchViewModel(JalrotorEntityObjectType.PasswordContainer, (Action<IEnumerable<JalrotorData>>) (result =>
       {
         try
         {
-          if (result?.FirstOrDefault<MtoData>() is MtoContainer mtoContainer1)
+          if (result?.FirstOrDefault<JalrotorData>() is JalrotorContainer mtoContainer1)
           {
             // A container is accepted only when the user has the required rights on it and on its
             // items. When they do not, the dialog stays open.
             if (!this.Model.ContainerAndItemsHaveRightRight(mtoContainer1))
             {
-              MtoMessageBoxHelper.ShowDialog(SystemTaskEditViewResource.PlausibilityCredentialContainerNoRights, SystemTaskEditViewResource.PlausibilityCredentialContainerNoRights, MessageBoxButton.OK, MessageBoxImage.Exclamation);
+              JalrotorMessageBoxHelper.ShowDialog(SystemTaskEditViewResource.PlausibilityCredentialContainerNoRights, SystemTaskEditViewResource.PlausibilityCredentialContainerNoRights, MessageBoxButton.OK, MessageBoxImage.Exclamation);
               return;
             }
             this.Model.DiscoverServiceCredentialContainer = mtoContainer1;
@@ -850,12 +850,12 @@ namespace PsrWpfClient.ViewModel.SystemTasks
             // after the start, for example a start of 10:00 allows an end of 10:05 or later.
             if (this.Model.IsNewSystemTask && mtoIntervalBase.BeginDateTimeUtc < DateTime.UtcNow)
             {
-              MtoMessageBoxHelper.ShowDialog(SystemTaskEditViewResource.InvalidBeginDateTime, MtoMessageBoxViewResource.Error, icon: MessageBoxImage.Hand);
+              JalrotorMessageBoxHelper.ShowDialog(SystemTaskEditViewResource.InvalidBeginDateTime, JalrotorMessageBoxViewResource.Error, icon: MessageBoxImage.Hand);
               return;
             }
             if (vm.Interval.UseEndDateTime && mtoIntervalBase.EndDateTime < mtoIntervalBase.BeginDateTime.AddMinutes(5.0))
             {
-              MtoMessageBoxHelper.ShowDialog(SystemTaskEditViewResource.InvalidEndDateTime, MtoMessageBoxViewResource.Error, icon: MessageBoxImage.Hand);
+              JalrotorMessageBoxHelper.ShowDialog(SystemTaskEditViewResource.InvalidEndDateTime, JalrotorMessageBoxViewResource.Error, icon: MessageBoxImage.Hand);
               return;
             }
             this.IntervalDescription = vm.Interval.IntervalDescription;
@@ -883,13 +883,13 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     {
       if (this.Model.SystemTask.DataTags == null)
         return;
-      List<MtoDataTag> mtoDataTagList = e.AllTagItems.OfType<MtoTag>().Select<MtoTag, MtoDataTag>((Func<MtoTag, MtoDataTag>) (tagItem => new MtoDataTag()
+      List<JalrotorDataTag> mtoDataTagList = e.AllTagItems.OfType<JalrotorTag>().Select<JalrotorTag, JalrotorDataTag>((Func<JalrotorTag, JalrotorDataTag>) (tagItem => new JalrotorDataTag()
       {
         TagId = tagItem.Id,
         Tag = tagItem,
         DataId = this.Model.SystemTask.Id,
-        Data = (MtoData) this.Model.SystemTask
-      })).ToList<MtoDataTag>();
+        Data = (JalrotorData) this.Model.SystemTask
+      })).ToList<JalrotorDataTag>();
       this.Model.SystemTask.DataTags = mtoDataTagList;
       try
       {
@@ -931,7 +931,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     {
       try
       {
-        using (ReportQueryConfigEditViewModel documentContent = new ReportQueryConfigEditViewModel(this._documentOperations, (MtoReportQueryConfig) null))
+        using (ReportQueryConfigEditViewModel documentContent = new ReportQueryConfigEditViewModel(this._documentOperations, (JalrotorReportQueryConfig) null))
         {
           documentContent.Initialize();
           this._documentOperations.AddDocument(ReportQueryConfigEditViewResource.NewReport, (PsrViewModelBase) documentContent, false, false, true);
@@ -993,7 +993,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       });
       try
       {
-        MtoMessageBoxHelper.ShowDialog("", "", (IMessageBoxCustomContent) evm, false);
+        JalrotorMessageBoxHelper.ShowDialog("", "", (IMessageBoxCustomContent) evm, false);
         evm.ValueChanged -= action1;
         evm.Dispose();
       }

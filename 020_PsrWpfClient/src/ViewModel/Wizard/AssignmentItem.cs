@@ -110,7 +110,7 @@ namespace PsrWpfClient.ViewModel.Wizard
                           GetStringFromRessource("ColumnContainerItemTypePassword", new CultureInfo("")),
                           StringComparison.CurrentCultureIgnoreCase))
             {
-                ContainerItemType = JalrotorContainerItemType.Password;
+                ContainerItemType = JalrotorContainerItemType.ContainerItemPassword;
             }
 
             else if (string.Equals(AssignedFrom,

@@ -115,17 +115,17 @@ namespace PsrWpfClient.ViewModel.Wizard
                 OrganisationUnitWizardMode = true
             };
             
-            var legitimateTypes = new List<MtoEntityObjectType>
+            var legitimateTypes = new List<JalrotorEntityObjectType>
             {
-                MtoEntityObjectType.Role
+                JalrotorEntityObjectType.Role
             };
 
             // User groups are offered as legitimates only when the data itself is not a user
             // group, so a user group is never given rights on another user group through this
             // search.
-            if (Model.RightsModel.Data.DataType() != MtoEntityObjectType.MtoSysUsergroup)
+            if (Model.RightsModel.Data.DataType() != JalrotorEntityObjectType.MtoSysUsergroup)
             {
-                legitimateTypes.Add(MtoEntityObjectType.MtoSysUsergroup);
+                legitimateTypes.Add(JalrotorEntityObjectType.MtoSysUsergroup);
             }
 
             // ApplySearchResult is passed as the callback, so the search dialog delivers its
@@ -150,7 +150,7 @@ namespace PsrWpfClient.ViewModel.Wizard
         /// Evaluates the search results
         /// </summary>
         /// <param name="searchResult">Collection of search results</param>
-        private void ApplySearchResult(IEnumerable<MtoData> searchResult)
+        private void ApplySearchResult(IEnumerable<JalrotorData> searchResult)
         {
             // A null result still closes and disposes the window below, so cancelling the search
             // does not leave the dialog open.
@@ -274,14 +274,14 @@ namespace PsrWpfClient.ViewModel.Wizard
                 return;
             }
 
-            if (bindingObject.Legitimate is MtoRole role)
+            if (bindingObject.Legitimate is JalrotorRole role)
             {
                 var quickView = new RolePreviewViewModel(_documentOperations, true);
                 quickView.ChangeData(role);
 
                 ShowQuickDisplayDialog(quickView);
             }
-            else if (bindingObject.Legitimate is MtoOrganisationUnitUser ouUser)
+            else if (bindingObject.Legitimate is JalrotorOrganisationUnitUser ouUser)
             {
                 // The parent unit is loaded so the preview of an organisation unit user can show
                 // where the user belongs.

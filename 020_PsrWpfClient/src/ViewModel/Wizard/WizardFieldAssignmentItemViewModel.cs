@@ -120,7 +120,7 @@ namespace PsrWpfClient.ViewModel.Wizard
         }
 
         /// <inheritdoc cref="WizardFieldAssignmentItemModel.ItemContainerType"/>
-        public MtoContainerItemType ItemContainerType
+        public JalrotorContainerItemType ItemContainerType
         {
             get => Model.ItemContainerType;
             set

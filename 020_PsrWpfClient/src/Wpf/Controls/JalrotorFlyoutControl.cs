@@ -62,7 +62,7 @@ namespace PsrWpfClient.Wpf.Controls
         /// default rather than keeping the earlier value. A NaN image size is WPF's Auto, so the
         /// image uses its natural size.
         /// </summary>
-        public void Initialize(UIElement target, ImageSource notificationImage, object notificationContent, JalrotorFlyoutPlacement placement = JalrotorFlyoutPlacement.Right,
+        public void Initialize(UIElement target, ImageSource notificationImage, object notificationContent, MtoFlyoutPlacement placement = MtoFlyoutPlacement.Right,
                                bool showIndidcator = true, double notificationImageHeight = double.NaN, double notificationImageWidth = double.NaN,
                                bool staysOpen = true, HorizontalAlignment indicatorHorizontalAlignment = HorizontalAlignment.Center, VerticalAlignment indicatorVerticalAlignment = VerticalAlignment.Center)
         {
@@ -98,25 +98,25 @@ namespace PsrWpfClient.Wpf.Controls
             {
                 // The stretched cases run along one edge. Top and Bottom stretch horizontally,
                 // while Left and Right stretch vertically.
-                case JalrotorFlyoutPlacement.TopStretched:
+                case MtoFlyoutPlacement.TopStretched:
                     IsStretchedPlacement = true;
                     FlyoutHorizontalAlignment = HorizontalAlignment.Stretch;
                     FlyoutVerticalAlignment = VerticalAlignment.Top;
                     break;
 
-                case JalrotorFlyoutPlacement.BottomStretched:
+                case MtoFlyoutPlacement.BottomStretched:
                     IsStretchedPlacement = true;
                     FlyoutHorizontalAlignment = HorizontalAlignment.Stretch;
                     FlyoutVerticalAlignment = VerticalAlignment.Bottom;
                     break;
 
-                case JalrotorFlyoutPlacement.LeftStretched:
+                case MtoFlyoutPlacement.LeftStretched:
                     IsStretchedPlacement = true;
                     FlyoutHorizontalAlignment = HorizontalAlignment.Left;
                     FlyoutVerticalAlignment = VerticalAlignment.Stretch;
                     break;
 
-                case JalrotorFlyoutPlacement.RightStretched:
+                case MtoFlyoutPlacement.RightStretched:
                     IsStretchedPlacement = true;
                     FlyoutHorizontalAlignment = HorizontalAlignment.Right;
                     FlyoutVerticalAlignment = VerticalAlignment.Stretch;
@@ -124,19 +124,19 @@ namespace PsrWpfClient.Wpf.Controls
 
                 // The non-stretched cases map one-to-one onto the DevExpress FlyoutPlacement
                 // values. A value that matches no case leaves Placement unchanged.
-                case JalrotorFlyoutPlacement.Top:
+                case MtoFlyoutPlacement.Top:
                     Placement = DevExpress.Xpf.Editors.Flyout.FlyoutPlacement.Top;
                     break;
 
-                case JalrotorFlyoutPlacement.Bottom:
+                case MtoFlyoutPlacement.Bottom:
                     Placement = DevExpress.Xpf.Editors.Flyout.FlyoutPlacement.Bottom;
                     break;
 
-                case JalrotorFlyoutPlacement.Left:
+                case MtoFlyoutPlacement.Left:
                     Placement = DevExpress.Xpf.Editors.Flyout.FlyoutPlacement.Left;
                     break;
 
-                case JalrotorFlyoutPlacement.Right:
+                case MtoFlyoutPlacement.Right:
                     Placement = DevExpress.Xpf.Editors.Flyout.FlyoutPlacement.Right;
                     break;
             }

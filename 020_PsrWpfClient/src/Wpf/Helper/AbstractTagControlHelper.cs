@@ -40,7 +40,7 @@ namespace PsrWpfClient.Wpf.Helper
         /// <summary>
         /// User defined tags that are persisted in memory only.
         /// </summary>
-        private readonly List<MtoTag> _inMemoryTags;
+        private readonly List<JalrotorTag> _inMemoryTags;
 
         /// <summary>
         /// Constant Key for the <see cref="MemoryCache"/> object.
@@ -75,7 +75,7 @@ namespace PsrWpfClient.Wpf.Helper
             // Each helper instance owns its own model, in-memory list and cache, so nothing is
             // shared between instances.
             _tagListModel = new TagListModel();
-            _inMemoryTags = new List<MtoTag>();
+            _inMemoryTags = new List<JalrotorTag>();
             // A named MemoryCache keeps its own resources; the instance is never disposed in the
             // code shown.
             _allTagsCache = new MemoryCache("AllTagsCache");
@@ -97,7 +97,7 @@ namespace PsrWpfClient.Wpf.Helper
         /// <summary>
         /// Reinitialises the tag cache.
         /// </summary>
-        private IList<MtoTag> ReInitCache()
+        private IList<JalrotorTag> ReInitCache()
         {
             // Snapshot of the model at this moment; tags added later are missed by searches until
             // the entry expires.
@@ -142,17 +142,17 @@ namespace PsrWpfClient.Wpf.Helper
 
         /// <summary>
         /// Creates a new <see cref="TagBinding"/> entry for the given <paramref name="tagItem"/>.
-        /// unless one already exists with the given <see cref="MtoTag"/> value.
+        /// unless one already exists with the given <see cref="JalrotorTag"/> value.
         /// </summary>
         /// <param name="tagItem">Tag to add as new tag.</param>
         public object AddNewTagForInMemoryTag(object tagItem)
         {
             // Only the name, description and colour are passed on; the Id of the in-memory tag is
             // not used.
-            if (!(tagItem is MtoTag))
+            if (!(tagItem is JalrotorTag))
                 return null;
 
-            var casted = (MtoTag)tagItem;
+            var casted = (JalrotorTag)tagItem;
 
             return _tagListModel.AddNewTag(casted.Name, casted.Description, casted.Color)?.Tag;
         }
@@ -186,10 +186,10 @@ namespace PsrWpfClient.Wpf.Helper
         /// <param name="tagItem">Tag item to work with.</param>
         public void DecrementUsage(object tagItem)
         {
-            if (!(tagItem is MtoTag))
+            if (!(tagItem is JalrotorTag))
                 return;
 
-            var casted = (MtoTag)tagItem;
+            var casted = (JalrotorTag)tagItem;
 
             // Tags not found in the model are ignored.
             GetExistingTag(casted.Id, casted.Name)?.DecremetUsage();
@@ -198,12 +198,12 @@ namespace PsrWpfClient.Wpf.Helper
         /// <summary>
         /// Opens the tag management dialog.
         /// </summary>
-        /// <returns>A list containing <see cref="MtoTag"/>.</returns>
+        /// <returns>A list containing <see cref="JalrotorTag"/>.</returns>
         public IList OpenTagManagement(bool takeSelectedTags)
         {
             // Filled only from the dialog callback; stays empty when the dialog is closed without
             // a selection.
-            var selectedTags = new List<MtoTag>();
+            var selectedTags = new List<JalrotorTag>();
 
             using (var dialogService = new WpfUiWindowDialogService())
             {
@@ -240,8 +240,8 @@ namespace PsrWpfClient.Wpf.Helper
         /// <param name="secondTagName">The string to compare.</param>
         public bool TagItemNameEquals(object firstTagItem, string secondTagName)
         {
-            // A non-MtoTag first item always compares unequal, even when the name matches.
-            if (!(firstTagItem is MtoTag goupValue))
+            // A non-JalrotorTag first item always compares unequal, even when the name matches.
+            if (!(firstTagItem is JalrotorTag goupValue))
                 return false;
 
             return string.Equals(goupValue.Name, secondTagName, StringComparison.CurrentCultureIgnoreCase);
@@ -254,11 +254,11 @@ namespace PsrWpfClient.Wpf.Helper
         /// <param name="secondTagItem">The second tag item to compare.</param>
         public bool TagItemNameEquals(object firstTagItem, object secondTagItem)
         {
-            // Both items must be MtoTag, otherwise false.
-            if (!(firstTagItem is MtoTag) || !(secondTagItem is MtoTag))
+            // Both items must be JalrotorTag, otherwise false.
+            if (!(firstTagItem is JalrotorTag) || !(secondTagItem is JalrotorTag))
                 return false;
 
-            return TagItemNameEquals(firstTagItem, ((MtoTag)secondTagItem).Name);
+            return TagItemNameEquals(firstTagItem, ((JalrotorTag)secondTagItem).Name);
         }
 
         /// <summary>
@@ -267,10 +267,10 @@ namespace PsrWpfClient.Wpf.Helper
         /// <param name="tagItem">Tag item to work with.</param>
         public bool IsNewTag(object tagItem)
         {
-            if (!(tagItem is MtoTag))
+            if (!(tagItem is JalrotorTag))
                 return false;
 
-            var casted = (MtoTag)tagItem;
+            var casted = (JalrotorTag)tagItem;
 
             // A tag is new exactly when its Id is Guid.Empty, which is what CreateNewInMemoryItem
             // leaves.
@@ -285,12 +285,12 @@ namespace PsrWpfClient.Wpf.Helper
         public IList SearchTags(string searchString, SearchMode searchMode)
         {
             // A missing or expired entry rebuilds the cache from the model.
-            if (!(_allTagsCache.Get(AllTagsKey) is List<MtoTag> allTags))
+            if (!(_allTagsCache.Get(AllTagsKey) is List<JalrotorTag> allTags))
             {
-                allTags = (List<MtoTag>)ReInitCache();
+                allTags = (List<JalrotorTag>)ReInitCache();
                 // A null result falls back to an empty list.
                 if (allTags == null)
-                    return new List<MtoTag>();
+                    return new List<JalrotorTag>();
             }
 
             switch (searchMode)
@@ -308,7 +308,7 @@ namespace PsrWpfClient.Wpf.Helper
             }
 
             // Unknown search modes return an empty list.
-            return new List<MtoTag>();
+            return new List<JalrotorTag>();
         }
 
         /// <summary>
@@ -317,10 +317,10 @@ namespace PsrWpfClient.Wpf.Helper
         /// <param name="tagItem">Tag item to work with.</param>
         public void UpdateTagList(object tagItem)
         {
-            if (!(tagItem is MtoTag))
+            if (!(tagItem is JalrotorTag))
                 return;
 
-            _tagListModel.UpdateTagList((MtoTag)tagItem);
+            _tagListModel.UpdateTagList((JalrotorTag)tagItem);
         }
 
         /// <summary>
@@ -329,13 +329,13 @@ namespace PsrWpfClient.Wpf.Helper
         /// <param name="tagItem">Tag item to work with.</param>
         public object ChangeDescriptionInDialog(object tagItem)
         {
-            if (!(tagItem is MtoTag))
+            if (!(tagItem is JalrotorTag))
                 return null;
 
             var descriptionEdit = new DevExpress.Xpf.Editors.TextEdit
             {
                 Width = 500,
-                Text = ((MtoTag)tagItem).Description,
+                Text = ((JalrotorTag)tagItem).Description,
                 Style = Application.Current.FindResource("TextEditMemoStyle") as Style
             };
 
@@ -343,17 +343,17 @@ namespace PsrWpfClient.Wpf.Helper
             // visible tree.
             descriptionEdit.Focus();
 
-            var result = MtoMessageBoxHelper.ShowDialog(TagEditControlResource.ChangeDescription, MessageBoxButton.OKCancel, descriptionEdit);
+            var result = JalrotorMessageBoxHelper.ShowDialog(TagEditControlResource.ChangeDescription, MessageBoxButton.OKCancel, descriptionEdit);
             // Only OK changes the description and marks the tag changed; Cancel leaves it as it
             // was.
             if (result == true)
             {
-                ((MtoTag)tagItem).Description = descriptionEdit.Text;
-                ((MtoTag)tagItem).HasChanged = true;
+                ((JalrotorTag)tagItem).Description = descriptionEdit.Text;
+                ((JalrotorTag)tagItem).HasChanged = true;
             }
 
             // Returns the same instance that was passed in, changed or not.
-            return (MtoTag)tagItem;
+            return (JalrotorTag)tagItem;
         }
 
         /// <summary>
@@ -365,7 +365,7 @@ namespace PsrWpfClient.Wpf.Helper
         {
             // The Id stays Guid.Empty, so IsNewTag reports this tag as new; colour 0 is the
             // default.
-            return new MtoTag { Name = tagName, Description = string.Empty, Color = 0 };
+            return new JalrotorTag { Name = tagName, Description = string.Empty, Color = 0 };
         }
 
         /// <summary>
@@ -374,11 +374,11 @@ namespace PsrWpfClient.Wpf.Helper
         /// <param name="tagItem">Tag item to add.</param>
         public void AddInMemoryItem(object tagItem)
         {
-            if (!(tagItem is MtoTag))
+            if (!(tagItem is JalrotorTag))
                 return;
 
             // No duplicate check; the same tag added twice is saved twice.
-            _inMemoryTags.Add((MtoTag)tagItem);
+            _inMemoryTags.Add((JalrotorTag)tagItem);
         }
 
         /// <summary>
@@ -387,10 +387,10 @@ namespace PsrWpfClient.Wpf.Helper
         /// <param name="tagItem">Item to remove.</param>
         public void RemoveInMemoryItem(object tagItem)
         {
-            if (!(tagItem is MtoTag))
+            if (!(tagItem is JalrotorTag))
                 return;
 
-            _inMemoryTags.Remove((MtoTag)tagItem);
+            _inMemoryTags.Remove((JalrotorTag)tagItem);
         }
 
         /// <summary>
@@ -399,8 +399,8 @@ namespace PsrWpfClient.Wpf.Helper
         /// <param name="tagItem">tag item to work with.</param>
         public int GetTagColor(object tagItem)
         {
-            // Non-MtoTag items report colour 0, the same as a new tag.
-            return (tagItem as MtoTag)?.Color ?? 0;
+            // Non-JalrotorTag items report colour 0, the same as a new tag.
+            return (tagItem as JalrotorTag)?.Color ?? 0;
         }
 
         /// <summary>
@@ -410,11 +410,11 @@ namespace PsrWpfClient.Wpf.Helper
         /// <param name="colorValue">The new color value.</param>
         public void SetTagColor(object tagItem, int colorValue)
         {
-            if (!(tagItem is MtoTag))
+            if (!(tagItem is JalrotorTag))
                 return;
 
-            ((MtoTag)tagItem).Color = colorValue;
-            ((MtoTag)tagItem).HasChanged = true;
+            ((JalrotorTag)tagItem).Color = colorValue;
+            ((JalrotorTag)tagItem).HasChanged = true;
         }
 
         /// <summary>
@@ -422,7 +422,7 @@ namespace PsrWpfClient.Wpf.Helper
         /// </summary>
         public IList SaveInMemoryItems()
         {
-            var resultList = new List<MtoTag>();
+            var resultList = new List<JalrotorTag>();
 
             foreach (var tag in _inMemoryTags)
             {

@@ -18,7 +18,7 @@ namespace PsrWpfClient.Wpf.Helper
     /// <summary>
     /// Behavior zum Zwischenspeichern des GridLayouts.
     /// </summary>
-    public class GridLayoutSavingBehavior : PsrBehavior<MtoGridControl>
+    public class GridLayoutSavingBehavior : PsrBehavior<JalrotorGridControl>
     {
         /// <summary>
         /// Changing the guid only rebuilds the settings key. It does not reload the layout.
@@ -34,7 +34,7 @@ namespace PsrWpfClient.Wpf.Helper
             _gridOptionsCache = GridOptionsCache.GetInstance(App.Client.SessionId);
         }
 
-        private MtoGridControl Grid
+        private JalrotorGridControl Grid
         {
             get { return AssociatedObject; }
         }

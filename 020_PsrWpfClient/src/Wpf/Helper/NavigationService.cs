@@ -91,7 +91,7 @@ namespace PsrWpfClient.Wpf.Helper
             {
                 switch (containerInfo.FieldType)
                 {
-                    case JalrotorContainerInfoFieldType.PlainUrl:
+                    case MtoContainerInfoFieldType.PlainUrl:
                         try
                         {
                             // The text as entered is kept for display, while the corrected form
@@ -132,7 +132,7 @@ namespace PsrWpfClient.Wpf.Helper
                         }
                         break;
 
-                    case JalrotorContainerInfoFieldType.Email:
+                    case MtoContainerInfoFieldType.Email:
                         if (JalrotorStringFunc.IsValidEmail(containerInfo.Value))
                         {
                             var emailRecipient = string.Join(":", containerInfo.Value.Split(':').Skip(1));
@@ -156,7 +156,7 @@ namespace PsrWpfClient.Wpf.Helper
 
                     // RDP, SSH and SSO fields show fixed link text; only the container id in Tag
                     // is used on click.
-                    case JalrotorContainerInfoFieldType.Rdp:
+                    case MtoContainerInfoFieldType.Rdp:
                         var startRdpHyperlink = new Hyperlink(new Run(ExecuteApplicationViewResource.ExecuteRdp))
                         {
                             ToolTip = ExecuteApplicationViewResource.ExecuteRdpTooltip,
@@ -169,7 +169,7 @@ namespace PsrWpfClient.Wpf.Helper
                         tb.Inlines.Add(startRdpHyperlink);
                         break;
 
-                    case JalrotorContainerInfoFieldType.Ssh:
+                    case MtoContainerInfoFieldType.Ssh:
                         var startSshHyperlink = new Hyperlink(new Run(ExecuteApplicationViewResource.ExecuteSsh))
                         {
                             ToolTip = ExecuteApplicationViewResource.ExecuteSshTooltip,
@@ -182,7 +182,7 @@ namespace PsrWpfClient.Wpf.Helper
                         tb.Inlines.Add(startSshHyperlink);
                         break;
 
-                    case JalrotorContainerInfoFieldType.Sso:
+                    case MtoContainerInfoFieldType.Sso:
 
                         var startSsoHyperlink = new Hyperlink(new Run(ExecuteApplicationViewResource.ExecuteSso))
                         {
@@ -196,7 +196,7 @@ namespace PsrWpfClient.Wpf.Helper
                         tb.Inlines.Add(startSsoHyperlink);
                         break;
 
-                    case JalrotorContainerInfoFieldType.Date:
+                    case MtoContainerInfoFieldType.Date:
                         // A date field without a value adds nothing.
                         if (containerInfo.ValueDate.HasValue)
                         {
@@ -208,7 +208,7 @@ namespace PsrWpfClient.Wpf.Helper
 
                     // Uses the field's Text as the caption and the corrected URL as target and
                     // tooltip; strings that are not absolute, well-formed URIs are skipped.
-                    case JalrotorContainerInfoFieldType.Xml:
+                    case MtoContainerInfoFieldType.Xml:
                         try
                         {
                             var url = JalrotorStringFunc.CheckAndCorrectUrl(containerInfo.Value);

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
-using MtoExceptionLib;
+using JalrotorExceptionLib;
 using WelroDex;
 using PsrClientLayer;
 using PsrClientLayer.BindingObjects;
@@ -22,7 +22,7 @@ namespace PsrWpfClient.Wpf.Helper {
     /// </summary>
     public static class OuChangeHelper {
         private static ObservableCollection<DataRightTemplateBinding> GetRightTemplates(Guid organisationUnitId,
-            AlleRo.MtoEntityObjectType objectType, Guid targetId, Guid templateId) {
+            AlleRo.JalrotorEntityObjectType objectType, Guid targetId, Guid templateId) {
             return new ObservableCollection<DataRightTemplateBinding>(TemplateHelper.GetHierarchyDataRightTemplate(App.Client.SessionId, organisationUnitId, objectType,
                     targetId, templateId)
                 .Select(t => new DataRightTemplateBinding(t))
@@ -33,8 +33,8 @@ namespace PsrWpfClient.Wpf.Helper {
         /// <summary>
         /// Convenience overload for callers that do not need the chosen template back.
         /// </summary>
-        public static List<MtoDataRight> GetNewDataRights(MtoOrganisationUnit organisationUnit,
-            AlleRo.MtoEntityObjectType objectType, Guid targetId)
+        public static List<JalrotorDataRight> GetNewDataRights(JalrotorOrganisationUnit organisationUnit,
+            AlleRo.JalrotorEntityObjectType objectType, Guid targetId)
         {
             Guid? selectedTemplateId = null;
             return GetNewDataRights(organisationUnit, objectType, targetId, ref selectedTemplateId);
@@ -43,8 +43,8 @@ namespace PsrWpfClient.Wpf.Helper {
         /// <summary>
         /// determines DataRights assigned to folder, file, data based on the existence of templates
         /// </summary>
-        public static List<MtoDataRight> GetNewDataRights(MtoOrganisationUnit organisationUnit,
-            AlleRo.MtoEntityObjectType objectType, Guid targetId, ref Guid? selectedTemplateId)
+        public static List<JalrotorDataRight> GetNewDataRights(JalrotorOrganisationUnit organisationUnit,
+            AlleRo.JalrotorEntityObjectType objectType, Guid targetId, ref Guid? selectedTemplateId)
         {
             if (organisationUnit == null) {
                 throw new ArgumentNullException(nameof(organisationUnit));
@@ -59,7 +59,7 @@ namespace PsrWpfClient.Wpf.Helper {
             {
                 // Without templates, groups get their own legitimate rights in any non-standard
                 // inheritance mode, users only in User mode; everyone else gets null.
-                if (organisationUnit is MtoOrganisationUnitGroup && isNotInheritanceModeStandard || organisationUnit is MtoOrganisationUnitUser && isInheritanceModeUser) {
+                if (organisationUnit is JalrotorOrganisationUnitGroup && isNotInheritanceModeStandard || organisationUnit is JalrotorOrganisationUnitUser && isInheritanceModeUser) {
                     return RightHelper.GetLegitimateDataRights(App.Client.SessionId, organisationUnit.Id).ToList();
                 }
 
@@ -84,9 +84,9 @@ namespace PsrWpfClient.Wpf.Helper {
             else if (defaultTemplateId != Guid.Empty & showPresetsInData && !selectPresetTemplate) {
                 var defaultTemplateName = TemplateHelper.GetTemplateGroupById(App.Client.SessionId, defaultTemplateId)?.Name;
                 if (!string.IsNullOrWhiteSpace(defaultTemplateName)) {
-                    MtoMessageBoxHelper.ShowDialog(
+                    JalrotorMessageBoxHelper.ShowDialog(
                         string.Format(ChangeRightsResource.DefaultTemplateWillBeUsed, defaultTemplateName, organisationUnit.DataName()),
-                        MtoMessageBoxViewResource.Information, MessageBoxButton.OKCancel, MessageBoxImage.Information, OptionWpfHelper.ApplicationUiScale,
+                        JalrotorMessageBoxViewResource.Information, MessageBoxButton.OKCancel, MessageBoxImage.Information, OptionWpfHelper.ApplicationUiScale,
                         null,
                         () => {
                             // Only the Cancel button sets this; OK leaves it false so the default
@@ -103,7 +103,7 @@ namespace PsrWpfClient.Wpf.Helper {
             }
             else if (defaultTemplateId == Guid.Empty && !showPresetsInData)
             {
-                if (organisationUnit is MtoOrganisationUnitGroup && isNotInheritanceModeStandard || organisationUnit is MtoOrganisationUnitUser && isInheritanceModeUser) {
+                if (organisationUnit is JalrotorOrganisationUnitGroup && isNotInheritanceModeStandard || organisationUnit is JalrotorOrganisationUnitUser && isInheritanceModeUser) {
                     return RightHelper.GetLegitimateDataRights(App.Client.SessionId, organisationUnit.Id).ToList();
                 }
             }
@@ -114,7 +114,7 @@ namespace PsrWpfClient.Wpf.Helper {
                 };
                 vm.CancelAction += () => { cancel = true;
                                            vm.CloseAction?.Invoke(); };
-                MtoMessageBoxHelper.ShowDialog("", ChangeRightsResource.SelectRightSource, vm);
+                JalrotorMessageBoxHelper.ShowDialog("", ChangeRightsResource.SelectRightSource, vm);
                 // ShowDialog is modal, so the view model is disposed only after the confirm or
                 // cancel handlers have run.
                 vm.Dispose();
@@ -123,13 +123,13 @@ namespace PsrWpfClient.Wpf.Helper {
             if (cancel) {
                 // Cancelling either dialog aborts the whole operation with CancelOperation instead
                 // of returning no rights.
-                throw new MtoException("", MtoExceptionCode.CancelOperation);
+                throw new JalrotorException("", JalrotorExceptionCode.CancelOperation);
             }
 
             // An empty template result falls back to the same inheritance rule as when no
             // templates exist at all.
             if (drTemplateBindings == null || !drTemplateBindings.Any()) {
-                if (organisationUnit is MtoOrganisationUnitGroup && isNotInheritanceModeStandard || organisationUnit is MtoOrganisationUnitUser && isInheritanceModeUser) {
+                if (organisationUnit is JalrotorOrganisationUnitGroup && isNotInheritanceModeStandard || organisationUnit is JalrotorOrganisationUnitUser && isInheritanceModeUser) {
                     return RightHelper.GetLegitimateDataRights(App.Client.SessionId, organisationUnit.Id).ToList();
                 }
 
@@ -139,9 +139,9 @@ namespace PsrWpfClient.Wpf.Helper {
             // Hands the chosen template back to the caller through the ref parameter, so a later
             // call with the same variable skips the dialogs.
             selectedTemplateId = drTemplateBindings.Select(b => b.TemplateGroupId).FirstOrDefault();
-            var tempRights = new List<MtoDataRight>();
+            var tempRights = new List<JalrotorDataRight>();
             foreach (var binding in drTemplateBindings) {
-                tempRights.Add(new MtoDataRight {
+                tempRights.Add(new JalrotorDataRight {
                     LegitimateId = binding.DataRightTemplate.LegitimateId,
                     OwnerRight = binding.OwnerRight,
                     Rights = binding.DataRightTemplate.Rights,
@@ -157,7 +157,7 @@ namespace PsrWpfClient.Wpf.Helper {
         /// Mirrors the decision paths of GetNewDataRights without showing dialogs, returning
         /// whether any rights could be assigned.
         /// </summary>
-        public static bool CheckIfCanChangeRightsWhileMoving(MtoOrganisationUnit organisationUnit)
+        public static bool CheckIfCanChangeRightsWhileMoving(JalrotorOrganisationUnit organisationUnit)
         {
             var organisationUnitInheritance = OptionWpfHelper.GetOption("OrganisationUnitInheritance", CurrentSession.User) as MtoOptionList;
             bool isNotInheritanceModeStandard = organisationUnitInheritance?.ValueSelectedItem != OptionListDefaults.OrganisationUnitInheritanceMode.Standard.ToString();
@@ -165,7 +165,7 @@ namespace PsrWpfClient.Wpf.Helper {
 
             if (organisationUnit.GetTemplateGroupCount(App.Client.SessionId) < 1)
             {
-                if (organisationUnit is MtoOrganisationUnitGroup && isNotInheritanceModeStandard || organisationUnit is MtoOrganisationUnitUser && isInheritanceModeUser) {
+                if (organisationUnit is JalrotorOrganisationUnitGroup && isNotInheritanceModeStandard || organisationUnit is JalrotorOrganisationUnitUser && isInheritanceModeUser) {
                     return true;
                 }
 
@@ -184,7 +184,7 @@ namespace PsrWpfClient.Wpf.Helper {
 
             if (!showPresetsInData)
             {
-                if (organisationUnit is MtoOrganisationUnitGroup && isNotInheritanceModeStandard || organisationUnit is MtoOrganisationUnitUser && isInheritanceModeUser) {
+                if (organisationUnit is JalrotorOrganisationUnitGroup && isNotInheritanceModeStandard || organisationUnit is JalrotorOrganisationUnitUser && isInheritanceModeUser) {
                     return true;
                 }
 

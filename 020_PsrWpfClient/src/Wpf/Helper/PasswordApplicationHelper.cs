@@ -57,7 +57,7 @@ public static class PasswordApplicationHelper
                 case JalrotorApplicationType.RdpXml:
                     {
                         ApplicationRdpSettingsBinding applicationRdpSettingsBinding =
-                            new(application.GetSettings<JalrotorRdpSettings>());
+                            new(application.GetSettings<MtoRdpSettings>());
                         applicationRdpSettingsBinding.InitializeFromContainer(container, application.DataName());
 
                         // A server prompt is shown only when both the IP address and the server
@@ -93,7 +93,7 @@ public static class PasswordApplicationHelper
                 case JalrotorApplicationType.SftpSsh:
                     {
                         ApplicationSshSettingsBinding applicationSshSettingsBinding =
-                            new(application.GetSettings<JalrotorSshSettings>());
+                            new(application.GetSettings<MtoSshSettings>());
                         applicationSshSettingsBinding.InitializeFromContainer(container, application.DataName());
 
                         // The key file check runs before the server prompt, so the key file may be
@@ -175,7 +175,7 @@ public static class PasswordApplicationHelper
                     WebBrowserHelper.OpenUrlInWebBrowser(webSettings.Url, sessionId, container);
                     break;
                 case JalrotorApplicationType.Saml:
-                    JalrotorSamlSettings? settings = application.GetSettings<JalrotorSamlSettings>();
+                    MtoSamlSettings? settings = application.GetSettings<MtoSamlSettings>();
 
                     if (string.IsNullOrWhiteSpace(settings?.DestinationPage))
                     {

@@ -1,5 +1,5 @@
 using System;
-using MtoExceptionLib;
+using JalrotorExceptionLib;
 using PsrClientLayer.Base;
 using PsrClientLayer.BindingObjects;
 using PsrClientLayer.Controls.PasswordGenerator;
@@ -95,7 +95,7 @@ namespace PsrWpfClient.Wpf.Helper
                 {
                     evm.ErrorText =
                         ExceptionResource.ResourceManager.GetString(
-                            MtoExceptionCode.MisingValueText.ToString());
+                            JalrotorExceptionCode.MisingValueText.ToString());
                     evm.ErrorTextVisibility = System.Windows.Visibility.Visible;
                     return;
                 }
@@ -103,7 +103,7 @@ namespace PsrWpfClient.Wpf.Helper
                 {
                     evm.ErrorText =
                         ExceptionResource.ResourceManager.GetString(
-                            MtoExceptionCode.RightMaxLengthError.ToString());
+                            JalrotorExceptionCode.RightMaxLengthError.ToString());
                     evm.ErrorTextVisibility = System.Windows.Visibility.Visible;
                     return;
                 }
@@ -122,7 +122,7 @@ namespace PsrWpfClient.Wpf.Helper
                 {
                     evm.ErrorText =
                         ExceptionResource.ResourceManager.GetString(
-                            MtoExceptionCode.MisingValueText.ToString());
+                            JalrotorExceptionCode.MisingValueText.ToString());
                     evm.ErrorTextVisibility = System.Windows.Visibility.Visible;
                     return;
                 }
@@ -130,7 +130,7 @@ namespace PsrWpfClient.Wpf.Helper
                 {
                     evm.ErrorText =
                         ExceptionResource.ResourceManager.GetString(
-                            MtoExceptionCode.RightMaxLengthError.ToString());
+                            JalrotorExceptionCode.RightMaxLengthError.ToString());
                     evm.ErrorTextVisibility = System.Windows.Visibility.Visible;
                     return;
                 }
@@ -152,7 +152,7 @@ namespace PsrWpfClient.Wpf.Helper
 
             try
             {
-                MtoMessageBoxHelper.ShowDialog("", "", evm);
+                JalrotorMessageBoxHelper.ShowDialog("", "", evm);
                 // The handler is detached and the view model disposed only when ShowDialog returns
                 // normally; an exception skips both.
                 evm.ValueChanged -= valueChangedHandler;
@@ -178,7 +178,7 @@ namespace PsrWpfClient.Wpf.Helper
                 return;
             }
 
-            MtoMessageBoxHelper.ShowDialog(
+            JalrotorMessageBoxHelper.ShowDialog(
                 string.Format(DataRightViewResource.SelectedRightTemplateDelete,
                     Model.SelectedRightTemplate),
                     DataRightViewResource.RightTemplateDelete,
@@ -210,7 +210,7 @@ namespace PsrWpfClient.Wpf.Helper
                 return;
             }
 
-            MtoMessageBoxHelper.ShowDialog(
+            JalrotorMessageBoxHelper.ShowDialog(
                 string.Format(DataRightViewResource.SelectedRightTemplateOverwrite,
                     Model.SelectedRightTemplate),
                 DataRightViewResource.RightTemplateOverwrite,

@@ -48,7 +48,7 @@ namespace PsrWpfClient.Wpf.Selector
                 return OptionIntegerTemplate;
             }
 
-            if (option.OptionType == typeof(MtoOptionString))
+            if (option.OptionType == typeof(JalrotorOptionString))
             {
                 return OptionStringTemplate;
             }

@@ -10,7 +10,7 @@ namespace PsrWpfClient.Wpf.Services
     /// </summary>
     public interface IMtoFlyoutService
     {
-        MtoFlyoutControl GetFlyout();
+        JalrotorFlyoutControl GetFlyout();
         void DisposeFlyout();
     }
 }

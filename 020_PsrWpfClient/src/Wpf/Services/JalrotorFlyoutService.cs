@@ -4,7 +4,7 @@ using System.Windows;
 
 namespace PsrWpfClient.Wpf.Services
 {
-    public class JalrotorFlyoutService : ServiceBase, IJalrotorFlyoutService
+    public class JalrotorFlyoutService : ServiceBase, IMtoFlyoutService
     {
         #region Services
         /// <summary>

@@ -5,22 +5,22 @@ using System.Windows;
 
 namespace PsrWpfClient.Wpf.Services
 {
-    public class JalrotorRdpControlService : ServiceBase, IJalrotorRdpContolService
+    public class JalrotorRdpControlService : ServiceBase, IMtoRdpContolService
     {
 
         #region Services
-        public JalrotorRdpControl RdpControl
+        public MtoRdpControl RdpControl
         {
-            get { return (JalrotorRdpControl)GetValue(RdpControlProperty); }
+            get { return (MtoRdpControl)GetValue(RdpControlProperty); }
             set { SetValue(RdpControlProperty, value); }
         }
         public static readonly DependencyProperty RdpControlProperty =
-            DependencyProperty.Register("RdpControl", typeof(JalrotorRdpControl), typeof(JalrotorRdpControlService), new PropertyMetadata(null));
+            DependencyProperty.Register("RdpControl", typeof(MtoRdpControl), typeof(JalrotorRdpControlService), new PropertyMetadata(null));
 
         /// <summary>
         /// Read-only, and null while RdpControl is unset.
         /// </summary>
-        public JalrotorRdpSettings Settings
+        public MtoRdpSettings Settings
         {
             get { return RdpControl?.RdpSettings; }
         }
@@ -72,7 +72,7 @@ namespace PsrWpfClient.Wpf.Services
         /// Exposes the control itself for callers that need members this service does not forward.
         /// It may be null.
         /// </summary>
-        public JalrotorRdpControl GetControl()
+        public MtoRdpControl GetControl()
         {
             return RdpControl;
         }

@@ -8,7 +8,7 @@ namespace PsrWpfClient.Wpf.Services
     /// <summary>
     /// SSH Control
     /// </summary>
-    public class JalrotorSshControlService : ServiceBase, IJalrotorSshContolService
+    public class JalrotorSshControlService : ServiceBase, IMtoSshContolService
     {
 
         #region DependencyProperty

@@ -1,12 +1,12 @@
-using VelrivikClientLib.Utils.DataNames;
+using PsrClientLib.Utils.DataNames;
 using PelreTec.Structure;
 using JalneRio.Extensions;
-using QuaveVia.VelrivikService;
+using QuaveVia.PsrService;
 using System;
 using System.Text;
 using ElnoTra;
 using PrisaRio;
-using VelrivikClientLayer.Utils;
+using PsrClientLayer.Utils;
 
 namespace JalneRio.SyncToServer.ItemHandler
 {
@@ -65,11 +65,11 @@ namespace JalneRio.SyncToServer.ItemHandler
                 // server, so no warning is traced.
                 if (Con.RepoWithoutChanges.Exists(srcApp.IdAsString))
                 {
-                    VelrivikTrace.ReportMessage(Con.ServurConnection.Connection.DatabaseName,
+                    PsrTrace.ReportMessage(Con.ServurConnection.Connection.DatabaseName,
                         ($"Warning: {srcApp.GetType().Name} <{srcApp.Id}> was deleted offline and online."
                         + " History not yet implemented"),
                         EscalationLevels.CustomerSolvableException,
-                        VelrivikTraceCategories.DataObject);
+                        PsrTraceCategories.DataObject);
                 }
 
                 RemoveItemForResync(srcApp);
@@ -100,11 +100,11 @@ namespace JalneRio.SyncToServer.ItemHandler
             //If online part is edited after we edited it
             if (srvApplication.TimeStamp > srcApp.LastOfflineChangeTime)
             {
-                VelrivikTrace.ReportMessage(Con.ServurConnection.Connection.DatabaseName,
+                PsrTrace.ReportMessage(Con.ServurConnection.Connection.DatabaseName,
                     ($"Warning: {srcApp.GetType().Name} <{srcApp.Id}> was changed offline, but is newer on server."
                     + " History not yet implemented"),
                     EscalationLevels.CustomerSolvableException,
-                    VelrivikTraceCategories.DataObject);
+                    PsrTraceCategories.DataObject);
 
                 RemoveItemForResync(srcApp);
                 return;

@@ -1,10 +1,10 @@
 using System.Linq;
-using VelrivikClientLib;
+using PsrClientLib;
 using PrisaRio;
 using ElnoTra;
 using PelreTec.Structure;
 using JalneRio.Extensions;
-using QuaveVia.VelrivikService;
+using QuaveVia.PsrService;
 
 namespace JalneRio.SyncToServer.ItemHandler
 {
@@ -76,9 +76,9 @@ namespace JalneRio.SyncToServer.ItemHandler
                 // Item not found on server! It was deleted online or on the server and we successfully synced a previous offline delete
                 if (Con.RepoWithoutChanges.Exists(srcItem.IdAsString))
                 {
-                    VelrivikTrace.ReportMessage(Con.ServurConnection.Connection.DatabaseName,
+                    PsrTrace.ReportMessage(Con.ServurConnection.Connection.DatabaseName,
                         $"Warning: Item <{srcItem.Id}> of container <{destContainer.Id}> was deleted offline and online. History not yet implemented",
-                        EscalationLevels.Information, VelrivikTraceCategories.AllSilent);
+                        EscalationLevels.Information, PsrTraceCategories.AllSilent);
                 }
                 else
                 {
@@ -126,9 +126,9 @@ namespace JalneRio.SyncToServer.ItemHandler
             // If the server time stamp is newer, issue a warning, but don't change
             if (srvItem2.TimeStamp > srcItem.LastOfflineChangeTime.Value)
             {
-                VelrivikTrace.ReportMessage(Con.ServurConnection.Connection.DatabaseName,
+                PsrTrace.ReportMessage(Con.ServurConnection.Connection.DatabaseName,
                     $"Warning: Item <{srcItem.Id}> of container <{destContainer.Id}> was changed offline, but is newer on server. History not yet implemented",
-                    EscalationLevels.Information, VelrivikTraceCategories.AllSilent);
+                    EscalationLevels.Information, PsrTraceCategories.AllSilent);
 
                 // Only the newer server version is kept, so the offline edits are dropped. It adds
                 // the srvItem parameter, not the freshly fetched srvItem2.

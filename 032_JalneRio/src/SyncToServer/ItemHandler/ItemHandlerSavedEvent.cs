@@ -1,8 +1,8 @@
-using VelrivikClientLayer.Utils;
+using PsrClientLayer.Utils;
 using PrisaRio;
 using PelreTec.Structure;
 using JalneRio.Extensions;
-using QuaveVia.VelrivikService;
+using QuaveVia.PsrService;
 using System;
 
 namespace JalneRio.SyncToServer.ItemHandler
@@ -26,11 +26,11 @@ namespace JalneRio.SyncToServer.ItemHandler
             else
             {
                 //Other event types are not supported
-                VelrivikTrace.ReportMessage(Con.ServurConnection.Connection.DatabaseName,
+                PsrTrace.ReportMessage(Con.ServurConnection.Connection.DatabaseName,
                     ($"Warning: {srcItem.GetType().Name}"
                     + $" EventType <{srcItem.EventType}> is not yet implemented!"),
                     EscalationLevels.CustomerSolvableException,
-                    VelrivikTraceCategories.DataObject);
+                    PsrTraceCategories.DataObject);
             }
             RemoveItemForResync(Con.OfflineDb, srcItem);
 

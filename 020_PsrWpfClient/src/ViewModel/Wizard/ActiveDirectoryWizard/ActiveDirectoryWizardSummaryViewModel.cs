@@ -18,7 +18,7 @@ namespace PsrWpfClient.ViewModel.Wizard.ActiveDirectoryWizard
     {
         private readonly Action _pageEnterAction;
 
-        private ObservableCollection<MtoActiveDirectoryItem> _summaryItems;
+        private ObservableCollection<JalrotorActiveDirectoryItem> _summaryItems;
 
         private string _groupCountText;
         private string _userCountText;
@@ -35,7 +35,7 @@ namespace PsrWpfClient.ViewModel.Wizard.ActiveDirectoryWizard
 
         public ActiveDirectorySummaryModel Model { get; }
 
-        public ObservableCollection<MtoActiveDirectoryItem> SummaryItems
+        public ObservableCollection<JalrotorActiveDirectoryItem> SummaryItems
         {
             get => _summaryItems;
             private set => SetProperty(ref _summaryItems, value, () => SummaryItems);
@@ -65,7 +65,7 @@ namespace PsrWpfClient.ViewModel.Wizard.ActiveDirectoryWizard
             private set => SetProperty(ref _isLoading, value, () => IsLoading);
         }
 
-        public async void UpdateSummary(Guid profileId, List<MtoActiveDirectoryObject> importObjects, List<Guid> excludeItems, Guid parentOrganisationUnitId, bool withSyncInfo)
+        public async void UpdateSummary(Guid profileId, List<JalrotorActiveDirectoryObject> importObjects, List<Guid> excludeItems, Guid parentOrganisationUnitId, bool withSyncInfo)
         {
             try
             {
@@ -73,7 +73,7 @@ namespace PsrWpfClient.ViewModel.Wizard.ActiveDirectoryWizard
                 // leaves the running one untouched.
                 if (IsLoading)
                 {
-                    MtoMessageBoxHelper.ShowDialog(ActiveDirectoryImportViewResource.UpdateSummaryAlreadyInProgressText, ActiveDirectoryImportViewResource.UpdateSummaryAlreadyInProgressTitle,
+                    JalrotorMessageBoxHelper.ShowDialog(ActiveDirectoryImportViewResource.UpdateSummaryAlreadyInProgressText, ActiveDirectoryImportViewResource.UpdateSummaryAlreadyInProgressTitle,
                         System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Exclamation, OptionWpfHelper.ApplicationUiScale);
                     return;
                 }
@@ -140,14 +140,14 @@ namespace PsrWpfClient.ViewModel.Wizard.ActiveDirectoryWizard
                         // Other object types are listed but not counted.
                         switch (item.ActiveDirectoryObject.ObjectType)
                         {
-                            case MtoActiveDirectoryObjectType.OrganisationUnit:
-                            case MtoActiveDirectoryObjectType.MultiTenantProtectionOrganisationUnit:
+                            case JalrotorActiveDirectoryObjectType.OrganisationUnit:
+                            case JalrotorActiveDirectoryObjectType.MultiTenantProtectionOrganisationUnit:
                                 groupCount++;
                                 break;
-                            case MtoActiveDirectoryObjectType.User:
+                            case JalrotorActiveDirectoryObjectType.User:
                                 userCount++;
                                 break;
-                            case MtoActiveDirectoryObjectType.Role:
+                            case JalrotorActiveDirectoryObjectType.Role:
                                 roleCount++;
                                 break;
                         }
@@ -159,7 +159,7 @@ namespace PsrWpfClient.ViewModel.Wizard.ActiveDirectoryWizard
                     RoleCountText = roleCount == 1 ? ActiveDirectoryImportViewResource.SummaryRole : string.Format(ActiveDirectoryImportViewResource.SummaryRoles, roleCount);
                     UserCountText = userCount == 1 ? ActiveDirectoryImportViewResource.SummaryUser : string.Format(ActiveDirectoryImportViewResource.SummaryUsers, userCount);
 
-                    SummaryItems = new ObservableCollection<MtoActiveDirectoryItem>(summaryItems);
+                    SummaryItems = new ObservableCollection<JalrotorActiveDirectoryItem>(summaryItems);
                 }
             }
             catch (Exception exception)

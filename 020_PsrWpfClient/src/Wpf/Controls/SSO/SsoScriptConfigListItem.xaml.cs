@@ -199,7 +199,7 @@ namespace PsrWpfClient.Wpf.Controls.SSO
 
         public object AdditionalData { get; set; }
 
-        public MtoContainerItemType? ContainerItemType { get; set; }
+        public JalrotorContainerItemType? ContainerItemType { get; set; }
 
         private void ItemTextChanged()
         {

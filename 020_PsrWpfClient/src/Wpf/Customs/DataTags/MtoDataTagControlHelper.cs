@@ -8,9 +8,9 @@ namespace PsrWpfClient.Wpf.Customs.DataTags
 {
     public class MtoDataTagControlHelper : AbstractTagControlHelper, ITagActions
     {
-        private readonly List<MtoDataTag> _dataTags;
+        private readonly List<JalrotorDataTag> _dataTags;
 
-        public MtoDataTagControlHelper(List<MtoDataTag> dataTags)
+        public MtoDataTagControlHelper(List<JalrotorDataTag> dataTags)
         {
             _dataTags = dataTags;
         }
@@ -28,8 +28,8 @@ namespace PsrWpfClient.Wpf.Customs.DataTags
 
             SingletonTagsList singletonTagsList = SingletonTagsList.GetInstance(App.Client.SessionId);
 
-            List<MtoTag> mtoTags = new List<MtoTag>();
-            foreach (MtoDataTag mtoDataTag in _dataTags)
+            List<JalrotorTag> mtoTags = new List<JalrotorTag>();
+            foreach (JalrotorDataTag mtoDataTag in _dataTags)
             {
                 // Tag ids missing from the shared list are skipped silently, so the result can be
                 // shorter than the input.
