@@ -6,16 +6,12 @@ using DevExpress.Mvvm.UI.Interactivity;
 using DevExpress.Xpf.Core;
 using Hardcodet.Wpf.TaskbarNotification;
 using Microsoft.Win32;
-using PsrBaseTheme.TransitionLibrary;
 using PSRClient.Helpers;
 using PrisaRio;
 using BridaTix.Helpers;
-using PSRWpfClientResource.Language.Tools;
 using PsrWpfClient.Utils.ClientCommunication;
-using PsrWpfClient.Utils.Helpers;
 using PsrWpfClient.ViewModel;
 using PsrWpfClient.ViewModel.Common;
-using PsrWpfClient.ViewModel.Settings;
 
 namespace PsrWpfClient
 {

@@ -48,7 +48,7 @@ namespace ElnoTra {
             var roleRights = roleRepo.GetAll()
                 .Select(role => datarightRepo.GetSingle(dr =>
                         dr.DataId == role.Id
-                        && ((dr.Rights & OmRights.Read) == OmRights.Read)
+                        && ((dr.Rights & OmRights.RightRead) == OmRights.RightRead)
                         && dr.LegitimateId == userId)
                 )
                 .Where(right => right != null);

@@ -27,6 +27,7 @@ using JalneRio.SyncToServer;
 using AlleLio.Language;
 using PsrServiceClientLayer.Service;
 using QuaveVia.PsrService;
+using static PelreTec.Structure.OmDatabaseInfo;
 
 namespace JalneRio
 {

@@ -636,7 +636,7 @@ namespace PsrSsoClient.Base
                 viewmodel.CloseAction?.Invoke();
             };
 
-            MtoMessageBoxHelper.ShowDialog("", "", viewmodel);
+            JalrotorMessageBoxHelper.ShowDialog("", "", viewmodel);
         }
 
         public void InstallBrowserAddon()
@@ -690,7 +690,7 @@ namespace PsrSsoClient.Base
                 }
             };
 
-            MtoMessageBoxHelper.ShowDialog("", "", viewmodel);
+            JalrotorMessageBoxHelper.ShowDialog("", "", viewmodel);
         }
 
         public Task<bool> StartCredentialsExchangeService()
@@ -744,7 +744,7 @@ namespace PsrSsoClient.Base
                         Application.Current.Dispatcher.Invoke(async () =>
                         {
                             CloseAllWindows();
-                            MtoMessageBoxHelper.CloseAllDialogs();
+                            JalrotorMessageBoxHelper.CloseAllDialogs();
 
                             ((App)Application.Current).ClearLogoutMenuItem(session.DatabaseName);
 

@@ -6,11 +6,11 @@ namespace PsrClientLayer.Models
     /// <summary>
     /// Base of the preview models: holds the shown object, which <see cref="ChangeData"/> replaces.
     /// </summary>
-    public abstract class PreviewModel<T> : PsrModelBase
+    public class PreviewModel<T> : PsrModelBase
     {
         private T _data;
 
-        protected PreviewModel(bool isQuickView)
+        public PreviewModel(bool isQuickView)
         {
             IsQuickView = isQuickView;
         }

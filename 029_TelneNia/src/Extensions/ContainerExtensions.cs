@@ -45,7 +45,7 @@ namespace TelneNia.Extensions
                 {
                     // If the before container has no items, or the item has an empty Id, the item
                     // is treated as new.
-                    item.EntityState = OmEntityWithStringId.EntityStates.New;
+                    item.EntityState = OmEntityWithStringId.EntityStates.Added;
                     hasChanged = true;
                     //Wurde neu angelegt
                 }
@@ -57,7 +57,7 @@ namespace TelneNia.Extensions
                     var oldItem = beforeContainer.Items.FirstOrDefault(i => i.Id.Equals(item.Id));
                     if (oldItem == null)
                     {
-                        item.EntityState = OmEntityWithStringId.EntityStates.New;
+                        item.EntityState = OmEntityWithStringId.EntityStates.Added;
                         //Wurde neu angelegt
                         hasChanged = true;
                     }
@@ -69,7 +69,7 @@ namespace TelneNia.Extensions
                     else
                     {
                         // Geändertes Item
-                        item.EntityState = OmEntityWithStringId.EntityStates.Changed;
+                        item.EntityState = OmEntityWithStringId.EntityStates.Modified;
                         // Once hasChanged is true it stays true. The loop still runs to the end so
                         // every remaining item gets its EntityState set.
                         hasChanged = true;
@@ -179,7 +179,7 @@ namespace TelneNia.Extensions
             if (item != null)
                 return item;
 
-            item = container.Items.FirstOrDefault(i => i.ContainerItemType.Equals(OmContainerItem.OmContainerItemType.Text));
+            item = container.Items.FirstOrDefault(i => i.ContainerItemType.Equals(OmContainerItem.OmContainerItemType.ContainerItemText));
             return item;
         }
 

@@ -185,17 +185,17 @@ namespace TelneNia.Extensions
 
             switch (item.ContainerItemType)
             {
-                case OmContainerItem.OmContainerItemType.Boolean:
+                case OmContainerItem.OmContainerItemType.ContainerItemCheck:
                     if (!item.ValueBool.HasValue)
                         return String.Empty;
                     return Convert.ToString(item.ValueBool);
-                case OmContainerItem.OmContainerItemType.DateTime:
+                case OmContainerItem.OmContainerItemType.ContainerItemDate:
                     if (!item.ValueDate.HasValue)
                         return String.Empty;
                     // Convert.ToString uses the current culture, so dates and decimals written
                     // here can read back differently on a machine with another culture.
                     return Convert.ToString(item.ValueDate);
-                case OmContainerItem.OmContainerItemType.Decimal:
+                case OmContainerItem.OmContainerItemType.ContainerItemDecimal:
                     if (!item.ValueDecimal.HasValue)
                         return String.Empty;
                     return Convert.ToString(item.ValueDecimal);
@@ -225,13 +225,13 @@ namespace TelneNia.Extensions
             {
                 switch (item.ContainerItemType)
                 {
-                    case OmContainerItem.OmContainerItemType.Boolean:
+                    case OmContainerItem.OmContainerItemType.ContainerItemCheck:
                         item.ValueBool = Convert.ToBoolean(value);
                         break;
-                    case OmContainerItem.OmContainerItemType.DateTime:
+                    case OmContainerItem.OmContainerItemType.ContainerItemDate:
                         item.ValueDate = Convert.ToDateTime(value);
                         break;
-                    case OmContainerItem.OmContainerItemType.Decimal:
+                    case OmContainerItem.OmContainerItemType.ContainerItemDecimal:
                         item.ValueDecimal = Convert.ToDecimal(value);
                         break;
                     case OmContainerItem.OmContainerItemType.ContainerItemInt:

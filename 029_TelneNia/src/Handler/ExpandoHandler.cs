@@ -241,7 +241,7 @@ namespace TelneNia.Handler
                 var name = item.Name.Replace(".", "{dot}");
                 switch (item.ContainerItemType)
                 {
-                    case OmContainerItem.OmContainerItemType.String:
+                    case OmContainerItem.OmContainerItemType.ContainerItemText:
                     case OmContainerItem.OmContainerItemType.ContainerItemEmail:
                     case OmContainerItem.OmContainerItemType.ContainerItemUserName:
                     case OmContainerItem.OmContainerItemType.ContainerItemPhone:
@@ -253,7 +253,7 @@ namespace TelneNia.Handler
                             expando[name] = new ExpandoStringObject { Value = item.Value };
                             break;
                         }
-                    case OmContainerItem.OmContainerItemType.Password:
+                    case OmContainerItem.OmContainerItemType.ContainerItemPassword:
                     case OmContainerItem.OmContainerItemType.ContainerItemPasswordMemo:
                         {
                             // Only the quality score goes into the row.
@@ -293,7 +293,7 @@ namespace TelneNia.Handler
                             expando[name] = new ExpandoIntObject { Value = item.ValueInt.ToString() };
                             break;
                         }
-                    case OmContainerItem.OmContainerItemType.Decimal:
+                    case OmContainerItem.OmContainerItemType.ContainerItemDecimal:
                         {
                             expando[name] = new ExpandoStringObject { Value = item.ValueDecimal.ToString() };
                             break;

@@ -418,7 +418,7 @@ namespace TelneNia.Handler
                 if (!allowSealChange)
                 {
                     var currentRight = _rightHandler.GetLegitimateDataRight(((OmEntityWithGuid)data).Id,
-                        rightChange.LegitimateId, OmRights.Read);
+                        rightChange.LegitimateId, OmRights.RightRead);
                 }
 
                 // The first change that removes Alter from the current user, directly or through

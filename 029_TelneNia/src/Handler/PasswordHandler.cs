@@ -530,7 +530,7 @@ namespace TelneNia.Handler
                 var item1 = item;
                 // The new private key is encrypted with the public key of the current user's read
                 // right. If there is no such right, the key is not stored.
-                var legitimateDataRight = rightHandler.GetLegitimateDataRight(item1.ContainerItem.Id, Connection.User.Id, OmRights.Read);
+                var legitimateDataRight = rightHandler.GetLegitimateDataRight(item1.ContainerItem.Id, Connection.User.Id, OmRights.RightRead);
 
                 if (legitimateDataRight != null)
                 {

@@ -49,11 +49,11 @@ namespace TelneNia.Handler
         {
             switch (right)
             {
-                case OmRights.Read:
+                case OmRights.RightRead:
                     return RightHandlerResource.RightRead;
                 case OmRights.RightWrite:
                     return RightHandlerResource.RightWrite;
-                case OmRights.Delete:
+                case OmRights.RightDelete:
                     return RightHandlerResource.RightDelete;
                 case OmRights.RightRight:
                     return RightHandlerResource.RightRight;

@@ -95,7 +95,7 @@ namespace TelneNia.Model
                 ContainerItem.ContainerItemType = value;
                 // Only Password and PasswordMemo keep a policy; any other type drops it so a stale
                 // policy is not saved with the field. PolicyId is left untouched here.
-                if (ContainerItem.ContainerItemType != OmContainerItem.OmContainerItemType.Password &&
+                if (ContainerItem.ContainerItemType != OmContainerItem.OmContainerItemType.ContainerItemPassword &&
                     ContainerItem.ContainerItemType != OmContainerItem.OmContainerItemType.ContainerItemPasswordMemo)
                 {
                     ContainerItem.Policy = null;
@@ -181,20 +181,20 @@ namespace TelneNia.Model
             return type switch
             {
                 OmContainerItem.OmContainerItemType.ContainerItemIp => ContainerItemEditViewResource.FieldDefaultValueIp,
-                OmContainerItem.OmContainerItemType.Password => ContainerItemEditViewResource.FieldDefaultValuePassword,
+                OmContainerItem.OmContainerItemType.ContainerItemPassword => ContainerItemEditViewResource.FieldDefaultValuePassword,
                 OmContainerItem.OmContainerItemType.ContainerItemUserName => ContainerItemEditViewResource.FieldDefaultValueUsername,
-                OmContainerItem.OmContainerItemType.String => ContainerItemEditViewResource.FieldDefaultValueText,
-                OmContainerItem.OmContainerItemType.Url => ContainerItemEditViewResource.FieldDefaultValueUrl,
-                OmContainerItem.OmContainerItemType.Email => ContainerItemEditViewResource.FieldDefaultValueEmail,
+                OmContainerItem.OmContainerItemType.ContainerItemText => ContainerItemEditViewResource.FieldDefaultValueText,
+                OmContainerItem.OmContainerItemType.ContainerItemUrl => ContainerItemEditViewResource.FieldDefaultValueUrl,
+                OmContainerItem.OmContainerItemType.ContainerItemEmail => ContainerItemEditViewResource.FieldDefaultValueEmail,
                 OmContainerItem.OmContainerItemType.ContainerItemPhone => ContainerItemEditViewResource.FieldDefaultValuePhone,
                 OmContainerItem.OmContainerItemType.ContainerItemDate => ContainerItemEditViewResource.FieldDefaultValueDate,
                 OmContainerItem.OmContainerItemType.ContainerItemCheck => ContainerItemEditViewResource.FieldDefaultValueCheck,
                 OmContainerItem.OmContainerItemType.ContainerItemList => ContainerItemEditViewResource.FieldDefaultValueList,
                 OmContainerItem.OmContainerItemType.ContainerItemHeader => ContainerItemEditViewResource.FieldDefaultValueHeader,
-                OmContainerItem.OmContainerItemType.Memo => ContainerItemEditViewResource.FieldDefaultValueMemo,
+                OmContainerItem.OmContainerItemType.ContainerItemMemo => ContainerItemEditViewResource.FieldDefaultValueMemo,
                 OmContainerItem.OmContainerItemType.ContainerItemPasswordMemo => ContainerItemEditViewResource.FieldDefaultValuePasswordMemo,
-                OmContainerItem.OmContainerItemType.Int => ContainerItemEditViewResource.FieldDefaultValueInt,
-                OmContainerItem.OmContainerItemType.Decimal => ContainerItemEditViewResource.FieldDefaultValueDecimal,
+                OmContainerItem.OmContainerItemType.ContainerItemInt => ContainerItemEditViewResource.FieldDefaultValueInt,
+                OmContainerItem.OmContainerItemType.ContainerItemDecimal => ContainerItemEditViewResource.FieldDefaultValueDecimal,
                 OmContainerItem.OmContainerItemType.ContainerItemHostName => ContainerItemEditViewResource.FieldDefaultValueHostName,
                 OmContainerItem.OmContainerItemType.ContainerItemOtp => ContainerItemEditViewResource.FieldDefaultValueOtp,
                 _ => "Default text not found!"
@@ -238,25 +238,25 @@ namespace TelneNia.Model
 
         public bool ContainerItemAllowedCharsVisibility
         {
-            get => ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.String ||
+            get => ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemText ||
                    ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemUserName;
         }
 
         public bool ContainerItemRegexVisibility
         {
-            get => ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.String ||
+            get => ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemText ||
                    ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemUserName;
         }
 
         public bool ContainerItemMinLengthVisibility
         {
-            get => ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.String ||
+            get => ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemText ||
                    ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemUserName;
         }
 
         public bool ContainerItemMaxLengthVisibility
         {
-            get => ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.String ||
+            get => ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemText ||
                    ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemUserName;
         }
 
@@ -266,14 +266,14 @@ namespace TelneNia.Model
         /// </summary>
         public bool ContainerItemGenerateOnlyVisibility
         {
-            get => (ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.Password ||
+            get => (ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemPassword ||
                     ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemPasswordMemo) &&
                     SelectedPolicy != null;
         }
 
         public bool ContainerItemCheckPasswordPolicyVisibility
         {
-            get => (ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.Password ||
+            get => (ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemPassword ||
                     ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemPasswordMemo) &&
                     SelectedPolicy != null;
         }
@@ -286,13 +286,13 @@ namespace TelneNia.Model
 
         public bool ContainerItemRevealOnlyWithReasonVisibility
         {
-            get => ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.Password ||
+            get => ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemPassword ||
                    ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemPasswordMemo;
         }
 
         public bool ContainerItemPolicyVisibility
         {
-            get => ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.Password ||
+            get => ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemPassword ||
                    ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemPasswordMemo;
         }
 
@@ -303,7 +303,7 @@ namespace TelneNia.Model
 
         public bool IsPolicyTypeSelected()
         {
-            return IsReadonly == false && (ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.Password
+            return IsReadonly == false && (ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemPassword
             || ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemPasswordMemo);
         }
 

@@ -70,7 +70,7 @@ namespace TelneNia.Model
 			{
 				// The cast throws InvalidCastException when the filter assigned to
 				// SearchListFilter is not a ContainerListFilter.
-				var containers = Session.ContainerHandler.GetContainerList(OmContainerBase.OmContainerType.Password, (ContainerListFilter)SearchListFilter)?.OrderBy(i => i.DataName())?.ToList();
+				var containers = Session.ContainerHandler.GetContainerList(OmContainerBase.OmContainerType.ContainerPassword, (ContainerListFilter)SearchListFilter)?.OrderBy(i => i.DataName())?.ToList();
 				if (containers != null)
 				{
 					foreach (var item in containers)
@@ -114,7 +114,7 @@ namespace TelneNia.Model
 			}
 			if (_entityObjectType.Contains(JalrotorEntityObjectType.EntityObjectTypeFormular))
 			{
-				var formulars = Session.ContainerHandler.GetContainerList(OmContainerBase.OmContainerType.Formular, (ContainerListFilter)SearchListFilter)?.OrderBy(i => i.DataName())?.ToList();
+				var formulars = Session.ContainerHandler.GetContainerList(OmContainerBase.OmContainerType.ContainerFormular, (ContainerListFilter)SearchListFilter)?.OrderBy(i => i.DataName())?.ToList();
 				if (formulars != null)
 				{
 					foreach (var item in formulars)

@@ -25,7 +25,7 @@ namespace TelneNia.Model
 		public void LoadFormulars()
 		{
 			var containerListFilter = new ContainerListFilter();
-			var formulars = Session.ContainerHandler.GetContainerList(OmContainerBase.OmContainerType.Formular, containerListFilter);
+			var formulars = Session.ContainerHandler.GetContainerList(OmContainerBase.OmContainerType.ContainerFormular, containerListFilter);
 			Formulars = new ObservableCollection<ContainerBinding>();
 			// Containers named as the no-permission container are left out of the list. A null
 			// list from the handler throws here.

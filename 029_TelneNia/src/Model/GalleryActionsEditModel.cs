@@ -195,9 +195,9 @@ namespace TelneNia.Model
 
             // Binary and Bool fields are never offered as copy actions. Each remaining enum name
             // becomes the Parameter, which ClipboardGalleryCopy later parses back with Enum.Parse.
-            foreach (var x in System.Enum.GetValues(typeof(OmContainerItem.OmContainerItemType)).Cast<OmContainerItem.OmContainerItemType>().Distinct())
+            foreach (OmContainerItem.OmContainerItemType x in System.Enum.GetValues(typeof(OmContainerItem.OmContainerItemType)))
             {
-                if (!x.Equals(OmContainerItem.OmContainerItemType.Bool))
+                if (!x.Equals(OmContainerItem.OmContainerItemType.ContainerItemCheck))
                 {
                     var itemTypeString = Session.ContainerItemHandler.ContainerItemTypeToResource(x);
                     var action = RibbonHelper.CreateGalleryItem(SessionId, itemTypeString, GetIconSourceForParameter(x.ToString()), null, x.ToString());

@@ -71,7 +71,7 @@ namespace TelneNia.Model
                 }
             };
 
-            return Session.ContainerHandler.GetContainerList(OmContainerBase.OmContainerType.Password, containerFilter);
+            return Session.ContainerHandler.GetContainerList(OmContainerBase.OmContainerType.ContainerPassword, containerFilter);
         }
 
 
@@ -109,7 +109,7 @@ namespace TelneNia.Model
                         // missing or blank.
                         if (string.IsNullOrWhiteSpace(containerItem?.Value))
                         {
-                            if (containerItemType == OmContainerItem.OmContainerItemType.Email)
+                            if (containerItemType == OmContainerItem.OmContainerItemType.ContainerItemEmail)
                             {
                                 containerItem =
                                     container.Items.FirstOrDefault(ci =>
@@ -119,7 +119,7 @@ namespace TelneNia.Model
                             {
                                 containerItem =
                                     container.Items.FirstOrDefault(ci =>
-                                        ci.ContainerItemType == OmContainerItem.OmContainerItemType.Email);
+                                        ci.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemEmail);
                             }
                         }
                         if (containerItem != null)
@@ -173,7 +173,7 @@ namespace TelneNia.Model
                 autofillCommand.Values[0] = userName;
 
                 // When no password item exists, slot 1 stays null.
-                autofillCommand.Values[1] =  container.Items.FirstOrDefault(ci => ci.ContainerItemType == OmContainerItem.OmContainerItemType.Password)?.Decrypt(SessionId, string.Format(AutofillReason, JalrotorStringFunc.GetDomain(autofillCommand.Url, false)));
+                autofillCommand.Values[1] =  container.Items.FirstOrDefault(ci => ci.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemPassword)?.Decrypt(SessionId, string.Format(AutofillReason, JalrotorStringFunc.GetDomain(autofillCommand.Url, false)));
             }
 
             // Non-blank values are HTML-encoded before they leave, so "<a&b>" becomes

@@ -221,15 +221,15 @@ namespace ElnoTra.Repositories
 
 							// Memo and non-empty Html text move into Value, so callers can read
 							// Value for every type.
-							if (item.ContainerItemType == OmContainerItem.OmContainerItemType.ValueMemo)
+							if (item.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemMemo)
 							{
 								item.Value = item.ValueMemo;
 							}
-							if (item.ContainerItemType == OmContainerItem.OmContainerItemType.Html && !string.IsNullOrWhiteSpace(item.ValueMemo))
+							if (item.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemHtml && !string.IsNullOrWhiteSpace(item.ValueMemo))
 							{
 								item.Value = item.ValueMemo;
 							}
-							if (item.ContainerItemType == OmContainerItem.OmContainerItemType.Password)
+							if (item.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemPassword)
 							{
 								// The first password item seeds the quality from the -1 sentinel;
 								// later ones keep the lowest, so the entry shows its weakest
@@ -253,7 +253,7 @@ namespace ElnoTra.Repositories
 					if (containerForHiddenFields.Items == null) containerForHiddenFields.Items = new List<OmContainerItem>();
 					foreach (var noPermissionItem in noPermissionItems)
 					{
-						containerForHiddenFields.Items.Add(new OmContainerItem(OmContainerItem.OmContainerItemType.String) { Id = noPermissionItem.Id, NoPermission = true, Position = noPermissionItem.Position });
+						containerForHiddenFields.Items.Add(new OmContainerItem(OmContainerItem.OmContainerItemType.ContainerItemText) { Id = noPermissionItem.Id, NoPermission = true, Position = noPermissionItem.Position });
 					}
 				}
 				catch (Exception ex)
@@ -270,11 +270,11 @@ namespace ElnoTra.Repositories
 			if (container == null || container.Items == null) return null;
 
 			//name
-			var containerItemAttribute = container.Items.FirstOrDefault(i => i.Name == "Name" && i.ContainerItemType == OmContainerItem.OmContainerItemType.String);
+			var containerItemAttribute = container.Items.FirstOrDefault(i => i.Name == "Name" && i.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemText);
 			if (containerItemAttribute == null)
 			{
 				//first string
-				containerItemAttribute = container.Items.FirstOrDefault(i => i.Value != null && i.ContainerItemType == OmContainerItem.OmContainerItemType.String);
+				containerItemAttribute = container.Items.FirstOrDefault(i => i.Value != null && i.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemText);
 			}
 			return containerItemAttribute?.Value;
 		}
@@ -333,48 +333,48 @@ namespace ElnoTra.Repositories
 
 						switch (containerItemAttribute.ContainerItemType)
 						{
-							case OmContainerItem.OmContainerItemType.Html:
+							case OmContainerItem.OmContainerItemType.ContainerItemHtml:
 								// Html text is used only when the memo has content; otherwise the
 								// short Value is kept.
 								if (!string.IsNullOrWhiteSpace(containerItemAttribute.ValueMemo)) field.Value = containerItemAttribute.ValueMemo;
-								field.FieldType = OmContainer.OmContainerInfoField.OmContainerInfoFieldType.Html;
+								field.FieldType = OmContainer.OmContainerInfoField.OmContainerInfoFieldType.InfoFieldTypeHtml;
 								field.Text = field.Value;
 								break;
-							case OmContainerItem.OmContainerItemType.Email:
-								field.FieldType = OmContainer.OmContainerInfoField.OmContainerInfoFieldType.Email;
+							case OmContainerItem.OmContainerItemType.ContainerItemEmail:
+								field.FieldType = OmContainer.OmContainerInfoField.OmContainerInfoFieldType.InfoFieldTypeEmail;
 								// Turns the address into a mailto link, e.g. "x@y" becomes
 								// "mailto:x@y".
 								field.Value = "mailto:" + field.Value;
 								break;
-							case OmContainerItem.OmContainerItemType.Url:
-								field.FieldType = OmContainer.OmContainerInfoField.OmContainerInfoFieldType.Url;
+							case OmContainerItem.OmContainerItemType.ContainerItemUrl:
+								field.FieldType = OmContainer.OmContainerInfoField.OmContainerInfoFieldType.InfoFieldTypeUrl;
 								break;
-							case OmContainerItem.OmContainerItemType.DateTime:
-								field.FieldType = OmContainer.OmContainerInfoField.OmContainerInfoFieldType.Date;
+							case OmContainerItem.OmContainerItemType.ContainerItemDate:
+								field.FieldType = OmContainer.OmContainerInfoField.OmContainerInfoFieldType.InfoFieldTypeDate;
 								field.ValueDate = containerItemAttribute.ValueDate;
 								break;
-							case OmContainerItem.OmContainerItemType.Int:
-								field.FieldType = OmContainer.OmContainerInfoField.OmContainerInfoFieldType.Text;
+							case OmContainerItem.OmContainerItemType.ContainerItemInt:
+								field.FieldType = OmContainer.OmContainerInfoField.OmContainerInfoFieldType.InfoFieldTypeText;
 								field.Value = containerItemAttribute.ValueInt.ToString();
 								break;
-							case OmContainerItem.OmContainerItemType.Decimal:
-								field.FieldType = OmContainer.OmContainerInfoField.OmContainerInfoFieldType.Text;
+							case OmContainerItem.OmContainerItemType.ContainerItemDecimal:
+								field.FieldType = OmContainer.OmContainerInfoField.OmContainerInfoFieldType.InfoFieldTypeText;
 								field.Value = containerItemAttribute.ValueDecimal.ToString();
 								break;
-							case OmContainerItem.OmContainerItemType.Bool:
-								field.FieldType = OmContainer.OmContainerInfoField.OmContainerInfoFieldType.Text;
+							case OmContainerItem.OmContainerItemType.ContainerItemCheck:
+								field.FieldType = OmContainer.OmContainerInfoField.OmContainerInfoFieldType.InfoFieldTypeText;
 								field.Value = containerItemAttribute.ValueBool.ToString();
 								break;
-							case OmContainerItem.OmContainerItemType.ValueMemo:
-								field.FieldType = OmContainer.OmContainerInfoField.OmContainerInfoFieldType.Text;
+							case OmContainerItem.OmContainerItemType.ContainerItemMemo:
+								field.FieldType = OmContainer.OmContainerInfoField.OmContainerInfoFieldType.InfoFieldTypeText;
 								field.Value = containerItemAttribute.ValueMemo;
 								break;
-							case OmContainerItem.OmContainerItemType.Command:
-								field.FieldType = OmContainer.OmContainerInfoField.OmContainerInfoFieldType.Command;
+							case OmContainerItem.OmContainerItemType.ContainerItemCommand:
+								field.FieldType = OmContainer.OmContainerInfoField.OmContainerInfoFieldType.InfoFieldTypeCommand;
 								field.Text = field.Value;
 								break;
 							default:
-								field.FieldType = OmContainer.OmContainerInfoField.OmContainerInfoFieldType.Text;
+								field.FieldType = OmContainer.OmContainerInfoField.OmContainerInfoFieldType.InfoFieldTypeText;
 								break;
 
 						}
@@ -385,17 +385,17 @@ namespace ElnoTra.Repositories
 				else if (part.StartsWith("run:", StringComparison.CurrentCultureIgnoreCase))
 				{
 					var runPart = part.Split(':')[1];
-					if (runPart.StartsWith("rdp", StringComparison.CurrentCultureIgnoreCase)) containerInfoFields.Add(new OmContainer.OmContainerInfoField() { FieldType = OmContainer.OmContainerInfoField.OmContainerInfoFieldType.Rdp, ContainerId = container.Id });
-					if (runPart.StartsWith("ftp", StringComparison.CurrentCultureIgnoreCase)) containerInfoFields.Add(new OmContainer.OmContainerInfoField() { FieldType = OmContainer.OmContainerInfoField.OmContainerInfoFieldType.Ftp, ContainerId = container.Id });
-					if (runPart.StartsWith("ssh", StringComparison.CurrentCultureIgnoreCase)) containerInfoFields.Add(new OmContainer.OmContainerInfoField() { FieldType = OmContainer.OmContainerInfoField.OmContainerInfoFieldType.Ssh, ContainerId = container.Id });
-					if (runPart.StartsWith("sso", StringComparison.CurrentCultureIgnoreCase)) containerInfoFields.Add(new OmContainer.OmContainerInfoField() { FieldType = OmContainer.OmContainerInfoField.OmContainerInfoFieldType.MarsRun, ContainerId = container.Id });
+					if (runPart.StartsWith("rdp", StringComparison.CurrentCultureIgnoreCase)) containerInfoFields.Add(new OmContainer.OmContainerInfoField() { FieldType = OmContainer.OmContainerInfoField.OmContainerInfoFieldType.InfoFieldTypeRdp, ContainerId = container.Id });
+					if (runPart.StartsWith("ftp", StringComparison.CurrentCultureIgnoreCase)) containerInfoFields.Add(new OmContainer.OmContainerInfoField() { FieldType = OmContainer.OmContainerInfoField.OmContainerInfoFieldType.InfoFieldTypeFtp, ContainerId = container.Id });
+					if (runPart.StartsWith("ssh", StringComparison.CurrentCultureIgnoreCase)) containerInfoFields.Add(new OmContainer.OmContainerInfoField() { FieldType = OmContainer.OmContainerInfoField.OmContainerInfoFieldType.InfoFieldTypeSsh, ContainerId = container.Id });
+					if (runPart.StartsWith("sso", StringComparison.CurrentCultureIgnoreCase)) containerInfoFields.Add(new OmContainer.OmContainerInfoField() { FieldType = OmContainer.OmContainerInfoField.OmContainerInfoFieldType.InfoFieldTypeSso, ContainerId = container.Id });
 				}
 				else
 				{
 					// just text
 					containerInfoFields.Add(new OmContainer.OmContainerInfoField()
 					{
-						FieldType = OmContainer.OmContainerInfoField.OmContainerInfoFieldType.Text,
+						FieldType = OmContainer.OmContainerInfoField.OmContainerInfoFieldType.InfoFieldTypeText,
 						Text = part,
 						Value = part,
 						ContainerId = container.Id

@@ -70,7 +70,7 @@ namespace ElnoTra.Repositories
                         T pItem = items[i];
 
                         // in case that item is deleted or inserted, handle it like that
-                        if (pItem.EntityState == OmEntityWithStringId.EntityStates.Inserted)
+                        if (pItem.EntityState == OmEntityWithStringId.EntityStates.Added)
                         {
                             // Insert row if the row is fresh                
                             currentSet.Add(pItem);

@@ -94,7 +94,7 @@ public sealed class OmDataRightCheckRepository<T>
             // Every T must derive from OmEntityWithStringId, or the cast throws.
             foreach (var stringEntity in result)
             {
-            ((OmEntityWithStringId)(object)stringEntity).EntityState = OmEntityWithStringId.EntityStates.Loaded;
+            ((OmEntityWithStringId)(object)stringEntity).EntityState = OmEntityWithStringId.EntityStates.Unchanged;
         }
 
         return result;
@@ -112,7 +112,7 @@ public sealed class OmDataRightCheckRepository<T>
 
         if (result != null)
         {
-            ((OmEntityWithStringId)(object)(result)).EntityState = OmEntityWithStringId.EntityStates.Loaded;
+            ((OmEntityWithStringId)(object)(result)).EntityState = OmEntityWithStringId.EntityStates.Unchanged;
         }
 
         return result;

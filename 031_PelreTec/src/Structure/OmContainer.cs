@@ -629,9 +629,6 @@ namespace PelreTec.Structure
                 InfoFieldTypeIp,
                 InfoFieldTypeHtml,
                 InfoFieldTypeCommand,
-                // Names callers use for the types above
-                Text = InfoFieldTypeText, Url = InfoFieldTypeUrl, Email = InfoFieldTypeEmail, Date = InfoFieldTypeDate, Rdp = InfoFieldTypeRdp,
-                Ftp = InfoFieldTypeFtp, Ssh = InfoFieldTypeSsh, MarsRun = InfoFieldTypeSso, Html = InfoFieldTypeHtml, Command = InfoFieldTypeCommand,
             }
         }
         #endregion  

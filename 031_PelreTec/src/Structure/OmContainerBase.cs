@@ -66,8 +66,6 @@ namespace PelreTec.Structure
             ContainerFormular,
             ContainerDocument,
             ContainerItem,
-            // Names callers use for the types above
-            Password = ContainerPassword, Formular = ContainerFormular, Document = ContainerDocument,
         }
     }
 }

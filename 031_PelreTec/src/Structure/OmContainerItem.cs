@@ -186,13 +186,6 @@ namespace PelreTec.Structure
             ContainerItemCommand,
             // Person and area fields of the field editor layout (028 ValidationService); no stored item has them
             PERSON, PERSON_MEMBER, AREA, OM_PERSON,
-            // Names callers use for the types above
-            MEMO = ContainerItemMemo,
-            String = ContainerItemText, Text = ContainerItemText, Password = ContainerItemPassword, Secret = ContainerItemPassword,
-            Secret16 = ContainerItemPassword, DateTime = ContainerItemDate, Bool = ContainerItemCheck, Boolean = ContainerItemCheck,
-            Url = ContainerItemUrl, General = ContainerItemUrl, Email = ContainerItemEmail, ListItem = ContainerItemList,
-            Memo = ContainerItemMemo, ValueMemo = ContainerItemMemo, Notes = ContainerItemPasswordMemo, Int = ContainerItemInt,
-            Decimal = ContainerItemDecimal, Html = ContainerItemHtml, Command = ContainerItemCommand,
         }
     }
 }

@@ -33,7 +33,7 @@ namespace PelreTec.Structure
 
         public enum OmDatabaseInfoType
         {
-            LastFullSync,
+            LastFullSyncFromServer,
             LastSync,
         }
     }

@@ -17,9 +17,6 @@ namespace PelreTec.Structure
             Added = System.Data.Entity.EntityState.Added,
             Deleted = System.Data.Entity.EntityState.Deleted,
             Modified = System.Data.Entity.EntityState.Modified,
-            // Names callers use for the states above
-            Inserted = Added, New = Added, EnmNew = Added, Loaded = Unchanged,
-            Changed = Modified, EnmModified = Modified, Remove = Deleted, EnmRemoved = Deleted,
         }
 
         private EntityStates _entityState = EntityStates.Added;

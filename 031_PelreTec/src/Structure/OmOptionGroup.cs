@@ -11,9 +11,5 @@ namespace PelreTec.Structure {
         OptionGroupSecurity4,
         OptionGroupSecurity5,
         OptionGroupUserRights,
-        // Names callers use for the groups above
-        StateNone = OptionGroupSystem, FunctionRequest = OptionGroupSecurity1, FunctionRelease = OptionGroupSecurity2,
-        FunctionIndividual = OptionGroupSecurity3, SecurityLevelHigh = OptionGroupSecurity4, SecurityLevelVeryHigh = OptionGroupSecurity5,
-        MasterData = OptionGroupUserRights, Unknown = OptionGroupSystem, User = OptionGroupUserRights,
     }
 }

@@ -16,8 +16,6 @@ namespace PelreTec.Structure
 		[EnumMember] RightExport = 32,
 		[EnumMember] RightPrint = 64,
 		[EnumMember] RightAppend = 128,
-		// Names callers use for the rights above
-		None = 0, Read = RightRead, ReadData = RightRead, View = RightRead, ObjectView = RightRead, AdminView = RightRead,
-		Edit = RightWrite, Update = RightWrite, EditMasterData = RightWrite, Delete = RightDelete, RightChange = RightRight,
+		None = 0,
 	}
 }

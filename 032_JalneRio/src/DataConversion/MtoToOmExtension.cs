@@ -62,21 +62,21 @@ namespace JalneRio.DataConversion {
             {
                 // Group, Conteiner and PasswordList records are all containers and share one
                 // conversion.
-                case JalrotorEntityObjectType.Group:
-                case JalrotorEntityObjectType.Conteiner:
-                case JalrotorEntityObjectType.PasswordList:
+                case JalrotorEntityObjectType.EntityObjectTypePassword:
+                case JalrotorEntityObjectType.EntityObjectTypeFormular:
+                case JalrotorEntityObjectType.EntityObjectTypeDocument:
                     return (src as JalrotorContainer).Convert();
-                case JalrotorEntityObjectType.Role:
+                case JalrotorEntityObjectType.EntityObjectTypeRole:
                     return (src as JalrotorRole).Convert();
-                case JalrotorEntityObjectType.User:
+                case JalrotorEntityObjectType.EntityObjectTypeUser:
                     return (src as JalrotorOrganisationUnitUser).Convert();
-                case JalrotorEntityObjectType.EntityGroup:
+                case JalrotorEntityObjectType.EntityObjectTypeGroup:
                     return (src as JalrotorOrganisationUnitGroup).Convert();
-                case JalrotorEntityObjectType.ContainerItem:
+                case JalrotorEntityObjectType.EntityObjectTypeContainerItem:
                     return (src as JalrotorContainerItem).Convert();
-                case JalrotorEntityObjectType.Application:
+                case JalrotorEntityObjectType.EntityObjectTypeApplication:
                     return (src as JalrotorApplication).Convert();
-                case JalrotorEntityObjectType.Tag:
+                case JalrotorEntityObjectType.EntityObjectTypeTag:
                     return (src as JalrotorTag).Convert();
                 default:
                     // Other entity types (e.g. policies, rights, bindings) have their own

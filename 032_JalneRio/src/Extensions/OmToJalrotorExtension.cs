@@ -38,7 +38,7 @@ namespace JalneRio.Extensions
             dst.ChangedOrganisationUnitId = src.ChangedOrganisationUnitId;
             // Not copied from the source. Every converted object is marked Saved, whatever state
             // the local record was in.
-            dst.DataStates = DataStates.Saved;
+            dst.DataStates = DataStates.StateActive;
             dst.IsFavorite = src.IsFavorite;
             dst.HasTrigger = src.HasTrigger;
             dst.HasTriggerAlert = src.HasTriggerAlert;
@@ -64,27 +64,27 @@ namespace JalneRio.Extensions
             {
                 // Container, group and template share one local class and are told apart by
                 // ContainerType.
-                case JalrotorEntityObjectType.Container:
-                case JalrotorEntityObjectType.ContainerGroup:
-                case JalrotorEntityObjectType.ContainerTemplate:
+                case JalrotorEntityObjectType.EntityObjectTypePassword:
+                case JalrotorEntityObjectType.EntityObjectTypeFormular:
+                case JalrotorEntityObjectType.EntityObjectTypeDocument:
                     return (src as OmContainer).Convert();
 
-                case JalrotorEntityObjectType.Role:
+                case JalrotorEntityObjectType.EntityObjectTypeRole:
                     return (src as OmRole).Convert();
 
-                case JalrotorEntityObjectType.User:
+                case JalrotorEntityObjectType.EntityObjectTypeUser:
                     return (src as OmOrganisationUnitUser).Convert();
 
-                case JalrotorEntityObjectType.OrgUnitGroup:
+                case JalrotorEntityObjectType.EntityObjectTypeGroup:
                     return (src as OmOrganisationUnitGroup).Convert();
 
-                case JalrotorEntityObjectType.ContainerItem:
+                case JalrotorEntityObjectType.EntityObjectTypeContainerItem:
                     return (src as OmContainerItem).Convert();
 
-                case JalrotorEntityObjectType.Application:
+                case JalrotorEntityObjectType.EntityObjectTypeApplication:
                     return (src as OmApplication).Convert();
 
-                case JalrotorEntityObjectType.Tag:
+                case JalrotorEntityObjectType.EntityObjectTypeTag:
                     return (src as OmTag).Convert();
 
                 default:

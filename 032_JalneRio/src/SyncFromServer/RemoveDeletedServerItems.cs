@@ -58,7 +58,7 @@ namespace JalneRio.SyncFromServer
             ContainerListFilter filter = new ContainerListFilter
             {
                 SaveFilter = false,
-                DataStates = DataStates.DeletedFromClientRights
+                DataStates = DataStates.StateDeleted
             };
             SetFilterFromDate(filter);
             return filter;
@@ -69,7 +69,7 @@ namespace JalneRio.SyncFromServer
             ListFilter filter = new ListFilter
             {
                 SaveFilter = false,
-                DataStates = DataStates.DeletedFromClientRights
+                DataStates = DataStates.StateDeleted
             };
             SetFilterFromDate(filter);
             return filter;
@@ -99,7 +99,7 @@ namespace JalneRio.SyncFromServer
             OmDocumentData[] deletedDocumentDataItems = null;
             // Only document containers carry document data. For other types the repo stays null
             // and the later removal is skipped.
-            if (containerType == JalrotorContainerType.CtDocument)
+            if (containerType == JalrotorContainerType.ContainerDocument)
             {
                 documentDataRepo = GetRepo<OmDocumentData>();
 
@@ -117,7 +117,7 @@ namespace JalneRio.SyncFromServer
             {
                 container.BaseContainer = null;
                 container.BaseContainerId = null;
-                container.EntityState = OmEntityWithStringId.EntityStates.ExistsLocallyButModified;
+                container.EntityState = OmEntityWithStringId.EntityStates.Modified;
                 repo.Update(true, container);
             }
 
@@ -144,7 +144,7 @@ namespace JalneRio.SyncFromServer
             {
                 child.BaseContainerItem = null;
                 child.BaseContainerItemId = null;
-                child.EntityState = OmContainerItem.EntityStates.ExistsLocallyButModified;
+                child.EntityState = OmContainerItem.EntityStates.Modified;
             }
 
             // Saved before the delete so no remaining item points at a removed item.

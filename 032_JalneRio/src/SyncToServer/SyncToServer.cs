@@ -7,12 +7,10 @@ using PsrClientLayer.Extensions;
 using PelreTec.Structure;
 using JalneRio.SyncFromServer;
 using PsrClientLayer.Singletons;
-using PsrClientLib.Utils.DataConnection;
 using QuaveVia.PsrService;
 using AlleLio.Language;
 using PsrClientLayer.Utils;
 using JalneRio.SyncToServer;
-using PsrClientLayer.GlobalHandler;
 
 namespace JalneRio.SyncToServer
 {

@@ -37,11 +37,11 @@ internal class OmApplicationManager : OmManagerBase
     {
         // The repository already filters for Read; a binding to any parent of linkedWithType
         // qualifies.
-        IList<OmApplication> list = new OmDataRightCheckRepository<OmApplication>(CurrentConnection, OmRights.Read).GetList(a => a.ApplicationType == applicationType && a.ParentDataBindings.Any(b => b.ParentDataType == linkedWithType));
+        IList<OmApplication> list = new OmDataRightCheckRepository<OmApplication>(CurrentConnection, OmRights.RightRead).GetList(a => a.ApplicationType == applicationType && a.ParentDataBindings.Any(b => b.ParentDataType == linkedWithType));
 
         OmRightManager rm = new OmRightManager(CurrentConnection);
         // Second per-object check through the right manager; an application must pass both to be
         // returned.
-        return list.Where(application => rm.HasObjectRight(application.Id, OmRights.Read)).ToList();
+        return list.Where(application => rm.HasObjectRight(application.Id, OmRights.RightRead)).ToList();
     }
 }

@@ -42,7 +42,7 @@ namespace DalvoFen.Manager
 
             dataBinding = new OmDataBinding(dataId, dataType, parentId, parentType)
             {
-                EntityState = OmDataBinding.EntityStates.New
+                EntityState = OmDataBinding.EntityStates.Added
             };
             _dataBindingRepository.Add(dataBinding);
         }

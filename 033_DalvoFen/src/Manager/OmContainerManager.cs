@@ -29,7 +29,7 @@ namespace DalvoFen.Manager
 
         private readonly OmContainerItem.OmContainerItemType[] ValueMemoTypes =
         {
-            OmContainerItem.OmContainerItemType.Memo, OmContainerItem.OmContainerItemType.General
+            OmContainerItem.OmContainerItemType.ContainerItemMemo, OmContainerItem.OmContainerItemType.ContainerItemUrl
         };
 
         internal OmContainerManager(OmConnection connection) : base(connection)
@@ -66,7 +66,7 @@ namespace DalvoFen.Manager
 
             expression = PredicateBuilder.And(expression,
                 c => c.DataRights.Any(r =>
-                    (r.Rights & OmRights.Read) == OmRights.Read &&
+                    (r.Rights & OmRights.RightRead) == OmRights.RightRead &&
                     (r.ValidFrom == null || r.ValidFrom <= DateTime.Now) &&
                     (r.ValidTo == null || r.ValidTo >= DateTime.Now) &&
                     (r.LegitimateId == Guid.Empty || r.LegitimateId == CurrentConnection.User.Id ||
@@ -96,13 +96,13 @@ namespace DalvoFen.Manager
                 throw new ArgumentNullException(nameof(container));
             }
 
-            if (container.ContainerType != OmContainer.OmContainerType.Password &&
+            if (container.ContainerType != OmContainer.OmContainerType.ContainerPassword &&
                 (string.IsNullOrWhiteSpace(container.Name)))
             {
                 throw new JalrotorExceptionNull("CheckContainer: Empty names are not allowed.");
             }
 
-            if (container.ContainerType != OmContainer.OmContainerType.Password &&
+            if (container.ContainerType != OmContainer.OmContainerType.ContainerPassword &&
                 container.Name.Length > 255)
             {
                 throw new JalrotorExceptionPlausibility(
@@ -117,15 +117,15 @@ namespace DalvoFen.Manager
 
             // Passwords and formulars need at least one Text item that is not deleted offline,
             // because that item serves as their title.
-            if (container.ContainerType == OmContainer.OmContainerType.Password ||
-                container.ContainerType == OmContainer.OmContainerType.Formular
+            if (container.ContainerType == OmContainer.OmContainerType.ContainerPassword ||
+                container.ContainerType == OmContainer.OmContainerType.ContainerFormular
             )
             {
                 if (container.Items == null ||
                     !container.Items.Any(
                         i =>
                             i.DeletedInOfflineMode == false &&
-                            i.ContainerItemType == OmContainerItem.OmContainerItemType.Text))
+                            i.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemText))
                 {
                     throw new JalrotorExceptionPlausibility("CheckContainer: Container with no text-item not allowed.",
                         JalrotorExceptionCode.ContainerNoTextItem)
@@ -190,7 +190,7 @@ namespace DalvoFen.Manager
             {
                 PlausibilityObjectType = typeof(OmContainerItem),
                 PlausibilityFields =
-                    CheckContainerItems(container, container.ContainerType == OmContainer.OmContainerType.Password)
+                    CheckContainerItems(container, container.ContainerType == OmContainer.OmContainerType.ContainerPassword)
             };
 
             if (exception.PlausibilityFields.Any())
@@ -269,7 +269,7 @@ namespace DalvoFen.Manager
             {
                 using (var manager = new OmRightManager(CurrentConnection))
                 {
-                    manager.VerifyObjectRight(parentOrganisationUnitId.Value, OmRights.Read);
+                    manager.VerifyObjectRight(parentOrganisationUnitId.Value, OmRights.RightRead);
                 }
             }
 
@@ -299,13 +299,13 @@ namespace DalvoFen.Manager
                     // Memo, General, secret and note values move to ValueMemo. Secrets and notes
                     // then get a Guid token in Value, Memo gets null, and General gets the first
                     // 450 characters.
-                    if (ValueMemoTypes.Contains(item.ContainerItemType) || item.IsSecret() || item.ContainerItemType == OmContainerItem.OmContainerItemType.Notes)
+                    if (ValueMemoTypes.Contains(item.ContainerItemType) || item.IsSecret() || item.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemPasswordMemo)
                     {
                         item.ValueMemo = item.Value;
 
-                        if (item.ContainerItemType != OmContainerItem.OmContainerItemType.General)
+                        if (item.ContainerItemType != OmContainerItem.OmContainerItemType.ContainerItemUrl)
                         {
-                            item.Value = item.IsSecret() || item.ContainerItemType == OmContainerItem.OmContainerItemType.Notes
+                            item.Value = item.IsSecret() || item.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemPasswordMemo
                                 ? Guid.NewGuid().ToString()
                                 : null;
                         }
@@ -425,7 +425,7 @@ namespace DalvoFen.Manager
         {
             using (var manager = new OmRightManager(CurrentConnection))
             {
-                manager.VerifyObjectRight(baseContainerId, OmRights.Read);
+                manager.VerifyObjectRight(baseContainerId, OmRights.RightRead);
             }
 
             try
@@ -437,7 +437,7 @@ namespace DalvoFen.Manager
                 // This uses the same read-right rule as GetContainerItemExpression, so the clone
                 // never contains items the user cannot see.
                 IOrderedEnumerable<OmContainerItem> items = _containerItemRepository.GetList(i => i.ContainerId == baseContainerId && i.DeletedInOfflineMode == false
-                        && i.DataRights.Any(r => (r.Rights & OmRights.Read) == OmRights.Read &&
+                        && i.DataRights.Any(r => (r.Rights & OmRights.RightRead) == OmRights.RightRead &&
                                 (r.ValidFrom == null || r.ValidFrom <= DateTime.Now) &&
                                 (r.ValidTo == null || r.ValidTo >= DateTime.Now) &&
                                 (r.LegitimateId == Guid.Empty || r.LegitimateId == CurrentConnection.User.Id ||
@@ -452,7 +452,7 @@ namespace DalvoFen.Manager
                         JalrotorExceptionCode.RightOnItemsMissing);
                 }
 
-                OmContainer newCont = InitContainer(OmContainer.OmContainerType.Password);
+                OmContainer newCont = InitContainer(OmContainer.OmContainerType.ContainerPassword);
 
                 newCont.BaseContainerId = baseContainerId;
 
@@ -485,7 +485,7 @@ namespace DalvoFen.Manager
 
                     // ListItems gets a new list so editing the clone does not change the base
                     // item's list.
-                    if (item.ContainerItemType == OmContainerItem.OmContainerItemType.ListItem)
+                    if (item.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemList)
                     {
                         newItem.ListItems = item.ListItems == null ? null : new List<string>(item.ListItems);
                     }
@@ -604,7 +604,7 @@ namespace DalvoFen.Manager
                 {
                     using (var manager = new OmRightManager(CurrentConnection))
                     {
-                        manager.VerifyObjectRight(containerId, OmRights.Read);
+                        manager.VerifyObjectRight(containerId, OmRights.RightRead);
                     }
 
                     OmContainer original = GetContainer(containerId);
@@ -615,11 +615,11 @@ namespace DalvoFen.Manager
                     {
                         switch (original.ContainerType)
                         {
-                            case OmContainer.OmContainerType.Document:
+                            case OmContainer.OmContainerType.ContainerDocument:
                                 throw new JalrotorExceptionPlausibility("Document Name is empty", JalrotorExceptionCode.DocumentNameEmpty);
-                            case OmContainer.OmContainerType.Formular:
+                            case OmContainer.OmContainerType.ContainerFormular:
                                 throw new JalrotorExceptionPlausibility("Formular Name is Empty", JalrotorExceptionCode.FormularNameEmpty);
-                            case OmContainer.OmContainerType.Password:
+                            case OmContainer.OmContainerType.ContainerPassword:
                                 throw new JalrotorExceptionPlausibility("Password Name is Empty", JalrotorExceptionCode.PasswordNameEmpty);
                         }
 
@@ -637,15 +637,15 @@ namespace DalvoFen.Manager
 
                     // Only documents and formulars use Name, which is limited to 50 characters
                     // here. Passwords skip the length check.
-                    if (original.ContainerType != OmContainer.OmContainerType.Password)
+                    if (original.ContainerType != OmContainer.OmContainerType.ContainerPassword)
                     {
                         if (containerName.Length > 50)
                         {
                             switch (original.ContainerType)
                             {
-                                case OmContainer.OmContainerType.Document:
+                                case OmContainer.OmContainerType.ContainerDocument:
                                     throw new JalrotorExceptionPlausibility("Document Name is too long", JalrotorExceptionCode.DocumentNameTooLong);
-                                case OmContainer.OmContainerType.Formular:
+                                case OmContainer.OmContainerType.ContainerFormular:
                                     throw new JalrotorExceptionPlausibility("Formular Name is too long", JalrotorExceptionCode.FormularNameTooLong);
                             }
                         }
@@ -658,7 +658,7 @@ namespace DalvoFen.Manager
                     OmContainerItem titleItem = original.Items.FirstOrDefault(i => i.Name == "Name");
 
                     Guid? titleItemId = titleItem?.Id ?? (original.Items.OrderBy(i => i.Position)
-                                                              .FirstOrDefault(i => i.ContainerItemType == OmContainerItem.OmContainerItemType.Text)?.Id);
+                                                              .FirstOrDefault(i => i.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemText)?.Id);
 
                     var itemIds = new List<Guid>();
 
@@ -686,7 +686,7 @@ namespace DalvoFen.Manager
                         // itemIds.Last() is the old id of the current item. For passwords, the
                         // title item gets the new name, because a password container's name comes
                         // from its items, not from Name.
-                        if (titleItemId != null && original.ContainerType == OmContainer.OmContainerType.Password &&
+                        if (titleItemId != null && original.ContainerType == OmContainer.OmContainerType.ContainerPassword &&
                             itemIds.Last().Equals(titleItemId))
                         {
                             item.Value = containerName;
@@ -776,7 +776,7 @@ namespace DalvoFen.Manager
 
                 List<OmContainer> containers = _containerRepository.GetContainerList(
                     manager.GetListExpression<OmContainer>(filter).Expand(), filter,
-                    container.ContainerType == OmContainer.OmContainerType.Document ? null : GetContainerItemExpression(filter).Expand(),
+                    container.ContainerType == OmContainer.OmContainerType.ContainerDocument ? null : GetContainerItemExpression(filter).Expand(),
                     true);
 
                 container = containers.FirstOrDefault();
@@ -784,13 +784,13 @@ namespace DalvoFen.Manager
 
             // Only password containers based on a base container get that base loaded, and only
             // when the user can read it.
-            if (container == null || container.ContainerType != OmContainer.OmContainerType.Password ||
+            if (container == null || container.ContainerType != OmContainer.OmContainerType.ContainerPassword ||
                 container.BaseContainerId == null)
             {
                 return container;
             }
             
-            var containerRepository = new OmDataRightCheckRepository<OmContainer>(CurrentConnection, OmRights.Read);
+            var containerRepository = new OmDataRightCheckRepository<OmContainer>(CurrentConnection, OmRights.RightRead);
 
             container.BaseContainer =
                 containerRepository.GetSingle(c => c.Id == container.BaseContainerId);
@@ -812,7 +812,7 @@ namespace DalvoFen.Manager
         {
             var list = new List<ContainerBrowserSsoData>();
 
-            var containerItemRepository = new OmDataRightCheckRepository<OmContainerItem>(CurrentConnection, OmRights.Read);
+            var containerItemRepository = new OmDataRightCheckRepository<OmContainerItem>(CurrentConnection, OmRights.RightRead);
 
             foreach (
                 IGrouping<Guid, OmContainerItem> grouping in
@@ -821,25 +821,25 @@ namespace DalvoFen.Manager
                         // no secrets
                         i => i.IsSecret() == false &&
                              // not null or empty values
-                             (!string.IsNullOrWhiteSpace(i.Value) || (i.ContainerItemType == OmContainerItem.OmContainerItemType.General && !string.IsNullOrWhiteSpace(i.ValueMemo))))
+                             (!string.IsNullOrWhiteSpace(i.Value) || (i.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemUrl && !string.IsNullOrWhiteSpace(i.ValueMemo))))
                     .OrderBy(i => i.ContainerId)
                     .ThenBy(i => i.Position)
                     .ToList()
                     .GroupBy(i => i.ContainerId))
             {
-                List<string> urls = (grouping.Where(ci => ci.ContainerItemType == OmContainerItem.OmContainerItemType.General)
+                List<string> urls = (grouping.Where(ci => ci.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemUrl)
                     .Select(i => i.ValueMemo)).ToList();
 
                 if (urls.Count >= 1)
                 {
                     // The name comes from an item named "name" (any case), otherwise from the
                     // first Text item by position.
-                    OmContainerItem itemName = grouping.FirstOrDefault(ci => ci.Name.ToLower() == "name") ?? grouping.FirstOrDefault(ci => ci.ContainerItemType == OmContainerItem.OmContainerItemType.Text);
+                    OmContainerItem itemName = grouping.FirstOrDefault(ci => ci.Name.ToLower() == "name") ?? grouping.FirstOrDefault(ci => ci.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemText);
 
                     // The value of the first Secret item, or else the first Secret16 item, is
                     // passed on as ContainerUserName. This is the token in Value, because secret
                     // items were left out by the filter above.
-                    OmContainerItem itemPassword = grouping.FirstOrDefault(ci => ci.ContainerItemType == OmContainerItem.OmContainerItemType.Secret) ?? grouping.FirstOrDefault(ci => ci.ContainerItemType == OmContainerItem.OmContainerItemType.Secret16);
+                    OmContainerItem itemPassword = grouping.FirstOrDefault(ci => ci.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemPassword) ?? grouping.FirstOrDefault(ci => ci.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemPassword);
                     
                     bool autoFill;
                     bool autoSubmit;
@@ -853,9 +853,9 @@ namespace DalvoFen.Manager
                         // A Boolean item named autofill, autosubmit or subdomainmatching in the
                         // container overrides the user option. If neither exists, autofill and
                         // autosubmit default to false, and subdomain matching defaults to true.
-                        autoFill = grouping.FirstOrDefault(ci => ci.Name.ToLower() == "autofill" && ci.ContainerItemType == OmContainerItem.OmContainerItemType.Boolean)?.ValueBool ?? autoFillDef ?? false;
-                        autoSubmit = grouping.FirstOrDefault(ci => ci.Name.ToLower() == "autosubmit" && ci.ContainerItemType == OmContainerItem.OmContainerItemType.Boolean)?.ValueBool ?? autoSubmitDef ?? false;
-                        subdomainMatching = grouping.FirstOrDefault(ci => ci.Name.ToLower() == "subdomainmatching" && ci.ContainerItemType == OmContainerItem.OmContainerItemType.Boolean)?.ValueBool ?? subdomainMatchingDef ?? true;
+                        autoFill = grouping.FirstOrDefault(ci => ci.Name.ToLower() == "autofill" && ci.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemCheck)?.ValueBool ?? autoFillDef ?? false;
+                        autoSubmit = grouping.FirstOrDefault(ci => ci.Name.ToLower() == "autosubmit" && ci.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemCheck)?.ValueBool ?? autoSubmitDef ?? false;
+                        subdomainMatching = grouping.FirstOrDefault(ci => ci.Name.ToLower() == "subdomainmatching" && ci.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemCheck)?.ValueBool ?? subdomainMatchingDef ?? true;
                     }
 
                     string containerName = itemName?.Value;
@@ -879,7 +879,7 @@ namespace DalvoFen.Manager
         {
             using (var manager = new OmRightManager(CurrentConnection))
             {
-                manager.VerifyObjectRight(itemId, OmRights.Read);
+                manager.VerifyObjectRight(itemId, OmRights.RightRead);
             }
 
             OmContainerItem container = _containerItemRepository.GetSingle(i => i.Id == itemId);
@@ -923,15 +923,15 @@ namespace DalvoFen.Manager
                     {
                         switch (containerType)
                         {
-                            case OmContainer.OmContainerType.Password:
+                            case OmContainer.OmContainerType.ContainerPassword:
                                 manager.InternalUpdateLastFilterAsync(FilterOptionName.PasswordFilter, filter,
                                     CurrentConnection.User.Id);
                                 break;
-                            case OmContainer.OmContainerType.Formular:
+                            case OmContainer.OmContainerType.ContainerFormular:
                                 manager.InternalUpdateLastFilterAsync(FilterOptionName.FormularFilter, filter,
                                     CurrentConnection.User.Id);
                                 break;
-                            case OmContainer.OmContainerType.Document:
+                            case OmContainer.OmContainerType.ContainerDocument:
                                 manager.InternalUpdateLastFilterAsync(FilterOptionName.DocumentFilter, filter,
                                     CurrentConnection.User.Id);
                                 break;
@@ -945,7 +945,7 @@ namespace DalvoFen.Manager
             filter.ContainerType = containerType;
 
             return _containerRepository.GetContainerList(manager1.GetListExpression<OmContainer>(filter).Expand(), filter,
-                containerType == OmContainer.OmContainerType.Document ? null : GetContainerItemExpression(filter).Expand(),
+                containerType == OmContainer.OmContainerType.ContainerDocument ? null : GetContainerItemExpression(filter).Expand(),
                 true);
         }
 
@@ -977,8 +977,8 @@ namespace DalvoFen.Manager
             {
                 using (var manager = new OmOptionManager(CurrentConnection))
                 {
-                    FilterOptionName name = containerType == OmContainer.OmContainerType.Password ? FilterOptionName.PasswordFilter
-                        : containerType == OmContainer.OmContainerType.Formular ? FilterOptionName.FormularFilter : FilterOptionName.DocumentFilter;
+                    FilterOptionName name = containerType == OmContainer.OmContainerType.ContainerPassword ? FilterOptionName.PasswordFilter
+                        : containerType == OmContainer.OmContainerType.ContainerFormular ? FilterOptionName.FormularFilter : FilterOptionName.DocumentFilter;
                     filter = manager.InternalGetLastFilter<ContainerListFilter>(name, CurrentConnection.User);
                 }
             }
@@ -993,7 +993,7 @@ namespace DalvoFen.Manager
         {
             using (var manager = new OmRightManager(CurrentConnection))
             {
-                manager.VerifyObjectRight(containerId, OmRights.Read);
+                manager.VerifyObjectRight(containerId, OmRights.RightRead);
             }
 
             OmContainer container = _containerRepository.GetSingle(c => c.Id == containerId, c => c.DocumentData);
@@ -1007,7 +1007,7 @@ namespace DalvoFen.Manager
         {
             using (var manager = new OmRightManager(CurrentConnection))
             {
-                manager.VerifyObjectRight(container.Id, OmRights.Update);
+                manager.VerifyObjectRight(container.Id, OmRights.RightWrite);
             }
 
             var data = new OmDocumentData { Data = System.IO.File.ReadAllBytes(fileHandle) };
@@ -1175,14 +1175,14 @@ namespace DalvoFen.Manager
             // Memo and General items keep their full text in ValueMemo. For General, Value keeps
             // the first 450 characters so it stays searchable and within the length limit
             // CheckContainerItem applies to other types.
-            if (item.ContainerItemType != OmContainerItem.OmContainerItemType.ListItem &&
+            if (item.ContainerItemType != OmContainerItem.OmContainerItemType.ContainerItemList &&
                 ValueMemoTypes.Contains(item.ContainerItemType))
             {
                 item.ValueMemo = item.Value;
-                item.Value = item.ContainerItemType == OmContainerItem.OmContainerItemType.General ? item.ValueMemo.Truncate(450) : null;
+                item.Value = item.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemUrl ? item.ValueMemo.Truncate(450) : null;
             }
 
-            if (item.IsSecret() || item.ContainerItemType == OmContainerItem.OmContainerItemType.Notes)
+            if (item.IsSecret() || item.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemPasswordMemo)
             {
                 if (updateItem)
                 {

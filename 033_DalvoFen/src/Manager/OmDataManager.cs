@@ -200,7 +200,7 @@ namespace DalvoFen.Manager
                 // A right counts only if it includes View and is current now: a null ValidFrom or
                 // ValidTo leaves that side open. It must be granted to everyone (Guid.Empty), to
                 // the current user, or to one of the user's roles.
-                predicate = predicate.And(d => d.DataRights.Any(r => ((r.Rights & OmRights.View) == OmRights.View)
+                predicate = predicate.And(d => d.DataRights.Any(r => ((r.Rights & OmRights.RightRead) == OmRights.RightRead)
                                         && (r.ValidFrom == null || r.ValidFrom <= DateTime.Now) && (r.ValidTo == null || r.ValidTo >= DateTime.Now)
                                         && (r.LegitimateId == Guid.Empty || r.LegitimateId == CurrentConnection.User.Id || roles.Contains(r.LegitimateId))));
 
@@ -233,7 +233,7 @@ namespace DalvoFen.Manager
             {
                 // Rights are verified before the transaction opens, so a missing Delete right is
                 // thrown as-is and is not wrapped as a transaction error.
-                rm.VerifyObjectRight(data.Id, OmRights.Delete);
+                rm.VerifyObjectRight(data.Id, OmRights.RightDelete);
             }
 
             try
@@ -403,7 +403,7 @@ namespace DalvoFen.Manager
             {
                 using (var rm = new OmRightManager(CurrentConnection))
                 {
-                    rm.VerifyObjectRight(data.Id, OmRights.Update);
+                    rm.VerifyObjectRight(data.Id, OmRights.RightWrite);
                 }
             }
 

@@ -32,7 +32,7 @@ namespace DalvoFen.Manager
         {
             _eventRepository.Add(new OmSavedEvent
             {
-                EntityState = OmSavedEvent.EntityStates.New,
+                EntityState = OmSavedEvent.EntityStates.Added,
                 Id = Guid.NewGuid(),
                 DataObjectId = data is OmContainerItem ? ((OmContainerItem) data).ContainerId : data.Id,
                 EventType = eventType,

@@ -124,7 +124,7 @@ namespace DalvoFen.Manager
                 // The keys are copied to a list so the query predicate can translate Contains into
                 // a single set-based lookup.
                 var keyList = dictionary.Keys.ToList();
-                var repo = new OmDataRightCheckRepository<TPropertyType>(CurrentConnection, OmRights.Read);
+                var repo = new OmDataRightCheckRepository<TPropertyType>(CurrentConnection, OmRights.RightRead);
                 // Records deleted offline are excluded, so items pointing at them keep their
                 // current property value and changeOperation is not called for them.
                 foreach (var obj in repo.GetList(d => keyList.Contains(d.Id) && !d.DeletedInOfflineMode))

@@ -110,7 +110,7 @@ namespace DalvoFen.Manager
                     {
                         string filterString = MtoSerializationLib.JsonSerializer.SerializeObject(filter);
                         string optionName = GetLastFilterOptionName(filterType);
-                        InternalUpdateOption<PelreTec.Structure.OmOptionString>(optionName, "", PelreTec.Structure.OmOptionGroup.StateNone, filterString, dataId);
+                        InternalUpdateOption<PelreTec.Structure.OmOptionString>(optionName, "", PelreTec.Structure.OmOptionGroup.OptionGroupSystem, filterString, dataId);
                     }
                 }
                 catch (Exception e)
@@ -265,15 +265,15 @@ namespace DalvoFen.Manager
             int securityLevel = InternalGetGroupSecurityLevel(CurrentConnection.User);
             switch (group)
             {
-                case PelreTec.Structure.OmOptionGroup.FunctionRequest:
+                case PelreTec.Structure.OmOptionGroup.OptionGroupSecurity1:
                     return securityLevel >= 1;
-                case PelreTec.Structure.OmOptionGroup.FunctionRelease:
+                case PelreTec.Structure.OmOptionGroup.OptionGroupSecurity2:
                     return securityLevel >= 2;
-                case PelreTec.Structure.OmOptionGroup.FunctionIndividual:
+                case PelreTec.Structure.OmOptionGroup.OptionGroupSecurity3:
                     return securityLevel >= 3;
-                case PelreTec.Structure.OmOptionGroup.SecurityLevelHigh:
+                case PelreTec.Structure.OmOptionGroup.OptionGroupSecurity4:
                     return securityLevel >= 4;
-                case PelreTec.Structure.OmOptionGroup.SecurityLevelVeryHigh:
+                case PelreTec.Structure.OmOptionGroup.OptionGroupSecurity5:
                     return securityLevel >= 5;
             }
             return true;
@@ -296,7 +296,7 @@ namespace DalvoFen.Manager
                 option = (T)Activator.CreateInstance(typeof(T));
 
                 option.Name = name;
-                option.EntityState = PelreTec.Structure.OmEntityWithStringId.EntityStates.EnmNew;
+                option.EntityState = PelreTec.Structure.OmEntityWithStringId.EntityStates.Added;
                 option.Category = category;
                 option.Group = group;
 
@@ -330,7 +330,7 @@ namespace DalvoFen.Manager
                     var userOptions = _optionRepository.GetList(o => o.Name == name && o.DataId != null);
                     foreach (var userOption in userOptions)
                     {
-                        userOption.EntityState = PelreTec.Structure.OmEntityWithStringId.EntityStates.EnmRemoved;
+                        userOption.EntityState = PelreTec.Structure.OmEntityWithStringId.EntityStates.Deleted;
                     }
                     _optionRepository.Remove(userOptions.ToArray());
                 }
@@ -362,13 +362,13 @@ namespace DalvoFen.Manager
 
             // A newly created option is added to the repository. An existing one is marked
             // modified before it is updated.
-            if (option.EntityState == PelreTec.Structure.OmEntityWithStringId.EntityStates.EnmNew)
+            if (option.EntityState == PelreTec.Structure.OmEntityWithStringId.EntityStates.Added)
             {
                 _optionRepository.Add(option);
             }
             else
             {
-                option.EntityState = PelreTec.Structure.OmEntityWithStringId.EntityStates.EnmModified;
+                option.EntityState = PelreTec.Structure.OmEntityWithStringId.EntityStates.Modified;
                 _optionRepository.Update(option);
             }
         }
@@ -381,7 +381,7 @@ namespace DalvoFen.Manager
             using (new TimeMeasure(PsrTraceCategories.Performance, name))
             {
                 string convertedValue = MtoSerializationLib.JsonSerializer.SerializeObject(obj);
-                InternalUpdateOption<PelreTec.Structure.OmOptionString>(name, "", PelreTec.Structure.OmOptionGroup.StateNone, convertedValue, dataId);
+                InternalUpdateOption<PelreTec.Structure.OmOptionString>(name, "", PelreTec.Structure.OmOptionGroup.OptionGroupSystem, convertedValue, dataId);
             }
         }
 
@@ -418,7 +418,7 @@ namespace DalvoFen.Manager
         {
             using (OmRightManager rights = new OmRightManager(CurrentConnection))
             {
-                rights.VerifyObjectRight(dataId, PelreTec.Structure.OmRights.Edit);
+                rights.VerifyObjectRight(dataId, PelreTec.Structure.OmRights.RightWrite);
             }
 
             // Groups the user's security level does not reach are silently skipped instead of
@@ -428,7 +428,7 @@ namespace DalvoFen.Manager
             var options = _optionRepository.GetList(o => o.DataId == dataId && securityLevelCheckGroups.Contains(o.Group));
             foreach (var option in options)
             {
-                option.EntityState = PelreTec.Structure.OmEntityWithStringId.EntityStates.EnmRemoved;
+                option.EntityState = PelreTec.Structure.OmEntityWithStringId.EntityStates.Deleted;
             }
             _optionRepository.Remove(options.ToArray());
         }
@@ -442,7 +442,7 @@ namespace DalvoFen.Manager
             {
                 using (OmRightManager r = new OmRightManager(CurrentConnection))
                 {
-                    r.VerifyObjectRight((Guid)dataId, PelreTec.Structure.OmRights.Edit);
+                    r.VerifyObjectRight((Guid)dataId, PelreTec.Structure.OmRights.RightWrite);
                 }
             }
 
@@ -459,12 +459,12 @@ namespace DalvoFen.Manager
                 {
                     using (OmRightManager r = new OmRightManager(CurrentConnection))
                     {
-                        r.VerifyObjectRight((Guid)option.DataId, PelreTec.Structure.OmRights.Edit);
+                        r.VerifyObjectRight((Guid)option.DataId, PelreTec.Structure.OmRights.RightWrite);
                     }
                 }
             }
 
-            option.EntityState = PelreTec.Structure.OmEntityWithStringId.EntityStates.EnmRemoved;
+            option.EntityState = PelreTec.Structure.OmEntityWithStringId.EntityStates.Deleted;
             _optionRepository.Remove(option);
         }
 
@@ -566,7 +566,7 @@ namespace DalvoFen.Manager
 
             // The value is written before the name is registered in the collection index. If the
             // index update fails, the stored option exists but is not listed.
-            UpdateOption<PelreTec.Structure.OmOptionString>(optionName, "", PelreTec.Structure.OmOptionGroup.StateNone, value, dataId);
+            UpdateOption<PelreTec.Structure.OmOptionString>(optionName, "", PelreTec.Structure.OmOptionGroup.OptionGroupSystem, value, dataId);
 
             var options = InternalGetObjectOption<List<string>>(collectionName, CurrentConnection.User) ?? new List<string>();
 
@@ -598,7 +598,7 @@ namespace DalvoFen.Manager
                 {
                     // Master-data options need the stronger EditMasterData right on the target
                     // entity. All other groups need plain Edit.
-                    r.VerifyObjectRight((Guid)dataId, (group == PelreTec.Structure.OmOptionGroup.MasterData) ? PelreTec.Structure.OmRights.EditMasterData : PelreTec.Structure.OmRights.Edit);
+                    r.VerifyObjectRight((Guid)dataId, (group == PelreTec.Structure.OmOptionGroup.OptionGroupUserRights) ? PelreTec.Structure.OmRights.RightWrite : PelreTec.Structure.OmRights.RightWrite);
                 }
             }
 

@@ -49,7 +49,7 @@ namespace DalvoFen.Manager
             // that matches no user.
             using (var rightManager = new OmRightManager(CurrentConnection))
             {
-                rightManager.VerifyObjectRight(id, OmRights.Delete);
+                rightManager.VerifyObjectRight(id, OmRights.RightDelete);
             }
 
             // Only users hold images; an id of a group or an unknown id returns without change.
@@ -60,7 +60,7 @@ namespace DalvoFen.Manager
             }
 
             organisationUnit.Image = null;
-            organisationUnit.EntityState = OmEntityWithStringId.EntityStates.Changed;
+            organisationUnit.EntityState = OmEntityWithStringId.EntityStates.Modified;
             _userRepository.Update(organisationUnit);
         }
 
@@ -132,7 +132,7 @@ namespace DalvoFen.Manager
         {
             using (var rightManager = new OmRightManager(CurrentConnection))
             {
-                rightManager.VerifyObjectRight(id, OmRights.Read);
+                rightManager.VerifyObjectRight(id, OmRights.RightRead);
             }
 
             OmOrganisationUnitUser organisationUnit = _userRepository.GetSingle(u => u.Id == id);
@@ -236,7 +236,7 @@ namespace DalvoFen.Manager
         {
             var userId = CurrentConnection.User.Id;
             var allowed = OmDatabase.GetRepository<OmDataRight>(CurrentConnection).GetList(r => organisationUnitIds.Contains(r.DataId)
-                    && (r.Rights & OmRights.View) == OmRights.View
+                    && (r.Rights & OmRights.RightRead) == OmRights.RightRead
                     && (r.ValidFrom == null || r.ValidFrom <= DateTime.Now) && (r.ValidTo == null || r.ValidTo >= DateTime.Now)
                     && (r.LegitimateId == Guid.Empty || r.LegitimateId == userId || roles.Contains(r.LegitimateId)))
                 .Select(r => r.DataId).ToList();
@@ -265,7 +265,7 @@ namespace DalvoFen.Manager
 
             // Matching lowercases both sides, so names differing only in case are treated as
             // equal; units deleted in offline mode and those without read right are excluded.
-            return new OmDataRightCheckRepository<OmOrganisationUnitUser>(CurrentConnection, OmRights.Read).GetSingle(u =>
+            return new OmDataRightCheckRepository<OmOrganisationUnitUser>(CurrentConnection, OmRights.RightRead).GetSingle(u =>
                 u != null && u.DeletedInOfflineMode == false && u.UserName.ToLower() == userNameLowerCase);
         }
 
@@ -286,7 +286,7 @@ namespace DalvoFen.Manager
             // Replacing an image requires the delete right, the same as removing it.
             using (var rightManager = new OmRightManager(CurrentConnection))
             {
-                rightManager.VerifyObjectRight(id, OmRights.Delete);
+                rightManager.VerifyObjectRight(id, OmRights.RightDelete);
             }
 
             OmOrganisationUnitUser organisationUnit = _userRepository.GetSingle(u => u.Id == id);
@@ -304,7 +304,7 @@ namespace DalvoFen.Manager
 
             // The whole file is read into memory and stored as the image.
             organisationUnit.Image = File.ReadAllBytes(fileName);
-            organisationUnit.EntityState = OmEntityWithStringId.EntityStates.Changed;
+            organisationUnit.EntityState = OmEntityWithStringId.EntityStates.Modified;
             _userRepository.Update(organisationUnit);
         }
 

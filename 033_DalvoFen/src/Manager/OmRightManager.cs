@@ -63,7 +63,7 @@ namespace DalvoFen.Manager
 
             // Without read access to the legitimate itself, the caller gets the record without its
             // encrypted key.
-            if (!this.HasObjectRight(right.LegitimateId, OmRights.ReadData))
+            if (!this.HasObjectRight(right.LegitimateId, OmRights.RightRead))
             {
                 right.RightKey = null;
             }
@@ -92,8 +92,8 @@ namespace DalvoFen.Manager
             // Read access is checked for all legitimates in two queries, once for users and once
             // for roles. Any right whose legitimate is in neither result loses its RightKey.
             var ids = rights.Select(r => r.LegitimateId);
-            var usersRepo = new OmDataRightCheckRepository<OmOrganisationUnitUser>(this.CurrentConnection, OmRights.ReadData);
-            var rolesRepo = new OmDataRightCheckRepository<OmRole>(this.CurrentConnection, OmRights.ReadData);
+            var usersRepo = new OmDataRightCheckRepository<OmOrganisationUnitUser>(this.CurrentConnection, OmRights.RightRead);
+            var rolesRepo = new OmDataRightCheckRepository<OmRole>(this.CurrentConnection, OmRights.RightRead);
             var allowedUsers = usersRepo.GetList(u => ids.Contains(u.Id));
             var allowedRoles = rolesRepo.GetList(u => ids.Contains(u.Id));
             var allowedLegitimates = allowedUsers.Select(u => u.Id).Concat(allowedRoles.Select(r => r.Id));
@@ -137,7 +137,7 @@ namespace DalvoFen.Manager
             // ReadData is always added, so a granted record always carries read access.
             // RemoveInternalLegitimateDataRight relies on this and drops a record once ReadData is
             // gone.
-            rights = rights | OmRights.ReadData;
+            rights = rights | OmRights.RightRead;
             if (right == null)
             {
                 right = new OmDataRight { DataId = dataId, LegitimateId = legitimateId, Rights = rights, OwnerRight = ownerRight };
@@ -147,7 +147,7 @@ namespace DalvoFen.Manager
             else
             {
                 right.Rights = right.Rights | rights;
-                right.EntityState = OmEntityWithStringId.EntityStates.Changed;
+                right.EntityState = OmEntityWithStringId.EntityStates.Modified;
                 this._dataRightRepository.Update(right);
             }
         }
@@ -172,7 +172,7 @@ namespace DalvoFen.Manager
             }
 
             right.Data = null;
-            right.EntityState = OmEntityWithStringId.EntityStates.Changed;
+            right.EntityState = OmEntityWithStringId.EntityStates.Modified;
             this._dataRightRepository.Update(right);
         }
 
@@ -193,7 +193,7 @@ namespace DalvoFen.Manager
             }
 
             targetRight.RightKey = baseRight.RightKey;
-            targetRight.EntityState = OmEntityWithStringId.EntityStates.Changed;
+            targetRight.EntityState = OmEntityWithStringId.EntityStates.Modified;
             this._dataRightRepository.Update(targetRight);
         }
 
@@ -244,7 +244,7 @@ namespace DalvoFen.Manager
             rightInDb.Rights = rightInDb.Rights & ~rights;
             // Removing ReadData takes every other right with it, because the record is then set to
             // None and deleted below. Without ReadData no other right is kept.
-            if ((rightInDb.Rights & OmRights.ReadData) != OmRights.ReadData)
+            if ((rightInDb.Rights & OmRights.RightRead) != OmRights.RightRead)
             {
                 rightInDb.Rights = OmRights.None;
             }
@@ -256,7 +256,7 @@ namespace DalvoFen.Manager
                 return;
             }
 
-            rightInDb.EntityState = OmEntityWithStringId.EntityStates.Changed;
+            rightInDb.EntityState = OmEntityWithStringId.EntityStates.Modified;
             this._dataRightRepository.Update(rightInDb);
         }
 
@@ -269,7 +269,7 @@ namespace DalvoFen.Manager
             }
 
             rightInDb.Rights = rights;
-            rightInDb.EntityState = OmEntityWithStringId.EntityStates.Changed;
+            rightInDb.EntityState = OmEntityWithStringId.EntityStates.Modified;
             this._dataRightRepository.Update(rightInDb);
         }
 
@@ -281,7 +281,7 @@ namespace DalvoFen.Manager
                 return;
             }
 
-            rightInDb.EntityState = OmEntityWithStringId.EntityStates.Changed;
+            rightInDb.EntityState = OmEntityWithStringId.EntityStates.Modified;
             rightInDb.RightKey = rightKey;
             this._dataRightRepository.Update(rightInDb);
         }
@@ -294,7 +294,7 @@ namespace DalvoFen.Manager
                 return;
             }
 
-            rightInDb.EntityState = OmEntityWithStringId.EntityStates.Changed;
+            rightInDb.EntityState = OmEntityWithStringId.EntityStates.Modified;
             rightInDb.OwnerRight = ownerRight;
             this._dataRightRepository.Update(rightInDb);
         }
@@ -307,7 +307,7 @@ namespace DalvoFen.Manager
                 return;
             }
 
-            rightInDb.EntityState = OmEntityWithStringId.EntityStates.Changed;
+            rightInDb.EntityState = OmEntityWithStringId.EntityStates.Modified;
             rightInDb.SecuredData = securedData;
             this._dataRightRepository.Update(rightInDb);
         }
@@ -316,7 +316,7 @@ namespace DalvoFen.Manager
         public void AddLegitimateDataRight(Guid dataId, Guid legitimateId, OmRights rights)
         {
             // Verify       
-            this.VerifyObjectRight(dataId, OmRights.RightChange);
+            this.VerifyObjectRight(dataId, OmRights.RightRight);
             this.VerifyObjectOwnerRight(dataId, legitimateId);
             // The all-users entry (Guid.Empty) may only receive read access.
             if (legitimateId == Guid.Empty)
@@ -334,7 +334,7 @@ namespace DalvoFen.Manager
         public void CopyLegitimateDataRights(Guid baseId, Guid targetId, bool copyRightKey = true)
         {
             //Neue Objecte, also auch RightKey prüfen
-            this.VerifyObjectRight(targetId, OmRights.RightChange);
+            this.VerifyObjectRight(targetId, OmRights.RightRight);
             // The minimum and maximum SQL dates make every right match regardless of its validity
             // period. Each loaded record gets the target id and is written through the internal
             // add path, without further right checks.
@@ -417,7 +417,7 @@ namespace DalvoFen.Manager
             }
             using (var rm = new OmRightManager(this.CurrentConnection))
             {
-                var right = rm.GetLegitimateDataRight(objectId, legitimateId, OmRights.ReadData);
+                var right = rm.GetLegitimateDataRight(objectId, legitimateId, OmRights.RightRead);
                 if (right != null && right.OwnerRight)
                 {
                     return false;
@@ -479,7 +479,7 @@ namespace DalvoFen.Manager
         public Guid? RemoveAllLegitimateDataRights(Guid dataId, bool allRights)
         {
             Guid? notDeleted = null;
-            this.VerifyObjectRight(dataId, OmRights.RightChange);
+            this.VerifyObjectRight(dataId, OmRights.RightRight);
 
             var rights = this.GetLegitimateDataRights(dataId, SqlMinDate, SqlMaxDate);
 
@@ -519,11 +519,11 @@ namespace DalvoFen.Manager
 
         public void RemoveLegitimateDataRight(Guid dataId, Guid legitimateId, OmRights rights)
         {
-            this.VerifyObjectRight(dataId, OmRights.RightChange);
+            this.VerifyObjectRight(dataId, OmRights.RightRight);
             this.VerifyObjectOwnerRight(dataId, legitimateId);
             // Taking away RightChange must leave another legitimate with a currently valid
             // RightChange, otherwise an exception is thrown.
-            if ((rights & OmRights.RightChange) == OmRights.RightChange)
+            if ((rights & OmRights.RightRight) == OmRights.RightRight)
             {
                 this.VerifyObjectLastRight(dataId, legitimateId);
             }
@@ -533,7 +533,7 @@ namespace DalvoFen.Manager
 
         public void UpdateLegitimateDataRight(Guid dataId, Guid legitimateId, OmRights rights)
         {
-            this.VerifyObjectRight(dataId, OmRights.RightChange);
+            this.VerifyObjectRight(dataId, OmRights.RightRight);
             this.VerifyObjectOwnerRight(dataId, legitimateId);
             // As when adding, the all-users entry may only carry read access.
             if (legitimateId == Guid.Empty)
@@ -546,7 +546,7 @@ namespace DalvoFen.Manager
 
         public void UpdateLegitimateDataRightKey(Guid dataId, Guid legitimateId, byte[] rightKey)
         {
-            this.VerifyObjectRight(dataId, OmRights.ReadData);
+            this.VerifyObjectRight(dataId, OmRights.RightRead);
 
             // Clearing a key requires another currently valid right with a key on the same object.
             // This check only applies when the object is a user or a role.
@@ -568,21 +568,21 @@ namespace DalvoFen.Manager
 
         public void UpdateLegitimateDataRightOwnerRight(Guid dataId, Guid legitimateId, bool ownerRight)
         {
-            this.VerifyObjectRight(dataId, OmRights.RightChange);
+            this.VerifyObjectRight(dataId, OmRights.RightRight);
             this.VerifyObjectOwnerRight(dataId, legitimateId);
             this.UpdateInternalLegitimateDataRightOwnerRight(dataId, legitimateId, ownerRight);
         }
 
         public void UpdateLegitimateDataRightSecuredData(Guid dataId, Guid legitimateId, bool securedData)
         {
-            this.VerifyObjectRight(dataId, OmRights.RightChange);
+            this.VerifyObjectRight(dataId, OmRights.RightRight);
             this.VerifyObjectOwnerRight(dataId, legitimateId);
             this.UpdateInternalLegitimateDataRightSecuredData(dataId, legitimateId, securedData);
         }
 
         public void UpdateLegitimateDataRightValidDate(Guid dataId, Guid legitimateId, DateTime? validFrom, DateTime? validTo)
         {
-            this.VerifyObjectRight(dataId, OmRights.RightChange);
+            this.VerifyObjectRight(dataId, OmRights.RightRight);
             this.VerifyObjectOwnerRight(dataId, legitimateId);
             this.UpdateInternalLegitimateDataRightValidDate(dataId, legitimateId, validFrom, validTo);
         }
@@ -599,7 +599,7 @@ namespace DalvoFen.Manager
             rightInDb.ValidFrom = validFrom;
             rightInDb.ValidTo = validTo;
 
-            rightInDb.EntityState = OmEntityWithStringId.EntityStates.Changed;
+            rightInDb.EntityState = OmEntityWithStringId.EntityStates.Modified;
             this._dataRightRepository.Update(rightInDb);
         }
 
@@ -619,7 +619,7 @@ namespace DalvoFen.Manager
             // must keep RightChange, or the object would have no one left who can manage its
             // rights.
             var rightState = rights
-                .Where(r => ((r.Rights & OmRights.RightChange) == OmRights.RightChange)
+                .Where(r => ((r.Rights & OmRights.RightRight) == OmRights.RightRight)
                             && (r.ValidFrom == null || r.ValidFrom <= DateTime.Now)
                             && (r.ValidTo == null || r.ValidTo >= DateTime.Now)
                             && r.LegitimateId != legitimateId);
@@ -682,7 +682,7 @@ namespace DalvoFen.Manager
         /// </summary>
         public void VerifyOnlyReadRight(OmRights rights)
         {
-            if ((rights | OmRights.ReadData) != OmRights.ReadData)
+            if ((rights | OmRights.RightRead) != OmRights.RightRead)
             {
                 throw new JalrotorExceptionRight("VerifyOnlyReadRight: Only read right allowed",
                     JalrotorExceptionCode.RightOnlyReadAllowed);

@@ -69,7 +69,7 @@ namespace DalvoFen.Manager
                 }).Where(x =>
                      !x.Role.DeletedInOfflineMode && x.DateRight.LegitimateId == userId
                                                   && x.DateRight.RightKey != null &&
-                                                  (x.DateRight.Rights & OmRights.ObjectView) == OmRights.ObjectView
+                                                  (x.DateRight.Rights & OmRights.RightRead) == OmRights.RightRead
                                                   && (!x.DateRight.ValidFrom.HasValue || x.DateRight.ValidFrom <= DateTime.Now)
                                                   && (!x.DateRight.ValidTo.HasValue || x.DateRight.ValidTo >= DateTime.Now))
                     select r.Role).ToList();

@@ -101,9 +101,9 @@ namespace DalvoFen.Manager
         {
             using (OmRightManager rightManager = new OmRightManager(CurrentConnection))
             {
-                rightManager.VerifyObjectRight(dataId, organisationUnitId == null ? OmRights.AdminView : OmRights.ObjectView);
+                rightManager.VerifyObjectRight(dataId, organisationUnitId == null ? OmRights.RightRead : OmRights.RightRead);
                 if (organisationUnitId != null)
-                    rightManager.VerifyObjectRight((Guid)organisationUnitId, OmRights.AdminView);
+                    rightManager.VerifyObjectRight((Guid)organisationUnitId, OmRights.RightRead);
             }
             var dataTag = _dataTagRepository.GetSingle(d => d.TagId == tagId && d.DataId == dataId && d.OrganisationUnitId == organisationUnitId);
             if (dataTag != null)
@@ -202,15 +202,15 @@ namespace DalvoFen.Manager
         {
             using (OmRightManager rightManager = new OmRightManager(CurrentConnection))
             {
-                rightManager.VerifyObjectRight(dataId, organisationUnitId == null ? OmRights.AdminView : OmRights.ObjectView);
+                rightManager.VerifyObjectRight(dataId, organisationUnitId == null ? OmRights.RightRead : OmRights.RightRead);
                 if (organisationUnitId != null)
-                    rightManager.VerifyObjectRight((Guid)organisationUnitId, OmRights.AdminView);
+                    rightManager.VerifyObjectRight((Guid)organisationUnitId, OmRights.RightRead);
             }
             var dataTag = _dataTagRepository.GetSingle(d => d.TagId == tagId && d.DataId == dataId && d.OrganisationUnitId == organisationUnitId);
             if (dataTag == null)
                 return;
 
-            dataTag.EntityState = OmEntityWithStringId.EntityStates.Remove;
+            dataTag.EntityState = OmEntityWithStringId.EntityStates.Deleted;
             // Navigation properties are cleared so that removing the link does not also act on the
             // linked record, tag or unit.
             dataTag.Data = null;

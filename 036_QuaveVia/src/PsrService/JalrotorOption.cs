@@ -17,6 +17,7 @@ namespace QuaveVia.PsrService {
     [System.Runtime.Serialization.KnownTypeAttribute(typeof(MtoOptionTime))]
     [System.Runtime.Serialization.KnownTypeAttribute(typeof(MtoOptionGlobalEncrypted))]
     [System.Runtime.Serialization.KnownTypeAttribute(typeof(MtoOptionSigned))]
+    [System.Runtime.Serialization.KnownTypeAttribute(typeof(MtoOptionPassword))]
     public class JalrotorOption : object, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged {
         
         [global::System.ComponentModel.BrowsableAttribute(false)]
@@ -42,5 +43,11 @@ namespace QuaveVia.PsrService {
         
         [System.Runtime.Serialization.DataMemberAttribute()]
         public System.Nullable<System.Guid> DataId { get; set; }
+
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public System.Guid Id { get; set; }
+
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public System.Nullable<System.Guid> ParentDataId { get; set; }
     }
 }

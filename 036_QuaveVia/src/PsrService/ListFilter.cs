@@ -49,6 +49,9 @@ namespace QuaveVia.PsrService {
         
         [System.Runtime.Serialization.DataMemberAttribute()]
         public bool SaveFilter { get; set; }
+
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public DataStates DataStates { get; set; }
         
         public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
         

@@ -8,5 +8,8 @@ namespace QuaveVia.PsrService {
         
         [System.Runtime.Serialization.DataMemberAttribute()]
         public string ValueSelectedItem { get; set; }
+
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string Items { get; set; }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -33,6 +34,15 @@ namespace BridaTix.Helpers
     public static void ShowDialog(string text, string title, double uiScale = 1)
     {
       ShowDialog(text, title, MessageBoxButton.OK, MessageBoxImage.Information, uiScale);
+    }
+
+    /// <summary>
+    /// Closes every open message box window.
+    /// </summary>
+    public static void CloseAllDialogs()
+    {
+      foreach (var window in Application.Current.Windows.OfType<WinUIDialogWindow>().ToList())
+        window.Close();
     }
 
     /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using Microsoft.Win32;
 
@@ -21,6 +22,32 @@ namespace BridaTix.Helpers
       }
 
       Process.Start(browserPath, url);
+    }
+
+    /// <summary>
+    /// The browsers registered under StartMenuInternet: display name and program path.
+    /// </summary>
+    public static List<WebBrowserObject> GetInstalledWebBrowsers()
+    {
+      var browsers = new List<WebBrowserObject>();
+      using (var clients = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Clients\StartMenuInternet"))
+      {
+        if (clients == null)
+          return browsers;
+
+        foreach (var client in clients.GetSubKeyNames())
+        {
+          using (var key = clients.OpenSubKey(client))
+          using (var command = clients.OpenSubKey(client + @"\shell\open\command"))
+          {
+            var path = (command?.GetValue(null) as string)?.Trim('"');
+            if (!string.IsNullOrEmpty(path))
+              browsers.Add(new WebBrowserObject { BrowserName = key?.GetValue(null) as string ?? client, ApplicationPath = path });
+          }
+        }
+      }
+
+      return browsers;
     }
 
     private static string GetBrowserPath(string browserName)

@@ -16,7 +16,7 @@ namespace Security.Tests.Offline
     public sealed class OfflineDbFixture : IDisposable
     {
         public const string ConnectionString = "Data Source={CEDBPATH}";
-        public const OmRights AllRights = OmRights.Read | OmRights.Update | OmRights.Delete | OmRights.RightChange;
+        public const OmRights AllRights = OmRights.RightRead | OmRights.RightWrite | OmRights.RightDelete | OmRights.RightRight;
 
         public string DbDirectory { get; } = Path.Combine(Path.GetTempPath(), "offline-" + Guid.NewGuid().ToString("N"));
         public Guid UserId { get; } = Guid.NewGuid();

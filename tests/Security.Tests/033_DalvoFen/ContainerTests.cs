@@ -26,11 +26,11 @@ namespace Security.Tests.DalvoFen
         internal static OmContainer AddPassword(OmConnection connection, string name, Guid? organisationUnitId = null)
         {
             var operations = connection.ContainerOperations;
-            OmContainer container = operations.InitContainer(OmContainerBase.OmContainerType.Password);
-            OmContainerItem nameItem = operations.InitContainerItem(OmContainerItem.OmContainerItemType.Text);
+            OmContainer container = operations.InitContainer(OmContainerBase.OmContainerType.ContainerPassword);
+            OmContainerItem nameItem = operations.InitContainerItem(OmContainerItem.OmContainerItemType.ContainerItemText);
             nameItem.Name = "Name";
             nameItem.Value = name;
-            OmContainerItem secret = operations.InitContainerItem(OmContainerItem.OmContainerItemType.Password);
+            OmContainerItem secret = operations.InitContainerItem(OmContainerItem.OmContainerItemType.ContainerItemPassword);
             secret.Name = "Password";
             secret.Value = "s3cret-" + name;
             secret.Position = 1;
@@ -61,7 +61,7 @@ namespace Security.Tests.DalvoFen
         [Fact]
         public void ContainerSharedForReadingCannotBeDeletedAndOneWithoutRightIsNotShown()
         {
-            OmContainer shared = AddSynced("Shared", OmRights.Read);
+            OmContainer shared = AddSynced("Shared", OmRights.RightRead);
             OmContainer foreign = AddSynced("Foreign", OmRights.None);
             var operations = _db.Connection.ContainerOperations;
 
@@ -75,8 +75,8 @@ namespace Security.Tests.DalvoFen
         /// </summary>
         private OmContainer AddSynced(string name, OmRights rights)
         {
-            var container = new OmContainer { ContainerType = OmContainerBase.OmContainerType.Password, TimeStamp = DateTime.Now };
-            var item = new OmContainerItem(OmContainerItem.OmContainerItemType.Text) { Name = "Name", Value = name, ContainerId = container.Id };
+            var container = new OmContainer { ContainerType = OmContainerBase.OmContainerType.ContainerPassword, TimeStamp = DateTime.Now };
+            var item = new OmContainerItem(OmContainerItem.OmContainerItemType.ContainerItemText) { Name = "Name", Value = name, ContainerId = container.Id };
             OmDatabase.GetRepository<OmContainer>(_db.Connection).Add(container);
             OmDatabase.GetRepository<OmContainerItem>(_db.Connection).Add(item);
             if (rights != OmRights.None)

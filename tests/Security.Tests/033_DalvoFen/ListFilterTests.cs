@@ -42,7 +42,7 @@ namespace Security.Tests.DalvoFen
         private string[] List(ListFilterGroup group)
         {
             var filter = new ContainerListFilter { FilterGroups = { group } };
-            return _db.Connection.ContainerOperations.GetContainerList(OmContainerBase.OmContainerType.Password, filter)
+            return _db.Connection.ContainerOperations.GetContainerList(OmContainerBase.OmContainerType.ContainerPassword, filter)
                 .Select(c => c.DataName()).OrderBy(n => n).ToArray();
         }
     }

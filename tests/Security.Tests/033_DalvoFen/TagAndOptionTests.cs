@@ -48,15 +48,15 @@ namespace Security.Tests.DalvoFen
         {
             OmConnection connection = _db.Connection;
             var options = connection.OptionOperations;
-            options.UpdateOption<OmOptionBoolean>("SsoAutofill", "Sso", OmOptionGroup.StateNone, true, null);
-            options.UpdateOption<OmOptionBoolean>("SsoAutofill", "Sso", OmOptionGroup.StateNone, false, _db.UserId);
+            options.UpdateOption<OmOptionBoolean>("SsoAutofill", "Sso", OmOptionGroup.OptionGroupSystem, true, null);
+            options.UpdateOption<OmOptionBoolean>("SsoAutofill", "Sso", OmOptionGroup.OptionGroupSystem, false, _db.UserId);
             options.UpdateCollectionOption("Last", "views", "list", null);
 
             Assert.False(((OmOptionBoolean)options.GetOption("SsoAutofill", connection.User)).ValueBoolean);
             Assert.True(((OmOptionBoolean)options.GetOption("SsoAutofill", null)).ValueBoolean);
             Assert.Equal(new[] { "Last" }, options.GetCollectionOptionList("views"));
             Assert.Equal("list", options.GetCollectionOption("Last", "views").ValueString);
-            Assert.Throws<JalrotorExceptionRight>(() => options.UpdateOption<OmOptionBoolean>("Release", "", OmOptionGroup.FunctionRelease, true, null));
+            Assert.Throws<JalrotorExceptionRight>(() => options.UpdateOption<OmOptionBoolean>("Release", "", OmOptionGroup.OptionGroupSecurity2, true, null));
         }
     }
 }

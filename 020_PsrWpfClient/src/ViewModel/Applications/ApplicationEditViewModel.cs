@@ -52,7 +52,7 @@ using PsrWpfClient.ViewModel.Common;
 
 namespace PsrWpfClient.ViewModel.Applications
 {
-    [PsrRibbonPage(nameof(PageStart), 0, nameof(GroupEdit), nameof(GroupRights), nameof(GroupSso), nameof(GroupStart))]
+    [PsrRibbonPage("PageStart", 0, "GroupEdit", "GroupRights", "GroupSso", "GroupStart")]
     public class ApplicationEditViewModel : PsrPresetViewModelBase, IDocumentBase
     {
         #region private variables
@@ -206,7 +206,7 @@ namespace PsrWpfClient.ViewModel.Applications
         {
             JalrotorApplicationType.MtoApplicationSso => ImageResourceHelper.GetImageSource("ImageSsoCheck"),
             JalrotorApplicationType.MtoApplicationSsh => ImageResourceHelper.GetImageSource("ImageSshCheck"),
-            JalrotorApplicationType.Cloud => ImageResourceHelper.GetImageSource("ImageCloudCheck"),
+            JalrotorApplicationType.MtoApplicationWeb => ImageResourceHelper.GetImageSource("ImageCloudCheck"),
             JalrotorApplicationType.MtoApplicationSaml => ImageResourceHelper.GetImageSource("ImageSamlCheck"),
             _ => ImageResourceHelper.GetImageSource("ImageRemoteDesktopCheck")
         };
@@ -370,7 +370,7 @@ namespace PsrWpfClient.ViewModel.Applications
         /// <summary>
         /// Zeigt die Galerie der Applikations-Module.
         /// </summary>
-        [PsrRibbonItem(nameof(GroupStart), nameof(StartGalleryApplicationModule), null, 1, false, ItemType = RibbonItemType.Gallery)]
+        [PsrRibbonItem("GroupStart", nameof(StartGalleryApplicationModule), null, 1, false, ItemType = RibbonItemType.Gallery)]
         public void StartGalleryApplicationModule()
         {
         }
@@ -378,7 +378,7 @@ namespace PsrWpfClient.ViewModel.Applications
         /// <summary>
         /// Wechselt in den bearbeiten Modus.
         /// </summary>
-        [PsrRibbonItem(nameof(GroupEdit), nameof(Edit), "ImageRemoteDesktopEdit", 0, true)]
+        [PsrRibbonItem("GroupEdit", nameof(Edit), "ImageRemoteDesktopEdit", 0, true)]
         public void Edit()
         {
             ChangeReadonly();
@@ -388,7 +388,7 @@ namespace PsrWpfClient.ViewModel.Applications
         /// <summary>
         /// Schließt das Bearbeitungsfenster.
         /// </summary>
-        [PsrRibbonItem(nameof(GroupEdit), nameof(Close), "ImageArrowLeftMulti", 1, false, KeyGesture = "ESC")]
+        [PsrRibbonItem("GroupEdit", nameof(Close), "ImageArrowLeftMulti", 1, false, KeyGesture = "ESC")]
         public void Close()
         {
             _documentOperations?.CloseDocument(this);
@@ -397,7 +397,7 @@ namespace PsrWpfClient.ViewModel.Applications
         /// <summary>
         /// Speichert die Änderungen an der Applikation.
         /// </summary>
-        [PsrRibbonItem(nameof(GroupEdit), nameof(Save), "ImageRemoteDesktopCheck", 0, true, KeyGesture = "CTRL+S")]
+        [PsrRibbonItem("GroupEdit", nameof(Save), "ImageRemoteDesktopCheck", 0, true, KeyGesture = "CTRL+S")]
         public async void Save()
         {
             CheckPlausi(out var errors);
@@ -454,7 +454,7 @@ namespace PsrWpfClient.ViewModel.Applications
                     var parentOrganisationUnit = OrganisationUnitHelper.GetCachedOrganisationUnit(App.Client.SessionId, Model.ParentOrganisationUnitId);
                     var hasChangedRights = false;
                     List<JalrotorDataRight> newRights = null;
-                    var crm = ChangeRightsMode.NotChangeRights;
+                    var crm = ChangeRightsMode.DoNotChangeRights;
 
                     if (!Model.IsNewApplication)
                     {
@@ -463,12 +463,12 @@ namespace PsrWpfClient.ViewModel.Applications
                             var cancel = false;
 
                             // The chosen action writes crm or cancel through the closures. If the
-                            // dialog closes without a choice, crm stays NotChangeRights and the
+                            // dialog closes without a choice, crm stays DoNotChangeRights and the
                             // save goes on without touching rights.
                             ActionSelectionHelper.ShowActionSelectionHelper(ChangeRightsResource.Header, ChangeRightsResource.ChangeRightsQuestion,
                                 new List<SelectionAction>
                                 {
-                                    new SelectionAction { DisplayText = ChangeRightsResource.DoNotChangeRights, ExecuteAction = () => crm = ChangeRightsMode.NotChangeRights },
+                                    new SelectionAction { DisplayText = ChangeRightsResource.DoNotChangeRights, ExecuteAction = () => crm = ChangeRightsMode.DoNotChangeRights },
                                     new SelectionAction { DisplayText = ChangeRightsResource.OverwriteRights, ExecuteAction = () => crm = ChangeRightsMode.OverwriteRights },
                                     new SelectionAction { DisplayText = ChangeRightsResource.ExpandRights, ExecuteAction = () => crm = ChangeRightsMode.ExpandRights },
                                     new SelectionAction { DisplayText = ChangeRightsResource.Cancel, ExecuteAction = () => cancel = true }
@@ -481,8 +481,8 @@ namespace PsrWpfClient.ViewModel.Applications
                         }
 
                         // A new application never reaches the prompt, so crm is still
-                        // NotChangeRights here and no rights are applied to it.
-                        hasChangedRights = crm != ChangeRightsMode.NotChangeRights;
+                        // DoNotChangeRights here and no rights are applied to it.
+                        hasChangedRights = crm != ChangeRightsMode.DoNotChangeRights;
 
                         if (hasChangedRights)
                         {
@@ -490,7 +490,7 @@ namespace PsrWpfClient.ViewModel.Applications
                             {
                                 if (parentOrganisationUnit != null)
                                 {
-                                    newRights = OuChangeHelper.GetNewDataRights(parentOrganisationUnit, JalrotorEntityObjectType.EntityObjectTypeApplication);
+                                    newRights = OuChangeHelper.GetNewDataRights(parentOrganisationUnit, JalrotorEntityObjectType.EntityObjectTypeApplication, Guid.Empty);
 
                                     // A null rights list means there is nothing to apply, so the
                                     // move goes ahead without changing rights.
@@ -624,7 +624,7 @@ namespace PsrWpfClient.ViewModel.Applications
         /// <summary>
         /// Verwirft die Änderungen an der Applikation.
         /// </summary>
-        [PsrRibbonItem(nameof(GroupEdit), nameof(Discard), "ImageArrowLeftMulti", 2, false, KeyGesture = "ESC")]
+        [PsrRibbonItem("GroupEdit", nameof(Discard), "ImageArrowLeftMulti", 2, false, KeyGesture = "ESC")]
         public void Discard()
         {
             DiscardChanges(false);
@@ -634,7 +634,7 @@ namespace PsrWpfClient.ViewModel.Applications
         /// <summary>
         /// Zeigt die Rechte der Applikation.
         /// </summary>
-        [PsrRibbonItem(nameof(GroupRights), nameof(Rights), "ImageReleaseMulti", 0, false)]
+        [PsrRibbonItem("GroupRights", nameof(Rights), "ImageReleaseMulti", 0, false)]
         public void Rights()
         {
             var viewModel = new DataRightViewModel(Model.Application.Application, _documentOperations);
@@ -646,7 +646,7 @@ namespace PsrWpfClient.ViewModel.Applications
         /// <summary>
         /// Erstellt die SSO Konfiguration für diese Anwendung.
         /// </summary>
-        [PsrRibbonItem(nameof(GroupSso), nameof(CreateSsoConfig), "ImageApplicationRecordMulti", 0, false)]
+        [PsrRibbonItem("GroupSso", nameof(CreateSsoConfig), "ImageApplicationRecordMulti", 0, false)]
         public async void CreateSsoConfig()
         {
             var sso = new SsoService();
@@ -660,9 +660,9 @@ namespace PsrWpfClient.ViewModel.Applications
             {
                 items.Add(new SsoExecuteItem
                 {
-                    ExecuteType = SsoExecuteItemType.Raw,
+                    ExecuteType = SsoExecuteItemType.SsoExecuteItemTypeContainerItemType,
                     ItemType = type,
-                    DisplayText = LanguageHelper.GetStringResourceByName(type.ToString(), typeof(ContainerItemEditViewResource))
+                    DisplayText = BridaTix.Helpers.LanguageHelper.GetStringResourceByName(type.ToString(), typeof(ContainerItemEditViewResource))
                 });
             }
 
@@ -704,7 +704,7 @@ namespace PsrWpfClient.ViewModel.Applications
         /// <summary>
         /// Löscht die SSO Konfiguration für diese Anwendung.
         /// </summary>
-        [PsrRibbonItem(nameof(GroupSso), nameof(DeleteSsoConfig), "ImageDeleteCombi", 1, false)]
+        [PsrRibbonItem("GroupSso", nameof(DeleteSsoConfig), "ImageDeleteCombi", 1, false)]
         public void DeleteSsoConfig()
         {
             // An empty SsoConfig replaces the current one. The ribbon is then refreshed so Delete
@@ -717,7 +717,7 @@ namespace PsrWpfClient.ViewModel.Applications
         /// <summary>
         /// Testet die SSO Konfiguration für diese Anwendung.
         /// </summary>
-        [PsrRibbonItem(nameof(GroupSso), nameof(TestSsoConfig), "ImageTaskMulti", 2, false)]
+        [PsrRibbonItem("GroupSso", nameof(TestSsoConfig), "ImageTaskMulti", 2, false)]
         public async void TestSsoConfig()
         {
             if (Model?.SsoSettings?.SsoSettings == null)
@@ -996,7 +996,7 @@ namespace PsrWpfClient.ViewModel.Applications
             switch (Model.Application.ApplicationType)
             {
                 case JalrotorApplicationType.MtoApplicationRdp:
-                    if (Model.RdpSettings.SelectedResolution == ApplicationRdpSettingsBinding.RemoteResolution.Custom)
+                    if (Model.RdpSettings.SelectedResolution == ApplicationRdpSettingsBinding.RemoteResolution.ResolutionOwn)
                     {
                         if (Model.RdpSettings.DesktopHeight == 0)
                         {
@@ -1011,7 +1011,7 @@ namespace PsrWpfClient.ViewModel.Applications
                     break;
                 case JalrotorApplicationType.MtoApplicationSso:
                     break;
-                case JalrotorApplicationType.Cloud:
+                case JalrotorApplicationType.MtoApplicationWeb:
                     break;
                 case JalrotorApplicationType.MtoApplicationSsh:
                     break;
@@ -1187,7 +1187,7 @@ namespace PsrWpfClient.ViewModel.Applications
         public PsrDelegateCommand OpenRegexCheckerCommand => _openRegexCheckerCommand ?? (_openRegexCheckerCommand =
                                                                  new PsrDelegateCommand(OpenRegexChecker,
                                                                      () => Model?.IsReadonly != true &&
-                                                                           Model?.Application?.ApplicationType == JalrotorApplicationType.Cloud &&
+                                                                           Model?.Application?.ApplicationType == JalrotorApplicationType.MtoApplicationWeb &&
                                                                            Model?.WebSettings?.IsUrlRegex == true));
 
         private PsrDelegateCommand _openRegexCheckerCommand;
@@ -1352,7 +1352,7 @@ namespace PsrWpfClient.ViewModel.Applications
             {
                 JalrotorApplicationType.MtoApplicationSso => ("ImageSsoEdit", "ImageSsoCheck"),
                 JalrotorApplicationType.MtoApplicationSsh => ("ImageSshEdit", "ImageSshCheck"),
-                JalrotorApplicationType.Cloud => ("ImageCloudEdit", "ImageCloudCheck"),
+                JalrotorApplicationType.MtoApplicationWeb => ("ImageCloudEdit", "ImageCloudCheck"),
                 JalrotorApplicationType.MtoApplicationSaml => ("ImageSamlEdit", "ImageSamlCheck"),
                 _ => ("ImageRemoteDesktopEdit", "ImageRemoteDesktopCheck")
             };
@@ -1404,7 +1404,7 @@ namespace PsrWpfClient.ViewModel.Applications
                     JalrotorApplicationType.MtoApplicationSso => ImageResourceHelper.GetImageSource("ImageSsoMulti"),
                     JalrotorApplicationType.MtoApplicationRdp => ImageResourceHelper.GetImageSource("ImageRemoteDesktop"),
                     JalrotorApplicationType.MtoApplicationSsh => ImageResourceHelper.GetImageSource("ImageSshMulti"),
-                    JalrotorApplicationType.Cloud => ImageResourceHelper.GetImageSource("ImageCloud"),
+                    JalrotorApplicationType.MtoApplicationWeb => ImageResourceHelper.GetImageSource("ImageCloud"),
                     JalrotorApplicationType.MtoApplicationSaml => ImageResourceHelper.GetImageSource("ImageSamlMulti"),
                     _ => null
                 };

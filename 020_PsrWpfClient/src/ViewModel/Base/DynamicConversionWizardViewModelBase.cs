@@ -31,7 +31,7 @@ public abstract class DynamicConversionWizardViewModelBase<TModel> : PsrViewMode
     {
         try
         {
-            RunProgressTask(ConversionWizardModelBase.TaskName, PsrAction.ConvertToBacklog, PsrActionType.None,
+            RunProgressTask(ConversionWizardModelBase.TaskName, PsrAction.ConvertDiscoveryServiceEntries, PsrActionType.None,
                 task =>
                 {
                     task.SetProgressInfo(ConversionProgressInfoText, true);

@@ -42,7 +42,7 @@ public abstract class DynamicImportWizardViewModelBase<T> : PsrViewModelBase
         {
             // The parsed item count is passed as the progress total and is read when the task
             // starts.
-            await RunProgressTask(ImportWizardModelBase.ImportTaskName, PsrAction.ImportToBacklog, PsrActionType.None,
+            await RunProgressTask(ImportWizardModelBase.ImportTaskName, PsrAction.Import, PsrActionType.None,
                 task => { ImportWizardModelBase.RunImport(task); },
                 new ProgressBehaviour
                 {
@@ -50,7 +50,7 @@ public abstract class DynamicImportWizardViewModelBase<T> : PsrViewModelBase
                 },
                 ImportWizardModelBase.ParsedImportData.Count);
         }
-        catch (JalrotorException ex) when ((MtoExceptionCodes)ex.ExceptionCode == MtoExceptionCodes.NoImportItems)
+        catch (JalrotorException ex) when ((JalrotorExceptionCode)ex.ExceptionCode == JalrotorExceptionCode.NoImportItems)
         {
             ShowMessagesIfNoItems();
         }

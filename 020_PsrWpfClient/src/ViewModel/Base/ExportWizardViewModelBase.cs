@@ -52,7 +52,7 @@ public abstract class ExportWizardViewModelBase<T, TFilter> : PsrViewModelBase
             PsrActionTypes.FromMtoEntityObjectType(Type),
             task => { ExportWizardModelBase.RunExportByList(items, task); });
         }
-        catch (JalrotorException ex) when ((MtoExceptionCodes)ex.ExceptionCode == MtoExceptionCodes.NoExportItems)
+        catch (JalrotorException ex) when ((JalrotorExceptionCode)ex.ExceptionCode == JalrotorExceptionCode.NoExportItems)
         {
             ShowMessagesIfNoItems();
         }
@@ -73,7 +73,7 @@ public abstract class ExportWizardViewModelBase<T, TFilter> : PsrViewModelBase
             await RunProgressTask(ExportWizardModelBase.ExportTaskName, PsrAction.Export, PsrActionTypes.FromMtoEntityObjectType(Type),
             task => { ExportWizardModelBase.RunExportByFilter(listFilter, task); });
         }
-        catch (JalrotorException ex) when ((MtoExceptionCodes)ex.ExceptionCode == MtoExceptionCodes.NoExportItems)
+        catch (JalrotorException ex) when ((JalrotorExceptionCode)ex.ExceptionCode == JalrotorExceptionCode.NoExportItems)
         {
             ShowMessagesIfNoItems();
         }

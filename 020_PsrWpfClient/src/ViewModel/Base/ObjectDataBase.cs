@@ -83,25 +83,25 @@ namespace PsrWpfClient.ViewModel.Base
                 {
                     switch (objectType)
                     {
-                        case JalrotorEntityObjectType.password:
+                        case JalrotorEntityObjectType.EntityObjectTypePassword:
                             {
                                 var passwordEditViewModel = new PasswordEditViewModel(dataId, this._documentOperations);
                                 this._documentOperations.AddDocument(title, passwordEditViewModel);
                             }
                             break;
-                        case JalrotorEntityObjectType.formular:
+                        case JalrotorEntityObjectType.EntityObjectTypeFormular:
                             {
                                 var formularEditViewModel = new FormularEditViewModel(dataId, this._documentOperations);
                                 this._documentOperations.AddDocument(title, formularEditViewModel);
                             }
                             break;
-                        case JalrotorEntityObjectType.role:
+                        case JalrotorEntityObjectType.EntityObjectTypeRole:
                             {
                                 var editRoleViewModel = new EditRoleViewModel(dataId, this._documentOperations);
                                 this._documentOperations.AddDocument(title, editRoleViewModel);
                             }
                             break;
-                        case JalrotorEntityObjectType.employee:
+                        case JalrotorEntityObjectType.EntityObjectTypeUser:
                             {
                                 // The employee and department cases load the object first and pass
                                 // Guid.Empty as the second argument instead of dataId.
@@ -111,7 +111,7 @@ namespace PsrWpfClient.ViewModel.Base
                                 this._documentOperations.AddDocument(title, userEditViewModel);
                             }
                             break;
-                        case JalrotorEntityObjectType.department:
+                        case JalrotorEntityObjectType.EntityObjectTypeGroup:
                             {
                                 var department = PsrClientLayer.Utils.OrganisationUnitHelper.GetOrganisationUnitGroup(App.Client.SessionId, dataId);
 
@@ -119,7 +119,7 @@ namespace PsrWpfClient.ViewModel.Base
                                 this._documentOperations.AddDocument(title, groupEditViewModel);
                             }
                             break;
-                        case JalrotorEntityObjectType.seal:
+                        case JalrotorEntityObjectType.EntityObjectTypeSeal:
                             {
                                 var seal = SealUtils.GetSeal(App.Client.SessionId, dataId);
                                 // A missing seal is reported to the user and nothing else is
@@ -142,7 +142,7 @@ namespace PsrWpfClient.ViewModel.Base
                                 {
                                     // Only the first password or container-entry dataset is used;
                                     // any others are ignored.
-                                    var firstDataset = additionalData.FirstOrDefault(a => a.DataType == JalrotorEntityObjectType.password || a.DataType == JalrotorEntityObjectType.containerItem);
+                                    var firstDataset = additionalData.FirstOrDefault(a => a.DataType == JalrotorEntityObjectType.EntityObjectTypePassword || a.DataType == JalrotorEntityObjectType.EntityObjectTypeContainerItem);
 
                                     // No matching dataset ends the case silently, without a
                                     // message.
@@ -162,13 +162,13 @@ namespace PsrWpfClient.ViewModel.Base
                                 }
                             }
                             break;
-                        case JalrotorEntityObjectType.document:
+                        case JalrotorEntityObjectType.EntityObjectTypeDocument:
                             {
                                 var documentEditViewModel = new DocumentEditViewModel(dataId, this._documentOperations);
                                 this._documentOperations.AddDocument(title, documentEditViewModel);
                             }
                             break;
-                        case JalrotorEntityObjectType.application:
+                        case JalrotorEntityObjectType.EntityObjectTypeApplication:
                             {
                                 var applicationEditViewModel = new ApplicationEditViewModel(dataId, this._documentOperations);
                                 // A view-model that failed during construction is disposed and no
@@ -181,7 +181,7 @@ namespace PsrWpfClient.ViewModel.Base
                                 this._documentOperations.AddDocument(title, applicationEditViewModel);
                             }
                             break;
-                        case JalrotorEntityObjectType.agent:
+                        case JalrotorEntityObjectType.EntityObjectTypeSystemTask:
                             {
                                 var systemTaskEditViewModel = new SystemTaskEditViewModel(this._documentOperations, dataId);
 
@@ -191,7 +191,7 @@ namespace PsrWpfClient.ViewModel.Base
 
                             }
                             break;
-                        case JalrotorEntityObjectType.report:
+                        case JalrotorEntityObjectType.EntityObjectTypeReportQueryConfig:
                             {
                                 // A null reportHtmlView opens the query configuration editor; any
                                 // non-null value, even empty, opens the rendered HTML view.
@@ -207,25 +207,25 @@ namespace PsrWpfClient.ViewModel.Base
                                 }
                             }
                             break;
-                        case JalrotorEntityObjectType.passwordReset:
+                        case JalrotorEntityObjectType.EntityObjectPasswordReset:
                             {
                                 var passwordResetEditViewModel = new PasswordResetEditViewModel(dataId, this._documentOperations);
                                 this._documentOperations.AddDocument(title, passwordResetEditViewModel);
                             }
                             break;
-                        case JalrotorEntityObjectType.sealTemplate:
+                        case JalrotorEntityObjectType.EntityObjectTypeSealTemplate:
                             {
                                 var sealTemplateViewModel = new SealTemplateEditViewModel(dataId, this._documentOperations);
                                 this._documentOperations.AddDocument(title, sealTemplateViewModel);
                             }
                             break;
-                        case JalrotorEntityObjectType.policy:
+                        case JalrotorEntityObjectType.EntityObjectTypePolicy:
                             {
                                 var addPolicyViewModel = new PolicyEditViewModel(this._documentOperations, dataId);
                                 this._documentOperations.AddDocument(title, addPolicyViewModel);
                             }
                             break;
-                        case JalrotorEntityObjectType.containerItem:
+                        case JalrotorEntityObjectType.EntityObjectTypeContainerItem:
                             {
                                 // A null result is treated as missing access and shown as a
                                 // no-access warning.
@@ -265,7 +265,7 @@ namespace PsrWpfClient.ViewModel.Base
                                 }
                             }
                             break;
-                        case JalrotorEntityObjectType.activeDirectoryProfile:
+                        case JalrotorEntityObjectType.EntityObjectTypeActiveDirectoryProfile:
                             {
                                 var activeDirectoryProfileEditViewModel = new ActiveDirectoryProfileEditViewModel(dataId, this._documentOperations, null);
                                 this._documentOperations.AddDocument(title, activeDirectoryProfileEditViewModel);

@@ -10,8 +10,6 @@ using AlleLio.Language;
 using QuaveVia.PsrService;
 using PsrSharedBase.Constants;
 using BridaTix.Dialogs;
-using PsrWpfClient.Attributes;
-using PsrWpfClient.Core;
 using PsrWpfClient.Utils;
 using PsrWpfClient.ViewModel.Common;
 using PsrWpfClient.Wpf.Commands;
@@ -114,12 +112,12 @@ namespace PsrWpfClient.ViewModel.Common
         private PsrDelegateCommand _filterObjectAllowSelectionChangedCommand;
 
         /// <summary>
-        /// Opens a multi-select search limited to senders and application users. Search(null) runs
+        /// Opens a multi-select search limited to users and groups. Search(null) runs
         /// an initial query so the dialog opens with results already listed.
         /// </summary>
         private void AddTriggerConfigFilterObjectAllow()
         {
-            var filterList = new List<JalrotorEntityObjectType> { JalrotorEntityObjectType.Sender, JalrotorEntityObjectType.ApplicationUser };
+            var filterList = new List<JalrotorEntityObjectType> { JalrotorEntityObjectType.EntityObjectTypeUser, JalrotorEntityObjectType.EntityObjectTypeGroup };
             this._filterObjectAllowSearchViewModel = new DataSearchViewModel(filterList, this.AddTriggerConfigFilterObjectAllowAppliedAction, apply: true, allowMultiSelect: true, hideWhenApply: true);
             this._filterObjectAllowSearchViewModel.Initialize();
             this._filterObjectAllowSearchViewModel.Search(null);
@@ -218,7 +216,7 @@ namespace PsrWpfClient.ViewModel.Common
         /// </summary>
         private void AddTriggerConfigFilterObjectDeny()
         {
-            var filterList = new List<JalrotorEntityObjectType> { JalrotorEntityObjectType.Sender, JalrotorEntityObjectType.ApplicationUser };
+            var filterList = new List<JalrotorEntityObjectType> { JalrotorEntityObjectType.EntityObjectTypeUser, JalrotorEntityObjectType.EntityObjectTypeGroup };
             this._filterObjectDenySearchViewModel = new DataSearchViewModel(filterList, this.AddTriggerConfigFilterObjectDenyAppliedAction, apply: true, allowMultiSelect: true, hideWhenApply: true);
             this._filterObjectDenySearchViewModel.Initialize();
             this._filterObjectDenySearchViewModel.Search(null);

@@ -241,7 +241,7 @@ namespace PsrWpfClient.ViewModel.Dashboard
         /// </summary>
         public void SetWidgetDisplayName()
         {
-            var editContent = new EditViewModel(DashboardViewResource.WidgetNameDescription, EditType.Text, "",DashboardViewResource.WidgetNameTitle, OptionWpfHelper.ApplicationUiScale)
+            var editContent = new EditViewModel(DashboardViewResource.WidgetNameDescription, EditType.EditTypeString, "",DashboardViewResource.WidgetNameTitle, OptionWpfHelper.ApplicationUiScale)
             {
                 InfoText = DashboardViewResource.WidgetNameTitle
             };
@@ -809,7 +809,7 @@ namespace PsrWpfClient.ViewModel.Dashboard
                 {
                     try
                     {
-                        var newContent = new WidgetContainerListViewModel(Model.GetContainerListFilter(containerType: JalrotorContainerType.SoftwareSolution, creatUserFilter: true), this, _documentOperations);
+                        var newContent = new WidgetContainerListViewModel(Model.GetContainerListFilter(containerType: JalrotorContainerType.ContainerPassword, defaultFilter: true), this, _documentOperations);
                         var helper = new WidgetHelper(newContent);
                         WidgetHelperList.Add(helper);
                         ActiveWidget = helper;
@@ -839,14 +839,14 @@ namespace PsrWpfClient.ViewModel.Dashboard
                     {
                         EventFilters = new List<ListFilterObjectLogbookEvent>()
                     };
-                    // Every logbook event is enabled, and ContainerSoftwareSolutionUpdated is
+                    // Every logbook event is enabled, and MtoLogbookEventChange is
                     // added again after the loop, so it appears twice in the filter.
                     foreach (var logEvent in (JalrotorLogbookEvent[])Enum.GetValues(typeof(JalrotorLogbookEvent)))
                     {
                         groupEvents.EventFilters.Add(new ListFilterObjectLogbookEvent() { LogbookEvent = logEvent, FilterActive = true });
                     }
 
-                    groupEvents.EventFilters.Add(new ListFilterObjectLogbookEvent() { LogbookEvent = JalrotorLogbookEvent.ContainerSoftwareSolutionUpdated, FilterActive = true });
+                    groupEvents.EventFilters.Add(new ListFilterObjectLogbookEvent() { LogbookEvent = JalrotorLogbookEvent.MtoLogbookEventChange, FilterActive = true });
 
                     filter.FilterGroups.Add(groupDataObject);
                     filter.FilterGroups.Add(groupEvents);
@@ -952,7 +952,7 @@ namespace PsrWpfClient.ViewModel.Dashboard
             DashboardChanged(true);
         }
 
-        [PsrRibbonItem("GroupAddWidget", "WidgetList", "", 1, false, ItemType = RibbonItemType.ComboBoxList, UseCommandManager = true, EditWidth = 180)]
+        [PsrRibbonItem("GroupAddWidget", "WidgetList", "", 1, false, ItemType = RibbonItemType.CustomEdit, UseCommandManager = true, EditWidth = 180)]
         public WidgetType? SelectedWidgetType
         {
             get => _selectedWidgetType;

@@ -40,7 +40,7 @@ namespace PsrWpfClient.ViewModel.Documents
 
 			_quickViewTimer = new System.Windows.Forms.Timer();
 
-			_dataSearchViewModel = new DataSearchViewModel(JalrotorEntityObjectType.DocumentData, DataSelected, true, true);
+			_dataSearchViewModel = new DataSearchViewModel(JalrotorEntityObjectType.EntityObjectTypeDocument, DataSelected, true, true);
 			_dataSearchViewModel.Initialize(false, false);
 
 			LoadSettings();
@@ -313,7 +313,7 @@ namespace PsrWpfClient.ViewModel.Documents
 						// Only the first parent binding of type OrganisationUnit or SupportCase is
 						// resolved; it creates an add view bound to this record, and the loop
 						// stops there.
-						if (parentBinding.ParentDataType != JalrotorEntityObjectType.OrganisationUnit && parentBinding.ParentDataType != JalrotorEntityObjectType.SupportCase)
+						if (parentBinding.ParentDataType != JalrotorEntityObjectType.EntityObjectTypeGroup && parentBinding.ParentDataType != JalrotorEntityObjectType.EntityObjectTypeUser)
 						{
 							continue;
 						}
@@ -436,10 +436,10 @@ namespace PsrWpfClient.ViewModel.Documents
 				// and the catch below reports it, so no dialog is shown.
 				switch (Model.Data.DataType())
 				{
-					case JalrotorEntityObjectType.PasswordData:
+					case JalrotorEntityObjectType.EntityObjectTypePassword:
 						message = DocumentListViewResource.DocumentFooterDeleteAllQuestionMessagePassword;
 						break;
-					case JalrotorEntityObjectType.FormularData:
+					case JalrotorEntityObjectType.EntityObjectTypeFormular:
 						message = DocumentListViewResource.DocumentFooterDeleteAllQuestionMessageFormular;
 						break;
 					default:
@@ -469,7 +469,7 @@ namespace PsrWpfClient.ViewModel.Documents
 				return;
 			}
 
-			PsrNotificationHelper.ShowNotification(Model.SessionId, PsrAction.Documents, PsrActionType.Loading, DocumentsModuleResource.DocumentsFileDownloading);
+			PsrNotificationHelper.ShowNotification(Model.SessionId, PsrAction.DocumentDownload, PsrActionType.Document, DocumentsModuleResource.DocumentsFileDownloading);
 			DocumentsHelper.DownloadAndOpen(Model.SelectedDocument);
 		}
 
@@ -480,7 +480,7 @@ namespace PsrWpfClient.ViewModel.Documents
 				return;
 			}
 
-			PsrNotificationHelper.ShowNotification(Model.SessionId, PsrAction.Documents, PsrActionType.Loading, DocumentsModuleResource.DocumentsFileDownloading);
+			PsrNotificationHelper.ShowNotification(Model.SessionId, PsrAction.DocumentDownload, PsrActionType.Document, DocumentsModuleResource.DocumentsFileDownloading);
 			// Passing false here is the only difference from OpenSelectedDocumentFile, which calls
 			// the overload without it.
 			DocumentsHelper.DownloadAndOpen(Model.SelectedDocument, false);

@@ -1,12 +1,10 @@
 using DevExpress.Mvvm;
-using DevExpress.Xpf.DocumentViewer;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.PdfViewer;
 using DevExpress.Xpf.RichEdit;
 using DevExpress.Xpf.Spreadsheet;
 using DevExpress.XtraRichEdit;
 using DevExpress.XtraRichEdit.API.Native;
-using PsrBaseTheme.Wpf.Theme;
 using PsrClientLayer.Singletons;
 using PsrClientLayer.Utils;
 using AlleLio.Language;
@@ -14,7 +12,6 @@ using QuaveVia.PsrService;
 using BridaTix.Ribbon;
 using PsrWpfClient.ExceptionHandling;
 using PsrWpfClient.ViewModel.Base;
-using PsrWpfClient.ViewModel.HelpEntries;
 using PsrWpfClient.Wpf.Commands;
 using PsrWpfClient.Wpf.Helper;
 using System;
@@ -28,7 +25,6 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Controls;
 using WinForms = System.Windows.Forms;
-using JalrotorObjectLib.DynamicClass;
 
 namespace PsrWpfClient.ViewModel.Documents
 {

@@ -666,7 +666,7 @@ namespace PsrWpfClient.ViewModel.Documents
                 progressInfo = DocumentsAddViewResource.SaveDocument;
             }
 
-            await RunMultiProgressTask(progressName, PsrAction.SaveDocument, PsrActionType.Create, Model.ImportDocuments,
+            await RunMultiProgressTask(progressName, PsrAction.DocumentUpload, PsrActionType.Document, Model.ImportDocuments,
                 (importDocument, task) =>
                 {
                     // Items whose encryption failed skip the busy check. They are reported in the

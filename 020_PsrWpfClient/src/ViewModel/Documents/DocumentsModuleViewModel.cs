@@ -58,7 +58,7 @@ namespace PsrWpfClient.ViewModel.Documents
             }
 
             this.ListFilterViewModel = new ListFilterViewModel(this, DocumentsModuleResource.DocumentFilter, this.FilterChanged, true, ModuleType.Documents);
-            this.ListFilterViewModel.Model.FilterType = ListFilterType.Content;
+            this.ListFilterViewModel.Model.FilterType = ListFilterType.ListFilterTypeContainerDocument;
             // ListFilterLoadedFinished is the callback run once the saved filters have loaded.
             this.ListFilterViewModel.Initialize(this.ListFilterLoadedFinished, false, true);
 
@@ -76,7 +76,7 @@ namespace PsrWpfClient.ViewModel.Documents
         /// </summary>  
         protected override void ShowDashboard()
         {
-            var dashboardViewModel = new DashboardViewModel(this, new[] { JalrotorEntityObjectType.Container });
+            var dashboardViewModel = new DashboardViewModel(this, new[] { JalrotorEntityObjectType.EntityObjectTypeDocument });
             this.AddDocument(DocumentDashboardModel.GetDisplayName(App.Client.SessionId), dashboardViewModel);
         }
 
@@ -90,7 +90,7 @@ namespace PsrWpfClient.ViewModel.Documents
                 return;
             }
 
-            if (PsrWpfClient.Utils.OptionWpfHelper.ApplyLastFilterAutomatically)
+            if (global::PsrWpfClient.Utils.OptionWpfHelper.ApplyLastFilterAutomatically)
             {
                 // IsAutoApplyFilter is true only while ApplyFilterCommand runs, so FilterChanged
                 // can tell an automatic apply from a user one and leave the dashboard selected

@@ -73,10 +73,10 @@ namespace PsrWpfClient.ViewModel.History
             _dataId = dataId;
             switch (_historyType)
             {
-                case HistoryType.Password:
+                case HistoryType.HistoryTypePassword:
                     Model = new PasswordHistoryModel(dataId);
                     break;
-                case HistoryType.Document:
+                case HistoryType.HistoryTypeDocuments:
                     Model = new DocumentHistoryModel(dataId);
                     break;
             }
@@ -210,7 +210,7 @@ namespace PsrWpfClient.ViewModel.History
                     // A seal that is not plainly open blocks revealing historical versions. The
                     // user is pointed to restoring the version instead, and every other seal state
                     // applies only to the current version.
-                    if (openType != SealOpenType.Open && !isCurrentVersionSelected)
+                    if (openType != SealOpenType.SealBrokenByUser && !isCurrentVersionSelected)
                     {
                         JalrotorMessageBoxHelper.ShowDialog(HistoryViewResource.HistoryPasswordRevealWarningRestorePassword,
                                                        HistoryViewResource.HistoryPasswordRevealWarningRestorePasswordTitle,
@@ -222,7 +222,7 @@ namespace PsrWpfClient.ViewModel.History
 
                     // Revealing goes on only when the user confirms the break. Open falls through
                     // to the reason check below.
-                    if (openType == SealOpenType.OpenAfterRedeemSealBreak)
+                    if (openType == SealOpenType.SealOpenTypeBreak)
                     {
                         var seald = BreakSealQuestion(sealId.Value);
                         if (!seald)
@@ -230,12 +230,12 @@ namespace PsrWpfClient.ViewModel.History
                             return;
                         }
                     }
-                    else if (openType == SealOpenType.Request)
+                    else if (openType == SealOpenType.SealOpenTypeRequestPermission)
                     {
                         RequestSealPermission(sealId.Value);
                         return;
                     }
-                    else if (openType == SealOpenType.Request2)
+                    else if (openType == SealOpenType.SealOpenTypeViewRequestState)
                     {
                         ViewSealRequestState(sealId.Value);
                         return;
@@ -292,7 +292,7 @@ namespace PsrWpfClient.ViewModel.History
                 else
                 {
                     var evm = new EditViewModel("",
-                                                EditType.PasswordEdit,
+                                                EditType.EditTypePassword,
                                                 "",
                                                 PasswordEditViewResource.PasswordRevealReason,
                                                 OptionWpfHelper.ApplicationUiScale)
@@ -418,7 +418,7 @@ namespace PsrWpfClient.ViewModel.History
 
             string breakReason = "";
             var evm = new EditViewModel(PasswordEditViewResource.PasswordSealedReleaseReason,
-                                        EditType.PasswordEdit,
+                                        EditType.EditTypePassword,
                                         "",
                                         PasswordEditViewResource.PasswordStartSealRelease,
                                         OptionWpfHelper.ApplicationUiScale)
@@ -657,10 +657,10 @@ namespace PsrWpfClient.ViewModel.History
         {
             switch (_historyType)
             {
-                case HistoryType.Password:
+                case HistoryType.HistoryTypePassword:
                     DataHeaderViewModel.DataImage = ImageResourceHelper.GetImageSource("ImagePasswordHistory");
                     break;
-                case HistoryType.Document:
+                case HistoryType.HistoryTypeDocuments:
                     DataHeaderViewModel.DataImage = ImageResourceHelper.GetImageSource("ImageDocumentHistory");
                     break;
             }
@@ -705,7 +705,7 @@ namespace PsrWpfClient.ViewModel.History
                                         OptionWpfHelper.ApplicationUiScale,
                                         evm);
 
-            var item = Model.HistoryType == HistoryType.Document
+            var item = Model.HistoryType == HistoryType.HistoryTypeDocuments
                 ? HistoryViewResource.HistoryDocument
                 : HistoryViewResource.HistoryPassword;
 
@@ -713,11 +713,11 @@ namespace PsrWpfClient.ViewModel.History
             {
                 try
                 {
-                    if (Model.HistoryType == HistoryType.Password)
+                    if (Model.HistoryType == HistoryType.HistoryTypePassword)
                     {
                         Model.RestorePassword();
                     }
-                    else if (Model.HistoryType == HistoryType.Document)
+                    else if (Model.HistoryType == HistoryType.HistoryTypeDocuments)
                     {
                         Model.RestoreDocument();
                     }
@@ -744,7 +744,7 @@ namespace PsrWpfClient.ViewModel.History
         /// </summary>
         public bool? DecryptEnabled()
         {
-            if (Model.HistoryType == HistoryType.Document)
+            if (Model.HistoryType == HistoryType.HistoryTypeDocuments)
             {
                 return null;
             }
@@ -758,7 +758,7 @@ namespace PsrWpfClient.ViewModel.History
         /// </summary>
         public bool? RestoreEnabled()
         {
-            if (_historyType == HistoryType.Document)
+            if (_historyType == HistoryType.HistoryTypeDocuments)
             {
                 return _isDocumentHistoryActivated && Model.UserCanRestore && !Model.SelectedHistoryItemIsCurrentVersion;
             }

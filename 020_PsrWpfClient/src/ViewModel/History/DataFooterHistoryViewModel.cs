@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using DevExpress.Mvvm.POCO;
 using PsrClientLayer.BindingObjects;
 using PsrClientLayer.Extensions;
 using PsrClientLayer.Models;
@@ -154,7 +153,7 @@ namespace PsrWpfClient.ViewModel.History
             // history entry.
             switch (Model.Container.ContainerType)
             {
-                case JalrotorContainerType.CONTAINER_TYPE_PASSWORD:
+                case JalrotorContainerType.ContainerPassword:
                     // The preview view model is disposed as soon as the dialog call returns.
                     using (var pwPreview = new PasswordPreviewViewModel(_documentOperations, true))
                     {
@@ -167,7 +166,7 @@ namespace PsrWpfClient.ViewModel.History
 
                     break;
 
-                case JalrotorContainerType.CONTAINER_TYPE_DOCUMENT:
+                case JalrotorContainerType.ContainerDocument:
                     using (var docPreview = new DocumentPreviewViewModel(_documentOperations, true))
                     {
                         var container = Model.SelectedHistoryItem.ContainerBinding.Container;

@@ -1,5 +1,4 @@
 using DevExpress.Mvvm;
-using DevExpress.Mvvm.POCO;
 using DevExpress.Xpf.Grid;
 using JalrotorClipboardLib;
 using AlleRo;
@@ -219,12 +218,12 @@ namespace PsrWpfClient.ViewModel.Logbook
             if (logbookEntryModel.DataId == Guid.Empty)
                 return false;
 
-            if (logbookEntryModel.DataObjectType == JalrotorEntityObjectType.GlobalObjectId)
+            if (logbookEntryModel.DataObjectType == JalrotorEntityObjectType.EntityObjectTypeUnknown)
                 return false;
 
             // Because OrganisationUnit is rejected here, the OrganisationUnitId branch in
             // OpenDataObject is never reached through the command.
-            if (logbookEntryModel.DataObjectType == JalrotorEntityObjectType.OrganisationUnit)
+            if (logbookEntryModel.DataObjectType == JalrotorEntityObjectType.EntityObjectTypeGroup)
                 return false;
 
             return true;
@@ -443,12 +442,12 @@ namespace PsrWpfClient.ViewModel.Logbook
             {
                 var id = logbookEntry.DataId;
                 // Organisation units are opened by their OrganisationUnitId rather than by DataId.
-                if (logbookEntry.DataObjectType == JalrotorEntityObjectType.OrganisationUnit)
+                if (logbookEntry.DataObjectType == JalrotorEntityObjectType.EntityObjectTypeGroup)
                 {
                     id = logbookEntry.OrganisationUnitId;
                 }
 
-                _objectDataBase.ShowViewModelByObjectData(id, logbookEntry.DataObjectType, logbookEntry.DataName);
+                _objectDataBase.ShowViewModelByObjectData(id, logbookEntry.DataObjectType, logbookEntry.DataName, null);
             }
             catch (Exception exception)
             {
@@ -526,7 +525,7 @@ namespace PsrWpfClient.ViewModel.Logbook
                 // of any selection.
                 return _copyNameCommand ?? (_copyNameCommand = new PsrDelegateCommand(CopyName,
                                                                                       () => Model.SelectedLogbookEntryModels.Count == 1,
-                                                                                      forceCanExecute: false));
+                                                                                      useCommandManager: false));
             }
         }
 

@@ -9,7 +9,6 @@ using PsrWpfClient.ViewModel.Dashboard;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DevExpress.Mvvm.POCO;
 using PsrClientLayer.Models;
 using PsrWpfClient.Utils;
 
@@ -49,7 +48,7 @@ namespace PsrWpfClient.ViewModel.Logbook
             if (IsLoaded)
                 return;
             ListFilterViewModel = new ListFilterViewModel(this, LogbookModuleResource.LogbookFilter, FilterChanged, false, ModuleType.Logbook);
-            ListFilterViewModel.Model.FilterType = ListFilterType.Logbook;
+            ListFilterViewModel.Model.FilterType = ListFilterType.ListFilterTypeLogbook;
             // ListFilterLoadedFinished runs once the saved filters are loaded, and only then is
             // the first list opened.
             ListFilterViewModel.Initialize(ListFilterLoadedFinished, false);

@@ -124,7 +124,7 @@ namespace PsrWpfClient.ViewModel.OrganisationUnit {
             get {
                 // A failed rights check is shown to the user and counts as no right.
                 try {
-                    return _organisationUnitModel.OrganisationUnit.CheckRights(App.Client.SessionId, QuaveVia.PsrService.Rights.RIGHT_CHANGE_DATA_RIGHTS);
+                    return _organisationUnitModel.OrganisationUnit.CheckRights(App.Client.SessionId, QuaveVia.PsrService.Rights.RightRight);
                 } catch(Exception e) {
                     ExceptionNotificationHelper.ShowMessage(e, true);
                 }
@@ -165,7 +165,7 @@ namespace PsrWpfClient.ViewModel.OrganisationUnit {
                 // Users may always open options on their own profile, even without the data-rights
                 // right.
                 var isMyProfile = dataID == CurrentSession.User?.Id;
-                return isMyProfile || _organisationUnitModel.OrganisationUnit.CheckRights(App.Client.SessionId, QuaveVia.PsrService.Rights.RIGHT_CHANGE_DATA_RIGHTS);
+                return isMyProfile || _organisationUnitModel.OrganisationUnit.CheckRights(App.Client.SessionId, QuaveVia.PsrService.Rights.RightRight);
             } catch(Exception e){
                 ExceptionNotificationHelper.ShowMessage(e, true);
             }
@@ -214,7 +214,7 @@ namespace PsrWpfClient.ViewModel.OrganisationUnit {
  
         protected virtual void ShowOptions()
         {
-            DocumentOperations?.ShowOptions(_organisationUnitModel.OrganisationUnit);
+            DocumentOperations?.ShowOptions(_organisationUnitModel.OrganisationUnit, false);
         }
           
         protected void DataTagsChanged(TagControlItemsChangedEventArgs e)

@@ -43,7 +43,7 @@ namespace PsrWpfClient.ViewModel.OrganisationUnit
             if (IsLoaded) return;
 
             ListFilterViewModel = new ListFilterViewModel(this, OrganisationUnitsModuleResource.OrganisationUnitFilter, FilterChanged, false, ModuleName);
-            ListFilterViewModel.Model.FilterType = ListFilterType.OrganisationUnit;
+            ListFilterViewModel.Model.FilterType = ListFilterType.ListFilterTypeOrganiastionUnit;
             // The filter panel calls ListFilterLoadedFinished once its saved filters are loaded.
             ListFilterViewModel.Initialize(ListFilterLoadedFinished, false, true);
 
@@ -56,7 +56,7 @@ namespace PsrWpfClient.ViewModel.OrganisationUnit
         }
         protected override void ShowDashboard()
         {
-            var viewModel = new DashboardViewModel(this, new[] { JalrotorEntityObjectType.OrganisationUnit });
+            var viewModel = new DashboardViewModel(this, new[] { JalrotorEntityObjectType.EntityObjectTypeGroup });
             AddDocument(OrganisationUnitDashboardModel.GetDisplayName(App.Client.SessionId), viewModel);
         }
         private void ListFilterLoadedFinished()

@@ -30,14 +30,11 @@ namespace PsrWpfClient.ViewModel.Passwords
     using BridaTix.Ribbon;
     using BridaTix.ViewModel;
     using PsrWpfClient.ExceptionHandling;
-    using PsrWpfClient.Interfaces;
-    using PsrWpfClient.Tabs;
     using PsrWpfClient.Utils;
     using PsrWpfClient.ViewModel.Base;
     using PsrWpfClient.Wpf.Commands;
     using PsrWpfClient.Wpf.Helper;
     using PsrWpfClient.Wpf.Interfaces;
-    using PsrWpfClient.Wpf.Template;
 
     public partial class PasswordEditViewModel : PsrPresetViewModelBase, IDocumentBase, IContainerItemMenu
     {

@@ -9,7 +9,6 @@ using PsrWpfClient.Utils;
 using PsrWpfClient.ViewModel.Base;
 using PsrWpfClient.ViewModel.Common;
 using PsrWpfClient.ViewModel.Dashboard;
-using PsrWpfClient.ViewModel.MainWindow;
 using AlleRo;
 using AlleLio.Language;
 using QuaveVia.PsrService;

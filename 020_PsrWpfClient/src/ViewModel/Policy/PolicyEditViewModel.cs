@@ -15,7 +15,6 @@ namespace PsrWpfClient.ViewModel.Policy
 	using BridaTix.Ribbon;
 	using BridaTix.ViewModel;
 	using PsrWpfClient.ExceptionHandling;
-	using PsrWpfClient.Interfaces;
 	using PsrWpfClient.Utils;
 	using PsrWpfClient.ViewModel.Base;
 	using PsrWpfClient.Wpf.Interfaces;

@@ -26,7 +26,6 @@ using System.Windows.Media;
 using AlleRo.Data;
 using MtoSerializationLib;
 using Action = System.Action;
-using DialogWindow = DevExpress.Xpf.Core.DXDialogWindow;
 using OpenFileDialog = System.Windows.Forms.OpenFileDialog;
 
 #nullable enable

@@ -2,7 +2,6 @@ using PsrClientLayer.Models;
 using PsrSsoLib;
 using PsrWpfClient.ViewModel.Base;
 using PsrWpfClient.Wpf.Commands;
-using PsrWpfClient.Wpf.Views.SSO;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;

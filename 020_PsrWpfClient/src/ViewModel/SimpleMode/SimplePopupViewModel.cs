@@ -1,5 +1,4 @@
 using DevExpress.Mvvm;
-using DevExpress.Mvvm.DataAnnotations;
 using BridaTix.Helpers;
 using BridaTix.Interfaces;
 using System;

@@ -10,7 +10,6 @@ using PrisaRio;
 using PsrJalrotorException;
 using QuaveVia.PsrService;
 using PsrWpfClient.Utils;
-using PsrWpfClient.Utils.UiBr;
 using PsrWpfClient.ViewModel.Base;
 
 namespace PsrWpfClient.Wpf.Controls

@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using PsrWpfClient.Wpf.UserControls;
 
 namespace PsrWpfClient.Wpf.DockingBase
 {

@@ -16,7 +16,6 @@ using QuaveVia.PsrService;
 using BridaTix.Dialogs;
 using BridaTix.Helpers;
 using PsrWpfClient.ExceptionHandling;
-using PsrWpfClient.Parameter;
 using PsrWpfClient.Utils;
 using PsrWpfClient.ViewModel.Applications;
 using PsrWpfClient.ViewModel.Base;

@@ -1,4 +1,4 @@
-using QuaveVia;
+using QuaveVia.PsrService;
 using System;
 
 namespace PsrWpfClient.Wpf.Helper
@@ -8,7 +8,7 @@ namespace PsrWpfClient.Wpf.Helper
     /// </summary>
     public class ProcessFileInfo
     {
-        public PsrService.JalrotorContainer Container { get; set; }
+        public JalrotorContainer Container { get; set; }
         public string FileExtension { get; set; }
         public bool IsReadonly { get; set; }
         public DateTime LastWriteTime { get; set; }

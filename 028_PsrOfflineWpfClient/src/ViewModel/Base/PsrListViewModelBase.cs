@@ -671,9 +671,9 @@ namespace PsrOfflineWpfClient.ViewModel.Base
                         _orientationOption.Category = "OptionCategoryDisplay";
                     }
 
-                    if (_orientationOption.Group == OmOptionGroup.Unknown)
+                    if (_orientationOption.Group == OmOptionGroup.OptionGroupSystem)
                     {
-                        _orientationOption.Group = OmOptionGroup.User;
+                        _orientationOption.Group = OmOptionGroup.OptionGroupUserRights;
                     }
 
                     OptionWpfHelper.UpdateOption<OmOptionList>(_orientationOption.Name, _orientationOption.Category, _orientationOption.Group, SelectedUiOrientation.ToString(), ListBaseModel.CurrentUser.Id);
@@ -681,7 +681,7 @@ namespace PsrOfflineWpfClient.ViewModel.Base
 
                 // The ListSize assignment above can already have restarted the timer. The NaN
                 // check here catches a NaN that may have arrived since then.
-                OptionWpfHelper.UpdateOption<OmOptionDouble>(GridWidthOptionName, null, OmOptionGroup.Unknown, double.IsNaN(ListSize) ? -1 : ListSize, ListBaseModel.CurrentUser.Id);
+                OptionWpfHelper.UpdateOption<OmOptionDouble>(GridWidthOptionName, null, OmOptionGroup.OptionGroupSystem, double.IsNaN(ListSize) ? -1 : ListSize, ListBaseModel.CurrentUser.Id);
             }
             catch (Exception ex)
             {

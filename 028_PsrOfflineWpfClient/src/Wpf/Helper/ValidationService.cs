@@ -64,7 +64,7 @@ namespace PsrOfflineWpfClient.Wpf.Helper
             validationControl.Padding = GetPaddingForItem(currentBinding.ContainerItem.ContainerItemType);
 
             // improve display for memo values
-            if (currentBinding.ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.MEMO)
+            if (currentBinding.ContainerItem.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemMemo)
             {
                 validationControl.VerticalAlignment = VerticalAlignment.Top;
             }
@@ -89,7 +89,7 @@ namespace PsrOfflineWpfClient.Wpf.Helper
                 return new Thickness(0, 0, 20, 0);
             }
 
-            if (type == OmContainerItem.OmContainerItemType.MEMO)
+            if (type == OmContainerItem.OmContainerItemType.ContainerItemMemo)
             {
                 return new Thickness(0, 3, 25, 0);
             }
@@ -112,7 +112,7 @@ namespace PsrOfflineWpfClient.Wpf.Helper
                     // for example 10 characters gives 30 + 3 * 2 = 36.
                     return 30 + (editorValue.Length / 3 * 2);
                 }
-                case OmContainerItem.OmContainerItemType.MEMO:
+                case OmContainerItem.OmContainerItemType.ContainerItemMemo:
                     return 30;
                 case OmContainerItem.OmContainerItemType.AREA:
                 case OmContainerItem.OmContainerItemType.OM_PERSON:

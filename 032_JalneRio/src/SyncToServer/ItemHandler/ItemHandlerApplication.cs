@@ -1,4 +1,3 @@
-using PsrClientLib.Utils.DataNames;
 using PelreTec.Structure;
 using JalneRio.Extensions;
 using QuaveVia.PsrService;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using TorsaRo;
 using AlleRo;
-using PsrClientLayer.Service;
 using PrisaRio;
 using ElnoTra;
 using PelreTec.Structure;
@@ -37,11 +36,11 @@ namespace JalneRio.SyncToServer.ItemHandler
             // A failed earlier attempt is retried with the same operation before existence is
             // checked. An Add that failed partway may already have left the record in
             // RepoWithoutChanges, and this order keeps it from being turned into an Edit.
-            if (item.LastSyncHadError && item.LastSyncErrorOperation == SyncErrorOperation.Edit)
+            if (item.LastSyncHadError && item.LastSyncErrorOperation == SyncErrorOperation.SyncErrorOperationEdit)
             {
                 _operation = Edit;
             }
-            else if (item.LastSyncHadError && item.LastSyncErrorOperation == SyncErrorOperation.Add)
+            else if (item.LastSyncHadError && item.LastSyncErrorOperation == SyncErrorOperation.SyncErrorOperationAdd)
             {
                 _operation = Add;
             }
@@ -124,7 +123,7 @@ namespace JalneRio.SyncToServer.ItemHandler
 
         protected bool IsItemNewOfflineData(T item)
         {
-            return item.LastSyncHadError && item.LastSyncErrorOperation == SyncErrorOperation.Add ||
+            return item.LastSyncHadError && item.LastSyncErrorOperation == SyncErrorOperation.SyncErrorOperationAdd ||
                    Con.RepoWithoutChanges.Exists(item.IdAsString);
         }
 
@@ -149,7 +148,7 @@ namespace JalneRio.SyncToServer.ItemHandler
                     offlineRepo.Add(
                         new OmDataBinding(newId, type, item.ParentDataId, item.ParentDataType)
                         {
-                            EntityState = OmEntityWithStringId.EntityStates.ADDED
+                            EntityState = OmEntityWithStringId.EntityStates.Added
                         });
                 }
             }
@@ -162,7 +161,7 @@ namespace JalneRio.SyncToServer.ItemHandler
                 {
                     offlineRepo.Add(new OmDataBinding(item.DataId, item.DataType, newId, type)
                     {
-                        EntityState = OmEntityWithStringId.EntityStates.ADDED
+                        EntityState = OmEntityWithStringId.EntityStates.Added
                     });
                 }
             }
@@ -175,11 +174,11 @@ namespace JalneRio.SyncToServer.ItemHandler
             {
                 // The right is removed under its old DataId before being re-keyed, so the same row
                 // is not kept under both ids.
-                dr.EntityState = OmEntityWithStringId.EntityStates.MARKED;
+                dr.EntityState = OmEntityWithStringId.EntityStates.Deleted;
                 offlineRepo.Remove(true, dr);
 
                 dr.DataId = newEntity.Id;
-                dr.EntityState = OmEntityWithStringId.EntityStates.ADDED;
+                dr.EntityState = OmEntityWithStringId.EntityStates.Added;
                 // An existing right, possibly a deleted one, with the same new DataId and
                 // LegitimateId is removed first. That way only one right per legitimate remains on
                 // the new id.
@@ -187,7 +186,7 @@ namespace JalneRio.SyncToServer.ItemHandler
                     x.DataId == dr.DataId && x.LegitimateId == dr.LegitimateId);
                 if (conflictingDr != null)
                 {
-                    conflictingDr.EntityState = OmEntityWithStringId.EntityStates.MARKED;
+                    conflictingDr.EntityState = OmEntityWithStringId.EntityStates.Deleted;
                     offlineRepo.Remove(true, conflictingDr);
                 }
 
@@ -200,7 +199,7 @@ namespace JalneRio.SyncToServer.ItemHandler
             var offlineRepo = OmDatabase.GetRepository<OmDataRight>(Con.OfflineDb);
             foreach (var dr in offlineRepo.GetList(x => x.DataId == entity.Id))
             {
-                dr.EntityState = OmEntityWithStringId.EntityStates.MARKED;
+                dr.EntityState = OmEntityWithStringId.EntityStates.Deleted;
                 offlineRepo.Remove(true, dr);
             }
         }
@@ -220,7 +219,7 @@ namespace JalneRio.SyncToServer.ItemHandler
                     offlineRepo.Remove(true, dr);
 
                     dr.DataId = newEntity.Id;
-                    dr.EntityState = OmEntityWithStringId.EntityStates.ADDED;
+                    dr.EntityState = OmEntityWithStringId.EntityStates.Added;
                     offlineRepo.Add(dr);
                 }
                 else
@@ -242,7 +241,7 @@ namespace JalneRio.SyncToServer.ItemHandler
                 // reference.
                 dt.DataId = newEntity.Id;
                 dt.Data = null;
-                dt.EntityState = OmEntityWithStringId.EntityStates.UPDATED;
+                dt.EntityState = OmEntityWithStringId.EntityStates.Modified;
 
                 offlineRepo.Update(true, dt);
             }
@@ -254,7 +253,7 @@ namespace JalneRio.SyncToServer.ItemHandler
             foreach (var se in offlineRepo.GetList(i => i.DataObjectId == srcEntity.Id))
             {
                 se.DataObjectId = newEntity.Id;
-                se.EntityState = OmEntityWithStringId.EntityStates.UPDATED;
+                se.EntityState = OmEntityWithStringId.EntityStates.Modified;
 
                 offlineRepo.Update(true, se);
             }
@@ -310,20 +309,20 @@ namespace JalneRio.SyncToServer.ItemHandler
         {
             // When there is no error, or the operation is not Add, Edit or Delete, the recorded
             // operation is None.
-            SyncErrorOperation syncErrorOp = SyncErrorOperation.None;
+            SyncErrorOperation syncErrorOp = SyncErrorOperation.SyncErrorOperationNone;
             if (hadError)
             {
                 if (_operation == Add)
                 {
-                    syncErrorOp = SyncErrorOperation.Add;
+                    syncErrorOp = SyncErrorOperation.SyncErrorOperationAdd;
                 }
                 else if (_operation == Edit)
                 {
-                    syncErrorOp = SyncErrorOperation.Edit;
+                    syncErrorOp = SyncErrorOperation.SyncErrorOperationEdit;
                 }
                 else if (_operation == Delete)
                 {
-                    syncErrorOp = SyncErrorOperation.Delete;
+                    syncErrorOp = SyncErrorOperation.SyncErrorOperationDelete;
                 }
             }
 
@@ -340,7 +339,7 @@ namespace JalneRio.SyncToServer.ItemHandler
 
         private void UpdateItem(T item)
         {
-            item.EntityState = OmEntityWithStringId.EntityStates.UPDATED;
+            item.EntityState = OmEntityWithStringId.EntityStates.Modified;
             // Items no longer in Repo are not written. EntityState is still changed on the
             // in-memory object.
             if (!Con.Repo.Exists(item.IdAsString))
@@ -408,7 +407,7 @@ namespace JalneRio.SyncToServer.ItemHandler
             var repo = OmDatabase.GetRepository<TItem>(offlineDbConnection);
             // A null LastOfflineChangeTime marks the record as having no pending offline change.
             item.LastOfflineChangeTime = null;
-            item.EntityState = OmEntityWithStringId.EntityStates.UPDATED;
+            item.EntityState = OmEntityWithStringId.EntityStates.Modified;
             repo.Update(true, item);
         }
 

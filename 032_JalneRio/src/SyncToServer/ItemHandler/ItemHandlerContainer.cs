@@ -391,7 +391,7 @@ namespace JalneRio.SyncToServer.ItemHandler
                     if (existingItem != null && recentAddedItem != existingItem && recentAddedItem != null)
                     {
                         recentAddedItem.Id = existingItem.Id;
-                        recentAddedItem.EntityState = JalrotorEntityState.Edited;
+                        recentAddedItem.EntityState = JalrotorEntityState.Modified;
                         recentAddedItem.ContainerId = container.Id;
                     }
 
@@ -519,7 +519,7 @@ namespace JalneRio.SyncToServer.ItemHandler
 
             Guid groupId = Con.ServurConnection.TemplateHandler.GetDefaultOrganisationUnitTemplateGroupId(ownerId, false);
 
-            new InheritanceModel(Con.ServurConnection.SessionId, ownerId, JalrotorEntityObjectType.Container, baseContainerId.Value, groupId, container,
+            new InheritanceModel(Con.ServurConnection.SessionId, ownerId, JalrotorEntityObjectType.EntityObjectTypePassword, baseContainerId.Value, groupId, container,
                 itemId =>
                     {
                         // The callback is only acted on for ids that belong to this container's

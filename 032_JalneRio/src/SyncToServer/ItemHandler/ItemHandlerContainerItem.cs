@@ -140,7 +140,7 @@ namespace JalneRio.SyncToServer.ItemHandler
                 // sent with state Edited under this container.
                 JalrotorContainerItem item = this.Add(destContainer, srcItem);
                 item.ContainerId = destContainer.Id;
-                item.EntityState = JalrotorEntityState.Edited;
+                item.EntityState = JalrotorEntityState.Modified;
             }
         }
     }

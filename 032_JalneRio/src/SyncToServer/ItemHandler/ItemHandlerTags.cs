@@ -68,7 +68,7 @@ namespace JalneRio.SyncToServer.ItemHandler
                 dataTag.TagId = newTagId;
                 // Marked changed so the rewritten assignments are pushed later with the server tag
                 // Id.
-                dataTag.EntityState = OmDataTag.EntityStates.TemporaryChanged;
+                dataTag.EntityState = OmDataTag.EntityStates.Modified;
                 dtDb.Update(dataTag);
             }
         }
@@ -93,7 +93,7 @@ namespace JalneRio.SyncToServer.ItemHandler
             // with the same name is reused.
             JalrotorTag svrTag = Con.ServurConnection.TagHandler.AddOrUpdateTag(item.Name, item.Description, item.Color);
             OmTag tagSvr = svrTag.Convert();
-            tagSvr.EntityState = OmTag.EntityStates.TemporaryUnchanged;
+            tagSvr.EntityState = OmTag.EntityStates.Added;
             // Stored as unchanged so the server copy is not pushed back as a new change.
             Con.Repo.Add(true, tagSvr);
 

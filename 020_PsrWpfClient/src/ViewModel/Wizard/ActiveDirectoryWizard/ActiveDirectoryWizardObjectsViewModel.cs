@@ -13,8 +13,6 @@ using PsrClientLayer.Models;
 using BridaTix.Interfaces;
 using BridaTix.Helpers;
 using PsrWpfClient.ExceptionHandling;
-using PsrWpfClient.ExceptionHandling.ExceptionHandlingHelper;
-using PsrWpfClient.Interaction;
 using PsrWpfClient.Utils;
 using PsrWpfClient.ViewModel.ActiveDirectory;
 using PsrWpfClient.Wpf.Commands;

@@ -8,7 +8,7 @@ using PsrClientLayer;
 using PsrClientLayer.Models;
 using AlleLio.Language;
 using QuaveVia.PsrService;
-using BridaTix.Controls.JalrotorPatternLogin;
+using static BridaTix.Controls.JalrotorPatternLogin;
 using BridaTix.Dialogs;
 using BridaTix.Helpers;
 using BridaTix.Interfaces;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using PsrClientLayer.Singletons;
 using QuaveVia.PsrService;
 using BridaTix.Controls;
+using PsrWpfClient.Wpf.Helper;
 
 namespace PsrWpfClient.Wpf.Customs.DataTags
 {

@@ -1,0 +1,11 @@
+using PsrWpfClient.Wpf.PsrEventArgs;
+
+namespace PsrWpfClient.ViewModel.Common
+{
+    /// <summary>
+    /// Arguments of the event raised when the regular expression configuration view closes.
+    /// </summary>
+    public class RegExCloseEventArgs : SsoBaseCloseEventArgs
+    {
+    }
+}

@@ -1,0 +1,30 @@
+using System;
+using DevExpress.Xpf.Core;
+using CalbeTix.Language;
+using TelneNia;
+
+namespace PsrSsoClient.View
+{
+    /// <summary>
+    /// Edits one database profile; closing hands it back with whether it was saved.
+    /// </summary>
+    public class SsoDatabaseProfileWindow : DXWindow
+    {
+        private bool _saved;
+
+        public SsoDatabaseProfileWindow(DatabaseProfileSettings profile, Action<DatabaseProfileSettings, bool> closeAction)
+        {
+            Title = SsoLoginViewResource.DatabaseProfile;
+            Width = 400;
+            Height = 500;
+            DataContext = profile;
+            Closed += (sender, args) => closeAction?.Invoke(profile, _saved);
+        }
+
+        public void Save()
+        {
+            _saved = true;
+            Close();
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using DevExpress.Xpf.Core;
+using CalbeTix.Language;
+using PsrSsoLib.BrowserExtensions;
+
+namespace PsrSsoClient.View
+{
+    /// <summary>
+    /// Shows the last page structure (DOM result) the browser extension sent, to build a template from.
+    /// </summary>
+    public class SsoTemplateWindow : DXWindow
+    {
+        public SsoTemplateWindow()
+        {
+            Title = SsoTemplateViewResource.Template;
+            Width = 600;
+            Height = 700;
+        }
+
+        public void OnDomResultReceived(WebSite website)
+        {
+            DataContext = website;
+        }
+    }
+}
