@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Text;
+using JalrotorWindowLib;
 
 namespace PsrSsoServiceLib
 {
@@ -17,6 +18,28 @@ namespace PsrSsoServiceLib
         public string ClassName { get; set; }
         public string ProcessName { get; set; }
         public string WindowHash { get; set; }
+        public User32Window Parent { get; }
+
+        public User32Window()
+        {
+        }
+
+        /// <summary>
+        /// Wraps a handle; title, class and process are read only when withDetails is set.
+        /// </summary>
+        public User32Window(IntPtr handle, bool withDetails, User32Window parent)
+        {
+            Handle = handle;
+            Parent = parent;
+            if (!withDetails) return;
+            var w = FromHandle(handle);
+            Title = w.Title;
+            ClassName = w.ClassName;
+            ProcessName = w.ProcessName;
+            WindowHash = w.WindowHash;
+        }
+
+        public User32Rect WindowRect => User32.GetWindowRect(Handle, out var rect) ? rect : default;
 
         public static User32Window FromHandle(IntPtr handle)
         {

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using JalrotorWindowLib;
+using PsrSsoServiceLib;
 
 namespace PsrWpfClient.Utils {
     /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using JalrotorWindowLib;
+using PsrSsoServiceLib;
 
 namespace PsrWpfClient.View.SSO
 {

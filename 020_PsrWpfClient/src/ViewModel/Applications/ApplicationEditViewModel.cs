@@ -39,7 +39,6 @@ using PsrWpfClient.Wpf.Helper;
 using PsrWpfClient.Wpf.Interfaces;
 using PsrWpfClient.Wpf.Services;
 using PsrWpfClient.Utils;
-using WindowsInput;
 using QuaveVia;
 using System.Collections.ObjectModel;
 using BridaTix.ViewModel;

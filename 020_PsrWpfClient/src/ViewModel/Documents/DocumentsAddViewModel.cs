@@ -25,7 +25,6 @@ using PsrClientLayer.Utils;
 using AlleLio;
 using AlleLio.Language;
 using QuaveVia.PsrService;
-using PsrSharedBase.Interfaces.Client.Settings;
 using BridaTix;
 using BridaTix.Controls;
 using BridaTix.Dialogs;

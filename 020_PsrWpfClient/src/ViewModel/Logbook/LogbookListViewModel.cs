@@ -8,6 +8,7 @@ using PsrClientLayer.Base;
 using PsrClientLayer.Models;
 using AlleLio.Language;
 using QuaveVia;
+using QuaveVia.PsrService;
 using BridaTix;
 using BridaTix.Ribbon;
 using PsrWpfClient.ExceptionHandling;

@@ -2,6 +2,7 @@ using AlleRo;
 using PsrClientLayer.Enums;
 using AlleLio.Language;
 using QuaveVia;
+using QuaveVia.PsrService;
 using PsrWpfClient.ExceptionHandling;
 using PsrWpfClient.ViewModel.Base;
 using PsrWpfClient.ViewModel.Common;

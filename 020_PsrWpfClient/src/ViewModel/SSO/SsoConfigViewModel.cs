@@ -7,6 +7,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Media;
 using JalrotorWindowLib;
+using PsrSsoServiceLib;
 using AlleLio.Language;
 using PsrWpfClient.Utils;
 
