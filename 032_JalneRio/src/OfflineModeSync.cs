@@ -278,7 +278,7 @@ namespace JalneRio
                 parentOrganisationUnitId = srvConnection.DataBindingHandler.GetDataBindingByData(data.Id).FirstOrDefault()?.ParentDataId ?? Guid.Empty;
             }
 
-            var templateId = srvConnection.TemplateHandler.GetDefaultOrganisationUnitTemplateGroupId(parentOrganisationUnitId, loadTagTemplates: false);
+            var templateId = srvConnection.TemplateHandler.GetDefaultOrganisationUnitTemplateGroupId(parentOrganisationUnitId);
             Guid baseContainer = data.BaseContainerId ?? Guid.Empty;
 
             UseTagTemplate(srvConnection, data, parentOrganisationUnitId, baseContainer, templateId);
@@ -299,7 +299,7 @@ namespace JalneRio
                 var item = data.Items.FirstOrDefault(x => x.Id == containerId);
                 using (var handler = new GenericRightHandler(srvConnection.SessionId, srvConnection.Connection, item))
                 {
-                    handler.EncryptRightKeys(keys, CurrentSession.ApplicationType == ApplicationType.OfflineClient);
+                    handler.EncryptRightKeys(keys, CurrentSession.ApplicationType == ApplicationType.Asp);
                 }
             });
             task.StartInCurrentThread();
@@ -350,7 +350,7 @@ namespace JalneRio
                         var lastFullSyncTime = offlineDb.GetRepository<OmDatabaseInfo>().GetList(dbi => dbi.InfoType == OmDatabaseInfoType.LastFullSyncFromServer).OrderByDescending(i => i.DateValue).FirstOrDefault();
                         if (lastFullSyncTime != null)
                         {
-                            lastSyncTime = lastFullSyncTime.DateValue;
+                            lastSyncTime = lastFullSyncTime.DateValue ?? lastSyncTime;
                         }
                     }
                     

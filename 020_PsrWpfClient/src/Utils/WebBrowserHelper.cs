@@ -8,7 +8,7 @@ namespace PsrWpfClient.Utils {
 	using PsrClientLayer.Utils;
 	using QuaveVia.PsrService;
 	using BridaTix.Helpers;
-	using WelroDex.OptionListDefaults;
+	using static WelroDex.OptionListDefaults;
 	using JalrotorStringLib;
 	
 	public static class WebBrowserHelper {
@@ -28,7 +28,7 @@ namespace PsrWpfClient.Utils {
 
 			// With no option or the system-default choice, the shell opens the URL with the
 			// browser associated in Windows.
-			if (browserString == null || browserString == BrowserDefaultItem.SystemDefault.ToString()) {
+			if (browserString == null || browserString == BrowserDefaultItem.BrowserDefaultItemSystemDefault.ToString()) {
 				Diagnostics.Start(urlString);
 				return;
 			}

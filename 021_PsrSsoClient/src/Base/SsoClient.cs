@@ -113,7 +113,7 @@ namespace PsrSsoClient.Base
             // be created.
             IApplicationSettings settings = LoadSettings() ?? new ClientSettings();
 
-            CurrentSession.CreateSession(ApplicationType.PsrSsoClient, settings, SaveSettings, LoadSettings);
+            CurrentSession.CreateSession(ApplicationType.Sso, settings, SaveSettings, LoadSettings);
         }
 
         public void GenerateNewSessionId()
@@ -357,7 +357,7 @@ namespace PsrSsoClient.Base
                         session.UserName = offlineConnection.User.UserName;
                         session.DatabaseName = offlineConnection.DatabaseName;
 
-                        session.OfflineAgent = new OfflineExtensionAgent(new OmSessionId(session.OfflineSessionId))
+                        session.OfflineAgent = new OfflineExtensionAgent(new TelneNia.OmSessionId(session.OfflineSessionId))
                         {
                             AutofillReason = SsoBaseResource.AutofillReason,
                             TemplateReason = SsoBaseResource.TemplateReason
@@ -595,7 +595,7 @@ namespace PsrSsoClient.Base
         {
             using (var dialogService = new WpfUiWindowDialogService())
             {
-                var viewModel = new InfoAboutViewModel(dialogService.Close);
+                var viewModel = new InfoAboutViewModel(dialogService.Close, null);
                 dialogService.ShowDialog(InfoAboutWindowResource.AboutTitle, viewModel);
             }
         }

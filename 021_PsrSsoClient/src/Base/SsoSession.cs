@@ -15,7 +15,7 @@ namespace PsrSsoClient.Base
         /// Only the id, database and user are set here, and every other member starts at its
         /// default.
         /// </summary>
-        public SsoSession(string id, string databaseName, string userName)
+        public SsoSession(string id, string databaseName = null, string userName = null)
         {
             SessionId = id;
             DatabaseName = databaseName;

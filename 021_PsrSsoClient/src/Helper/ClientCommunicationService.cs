@@ -1,6 +1,7 @@
 using System;
 using System.ServiceModel;
 using PsrSsoClient.Base;
+using PsrWpfClient.Utils.ClientCommunication;
 
 namespace PsrSsoClient.Helper
 {

@@ -44,7 +44,7 @@ namespace PsrSsoClient.Helper
                 Items = new List<JalrotorContainerItem>(),
                 Name = container.Name,
                 PublicKey = container.PublicKey,
-                TimeStamp = container.TimeStamp,
+                TimeStamp = container.TimeStamp.GetValueOrDefault(),
                 ValidTimeStamp = container.ValidTimeStamp
             };
             // A null item list on the offline record becomes an empty list, never null; null
@@ -90,7 +90,7 @@ namespace PsrSsoClient.Helper
                 Quality = item.Quality,
                 Regex = item.Regex,
                 SecretValueRequiredReason = item.SecretValueRequiredReason,
-                TimeStamp = item.TimeStamp,
+                TimeStamp = item.TimeStamp.GetValueOrDefault(),
                 ValidTimeStamp = item.ValidTimeStamp,
                 Value = item.Value,
                 ValueBool = item.ValueBool,
@@ -111,40 +111,40 @@ namespace PsrSsoClient.Helper
         {
             switch (containerItemType)
             {
-                case OmContainerItem.OmContainerItemType.LabelText:
-                    return JalrotorContainerItemType.LabelText;
-                case OmContainerItem.OmContainerItemType.LabelPassword:
-                    return JalrotorContainerItemType.LabelPassword;
-                case OmContainerItem.OmContainerItemType.LabelTextArea:
-                    return JalrotorContainerItemType.LabelTextArea;
-                case OmContainerItem.OmContainerItemType.LabelDate:
-                    return JalrotorContainerItemType.LabelDate;
-                case OmContainerItem.OmContainerItemType.SecretText:
-                    return JalrotorContainerItemType.SecretText;
-                case OmContainerItem.OmContainerItemType.SecretPassword:
-                    return JalrotorContainerItemType.SecretPassword;
-                case OmContainerItem.OmContainerItemType.SecretTextArea:
-                    return JalrotorContainerItemType.SecretTextArea;
-                case OmContainerItem.OmContainerItemType.SecretDate:
-                    return JalrotorContainerItemType.SecretDate;
-                case OmContainerItem.OmContainerItemType.SecretNumericPassword:
-                    return JalrotorContainerItemType.SecretNumericPassword;
-                case OmContainerItem.OmContainerItemType.SingleSelectionCombo:
-                    return JalrotorContainerItemType.SingleSelectionCombo;
-                case OmContainerItem.OmContainerItemType.SingleSelectionRadio:
-                    return JalrotorContainerItemType.SingleSelectionRadio;
-                case OmContainerItem.OmContainerItemType.SingleSelectionList:
-                    return JalrotorContainerItemType.SingleSelectionList;
-                case OmContainerItem.OmContainerItemType.MultipleSelection:
-                    return JalrotorContainerItemType.MultipleSelection;
-                case OmContainerItem.OmContainerItemType.FileDocument:
-                    return JalrotorContainerItemType.FileDocument;
-                case OmContainerItem.OmContainerItemType.Autotype:
-                    return JalrotorContainerItemType.Autotype;
-                case OmContainerItem.OmContainerItemType.YesNo:
-                    return JalrotorContainerItemType.YesNo;
-                case OmContainerItem.OmContainerItemType.Header:
-                    return JalrotorContainerItemType.Header;
+                case OmContainerItem.OmContainerItemType.ContainerItemText:
+                    return JalrotorContainerItemType.ContainerItemText;
+                case OmContainerItem.OmContainerItemType.ContainerItemPassword:
+                    return JalrotorContainerItemType.ContainerItemPassword;
+                case OmContainerItem.OmContainerItemType.ContainerItemDate:
+                    return JalrotorContainerItemType.ContainerItemDate;
+                case OmContainerItem.OmContainerItemType.ContainerItemCheck:
+                    return JalrotorContainerItemType.ContainerItemCheck;
+                case OmContainerItem.OmContainerItemType.ContainerItemUrl:
+                    return JalrotorContainerItemType.ContainerItemUrl;
+                case OmContainerItem.OmContainerItemType.ContainerItemEmail:
+                    return JalrotorContainerItemType.ContainerItemEmail;
+                case OmContainerItem.OmContainerItemType.ContainerItemPhone:
+                    return JalrotorContainerItemType.ContainerItemPhone;
+                case OmContainerItem.OmContainerItemType.ContainerItemList:
+                    return JalrotorContainerItemType.ContainerItemList;
+                case OmContainerItem.OmContainerItemType.ContainerItemHeader:
+                    return JalrotorContainerItemType.ContainerItemHeader;
+                case OmContainerItem.OmContainerItemType.ContainerItemMemo:
+                    return JalrotorContainerItemType.ContainerItemMemo;
+                case OmContainerItem.OmContainerItemType.ContainerItemPasswordMemo:
+                    return JalrotorContainerItemType.ContainerItemPasswordMemo;
+                case OmContainerItem.OmContainerItemType.ContainerItemInt:
+                    return JalrotorContainerItemType.ContainerItemInt;
+                case OmContainerItem.OmContainerItemType.ContainerItemDecimal:
+                    return JalrotorContainerItemType.ContainerItemDecimal;
+                case OmContainerItem.OmContainerItemType.ContainerItemUserName:
+                    return JalrotorContainerItemType.ContainerItemUserName;
+                case OmContainerItem.OmContainerItemType.ContainerItemIp:
+                    return JalrotorContainerItemType.ContainerItemIp;
+                case OmContainerItem.OmContainerItemType.ContainerItemHostName:
+                    return JalrotorContainerItemType.ContainerItemHostName;
+                case OmContainerItem.OmContainerItemType.ContainerItemOtp:
+                    return JalrotorContainerItemType.ContainerItemOtp;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(containerItemType), containerItemType, null);
             }
@@ -154,18 +154,18 @@ namespace PsrSsoClient.Helper
         /// Same name-for-name mapping for the description highlight; an unmapped value throws
         /// instead of falling back to None.
         /// </summary>
-        public static JalrotorContainerItemDescHighlight ConvertOfflineContainerItemDescHighlightType(OmContainerItem.OmContainerItemDescHighlight highlightType)
+        public static MtoContainerItemDescHighlight ConvertOfflineContainerItemDescHighlightType(OmContainerItem.OmContainerItemDescHighlight highlightType)
         {
             switch (highlightType)
             {
-                case OmContainerItem.OmContainerItemDescHighlight.Important:
-                    return JalrotorContainerItemDescHighlight.Important;
-                case OmContainerItem.OmContainerItemDescHighlight.Info:
-                    return JalrotorContainerItemDescHighlight.Info;
-                case OmContainerItem.OmContainerItemDescHighlight.None:
-                    return JalrotorContainerItemDescHighlight.None;
-                case OmContainerItem.OmContainerItemDescHighlight.Warning:
-                    return JalrotorContainerItemDescHighlight.Warning;
+                case OmContainerItem.OmContainerItemDescHighlight.ContainerItemDescHighlightError:
+                    return MtoContainerItemDescHighlight.ContainerItemDescHighlightError;
+                case OmContainerItem.OmContainerItemDescHighlight.ContainerItemDescHighlightInfo:
+                    return MtoContainerItemDescHighlight.ContainerItemDescHighlightInfo;
+                case OmContainerItem.OmContainerItemDescHighlight.ContainerItemDescHighlightNone:
+                    return MtoContainerItemDescHighlight.ContainerItemDescHighlightNone;
+                case OmContainerItem.OmContainerItemDescHighlight.ContainerItemDescHighlightWarning:
+                    return MtoContainerItemDescHighlight.ContainerItemDescHighlightWarning;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(highlightType), highlightType, null);
             }
@@ -179,32 +179,30 @@ namespace PsrSsoClient.Helper
         {
             switch (containerType)
             {
-                case OmContainerBase.OmContainerType.SubContainer:
-                    return JalrotorContainerType.SubContainer;
-                case OmContainerBase.OmContainerType.Template:
-                    return JalrotorContainerType.Template;
-                case OmContainerBase.OmContainerType.RootContainer:
-                    return JalrotorContainerType.RootContainer;
+                case OmContainerBase.OmContainerType.ContainerPassword:
+                    return JalrotorContainerType.ContainerPassword;
+                case OmContainerBase.OmContainerType.ContainerFormular:
+                    return JalrotorContainerType.ContainerFormular;
+                case OmContainerBase.OmContainerType.ContainerDocument:
+                    return JalrotorContainerType.ContainerDocument;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(containerType), containerType, null);
             }
         }
 
         /// <summary>
-        /// Offline changes are reported to the service as client-side states: Modified becomes
-        /// ModifiedOnClient, Removed becomes RemovedOnClient and New becomes NewOnClient. Only
-        /// Unchanged keeps its name.
+        /// Maps the entity states by name; any other value throws ArgumentOutOfRangeException.
         /// </summary>
         public static JalrotorEntityState ConvertOfflineEntityState(OmEntityWithStringId.EntityStates entityState)
         {
             switch (entityState)
             {
                 case OmEntityWithStringId.EntityStates.Modified:
-                    return JalrotorEntityState.ModifiedOnClient;
-                case OmEntityWithStringId.EntityStates.Removed:
-                    return JalrotorEntityState.RemovedOnClient;
-                case OmEntityWithStringId.EntityStates.New:
-                    return JalrotorEntityState.NewOnClient;
+                    return JalrotorEntityState.Modified;
+                case OmEntityWithStringId.EntityStates.Deleted:
+                    return JalrotorEntityState.Deleted;
+                case OmEntityWithStringId.EntityStates.Added:
+                    return JalrotorEntityState.Added;
                 case OmEntityWithStringId.EntityStates.Unchanged:
                     return JalrotorEntityState.Unchanged;
                 default:
@@ -227,7 +225,7 @@ namespace PsrSsoClient.Helper
                 Name = application.Name,
                 EntityState = ConvertOfflineEntityState(application.EntityState),
                 ApplicationSettings = application.ApplicationSettings,
-                TimeStamp = application.TimeStamp,
+                TimeStamp = application.TimeStamp.GetValueOrDefault(),
                 ValidTimeStamp = application.ValidTimeStamp,
                 IsFavorite = application.IsFavorite,
                 Id = application.Id,
@@ -245,16 +243,16 @@ namespace PsrSsoClient.Helper
         {
             switch (applicationType)
             {
-                case OmApplication.OmApplicationType.WebFormOldStyle:
-                    return JalrotorApplicationType.WebFormOldStyle;
-                case OmApplication.OmApplicationType.WindowsForm:
-                    return JalrotorApplicationType.WindowsForm;
-                case OmApplication.OmApplicationType.WebFormNewStyle:
-                    return JalrotorApplicationType.WebFormNewStyle;
-                case OmApplication.OmApplicationType.WebForm:
+                case OmApplication.OmApplicationType.JalrotorApplicationSso:
+                    return JalrotorApplicationType.MtoApplicationSso;
+                case OmApplication.OmApplicationType.JalrotorApplicationRdp:
+                    return JalrotorApplicationType.MtoApplicationRdp;
+                case OmApplication.OmApplicationType.JalrotorApplicationSsh:
+                    return JalrotorApplicationType.MtoApplicationSsh;
+                case OmApplication.OmApplicationType.JalrotorApplicationWeb:
                     return JalrotorApplicationType.MtoApplicationWeb;
-                case OmApplication.OmApplicationType.Combined:
-                    return JalrotorApplicationType.Combined;
+                case OmApplication.OmApplicationType.JalrotorApplicationSaml:
+                    return JalrotorApplicationType.MtoApplicationSaml;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(applicationType), applicationType, null);
             }

@@ -1,7 +1,7 @@
 using System;
 using DevExpress.Xpf.Core;
 using CalbeTix.Language;
-using TelneNia;
+using PsrClientLayer;
 
 namespace PsrSsoClient.View
 {

@@ -29,6 +29,13 @@ namespace PsrClientLayer.Base
             CurrentDataTagTemplates.CollectionChanged += CurrentDataTagTemplatesChanged;
         }
 
+        protected PsrEditModelBase(Handler.SessionId sessionId) : base(sessionId)
+        {
+            CurrentDataRightTemplates = new AddRangeObservableCollection<DataRightTemplateBinding>();
+            CurrentDataTagTemplates = new AddRangeObservableCollection<DataTagTemplateBinding>();
+            CurrentDataTagTemplates.CollectionChanged += CurrentDataTagTemplatesChanged;
+        }
+
         private void CurrentDataTagTemplatesChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
             try

@@ -74,6 +74,14 @@ namespace PsrClientLayer.BindingObjects
             }
         }
 
+        public void EnablePasswordGenerator(System.Windows.Input.ICommand generatePasswordCommand)
+        {
+            foreach (var itemBinding in ContainerItems.Where(i => i.IsPasswordItem))
+            {
+                itemBinding.GeneratePasswordCommand = generatePasswordCommand;
+            }
+        }
+
         public void ConfigurePasswordQuality(bool showQuality)
         {
             foreach (var itemBinding in ContainerItems.Where(i => i.IsPasswordItem))

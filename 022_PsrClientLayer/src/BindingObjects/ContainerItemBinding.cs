@@ -103,11 +103,63 @@ namespace PsrClientLayer.BindingObjects
         /// <summary>
         /// Reads whether the secured rights of the current user protect the stored field.
         /// </summary>
-        public void CheckProtected(ICommand rightsCommand)
+        public bool CheckProtected(ICommand rightsCommand)
         {
             ProtectionCommand = rightsCommand;
             IsProtected = ContainerItem.Id != Guid.Empty && ContainerItem.IsProtected(SessionId);
+            return IsProtected;
         }
+
+        /// <summary>
+        /// Notifies the protection state after <see cref="CheckProtected"/> ran off the UI thread.
+        /// </summary>
+        public void UpdateProtectionProperties()
+        {
+            OnPropertyChanged(nameof(IsProtected));
+            OnPropertyChanged(nameof(ProtectionCommand));
+        }
+
+        /// <summary>
+        /// Opens the rights of this item.
+        /// </summary>
+        public ICommand FormularItemRightsCommand { get; set; }
+
+        /// <summary>
+        /// The seal of a sealed stored secret, else null.
+        /// </summary>
+        public Guid? SealId { get; private set; }
+
+        /// <summary>
+        /// Opens the seal handling of this item.
+        /// </summary>
+        public ICommand SealCommand { get; private set; }
+
+        /// <summary>
+        /// Reads the seal of the stored secret; <see cref="UpdateSealProperties"/> notifies it.
+        /// </summary>
+        public bool CheckSeal(ICommand sealCommand)
+        {
+            SealCommand = sealCommand;
+            SealId = IsPasswordItem && ContainerItem.Id != Guid.Empty && ContainerItem.IsSealed(SessionId) ? ContainerItem.GetSealId(SessionId) : null;
+            return SealId.HasValue;
+        }
+
+        public void UpdateSealProperties()
+        {
+            OnPropertyChanged(nameof(SealId));
+            OnPropertyChanged(nameof(SealCommand));
+        }
+
+        /// <summary>
+        /// Generates a secret for this item (set on password items).
+        /// </summary>
+        public ICommand GeneratePasswordCommand { get; set; }
+
+        public ICommand EditOtpSecretCommand { get; set; }
+
+        public ICommand NoSecretInfoWindowCommand { get; set; }
+
+        public ICommand SecretExceptionWindowCommand { get; set; }
 
         /// <summary>
         /// Copies the plain value (the current code of an OTP field). A sealed secret is copied only once

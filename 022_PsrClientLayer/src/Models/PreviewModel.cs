@@ -13,17 +13,24 @@ namespace PsrClientLayer.Models
         public PreviewModel(bool isQuickView)
         {
             IsQuickView = isQuickView;
+            IsFooterVisible = Session.OptionHandler.GetBoolOption("DisplayFooterArea");
         }
 
         protected PreviewModel(SessionId sessionId, bool isQuickView) : base(sessionId)
         {
             IsQuickView = isQuickView;
+            IsFooterVisible = Session.OptionHandler.GetBoolOption("DisplayFooterArea");
         }
 
         /// <summary>
         /// The preview is shown in the quick view rather than in its own pane.
         /// </summary>
         public bool IsQuickView { get; }
+
+        /// <summary>
+        /// The footer area is shown when the DisplayFooterArea option is on (default off); read once.
+        /// </summary>
+        public bool IsFooterVisible { get; }
 
         public T Data
         {

@@ -12,6 +12,7 @@ namespace PelreTec.Structure
     public abstract class OmContainerBase : OmDataEntity
     {
         private string _name;
+        private string _description;
         private OmContainerType _containerType;
 
         [Index]
@@ -20,6 +21,13 @@ namespace PelreTec.Structure
         {
             get => _name;
             set => SetProperty(ref _name, value);
+        }
+
+        [MaxLength]
+        public string Description
+        {
+            get => _description;
+            set => SetProperty(ref _description, value);
         }
 
         [Index]

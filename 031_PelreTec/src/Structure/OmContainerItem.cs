@@ -38,6 +38,10 @@ namespace PelreTec.Structure
         private bool _secretValueRequiredReason;
         private int _quality;
         private string _listItemsSerialized;
+        private OmContainerItemDescHighlight _containerItemDescHighlightType;
+        private string _oldVersionFieldName;
+        private OmContainerItem _baseContainerItem;
+        private List<OmDataBinding> _childDataBindings;
 
         public OmContainerItem()
         {
@@ -78,6 +82,19 @@ namespace PelreTec.Structure
 
         [Index]
         public Guid? BaseContainerItemId { get => _baseContainerItemId; set => SetProperty(ref _baseContainerItemId, value); }
+
+        [ForeignKey("BaseContainerItemId")]
+        [JsonIgnore]
+        public virtual OmContainerItem BaseContainerItem { get => _baseContainerItem; set => SetProperty(ref _baseContainerItem, value); }
+
+        [ForeignKey("ParentDataId")]
+        [JsonIgnore]
+        public virtual List<OmDataBinding> ChildDataBindings { get => _childDataBindings; set => SetProperty(ref _childDataBindings, value); }
+
+        public OmContainerItemDescHighlight ContainerItemDescHighlightType { get => _containerItemDescHighlightType; set => SetProperty(ref _containerItemDescHighlightType, value); }
+
+        [MaxLength]
+        public string OldVersionFieldName { get => _oldVersionFieldName; set => SetProperty(ref _oldVersionFieldName, value); }
 
         [Index]
         public Guid? PolicyId { get => _policyId; set => SetProperty(ref _policyId, value); }
@@ -186,6 +203,17 @@ namespace PelreTec.Structure
             ContainerItemCommand,
             // Person and area fields of the field editor layout (028 ValidationService); no stored item has them
             PERSON, PERSON_MEMBER, AREA, OM_PERSON,
+        }
+
+        /// <summary>
+        /// Same members as the service's description highlight.
+        /// </summary>
+        public enum OmContainerItemDescHighlight
+        {
+            ContainerItemDescHighlightNone,
+            ContainerItemDescHighlightInfo,
+            ContainerItemDescHighlightWarning,
+            ContainerItemDescHighlightError,
         }
     }
 }

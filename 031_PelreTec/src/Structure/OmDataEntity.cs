@@ -22,6 +22,8 @@ namespace PelreTec.Structure
         private List<OmDataBinding> _parentDataBindings;
         private bool _isFavorite;
         private byte[] _publicKey;
+        private bool _hasTrigger;
+        private bool _hasTriggerAlert;
 
         /// <summary>
         /// Time of the last change on the server.
@@ -95,9 +97,13 @@ namespace PelreTec.Structure
             set => SetProperty(ref _publicKey, value);
         }
 
+        public bool HasTrigger { get => _hasTrigger; set => SetProperty(ref _hasTrigger, value); }
+
+        public bool HasTriggerAlert { get => _hasTriggerAlert; set => SetProperty(ref _hasTriggerAlert, value); }
+
         public abstract JalrotorEntityObjectType DataType();
         public abstract string DataName();
-        public abstract string TypedDataName();
+        public abstract override string TypedDataName();
         public abstract string DataTypeName();
         public abstract string ExtendedDataName();
         public abstract string GetImageName();

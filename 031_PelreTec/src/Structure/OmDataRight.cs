@@ -42,6 +42,8 @@ namespace PelreTec.Structure
 
         public bool SecuredData { get => _securedData; set => SetProperty(ref _securedData, value); }
 
+        public bool HasRightKey { get; set; }
+
         /// <summary>
         /// Set on a legitimate's right when others may not change it.
         /// </summary>
@@ -61,6 +63,8 @@ namespace PelreTec.Structure
 
         [NotMapped]
         public OmDataEntity Data { get => _data; set => SetProperty(ref _data, value); }
+
+        public override string TypedDataName() => Data?.TypedDataName() ?? base.TypedDataName();
 
         protected override string GetIdAsString() => DataId + "_" + LegitimateId;
     }

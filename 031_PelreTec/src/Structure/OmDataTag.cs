@@ -34,6 +34,8 @@ namespace PelreTec.Structure
         [JsonIgnore]
         public OmDataEntity Data { get => _data; set => SetProperty(ref _data, value); }
 
+        public override string TypedDataName() => Data?.TypedDataName() ?? base.TypedDataName();
+
         [NotMapped]
         [JsonIgnore]
         public OmOrganisationUnit OrganisationUnit { get => _organisationUnit; set => SetProperty(ref _organisationUnit, value); }

@@ -49,6 +49,8 @@ namespace PelreTec.Structure
 
         protected abstract string GetIdAsString();
 
+        public virtual string TypedDataName() => IdAsString;
+
         public DateTime? LastOfflineChangeTime
         {
             get => _lastOfflineChangeTime;

@@ -41,6 +41,12 @@ namespace PelreTec.Structure
 
         [MaxLength]
         public string Description { get => _description; set => SetProperty(ref _description, value); }
+
+        /// <summary>
+        /// The member of OmOptionTypes named as the subtype.
+        /// </summary>
+        [NotMapped]
+        public OmOptionTypes OptionType => (OmOptionTypes)Enum.Parse(typeof(OmOptionTypes), GetType().Name);
     }
 
     public class OmOptionString : OmOption
@@ -53,9 +59,9 @@ namespace PelreTec.Structure
 
     public class OmOptionDateTime : OmOption
     {
-        private DateTime? _valueDateTime;
+        private DateTime _valueDateTime;
 
-        public DateTime? ValueDateTime { get => _valueDateTime; set => SetProperty(ref _valueDateTime, value); }
+        public DateTime ValueDateTime { get => _valueDateTime; set => SetProperty(ref _valueDateTime, value); }
     }
 
     public class OmOptionBoolean : OmOption

@@ -19,6 +19,11 @@ namespace PelreTec.Structure
 
         public byte[] Image { get => _image; set => SetProperty(ref _image, value); }
 
+        /// <summary>
+        /// Avatar colour.
+        /// </summary>
+        public int Color { get; set; }
+
         public override string ExtendedDataName() => DataName();
         public override string TypedDataName() => DataName();
         public override string DataTypeName() => string.Empty;

@@ -38,14 +38,25 @@ namespace PelreTec.Structure
 
         public bool HasToChangePasswordOnNextLogin { get => _hasToChangePasswordOnNextLogin; set => SetProperty(ref _hasToChangePasswordOnNextLogin, value); }
 
-        /// <summary>
-        /// Avatar colour and initials are not kept in the offline database; the avatar falls back to the names.
-        /// </summary>
-        [NotMapped]
-        public int Color { get; set; }
-
-        [NotMapped]
         public string Initials { get; set; }
+
+        public string Language { get; set; }
+
+        public string Office { get; set; }
+
+        public string Phone { get; set; }
+
+        public string Mobilephone { get; set; }
+
+        public string ZipCode { get; set; }
+
+        public string Street { get; set; }
+
+        public string Place { get; set; }
+
+        public string Province { get; set; }
+
+        public string Country { get; set; }
 
         public override JalrotorEntityObjectType DataType() => JalrotorEntityObjectType.EntityObjectTypeUser;
         public override string DataName() => UserName;

@@ -27,6 +27,10 @@ namespace PelreTec.Structure
 
         public bool SystemTag { get => _systemTag; set => SetProperty(ref _systemTag, value); }
 
+        public int FilterUsageCount { get; set; }
+
+        public DateTime LastFilterUsage { get; set; }
+
         public override JalrotorEntityObjectType DataType() => JalrotorEntityObjectType.EntityObjectTypeTag;
         public override string DataName() => Name;
         public override string TypedDataName() => Name;

@@ -5,6 +5,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
+// 021 PsrSsoClient (and the tests) use the internal converters.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("PSRClientAgent")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Security.Tests")]
+
 namespace JalneRio.DataConversion {
     /// <summary>
     /// Extension methods turning service objects into offline storage objects. Each entity
@@ -92,9 +96,8 @@ namespace JalneRio.DataConversion {
 
             result.Name = src.Name;
             result.Description = src.Description;
-            // Mapped by enum name; an unknown application type throws.
-            result.ApplicationType = (OmApplication.OmApplicationType) Enum.Parse(typeof (OmApplication.OmApplicationType),
-                src.ApplicationType.ToString());
+            // Mapped by value: both enums list the application types in the same order.
+            result.ApplicationType = (OmApplication.OmApplicationType)src.ApplicationType;
             result.ApplicationSettings = src.ApplicationSettings;
             return result;
         }
@@ -155,8 +158,8 @@ namespace JalneRio.DataConversion {
             // Memo and Document items store their value in ValueMemo; every type except Memo also
             // keeps it in Value, so a Document item carries it in both fields and a Memo item only
             // in ValueMemo.
-            result.ValueMemo = (src.ContainerItemType == JalrotorContainerItemType.Memo || src.ContainerItemType == JalrotorContainerItemType.Document) ? src.Value : null;
-            result.Value = (src.ContainerItemType != JalrotorContainerItemType.Memo) ? src.Value : null;
+            result.ValueMemo = (src.ContainerItemType == JalrotorContainerItemType.ContainerItemMemo || src.ContainerItemType == JalrotorContainerItemType.ContainerItemUrl) ? src.Value : null;
+            result.Value = (src.ContainerItemType != JalrotorContainerItemType.ContainerItemMemo) ? src.Value : null;
             result.NoPermission = src.NoPermission;
             result.CheckPolicy = src.CheckPolicy;
 
@@ -215,7 +218,7 @@ namespace JalneRio.DataConversion {
             var result = new OmDocumentData();
 
             result.Id = src.Id;
-            result.DocumentData = src.DocumentData;
+            result.Data = src.DocumentData;
 
             return result;
         }
@@ -316,7 +319,7 @@ namespace JalneRio.DataConversion {
             SetOmDataEntityProperties(src, result);
 
             result.RoleName = src.RoleName;
-            result.RoleDescription = src.RoleDescription;
+            result.Description = src.RoleDescription;
 
             return result;
         }

@@ -22,84 +22,84 @@ namespace JalneRio.Extensions
         public static OmOptionString Convert(this JalrotorOptionString src)
         {
             var group = GetGroup(src);
-            OmOptionString result = new OmOptionString(src.Id, src.ParentDataId, src.DataId, src.Name, src.Category, group, src.ValueString);
+            OmOptionString result = new OmOptionString { Id = src.Id, ParentDataId = src.ParentDataId, DataId = src.DataId, Name = src.Name, Category = src.Category, Group = group, ValueString = src.ValueString };
             return result;
         }
 
         public static OmOptionPassword Convert(this MtoOptionPassword src)
         {
             var group = GetGroup(src);
-            var result = new OmOptionPassword(src.Id, src.ParentDataId, src.DataId, src.Name, src.Category, group, src.EncryptedPassword);
+            var result = new OmOptionPassword { Id = src.Id, ParentDataId = src.ParentDataId, DataId = src.DataId, Name = src.Name, Category = src.Category, Group = group, EncryptedPassword = src.EncryptedPassword };
             return result;
         }
 
         public static OmOptionInteger Convert(this MtoOptionInteger src)
         {
             var group = GetGroup(src);
-            var result = new OmOptionInteger(src.Id, src.ParentDataId, src.DataId, src.Name, src.Category, group, src.ValueInteger);
+            var result = new OmOptionInteger { Id = src.Id, ParentDataId = src.ParentDataId, DataId = src.DataId, Name = src.Name, Category = src.Category, Group = group, ValueInteger = src.ValueInteger };
             return result;
         }
 
         public static OmOptionIntegerExt Convert(this MtoOptionIntegerExt src)
         {
             var group = GetGroup(src);
-            var result = new OmOptionIntegerExt(src.Id, src.ParentDataId, src.DataId, src.Name, src.Category, group, src.ValueInteger, src.ValueMinInteger, src.ValueMaxInteger);
+            var result = new OmOptionIntegerExt { Id = src.Id, ParentDataId = src.ParentDataId, DataId = src.DataId, Name = src.Name, Category = src.Category, Group = group, ValueInteger = src.ValueInteger, ValueIntMin = src.ValueMinInteger, ValueIntMax = src.ValueMaxInteger };
             return result;
         }
 
         public static OmOptionDouble Convert(this MtoOptionDouble src)
         {
             var group = GetGroup(src);
-            var result = new OmOptionDouble(src.Id, src.ParentDataId, src.DataId, src.Name, src.Category, group, src.ValueDouble);
+            var result = new OmOptionDouble { Id = src.Id, ParentDataId = src.ParentDataId, DataId = src.DataId, Name = src.Name, Category = src.Category, Group = group, ValueDouble = src.ValueDouble };
             return result;
         }
 
         public static OmOptionDoubleExt Convert(this MtoOptionDoubleExt src)
         {
             var group = GetGroup(src);
-            var result = new OmOptionDoubleExt(src.Id, src.ParentDataId, src.DataId, src.Name, src.Category, group, src.ValueDouble, src.ValueDoubleMin, src.ValueDoubleMax);
+            var result = new OmOptionDoubleExt { Id = src.Id, ParentDataId = src.ParentDataId, DataId = src.DataId, Name = src.Name, Category = src.Category, Group = group, ValueDouble = src.ValueDouble, ValueDoubleMin = src.ValueDoubleMin, ValueDoubleMax = src.ValueDoubleMax };
             return result;
         }
 
         public static OmOptionDateTime Convert(this MtoOptionDateTime src)
         {
             var group = GetGroup(src);
-            var result = new OmOptionDateTime(src.Id, src.ParentDataId, src.DataId, src.Name, src.Category, group, src.ValueDateTime);
+            var result = new OmOptionDateTime { Id = src.Id, ParentDataId = src.ParentDataId, DataId = src.DataId, Name = src.Name, Category = src.Category, Group = group, ValueDateTime = src.ValueDateTime };
             return result;
         }
 
         public static OmOptionBoolean Convert(this MtoOptionBoolean src)
         {
             var group = GetGroup(src);
-            var result = new OmOptionBoolean(src.Id, src.ParentDataId, src.DataId, src.Name, src.Category, group, src.ValueBoolean);
+            var result = new OmOptionBoolean { Id = src.Id, ParentDataId = src.ParentDataId, DataId = src.DataId, Name = src.Name, Category = src.Category, Group = group, ValueBoolean = src.ValueBoolean };
             return result;
         }
 
         public static OmOptionList Convert(this MtoOptionList src)
         {
             var group = GetGroup(src);
-            var result = new OmOptionList(src.Id, src.ParentDataId, src.DataId, src.Name, src.Category, group, src.ValueSelectedItem, src.Items);
+            var result = new OmOptionList { Id = src.Id, ParentDataId = src.ParentDataId, DataId = src.DataId, Name = src.Name, Category = src.Category, Group = group, ValueSelectedItem = src.ValueSelectedItem, ValueItems = src.Items };
             return result;
         }
 
         public static OmOptionFile Convert(this MtoOptionFile src)
         {
             var group = GetGroup(src);
-            var result = new OmOptionFile(src.Id, src.ParentDataId, src.DataId, src.Name, src.Category, group, src.ValueFilePath);
+            var result = new OmOptionFile { Id = src.Id, ParentDataId = src.ParentDataId, DataId = src.DataId, Name = src.Name, Category = src.Category, Group = group, ValueFilePath = src.ValueFilePath };
             return result;
         }
 
         public static OmOptionFolder Convert(this MtoOptionFolder src)
         {
             var group = GetGroup(src);
-            var result = new OmOptionFolder(src.Id, src.ParentDataId, src.DataId, src.Name, src.Category, group, src.ValueFolderPath);
+            var result = new OmOptionFolder { Id = src.Id, ParentDataId = src.ParentDataId, DataId = src.DataId, Name = src.Name, Category = src.Category, Group = group, ValueFolderPath = src.ValueFolderPath };
             return result;
         }
 
         public static OmOptionTime Convert(this MtoOptionTime src)
         {
             var group = GetGroup(src);
-            var result = new OmOptionTime(src.Id, src.ParentDataId, src.DataId, src.Name, src.Category, group, src.ValueTime);
+            var result = new OmOptionTime { Id = src.Id, ParentDataId = src.ParentDataId, DataId = src.DataId, Name = src.Name, Category = src.Category, Group = group, ValueTime = src.ValueTime };
             return result;
         }
 

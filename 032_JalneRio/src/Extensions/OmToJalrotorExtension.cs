@@ -33,7 +33,7 @@ namespace JalneRio.Extensions
         static void SetJalrotorDataProperties(OmDataEntity src, JalrotorData dst)
         {
             dst.Id = src.Id;
-            dst.TimeStamp = src.TimeStamp;
+            dst.TimeStamp = src.TimeStamp.GetValueOrDefault();
             dst.ValidTimeStamp = src.ValidTimeStamp;
             dst.ChangedOrganisationUnitId = src.ChangedOrganisationUnitId;
             // Not copied from the source. Every converted object is marked Saved, whatever state
@@ -101,7 +101,7 @@ namespace JalneRio.Extensions
 
             result.Name = src.Name;
             result.Description = src.Description;
-            result.ApplicationType = (JalrotorApplicationType)Enum.Parse(typeof(JalrotorApplicationType), src.ApplicationType.ToString());
+            result.ApplicationType = (JalrotorApplicationType)src.ApplicationType;
             result.ApplicationSettings = src.ApplicationSettings;
 
             return result;
@@ -170,7 +170,7 @@ namespace JalneRio.Extensions
 
             // For folders, URLs, password items and SSH keys the value is read from ValueMemo
             // instead of Value. Adding a memo-backed item type means extending this condition.
-            if (src.ContainerItemType == OmContainerItem.OmContainerItemType.Folder || src.ContainerItemType == OmContainerItem.OmContainerItemType.URL || src.IsPasswordItem() || src.ContainerItemType == OmContainerItem.OmContainerItemType.SSHKey)
+            if (src.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemMemo || src.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemUrl || src.IsSecret() || src.ContainerItemType == OmContainerItem.OmContainerItemType.ContainerItemPasswordMemo)
             {
                 result.Value = src.ValueMemo;
             }
@@ -239,7 +239,7 @@ namespace JalneRio.Extensions
             return new JalrotorDocumentData
             {
                 Id = src.Id,
-                DocumentData = src.DocumentData,
+                DocumentData = src.Data,
             };
         }
 
@@ -341,7 +341,7 @@ namespace JalneRio.Extensions
             SetJalrotorDataProperties(src, result);
 
             result.RoleName = src.RoleName;
-            result.RoleDescription = src.RoleDescription;
+            result.RoleDescription = src.Description;
 
             return result;
         }
@@ -373,7 +373,7 @@ namespace JalneRio.Extensions
             dst.HasTrigger = src.HasTrigger;
             dst.HasTriggerAlert = src.HasTriggerAlert;
             dst.IsFavorite = src.IsFavorite;
-            dst.TimeStamp = src.TimeStamp;
+            dst.TimeStamp = src.TimeStamp.GetValueOrDefault();
             dst.ValidTimeStamp = src.ValidTimeStamp;
         }
     }

@@ -88,7 +88,7 @@ namespace JalneRio.SyncFromServer
                     using (var data = new MemoryStream())
                     {
                         file?.CopyTo(data);
-                        Save(new[] { new OmDocumentData { Id = document.DocumentDataId.Value, DocumentData = data.ToArray() } });
+                        Save(new[] { new OmDocumentData { Id = document.DocumentDataId.Value, Data = data.ToArray() } });
                     }
                 }
             }

@@ -7,6 +7,24 @@ namespace QuaveVia.PsrService {
     public class ContainerBrowserSsoData : object {
         
         [System.Runtime.Serialization.DataMemberAttribute()]
+        public System.Guid ContainerId { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public System.Collections.Generic.List<string> Urls { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string ContainerName { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
         public string ContainerUserName { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public bool Autofill { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public bool Autosubmit { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public bool MatchSubdomain { get; set; }
     }
 }

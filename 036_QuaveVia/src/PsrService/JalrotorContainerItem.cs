@@ -93,6 +93,9 @@ namespace QuaveVia.PsrService {
         [System.Runtime.Serialization.DataMemberAttribute()]
         public bool HideInUi { get; set; }
         
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string OldVersionFieldName { get; set; }
+        
         /// <summary>
         /// ValueDateUtc in local time
         /// </summary>

@@ -17,5 +17,11 @@ namespace QuaveVia.PsrService {
         
         [System.Runtime.Serialization.DataMemberAttribute()]
         public JalrotorTag Tag { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public System.Nullable<System.Guid> OrganisationUnitId { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public JalrotorOrganisationUnit OrganisationUnit { get; set; }
     }
 }

@@ -37,6 +37,9 @@ namespace QuaveVia.PsrService {
         public bool NotAllowedPasswordUsername { get; set; }
         
         [System.Runtime.Serialization.DataMemberAttribute()]
+        public int NotAllowedPasswordCount { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
         public int RequiredCategories { get; set; }
         
         [System.Runtime.Serialization.DataMemberAttribute()]

@@ -10,7 +10,7 @@ namespace BridaTix.Controls
     /// </summary>
     public static class Win8NotificationDialog
     {
-        public static void Show(INotificationService notificationService, string message, ICommand command)
+        public static void Show(INotificationService notificationService, string message, ICommand command = null)
         {
             var notification = notificationService?.CreatePredefinedNotification(message, null, null);
             notification?.ShowAsync().ContinueWith(task =>

@@ -26,5 +26,17 @@ namespace BridaTix.Dialogs
     public bool AllowResize { get; set; }
 
     public WindowStyle WindowStyle { get; set; } = WindowStyle.SingleBorderWindow;
+
+    /// <summary>
+    /// Shows the title (with the owner's icon when ShowIcon is set) above the content, for windows without a title bar.
+    /// </summary>
+    public bool ShowTitle { get; set; }
+
+    public bool ShowIcon { get; set; }
+
+    /// <summary>
+    /// Called while the space key is held down in the dialog.
+    /// </summary>
+    public System.Action OnSpaceKeyHeld { get; set; }
   }
 }

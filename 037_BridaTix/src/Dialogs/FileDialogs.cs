@@ -19,6 +19,18 @@ namespace BridaTix.Dialogs
       return dialog.ShowDialog() == true ? dialog.FileName : null;
     }
 
+    public static string OpenSelectFileDialog(string fileName, string defaultExt, string filter, string initialDirectory = "", string title = null)
+    {
+      var dialog = new OpenFileDialog { FileName = fileName, DefaultExt = defaultExt, Filter = filter, InitialDirectory = initialDirectory ?? string.Empty, Title = title, CheckFileExists = true, Multiselect = false };
+      return dialog.ShowDialog() == true ? dialog.FileName : null;
+    }
+
+    public static string[] OpenSelectMultipleFilesDialog(string fileName, string filter)
+    {
+      var dialog = new OpenFileDialog { FileName = fileName, Filter = filter, CheckFileExists = true, Multiselect = true };
+      return dialog.ShowDialog() == true ? dialog.FileNames : null;
+    }
+
     public static string OpenSelectFolderDialog()
     {
       using (var dialog = new System.Windows.Forms.FolderBrowserDialog())

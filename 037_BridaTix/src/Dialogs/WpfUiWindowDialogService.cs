@@ -26,7 +26,7 @@ namespace BridaTix.Dialogs
     {
     }
 
-    public bool? ShowDialog(string title, object viewModel, double scale, DialogOptions options)
+    public bool? ShowDialog(string title, object viewModel, double scale = 1, DialogOptions options = null)
     {
       _window = CreateWindow(title, viewModel, scale, options ?? new DialogOptions(0));
       return _window.ShowDialog();
@@ -94,6 +94,19 @@ namespace BridaTix.Dialogs
           footer.Children.Add(button);
         }
       }
+
+      if (options.ShowTitle)
+      {
+        var header = new StackPanel { Orientation = Orientation.Horizontal, Margin = new Thickness(8) };
+        if (options.ShowIcon && owner?.Icon != null)
+          header.Children.Add(new Image { Source = owner.Icon, Width = 16, Height = 16, Margin = new Thickness(0, 0, 6, 0) });
+        header.Children.Add(new TextBlock { Text = title, FontWeight = FontWeights.SemiBold });
+        DockPanel.SetDock(header, Dock.Top);
+        panel.Children.Add(header);
+      }
+
+      if (options.OnSpaceKeyHeld != null)
+        window.PreviewKeyDown += (sender, args) => { if (args.Key == System.Windows.Input.Key.Space && args.IsRepeat) options.OnSpaceKeyHeld(); };
 
       panel.Children.Add(new ContentControl { Content = viewModel, Focusable = false });
       window.Content = panel;

@@ -57,6 +57,17 @@ namespace BridaTix.Helpers
     }
 
     /// <summary>
+    /// As above; showTitle also shows the title above the content (see DialogOptions.ShowTitle).
+    /// </summary>
+    public static void ShowDialog(string text, string title, IMessageBoxCustomContent customContent, bool showTitle, double uiScale = 1)
+    {
+      using (var dialogService = new WpfUiWindowDialogService())
+      {
+        dialogService.ShowDialog(string.IsNullOrEmpty(title) ? text : title, customContent, uiScale, new DialogOptions(0) { ShowTitle = showTitle });
+      }
+    }
+
+    /// <summary>
     /// Shows a control between the message and the buttons; true when the user confirmed.
     /// </summary>
     public static bool? ShowDialog(string text, MessageBoxButton messageBoxButton, FrameworkElement content, double uiScale = 1)

@@ -10,7 +10,7 @@ using PsrClientLayer.Enums;
 using PsrClientLayer.Models;
 using AlleLio.Language;
 using QuaveVia.PsrService;
-using BridaTix.EventArgs;
+using PsrOfflineWpfClient.Wpf.Interfaces;
 using BridaTix.Helpers;
 using BridaTix.Services;
 using PsrWpfClient.Utils;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Windows.Media;
 using PsrClientLayer.Enums;
 using QuaveVia.PsrService;
-using BridaTix.EventArgs;
+using PsrOfflineWpfClient.Wpf.Interfaces;
 
 namespace PsrWpfClient.ViewModel.Base
 {

@@ -8,7 +8,6 @@ using PsrClientLayer.Enums;
 using PsrClientLayer.Utils;
 using AlleLio.Language;
 using QuaveVia.PsrService;
-using PsrSharedBase.Constants;
 using BridaTix.Dialogs;
 using PsrWpfClient.Utils;
 using PsrWpfClient.ViewModel.Common;

@@ -6,7 +6,6 @@ using DevExpress.Xpf.Editors.Settings;
 using AlleRo;
 using MtoSerializationLib;
 using PsrClientLayer;
-using PsrClientLayer.Authentication;
 using PsrClientLayer.BindingObjects;
 using PsrClientLayer.Extensions;
 using PsrClientLayer.Interfaces;
@@ -869,7 +868,7 @@ namespace PsrWpfClient.ViewModel.Dashboard
                 }
                 case WidgetType.UserProfileCardViewModel:
                 {
-                    var newContent = new UserProfileCardViewModel(asTab: true)
+                    var newContent = new UserProfileCardViewModel(showContactTab: true)
                     {
                        User = CurrentSession.User
                     };

@@ -306,7 +306,7 @@ namespace PsrWpfClient.ViewModel.Documents
 				DocumentsAddViewModel documentsAddViewModel = null;
 				try
 				{
-					Model.Data.ParentDataBindings = DataBindingHelper.GetParentDataBindings(PsrClientLayer.App.Client.SessionId, Model.Data.Id);
+					Model.Data.ParentDataBindings = DataBindingHelper.GetParentDataBindings(App.Client.SessionId, Model.Data.Id);
 
 					foreach (var parentBinding in Model.Data.ParentDataBindings)
 					{
@@ -374,7 +374,7 @@ namespace PsrWpfClient.ViewModel.Documents
 				else if (!Model.CanAddDocuments)
 				{
 					string message;
-					if (PsrClientLayer.App.Client.LoadSettings().Language == "")
+					if (App.Client.LoadSettings().Language == "")
 					{
 						message = string.Format(JalrotorMessageBoxViewResource.CanNotAddRecords, DocumentListViewResource.Link.ToLower());
 					}

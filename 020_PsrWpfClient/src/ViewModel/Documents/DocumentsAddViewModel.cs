@@ -30,7 +30,6 @@ using BridaTix.Controls;
 using BridaTix.Dialogs;
 using BridaTix.Helpers;
 using BridaTix.Ribbon;
-using BridaTix.Utils;
 using PsrWpfClient.ExceptionHandling;
 using PsrWpfClient.Utils;
 using PsrWpfClient.ViewModel.Base;

@@ -2,7 +2,6 @@ using DevExpress.Mvvm;
 using AlleRo;
 using PsrClientLayer.Enums;
 using PsrClientLayer.Models;
-using PsrClientLayer.Search;
 using AlleLio.Language;
 using QuaveVia.PsrService;
 using PsrWpfClient.ExceptionHandling;

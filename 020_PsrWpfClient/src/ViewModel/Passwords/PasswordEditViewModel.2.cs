@@ -6,7 +6,6 @@ using PsrClientLayer.Interfaces;
 using PsrClientLayer.Models;
 using PsrClientLayer.Utils;
 using PrisaRio;
-using PrisaRio.Extensions;
 using AlleLio.Language;
 using QuaveVia.PsrService;
 using BridaTix.Controls;
@@ -96,9 +95,9 @@ namespace PsrWpfClient.ViewModel.Passwords
             JalrotorSeal sealOrNull = null;
             Guid? sealId = null;
 
-            // This defaults to CanSeal. If the container is not sealed, or no item reports a seal,
+            // This defaults to SealOpenTypeNone (can seal). If the container is not sealed, or no item reports a seal,
             // the user is offered to create a new seal.
-            var sealOpenType = SealOpenType.CanSeal;
+            var sealOpenType = SealOpenType.SealOpenTypeNone;
             var container = Model.Password?.Container;
             if (container == null)
                 return;
@@ -136,10 +135,8 @@ namespace PsrWpfClient.ViewModel.Passwords
 
             switch (sealOpenType)
             {
-                case SealOpenType.ViewRequestStatus: // Allow user to watch own request with detailed status
-                case SealOpenType.WatchonlySealViewRequestStatus:
-                case SealOpenType.WatchonlyRequestled:
-                case SealOpenType.DataOwnerViewRequest:
+                case SealOpenType.SealOpenTypeViewRequestState: // Allow user to watch own request with detailed status
+                case SealOpenType.SealOpenTypeRequestReaction:
                     // If there is no seal id, these status cases break out of the switch and end
                     // in the "can not seal" message below.
                     if (sealId != null)
@@ -162,19 +159,19 @@ namespace PsrWpfClient.ViewModel.Passwords
                     }
 
                     break;
-                case SealOpenType.RequestPemission: //Give permission to request
+                case SealOpenType.SealOpenTypeRequestPermission: //Give permission to request
                     // sealId is only set inside the sealed branch. If the container was not
                     // sealed, GetValueOrDefault passes Guid.Empty.
                     RequestSealPermission(sealId.GetValueOrDefault());
     
                     return;
-                case SealOpenType.Breaksealable:
+                case SealOpenType.SealOpenTypeBreak:
                     // Here BreakSeal is called with true, true. The reveal flow calls it with
                     // true, false.
                     await BreakSeal(sealId.GetValueOrDefault(), true, true);
      
                     return;
-                case SealOpenType.MultiBreaksealable:
+                case SealOpenType.SealBrokenExpired:
                     // If multi-break is allowed, the user can request permission again. Otherwise
                     // only an OK warning is shown.
                     if (sealOrNull?.AllowMultiBreak == true)
@@ -202,7 +199,7 @@ namespace PsrWpfClient.ViewModel.Passwords
                     }
 
                     return;
-                case SealOpenType.CanSeal:
+                case SealOpenType.SealOpenTypeNone:
                     // CanSealPassword(true) is checked again before a seal is created.
                     if (CanSealPassword(true))
                         CreateSeal();
@@ -252,19 +249,19 @@ namespace PsrWpfClient.ViewModel.Passwords
 
                     // If the seal is broken, the code does not return. It goes on to the reveal
                     // steps below. If BreakSeal returns false, nothing is shown.
-                    if(openType == SealOpenType.Breaksealable)
+                    if(openType == SealOpenType.SealOpenTypeBreak)
                     {
                         if (!await BreakSeal(sealId.Value, true, false))
                             return;
                     }
 
-                    if (openType == SealOpenType.RequestPemission)
+                    if (openType == SealOpenType.SealOpenTypeRequestPermission)
                     {
                         RequestSealPermission(sealId.Value);
                         return;
                     }
 
-                    if (openType == SealOpenType.ViewRequestStatus)
+                    if (openType == SealOpenType.SealOpenTypeViewRequestState)
                     {
                         ViewSealRequestState(sealId.Value);
                         return;
@@ -272,7 +269,7 @@ namespace PsrWpfClient.ViewModel.Passwords
 
                     // An expired seal release ends the action here. Values are shown only after a
                     // new permission.
-                    if (openType == SealOpenType.MultiBreaksealable)
+                    if (openType == SealOpenType.SealBrokenExpired)
                     {
                         if (seal.AllowMultiBreak)
                         {                            

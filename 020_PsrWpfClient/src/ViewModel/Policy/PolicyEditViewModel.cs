@@ -3,10 +3,8 @@ namespace PsrWpfClient.ViewModel.Policy
 	using DevExpress.Mvvm;
 	using PsrClientLayer.Base;
 	using PsrClientLayer.Models;
-	using PsrClientLayer.Services;
 	using PsrClientLayer.Utils;
 	using AlleLio.Language;
-	using PsrServiceClientLayer.Wrapper;
 	using QuaveVia.PsrService;
 	using BridaTix.Dialogs;
 	using BridaTix.Enums;

@@ -23,7 +23,6 @@ using System.Linq.Expressions;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using AlleRo.Data;
 using MtoSerializationLib;
 using Action = System.Action;
 using OpenFileDialog = System.Windows.Forms.OpenFileDialog;

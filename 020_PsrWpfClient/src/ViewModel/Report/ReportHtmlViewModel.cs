@@ -6,7 +6,7 @@ using PsrWpfClient.Properties;
 using PsrWpfClient.Utils;
 using PsrWpfClient.ViewModel.Base;
 using BridaTix.Ribbon;
-using BridaTix.EventArgs;
+using PsrOfflineWpfClient.Wpf.Interfaces;
 using System.Windows;
 using System.Windows.Forms;
 using System.IO;

@@ -14,7 +14,6 @@ using PsrClientLayer.Models;
 using PrisaRio;
 using AlleLio.Language;
 using QuaveVia.PsrService;
-using PsrSharedBase.Extensions;
 using BridaTix;
 using BridaTix.Controls;
 using BridaTix.Dialogs;

@@ -10,7 +10,6 @@ using PsrClientLayer;
 using PsrClientLayer.Models;
 using AlleLio.Language;
 using QuaveVia.PsrService;
-using PsrSharedBase.Extensions;
 using BridaTix.Controls;
 using BridaTix.Dialogs;
 using BridaTix.Helpers;

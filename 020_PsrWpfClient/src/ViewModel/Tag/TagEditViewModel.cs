@@ -8,7 +8,6 @@ using AlleLio;
 
 using QuaveVia.PsrService;
 
-using PsrSsoLib.Base;
 
 using PsrWpfClient.ViewModel.Base;
 using PsrWpfClient.Wpf.Commands;

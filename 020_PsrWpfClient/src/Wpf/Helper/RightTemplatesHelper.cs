@@ -2,7 +2,6 @@ using System;
 using JalrotorExceptionLib;
 using PsrClientLayer.Base;
 using PsrClientLayer.BindingObjects;
-using PsrClientLayer.Controls.PasswordGenerator;
 using PsrClientLayer.Models;
 using PsrClientLayer.Singletons;
 using AlleLio;

@@ -1,6 +1,5 @@
 using DevExpress.Mvvm.UI.Interactivity;
 using DevExpress.Xpf.Docking;
-using PsrClientLayer.ClientSideTypes.Base;
 using PsrClientLayer.Interfaces;
 using PsrWpfClient.ViewModel.Base;
 using System;

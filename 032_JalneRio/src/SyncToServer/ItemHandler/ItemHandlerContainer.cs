@@ -76,7 +76,7 @@ namespace JalneRio.SyncToServer.ItemHandler
             // anything is written to the server.
             if (!this._userRightOptionCanUsePrivateData)
             {
-                List<OmDataBinding> curUserBindings = this._dataBindingRepo.GetList(x => x.DataId == srcContainer.Id && x.ParentDataType == ObjectType.User);
+                List<OmDataBinding> curUserBindings = this._dataBindingRepo.GetList(x => x.DataId == srcContainer.Id && x.ParentDataType == JalrotorEntityObjectType.EntityObjectTypeUser);
 
                 if (curUserBindings.Any())
                 {
@@ -139,7 +139,7 @@ namespace JalneRio.SyncToServer.ItemHandler
                     OmContainerItem srcItem = srcItems[i];
                     JalrotorContainerItem svrItem = c.Items[i];
 
-                    if (srcItem.ContainerItemType != svrItem.ContainerItemType)
+                    if (srcItem.ContainerItemType != (OmContainerItem.OmContainerItemType)svrItem.ContainerItemType)
                         throw new InvalidOperationException("Itemtypes do not match!");
                     if (srcItem.Name != svrItem.Name)
                         throw new InvalidOperationException("Itemnames do not match!");
@@ -427,7 +427,7 @@ namespace JalneRio.SyncToServer.ItemHandler
                     // position. The name check guards against a different item now sitting at that
                     // position.
                     JalrotorContainerItem svrItem = container.Items.FirstOrDefault(i =>
-                        i.ContainerItemType == srcItem.ContainerItemType && i.Position == srcItem.Position);
+                        i.ContainerItemType == (JalrotorContainerItemType)srcItem.ContainerItemType && i.Position == srcItem.Position);
 
                     if (svrItem == null || svrItem.Name != srcItem.Name)
                     {
@@ -497,7 +497,7 @@ namespace JalneRio.SyncToServer.ItemHandler
             if (container == null || baseContainerId == null || baseContainerId == Guid.Empty)
                 return;
                     
-            OmDataBinding binding = OmDatabase.GetRepository<OmDataBinding>(Con.OfflineDb).GetSingle(db => db.DataId == omContainerId && (db.ParentDataType == ObjectType.OrganisationUnit || db.ParentDataType == ObjectType.User));
+            OmDataBinding binding = OmDatabase.GetRepository<OmDataBinding>(Con.OfflineDb).GetSingle(db => db.DataId == omContainerId && (db.ParentDataType == JalrotorEntityObjectType.EntityObjectTypeGroup || db.ParentDataType == JalrotorEntityObjectType.EntityObjectTypeUser));
             Guid ownerId;
 
             // With no owning unit or user binding, the current user becomes the owner, so the
@@ -541,7 +541,7 @@ namespace JalneRio.SyncToServer.ItemHandler
                             Con.ServurConnection.Connection, item))
                         {
 
-                            rh.EncryptRightKeys(keys, CurrentSession.ApplicationType == ApplicationType.Client);
+                            rh.EncryptRightKeys(keys, CurrentSession.ApplicationType == ApplicationType.Asp);
                         }
                     }).StartInCurrentThread();
         }

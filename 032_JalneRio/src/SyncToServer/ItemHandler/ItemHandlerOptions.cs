@@ -32,32 +32,32 @@ namespace JalneRio.SyncToServer.ItemHandler
             // match OptionType. A type not listed here sends nothing but is still marked synced.
             switch (src.OptionType)
             {
-                case OmOptionTypes.String:
+                case OmOptionTypes.OmOptionString:
                     Con.ServurConnection.Connection.OptionOperations.UpdateStringOption(src.Name, src.Category, option.Group, ((OmOptionString)src).ValueString, src.DataId);
                     break;
-                case OmOptionTypes.Integer:
+                case OmOptionTypes.OmOptionInteger:
                     Con.ServurConnection.Connection.OptionOperations.UpdateIntegerOption(src.Name, src.Category, option.Group, ((OmOptionInteger)src).ValueInteger, src.DataId);
                     break;
-                case OmOptionTypes.Double:
+                case OmOptionTypes.OmOptionDouble:
                     Con.ServurConnection.Connection.OptionOperations.UpdateDoubleOption(src.Name, src.Category, option.Group, ((OmOptionDouble)src).ValueDouble, src.DataId);
                     break;
-                case OmOptionTypes.Boolean:
+                case OmOptionTypes.OmOptionBoolean:
                     Con.ServurConnection.Connection.OptionOperations.UpdateBooleanOption(src.Name, src.Category, option.Group, ((OmOptionBoolean)src).ValueBoolean, src.DataId);
                     break;
-                case OmOptionTypes.DateTime:
+                case OmOptionTypes.OmOptionDateTime:
                     Con.ServurConnection.Connection.OptionOperations.UpdateDateTimeOption(src.Name, src.Category, option.Group, ((OmOptionDateTime)src).ValueDateTime, src.DataId);
                     break;
-                case OmOptionTypes.File:
+                case OmOptionTypes.OmOptionFile:
                     Con.ServurConnection.Connection.OptionOperations.UpdateFileOption(src.Name, src.Category, option.Group, ((OmOptionFile)src).ValueFilePath, src.DataId);
                     break;
-                case OmOptionTypes.Folder:
+                case OmOptionTypes.OmOptionFolder:
                     Con.ServurConnection.Connection.OptionOperations.UpdateFolderOption(src.Name, src.Category, option.Group, ((OmOptionFolder)src).ValueFolderPath, src.DataId);
                     break;
-                case OmOptionTypes.List:
+                case OmOptionTypes.OmOptionList:
                     Con.ServurConnection.Connection.OptionOperations.UpdateListOption(src.Name, src.Category, option.Group, ((OmOptionList)src).ValueSelectedItem, src.DataId);
                     break;
-                case OmOptionTypes.Time:
-                    Con.ServurConnection.Connection.OptionOperations.UpdateTimeOption(src.Name, src.Category, option.Group, ((OmOptionTime)src).ValueTime, src.DataId);
+                case OmOptionTypes.OmOptionTime:
+                    Con.ServurConnection.Connection.OptionOperations.UpdateTimeOption(src.Name, src.Category, option.Group, (int)((OmOptionTime)src).ValueTime.TotalSeconds, src.DataId);
                     break;
             }
             // Marked synced after the switch regardless of which branch ran.

@@ -21,7 +21,7 @@ namespace JalneRio.SyncToServer.ItemHandler
             {
                 Guid contId = srcItem.DataObjectId;
                 string summary = srcItem.AdditionalEventData;
-                LogbookHelper.AddLogbookEntryForContainer(this.Con.ServurConnection.SessionId, JalrotorLogbookEvent.ChangeContainer, contId, summary);
+                LogbookHelper.AddLogbookEntryForContainer(this.Con.ServurConnection.SessionId, JalrotorLogbookEvent.MtoLogbookEventChange, contId, summary);
             }
             else
             {

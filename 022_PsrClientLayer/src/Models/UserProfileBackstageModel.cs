@@ -1,0 +1,33 @@
+using System;
+using PsrClientLayer.Base;
+using PsrClientLayer.Utils;
+using PsrLicenseLib;
+using PrisaRio;
+
+namespace PsrClientLayer.Models
+{
+    /// <summary>
+    /// Decides which account actions the user profile page of the backstage offers.
+    /// </summary>
+    public class UserProfileBackstageModel : PsrModelBase
+    {
+        public bool IsChangePasswordVisible()
+        {
+            try
+            {
+                // Users in master-key mode cannot change their password.
+                return !OrganisationUnitHelper.IsCurrentUserInMasterKeyMode(SessionId);
+            }
+            catch (Exception e)
+            {
+                PsrTrace.ReportMessage(null, "Exception on IsChangePasswordVisible", e, PsrTraceCategories.ClientLayer, EscalationLevels.Error);
+                return false;
+            }
+        }
+
+        public bool IsManageSecondFactorVisible()
+        {
+            return CurrentSession.HasLicenseModule(Modules.SecondFactor, SessionId);
+        }
+    }
+}
