@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using PsrClientLayer;
+using PsrClientLayer.Base;
 using PsrClientLayer.Enums;
 using PsrClientLayer.Models;
 using AlleLio.Language;
@@ -123,11 +124,23 @@ namespace PsrWpfClient.ViewModel.Common
         }
 
         /// <summary>
-        /// Runs before the window binds: the client layer asks here for the current session id.
+        /// Runs before the window binds: the client layer asks here for the current session id and
+        /// runs its UI work through the dispatcher.
         /// </summary>
         public void Initialize()
         {
             CurrentSession.OnSessionIdRequest = () => App.Client.SessionId;
+            PsrBindableBase.OnRunOnUiThread = (action, runAsync, priority) =>
+            {
+                if (runAsync)
+                {
+                    Application.Current.Dispatcher.BeginInvoke(action, priority);
+                }
+                else
+                {
+                    Application.Current.Dispatcher.Invoke(action, priority);
+                }
+            };
         }
 
         /// <summary>
@@ -152,6 +165,7 @@ namespace PsrWpfClient.ViewModel.Common
                 return;
             }
             IsLoginVisible = false;
+            OptionWpfHelper.Initialize(App.Client.SessionId);
             ApplicationUiScale = OptionWpfHelper.ApplicationUiScale;
             App.Client.StartKeyboardHook(this);
             CreateBackstage();
