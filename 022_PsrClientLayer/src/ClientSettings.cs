@@ -36,5 +36,6 @@ namespace PsrClientLayer
         public List<byte[]> TrustedServerCertPublicKeys { get; set; }
         public bool StartMinimizedToSystemTray { get; set; }
         public bool MinimizeOnClose { get; set; }
+        public string LastDocumentNewAction { get; set; }
     }
 }

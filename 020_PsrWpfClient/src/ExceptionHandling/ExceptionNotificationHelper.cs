@@ -1,6 +1,7 @@
 using System;
 using AlleRo;
 using PsrClientLayer;
+using PsrClientLayer.Utils;
 using PrisaRio;
 using BridaTix.ExceptionHandling;
 using PsrWpfClient.Utils;
@@ -36,6 +37,11 @@ namespace PsrWpfClient.ExceptionHandling
                 PsrTraceCategories.ComponentUi);
 
             ShowMessage(message, exception, CurrentSession.HealthStatusService, OptionWpfHelper.ApplicationUiScale, OptionWpfHelper.Debug, showConnectionLostMessage, false);
+        }
+
+        public static bool IsExceptionConnectionDownException(Exception exception)
+        {
+            return ProgressbarHelper.IsExceptionConnectionDownException(exception);
         }
     }
 

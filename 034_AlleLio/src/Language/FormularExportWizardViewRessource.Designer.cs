@@ -164,5 +164,32 @@ namespace AlleLio.Language {
                 return ResourceManager.GetString("ProgressPrepareFormulars", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die ExportErrorsTitle ähnelt.
+        /// </summary>
+        public static string ExportErrorsTitle {
+            get {
+                return ResourceManager.GetString("ExportErrorsTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die ExportNoFormularsMessage ähnelt.
+        /// </summary>
+        public static string ExportNoFormularsMessage {
+            get {
+                return ResourceManager.GetString("ExportNoFormularsMessage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die ExportNoFormularsTitle ähnelt.
+        /// </summary>
+        public static string ExportNoFormularsTitle {
+            get {
+                return ResourceManager.GetString("ExportNoFormularsTitle", resourceCulture);
+            }
+        }
     }
 }

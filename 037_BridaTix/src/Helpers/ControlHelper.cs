@@ -9,7 +9,7 @@ namespace BridaTix.Helpers
     /// <summary>
     /// All visual descendants of the given type, depth first.
     /// </summary>
-    public static IEnumerable<T> FindVisualChildren<T>(DependencyObject parent) where T : DependencyObject
+    public static IEnumerable<T> FindVisualChildren<T>(this DependencyObject parent) where T : DependencyObject
     {
       if (parent == null)
         yield break;

@@ -10,7 +10,6 @@ using System.Xml.Linq;
 using DevExpress.Xpf.Core;
 using JalrotorStringLib;
 using PsrClientLayer.Annotations;
-using PsrClientLib;
 
 namespace PsrWpfClient.View.Debug
 {

@@ -126,7 +126,7 @@ namespace PsrWpfClient.ViewModel.Base
             {
                 return;
             }
-            var objectType = type == ExternalLinkTypes.Document ? JalrotorEntityObjectType.MtoDocument : JalrotorEntityObjectType.MtoPassword;
+            var objectType = type == ExternalLinkTypes.Document ? AlleRo.JalrotorEntityObjectType.EntityObjectTypeDocument : AlleRo.JalrotorEntityObjectType.EntityObjectTypePassword;
             new ObjectDataBase(this).ShowViewModelByObjectData(id.Value, objectType, null, null);
         }
 

@@ -184,7 +184,7 @@ namespace PsrWpfClient.ViewModel.Logbook
 
             // With the reading area switched off the preview stays disposed and empty.
             // ReadingAreaSwitched refills it when the area comes back.
-            if (SelectedUiOrientation == ReadingAreaOrientation.Off)
+            if (SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailDisabled)
                 return;
             
             LogbookEntryPreviewViewModel.ChangeData(logbookEntryModel as LogbookEntryModel);

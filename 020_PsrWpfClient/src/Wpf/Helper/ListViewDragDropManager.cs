@@ -53,7 +53,7 @@ namespace PsrWpfClient.Wpf.Helper
             IsDragInProgress = true;
             try
             {
-                DragDrop.DoDragDrop(_listView, new DataObject(typeof(ItemType), item), DragDropEffects.Move | DragDropEffects.Copy);
+                System.Windows.DragDrop.DoDragDrop(_listView, new DataObject(typeof(ItemType), item), DragDropEffects.Move | DragDropEffects.Copy);
             }
             finally
             {

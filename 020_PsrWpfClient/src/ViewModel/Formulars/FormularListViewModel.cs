@@ -1,0 +1,12 @@
+using PsrWpfClient.ViewModel.Base;
+
+namespace PsrWpfClient.ViewModel.Formulars
+{
+    /// <summary>
+    /// The formular list screen is not part of this client: callers only test for the type
+    /// (restored constructor parameters, reading area layout), so nothing creates it.
+    /// </summary>
+    public abstract class FormularListViewModel : PsrListViewModelBase
+    {
+    }
+}
