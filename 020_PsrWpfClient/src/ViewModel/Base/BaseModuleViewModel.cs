@@ -6,11 +6,12 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Media;
 using DevExpress.Mvvm;
+using PsrClientLayer.BindingObjects;
 using PsrClientLayer.Enums;
 using PsrClientLayer.Models;
 using AlleLio.Language;
 using QuaveVia.PsrService;
-using PsrOfflineWpfClient.Wpf.Interfaces;
+using AlleRo;
 using BridaTix.Helpers;
 using BridaTix.Services;
 using PsrWpfClient.Utils;
@@ -99,6 +100,7 @@ namespace PsrWpfClient.ViewModel.Base
             {
                 ShowList();
             }
+            RestoreLastDocuments();
             MainWindowActions?.ModuleLoaded();
         }
 
@@ -352,7 +354,33 @@ namespace PsrWpfClient.ViewModel.Base
             }
         }
 
-        public virtual Task SaveModuleOptions() => Task.CompletedTask;
+        /// <summary>
+        /// Stores the open tabs, so they are opened again at the next login (option RestoreLastTabs).
+        /// </summary>
+        public virtual Task SaveModuleOptions()
+        {
+            if (ModuleName != ModuleType.Simple)
+            {
+                DocumentOptionWpfHelper.SaveDocument(ModuleName, Documents);
+            }
+            return Task.CompletedTask;
+        }
+
+        private void RestoreLastDocuments()
+        {
+            if (ModuleName == ModuleType.Simple)
+            {
+                return;
+            }
+            foreach (var option in DocumentOptionWpfHelper.LoadDocuments(ModuleName) ?? new List<DocumentOption>())
+            {
+                var viewModel = DocumentOptionWpfHelper.GetViewModelFromOption(option, this);
+                if (viewModel != null)
+                {
+                    AddDocument(option.DisplayName, option.DisplayHeader, viewModel, false, option.IsActive);
+                }
+            }
+        }
 
         public void EnableListFilter(bool isEnabled)
         {

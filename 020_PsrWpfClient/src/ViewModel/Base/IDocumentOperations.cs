@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Windows.Media;
 using PsrClientLayer.Enums;
 using QuaveVia.PsrService;
-using PsrOfflineWpfClient.Wpf.Interfaces;
+using AlleRo;
 
 namespace PsrWpfClient.ViewModel.Base
 {

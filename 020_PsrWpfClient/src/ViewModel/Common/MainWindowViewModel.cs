@@ -58,10 +58,22 @@ namespace PsrWpfClient.ViewModel.Common
             private set => SetProperty(ref _isLoginVisible, value, nameof(IsLoginVisible));
         }
 
+        /// <summary>
+        /// Opening the backstage reloads its tabs.
+        /// </summary>
         public bool IsBackstageOpen
         {
             get => _isBackstageOpen;
-            set => SetProperty(ref _isBackstageOpen, value, nameof(IsBackstageOpen));
+            set
+            {
+                if (SetProperty(ref _isBackstageOpen, value, nameof(IsBackstageOpen)) && value)
+                {
+                    foreach (var tab in BackstageItems.OfType<BackstageTabItem>())
+                    {
+                        tab.ViewModel?.Refresh();
+                    }
+                }
+            }
         }
 
         public bool IsNavigationVisible
@@ -169,7 +181,7 @@ namespace PsrWpfClient.ViewModel.Common
             ApplicationUiScale = OptionWpfHelper.ApplicationUiScale;
             App.Client.StartKeyboardHook(this);
             CreateBackstage();
-            ChangeMode(App.Client.IsSimpleMode);
+            ChangeMode(OptionWpfHelper.GetBoolOption("UseLightClient"));
         }
 
         private void CreateBackstage()
@@ -191,7 +203,6 @@ namespace PsrWpfClient.ViewModel.Common
 
         private void AddBackstageTab(BackstageTabItemName name, IBackstageViewModel viewModel)
         {
-            viewModel.Refresh();
             BackstageItems.Add(new BackstageTabItem(name.ToString(), name) { ViewModel = viewModel });
         }
 
@@ -286,6 +297,10 @@ namespace PsrWpfClient.ViewModel.Common
                 return false;
             }
             CloseBackStage();
+            foreach (var module in Modules.Select(m => m.ViewModel).OfType<BaseModuleViewModel>().Where(m => m.IsLoaded))
+            {
+                await module.SaveModuleOptions();
+            }
             RemoveModules();
             BackstageItems.Clear();
             if (stopTasks)

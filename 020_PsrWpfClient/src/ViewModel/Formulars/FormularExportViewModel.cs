@@ -11,7 +11,7 @@ namespace PsrWpfClient.ViewModel.Formulars
 	public class FormularExportViewModel : ExportWizardViewModelBase<JalrotorContainer, ContainerListFilter>
 	{
 		public FormularExportViewModel(ExportWizardModelBase<JalrotorContainer, ContainerListFilter> formularExportWizardModel) :
-			base(AlleRo.JalrotorEntityObjectType.Container, formularExportWizardModel)
+			base(AlleRo.JalrotorEntityObjectType.EntityObjectTypeFormular, formularExportWizardModel)
 		{
 		}
 

@@ -1,4 +1,5 @@
 using PsrWpfClient.ViewModel.Base;
+using PsrWpfClient.ViewModel.Common;
 
 namespace PsrWpfClient.ViewModel.Formulars
 {
@@ -8,5 +9,8 @@ namespace PsrWpfClient.ViewModel.Formulars
     /// </summary>
     public abstract class FormularsModuleViewModel : BaseModuleViewModel
     {
+        protected FormularsModuleViewModel(IMainWindowActions mainWindowActions) : base(mainWindowActions)
+        {
+        }
     }
 }

@@ -1,4 +1,5 @@
 using PsrWpfClient.ViewModel.Base;
+using PsrWpfClient.ViewModel.Common;
 
 namespace PsrWpfClient.ViewModel.Notifications
 {
@@ -8,5 +9,8 @@ namespace PsrWpfClient.ViewModel.Notifications
     /// </summary>
     public abstract class NotificationsModuleViewModel : BaseModuleViewModel
     {
+        protected NotificationsModuleViewModel(IMainWindowActions mainWindowActions) : base(mainWindowActions)
+        {
+        }
     }
 }

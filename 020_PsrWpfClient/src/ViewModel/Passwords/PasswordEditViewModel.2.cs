@@ -231,8 +231,8 @@ namespace PsrWpfClient.ViewModel.Passwords
                     {
                         // If the seal module is not licensed, an exception is thrown. The outer
                         // catch passes it to RequestRightKey.
-                        throw new MtoExceptionLib.JalrotorException("Seal module is not available.",
-                            MtoExceptionLib.JalrotorExceptionCode.LicenseModuleNotAvailable);
+                        throw new JalrotorExceptionLib.JalrotorException("Seal module is not available.",
+                            JalrotorExceptionLib.JalrotorExceptionCode.LicenseModuleNotAvailable);
                     }
 
                     var itemOrNull = container.Items?.FirstOrDefault(i => i.IsSealed(Model.SessionId));
@@ -313,7 +313,7 @@ namespace PsrWpfClient.ViewModel.Passwords
                     {
                         Model.ShowOrHidePasswordValues("", null, UpdateDecryptItem);
                     }
-                    catch (MtoExceptionLib.JalrotorSealReleaseExpiredException ex)
+                    catch (JalrotorExceptionLib.JalrotorSealReleaseExpiredException ex)
                     {
                         // An expired release found while revealing is reported in the same way as
                         // MultiBreaksealable above.

@@ -158,9 +158,9 @@ namespace PsrWpfClient.ViewModel.Policy
 				// editing.
 				Model.Policy.PropertyChanged += OnPolicyPropertyChanged;
 
-				if (ex is MtoExceptionLib.JalrotorException mtoException
+				if (ex is JalrotorExceptionLib.JalrotorException mtoException
 					&& mtoException != null
-					&& mtoException.ExceptionCode == MtoExceptionLib.JalrotorExceptionCode.DBItemNotActive)
+					&& mtoException.ExceptionCode == JalrotorExceptionLib.JalrotorExceptionCode.DBItemNotActive)
 				{
 					// The server reports the item as no longer active, so the document is flagged
 					// and DiscardChanges no longer asks before closing.

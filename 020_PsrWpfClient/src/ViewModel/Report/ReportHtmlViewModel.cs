@@ -6,7 +6,7 @@ using PsrWpfClient.Properties;
 using PsrWpfClient.Utils;
 using PsrWpfClient.ViewModel.Base;
 using BridaTix.Ribbon;
-using PsrOfflineWpfClient.Wpf.Interfaces;
+using AlleRo;
 using System.Windows;
 using System.Windows.Forms;
 using System.IO;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Media;
 using DevExpress.Mvvm;
 using PelreTec.Structure;
+using AlleRo;
 using PsrOfflineWpfClient.ViewModel.Base;
 
 namespace PsrOfflineWpfClient.Wpf.Interfaces

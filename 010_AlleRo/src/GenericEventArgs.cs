@@ -1,6 +1,6 @@
 using System;
 
-namespace PsrOfflineWpfClient.Wpf.Interfaces
+namespace AlleRo
 {
     /// <summary>
     /// Event data carrying one value.
@@ -9,9 +9,9 @@ namespace PsrOfflineWpfClient.Wpf.Interfaces
     {
         public GenericEventArgs(T value)
         {
-            Value = value;
+            Parameter = value;
         }
 
-        public T Value { get; }
+        public T Parameter { get; }
     }
 }
