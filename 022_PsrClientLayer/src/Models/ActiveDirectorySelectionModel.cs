@@ -90,9 +90,9 @@ namespace PsrClientLayer.Models
         /// </summary>
         public void ReloadAll(Action finished, bool keepSearch)
         {
-            ClearEntries(ActiveDirectoryEntries);
+            ClearEntries(ActiveDirectoryEntries, false);
             if (!keepSearch)
-                ClearEntries(SearchEntries);
+                ClearEntries(SearchEntries, true);
             SelectedActiveDirectoryEntriesOfAll.Clear();
             var profile = SelectedActiveDirectoryProfile;
             if (profile == null)
@@ -132,7 +132,7 @@ namespace PsrClientLayer.Models
 
         public async Task Search(string searchText)
         {
-            ClearEntries(SearchEntries);
+            ClearEntries(SearchEntries, true);
             var profile = SelectedActiveDirectoryProfile;
             if (profile == null)
                 return;
@@ -174,10 +174,9 @@ namespace PsrClientLayer.Models
             return entry;
         }
 
-        private void ClearEntries(ICollection<ActiveDirectoryBindingObject> entries)
+        private void ClearEntries(ICollection<ActiveDirectoryBindingObject> entries, bool searchEntries)
         {
-            foreach (var entry in entries)
-                _loadedEntries.Remove(entry);
+            _loadedEntries.RemoveAll(e => e.IsSearchTreeObject == searchEntries);
             entries.Clear();
         }
     }
