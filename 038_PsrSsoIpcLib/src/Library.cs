@@ -155,7 +155,7 @@ namespace PsrSsoIpcLib
             }
         }
 
-        public static void FillApplication(Guid applicationId, Guid containerId, string username, string databasename, bool reload)
+        public static void FillApplication(Guid applicationId, Guid containerId, string username, string databasename, bool reload = true)
         {
             // Only the default pipe name is reached, so a receiver started with another pipe name
             // never gets these calls.

@@ -31,6 +31,19 @@ namespace PsrSsoServiceLib
             lock (_configs) _configs.Add(config);
         }
 
+        /// <summary>
+        /// Carries out the config at once in the first open main window that matches it; throws when none does.
+        /// </summary>
+        public void TestSsoConfig(SsoConfig config)
+        {
+            User32Window window = System.Diagnostics.Process.GetProcesses()
+                .Where(p => p.MainWindowHandle != IntPtr.Zero)
+                .Select(p => User32Window.FromHandle(p.MainWindowHandle))
+                .FirstOrDefault(w => Matches(config, w));
+            if (window == null) throw new InvalidOperationException("No open window matches the SSO config.");
+            Execute(window, config);
+        }
+
         public void StartWindowMonitoring()
         {
             _timer = new System.Threading.Timer(_ => CheckForegroundWindow(), null, 0, 500);

@@ -14,6 +14,19 @@ namespace DevExpress.Mvvm.Native
         }
     }
 
+    public static class SetPropertyHelper
+    {
+        /// <summary>Stores a changed value and calls changedCallback; false when the value is equal.</summary>
+        public static bool Set<T>(ref T field, T value, Action changedCallback)
+        {
+            if (EqualityComparer<T>.Default.Equals(field, value))
+                return false;
+            field = value;
+            changedCallback?.Invoke();
+            return true;
+        }
+    }
+
     public static class LinqExtensions
     {
         public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)

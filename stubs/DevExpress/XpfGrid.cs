@@ -77,6 +77,13 @@ namespace DevExpress.Xpf.Grid
                 column.SortOrder = ColumnSortOrder.None;
         }
 
+        public void GroupBy(GridColumn column, ColumnSortOrder sortOrder, bool option)
+        {
+            column.SortOrder = sortOrder;
+            column.GroupIndex = Columns.Count(c => c != column && c.IsGrouped);
+            EndGrouping?.Invoke(this, new RoutedEventArgs());
+        }
+
         public void ClearGrouping()
         {
             foreach (var column in Columns)
@@ -227,6 +234,12 @@ namespace DevExpress.Xpf.Grid
     public class ExtendedColumnChooserControl : Control { }
 
     public class RowData
+    {
+        public object Row { get; set; }
+    }
+
+    /// <summary>The data context of one card of a card view: the row it shows.</summary>
+    public class CardData
     {
         public object Row { get; set; }
     }

@@ -135,6 +135,30 @@ namespace PsrClientLayer.BindingObjects
         public ICommand SealCommand { get; private set; }
 
         /// <summary>
+        /// The edit view whose item actions (<see cref="Interfaces.IContainerItemMenu"/>) this item's menu runs.
+        /// </summary>
+        public Interfaces.IContainerItemMenu Menu { get; private set; }
+
+        public bool MenuCanEdit { get; private set; }
+
+        public System.Collections.Generic.List<string> MenuBrowserNames { get; private set; }
+
+        public JalrotorContainer MenuContainer { get; private set; }
+
+        /// <summary>
+        /// Sets up the item's menu: its actions, whether the editing entries are offered, the browsers
+        /// offered for opening a URL and the owning container.
+        /// </summary>
+        public void InitMenu(Interfaces.IContainerItemMenu menu, bool canEdit, System.Collections.Generic.List<string> browserNames, JalrotorContainer container)
+        {
+            Menu = menu;
+            MenuCanEdit = canEdit;
+            MenuBrowserNames = browserNames;
+            MenuContainer = container;
+            OnPropertyChanged(nameof(Menu));
+        }
+
+        /// <summary>
         /// Reads the seal of the stored secret; <see cref="UpdateSealProperties"/> notifies it.
         /// </summary>
         public bool CheckSeal(ICommand sealCommand)

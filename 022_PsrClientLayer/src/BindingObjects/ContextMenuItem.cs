@@ -38,10 +38,12 @@ namespace PsrClientLayer.BindingObjects
 
         public ICommand Command { get; }
 
-        public object CommandParameter { get; }
+        public object CommandParameter { get; set; }
 
         public ImageSource Glyph { get; }
 
         public int Color { get; }
+
+        public object Tag { get; set; }
     }
 }

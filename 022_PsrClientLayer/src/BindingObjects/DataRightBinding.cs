@@ -38,6 +38,8 @@ namespace PsrClientLayer.BindingObjects
 
         public Guid LegitimateId => DataRight.LegitimateId;
 
+        public string DataName => DataRight.Data?.DataName();
+
         /// <summary>
         /// In a multi edit: true adds the rights to each object, false removes them.
         /// </summary>

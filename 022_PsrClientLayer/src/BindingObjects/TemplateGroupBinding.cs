@@ -17,5 +17,7 @@ namespace PsrClientLayer.BindingObjects
         public JalrotorTemplateGroup TemplateGroup { get; }
 
         public Guid Id => TemplateGroup.Id;
+
+        public Guid? ParentGroupId { get => TemplateGroup.ParentGroupId; set => TemplateGroup.ParentGroupId = value; }
     }
 }

@@ -16,6 +16,8 @@ namespace PsrClientLayer.Models
         {
         }
 
+        public bool IsHeaderVisible { get; set; } = true;
+
         public ContainerBinding Password
         {
             get => _password;

@@ -1,7 +1,43 @@
+using System;
+using System.Collections.Generic;
+using QuaveVia.PsrService;
+
 namespace PsrClientLayer.Models
 {
-    public class PasswordResetEditModel
+    public class PasswordResetEditModel : Base.PsrModelBase
     {
+        /// <summary>
+        /// Loads the reset with the given id and its passwords; without id a new reset is edited.
+        /// </summary>
+        public PasswordResetEditModel(Guid? passwordResetId = null)
+        {
+            PasswordReset = passwordResetId.HasValue ? Session.PasswordResetHandler.GetPasswordReset(passwordResetId.Value) : new JalrotorPasswordReset();
+            ResetPasswords = passwordResetId.HasValue ? Session.PasswordResetHandler.LoadLinkedContainers(passwordResetId.Value) : new List<JalrotorContainer>();
+        }
+
+        public JalrotorPasswordReset PasswordReset { get; private set; }
+
+        public List<JalrotorContainer> ResetPasswords { get; }
+
+        public bool IsNewPasswordReset => PasswordReset.Id == Guid.Empty;
+
+        /// <summary>
+        /// A new reset is added below the parent unit together with its passwords; an existing one is updated.
+        /// </summary>
+        public void Save(Guid? parentOrganisationUnitId)
+        {
+            if (!IsNewPasswordReset)
+            {
+                PasswordReset = Session.PasswordResetHandler.UpdatePasswordReset(PasswordReset);
+                return;
+            }
+            PasswordReset = Session.PasswordResetHandler.AddPasswordReset(PasswordReset, parentOrganisationUnitId);
+            foreach (var container in ResetPasswords)
+            {
+                Session.PasswordResetHandler.AddPasswordResetContainer(container, PasswordReset);
+            }
+        }
+
         /// <summary>
         /// The days before expiry of the selected trigger; null for a value without days.
         /// </summary>

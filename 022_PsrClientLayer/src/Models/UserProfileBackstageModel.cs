@@ -29,5 +29,10 @@ namespace PsrClientLayer.Models
         {
             return CurrentSession.HasLicenseModule(Modules.SecondFactor, SessionId);
         }
+
+        public bool IsMobileDatabaseEnabled()
+        {
+            return Session.MaintenanceHandler.IsMobileDatabaseEnabled();
+        }
     }
 }

@@ -6,6 +6,15 @@ namespace PsrClientLayer.Utils
 {
     public static class ImageResourceHelper
     {
+        // Resource keys of the images the client menus show.
+        public const string ImageAddCombi = "ImageAddCombi";
+        public const string ImageApplicationMulti = "ImageApplicationMulti";
+        public const string ImageDeleteCombi = "ImageDeleteCombi";
+        public const string ImagePasswordAdd = "ImagePasswordAdd";
+        public const string ImageSearchMulti = "ImageSearchMulti";
+        public const string ImageStartWithPassword = "ImageStartWithPassword";
+        public const string ImageWebMulti = "ImageWebMulti";
+
         /// <summary>
         /// Locker guards this cache.
         /// </summary>

@@ -101,5 +101,32 @@ namespace AlleLio.Language {
                 return ResourceManager.GetString("ProgressPrepareOrganisationUnits", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die ExportNoApplicationsMessage ähnelt.
+        /// </summary>
+        public static string ExportNoApplicationsMessage {
+            get {
+                return ResourceManager.GetString("ExportNoApplicationsMessage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die ExportNoApplicationsTitle ähnelt.
+        /// </summary>
+        public static string ExportNoApplicationsTitle {
+            get {
+                return ResourceManager.GetString("ExportNoApplicationsTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die ExportErrorsTitle ähnelt.
+        /// </summary>
+        public static string ExportErrorsTitle {
+            get {
+                return ResourceManager.GetString("ExportErrorsTitle", resourceCulture);
+            }
+        }
     }
 }

@@ -101,5 +101,32 @@ namespace AlleLio.Language {
                 return ResourceManager.GetString("ProgressPrepareOrganisationUnits", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die ExportNoOrganisationUnitsMessage ähnelt.
+        /// </summary>
+        public static string ExportNoOrganisationUnitsMessage {
+            get {
+                return ResourceManager.GetString("ExportNoOrganisationUnitsMessage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die ExportNoOrganisationUnitsTitle ähnelt.
+        /// </summary>
+        public static string ExportNoOrganisationUnitsTitle {
+            get {
+                return ResourceManager.GetString("ExportNoOrganisationUnitsTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die ExportErrorsTitle ähnelt.
+        /// </summary>
+        public static string ExportErrorsTitle {
+            get {
+                return ResourceManager.GetString("ExportErrorsTitle", resourceCulture);
+            }
+        }
     }
 }

@@ -23,5 +23,11 @@ namespace QuaveVia.PsrService {
         
         [System.Runtime.Serialization.DataMemberAttribute()]
         public bool Sync { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string ObjectName { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string ParentName { get; set; }
     }
 }

@@ -34,6 +34,9 @@ namespace QuaveVia.PsrService {
         public int MaxRunCount { get; set; }
         
         [System.Runtime.Serialization.DataMemberAttribute()]
+        public bool Active { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
         public System.Collections.Generic.List<string> AllowedExecuteServerComputerNames { get; set; }
         
         /// <summary>

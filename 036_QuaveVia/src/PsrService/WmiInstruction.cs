@@ -8,5 +8,13 @@ namespace QuaveVia.PsrService {
         
         [System.Runtime.Serialization.DataMemberAttribute()]
         public AlleRo.WmiClass WmiClass { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string Filter { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public System.Collections.Generic.List<string> SelectedFields { get; set; }
+        
+        public string DisplayName { get; set; }
     }
 }

@@ -511,7 +511,8 @@ namespace BridaTix.Controls
         public enum JalrotorPatternErrorCode
         {
             UnknownError,
-            TooFewPointsSelected
+            TooFewPointsSelected,
+            Close
         }
 
         public class JalrotorPatternErrorEventArgs

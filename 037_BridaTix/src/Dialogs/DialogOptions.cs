@@ -15,6 +15,11 @@ namespace BridaTix.Dialogs
       MinHeight = minHeight;
     }
 
+    /// <summary>
+    /// The options a dialog gets when none are given: sized to its content.
+    /// </summary>
+    public static DialogOptions GetDefaultDialogOptions() => new DialogOptions(0);
+
     public double Width { get; set; }
 
     public double Height { get; set; }

@@ -31,9 +31,9 @@ namespace BridaTix.Dialogs
       return dialog.ShowDialog() == true ? dialog.FileNames : null;
     }
 
-    public static string OpenSelectFolderDialog()
+    public static string OpenSelectFolderDialog(string description = null)
     {
-      using (var dialog = new System.Windows.Forms.FolderBrowserDialog())
+      using (var dialog = new System.Windows.Forms.FolderBrowserDialog { Description = description ?? string.Empty })
       {
         return dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK ? dialog.SelectedPath : null;
       }

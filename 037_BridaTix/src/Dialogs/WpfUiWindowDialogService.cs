@@ -32,6 +32,15 @@ namespace BridaTix.Dialogs
       return _window.ShowDialog();
     }
 
+    /// <summary>
+    /// Shows the window without waiting; the content closes it through Close.
+    /// </summary>
+    public void Show(string title, object viewModel, double scale = 1, DialogOptions options = null)
+    {
+      _window = CreateWindow(title, viewModel, scale, options ?? new DialogOptions(0));
+      _window.Show();
+    }
+
     public void Close()
     {
       _window?.Close();

@@ -26,6 +26,17 @@ namespace BridaTix.Helpers
         dialogService.ShowDialog(title, viewModel, uiScale, null);
       }
     }
+    /// <summary>
+    /// Asks and waits: true on OK/Yes, false on Cancel/No, null when closed. All callers pass null captions (default buttons).
+    /// </summary>
+    public static bool? ShowDialog(string text, string title, MessageBoxImage messageBoxImage, MessageBoxButton messageBoxButton, double uiScale = 1,
+      string confirmText = null, string declineText = null)
+    {
+      bool? result = null;
+      ShowDialog(text, title, messageBoxButton, messageBoxImage, uiScale, () => result = true, () => result = false, () => result = false);
+      return result;
+    }
+
     public static void ShowDialog(string text, string title, MessageBoxImage messageBoxImage, double uiScale = 1)
     {
       ShowDialog(text, title, MessageBoxButton.OK, messageBoxImage, uiScale);

@@ -237,7 +237,7 @@ namespace PsrWpfClient.ViewModel.Base
                                     // The close callback ignores its argument and just closes the
                                     // dialog.
                                     var containerItemEditViewModel = new ContainerItemEditViewModel(containerItem,
-                                      JalrotorContainerType.Undefined,
+                                      default(JalrotorContainerType),
                                       i => dialog.Close(),
                                       true);
                                     // Initialize must run before showing so the dialog displays

@@ -256,9 +256,9 @@ namespace PsrWpfClient.ViewModel.Common
 		{
 			var close = false;
 
-			// The dialog is modal and okAction sets close only when OK is pressed. Closing the
+			// The dialog is modal and confirmAction sets close only when OK is pressed. Closing the
 			// dialog any other way leaves close false and cancels the restart.
-			JalrotorMessageBoxHelper.ShowDialog(ApplicationSettingsViewResource.RestartMessage, ApplicationSettingsViewResource.RestartTitle, MessageBoxButton.OK, MessageBoxImage.Information, OptionWpfHelper.ApplicationUiScale, okAction: () => { close = true; });
+			JalrotorMessageBoxHelper.ShowDialog(ApplicationSettingsViewResource.RestartMessage, ApplicationSettingsViewResource.RestartTitle, MessageBoxButton.OK, MessageBoxImage.Information, OptionWpfHelper.ApplicationUiScale, confirmAction: () => { close = true; });
 
 			if (!close)
 			{

@@ -7,5 +7,8 @@ namespace PsrWpfClient.ViewModel.Common
     /// </summary>
     public class RegExCloseEventArgs : SsoBaseCloseEventArgs
     {
+        public bool IsAppyed { get; set; }
+
+        public string Pattern { get; set; }
     }
 }

@@ -114,7 +114,7 @@ namespace PsrWpfClient.ViewModel.Documents
                     { IgnoreLoad = true };
                     // The tab is selected only when no other tab exists and the dashboard is not
                     // forced to the front.
-                    this.AddDocument(DocumentsModuleResource.AllDocuments, documentList, isSelected: !this.ForceDashboardDisplay && this.Documents.Count == 0);
+                    this.AddDocument(DocumentsModuleResource.AllDocuments, documentList, setActiveTab: !this.ForceDashboardDisplay && this.Documents.Count == 0);
                 }
             }
         }
@@ -162,7 +162,7 @@ namespace PsrWpfClient.ViewModel.Documents
                 documentsListViewModel = new DocumentsListViewModel(containerListFilter, this, this, this.MainWindowActions);
                 // Select unless this is an automatic apply with the dashboard forced; a
                 // user-applied filter always takes focus.
-                this.AddDocument(DocumentsModuleResource.AllDocuments, documentsListViewModel, isSelected: !this.IsAutoApplyFilter || !this.ForceDashboardDisplay);
+                this.AddDocument(DocumentsModuleResource.AllDocuments, documentsListViewModel, setActiveTab: !this.IsAutoApplyFilter || !this.ForceDashboardDisplay);
             }
             else
             {

@@ -8,6 +8,7 @@ using PsrClientLayer.Enums;
 using PsrClientLayer.Interfaces;
 using PsrClientLayer.Models;
 using AlleLio.Language;
+using AlleRo;
 using QuaveVia.PsrService;
 using BridaTix.Dialogs;
 using BridaTix.Helpers;
@@ -48,7 +49,7 @@ namespace PsrWpfClient.ViewModel.PasswordReset
             _documentOperations = documentOperations;
             Model = new DataFooterPasswordResetModel();
             _quickViewTimer = new Timer();
-            _dataSearchViewModel = new DataSearchViewModel(JalrotorEntityObjectType.MtoPasswordReset, DatasSelected);
+            _dataSearchViewModel = new DataSearchViewModel(JalrotorEntityObjectType.EntityObjectPasswordReset, DatasSelected);
         }
 
         public DataFooterPasswordResetModel Model { get; }
@@ -205,7 +206,7 @@ namespace PsrWpfClient.ViewModel.PasswordReset
 
             // Only plain containers, not other container types, are added to the new definition in
             // advance.
-            if (Model.Data is JalrotorContainer container && container.ContainerType == JalrotorContainerType.Container)
+            if (Model.Data is JalrotorContainer container && container.ContainerType == JalrotorContainerType.ContainerPassword)
             {
                 viewModel.Model.ResetPasswords.Add(container);
             }

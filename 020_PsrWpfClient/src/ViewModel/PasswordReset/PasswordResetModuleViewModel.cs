@@ -23,7 +23,7 @@ public class PasswordResetModuleViewModel : BaseModuleViewModel
     {
     }
 
-    public override ModuleType ModuleName => ModuleType.Password;
+    public override ModuleType ModuleName => ModuleType.PasswordReset;
 
     public override PsrListViewModelBase GetListViewBaseModel()
     {
@@ -40,14 +40,14 @@ public class PasswordResetModuleViewModel : BaseModuleViewModel
         }
 
         // create filter
-        ListFilterViewModel = new ListFilterViewModel(this, PasswordResetModuleResource.PasswordResetFilter, FilterChanged, true, ModuleType.Password);
-        ListFilterViewModel.Model.FilterType = ListFilterType.PasswordName;
+        ListFilterViewModel = new ListFilterViewModel(this, PasswordResetModuleResource.PasswordResetFilter, FilterChanged, true, ModuleType.PasswordReset);
+        ListFilterViewModel.Model.FilterType = ListFilterType.ListFilterTypePasswordReset;
         // The filter model and type are set before Initialize, so the load callback and any
         // auto-applied filter see the password name filter type.
         ListFilterViewModel.Initialize(ListFilterLoadedFinished, false, true);
 
         // create filter management
-        ListFilterManagementViewModel = new ListFilterManagementViewModel(ListFilterViewModel, ModuleType.Password);
+        ListFilterManagementViewModel = new ListFilterManagementViewModel(ListFilterViewModel, ModuleType.PasswordReset);
         ListFilterManagementViewModel.Initialize();
 
         base.ModuleLoaded();
@@ -56,7 +56,7 @@ public class PasswordResetModuleViewModel : BaseModuleViewModel
 
     protected override void ShowDashboard()
     {
-        DashboardViewModel dashboardViewModel = new DashboardViewModel(this, new JalrotorEntityObjectType[] { JalrotorEntityObjectType.Password });
+        DashboardViewModel dashboardViewModel = new DashboardViewModel(this, new JalrotorEntityObjectType[] { JalrotorEntityObjectType.EntityObjectTypePassword });
         AddDocument(
             PasswordDashboardModel.GetDisplayName(App.Client.SessionId),
             dashboardViewModel,

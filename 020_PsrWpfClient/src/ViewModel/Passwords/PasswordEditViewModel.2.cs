@@ -364,7 +364,7 @@ namespace PsrWpfClient.ViewModel.Passwords
 
                 // This dialog asks for the reason. The typed text is passed to
                 // ShowOrHidePasswordValues when the user confirms.
-                var evm = new EditViewModel("", EditType.Textfield,
+                var evm = new EditViewModel("", EditType.EditTypeString,
                     "", PasswordEditViewResource.PasswordRevealReason,
                     OptionWpfHelper.ApplicationUiScale)
                 {
@@ -400,7 +400,7 @@ namespace PsrWpfClient.ViewModel.Passwords
                 }
                 catch (Exception ex)
                 {
-                    ex.AddDebugEntry(PsrTraceCategories.VisualElements);
+                    DebugHelper.AddDebugEntry(ex, PsrTraceCategories.VisualElements);
                     evm.ErrorText = AlleLio.ExceptionHelper.GetExceptionText(ex);
                     evm.ErrorTextVisibility = Visibility.Visible;
                 }

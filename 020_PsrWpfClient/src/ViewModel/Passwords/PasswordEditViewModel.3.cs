@@ -81,7 +81,7 @@ namespace PsrWpfClient.ViewModel.Passwords
 
             if (Model.Password.Container.Id == removedContainer.Id)
             {
-                _documentOperations.ShowNoAccessView(this);
+                _documentOperations.ShowNoAccessView(this, true);
             }
         }
 
@@ -91,7 +91,7 @@ namespace PsrWpfClient.ViewModel.Passwords
         /// </summary>
         private void OnDataRightsChanged(DataRightChangedEvent rightBindingObject)
         {
-            if (rightBindingObject?.EntityObjectType != JalrotorEntityObjectType.Data || Model.Password?.Container == null)
+            if (rightBindingObject?.EntityObjectType != JalrotorEntityObjectType.EntityObjectTypePassword || Model.Password?.Container == null)
             {
                 return;
             }
@@ -111,7 +111,7 @@ namespace PsrWpfClient.ViewModel.Passwords
                     // context, and nothing in this continuation catches it.
                     if (task.Result == null)
                     {
-                        _documentOperations.ShowNoAccessView(this);
+                        _documentOperations.ShowNoAccessView(this, true);
                     }
                 },
                     TaskScheduler.FromCurrentSynchronizationContext());

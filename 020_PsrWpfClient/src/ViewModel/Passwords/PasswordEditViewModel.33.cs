@@ -97,7 +97,7 @@ namespace PsrWpfClient.ViewModel.Passwords
                     JalrotorOrganisationUnit cachedOrganisationUnit = OrganisationUnitHelper.GetCachedOrganisationUnit(App.Client.SessionId, Model.ParentId);
                     bool flag = false;
                     List<JalrotorDataRight> newRights = null;
-                    ChangeRightsMode changeRightsModeOption = ChangeRightsMode.NoChanges;
+                    ChangeRightsMode changeRightsModeOption = ChangeRightsMode.DoNotChangeRights;
                     // A new entry has no rights yet, so it only moves to the selected unit; rights
                     // are offered for change only on existing entries.
                     if (!Model.IsNewPassword)
@@ -112,7 +112,7 @@ namespace PsrWpfClient.ViewModel.Passwords
                                     DisplayText = ChangeRightsResource.DoNotChangeRights,
                                     ExecuteAction = delegate
                                     {
-                                        changeRightsModeOption = ChangeRightsMode.NoChanges;
+                                        changeRightsModeOption = ChangeRightsMode.DoNotChangeRights;
                                     }
                                 },
                                 new SelectionAction
@@ -148,14 +148,14 @@ namespace PsrWpfClient.ViewModel.Passwords
                         // If the rights dialog was not shown (no cached unit, or the unit does not
                         // allow changing rights while moving), the mode stays NoChanges, so no
                         // rights are applied.
-                        flag = changeRightsModeOption != ChangeRightsMode.NoChanges;
+                        flag = changeRightsModeOption != ChangeRightsMode.DoNotChangeRights;
                         if (flag)
                         {
                             try
                             {
                                 if (cachedOrganisationUnit != null)
                                 {
-                                    newRights = OuChangeHelper.GetNewDataRights(cachedOrganisationUnit, JalrotorEntityObjectType.ptPassword, Guid.Empty);
+                                    newRights = OuChangeHelper.GetNewDataRights(cachedOrganisationUnit, JalrotorEntityObjectType.EntityObjectTypePassword, Guid.Empty);
                                     // A null result from GetNewDataRights means no rights were
                                     // chosen, so the move goes ahead with the existing rights
                                     // rather than applying an empty list.
@@ -229,7 +229,7 @@ namespace PsrWpfClient.ViewModel.Passwords
                 if (Model.Password != null)
                 {
                     string dataName = Model.Password.Container.DataName();
-                    _documentOperations.SetDocumentEditingState(this, isEdit: false);
+                    _documentOperations.SetDocumentEditingState(this, isEditing: false);
                     _documentOperations.RenameDocument(this, dataName);
                 }
                 if (OptionWpfHelper.CloseTabAfterSaving)
@@ -244,7 +244,7 @@ namespace PsrWpfClient.ViewModel.Passwords
                 // been shown.
                 if (ex2 is JalrotorException { ExceptionCode: JalrotorExceptionCode.ptDataIsLocked })
                 {
-                    _documentOperations.SetDataNotActive(this, isActive: true);
+                    _documentOperations.SetDataNotActive(this, notActiveState: true);
                 }
             }
             finally

@@ -7,6 +7,7 @@ using AlleRo;
 using PsrClientLayer;
 using PsrClientLayer.BindingObjects;
 using PsrClientLayer.Enums;
+using PsrClientLayer.Extensions;
 using PsrClientLayer.Interfaces;
 using PsrClientLayer.Models;
 using PsrClientLayer.Utils;
@@ -480,7 +481,7 @@ namespace PsrWpfClient.ViewModel.Passwords
             {
                 if (ex != null)
                 {
-                    PsrBindableBase.RunOnUiThread(() => ExceptionNotificationHelper.ShowMessage(ex, true));
+                    RunOnUiThread(() => ExceptionNotificationHelper.ShowMessage(ex, true));
                 }
             });
         }
@@ -514,7 +515,7 @@ namespace PsrWpfClient.ViewModel.Passwords
 
         private void RequestContainerItemRights(Guid containerId, Guid containerItemId)
         {
-            RequestDataRightViewModel.ShowRequestDataRight(containerItemId, JalrotorEntityObjectType.containerItem,
+            RequestDataRightViewModel.ShowRequestDataRight(containerItemId, JalrotorEntityObjectType.EntityObjectTypeContainerItem,
                 ExternalLinkHelper.CreateExternalLink(ExternalLinkTypes.Password, containerId));
         }
 
@@ -544,10 +545,10 @@ namespace PsrWpfClient.ViewModel.Passwords
         /// </summary>
         private void RequestRightKey(Exception ex)
         {
-            if (ex is JalrotorExceptionLib.JalrotorException { ExceptionCode: JalrotorExceptionLib.JalrotorExceptionCode.ptNoRights } &&
+            if (ex is JalrotorExceptionLib.JalrotorException { ExceptionCode: JalrotorExceptionLib.JalrotorExceptionCode.NoRightKey } &&
                 Model.Password?.Container != null)
             {
-                RequestDataRightViewModel.ShowRequestDataRight(Model.Password.Container.Id, JalrotorEntityObjectType.password,
+                RequestDataRightViewModel.ShowRequestDataRight(Model.Password.Container.Id, JalrotorEntityObjectType.EntityObjectTypePassword,
                     ExternalLinkHelper.CreateExternalLink(ExternalLinkTypes.Password, Model.Password.Container.Id));
                 return;
             }

@@ -22,6 +22,7 @@ using PsrWpfClient.ViewModel.Base;
 using PsrWpfClient.ViewModel.Seal;
 using PsrWpfClient.ViewModel.Wizard;
 using PsrWpfClient.Wpf.Commands;
+using PsrWpfClient.Wpf.Controls.ContainerItemControl;
 using PsrWpfClient.Wpf.Helper;
 using PsrWpfClient.Wpf.Interfaces;
 using System;
@@ -302,9 +303,9 @@ namespace PsrWpfClient.ViewModel.Passwords
             }
 
             var breakReason = "";
-            var editViewModel = new EditViewModel(PasswordEditViewResource.PasswordSealedReleaseReason, EditType.MultilineString, "",
-                    okCaption: PasswordEditViewResource.PasswordStartSealRelease,
-                    uiScale: OptionWpfHelper.ApplicationUiScale)
+            var editViewModel = new EditViewModel(PasswordEditViewResource.PasswordSealedReleaseReason, EditType.EditTypeMemo, "",
+                    PasswordEditViewResource.PasswordStartSealRelease,
+                    OptionWpfHelper.ApplicationUiScale)
             {
                 InputWidth = 620
             };
@@ -460,17 +461,17 @@ namespace PsrWpfClient.ViewModel.Passwords
         {
             // With immediate clearing no duration is shown; otherwise the enum value is formatted
             // as a number, so its numeric value is what the message displays.
-            if (duration == OptionListDefaults.ClipboardClearing.Immediately)
+            if (duration == OptionListDefaults.ClipboardClearing.Never)
             {
-                PsrNotificationHelper.ShowNotification(Model.SessionId, PsrAction.CopyFormId,
-                    PsrActionType.Copy,
+                PsrNotificationHelper.ShowNotification(Model.SessionId, PsrAction.CopyToClipboard,
+                    PsrActionType.Password,
                     string.Format(PasswordEditViewResource.CopyClipboardNotificationNoClear, itemName),
                     StaticCommands.ClearClipboardCommand);
             }
             else
             {
-                PsrNotificationHelper.ShowNotification(Model.SessionId, PsrAction.CopyFormId,
-                    PsrActionType.Copy,
+                PsrNotificationHelper.ShowNotification(Model.SessionId, PsrAction.CopyToClipboard,
+                    PsrActionType.Password,
                     string.Format(PasswordEditViewResource.CopyClipboardNotification, itemName, (int)duration),
                     StaticCommands.ClearClipboardCommand);
             }
@@ -481,7 +482,7 @@ namespace PsrWpfClient.ViewModel.Passwords
             // Only the first URL item is opened; an item whose value is not a well-formed absolute
             // URI is ignored without a message.
             var selectedItem = Model.Password?.Container?.Items
-                ?.FirstOrDefault(i => i.ContainerItemType == JalrotorContainerItemType.URL);
+                ?.FirstOrDefault(i => i.ContainerItemType == JalrotorContainerItemType.ContainerItemUrl);
             if (selectedItem == null)
             {
                 return;

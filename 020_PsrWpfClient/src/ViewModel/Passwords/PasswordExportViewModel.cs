@@ -13,7 +13,7 @@ namespace PsrWpfClient.ViewModel.Passwords
 	public class PasswordExportViewModel : ExportWizardViewModelBase<JalrotorContainer, ContainerListFilter>
 	{
 		public PasswordExportViewModel(ExportWizardModelBase<JalrotorContainer, ContainerListFilter> passwordExportWizardModel) :
-			base(AlleRo.JalrotorEntityObjectType.Container, passwordExportWizardModel)
+			base(AlleRo.JalrotorEntityObjectType.EntityObjectTypePassword, passwordExportWizardModel)
 		{
 		}
 

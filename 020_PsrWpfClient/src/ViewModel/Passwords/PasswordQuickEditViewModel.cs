@@ -43,7 +43,7 @@ namespace PsrWpfClient.ViewModel.Passwords
 			Model = new PasswordQuickEditModel();
 
 			// Search dialog limited to passwords; PasswordsSelected receives the result.
-			_searchPasswordViewModel = new DataSearchViewModel(AlleRo.JalrotorEntityObjectType.Password, PasswordsSelected, true, false, false);
+			_searchPasswordViewModel = new DataSearchViewModel(AlleRo.JalrotorEntityObjectType.EntityObjectTypePassword, PasswordsSelected, true, false, false);
 			_searchPasswordViewModel.Initialize();
 
 		}

@@ -36,7 +36,7 @@ namespace PsrWpfClient.ViewModel.Passwords
                 return;
             }
             ListFilterViewModel = new ListFilterViewModel(this, PasswordsModuleResource.PasswordFilter, FilterChanged, true, ModuleType.Passwords);
-            ListFilterViewModel.Model.FilterType = ListFilterType.Password;
+            ListFilterViewModel.Model.FilterType = ListFilterType.ListFilterTypeContainerPassword;
 
             // Setting the filter type before Initialize matters: Initialize reports back through
             // ListFilterLoadedFinished, which reads the filter and may apply it straight away.
@@ -54,7 +54,7 @@ namespace PsrWpfClient.ViewModel.Passwords
 
         protected override void ShowDashboard()
         {
-            DashboardViewModel viewModel = new DashboardViewModel(this, new[] { JalrotorEntityObjectType.MtoPassword });
+            DashboardViewModel viewModel = new DashboardViewModel(this, new[] { JalrotorEntityObjectType.EntityObjectTypePassword });
             AddDocument(PasswordDashboardModel.GetDisplayName(App.Client.SessionId), viewModel);
         }
 
@@ -107,7 +107,7 @@ namespace PsrWpfClient.ViewModel.Passwords
                 // If no list is open yet, one opens with the session's default container filter.
                 // An existing list is reused and left unchanged.
                 listViewModel = new PasswordListViewModel(ListFilterHelper.GetContainerListFilter(App.Client.SessionId,
-                        JalrotorContainerType.Container), this,
+                        JalrotorContainerType.ContainerPassword), this,
                     this, MainWindowActions, this);
 
                 AddDocument(PasswordListModel.GetDisplayName(), listViewModel);

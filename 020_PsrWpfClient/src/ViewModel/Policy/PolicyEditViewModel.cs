@@ -328,7 +328,7 @@ namespace PsrWpfClient.ViewModel.Policy
 
 		private void AddNewNotAllowedPassword()
 		{
-			EditViewModel evm = new EditViewModel(PolicyEditViewResource.AddNewNotAllowedPasswordDescription, EditType.Text, field: "", caption: PolicyEditViewResource.AddNewNotAllowedPasswordTitle, fontScale: OptionWpfHelper.ApplicationUiScale, isNullValueAllowd: false);
+			EditViewModel evm = new EditViewModel(PolicyEditViewResource.AddNewNotAllowedPasswordDescription, EditType.EditTypeString, "", PolicyEditViewResource.AddNewNotAllowedPasswordTitle, OptionWpfHelper.ApplicationUiScale);
 
 			evm.ConfirmAction = () =>
 			{

@@ -153,7 +153,7 @@ public class UserProfileBackstageViewModel : PsrViewModelBase, IBackstageViewMod
 
     // An empty Id is taken as a user not yet stored, which may always be written; otherwise write
     // rights are checked for this session.
-    UserCanWrite = _userModel.OrganisationUnit.Id == Guid.Empty || _userModel.OrganisationUnit.CheckRights(App.Client.SessionId, Rights.Write);
+    UserCanWrite = _userModel.OrganisationUnit.Id == Guid.Empty || _userModel.OrganisationUnit.CheckRights(App.Client.SessionId, QuaveVia.PsrService.Rights.RightWrite);
 
     _userProfileImageSource = OrganisationUnitHelper.GetOrganisationUnitImage(App.Client.SessionId, _userModel.OrganisationUnit.Id);
 
@@ -257,7 +257,7 @@ public class UserProfileBackstageViewModel : PsrViewModelBase, IBackstageViewMod
     {
       // Rights, picture and auto sign-in state are read again here because the session or options
       // may have changed since construction.
-      UserCanWrite = _userModel.OrganisationUnit.Id == Guid.Empty || _userModel.OrganisationUnit.CheckRights(App.Client.SessionId, Rights.Write);
+      UserCanWrite = _userModel.OrganisationUnit.Id == Guid.Empty || _userModel.OrganisationUnit.CheckRights(App.Client.SessionId, QuaveVia.PsrService.Rights.RightWrite);
       UserProfileImageSource = OrganisationUnitHelper.GetOrganisationUnitImage(App.Client.SessionId, _userModel.OrganisationUnit.Id);
 
       UserProfileCardViewModel.Refresh();
@@ -385,13 +385,13 @@ public class UserProfileBackstageViewModel : PsrViewModelBase, IBackstageViewMod
         OptionWpfHelper.DeleteDataOptions(
         new List<JalrotorOptionGroup>
         {
-          JalrotorOptionGroup.JalrotorOptionGroupMain,
-          JalrotorOptionGroup.JalrotorOptionGroupUser,
-          JalrotorOptionGroup.JalrotorOptionGroupData,
-          JalrotorOptionGroup.JalrotorOptionGroupPlanning,
-          JalrotorOptionGroup.JalrotorOptionGroupProject,
-          JalrotorOptionGroup.JalrotorOptionGroupTable,
-          JalrotorOptionGroup.JalrotorOptionGroupUnknown
+          JalrotorOptionGroup.OptionGroupSystem,
+          JalrotorOptionGroup.OptionGroupSecurity1,
+          JalrotorOptionGroup.OptionGroupSecurity2,
+          JalrotorOptionGroup.OptionGroupSecurity3,
+          JalrotorOptionGroup.OptionGroupSecurity4,
+          JalrotorOptionGroup.OptionGroupSecurity5,
+          JalrotorOptionGroup.OptionGroupUserRights
         }, CurrentSession.User.Id);
       }
     }

@@ -94,7 +94,7 @@ namespace PsrWpfClient.ViewModel.Report
                 {
                     // TableGrouped is left out of the choices offered here, so an existing config
                     // of that type has no matching entry in this list.
-                    if( t == MtoReportTypes.TableGrouped )
+                    if( t.ToString() == "TableGrouped" )
                     {
                         //report is not supported in the editor anymore. Just report generation (-list) is still supported
                         continue;
@@ -238,7 +238,7 @@ namespace PsrWpfClient.ViewModel.Report
                 // then stops asking before dropping edits, because DataNotActive is checked there.
                 if( ex is JalrotorException exception &&  (int)exception.ExceptionCode == 360000 )
                 {
-                    _documentOperations.SetDataNotActive( this );
+                    _documentOperations.SetDataNotActive( this, true );
                 }
             }
             finally
@@ -363,7 +363,7 @@ namespace PsrWpfClient.ViewModel.Report
                 // the rest of the setup is skipped.
                 if( !Model.IsNewConfig && Model.Config == null )
                 {
-                    _documentOperations.ShowNoAccessView( this );
+                    _documentOperations.ShowNoAccessView( this, true );
                 }
                 else
                 {
@@ -466,7 +466,7 @@ namespace PsrWpfClient.ViewModel.Report
             RunOnUiThread( () =>
             {
                 var objectData = new ObjectDataBase( _documentOperations );
-                objectData.ShowViewModelByObjectData( dataId, JalrotorEntityObjectType.Report, dataName, reportResult.HtmlResult, Array.Empty<JalrotorNotifyTriggerAlertAdditionalData>() );
+                objectData.ShowViewModelByObjectData( dataId, JalrotorEntityObjectType.EntityObjectTypeReportQueryConfig, dataName, reportResult.HtmlResult, Array.Empty<JalrotorNotifyTriggerAlertAdditionalData>() );
             } );
         }
 

@@ -1,4 +1,5 @@
 using PsrClientLayer.Models;
+using PsrClientLayer.Utils;
 using PrisaRio;
 using AlleLio.Language;
 using BridaTix.Helpers;

@@ -138,7 +138,7 @@ namespace PsrWpfClient.ViewModel.Rights
             {
                 // Only container items can be previewed; other types are reported as a
                 // plausibility error.
-                if (Model.EntityType != JalrotorEntityObjectType.ContainerItem)
+                if (Model.EntityType != JalrotorEntityObjectType.EntityObjectTypeContainerItem)
                 {
                     throw new JalrotorExceptionPlausibility("Only ContainerItem is supported", JalrotorExceptionCode.PARAMETER_INVALID_VALUE)
                     {

@@ -167,7 +167,7 @@ namespace PsrWpfClient.ViewModel.Role
                 // error only shows the message and leaves the tab as it is.
                 if (ex is JalrotorExceptionLib.JalrotorException jalrotorException && (int)jalrotorException.ExceptionCode == 360000)
                 {
-                    _documentOperations.SetDataNotActive(this);
+                    _documentOperations.SetDataNotActive(this, true);
                 }
             }
         }
@@ -272,7 +272,7 @@ namespace PsrWpfClient.ViewModel.Role
         /// Command to display the user rights view
         /// </summary>
         [PsrRibbonItem("GroupRights", "UserRights", "ImageOrganisationUnitUserMulti", 1)]
-        public void ShowUserRights() => _documentOperations?.ShowOptions(Role, true, new List<JalrotorOptionGroup> { JalrotorOptionGroup.Role }, EditRoleViewResource.UserRights);
+        public void ShowUserRights() => _documentOperations?.ShowOptions(Role, true, new List<JalrotorOptionGroup> { JalrotorOptionGroup.OptionGroupUserRights }, EditRoleViewResource.UserRights);
 
         #endregion
         #endregion

@@ -126,7 +126,7 @@ namespace PsrWpfClient.ViewModel.Role
         private void DelayTimerElapsed(object sender, ElapsedEventArgs e)
         {
             // No load is dispatched while new tasks are not allowed.
-            if (!TaskManager.AllowNewTasks) return;
+            if (!PsrClientLayer.Singletons.SingletonTaskManager.Instance.AllowNewTasks) return;
             // Elapsed fires on a thread-pool thread, so the bound collection and properties are
             // touched only on the UI dispatcher.
             Application.Current.Dispatcher.BeginInvoke(new Action(async () =>
@@ -144,7 +144,7 @@ namespace PsrWpfClient.ViewModel.Role
                         // Only rights that carry a key and a legitimate holder are listed; entries
                         // without a holder could not be opened anyway.
                         list.AddRange(dataRights.Where(d => d.HasRightKey && d.Legitimate != null).Select(dataRight => new DataRightBinding(dataRight)));
-                        return list.OrderBy(m => m.DataName).ToList();
+                        return list.OrderBy(m => m.Legitimate.DataName()).ToList();
                     });
 
                     // Results replace the list in one call; the selection is cleared because the
@@ -175,7 +175,7 @@ namespace PsrWpfClient.ViewModel.Role
             {
                 // The editor opens only when the session has at least read-only rights on that
                 // user.
-                if (!user.CheckRights(Model.SessionId, Rights.ReadOnly)) return;
+                if (!user.CheckRights(Model.SessionId, QuaveVia.PsrService.Rights.RightRead)) return;
                 var userEditViewModel = new UserEditViewModel(user, Guid.Empty, _documentOperations);
                 _documentOperations.AddDocument(user.DataName(), user.DataName(), userEditViewModel);
             }

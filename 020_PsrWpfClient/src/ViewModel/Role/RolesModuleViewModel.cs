@@ -42,7 +42,7 @@ namespace PsrWpfClient.ViewModel.Role
 
         public override ModuleType ModuleName
         {
-            get { return ModuleType.Role; }
+            get { return ModuleType.Roles; }
         }
 
         #endregion
@@ -59,12 +59,12 @@ namespace PsrWpfClient.ViewModel.Role
             // ModuleLoaded may run more than once; the filter objects are created only on the
             // first run.
             if (IsLoaded) return;
-            ListFilterViewModel = new ListFilterViewModel(this, RolesModuleResource.RoleFilter, FilterChanged, IncludeParentOrganisationUnitButtonIsVisible: false, EntityModuleType: ModuleType.Role);
+            ListFilterViewModel = new ListFilterViewModel(this, RolesModuleResource.RoleFilter, FilterChanged, IncludeParentOrganisationUnitButtonIsVisible: false, EntityModuleType: ModuleType.Roles);
 
-            ListFilterViewModel.Model.FilterType = ListFilterType.AllRole;
+            ListFilterViewModel.Model.FilterType = ListFilterType.ListFilterTypeRole;
 
             ListFilterViewModel.Initialize(ListFilterLoadedFinished, false, true);
-            ListFilterManagementViewModel = new ListFilterManagementViewModel(ListFilterViewModel, ModuleType.Role);
+            ListFilterManagementViewModel = new ListFilterManagementViewModel(ListFilterViewModel, ModuleType.Roles);
             ListFilterManagementViewModel.Initialize();
             base.ModuleLoaded();
             IsLoaded = true;
@@ -72,7 +72,7 @@ namespace PsrWpfClient.ViewModel.Role
 
         protected override void ShowDashboard()
         {
-            _dashboardViewModel = new DashboardViewModel(this, new[] { JalrotorEntityObjectType.Right });
+            _dashboardViewModel = new DashboardViewModel(this, new[] { JalrotorEntityObjectType.EntityObjectTypeRole });
             AddDocument(RoleDashboardModel.GetDisplayName(App.Client.SessionId), _dashboardViewModel);
         }
 
@@ -123,7 +123,7 @@ namespace PsrWpfClient.ViewModel.Role
                 {
                     IgnoreLoad = true
                 };
-                AddDocument(RolesModuleResource.AllRoles, viewModel, allowMultiTab: !ForceDashboardDisplay);
+                AddDocument(RolesModuleResource.AllRoles, viewModel, setActiveTab: !ForceDashboardDisplay);
             }
         }
 
@@ -154,7 +154,7 @@ namespace PsrWpfClient.ViewModel.Role
                 rolesViewModel = new RolesListViewModel(listFilter, this, this, MainWindowActions);
                 // An automatic apply with a forced dashboard is the only case that turns off
                 // multi-tab and tab selection, so the dashboard stays in front.
-                AddDocument(RolesModuleResource.AllRoles, rolesViewModel, allowMultiTab: !IsAutoApplyFilter || !ForceDashboardDisplay);
+                AddDocument(RolesModuleResource.AllRoles, rolesViewModel, setActiveTab: !IsAutoApplyFilter || !ForceDashboardDisplay);
             }
 
             else

@@ -264,7 +264,7 @@ namespace PsrWpfClient.ViewModel.SimpleMode
 
             // Fire-and-forget: the returned task is not awaited, so a failed save does not block
             // closing or opening a tab.
-            this.Model.ExecuteFuncAsync(() => Utils.OptionWpfHelper.UpdateOption(typeof(JalrotorOptionString), "LightClientOpenedTabs", "OptionCategoryCommon", JalrotorOptionGroup.Common, serializedTabs, CurrentSession.User.Id));
+            this.Model.ExecuteFuncAsync(() => Utils.OptionWpfHelper.UpdateOption(typeof(JalrotorOptionString), "LightClientOpenedTabs", "OptionCategoryCommon", JalrotorOptionGroup.OptionGroupSystem, serializedTabs, CurrentSession.User.Id));
         }
 
         private void SaveSelectedTab()
@@ -273,7 +273,7 @@ namespace PsrWpfClient.ViewModel.SimpleMode
             // matches no tab, so the first tab is selected.
             var selected = this.ActiveDocument?.TabContentId.ToString();
 
-            this.Model.ExecuteFuncAsync(() => Utils.OptionWpfHelper.UpdateOption(typeof(JalrotorOptionString), "LightClientSelectedTab", "OptionCategoryCommon", JalrotorOptionGroup.Common, selected, CurrentSession.User.Id));
+            this.Model.ExecuteFuncAsync(() => Utils.OptionWpfHelper.UpdateOption(typeof(JalrotorOptionString), "LightClientSelectedTab", "OptionCategoryCommon", JalrotorOptionGroup.OptionGroupSystem, selected, CurrentSession.User.Id));
         }
 
         private bool CanConfigureAutoLogin()
@@ -408,7 +408,7 @@ namespace PsrWpfClient.ViewModel.SimpleMode
             {
                 // The mode is only switched after the option has been persisted. If the save
                 // fails, the client stays in simple mode.
-                Utils.OptionWpfHelper.UpdateOption(typeof(MtoOptionBoolean), "UseLightClient", "OptionCategoryConfig", JalrotorOptionGroup.Configuration, false, CurrentSession.User.Id);
+                Utils.OptionWpfHelper.UpdateOption(typeof(MtoOptionBoolean), "UseLightClient", "OptionCategoryConfig", JalrotorOptionGroup.OptionGroupSystem, false, CurrentSession.User.Id);
             }
             catch (Exception exception)
             {

@@ -154,7 +154,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     }
 
     [PsrRibbonItem("GroupEdit", nameof (Close), "ImageArrowLeftMulti", 1, false, KeyGesture = "ESC")]
-    public void Close() => this._documentOperations?.CloseDocument((IDocumentBase) this);
+    public void Close() => this._documentOperations?.CloseDocument(this);
 
     [PsrRibbonItem("GroupEdit", nameof (Save), "ImageSystemTaskCheck", 0, true, KeyGesture = "CTRL+S")]
     public async void Save()
@@ -173,27 +173,27 @@ namespace PsrWpfClient.ViewModel.SystemTasks
           // A newly generated disaster key pair exists only in memory. Saving is refused until the
           // private key has been written to a file, because only the public key is stored with the
           // task.
-          if (this.Model.SystemTask.SystemTaskType == JalrotorSystemTaskType.DesasterHtmlPasswordPlugin && this.Model.NewDesasterHtmlWebViewerRsa != null && !this._hasSavedDesasterWebViewerPrivateKey)
+          if (this.Model.SystemTask.SystemTaskType == JalrotorSystemTaskType.SystemTaskDesasterHtmlWebViewer && this.Model.NewDesasterHtmlWebViewerRsa != null && !this._hasSavedDesasterWebViewerPrivateKey)
           {
-            JalrotorMessageBoxHelper.ShowDialog(SystemTaskEditViewResource.NeedToSaveDesasterPrivateKey, JalrotorMessageBoxViewResource.Warning, icon: MessageBoxImage.Exclamation);
+            JalrotorMessageBoxHelper.ShowDialog(SystemTaskEditViewResource.NeedToSaveDesasterPrivateKey, JalrotorMessageBoxViewResource.Warning, messageBoxImage: MessageBoxImage.Exclamation);
             return;
           }
           this.Model.SystemTask.AllowedExecuteServerComputerNames = this.Model.ServerComputerNames.ToList<string>();
           // A discovery task runs a connection test before saving. If the test fails, saving
           // continues only when the user explicitly answers Yes.
-          if (this.Model.SystemTask.SystemTaskType == JalrotorSystemTaskType.DiscoverService)
+          if (this.Model.SystemTask.SystemTaskType == JalrotorSystemTaskType.SystemTaskDiscoverService)
           {
             ProgressBarViewModel progressBarViewModel = new ProgressBarViewModel();
             progressBarViewModel.ShowEndless(SystemTaskEditViewResource.ConnectionTestInProgress);
-            App.Client.ShowPopup(progressBarViewModel);
+            App.Client.ShowPopup(progressBarViewModel, ContentLocation.CenterOwner);
             Exception exception = null;
             // The exception is captured by ref inside the lambda, so it can be read after the
             // await and shown in the warning text.
-            bool connectionSuccessful = await this.Model.LoadAsync<bool>((Func<bool>) (() => this.Model.TestActiveDirectoryConnection(ref exception)));
+            bool connectionSuccessful = await this.Model.LoadAsync<bool>((Func<bool>) (() => this.Model.TestActiveDirectoryConnection(out exception)));
             App.Client.ClosePopup();
             if (connectionSuccessful)
             {
-              JalrotorMessageBoxHelper.ShowDialog(SystemTaskEditViewResource.ConnectionTestSuccessful, SystemTaskEditViewResource.TestConnection, icon: MessageBoxImage.Asterisk);
+              JalrotorMessageBoxHelper.ShowDialog(SystemTaskEditViewResource.ConnectionTestSuccessful, SystemTaskEditViewResource.TestConnection, messageBoxImage: MessageBoxImage.Asterisk);
             }
             else
             {
@@ -240,7 +240,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
           ExceptionNotificationHelper.ShowMessage(ex);
           // Exception code 360000 marks the data as no longer active for this document.
           if (ex is JalrotorException mtoException && (int) mtoException.ExceptionCode == 360000)
-            this._documentOperations.SetDataNotActive((IDocumentBase) this, true);
+            this._documentOperations.SetDataNotActive(this, true);
         }
       }
       finally
@@ -303,7 +303,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
 
     private bool IsSystemTaskChanged
     {
-      set => this._documentOperations?.SetDocumentEditingState((IDocumentBase) this, value);
+      set => this._documentOperations?.SetDocumentEditingState(this, value);
     }
 
     public DataHeaderViewModel DataHeaderViewModel { get; }
@@ -501,7 +501,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
           // the editor.
           if (systemTask == null)
           {
-            this._documentOperations?.ShowNoAccessView((IDocumentBase) this, true);
+            this._documentOperations?.ShowNoAccessView(this, true);
             return;
           }
           this.Model.ChangeSystemTask(systemTask);
@@ -595,11 +595,11 @@ namespace PsrWpfClient.ViewModel.SystemTasks
         {
           SystemTaskModel model = this.Model;
           JalrotorOrganisationUnitUserType? newUsersType = activeDirectorySyncTask.Settings?.NewUsersType;
-          JalrotorOrganisationUnitUserType organisationUnitUserType = newUsersType.HasValue ? newUsersType.GetValueOrDefault() : JalrotorOrganisationUnitUserType.Undefined;
+          JalrotorOrganisationUnitUserType organisationUnitUserType = newUsersType.HasValue ? newUsersType.GetValueOrDefault() : JalrotorOrganisationUnitUserType.NormalUser;
           model.ActiveDirectorySelectedUserType = organisationUnitUserType;
         }
         else
-          this.Model.ActiveDirectorySelectedUserType = JalrotorOrganisationUnitUserType.Undefined;
+          this.Model.ActiveDirectorySelectedUserType = JalrotorOrganisationUnitUserType.NormalUser;
       }
       if (this.Model.SystemTask is SystemTaskDiscoverService discoverServiceTask)
       {
@@ -611,11 +611,11 @@ namespace PsrWpfClient.ViewModel.SystemTasks
             enumBindingItemList.Add(new EnumBindingItem<ComputerScanMethods>((IEnumBindingItemSelectionChanged<ComputerScanMethods>) this.Model)
             {
               EnumValue = enumValue,
-              EnumResourceString = LanguageHelper.GetStringResourceByName(enumValue.ToString(), typeof (SystemTaskEditViewResource)),
+              EnumResourceString = PsrClientLayer.Utils.LanguageHelper.GetStringResourceByName(enumValue.ToString(), typeof (SystemTaskEditViewResource)),
               IsSelected = discoverServiceTask.Settings.ComputerScanMethods.HasFlag((Enum) enumValue)
             });
           this.Model.DiscoveryServiceScanMethods.SetRange((IEnumerable<EnumBindingItem<ComputerScanMethods>>) enumBindingItemList);
-          this.Model.DiscoveryServiceIsNetworkFilterEnabled = discoverServiceTask.Settings.ComputerScanMethods.HasFlag((Enum) ComputerScanMethods.Network);
+          this.Model.DiscoveryServiceIsNetworkFilterEnabled = discoverServiceTask.Settings.ComputerScanMethods.HasFlag((Enum) ComputerScanMethods.ScanPingNetwork);
           if (discoverServiceTask.Settings.NetworkFilter is NetworkFilterIpRange networkFilter1)
           {
             this.Model.IsDiscoveryServiceNetworkFilterRange = true;
@@ -648,7 +648,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
             this.Model.DiscoveryServiceIpFrom = (string) null;
             this.Model.DiscoveryServiceIpTo = (string) null;
             this.Model.DiscoveryLocalWindowsUsersOfServices = true;
-            EnumBindingItem<ComputerScanMethods> enumBindingItem = this.Model.DiscoveryServiceScanMethods.FirstOrDefault<EnumBindingItem<ComputerScanMethods>>((Func<EnumBindingItem<ComputerScanMethods>, bool>) (m => m.EnumValue == ComputerScanMethods.Network));
+            EnumBindingItem<ComputerScanMethods> enumBindingItem = this.Model.DiscoveryServiceScanMethods.FirstOrDefault<EnumBindingItem<ComputerScanMethods>>((Func<EnumBindingItem<ComputerScanMethods>, bool>) (m => m.EnumValue == ComputerScanMethods.ScanPingNetwork));
             if (enumBindingItem != null)
               enumBindingItem.IsSelected = true;
             this.Model.IsDiscoveryServiceNetworkFilterRange = true;
@@ -759,7 +759,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       // Reacts only to removal of this exact task, and ignores empty ids.
       if (this.Model.SystemTask == null || removedSystemTask == null || !(removedSystemTask.Id != Guid.Empty) || !(this.Model.SystemTask.Id == removedSystemTask.Id))
         return;
-      this._documentOperations?.ShowNoAccessView((IDocumentBase) this, false);
+      this._documentOperations?.ShowNoAccessView(this, false);
     }
 
     private void UpdateCommandCanExecute()
@@ -782,7 +782,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     {
       if (!(this.Model.SystemTask is SystemTaskDiscoverService))
         return;
-      this._searchContainerViewModel = new DataSearchViewModel(JalrotorEntityObjectType.PasswordContainer, (Action<IEnumerable<JalrotorData>>) (result =>
+      this._searchContainerViewModel = new DataSearchViewModel(JalrotorEntityObjectType.EntityObjectTypePassword, (Action<IEnumerable<JalrotorData>>) (result =>
       {
         try
         {
@@ -813,7 +813,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     /// </summary>
     private void DiscardChanges(bool forceDiscard, bool ignoreCloseOption = false)
     {
-      if (this._documentOperations != null && this._documentOperations.DocumentIsEditing((IDocumentBase) this) && (!this._documentOperations.DataNotActive((IDocumentBase) this) && !forceDiscard) && !this.AskIfDocumentClosingIsAllowed())
+      if (this._documentOperations != null && this._documentOperations.DocumentIsEditing(this) && (!this._documentOperations.DataNotActive(this) && !forceDiscard) && !this.AskIfDocumentClosingIsAllowed())
         return;
       if (this.Model.IsNewSystemTask)
       {
@@ -850,12 +850,12 @@ namespace PsrWpfClient.ViewModel.SystemTasks
             // after the start, for example a start of 10:00 allows an end of 10:05 or later.
             if (this.Model.IsNewSystemTask && mtoIntervalBase.BeginDateTimeUtc < DateTime.UtcNow)
             {
-              JalrotorMessageBoxHelper.ShowDialog(SystemTaskEditViewResource.InvalidBeginDateTime, JalrotorMessageBoxViewResource.Error, icon: MessageBoxImage.Hand);
+              JalrotorMessageBoxHelper.ShowDialog(SystemTaskEditViewResource.InvalidBeginDateTime, JalrotorMessageBoxViewResource.Error, messageBoxImage: MessageBoxImage.Hand);
               return;
             }
             if (vm.Interval.UseEndDateTime && mtoIntervalBase.EndDateTime < mtoIntervalBase.BeginDateTime.AddMinutes(5.0))
             {
-              JalrotorMessageBoxHelper.ShowDialog(SystemTaskEditViewResource.InvalidEndDateTime, JalrotorMessageBoxViewResource.Error, icon: MessageBoxImage.Hand);
+              JalrotorMessageBoxHelper.ShowDialog(SystemTaskEditViewResource.InvalidEndDateTime, JalrotorMessageBoxViewResource.Error, messageBoxImage: MessageBoxImage.Hand);
               return;
             }
             this.IntervalDescription = vm.Interval.IntervalDescription;
@@ -865,7 +865,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
             // A new interval resets the run counter, and a one-time interval is limited to a
             // single run.
             this.Model.SystemTask.RunCount = 0;
-            if (this.Model.SystemTask.IntervalType == MtoIntervalType.Once)
+            if (this.Model.SystemTask.IntervalType == MtoIntervalType.OneTime)
               this.Model.SystemTask.MaxRunCount = 1;
           }
           dialog.Close();
@@ -955,7 +955,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     {
       if (!this.AddSystemTaskServerCommand.CanExecute((object) null))
         return;
-      EditViewModel evm = new EditViewModel(SystemTaskEditViewResource.AddServerDescription, EditType.String, (object) "", SystemTaskEditViewResource.AddServer, OptionWpfHelper.ApplicationUiScale)
+      EditViewModel evm = new EditViewModel(SystemTaskEditViewResource.AddServerDescription, EditType.EditTypeString, (object) "", SystemTaskEditViewResource.AddServer, OptionWpfHelper.ApplicationUiScale)
       {
         InfoText = (string) null
       };
@@ -999,7 +999,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       }
       catch (Exception ex)
       {
-        DebugHelper.AddDebugEntry(ex, new PsrTraceCategories?(PsrTraceCategories.ExceptionHandling), nameof (AddSystemTaskServer), "D:\\agent\\_work\\32\\s\\PsrWpfClient\\PsrWpfClient\\ViewModel\\SystemTasks\\SystemTaskEditViewModel.cs");
+        DebugHelper.AddDebugEntry(ex, PsrTraceCategories.ExceptionHandling, nameof (AddSystemTaskServer));
         evm.ErrorText = ExceptionHelper.GetExceptionText(ex);
         evm.ErrorTextVisibility = Visibility.Visible;
       }
@@ -1028,7 +1028,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
         // succeeded, so a failure keeps the save blocked.
         if (File.Exists(path))
           File.Delete(path);
-        File.WriteAllText(path, this.Model.NewDesasterHtmlWebViewerRsa.PrivateKeyBase64);
+        File.WriteAllText(path, Convert.ToBase64String(this.Model.NewDesasterHtmlWebViewerRsa.PrivateKey));
         this._hasSavedDesasterWebViewerPrivateKey = true;
       }
       catch (Exception ex)

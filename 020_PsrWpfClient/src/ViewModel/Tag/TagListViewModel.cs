@@ -72,7 +72,7 @@ namespace PsrWpfClient.ViewModel.Tag
 		public PsrDelegateCommand SelectionChangedCommand => _selectionChangedCommand ?? (_selectionChangedCommand = new PsrDelegateCommand(UpdateCommandCanExecute, false));
 
 		private PsrDelegateCommand _newTagCommand;
-		public PsrDelegateCommand NewTagCommand => _newTagCommand ?? (_newTagCommand = new PsrDelegateCommand(()=>EditTagInDialog(null), _tagListModel.UserCanAddTag, canExecuteFromSelectionChange: false));
+		public PsrDelegateCommand NewTagCommand => _newTagCommand ?? (_newTagCommand = new PsrDelegateCommand(()=>EditTagInDialog(null), _tagListModel.UserCanAddTag, useCommandManager: false));
 
 		/// <summary>
 		/// A double click edits in manage mode and takes the selection in picker mode.
@@ -80,22 +80,22 @@ namespace PsrWpfClient.ViewModel.Tag
 		public PsrDelegateCommand DoubleClickCommand => !ShowTakeButton ? EditTagCommand : TakeSelectedTagsCommand;
 
 		private PsrDelegateCommand _editTagCommand;
-		public PsrDelegateCommand EditTagCommand => _editTagCommand ?? (_editTagCommand = new PsrDelegateCommand(EditTag, IsOneTagSelected, canExecuteFromSelectionChange: false));
+		public PsrDelegateCommand EditTagCommand => _editTagCommand ?? (_editTagCommand = new PsrDelegateCommand(EditTag, IsOneTagSelected, useCommandManager: false));
 
 		private PsrDelegateCommand _deleteTagsCommand;
-		public PsrDelegateCommand DeleteTagsCommand => _deleteTagsCommand ?? (_deleteTagsCommand = new PsrDelegateCommand(DeleteTags, IsTagSelected, canExecuteFromSelectionChange: false));
+		public PsrDelegateCommand DeleteTagsCommand => _deleteTagsCommand ?? (_deleteTagsCommand = new PsrDelegateCommand(DeleteTags, IsTagSelected, useCommandManager: false));
 
 		private PsrDelegateCommand _closeCommand;
-		public PsrDelegateCommand CloseCommand => _closeCommand ?? (_closeCommand = new PsrDelegateCommand(CloseDialog, () => _close != null, canExecuteFromSelectionChange: false));
+		public PsrDelegateCommand CloseCommand => _closeCommand ?? (_closeCommand = new PsrDelegateCommand(CloseDialog, () => _close != null, useCommandManager: false));
 
 		private PsrDelegateCommand _useSelectedTagsCommand;
-		public PsrDelegateCommand TakeSelectedTagsCommand => _useSelectedTagsCommand ?? (_useSelectedTagsCommand = new PsrDelegateCommand(TakeSelectedTags, () => ShowTakeButton && IsTagSelected(), canExecuteFromSelectionChange: false));
+		public PsrDelegateCommand TakeSelectedTagsCommand => _useSelectedTagsCommand ?? (_useSelectedTagsCommand = new PsrDelegateCommand(TakeSelectedTags, () => ShowTakeButton && IsTagSelected(), useCommandManager: false));
 		#endregion
 
 		#region CommandMethods
 
 		private PsrDelegateCommand _copyNameCommand;
-		public PsrDelegateCommand CopyNameCommand => _copyNameCommand ?? (_copyNameCommand = new PsrDelegateCommand(CopyName, () => _tagListModel.SelectedTags.Count == 1, canExecuteFromSelectionChange: false));
+		public PsrDelegateCommand CopyNameCommand => _copyNameCommand ?? (_copyNameCommand = new PsrDelegateCommand(CopyName, () => _tagListModel.SelectedTags.Count == 1, useCommandManager: false));
 
 		#endregion
 
@@ -185,8 +185,8 @@ namespace PsrWpfClient.ViewModel.Tag
 							
 					// Each tag is deleted on its own, and failures are reported per tag under the
 					// ErrorDeleting title.
-					RunMultiProgressTask(TagListViewResource.DeletingTagsTaskName, PsrAction.Update
-																 , PsrActionType.Clickdata, selectedTags, (jalrotorTag, progress) =>
+					RunMultiProgressTask(TagListViewResource.DeletingTagsTaskName, PsrAction.Delete
+																 , PsrActionType.Tag, selectedTags, (jalrotorTag, progress) =>
 																	  {
                                                                           _tagListModel.DeleteTag(jalrotorTag);
 																	  }

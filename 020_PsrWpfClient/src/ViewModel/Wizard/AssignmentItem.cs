@@ -88,13 +88,13 @@ namespace PsrWpfClient.ViewModel.Wizard
                     // label would map it elsewhere; "notes" falls through to the general rules.
                     if (string.Equals(AssignedFrom, "Notes"))
                     {
-                        ContainerItemType = JalrotorContainerItemType.Memo;
+                        ContainerItemType = JalrotorContainerItemType.ContainerItemMemo;
                         return;
                     }
 
                     if (string.Equals(AssignedFrom, "ExpiryTime"))
                     {
-                        ContainerItemType = JalrotorContainerItemType.Date;
+                        ContainerItemType = JalrotorContainerItemType.ContainerItemDate;
                         return;
                     }
                 }
@@ -126,7 +126,7 @@ namespace PsrWpfClient.ViewModel.Wizard
                          GetStringFromRessource("ColumnContainerItemTypeEmail2", new CultureInfo("")),
                          StringComparison.CurrentCultureIgnoreCase))
             {
-                ContainerItemType = JalrotorContainerItemType.Email;
+                ContainerItemType = JalrotorContainerItemType.ContainerItemEmail;
             }
 
             else if (string.Equals(AssignedFrom,
@@ -136,7 +136,7 @@ namespace PsrWpfClient.ViewModel.Wizard
                          GetStringFromRessource("ColumnContainerItemTypeUrl", new CultureInfo("")),
                          StringComparison.CurrentCultureIgnoreCase))
             {
-                ContainerItemType = JalrotorContainerItemType.Url;
+                ContainerItemType = JalrotorContainerItemType.ContainerItemUrl;
             }
 
             else if (string.Equals(AssignedFrom,
@@ -152,7 +152,7 @@ namespace PsrWpfClient.ViewModel.Wizard
                          GetStringFromRessource("ColumnContainerItemTypeUserName2", new CultureInfo("")),
                          StringComparison.CurrentCultureIgnoreCase))
             {
-                ContainerItemType = JalrotorContainerItemType.UserName;
+                ContainerItemType = JalrotorContainerItemType.ContainerItemUserName;
             }
 
             else if (string.Equals(AssignedFrom,
@@ -162,7 +162,7 @@ namespace PsrWpfClient.ViewModel.Wizard
                          GetStringFromRessource("ColumnContainerItemTypeDate", new CultureInfo("")),
                          StringComparison.CurrentCultureIgnoreCase))
             {
-                ContainerItemType = JalrotorContainerItemType.Date;
+                ContainerItemType = JalrotorContainerItemType.ContainerItemDate;
             }
             else if (string.Equals(AssignedFrom,
                          GetStringFromRessource("ColumnContainerItemTypeIp1", new CultureInfo("de")),
@@ -177,7 +177,7 @@ namespace PsrWpfClient.ViewModel.Wizard
                          GetStringFromRessource("ColumnContainerItemTypeIp2", new CultureInfo("")),
                          StringComparison.CurrentCultureIgnoreCase))
             {
-                ContainerItemType = JalrotorContainerItemType.Ip;
+                ContainerItemType = JalrotorContainerItemType.ContainerItemIp;
             }
             else if (string.Equals(AssignedFrom,
                          GetStringFromRessource("ColumnContainerItemTypeMemo", new CultureInfo("de")),
@@ -186,7 +186,7 @@ namespace PsrWpfClient.ViewModel.Wizard
                          GetStringFromRessource("ColumnContainerItemTypeMemo", new CultureInfo("")),
                          StringComparison.CurrentCultureIgnoreCase))
             {
-                ContainerItemType = JalrotorContainerItemType.Memo;
+                ContainerItemType = JalrotorContainerItemType.ContainerItemMemo;
             }
 
             else if (string.Equals(AssignedFrom,
@@ -196,7 +196,7 @@ namespace PsrWpfClient.ViewModel.Wizard
                          GetStringFromRessource("ColumnContainerItemTypeHostname", new CultureInfo("")),
                          StringComparison.CurrentCultureIgnoreCase))
             {
-                ContainerItemType = JalrotorContainerItemType.Hostname;
+                ContainerItemType = JalrotorContainerItemType.ContainerItemHostName;
             }
             else if (string.Equals(AssignedFrom,
                          GetStringFromRessource("ColumnContainerItemTypeOtp", new CultureInfo("de")),
@@ -205,12 +205,12 @@ namespace PsrWpfClient.ViewModel.Wizard
                          GetStringFromRessource("ColumnContainerItemTypeOtp", new CultureInfo("")),
                          StringComparison.CurrentCultureIgnoreCase))
             {
-                ContainerItemType = JalrotorContainerItemType.Otp;
+                ContainerItemType = JalrotorContainerItemType.ContainerItemOtp;
             }
             else
             {
                 // Columns matching no label, including a null AssignedFrom, end up Undefined.
-                ContainerItemType = JalrotorContainerItemType.Undefined;
+                ContainerItemType = JalrotorContainerItemType.ContainerItemText;
             }
         }
 

@@ -289,13 +289,13 @@ namespace PsrWpfClient.ViewModel.Wizard
             switch (ImportHandler.ImportType)
             {
                 case BaseImportModel.SupportedImportTypes.Csv:
-                    CurrentConfigViewModel = new ImportCsvViewModel(ImportStructureFormat.Vertical, SelectedEncodingType);
+                    CurrentConfigViewModel = new ImportCsvViewModel(ImportStructureFormat.ImportStructureCsvV7, SelectedEncodingType);
                     ((ImportCsvViewModel)CurrentConfigViewModel).OrganisationUnitChanged += Handler;
                     break;
 
                 case BaseImportModel.SupportedImportTypes.KeePass:
 
-                    var keepass = new ImportKeepassViewModel(ImportStructureFormat.Horizontal, SelectedEncodingType);
+                    var keepass = new ImportKeepassViewModel(ImportStructureFormat.ImportStructureCsvKeePass, SelectedEncodingType);
                     // Only the KeePass view model needs Initialize before use.
                     keepass.Initialize();
                     CurrentConfigViewModel = keepass;

@@ -34,7 +34,7 @@ namespace PsrWpfClient.ViewModel.Wizard
             // pages does not reset the user's choice.
             if (_offlineViewer.UsedFilter == null)
             {
-                _offlineViewer.UsedFilter = _offlineViewer.GetContainerListFilter(JalrotorContainerType.Any, true);
+                _offlineViewer.UsedFilter = _offlineViewer.GetContainerListFilter(JalrotorContainerType.ContainerPassword, true);
                 // When no default filter can be built, the constructor returns early and
                 // ListFilterViewModel and PasswordFilterNames remain null.
                 if (_offlineViewer.UsedFilter == null)
@@ -48,7 +48,7 @@ namespace PsrWpfClient.ViewModel.Wizard
             else
                 _offlineViewer.MatchListFilter();
 
-            ListFilterViewModel = new ListFilterViewModel(null, null, FilterChanged, false);
+            ListFilterViewModel = new ListFilterViewModel(null, null, FilterChanged, false, ModuleType.Passwords);
             ListFilterViewModel.Model.ShowOpenInTab = false;
             ListFilterViewModel.Model.ShowApplyFilter = false;
             ListFilterViewModel.Model.Filter = _offlineViewer.UsedFilter;

@@ -188,7 +188,7 @@ namespace PsrWpfClient.ViewModel.Wizard
         {
             get
             {
-                var passwordGenerator = new PasswordGenerator();
+                var passwordGenerator = new TorsaRo.PasswordGenerator();
                 return passwordGenerator.CheckPasswordStrength(ExportPassword);
             }
         }
@@ -197,7 +197,7 @@ namespace PsrWpfClient.ViewModel.Wizard
         {
             get
             {
-                var passwordGenerator = new PasswordGenerator();
+                var passwordGenerator = new TorsaRo.PasswordGenerator();
                 return passwordGenerator.CheckPasswordStrength(ExportPasswordRepetion);
             }
         }

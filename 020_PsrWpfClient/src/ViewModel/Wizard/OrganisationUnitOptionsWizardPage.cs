@@ -113,10 +113,10 @@ namespace PsrWpfClient.ViewModel.Wizard
                 // data.
                 var parent = Model.ParentId == Guid.Empty ? null : OrganisationUnitHelper.GetCachedOrganisationUnit(App.Client.SessionId, Model.ParentId);
 
-                Model.OptionsListsModel = new OptionsListModel(parent, new List<JalrotorOptionGroup> { JalrotorOptionGroup.MtoiOrganisationUnit }, false, true);
+                Model.OptionsListsModel = new OptionsListModel(parent, new List<JalrotorOptionGroup> { JalrotorOptionGroup.OptionGroupSystem }, false, true);
                 // Initialize must finish before LoadOptions, which reads what it prepares.
                 await Model.OptionsListsModel.Initialize();
-                Model.OptionsListsModel.LoadOptions();
+                Model.OptionsListsModel.LoadOptions(null);
             }
             catch (Exception ex)
             {

@@ -110,22 +110,22 @@ namespace PsrWpfClient.ViewModel.Wizard
 
             // The rights model is rebuilt on every construction, so rights added before a new page
             // instance is created are not carried over.
-            Model.RightsModel = new DataRightModel(Model.OrganisationUnit)
+            Model.RightsModel = new DataRightModel(Model.OrganisationUnit, null)
             {
                 OrganisationUnitWizardMode = true
             };
             
             var legitimateTypes = new List<JalrotorEntityObjectType>
             {
-                JalrotorEntityObjectType.Role
+                JalrotorEntityObjectType.EntityObjectTypeRole
             };
 
             // User groups are offered as legitimates only when the data itself is not a user
             // group, so a user group is never given rights on another user group through this
             // search.
-            if (Model.RightsModel.Data.DataType() != JalrotorEntityObjectType.MtoSysUsergroup)
+            if (Model.RightsModel.Data.DataType() != JalrotorEntityObjectType.EntityObjectTypeGroup)
             {
-                legitimateTypes.Add(JalrotorEntityObjectType.MtoSysUsergroup);
+                legitimateTypes.Add(JalrotorEntityObjectType.EntityObjectTypeGroup);
             }
 
             // ApplySearchResult is passed as the callback, so the search dialog delivers its
@@ -133,7 +133,7 @@ namespace PsrWpfClient.ViewModel.Wizard
             _searchViewModel = new DataSearchViewModel(
                         legitimateTypes,
                         ApplySearchResult,
-                        ListFilterType.Legitimate,
+                        ListFilterType.ListFilterTypeDataRights,
                         true,
                         true,
                         false,

@@ -30,7 +30,7 @@ namespace PsrWpfClient.Wpf.Converter
                 result += $"{AddComma(result)}{string.Format(PasswordResetListViewResource.TriggerAfterChanged, lastChangedTrigger)}";
 
             // True when the Expired flag is set in ResetTrigger.
-            if ((passwordReset.ResetTrigger | JalrotorPasswordResetTrigger.Expired) == passwordReset.ResetTrigger)
+            if ((passwordReset.ResetTrigger | JalrotorPasswordResetTrigger.ResetTriggerExpired) == passwordReset.ResetTrigger)
                 result += $"{AddComma(result)}{PasswordResetListViewResource.TriggerExpired}";
 
             return result;
@@ -55,7 +55,7 @@ namespace PsrWpfClient.Wpf.Converter
         /// </summary>
         private string GetLastChangedTrigger(JalrotorPasswordReset passwordReset)
         {
-            var trigger = JalrotorPasswordResetTrigger.None;
+            var trigger = default(JalrotorPasswordResetTrigger);
 
             foreach (var t in (JalrotorPasswordResetTrigger[])Enum.GetValues(typeof(JalrotorPasswordResetTrigger)))
             {
@@ -65,7 +65,7 @@ namespace PsrWpfClient.Wpf.Converter
                 }
             }
 
-            if (trigger != JalrotorPasswordResetTrigger.None)
+            if (trigger != default(JalrotorPasswordResetTrigger))
             {
                 return LanguageHelper.GetStringResourceByName(trigger.ToString(), typeof(PasswordResetEditViewResource));
             }
@@ -77,7 +77,7 @@ namespace PsrWpfClient.Wpf.Converter
         /// </summary>
         private string GetLastReveleadTrigger(JalrotorPasswordReset passwordReset)
         {
-            var trigger = JalrotorPasswordResetTrigger.None;
+            var trigger = default(JalrotorPasswordResetTrigger);
 
             foreach (var t in (JalrotorPasswordResetTrigger[])Enum.GetValues(typeof(JalrotorPasswordResetTrigger)))
             {
@@ -87,7 +87,7 @@ namespace PsrWpfClient.Wpf.Converter
                 }
             }
 
-            if (trigger != JalrotorPasswordResetTrigger.None)
+            if (trigger != default(JalrotorPasswordResetTrigger))
             {
                 return LanguageHelper.GetStringResourceByName(trigger.ToString(), typeof(PasswordResetEditViewResource));
             }

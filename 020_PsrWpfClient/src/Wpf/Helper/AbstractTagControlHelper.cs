@@ -300,10 +300,10 @@ namespace PsrWpfClient.Wpf.Helper
                     // if names differ just by case.
                     return allTags.Where(t => t.Name.StartsWith(searchString, StringComparison.CurrentCultureIgnoreCase)).Take(100).ToList();
 
-                case SearchMode.Contains:
+                case SearchMode.Full:
                     return allTags.Where(t => t.Name.IndexOf(searchString, StringComparison.CurrentCultureIgnoreCase) != -1).Take(100).ToList();
 
-                case SearchMode.Match:
+                case SearchMode.Exact:
                     return allTags.Where(t => t.Name.Equals(searchString, StringComparison.CurrentCultureIgnoreCase)).Take(100).ToList();
             }
 

@@ -116,7 +116,7 @@ namespace PsrWpfClient.Wpf.Helper
                     dialog.Dispose();
                 }, null, false, multiSelect, true);
 
-            searchViewModel.SetIgnoredApplicationTypes(new JalrotorApplicationType[] { JalrotorApplicationType.SAML });
+            searchViewModel.SetIgnoredApplicationTypes(new JalrotorApplicationType[] { JalrotorApplicationType.MtoApplicationSaml });
             //if allow to search existing only - default param on true
             searchViewModel.Initialize(false, true);
 
@@ -173,7 +173,7 @@ namespace PsrWpfClient.Wpf.Helper
 		/// </summary>
 		internal Task LinkApplicationsToPasswordTask(List<JalrotorApplication> applications, List<JalrotorContainer> passwords)
 		{
-			return RunProgressTask(PasswordListViewResource.LinkApplicationsTaskName, PsrAction.MenuApplication, PsrActionType.Link,
+			return RunProgressTask(PasswordListViewResource.LinkApplicationsTaskName, PsrAction.Link, PsrActionType.Application,
 				task =>
 				{
 					task.SetProgressInfo(PasswordListViewResource.LinkApplicationsLoadingPasswords);
@@ -258,7 +258,7 @@ namespace PsrWpfClient.Wpf.Helper
         /// Update Applicatios panel on password side when user reload or change data
         /// </summary>
         /// <param name="delayTime"></param>
-		public void UpdatePasswordFromActiveViewModelAsync(int delayTime)
+		public void UpdatePasswordFromActiveViewModelAsync(int delayTime = 0)
         {
             // Same debounce as for applications: the pending timer is stopped before a new one is
             // scheduled.
@@ -402,8 +402,8 @@ namespace PsrWpfClient.Wpf.Helper
                             new ListFilterObjectDataBinding()
                             {
                                 FilterActive = true,
-                                ObjektType = JalrotorEntityObjectType.APPLICATION,
-                                BindingsType = ListFilterObjectBindingType.Outgoing,
+                                ObjektType = JalrotorEntityObjectType.EntityObjectTypeApplication,
+                                BindingsType = ListFilterObjectBindingType.ChildBinding,
                                 ObjectId = dataId
                             }
                         }
@@ -441,8 +441,8 @@ namespace PsrWpfClient.Wpf.Helper
                             new ListFilterObjectDataBinding()
                             {
                                 FilterActive = true,
-                                ObjektType = JalrotorEntityObjectType.CONTAINER,
-                                BindingsType = ListFilterObjectBindingType.Incoming,
+                                ObjektType = JalrotorEntityObjectType.EntityObjectTypePassword,
+                                BindingsType = ListFilterObjectBindingType.ParentBinding,
                                 ObjectId = dataId
                             }
                         }
@@ -455,7 +455,7 @@ namespace PsrWpfClient.Wpf.Helper
             {
                 // Sorted by DataName, because containers from older data may have no container
                 // name.
-                return _model.GetContainers(JalrotorContainerType.Password, filter)
+                return _model.GetContainers(JalrotorContainerType.ContainerPassword, filter)
                     .OrderBy(x => x.DataName()).ToList();
             });
 
@@ -482,7 +482,7 @@ namespace PsrWpfClient.Wpf.Helper
                     {
                         // SAML applications are never queried for passwords, so they always end up
                         // with only the connect entry.
-                        if (application.ApplicationType != JalrotorApplicationType.SAML) //connot connect 2 password with one application
+                        if (application.ApplicationType != JalrotorApplicationType.MtoApplicationSaml) //connot connect 2 password with one application
                         {
                             items = await GetContainersForApplication(application.Id);
                         }
@@ -522,7 +522,7 @@ namespace PsrWpfClient.Wpf.Helper
 
 						ContextMenuItemsApplicationModule.Add(new ContextMenuItem(item.DataName(), QuickStartGalleryCommandApplicationModule,
 							ImageResourceHelper.GetImageSource(item.GetImageName()))
-						{ ItemCommandParameter = Convert.ToString(item.Id)});
+						{ CommandParameter = Convert.ToString(item.Id)});
 				}
             }
             }
@@ -595,7 +595,7 @@ namespace PsrWpfClient.Wpf.Helper
 
 						ContextMenuItemsPasswordModule.Add(new ContextMenuItem(item.DataName(),QuickStartGalleryCommandPasswordModule,
 							ImageResourceHelper.GetImageSource(item.GetImageName()))
-								{ ItemCommandParameter = Convert.ToString(item.Id)});
+								{ CommandParameter = Convert.ToString(item.Id)});
 
 
 
@@ -604,7 +604,7 @@ namespace PsrWpfClient.Wpf.Helper
 						// type, and the parameter is the application id as a string.
 						ApplicationExternalLinkItems.Add(new ContextMenuItem(item.DataName(), CreateExternalLinkApplicationCommand,
 							ImageResourceHelper.GetImageSource(item.GetImageName()))
-						{ ItemCommandParameter = Convert.ToString(item.Id), Tag = item.ApplicationType });
+						{ CommandParameter = Convert.ToString(item.Id), Tag = item.ApplicationType });
 
 					}
 
@@ -747,7 +747,7 @@ namespace PsrWpfClient.Wpf.Helper
                 model.Model?.IsNewApplication != true &&
                 model.Model?.Application?.Application is { } application &&
                 application.Id != Guid.Empty &&
-                application.ApplicationType != JalrotorApplicationType.SAML; //Can not connect 2 containers with one SAML application
+                application.ApplicationType != JalrotorApplicationType.MtoApplicationSaml; //Can not connect 2 containers with one SAML application
         }
 
         /// <summary>
@@ -780,7 +780,7 @@ namespace PsrWpfClient.Wpf.Helper
         {
             var password = GetCurrentContainers()?.FirstOrDefault();
             //#447264 UrlItem could be with null value for old owners
-            var url = password?.Items?.FirstOrDefault(i => i.ContainerItemType == JalrotorContainerItemType.Url)?.GetValueAsString();
+            var url = password?.Items?.FirstOrDefault(i => i.ContainerItemType == JalrotorContainerItemType.ContainerItemUrl)?.GetValueAsString();
             if (string.IsNullOrWhiteSpace(url))
                 return;
 
@@ -812,13 +812,13 @@ namespace PsrWpfClient.Wpf.Helper
 
 			if (editWM != null)
             {
-                return editWM.Model?.Application?.ApplicationType == JalrotorApplicationType.SAML;
+                return editWM.Model?.Application?.ApplicationType == JalrotorApplicationType.MtoApplicationSaml;
             }
             if (applicationsListWM != null)
 			{
 				// In the list view, one SAML application anywhere in the selection is enough to
 				// return true.
-				return applicationsListWM.Model.SelectedApplications.Any(a => a.Application.ApplicationType == JalrotorApplicationType.SAML);
+				return applicationsListWM.Model.SelectedApplications.Any(a => a.Application.ApplicationType == JalrotorApplicationType.MtoApplicationSaml);
 			}
 
 			return false;
@@ -891,19 +891,19 @@ namespace PsrWpfClient.Wpf.Helper
                 string caption = null;
                 switch (applicationType)
                 {
-                    case JalrotorApplicationType.Sso:
+                    case JalrotorApplicationType.MtoApplicationSso:
                         caption = PasswordListViewResource.NewSsoApplication;
                         break;
-                    case JalrotorApplicationType.RDP:
+                    case JalrotorApplicationType.MtoApplicationRdp:
                         caption = PasswordListViewResource.NewRdpApplication;
                         break;
-                    case JalrotorApplicationType.Putty:
+                    case JalrotorApplicationType.MtoApplicationSsh:
                         caption = PasswordListViewResource.NewSshApplication;
                         break;
                     // WebApp leaves the caption null, so the document is added without a caption.
-                    case JalrotorApplicationType.WebApp:
+                    case JalrotorApplicationType.MtoApplicationWeb:
                         break;
-					case JalrotorApplicationType.SAML:
+					case JalrotorApplicationType.MtoApplicationSaml:
 						caption = PasswordListViewResource.NewSamlApplication;
 						break;
 					default:
@@ -1011,7 +1011,7 @@ namespace PsrWpfClient.Wpf.Helper
 
                         // Runs the server removal through LoadAsync. The return value of null only
                         // satisfies the delegate.
-                        await _model.LoadAsync(() =>
+                        await _model.LoadAsync<object>(() =>
                         {
                             _model.RemoveApplicationLinks(password.Id, itemIds);
 
@@ -1057,7 +1057,7 @@ namespace PsrWpfClient.Wpf.Helper
 							return;
 						}
 
-						await _model.LoadAsync(() =>
+						await _model.LoadAsync<object>(() =>
 						{
 							// Removes the link between every chosen password and this one
 							// application.
@@ -1184,7 +1184,7 @@ namespace PsrWpfClient.Wpf.Helper
 
             // The application type is read from the Tag of the menu item, which
             // LoadViewForPasswordModule set. An id that is not in the menu ends here.
-            var app = ApplicationExternalLinkItems.FirstOrDefault(a => (string)a.ItemCommandParameter == applicationId)?.Tag as JalrotorApplicationType?;
+            var app = ApplicationExternalLinkItems.FirstOrDefault(a => (string)a.CommandParameter == applicationId)?.Tag as JalrotorApplicationType?;
             if (!app.HasValue)
             {
                 return;
@@ -1200,14 +1200,14 @@ namespace PsrWpfClient.Wpf.Helper
 			// Only RDP, Putty and Sso are mapped to an external link type.
 			switch (app.Value)
 			{
-				case JalrotorApplicationType.RDP:
+				case JalrotorApplicationType.MtoApplicationRdp:
 					appType = ExternalLinkTypes.Rdp;
 					break;
-				case JalrotorApplicationType.Putty:
-					appType = ExternalLinkTypes.Putty;
+				case JalrotorApplicationType.MtoApplicationSsh:
+					appType = ExternalLinkTypes.Ssh;
 					break;
-				case JalrotorApplicationType.Sso:
-					appType = ExternalLinkTypes.App;
+				case JalrotorApplicationType.MtoApplicationSso:
+					appType = ExternalLinkTypes.Sso;
 					break;
 				default:
 					break;
@@ -1217,7 +1217,7 @@ namespace PsrWpfClient.Wpf.Helper
 			Guid appId = new Guid(applicationId);
 			Guid pswId = password.Id;
 			// Psp is the open type of the link, and pswId is the password it points to.
-			ExternalLinkTypes? openType = ExternalLinkTypes.Psp;
+			ExternalLinkTypes? openType = ExternalLinkTypes.Password;
 
 			string link = ExternalLinkHelper.CreateExternalLink(appType.GetValueOrDefault(), appId, openType, pswId);
 			if (string.IsNullOrWhiteSpace(link))
@@ -1226,7 +1226,7 @@ namespace PsrWpfClient.Wpf.Helper
 			}
 
 			// The menu caption of the application becomes the title of the dialog.
-			ExternalLinkCreationViewModel.ShowLinkSelectionDialog(ApplicationExternalLinkItems.FirstOrDefault((a) => (string)a.ItemCommandParameter == applicationId)?.ItemContent, link);
+			ExternalLinkCreationViewModel.ShowLinkSelectionDialog(ApplicationExternalLinkItems.FirstOrDefault((a) => (string)a.CommandParameter == applicationId)?.Header, link);
 
 		}
 
@@ -1252,19 +1252,19 @@ namespace PsrWpfClient.Wpf.Helper
             string optionKey = null;
             switch (applicationType)
             {
-                case JalrotorApplicationType.Sso:
+                case JalrotorApplicationType.MtoApplicationSso:
                     optionKey = "UserRightOptionCanAddApplication";
                     break;
-                case JalrotorApplicationType.RDP:
+                case JalrotorApplicationType.MtoApplicationRdp:
                     optionKey = "UserRightOptionCanAddRdpApplications";
                     break;
-                case JalrotorApplicationType.Putty:
+                case JalrotorApplicationType.MtoApplicationSsh:
                     optionKey = "UserRightOptionCanAddSshApplications";
                     break;
-                case JalrotorApplicationType.WebApp:
+                case JalrotorApplicationType.MtoApplicationWeb:
                     optionKey = "UserRightCanShareWebApps";
                     break;
-                case JalrotorApplicationType.SAML:
+                case JalrotorApplicationType.MtoApplicationSaml:
                     optionKey = "UserRightOptionCanAddSamlApplications";
                     break;
                 default:
@@ -1498,7 +1498,7 @@ namespace PsrWpfClient.Wpf.Helper
                     return;
                 }
 
-                if (selectedItem.ApplicationType == JalrotorApplicationType.SAML)
+                if (selectedItem.ApplicationType == JalrotorApplicationType.MtoApplicationSaml)
                 {
 					// Guards against the case where the command gate and the current selection
 					// disagree.

@@ -72,7 +72,7 @@ namespace PsrWpfClient.Wpf.Helper
             {
                 switch (infoField.FieldType)
                 {
-                    case MtoContainerInfoFieldType.Url:
+                    case MtoContainerInfoFieldType.InfoFieldTypeUrl:
                         // Demo mode replaces only the link target and tooltip. The visible text
                         // still comes from the field's Text.
                         string urlStr = DemoMode ? ContainerInfosTextBlockControlResource.DemoURL : infoField.Value;
@@ -96,7 +96,7 @@ namespace PsrWpfClient.Wpf.Helper
                         break;
 
 
-                    case MtoContainerInfoFieldType.Email:
+                    case MtoContainerInfoFieldType.InfoFieldTypeEmail:
                         string emailStr = DemoMode ? ContainerInfosTextBlockControlResource.DemoEmail : infoField.Value;
                         if (Uri.IsWellFormedUriString(emailStr, UriKind.Absolute))
                         {
@@ -116,7 +116,7 @@ namespace PsrWpfClient.Wpf.Helper
                         break;
 
 
-                    case MtoContainerInfoFieldType.Phone:
+                    case MtoContainerInfoFieldType.InfoFieldTypePhone:
                         string phoneStr = DemoMode ? ContainerInfosTextBlockControlResource.DemoPhone : infoField.Value;
                         if (Uri.IsWellFormedUriString(phoneStr, UriKind.Absolute))
                         {
@@ -136,7 +136,7 @@ namespace PsrWpfClient.Wpf.Helper
                         break;
 
 
-                    case MtoContainerInfoFieldType.FtpExe:
+                    case MtoContainerInfoFieldType.InfoFieldTypeFtp:
                         // No NavigateUri and no Click handler are set here. The container id is
                         // carried in Tag, and the link is kept out of keyboard focus.
                         Hyperlink hlFtp = new Hyperlink(new Run(ExecuteApplicationViewResource.ExecuteFtp))
@@ -149,7 +149,7 @@ namespace PsrWpfClient.Wpf.Helper
                         break;
 
 
-                    case MtoContainerInfoFieldType.RdpExe:
+                    case MtoContainerInfoFieldType.InfoFieldTypeRdp:
                         Hyperlink hlRdp = new Hyperlink(new Run(ExecuteApplicationViewResource.ExecuteRdp))
                         {
                             ToolTip = ExecuteApplicationViewResource.ExecuteRdpTooltip,
@@ -160,7 +160,7 @@ namespace PsrWpfClient.Wpf.Helper
                         break;
 
 
-                    case MtoContainerInfoFieldType.SshExe:
+                    case MtoContainerInfoFieldType.InfoFieldTypeSsh:
                         Hyperlink hlSsh = new Hyperlink(new Run(ExecuteApplicationViewResource.ExecuteSsh))
                         {
                             ToolTip = ExecuteApplicationViewResource.ExecuteSshTooltip,
@@ -171,7 +171,7 @@ namespace PsrWpfClient.Wpf.Helper
                         break;
 
 
-                    case MtoContainerInfoFieldType.SsoExe:
+                    case MtoContainerInfoFieldType.InfoFieldTypeSso:
                         Hyperlink hlSso = new Hyperlink(new Run(ExecuteApplicationViewResource.ExecuteSso))
                         {
                             ToolTip = ExecuteApplicationViewResource.ExecuteSsoTooltip,
@@ -182,7 +182,7 @@ namespace PsrWpfClient.Wpf.Helper
                         break;
 
 
-                    case MtoContainerInfoFieldType.IP:
+                    case MtoContainerInfoFieldType.InfoFieldTypeIp:
                         string ipStr = DemoMode ? ContainerInfosTextBlockControlResource.DemoIP : infoField.Value;
                         // A bare address has no scheme and would fail the absolute-URI check
                         // below, so it goes through CheckAndCorrectUrl first.

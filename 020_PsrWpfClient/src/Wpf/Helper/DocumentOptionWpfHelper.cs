@@ -35,25 +35,25 @@ namespace PsrWpfClient.Wpf.Helper
         {
             switch (moduleType)
             {
-                case ModuleType.PasswordsModule:
+                case ModuleType.Passwords:
                     return OptionWpfHelper.PasswordModuleLastDocuments;
-                case ModuleType.DocumentsModule:
+                case ModuleType.Documents:
                     return OptionWpfHelper.DocumentModuleLastDocuments;
-                case ModuleType.OrganisationUnitsModule:
+                case ModuleType.OrganisationUnits:
                     return OptionWpfHelper.OrganisationUnitModuleLastDocuments;
-                case ModuleType.RolesModule:
+                case ModuleType.Roles:
                     return OptionWpfHelper.RoleModuleLastDocuments;
-                case ModuleType.FormularModule:
+                case ModuleType.Formulars:
                     return OptionWpfHelper.FormularModuleLastDocuments;
-                case ModuleType.NotificationsModule:
+                case ModuleType.Notifications:
                     return OptionWpfHelper.NotificationModuleLastDocuments;
-                case ModuleType.LogbookModule:
+                case ModuleType.Logbook:
                     return OptionWpfHelper.LogbookModuleLastDocuments;
-                case ModuleType.ApplicationsModule:
+                case ModuleType.Applications:
                     return OptionWpfHelper.ApplicationModuleLastDocuments;
-                case ModuleType.PasswordResetModule:
+                case ModuleType.PasswordReset:
                     return OptionWpfHelper.PasswordResetModuleLastDocuments;
-                case ModuleType.DiscoveryServicesModule:
+                case ModuleType.DiscoveryService:
                     return OptionWpfHelper.DiscoveryServiceModuleLastDocuments;
                 default:
                     // Throws NullReferenceException for an unknown module, not ArgumentException;
@@ -194,34 +194,34 @@ namespace PsrWpfClient.Wpf.Helper
             {
                 switch (moduleType)
                 {
-                    case ModuleType.PasswordsModule:
+                    case ModuleType.Passwords:
                         OptionWpfHelper.PasswordModuleLastDocuments = validDocuments;
                         break;
-                    case ModuleType.DocumentsModule:
+                    case ModuleType.Documents:
                         OptionWpfHelper.DocumentModuleLastDocuments = validDocuments;
                         break;
-                    case ModuleType.OrganisationUnitsModule:
+                    case ModuleType.OrganisationUnits:
                         OptionWpfHelper.OrganisationUnitModuleLastDocuments = validDocuments;
                         break;
-                    case ModuleType.RolesModule:
+                    case ModuleType.Roles:
                         OptionWpfHelper.RoleModuleLastDocuments = validDocuments;
                         break;
-                    case ModuleType.FormularModule:
+                    case ModuleType.Formulars:
                         OptionWpfHelper.FormularModuleLastDocuments = validDocuments;
                         break;
-                    case ModuleType.NotificationsModule:
+                    case ModuleType.Notifications:
                         OptionWpfHelper.NotificationModuleLastDocuments = validDocuments;
                         break;
-                    case ModuleType.LogbookModule:
+                    case ModuleType.Logbook:
                         OptionWpfHelper.LogbookModuleLastDocuments = validDocuments;
                         break;
-                    case ModuleType.ApplicationsModule:
+                    case ModuleType.Applications:
                         OptionWpfHelper.ApplicationModuleLastDocuments = validDocuments;
                         break;
-                    case ModuleType.PasswordResetModule:
+                    case ModuleType.PasswordReset:
                         OptionWpfHelper.PasswordResetModuleLastDocuments = validDocuments;
                         break;
-                    case ModuleType.DiscoveryServicesModule:
+                    case ModuleType.DiscoveryService:
                         OptionWpfHelper.DiscoveryServiceModuleLastDocuments = validDocuments;
                         break;
                     default:
@@ -234,7 +234,7 @@ namespace PsrWpfClient.Wpf.Helper
             }
             catch (Exception exception)
             {
-                DebugHelper.AddDebugEntry(exception, "Loading tabs for module " + moduleType.ToString(), PsrTraceCategories.TraceError);
+                DebugHelper.AddDebugEntry(exception, PsrTraceCategories.TraceError, "Loading tabs for module " + moduleType.ToString());
             }
         }
 

@@ -90,7 +90,7 @@ namespace PsrWpfClient.Wpf.Helper
             {
                 switch (containerInfo.FieldType)
                 {
-                    case MtoContainerInfoFieldType.PlainUrl:
+                    case MtoContainerInfoFieldType.InfoFieldTypeUrl:
                         try
                         {
                             // The text as entered is kept for display, while the corrected form
@@ -131,7 +131,7 @@ namespace PsrWpfClient.Wpf.Helper
                         }
                         break;
 
-                    case MtoContainerInfoFieldType.Email:
+                    case MtoContainerInfoFieldType.InfoFieldTypeEmail:
                         if (JalrotorStringFunc.IsValidEmail(containerInfo.Value))
                         {
                             var emailRecipient = string.Join(":", containerInfo.Value.Split(':').Skip(1));
@@ -155,7 +155,7 @@ namespace PsrWpfClient.Wpf.Helper
 
                     // RDP, SSH and SSO fields show fixed link text; only the container id in Tag
                     // is used on click.
-                    case MtoContainerInfoFieldType.Rdp:
+                    case MtoContainerInfoFieldType.InfoFieldTypeRdp:
                         var startRdpHyperlink = new Hyperlink(new Run(ExecuteApplicationViewResource.ExecuteRdp))
                         {
                             ToolTip = ExecuteApplicationViewResource.ExecuteRdpTooltip,
@@ -168,7 +168,7 @@ namespace PsrWpfClient.Wpf.Helper
                         tb.Inlines.Add(startRdpHyperlink);
                         break;
 
-                    case MtoContainerInfoFieldType.Ssh:
+                    case MtoContainerInfoFieldType.InfoFieldTypeSsh:
                         var startSshHyperlink = new Hyperlink(new Run(ExecuteApplicationViewResource.ExecuteSsh))
                         {
                             ToolTip = ExecuteApplicationViewResource.ExecuteSshTooltip,
@@ -181,7 +181,7 @@ namespace PsrWpfClient.Wpf.Helper
                         tb.Inlines.Add(startSshHyperlink);
                         break;
 
-                    case MtoContainerInfoFieldType.Sso:
+                    case MtoContainerInfoFieldType.InfoFieldTypeSso:
 
                         var startSsoHyperlink = new Hyperlink(new Run(ExecuteApplicationViewResource.ExecuteSso))
                         {
@@ -195,7 +195,7 @@ namespace PsrWpfClient.Wpf.Helper
                         tb.Inlines.Add(startSsoHyperlink);
                         break;
 
-                    case MtoContainerInfoFieldType.Date:
+                    case MtoContainerInfoFieldType.InfoFieldTypeDate:
                         // A date field without a value adds nothing.
                         if (containerInfo.ValueDate.HasValue)
                         {
@@ -207,7 +207,7 @@ namespace PsrWpfClient.Wpf.Helper
 
                     // Uses the field's Text as the caption and the corrected URL as target and
                     // tooltip; strings that are not absolute, well-formed URIs are skipped.
-                    case MtoContainerInfoFieldType.Xml:
+                    case MtoContainerInfoFieldType.InfoFieldTypeFtp:
                         try
                         {
                             var url = JalrotorStringFunc.CheckAndCorrectUrl(containerInfo.Value);
@@ -272,7 +272,7 @@ namespace PsrWpfClient.Wpf.Helper
             if (!(hyperlink?.Tag is Guid containerId))
                 return;
 
-            var executeApplication = SelectApplication(containerId, JalrotorApplicationType.Rdp);
+            var executeApplication = SelectApplication(containerId, JalrotorApplicationType.MtoApplicationRdp);
 
             if (executeApplication == null)
                 return;
@@ -291,7 +291,7 @@ namespace PsrWpfClient.Wpf.Helper
             if (!(hyperlink?.Tag is Guid containerId))
                 return;
 
-            var executeApplication = SelectApplication(containerId, JalrotorApplicationType.Ssh);
+            var executeApplication = SelectApplication(containerId, JalrotorApplicationType.MtoApplicationSsh);
 
             if (executeApplication == null)
                 return;
@@ -310,7 +310,7 @@ namespace PsrWpfClient.Wpf.Helper
             if (!(hyperlink?.Tag is Guid containerId))
                 return;
 
-            var executeApplication = SelectApplication(containerId, JalrotorApplicationType.Sso);
+            var executeApplication = SelectApplication(containerId, JalrotorApplicationType.MtoApplicationSso);
 
             if (executeApplication == null)
                 return;
@@ -329,7 +329,7 @@ namespace PsrWpfClient.Wpf.Helper
             if (!(hyperlink?.Tag is Guid containerId))
                 return;
 
-            JalrotorMessageBoxHelper.ShowDialog(ExecuteApplicationViewResource.NotSupportedDesc, ExecuteApplicationViewResource.NotSupported, MessageBoxButton.OK, MessageBoxImage.Warning, OptionWpfHelper.ApplicationUiScale, m_parentPage: null);
+            JalrotorMessageBoxHelper.ShowDialog(ExecuteApplicationViewResource.NotSupportedDesc, ExecuteApplicationViewResource.NotSupported, MessageBoxButton.OK, MessageBoxImage.Warning, OptionWpfHelper.ApplicationUiScale);
         }
 
         /// <summary>
@@ -408,18 +408,18 @@ namespace PsrWpfClient.Wpf.Helper
 
                         switch (applicationType)
                         {
-                            case JalrotorApplicationType.Rdp:
+                            case JalrotorApplicationType.MtoApplicationRdp:
                                 applicationTypeText = ExecuteApplicationViewResource.NoLinkedApplicationRdp;
                                 break;
-                            case JalrotorApplicationType.Sso:
+                            case JalrotorApplicationType.MtoApplicationSso:
                                 applicationTypeText = ExecuteApplicationViewResource.NoLinkedApplicationSso;
                                 break;
-                            case JalrotorApplicationType.Ssh:
+                            case JalrotorApplicationType.MtoApplicationSsh:
                                 applicationTypeText = ExecuteApplicationViewResource.NoLinkedApplicationSsh;
                                 break;
                         }
 
-                        JalrotorMessageBoxHelper.ShowDialog(string.Format(ExecuteApplicationViewResource.NoLinkedApplicationsDesc, applicationTypeText), ExecuteApplicationViewResource.NoLinkedApplications, MessageBoxButton.OK, MessageBoxImage.Warning, OptionWpfHelper.ApplicationUiScale, m_parentPage: null);
+                        JalrotorMessageBoxHelper.ShowDialog(string.Format(ExecuteApplicationViewResource.NoLinkedApplicationsDesc, applicationTypeText), ExecuteApplicationViewResource.NoLinkedApplications, MessageBoxButton.OK, MessageBoxImage.Warning, OptionWpfHelper.ApplicationUiScale);
                         return null;
                     }
                     else if (forceSelection || viewModel.Model.Applications.Count > 1)

@@ -53,8 +53,8 @@ namespace PsrWpfClient.Wpf.Helper {
             var organisationUnitInheritance = OptionWpfHelper.GetOption("OrganisationUnitInheritance", CurrentSession.User) as MtoOptionList;
             // A missing or non-list option gives null here, which counts as not Standard and also
             // not User.
-            bool isNotInheritanceModeStandard = organisationUnitInheritance?.ValueSelectedItem != OptionListDefaults.OrganisationUnitInheritanceMode.Standard.ToString();
-            bool isInheritanceModeUser = organisationUnitInheritance?.ValueSelectedItem == OptionListDefaults.OrganisationUnitInheritanceMode.User.ToString();
+            bool isNotInheritanceModeStandard = organisationUnitInheritance?.ValueSelectedItem != OptionListDefaults.OrganisationUnitInheritanceMode.OrganisationUnitInheritanceModeNone.ToString();
+            bool isInheritanceModeUser = organisationUnitInheritance?.ValueSelectedItem == OptionListDefaults.OrganisationUnitInheritanceMode.OrganisationUnitInheritanceModeGroup.ToString();
             if (organisationUnit.GetTemplateGroupCount(App.Client.SessionId) < 1)
             {
                 // Without templates, groups get their own legitimate rights in any non-standard
@@ -160,8 +160,8 @@ namespace PsrWpfClient.Wpf.Helper {
         public static bool CheckIfCanChangeRightsWhileMoving(JalrotorOrganisationUnit organisationUnit)
         {
             var organisationUnitInheritance = OptionWpfHelper.GetOption("OrganisationUnitInheritance", CurrentSession.User) as MtoOptionList;
-            bool isNotInheritanceModeStandard = organisationUnitInheritance?.ValueSelectedItem != OptionListDefaults.OrganisationUnitInheritanceMode.Standard.ToString();
-            bool isInheritanceModeUser = organisationUnitInheritance?.ValueSelectedItem == OptionListDefaults.OrganisationUnitInheritanceMode.User.ToString();
+            bool isNotInheritanceModeStandard = organisationUnitInheritance?.ValueSelectedItem != OptionListDefaults.OrganisationUnitInheritanceMode.OrganisationUnitInheritanceModeNone.ToString();
+            bool isInheritanceModeUser = organisationUnitInheritance?.ValueSelectedItem == OptionListDefaults.OrganisationUnitInheritanceMode.OrganisationUnitInheritanceModeGroup.ToString();
 
             if (organisationUnit.GetTemplateGroupCount(App.Client.SessionId) < 1)
             {

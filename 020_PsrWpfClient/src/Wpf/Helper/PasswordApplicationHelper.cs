@@ -45,7 +45,7 @@ public static class PasswordApplicationHelper
     {
         // Saml is the only type that may run without a container; every other branch dereferences
         // container, so a null container ends the call for them.
-        if (application == null || application.ApplicationType != JalrotorApplicationType.Saml && container == null)
+        if (application == null || application.ApplicationType != JalrotorApplicationType.MtoApplicationSaml && container == null)
         {
             return;
         }
@@ -54,7 +54,7 @@ public static class PasswordApplicationHelper
         {
             switch (application.ApplicationType)
             {
-                case JalrotorApplicationType.RdpXml:
+                case JalrotorApplicationType.MtoApplicationRdp:
                     {
                         ApplicationRdpSettingsBinding applicationRdpSettingsBinding =
                             new(application.GetSettings<MtoRdpSettings>());
@@ -90,7 +90,7 @@ public static class PasswordApplicationHelper
                         _ = new RdpViewModel(application.Id, applicationRdpSettingsBinding, documentOperations);
                         break;
                     }
-                case JalrotorApplicationType.SftpSsh:
+                case JalrotorApplicationType.MtoApplicationSsh:
                     {
                         ApplicationSshSettingsBinding applicationSshSettingsBinding =
                             new(application.GetSettings<MtoSshSettings>());
@@ -124,7 +124,7 @@ public static class PasswordApplicationHelper
                         _ = new SshViewModel(application.Id, applicationSshSettingsBinding, documentOperations);
                         break;
                     }
-                case JalrotorApplicationType.Application:
+                case JalrotorApplicationType.MtoApplicationSso:
                     ApplicationSsoSettingsBinding ssoSettings =
                         new(application.GetSettings<SsoConfig>());
                     ssoSettings.InitializeFromContainer(container, application.DataName());
@@ -157,7 +157,7 @@ public static class PasswordApplicationHelper
                     _ = Process.Start(executable, ssoSettings.ExecuteParameters);
                     break;
 
-                case JalrotorApplicationType.Url:
+                case JalrotorApplicationType.MtoApplicationWeb:
                     FillScript? webSettings = application.GetSettings<FillScript>();
 
                     if (string.IsNullOrWhiteSpace(webSettings?.Url))
@@ -174,7 +174,7 @@ public static class PasswordApplicationHelper
 
                     WebBrowserHelper.OpenUrlInWebBrowser(webSettings.Url, sessionId, container);
                     break;
-                case JalrotorApplicationType.Saml:
+                case JalrotorApplicationType.MtoApplicationSaml:
                     MtoSamlSettings? settings = application.GetSettings<MtoSamlSettings>();
 
                     if (string.IsNullOrWhiteSpace(settings?.DestinationPage))
@@ -196,13 +196,13 @@ public static class PasswordApplicationHelper
 
     public static void CallTriggerUse(JalrotorApplication application, SessionId? sessionId)
     {
-        TriggerHelper.AddNotifyTriggerAlert(sessionId, NotifyTriggerReasons.SecretApplicationUsed, application.Id,
+        TriggerHelper.AddNotifyTriggerAlert(sessionId, NotifyTriggerReasons.TriggerUse, application.Id,
             application.DataType(), null);
     }
 
     public static void CreateLogbookEntryApplicationStarted(JalrotorApplication application, SessionId? sessionId)
     {
-        LogbookHelper.AddLogbookEntry(sessionId, JalrotorLogbookEvent.SecretApplicationStarted, application.Id,
+        LogbookHelper.AddLogbookEntry(sessionId, JalrotorLogbookEvent.MtoLogbookEventExecute, application.Id,
             application.DataType());
     }
 
@@ -224,7 +224,7 @@ public static class PasswordApplicationHelper
         string? result = string.Empty;
 
         EditViewModel evm =
-            new(PasswordApplicationHelperResource.EnterServerAddressDesc, EditType.ListEditableCombo, null,
+            new(PasswordApplicationHelperResource.EnterServerAddressDesc, EditType.EditTypeStringHistory, null,
                 PasswordApplicationHelperResource.EnterServerAddressTitle, OptionWpfHelper.ApplicationUiScale);
 
         // The extra button clears the shown history and deletes the stored option for this user.
@@ -399,8 +399,8 @@ public static class PasswordApplicationHelper
         }
 
         // Using the key document raises its own use notification, tagged with the container name.
-        TriggerHelper.AddNotifyTriggerAlert(sessionId, NotifyTriggerReasons.SecretApplicationUsed,
-            privateKey.Id, JalrotorEntityObjectType.JalrotorDocumentWrapper, container.Name);
+        TriggerHelper.AddNotifyTriggerAlert(sessionId, NotifyTriggerReasons.TriggerUse,
+            privateKey.Id, JalrotorEntityObjectType.EntityObjectTypeDocument, container.Name);
 
         // The key is downloaded to a local file whose path is handed to the SSH settings.
         sshSettings.PrivateKeyFilePath = DocumentHelper.DownloadFile(App.Client.SessionId!, privateKey, true, null);

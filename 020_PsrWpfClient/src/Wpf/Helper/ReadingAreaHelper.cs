@@ -64,7 +64,7 @@ namespace PsrWpfClient.Wpf.Helper
                 if (passwordListViewModel != null && child.Name == "ReadingAreaGrid")
                 {
                     //ReadingAreaOrientationMode
-                        if (passwordListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.VERTICALE)
+                        if (passwordListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailBottom)
                         {
                             // Vertical orientation fixes the pane height at 280 and lets width
                             // stretch; NaN means Auto in WPF sizing.
@@ -73,14 +73,14 @@ namespace PsrWpfClient.Wpf.Helper
                         }
                         // The three checks are independent ifs, so an orientation value outside
                         // these three leaves the size untouched by this block.
-                        if (passwordListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.HORIZONTALE)
+                        if (passwordListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailRight)
                         {
                             // Horizontal orientation is the mirror case: width fixed at 280,
                             // height auto.
                             child.Height = double.NaN;
                             child.Width = 280;
                         }
-                        if (passwordListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.AUTO)
+                        if (passwordListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailDisabled)
                         {
                             // Auto clears both fixed sizes so the layout decides.
                             child.Height = double.NaN;
@@ -96,17 +96,17 @@ namespace PsrWpfClient.Wpf.Helper
                 if (organisationUnitListViewModel != null && child.Name == "ReadingAreaGrid")
                 {
                     //ReadingAreaOrientationMode
-                    if (organisationUnitListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.VERTICALE)
+                    if (organisationUnitListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailBottom)
                     {
                         child.Height = 280;
                         child.Width = double.NaN;
                     }
-                    if (organisationUnitListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.HORIZONTALE)
+                    if (organisationUnitListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailRight)
                     {
                         child.Height = double.NaN;
                         child.Width = 280;
                     }
-                    if (organisationUnitListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.AUTO)
+                    if (organisationUnitListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailDisabled)
                     {
                         child.Height = double.NaN;
                         child.Width = double.NaN;
@@ -119,17 +119,17 @@ namespace PsrWpfClient.Wpf.Helper
                 if (roleListViewModel != null && child.Name == "ReadingAreaGrid")
                 {
                     //ReadingAreaOrientationMode
-                    if (roleListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.VERTICALE)
+                    if (roleListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailBottom)
                     {
                         child.Height = 280;
                         child.Width = double.NaN;
                     }
-                    if (roleListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.HORIZONTALE)
+                    if (roleListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailRight)
                     {
                         child.Height = double.NaN;
                         child.Width = 280;
                     }
-                    if (roleListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.AUTO)
+                    if (roleListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailDisabled)
                     {
                         child.Height = double.NaN;
                         child.Width = double.NaN;
@@ -141,17 +141,17 @@ namespace PsrWpfClient.Wpf.Helper
                 if (formularListViewModel != null && child.Name == "ReadingAreaGrid")
                 {
                     //ReadingAreaOrientationMode
-                    if (formularListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.VERTICALE)
+                    if (formularListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailBottom)
                     {
                         child.Height = 280;
                         child.Width = double.NaN;
                     }
-                    if (formularListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.HORIZONTALE)
+                    if (formularListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailRight)
                     {
                         child.Height = double.NaN;
                         child.Width = 280;
                     }
-                    if (formularListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.AUTO)
+                    if (formularListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailDisabled)
                     {
                         child.Height = double.NaN;
                         child.Width = double.NaN;
@@ -162,17 +162,17 @@ namespace PsrWpfClient.Wpf.Helper
                 if (notificationsListViewModel != null && child.Name == "ReadingAreaGrid")
                 {
                     //ReadingAreaOrientationMode
-                    if (notificationsListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.VERTICALE)
+                    if (notificationsListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailBottom)
                     {
                         child.Height = 280;
                         child.Width = double.NaN;
                     }
-                    if (notificationsListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.HORIZONTALE)
+                    if (notificationsListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailRight)
                     {
                         child.Height = double.NaN;
                         child.Width = 280;
                     }
-                    if (notificationsListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.AUTO)
+                    if (notificationsListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailDisabled)
                     {
                         child.Height = double.NaN;
                         child.Width = double.NaN;
@@ -183,17 +183,17 @@ namespace PsrWpfClient.Wpf.Helper
                 if (logbookListViewModel != null && child.Name == "ReadingAreaGrid")
                 {
                     //ReadingAreaOrientationMode
-                    if (logbookListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.VERTICALE)
+                    if (logbookListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailBottom)
                     {
                         child.Height = 280;
                         child.Width = double.NaN;
                     }
-                    if (logbookListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.HORIZONTALE)
+                    if (logbookListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailRight)
                     {
                         child.Height = double.NaN;
                         child.Width = 280;
                     }
-                    if (logbookListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.AUTO)
+                    if (logbookListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailDisabled)
                     {
                         child.Height = double.NaN;
                         child.Width = double.NaN;
@@ -204,17 +204,17 @@ namespace PsrWpfClient.Wpf.Helper
                 if (activeDirectoryProfileListViewModel != null && child.Name == "ReadingAreaGrid")
                 {
                     //ReadingAreaOrientationMode
-                    if (activeDirectoryProfileListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.VERTICALE)
+                    if (activeDirectoryProfileListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailBottom)
                     {
                         child.Height = 280;
                         child.Width = double.NaN;
                     }
-                    if (activeDirectoryProfileListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.HORIZONTALE)
+                    if (activeDirectoryProfileListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailRight)
                     {
                         child.Height = double.NaN;
                         child.Width = 280;
                     }
-                    if (activeDirectoryProfileListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.AUTO)
+                    if (activeDirectoryProfileListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailDisabled)
                     {
                         child.Height = double.NaN;
                         child.Width = double.NaN;

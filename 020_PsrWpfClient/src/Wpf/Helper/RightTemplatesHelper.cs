@@ -80,7 +80,7 @@ namespace PsrWpfClient.Wpf.Helper
         /// </summary>
         private void SaveRightTemplate()
         {
-            var evm = new EditViewModel(DataRightViewResource.SaveRightTemplateDescription, EditType.Normal, "",
+            var evm = new EditViewModel(DataRightViewResource.SaveRightTemplateDescription, EditType.EditTypeString, "",
                 DataRightViewResource.RightTemplateSave,
                 OptionWpfHelper.ApplicationUiScale) {InfoText = DataRightViewResource.SelectedRightTemplateSave};
 

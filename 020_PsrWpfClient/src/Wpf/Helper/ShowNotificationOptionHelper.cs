@@ -23,19 +23,6 @@ namespace PsrWpfClient.Wpf.Helper
         {
             try
             {
-                // These actions always notify and never consult a user option.
-                if (action == PsrAction.KeysReady
-                 || action == PsrAction.AddFileStart)
-                {
-                    return true;
-                }
-
-                // Ending a file add never notifies.
-                if (action == PsrAction.AddFileStop)
-                {
-                    return false;
-                }
-
                 string optionName = GetOptionNameForAction(action);
                 return OptionEnabled(sessionId, optionName);
             }
@@ -56,60 +43,54 @@ namespace PsrWpfClient.Wpf.Helper
             // one here breaks the lookup.
             switch (action)
             {
-                case PsrAction.CreateEntryStart:
-                case PsrAction.CreateEntryReady:
-                case PsrAction.UpdateEntryStart:
-                case PsrAction.UpdateEntryReady:
-                case PsrAction.UpdateConnectionStart:
-                case PsrAction.UpdateConnectionReady:
-                case PsrAction.DeleteEntryStart:
-                case PsrAction.DeleteEntryReady:
-                case PsrAction.DeleteConnectionStart:
-                case PsrAction.DeleteConnectionReady:
-                case PsrAction.MoveEntryStart:
+                case PsrAction.Edit:
+                case PsrAction.Move:
+                case PsrAction.Duplicate:
+                case PsrAction.Delete:
+                case PsrAction.Destroy:
+                case PsrAction.ProtectPassword:
+                case PsrAction.ChangeUserType:
+                case PsrAction.RightInherit:
+                case PsrAction.ToggleFavorite:
+                case PsrAction.Reactivate:
+                case PsrAction.Link:
                     return "ShowNotificationModify";
-                case PsrAction.DocumentTransferReady:
-                case PsrAction.DocumentTransferStart:
+                case PsrAction.DocumentUpload:
+                case PsrAction.DocumentDownload:
                     return "ShowNotifiationDocumentTransfer";
-                case PsrAction.ImportStart:
-                case PsrAction.ImportReady:
+                case PsrAction.Import:
+                case PsrAction.AdImport:
                     return "ShowNotificationImport";
-                case PsrAction.ExportStart:
-                case PsrAction.ExportReady:
+                case PsrAction.Export:
+                case PsrAction.OfflineViewerExport:
                     return "ShowNotificationExport";
-                case PsrAction.SyncStart:
-                case PsrAction.SyncReady:
-                case PsrAction.UpdateUsbDeviceStart:
+                case PsrAction.AdSync:
+                case PsrAction.OfflineSync:
+                case PsrAction.V7Sync:
                     return "ShowNotificationSync";
-                case PsrAction.Summary:
+                case PsrAction.AdSummary:
                     return "ShowNotificationSummary";
-                case PsrAction.OpenExternalLinkStart:
-                case PsrAction.OpenExternalLinkReady:
+                case PsrAction.ExternalLinkOpenData:
+                case PsrAction.CreateExternalLink:
                     return "ShowNotificationExternalLink";
-                case PsrAction.ReportServiceStart:
+                case PsrAction.CreateReport:
                     return "ShowNotificationCreateReport";
-                case PsrAction.ProcessOpenDiscoveryStart:
+                case PsrAction.RunDiscoveryService:
                     return "ShowNotificationDiscoveryService";
-                case PsrAction.DownloadFavIconStart:
+                case PsrAction.DownloadFavIcon:
                     return "ShowNotificationDownloadFavIcon";
-                case PsrAction.CopyToClipboardStart:
+                case PsrAction.CopyToClipboard:
                     return "ShowNotificationCopyToClipboard";
-                case PsrAction.CheckCredentialsStart:
+                case PsrAction.CheckCredentials:
                     return "ShowNotificationCheckCredentials";
-                case PsrAction.PrintStart:
+                case PsrAction.Print:
                     return "ShowNotificationPrint";
                 case PsrAction.ShowNotification:
                     return "ShownNotificationNotification";
-                case PsrAction.MinimizeToTray:
+                case PsrAction.Minimize:
                     return "ShowNotificationMinimize";
-                case PsrAction.AutomaticLoginStart:
+                case PsrAction.AutomaticLogin:
                     return "ShowNotificationAutomaticLogin";
-                case PsrAction.AddFileStart:
-                // These actions return early in ShouldShowNotification and so never reach this
-                // null.
-                case PsrAction.AddFileStop:
-                case PsrAction.KeysReady:
-                    return null;
                 default:
                     // A newly added action with no case lands here and, through the caller's
                     // catch, always notifies.

@@ -21,19 +21,19 @@ namespace PsrWpfClient.Wpf.Selector
             // below instead of default.
             switch ((item as JalrotorApplicationType?).GetValueOrDefault())
             {
-                case JalrotorApplicationType.sso:
+                case JalrotorApplicationType.MtoApplicationSso:
                     return SettingsSsoApplicationTemplate;
 
-                case JalrotorApplicationType.rdp:
+                case JalrotorApplicationType.MtoApplicationRdp:
                     return SettingsRdpApplicationTemplate;
 
-                case JalrotorApplicationType.ssh:
+                case JalrotorApplicationType.MtoApplicationSsh:
                     return SettingsSshApplicationTemplate;
 
-                case JalrotorApplicationType.webapp:
+                case JalrotorApplicationType.MtoApplicationWeb:
                     return SettingsWebApplicationTemplate;
 
-                case JalrotorApplicationType.saml_cloud:
+                case JalrotorApplicationType.MtoApplicationSaml:
                     return SettingsSamlApplicationTemplate;
 
                 default:

@@ -27,11 +27,11 @@ namespace PsrWpfClient.Wpf.Selector
             switch (itemBinding.ItemType)
             {
                 // Application and Icon entries share one template.
-                case ContextMenuItemType.Application:
-                case ContextMenuItemType.Icon:
+                case ContextMenuItemType.LinkItem:
+                case ContextMenuItemType.GlyphItem:
                     return ApplicationItemTemplate;
 
-                case ContextMenuItemType.Separator:
+                case ContextMenuItemType.SeparatorItem:
                     return SeparatorItemTemplate;
 
                 default:

@@ -45,43 +45,42 @@ namespace PsrWpfClient.Wpf.Selector
 
             switch (containerItemBinding.ContainerItem.ContainerItemType)
             {
-                case JalrotorContainerItemType.classic_username:
-                case JalrotorContainerItemType.classic_url:
-                case JalrotorContainerItemType.classic_text_small:
-                case JalrotorContainerItemType.classic_text_large:
-                case JalrotorContainerItemType.web_username:
-                // The super hidden web password uses the plain text template, unlike the password
-                // types below.
-                case JalrotorContainerItemType.web_password_super_hidden:
-                case JalrotorContainerItemType.web_url:
+                case JalrotorContainerItemType.ContainerItemUserName:
+                case JalrotorContainerItemType.ContainerItemUrl:
+                case JalrotorContainerItemType.ContainerItemText:
+                case JalrotorContainerItemType.ContainerItemHostName:
+                case JalrotorContainerItemType.ContainerItemEmail:
+                // Host names, e-mail addresses, IPs and phone numbers use the plain text template too.
+                case JalrotorContainerItemType.ContainerItemIp:
+                case JalrotorContainerItemType.ContainerItemPhone:
                     return ContainerItemTextContentTemplate;
 
-                case JalrotorContainerItemType.classic_password:
-                case JalrotorContainerItemType.web_password_hidden:
+                case JalrotorContainerItemType.ContainerItemPassword:
+                case JalrotorContainerItemType.ContainerItemPasswordMemo:
                     return ContainerItemPasswordContentTemplate;
 
-                case JalrotorContainerItemType.classic_checkbox:
+                case JalrotorContainerItemType.ContainerItemCheck:
                     return ContainerItemCheckContentTemplate;
 
-                case JalrotorContainerItemType.classic_calendary:
+                case JalrotorContainerItemType.ContainerItemDate:
                     return ContainerItemDateContentTemplate;
 
-                case JalrotorContainerItemType.web_decimal_formated:
+                case JalrotorContainerItemType.ContainerItemDecimal:
                     return ContainerItemDecimalContentTemplate;
 
-                case JalrotorContainerItemType.web_integer:
+                case JalrotorContainerItemType.ContainerItemInt:
                     return ContainerItemIntContentTemplate;
 
-                case JalrotorContainerItemType.classic_memo_large:
+                case JalrotorContainerItemType.ContainerItemMemo:
                     return ContainerItemMemoContentTemplate;
 
-                case JalrotorContainerItemType.classic_list:
+                case JalrotorContainerItemType.ContainerItemList:
                     return ContainerItemListContentTemplate;
 
-                case JalrotorContainerItemType.web_header:
+                case JalrotorContainerItemType.ContainerItemHeader:
                     return ContainerItemHeaderContentTemplate;
 
-                case JalrotorContainerItemType.web_totp:
+                case JalrotorContainerItemType.ContainerItemOtp:
                     return ContainerItemOtpContentTemplate;
 
                 default:

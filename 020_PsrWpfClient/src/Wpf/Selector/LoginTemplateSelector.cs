@@ -95,7 +95,7 @@ namespace PsrWpfClient.Wpf.Selector
             // unset in XAML, this returns null for that type.
             switch (loginItem.ItemType)
             {
-                case LoginItemType.Username:
+                case LoginItemType.UserName:
                     return UserNameTemplate;
 
                 case LoginItemType.Password:

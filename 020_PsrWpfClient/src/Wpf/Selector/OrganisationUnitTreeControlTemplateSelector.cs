@@ -26,7 +26,7 @@ namespace PsrWpfClient.Wpf.Selector
                 {
                     case OrganisationUnitTreeDisplayMode.Combobox:
                         return OuLookUpEditTemplate;
-                    case OrganisationUnitTreeDisplayMode.Grid:
+                    case OrganisationUnitTreeDisplayMode.List:
                         return OuGridControlTemplate;
                 }
             }

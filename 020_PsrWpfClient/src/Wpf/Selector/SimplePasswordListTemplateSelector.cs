@@ -24,13 +24,13 @@ namespace PsrWpfClient.Wpf.Selector
             // A null Data or an unlisted display mode falls back to TextTemplate below.
             switch ((binding.Data as PasswordListItem)?.DisplayMode)
             {
-                case OptionListDefaults.PasswordDisplayContainerMode.Text:
+                case OptionListDefaults.PasswordDisplayContainerMode.DisplayModeText:
                     return TextTemplate;
 
-                case OptionListDefaults.PasswordDisplayContainerMode.Icon:
+                case OptionListDefaults.PasswordDisplayContainerMode.DisplayModeIcon:
                     return IconTemplate;
 
-                case OptionListDefaults.PasswordDisplayContainerMode.Logo:
+                case OptionListDefaults.PasswordDisplayContainerMode.DisplayModeLogo:
                     return LogoTemplate;
             }
 

@@ -24,13 +24,13 @@ namespace PsrWpfClient.Wpf.Selector
 
             switch (contextMenuItem.ItemType)
             {
-                case ContextMenuItemType.Brush:
+                case ContextMenuItemType.BrushItem:
                     return BrushItemTemplate;
 
-                case ContextMenuItemType.Glyph:
+                case ContextMenuItemType.GlyphItem:
                     return GlyphItemTemplate;
 
-                case ContextMenuItemType.Separator:
+                case ContextMenuItemType.SeparatorItem:
                     return SeparatorItemTemplate;
 
                 default:

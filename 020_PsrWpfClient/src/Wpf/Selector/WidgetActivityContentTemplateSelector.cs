@@ -22,13 +22,13 @@ namespace PsrWpfClient.Wpf.Selector
             {
                 switch (widgetChartType)
                 {
-                    case WidgetChartType.PieSeries2D:
+                    case WidgetChartType.WidgetChartTypePieSeries2D:
                         return WidgetChartTypePieSeries2DTemplate;
-                    case WidgetChartType.XyDiagram2D:
+                    case WidgetChartType.WidgetChartTypeXyDiagram2D:
                         return WidgetChartTypeXyDiagram2DTemplate;
-                    case WidgetChartType.XyDiagram2DArea:
+                    case WidgetChartType.WidgetChartTypeXyDiagram2DArea:
                         return WidgetChartTypeXyDiagram2DAreaTemplate;
-                    case WidgetChartType.Grid:
+                    case WidgetChartType.WidgetChartTypeGrid:
                         return WidgetChartTypeGridTemplate;
                     default:
                         // A WidgetChartType without a case throws, so a new enum value needs a

@@ -134,7 +134,7 @@ namespace PsrWpfClient.ViewModel.Wizard.ActiveDirectoryWizard
                         // Items without a parent are shown under the root node. Deactivated items
                         // keep their empty parent name. This changes the item in place.
                         if (string.IsNullOrWhiteSpace(item.ActiveDirectoryObject.ParentName) &&
-                            item.Status != ActiveDirectoryItemStatus.Deactivated)
+                            item.Status != ActiveDirectoryItemStatus.Deactivate)
                             item.ActiveDirectoryObject.ParentName = rootNodeName;
 
                         // Other object types are listed but not counted.

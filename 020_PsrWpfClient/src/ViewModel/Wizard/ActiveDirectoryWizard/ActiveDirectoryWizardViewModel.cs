@@ -161,7 +161,7 @@ namespace PsrWpfClient.ViewModel.Wizard.ActiveDirectoryWizard
             {
                 // Import rights are only checked when something would actually be written (new or
                 // failed items) and the wizard was not cancelled.
-                if (_summaryPageViewModel.SummaryItems.Any(x => x.Status == ActiveDirectoryItemStatus.Failed || x.Status == ActiveDirectoryItemStatus.New) && !isCanceled)
+                if (_summaryPageViewModel.SummaryItems.Any(x => x.Status == ActiveDirectoryItemStatus.Invalid || x.Status == ActiveDirectoryItemStatus.Add) && !isCanceled)
                 {
                     if (_organisationUnitPageViewModel?.SelectedOrganisationUnitNode?.OrganisationUnit != null &&
                         (_organisationUnitPageViewModel?.SelectedOrganisationUnitNode.OrganisationUnit?.Id ?? Guid.Empty) != Guid.Empty &&

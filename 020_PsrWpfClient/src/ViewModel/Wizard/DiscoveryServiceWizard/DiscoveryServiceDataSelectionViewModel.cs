@@ -49,8 +49,8 @@ namespace PsrWpfClient.ViewModel.Wizard.DiscoveryServiceWizard
             // reached behind a UseFilterForDataSelection check.
             if (UseFilterForDataSelection)
             {
-                ListFilterViewModel = new ListFilterViewModel(documentOperations, DynamicConversionWizardViewResource.DataSelectionListFilterTitle, FilterChanged, useSystemTaskAutoDiscoveryRight: false, moduleType: ModuleType.AutoDiscoveredSystemTask);
-                ListFilterViewModel.Model.FilterType = ListFilterType.TacoDev;
+                ListFilterViewModel = new ListFilterViewModel(documentOperations as IBaseModuleActions, DynamicConversionWizardViewResource.DataSelectionListFilterTitle, FilterChanged, false, ModuleType.DiscoveryService);
+                ListFilterViewModel.Model.FilterType = ListFilterType.ListFilterTypeDiscoveryService;
             }
 
             // Any model configuration change, such as a new link, re-evaluates completion; Dispose
@@ -87,7 +87,7 @@ namespace PsrWpfClient.ViewModel.Wizard.DiscoveryServiceWizard
                 {
                     // In filter mode tasks load once the saved filter has been applied, via the
                     // callback, instead of directly.
-                    _ = ListFilterViewModel?.Initialize(() => LoadSystemTasks(null), createModel: false, loadFilter: true);
+                    ListFilterViewModel?.Initialize(() => LoadSystemTasks(null), false, true);
                 }
                 else
                 {
@@ -258,13 +258,13 @@ namespace PsrWpfClient.ViewModel.Wizard.DiscoveryServiceWizard
 
                 // Retrieval right is checked for the current session before the password is added
                 // as a new candidate and linked.
-                var hasRightForPasswordRetrieval = selectedPassword.CheckRights(Model.SessionId, Rights.PasswordRetrieval);
+                var hasRightForPasswordRetrieval = selectedPassword.CheckRights(Model.SessionId, QuaveVia.PsrService.Rights.RightRead);
                 var newConnectableContainer = new DiscoveredConnectableContainer(selectedPassword.Id, selectedPassword.DataName(), hasRightForPasswordRetrieval);
                 treeBindingBase.ConnectableContainers.Add(newConnectableContainer);
                 treeBindingBase.ConnectedContainer = newConnectableContainer;
             }
             // A new search view model is created on every invocation, so each dialog starts fresh.
-            _searchContainerViewModel = new DataSearchViewModel(JalrotorEntityObjectType.Password,
+            _searchContainerViewModel = new DataSearchViewModel(JalrotorEntityObjectType.EntityObjectTypePassword,
                                                                 SearchCompletedCallback,
                                                                 openInTab: true,
                                                                 showGroupSearch: false,

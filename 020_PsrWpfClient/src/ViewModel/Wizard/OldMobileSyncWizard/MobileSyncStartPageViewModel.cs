@@ -44,7 +44,7 @@ namespace PsrWpfClient.ViewModel.Wizard.OldMobileSyncWizard
         {
             // Selecting a container stores its id and name as the sync base, then closes the
             // dialog whether or not that succeeded.
-            _searchViewModel = new DataSearchViewModel(JalrotorEntityObjectType.Container, result =>
+            _searchViewModel = new DataSearchViewModel(JalrotorEntityObjectType.EntityObjectTypeFormular, result =>
             {
                 try
                 {
