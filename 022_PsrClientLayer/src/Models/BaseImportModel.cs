@@ -2,11 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using AlleLio;
+using AlleLio.Language;
 using PsrClientLayer.Base;
+using PsrClientLayer.Enums;
 using PsrClientLayer.BindingObjects;
 using PsrClientLayer.Singletons;
 using PsrClientLayer.Utils;
 using QuaveVia;
+using QuaveVia.PsrService;
 using static QuaveVia.FolderStructureBase;
 
 namespace PsrClientLayer.Models
@@ -148,6 +154,69 @@ namespace PsrClientLayer.Models
         }
 
         public ImportStructureFormat StructureFormat { get; }
+
+        /// <summary>
+        /// Imports every data row (a header row is skipped) as a password with one text item per
+        /// column, in the default organisation unit, on a progress task. Rows that fail are added
+        /// to FailedImportLineIndexes; onFinished runs when the task ends. Returns null when the
+        /// import can't start: unknown type, no rows, an import still running or no new tasks allowed.
+        /// </summary>
+        public Task StartImportAsync(SupportedImportTypes importType, Action onFinished)
+        {
+            // Reads all data again with the final settings; the settings page may have left only a preview.
+            GetDataFromDataPath();
+            var rows = ListViewColumnBindingList?.ToList() ?? new List<ListViewColumnBinding>();
+            if (rows.FirstOrDefault()?.IsFirstRowHeader == true)
+                rows.RemoveAt(0);
+            if (importType == SupportedImportTypes.Unknown || rows.Count == 0 || CurrentRunningTask != null || !SingletonTaskManager.Instance.AllowNewTasks)
+                return null;
+
+            FailedImportLineIndexes.Clear();
+            return new ProgressTask(ImportWizardViewResource.StartImportPageTitle, PsrAction.Import, PsrActionType.None, task =>
+            {
+                CurrentRunningTask = task;
+                try
+                {
+                    var parentOrganisationUnitId = GetDefaultOrganisationUnit()?.Id;
+                    foreach (var row in rows)
+                    {
+                        // The offline sync pauses the import until it is done.
+                        while (PauseImport)
+                            Thread.Sleep(500);
+                        task.CheckIfCancelRequested();
+                        var name = row.ColumnArray.FirstOrDefault().Value;
+                        try
+                        {
+                            task.SetProgressInfo(name);
+                            var container = Session.ContainerHandler.InitContainer(JalrotorContainerType.ContainerPassword);
+                            container.Name = name;
+                            container.Items = row.ColumnArray.Select((column, index) =>
+                            {
+                                var item = Session.ContainerHandler.InitContainerItem(JalrotorContainerItemType.ContainerItemText);
+                                item.Name = column.Key;
+                                item.Value = column.Value;
+                                item.Position = index;
+                                return item;
+                            }).ToList();
+                            var newContainer = Session.ContainerHandler.AddContainer(container, parentOrganisationUnitId);
+                            RunOnUiThread(() => CurrentSession.Aggregators?.PublishAddEvent(SessionId, newContainer));
+                        }
+                        catch (Exception e)
+                        {
+                            task.AddError(ExceptionHelper.GetExceptionText(e), name, row.PasswordGuid);
+                            // Only rows read from a file line (CSV) have a line index to save.
+                            if (row.DataLineIndex > 0)
+                                FailedImportLineIndexes.Add(row.DataLineIndex);
+                        }
+                    }
+                }
+                finally
+                {
+                    CurrentRunningTask = null;
+                    onFinished?.Invoke();
+                }
+            }, null, rows.Count).Run();
+        }
 
         public virtual void GetDataFromDataPath()
         {

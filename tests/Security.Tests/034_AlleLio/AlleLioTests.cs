@@ -58,7 +58,10 @@ namespace Security.Tests.AlleLioPart
             Assert.True(classes.Count >= 38);
             foreach (var type in classes)
             {
-                Assert.NotNull(type.GetProperties(BindingFlags.Public | BindingFlags.Static).First(p => p.PropertyType == typeof(string)).GetValue(null));
+                var text = type.GetProperties(BindingFlags.Public | BindingFlags.Static).FirstOrDefault(p => p.PropertyType == typeof(string));
+                // A class read by key only (its keys are enum names) has no typed strings: read one key through its manager.
+                var manager = (System.Resources.ResourceManager)type.GetProperty("ResourceManager").GetValue(null);
+                Assert.NotNull(text != null ? text.GetValue(null) : manager.GetResourceSet(System.Globalization.CultureInfo.InvariantCulture, true, true).Cast<System.Collections.DictionaryEntry>().First().Value);
             }
             Assert.Equal("Running as '{0}'.\nSuccess", DiscoveryServiceResource.User);
             Assert.Equal("Benutzernamenspfad: {0}.\nDer Benutzername muss innerhalb der eigenen Organisationsstruktur eindeutig sein.", DiscoveryServiceResource.User_psr_fullUsername);
