@@ -4,13 +4,16 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using TorsaRo;
 using AlleLio;
 using AlleLio.Language;
 using PsrClientLayer.Base;
 using PsrClientLayer.Enums;
+using PsrClientLayer.Handler;
 using PsrClientLayer.BindingObjects;
 using PsrClientLayer.Singletons;
 using PsrClientLayer.Utils;
+using JalrotorStringLib;
 using QuaveVia;
 using QuaveVia.PsrService;
 using static QuaveVia.FolderStructureBase;
@@ -160,8 +163,9 @@ namespace PsrClientLayer.Models
         /// column, in the default organisation unit, on a progress task. Rows that fail are added
         /// to FailedImportLineIndexes; onFinished runs when the task ends. Returns null when the
         /// import can't start: unknown type, no rows, an import still running or no new tasks allowed.
+        /// itemTypes gives the item type of a column by its name; unassigned columns become text items.
         /// </summary>
-        public Task StartImportAsync(SupportedImportTypes importType, Action onFinished)
+        public Task StartImportAsync(SupportedImportTypes importType, Dictionary<string, JalrotorContainerItemType> itemTypes, Action onFinished)
         {
             // Reads all data again with the final settings; the settings page may have left only a preview.
             GetDataFromDataPath();
@@ -190,15 +194,30 @@ namespace PsrClientLayer.Models
                             task.SetProgressInfo(name);
                             var container = Session.ContainerHandler.InitContainer(JalrotorContainerType.ContainerPassword);
                             container.Name = name;
+                            // Secrets are saved only encrypted, with a new key per item whose private key
+                            // is given to the current user after the save, as ContainerHandler does for a copy.
+                            var privateKeys = new Dictionary<int, byte[]>();
                             container.Items = row.ColumnArray.Select((column, index) =>
                             {
-                                var item = Session.ContainerHandler.InitContainerItem(JalrotorContainerItemType.ContainerItemText);
+                                var item = Session.ContainerHandler.InitContainerItem(itemTypes != null && itemTypes.TryGetValue(column.Key, out var itemType) ? itemType : JalrotorContainerItemType.ContainerItemText);
                                 item.Name = column.Key;
-                                item.Value = column.Value;
                                 item.Position = index;
+                                if (!item.IsEncrypted())
+                                {
+                                    item.Value = column.Value;
+                                    return item;
+                                }
+                                byte[] privateKey = null;
+                                item.PublicKey = null;
+                                using (var handler = new GenericRightHandler(SessionId, item))
+                                    handler.EncryptItemValue(JalrotorStringFunc.GetBytes(column.Value), ref privateKey);
+                                privateKeys[index] = privateKey;
                                 return item;
                             }).ToList();
                             var newContainer = Session.ContainerHandler.AddContainer(container, parentOrganisationUnitId);
+                            foreach (var item in newContainer.Items.Where(i => privateKeys.ContainsKey(i.Position)))
+                                Session.RightHandler.UpdateLegitimateDataRightKey(item.Id, CurrentSession.User.Id,
+                                    JalrotorEncryption.EncryptWithPublicKey(CurrentSession.User.PublicKey, privateKeys[item.Position]));
                             RunOnUiThread(() => CurrentSession.Aggregators?.PublishAddEvent(SessionId, newContainer));
                         }
                         catch (Exception e)

@@ -1,90 +1,29 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using System.Windows.Media;
 using AlleLio.Language;
-using AlleRo;
 using PsrClientLayer.Models;
 using QuaveVia.PsrService;
 using WelroDex;
-using PsrWpfClient.ExceptionHandling;
 using PsrWpfClient.ViewModel.Base;
 using PsrWpfClient.ViewModel.Common;
-using PsrWpfClient.Wpf.Interfaces;
 
 namespace PsrWpfClient.ViewModel.Applications
 {
     /// <summary>
     /// Tab listing the applications of a filter, with its reading area.
     /// </summary>
-    public class ApplicationsListViewModel : PsrListViewModelBase, IDocumentBase
+    public class ApplicationsListViewModel : PsrDataListViewModelBase<ApplicationsListModel>
     {
-        private readonly IDocumentOperations _documentOperations;
-
         public ApplicationsListViewModel(ListFilter filter, IDocumentOperations documentOperations, IMainWindowActions mainWindowActions)
-        {
-            _documentOperations = documentOperations;
-            Model = new ApplicationsListModel(filter);
-            OrientationOptionName = OptionDefaults.ApplicationsUiOrientation;
-            GridWidthOptionName = "ApplicationsUiGridWidth";
-        }
-
-        public ApplicationsListModel Model { get; }
-
-        public ImageSource TabImage => null;
-
-        public string DocumentId => null;
-
-        public bool Prepare()
-        {
-            RunOnUiThread(LoadReadingAreaSettings);
-            return true;
-        }
-
-        public void ActiveChanged(bool isActive)
+            : base(new ApplicationsListModel(filter), OptionDefaults.ApplicationsUiOrientation, "ApplicationsUiGridWidth")
         {
         }
 
-        /// <summary>
-        /// Loads the list unless IgnoreLoad is set; IgnoreLoad skips one load only.
-        /// </summary>
-        public override async void Initialize()
-        {
-            var ignoreLoad = IgnoreLoad;
-            IgnoreLoad = false;
-            if (ignoreLoad)
-                return;
-            try
-            {
-                await Model.Load();
-            }
-            catch (Exception ex)
-            {
-                ExceptionNotificationHelper.ShowMessage(ex);
-            }
-        }
-
-        public override void Refresh() => Initialize();
+        protected override Task LoadModel() => Model.Load();
 
         public override string GetDefaultTabTitle() => ApplicationsListViewResource.All;
 
         protected override IList<JalrotorData> GetSelectedData() => Model.SelectedApplications.Select(a => (JalrotorData)a.Application).ToList();
-
-        protected override void AddDataTags(IEnumerable<JalrotorDataTag> dataTags, JalrotorData editedDataObject, List<Exception> errors)
-        {
-            Model.AddDataTags(dataTags, editedDataObject, errors);
-        }
-
-        protected override void RemoveDataTags(IEnumerable<JalrotorDataTag> dataTags, JalrotorData editedDataObject, List<Exception> errors)
-        {
-            Model.RemoveDataTags(dataTags, editedDataObject, errors);
-        }
-
-        protected override void ReadingAreaSwitched(bool switchedOff = false)
-        {
-        }
-
-        protected override void DisposeListViewModel() => Model.Dispose();
     }
 }

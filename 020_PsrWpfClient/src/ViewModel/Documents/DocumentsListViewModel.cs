@@ -1,89 +1,29 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows.Media;
+using System.Threading.Tasks;
 using AlleLio.Language;
-using AlleRo;
 using PsrClientLayer.Models;
 using QuaveVia.PsrService;
 using WelroDex;
-using PsrWpfClient.ExceptionHandling;
 using PsrWpfClient.ViewModel.Base;
 using PsrWpfClient.ViewModel.Common;
-using PsrWpfClient.Wpf.Interfaces;
 
 namespace PsrWpfClient.ViewModel.Documents
 {
     /// <summary>
     /// Tab listing the documents of a filter, with its reading area.
     /// </summary>
-    public class DocumentsListViewModel : PsrListViewModelBase, IDocumentBase
+    public class DocumentsListViewModel : PsrDataListViewModelBase<DocumentsListModel>
     {
-        private readonly IDocumentOperations _documentOperations;
-
         public DocumentsListViewModel(ContainerListFilter filter, IBaseModuleActions baseModuleActions, IDocumentOperations documentOperations, IMainWindowActions mainWindowActions)
-        {
-            _documentOperations = documentOperations;
-            Model = new DocumentsListModel(filter);
-            OrientationOptionName = OptionDefaults.DocumentUiOrientation;
-            GridWidthOptionName = "DocumentUiGridWidth";
-        }
-
-        public DocumentsListModel Model { get; }
-
-        public ImageSource TabImage => null;
-
-        public string DocumentId => null;
-
-        public bool Prepare()
-        {
-            RunOnUiThread(LoadReadingAreaSettings);
-            return true;
-        }
-
-        public void ActiveChanged(bool isActive)
+            : base(new DocumentsListModel(filter), OptionDefaults.DocumentUiOrientation, "DocumentUiGridWidth")
         {
         }
 
-        /// <summary>
-        /// Loads the list unless IgnoreLoad is set; IgnoreLoad skips one load only.
-        /// </summary>
-        public override async void Initialize()
-        {
-            var ignoreLoad = IgnoreLoad;
-            IgnoreLoad = false;
-            if (ignoreLoad)
-                return;
-            try
-            {
-                await Model.Load();
-            }
-            catch (Exception ex)
-            {
-                ExceptionNotificationHelper.ShowMessage(ex);
-            }
-        }
-
-        public override void Refresh() => Initialize();
+        protected override Task LoadModel() => Model.Load();
 
         public override string GetDefaultTabTitle() => DocumentsModuleResource.AllDocuments;
 
         protected override IList<JalrotorData> GetSelectedData() => Model.SelectedDocumentModels.Select(d => (JalrotorData)d.Document.Container).ToList();
-
-        protected override void AddDataTags(IEnumerable<JalrotorDataTag> dataTags, JalrotorData editedDataObject, List<Exception> errors)
-        {
-            Model.AddDataTags(dataTags, editedDataObject, errors);
-        }
-
-        protected override void RemoveDataTags(IEnumerable<JalrotorDataTag> dataTags, JalrotorData editedDataObject, List<Exception> errors)
-        {
-            Model.RemoveDataTags(dataTags, editedDataObject, errors);
-        }
-
-        protected override void ReadingAreaSwitched(bool switchedOff = false)
-        {
-        }
-
-        protected override void DisposeListViewModel() => Model.Dispose();
     }
 }

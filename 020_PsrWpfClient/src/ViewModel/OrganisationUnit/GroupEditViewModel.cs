@@ -1,12 +1,8 @@
 using System;
-using System.Windows.Media;
 using BridaTix.Ribbon;
-using PsrClientLayer.Extensions;
 using PsrClientLayer.Models;
 using QuaveVia.PsrService;
-using PsrWpfClient.ExceptionHandling;
 using PsrWpfClient.ViewModel.Base;
-using PsrWpfClient.Wpf.Interfaces;
 
 namespace PsrWpfClient.ViewModel.OrganisationUnit
 {
@@ -14,39 +10,12 @@ namespace PsrWpfClient.ViewModel.OrganisationUnit
     /// Editor tab of an organisation unit group: read-only until Edit, written back by Save, reset by Discard.
     /// </summary>
     [PsrRibbonPage("PageStart", 0, "GroupEdit", "GroupRights")]
-    public class GroupEditViewModel : OrganisationUnitEditViewModel<JalrotorOrganisationUnitGroup>, IDocumentBase
+    public class GroupEditViewModel : OrganisationUnitEditDocumentViewModel<JalrotorOrganisationUnitGroup, OrganisationUnitGroupModel>
     {
         public GroupEditViewModel(JalrotorOrganisationUnitGroup organisationUnitGroup, Guid parentId, IDocumentOperations documentOperations)
-            : this(new OrganisationUnitGroupModel(organisationUnitGroup, parentId), documentOperations)
+            : base(new OrganisationUnitGroupModel(organisationUnitGroup, parentId), documentOperations)
         {
         }
-
-        private GroupEditViewModel(OrganisationUnitGroupModel model, IDocumentOperations documentOperations) : base(model, documentOperations)
-        {
-            Model = model;
-            UserCanWrite = IsNewOrganisationUnit || Model.OrganisationUnit.CheckRights(App.Client.SessionId, QuaveVia.PsrService.Rights.RightWrite);
-        }
-
-        public OrganisationUnitGroupModel Model { get; }
-
-        public ImageSource TabImage => null;
-
-        public string DocumentId => Model.OrganisationUnit?.Id.ToString();
-
-        public bool Prepare() => true;
-
-        public void ActiveChanged(bool isActive)
-        {
-        }
-
-        public override void Initialize()
-        {
-            base.Initialize();
-            DataHeaderViewModel.ChangeData(Model.OrganisationUnit);
-            DataFooterViewModel.ChangeData(Model.OrganisationUnit);
-        }
-
-        public override void Refresh() => Initialize();
 
         [PsrRibbonItem("GroupEdit", "Edit", "ImageOrganisationUnitGroupEdit")]
         public void EditOrganisationUnit() => Edit();
@@ -63,33 +32,5 @@ namespace PsrWpfClient.ViewModel.OrganisationUnit
 
         [PsrRibbonItem("GroupRights", "Rights", "ImageReleaseMulti")]
         public void OpenRights() => ShowRights();
-
-        protected override void Edit()
-        {
-            Model.EditOrganisationUnit();
-            IsOrganisationUnitChanged = true;
-        }
-
-        protected override void Save()
-        {
-            try
-            {
-                Model.SaveOrganisationUnit();
-                IsOrganisationUnitChanged = false;
-                Rename(Model.OrganisationUnit.DataName(), Model.OrganisationUnit.DataName());
-            }
-            catch (Exception ex)
-            {
-                ExceptionNotificationHelper.ShowMessage(ex, true);
-            }
-        }
-
-        protected override void Notify()
-        {
-        }
-
-        protected override void DisposeOuViewModel()
-        {
-        }
     }
 }

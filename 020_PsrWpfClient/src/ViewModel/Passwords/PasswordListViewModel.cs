@@ -1,89 +1,29 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows.Media;
+using System.Threading.Tasks;
 using AlleLio.Language;
-using AlleRo;
 using PsrClientLayer.Models;
 using QuaveVia.PsrService;
 using WelroDex;
-using PsrWpfClient.ExceptionHandling;
 using PsrWpfClient.ViewModel.Base;
 using PsrWpfClient.ViewModel.Common;
-using PsrWpfClient.Wpf.Interfaces;
 
 namespace PsrWpfClient.ViewModel.Passwords
 {
     /// <summary>
     /// Tab listing the passwords of a filter, with its reading area.
     /// </summary>
-    public class PasswordListViewModel : PsrListViewModelBase, IDocumentBase
+    public class PasswordListViewModel : PsrDataListViewModelBase<PasswordListModel>
     {
-        private readonly IDocumentOperations _documentOperations;
-
         public PasswordListViewModel(ContainerListFilter filter, IBaseModuleActions baseModuleActions, IDocumentOperations documentOperations, IMainWindowActions mainWindowActions, PasswordsModuleViewModel passwordsModule)
-        {
-            _documentOperations = documentOperations;
-            Model = new PasswordListModel(filter);
-            OrientationOptionName = OptionDefaults.PasswordUiOrientation;
-            GridWidthOptionName = "PasswordUiGridWidth";
-        }
-
-        public PasswordListModel Model { get; }
-
-        public ImageSource TabImage => null;
-
-        public string DocumentId => null;
-
-        public bool Prepare()
-        {
-            RunOnUiThread(LoadReadingAreaSettings);
-            return true;
-        }
-
-        public void ActiveChanged(bool isActive)
+            : base(new PasswordListModel(filter), OptionDefaults.PasswordUiOrientation, "PasswordUiGridWidth")
         {
         }
 
-        /// <summary>
-        /// Loads the list unless IgnoreLoad is set; IgnoreLoad skips one load only.
-        /// </summary>
-        public override async void Initialize()
-        {
-            var ignoreLoad = IgnoreLoad;
-            IgnoreLoad = false;
-            if (ignoreLoad)
-                return;
-            try
-            {
-                await Model.Load();
-            }
-            catch (Exception ex)
-            {
-                ExceptionNotificationHelper.ShowMessage(ex);
-            }
-        }
-
-        public override void Refresh() => Initialize();
+        protected override Task LoadModel() => Model.Load();
 
         public override string GetDefaultTabTitle() => PasswordListModel.GetDisplayName();
 
         protected override IList<JalrotorData> GetSelectedData() => Model.SelectedPasswords.Select(p => (JalrotorData)p.Password).ToList();
-
-        protected override void AddDataTags(IEnumerable<JalrotorDataTag> dataTags, JalrotorData editedDataObject, List<Exception> errors)
-        {
-            Model.AddDataTags(dataTags, editedDataObject, errors);
-        }
-
-        protected override void RemoveDataTags(IEnumerable<JalrotorDataTag> dataTags, JalrotorData editedDataObject, List<Exception> errors)
-        {
-            Model.RemoveDataTags(dataTags, editedDataObject, errors);
-        }
-
-        protected override void ReadingAreaSwitched(bool switchedOff = false)
-        {
-        }
-
-        protected override void DisposeListViewModel() => Model.Dispose();
     }
 }

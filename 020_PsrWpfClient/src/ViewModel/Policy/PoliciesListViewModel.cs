@@ -1,92 +1,34 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using System.Windows.Media;
 using AlleLio.Language;
-using AlleRo;
 using PsrClientLayer.Models;
 using QuaveVia.PsrService;
 using WelroDex;
-using PsrWpfClient.ExceptionHandling;
 using PsrWpfClient.ViewModel.Base;
 using PsrWpfClient.ViewModel.Common;
-using PsrWpfClient.Wpf.Interfaces;
 
 namespace PsrWpfClient.ViewModel.Policy
 {
     /// <summary>
     /// Tab listing the policies, with its reading area.
     /// </summary>
-    public class PoliciesListViewModel : PsrListViewModelBase, IDocumentBase
+    public class PoliciesListViewModel : PsrDataListViewModelBase<PoliciesListModel>
     {
-        private readonly IDocumentOperations _documentOperations;
-
         public PoliciesListViewModel(IDocumentOperations documentOperations, IMainWindowActions mainWindowActions)
-        {
-            _documentOperations = documentOperations;
-            Model = new PoliciesListModel();
-            OrientationOptionName = OptionDefaults.PoliciesUiOrientation;
-            GridWidthOptionName = "PoliciesUiGridWidth";
-        }
-
-        public PoliciesListModel Model { get; }
-
-        public ImageSource TabImage => null;
-
-        public string DocumentId => null;
-
-        public bool Prepare()
-        {
-            RunOnUiThread(LoadReadingAreaSettings);
-            return true;
-        }
-
-        public void ActiveChanged(bool isActive)
+            : base(new PoliciesListModel(), OptionDefaults.PoliciesUiOrientation, "PoliciesUiGridWidth")
         {
         }
 
-        /// <summary>
-        /// Loads the list unless IgnoreLoad is set; IgnoreLoad skips one load only.
-        /// </summary>
-        public override async void Initialize()
+        protected override Task LoadModel()
         {
-            var ignoreLoad = IgnoreLoad;
-            IgnoreLoad = false;
-            if (ignoreLoad)
-                return;
-            try
-            {
-                var loaded = new TaskCompletionSource<bool>();
-                Model.Load(() => loaded.SetResult(true));
-                await loaded.Task;
-            }
-            catch (Exception ex)
-            {
-                ExceptionNotificationHelper.ShowMessage(ex);
-            }
+            var loaded = new TaskCompletionSource<bool>();
+            Model.Load(() => loaded.SetResult(true));
+            return loaded.Task;
         }
-
-        public override void Refresh() => Initialize();
 
         public override string GetDefaultTabTitle() => PolicyViewResource.Title;
 
         protected override IList<JalrotorData> GetSelectedData() => Model.SelectedPolcies.Cast<JalrotorData>().ToList();
-
-        protected override void AddDataTags(IEnumerable<JalrotorDataTag> dataTags, JalrotorData editedDataObject, List<Exception> errors)
-        {
-            Model.AddDataTags(dataTags, editedDataObject, errors);
-        }
-
-        protected override void RemoveDataTags(IEnumerable<JalrotorDataTag> dataTags, JalrotorData editedDataObject, List<Exception> errors)
-        {
-            Model.RemoveDataTags(dataTags, editedDataObject, errors);
-        }
-
-        protected override void ReadingAreaSwitched(bool switchedOff = false)
-        {
-        }
-
-        protected override void DisposeListViewModel() => Model.Dispose();
     }
 }

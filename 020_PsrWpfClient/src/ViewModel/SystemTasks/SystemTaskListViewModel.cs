@@ -1,91 +1,29 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using System.Windows.Media;
 using AlleLio.Language;
-using AlleRo;
 using PsrClientLayer.Models;
 using QuaveVia.PsrService;
 using WelroDex;
-using PsrWpfClient.ExceptionHandling;
 using PsrWpfClient.ViewModel.Base;
 using PsrWpfClient.ViewModel.Common;
-using PsrWpfClient.Wpf.Interfaces;
 
 namespace PsrWpfClient.ViewModel.SystemTasks
 {
     /// <summary>
     /// Tab listing the system tasks of a filter, with its reading area.
     /// </summary>
-    public class SystemTaskListViewModel : PsrListViewModelBase, IDocumentBase
+    public class SystemTaskListViewModel : PsrDataListViewModelBase<SystemTaskListModel>
     {
-        private readonly IDocumentOperations _documentOperations;
-
         public SystemTaskListViewModel(ListFilter filter, IDocumentOperations documentOperations, IMainWindowActions mainWindowActions)
-        {
-            _documentOperations = documentOperations;
-            Model = new SystemTaskListModel();
-            Model.Filter = filter;
-            OrientationOptionName = OptionDefaults.SystemTaskUiOrientation;
-            GridWidthOptionName = "SystemTaskUiGridWidth";
-        }
-
-        public SystemTaskListModel Model { get; }
-
-        public ImageSource TabImage => null;
-
-        public string DocumentId => null;
-
-        public bool Prepare()
-        {
-            RunOnUiThread(LoadReadingAreaSettings);
-            return true;
-        }
-
-        public void ActiveChanged(bool isActive)
+            : base(new SystemTaskListModel { Filter = filter }, OptionDefaults.SystemTaskUiOrientation, "SystemTaskUiGridWidth")
         {
         }
 
-        /// <summary>
-        /// Loads the list unless IgnoreLoad is set; IgnoreLoad skips one load only.
-        /// </summary>
-        public override async void Initialize()
-        {
-            var ignoreLoad = IgnoreLoad;
-            IgnoreLoad = false;
-            if (ignoreLoad)
-                return;
-            try
-            {
-                Model.LoadSystemTasksFinished((await Model.LoadAsync(Model.GetSystemTasks)).ToList());
-            }
-            catch (Exception ex)
-            {
-                ExceptionNotificationHelper.ShowMessage(ex);
-            }
-        }
-
-        public override void Refresh() => Initialize();
+        protected override async Task LoadModel() => Model.LoadSystemTasksFinished((await Model.LoadAsync(Model.GetSystemTasks)).ToList());
 
         public override string GetDefaultTabTitle() => SystemTaskEditViewResource.WindowTitle;
 
         protected override IList<JalrotorData> GetSelectedData() => Model.SelectedSystemTasks.Select(t => (JalrotorData)t.SystemTask).ToList();
-
-        protected override void AddDataTags(IEnumerable<JalrotorDataTag> dataTags, JalrotorData editedDataObject, List<Exception> errors)
-        {
-            Model.AddDataTags(dataTags, editedDataObject, errors);
-        }
-
-        protected override void RemoveDataTags(IEnumerable<JalrotorDataTag> dataTags, JalrotorData editedDataObject, List<Exception> errors)
-        {
-            Model.RemoveDataTags(dataTags, editedDataObject, errors);
-        }
-
-        protected override void ReadingAreaSwitched(bool switchedOff = false)
-        {
-        }
-
-        protected override void DisposeListViewModel() => Model.Dispose();
     }
 }

@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+
 namespace PsrWpfClient.ViewModel.Wizard
 {
     /// <summary>
@@ -12,5 +15,21 @@ namespace PsrWpfClient.ViewModel.Wizard
         }
 
         public ImportHandler ImportHandler { get; }
+
+        /// <summary>
+        /// One assignment per column of the file, rebuilt when the page is entered from the settings.
+        /// </summary>
+        public ObservableCollection<AssignmentItem> AssignmentItems { get; } = new ObservableCollection<AssignmentItem>();
+
+        public override void PageEnter(bool fromPreviousPage)
+        {
+            if (fromPreviousPage)
+            {
+                AssignmentItems.Clear();
+                foreach (var field in ImportHandler.CurrentConfigViewModel?.Model?.FieldList ?? new List<string>())
+                    AssignmentItems.Add(new AssignmentItem(field, ImportHandler.ImportType));
+            }
+            base.PageEnter(fromPreviousPage);
+        }
     }
 }
