@@ -17,7 +17,14 @@ namespace PsrWpfClient.ViewModel.Common
     /// </summary>
     public class ChangeUserPasswordViewModel : ViewModelBase, IDisposable
     {
-        public ChangeUserPasswordViewModel(Action finished, Action canceled)
+        public ChangeUserPasswordViewModel(Action finished, Action canceled) : this(finished, canceled, AuthenticatorOperationMode.Login)
+        {
+        }
+
+        /// <summary>
+        /// Runs the flow in the given mode (ManageSecondFactorViewModel uses the second-factor mode).
+        /// </summary>
+        protected ChangeUserPasswordViewModel(Action finished, Action canceled, AuthenticatorOperationMode mode)
         {
             Model = new ChangeSecondFactorModel();
             BaseLoginViewModel = new SharedLoginViewModelBase(true, false);
@@ -26,7 +33,7 @@ namespace PsrWpfClient.ViewModel.Common
             BaseLoginViewModel.InitializeBaseLoginViewModel(new AuthenticationFlow(new AuthenticationFlowConfig()), "WPFClient",
                 authData => finished(), action => Application.Current.Dispatcher.Invoke(action),
                 ex => ExceptionNotificationHelper.ShowMessage(ex), null, VersionHelper.GetClientVersionString(),
-                App.Client.SessionId.ToString(), AuthenticatorOperationMode.Login);
+                App.Client.SessionId.ToString(), mode);
             BaseLoginViewModel.RestartLoginProcess();
         }
 
