@@ -16,7 +16,7 @@ namespace Security.Tests.Offline
             _db = db;
         }
 
-        [Fact]
+        [OfflineDbFact]
         public void StoredProfileOpensTheDatabaseOnlyWithItsPasswordAndUntilItExpires()
         {
             string dbName = "Offline " + Guid.NewGuid().ToString("N");

@@ -15,7 +15,7 @@ namespace Security.Tests.Offline
             _db = db;
         }
 
-        [Fact]
+        [OfflineDbFact]
         public void OpenGivesTheStoredUserOfTheDatabase()
         {
             OmDatabase.CloseConnection(_db.Connection);

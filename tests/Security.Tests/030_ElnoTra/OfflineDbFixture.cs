@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.InteropServices;
 using DalvoFen;
 using ElnoTra;
 using PelreTec.Structure;
@@ -28,6 +29,10 @@ namespace Security.Tests.Offline
 
         public OfflineDbFixture()
         {
+            if (OfflineDbFactAttribute.NoEngine)
+            {
+                return;
+            }
             var rsa = new JalrotorRsa();
             var user = new OmOrganisationUnitUser { Id = UserId, UserName = "alice", PublicKey = rsa.PublicKey };
             Key = new OmUserKey(user, rsa);
@@ -58,8 +63,29 @@ namespace Security.Tests.Offline
 
         public void Dispose()
         {
+            if (OfflineDbFactAttribute.NoEngine)
+            {
+                return;
+            }
             OmDatabase.CloseConnection(Connection);
             Directory.Delete(DbDirectory, true);
+        }
+    }
+
+    /// <summary>
+    /// A test that opens an offline database: the SQLite engine (SQLite.Interop.dll) is served for x64 only,
+    /// so on any other architecture it is skipped.
+    /// </summary>
+    public sealed class OfflineDbFactAttribute : FactAttribute
+    {
+        public static readonly bool NoEngine = RuntimeInformation.ProcessArchitecture != Architecture.X64;
+
+        public OfflineDbFactAttribute()
+        {
+            if (NoEngine)
+            {
+                Skip = "the x64 SQLite engine (SQLite.Interop.dll) is missing on " + RuntimeInformation.ProcessArchitecture;
+            }
         }
     }
 

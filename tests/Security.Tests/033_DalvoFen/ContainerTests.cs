@@ -38,7 +38,7 @@ namespace Security.Tests.DalvoFen
             return operations.AddContainer(container, organisationUnitId);
         }
 
-        [Fact]
+        [OfflineDbFact]
         public void PasswordContainerIsAddedReadUpdatedAndDeleted()
         {
             var operations = _db.Connection.ContainerOperations;
@@ -58,7 +58,7 @@ namespace Security.Tests.DalvoFen
             Assert.True(OmDatabase.GetRepository<OmContainer>(_db.Connection).GetSingleWithDeleted(c => c.Id == added.Id).DeletedInOfflineMode);
         }
 
-        [Fact]
+        [OfflineDbFact]
         public void ContainerSharedForReadingCannotBeDeletedAndOneWithoutRightIsNotShown()
         {
             OmContainer shared = AddSynced("Shared", OmRights.RightRead);

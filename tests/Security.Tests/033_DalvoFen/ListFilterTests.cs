@@ -17,7 +17,7 @@ namespace Security.Tests.DalvoFen
             _db = db;
         }
 
-        [Fact]
+        [OfflineDbFact]
         public void PasswordListIsFilteredByContentTagFavouriteAndOrganisationUnit()
         {
             OmConnection connection = _db.Connection;

@@ -17,7 +17,7 @@ namespace Security.Tests.DalvoFen
             _db = db;
         }
 
-        [Fact]
+        [OfflineDbFact]
         public void TagsAndFavouritesAreSetAndRemoved()
         {
             OmConnection connection = _db.Connection;
@@ -43,7 +43,7 @@ namespace Security.Tests.DalvoFen
             Assert.DoesNotContain(tags.GetTagList(), t => t.Name == "private");
         }
 
-        [Fact]
+        [OfflineDbFact]
         public void UserOptionOverridesTheGlobalOneAndGroupsAboveTheSecurityLevelAreRefused()
         {
             OmConnection connection = _db.Connection;
