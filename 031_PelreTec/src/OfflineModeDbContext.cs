@@ -105,6 +105,8 @@ namespace PelreTec
                 // so binary Guids would never match a where clause.
                 var connection = new SQLiteConnection(new SQLiteConnectionStringBuilder { DataSource = file, FailIfMissing = !createIfNotExists, BinaryGUID = false }.ConnectionString);
                 connection.Open();
+                // Contains becomes CHARINDEX, which SQLite compares by case; the product's databases don't.
+                connection.BindFunction(new SQLiteFunctionAttribute("CHARINDEX", 2, FunctionType.Scalar), new CharIndexIgnoringCase());
                 Connections.Add(connectionString, connection);
                 if (!exists)
                 {
@@ -172,6 +174,21 @@ namespace PelreTec
                 return Environment.ExpandEnvironmentVariables((string)file);
             }
             throw new ArgumentException("No database file in connection string", nameof(connectionString));
+        }
+
+        /// <summary>
+        /// CHARINDEX(search, text): the 1-based position of search in text, 0 when absent, null with a null argument.
+        /// </summary>
+        private class CharIndexIgnoringCase : SQLiteFunction
+        {
+            public override object Invoke(object[] args)
+            {
+                if (args[0] is DBNull || args[1] is DBNull)
+                {
+                    return null;
+                }
+                return Convert.ToString(args[1]).IndexOf(Convert.ToString(args[0]), StringComparison.OrdinalIgnoreCase) + 1;
+            }
         }
 
         /// <summary>

@@ -64,13 +64,17 @@ namespace JalneRio.SyncFromServer
 
             Save(Con.TagOperations.GetTagList(NewFilter()).Select(t => t.Convert()));
             Save(Con.PolicyOperations.GetPolicies().Select(p => p.Convert()));
-            Save(Con.OrganisationOperations.GetOrganisationUnitUserList(NewFilter()).Select(u => u.Convert()));
-            Save(Con.OrganisationOperations.GetOrganisationUnitGroupList(NewFilter()).Select(g => g.Convert()));
-            Save(Con.RoleOperations.GetRoleList(NewFilter()).Select(r => r.Convert()));
+            List<OmOrganisationUnitUser> users = Con.OrganisationOperations.GetOrganisationUnitUserList(NewFilter()).Select(u => u.Convert()).ToList();
+            Save(users);
+            List<OmOrganisationUnitGroup> groups = Con.OrganisationOperations.GetOrganisationUnitGroupList(NewFilter()).Select(g => g.Convert()).ToList();
+            Save(groups);
+            List<OmRole> roles = Con.RoleOperations.GetRoleList(NewFilter()).Select(r => r.Convert()).ToList();
+            Save(roles);
             List<OmApplication> applications = Con.ApplicationOperations.GetApplicationList(NewFilter()).Select(a => a.Convert()).ToList();
             Save(applications);
 
-            var dataIds = new List<Guid>(applications.Select(a => a.Id));
+            // Rights and bindings of every data object the offline client checks: units, roles, applications, entries and their items.
+            var dataIds = new List<Guid>(users.Select(u => u.Id).Concat(groups.Select(g => g.Id)).Concat(roles.Select(r => r.Id)).Concat(applications.Select(a => a.Id)));
             foreach (JalrotorContainerType containerType in Enum.GetValues(typeof(JalrotorContainerType)))
             {
                 var filter = new ContainerListFilter { SaveFilter = false, ContainerType = containerType };
@@ -81,6 +85,7 @@ namespace JalneRio.SyncFromServer
                 Save(containers);
                 Save(items);
                 dataIds.AddRange(containers.Select(c => c.Id));
+                dataIds.AddRange(items.Select(i => i.Id));
 
                 foreach (OmContainer document in containers.Where(c => c.DocumentDataId != null))
                 {
@@ -114,19 +119,26 @@ namespace JalneRio.SyncFromServer
         }
 
         /// <summary>
-        /// Adds new rows and overwrites existing ones, except items whose upload failed.
+        /// Adds new rows and overwrites existing ones, except items whose upload failed. Tag links
+        /// are rows of their own, split into added and updated the same way.
         /// </summary>
         private void Save<T>(IEnumerable<T> serverItems) where T : OmEntityWithStringId
         {
             IGenericDataRepository<T> repo = GetRepo<T>();
             HashSet<string> existingIds = repo.GetAllIds();
             T[] items = serverItems.Where(i => !_failedItemIds.Contains(i.IdAsString)).ToArray();
+            List<OmDataTag> dataTags = items.OfType<OmDataEntity>().SelectMany(i => i.DataTags ?? new List<OmDataTag>()).ToList();
+            items.OfType<OmDataEntity>().ToList().ForEach(i => i.DataTags = null);
             foreach (T item in items)
             {
                 item.EntityState = existingIds.Contains(item.IdAsString) ? OmEntityWithStringId.EntityStates.Modified : OmEntityWithStringId.EntityStates.Added;
             }
             repo.Update(true, items.Where(i => existingIds.Contains(i.IdAsString)).ToArray());
             repo.Add(true, items.Where(i => !existingIds.Contains(i.IdAsString)).ToArray());
+            if (dataTags.Count > 0)
+            {
+                Save(dataTags);
+            }
         }
     }
 }

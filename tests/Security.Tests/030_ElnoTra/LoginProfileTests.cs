@@ -19,7 +19,8 @@ namespace Security.Tests.Offline
         [OfflineDbFact]
         public void StoredProfileOpensTheDatabaseOnlyWithItsPasswordAndUntilItExpires()
         {
-            string dbName = "Offline " + Guid.NewGuid().ToString("N");
+            // Fixed names: the profiles' key names (a hash of name, user and password) are the same on every run.
+            string dbName = "Offline profile test";
             string expiredDbName = dbName + " expired";
             byte[] password = Encoding.UTF8.GetBytes("pa55word");
             var list = OfflineDatabaseProfileList.LoadFromRegistry();

@@ -1,8 +1,10 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using DalvoFen;
 using ElnoTra;
+using JalneRio.SyncFromServer;
 using PelreTec.Structure;
 using TorsaRo.RSA;
 using Xunit;
@@ -10,8 +12,9 @@ using Xunit;
 namespace Security.Tests.Offline
 {
     /// <summary>
-    /// One offline database in a temp folder for the user alice, filled the way the sync leaves it:
-    /// her user record with her right on it, a group she may see and the favourite system tag.
+    /// One offline database in a temp folder for the user alice, filled by the sync's import
+    /// (SyncFromServer.Save, the offline client's only way in): her user record with her right on
+    /// it, a group she may see and the favourite system tag.
     /// OmConnection.CreateConnection never creates a database, so the first connection does.
     /// </summary>
     public sealed class OfflineDbFixture : IDisposable
@@ -24,8 +27,7 @@ namespace Security.Tests.Offline
         public OmUserKey Key { get; }
         public OmOrganisationUnitGroup Group { get; } = new OmOrganisationUnitGroup { GroupName = "Sales" };
         public OmConnection Connection { get; private set; }
-
-        private readonly OmConnectionBase _db;
+        public OmConnectionBase Database { get; }
 
         public OfflineDbFixture()
         {
@@ -36,10 +38,10 @@ namespace Security.Tests.Offline
             var rsa = new JalrotorRsa();
             var user = new OmOrganisationUnitUser { Id = UserId, UserName = "alice", PublicKey = rsa.PublicKey };
             Key = new OmUserKey(user, rsa);
-            _db = OmDatabase.GetConnection(ConnectionString, DbDirectory, ref user, Key, true, true);
-            OmDatabase.GetRepository<OmOrganisationUnitUser>(_db).Add(user);
-            OmDatabase.GetRepository<OmOrganisationUnitGroup>(_db).Add(Group);
-            OmDatabase.GetRepository<OmTag>(_db).Add(new OmTag { Name = "SysTagFavorite", SystemTag = true });
+            Database = OmDatabase.GetConnection(ConnectionString, DbDirectory, ref user, Key, true, true);
+            Sync(user);
+            Sync(Group);
+            Sync(new OmTag { Name = "SysTagFavorite", SystemTag = true });
             AddRight(UserId, AllRights);
             AddRight(Group.Id, AllRights);
             Open();
@@ -58,7 +60,16 @@ namespace Security.Tests.Offline
         /// </summary>
         public void AddRight(Guid dataId, OmRights rights)
         {
-            OmDatabase.GetRepository<OmDataRight>(_db).Add(new OmDataRight { DataId = dataId, LegitimateId = UserId, Rights = rights });
+            Sync(new OmDataRight { DataId = dataId, LegitimateId = UserId, Rights = rights });
+        }
+
+        /// <summary>
+        /// Imports rows as they come from the server, through the sync's own Save.
+        /// </summary>
+        public void Sync<T>(params T[] rows) where T : OmEntityWithStringId
+        {
+            var sync = new SyncFromServer(null, Database, null, null, null);
+            typeof(SyncFromServer).GetMethod("Save", BindingFlags.NonPublic | BindingFlags.Instance).MakeGenericMethod(typeof(T)).Invoke(sync, new object[] { rows });
         }
 
         public void Dispose()

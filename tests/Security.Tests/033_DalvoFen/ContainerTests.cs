@@ -77,8 +77,8 @@ namespace Security.Tests.DalvoFen
         {
             var container = new OmContainer { ContainerType = OmContainerBase.OmContainerType.ContainerPassword, TimeStamp = DateTime.Now };
             var item = new OmContainerItem(OmContainerItem.OmContainerItemType.ContainerItemText) { Name = "Name", Value = name, ContainerId = container.Id };
-            OmDatabase.GetRepository<OmContainer>(_db.Connection).Add(container);
-            OmDatabase.GetRepository<OmContainerItem>(_db.Connection).Add(item);
+            _db.Sync(container);
+            _db.Sync(item);
             if (rights != OmRights.None)
             {
                 _db.AddRight(container.Id, rights);

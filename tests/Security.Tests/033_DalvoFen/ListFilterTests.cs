@@ -29,6 +29,8 @@ namespace Security.Tests.DalvoFen
             connection.TagOperations.AddDataFavorite(bank.Id);
 
             Assert.Equal(new[] { "ListMail" }, List(new ListFilterGroupContent { AndLinkedGroup = true, SearchList = { new ListFilterObjectContent { Search = "istMa", FilterActive = true } } }));
+            // Case-insensitive, as the product's databases compare.
+            Assert.Equal(new[] { "ListMail" }, List(new ListFilterGroupContent { AndLinkedGroup = true, SearchList = { new ListFilterObjectContent { Search = "listmail", FilterActive = true } } }));
             Assert.Equal(new[] { "ListShop" }, List(new ListFilterGroupTag { AndLinkedGroup = true, TagList = { new ListFilterObjectTag { Tag = work, FilterActive = true } } }));
             Assert.Equal(new[] { "ListBank" }, List(new ListFilterGroupFavourite { AndLinkedGroup = true, FavouriteList = { new ListFilterObjectFavourite { Favourite = true, FilterActive = true } } }));
             Assert.Equal(new[] { "ListMail" }, List(new ListFilterGroupOrganisationUnit
