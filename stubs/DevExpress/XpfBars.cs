@@ -30,7 +30,10 @@ namespace DevExpress.Xpf.Bars
         public ImageSource LargeGlyph { get; set; }
         public KeyGesture KeyGesture { get; set; }
         public bool ShowKeyGesture { get; set; }
-        public ICommand Command { get; set; }
+        public static readonly DependencyProperty CommandProperty =
+            DependencyProperty.Register("Command", typeof(ICommand), typeof(BarItem), new PropertyMetadata(null));
+
+        public ICommand Command { get => (ICommand)GetValue(CommandProperty); set => SetValue(CommandProperty, value); }
         public object CommandParameter { get; set; }
         public bool IsVisible { get; set; } = true;
         public ObservableCollection<BarItemLink> Links { get; } = new ObservableCollection<BarItemLink>();
@@ -133,12 +136,13 @@ namespace DevExpress.Xpf.Ribbon
     }
 
     public class RibbonGalleryBarItem : BarItem { }
-    public class RibbonStatusBarControl : Control { }
+    public class RibbonStatusBarControl : ContentControl { }
 }
 
 namespace DevExpress.Xpf.Navigation
 {
-    public class OfficeNavigationBar : Control { }
+    /// <summary>Lists the items to navigate to; the selected one is the current.</summary>
+    public class OfficeNavigationBar : ListBox { }
 }
 
 namespace DevExpress.Xpf.WindowsUI

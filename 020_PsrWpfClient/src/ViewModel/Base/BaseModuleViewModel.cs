@@ -7,13 +7,16 @@ using System.Windows;
 using System.Windows.Media;
 using DevExpress.Mvvm;
 using PsrClientLayer.BindingObjects;
+using PsrClientLayer.Extensions;
 using PsrClientLayer.Enums;
 using PsrClientLayer.Models;
+using PsrClientLayer.Utils;
 using AlleLio.Language;
 using QuaveVia.PsrService;
 using AlleRo;
 using BridaTix.Helpers;
 using BridaTix.Services;
+using WelroDex;
 using PsrWpfClient.Utils;
 using PsrWpfClient.ViewModel.Common;
 using PsrWpfClient.Wpf.Helper;
@@ -30,10 +33,12 @@ namespace PsrWpfClient.ViewModel.Base
         private PsrTab _activeDocument;
         private ListFilter _listFilter;
         private ApplicationHelper _applicationHelper;
+        private bool _isBackstageOpen;
 
         protected BaseModuleViewModel(IMainWindowActions mainWindowActions)
         {
             MainWindowActions = mainWindowActions;
+            ForceDashboardDisplay = OptionWpfHelper.GetBoolOption(OptionDefaults.DashboardShowOnApplicationStart);
         }
 
         public IMainWindowActions MainWindowActions { get; }
@@ -53,7 +58,9 @@ namespace PsrWpfClient.ViewModel.Base
                     return;
                 }
                 (oldDocument?.Content as IDocumentBase)?.ActiveChanged(false);
+                RibbonService?.HideContextualPage(oldDocument?.Content);
                 (value?.Content as IDocumentBase)?.ActiveChanged(true);
+                RibbonService?.ShowContextualPage(value?.Content);
                 VirtualActiveTabChanged();
             }
         }
@@ -75,12 +82,24 @@ namespace PsrWpfClient.ViewModel.Base
 
         public ApplicationHelper ApplicationHelper => _applicationHelper ??= new ApplicationHelper(new BaseModuleModel(), this);
 
-        public bool IsBackstageOpen { get; set; }
+        /// <summary>
+        /// Set by the main window; the embedded Windows Forms controls hide while the backstage is open.
+        /// </summary>
+        public bool IsBackstageOpen
+        {
+            get => _isBackstageOpen;
+            set
+            {
+                _isBackstageOpen = value;
+                ShowWindowsFormsControlsEvent?.Invoke(this, new GenericEventArgs<bool>(!value));
+            }
+        }
 
         public event EventHandler<GenericEventArgs<bool>> ShowWindowsFormsControlsEvent;
 
         /// <summary>
-        /// Called by the main window each time the module is shown; the module loads once.
+        /// Called by the main window each time the module is shown; the modules' ModuleLoaded
+        /// overrides return when IsLoaded is set, so each loads once.
         /// </summary>
         public void LoadModule()
         {
@@ -119,8 +138,9 @@ namespace PsrWpfClient.ViewModel.Base
         }
 
         /// <summary>
-        /// Opens the object a ps8 link names: its editor, or for a password link the password list
-        /// with it.
+        /// Acts on a ps8 link: a password or document link opens its editor, a password copy link
+        /// copies the password, an RDP, SSH or SSO link starts the application (id) with the
+        /// password of its second pair (id2).
         /// </summary>
         public virtual void OpenDocumentFromUriMessage(ExternalLinkTypes? type, Guid? id, ExternalLinkTypes? type2, Guid? id2)
         {
@@ -128,8 +148,27 @@ namespace PsrWpfClient.ViewModel.Base
             {
                 return;
             }
-            var objectType = type == ExternalLinkTypes.Document ? AlleRo.JalrotorEntityObjectType.EntityObjectTypeDocument : AlleRo.JalrotorEntityObjectType.EntityObjectTypePassword;
-            new ObjectDataBase(this).ShowViewModelByObjectData(id.Value, objectType, null, null);
+            var sessionId = App.Client.SessionId;
+            switch (type.Value)
+            {
+                case ExternalLinkTypes.Password:
+                    new ObjectDataBase(this).ShowViewModelByObjectData(id.Value, AlleRo.JalrotorEntityObjectType.EntityObjectTypePassword, null, null);
+                    break;
+                case ExternalLinkTypes.Document:
+                    new ObjectDataBase(this).ShowViewModelByObjectData(id.Value, AlleRo.JalrotorEntityObjectType.EntityObjectTypeDocument, null, null);
+                    break;
+                case ExternalLinkTypes.PasswordCopy:
+                    PasswordHelper.GetContainer(sessionId, id.Value)?.CopyToClipboard(JalrotorContainerItemType.ContainerItemPassword, sessionId);
+                    break;
+                case ExternalLinkTypes.Rdp:
+                case ExternalLinkTypes.Ssh:
+                case ExternalLinkTypes.Sso:
+                    if (type2 == ExternalLinkTypes.Password && id2 != null)
+                    {
+                        PasswordApplicationHelper.StartApplication(new BaseModuleModel().GetApplication(id.Value), PasswordHelper.GetContainer(sessionId, id2.Value), this, sessionId);
+                    }
+                    break;
+            }
         }
 
         #region IDocumentOperations

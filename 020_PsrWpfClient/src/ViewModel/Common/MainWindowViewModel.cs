@@ -21,6 +21,7 @@ using PsrWpfClient.ViewModel.Passwords;
 using PsrWpfClient.ViewModel.Profiles;
 using PsrWpfClient.ViewModel.Role;
 using PsrWpfClient.ViewModel.SimpleMode;
+using PsrWpfClient.Wpf.Commands;
 
 namespace PsrWpfClient.ViewModel.Common
 {
@@ -66,7 +67,15 @@ namespace PsrWpfClient.ViewModel.Common
             get => _isBackstageOpen;
             set
             {
-                if (SetProperty(ref _isBackstageOpen, value, nameof(IsBackstageOpen)) && value)
+                if (!SetProperty(ref _isBackstageOpen, value, nameof(IsBackstageOpen)))
+                {
+                    return;
+                }
+                foreach (var module in Modules.Select(m => m.ViewModel).OfType<BaseModuleViewModel>())
+                {
+                    module.IsBackstageOpen = value;
+                }
+                if (value)
                 {
                     foreach (var tab in BackstageItems.OfType<BackstageTabItem>())
                     {
@@ -116,24 +125,53 @@ namespace PsrWpfClient.ViewModel.Common
         }
 
         /// <summary>
-        /// The module shown; selecting one loads it.
+        /// The module shown; selecting one loads it. Its active document's ribbon page replaces the
+        /// one of the module shown before.
         /// </summary>
         public BaseModuleViewModel ActiveModule
         {
             get => _activeModule;
             set
             {
-                if (!SetProperty(ref _activeModule, value, nameof(ActiveModule)))
+                if (_activeModule == value)
                 {
                     return;
                 }
+                _activeModule?.RibbonService?.HideContextualPage(_activeModule.ActiveDocument?.Content);
+                SetProperty(ref _activeModule, value, nameof(ActiveModule));
+                RaisePropertyChanged(nameof(SelectedNavigationItem));
                 foreach (var item in Modules)
                 {
                     item.IsVisible = item.ViewModel == value;
                 }
                 value?.LoadModule();
+                value?.RibbonService?.ShowContextualPage(value.ActiveDocument?.Content);
             }
         }
+
+        /// <summary>
+        /// The navigation item of the active module; choosing one makes its module the active one.
+        /// </summary>
+        public ModuleNavigationItem SelectedNavigationItem
+        {
+            get => NavigationItems.FirstOrDefault(n => n.ItemModuleType == ActiveModule?.ModuleName);
+            set
+            {
+                if (value != null)
+                {
+                    ActiveModule = GetModuleByType(value.ItemModuleType);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The tray menu's items.
+        /// </summary>
+        public PsrDelegateCommand CloseCommand => new PsrDelegateCommand(() => Application.Current.Shutdown());
+
+        public PsrDelegateCommand RestoreCommand => new PsrDelegateCommand(RestoreFromTray);
+
+        public PsrDelegateCommand LogoutCommand => new PsrDelegateCommand(async () => await Logout(false));
 
         /// <summary>
         /// Runs before the window binds: the client layer asks here for the current session id and
@@ -339,6 +377,7 @@ namespace PsrWpfClient.ViewModel.Common
             {
                 ActiveModule = module;
             }
+            RaisePropertyChanged(nameof(SelectedNavigationItem));
         }
 
         public void SetApplicationScale(double scale)
