@@ -1,12 +1,13 @@
 // Stands in for DevExpress (DevExpress.Mvvm.UI, DevExpress.Mvvm.UI.Interactivity): behaviors and view services.
-using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.Windows;
 using System.Windows.Shell;
 using DevExpress.Mvvm.UI.Interactivity;
 
 namespace DevExpress.Mvvm.UI.Interactivity
 {
-    public abstract class Behavior : DependencyObject
+    /// <summary>A Freezable, so that bindings set on a behavior in XAML (ElementName, DataContext) resolve through its owner.</summary>
+    public abstract class Behavior : Freezable
     {
         protected DependencyObject AssociatedObjectCore { get; private set; }
 
@@ -24,6 +25,8 @@ namespace DevExpress.Mvvm.UI.Interactivity
 
         protected virtual void OnAttached() { }
         protected virtual void OnDetaching() { }
+
+        protected override Freezable CreateInstanceCore() => (Freezable)System.Activator.CreateInstance(GetType());
     }
 
     public abstract class Behavior<T> : Behavior where T : DependencyObject
@@ -32,25 +35,17 @@ namespace DevExpress.Mvvm.UI.Interactivity
     }
 
     /// <summary>Attaches each behavior added to the collection to its owner, detaches each removed one.</summary>
-    public class BehaviorCollection : ObservableCollection<Behavior>
+    public class BehaviorCollection : FreezableCollection<Behavior>
     {
-        readonly DependencyObject owner;
-
         public BehaviorCollection(DependencyObject owner)
         {
-            this.owner = owner;
-        }
-
-        protected override void InsertItem(int index, Behavior item)
-        {
-            base.InsertItem(index, item);
-            item.Attach(owner);
-        }
-
-        protected override void RemoveItem(int index)
-        {
-            this[index].Detach();
-            base.RemoveItem(index);
+            ((INotifyCollectionChanged)this).CollectionChanged += (sender, e) =>
+            {
+                foreach (Behavior item in e.OldItems ?? new Behavior[0])
+                    item.Detach();
+                foreach (Behavior item in e.NewItems ?? new Behavior[0])
+                    item.Attach(owner);
+            };
         }
     }
 
