@@ -7,7 +7,6 @@ using System.Windows.Data;
 using System.Windows.Media;
 using BridaTix.Controls;
 using BridaTix.Interfaces;
-using BridaTix.ViewModel;
 
 namespace BridaTix.Dialogs
 {
@@ -87,7 +86,8 @@ namespace BridaTix.Dialogs
         footer.Children.Add(checkBox);
       }
 
-      var dialogButtons = (viewModel as IDialogButtons)?.DialogButtons ?? (viewModel as JalrotorMessageBoxBaseViewModel)?.DialogButtons;
+      // A message box shows its own buttons (its template), also where it is a window's whole content.
+      var dialogButtons = (viewModel as IDialogButtons)?.DialogButtons;
       if (dialogButtons != null)
       {
         foreach (var dialogButton in dialogButtons)

@@ -403,9 +403,7 @@ public class OnScreenKeyboardViewModel : ViewModelBase, IDisposable
     /// </summary>
     public void Show()
     {
-        var keyboard = new OnScreenKeyboardWindow();
-        // The window is created without this view model being passed to it, so its DataContext
-        // comes from elsewhere.
+        var keyboard = new OnScreenKeyboardWindow { Content = this };
         keyboard.Closed += (sender, args) => { OnWindowClosed?.Invoke(this, EventArgs.Empty); };
         keyboard.Show();
     }
