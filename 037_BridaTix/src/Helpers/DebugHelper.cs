@@ -7,44 +7,44 @@ using BridaTix.BindingObjects;
 
 namespace BridaTix.Helpers
 {
-  /// <summary>
-  /// In-memory debug log shown by the debug log window; entries are also traced.
-  /// </summary>
-  public static class DebugHelper
-  {
-    public static ObservableCollection<DebugLogBinding> LogContent { get; } = new ObservableCollection<DebugLogBinding>();
-
-    public static void WriteInitialMessage()
+    /// <summary>
+    /// In-memory debug log shown by the debug log window; entries are also traced.
+    /// </summary>
+    public static class DebugHelper
     {
-      var process = Process.GetCurrentProcess();
-      AddDebugEntry($"Debug log of {process.ProcessName} ({process.Id}), {Environment.OSVersion}, {DateTime.Now}", PsrTraceCategories.Presentation);
-    }
+        public static ObservableCollection<DebugLogBinding> LogContent { get; } = new ObservableCollection<DebugLogBinding>();
 
-    public static void AddDebugEntry(Exception exception, PsrTraceCategories category = PsrTraceCategories.ExceptionCatch)
-    {
-      AddDebugEntry(exception?.ToString(), category, true);
-    }
+        public static void WriteInitialMessage()
+        {
+            var process = Process.GetCurrentProcess();
+            AddDebugEntry($"Debug log of {process.ProcessName} ({process.Id}), {Environment.OSVersion}, {DateTime.Now}", PsrTraceCategories.Presentation);
+        }
 
-    public static void AddDebugEntry(Exception exception, string text)
-    {
-      AddDebugEntry(text + Environment.NewLine + exception, PsrTraceCategories.ExceptionCatch, true);
-    }
+        public static void AddDebugEntry(Exception exception, PsrTraceCategories category = PsrTraceCategories.ExceptionCatch)
+        {
+            AddDebugEntry(exception?.ToString(), category, true);
+        }
 
-    public static void AddDebugEntry(Exception exception, PsrTraceCategories category, string text)
-    {
-      AddDebugEntry(text + Environment.NewLine + exception, category, true);
-    }
+        public static void AddDebugEntry(Exception exception, string text)
+        {
+            AddDebugEntry(text + Environment.NewLine + exception, PsrTraceCategories.ExceptionCatch, true);
+        }
 
-    public static void AddDebugEntry(string text, PsrTraceCategories category = PsrTraceCategories.Unknown, bool isWarningOrError = false)
-    {
-      PsrTrace.ReportMessage(null, text, isWarningOrError ? EscalationLevels.WarningMessage : EscalationLevels.VerboseMessage, category);
+        public static void AddDebugEntry(Exception exception, PsrTraceCategories category, string text)
+        {
+            AddDebugEntry(text + Environment.NewLine + exception, category, true);
+        }
 
-      var entry = new DebugLogBinding(category, text, isWarningOrError);
-      var dispatcher = Application.Current?.Dispatcher;
-      if (dispatcher != null && !dispatcher.CheckAccess())
-        dispatcher.BeginInvoke(new Action(() => LogContent.Add(entry)));
-      else
-        LogContent.Add(entry);
+        public static void AddDebugEntry(string text, PsrTraceCategories category = PsrTraceCategories.Unknown, bool isWarningOrError = false)
+        {
+            PsrTrace.ReportMessage(null, text, isWarningOrError ? EscalationLevels.WarningMessage : EscalationLevels.VerboseMessage, category);
+
+            var entry = new DebugLogBinding(category, text, isWarningOrError);
+            var dispatcher = Application.Current?.Dispatcher;
+            if (dispatcher != null && !dispatcher.CheckAccess())
+                dispatcher.BeginInvoke(new Action(() => LogContent.Add(entry)));
+            else
+                LogContent.Add(entry);
+        }
     }
-  }
 }

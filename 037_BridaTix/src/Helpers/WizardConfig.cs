@@ -1,9 +1,9 @@
 namespace BridaTix.Helpers
 {
-  /// <summary>
-  /// Configuration a wizard passes to its views (localisation placeholders).
-  /// </summary>
-  public class WizardConfig
-  {
-  }
+    /// <summary>
+    /// Configuration a wizard passes to its views (localisation placeholders).
+    /// </summary>
+    public class WizardConfig
+    {
+    }
 }

@@ -1,9 +1,9 @@
 namespace BridaTix.Model
 {
-  /// <summary>
-  /// Model behind the on-screen keyboard view.
-  /// </summary>
-  public class OnScreenKeyboardModel
-  {
-  }
+    /// <summary>
+    /// Model behind the on-screen keyboard view.
+    /// </summary>
+    public class OnScreenKeyboardModel
+    {
+    }
 }
