@@ -1,5 +1,7 @@
+using System;
 using System.Diagnostics;
 using System.Linq;
+using System.ServiceModel;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
@@ -7,6 +9,7 @@ using Hardcodet.Wpf.TaskbarNotification;
 using CalbeTix.Language;
 using PsrSsoClient.Base;
 using PsrSsoClient.Helper;
+using PsrWpfClient.Utils.ClientCommunication;
 
 namespace PsrSsoClient
 {
@@ -25,11 +28,30 @@ namespace PsrSsoClient
         {
             base.OnStartup(e);
 
+            // A second start asks the running agent to show its login, as the desktop client does.
+            Process current = Process.GetCurrentProcess();
+            Process other = Process.GetProcessesByName(current.ProcessName).FirstOrDefault(p => p.Id != current.Id && p.SessionId == current.SessionId);
+            if (other != null)
+            {
+                try
+                {
+                    ChannelFactory<IClientCommunicationService>.CreateChannel(new NetNamedPipeBinding(),
+                        new EndpointAddress(ClientCommunicationHelper.GetFullClientConnectionName(other.Id))).RequestLogin();
+                }
+                catch (Exception)
+                {
+                    //ignore: the other agent does not answer
+                }
+                Shutdown();
+                return;
+            }
+
             Client = new SsoClient(e.Args);
 
             _taskbarIcon = new TaskbarIcon { ToolTipText = SsoBaseResource.ApplicationName, ContextMenu = CreateTrayMenu() };
             Client.InitializeTaskbarIcon(_taskbarIcon);
             _taskbarIcon.Icon = Client.ApplicationIcon;
+            Client.NotificationService = new TrayNotificationService(text => Client.ShowTrayNotification(text));
             Client.LoginStatusChanged += (sender, args) => Dispatcher.Invoke(UpdateLogoutMenuItems);
 
             await Client.ShowLoginWindow();

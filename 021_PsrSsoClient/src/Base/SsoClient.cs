@@ -505,6 +505,15 @@ namespace PsrSsoClient.Base
 
             _templateWindow = new SsoTemplateWindow();
             ShowWindow(_templateWindow);
+            RequestDom();
+        }
+
+        /// <summary>
+        /// Asks the extension for the fields of the active page; the answer comes back through OnParseWebsite.
+        /// </summary>
+        internal void RequestDom()
+        {
+            ExtensionService?.Send(null, Guid.NewGuid().ToString(), ExtensionMessage.GetDomCommand);
         }
 
         internal void OnReloadAllData(IpcEventArgs args)
@@ -1788,10 +1797,10 @@ namespace PsrSsoClient.Base
                     // next one is tried.
                     if (item == null)
                     {
-                        // If UserPassword item is null, check for normal Password item as a fallback
+                        // Without a password memo item, a password memo request copies the memo item
                         if (command.ContainerItemType == JalrotorContainerItemType.ContainerItemPasswordMemo.ToString())
                         {
-                            item = container?.Items.FirstOrDefault(i => i.ContainerItemType == JalrotorContainerItemType.ContainerItemPassword);
+                            item = container?.Items.FirstOrDefault(i => i.ContainerItemType == JalrotorContainerItemType.ContainerItemMemo);
                         }
 
                         if (item == null)

@@ -1,4 +1,5 @@
 using System;
+using System.Windows.Input;
 using DevExpress.Xpf.Core;
 using CalbeTix.Language;
 using PsrClientLayer;
@@ -18,6 +19,8 @@ namespace PsrSsoClient.View
             Width = 400;
             Height = 500;
             DataContext = profile;
+            Content = profile;
+            CommandBindings.Add(new CommandBinding(ApplicationCommands.Save, (sender, args) => Save()));
             Closed += (sender, args) => closeAction?.Invoke(profile, _saved);
         }
 

@@ -18,6 +18,7 @@ namespace PsrSsoClient.View
             Width = 400;
             Height = 600;
             DataContext = new SsoLoginViewModel(getSessionId, finished);
+            Content = DataContext;
             Closed += (sender, args) => IsClosed = true;
         }
 

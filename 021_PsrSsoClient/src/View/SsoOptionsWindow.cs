@@ -1,4 +1,5 @@
 using System;
+using System.Windows.Input;
 using DevExpress.Xpf.Core;
 using CalbeTix.Language;
 using PsrClientLayer;
@@ -21,6 +22,8 @@ namespace PsrSsoClient.View
             Width = 400;
             Height = 500;
             DataContext = CurrentSession.GetSettings<IApplicationSettings>();
+            Content = DataContext;
+            CommandBindings.Add(new CommandBinding(ApplicationCommands.Save, (sender, args) => Save()));
             Closed += (sender, args) => _closed?.Invoke(_saved);
         }
 

@@ -1,3 +1,4 @@
+using System.Windows.Input;
 using DevExpress.Xpf.Core;
 using CalbeTix.Language;
 using PsrSsoLib.BrowserExtensions;
@@ -14,11 +15,15 @@ namespace PsrSsoClient.View
             Title = SsoTemplateViewResource.Template;
             Width = 600;
             Height = 700;
+            // An empty page until the extension answers; its view asks again through Refresh.
+            Content = new WebSite();
+            CommandBindings.Add(new CommandBinding(NavigationCommands.Refresh, (sender, args) => App.Client.RequestDom()));
         }
 
         public void OnDomResultReceived(WebSite website)
         {
             DataContext = website;
+            Content = website;
         }
     }
 }

@@ -3,12 +3,17 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using DevExpress.Mvvm;
+using BradeVel;
 using ElnoTra;
+using ElnoTra.Registry;
+using JalrotorStringLib;
+using PsrClientLayer;
 using PsrClientLayer.Handler;
 using PsrClientLayer.Models;
 using PsrClientLib;
 using PsrCredentialExchangeLib;
 using PsrServiceClientLayer.Authentication;
+using PsrServiceClientLayer.Authentication.Automatic;
 using PsrServiceClientLayer.Authentication.Models;
 using BridaTix.ViewModel;
 using ExceptionHelper = AlleLio.ExceptionHelper;
@@ -30,14 +35,47 @@ namespace PsrSsoClient.ViewModel
             _finished = finished;
             LoginModel = new LoginModel();
             BaseLoginViewModel = new SharedLoginViewModelBase();
+            LoginModel.UserNameOrProfileChanged += (sender, args) => HandProfileToLogin();
+            OfflineDatabases = OfflineDatabaseProfileList.LoadFromRegistry();
+            SelectedOfflineDatabase = OfflineDatabases.LastDatabaseName;
+            OfflineUserName = OfflineDatabases.LastUserName;
+            AddDatabaseProfileCommand = new DelegateCommand(() => App.Client.ShowDatabaseProfileWindow(new DatabaseProfileSettings(), (profile, saved) =>
+            {
+                if (saved) LoginModel.AddDatabaseProfile(profile);
+            }));
+            EditDatabaseProfileCommand = new DelegateCommand(() => App.Client.ShowDatabaseProfileWindow(LoginModel.SelectedDatabaseProfile, (profile, saved) =>
+            {
+                if (!saved) return;
+                LoginModel.ChangeDatabaseProfile(profile);
+                HandProfileToLogin();
+            }), () => LoginModel.SelectedDatabaseProfile != null);
+            OfflineLoginCommand = new DelegateCommand(OfflineLogin);
         }
 
         public LoginModel LoginModel { get; }
 
         public SharedLoginViewModelBase BaseLoginViewModel { get; }
 
+        public DelegateCommand AddDatabaseProfileCommand { get; }
+
+        public DelegateCommand EditDatabaseProfileCommand { get; }
+
+        /// <summary>
+        /// The offline databases the offline client keeps; choosing one logs in to it instead of the server.
+        /// </summary>
+        public OfflineDatabaseProfileList OfflineDatabases { get; }
+
+        public string SelectedOfflineDatabase { get; set; }
+
+        public string OfflineUserName { get; set; }
+
+        public string OfflinePassword { get; set; }
+
+        public DelegateCommand OfflineLoginCommand { get; }
+
         public Task Prepare()
         {
+            AuthenticationFlow.SmartCardMonitorInstance ??= new SmartCardMonitorInstance(null, null);
             LoginModel.DatabaseProfiles.AddRange(LoginModel.LoadDatabaseProfiles());
             Guid lastProfileId = LoginModel.LoadLastDatabaseProfile();
             LoginModel.SelectedDatabaseProfile = LoginModel.DatabaseProfiles.FirstOrDefault(p => p.Id == lastProfileId) ?? LoginModel.DatabaseProfiles.FirstOrDefault();
@@ -53,8 +91,11 @@ namespace PsrSsoClient.ViewModel
 
         public void CheckAutologin()
         {
-            if (App.Client.IgnoreAutoLogin || BaseLoginViewModel.GetAutoLogin() == null) return;
+            AutoLogonData autoLogin = BaseLoginViewModel.GetAutoLogin();
+            if (App.Client.IgnoreAutoLogin || autoLogin == null) return;
 
+            LoginModel.CreateProfileForAutoLogonData(autoLogin, true);
+            HandProfileToLogin();
             BaseLoginViewModel.ProceedIfAutologin = true;
             BaseLoginViewModel.ProceedIfLogout = true;
             BaseLoginViewModel.RestartLoginProcess();
@@ -72,6 +113,35 @@ namespace PsrSsoClient.ViewModel
             {
                 App.Client.ShowNotification(ExceptionHelper.GetExceptionText(ex));
                 Application.Current.Dispatcher.Invoke(() => _finished(false, null, Guid.Empty));
+            }
+        }
+
+        /// <summary>
+        /// The shared login reads server, database and user from the base view model.
+        /// </summary>
+        private void HandProfileToLogin()
+        {
+            DatabaseProfileSettings profile = LoginModel.SelectedDatabaseProfile;
+            BaseLoginViewModel.HostIp = profile?.HostIp;
+            BaseLoginViewModel.Dbname = profile?.DatabaseName;
+            BaseLoginViewModel.ResolveDatabaseHostName = !(profile?.DoNotUseDomainNameResolution ?? true);
+            BaseLoginViewModel.UserName = LoginModel.UserName ?? profile?.LastUserName;
+        }
+
+        private void OfflineLogin()
+        {
+            try
+            {
+                // As the offline client's login: the connection checks the credentials and hands on its details.
+                OmConnectionBase connection = OfflineDatabases.GetConnection(SelectedOfflineDatabase, OfflineUserName?.ToUpper(), JalrotorStringFunc.GetBytes(OfflinePassword ?? string.Empty));
+                if (connection == null) return;
+
+                OmDatabase.CloseConnection(connection);
+                _finished(true, connection, Guid.Empty);
+            }
+            catch (Exception ex)
+            {
+                App.Client.ShowNotification(ExceptionHelper.GetExceptionText(ex));
             }
         }
 

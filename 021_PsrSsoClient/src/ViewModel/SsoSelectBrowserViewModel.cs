@@ -1,5 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using DevExpress.Mvvm;
+using AlleLio.Language;
+using BridaTix.Dialogs;
 using BridaTix.Helpers;
 using BridaTix.Interfaces;
 
@@ -8,7 +12,7 @@ namespace PsrSsoClient.ViewModel
     /// <summary>
     /// Lets the user pick one of the given browsers; ConfirmAction acts on SelectedBrowser.
     /// </summary>
-    public class SsoSelectBrowserViewModel : IMessageBoxCustomContent
+    public class SsoSelectBrowserViewModel : IMessageBoxCustomContent, IDialogButtons
     {
         public SsoSelectBrowserViewModel(List<WebBrowserObject> webBrowsers, string title, string text)
         {
@@ -16,7 +20,14 @@ namespace PsrSsoClient.ViewModel
             Title = title;
             Text = text;
             SelectedBrowser = webBrowsers.Count > 0 ? webBrowsers[0] : null;
+            DialogButtons = new ObservableCollection<DialogButton>
+            {
+                new DialogButton(JalrotorMessageBoxViewResource.Ok, new DelegateCommand(() => ConfirmAction?.Invoke())) { IsDefault = true },
+                new DialogButton(JalrotorMessageBoxViewResource.Cancel, new DelegateCommand(() => CloseAction?.Invoke())) { IsCancel = true }
+            };
         }
+
+        public ObservableCollection<DialogButton> DialogButtons { get; }
 
         public List<WebBrowserObject> WebBrowsers { get; }
         public WebBrowserObject SelectedBrowser { get; set; }

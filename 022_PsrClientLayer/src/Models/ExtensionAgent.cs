@@ -23,7 +23,7 @@ namespace PsrClientLayer.Models
         {
             // Both handler calls may return null, so each falls back to an empty list before
             // template and web applications are merged into one list.
-            var applicationList = Session.ApplicationHandler.GetLinkedApplications(JalrotorApplicationType.MtoApplicationSaml, JalrotorEntityObjectType.EntityObjectTypePassword) ?? new List<JalrotorApplication>();
+            var applicationList = Session.ApplicationHandler.GetLinkedApplications(JalrotorApplicationType.MtoApplicationSso, JalrotorEntityObjectType.EntityObjectTypePassword) ?? new List<JalrotorApplication>();
             var webTemplatesList = Session.ApplicationHandler.GetLinkedApplications(JalrotorApplicationType.MtoApplicationWeb, JalrotorEntityObjectType.EntityObjectTypePassword) ?? new List<JalrotorApplication>();
             applicationList.AddRange(webTemplatesList);
 
@@ -39,7 +39,7 @@ namespace PsrClientLayer.Models
                     new ListFilterObjectDataBinding()
                     {
                         FilterActive = true,
-                        BindingsType = ListFilterObjectBindingType.ChildBinding,
+                        BindingsType = ListFilterObjectBindingType.ParentBinding,
                         ObjektType = JalrotorEntityObjectType.EntityObjectTypeApplication,
                         ObjectId = applicationId
                     }
