@@ -1,10 +1,13 @@
 using System;
 using System.ComponentModel;
 using System.Windows;
+using System.Windows.Controls;
 using AlleLio;
 using AlleLio.Language;
 using TelneNia.Model;
+using PsrOfflineWpfClient.Base;
 using PsrOfflineWpfClient.View.Password;
+using PsrOfflineWpfClient.ViewModel.Backstage;
 using PsrOfflineWpfClient.ViewModel.Password;
 using PsrOfflineWpfClient.Wpf.Utils;
 using WelroDex;
@@ -12,12 +15,14 @@ using WelroDex;
 namespace PsrOfflineWpfClient
 {
     /// <summary>
-    /// Main window: the login to an offline database, then the password list of that session.
+    /// Main window: the login to an offline database, then the password list of that session
+    /// beside the backstage's settings page.
     /// </summary>
     public partial class MainWindow : Window
     {
         private readonly LoginModel _loginModel;
         private PasswordListViewModel _passwordListViewModel;
+        private BackstageTabItem _generalSettings;
 
         public MainWindow()
         {
@@ -73,13 +78,25 @@ namespace PsrOfflineWpfClient
 
             _passwordListViewModel = new PasswordListViewModel();
             _passwordListViewModel.Initialize();
+            _generalSettings = new BackstageTabItem(BackstageTabItemName.GeneralSettings.ToString(), BackstageTabItemName.GeneralSettings)
+            {
+                ViewModel = new GeneralSettingsBackstageViewModel()
+            };
             DataContext = _passwordListViewModel;
-            MainContent.Content = new PasswordListView();
+            MainContent.Content = new TabControl
+            {
+                Items =
+                {
+                    new TabItem { Header = PasswordListViewResource.AllPasswords, Content = new PasswordListView() },
+                    new TabItem { Header = _generalSettings.DisplayString, Content = _generalSettings.ViewModel }
+                }
+            };
         }
 
         protected override void OnClosing(CancelEventArgs e)
         {
             _passwordListViewModel?.Dispose();
+            _generalSettings?.ViewModel.Dispose();
             base.OnClosing(e);
         }
     }

@@ -25,13 +25,20 @@ namespace DevExpress.Xpf.Bars
 
     public class BarItem : FrameworkContentElement
     {
-        public object Content { get; set; }
+        public static readonly DependencyProperty ContentProperty =
+            DependencyProperty.Register("Content", typeof(object), typeof(BarItem), new PropertyMetadata(null));
+        public static readonly DependencyProperty CommandProperty =
+            DependencyProperty.Register("Command", typeof(ICommand), typeof(BarItem), new PropertyMetadata(null));
+        public static readonly DependencyProperty CommandParameterProperty =
+            DependencyProperty.Register("CommandParameter", typeof(object), typeof(BarItem), new PropertyMetadata(null));
+
+        public object Content { get { return GetValue(ContentProperty); } set { SetValue(ContentProperty, value); } }
         public ImageSource Glyph { get; set; }
         public ImageSource LargeGlyph { get; set; }
         public KeyGesture KeyGesture { get; set; }
         public bool ShowKeyGesture { get; set; }
-        public ICommand Command { get; set; }
-        public object CommandParameter { get; set; }
+        public ICommand Command { get { return (ICommand)GetValue(CommandProperty); } set { SetValue(CommandProperty, value); } }
+        public object CommandParameter { get { return GetValue(CommandParameterProperty); } set { SetValue(CommandParameterProperty, value); } }
         public bool IsVisible { get; set; } = true;
         public ObservableCollection<BarItemLink> Links { get; } = new ObservableCollection<BarItemLink>();
     }
@@ -60,10 +67,16 @@ namespace DevExpress.Xpf.Bars
         public bool ActAsDropDown { get; set; }
     }
 
+    /// <summary>A sub menu: its Items, and one item per entry of ItemLinksSource (built from ItemTemplate).</summary>
     [ContentProperty("Items")]
     public class BarSubItem : BarItem
     {
+        public static readonly DependencyProperty ItemLinksSourceProperty =
+            DependencyProperty.Register("ItemLinksSource", typeof(object), typeof(BarSubItem), new PropertyMetadata(null));
+
         public ObservableCollection<BarItem> Items { get; } = new ObservableCollection<BarItem>();
+        public object ItemLinksSource { get { return GetValue(ItemLinksSourceProperty); } set { SetValue(ItemLinksSourceProperty, value); } }
+        public DataTemplate ItemTemplate { get; set; }
     }
 
     public class BarItemLink : FrameworkContentElement { }

@@ -64,7 +64,10 @@ namespace DevExpress.Xpf.Editors
     }
     public class SearchControl : Control
     {
-        public string SearchText { get; set; }
+        public static readonly DependencyProperty SearchTextProperty =
+            DependencyProperty.Register("SearchText", typeof(string), typeof(SearchControl), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+
+        public string SearchText { get { return (string)GetValue(SearchTextProperty); } set { SetValue(SearchTextProperty, value); } }
     }
 
     public class ComboBoxEdit : TextEdit

@@ -38,7 +38,20 @@ namespace DevExpress.Xpf.Grid
         public CriteriaOperator FilterCriteria { get { return (CriteriaOperator)GetValue(FilterCriteriaProperty); } set { SetValue(FilterCriteriaProperty, value); } }
         public CriteriaOperator ExtraFilter { get; set; }
         public ObservableCollection<GridColumn> Columns { get; } = new ObservableCollection<GridColumn>();
-        public IList SelectedItems { get; } = new List<object>();
+        public static readonly DependencyProperty SelectedItemProperty =
+            DependencyProperty.Register("SelectedItem", typeof(object), typeof(GridControl), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+        public static readonly DependencyProperty SelectedItemsProperty =
+            DependencyProperty.Register("SelectedItems", typeof(IList), typeof(GridControl), new PropertyMetadata(null));
+
+        public GridControl()
+        {
+            SelectedItems = new List<object>();
+        }
+
+        /// <summary>The focused row; a binding follows it both ways.</summary>
+        public object SelectedItem { get { return GetValue(SelectedItemProperty); } set { SetValue(SelectedItemProperty, value); } }
+        /// <summary>The selected rows; a bound list is filled by the grid.</summary>
+        public IList SelectedItems { get { return (IList)GetValue(SelectedItemsProperty); } set { SetValue(SelectedItemsProperty, value); } }
 
         public event EventHandler<ItemsSourceChangedEventArgs> ItemsSourceChanged;
         public event RoutedEventHandler FilterChanged;

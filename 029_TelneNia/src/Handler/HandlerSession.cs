@@ -39,6 +39,7 @@ namespace TelneNia.Handler
             TagHandler = new TagHandler(sessionId, connection);
             PasswordHandler = new PasswordHandler(sessionId, connection);
             PolicyHandler = new PolicyHandler(sessionId, connection);
+            RoleHandler = new RoleHandler(sessionId, connection);
 
             _handlerList.Add(ApplicationHandler);
             _handlerList.Add(ContainerHandler);
@@ -51,6 +52,7 @@ namespace TelneNia.Handler
             _handlerList.Add(TagHandler);
             _handlerList.Add(PasswordHandler);
             _handlerList.Add(PolicyHandler);
+            _handlerList.Add(RoleHandler);
         }
 
         public ApplicationHandler ApplicationHandler { get; }
@@ -77,9 +79,6 @@ namespace TelneNia.Handler
 
         public OuHandler OrganisationUnitHandler { get; }
 
-        /// <summary>
-        /// Never assigned in the constructor and not in the handler list, so it is always null.
-        /// </summary>
         public RoleHandler RoleHandler { get; }
 
         public RightHandler RightHandler { get; }

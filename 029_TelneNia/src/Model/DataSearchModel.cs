@@ -31,7 +31,7 @@ namespace TelneNia.Model
 
 			// Starts with one content group holding one empty search field, so Search always has a
 			// field to write the search text into.
-			SearchListFilter = new ListFilter
+			SearchListFilter = new ContainerListFilter
 			{
 				FilterGroups = new List<ListFilterGroup>
 				{
@@ -68,8 +68,6 @@ namespace TelneNia.Model
 			SearchListFilter.SaveFilter = false;
 			if (_entityObjectType.Contains(JalrotorEntityObjectType.EntityObjectTypePassword))
 			{
-				// The cast throws InvalidCastException when the filter assigned to
-				// SearchListFilter is not a ContainerListFilter.
 				var containers = Session.ContainerHandler.GetContainerList(OmContainerBase.OmContainerType.ContainerPassword, (ContainerListFilter)SearchListFilter)?.OrderBy(i => i.DataName())?.ToList();
 				if (containers != null)
 				{

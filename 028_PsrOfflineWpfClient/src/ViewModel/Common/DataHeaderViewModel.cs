@@ -5,13 +5,14 @@ using TelneNia.Model;
 namespace PsrOfflineWpfClient.ViewModel.Common
 {
     /// <summary>
-    /// Header shown above a data object: its name, image and organisation unit.
+    /// Header shown above a data object: its name, image and, with the additional data, its
+    /// organisation unit, tags and whether it is private (its rights).
     /// </summary>
     public class DataHeaderViewModel : PsrViewModelBase
     {
-        public DataHeaderViewModel()
+        public DataHeaderViewModel(bool loadAdditionalData = false)
         {
-            Model = new DataHeaderModel(false, App.Client.SessionId);
+            Model = new DataHeaderModel(loadAdditionalData, App.Client.SessionId);
         }
 
         public DataHeaderModel Model { get; }
@@ -19,6 +20,7 @@ namespace PsrOfflineWpfClient.ViewModel.Common
         public void ChangeData(OmDataEntity data)
         {
             Model.ChangeData(data);
+            Model.LoadDelayedData(data);
         }
 
         public override void Dispose()

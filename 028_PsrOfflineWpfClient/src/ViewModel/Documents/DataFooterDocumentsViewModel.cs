@@ -190,6 +190,7 @@ namespace PsrOfflineWpfClient.ViewModel.Documents
 
         public void ChangeData(OmDataEntity data)
         {
+            Model.ChangeData(data);
         }
 
         public void FilterByOrganisationUnit(List<Guid> organisationUnitIds)
