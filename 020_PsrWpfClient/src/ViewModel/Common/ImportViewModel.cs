@@ -16,7 +16,6 @@ using PsrWpfClient.ViewModel.Common;
 using PsrWpfClient.ViewModel.Formulars;
 using PsrWpfClient.ViewModel.OrganisationUnit;
 using PsrWpfClient.ViewModel.Wizard;
-using PsrWpfClient.ViewModel.Wizard.NewImportPasswordWizard;
 using PsrWpfClient.Wpf.Commands;
 using System;
 using System.Collections.Generic;
@@ -77,7 +76,7 @@ namespace PsrWpfClient.ViewModel.Common
                 {
                     // The callback only closes the dialog, whatever the cancel value. Unlike the
                     // old wizard, no module refresh follows.
-                    using (var viewModel = new NewImportPasswordWizardViewModel(cancel =>
+                    using (var viewModel = new ImportWizardViewModel(cancel =>
                     {
                         dialog.Close();
                     }))

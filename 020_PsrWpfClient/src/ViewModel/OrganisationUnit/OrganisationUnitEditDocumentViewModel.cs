@@ -1,10 +1,15 @@
 using System;
 using System.Windows.Media;
+using AlleLio.Language;
+using BridaTix.Dialogs;
+using BridaTix.Ribbon;
 using PsrClientLayer.Extensions;
 using PsrClientLayer.Models;
 using QuaveVia.PsrService;
 using PsrWpfClient.ExceptionHandling;
+using PsrWpfClient.Utils;
 using PsrWpfClient.ViewModel.Base;
+using PsrWpfClient.ViewModel.Notifications;
 using PsrWpfClient.Wpf.Interfaces;
 
 namespace PsrWpfClient.ViewModel.OrganisationUnit
@@ -63,8 +68,17 @@ namespace PsrWpfClient.ViewModel.OrganisationUnit
             }
         }
 
+        [PsrRibbonItem("GroupRights", nameof(Notify), "ImageNotificationMulti", 1)]
         protected override void Notify()
         {
+            using (var wnd = new WpfUiWindowDialogService())
+            using (var notifyTriggerConfigVM = new NotificationConfigViewModel(saved => wnd.Close(), Model.OrganisationUnit))
+            {
+                if (notifyTriggerConfigVM.NotifyTriggerBindings.Count == 0)
+                    return;
+
+                wnd.ShowDialog(NotifyTriggerConfigViewResource.Notifications, notifyTriggerConfigVM, OptionWpfHelper.ApplicationUiScale, notifyTriggerConfigVM.NotificationDialogOptions);
+            }
         }
 
         protected override void DisposeOuViewModel()

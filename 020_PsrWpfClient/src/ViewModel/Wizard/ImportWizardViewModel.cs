@@ -157,7 +157,7 @@ namespace PsrWpfClient.ViewModel.Wizard
                                 MessageBoxImage.Asterisk, OptionWpfHelper.ApplicationUiScale);
 
                         });
-                    }).ContinueWith(
+                    })?.ContinueWith(
                 t =>
                 {
                     // After the import task completes, with or without faults, all modules of the
@@ -277,7 +277,8 @@ namespace PsrWpfClient.ViewModel.Wizard
             }
 
             // A new settings view model is created for every selected file, replacing the previous
-            // one, before the file is assigned to it.
+            // one, before the file is assigned to it; the page's subscriptions move to the new one.
+            UnSubscribeViewModelEvents();
             CreateSettingsViewModelBasedOnType();
             // If the chosen file does not exist the new settings view model keeps no file, and the
             // page stays unfinished.
@@ -294,6 +295,7 @@ namespace PsrWpfClient.ViewModel.Wizard
                 case BaseImportModel.SupportedImportTypes.Csv:
                     CurrentConfigViewModel = new ImportCsvViewModel(ImportStructureFormat.ImportStructureCsvV7, SelectedEncodingType);
                     ((ImportCsvViewModel)CurrentConfigViewModel).OrganisationUnitChanged += Handler;
+                    ((ImportCsvViewModel)CurrentConfigViewModel).ImportFileChanged += ((ImportCsvViewModel)CurrentConfigViewModel).OnImportFileChanged;
                     break;
 
                 case BaseImportModel.SupportedImportTypes.KeePass:
@@ -303,6 +305,7 @@ namespace PsrWpfClient.ViewModel.Wizard
                     keepass.Initialize();
                     CurrentConfigViewModel = keepass;
                     ((ImportKeepassViewModel)CurrentConfigViewModel).OrganisationUnitChanged += Handler;
+                    keepass.ImportFileChanged += keepass.OnImportFileChanged;
                     break;
 
                 default:
