@@ -6,6 +6,7 @@ using BridaTix.Dialogs;
 using AlleRo;
 using PsrWpfClient.ExceptionHandling;
 using PsrWpfClient.ViewModel.Base;
+using PsrWpfClient.ViewModel.Common;
 using System;
 using System.Collections.Generic;
 
@@ -33,6 +34,25 @@ namespace PsrWpfClient.ViewModel.Notifications
 
         public DialogOptions NotificationDialogOptions => new DialogOptions(600, 500);
 
+        /// <summary>
+        /// The selected trigger is edited (type, include and exclude lists) in a NotificationEditViewModel.
+        /// </summary>
+        public NotifyTriggerBinding SelectedNotifyTrigger
+        {
+            get => Model.SelectedNotifyTrigger;
+            set
+            {
+                Model.SelectedNotifyTrigger = value;
+                SelectedNotifyTriggerEdit?.Dispose();
+                SelectedNotifyTriggerEdit = value == null ? null : new NotificationEditViewModel(value);
+                SelectedNotifyTriggerEdit?.Initialize();
+                RaisePropertyChanged(nameof(SelectedNotifyTrigger));
+                RaisePropertyChanged(nameof(SelectedNotifyTriggerEdit));
+            }
+        }
+
+        public NotificationEditViewModel SelectedNotifyTriggerEdit { get; private set; }
+
         public DelegateCommand SaveCommand { get; }
 
         public DelegateCommand CancelCommand { get; }
@@ -53,6 +73,7 @@ namespace PsrWpfClient.ViewModel.Notifications
         public override void Dispose()
         {
             base.Dispose();
+            SelectedNotifyTriggerEdit?.Dispose();
             Model.Dispose();
         }
     }
