@@ -27,6 +27,7 @@ namespace PsrWpfClient.View.SSO
         {
             ViewModel = new SsoConfigViewModel(items);
             DataContext = ViewModel;
+            Content = ViewModel;
             Topmost = true;
             SaveCommand = new DelegateCommand(Save);
             _mouseTimer.Tick += OnMouseTimerTick;
