@@ -41,7 +41,15 @@ namespace TorsaRo.AES
             using (var aes = CreateAes())
             using (var decryptor = aes.CreateDecryptor())
             {
-                return decryptor.TransformFinalBlock(cipher, 0, cipher.Length);
+                try
+                {
+                    return decryptor.TransformFinalBlock(cipher, 0, cipher.Length);
+                }
+                catch (CryptographicException)
+                {
+                    // A wrong key fails the unpadding; callers read null as a wrong password.
+                    return null;
+                }
             }
         }
 

@@ -61,10 +61,7 @@ namespace Security.Tests.TorsaRo
         public void AWrongPasswordDoesNotGiveTheClearText()
         {
             var cipher = JalrotorEncryption.EncryptWithPassword(Encoding.UTF8.GetBytes("Passwort"), Clear);
-            byte[] result;
-            try { result = JalrotorEncryption.DecryptWithPassword(Encoding.UTF8.GetBytes("Paßwort"), cipher); }
-            catch (JalrotorException) { result = null; }
-            Assert.NotEqual(Clear, result);
+            Assert.NotEqual(Clear, JalrotorEncryption.DecryptWithPassword(Encoding.UTF8.GetBytes("Paßwort"), cipher));
         }
 
         [Fact]

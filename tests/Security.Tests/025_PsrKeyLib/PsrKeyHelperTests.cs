@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Text;
+using JalrotorExceptionLib;
+using PsrClientLibResourceLib;
 using PsrKeyLib;
 using QuaveVia.PsrService;
 using TorsaRo;
@@ -53,8 +55,8 @@ namespace Security.Tests.PsrKeyLib
         {
             var helper = HelperWithStoredKey();
 
-            Assert.ThrowsAny<Exception>(() => helper.InitializeCurrentUserKeys(Encoding.UTF8.GetBytes("falsch"), User, null));
-            Assert.ThrowsAny<Exception>(() => helper.InitializeUserHashSigned(Encoding.UTF8.GetBytes("falsch")));
+            Assert.Equal(ConnectionResource.WrongLoginData, Assert.Throws<LoginException>(() => helper.InitializeCurrentUserKeys(Encoding.UTF8.GetBytes("falsch"), User, null)).Message);
+            Assert.Equal(ConnectionResource.WrongLoginData, Assert.Throws<LoginException>(() => helper.InitializeUserHashSigned(Encoding.UTF8.GetBytes("falsch"))).Message);
             Assert.Null(helper.CurrentUserKey);
         }
 
