@@ -41,7 +41,7 @@ namespace TorsaRo
 
         public static byte[] SignWithCertificate(X509Certificate2 certificate, byte[] dataToSign)
         {
-            var rsa = new JalrotorRsa((RSACryptoServiceProvider)certificate.PublicKey.Key);
+            var rsa = new JalrotorRsa((RSACryptoServiceProvider)certificate.PrivateKey);
             return SignWithPrivateKey(rsa.PrivateKey, dataToSign);
         }
 
