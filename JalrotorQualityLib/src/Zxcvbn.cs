@@ -50,7 +50,7 @@ namespace JalrotorQualityLib
                         case DictionaryMatch _:
                             break;
                         default:
-                            if (match.Pattern == "recent_year")
+                            if (match.Pattern == "year")
                             {
                                 suggestions.Add(Suggestion.AvoidRecentYears);
                             }
