@@ -82,7 +82,7 @@ namespace PsrWpfClient
                 catch (Exception ex)
                 {
                     canCheckAutologinLocally = true;
-                    PsrTrace.ReportMessage(null, "error in StartCredentialsExchangeService", ex, PsrTraceCategories.CredentialExchange);
+                    PsrTrace.ReportMessage(null, "error in StartCredentialsExchangeService", ex, PsrTraceCategories.CredentialExchangeService);
                 }
 
                 if (canCheckAutologinLocally)

@@ -195,7 +195,7 @@ namespace PsrClientLayer
             catch (InvalidOperationException ex)
             {
                 //User has a different sessionID then the current one. Assume that this session was the one with the lost connection and ignore it.
-                PsrTrace.ReportMessage(null, $"Exception on CurrentSession ConnectionClose", ex, PsrTraceCategories.OnlyToFilesBinary);
+                PsrTrace.ReportMessage(null, $"Exception on CurrentSession ConnectionClose", ex, PsrTraceCategories.TracingNotForwardedAndNotStoredInDb);
             }
         }
 
@@ -280,7 +280,7 @@ namespace PsrClientLayer
                     }
                     catch (Exception ex)
                     {
-                        PsrTrace.ReportMessage(handlerSession?.Connection?.DatabaseName, $"SaveCacheToServer({userId})", ex, PsrTraceCategories.OnlyToFilesBinary);
+                        PsrTrace.ReportMessage(handlerSession?.Connection?.DatabaseName, $"SaveCacheToServer({userId})", ex, PsrTraceCategories.TracingNotForwardedAndNotStoredInDb);
                     }
                 }
 
@@ -385,7 +385,7 @@ namespace PsrClientLayer
             }
             catch (Exception ex)
             {
-                PsrTrace.ReportMessage("", "Exception on HasLicenseModule", ex, PsrTraceCategories.Error | PsrTraceCategories.UiThread);
+                PsrTrace.ReportMessage("", "Exception on HasLicenseModule", ex, PsrTraceCategories.Data | PsrTraceCategories.WpfAndUi);
                 return false;
             }
         }

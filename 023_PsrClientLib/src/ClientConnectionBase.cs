@@ -229,7 +229,7 @@ namespace PsrClientLib
 
                 if (!isTrusted)
                 {
-                    PsrTrace.ReportMessage(this.DatabaseName,"The server certificate is not valid", EscalationLevels.Error, PsrTraceCategories.Connecting);
+                    PsrTrace.ReportMessage(this.DatabaseName,"The server certificate is not valid", EscalationLevels.ErrorMessage, PsrTraceCategories.Wcf);
                     // When there is no callback to ask, an untrusted certificate always ends the
                     // login.
                     if (_connectionNotSecure == null)
@@ -909,7 +909,7 @@ namespace PsrClientLib
             }
             catch (JalrotorException mEx)
             {
-                PsrTrace.ReportMessage(CurrentConnection.InitialCatalog, "Connecting to PSR-service", mEx, PsrTraceCategories.Connecting, EscalationLevels.Error);
+                PsrTrace.ReportMessage(CurrentConnection.InitialCatalog, "Connecting to PSR-service", mEx, PsrTraceCategories.Wcf, EscalationLevels.ErrorMessage);
                 throw new LoginException(string.Format(ConnectionResource.WrongLoginData, mEx.Message), mEx);
             }
             catch (Exception ex)

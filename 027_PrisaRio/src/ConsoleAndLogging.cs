@@ -273,7 +273,7 @@ namespace PrisaRio
         {
             MinimumMessageEscalationLevel = miniumLevel;
             var asText = Enum.GetValues(typeof(EscalationLevels))
-                .Cast<EscalationLevels>().Distinct()
+                .Cast<EscalationLevels>()
                 .Where(level => level >= miniumLevel)
                 .Select(level => level.ToString())
                 .ToList();

@@ -153,23 +153,5 @@ namespace PrisaRio
         /// topic would need bit 31 and a negative value, or a wider type.
         /// </summary>
         Idp = 1 << 30,
-
-        // Names callers use for the topics above; those without a topic go to Data, as unknown names do in WriteLine
-        None = Data, Basics = Data, Helpers = Data, Utility = Data, Miscellaneous = Data, MiscellaneousError = Data, Error = Data, Warnings = Data, TraceError = Data, Exception = Data, ExceptionCatch = Data, ExceptionHandling = Data, ExceptionHandlingControllerError = Data, ExceptionProcessing = Data, Crash = Data, ConsolePsrError = Data, Runtime = Data, MethodCalls = Data, Performance = Data, PERFORMANCE_CHECKPOINTS = Data, Progress = Data, Serialization = Data, Psr = Data, PsrApp = Data, Solo = Data, UserDefined7 = Data, JalrotorException = Data,
-        AllSilent = TracingNotForwardedAndNotStoredInDb, OnlyToFilesBinary = TracingNotForwardedAndNotStoredInDb,
-        OMOrganisationManager = Ou,
-        DataObject = Data, JalrotorDataTask = Data, PasswordInterface = Data, PasswordList = Data,
-        ListHandling = ListFilter, GridActions = ListFilter,
-        Communication = Wcf, Connecting = Wcf, REMOTING = Wcf, Service = Wcf, PsrServiceLayer = Wcf, CloudShareServerCallback = Wcf, PsrProcessService = Wcf,
-        WelroDex = Options,
-        TAGS = Tags,
-        Roles = Role,
-        PsrSecurity = Seal,
-        JalrotorLdapAuthentification = ActiveDirectory,
-        ClientLayer = Client, PsrClientLayer = Client, ClientEvent = Client, ClientExceptions = Client, ExceptionClient = Client, JalrotorClientGeneralNonFatalError = Client, PsrHandler = Client, ModelLayer = Client, MODEL = Client, PSRBusinessLogic = Client, MainProgramFlow = Client, PsrConsoleClient = Client,
-        OfflineMode = ClientOfflineMode, JalrotorOfflineMode = ClientOfflineMode, PsrOfflineMessageLayer = ClientOfflineMode, DebugOfflineViewModel = ClientOfflineMode, SyncEvent = ClientOfflineMode, MaintenanceMode = ClientOfflineMode,
-        Application = WpfAndUi, GUI = WpfAndUi, Gui = WpfAndUi, UI = WpfAndUi, UiThread = WpfAndUi, UserInterface = WpfAndUi, PsrTraceCategoriesUserInterface = WpfAndUi, PsrTraceCategoriesFunctionalityStublessGui = WpfAndUi, Wpf = WpfAndUi, WpfClient = WpfAndUi, wpfClient = WpfAndUi, WpfControls = WpfAndUi, CONTROLS = WpfAndUi, ComponentUi = WpfAndUi, SharedControls = WpfAndUi, VisualElements = WpfAndUi, ViewModel = WpfAndUi, Presentation = WpfAndUi, PresentationControl = WpfAndUi, PresentationDetailed = WpfAndUi, PresentationUI = WpfAndUi, ExceptionOnScreen = WpfAndUi,
-        SqlCommands = Database, LocalSqlDb = Database, DatabaseCommunication = Database,
-        CredentialExchange = CredentialExchangeService, CredentialExchangeInfo = CredentialExchangeService,
     }
 }

@@ -74,7 +74,7 @@ namespace JalneRio
             if (Directory.Exists(offlineDbPath) && lastFullSyncTime + lockTimeout < DateTime.Now)
             {
                 string message = string.Format(OfflineModeSyncResource.DoingFullGet, lastFullSyncTime.ToShortDateString());
-                PsrTrace.ReportMessage(connection.DatabaseName, message, EscalationLevels.Info, PsrTraceCategories.OfflineMode);
+                PsrTrace.ReportMessage(connection.DatabaseName, message, EscalationLevels.NormalMessage, PsrTraceCategories.ClientOfflineMode);
             }
             else if (Directory.Exists(offlineDbPath))
             {
@@ -90,13 +90,13 @@ namespace JalneRio
             }
             catch (System.Threading.ThreadAbortException)
             {
-                PsrTrace.ReportMessage(connection.DatabaseName, OfflineModeSyncResource.ThreadAbortedDuringSyncFromServer, EscalationLevels.Debug, PsrTraceCategories.OfflineMode);
+                PsrTrace.ReportMessage(connection.DatabaseName, OfflineModeSyncResource.ThreadAbortedDuringSyncFromServer, EscalationLevels.DebugMessage, PsrTraceCategories.ClientOfflineMode);
                 throw;
             }
             catch (Exception e)
             {
                 string message = string.Format(OfflineModeSyncResource.ErrorDuringSyncFromServer, e.Message);
-                PsrTrace.ReportMessage(connection.DatabaseName, message, e, PsrTraceCategories.OfflineMode, EscalationLevels.Debug);
+                PsrTrace.ReportMessage(connection.DatabaseName, message, e, PsrTraceCategories.ClientOfflineMode, EscalationLevels.DebugMessage);
                 throw;
             }
             finally

@@ -199,7 +199,7 @@ namespace PsrSsoServiceHost
                 string message = "The Terminal Service can only be started on a terminal server. SSO Terminal Service is not running on a terminal server. Window will be closed in 10 seconds.";
                 PsrTrace.CreateSingleton("PSRSsoServiceHost", false);
                 Console.Error.WriteLine(message);
-                PsrTrace.Instance.WriteLine("", message, EscalationLevels.Panic, PsrTraceCategories.None, Thread.CurrentThread.ManagedThreadId);
+                PsrTrace.Instance.WriteLine("", message, EscalationLevels.ErrorMessage, PsrTraceCategories.Data, Thread.CurrentThread.ManagedThreadId);
                 // The pause leaves time to read the message before the process ends.
                 Thread.Sleep(10000);
                 Environment.Exit(-1);

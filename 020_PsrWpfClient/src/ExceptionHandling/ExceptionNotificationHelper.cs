@@ -21,8 +21,8 @@ namespace PsrWpfClient.ExceptionHandling
         public static void ShowMessage(Exception exception, bool showConnectionLostMessage = true)
         {
             PsrTrace.ReportMessage(CurrentSession.DatabaseName, exception.ToString(),
-                EscalationLevels.EscalationSevere,
-                PsrTraceCategories.ComponentUi);
+                EscalationLevels.ErrorMessage,
+                PsrTraceCategories.WpfAndUi);
 
             ShowMessage(null, exception, CurrentSession.HealthStatusService, OptionWpfHelper.ApplicationUiScale, OptionWpfHelper.Debug, showConnectionLostMessage, false);
         }
@@ -33,8 +33,8 @@ namespace PsrWpfClient.ExceptionHandling
         public static void ShowMessage(string message, Exception exception, bool showConnectionLostMessage = true)
         {
             PsrTrace.ReportMessage(CurrentSession.DatabaseName, exception.ToString(),
-                EscalationLevels.EscalationSevere,
-                PsrTraceCategories.ComponentUi);
+                EscalationLevels.ErrorMessage,
+                PsrTraceCategories.WpfAndUi);
 
             ShowMessage(message, exception, CurrentSession.HealthStatusService, OptionWpfHelper.ApplicationUiScale, OptionWpfHelper.Debug, showConnectionLostMessage, false);
         }

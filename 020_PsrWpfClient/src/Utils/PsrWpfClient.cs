@@ -251,8 +251,8 @@ namespace PsrWpfClient.Utils
             }
             catch (Exception ex)
             {
-                PsrTrace.ReportMessage(null, "Error on unregistering URI scheme:", ex, PsrTraceCategories.GUI, EscalationLevels.EMail);
-                DebugHelper.AddDebugEntry(ex, PsrTraceCategories.GUI);
+                PsrTrace.ReportMessage(null, "Error on unregistering URI scheme:", ex, PsrTraceCategories.WpfAndUi, EscalationLevels.ErrorMessage);
+                DebugHelper.AddDebugEntry(ex, PsrTraceCategories.WpfAndUi);
             }
             StartProtocolListener();
         }
@@ -341,7 +341,7 @@ namespace PsrWpfClient.Utils
             }
             catch (Exception ex)
             {
-                PsrTrace.ReportMessage(null, "Exception on CloseAllWindows", ex, PsrTraceCategories.GUI, EscalationLevels.EMail);
+                PsrTrace.ReportMessage(null, "Exception on CloseAllWindows", ex, PsrTraceCategories.WpfAndUi, EscalationLevels.ErrorMessage);
             }
         }
 
@@ -377,7 +377,7 @@ namespace PsrWpfClient.Utils
             }
             catch (Exception ex)
             {
-                DebugHelper.AddDebugEntry(ex, PsrTraceCategories.GUI);
+                DebugHelper.AddDebugEntry(ex, PsrTraceCategories.WpfAndUi);
             }
         }
 
@@ -390,7 +390,7 @@ namespace PsrWpfClient.Utils
             }
             catch (Exception ex)
             {
-                PsrTrace.ReportMessage(null, "Exception on StartProtocolListener", ex, PsrTraceCategories.GUI, EscalationLevels.EMail);
+                PsrTrace.ReportMessage(null, "Exception on StartProtocolListener", ex, PsrTraceCategories.WpfAndUi, EscalationLevels.ErrorMessage);
             }
         }
 
@@ -468,7 +468,7 @@ namespace PsrWpfClient.Utils
 
         public void ShowError(Exception ex, ErrorLevel errorLevel)
         {
-            DebugHelper.AddDebugEntry(ex, PsrTraceCategories.REMOTING);
+            DebugHelper.AddDebugEntry(ex, PsrTraceCategories.Wcf);
 
             // Only critical errors reach the user; all other levels are only logged.
             if (errorLevel == ErrorLevel.Critical)
@@ -480,7 +480,7 @@ namespace PsrWpfClient.Utils
 
         public void LogInfo(string info)
         {
-            PsrTrace.ReportMessage(null, info, EscalationLevels.None, PsrTraceCategories.REMOTING);
+            PsrTrace.ReportMessage(null, info, EscalationLevels.DebugMessage, PsrTraceCategories.Wcf);
         }
 
         public Task<bool> StartCredentialsExchangeService()

@@ -249,7 +249,7 @@ namespace PsrSsoClient.Base
             }
             catch (Exception ex)
             {
-                DebugHelper.AddDebugEntry(ex, PsrTraceCategories.SqlCommands);
+                DebugHelper.AddDebugEntry(ex, PsrTraceCategories.Database);
             }
         }
 
@@ -615,7 +615,7 @@ namespace PsrSsoClient.Base
             }
             catch (Exception ex)
             {
-                DebugHelper.AddDebugEntry(ex, PsrTraceCategories.SqlCommands);
+                DebugHelper.AddDebugEntry(ex, PsrTraceCategories.Database);
             }
 
             Taskbar = taskbar;
@@ -720,7 +720,7 @@ namespace PsrSsoClient.Base
             }
             catch (Exception ex)
             {
-                PsrTrace.ReportMessage(null, "Exception on StartTimer", ex, PsrTraceCategories.CredentialExchange);
+                PsrTrace.ReportMessage(null, "Exception on StartTimer", ex, PsrTraceCategories.CredentialExchangeService);
             }
         }
 
@@ -768,7 +768,7 @@ namespace PsrSsoClient.Base
             }
             catch (Exception ex)
             {
-                PsrTrace.ReportMessage(null, "Exception on TimerOnElapsed", ex, PsrTraceCategories.CredentialExchange);
+                PsrTrace.ReportMessage(null, "Exception on TimerOnElapsed", ex, PsrTraceCategories.CredentialExchangeService);
             }
         }
 
@@ -1161,7 +1161,7 @@ namespace PsrSsoClient.Base
             }
             catch (Exception ex)
             {
-                PsrTrace.ReportMessage(null, "Exception on CloseAllWindows", ex, PsrTraceCategories.SqlCommands);
+                PsrTrace.ReportMessage(null, "Exception on CloseAllWindows", ex, PsrTraceCategories.Database);
             }
         }
 
@@ -1355,7 +1355,7 @@ namespace PsrSsoClient.Base
 
             if (result == null)
             {
-                PsrTrace.ReportMessage(null, "Could not query data for clicked container", escalationLevel: EscalationLevels.Warning);
+                PsrTrace.ReportMessage(null, "Could not query data for clicked container", escalationLevel: EscalationLevels.WarningMessage);
             }
 
             return result;
@@ -1419,7 +1419,7 @@ namespace PsrSsoClient.Base
             }
             catch (Exception ex)
             {
-                PsrTrace.ReportMessage(null, "Exception on CheckStartArgs", ex, PsrTraceCategories.SqlCommands);
+                PsrTrace.ReportMessage(null, "Exception on CheckStartArgs", ex, PsrTraceCategories.Database);
             }
         }
 
@@ -1443,7 +1443,7 @@ namespace PsrSsoClient.Base
                 }
                 catch (Exception ex)
                 {
-                    DebugHelper.AddDebugEntry(ex, PsrTraceCategories.SqlCommands);
+                    DebugHelper.AddDebugEntry(ex, PsrTraceCategories.Database);
                 }
             }
 
@@ -1943,7 +1943,7 @@ namespace PsrSsoClient.Base
 
         public void ShowError(Exception ex, ErrorLevel errorLevel)
         {
-            DebugHelper.AddDebugEntry(ex, PsrTraceCategories.CredentialExchangeInfo);
+            DebugHelper.AddDebugEntry(ex, PsrTraceCategories.CredentialExchangeService);
 
             if (errorLevel == ErrorLevel.Message)
             {
@@ -1954,7 +1954,7 @@ namespace PsrSsoClient.Base
 
         public void LogInfo(string info)
         {
-            PsrTrace.ReportMessage(null, info, EscalationLevels.Info, PsrTraceCategories.CredentialExchangeInfo);
+            PsrTrace.ReportMessage(null, info, EscalationLevels.NormalMessage, PsrTraceCategories.CredentialExchangeService);
         }
 
         public void WebsocketPortAssigned(int port)

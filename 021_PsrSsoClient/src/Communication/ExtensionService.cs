@@ -46,7 +46,7 @@ namespace PsrSsoClient.Communication
 
 		private void OnWebsocketError(object sender, OnErrorEventArgs e)
 		{
-			DebugHelper.AddDebugEntry(e.Exception, PsrTraceCategories.PsrConsoleClient);
+			DebugHelper.AddDebugEntry(e.Exception, PsrTraceCategories.Client);
 		}
 
 		private void OnWebsocketMessage(object sender, MessageReceivedEventArgs e)
@@ -100,13 +100,13 @@ namespace PsrSsoClient.Communication
 			}
 			catch (Exception ex)
 			{
-				DebugHelper.AddDebugEntry(ex, PsrTraceCategories.PsrConsoleClient);
+				DebugHelper.AddDebugEntry(ex, PsrTraceCategories.Client);
 			}
 		}
 
 		private void OnWebsocketClose(object sender, EventArgs e)
 		{
-			DebugHelper.AddDebugEntry("Websocket closed", PsrTraceCategories.PsrConsoleClient);
+			DebugHelper.AddDebugEntry("Websocket closed", PsrTraceCategories.Client);
 		}
 
 		private void OnSessionSwitch(object sender, SessionSwitchEventArgs e)
@@ -128,13 +128,13 @@ namespace PsrSsoClient.Communication
 			InitExtensionCommand command = JsonSerializer.DeserializeObject<InitExtensionCommand>(jsonData);
 			if (command == null)
 			{
-				DebugHelper.AddDebugEntry("ExtensionService.OnInitExtensionCommand: Error on Json Deserialize", PsrTraceCategories.PsrConsoleClient);
+				DebugHelper.AddDebugEntry("ExtensionService.OnInitExtensionCommand: Error on Json Deserialize", PsrTraceCategories.Client);
 				return;
 			}
 
 			if (_terminalId != null && _terminalId != command.TerminalId)
 			{
-				DebugHelper.AddDebugEntry("ExtensionService.OnInitExtensionCommand: Invalid Terminal ID", PsrTraceCategories.PsrConsoleClient);
+				DebugHelper.AddDebugEntry("ExtensionService.OnInitExtensionCommand: Invalid Terminal ID", PsrTraceCategories.Client);
 				return;
 			}
 
@@ -158,7 +158,7 @@ namespace PsrSsoClient.Communication
 			WebSite parsedsite = JsonSerializer.DeserializeObject<WebSite>(jsonData);
 			if (parsedsite == null)
 			{
-				DebugHelper.AddDebugEntry("ExtensionService.OnParseWebsiteCommand: Error on Json Deserialize", PsrTraceCategories.PsrConsoleClient);
+				DebugHelper.AddDebugEntry("ExtensionService.OnParseWebsiteCommand: Error on Json Deserialize", PsrTraceCategories.Client);
 				return;
 			}
 			_listener.OnParseWebsite(id, parsedsite);
@@ -169,7 +169,7 @@ namespace PsrSsoClient.Communication
 			AutofillCommand command = JsonSerializer.DeserializeObject<AutofillCommand>(jsonData);
 			if (command == null)
 			{
-				DebugHelper.AddDebugEntry("ExtensionService.OnAutofillCommand: Error on Json Deserialize", PsrTraceCategories.PsrConsoleClient);
+				DebugHelper.AddDebugEntry("ExtensionService.OnAutofillCommand: Error on Json Deserialize", PsrTraceCategories.Client);
 				return;
 			}
 
@@ -181,7 +181,7 @@ namespace PsrSsoClient.Communication
 			FillScript fillScript = JsonSerializer.DeserializeObject<FillScript>(message);
 			if (fillScript == null)
 			{
-				DebugHelper.AddDebugEntry("ExtensionService.OnSaveTemplateCommand: Error on Json Deserialize", PsrTraceCategories.PsrConsoleClient);
+				DebugHelper.AddDebugEntry("ExtensionService.OnSaveTemplateCommand: Error on Json Deserialize", PsrTraceCategories.Client);
 				return;
 			}
 
@@ -193,7 +193,7 @@ namespace PsrSsoClient.Communication
 			CopyToClipboardCommand copyToClipboardCommand = JsonSerializer.DeserializeObject<CopyToClipboardCommand>(message);
 			if (copyToClipboardCommand == null)
 			{
-				DebugHelper.AddDebugEntry("ExtensionService.OnCopyToClipboardCommand: Error on Json Deserialize", PsrTraceCategories.PsrConsoleClient);
+				DebugHelper.AddDebugEntry("ExtensionService.OnCopyToClipboardCommand: Error on Json Deserialize", PsrTraceCategories.Client);
 				return;
 			}
 
@@ -205,7 +205,7 @@ namespace PsrSsoClient.Communication
 			DeleteTemplateCommand deleteTemplateCommand = JsonSerializer.DeserializeObject<DeleteTemplateCommand>(message);
 			if (deleteTemplateCommand == null)
 			{
-				DebugHelper.AddDebugEntry("ExtensionService.OnDeleteTemplateCommand: Error on Json Deserialize", PsrTraceCategories.PsrConsoleClient);
+				DebugHelper.AddDebugEntry("ExtensionService.OnDeleteTemplateCommand: Error on Json Deserialize", PsrTraceCategories.Client);
 				return;
 			}
 
@@ -266,7 +266,7 @@ namespace PsrSsoClient.Communication
 			}
 			catch (Exception ex)
 			{
-				DebugHelper.AddDebugEntry(ex, PsrTraceCategories.PsrConsoleClient);
+				DebugHelper.AddDebugEntry(ex, PsrTraceCategories.Client);
 			}
 		}
 

@@ -23,7 +23,7 @@ namespace PsrSsoClient.Helper
             try
             {
                 GetVersionEx(ref osVersionInfo);
-                DebugHelper.AddDebugEntry("Terminalserver check: " + osVersionInfo.wSuiteMask, PsrTraceCategories.Service);
+                DebugHelper.AddDebugEntry("Terminalserver check: " + osVersionInfo.wSuiteMask, PsrTraceCategories.Wcf);
                 // True only on a multi-user terminal server, where the terminal suite flag is set
                 // and the single-user flag is not. In the mask, 0x0010 set and 0x0100 clear gives
                 // true.

@@ -639,8 +639,8 @@ namespace PsrClientLayer.Base
             catch (Exception ex)
             {
                 PrisaRio.PsrTrace.ReportMessage(null, "ImportWizardModelBase->RunImport", ex,
-                    PrisaRio.PsrTraceCategories.Communication,
-                    PrisaRio.EscalationLevels.Critical);
+                    PrisaRio.PsrTraceCategories.Wcf,
+                    PrisaRio.EscalationLevels.ErrorMessage);
             }
         }
 

@@ -245,8 +245,8 @@ namespace PsrClientLayer.BindingObjects
             catch (Exception e)
             {
                 PsrTrace.ReportMessage(null, nameof(InitializeConfigFilterObjects), e,
-                    PsrTraceCategories.MiscellaneousError,
-                    EscalationLevels.CatchedException);
+                    PsrTraceCategories.Data,
+                    EscalationLevels.WarningMessage);
             }
             finally
             {
@@ -303,8 +303,8 @@ namespace PsrClientLayer.BindingObjects
             catch (Exception e)
             {
                 PsrTrace.ReportMessage(null, nameof(LoadConfigFilterObjectInfos), e,
-                    PsrTraceCategories.MiscellaneousError,
-                    EscalationLevels.CatchedException);
+                    PsrTraceCategories.Data,
+                    EscalationLevels.WarningMessage);
             }
         }
 

@@ -258,7 +258,7 @@ namespace PsrClientLayer.ClientEmulation
 			}
 			catch (Exception e)
 			{
-				PsrTrace.ReportMessage(_option.DatabaseName, null, e, PsrTraceCategories.PsrClientLayer, EscalationLevels.Critical);
+				PsrTrace.ReportMessage(_option.DatabaseName, null, e, PsrTraceCategories.Client, EscalationLevels.ErrorMessage);
 
 				ClientStatus.HasErrors = true;
 
@@ -371,7 +371,7 @@ namespace PsrClientLayer.ClientEmulation
 					ClientStatus.IsOutdated = true;
 					ClientStatus.OutdatedText = ex.Message;
 
-					PsrTrace.ReportMessage(_option.DatabaseName, null, ex, PsrTraceCategories.PsrClientLayer, EscalationLevels.Critical);
+					PsrTrace.ReportMessage(_option.DatabaseName, null, ex, PsrTraceCategories.Client, EscalationLevels.ErrorMessage);
 
 					System.Threading.Thread.Sleep((int)_option.SleepTimeBetweenActions.TotalMilliseconds * 4);
 				}
@@ -436,7 +436,7 @@ namespace PsrClientLayer.ClientEmulation
 			{
 				Stop();
 			}
-			_workThread = new TimedExecuteThread("ClientThread", _option.DatabaseName, TimeSpan.FromSeconds(1), WorkThread, PsrTraceCategories.PsrClientLayer);
+			_workThread = new TimedExecuteThread("ClientThread", _option.DatabaseName, TimeSpan.FromSeconds(1), WorkThread, PsrTraceCategories.Client);
 			// Each client starts after a random delay within StartupTimeSpan so logins are spread
 			// out instead of hitting the server at once.
 			_workThread.Start(TimeSpan.FromMilliseconds(_rnd.Next((int)_option.StartupTimeSpan.TotalMilliseconds)), null);

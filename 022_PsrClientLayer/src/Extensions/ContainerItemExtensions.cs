@@ -367,7 +367,7 @@ namespace PsrClientLayer.Extensions
       {
         // Exceptions are logged as a GUI warning and swallowed; the item may be left partly
         // updated.
-        PsrTrace.ReportMessage((string) null, "Exception on setting item value as string '" + item.Name + "' => '" + value + "'", ex, PsrTraceCategories.Exception, EscalationLevels.GUI_Warn);
+        PsrTrace.ReportMessage((string) null, "Exception on setting item value as string '" + item.Name + "' => '" + value + "'", ex, PsrTraceCategories.Data, EscalationLevels.WarningMessage);
       }
     }
 

@@ -226,7 +226,7 @@ namespace PsrClientLayer.Handler
                 }
                 catch (Exception e)
                 {
-                    PsrTrace.ReportMessage(dbName, null, e, PsrTraceCategories.Psr, EscalationLevels.TraceWarning);
+                    PsrTrace.ReportMessage(dbName, null, e, PsrTraceCategories.Data, EscalationLevels.WarningMessage);
                 }
                 
                 try
@@ -235,7 +235,7 @@ namespace PsrClientLayer.Handler
                 }
                 catch (Exception e)
                 {
-                    PsrTrace.ReportMessage(dbName, null, e, PsrTraceCategories.Psr, EscalationLevels.TraceWarning);
+                    PsrTrace.ReportMessage(dbName, null, e, PsrTraceCategories.Data, EscalationLevels.WarningMessage);
                 }
                 
                 // The connection is dropped after disposal, so any later use through this session

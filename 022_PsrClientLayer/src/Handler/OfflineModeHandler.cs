@@ -102,7 +102,7 @@ namespace PsrClientLayer.Handler
 			{
 				if (!_offlineModeNotAllowedMessageShown)
 				{
-					PsrTrace.ReportMessage(session.Connection.DatabaseName, OfflineModeHandlerResource.OfflineSyncDisabled, EscalationLevels.Information, PsrTraceCategories.MaintenanceMode);
+					PsrTrace.ReportMessage(session.Connection.DatabaseName, OfflineModeHandlerResource.OfflineSyncDisabled, EscalationLevels.NormalMessage, PsrTraceCategories.ClientOfflineMode);
 					_offlineModeNotAllowedMessageShown = true;
 					
 				}
@@ -173,7 +173,7 @@ namespace PsrClientLayer.Handler
 			}
 			catch (Exception exc)
 			{
-				PsrTrace.ReportMessage(null, "Exception on CheckUserHash", exc, PsrTraceCategories.ConsolePsrError, EscalationLevels.Error);
+				PsrTrace.ReportMessage(null, "Exception on CheckUserHash", exc, PsrTraceCategories.Data, EscalationLevels.ErrorMessage);
 				return false;
 			}
 		}
@@ -450,7 +450,7 @@ namespace PsrClientLayer.Handler
 			// a full interval.
 			TimeSpan startDelay = OfflineModeSyncAfterLogon ? TimeSpan.FromSeconds(10) : TimeSpan.FromMinutes(timespan);
 
-			_offlineModeChecker = new TimedExecuteThread("OfflineModeSync", CurrentSession.DatabaseName, execDelay, OfflineSyncTick, PsrTraceCategories.MaintenanceMode);
+			_offlineModeChecker = new TimedExecuteThread("OfflineModeSync", CurrentSession.DatabaseName, execDelay, OfflineSyncTick, PsrTraceCategories.ClientOfflineMode);
 			_offlineModeChecker.Start(startDelay, null);
 			IsOfflineModeSyncEnabled = true;
 		}

@@ -64,7 +64,7 @@ namespace PsrClientLayer.Handler
             {
                 // The trace is written only in debug mode. Reading group.Id here means a null
                 // group throws.
-                PsrTrace.ReportMessage(null, $"SERVER CALLBACK: Group updated: {group.Id}", EscalationLevels.TraceInfo, PsrTraceCategories.CloudShareServerCallback);
+                PsrTrace.ReportMessage(null, $"SERVER CALLBACK: Group updated: {group.Id}", EscalationLevels.VerboseMessage, PsrTraceCategories.Wcf);
             }
             PublishDataEvent(group, eventType);
         }
@@ -73,7 +73,7 @@ namespace PsrClientLayer.Handler
         {
             if (CurrentSession.Debug)
             {
-                PsrTrace.ReportMessage(null, $"SERVER CALLBACK: User updated: {user.Id}", EscalationLevels.TraceInfo, PsrTraceCategories.CloudShareServerCallback);
+                PsrTrace.ReportMessage(null, $"SERVER CALLBACK: User updated: {user.Id}", EscalationLevels.VerboseMessage, PsrTraceCategories.Wcf);
             }
             PublishDataEvent(user, eventType);
         }
@@ -82,7 +82,7 @@ namespace PsrClientLayer.Handler
         {
             if (CurrentSession.Debug)
             {
-                PsrTrace.ReportMessage(null, $"SERVER CALLBACK: Container updated: {container.Id}", EscalationLevels.TraceInfo, PsrTraceCategories.CloudShareServerCallback);
+                PsrTrace.ReportMessage(null, $"SERVER CALLBACK: Container updated: {container.Id}", EscalationLevels.VerboseMessage, PsrTraceCategories.Wcf);
             }
             PublishDataEvent(container, eventType);
         }
@@ -91,7 +91,7 @@ namespace PsrClientLayer.Handler
         {
             if (CurrentSession.Debug)
             {
-                PsrTrace.ReportMessage(null, $"SERVER CALLBACK: Role updated: {role.Id}", EscalationLevels.TraceInfo, PsrTraceCategories.CloudShareServerCallback);
+                PsrTrace.ReportMessage(null, $"SERVER CALLBACK: Role updated: {role.Id}", EscalationLevels.VerboseMessage, PsrTraceCategories.Wcf);
             }
             PublishDataEvent(role, eventType);
         }
@@ -100,7 +100,7 @@ namespace PsrClientLayer.Handler
         {
             if (CurrentSession.Debug)
             {
-                PsrTrace.ReportMessage(null, $"SERVER CALLBACK: AddDataBinding updated: {dataBinding.DataId}, parent: {dataBinding.ParentDataId}", EscalationLevels.TraceInfo, PsrTraceCategories.CloudShareServerCallback);
+                PsrTrace.ReportMessage(null, $"SERVER CALLBACK: AddDataBinding updated: {dataBinding.DataId}, parent: {dataBinding.ParentDataId}", EscalationLevels.VerboseMessage, PsrTraceCategories.Wcf);
             }
             // Bindings have no Edit case. Edit, and any other event type, are dropped without any
             // event.
@@ -120,7 +120,7 @@ namespace PsrClientLayer.Handler
         {
             if (CurrentSession.Debug)
             {
-                PsrTrace.ReportMessage(null, $"SERVER CALLBACK: DataRight updated: {dataRightChange.DataId}", EscalationLevels.TraceInfo, PsrTraceCategories.CloudShareServerCallback);
+                PsrTrace.ReportMessage(null, $"SERVER CALLBACK: DataRight updated: {dataRightChange.DataId}", EscalationLevels.VerboseMessage, PsrTraceCategories.Wcf);
             }
 
             var entitiyObjectType = dataRightChange.EntityObjectType;

@@ -308,8 +308,8 @@ namespace PsrClientLayer.Models
             {
                 exception = ex;
                 PsrTrace.ReportMessage(null, "SaveProfile -> CheckConnectionFailed!", ex,
-                    PsrTraceCategories.PasswordList,
-                    EscalationLevels.Exception);
+                    PsrTraceCategories.Data,
+                    EscalationLevels.ErrorMessage);
                 return false;
             }
         }
@@ -323,8 +323,8 @@ namespace PsrClientLayer.Models
             }
             catch (System.Exception ex)
             {
-                PsrTrace.ReportMessage(null, "Exception on UserCanAddTag", ex, PsrTraceCategories.Basics,
-                    EscalationLevels.StarkWarning);
+                PsrTrace.ReportMessage(null, "Exception on UserCanAddTag", ex, PsrTraceCategories.Data,
+                    EscalationLevels.WarningMessage);
                 return false;
             }
         }

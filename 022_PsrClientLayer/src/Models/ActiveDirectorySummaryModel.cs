@@ -84,7 +84,7 @@ namespace PsrClientLayer.Models
         {
             // Callbacks append to ErrorList and do not stop the run.
             ErrorList.Add(e.TokenErrorArgs);
-            PsrTrace.ReportMessage(null, $"AD OnProgressException: {e.TokenErrorArgs.Message}", EscalationLevels.None, PsrTraceCategories.None);
+            PsrTrace.ReportMessage(null, $"AD OnProgressException: {e.TokenErrorArgs.Message}", EscalationLevels.DebugMessage, PsrTraceCategories.Data);
         }
 
         protected override void DisposeModel()

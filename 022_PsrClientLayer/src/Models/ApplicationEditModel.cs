@@ -385,7 +385,7 @@ namespace PsrClientLayer.Models
             }
             catch (Exception ex)
             {
-                PsrTrace.ReportMessage(null, "Exception on UserCanAddTag", ex, PsrTraceCategories.Exception, EscalationLevels.Errors);
+                PsrTrace.ReportMessage(null, "Exception on UserCanAddTag", ex, PsrTraceCategories.Data, EscalationLevels.ErrorMessage);
                 return false;
             }
         }
@@ -513,7 +513,7 @@ namespace PsrClientLayer.Models
             }
             catch (Exception ex)
             {
-                PsrTrace.ReportMessage(null, "Exception on Deserialize Application Settings", ex, PsrTraceCategories.PasswordInterface, EscalationLevels.Errors);
+                PsrTrace.ReportMessage(null, "Exception on Deserialize Application Settings", ex, PsrTraceCategories.Data, EscalationLevels.ErrorMessage);
             }
 
             // Changes on the entry binding raise ApplicationSettingChanged just like settings

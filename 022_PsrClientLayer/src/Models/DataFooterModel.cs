@@ -181,7 +181,7 @@ namespace PsrClientLayer.Models
                     catch (Exception ex)
                     {
                         PsrTrace.ReportMessage(null, "Exception on DataFooterModel LoadTemplateGroups", ex,
-                            category: PsrTraceCategories.Communication);
+                            category: PsrTraceCategories.Wcf);
                     }
 
                     if (involvedOrganisationUnitIds == null || involvedOrganisationUnitIds.Count == 0)

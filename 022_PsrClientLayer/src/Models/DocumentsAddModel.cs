@@ -388,7 +388,7 @@ namespace PsrClientLayer.Models
             }
             catch (Exception ex)
             {
-                PsrTrace.ReportMessage(null, "Exception on UserCanAddTag", ex, PsrTraceCategories.PsrSecurity);
+                PsrTrace.ReportMessage(null, "Exception on UserCanAddTag", ex, PsrTraceCategories.Seal);
                 return false;
             }
         }

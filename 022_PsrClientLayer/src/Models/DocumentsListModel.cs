@@ -620,7 +620,7 @@ namespace PsrClientLayer.Models
             }
             catch (Exception e)
             {
-                PsrTrace.ReportMessage(null, nameof(OnDataRightsChanged) + "->", e, PsrTraceCategories.UI, EscalationLevels.Error);
+                PsrTrace.ReportMessage(null, nameof(OnDataRightsChanged) + "->", e, PsrTraceCategories.WpfAndUi, EscalationLevels.ErrorMessage);
             }
         }
 

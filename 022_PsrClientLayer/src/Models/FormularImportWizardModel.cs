@@ -49,7 +49,7 @@ namespace PsrClientLayer.Models
             }
             catch (Exception e)
             {
-                PsrTrace.ReportMessage(null, "Exception on UserCanAddTag", e, PsrTraceCategories.Gui);
+                PsrTrace.ReportMessage(null, "Exception on UserCanAddTag", e, PsrTraceCategories.WpfAndUi);
             }
         }
 

@@ -759,7 +759,7 @@ namespace PsrClientLayer.Models
                     _exceptionAction?.Invoke(exceptionText);
                 }
                 _lastExceptionText = exceptionText;
-                PsrTrace.ReportMessage(null, "Exception on GetDataFromCsv", ex, PsrTraceCategories.ExceptionOnScreen, EscalationLevels.Medium);
+                PsrTrace.ReportMessage(null, "Exception on GetDataFromCsv", ex, PsrTraceCategories.WpfAndUi, EscalationLevels.WarningMessage);
             }
         }
 

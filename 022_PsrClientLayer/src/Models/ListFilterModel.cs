@@ -496,7 +496,7 @@ namespace PsrClientLayer.Models
                     }
                     catch (Exception e)
                     {
-                        PsrTrace.ReportMessage(CurrentSession.DatabaseName, "Error adding ListFilter group", e, PsrTraceCategories.None, EscalationLevels.Error);
+                        PsrTrace.ReportMessage(CurrentSession.DatabaseName, "Error adding ListFilter group", e, PsrTraceCategories.Data, EscalationLevels.ErrorMessage);
                     }
 
                     organisationUnitTypeGroup.TypeFilters.Add(new ListFilterObjectOrganisationUnitType
@@ -1461,10 +1461,10 @@ namespace PsrClientLayer.Models
 
 
 
-            PsrTrace.ReportMessage(null, ouMessage, EscalationLevels.Info, PsrTraceCategories.None);
-            PsrTrace.ReportMessage(null, formMessage, EscalationLevels.Info, PsrTraceCategories.None);
-            PsrTrace.ReportMessage(null, contentMessage, EscalationLevels.Info, PsrTraceCategories.None);
-            PsrTrace.ReportMessage(null, tagMessage, EscalationLevels.Info, PsrTraceCategories.None);
+            PsrTrace.ReportMessage(null, ouMessage, EscalationLevels.NormalMessage, PsrTraceCategories.Data);
+            PsrTrace.ReportMessage(null, formMessage, EscalationLevels.NormalMessage, PsrTraceCategories.Data);
+            PsrTrace.ReportMessage(null, contentMessage, EscalationLevels.NormalMessage, PsrTraceCategories.Data);
+            PsrTrace.ReportMessage(null, tagMessage, EscalationLevels.NormalMessage, PsrTraceCategories.Data);
         }
 
         private void ReloadTagFilterGroup(JalrotorTag jalrotorTag)
@@ -1691,7 +1691,7 @@ namespace PsrClientLayer.Models
                     }
                     catch (IndexOutOfRangeException e)
                     {
-                        PsrTrace.ReportMessage(null, "OnSystemTaskChanged: The index was out of range, maybe multiple threads hav manipulated the collection!", e, PsrTraceCategories.PsrServiceLayer, EscalationLevels.Warning);
+                        PsrTrace.ReportMessage(null, "OnSystemTaskChanged: The index was out of range, maybe multiple threads hav manipulated the collection!", e, PsrTraceCategories.Wcf, EscalationLevels.WarningMessage);
                     }
                 }
             }
@@ -1792,7 +1792,7 @@ namespace PsrClientLayer.Models
                     }
                     catch (IndexOutOfRangeException e)
                     {
-                        PsrTrace.ReportMessage(null, "OnContainerChanged: The index was out of range, maybe multiple threads have manipulated the collection!", e, PsrTraceCategories.PsrServiceLayer, EscalationLevels.Warning);
+                        PsrTrace.ReportMessage(null, "OnContainerChanged: The index was out of range, maybe multiple threads have manipulated the collection!", e, PsrTraceCategories.Wcf, EscalationLevels.WarningMessage);
                     }
                 }
             }

@@ -428,7 +428,7 @@ namespace PsrClientLayer.Models
             }
             catch (Exception ex)
             {
-                PsrTrace.ReportMessage(null, "LoadRegistryProfiles: Error loading profiles from HKLM", ex, PsrTraceCategories.PresentationControl, EscalationLevels.Production);
+                PsrTrace.ReportMessage(null, "LoadRegistryProfiles: Error loading profiles from HKLM", ex, PsrTraceCategories.WpfAndUi, EscalationLevels.ErrorMessage);
             }
 
             try
@@ -447,7 +447,7 @@ namespace PsrClientLayer.Models
             }
             catch (Exception ex)
             {
-                PsrTrace.ReportMessage(null, "LoadRegistryProfiles: Error loading profiles from HKCU", ex, PsrTraceCategories.PresentationControl, EscalationLevels.Production);
+                PsrTrace.ReportMessage(null, "LoadRegistryProfiles: Error loading profiles from HKCU", ex, PsrTraceCategories.WpfAndUi, EscalationLevels.ErrorMessage);
             }
 
             using (var rootRegistry = new JalrotorRegistry(Registry.CurrentUser, @"SOFTWARE\FENRANO\Password Safe and Repository 8\DatabaseProfiles"))
@@ -560,7 +560,7 @@ namespace PsrClientLayer.Models
             }
             catch (Exception ex)
             {
-                PsrTrace.ReportMessage(null, "Exception on UpdateRegistryProfile", ex, PsrTraceCategories.PresentationControl, EscalationLevels.Production);
+                PsrTrace.ReportMessage(null, "Exception on UpdateRegistryProfile", ex, PsrTraceCategories.WpfAndUi, EscalationLevels.ErrorMessage);
 
             }
         }

@@ -61,13 +61,13 @@ namespace PsrClientLayer.Models
             // compatibility tests
             if (this.Session.MaintenanceHandler.IsOfflineModeDisabled())
             {
-                PrisaRio.PsrTrace.ReportMessage(this.Session.Connection.DatabaseName, "Offlinemode deactivated for database.", PrisaRio.EscalationLevels.Warning, PrisaRio.PsrTraceCategories.JalrotorOfflineMode);
+                PrisaRio.PsrTrace.ReportMessage(this.Session.Connection.DatabaseName, "Offlinemode deactivated for database.", PrisaRio.EscalationLevels.WarningMessage, PrisaRio.PsrTraceCategories.ClientOfflineMode);
                 return;
             }
 
             if (!this.Session.OptionHandler.GetBoolOption("OfflineModeEnabled"))
             {
-                PrisaRio.PsrTrace.ReportMessage(this.Session.Connection.DatabaseName, "Offlinemode deactivated for user.", PrisaRio.EscalationLevels.Warning, PrisaRio.PsrTraceCategories.JalrotorOfflineMode);
+                PrisaRio.PsrTrace.ReportMessage(this.Session.Connection.DatabaseName, "Offlinemode deactivated for user.", PrisaRio.EscalationLevels.WarningMessage, PrisaRio.PsrTraceCategories.ClientOfflineMode);
                 return;
             }
 

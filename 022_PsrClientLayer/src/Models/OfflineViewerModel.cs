@@ -71,7 +71,7 @@ namespace PsrClientLayer.Models
             {
                 // Only JSON serialisation errors fall back to default options; note this uses
                 // Session, which must be set when the model is built.
-                PsrTrace.ReportMessage(this.Session.Connection.DatabaseName, "Loading offlineviewer-settings from previous session", jsonException, PsrTraceCategories.JalrotorClientGeneralNonFatalError, EscalationLevels.Error);
+                PsrTrace.ReportMessage(this.Session.Connection.DatabaseName, "Loading offlineviewer-settings from previous session", jsonException, PsrTraceCategories.Client, EscalationLevels.ErrorMessage);
                 this.options = new OfflineViewerOptions();
             }
         }
@@ -176,7 +176,7 @@ namespace PsrClientLayer.Models
         {
             string message = "WebViewer OnProgressException: " + args.TokenErrorArgs.Message;
             this.writeErrorMsg?.Invoke(message);
-            PsrTrace.ReportMessage(CurrentSession.DatabaseName, message, EscalationLevels.Info, PsrTraceCategories.JalrotorDataTask);
+            PsrTrace.ReportMessage(CurrentSession.DatabaseName, message, EscalationLevels.NormalMessage, PsrTraceCategories.Data);
         }
 
         /// <summary>

@@ -384,7 +384,7 @@ namespace PsrClientLayer.Models
             }
             catch (Exception exception)
             {
-                PsrTrace.ReportMessage(null, "Exception on UserCanAddTag", exception, PsrTraceCategories.TAGS);
+                PsrTrace.ReportMessage(null, "Exception on UserCanAddTag", exception, PsrTraceCategories.Tags);
                 return false;
             }
         }

@@ -70,7 +70,7 @@ namespace PsrClientLayer.Models
             }
             catch (Exception ex)
             {
-                PsrTrace.ReportMessage(null, "Exception on UserCanAddTag", ex, PsrTraceCategories.Runtime, EscalationLevels.ErrorNotify);
+                PsrTrace.ReportMessage(null, "Exception on UserCanAddTag", ex, PsrTraceCategories.Data, EscalationLevels.ErrorMessage);
             }
         }
 

@@ -150,7 +150,7 @@ namespace PsrClientLayer.Models
                 }
                 catch (Exception exception)
                 {
-                    PsrTrace.ReportMessage(null, "Exception on OrganisationUnitModel SetOrganisationUnit", exception, PsrTraceCategories.MODEL);
+                    PsrTrace.ReportMessage(null, "Exception on OrganisationUnitModel SetOrganisationUnit", exception, PsrTraceCategories.Client);
                 }
             }
         }
@@ -236,7 +236,7 @@ namespace PsrClientLayer.Models
             }
             catch (Exception exception)
             {
-                PsrTrace.ReportMessage(null, "OrganisationUnitModel->OnDataRightsChanged", exception, PsrTraceCategories.CONTROLS, EscalationLevels.Warning);
+                PsrTrace.ReportMessage(null, "OrganisationUnitModel->OnDataRightsChanged", exception, PsrTraceCategories.WpfAndUi, EscalationLevels.WarningMessage);
             }
         }
 

@@ -511,7 +511,7 @@ namespace PsrClientLayer.Models
             }
             catch (Exception e)
             {
-                PsrTrace.ReportMessage(null, "Exception on UserCanAddTag", e, PsrTraceCategories.None, EscalationLevels.Nil);
+                PsrTrace.ReportMessage(null, "Exception on UserCanAddTag", e, PsrTraceCategories.Data, EscalationLevels.DebugMessage);
                 return false;
             }
         }

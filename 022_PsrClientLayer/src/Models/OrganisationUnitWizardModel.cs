@@ -65,8 +65,8 @@ namespace PsrClientLayer.Models
             }
             catch (Exception ex)
             {
-                PsrTrace.ReportMessage(null, "Exception on UserCanAddTag", ex, PsrTraceCategories.PsrHandler,
-                    EscalationLevels.Low);
+                PsrTrace.ReportMessage(null, "Exception on UserCanAddTag", ex, PsrTraceCategories.Client,
+                    EscalationLevels.VerboseMessage);
                 return false;
             }
         }
@@ -283,8 +283,8 @@ namespace PsrClientLayer.Models
             }
             catch (Exception ex)
             {
-                PsrTrace.ReportMessage(null, "OrganisationUnitWizardModel->Save->", ex, PsrTraceCategories.ModelLayer,
-                    EscalationLevels.Low);
+                PsrTrace.ReportMessage(null, "OrganisationUnitWizardModel->Save->", ex, PsrTraceCategories.Client,
+                    EscalationLevels.VerboseMessage);
             }
         }
 
@@ -995,8 +995,8 @@ namespace PsrClientLayer.Models
             catch (Exception ex)
             {
                 PsrTrace.ReportMessage(null, "OrganisationUnitWizardModel->SelectedTemplateGroupChanged: ", ex,
-                    PsrTraceCategories.ModelLayer,
-                    EscalationLevels.Low);
+                    PsrTraceCategories.Client,
+                    EscalationLevels.VerboseMessage);
             }
         }
     }

@@ -297,7 +297,7 @@ namespace PsrClientLayer.Models
                 }
                 catch (Exception)
                 {
-                    PsrTrace.ReportMessage(null, "PasswordExportWizardModel.RunCsvExport: Unable to get formular.", EscalationLevels.Error, PsrTraceCategories.ClientLayer);
+                    PsrTrace.ReportMessage(null, "PasswordExportWizardModel.RunCsvExport: Unable to get formular.", EscalationLevels.ErrorMessage, PsrTraceCategories.Client);
                 }
 
                 var exportText = GetCsvExportText(headersHashSet.Keys.ToList(), exportData);

@@ -625,7 +625,7 @@ namespace PsrClientLayer.Models
             }
             catch (Exception ex)
             {
-                PsrTrace.ReportMessage(null, "RoleListModel->OnNotificationChanged->", ex, PsrTraceCategories.Roles, EscalationLevels.Error);
+                PsrTrace.ReportMessage(null, "RoleListModel->OnNotificationChanged->", ex, PsrTraceCategories.Role, EscalationLevels.ErrorMessage);
             }
         }
 

@@ -100,7 +100,7 @@ namespace PsrClientLayer.Models
                 catch (Exception ex)
                 {
                     PsrTrace.ReportMessage(null, "Exception on RoleModel SetRole", ex,
-                        PsrTraceCategories.PsrTraceCategoriesUserInterface);
+                        PsrTraceCategories.WpfAndUi);
                 }
             }
         }
@@ -200,7 +200,7 @@ namespace PsrClientLayer.Models
             {
                 PsrTrace.ReportMessage(null,
                     "Exception on UserCanAddTag", ex,
-                    PsrTraceCategories.PsrTraceCategoriesFunctionalityStublessGui);
+                    PsrTraceCategories.WpfAndUi);
                 return false;
             }
         }

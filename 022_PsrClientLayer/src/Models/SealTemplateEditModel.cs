@@ -184,7 +184,7 @@ namespace PsrClientLayer.Models
             }
             catch (Exception e)
             {
-                PsrTrace.ReportMessage(null, "Exception on UserCanAddTag", e, PsrTraceCategories.PsrApp, EscalationLevels.RuntimeError);
+                PsrTrace.ReportMessage(null, "Exception on UserCanAddTag", e, PsrTraceCategories.Data, EscalationLevels.ErrorMessage);
                 return false;
             }
         }

@@ -273,7 +273,7 @@ namespace PsrClientLayer.Models {
 
 			sealTemplate = Session.SealHandler.AddSealTemplate(sealTemplate);
 			watch.Stop();
-			PsrTrace.ReportMessage(null, string.Format("Seal template '{0}' added (Id: {1}) - {2}ms", sealTemplate.Name, sealTemplate.Id, watch.ElapsedMilliseconds), EscalationLevels.None, PsrTraceCategories.Application);
+			PsrTrace.ReportMessage(null, string.Format("Seal template '{0}' added (Id: {1}) - {2}ms", sealTemplate.Name, sealTemplate.Id, watch.ElapsedMilliseconds), EscalationLevels.DebugMessage, PsrTraceCategories.WpfAndUi);
 		}
 
 		private void MemberSettingChanged(object sender, EventArgs args) {

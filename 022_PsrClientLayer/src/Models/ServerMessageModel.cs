@@ -148,7 +148,7 @@ namespace PsrClientLayer.Models
 
                         try
                         {
-                            HandlerManager.GetSession(SessionId).LogbookHandler.WriteServerLogEntry(logString, EscalationLevels.Warning, PsrTraceCategories.Database);
+                            HandlerManager.GetSession(SessionId).LogbookHandler.WriteServerLogEntry(logString, EscalationLevels.WarningMessage, PsrTraceCategories.Database);
                         }
                         catch (Exception ) 
                         { 

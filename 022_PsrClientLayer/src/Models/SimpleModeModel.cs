@@ -171,7 +171,7 @@ namespace PsrClientLayer.Models
             {
                 // Any failure while checking the mode is logged and answered with false, so the
                 // option stays hidden instead of failing the view.
-                PsrTrace.ReportMessage(null, "Exception on CanChangePassword", e, PsrTraceCategories.ClientLayer, EscalationLevels.Error);
+                PsrTrace.ReportMessage(null, "Exception on CanChangePassword", e, PsrTraceCategories.Client, EscalationLevels.ErrorMessage);
                 return false;
             }
         }

@@ -333,7 +333,7 @@ namespace PsrClientLayer.Models
             }
             catch(Exception exception)
             {
-                PsrTrace.ReportMessage(null, "UpdateRecordsLoadingTimeAsync failed", exception, PsrTraceCategories.DatabaseCommunication, EscalationLevels.Error);
+                PsrTrace.ReportMessage(null, "UpdateRecordsLoadingTimeAsync failed", exception, PsrTraceCategories.Database, EscalationLevels.ErrorMessage);
             }
         } // UpdateRecordsLoadingTimeAsync
 

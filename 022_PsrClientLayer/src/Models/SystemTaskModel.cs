@@ -911,7 +911,7 @@ namespace PsrClientLayer.Models
             catch (Exception ex)
             {
                 exception = ex;
-                PsrTrace.ReportMessage(null, $"{nameof(SystemTaskModel)}->{nameof(TestActiveDirectoryConnection)} failed!", ex, PsrTraceCategories.JalrotorLdapAuthentification);
+                PsrTrace.ReportMessage(null, $"{nameof(SystemTaskModel)}->{nameof(TestActiveDirectoryConnection)} failed!", ex, PsrTraceCategories.ActiveDirectory);
                 return false;
             }
         }

@@ -185,7 +185,7 @@ namespace PsrClientLayer.Models
             }
             catch (Exception ex)
             {
-                PsrTrace.ReportMessage(null, "Exception on UserCanAddTag", ex, PsrTraceCategories.ClientExceptions, EscalationLevels.Error);
+                PsrTrace.ReportMessage(null, "Exception on UserCanAddTag", ex, PsrTraceCategories.Client, EscalationLevels.ErrorMessage);
                 return false;
             }
         }
@@ -203,7 +203,7 @@ namespace PsrClientLayer.Models
             // Disposing only sets the flag; a second call is traced and changes nothing.
             if (_isDisposed)
             {
-                PsrTrace.ReportMessage(null, "TagListModel already disposed!", EscalationLevels.None, PsrTraceCategories.ListHandling);
+                PsrTrace.ReportMessage(null, "TagListModel already disposed!", EscalationLevels.DebugMessage, PsrTraceCategories.ListFilter);
                 return;
             }
 

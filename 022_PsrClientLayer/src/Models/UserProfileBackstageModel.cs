@@ -20,7 +20,7 @@ namespace PsrClientLayer.Models
             }
             catch (Exception e)
             {
-                PsrTrace.ReportMessage(null, "Exception on IsChangePasswordVisible", e, PsrTraceCategories.ClientLayer, EscalationLevels.Error);
+                PsrTrace.ReportMessage(null, "Exception on IsChangePasswordVisible", e, PsrTraceCategories.Client, EscalationLevels.ErrorMessage);
                 return false;
             }
         }

@@ -93,7 +93,7 @@ namespace PsrClientLayer.Models
             }
             catch (Exception ex)
             {
-                PsrTrace.ReportMessage(null, "WidgetTagUsagesModel->Initialize->", ex, PsrTraceCategories.PresentationDetailed, EscalationLevels.MessageBox);
+                PsrTrace.ReportMessage(null, "WidgetTagUsagesModel->Initialize->", ex, PsrTraceCategories.WpfAndUi, EscalationLevels.ErrorMessage);
                 finished?.Invoke(ex);
             }
         }

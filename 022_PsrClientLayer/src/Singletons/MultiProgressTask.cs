@@ -64,7 +64,7 @@ namespace PsrClientLayer.Singletons
             string dataName = ProgressLoopBehaviour.DataNameSelector(item);
             Guid dataId = ProgressLoopBehaviour.DataIdSelector(item);
 
-            PsrTrace.ReportMessage(null, $"RunProgressTaskListAction -> Could not run action for '{dataName}': {ex}", EscalationLevels.Error, PsrTraceCategories.MethodCalls);
+            PsrTrace.ReportMessage(null, $"RunProgressTaskListAction -> Could not run action for '{dataName}': {ex}", EscalationLevels.ErrorMessage, PsrTraceCategories.Data);
 
             // A connection-down failure marks the task finished and rethrows, so no item error is
             // recorded for it.

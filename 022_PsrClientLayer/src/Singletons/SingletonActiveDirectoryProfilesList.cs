@@ -124,7 +124,7 @@ namespace PsrClientLayer.Singletons
             }
             catch (Exception ex)
             {
-                PrisaRio.PsrTrace.ReportMessage(null, "Exception on SingletonActiveDirectoryProfileList", ex, PrisaRio.PsrTraceCategories.ClientLayer, PrisaRio.EscalationLevels.Error);
+                PrisaRio.PsrTrace.ReportMessage(null, "Exception on SingletonActiveDirectoryProfileList", ex, PrisaRio.PsrTraceCategories.Client, PrisaRio.EscalationLevels.ErrorMessage);
 
                 return new List<JalrotorActiveDirectoryProfile>();
             }
@@ -242,8 +242,8 @@ namespace PsrClientLayer.Singletons
             }
             catch (Exception e)
             {
-                PrisaRio.PsrTrace.ReportMessage(null, "SingletonActiveDirectoryProfilesList->OnDataRightsChanged->", e, PrisaRio.PsrTraceCategories.ClientLayer,
-                    PrisaRio.EscalationLevels.Error);
+                PrisaRio.PsrTrace.ReportMessage(null, "SingletonActiveDirectoryProfilesList->OnDataRightsChanged->", e, PrisaRio.PsrTraceCategories.Client,
+                    PrisaRio.EscalationLevels.ErrorMessage);
             }
         }
 

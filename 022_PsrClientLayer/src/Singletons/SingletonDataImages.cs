@@ -59,7 +59,7 @@ namespace PsrClientLayer.Singletons
                 }
                 catch (Exception e)
                 {
-                    PsrTrace.ReportMessage(string.Empty, "Error when disposing SingletonDataImages", e, PsrTraceCategories.Utility, EscalationLevels.Error);
+                    PsrTrace.ReportMessage(string.Empty, "Error when disposing SingletonDataImages", e, PsrTraceCategories.Data, EscalationLevels.ErrorMessage);
                 }
             }
         }

@@ -80,7 +80,7 @@ namespace PsrClientLayer.Singletons
             {
                 PsrTrace.ReportMessage(null, string.Format("Temporary file for getting extension icon for ext \"{0}\" could not be created", extension),
                     exception,
-                    PsrTraceCategories.Gui, EscalationLevels.Error);
+                    PsrTraceCategories.WpfAndUi, EscalationLevels.ErrorMessage);
                 // If the temp file cannot be created, the fallback icon is returned without being
                 // cached, so the next call tries again.
                 return LoadBitmapSource(SystemIcons.WinLogo.ToBitmap());
@@ -94,7 +94,7 @@ namespace PsrClientLayer.Singletons
             {
                 PsrTrace.ReportMessage(null,
                     string.Format("Getting icon for extension \"{0}\"", extension), exception,
-                    PsrTraceCategories.Gui, EscalationLevels.Error);
+                    PsrTraceCategories.WpfAndUi, EscalationLevels.ErrorMessage);
                 result = null;
             }
             finally
@@ -106,7 +106,7 @@ namespace PsrClientLayer.Singletons
             if (result == null)
                 result = SystemIcons.WinLogo;
             stopwatch.Stop();
-            PsrTrace.ReportMessage(null, string.Format("Icon loaded for extension \"{0}\" ({1}ms)", extension, stopwatch.ElapsedMilliseconds), EscalationLevels.Info, PsrTraceCategories.Gui);
+            PsrTrace.ReportMessage(null, string.Format("Icon loaded for extension \"{0}\" ({1}ms)", extension, stopwatch.ElapsedMilliseconds), EscalationLevels.NormalMessage, PsrTraceCategories.WpfAndUi);
             return FileIcons[extension] = LoadBitmapSource(result.ToBitmap());
         }
 

@@ -123,7 +123,7 @@ namespace PsrClientLayer.Singletons
                 ShgfiTypename | ShgfiUsefileattributes);
             var retVal = System.IntPtr.Zero == shell ? null : shinfo.szTypeName;
             sw.Stop();
-            PsrTrace.ReportMessage(null, $"Type description loaded for extension \"{fileExtension}\" ({sw.ElapsedMilliseconds}ms)", EscalationLevels.NoError, PsrTraceCategories.Miscellaneous);
+            PsrTrace.ReportMessage(null, $"Type description loaded for extension \"{fileExtension}\" ({sw.ElapsedMilliseconds}ms)", EscalationLevels.VerboseMessage, PsrTraceCategories.Data);
             // A failed lookup is cached as null too, so the shell is asked at most once per
             // extension per session.
             return FileTypeDescriptions[fileExtension] = retVal;

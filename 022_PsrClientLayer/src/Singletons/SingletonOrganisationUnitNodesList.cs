@@ -116,7 +116,7 @@ namespace PsrClientLayer.Singletons
                     {
                         PsrTrace.ReportMessage(dbName: null,
                             information: "Exception on GetOrganisationUnitNodesDictionary", exception: ex,
-                            category: PsrTraceCategories.PSRBusinessLogic, escalationLevel: EscalationLevels.Error);
+                            category: PsrTraceCategories.Client, escalationLevel: EscalationLevels.ErrorMessage);
                     }
                     lock (OuSynclock) // Nur für Client
                     {

@@ -72,7 +72,7 @@ namespace PsrClientLayer.Singletons
                 {
                     // When the fetch fails, the cache is still filled, but empty, and stays that
                     // way until DisposeInstance; it is not tried again.
-                    PsrTrace.ReportMessage(null, "Exception on GetRolesDictionary", e, PsrTraceCategories.Solo);
+                    PsrTrace.ReportMessage(null, "Exception on GetRolesDictionary", e, PsrTraceCategories.Data);
                 }
 
                 lock (Synclock)

@@ -94,7 +94,7 @@ namespace PsrClientLayer.Singletons
                 {
                     // On failure the cache is still built, empty, and is not retried for the life
                     // of this instance.
-                    PsrTrace.ReportMessage(null, "Exception on GetSystemTasksDictionary", e, PsrTraceCategories.Client, EscalationLevels.Critical);
+                    PsrTrace.ReportMessage(null, "Exception on GetSystemTasksDictionary", e, PsrTraceCategories.Client, EscalationLevels.ErrorMessage);
                 }
 
                 lock (Synclock)

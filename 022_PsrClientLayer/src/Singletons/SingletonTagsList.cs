@@ -139,8 +139,8 @@ public class SingletonTagsList : PsrBindableBase
         }
         catch (Exception e)
         {
-            PsrTrace.ReportMessage(null, "Exception on SingletonTagList", e, PsrTraceCategories.Miscellaneous,
-                EscalationLevels.Fatal);
+            PsrTrace.ReportMessage(null, "Exception on SingletonTagList", e, PsrTraceCategories.Data,
+                EscalationLevels.ErrorMessage);
         }
 
         // Not in a finally block, but the catch swallows every exception, so IsLoading is reset

@@ -85,7 +85,7 @@ namespace PsrClientLayer.Utils
                     {
                         // Load errors are reported and swallowed; the grid falls back to its
                         // default layout instead of failing.
-                        PsrTrace.ReportMessage(null, "Loading GridControl-Settings (This can be caused by an incompatible database)", ex, PsrTraceCategories.Crash, EscalationLevels.Serious);
+                        PsrTrace.ReportMessage(null, "Loading GridControl-Settings (This can be caused by an incompatible database)", ex, PsrTraceCategories.Data, EscalationLevels.ErrorMessage);
                         return "<XtraSerializer version=\"1.0\" application=\"GridControl\"></XtraSerializer>";
                     }
                 }

@@ -80,7 +80,7 @@ namespace PsrClientLayer.Utils
             }
             catch (Exception e)
             {
-                PsrTrace.ReportMessage(null, "Exception on GetTrustedExtensions", e, PsrTraceCategories.UserDefined7, EscalationLevels.Error);
+                PsrTrace.ReportMessage(null, "Exception on GetTrustedExtensions", e, PsrTraceCategories.Data, EscalationLevels.ErrorMessage);
                 // On any failure callers get null, not an empty list.
                 return null;
             }
@@ -107,7 +107,7 @@ namespace PsrClientLayer.Utils
             }
             catch (Exception e)
             {
-                PsrTrace.ReportMessage(null, "Exception on SaveTrustedExtension", e, PsrTraceCategories.UserDefined7, EscalationLevels.Error);
+                PsrTrace.ReportMessage(null, "Exception on SaveTrustedExtension", e, PsrTraceCategories.Data, EscalationLevels.ErrorMessage);
             }
         }
 
@@ -121,7 +121,7 @@ namespace PsrClientLayer.Utils
             }
             catch (Exception e)
             {
-                PsrTrace.ReportMessage(null, "Exception on RemoveTrustedExtension", e, PsrTraceCategories.UserDefined7, EscalationLevels.Error);
+                PsrTrace.ReportMessage(null, "Exception on RemoveTrustedExtension", e, PsrTraceCategories.Data, EscalationLevels.ErrorMessage);
             }
         }
     }

@@ -161,7 +161,7 @@ namespace TelneNia.Handler
 			}
 			catch (Exception fe)
 			{
-				DebugHelper.AddDebugEntry(fe, PsrTraceCategories.Serialization, "GetOption");
+				DebugHelper.AddDebugEntry(fe, PsrTraceCategories.Data, "GetOption");
 			}
 
 			// Checked again after the fetch because another thread may have added the key in the

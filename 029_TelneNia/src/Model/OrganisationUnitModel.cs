@@ -137,7 +137,7 @@ namespace TelneNia.Model
             if (Session.DataBindingHandler.BindingExists(OrganisationUnit.Id, ParentId))
             {
                 DebugHelper.AddDebugEntry(
-                    string.Format("The Binding {0} - {1} already exists!", OrganisationUnit.Id, ParentId), PsrTraceCategories.Warnings);
+                    string.Format("The Binding {0} - {1} already exists!", OrganisationUnit.Id, ParentId), PsrTraceCategories.Data);
                 return false;
             }
 

@@ -112,7 +112,7 @@ namespace TelneNia.Model
             }
             catch (Exception ex)
             {
-                PsrTrace.ReportMessage(null, "Exception on UserCanAddTag", ex, PsrTraceCategories.PsrOfflineMessageLayer);
+                PsrTrace.ReportMessage(null, "Exception on UserCanAddTag", ex, PsrTraceCategories.ClientOfflineMode);
                 return false;
             }
         }

@@ -109,7 +109,7 @@ namespace TelneNia.Singletons
       }
       catch (Exception exception)
       {
-        DebugHelper.AddDebugEntry(exception, PsrTraceCategories.PsrOfflineMessageLayer);
+        DebugHelper.AddDebugEntry(exception, PsrTraceCategories.ClientOfflineMode);
       }
 
       // Cleared even when loading failed, so a failure leaves an empty list rather than stale

@@ -149,7 +149,7 @@ namespace TelneNia.Singletons
       }
       catch (Exception exc)
       {
-        PsrTrace.ReportMessage(null, "Exception on SingletonTagList", exc, PsrTraceCategories.PsrOfflineMessageLayer);
+        PsrTrace.ReportMessage(null, "Exception on SingletonTagList", exc, PsrTraceCategories.ClientOfflineMode);
       }
 
       IsLoading = false;

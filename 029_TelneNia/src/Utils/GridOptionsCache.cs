@@ -89,7 +89,7 @@ namespace TelneNia.Utils
                     }
                     catch (Exception)
                     {
-                        DebugHelper.AddDebugEntry("Error loading GridControl-Settings: This can be caused by an incompatible database.", PsrTraceCategories.GridActions, false);
+                        DebugHelper.AddDebugEntry("Error loading GridControl-Settings: This can be caused by an incompatible database.", PsrTraceCategories.ListFilter, false);
                         return "<XtraSerializer version=\"1.0\" application=\"GridControl\"></XtraSerializer>";
                     }
                 }

@@ -553,7 +553,7 @@ namespace ElnoTra.Registry
             {
                 PsrTrace.ReportMessage(null,
                     "RegKey " + regNode.Name + " has no value " + keyName,
-                        EscalationLevels.Error, PsrTraceCategories.WelroDex);
+                        EscalationLevels.ErrorMessage, PsrTraceCategories.Options);
 
                 return defaultValue;
             }
@@ -562,7 +562,7 @@ namespace ElnoTra.Registry
             {
                 PsrTrace.ReportMessage(null,
                     "RegKey " + regNode.Name + "\\" + keyName + " is not of type " + typeof(T).Name,
-                        EscalationLevels.Error, PsrTraceCategories.WelroDex);
+                        EscalationLevels.ErrorMessage, PsrTraceCategories.Options);
 
                 return defaultValue;
             }

@@ -39,7 +39,7 @@ namespace ElnoTra.Repositories
 		public List<OmContainer> GetContainerList(Expression<Func<OmContainer, bool>> containerWhere, ContainerListFilter filter, Expression<Func<OmContainerItem, bool>> includedItemWhere, bool fillContainer, params Expression<Func<OmContainer, object>>[] navigationProperties)
 		{
 			using (var oDbContext = OfflineModeDbContext.GetNewContext(_connection.OdbcConnectionString))
-			using (new TimeMeasure(PsrTraceCategories.LocalSqlDb, null, null))
+			using (new TimeMeasure(PsrTraceCategories.Database, null, null))
 			{
 				try
 				{
@@ -76,7 +76,7 @@ namespace ElnoTra.Repositories
 						entity = entity.Take(filter.First);
 					}
 
-					using (new TimeMeasure(PsrTraceCategories.LocalSqlDb, "Include DataTags"))
+					using (new TimeMeasure(PsrTraceCategories.Database, "Include DataTags"))
 					{
 						// AsNoTracking returns detached objects, so the changes below are never
 						// written back through this context.
@@ -115,7 +115,7 @@ namespace ElnoTra.Repositories
 
 		private void FillContainer(ref List<OmContainer> containers)
 		{
-			using (new TimeMeasure(PsrTraceCategories.LocalSqlDb))
+			using (new TimeMeasure(PsrTraceCategories.Database))
 			{
 				var updatedContainer = new List<OmContainer>();
 				var tagRepository = _tagRepository;
@@ -187,7 +187,7 @@ namespace ElnoTra.Repositories
 
 		private void FillContainerItems(ref List<OmContainer> containers, Expression<Func<OmContainerItem, bool>> includedItemWhere)
 		{
-			using (new TimeMeasure(PsrTraceCategories.LocalSqlDb))
+			using (new TimeMeasure(PsrTraceCategories.Database))
 			{
 				var containerItemRepository = OmDatabase.GetRepository<OmContainerItem>(_connection);
 				try

@@ -27,7 +27,7 @@ namespace PelreTec.LocalDb {
                 return;
             }
 
-            PsrTrace.ReportMessage(null, "Creating local config storage file " + fileName + "...", EscalationLevels.Information, PsrTraceCategories.OfflineMode);
+            PsrTrace.ReportMessage(null, "Creating local config storage file " + fileName + "...", EscalationLevels.NormalMessage, PsrTraceCategories.ClientOfflineMode);
 
             string directory = Path.GetDirectoryName(fileName);
             string databaseName = Path.GetFileNameWithoutExtension(fileName);

@@ -289,15 +289,15 @@ namespace JalneRio.SyncFromServer
                     new Tuple<bool, Guid>(baseContainerItemIds.Contains(g), g)));
             }
 
-            using (new TimeMeasure(PsrTraceCategories.OfflineMode, OfflineModeSyncResource.ProgressInfoRemoveDeletedRoles))
+            using (new TimeMeasure(PsrTraceCategories.ClientOfflineMode, OfflineModeSyncResource.ProgressInfoRemoveDeletedRoles))
                 RemoveRoles();
-            using (new TimeMeasure(PsrTraceCategories.OfflineMode, OfflineModeSyncResource.ProgressInfoRemoveDeletedUsers))
+            using (new TimeMeasure(PsrTraceCategories.ClientOfflineMode, OfflineModeSyncResource.ProgressInfoRemoveDeletedUsers))
                 RemoveUsers();
-            using (new TimeMeasure(PsrTraceCategories.OfflineMode, OfflineModeSyncResource.ProgressInfoRemoveDeletedGroups))
+            using (new TimeMeasure(PsrTraceCategories.ClientOfflineMode, OfflineModeSyncResource.ProgressInfoRemoveDeletedGroups))
                 RemoveGroups();
-            using (new TimeMeasure(PsrTraceCategories.OfflineMode, OfflineModeSyncResource.ProgressInfoRemoveDeletedTags))
+            using (new TimeMeasure(PsrTraceCategories.ClientOfflineMode, OfflineModeSyncResource.ProgressInfoRemoveDeletedTags))
                 RemoveTags();
-            using (new TimeMeasure(PsrTraceCategories.OfflineMode, OfflineModeSyncResource.ProgressInfoRemoveDeletedContainerItems))
+            using (new TimeMeasure(PsrTraceCategories.ClientOfflineMode, OfflineModeSyncResource.ProgressInfoRemoveDeletedContainerItems))
             {
                 // True sorts before false, so items that serve as the base of other deleted items
                 // come first.
@@ -318,7 +318,7 @@ namespace JalneRio.SyncFromServer
                 string text = string.Format(OfflineModeSyncResource.ProgressInfoRemoveDeletedContainers,
                     containerTypeString);
                 _progressTask.SetProgressInfo(text, true);
-                using (new TimeMeasure(PsrTraceCategories.OfflineMode, text))
+                using (new TimeMeasure(PsrTraceCategories.ClientOfflineMode, text))
                 {
                     // True sorts before false, so containers that other deleted containers use as
                     // their base come first in the id list.
@@ -332,18 +332,18 @@ namespace JalneRio.SyncFromServer
 
             // Applications are removed after containers. Their ids also go into _removedDataIds
             // for the link cleanup below.
-            using (new TimeMeasure(PsrTraceCategories.OfflineMode, OfflineModeSyncResource.ProgressRemoveDeletedApplications))
+            using (new TimeMeasure(PsrTraceCategories.ClientOfflineMode, OfflineModeSyncResource.ProgressRemoveDeletedApplications))
                 RemoveApplications();
             // The last three steps read _removedDataIds, which DeleteItems fills in every earlier
             // step. They must stay after all entity removals or they would miss links to removed
             // data.
-            using (new TimeMeasure(PsrTraceCategories.OfflineMode, OfflineModeSyncResource.ProgressInfoRemoveDeletedTags))
+            using (new TimeMeasure(PsrTraceCategories.ClientOfflineMode, OfflineModeSyncResource.ProgressInfoRemoveDeletedTags))
                 RemoveDataTags();
             // Also uses the role, user and group ids collected by RemoveRoles, RemoveUsers and
             // RemoveGroups.
-            using (new TimeMeasure(PsrTraceCategories.OfflineMode, OfflineModeSyncResource.ProgressInfoRemoveDeletedRights))
+            using (new TimeMeasure(PsrTraceCategories.ClientOfflineMode, OfflineModeSyncResource.ProgressInfoRemoveDeletedRights))
                 RemoveDataRights();
-            using (new TimeMeasure(PsrTraceCategories.OfflineMode, OfflineModeSyncResource.ProgressInfoRemoveDeletedDataBindings))
+            using (new TimeMeasure(PsrTraceCategories.ClientOfflineMode, OfflineModeSyncResource.ProgressInfoRemoveDeletedDataBindings))
                 RemoveDataBindings();
         }
     }

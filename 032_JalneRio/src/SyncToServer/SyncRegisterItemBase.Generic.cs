@@ -128,7 +128,7 @@ namespace JalneRio.SyncToServer
                     }
                     catch (Exception innerEx)
                     {
-                        PsrTrace.ReportMessage(Con.ServurConnection.Connection.DatabaseName, "Error while getting more info about item with id:" + item.IdAsString, innerEx, PsrTraceCategories.DataObject, EscalationLevels.ExceptionHandled);
+                        PsrTrace.ReportMessage(Con.ServurConnection.Connection.DatabaseName, "Error while getting more info about item with id:" + item.IdAsString, innerEx, PsrTraceCategories.Data, EscalationLevels.WarningMessage);
                     }
 
                     _syncInfo.FailedItemsFromSyncToServer.Add(item);
@@ -143,7 +143,7 @@ namespace JalneRio.SyncToServer
                     idHandle.ExceptionHappenedForDifferentObject(item, dataId, dataName, ex);
 
                     string msg = string.Format(OfflineModeSyncResource.ErrorDuringSyncToServer, ex.Message);
-                    PsrTrace.ReportMessage(Con.OfflineDb.DatabaseName, msg, ex, PsrTraceCategories.DataObject, EscalationLevels.ExceptionHandled);
+                    PsrTrace.ReportMessage(Con.OfflineDb.DatabaseName, msg, ex, PsrTraceCategories.Data, EscalationLevels.WarningMessage);
                 });
             },
             new ProgressLoopBehaviour<string>()

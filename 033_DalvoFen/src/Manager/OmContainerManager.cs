@@ -404,7 +404,7 @@ namespace DalvoFen.Manager
             {
                 PsrTrace.ReportMessage(null, container.DataName(),
                     e,
-                    PsrTraceCategories.OfflineMode, EscalationLevels.Error);
+                    PsrTraceCategories.ClientOfflineMode, EscalationLevels.ErrorMessage);
                 throw new JalrotorExceptionTransaction("AddContainer: Transaction Complete Exception", JalrotorExceptionCode.Exception,
                     e);
             }
@@ -915,7 +915,7 @@ namespace DalvoFen.Manager
         public List<OmContainer> GetContainerList(OmContainer.OmContainerType containerType,
             ContainerListFilter filter)
         {
-            using (new TimeMeasure(PsrTraceCategories.OfflineMode, "Save Filter"))
+            using (new TimeMeasure(PsrTraceCategories.ClientOfflineMode, "Save Filter"))
             {
                 if (filter.FilterGroups != null && filter.FilterGroups.Any() && filter.SaveFilter)
                 {

@@ -106,7 +106,7 @@ namespace DalvoFen.Manager
                          !filter.FilterGroups.Any())
                         return;
 
-                    using (new TimeMeasure(PsrTraceCategories.Performance, filterType.ToString()))
+                    using (new TimeMeasure(PsrTraceCategories.Data, filterType.ToString()))
                     {
                         string filterString = MtoSerializationLib.JsonSerializer.SerializeObject(filter);
                         string optionName = GetLastFilterOptionName(filterType);
@@ -115,7 +115,7 @@ namespace DalvoFen.Manager
                 }
                 catch (Exception e)
                 {
-                    PsrTrace.ReportMessage(null, "InternalUpdateLastFilterAsync error", e, PsrTraceCategories.Error, EscalationLevels.Error);
+                    PsrTrace.ReportMessage(null, "InternalUpdateLastFilterAsync error", e, PsrTraceCategories.Data, EscalationLevels.ErrorMessage);
                 }
             });
         }
@@ -125,7 +125,7 @@ namespace DalvoFen.Manager
         /// </summary>
         internal T InternalGetLastFilter<T>(FilterOptionName filterType, PelreTec.Structure.OmDataEntity data)
         {
-            using (new TimeMeasure(PsrTraceCategories.Performance, filterType.ToString()))
+            using (new TimeMeasure(PsrTraceCategories.Data, filterType.ToString()))
             {
                 string optionName = GetLastFilterOptionName(filterType);
                 var option = InternalGetOption(optionName, data);
@@ -179,7 +179,7 @@ namespace DalvoFen.Manager
         /// </summary>
         internal T InternalGetObjectOption<T>(string name, PelreTec.Structure.OmDataEntity data)
         {
-            using (new TimeMeasure(PsrTraceCategories.Performance, name))
+            using (new TimeMeasure(PsrTraceCategories.Data, name))
             {
                 var option = InternalGetOption(name, data);
                 if (option == null) return default(T);
@@ -378,7 +378,7 @@ namespace DalvoFen.Manager
         /// </summary>
         internal void InternalUpdateOptionObject(string name, object obj, Guid? dataId)
         {
-            using (new TimeMeasure(PsrTraceCategories.Performance, name))
+            using (new TimeMeasure(PsrTraceCategories.Data, name))
             {
                 string convertedValue = MtoSerializationLib.JsonSerializer.SerializeObject(obj);
                 InternalUpdateOption<PelreTec.Structure.OmOptionString>(name, "", PelreTec.Structure.OmOptionGroup.OptionGroupSystem, convertedValue, dataId);
@@ -473,7 +473,7 @@ namespace DalvoFen.Manager
         /// </summary>
         public PelreTec.Structure.OmOptionString GetCollectionOption(string name, string collection)
         {
-            using (new TimeMeasure(PsrTraceCategories.Performance, $"{name}({collection})"))
+            using (new TimeMeasure(PsrTraceCategories.Data, $"{name}({collection})"))
             {
                 string optionName = GetOptionDbName(collection, name);
                 return GetOption(optionName, CurrentConnection.User) as PelreTec.Structure.OmOptionString;
@@ -494,7 +494,7 @@ namespace DalvoFen.Manager
         /// </summary>
         public PelreTec.Structure.OmOption GetOption(string name, PelreTec.Structure.OmDataEntity data)
         {
-            using (new TimeMeasure(PsrTraceCategories.Performance, name))
+            using (new TimeMeasure(PsrTraceCategories.Data, name))
             {
                 var option = InternalGetOption(name, data);
                 if (option == null)

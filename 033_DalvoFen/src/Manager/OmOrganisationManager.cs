@@ -149,7 +149,7 @@ namespace DalvoFen.Manager
 
         public List<OrganisationUnitStructure> GetOrganisationUnitStructure(ListFilter listFilter)
         {
-            using (new TimeMeasure(PsrTraceCategories.OMOrganisationManager))
+            using (new TimeMeasure(PsrTraceCategories.Ou))
             {
                 using (var dataManager = new OmDataManager(CurrentConnection))
                 {

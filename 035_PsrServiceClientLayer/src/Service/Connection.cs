@@ -247,7 +247,7 @@ namespace PsrServiceClientLayer.Service
           Func<PsrMaintenanceServiceClient> getMaintenanceService = null,
           bool resolveHost = true)
       {
-         using (new PsrTraceStopwatch(databaseName, "Connection.CreateConnection", PsrTraceCategories.PERFORMANCE_CHECKPOINTS))
+         using (new PsrTraceStopwatch(databaseName, "Connection.CreateConnection", PsrTraceCategories.Data))
          {
             // The host is resolved before construction so the base class and HealthStatus both get
             // the same address.

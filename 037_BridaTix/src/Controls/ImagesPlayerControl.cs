@@ -459,7 +459,7 @@ namespace BridaTix.Controls
                 {
                     // Exceptions are reported instead of rethrown, so one bad frame does not crash
                     // the dispatcher loop.
-                    PsrTrace.ReportMessage(null, "Exception on PlaytimerElapsed", ex, PsrTraceCategories.WpfControls, EscalationLevels.Fatal);
+                    PsrTrace.ReportMessage(null, "Exception on PlaytimerElapsed", ex, PsrTraceCategories.WpfAndUi, EscalationLevels.ErrorMessage);
                 }
             }));
         }

@@ -554,7 +554,7 @@ namespace BridaTix.Controls
             }
             catch (Exception e)
             {
-                PsrTrace.ReportMessage(null, "TagControl->UpdateTagActionsInterface->", e, PsrTraceCategories.UserInterface, EscalationLevels.Error);
+                PsrTrace.ReportMessage(null, "TagControl->UpdateTagActionsInterface->", e, PsrTraceCategories.WpfAndUi, EscalationLevels.ErrorMessage);
             }
         }
 

@@ -17,17 +17,17 @@ namespace BridaTix.Helpers
     public static void WriteInitialMessage()
     {
       var process = Process.GetCurrentProcess();
-      AddDebugEntry($"Debug log of {process.ProcessName} ({process.Id}), {Environment.OSVersion}, {DateTime.Now}", PsrTraceCategories.Presentation);
+      AddDebugEntry($"Debug log of {process.ProcessName} ({process.Id}), {Environment.OSVersion}, {DateTime.Now}", PsrTraceCategories.WpfAndUi);
     }
 
-    public static void AddDebugEntry(Exception exception, PsrTraceCategories category = PsrTraceCategories.ExceptionCatch)
+    public static void AddDebugEntry(Exception exception, PsrTraceCategories category = PsrTraceCategories.Data)
     {
       AddDebugEntry(exception?.ToString(), category, true);
     }
 
     public static void AddDebugEntry(Exception exception, string text)
     {
-      AddDebugEntry(text + Environment.NewLine + exception, PsrTraceCategories.ExceptionCatch, true);
+      AddDebugEntry(text + Environment.NewLine + exception, PsrTraceCategories.Data, true);
     }
 
     public static void AddDebugEntry(Exception exception, PsrTraceCategories category, string text)

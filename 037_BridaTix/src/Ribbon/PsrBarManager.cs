@@ -486,7 +486,7 @@ namespace BridaTix.Ribbon
             }
             catch (Exception ex)
             {
-                PsrTrace.ReportMessage(null, "Exception on UpdateCommandCanExecute", ex, PsrTraceCategories.Presentation);
+                PsrTrace.ReportMessage(null, "Exception on UpdateCommandCanExecute", ex, PsrTraceCategories.WpfAndUi);
             }
         }
 

@@ -120,7 +120,7 @@ public class ConnectionLostViewModel : ViewModelBase, IDisposable
         }
         catch (Exception e)
         {
-            DebugHelper.AddDebugEntry(e, PsrTraceCategories.ExceptionCatch);
+            DebugHelper.AddDebugEntry(e, PsrTraceCategories.Data);
         }
     }
 

@@ -509,14 +509,14 @@ namespace BridaTix.ViewModel
             }
             catch (JalrotorException jalrotorExc) when (jalrotorExc.ExceptionCode == JalrotorExceptionCode.SmartCardLoginFailed)
             {
-                PsrTrace.ReportMessage(Dbname, "error on login", jalrotorExc, PsrTraceCategories.Helpers);
+                PsrTrace.ReportMessage(Dbname, "error on login", jalrotorExc, PsrTraceCategories.Data);
                 ResetLoginProcess();
                 ClearAuthInformation();
                 _showException?.Invoke(jalrotorExc);
             }
             catch (Exception exc)
             {
-                PsrTrace.ReportMessage(Dbname, "general error on login", exc, PsrTraceCategories.Helpers);
+                PsrTrace.ReportMessage(Dbname, "general error on login", exc, PsrTraceCategories.Data);
                 _showException?.Invoke(exc);
             }
             finally

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using PrisaRio;
 using Xunit;
@@ -29,7 +30,7 @@ namespace Security.Tests.PrisaRio
         {
             Listen(false);
 
-            PsrTrace.ReportMessage("db1", Mark + "saved", EscalationLevels.Warning, PsrTraceCategories.Tags);
+            PsrTrace.ReportMessage("db1", Mark + "saved", EscalationLevels.WarningMessage, PsrTraceCategories.Tags);
             PsrTrace.ReportMessage(null, Mark + "load failed", new InvalidOperationException("boom"));
 
             Assert.Equal(2, _received.Count);
@@ -58,7 +59,7 @@ namespace Security.Tests.PrisaRio
         {
             Listen(true);
 
-            PsrTrace.ReportMessage(null, Mark + "queued", EscalationLevels.Info, PsrTraceCategories.Client);
+            PsrTrace.ReportMessage(null, Mark + "queued", EscalationLevels.NormalMessage, PsrTraceCategories.Client);
 
             for (var i = 0; i < 50 && _received.Count == 0; i++)
             {
@@ -68,24 +69,23 @@ namespace Security.Tests.PrisaRio
         }
 
         [Fact]
-        public void ConsoleF4TogglesHidingOfNoisyCategories()
+        public void WithoutTheSingletonMessagesGoToTheTraceWithTheirCategoryLabel()
         {
-            var console = new ConsoleAndLogging("PSRServer");
             var output = new StringWriter();
-            var stdout = Console.Out;
-            Console.SetOut(output);
+            var listener = new TextWriterTraceListener(output);
+            Trace.Listeners.Add(listener);
             try
             {
-                console.ToggleCategoryFilterMode();
-                console.ToggleCategoryFilterMode();
+                PsrTrace.ReportMessage(null, Mark + "data", EscalationLevels.DebugMessage, PsrTraceCategories.Data);
+                PsrTrace.ReportMessage(null, Mark + "ui", EscalationLevels.DebugMessage, PsrTraceCategories.WpfAndUi);
             }
             finally
             {
-                Console.SetOut(stdout);
+                Trace.Listeners.Remove(listener);
             }
 
-            var lines = output.ToString().Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
-            Assert.Equal(new[] { "Hiding debug and verbose messages of Licensing, SystemTasks, TracingNotForwardedAndNotStoredInDb", "Hiding of categories disabled." }, lines);
+            var labels = output.ToString().Split('\n').Where(line => line.Contains(Mark)).Select(line => line.Substring(0, line.IndexOf(':')).Trim());
+            Assert.Equal(new[] { "Data", "WpfAndUi" }, labels);
         }
     }
 

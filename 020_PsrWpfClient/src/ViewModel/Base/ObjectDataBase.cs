@@ -273,7 +273,7 @@ namespace PsrWpfClient.ViewModel.Base
                             break;
                         // Unknown types are only traced; the user sees no message.
                         default:
-                            DebugHelper.AddDebugEntry($"ObjectDataBase=>ShowViewModelByObjectData: Cannot open the JalrotorData-Object because the JalrotorEntityObjectType '{objectType}' is invalid!", PsrTraceCategories.JalrotorException);
+                            DebugHelper.AddDebugEntry($"ObjectDataBase=>ShowViewModelByObjectData: Cannot open the JalrotorData-Object because the JalrotorEntityObjectType '{objectType}' is invalid!", PsrTraceCategories.Data);
 
                             break;
                     }
@@ -281,7 +281,7 @@ namespace PsrWpfClient.ViewModel.Base
                 else
                 {
                     // A null objectType is handled like an unknown type: traced, nothing opened.
-                    DebugHelper.AddDebugEntry($"ObjectDataBase=>ShowViewModelByObjectData: Cannot open the JalrotorData-Object because the JalrotorEntityObjectType '{objectType}' is invalid!", PsrTraceCategories.JalrotorException);
+                    DebugHelper.AddDebugEntry($"ObjectDataBase=>ShowViewModelByObjectData: Cannot open the JalrotorData-Object because the JalrotorEntityObjectType '{objectType}' is invalid!", PsrTraceCategories.Data);
                 }
             }
             catch (Exception ex)

@@ -149,7 +149,7 @@ namespace PsrWpfClient.ViewModel.Common
                                 {
                                     // write to log file
 
-                                    DebugHelper.AddDebugEntry(msg, PsrTraceCategories.DebugOfflineViewModel);
+                                    DebugHelper.AddDebugEntry(msg, PsrTraceCategories.ClientOfflineMode);
                                 });
 
                                 // wizard-model disposen

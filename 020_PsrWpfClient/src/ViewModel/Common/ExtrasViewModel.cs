@@ -131,7 +131,7 @@ namespace PsrWpfClient.ViewModel.Common
             }
             catch (Exception e)
             {
-                PsrTrace.ReportMessage(null, "Exception on OptionsChanged", e, PsrTraceCategories.WpfClient, EscalationLevels.Warning);
+                PsrTrace.ReportMessage(null, "Exception on OptionsChanged", e, PsrTraceCategories.WpfAndUi, EscalationLevels.WarningMessage);
             }
 
             // This block sits outside the try, so it still runs when one of the reloads above has

@@ -561,7 +561,7 @@ namespace PsrWpfClient.ViewModel.Dashboard
         {
             if (dockLayoutManager == null)
             {
-                PsrTrace.ReportMessage(null, $"DahboardViewModel->{nameof(Loaded)}: The {nameof(DockLayoutManager)} is null!", EscalationLevels.Error, PsrTraceCategories.Application);
+                PsrTrace.ReportMessage(null, $"DahboardViewModel->{nameof(Loaded)}: The {nameof(DockLayoutManager)} is null!", EscalationLevels.ErrorMessage, PsrTraceCategories.WpfAndUi);
                 return;
             }
             DockLayoutManager = dockLayoutManager;
@@ -721,7 +721,7 @@ namespace PsrWpfClient.ViewModel.Dashboard
         {
             if (DockLayoutManager == null)
             {
-                PsrTrace.ReportMessage(null, $"DahboardViewModel->{nameof(Save)}: The {nameof(DockLayoutManager)} is null!", EscalationLevels.Error, PsrTraceCategories.Application);
+                PsrTrace.ReportMessage(null, $"DahboardViewModel->{nameof(Save)}: The {nameof(DockLayoutManager)} is null!", EscalationLevels.ErrorMessage, PsrTraceCategories.WpfAndUi);
                 return;
             }
 
@@ -769,7 +769,7 @@ namespace PsrWpfClient.ViewModel.Dashboard
         {
             if (DockLayoutManager == null)
             {
-                PsrTrace.ReportMessage(null, $"DahboardViewModel->{nameof(Discard)}: The {nameof(DockLayoutManager)} is null!", EscalationLevels.Error, PsrTraceCategories.Application);
+                PsrTrace.ReportMessage(null, $"DahboardViewModel->{nameof(Discard)}: The {nameof(DockLayoutManager)} is null!", EscalationLevels.ErrorMessage, PsrTraceCategories.WpfAndUi);
                 return;
             }
             var layout = DiscardInternal();
@@ -971,7 +971,7 @@ namespace PsrWpfClient.ViewModel.Dashboard
         {
             if (DockLayoutManager == null)
             {
-                PsrTrace.ReportMessage(null, $"DahboardViewModel->{nameof(Reset)}: The {nameof(DockLayoutManager)} is null!", EscalationLevels.Error, PsrTraceCategories.Application);
+                PsrTrace.ReportMessage(null, $"DahboardViewModel->{nameof(Reset)}: The {nameof(DockLayoutManager)} is null!", EscalationLevels.ErrorMessage, PsrTraceCategories.WpfAndUi);
                 return;
             }
 
@@ -1002,7 +1002,7 @@ namespace PsrWpfClient.ViewModel.Dashboard
         {
             if (DockLayoutManager == null)
             {
-                PsrTrace.ReportMessage(null, $"DahboardViewModel->{nameof(Discard)}: The {nameof(DockLayoutManager)} is null!", EscalationLevels.Error, PsrTraceCategories.Application);
+                PsrTrace.ReportMessage(null, $"DahboardViewModel->{nameof(Discard)}: The {nameof(DockLayoutManager)} is null!", EscalationLevels.ErrorMessage, PsrTraceCategories.WpfAndUi);
                 return;
             }
 

@@ -338,7 +338,7 @@ namespace PsrWpfClient.ViewModel.History
                     }
                     catch (Exception exception)
                     {
-                        DebugHelper.AddDebugEntry(exception, PsrTraceCategories.ClientEvent, "Decrypt");
+                        DebugHelper.AddDebugEntry(exception, PsrTraceCategories.Client, "Decrypt");
                         evm.ErrorText = ExceptionHelper.GetExceptionText(exception);
                         evm.ErrorTextVisibility = Visibility.Visible;
                     }

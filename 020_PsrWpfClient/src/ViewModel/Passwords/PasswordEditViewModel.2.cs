@@ -400,7 +400,7 @@ namespace PsrWpfClient.ViewModel.Passwords
                 }
                 catch (Exception ex)
                 {
-                    DebugHelper.AddDebugEntry(ex, PsrTraceCategories.VisualElements);
+                    DebugHelper.AddDebugEntry(ex, PsrTraceCategories.WpfAndUi);
                     evm.ErrorText = AlleLio.ExceptionHelper.GetExceptionText(ex);
                     evm.ErrorTextVisibility = Visibility.Visible;
                 }

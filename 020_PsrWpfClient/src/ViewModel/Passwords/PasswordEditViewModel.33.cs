@@ -59,7 +59,7 @@ namespace PsrWpfClient.ViewModel.Passwords
             }
             catch (Exception exception)
             {
-                DebugHelper.AddDebugEntry(exception, PsrTraceCategories.PresentationUI, "Edit");
+                DebugHelper.AddDebugEntry(exception, PsrTraceCategories.WpfAndUi, "Edit");
             }
             UpdateCommandCanExecute();
         }

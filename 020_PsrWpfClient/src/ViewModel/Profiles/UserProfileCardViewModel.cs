@@ -214,7 +214,7 @@ namespace PsrWpfClient.ViewModel.Profiles
             }
             catch (Exception ex)
             {
-                DebugHelper.AddDebugEntry(ex, PsrTraceCategories.ExceptionClient);
+                DebugHelper.AddDebugEntry(ex, PsrTraceCategories.Client);
             }
         }
 

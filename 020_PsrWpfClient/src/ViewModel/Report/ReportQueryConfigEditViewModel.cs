@@ -482,7 +482,7 @@ namespace PsrWpfClient.ViewModel.Report
         {
             if ( _documentOperations == null )
             {
-                DebugHelper.AddDebugEntry( "ReportQueryConfigEditViewModel => Rename not possible because _documentOperations are NULL!", PsrTraceCategories.ExceptionHandlingControllerError );
+                DebugHelper.AddDebugEntry( "ReportQueryConfigEditViewModel => Rename not possible because _documentOperations are NULL!", PsrTraceCategories.Data );
                 return;
             }
             _documentOperations.RenameDocument( this, newDisplayName, newDisplayHeader );

@@ -86,7 +86,7 @@ namespace PsrWpfClient.ViewModel.Rights
             }
             catch (Exception e)
             {
-                PsrTrace.ReportMessage(null, "Exception on RequestRights", e, PsrTraceCategories.MainProgramFlow, EscalationLevels.Critical);
+                PsrTrace.ReportMessage(null, "Exception on RequestRights", e, PsrTraceCategories.Client, EscalationLevels.ErrorMessage);
             }
         }
         

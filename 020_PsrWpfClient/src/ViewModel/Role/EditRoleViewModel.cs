@@ -214,7 +214,7 @@ namespace PsrWpfClient.ViewModel.Role
         {
             if (_documentOperations == null)
             {
-                DebugHelper.AddDebugEntry("EditRoleViewModel => Closing not possible because the DocumentOperations are null!", PrisaRio.PsrTraceCategories.ViewModel);
+                DebugHelper.AddDebugEntry("EditRoleViewModel => Closing not possible because the DocumentOperations are null!", PrisaRio.PsrTraceCategories.WpfAndUi);
                 return;
             }
 
@@ -539,7 +539,7 @@ namespace PsrWpfClient.ViewModel.Role
         {
             if (_documentOperations == null)
             {
-                DebugHelper.AddDebugEntry("EditRoleViewModel => Renaming not possible because the DocumentOperations are null!", PrisaRio.PsrTraceCategories.ViewModel);
+                DebugHelper.AddDebugEntry("EditRoleViewModel => Renaming not possible because the DocumentOperations are null!", PrisaRio.PsrTraceCategories.WpfAndUi);
                 return;
             }
 

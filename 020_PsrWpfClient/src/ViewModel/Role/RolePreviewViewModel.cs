@@ -157,7 +157,7 @@ namespace PsrWpfClient.ViewModel.Role
                 }
                 catch (Exception excep)
                 {
-                    PsrTrace.ReportMessage(null, "Exception on DelayTimerElapsed", excep, PsrTraceCategories.Exception, EscalationLevels.Critical);
+                    PsrTrace.ReportMessage(null, "Exception on DelayTimerElapsed", excep, PsrTraceCategories.Data, EscalationLevels.ErrorMessage);
                     ExceptionNotificationHelper.ShowMessage(excep, true);
                 }
             }));
@@ -181,7 +181,7 @@ namespace PsrWpfClient.ViewModel.Role
             }
             catch (Exception excep)
             {
-                PsrTrace.ReportMessage(null, "Exception on OpenMember", excep, PsrTraceCategories.Exception, EscalationLevels.Critical);
+                PsrTrace.ReportMessage(null, "Exception on OpenMember", excep, PsrTraceCategories.Data, EscalationLevels.ErrorMessage);
                 ExceptionNotificationHelper.ShowMessage(excep, true);
             }
         }

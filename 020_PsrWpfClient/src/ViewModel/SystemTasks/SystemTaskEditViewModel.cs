@@ -999,7 +999,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       }
       catch (Exception ex)
       {
-        DebugHelper.AddDebugEntry(ex, PsrTraceCategories.ExceptionHandling, nameof (AddSystemTaskServer));
+        DebugHelper.AddDebugEntry(ex, PsrTraceCategories.Data, nameof (AddSystemTaskServer));
         evm.ErrorText = ExceptionHelper.GetExceptionText(ex);
         evm.ErrorTextVisibility = Visibility.Visible;
       }

@@ -310,8 +310,8 @@ namespace PsrWpfClient.ViewModel.Wizard
                     // traced.
                     PsrTrace.ReportMessage(CurrentSession.DatabaseName,
                         "Unknown ImportType " + ImportHandler.ImportType.ToString(),
-                        EscalationLevels.error,
-                        PsrTraceCategories.wpfClient);
+                        EscalationLevels.ErrorMessage,
+                        PsrTraceCategories.WpfAndUi);
                     break;
             }
         }

@@ -50,7 +50,7 @@ namespace PsrWpfClient.Wpf.Behaviors
             // Assigned before navigating, so the view model holds the browser the report loads
             // into.
             reportHtmlViewModel.ReportBrowser = webBrowser;
-            DebugHelper.AddDebugEntry($"ReportWebBrowserBehavior: Thw webbrowser version is {webBrowser.Version}",PsrTraceCategories.Application);
+            DebugHelper.AddDebugEntry($"ReportWebBrowserBehavior: Thw webbrowser version is {webBrowser.Version}",PsrTraceCategories.WpfAndUi);
 
             webBrowser.Navigate(reportHtmlViewModel.UrlString);
             AssociatedObject.Child = webBrowser;

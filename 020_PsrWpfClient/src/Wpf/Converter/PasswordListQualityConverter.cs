@@ -58,7 +58,7 @@ namespace PsrWpfClient.Wpf.Converter
             }
             catch (Exception exc)
             {
-                DebugHelper.AddDebugEntry(exc, PsrTraceCategories.Error);
+                DebugHelper.AddDebugEntry(exc, PsrTraceCategories.Data);
             }
 
             // Returned when Result has no match or the helper throws; the value is an int 0,

@@ -491,7 +491,7 @@ namespace PsrWpfClient.Wpf.Helper
                     {
                         // Load errors are only traced. The gallery then falls back to the connect
                         // entry, as if nothing were linked.
-                        PsrTrace.ReportMessage(null, "Exception on LoadViewForApplicationModule", ex, PsrTraceCategories.Communication, EscalationLevels.Error);
+                        PsrTrace.ReportMessage(null, "Exception on LoadViewForApplicationModule", ex, PsrTraceCategories.Wcf, EscalationLevels.ErrorMessage);
                     }
 
                     // With no links, the gallery shows a single entry that opens the password
@@ -528,7 +528,7 @@ namespace PsrWpfClient.Wpf.Helper
             }
             catch (Exception e)
             {
-                PsrTrace.ReportMessage(null, "LoadViewForApplicationModule->", e, PsrTraceCategories.Client, EscalationLevels.Error);
+                PsrTrace.ReportMessage(null, "LoadViewForApplicationModule->", e, PsrTraceCategories.Client, EscalationLevels.ErrorMessage);
             }
         }
 
@@ -570,7 +570,7 @@ namespace PsrWpfClient.Wpf.Helper
                     {
                         // Errors are only traced. The gallery then stays with only its fixed
                         // entries.
-                        PsrTrace.ReportMessage(null, "Exception on LoadViewForPasswordModule", ex, PsrTraceCategories.Communication, EscalationLevels.Error);
+                        PsrTrace.ReportMessage(null, "Exception on LoadViewForPasswordModule", ex, PsrTraceCategories.Wcf, EscalationLevels.ErrorMessage);
                     }
 
                     // ApplicationsExisting is not reset on this path.
@@ -613,7 +613,7 @@ namespace PsrWpfClient.Wpf.Helper
 			}
             catch (Exception e)
             {
-                PsrTrace.ReportMessage(null, "LoadViewForPasswordModule->", e, PsrTraceCategories.Client, EscalationLevels.Error);
+                PsrTrace.ReportMessage(null, "LoadViewForPasswordModule->", e, PsrTraceCategories.Client, EscalationLevels.ErrorMessage);
             }
 
 		}

@@ -234,7 +234,7 @@ namespace PsrWpfClient.Wpf.Helper
             }
             catch (Exception exception)
             {
-                DebugHelper.AddDebugEntry(exception, PsrTraceCategories.TraceError, "Loading tabs for module " + moduleType.ToString());
+                DebugHelper.AddDebugEntry(exception, PsrTraceCategories.Data, "Loading tabs for module " + moduleType.ToString());
             }
         }
 

@@ -127,7 +127,7 @@ namespace PsrWpfClient.Wpf.Helper
                             // A field whose URL fails to build a Uri or hyperlink is logged and
                             // skipped, so one bad value does not stop the other fields from
                             // rendering.
-                            DebugHelper.AddDebugEntry(ex, PsrTraceCategories.Error);
+                            DebugHelper.AddDebugEntry(ex, PsrTraceCategories.Data);
                         }
                         break;
 
@@ -225,7 +225,7 @@ namespace PsrWpfClient.Wpf.Helper
                         }
                         catch (Exception ex)
                         {
-                            DebugHelper.AddDebugEntry(ex, PsrTraceCategories.Error);
+                            DebugHelper.AddDebugEntry(ex, PsrTraceCategories.Data);
                         }
                         break;
 

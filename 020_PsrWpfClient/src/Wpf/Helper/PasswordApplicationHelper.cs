@@ -131,7 +131,7 @@ public static class PasswordApplicationHelper
 
                     PsrTrace.ReportMessage(null,
                         $"Starting application {ssoSettings.ExecuteApplication} with params {ssoSettings.ExecuteParameters}",
-                        EscalationLevels.Concern);
+                        EscalationLevels.NormalMessage);
 
                     // Blank program path ends the call silently; note the trace above is written
                     // first, so an empty start is still logged.
@@ -326,7 +326,7 @@ public static class PasswordApplicationHelper
         }
         catch (Exception ex)
         {
-            DebugHelper.AddDebugEntry(ex, PsrTraceCategories.SharedControls, nameof(ShowServerAddressMessageBox));
+            DebugHelper.AddDebugEntry(ex, PsrTraceCategories.WpfAndUi, nameof(ShowServerAddressMessageBox));
 
             evm.ErrorText = ExceptionHelper.GetExceptionText(ex);
             evm.ErrorTextVisibility = Visibility.Visible;

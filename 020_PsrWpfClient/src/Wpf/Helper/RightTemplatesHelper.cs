@@ -159,7 +159,7 @@ namespace PsrWpfClient.Wpf.Helper
             }
             catch (Exception e)
             {
-                DebugHelper.AddDebugEntry(e, PrisaRio.PsrTraceCategories.Application);
+                DebugHelper.AddDebugEntry(e, PrisaRio.PsrTraceCategories.WpfAndUi);
                 evm.ErrorText = ExceptionHelper.GetExceptionText(e);
                 evm.ErrorTextVisibility = System.Windows.Visibility.Visible;
             }

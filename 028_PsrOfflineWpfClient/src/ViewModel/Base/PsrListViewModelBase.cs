@@ -244,7 +244,7 @@ namespace PsrOfflineWpfClient.ViewModel.Base
             }
             catch (Exception ex)
             {
-                DebugHelper.AddDebugEntry(ex, PsrTraceCategories.Wpf);
+                DebugHelper.AddDebugEntry(ex, PsrTraceCategories.WpfAndUi);
             }
         }
 
@@ -776,7 +776,7 @@ namespace PsrOfflineWpfClient.ViewModel.Base
             // only once.
             if (_isDisposed)
             {
-                DebugHelper.AddDebugEntry(new InvalidOperationException("Already disposed!"), PsrTraceCategories.Wpf);
+                DebugHelper.AddDebugEntry(new InvalidOperationException("Already disposed!"), PsrTraceCategories.WpfAndUi);
                 return;
             }
 

@@ -90,7 +90,7 @@ namespace PsrOfflineWpfClient.ViewModel.Password
             {
                 // Any other exception is only written to the debug log, and the user sees no
                 // message.
-                DebugHelper.AddDebugEntry($@"Error on decrypting password value", PsrTraceCategories.UI, false);
+                DebugHelper.AddDebugEntry($@"Error on decrypting password value", PsrTraceCategories.WpfAndUi, false);
             }
         }
 

@@ -67,8 +67,8 @@ namespace JalneRio.SyncToServer.ItemHandler
                     PsrTrace.ReportMessage(Con.ServurConnection.Connection.DatabaseName,
                         ($"Warning: {srcApp.GetType().Name} <{srcApp.Id}> was deleted offline and online."
                         + " History not yet implemented"),
-                        EscalationLevels.CustomerSolvableException,
-                        PsrTraceCategories.DataObject);
+                        EscalationLevels.WarningMessage,
+                        PsrTraceCategories.Data);
                 }
 
                 RemoveItemForResync(srcApp);
@@ -102,8 +102,8 @@ namespace JalneRio.SyncToServer.ItemHandler
                 PsrTrace.ReportMessage(Con.ServurConnection.Connection.DatabaseName,
                     ($"Warning: {srcApp.GetType().Name} <{srcApp.Id}> was changed offline, but is newer on server."
                     + " History not yet implemented"),
-                    EscalationLevels.CustomerSolvableException,
-                    PsrTraceCategories.DataObject);
+                    EscalationLevels.WarningMessage,
+                    PsrTraceCategories.Data);
 
                 RemoveItemForResync(srcApp);
                 return;

@@ -208,8 +208,8 @@ namespace JalneRio.SyncToServer.ItemHandler
                     PsrTrace.ReportMessage(
                         Con.ServurConnection.Connection.DatabaseName,
                         msg,
-                        EscalationLevels.Level2Minor,
-                        PsrTraceCategories.SyncEvent);
+                        EscalationLevels.WarningMessage,
+                        PsrTraceCategories.ClientOfflineMode);
                 }
                 else
                 {
@@ -437,8 +437,8 @@ namespace JalneRio.SyncToServer.ItemHandler
                         PsrTrace.ReportMessage(
                             Con.ServurConnection.Connection.DatabaseName,
                             msg,
-                            EscalationLevels.Level2Minor,
-                            PsrTraceCategories.SyncEvent);
+                            EscalationLevels.WarningMessage,
+                            PsrTraceCategories.ClientOfflineMode);
 
                         // Navigation references are cleared before each record is removed, so
                         // removing the tag or right does not also reach the linked data, tag or
@@ -508,8 +508,8 @@ namespace JalneRio.SyncToServer.ItemHandler
                     Con.ServurConnection.Connection.DatabaseName,
                     $"Warning: Could not find parentOu for {typeof(JalrotorContainer).Name} with Id " +
                     $"{container.Id}! Using rights and templates of current user...",
-                    EscalationLevels.Level2Minor,
-                    PsrTraceCategories.SyncEvent);
+                    EscalationLevels.WarningMessage,
+                    PsrTraceCategories.ClientOfflineMode);
                 ownerId = Con.ServurConnection.CurrentUserId;
             }
             else

@@ -78,7 +78,7 @@ namespace JalneRio.SyncToServer.ItemHandler
                 {
                     PsrTrace.ReportMessage(Con.ServurConnection.Connection.DatabaseName,
                         $"Warning: Item <{srcItem.Id}> of container <{destContainer.Id}> was deleted offline and online. History not yet implemented",
-                        EscalationLevels.Information, PsrTraceCategories.AllSilent);
+                        EscalationLevels.NormalMessage, PsrTraceCategories.TracingNotForwardedAndNotStoredInDb);
                 }
                 else
                 {
@@ -128,7 +128,7 @@ namespace JalneRio.SyncToServer.ItemHandler
             {
                 PsrTrace.ReportMessage(Con.ServurConnection.Connection.DatabaseName,
                     $"Warning: Item <{srcItem.Id}> of container <{destContainer.Id}> was changed offline, but is newer on server. History not yet implemented",
-                    EscalationLevels.Information, PsrTraceCategories.AllSilent);
+                    EscalationLevels.NormalMessage, PsrTraceCategories.TracingNotForwardedAndNotStoredInDb);
 
                 // Only the newer server version is kept, so the offline edits are dropped. It adds
                 // the srvItem parameter, not the freshly fetched srvItem2.

@@ -29,8 +29,8 @@ namespace JalneRio.SyncToServer.ItemHandler
                 PsrTrace.ReportMessage(Con.ServurConnection.Connection.DatabaseName,
                     ($"Warning: {srcItem.GetType().Name}"
                     + $" EventType <{srcItem.EventType}> is not yet implemented!"),
-                    EscalationLevels.CustomerSolvableException,
-                    PsrTraceCategories.DataObject);
+                    EscalationLevels.WarningMessage,
+                    PsrTraceCategories.Data);
             }
             RemoveItemForResync(Con.OfflineDb, srcItem);
 

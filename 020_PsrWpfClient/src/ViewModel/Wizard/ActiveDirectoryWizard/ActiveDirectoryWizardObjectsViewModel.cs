@@ -140,7 +140,7 @@ namespace PsrWpfClient.ViewModel.Wizard.ActiveDirectoryWizard
       catch(COMException comException)
       {
         //Active Directory profile credentials probably invalid
-        PsrTrace.ReportMessage(null, "ActiveDirectoryWizardObjectsViewModel => Search (Active Directory Profile credentials invalid?!)", comException, PsrTraceCategories.ExceptionProcessing, EscalationLevels.CheckUserInput);
+        PsrTrace.ReportMessage(null, "ActiveDirectoryWizardObjectsViewModel => Search (Active Directory Profile credentials invalid?!)", comException, PsrTraceCategories.Data, EscalationLevels.WarningMessage);
       }
       catch(Exception ex)
       {
