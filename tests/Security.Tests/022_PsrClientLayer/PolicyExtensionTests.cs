@@ -19,7 +19,7 @@ namespace Security.Tests.PsrClientLayer
             var users = new[] { "anna", "bob" };
 
             Assert.Equal("", Policy().IsValidPassword("Kx#pq-Wm!ZtRv", users));
-            Assert.Equal(string.Join(", ", PolicyResource.PolicyCheckPasswordLength, PolicyResource.PolicyCheckUsernames, PolicyResource.PolicyCheckNumbers),
+            Assert.Equal(string.Join(", ", PolicyResource.PolicyCheckPasswordLength, string.Format(PolicyResource.PolicyCheckUsernames, "anna"), PolicyResource.PolicyCheckNumbers),
                 Policy().IsValidPassword("ANNA#7", users));
             Assert.Equal(PolicyResource.PolicyCheckNotAllowedPassword, Policy().IsValidPassword("Sommer#Sonne", users));
             Assert.Equal("", ((JalrotorPolicy)null).IsValidPassword("x", users));
