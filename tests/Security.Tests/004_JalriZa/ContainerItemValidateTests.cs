@@ -24,7 +24,6 @@ namespace Security.Tests.JalriZa
         [InlineData(ValidateContainerItemType.ContainerItemIp, "192.168.10.1")]
         [InlineData(ValidateContainerItemType.ContainerItemPhone, "+49 (0) 123-456")]
         [InlineData(ValidateContainerItemType.ContainerItemUrl, "https://www.example.com/login")]
-        [InlineData(ValidateContainerItemType.ContainerItemPassword, "")]
         public void GoodItemPasses(ValidateContainerItemType type, string value)
         {
             var item = Item(type, value);

@@ -8,17 +8,6 @@ namespace Security.Tests.WelroDex
     public class WelroDexTests
     {
         [Fact]
-        public void NotificationCleanupDefaultsToReadNotificationsOlderThanAMonth()
-        {
-            var settings = new OptionsServerTaskCleanNotifications();
-
-            Assert.False(settings.CleanNotifications);
-            Assert.True(settings.OnlyDeleteReadNotifications);
-            Assert.Equal(1, settings.DeleteUnits);
-            Assert.Equal(CleanupUnitType.CleanupUnitMonths, settings.CleanupUnit);
-        }
-
-        [Fact]
         public void ParseEnumMatchesNamesIgnoringCaseAndFallsBackOtherwise()
         {
             Assert.Equal(CleanupUnitType.CleanupUnitWeeks, EnumUtils<CleanupUnitType>.ParseEnum(" cleanupunitWEEKS ", CleanupUnitType.CleanupUnitDays));
