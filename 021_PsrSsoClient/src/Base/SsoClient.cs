@@ -249,7 +249,7 @@ namespace PsrSsoClient.Base
             }
             catch (Exception ex)
             {
-                DebugHelper.AddDebugEntry(ex, PsrTraceCategories.SqlCommands);
+                DebugHelper.AddDebugEntry(ex, PsrTraceCategories.Database);
             }
         }
 
@@ -624,7 +624,7 @@ namespace PsrSsoClient.Base
             }
             catch (Exception ex)
             {
-                DebugHelper.AddDebugEntry(ex, PsrTraceCategories.SqlCommands);
+                DebugHelper.AddDebugEntry(ex, PsrTraceCategories.Database);
             }
 
             Taskbar = taskbar;
@@ -729,7 +729,7 @@ namespace PsrSsoClient.Base
             }
             catch (Exception ex)
             {
-                PsrTrace.ReportMessage(null, "Exception on StartTimer", ex, PsrTraceCategories.CredentialExchange);
+                PsrTrace.ReportMessage(null, "Exception on StartTimer", ex, PsrTraceCategories.CredentialExchangeService);
             }
         }
 
@@ -777,7 +777,7 @@ namespace PsrSsoClient.Base
             }
             catch (Exception ex)
             {
-                PsrTrace.ReportMessage(null, "Exception on TimerOnElapsed", ex, PsrTraceCategories.CredentialExchange);
+                PsrTrace.ReportMessage(null, "Exception on TimerOnElapsed", ex, PsrTraceCategories.CredentialExchangeService);
             }
         }
 
@@ -1170,7 +1170,7 @@ namespace PsrSsoClient.Base
             }
             catch (Exception ex)
             {
-                PsrTrace.ReportMessage(null, "Exception on CloseAllWindows", ex, PsrTraceCategories.SqlCommands);
+                PsrTrace.ReportMessage(null, "Exception on CloseAllWindows", ex, PsrTraceCategories.Database);
             }
         }
 
@@ -1364,7 +1364,7 @@ namespace PsrSsoClient.Base
 
             if (result == null)
             {
-                PsrTrace.ReportMessage(null, "Could not query data for clicked container", escalationLevel: EscalationLevels.Warning);
+                PsrTrace.ReportMessage(null, "Could not query data for clicked container", escalationLevel: EscalationLevels.WarningMessage);
             }
 
             return result;
@@ -1428,7 +1428,7 @@ namespace PsrSsoClient.Base
             }
             catch (Exception ex)
             {
-                PsrTrace.ReportMessage(null, "Exception on CheckStartArgs", ex, PsrTraceCategories.SqlCommands);
+                PsrTrace.ReportMessage(null, "Exception on CheckStartArgs", ex, PsrTraceCategories.Database);
             }
         }
 
@@ -1452,7 +1452,7 @@ namespace PsrSsoClient.Base
                 }
                 catch (Exception ex)
                 {
-                    DebugHelper.AddDebugEntry(ex, PsrTraceCategories.SqlCommands);
+                    DebugHelper.AddDebugEntry(ex, PsrTraceCategories.Database);
                 }
             }
 
@@ -1952,7 +1952,7 @@ namespace PsrSsoClient.Base
 
         public void ShowError(Exception ex, ErrorLevel errorLevel)
         {
-            DebugHelper.AddDebugEntry(ex, PsrTraceCategories.CredentialExchangeInfo);
+            DebugHelper.AddDebugEntry(ex, PsrTraceCategories.CredentialExchangeService);
 
             if (errorLevel == ErrorLevel.Message)
             {
@@ -1963,7 +1963,7 @@ namespace PsrSsoClient.Base
 
         public void LogInfo(string info)
         {
-            PsrTrace.ReportMessage(null, info, EscalationLevels.Info, PsrTraceCategories.CredentialExchangeInfo);
+            PsrTrace.ReportMessage(null, info, EscalationLevels.NormalMessage, PsrTraceCategories.CredentialExchangeService);
         }
 
         public void WebsocketPortAssigned(int port)
