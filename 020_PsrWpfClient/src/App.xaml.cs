@@ -44,6 +44,7 @@ namespace PsrWpfClient
 
             DispatcherUnhandledException += OnDispatcherUnhandledException;
             Client = new global::PsrWpfClient.Utils.PsrWpfClient(e.Args);
+            Client.NotificationService = new DevExpress.Mvvm.UI.NotificationService(Client.CreateToast);
             new MainWindow().Show();
         }
 

@@ -58,7 +58,7 @@ namespace PsrWpfClient
                     //ignore
                 }
 
-                bool shouldCheckAutologinIfCredentialExchangeIsRunning = App.Client.LoadSettings().IsCredentialExchangeServiceActivated;
+                bool shouldCheckAutologinIfCredentialExchangeIsRunning = App.Client.LoadSettings()?.IsCredentialExchangeServiceActivated == true;
 
                 // Local autologin runs when the exchange service is not activated, is not running,
                 // or failed to start.

@@ -16,11 +16,11 @@ namespace PsrClientLayer
         public string ApplicationTheme { get; set; }
         public string Language { get; set; }
         public bool RegisterServerCallback { get; set; }
-        public int SsoPort { get; set; }
-        public int SsoPortRangeStart { get; set; }
-        public int SsoPortRangeEnd { get; set; }
+        public int SsoPort { get; set; } = 52120;
+        public int SsoPortRangeStart { get; set; } = 52130;
+        public int SsoPortRangeEnd { get; set; } = 53130;
         public bool SsoFillAllLoginMasks { get; set; }
-        public bool SsoFillAutomatically { get; set; }
+        public bool SsoFillAutomatically { get; set; } = true;
         public bool SsoAutoSubmit { get; set; }
         public bool SsoDoNotAskForOffline { get; set; }
         public bool SsoShowNotifications { get; set; }

@@ -12,6 +12,7 @@ using DevExpress.Mvvm;
 using JalrotorWindowLib;
 using PsrClientLayer;
 using PsrClientLayer.Annotations;
+using PsrClientLayer.BindingObjects;
 using PsrClientLayer.Handler;
 using PsrClientLayer.Utils;
 using PsrClientLib;
@@ -325,6 +326,17 @@ namespace PsrWpfClient.Utils
             // from background threads. It does nothing when there is no Application or no
             // NotificationService.
             Application.Current?.Dispatcher.Invoke(() => Win8NotificationDialog.Show(NotificationService, message, command));
+        }
+
+        /// <summary>
+        /// The toast of a notification: its view model, filled through the session's aggregators; before
+        /// a session exists, the text itself.
+        /// </summary>
+        internal object CreateToast(string message)
+        {
+            var toast = new ToastNotificationViewModel();
+            CurrentSession.Aggregators?.PublishAddEvent(SessionId, new ToastNotificationData { NotificationText = message, NotificationType = NotificationType.Information });
+            return toast.IsVisible ? toast : message;
         }
 
         public void CloseAllWindows()

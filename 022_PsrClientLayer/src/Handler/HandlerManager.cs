@@ -79,6 +79,7 @@ namespace PsrClientLayer.Handler
             // Links are wired only after every handler has been constructed, so a handler can
             // reach any sibling in the same session.
             session.InitializeHandlerLinks();
+            CredentialsExchangeController.Instance?.LoginStatusChanged(connection.DatabaseName, connection.UserName, LoginStatus.LoggedIn);
 
             return session;
         }
@@ -110,6 +111,7 @@ namespace PsrClientLayer.Handler
             }
 
             session.InitializeHandlerLinks();
+            CredentialsExchangeController.Instance?.LoginStatusChanged(connection.DatabaseName, connection.UserName, LoginStatus.LoggedIn);
 
             return session;
         }

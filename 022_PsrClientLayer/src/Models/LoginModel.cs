@@ -9,6 +9,8 @@ using System.Threading.Tasks;
 using Microsoft.Win32;
 using MiriTra;
 using AlleRo;
+using BradeVel;
+using BridaTix.ViewModel;
 using IxleTia;
 using PsrClientLayer.Base;
 using PsrClientLayer.BindingObjects;
@@ -19,6 +21,7 @@ using PsrClientLib;
 using PsrCredentialExchangeLib;
 using PrisaRio;
 using AlleLio.Language;
+using PsrServiceClientLayer.Authentication;
 using PsrServiceClientLayer.Authentication.Automatic;
 using PsrServiceClientLayer.Authentication.Interfaces;
 using PsrServiceClientLayer.Authentication.Models;
@@ -56,6 +59,8 @@ namespace PsrClientLayer.Models
 
         public LoginModel(Action<bool> realtimeUpdateWebSocketConnectionStateChanged = null)
         {
+            // The flow's smart-card monitor, watched after every normal login; one for the process.
+            AuthenticationFlow.SmartCardMonitorInstance ??= new SmartCardMonitorInstance(null, null);
             DatabaseProfiles = new AddRangeObservableCollection<DatabaseProfileSettings>();
             Authenticators = new AddRangeObservableCollection<AuthOptionBinding>();
             _realtimeUpdateWebSocketConnectionStateChanged = realtimeUpdateWebSocketConnectionStateChanged;
@@ -287,6 +292,18 @@ namespace PsrClientLayer.Models
         {
             if (SelectedDatabaseProfile == null) return;
             UserName = SelectedDatabaseProfile.LastUserName;
+        }
+
+        /// <summary>
+        /// Hands the selected profile's host, database and host-resolution setting and the user name
+        /// to the login view, which logs in against them.
+        /// </summary>
+        public void InitializeViewModel(SharedLoginViewModelBase loginView)
+        {
+            loginView.UserName = UserName;
+            loginView.HostIp = SelectedDatabaseProfile?.HostIp;
+            loginView.Dbname = SelectedDatabaseProfile?.DatabaseName;
+            loginView.ResolveDatabaseHostName = !(SelectedDatabaseProfile?.DoNotUseDomainNameResolution ?? false);
         }
 
         public void InitializeHashCallback(Func<byte[]> getUserHash, SessionId sessionId = null)

@@ -180,6 +180,7 @@ namespace PsrWpfClient.ViewModel.Common
             OptionWpfHelper.Initialize(App.Client.SessionId);
             ApplicationUiScale = OptionWpfHelper.ApplicationUiScale;
             App.Client.StartKeyboardHook(this);
+            new OfflineModeSyncModel(App.Client.SessionId, App.Client.EncryptedUserpassword).Initialize(new JalneRio.OfflineModeSync());
             CreateBackstage();
             ChangeMode(OptionWpfHelper.GetBoolOption("UseLightClient"));
         }

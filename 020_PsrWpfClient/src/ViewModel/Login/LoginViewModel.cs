@@ -6,6 +6,7 @@ using DevExpress.Mvvm;
 using PsrClientLayer;
 using PsrClientLayer.Handler;
 using PsrClientLayer.Models;
+using PsrClientLayer.Utils;
 using PsrClientLib;
 using PsrCredentialExchangeLib;
 using PsrServiceClientLayer.Authentication;
@@ -39,7 +40,15 @@ namespace PsrWpfClient.ViewModel.Login
             CreateCurrentSession();
             LoginModel.DatabaseProfiles.AddRange(LoginModel.LoadDatabaseProfiles());
             Guid lastProfileId = LoginModel.LoadLastDatabaseProfile();
-            LoginModel.SelectedDatabaseProfile = LoginModel.DatabaseProfiles.FirstOrDefault(p => p.Id == lastProfileId) ?? LoginModel.DatabaseProfiles.FirstOrDefault();
+            LoginModel.UserNameOrProfileChanged += (sender, args) => LoginModel.InitializeViewModel(BaseLoginViewModel);
+            // "/logindata db='NAME'; u='USER'" preselects the profile of that database and the user.
+            LoginModel.SelectedDatabaseProfile = (App.Client.AutoSelectDatabaseAndUser ? LoginModel.DatabaseProfiles.FirstOrDefault(p => string.Equals(p.DatabaseName, App.Client.AutoSelectedDatabaseName, StringComparison.OrdinalIgnoreCase)) : null)
+                ?? LoginModel.DatabaseProfiles.FirstOrDefault(p => p.Id == lastProfileId) ?? LoginModel.DatabaseProfiles.FirstOrDefault();
+            LoginModel.InitializeFromProfile();
+            if (App.Client.AutoSelectDatabaseAndUser && !string.IsNullOrEmpty(App.Client.AutoUserName))
+            {
+                LoginModel.UserName = App.Client.AutoUserName;
+            }
 
             var authFlow = new AuthenticationFlow(new AuthenticationFlowConfig { AutoLogin = LoginModel.GetAutoLogonData() });
             BaseLoginViewModel.InitializeBaseLoginViewModel(authFlow, "WPFClient", OnLoginFinished,
@@ -53,6 +62,8 @@ namespace PsrWpfClient.ViewModel.Login
             if (App.Client.IgnoreAutoLogin || BaseLoginViewModel.GetAutoLogin() == null) return;
 
             App.Client.AutoLoggedIn = true;
+            LoginModel.CreateProfileForAutoLogonData(BaseLoginViewModel.GetAutoLogin(), true);
+            LoginModel.InitializeViewModel(BaseLoginViewModel);
             BaseLoginViewModel.ProceedIfAutologin = true;
             BaseLoginViewModel.ProceedIfLogout = true;
             BaseLoginViewModel.RestartLoginProcess();
@@ -106,6 +117,7 @@ namespace PsrWpfClient.ViewModel.Login
         {
             LoginModel.InitializeSession(sessionId);
             await LoginModel.LoginFinalize(sessionId);
+            App.ServerFileVersion = MaintenanceHelper.GetServerFileVersion(sessionId)?.ToString();
             Application.Current.Dispatcher.Invoke(() => _finished(true));
         }
     }
