@@ -66,6 +66,8 @@ namespace PsrClientLayer.Handler
 
             // The connection is registered with CurrentSession before the HandlerSession exists.
             CurrentSession.RegisterConnectionWithSession(sessionId, connection);
+            // The login is reported once its connection belongs to the session, as CloseSession reports the logout.
+            CredentialsExchangeController.Instance?.LoginStatusChanged(connection.DatabaseName, connection.UserName, LoginStatus.LoggedIn);
 
             HandlerSession session;
             // Another thread could add the same id between the check above and this Add. In that
@@ -79,7 +81,6 @@ namespace PsrClientLayer.Handler
             // Links are wired only after every handler has been constructed, so a handler can
             // reach any sibling in the same session.
             session.InitializeHandlerLinks();
-            CredentialsExchangeController.Instance?.LoginStatusChanged(connection.DatabaseName, connection.UserName, LoginStatus.LoggedIn);
 
             return session;
         }
@@ -102,6 +103,8 @@ namespace PsrClientLayer.Handler
 
 
             CurrentSession.RegisterConnectionWithSession(sessionId, connection);
+            // The login is reported once its connection belongs to the session, as CloseSession reports the logout.
+            CredentialsExchangeController.Instance?.LoginStatusChanged(connection.DatabaseName, connection.UserName, LoginStatus.LoggedIn);
 
             HandlerSession session;
             lock (IdToSession)
@@ -111,7 +114,6 @@ namespace PsrClientLayer.Handler
             }
 
             session.InitializeHandlerLinks();
-            CredentialsExchangeController.Instance?.LoginStatusChanged(connection.DatabaseName, connection.UserName, LoginStatus.LoggedIn);
 
             return session;
         }
