@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using DevExpress.Mvvm;
-using BradeVel;
 using ElnoTra;
 using ElnoTra.Registry;
 using JalrotorStringLib;
@@ -75,7 +74,6 @@ namespace PsrSsoClient.ViewModel
 
         public Task Prepare()
         {
-            AuthenticationFlow.SmartCardMonitorInstance ??= new SmartCardMonitorInstance(null, null);
             LoginModel.DatabaseProfiles.AddRange(LoginModel.LoadDatabaseProfiles());
             Guid lastProfileId = LoginModel.LoadLastDatabaseProfile();
             LoginModel.SelectedDatabaseProfile = LoginModel.DatabaseProfiles.FirstOrDefault(p => p.Id == lastProfileId) ?? LoginModel.DatabaseProfiles.FirstOrDefault();
@@ -121,11 +119,8 @@ namespace PsrSsoClient.ViewModel
         /// </summary>
         private void HandProfileToLogin()
         {
-            DatabaseProfileSettings profile = LoginModel.SelectedDatabaseProfile;
-            BaseLoginViewModel.HostIp = profile?.HostIp;
-            BaseLoginViewModel.Dbname = profile?.DatabaseName;
-            BaseLoginViewModel.ResolveDatabaseHostName = !(profile?.DoNotUseDomainNameResolution ?? true);
-            BaseLoginViewModel.UserName = LoginModel.UserName ?? profile?.LastUserName;
+            LoginModel.InitializeViewModel(BaseLoginViewModel);
+            BaseLoginViewModel.UserName ??= LoginModel.SelectedDatabaseProfile?.LastUserName;
         }
 
         private void OfflineLogin()
