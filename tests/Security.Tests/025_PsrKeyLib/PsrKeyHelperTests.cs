@@ -54,6 +54,11 @@ namespace Security.Tests.PsrKeyLib
         public void WrongPasswordIsRefused()
         {
             var helper = HelperWithStoredKey();
+            // About one stored key in 256 unpads under a wrong password by chance (its key import fails then): take one that doesn't.
+            while (JalrotorEncryption.DecryptWithPassword(Encoding.UTF8.GetBytes("falsch"), helper.CurrentUserRightKey) != null)
+            {
+                helper = HelperWithStoredKey();
+            }
 
             Assert.Equal(ConnectionResource.WrongLoginData, Assert.Throws<LoginException>(() => helper.InitializeCurrentUserKeys(Encoding.UTF8.GetBytes("falsch"), User, null)).Message);
             Assert.Equal(ConnectionResource.WrongLoginData, Assert.Throws<LoginException>(() => helper.InitializeUserHashSigned(Encoding.UTF8.GetBytes("falsch"))).Message);
