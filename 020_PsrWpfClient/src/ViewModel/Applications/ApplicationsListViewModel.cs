@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using AlleLio.Language;
+using AlleRo;
 using PsrClientLayer.Models;
 using QuaveVia.PsrService;
 using WelroDex;
@@ -16,9 +17,15 @@ namespace PsrWpfClient.ViewModel.Applications
     public class ApplicationsListViewModel : PsrDataListViewModelBase<ApplicationsListModel>
     {
         public ApplicationsListViewModel(ListFilter filter, IDocumentOperations documentOperations, IMainWindowActions mainWindowActions)
-            : base(new ApplicationsListModel(filter), OptionDefaults.ApplicationsUiOrientation, "ApplicationsUiGridWidth")
+            : base(new ApplicationsListModel(filter), OptionDefaults.ApplicationsUiOrientation, "ApplicationsUiGridWidth", documentOperations, mainWindowActions,
+                JalrotorEntityObjectType.EntityObjectTypeApplication, m => m.SelectedApplications)
         {
+            SetPreview(quickView => new ApplicationPreviewViewModel(documentOperations, quickView));
         }
+
+        protected override bool CanDelete => true;
+
+        protected override void DeleteData(JalrotorData data) => Model.DeleteApplication(data.Id);
 
         protected override Task LoadModel() => Model.Load();
 

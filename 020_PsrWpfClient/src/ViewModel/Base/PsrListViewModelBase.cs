@@ -1,15 +1,23 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Timers;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Media;
 using DevExpress.Mvvm;
 using AlleRo;
+using AlleLio;
+using AlleLio.Language;
+using JalrotorExceptionLib;
 using PsrClientLayer;
+using PsrClientLayer.BindingObjects;
 using QuaveVia.PsrService;
 using BridaTix.Dialogs;
+using BridaTix.Helpers;
 using PsrWpfClient.ExceptionHandling;
 using PsrWpfClient.Utils;
+using PsrWpfClient.ViewModel.Tag;
 using static WelroDex.OptionListDefaults;
 
 namespace PsrWpfClient.ViewModel.Base
@@ -42,6 +50,10 @@ namespace PsrWpfClient.ViewModel.Base
         private DelegateCommand _readingAreaRightCommand;
         private DelegateCommand _readingAreaBottomCommand;
         private DelegateCommand _readingAreaOffCommand;
+        private DelegateCommand<Guid> _addDataTagCommand;
+        private DelegateCommand _showAllTagsCommand;
+        private readonly WpfUiWindowDialogService _tagListViewDialog = new WpfUiWindowDialogService();
+        private readonly TagListViewModel _tagListViewModel;
 
         protected string GridWidthOptionName;
         protected string OrientationOptionName;
@@ -49,7 +61,33 @@ namespace PsrWpfClient.ViewModel.Base
         protected PsrListViewModelBase()
         {
             _saveListSizeTimer.Elapsed += OnSaveListSizeTimerElapsed;
+            // The dialog's take button applies the chosen tags to the selected rows; the dialog closes either way.
+            _tagListViewModel = new TagListViewModel(isAddAllowed => GetTagsFromTagListViewModel(_tagListViewDialog.Close, isAddAllowed), true);
+            CurrentSession.Aggregators?.SubscribeAddEvent<JalrotorTag>(OnTagChanged);
+            CurrentSession.Aggregators?.SubscribeEditEvent<JalrotorTag>(OnTagChanged);
+            CurrentSession.Aggregators?.SubscribeRemoveEvent<JalrotorTag>(OnTagChanged);
         }
+
+        /// <summary>
+        /// Rebuilt on every read: "all tags", a separator, then one item per recently used tag (the tag id is the parameter).
+        /// </summary>
+        public IList<ContextMenuItem> TagsContextMenuItems
+        {
+            get
+            {
+                var items = new List<ContextMenuItem>
+                {
+                    new ContextMenuItem(PsrListViewModelBaseResource.OpenAllTags, ShowAllTagsCommand, Application.Current?.TryFindResource("ImageTag") as ImageSource),
+                    new ContextMenuItem()
+                };
+                items.AddRange(_tagListViewModel.GetLastUsedTags.Select(tag => new ContextMenuItem(tag.Tag.Name, AddDataTagCommand, tag.Tag.Id, tag.Tag.Color)));
+                return items;
+            }
+        }
+
+        public DelegateCommand<Guid> AddDataTagCommand => _addDataTagCommand ??= new DelegateCommand<Guid>(ToggleDataTag);
+
+        public DelegateCommand ShowAllTagsCommand => _showAllTagsCommand ??= new DelegateCommand(ShowAllTags);
 
         public Timer QuickViewTimer { get; } = new Timer();
 
@@ -137,6 +175,65 @@ namespace PsrWpfClient.ViewModel.Base
         protected abstract void ReadingAreaSwitched(bool switchedOff = false);
 
         protected abstract void DisposeListViewModel();
+
+        private void OnTagChanged(JalrotorTag tag) => RaisePropertyChanged(() => TagsContextMenuItems);
+
+        private void ShowAllTags()
+        {
+            _tagListViewModel.SelectedTags.Clear();
+            _tagListViewDialog.ShowDialog(TagEditControlResource.AllTags, _tagListViewModel, OptionWpfHelper.ApplicationUiScale, new DialogOptions(800, 600) { AllowResize = true });
+        }
+
+        private void ToggleDataTag(Guid tagId)
+        {
+            if (_tagListViewModel.TagList.ContainsKey(tagId))
+                AddDataTagsFromContextMenu(new[] { _tagListViewModel.TagList[tagId].Tag });
+        }
+
+        private void GetTagsFromTagListViewModel(Action closeAction, bool isAddAllowed)
+        {
+            if (isAddAllowed)
+                AddDataTagsFromContextMenu(_tagListViewModel.SelectedTags.Where(pair => _tagListViewModel.TagList.ContainsKey(pair.Key)).Select(pair => pair.Value.Tag).ToList());
+            closeAction();
+        }
+
+        /// <summary>
+        /// Toggles each tag on every selected row: a tag the row lacks is added, one it has is removed.
+        /// </summary>
+        private void AddDataTagsFromContextMenu(IList<JalrotorTag> tags)
+        {
+            var errorList = new List<Tuple<Exception, string>>();
+            var selectedData = GetSelectedData();
+            if (selectedData == null)
+                return;
+
+            foreach (var data in selectedData)
+            {
+                var current = data.DataTags ?? new List<JalrotorDataTag>();
+                var added = tags.Where(tag => current.All(t => t.TagId != tag.Id)).Select(tag => new JalrotorDataTag { DataId = data.Id, TagId = tag.Id, Tag = tag }).ToList();
+                var removed = tags.Where(tag => current.Any(t => t.TagId == tag.Id)).Select(tag => new JalrotorDataTag { DataId = data.Id, TagId = tag.Id, Tag = tag }).ToList();
+                try
+                {
+                    var errors = new List<Exception>();
+                    if (added.Count > 0)
+                        AddDataTags(added, data, errors);
+                    if (errors.Count == 0 && removed.Count > 0)
+                        RemoveDataTags(removed, data, errors);
+                    errorList.AddRange(errors.Select(error => Tuple.Create(error, string.Format(PsrListViewModelBaseResource.AddDataTagErrorText, data.DataTypeName(), data.DataName()))));
+                }
+                catch (Exception ex)
+                {
+                    ExceptionNotificationHelper.ShowMessage(ex);
+                }
+            }
+
+            if (errorList.Count == 0)
+                return;
+            var errorText = string.Join(Environment.NewLine, errorList.GroupBy(error => (error.Item1 as JalrotorException)?.ExceptionCode ?? JalrotorExceptionCode.Unknown)
+                .Select(group => string.Format(PsrListViewModelBaseResource.AddDataTagErrorDataText, ExceptionHelper.GetExceptionTextByExceptionCode(group.Key))
+                    + string.Concat(group.Select(error => Environment.NewLine + error.Item2))));
+            JalrotorMessageBoxHelper.ShowDialog(errorText, PsrListViewModelBaseResource.ErrorTitle, MessageBoxButton.OK, MessageBoxImage.Warning);
+        }
 
         protected void ShowQuickViewDialog(PsrViewModelBase previewViewModel, string quickDisplayHeaderText, int? customWidth = null, int? customHeight = null)
         {
@@ -276,6 +373,11 @@ namespace PsrWpfClient.ViewModel.Base
 
             _saveListSizeTimer.Elapsed -= OnSaveListSizeTimerElapsed;
             _saveListSizeTimer.Dispose();
+            CurrentSession.Aggregators?.UnSubscribeAddEvent<JalrotorTag>(OnTagChanged);
+            CurrentSession.Aggregators?.UnSubscribeEditEvent<JalrotorTag>(OnTagChanged);
+            CurrentSession.Aggregators?.UnSubscribeRemoveEvent<JalrotorTag>(OnTagChanged);
+            _tagListViewModel.Dispose();
+            _tagListViewDialog.Dispose();
             DisposeListViewModel();
             _isDisposed = true;
         }

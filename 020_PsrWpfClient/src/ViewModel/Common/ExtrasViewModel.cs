@@ -376,7 +376,7 @@ namespace PsrWpfClient.ViewModel.Common
         private void OpenSystemtaskConfiguration()
         {
             var documentOperations = _getActiveDocumentOperations();
-            using var systemTaskListViewModel = new SystemTaskListViewModel(new ListFilter(), documentOperations,
+            var systemTaskListViewModel = new SystemTaskListViewModel(new ListFilter(), documentOperations,
                 _mainWindowActions);
             _openTab?.Invoke(SystemTaskEditViewResource.WindowTitle, systemTaskListViewModel);
         }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using AlleLio.Language;
+using AlleRo;
 using PsrClientLayer.Models;
 using QuaveVia.PsrService;
 using WelroDex;
@@ -16,9 +17,19 @@ namespace PsrWpfClient.ViewModel.Documents
     public class DocumentsListViewModel : PsrDataListViewModelBase<DocumentsListModel>
     {
         public DocumentsListViewModel(ContainerListFilter filter, IBaseModuleActions baseModuleActions, IDocumentOperations documentOperations, IMainWindowActions mainWindowActions)
-            : base(new DocumentsListModel(filter), OptionDefaults.DocumentUiOrientation, "DocumentUiGridWidth")
+            : base(new DocumentsListModel(filter), OptionDefaults.DocumentUiOrientation, "DocumentUiGridWidth", documentOperations, mainWindowActions,
+                JalrotorEntityObjectType.EntityObjectTypeDocument, m => m.SelectedDocumentModels)
         {
+            SetPreview(quickView => new DocumentPreviewViewModel(documentOperations, quickView));
         }
+
+        protected override bool CanCreateNew => Model.CanAddDocuments;
+
+        protected override bool CanDelete => true;
+
+        protected override PsrViewModelBase CreateNewEditor() => new DocumentsAddViewModel(DocumentOperations, documents => Refresh());
+
+        protected override void DeleteData(JalrotorData data) => Model.DeleteDocument(data.Id);
 
         protected override Task LoadModel() => Model.Load();
 

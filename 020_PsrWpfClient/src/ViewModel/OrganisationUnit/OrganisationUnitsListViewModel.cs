@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using AlleLio.Language;
+using AlleRo;
 using PsrClientLayer.Models;
 using QuaveVia.PsrService;
 using WelroDex;
@@ -16,9 +17,14 @@ namespace PsrWpfClient.ViewModel.OrganisationUnit
     public class OrganisationUnitsListViewModel : PsrDataListViewModelBase<OrganisationUnitsListModel>
     {
         public OrganisationUnitsListViewModel(ListFilter filter, IBaseModuleActions baseModuleActions, IDocumentOperations documentOperations, IMainWindowActions mainWindowActions)
-            : base(new OrganisationUnitsListModel(filter), OptionDefaults.OrganisationUiUnitOrientation, "OrganisationUnitUiGridWidth")
+            : base(new OrganisationUnitsListModel(filter), OptionDefaults.OrganisationUiUnitOrientation, "OrganisationUnitUiGridWidth", documentOperations, mainWindowActions,
+                JalrotorEntityObjectType.EntityObjectTypeGroup, m => m.SelectedOrganisationUnits)
         {
+            SetPreview(quickView => new OrganisationUnitPreviewViewModel(documentOperations, quickView));
         }
+
+        protected override JalrotorEntityObjectType GetObjectType(JalrotorData data) =>
+            data is JalrotorOrganisationUnitUser ? JalrotorEntityObjectType.EntityObjectTypeUser : JalrotorEntityObjectType.EntityObjectTypeGroup;
 
         protected override Task LoadModel() => Model.Load();
 

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using AlleLio.Language;
+using AlleRo;
 using PsrClientLayer.Models;
 using QuaveVia.PsrService;
 using WelroDex;
@@ -16,9 +17,15 @@ namespace PsrWpfClient.ViewModel.PasswordReset
     public class PasswordResetListViewModel : PsrDataListViewModelBase<PasswordResetListModel>
     {
         public PasswordResetListViewModel(ListFilter filter, IBaseModuleActions baseModuleActions, IDocumentOperations documentOperations, IMainWindowActions mainWindowActions)
-            : base(new PasswordResetListModel(filter), OptionDefaults.PasswordResetUiOrientation, "PasswordResetUiGridWidth")
+            : base(new PasswordResetListModel(filter), OptionDefaults.PasswordResetUiOrientation, "PasswordResetUiGridWidth", documentOperations, mainWindowActions,
+                JalrotorEntityObjectType.EntityObjectPasswordReset, m => m.SelectedPasswordResets)
         {
+            SetPreview(quickView => new PasswordResetPreviewViewModel(quickView, documentOperations));
         }
+
+        protected override bool CanCreateNew => true;
+
+        protected override PsrViewModelBase CreateNewEditor() => new PasswordResetEditViewModel(DocumentOperations);
 
         protected override Task LoadModel() => Model.Load();
 

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using AlleLio.Language;
+using AlleRo;
 using PsrClientLayer.Models;
 using QuaveVia.PsrService;
 using WelroDex;
@@ -16,9 +17,19 @@ namespace PsrWpfClient.ViewModel.Policy
     public class PoliciesListViewModel : PsrDataListViewModelBase<PoliciesListModel>
     {
         public PoliciesListViewModel(IDocumentOperations documentOperations, IMainWindowActions mainWindowActions)
-            : base(new PoliciesListModel(), OptionDefaults.PoliciesUiOrientation, "PoliciesUiGridWidth")
+            : base(new PoliciesListModel(), OptionDefaults.PoliciesUiOrientation, "PoliciesUiGridWidth", documentOperations, mainWindowActions,
+                JalrotorEntityObjectType.EntityObjectTypePolicy, m => m.SelectedPolcies)
         {
+            SetPreview(quickView => new PolicyPreviewViewModel(quickView));
         }
+
+        protected override bool CanCreateNew => true;
+
+        protected override bool CanDelete => true;
+
+        protected override PsrViewModelBase CreateNewEditor() => new PolicyEditViewModel(DocumentOperations);
+
+        protected override void DeleteData(JalrotorData data) => Model.DeletePolicy(data.Id);
 
         protected override Task LoadModel()
         {

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using AlleLio.Language;
+using AlleRo;
 using PsrClientLayer.Models;
 using QuaveVia.PsrService;
 using WelroDex;
@@ -16,9 +17,14 @@ namespace PsrWpfClient.ViewModel.Report
     public class ReportQueryConfigListViewModel : PsrDataListViewModelBase<ReportQueryConfigListModel>
     {
         public ReportQueryConfigListViewModel(IDocumentOperations documentOperations, IMainWindowActions mainWindowActions)
-            : base(new ReportQueryConfigListModel(new ListFilter()), OptionDefaults.ReportQueryConfigUiOrientation, "ReportQueryConfigUiGridWidth")
+            : base(new ReportQueryConfigListModel(new ListFilter()), OptionDefaults.ReportQueryConfigUiOrientation, "ReportQueryConfigUiGridWidth", documentOperations, mainWindowActions,
+                JalrotorEntityObjectType.EntityObjectTypeReportQueryConfig, m => m.SelectedReportQueryConfigs)
         {
         }
+
+        protected override bool CanCreateNew => true;
+
+        protected override PsrViewModelBase CreateNewEditor() => new ReportQueryConfigEditViewModel(DocumentOperations);
 
         protected override Task LoadModel() => Model.Load();
 

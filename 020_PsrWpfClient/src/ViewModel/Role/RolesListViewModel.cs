@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using AlleLio.Language;
+using AlleRo;
 using PsrClientLayer.Models;
 using QuaveVia.PsrService;
 using WelroDex;
@@ -16,9 +17,19 @@ namespace PsrWpfClient.ViewModel.Role
     public class RolesListViewModel : PsrDataListViewModelBase<RoleListModel>
     {
         public RolesListViewModel(ListFilter filter, IBaseModuleActions baseModuleActions, IDocumentOperations documentOperations, IMainWindowActions mainWindowActions)
-            : base(new RoleListModel(filter), OptionDefaults.RoleUiOrientation, "RoleUiGridWidth")
+            : base(new RoleListModel(filter), OptionDefaults.RoleUiOrientation, "RoleUiGridWidth", documentOperations, mainWindowActions,
+                JalrotorEntityObjectType.EntityObjectTypeRole, m => m.SelectedRoleModels)
         {
+            SetPreview(quickView => new RolePreviewViewModel(documentOperations, quickView));
         }
+
+        protected override bool CanCreateNew => true;
+
+        protected override bool CanDelete => true;
+
+        protected override PsrViewModelBase CreateNewEditor() => new EditRoleViewModel(DocumentOperations);
+
+        protected override void DeleteData(JalrotorData data) => Model.DeleteRole(data.Id);
 
         protected override Task LoadModel() => Model.LoadRoles(null);
 

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using AlleLio.Language;
+using AlleRo;
 using PsrClientLayer.Models;
 using QuaveVia.PsrService;
 using WelroDex;
@@ -16,9 +17,14 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     public class SystemTaskListViewModel : PsrDataListViewModelBase<SystemTaskListModel>
     {
         public SystemTaskListViewModel(ListFilter filter, IDocumentOperations documentOperations, IMainWindowActions mainWindowActions)
-            : base(new SystemTaskListModel { Filter = filter }, OptionDefaults.SystemTaskUiOrientation, "SystemTaskUiGridWidth")
+            : base(new SystemTaskListModel { Filter = filter }, OptionDefaults.SystemTaskUiOrientation, "SystemTaskUiGridWidth", documentOperations, mainWindowActions,
+                JalrotorEntityObjectType.EntityObjectTypeSystemTask, m => m.SelectedSystemTasks)
         {
         }
+
+        protected override bool CanDelete => true;
+
+        protected override void DeleteData(JalrotorData data) => Model.DeleteSystemTask(data.Id);
 
         protected override async Task LoadModel() => Model.LoadSystemTasksFinished((await Model.LoadAsync(Model.GetSystemTasks)).ToList());
 
