@@ -40,7 +40,7 @@ namespace PsrWpfClient.ViewModel.Base
             _objectType = objectType;
             _objectDataBase = new ObjectDataBase(documentOperations);
             selection(model).CollectionChanged += (sender, e) => SelectionChanged();
-            OpenCommand = new DelegateCommand(Open, () => GetSelectedData().Count > 0);
+            OpenCommand = new DelegateCommand(Open, () => _objectType != JalrotorEntityObjectType.EntityObjectTypeUnknown && GetSelectedData().Count > 0);
             NewCommand = new DelegateCommand(() => DocumentOperations.AddDocument(GetDefaultTabTitle(), CreateNewEditor()), () => CanCreateNew);
             DeleteCommand = new DelegateCommand(Delete, () => CanDelete && GetSelectedData().Count > 0);
             OpenQuickDisplayCommand = new DelegateCommand(OpenQuickView, () => _createPreview != null && GetSelectedData().Count == 1);
@@ -86,12 +86,14 @@ namespace PsrWpfClient.ViewModel.Base
         protected virtual JalrotorEntityObjectType GetObjectType(JalrotorData data) => _objectType;
 
         /// <summary>
-        /// Gives the list its preview: createPreview(false) for the reading area, createPreview(true) for the quick view.
+        /// Gives the list its preview: createPreview(false) for the reading area, createPreview(true) for the quick view;
+        /// previewData turns a selected data object into what the preview shows (the object itself by default).
         /// </summary>
-        protected void SetPreview<T>(Func<bool, PreviewViewModel<T>> createPreview) where T : class
+        protected void SetPreview<T>(Func<bool, PreviewViewModel<T>> createPreview, Func<JalrotorData, T> previewData = null) where T : class
         {
+            previewData ??= data => data as T;
             _createPreview = createPreview;
-            _changePreview = (preview, data) => ((PreviewViewModel<T>)preview).ChangeData(data as T);
+            _changePreview = (preview, data) => ((PreviewViewModel<T>)preview).ChangeData(previewData(data));
             PreviewViewModel = createPreview(false);
         }
 

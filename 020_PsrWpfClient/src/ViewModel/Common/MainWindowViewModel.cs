@@ -217,6 +217,8 @@ namespace PsrWpfClient.ViewModel.Common
                 case ModuleType.Logbook: return new LogbookModuleViewModel(this);
                 case ModuleType.PasswordReset: return new PasswordResetModuleViewModel(this);
                 case ModuleType.Simple: return new SimpleModeModuleViewModel(this);
+                case ModuleType.Applications: return new Applications.ApplicationsModuleViewModel(this);
+                case ModuleType.DiscoveryService: return new DiscoveryService.DiscoveryServiceModuleViewModel(this);
                 default: return null;
             }
         }

@@ -2,6 +2,7 @@ using System;
 using System.Windows.Media;
 using BridaTix.Ribbon;
 using PsrClientLayer.Models;
+using PsrClientLayer.Utils;
 using PsrWpfClient.ExceptionHandling;
 using PsrWpfClient.ViewModel.Base;
 using PsrWpfClient.Wpf.Interfaces;
@@ -37,6 +38,14 @@ namespace PsrWpfClient.ViewModel.Documents
 
         public void Initialize()
         {
+            try
+            {
+                Model.Initialize();
+            }
+            catch (Exception ex)
+            {
+                ExceptionNotificationHelper.ShowMessage(ex, true);
+            }
         }
 
         public void ActiveChanged(bool isActive)
@@ -62,6 +71,23 @@ namespace PsrWpfClient.ViewModel.Documents
                 Model.SaveDocument();
                 Model.IsReadonly = true;
                 _documentOperations?.SetDocumentEditingState(this, false);
+            }
+            catch (Exception ex)
+            {
+                ExceptionNotificationHelper.ShowMessage(ex, true);
+            }
+        }
+
+        /// <summary>
+        /// Shows the document's file in its own preview tab.
+        /// </summary>
+        [PsrRibbonItem("GroupEdit", "OpenInDefaultProgram", "ImageApplicationOpenWithDefaultMulti")]
+        public void ShowFile()
+        {
+            try
+            {
+                var stream = DocumentHelper.DownloadFileStream(App.Client.SessionId, Model.Document.Container);
+                _documentOperations?.AddDocument(Model.DocumentName, new DocumentFileTabPreviewViewModel(stream, Model.Document.Container, _documentOperations));
             }
             catch (Exception ex)
             {

@@ -14,6 +14,7 @@ namespace PsrWpfClient.ViewModel.Rights
     /// Tab with the rights of one or more data objects; the rights are loaded on Initialize and
     /// written back by Save.
     /// </summary>
+    [PsrRibbonPage("PageStart", 0, "GroupActions")]
     public class DataRightViewModel : PsrViewModelBase, IDocumentBase
     {
         private double _scale = 1;
