@@ -27,6 +27,8 @@ namespace PsrWpfClient.View.SSO
         {
             ViewModel = new SsoConfigViewModel(items);
             DataContext = ViewModel;
+            // The look is the view model's template; its save button binds this window's SaveCommand.
+            Content = ViewModel;
             Topmost = true;
             SaveCommand = new DelegateCommand(Save);
             _mouseTimer.Tick += OnMouseTimerTick;

@@ -1,62 +1,32 @@
 using System;
-using System.Windows.Media;
 using PsrClientLayer.BindingObjects;
 using QuaveVia;
 using PsrWpfClient.ViewModel.Base;
-using PsrWpfClient.Wpf.Interfaces;
 using PsrWpfClient.Wpf.Services;
 
 namespace PsrWpfClient.ViewModel.TerminalConnections
 {
     /// <summary>
-    /// Tab with the RDP session of an application: it opens itself as a document when created; its
-    /// view's terminal control connects once the tab is shown and is closed with the tab.
+    /// Tab with the RDP session of an application.
     /// </summary>
-    public class RdpViewModel : PsrViewModelBase, IDocumentBase
+    public class RdpViewModel : TerminalViewModel<MtoRdpSettings>
     {
-        private double _scale = 1;
-
         public RdpViewModel(Guid applicationDataId, ApplicationRdpSettingsBinding settings, IDocumentOperations documentOperations)
+            : base(applicationDataId, settings.RdpSettings, settings.GetConnectionParameter(), documentOperations)
         {
-            ApplicationDataId = applicationDataId;
-            Settings = settings.RdpSettings;
-            documentOperations.AddDocument(settings.GetConnectionParameter(), this);
         }
-
-        public Guid ApplicationDataId { get; }
-
-        public MtoRdpSettings Settings { get; }
 
         public IMtoRdpContolService RdpService => GetService<IMtoRdpContolService>();
 
-        public ImageSource TabImage => null;
+        protected override bool? IsConnected => RdpService?.IsConnected();
 
-        public string DocumentId => null;
+        protected override void Connect() => RdpService.Connect();
 
-        public double Scale { get => _scale; set => SetProperty(ref _scale, value, () => Scale); }
-
-        public bool Prepare() => true;
-
-        public void Initialize()
-        {
-        }
-
-        public void ActiveChanged(bool isActive)
-        {
-            if (isActive && RdpService?.IsConnected() == false)
-                RdpService.Connect();
-        }
-
-        public void Refresh()
-        {
-        }
-
-        public override void Dispose()
+        protected override void Close()
         {
             RdpService?.BeforeClose();
             RdpService?.Disconnect();
             RdpService?.Dispose();
-            base.Dispose();
         }
     }
 }

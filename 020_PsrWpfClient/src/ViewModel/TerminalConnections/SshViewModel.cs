@@ -1,62 +1,32 @@
 using System;
-using System.Windows.Media;
 using PsrClientLayer.BindingObjects;
 using QuaveVia;
 using PsrWpfClient.ViewModel.Base;
-using PsrWpfClient.Wpf.Interfaces;
 using PsrWpfClient.Wpf.Services;
 
 namespace PsrWpfClient.ViewModel.TerminalConnections
 {
     /// <summary>
-    /// Tab with the SSH session of an application: it opens itself as a document when created; its
-    /// view's terminal control connects once the tab is shown and is closed with the tab.
+    /// Tab with the SSH session of an application.
     /// </summary>
-    public class SshViewModel : PsrViewModelBase, IDocumentBase
+    public class SshViewModel : TerminalViewModel<MtoSshSettings>
     {
-        private double _scale = 1;
-
         public SshViewModel(Guid applicationDataId, ApplicationSshSettingsBinding settings, IDocumentOperations documentOperations)
+            : base(applicationDataId, settings.SshSettings, settings.Server, documentOperations)
         {
-            ApplicationDataId = applicationDataId;
-            Settings = settings.SshSettings;
-            documentOperations.AddDocument(settings.Server, this);
         }
-
-        public Guid ApplicationDataId { get; }
-
-        public MtoSshSettings Settings { get; }
 
         public IMtoSshContolService SshService => GetService<IMtoSshContolService>();
 
-        public ImageSource TabImage => null;
+        protected override bool? IsConnected => SshService?.IsConnected();
 
-        public string DocumentId => null;
+        protected override void Connect() => SshService.Connect();
 
-        public double Scale { get => _scale; set => SetProperty(ref _scale, value, () => Scale); }
-
-        public bool Prepare() => true;
-
-        public void Initialize()
-        {
-        }
-
-        public void ActiveChanged(bool isActive)
-        {
-            if (isActive && SshService?.IsConnected() == false)
-                SshService.Connect();
-        }
-
-        public void Refresh()
-        {
-        }
-
-        public override void Dispose()
+        protected override void Close()
         {
             SshService?.BeforeClose();
             SshService?.Disconnect();
             SshService?.Dispose();
-            base.Dispose();
         }
     }
 }
