@@ -97,8 +97,8 @@ namespace DevExpress.Xpf.Core
     public enum SingleTabItemHideMode { Hide, HideAndShowNewItem, Disable }
     public enum ScrollButtonShowMode { Never, Always, AutoHideBothButtons, AutoHideEachButton }
 
-    /// <summary>A panel whose logical children can be listed.</summary>
-    public class PanelBase : Panel
+    /// <summary>A panel whose logical children can be listed; it stacks them in its Orientation.</summary>
+    public class PanelBase : StackPanel
     {
         public IEnumerable GetLogicalChildren(bool visibleOnly)
         {

@@ -38,7 +38,16 @@ namespace DevExpress.Xpf.Grid
         public CriteriaOperator FilterCriteria { get { return (CriteriaOperator)GetValue(FilterCriteriaProperty); } set { SetValue(FilterCriteriaProperty, value); } }
         public CriteriaOperator ExtraFilter { get; set; }
         public ObservableCollection<GridColumn> Columns { get; } = new ObservableCollection<GridColumn>();
-        public IList SelectedItems { get; } = new List<object>();
+        public static readonly DependencyProperty SelectedItemsProperty =
+            DependencyProperty.Register("SelectedItems", typeof(IList), typeof(GridControl), new PropertyMetadata(null));
+
+        public GridControl()
+        {
+            SelectedItems = new List<object>();
+        }
+
+        /// <summary>The selected rows; a bound list (the view model's selection) is filled by the grid.</summary>
+        public IList SelectedItems { get { return (IList)GetValue(SelectedItemsProperty); } set { SetValue(SelectedItemsProperty, value); } }
 
         public event EventHandler<ItemsSourceChangedEventArgs> ItemsSourceChanged;
         public event RoutedEventHandler FilterChanged;
