@@ -25,6 +25,11 @@ namespace PsrWpfClient.ViewModel.Applications
 
         protected override bool CanDelete => true;
 
+        /// <summary>
+        /// The application helper builds its password menus for the selected application.
+        /// </summary>
+        protected override void OnSelectionChanged() => DocumentOperations.ApplicationHelper?.UpdateApplicationFromActiveViewModelAsync(300);
+
         protected override void DeleteData(JalrotorData data) => Model.DeleteApplication(data.Id);
 
         protected override Task LoadModel() => Model.Load();

@@ -38,7 +38,14 @@ namespace PsrWpfClient.ViewModel.Passwords
 
         protected override PsrViewModelBase CreateNewEditor() => new PasswordEditViewModel(Guid.Empty, DocumentOperations);
 
-        protected override void OnSelectionChanged() => PrintCommand.RaiseCanExecuteChanged();
+        /// <summary>
+        /// The application helper builds its application menus for the selected password.
+        /// </summary>
+        protected override void OnSelectionChanged()
+        {
+            PrintCommand.RaiseCanExecuteChanged();
+            DocumentOperations.ApplicationHelper?.UpdatePasswordFromActiveViewModelAsync(300);
+        }
 
         /// <summary>
         /// Prints the selected passwords as a table in a print tab.
