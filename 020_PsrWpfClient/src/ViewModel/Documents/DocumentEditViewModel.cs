@@ -81,7 +81,7 @@ namespace PsrWpfClient.ViewModel.Documents
         /// <summary>
         /// Shows the document's file in its own preview tab.
         /// </summary>
-        [PsrRibbonItem("GroupEdit", "OpenInDefaultProgram", "ImageApplicationOpenWithDefaultMulti")]
+        [PsrRibbonItem("GroupEdit", nameof(ShowFile), "ImageApplicationOpenWithDefaultMulti")]
         public void ShowFile()
         {
             try
