@@ -41,7 +41,7 @@ namespace PsrWpfClient.ViewModel.Base
             _objectDataBase = new ObjectDataBase(documentOperations);
             selection(model).CollectionChanged += (sender, e) => SelectionChanged();
             OpenCommand = new DelegateCommand(Open, () => _objectType != JalrotorEntityObjectType.EntityObjectTypeUnknown && GetSelectedData().Count > 0);
-            NewCommand = new DelegateCommand(() => DocumentOperations.AddDocument(GetDefaultTabTitle(), CreateNewEditor()), () => CanCreateNew);
+            NewCommand = new DelegateCommand(() => DocumentOperations.AddDocument(NewEditorTitle, CreateNewEditor()), () => CanCreateNew);
             DeleteCommand = new DelegateCommand(Delete, () => CanDelete && GetSelectedData().Count > 0);
             OpenQuickDisplayCommand = new DelegateCommand(OpenQuickView, () => _createPreview != null && GetSelectedData().Count == 1);
         }
@@ -78,6 +78,8 @@ namespace PsrWpfClient.ViewModel.Base
         protected virtual bool CanDelete => false;
 
         protected virtual PsrViewModelBase CreateNewEditor() => null;
+
+        protected virtual string NewEditorTitle => GetDefaultTabTitle();
 
         protected virtual void DeleteData(JalrotorData data)
         {

@@ -27,6 +27,8 @@ namespace PsrWpfClient.ViewModel.Documents
 
         protected override bool CanDelete => true;
 
+        protected override string NewEditorTitle => DocumentsModuleResource.DocumentNew;
+
         protected override PsrViewModelBase CreateNewEditor() => new DocumentsAddViewModel(DocumentOperations, documents => Refresh());
 
         protected override void DeleteData(JalrotorData data) => Model.DeleteDocument(data.Id);

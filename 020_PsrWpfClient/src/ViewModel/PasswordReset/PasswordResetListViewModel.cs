@@ -25,6 +25,8 @@ namespace PsrWpfClient.ViewModel.PasswordReset
 
         protected override bool CanCreateNew => true;
 
+        protected override string NewEditorTitle => PasswordResetListViewResource.New;
+
         protected override PsrViewModelBase CreateNewEditor() => new PasswordResetEditViewModel(DocumentOperations);
 
         protected override Task LoadModel() => Model.Load();

@@ -27,6 +27,8 @@ namespace PsrWpfClient.ViewModel.Role
 
         protected override bool CanDelete => true;
 
+        protected override string NewEditorTitle => EditRoleViewResource.NewRole;
+
         protected override PsrViewModelBase CreateNewEditor() => new EditRoleViewModel(DocumentOperations);
 
         protected override void DeleteData(JalrotorData data) => Model.DeleteRole(data.Id);
