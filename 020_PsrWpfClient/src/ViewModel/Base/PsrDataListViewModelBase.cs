@@ -137,6 +137,9 @@ namespace PsrWpfClient.ViewModel.Base
             OpenCommand.RaiseCanExecuteChanged();
             DeleteCommand.RaiseCanExecuteChanged();
             OpenQuickDisplayCommand.RaiseCanExecuteChanged();
+            // As in the logbook list, a new selection shows its preview at 100 percent.
+            Scale = 1.0;
+            MainWindowActions?.SetScaleValue(Scale * 100);
             OnSelectionChanged();
             if (SelectedUiOrientation != ReadingAreaOrientation.UiOrientationDetailDisabled)
                 ReadingAreaSwitched();
