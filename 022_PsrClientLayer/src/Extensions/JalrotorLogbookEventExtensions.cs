@@ -7,9 +7,9 @@ namespace PsrClientLayer.Extensions
     public static class JalrotorLogbookEventExtensions
     {
         /// <summary>
-        /// Maps each logbook event to its icon from the image resources. Export, Import, Setup,
-        /// OpenRemoteSession and any value not listed have no icon and return null, so callers must
-        /// handle null.
+        /// Maps each logbook event to its icon from the image resources. Export, Import, database
+        /// options, offline mode and any value not listed have no icon and return null, so callers
+        /// must handle null.
         /// </summary>
         public static ImageSource GetImage(this JalrotorLogbookEvent logbookEvent)
         {
@@ -27,12 +27,8 @@ namespace PsrClientLayer.Extensions
                     return ImageResourceHelper.GetImageSource("ImagePrint");
                 case JalrotorLogbookEvent.MtoLogbookEventSealReaction:
                     return ImageResourceHelper.GetImageSource("ImageReleaseMulti");
-                case JalrotorLogbookEvent.MtoLogbookEventApplicationRecordingAccepted:
-                    return ImageResourceHelper.GetImageSource("ImageArrowLeft");
                 case JalrotorLogbookEvent.MtoLogbookEventSealRequest:
                     return ImageResourceHelper.GetImageSource("ImageArrowRight");
-                // Process and ScriptExecuted share the execute icon.
-                case JalrotorLogbookEvent.MtoLogbookEventExecuteRoleback:
                 case JalrotorLogbookEvent.MtoLogbookEventExecute:
                     return ImageResourceHelper.GetImageSource("ImageExecuteMulti");
                 case JalrotorLogbookEvent.MtoLogbookEventCredentialCheckCorrect:
@@ -41,8 +37,6 @@ namespace PsrClientLayer.Extensions
                     return ImageResourceHelper.GetImageSource("ImageHeartbeatSignalError");
                 case JalrotorLogbookEvent.MtoLogbookEventExecuteErrorCredentialCheck:
                     return ImageResourceHelper.GetImageSource("ImageHeartbeatSignalWarning");
-                // Operation and script errors share the error icon.
-                case JalrotorLogbookEvent.MtoLogbookEventExecuteErrorRoleback:
                 case JalrotorLogbookEvent.MtoLogbookEventExecuteError:
                     return ImageResourceHelper.GetImageSource("ImageError");
                 case JalrotorLogbookEvent.MtoLogbookEventExecuteStop:
@@ -51,8 +45,6 @@ namespace PsrClientLayer.Extensions
                     return ImageResourceHelper.GetImageSource("ImageWebMulti");
                 case JalrotorLogbookEvent.MtoLogbookEventCopyToClipboard:
                     return ImageResourceHelper.GetImageSource("ImageCopyMulti");
-                case JalrotorLogbookEvent.MtoLogbookEventDuplicate:
-                    return ImageResourceHelper.GetImageSource("ImageClipboardMulti");
                 case JalrotorLogbookEvent.MtoLogbookEventLogin:
                     return ImageResourceHelper.GetImageSource("ImageArrowDownMulti");
                 case JalrotorLogbookEvent.MtoLogbookEventLogout:
@@ -63,31 +55,10 @@ namespace PsrClientLayer.Extensions
                     return null;
                 case JalrotorLogbookEvent.MtoLogbookEventDatabaseOptions:
                     return null;
-                case JalrotorLogbookEvent.MtoLogbookEventMove:
-                    return ImageResourceHelper.GetImageSource("ImageArrowRightMulti");
-                case JalrotorLogbookEvent.MtoLogbookEventUnknown:
-                    return ImageResourceHelper.GetImageSource("ImageHelpMulti");
-                case JalrotorLogbookEvent.MtoLogbookEventEvents:
-                    return ImageResourceHelper.GetImageSource("ImageTaskMulti");
                 case JalrotorLogbookEvent.MtoLogbookEventSealBreak:
                     return ImageResourceHelper.GetImageSource("ImageUnlock");
                 case JalrotorLogbookEvent.MtoLogbookEventOfflineMode:
                     return null;
-                // History deletion and addition reuse the plain delete and add icons.
-                case JalrotorLogbookEvent.MtoLogbookEventMultifactorAuthRemoved:
-                    return ImageResourceHelper.GetImageSource("ImageDelete"); 
-                case JalrotorLogbookEvent.MtoLogbookEventMultifactorAuthAdded:
-                    return ImageResourceHelper.GetImageSource("ImageAdd"); 
-                // All states of the operation lifecycle share the history icon.
-                case JalrotorLogbookEvent.MtoLogbookEventLogbookCleanup:
-                case JalrotorLogbookEvent.MtoLogbookEventNotificationCleanup:
-                case JalrotorLogbookEvent.MtoLogbookEventApplicationRecordCleanup:
-                case JalrotorLogbookEvent.MtoLogbookEventDocumentHistoryCleanup:
-                    return ImageResourceHelper.GetImageSource("ImageHistorieMulti");
-                case JalrotorLogbookEvent.MtoLogbookEventPasswordResetBlocked:
-                    return ImageResourceHelper.GetImageSource("ImageWarning");
-                case JalrotorLogbookEvent.MtoLogbookEventUserEmailChanged:
-                    return ImageResourceHelper.GetImageSource("ImageContainerItemTypeMail");
                 default:
                     return null;
             }

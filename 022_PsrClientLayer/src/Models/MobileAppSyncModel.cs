@@ -368,8 +368,8 @@ namespace PsrClientLayer.Models
 
 		/// <summary>
 		/// Inverse of GetV7FieldType. Type 0 is refined first by well-known field names, then by
-		/// the URL, email and phone flags, in that order. Both credit card kinds come back as
-		/// CreditCard, so SyncPasswordField retries a failed type 6 match by name alone.
+		/// the URL, email and phone flags, in that order. Both memo kinds come back as the
+		/// protected PasswordMemo, so SyncPasswordField retries a failed type 6 match by name alone.
 		/// </summary>
 		private JalrotorContainerItemType GetV8FieldType(string oldType, string oldName, bool isUrl, bool isEmail, bool isTelfon)
 		{
@@ -423,7 +423,7 @@ namespace PsrClientLayer.Models
 			case "5":
 				return JalrotorContainerItemType.ContainerItemOtp;
 			case "6":
-				return JalrotorContainerItemType.ContainerItemMemo;
+				return JalrotorContainerItemType.ContainerItemPasswordMemo;
 			case "7":
 				return JalrotorContainerItemType.ContainerItemDecimal;
 			case "8":
@@ -1024,8 +1024,8 @@ namespace PsrClientLayer.Models
 			bool isTelfon = GetBoolValue(fieldNode.SelectSingleNode("fieldIsTelefon")?.InnerText);
 			bool isUrl = GetBoolValue(fieldNode.SelectSingleNode("fieldIsURL")?.InnerText);
 			JalrotorContainerItemType fieldType = GetV8FieldType(oldType, oldName, isUrl, isEmail, isTelfon);
-			// The credit card fallback matches by label alone, because type 6 maps to CreditCard
-			// only, while the stored field may be a PrivateCreditCard.
+			// The type 6 fallback matches by label alone, because type 6 maps to PasswordMemo
+			// only, while the stored field may be a plain Memo.
 			ContainerItemBinding containerItemBinding = containerBinding.ContainerItems.FirstOrDefault((ContainerItemBinding f) => f.ContainerItem.ContainerItemType == fieldType && f.ContainerItem.Name == fieldLable);
 			if (containerItemBinding == null && oldType == "6")
 			{

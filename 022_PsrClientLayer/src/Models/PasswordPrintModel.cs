@@ -200,8 +200,8 @@ namespace PsrClientLayer.Models
             JalrotorContainerItem passwordContainerItemHeaderComma = tableContainerItems.FirstOrDefault(e => e.ContainerItemType == JalrotorContainerItemType.ContainerItemHostName); // JalrotorContainerItemType.Comma
             JalrotorContainerItem passwordContainerItemHeaderUsername = tableContainerItems.FirstOrDefault(e => e.ContainerItemType == JalrotorContainerItemType.ContainerItemUserName); // JalrotorContainerItemType.Username
             JalrotorContainerItem passwordContainerItemHeaderPassword = tableContainerItems.FirstOrDefault(e => e.IsPasswordItem());
-            JalrotorContainerItem passwordContainerItemHeaderContainerName = tableContainerItems.FirstOrDefault(e => e.ContainerItemType == JalrotorContainerItemType.ContainerItemUrl); // JalrotorContainerItemType.ContainerName
-            JalrotorContainerItem passwordContainerItemHeaderValidBefore = tableContainerItems.FirstOrDefault(e => e.ContainerItemType == JalrotorContainerItemType.ContainerItemText); // JalrotorContainerItemType.ValidBefore
+            JalrotorContainerItem passwordContainerItemHeaderContainerName = tableContainerItems.FirstOrDefault(e => e.ContainerItemType == JalrotorContainerItemType.ContainerItemText); // JalrotorContainerItemType.ContainerName
+            JalrotorContainerItem passwordContainerItemHeaderValidBefore = tableContainerItems.FirstOrDefault(e => e.ContainerItemType == JalrotorContainerItemType.ContainerItemDate); // JalrotorContainerItemType.ValidBefore
 
             // The organisation unit column always comes first and takes index 0, column number 1.
             tableColumns.Add(new TableColumnHelper(OrganisationUnitColumnIndicator, tableColumns.Count + 1));

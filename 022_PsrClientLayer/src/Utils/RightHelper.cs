@@ -85,7 +85,7 @@ namespace PsrClientLayer.Utils
                         // OwnerRight is cleared from every right except on organisation unit
                         // groups. This changes the caller's right objects in place.
                         if (!isOrganisationUnitGroup)
-                            rights.Rights &= ~Rights.RightAppend;
+                            rights.OwnerRight = false;
                         parameterRights.Add(rights);
                     }
                 }
