@@ -159,13 +159,18 @@ namespace PsrClientLayer.Models
         public ImportStructureFormat StructureFormat { get; }
 
         /// <summary>
-        /// Imports every data row (a header row is skipped) as a password with one text item per
-        /// column, in the default organisation unit, on a progress task. Rows that fail are added
-        /// to FailedImportLineIndexes; onFinished runs when the task ends. Returns null when the
-        /// import can't start: unknown type, no rows, an import still running or no new tasks allowed.
-        /// itemTypes gives the item type of a column by its name; unassigned columns become text items.
+        /// The organisation unit the user chose for the import; without one the default unit is taken.
         /// </summary>
-        public Task StartImportAsync(SupportedImportTypes importType, Dictionary<string, JalrotorContainerItemType> itemTypes, Action onFinished)
+        public Guid? SelectedParentOrganisationUnit { get; set; }
+
+        /// <summary>
+        /// Imports every data row (a header row is skipped) as a password on a progress task, in
+        /// the chosen organisation unit or else the default one (see ImportRow). Rows that fail are
+        /// added to FailedImportLineIndexes; onFinished runs when the task ends. Returns null when
+        /// the import can't start: unknown type, no rows, an import still running or no new tasks allowed.
+        /// fields gives each column's action and item type by its name, as the field assignment page set them.
+        /// </summary>
+        public Task StartImportAsync(SupportedImportTypes importType, List<CsvField> fields, Action onFinished)
         {
             // Reads all data again with the final settings; the settings page may have left only a preview.
             GetDataFromDataPath();
@@ -181,7 +186,7 @@ namespace PsrClientLayer.Models
                 CurrentRunningTask = task;
                 try
                 {
-                    var parentOrganisationUnitId = GetDefaultOrganisationUnit()?.Id;
+                    var parentOrganisationUnitId = SelectedParentOrganisationUnit ?? GetDefaultOrganisationUnit()?.Id;
                     foreach (var row in rows)
                     {
                         // The offline sync pauses the import until it is done.
@@ -192,32 +197,7 @@ namespace PsrClientLayer.Models
                         try
                         {
                             task.SetProgressInfo(name);
-                            var container = Session.ContainerHandler.InitContainer(JalrotorContainerType.ContainerPassword);
-                            container.Name = name;
-                            // Secrets are saved only encrypted, with a new key per item whose private key
-                            // is given to the current user after the save, as ContainerHandler does for a copy.
-                            var privateKeys = new Dictionary<int, byte[]>();
-                            container.Items = row.ColumnArray.Select((column, index) =>
-                            {
-                                var item = Session.ContainerHandler.InitContainerItem(itemTypes != null && itemTypes.TryGetValue(column.Key, out var itemType) ? itemType : JalrotorContainerItemType.ContainerItemText);
-                                item.Name = column.Key;
-                                item.Position = index;
-                                if (!item.IsEncrypted())
-                                {
-                                    item.Value = column.Value;
-                                    return item;
-                                }
-                                byte[] privateKey = null;
-                                item.PublicKey = null;
-                                using (var handler = new GenericRightHandler(SessionId, item))
-                                    handler.EncryptItemValue(JalrotorStringFunc.GetBytes(column.Value), ref privateKey);
-                                privateKeys[index] = privateKey;
-                                return item;
-                            }).ToList();
-                            var newContainer = Session.ContainerHandler.AddContainer(container, parentOrganisationUnitId);
-                            foreach (var item in newContainer.Items.Where(i => privateKeys.ContainsKey(i.Position)))
-                                Session.RightHandler.UpdateLegitimateDataRightKey(item.Id, CurrentSession.User.Id,
-                                    JalrotorEncryption.EncryptWithPublicKey(CurrentSession.User.PublicKey, privateKeys[item.Position]));
+                            var newContainer = ImportRow(row, fields, parentOrganisationUnitId);
                             RunOnUiThread(() => CurrentSession.Aggregators?.PublishAddEvent(SessionId, newContainer));
                         }
                         catch (Exception e)
@@ -235,6 +215,117 @@ namespace PsrClientLayer.Models
                     onFinished?.Invoke();
                 }
             }, null, rows.Count).Run();
+        }
+
+        private readonly Dictionary<string, JalrotorTag> _importTags = new Dictionary<string, JalrotorTag>();
+        private readonly Dictionary<string, Guid> _importUnits = new Dictionary<string, Guid>();
+
+        /// <summary>
+        /// Saves one row as a password named by its first column. Each column follows its field:
+        /// ignored, a tag, the name of the organisation unit (under the given one, made once) or an
+        /// item of the assigned type (text when unassigned). A row of a folder structure goes to its
+        /// folder's unit and gets its folder tags and its entry's tags and expiry (see GetFolderUnit).
+        /// </summary>
+        public JalrotorContainer ImportRow(ListViewColumnBinding row, List<CsvField> fields, Guid? parentOrganisationUnitId)
+        {
+            var container = Session.ContainerHandler.InitContainer(JalrotorContainerType.ContainerPassword);
+            container.Name = row.ColumnArray.FirstOrDefault().Value;
+            var tags = new List<FolderStructureTag>();
+            var folder = FolderStructureOrganisationUnits?.FirstOrDefault(f => f.FolderPasswords.Any(p => p.Id == row.PasswordGuid));
+            if (folder != null)
+            {
+                var password = folder.FolderPasswords.First(p => p.Id == row.PasswordGuid);
+                container.ValidTimeStamp = password.ExpiryTime;
+                tags.AddRange(password.FolderTags);
+                parentOrganisationUnitId = GetFolderUnit(folder, FolderStructureOrganisationUnits, parentOrganisationUnitId, tags,
+                    (f, parentId) => Session.OrganisationUnitHandler.AddOrganisationUnitGroup(f.Group, parentId).Id);
+            }
+
+            // Secrets are saved only encrypted, with a new key per item whose private key
+            // is given to the current user after the save, as ContainerHandler does for a copy.
+            var privateKeys = new Dictionary<int, byte[]>();
+            var items = new List<JalrotorContainerItem>();
+            foreach (var column in row.ColumnArray)
+            {
+                var assigned = fields?.FirstOrDefault(f => f.FieldName == column.Key)?.AssignedItems?.FirstOrDefault();
+                var action = assigned?.Action ?? AssignmentActionType.ActionTypeInsert;
+                if (action == AssignmentActionType.ActionTypeIgnore)
+                    continue;
+                if (action == AssignmentActionType.ActionTypeInsertAsTag)
+                {
+                    if (!string.IsNullOrWhiteSpace(column.Value))
+                        tags.Add(new FolderStructureTag { Name = column.Value });
+                    continue;
+                }
+                if (action == AssignmentActionType.ActionTypeInsertAsOrganisationUnit)
+                {
+                    if (!string.IsNullOrWhiteSpace(column.Value))
+                    {
+                        var unitKey = parentOrganisationUnitId + "/" + column.Value;
+                        if (!_importUnits.TryGetValue(unitKey, out var unitId))
+                            _importUnits[unitKey] = unitId = Session.OrganisationUnitHandler.AddOrganisationUnitGroup(new JalrotorOrganisationUnitGroup { GroupName = column.Value }, parentOrganisationUnitId).Id;
+                        parentOrganisationUnitId = unitId;
+                    }
+                    continue;
+                }
+                var item = Session.ContainerHandler.InitContainerItem(assigned?.ContainerItemType ?? JalrotorContainerItemType.ContainerItemText);
+                item.Name = column.Key;
+                item.Position = items.Count;
+                items.Add(item);
+                if (!item.IsEncrypted())
+                {
+                    item.Value = column.Value;
+                    continue;
+                }
+                byte[] privateKey = null;
+                item.PublicKey = null;
+                using (var handler = new GenericRightHandler(SessionId, item))
+                    handler.EncryptItemValue(JalrotorStringFunc.GetBytes(column.Value), ref privateKey);
+                privateKeys[item.Position] = privateKey;
+            }
+            container.Items = items;
+            container.DataTags = new List<JalrotorDataTag>();
+            foreach (var folderTag in tags.Where(t => !string.IsNullOrWhiteSpace(t.Name)).GroupBy(t => t.Name).Select(g => g.First()))
+            {
+                // Each tag is added once per import; an entry's tag keeps its colour.
+                if (!_importTags.TryGetValue(folderTag.Name, out var tag))
+                    _importTags[folderTag.Name] = tag = Session.TagHandler.AddOrUpdateTag(folderTag.Name, null, folderTag.Color != 0 ? folderTag.Color : (int?)null);
+                container.DataTags.Add(new JalrotorDataTag { Data = container, Tag = tag, TagId = tag.Id });
+            }
+            var newContainer = Session.ContainerHandler.AddContainer(container, parentOrganisationUnitId);
+            foreach (var item in newContainer.Items.Where(i => privateKeys.ContainsKey(i.Position)))
+                Session.RightHandler.UpdateLegitimateDataRightKey(item.Id, CurrentSession.User.Id,
+                    JalrotorEncryption.EncryptWithPublicKey(CurrentSession.User.PublicKey, privateKeys[item.Position]));
+            return newContainer;
+        }
+
+        /// <summary>
+        /// The organisation unit that the passwords of a folder go to. A folder imported as unit gets
+        /// its own, made once by addUnit under the unit of its parent folder; a folder imported as tag
+        /// adds its name to tags and, like an ignored folder, passes on its parent's unit. The top
+        /// folders' parent unit is parentOrganisationUnitId.
+        /// </summary>
+        public static Guid? GetFolderUnit(FolderStructureOrganisationUnit folder, IEnumerable<FolderStructureOrganisationUnit> folders, Guid? parentOrganisationUnitId,
+            ICollection<FolderStructureTag> tags, Func<FolderStructureOrganisationUnit, Guid?, Guid> addUnit)
+        {
+            if (folder == null)
+                return parentOrganisationUnitId;
+            var parentUnitId = GetFolderUnit(folders.FirstOrDefault(f => f.FolderOrganisationUnits.Contains(folder)), folders, parentOrganisationUnitId, tags, addUnit);
+            switch (folder.SelectedFolderStructureActionType)
+            {
+                case FolderStructureActionType.CreateAsOrganisationUnit:
+                    if (folder.NewDataId == Guid.Empty)
+                    {
+                        folder.CreateOrganisationUnitGroup();
+                        folder.NewDataId = addUnit(folder, parentUnitId);
+                    }
+                    return folder.NewDataId;
+                case FolderStructureActionType.CreateAsTag:
+                    tags.Add(new FolderStructureTag { Name = folder.Name });
+                    return parentUnitId;
+                default:
+                    return parentUnitId;
+            }
         }
 
         public virtual void GetDataFromDataPath()

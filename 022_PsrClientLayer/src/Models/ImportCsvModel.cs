@@ -545,16 +545,19 @@ namespace PsrClientLayer.Models
                             .ToList();
                     }
                     foreach (ListViewColumnBinding listViewColumnBinding in importData
-                                 .Select(record => new ListViewColumnBinding()
+                                 .Select((record, index) => new ListViewColumnBinding()
                                  {
                                      ColumnArray = fieldDescriptions
                                          .Zip(record.RecordValues, (description, value) => new KeyValuePair<string, string>(description, value)).ToList(),
                                      IsFirstRowHeader = RegardFirstRow,
+                                     IsHeader = RegardFirstRow && index == 0,
                                      DataLineIndex = record.LineNumberStart
                                  }).ToList())
                     {
                         TemporareListViewColumnBindingList.Add(listViewColumnBinding);
                     }
+                    // The columns are named as the rows are keyed, for the field assignment.
+                    FieldList = fieldDescriptions;
                 }
             }
 

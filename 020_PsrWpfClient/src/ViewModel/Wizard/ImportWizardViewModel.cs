@@ -131,10 +131,10 @@ namespace PsrWpfClient.ViewModel.Wizard
             // A null result means the model could not start the import; only then is the
             // cannot-start dialog shown. Either way the wizard is reported as finished and not
             // cancelled.
-            // The item type of each column comes from the field assignment page; a repeated column name keeps its first type.
-            var itemTypes = (AllPagesList.FirstOrDefault(w => w.Content is WizardFieldAssignmentViewModel)?.Content as WizardFieldAssignmentViewModel)?.AssignmentItems
-                .GroupBy(a => a.AssignedFrom).ToDictionary(g => g.Key, g => g.First().ContainerItemType);
-            if (ImportHandler?.CurrentConfigViewModel?.Model?.StartImportAsync(ImportHandler.ImportType, itemTypes,
+            // The action and item type of each column come from the field assignment page; a repeated column name keeps its first.
+            var fields = (AllPagesList.FirstOrDefault(w => w.Content is WizardFieldAssignmentViewModel)?.Content as WizardFieldAssignmentViewModel)?.AssignmentItems
+                .Select(a => new CsvField { FieldName = a.AssignedFrom, AssignedItems = new ObservableCollection<AssignmentItemBinding> { new AssignmentItemBinding { Action = a.AssignmentActionType, ContainerItemType = a.ContainerItemType } } }).ToList();
+            if (ImportHandler?.CurrentConfigViewModel?.Model?.StartImportAsync(ImportHandler.ImportType, fields,
                     () =>
                     {
                         // With no failed rows no error file is written, so importCsv is only
