@@ -224,9 +224,10 @@ namespace PsrClientLayer.Models
         /// Saves one row as a password named by its first column. Each column follows its field:
         /// ignored, a tag, the name of the organisation unit (under the given one, made once) or an
         /// item of the assigned type (text when unassigned). A row of a folder structure goes to its
-        /// folder's unit and gets its folder tags and its entry's tags and expiry (see GetFolderUnit).
+        /// folder's unit and gets its folder tags and its entry's tags and expiry (see GetColumnItems
+        /// and GetFolderUnit).
         /// </summary>
-        public JalrotorContainer ImportRow(ListViewColumnBinding row, List<CsvField> fields, Guid? parentOrganisationUnitId)
+        private JalrotorContainer ImportRow(ListViewColumnBinding row, List<CsvField> fields, Guid? parentOrganisationUnitId)
         {
             var container = Session.ContainerHandler.InitContainer(JalrotorContainerType.ContainerPassword);
             container.Name = row.ColumnArray.FirstOrDefault().Value;
@@ -243,44 +244,32 @@ namespace PsrClientLayer.Models
 
             // Secrets are saved only encrypted, with a new key per item whose private key
             // is given to the current user after the save, as ContainerHandler does for a copy.
+            var unitNames = new List<string>();
+            var columnItems = GetColumnItems(row, fields, tags, unitNames);
+            foreach (var unitName in unitNames)
+            {
+                var unitKey = parentOrganisationUnitId + "/" + unitName;
+                if (!_importUnits.TryGetValue(unitKey, out var unitId))
+                    _importUnits[unitKey] = unitId = Session.OrganisationUnitHandler.AddOrganisationUnitGroup(new JalrotorOrganisationUnitGroup { GroupName = unitName }, parentOrganisationUnitId).Id;
+                parentOrganisationUnitId = unitId;
+            }
             var privateKeys = new Dictionary<int, byte[]>();
             var items = new List<JalrotorContainerItem>();
-            foreach (var column in row.ColumnArray)
+            foreach (var columnItem in columnItems)
             {
-                var assigned = fields?.FirstOrDefault(f => f.FieldName == column.Key)?.AssignedItems?.FirstOrDefault();
-                var action = assigned?.Action ?? AssignmentActionType.ActionTypeInsert;
-                if (action == AssignmentActionType.ActionTypeIgnore)
-                    continue;
-                if (action == AssignmentActionType.ActionTypeInsertAsTag)
-                {
-                    if (!string.IsNullOrWhiteSpace(column.Value))
-                        tags.Add(new FolderStructureTag { Name = column.Value });
-                    continue;
-                }
-                if (action == AssignmentActionType.ActionTypeInsertAsOrganisationUnit)
-                {
-                    if (!string.IsNullOrWhiteSpace(column.Value))
-                    {
-                        var unitKey = parentOrganisationUnitId + "/" + column.Value;
-                        if (!_importUnits.TryGetValue(unitKey, out var unitId))
-                            _importUnits[unitKey] = unitId = Session.OrganisationUnitHandler.AddOrganisationUnitGroup(new JalrotorOrganisationUnitGroup { GroupName = column.Value }, parentOrganisationUnitId).Id;
-                        parentOrganisationUnitId = unitId;
-                    }
-                    continue;
-                }
-                var item = Session.ContainerHandler.InitContainerItem(assigned?.ContainerItemType ?? JalrotorContainerItemType.ContainerItemText);
-                item.Name = column.Key;
+                var item = Session.ContainerHandler.InitContainerItem(columnItem.Value);
+                item.Name = columnItem.Key.Key;
                 item.Position = items.Count;
                 items.Add(item);
                 if (!item.IsEncrypted())
                 {
-                    item.Value = column.Value;
+                    item.Value = columnItem.Key.Value;
                     continue;
                 }
                 byte[] privateKey = null;
                 item.PublicKey = null;
                 using (var handler = new GenericRightHandler(SessionId, item))
-                    handler.EncryptItemValue(JalrotorStringFunc.GetBytes(column.Value), ref privateKey);
+                    handler.EncryptItemValue(JalrotorStringFunc.GetBytes(columnItem.Key.Value), ref privateKey);
                 privateKeys[item.Position] = privateKey;
             }
             container.Items = items;
@@ -297,6 +286,39 @@ namespace PsrClientLayer.Models
                 Session.RightHandler.UpdateLegitimateDataRightKey(item.Id, CurrentSession.User.Id,
                     JalrotorEncryption.EncryptWithPublicKey(CurrentSession.User.PublicKey, privateKeys[item.Position]));
             return newContainer;
+        }
+
+        /// <summary>
+        /// The columns of a row that become items, each with the item type of its field (text when
+        /// unassigned), keyed by the column name as FieldList names it. A column whose field is
+        /// ignored is left out; a tag column adds its value to tags, a unit column to unitNames
+        /// (each nested in the one before); blank values add nothing.
+        /// </summary>
+        public static List<KeyValuePair<KeyValuePair<string, string>, JalrotorContainerItemType>> GetColumnItems(ListViewColumnBinding row, List<CsvField> fields,
+            ICollection<FolderStructureTag> tags, ICollection<string> unitNames)
+        {
+            var columnItems = new List<KeyValuePair<KeyValuePair<string, string>, JalrotorContainerItemType>>();
+            foreach (var column in row.ColumnArray)
+            {
+                var field = fields?.FirstOrDefault(f => f.FieldName == column.Key);
+                switch (field?.NewFormAction ?? AssignmentActionType.ActionTypeInsert)
+                {
+                    case AssignmentActionType.ActionTypeIgnore:
+                        break;
+                    case AssignmentActionType.ActionTypeInsertAsTag:
+                        if (!string.IsNullOrWhiteSpace(column.Value))
+                            tags.Add(new FolderStructureTag { Name = column.Value });
+                        break;
+                    case AssignmentActionType.ActionTypeInsertAsOrganisationUnit:
+                        if (!string.IsNullOrWhiteSpace(column.Value))
+                            unitNames.Add(column.Value);
+                        break;
+                    default:
+                        columnItems.Add(new KeyValuePair<KeyValuePair<string, string>, JalrotorContainerItemType>(column, field?.NewFormFieldItemType ?? JalrotorContainerItemType.ContainerItemText));
+                        break;
+                }
+            }
+            return columnItems;
         }
 
         /// <summary>

@@ -133,7 +133,7 @@ namespace PsrWpfClient.ViewModel.Wizard
             // cancelled.
             // The action and item type of each column come from the field assignment page; a repeated column name keeps its first.
             var fields = (AllPagesList.FirstOrDefault(w => w.Content is WizardFieldAssignmentViewModel)?.Content as WizardFieldAssignmentViewModel)?.AssignmentItems
-                .Select(a => new CsvField { FieldName = a.AssignedFrom, AssignedItems = new ObservableCollection<AssignmentItemBinding> { new AssignmentItemBinding { Action = a.AssignmentActionType, ContainerItemType = a.ContainerItemType } } }).ToList();
+                .Select(a => new CsvField { FieldName = a.AssignedFrom, NewFormAction = a.AssignmentActionType, NewFormFieldItemType = a.ContainerItemType }).ToList();
             if (ImportHandler?.CurrentConfigViewModel?.Model?.StartImportAsync(ImportHandler.ImportType, fields,
                     () =>
                     {
