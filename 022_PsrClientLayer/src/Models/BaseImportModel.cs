@@ -242,8 +242,6 @@ namespace PsrClientLayer.Models
                     (f, parentId) => Session.OrganisationUnitHandler.AddOrganisationUnitGroup(f.Group, parentId).Id);
             }
 
-            // Secrets are saved only encrypted, with a new key per item whose private key
-            // is given to the current user after the save, as ContainerHandler does for a copy.
             var unitNames = new List<string>();
             var columnItems = GetColumnItems(row, fields, tags, unitNames);
             foreach (var unitName in unitNames)
@@ -253,6 +251,8 @@ namespace PsrClientLayer.Models
                     _importUnits[unitKey] = unitId = Session.OrganisationUnitHandler.AddOrganisationUnitGroup(new JalrotorOrganisationUnitGroup { GroupName = unitName }, parentOrganisationUnitId).Id;
                 parentOrganisationUnitId = unitId;
             }
+            // Secrets are saved only encrypted, with a new key per item whose private key
+            // is given to the current user after the save, as ContainerHandler does for a copy.
             var privateKeys = new Dictionary<int, byte[]>();
             var items = new List<JalrotorContainerItem>();
             foreach (var columnItem in columnItems)
