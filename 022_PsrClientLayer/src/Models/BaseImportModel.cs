@@ -159,13 +159,8 @@ namespace PsrClientLayer.Models
         public ImportStructureFormat StructureFormat { get; }
 
         /// <summary>
-        /// The organisation unit the user chose for the import; without one the default unit is taken.
-        /// </summary>
-        public Guid? SelectedParentOrganisationUnit { get; set; }
-
-        /// <summary>
         /// Imports every data row (a header row is skipped) as a password on a progress task, in
-        /// the chosen organisation unit or else the default one (see ImportRow). Rows that fail are
+        /// the default organisation unit (see ImportRow). Rows that fail are
         /// added to FailedImportLineIndexes; onFinished runs when the task ends. Returns null when
         /// the import can't start: unknown type, no rows, an import still running or no new tasks allowed.
         /// fields gives each column's action and item type by its name, as the field assignment page set them.
@@ -186,7 +181,7 @@ namespace PsrClientLayer.Models
                 CurrentRunningTask = task;
                 try
                 {
-                    var parentOrganisationUnitId = SelectedParentOrganisationUnit ?? GetDefaultOrganisationUnit()?.Id;
+                    var parentOrganisationUnitId = GetDefaultOrganisationUnit()?.Id;
                     foreach (var row in rows)
                     {
                         // The offline sync pauses the import until it is done.
