@@ -11,11 +11,27 @@ using DevExpress.Xpf.Editors.Settings;
 
 namespace DevExpress.Xpf.Bars
 {
-    /// <summary>Holds the bar items of a window; DXContextMenu attaches a popup menu to any element.</summary>
+    /// <summary>
+    /// Holds the bar items of a window; DXContextMenu attaches a popup menu to any element, shown as its
+    /// WPF context menu: one entry a bar item (its content, or else its name) running the item's command.
+    /// </summary>
     public class BarManager : Control
     {
         public static readonly DependencyProperty DXContextMenuProperty =
-            DependencyProperty.RegisterAttached("DXContextMenu", typeof(PopupMenu), typeof(BarManager), new PropertyMetadata(null));
+            DependencyProperty.RegisterAttached("DXContextMenu", typeof(PopupMenu), typeof(BarManager), new PropertyMetadata(null, (element, e) =>
+            {
+                if (element is FrameworkElement frameworkElement && e.NewValue is PopupMenu popupMenu)
+                {
+                    var contextMenu = new ContextMenu();
+                    foreach (BarItem item in popupMenu.Items)
+                    {
+                        var menuItem = new MenuItem { Header = item.Content ?? item.Name };
+                        menuItem.SetBinding(MenuItem.CommandProperty, new System.Windows.Data.Binding(nameof(BarItem.Command)) { Source = item });
+                        contextMenu.Items.Add(menuItem);
+                    }
+                    frameworkElement.ContextMenu = contextMenu;
+                }
+            }));
 
         public static void SetDXContextMenu(DependencyObject element, PopupMenu value) => element.SetValue(DXContextMenuProperty, value);
         public static PopupMenu GetDXContextMenu(DependencyObject element) => (PopupMenu)element.GetValue(DXContextMenuProperty);
