@@ -1,7 +1,12 @@
 // Stands in for DevExpress (DevExpress.Xpf.Bars, Ribbon, Navigation, WindowsUI): bar items, ribbon and dialog windows.
+using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Markup;
 using System.Windows.Media;
@@ -90,6 +95,32 @@ namespace DevExpress.Xpf.Bars
         public static readonly DependencyProperty ItemLinksSourceProperty =
             DependencyProperty.Register("ItemLinksSource", typeof(object), typeof(BarSubItem), new PropertyMetadata(null));
 
+        /// <summary>
+        /// Gives the entries of a sub menu for its look: its Items, then for each entry of ItemLinksSource the
+        /// bar item that ItemTemplate holds (in a ContentControl), with the entry as its data.
+        /// </summary>
+        public static readonly IMultiValueConverter Entries = new EntriesConverter();
+
+        private class EntriesConverter : IMultiValueConverter
+        {
+            public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
+            {
+                var subItem = (BarSubItem)values[0];
+                var entries = new List<BarItem>(subItem.Items);
+                foreach (object entry in subItem.ItemLinksSource as IEnumerable ?? new object[0])
+                {
+                    if (subItem.ItemTemplate?.LoadContent() is ContentControl holder && holder.Content is BarItem item)
+                    {
+                        holder.DataContext = entry;
+                        entries.Add(item);
+                    }
+                }
+                return entries;
+            }
+
+            public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture) => throw new NotSupportedException();
+        }
+
         public ObservableCollection<BarItem> Items { get; } = new ObservableCollection<BarItem>();
         public object ItemLinksSource { get { return GetValue(ItemLinksSourceProperty); } set { SetValue(ItemLinksSourceProperty, value); } }
         public DataTemplate ItemTemplate { get; set; }
@@ -133,6 +164,7 @@ namespace DevExpress.Xpf.Ribbon
     {
         static RibbonControl()
         {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(RibbonControl), new FrameworkPropertyMetadata(typeof(RibbonControl)));
             VisibilityProperty.OverrideMetadata(typeof(RibbonControl), new FrameworkPropertyMetadata(Visibility.Visible, null, (d, v) => ((RibbonControl)d).CoerceVisibility(v)));
         }
 

@@ -24,6 +24,11 @@ namespace DevExpress.Xpf.Editors
     /// <summary>An editor of one value; EditValueChanged is raised whenever EditValue changes.</summary>
     public class BaseEdit : Control
     {
+        static BaseEdit()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(BaseEdit), new FrameworkPropertyMetadata(typeof(BaseEdit)));
+        }
+
         public static readonly DependencyProperty EditValueProperty =
             DependencyProperty.Register("EditValue", typeof(object), typeof(BaseEdit), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault,
                 (d, e) => ((BaseEdit)d).OnEditValueChanged(e.OldValue, e.NewValue)));
@@ -58,12 +63,33 @@ namespace DevExpress.Xpf.Editors
     }
 
     public class TextEdit : TextEditBase { }
+    /// <summary>What is typed in its password box becomes EditValue.</summary>
     public class PasswordBoxEdit : TextEditBase
     {
+        static PasswordBoxEdit()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(PasswordBoxEdit), new FrameworkPropertyMetadata(typeof(PasswordBoxEdit)));
+        }
+
         public int MaxLength { get; set; }
+
+        public override void OnApplyTemplate()
+        {
+            base.OnApplyTemplate();
+            if (GetTemplateChild("PART_Password") is PasswordBox passwordBox)
+            {
+                passwordBox.Password = Text;
+                passwordBox.PasswordChanged += (sender, e) => EditValue = passwordBox.Password;
+            }
+        }
     }
     public class SearchControl : Control
     {
+        static SearchControl()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(SearchControl), new FrameworkPropertyMetadata(typeof(SearchControl)));
+        }
+
         public static readonly DependencyProperty SearchTextProperty =
             DependencyProperty.Register("SearchText", typeof(string), typeof(SearchControl), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
 
@@ -80,6 +106,11 @@ namespace DevExpress.Xpf.Editors
 
     public class DateEdit : TextEdit
     {
+        static DateEdit()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(DateEdit), new FrameworkPropertyMetadata(typeof(DateEdit)));
+        }
+
         public DateTime DateTime
         {
             get { return EditValue is DateTime value ? value : DateTime.MinValue; }

@@ -43,9 +43,38 @@ namespace DevExpress.Xpf.Grid
         public static readonly DependencyProperty SelectedItemsProperty =
             DependencyProperty.Register("SelectedItems", typeof(IList), typeof(GridControl), new PropertyMetadata(null));
 
+        static GridControl()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(GridControl), new FrameworkPropertyMetadata(typeof(GridControl)));
+        }
+
         public GridControl()
         {
             SelectedItems = new List<object>();
+        }
+
+        /// <summary>
+        /// The look's data grid gets one column a grid column (its header, or else its field name); a grid without
+        /// columns shows the rows' properties. Its selection fills SelectedItems and raises SelectionChanged.
+        /// </summary>
+        public override void OnApplyTemplate()
+        {
+            base.OnApplyTemplate();
+            if (!(GetTemplateChild("PART_Grid") is DataGrid grid))
+                return;
+            grid.AutoGenerateColumns = Columns.Count == 0;
+            foreach (var column in Columns.Where(c => c.Visible && !string.IsNullOrEmpty(c.FieldName)))
+                grid.Columns.Add(new DataGridTextColumn { Header = column.Header ?? column.FieldName, Binding = new System.Windows.Data.Binding(column.FieldName) });
+            grid.SelectionChanged += (sender, e) =>
+            {
+                if (SelectedItems != null)
+                {
+                    SelectedItems.Clear();
+                    foreach (var item in grid.SelectedItems)
+                        SelectedItems.Add(item);
+                }
+                SelectionChanged?.Invoke(this, new GridSelectionChangedEventArgs());
+            };
         }
 
         /// <summary>The focused row; a binding follows it both ways.</summary>
