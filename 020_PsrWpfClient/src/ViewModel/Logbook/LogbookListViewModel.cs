@@ -65,12 +65,6 @@ namespace PsrWpfClient.ViewModel.Logbook
             _mainWindowActions = mainWindowActions;
             _objectDataBase = new ObjectDataBase(documentOperations);
             LogbookEntryPreviewViewModel = new LogbookEntryPreviewViewModel(_documentOperations, false);
-            // The grid fills the selection; each change runs the selection commands.
-            this.Model.SelectedLogbookEntryModels.CollectionChanged += (sender, e) =>
-            {
-                SelectionChangedCommand.Execute(null);
-                SelectedItemChangedCommand.Execute(null);
-            };
         }
         #endregion
 
