@@ -289,6 +289,7 @@ namespace PsrClientLayer.BindingObjects
                             // An id that is not in the roles list gives a null name.
                             item.ObjectName = role?.DataName();
                             break;
+                        case JalrotorEntityObjectType.EntityObjectTypeUser:
                         case JalrotorEntityObjectType.EntityObjectTypeGroup:
                             item.ObjectName = OrganisationUnitHelper.GetCachedOrganisationUnitName(SessionId,
                                 item.ConfigFilterObject.ObjectId);

@@ -135,7 +135,7 @@ namespace PsrClientLayer.Models
                     continue;
                 // Supervise may only be passed on to organisation unit groups.
                 if (!(data is JalrotorOrganisationUnitGroup))
-                    template.Rights &= ~Rights.RightRight;
+                    template.Rights &= ~Rights.RightAppend;
                 // A template with no legitimate id always grants read only, whatever it held.
                 if (template.LegitimateId == Guid.Empty)
                 {
@@ -175,7 +175,7 @@ namespace PsrClientLayer.Models
                 {
                     // Supervise is stripped once on the cached list, so every record gets the
                     // parent's rights without it.
-                    jalrotorDataRight.Rights &= ~Rights.RightRight;
+                    jalrotorDataRight.Rights &= ~Rights.RightAppend;
                 }
             }
 

@@ -104,7 +104,6 @@ namespace PsrClientLayer.Models
                 {
                     dataTriggers.AddRange(LoadNotifyTriggerBinding(data.Id, JalrotorEntityObjectType.EntityObjectTypeGroup, false));
                     dataTriggers.AddRange(LoadNotifyTriggerBinding(data.Id, JalrotorEntityObjectType.EntityObjectTypeUser, false));
-                    dataTriggers.AddRange(LoadNotifyTriggerBinding(data.Id, JalrotorEntityObjectType.EntityObjectTypeUser, false));
                     dataTriggers.AddRange(LoadNotifyTriggerBinding(data.Id, JalrotorEntityObjectType.EntityObjectTypePassword, false));
                     dataTriggers.AddRange(LoadNotifyTriggerBinding(data.Id, JalrotorEntityObjectType.EntityObjectTypeFormular, false));
 

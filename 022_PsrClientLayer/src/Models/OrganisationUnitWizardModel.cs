@@ -345,7 +345,7 @@ namespace PsrClientLayer.Models
                     RightsModel.DataRights.All(x => x.LegitimateId != CurrentSession.User.Id))
                 {
                     DataRightBinding userRight = CreateDataRightBinding(OrganisationUnit, CurrentSession.User,
-                        CurrentSession.User.Id, Rights.RightWrite);
+                        CurrentSession.User.Id, DataRightTemplateBinding.AllRights | Rights.RightAppend);
                     userRight.IncludeDataRightKey = true;
                     RightsModel?.DataRights?.Add(userRight);
                 }
@@ -393,7 +393,7 @@ namespace PsrClientLayer.Models
                 RightsModel.DataRights.All(x => x.LegitimateId != CurrentSession.User.Id))
             {
                 DataRightBinding userRight = CreateDataRightBinding(OrganisationUnit, CurrentSession.User,
-                    CurrentSession.User.Id, Rights.RightWrite);
+                    CurrentSession.User.Id, DataRightTemplateBinding.AllRights | Rights.RightAppend);
                 userRight.IncludeDataRightKey = true;
                 RightsModel?.DataRights?.Add(userRight);
             }
@@ -447,7 +447,7 @@ namespace PsrClientLayer.Models
                 RightsModel.DataRights.All(x => x.LegitimateId != CurrentSession.User.Id))
             {
                 DataRightBinding userRight = CreateDataRightBinding(OrganisationUnit, CurrentSession.User,
-                    CurrentSession.User.Id, Rights.RightWrite);
+                    CurrentSession.User.Id, DataRightTemplateBinding.AllRights | Rights.RightAppend);
                 userRight.IncludeDataRightKey = true;
                 // The creator's own right is locked against edits in the list. It is only added
                 // when absent, so calling this twice adds one entry.
@@ -532,7 +532,7 @@ namespace PsrClientLayer.Models
                         // first with object rights minus CanHaveInnerSubs, and the new unit is
                         // appended with read rights and key access.
                         var newUserRight = CreateDataRightBinding(role, CurrentSession.User, CurrentSession.User.Id,
-                            Rights.RightWrite & ~Rights.RightAppend);
+                            (DataRightTemplateBinding.AllRights | Rights.RightAppend) & ~Rights.RightAppend);
                         newUserRight.IncludeDataRightKey = true;
                         users.Insert(0, newUserRight);
                         users.Add(CreateDataRightBinding(role, OrganisationUnit, OrganisationUnit.Id, Rights.RightRead,
@@ -604,7 +604,7 @@ namespace PsrClientLayer.Models
                 if (userRight == null)
                 {
                     userRight = CreateDataRightBinding(CurrentSession.User, CurrentSession.User.Id,
-                        Rights.RightWrite);
+                        DataRightTemplateBinding.AllRights | Rights.RightAppend);
                     RightsModel.DataRights.Insert(0, userRight);
                 }
 

@@ -869,7 +869,7 @@ namespace PsrClientLayer.Models
         /// </summary>
         public bool ContainerAndItemsHaveRightRight(JalrotorContainer pw)
         {
-            return HandlerManager.GetSession(SessionId).PasswordResetHandler.ContainerAndItemsHaveRight(pw, Rights.RightExport);
+            return HandlerManager.GetSession(SessionId).PasswordResetHandler.ContainerAndItemsHaveRight(pw, Rights.RightRight);
         }
 
         /// <summary>
