@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Security.Tests.Offline
 {
-    [Collection("OfflineDb")]
+    [Collection("OfflineDb"), NoAmbientTransaction]
     public class LoginProfileTests
     {
         private readonly OfflineDbFixture _db;

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Security.Tests.Offline
 {
-    [Collection("OfflineDb")]
+    [Collection("OfflineDb"), NoAmbientTransaction]
     public class OfflineDatabaseTests
     {
         private readonly OfflineDbFixture _db;

@@ -2,12 +2,14 @@ using System;
 using System.IO;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using System.Transactions;
 using DalvoFen;
 using ElnoTra;
 using JalneRio.SyncFromServer;
 using PelreTec.Structure;
 using TorsaRo.RSA;
 using Xunit;
+using Xunit.Sdk;
 
 namespace Security.Tests.Offline
 {
@@ -35,6 +37,7 @@ namespace Security.Tests.Offline
             {
                 return;
             }
+            Transaction.Current = null;
             var rsa = new JalrotorRsa();
             var user = new OmOrganisationUnitUser { Id = UserId, UserName = "alice", PublicKey = rsa.PublicKey };
             Key = new OmUserKey(user, rsa);
@@ -97,6 +100,19 @@ namespace Security.Tests.Offline
             {
                 Skip = "the x64 SQLite engine (SQLite.Interop.dll) is missing on " + RuntimeInformation.ProcessArchitecture;
             }
+        }
+    }
+
+    /// <summary>
+    /// Mono's net.tcp channel factory and listener open a transaction scope that they never dispose, so its
+    /// transaction stays the ambient one of the thread that opened them, a thread xunit then reuses; an offline
+    /// database opened there would enlist in it and lock the file. Each offline test starts without it.
+    /// </summary>
+    public sealed class NoAmbientTransactionAttribute : BeforeAfterTestAttribute
+    {
+        public override void Before(MethodInfo methodUnderTest)
+        {
+            Transaction.Current = null;
         }
     }
 

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Security.Tests.JalneRio
 {
-    [Collection("OfflineDb")]
+    [Collection("OfflineDb"), NoAmbientTransaction]
     public class SyncFromServerTests
     {
         private readonly OfflineDbFixture _db;

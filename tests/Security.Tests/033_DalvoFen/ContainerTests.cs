@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Security.Tests.DalvoFen
 {
-    [Collection("OfflineDb")]
+    [Collection("OfflineDb"), NoAmbientTransaction]
     public class ContainerTests
     {
         private readonly OfflineDbFixture _db;

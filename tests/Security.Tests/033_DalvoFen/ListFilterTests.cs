@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Security.Tests.DalvoFen
 {
-    [Collection("OfflineDb")]
+    [Collection("OfflineDb"), NoAmbientTransaction]
     public class ListFilterTests
     {
         private readonly OfflineDbFixture _db;

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Security.Tests.DalvoFen
 {
-    [Collection("OfflineDb")]
+    [Collection("OfflineDb"), NoAmbientTransaction]
     public class TagAndOptionTests
     {
         private readonly OfflineDbFixture _db;
