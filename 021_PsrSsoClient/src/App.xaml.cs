@@ -7,6 +7,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Hardcodet.Wpf.TaskbarNotification;
 using CalbeTix.Language;
+using PsrClientLayer;
 using PsrSsoClient.Base;
 using PsrSsoClient.Helper;
 using PsrWpfClient.Utils.ClientCommunication;
@@ -54,7 +55,7 @@ namespace PsrSsoClient
             Client.NotificationService = new TrayNotificationService(text => Client.ShowTrayNotification(text));
             Client.LoginStatusChanged += (sender, args) => Dispatcher.Invoke(UpdateLogoutMenuItems);
 
-            await Client.ShowLoginWindow();
+            await Client.ShowLoginWindow((Client.LoadSettings() as ClientSettings)?.StartMinimizedToSystemTray == true);
 
             // A login handed over by another client replaces the automatic login.
             Task<bool> credentialsExchange = Client.StartCredentialsExchangeService();
