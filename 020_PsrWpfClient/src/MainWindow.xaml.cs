@@ -30,6 +30,7 @@ namespace PsrWpfClient
             _mainViewModel.Initialize();
             DataContext = _mainViewModel;
             InitializeComponent();
+            PsrNotifyIcon.Icon = App.Client.ApplicationIcon;
             SystemEvents.SessionSwitch += SystemEvents_SessionSwitch;
             var taskbarIntegration = new TaskbarButtonService { ProgressState = System.Windows.Shell.TaskbarItemProgressState.Normal };
             // The binding has no Source, so it resolves ProgressValue against the inherited
