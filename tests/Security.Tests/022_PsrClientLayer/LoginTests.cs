@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.ServiceModel;
 using AlleRo;
@@ -23,6 +21,7 @@ using PsrServiceClientLayer.Authentication.Models;
 using PsrServiceClientLayer.Service;
 using QuaveVia.PsrService;
 using Security.Tests.PsrServiceClientLayer;
+using Security.Tests.SeltaTra;
 using TorsaRo;
 using TorsaRo.RSA;
 using Xunit;
@@ -130,15 +129,6 @@ namespace Security.Tests.PsrClientLayer
             }
         }
 
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
         private static T OpenClient<T>(Func<NetTcpBinding, EndpointAddress, T> create, Uri uri) where T : ICommunicationObject
         {
             var client = create(new NetTcpBinding(SecurityMode.None), new EndpointAddress(uri));
@@ -154,8 +144,8 @@ namespace Security.Tests.PsrClientLayer
             new LoginModel();
 
             // Mono's net.tcp listener does not share a port between two endpoints.
-            var authUri = new Uri($"net.tcp://localhost:{FreePort()}/psrAuthService/");
-            var userUri = new Uri($"net.tcp://localhost:{FreePort()}/psrService/");
+            var authUri = new Uri($"net.tcp://localhost:{WebSocketExchangeTests.FreePort()}/psrAuthService/");
+            var userUri = new Uri($"net.tcp://localhost:{WebSocketExchangeTests.FreePort()}/psrService/");
             var authHost = new AuthHost();
             var host = new ServiceHost(authHost);
             host.AddServiceEndpoint(typeof(IAuthHost), new NetTcpBinding(SecurityMode.None), authUri);
