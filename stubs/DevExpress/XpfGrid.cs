@@ -69,9 +69,12 @@ namespace DevExpress.Xpf.Grid
             {
                 if (SelectedItems != null)
                 {
-                    SelectedItems.Clear();
-                    foreach (var item in grid.SelectedItems)
-                        SelectedItems.Add(item);
+                    // Only what changed, so a bound list reports each row once.
+                    foreach (var item in e.RemovedItems)
+                        SelectedItems.Remove(item);
+                    foreach (var item in e.AddedItems)
+                        if (!SelectedItems.Contains(item))
+                            SelectedItems.Add(item);
                 }
                 SelectionChanged?.Invoke(this, new GridSelectionChangedEventArgs());
             };
