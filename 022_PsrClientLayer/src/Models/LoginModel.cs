@@ -295,8 +295,8 @@ namespace PsrClientLayer.Models
         }
 
         /// <summary>
-        /// Hands the selected profile's host, database and host-resolution setting and the user name
-        /// to the login view, which logs in against them.
+        /// Hands the selected profile's host, database, host-resolution setting and server-certificate
+        /// check and the user name to the login view, which logs in against them.
         /// </summary>
         public void InitializeViewModel(SharedLoginViewModelBase loginView)
         {
@@ -304,6 +304,7 @@ namespace PsrClientLayer.Models
             loginView.HostIp = SelectedDatabaseProfile?.HostIp;
             loginView.Dbname = SelectedDatabaseProfile?.DatabaseName;
             loginView.ResolveDatabaseHostName = !(SelectedDatabaseProfile?.DoNotUseDomainNameResolution ?? false);
+            loginView.ClientSideCertificateValidation = GenerateCertificateValidation();
         }
 
         public void InitializeHashCallback(Func<byte[]> getUserHash, SessionId sessionId = null)
