@@ -9,6 +9,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using System.Windows.Interop;
 using System.Windows.Media;
 
 namespace DevExpress.Xpf.Core
@@ -24,6 +25,25 @@ namespace DevExpress.Xpf.Core
         protected virtual void OnClose()
         {
             Close();
+        }
+
+        protected override void OnSourceInitialized(EventArgs e)
+        {
+            base.OnSourceInitialized(e);
+            // The title bar's close button, Alt+F4 and the system menu send SC_CLOSE; they take
+            // OnClose's path too. A Close() from code does not.
+            HwndSource.FromHwnd(new WindowInteropHelper(this).Handle)?.AddHook(OnWindowMessage);
+        }
+
+        private IntPtr OnWindowMessage(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
+        {
+            const int WM_SYSCOMMAND = 0x0112, SC_CLOSE = 0xF060;
+            if (msg == WM_SYSCOMMAND && (wParam.ToInt64() & 0xFFF0) == SC_CLOSE)
+            {
+                handled = true;
+                OnClose();
+            }
+            return IntPtr.Zero;
         }
     }
 
