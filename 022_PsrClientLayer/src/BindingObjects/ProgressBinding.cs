@@ -47,7 +47,10 @@ namespace PsrClientLayer.BindingObjects
 
         public ProgressBinding ParentProgress { get; set; }
 
-        public CancellationTokenSource CancellationTokenSource { get; set; }
+        /// <summary>
+        /// Made with the progress, so the task it shows can check for a cancel and be cancelled.
+        /// </summary>
+        public CancellationTokenSource CancellationTokenSource { get; set; } = new CancellationTokenSource();
 
         public double CurrentValue
         {
