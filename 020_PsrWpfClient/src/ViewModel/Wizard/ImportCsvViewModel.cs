@@ -53,6 +53,8 @@ namespace PsrWpfClient.ViewModel.Wizard
             if (encoding == null || string.IsNullOrEmpty(ImportFile))
                 return;
             ImportCsvModel.EncodingTyp = encoding;
+            // What the model's view does when it is loaded: the preview makes the row lists that the full read fills.
+            ImportCsvModel.Loaded();
             Model.GetDataFromDataPath();
             RaisePropertyChanged(() => Model);
             OrganisationUnitChanged?.Invoke(this);
