@@ -167,7 +167,15 @@ namespace PsrClientLayer.Models
         #endregion
 
         #region public properties
-        public List<ImportErrorItem> Errors { get; set; }
+        private List<ImportErrorItem> _errors;
+        /// <summary>
+        /// The rows the file could not be read at; a new list instance is assigned to notify the view.
+        /// </summary>
+        public List<ImportErrorItem> Errors
+        {
+            get { return _errors; }
+            set { SetProperty(ref _errors, value, nameof(Errors)); }
+        }
         /// <summary>
         /// Gets or sets the EncodingTyp.
         /// </summary>
@@ -302,6 +310,7 @@ namespace PsrClientLayer.Models
                 {
                     ErrorText = BaseCsvImportViewResource.ImportFormatWrong
                 });
+                Errors = new List<ImportErrorItem>(Errors);
                 if (CurrentRunningTask != null)
                 {
                     foreach (var importErrorItem in error2)
@@ -716,6 +725,7 @@ namespace PsrClientLayer.Models
             {
                 ErrorText = BaseCsvImportViewResource.ImportFormatWrong
             });
+            Errors = new List<ImportErrorItem>(Errors);
             if (CurrentRunningTask != null)
             {
                 foreach (var importErrorItem in error2)
@@ -731,6 +741,9 @@ namespace PsrClientLayer.Models
         public void GetDataFromCsv(bool hasSettingsChanged, int dataCount = 0)
         {
             AssignmentActionTypes = new Dictionary<AssignmentActionType, string>();
+            // Inserting a column as an item or ignoring it is always offered.
+            AssignmentActionTypes.Add(AssignmentActionType.ActionTypeInsert, LanguageHelper.GetStringResourceByName(AssignmentActionType.ActionTypeInsert.ToString(), typeof(WizardFieldAssignmentViewResource), null));
+            AssignmentActionTypes.Add(AssignmentActionType.ActionTypeIgnore, LanguageHelper.GetStringResourceByName(AssignmentActionType.ActionTypeIgnore.ToString(), typeof(WizardFieldAssignmentViewResource), null));
             // Assignment targets are offered only when the user's rights allow tags or
             // organisation unit groups.
             if (Session.OptionHandler.GetBoolOption("UserRightOptionCanAddTag", false))

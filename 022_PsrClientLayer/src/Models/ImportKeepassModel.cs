@@ -41,6 +41,9 @@ namespace PsrClientLayer.Models
             // Action types are rebuilt on each read, and tagging is offered only when the user
             // option allows adding tags.
             AssignmentActionTypes = new Dictionary<AssignmentActionType, string>();
+            // Inserting a field as an item or ignoring it is always offered.
+            AssignmentActionTypes.Add(AssignmentActionType.ActionTypeInsert, LanguageHelper.GetStringResourceByName(AssignmentActionType.ActionTypeInsert.ToString(), typeof(WizardFieldAssignmentViewResource)));
+            AssignmentActionTypes.Add(AssignmentActionType.ActionTypeIgnore, LanguageHelper.GetStringResourceByName(AssignmentActionType.ActionTypeIgnore.ToString(), typeof(WizardFieldAssignmentViewResource)));
             if (Session.OptionHandler.GetBoolOption("UserRightOptionCanAddTag", false, false, false))
             {
                 AssignmentActionTypes.Add(AssignmentActionType.ActionTypeInsertAsTag,
