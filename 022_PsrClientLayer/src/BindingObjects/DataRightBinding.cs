@@ -38,6 +38,11 @@ namespace PsrClientLayer.BindingObjects
 
         public Guid LegitimateId => DataRight.LegitimateId;
 
+        /// <summary>
+        /// Name of the holder of the right, by which role members and unit rights are listed.
+        /// </summary>
+        public string LegitimateName => Legitimate?.DataName();
+
         public string DataName => DataRight.Data?.DataName();
 
         /// <summary>
