@@ -1,7 +1,9 @@
 using AlleRo;
 using PsrClientLayer.Base;
 using QuaveVia.PsrService;
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 
 namespace PsrClientLayer.Models
@@ -42,6 +44,25 @@ namespace PsrClientLayer.Models
                 OrganisationUnits.Clear();
                 OrganisationUnits.AddRange(items);
             }, TaskScheduler.FromCurrentSynchronizationContext());
+        }
+
+        /// <summary>
+        /// Deletes a user or a group of the list; the handler refuses units kept by an Active Directory in master key mode.
+        /// </summary>
+        public void DeleteOrganisationUnit(Guid organisationUnitId)
+        {
+            var organisationUnit = OrganisationUnits.FirstOrDefault(o => o.Id == organisationUnitId);
+            if (organisationUnit is JalrotorOrganisationUnitUser user)
+                Session.OrganisationUnitHandler.DeleteOrganisationUnitUser(user);
+            else if (organisationUnit is JalrotorOrganisationUnitGroup group)
+                Session.OrganisationUnitHandler.DeleteOrganisationUnitGroup(group);
+            else
+                return;
+            RunOnUiThread(() =>
+            {
+                OrganisationUnits.Remove(organisationUnit);
+                CurrentSession.Aggregators?.PublishRemoveEvent(SessionId, organisationUnit);
+            });
         }
     }
 }

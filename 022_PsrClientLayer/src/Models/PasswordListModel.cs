@@ -3,6 +3,7 @@ using AlleRo;
 using PsrClientLayer.Base;
 using PsrClientLayer.BindingObjects;
 using QuaveVia.PsrService;
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -56,6 +57,24 @@ namespace PsrClientLayer.Models
                 Passwords.Clear();
                 Passwords.AddRange(passwords.Select(p => new PasswordListItem(p, SessionId)));
             }, TaskScheduler.FromCurrentSynchronizationContext());
+        }
+
+        /// <summary>
+        /// Deletes a password of the list; a password sealed for the current user is refused before the server delete
+        /// (SimplePasswordListModel.ThrowIfSealed).
+        /// </summary>
+        public void DeletePassword(Guid passwordId)
+        {
+            var item = Passwords.FirstOrDefault(p => p.Password?.Id == passwordId);
+            if (item == null)
+                return;
+            SimplePasswordListModel.ThrowIfSealed(this, item.Password);
+            Session.ContainerHandler.DeleteContainer(item.Password);
+            RunOnUiThread(() =>
+            {
+                Passwords.Remove(item);
+                CurrentSession.Aggregators?.PublishRemoveEvent(SessionId, item.Password);
+            });
         }
     }
 }

@@ -1,7 +1,9 @@
 using AlleRo;
 using PsrClientLayer.Base;
 using QuaveVia.PsrService;
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 
 namespace PsrClientLayer.Models
@@ -42,6 +44,19 @@ namespace PsrClientLayer.Models
                 PasswordResets.Clear();
                 PasswordResets.AddRange(items);
             }, TaskScheduler.FromCurrentSynchronizationContext());
+        }
+
+        public void DeletePasswordReset(Guid passwordResetId)
+        {
+            var passwordReset = PasswordResets.FirstOrDefault(p => p.Id == passwordResetId);
+            if (passwordReset == null)
+                return;
+            Session.PasswordResetHandler.DeletePasswordReset(passwordReset.Id);
+            RunOnUiThread(() =>
+            {
+                PasswordResets.Remove(passwordReset);
+                CurrentSession.Aggregators?.PublishRemoveEvent(SessionId, passwordReset);
+            });
         }
     }
 }

@@ -140,16 +140,42 @@ namespace PsrClientLayer.Models
         {
             var password = container;
             if (password == null) return;
+            ThrowIfSealed(this, password);
+
+            Session?.ContainerHandler.DeleteContainer(container);
+            // The list change and the remove event are sent on the UI thread because DisplayData
+            // is bound to the view.
+            RunOnUiThread(() =>
+            {
+                // since the collection is sorted by name it would be very complex to remove it without searching for it
+                var listItem = DisplayData.FirstOrDefault(x => x.IsPassword && (x.Data as PasswordListItem)?.Password?.Id == password.Id);
+                if (listItem != null)
+                {
+                    DisplayData.Remove(listItem);
+                }
+
+                // Publishing the remove event also reaches OnContainerRemoved of this model, which
+                // looks for the same id again; by then the item is already gone.
+                CurrentSession.Aggregators?.PublishRemoveEvent(SessionId, password);
+            });
+        }
+
+        /// <summary>
+        /// Throws when a password item's seal keeps the current user from deleting the password;
+        /// the password list deletes through the same check.
+        /// </summary>
+        internal static void ThrowIfSealed(PsrBindableBase model, JalrotorContainer password)
+        {
             if (password.Items != null && password.Items.Count > 0)
             {
                 var hasSealedPasswordItems = false;
                 var passwordItems = password.Items.Where(item => item.IsPasswordItem());
                 foreach (var containerItem in passwordItems)
                 {
-                    var containerItemSealId = containerItem.GetSealId(SessionId);
+                    var containerItemSealId = containerItem.GetSealId(model.SessionId);
                     if (!containerItemSealId.HasValue) continue;
-                    var seal = Session?.SealHandler.GetSeal((Guid)containerItemSealId);
-                    var sealOpenType = seal?.GetSealOpenType(SessionId, containerItem.Id, CurrentSession.User.Id);
+                    var seal = model.Session?.SealHandler.GetSeal((Guid)containerItemSealId);
+                    var sealOpenType = seal?.GetSealOpenType(model.SessionId, containerItem.Id, CurrentSession.User.Id);
 
                     // A password counts as sealed when any password item's seal is in one of these
                     // states for the current user; one such item is enough to stop the delete, and
@@ -168,23 +194,6 @@ namespace PsrClientLayer.Models
                     throw new JalrotorException("The Password is sealed and therefore cannot be deleted.", JalrotorExceptionCode.C20047);
                 }
             }
-
-            Session?.ContainerHandler.DeleteContainer(container);
-            // The list change and the remove event are sent on the UI thread because DisplayData
-            // is bound to the view.
-            RunOnUiThread(() =>
-            {
-                // since the collection is sorted by name it would be very complex to remove it without searching for it
-                var listItem = DisplayData.FirstOrDefault(x => x.IsPassword && (x.Data as PasswordListItem)?.Password?.Id == password.Id);
-                if (listItem != null)
-                {
-                    DisplayData.Remove(listItem);
-                }
-
-                // Publishing the remove event also reaches OnContainerRemoved of this model, which
-                // looks for the same id again; by then the item is already gone.
-                CurrentSession.Aggregators?.PublishRemoveEvent(SessionId, password);
-            });
         }
 
         public void LoadLastSorting()

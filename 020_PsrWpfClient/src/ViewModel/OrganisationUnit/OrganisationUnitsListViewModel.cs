@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -22,6 +23,19 @@ namespace PsrWpfClient.ViewModel.OrganisationUnit
         {
             SetPreview(quickView => new OrganisationUnitPreviewViewModel(documentOperations, quickView));
         }
+
+        protected override bool CanCreateNew => true;
+
+        protected override bool CanDelete => true;
+
+        protected override string NewEditorTitle => OrganisationUnitsListViewResource.Group;
+
+        /// <summary>
+        /// New opens an empty group, the default new unit action of the client settings (NewGroup).
+        /// </summary>
+        protected override PsrViewModelBase CreateNewEditor() => new GroupEditViewModel(new JalrotorOrganisationUnitGroup(), Guid.Empty, DocumentOperations);
+
+        protected override void DeleteData(JalrotorData data) => Model.DeleteOrganisationUnit(data.Id);
 
         protected override JalrotorEntityObjectType GetObjectType(JalrotorData data) =>
             data is JalrotorOrganisationUnitUser ? JalrotorEntityObjectType.EntityObjectTypeUser : JalrotorEntityObjectType.EntityObjectTypeGroup;

@@ -25,9 +25,13 @@ namespace PsrWpfClient.ViewModel.PasswordReset
 
         protected override bool CanCreateNew => true;
 
+        protected override bool CanDelete => true;
+
         protected override string NewEditorTitle => PasswordResetListViewResource.New;
 
         protected override PsrViewModelBase CreateNewEditor() => new PasswordResetEditViewModel(DocumentOperations);
+
+        protected override void DeleteData(JalrotorData data) => Model.DeletePasswordReset(data.Id);
 
         protected override Task LoadModel() => Model.Load();
 

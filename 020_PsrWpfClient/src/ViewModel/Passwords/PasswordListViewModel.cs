@@ -36,6 +36,10 @@ namespace PsrWpfClient.ViewModel.Passwords
 
         protected override bool CanCreateNew => Model.CanAddPasswords;
 
+        protected override bool CanDelete => true;
+
+        protected override void DeleteData(JalrotorData data) => Model.DeletePassword(data.Id);
+
         protected override PsrViewModelBase CreateNewEditor() => new PasswordEditViewModel(Guid.Empty, DocumentOperations);
 
         /// <summary>
