@@ -38,7 +38,8 @@ namespace PsrWpfClient.ViewModel.Base
         protected BaseModuleViewModel(IMainWindowActions mainWindowActions)
         {
             MainWindowActions = mainWindowActions;
-            ForceDashboardDisplay = OptionWpfHelper.GetBoolOption(OptionDefaults.DashboardShowOnApplicationStart);
+            // The simple mode has no dashboard (SimpleModeModuleViewModel.ShowDashboard throws).
+            ForceDashboardDisplay = ModuleName != ModuleType.Simple && OptionWpfHelper.GetBoolOption(OptionDefaults.DashboardShowOnApplicationStart);
         }
 
         public IMainWindowActions MainWindowActions { get; }
