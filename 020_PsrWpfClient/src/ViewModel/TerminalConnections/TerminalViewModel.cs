@@ -1,14 +1,16 @@
 using System;
 using System.Windows.Media;
 using PsrWpfClient.ViewModel.Base;
+using PsrWpfClient.Wpf.Commands;
 using PsrWpfClient.Wpf.Interfaces;
 
 namespace PsrWpfClient.ViewModel.TerminalConnections
 {
     /// <summary>
-    /// Tab with the terminal session of an application: it opens itself as a document when created; its
-    /// view's terminal control (reached through the control service the view attaches) connects once the
-    /// tab is shown and is closed with the tab.
+    /// Tab with the terminal session of an application: it opens itself as a document when created, before
+    /// its view exists; its view's terminal control (reached through the control service the view attaches)
+    /// connects when the view has loaded (ViewLoadedCommand), or when the tab becomes active while its view
+    /// is there, and is closed with the tab.
     /// </summary>
     public abstract class TerminalViewModel<TSettings> : PsrViewModelBase, IDocumentBase
     {
@@ -30,6 +32,11 @@ namespace PsrWpfClient.ViewModel.TerminalConnections
         public string DocumentId => null;
 
         public double Scale { get => _scale; set => SetProperty(ref _scale, value, () => Scale); }
+
+        /// <summary>
+        /// Run by the view when it has loaded: the tab is shown and its control service is attached.
+        /// </summary>
+        public PsrDelegateCommand ViewLoadedCommand => new PsrDelegateCommand(() => ActiveChanged(true));
 
         /// <summary>
         /// Null while no view has attached its control service.
