@@ -84,7 +84,9 @@ namespace DevExpress.Xpf.Bars
 
     public class BarSplitButtonItem : BarButtonItem
     {
-        public object PopupControl { get; set; }
+        private object _popupControl;
+
+        public object PopupControl { get { return _popupControl; } set { _popupControl = value; HeldItems.TakeDataContext(this, value); } }
         public bool ActAsDropDown { get; set; }
     }
 
@@ -121,7 +123,12 @@ namespace DevExpress.Xpf.Bars
             public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture) => throw new NotSupportedException();
         }
 
-        public ObservableCollection<BarItem> Items { get; } = new ObservableCollection<BarItem>();
+        public BarSubItem()
+        {
+            Items = HeldItems.Of<BarItem>(this);
+        }
+
+        public ObservableCollection<BarItem> Items { get; }
         public object ItemLinksSource { get { return GetValue(ItemLinksSourceProperty); } set { SetValue(ItemLinksSourceProperty, value); } }
         public DataTemplate ItemTemplate { get; set; }
     }
@@ -141,11 +148,41 @@ namespace DevExpress.Xpf.Bars
     [ContentProperty("Items")]
     public class PopupMenu : FrameworkContentElement
     {
-        public ObservableCollection<BarItem> Items { get; } = new ObservableCollection<BarItem>();
+        public PopupMenu()
+        {
+            Items = HeldItems.Of<BarItem>(this);
+        }
+
+        public ObservableCollection<BarItem> Items { get; }
         public ObservableCollection<BarItemLink> ItemLinks { get; } = new ObservableCollection<BarItemLink>();
     }
 
     public class BarPopupBorderControl : ContentControl { }
+
+    /// <summary>
+    /// The items of a ribbon, ribbon page, menu or sub menu sit in plain collections, outside the logical tree, so
+    /// nothing hands them a DataContext: each item added takes the DataContext of the element that holds it, unless
+    /// it has its own (set, bound, or taken from an earlier holder).
+    /// </summary>
+    internal static class HeldItems
+    {
+        public static ObservableCollection<T> Of<T>(DependencyObject holder)
+        {
+            var items = new ObservableCollection<T>();
+            items.CollectionChanged += (sender, e) =>
+            {
+                foreach (object item in e.NewItems ?? new object[0])
+                    TakeDataContext(holder, item);
+            };
+            return items;
+        }
+
+        public static void TakeDataContext(DependencyObject holder, object item)
+        {
+            if (item is DependencyObject element && element.ReadLocalValue(FrameworkElement.DataContextProperty) == DependencyProperty.UnsetValue)
+                BindingOperations.SetBinding(element, FrameworkElement.DataContextProperty, new System.Windows.Data.Binding(nameof(FrameworkElement.DataContext)) { Source = holder });
+        }
+    }
 
     /// <summary>Sets a property of a bar or ribbon element to a value.</summary>
     public class UpdateAction : DependencyObject
@@ -168,7 +205,12 @@ namespace DevExpress.Xpf.Ribbon
             VisibilityProperty.OverrideMetadata(typeof(RibbonControl), new FrameworkPropertyMetadata(Visibility.Visible, null, (d, v) => ((RibbonControl)d).CoerceVisibility(v)));
         }
 
-        public ObservableCollection<RibbonDefaultPageCategory> Categories { get; } = new ObservableCollection<RibbonDefaultPageCategory>();
+        public RibbonControl()
+        {
+            Categories = HeldItems.Of<RibbonDefaultPageCategory>(this);
+        }
+
+        public ObservableCollection<RibbonDefaultPageCategory> Categories { get; }
 
         protected virtual object CoerceVisibility(object value) => value;
     }
@@ -176,21 +218,36 @@ namespace DevExpress.Xpf.Ribbon
     [ContentProperty("Pages")]
     public class RibbonDefaultPageCategory : FrameworkContentElement
     {
-        public ObservableCollection<RibbonPage> Pages { get; } = new ObservableCollection<RibbonPage>();
+        public RibbonDefaultPageCategory()
+        {
+            Pages = HeldItems.Of<RibbonPage>(this);
+        }
+
+        public ObservableCollection<RibbonPage> Pages { get; }
     }
 
     [ContentProperty("Groups")]
     public class RibbonPage : FrameworkContentElement
     {
+        public RibbonPage()
+        {
+            Groups = HeldItems.Of<RibbonPageGroup>(this);
+        }
+
         public object Caption { get; set; }
-        public ObservableCollection<RibbonPageGroup> Groups { get; } = new ObservableCollection<RibbonPageGroup>();
+        public ObservableCollection<RibbonPageGroup> Groups { get; }
     }
 
     [ContentProperty("Items")]
     public class RibbonPageGroup : FrameworkContentElement
     {
+        public RibbonPageGroup()
+        {
+            Items = HeldItems.Of<BarItem>(this);
+        }
+
         public object Caption { get; set; }
-        public ObservableCollection<BarItem> Items { get; } = new ObservableCollection<BarItem>();
+        public ObservableCollection<BarItem> Items { get; }
     }
 
     public class RibbonGalleryBarItem : BarItem { }
