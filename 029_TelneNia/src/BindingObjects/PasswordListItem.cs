@@ -13,5 +13,10 @@ namespace TelneNia.BindingObjects
         }
 
         public OmContainer Password { get; }
+
+        /// <summary>
+        /// The password's name, shown in the compact list.
+        /// </summary>
+        public string DataName => Password.DataName();
     }
 }
