@@ -1,5 +1,5 @@
 using System;
-using System.Collections.Generic;
+using System.Collections.Concurrent;
 
 namespace AlleRo
 {
@@ -10,12 +10,12 @@ namespace AlleRo
     public class InMemoryCache<T>
     {
         private readonly NamedLocker _locker;
-        private readonly Dictionary<string, CacheEntry> _cache;
+        private readonly ConcurrentDictionary<string, CacheEntry> _cache;
 
         private InMemoryCache()
         {
             _locker = new NamedLocker();
-            _cache = new Dictionary<string, CacheEntry>();
+            _cache = new ConcurrentDictionary<string, CacheEntry>();
         }
 
         private class CacheEntry
@@ -51,8 +51,6 @@ namespace AlleRo
 
         public bool Contains(string key)
         {
-            // Locking per key guards each entry, but the shared dictionary is still reached by
-            // threads holding different keys.
             lock (_locker.GetLock(key))
             {
                 if (!_cache.TryGetValue(key, out var entry))
@@ -61,7 +59,7 @@ namespace AlleRo
                 // Expired entries are dropped when first checked, not by any background sweep.
                 if (entry.IsExpired())
                 {
-                    _cache.Remove(key);
+                    _cache.TryRemove(key, out _);
                     return false;
                 }
                 return true;
@@ -83,7 +81,7 @@ namespace AlleRo
                     // wait for it instead of running it twice.
                     var addItem = addFunc.Invoke(key);
                     var newEntry = new CacheEntry(addItem, expirationTimeSpan);
-                    _cache.Add(key, newEntry);
+                    _cache[key] = newEntry;
 
                     return addItem;
                 }

@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Threading;
+using System.Threading.Tasks;
 using AlleRo;
 using Xunit;
 
@@ -68,6 +70,17 @@ namespace Security.Tests.AlleRo
             Assert.NotSame(first, second);
             Thread.Sleep(100);
             Assert.False(cache.Contains(key));
+        }
+
+        [Fact]
+        public void GetOrAddOnDifferentKeysAtOnceKeepsEveryEntry()
+        {
+            var cache = InMemoryCache<Item>.Instance;
+            var keys = Enumerable.Range(0, 2000).Select(i => Guid.NewGuid().ToString()).ToList();
+            var added = new ConcurrentDictionary<string, Item>();
+            Parallel.ForEach(keys, key => added[key] = cache.GetOrAdd(key, null, new Item()));
+
+            Assert.All(keys, key => Assert.Same(added[key], cache.GetOrAdd(key, null, new Item())));
         }
     }
 
