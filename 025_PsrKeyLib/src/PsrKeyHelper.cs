@@ -46,9 +46,9 @@ namespace PsrKeyLib
             // A null result from decryption is treated as a wrong password, not as a missing key.
             if (userPrivateKey == null)
             {
-                throw new LoginException(ConnectionResource.WrongLoginData);
+                throw new LoginException(string.Format(ConnectionResource.WrongLoginData, string.Empty));
             }
-            var userRsa = new JalrotorRsa { PrivateKey = userPrivateKey };
+            var userRsa = ReadUserKey(userPrivateKey);
             // When a server public key is set, the hash is sent unsigned; only without one is it
             // signed with the user's private key.
             if (_serverPublicKey == null)
@@ -59,6 +59,23 @@ namespace PsrKeyLib
             else
             {
                 _userHashSigned = _userHash;
+            }
+        }
+
+        /// <summary>
+        /// Reads the user's private key from the bytes that the password decrypted. A wrong
+        /// password mostly fails the unpadding (null), but now and then unpads by chance into
+        /// bytes that are no key: both end as a wrong password.
+        /// </summary>
+        public static JalrotorRsa ReadUserKey(byte[] userPrivateKey)
+        {
+            try
+            {
+                return new JalrotorRsa { PrivateKey = userPrivateKey };
+            }
+            catch (Exception)
+            {
+                throw new LoginException(string.Format(ConnectionResource.WrongLoginData, string.Empty));
             }
         }
 
@@ -78,9 +95,9 @@ namespace PsrKeyLib
             var userPrivateKey = JalrotorEncryption.DecryptWithPassword(userPassword, CurrentUserRightKey);
             if (userPrivateKey == null)
             {
-                throw new LoginException(ConnectionResource.WrongLoginData);
+                throw new LoginException(string.Format(ConnectionResource.WrongLoginData, string.Empty));
             }
-            var userRsa = new JalrotorRsa { PrivateKey = userPrivateKey };
+            var userRsa = ReadUserKey(userPrivateKey);
             CurrentUserKey = new UserKey(user, userRsa);
             // An empty or null list leaves the new key with whatever role keys UserKey starts
             // with, rather than clearing them.

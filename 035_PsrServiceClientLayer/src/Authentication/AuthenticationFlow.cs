@@ -461,7 +461,7 @@ namespace PsrServiceClientLayer.Authentication
 
             credential.ChallengeSignature = userKeySignatureRequirement.ChallengeSignature;
 
-            JalrotorRsa rsa = new JalrotorRsa() { PrivateKey = _userKey };
+            JalrotorRsa rsa = PsrKeyHelper.ReadUserKey(_userKey);
             // Signing the server's challenge with the user's private key proves the user holds it.
             // The challenge and the server's own signature are sent back unchanged.
             credential.UserKeyChallengeSignature = rsa.SignData(userKeySignatureRequirement.Challenge);

@@ -53,16 +53,17 @@ namespace Security.Tests.PsrKeyLib
         [Fact]
         public void WrongPasswordIsRefused()
         {
+            var wrong = Encoding.UTF8.GetBytes("falsch");
+            var message = string.Format(ConnectionResource.WrongLoginData, string.Empty);
             var helper = HelperWithStoredKey();
-            // About one stored key in 256 unpads under a wrong password by chance (its key import fails then): take one that doesn't.
-            while (JalrotorEncryption.DecryptWithPassword(Encoding.UTF8.GetBytes("falsch"), helper.CurrentUserRightKey) != null)
-            {
-                helper = HelperWithStoredKey();
-            }
-
-            Assert.Equal(ConnectionResource.WrongLoginData, Assert.Throws<LoginException>(() => helper.InitializeCurrentUserKeys(Encoding.UTF8.GetBytes("falsch"), User, null)).Message);
-            Assert.Equal(ConnectionResource.WrongLoginData, Assert.Throws<LoginException>(() => helper.InitializeUserHashSigned(Encoding.UTF8.GetBytes("falsch"))).Message);
+            Assert.Equal(message, Assert.Throws<LoginException>(() => helper.InitializeCurrentUserKeys(wrong, User, null)).Message);
+            Assert.Equal(message, Assert.Throws<LoginException>(() => helper.InitializeUserHashSigned(wrong)).Message);
             Assert.Null(helper.CurrentUserKey);
+
+            // Now and then a wrong password unpads by chance, into bytes that are no key.
+            helper.CurrentUserRightKey = JalrotorEncryption.EncryptWithPassword(wrong, Secret);
+            Assert.Equal(message, Assert.Throws<LoginException>(() => helper.InitializeCurrentUserKeys(wrong, User, null)).Message);
+            Assert.Equal(message, Assert.Throws<LoginException>(() => helper.InitializeUserHashSigned(wrong)).Message);
         }
 
         [Fact]
