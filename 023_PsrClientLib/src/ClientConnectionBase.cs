@@ -594,7 +594,7 @@ namespace PsrClientLib
             this.CurrentUser = this.GetPsrService().GetOrganisationUnitUser(this.CurrentUserId);
             if (this.CurrentUser == null)
             {
-                throw new LoginException(ConnectionResource.WrongLoginData);
+                throw new LoginException(string.Format(ConnectionResource.WrongLoginData, string.Empty));
             }
         }
 

@@ -526,7 +526,7 @@ namespace PsrWpfClient.ViewModel.Passwords
 
         private void NoSecretInfoWindow()
         {
-            JalrotorMessageBoxHelper.ShowDialog(PasswordEditViewResource.OtpSecretEmptyMandatory, ExceptionResource.WarningTitle,
+            JalrotorMessageBoxHelper.ShowDialog(string.Format(PasswordEditViewResource.OtpSecretEmptyMandatory, string.Empty), ExceptionResource.WarningTitle,
                 MessageBoxButton.OK, MessageBoxImage.Information, OptionWpfHelper.ApplicationUiScale);
         }
 
