@@ -31,7 +31,7 @@ namespace TelneNia.Model
 
 			// Starts with one content group holding one empty search field, so Search always has a
 			// field to write the search text into.
-			SearchListFilter = new ContainerListFilter
+			SearchListFilter = new ListFilter
 			{
 				FilterGroups = new List<ListFilterGroup>
 				{
@@ -68,7 +68,7 @@ namespace TelneNia.Model
 			SearchListFilter.SaveFilter = false;
 			if (_entityObjectType.Contains(JalrotorEntityObjectType.EntityObjectTypePassword))
 			{
-				var containers = Session.ContainerHandler.GetContainerList(OmContainerBase.OmContainerType.ContainerPassword, (ContainerListFilter)SearchListFilter)?.OrderBy(i => i.DataName())?.ToList();
+				var containers = Session.ContainerHandler.GetContainerList(OmContainerBase.OmContainerType.ContainerPassword, ContainerSearchFilter())?.OrderBy(i => i.DataName())?.ToList();
 				if (containers != null)
 				{
 					foreach (var item in containers)
@@ -112,7 +112,7 @@ namespace TelneNia.Model
 			}
 			if (_entityObjectType.Contains(JalrotorEntityObjectType.EntityObjectTypeFormular))
 			{
-				var formulars = Session.ContainerHandler.GetContainerList(OmContainerBase.OmContainerType.ContainerFormular, (ContainerListFilter)SearchListFilter)?.OrderBy(i => i.DataName())?.ToList();
+				var formulars = Session.ContainerHandler.GetContainerList(OmContainerBase.OmContainerType.ContainerFormular, ContainerSearchFilter())?.OrderBy(i => i.DataName())?.ToList();
 				if (formulars != null)
 				{
 					foreach (var item in formulars)
@@ -131,6 +131,16 @@ namespace TelneNia.Model
 				}
 			}
 			return SearchResults;
+		}
+
+		/// <summary>
+		/// Container searches take a ContainerListFilter with the search's groups; the user, role and
+		/// application searches keep the plain one, since the data layer adds a container-type condition
+		/// to every query that gets a ContainerListFilter.
+		/// </summary>
+		private ContainerListFilter ContainerSearchFilter()
+		{
+			return SearchListFilter as ContainerListFilter ?? new ContainerListFilter { FilterGroups = SearchListFilter.FilterGroups };
 		}
 
 		private List<DataSearchBinding> SearchInTemporaryList(string search)
