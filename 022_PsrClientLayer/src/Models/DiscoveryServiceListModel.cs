@@ -539,8 +539,10 @@ namespace PsrClientLayer.Models
         {
             string stringResourceValue = GetDiscoveryRessourceText(enumString);
 
-            // Missing resources fall back to the enum name itself.
-            return stringResourceValue ?? enumString;
+            // Missing resources fall back to the enum name itself. A text keyed by a class name may be the
+            // format of a discovered item of that class ("User": "Running as '{0}'."): shown as a name, its
+            // placeholder stays empty.
+            return stringResourceValue != null ? string.Format(stringResourceValue, string.Empty) : enumString;
         }
     }
 }
