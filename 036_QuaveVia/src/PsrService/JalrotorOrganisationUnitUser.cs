@@ -96,5 +96,13 @@ namespace QuaveVia.PsrService {
                 RaisePropertyChanged("LastPasswordChange");
             }
         }
+
+        public override AlleRo.JalrotorEntityObjectType DataType() {
+            return AlleRo.JalrotorEntityObjectType.EntityObjectTypeUser;
+        }
+
+        public override string DataName() {
+            return UserName;
+        }
     }
 }
