@@ -63,9 +63,11 @@ namespace DevExpress.Xpf.Editors
     }
 
     public class TextEdit : TextEditBase { }
-    /// <summary>What is typed in its password box becomes EditValue.</summary>
+    /// <summary>What is typed in its password box becomes EditValue, and an EditValue set from elsewhere shows in the box.</summary>
     public class PasswordBoxEdit : TextEditBase
     {
+        private PasswordBox _passwordBox;
+
         static PasswordBoxEdit()
         {
             DefaultStyleKeyProperty.OverrideMetadata(typeof(PasswordBoxEdit), new FrameworkPropertyMetadata(typeof(PasswordBoxEdit)));
@@ -76,11 +78,19 @@ namespace DevExpress.Xpf.Editors
         public override void OnApplyTemplate()
         {
             base.OnApplyTemplate();
-            if (GetTemplateChild("PART_Password") is PasswordBox passwordBox)
+            _passwordBox = GetTemplateChild("PART_Password") as PasswordBox;
+            if (_passwordBox != null)
             {
-                passwordBox.Password = Text;
-                passwordBox.PasswordChanged += (sender, e) => EditValue = passwordBox.Password;
+                _passwordBox.Password = Text;
+                _passwordBox.PasswordChanged += (sender, e) => EditValue = _passwordBox.Password;
             }
+        }
+
+        protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)
+        {
+            base.OnPropertyChanged(e);
+            if (e.Property == EditValueProperty && _passwordBox != null && _passwordBox.Password != Text)
+                _passwordBox.Password = Text;
         }
     }
     public class SearchControl : Control
