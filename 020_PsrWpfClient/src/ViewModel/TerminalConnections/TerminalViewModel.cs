@@ -36,7 +36,9 @@ namespace PsrWpfClient.ViewModel.TerminalConnections
         /// <summary>
         /// Run by the view when it has loaded: the tab is shown and its control service is attached.
         /// </summary>
-        public PsrDelegateCommand ViewLoadedCommand => new PsrDelegateCommand(() => ActiveChanged(true));
+        public PsrDelegateCommand ViewLoadedCommand => _viewLoadedCommand ?? (_viewLoadedCommand = new PsrDelegateCommand(() => ActiveChanged(true)));
+
+        private PsrDelegateCommand _viewLoadedCommand;
 
         /// <summary>
         /// Null while no view has attached its control service.
