@@ -1,7 +1,9 @@
 using AlleRo;
 using PsrClientLayer.Base;
 using QuaveVia.PsrService;
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 
 namespace PsrClientLayer.Models
@@ -29,6 +31,18 @@ namespace PsrClientLayer.Models
         public AddRangeObservableCollection<JalrotorReportQueryConfig> SelectedReportQueryConfigs { get; } = new AddRangeObservableCollection<JalrotorReportQueryConfig>();
 
         public void ChangeFilter(ListFilter filter) => Filter = filter;
+
+        /// <summary>
+        /// Deletes the listed report query configuration of the id on the server, then tells the editors and system tasks that show it.
+        /// </summary>
+        public void DeleteReportQueryConfig(Guid reportQueryConfigId)
+        {
+            var reportQueryConfig = ReportQueryConfigs.FirstOrDefault(c => c.Id == reportQueryConfigId);
+            if (reportQueryConfig == null)
+                return;
+            Session.ReportQueryConfigHandler.DeleteReportQueryConfig(reportQueryConfig);
+            CurrentSession.Aggregators?.PublishRemoveEvent(SessionId, reportQueryConfig);
+        }
 
         /// <summary>
         /// Loads the report query configurations of the filter off the UI thread and replaces the list on the caller's context.

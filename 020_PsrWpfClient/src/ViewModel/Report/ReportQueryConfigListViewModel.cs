@@ -24,7 +24,11 @@ namespace PsrWpfClient.ViewModel.Report
 
         protected override bool CanCreateNew => true;
 
+        protected override bool CanDelete => true;
+
         protected override PsrViewModelBase CreateNewEditor() => new ReportQueryConfigEditViewModel(DocumentOperations);
+
+        protected override void DeleteData(JalrotorData data) => Model.DeleteReportQueryConfig(data.Id);
 
         protected override Task LoadModel() => Model.Load();
 
