@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using DevExpress.Mvvm;
 using AlleLio.Language;
 using AlleRo;
 using PsrClientLayer.Models;
@@ -21,7 +22,24 @@ namespace PsrWpfClient.ViewModel.Applications
                 JalrotorEntityObjectType.EntityObjectTypeApplication, m => m.SelectedApplications)
         {
             SetPreview(quickView => new ApplicationPreviewViewModel(documentOperations, quickView));
+            NewApplicationCommand = new DelegateCommand<JalrotorApplicationType>(NewApplication);
         }
+
+        /// <summary>
+        /// Opens the editor of a new application of the type; the view enables it for each type by the model's CanAdd flag of that type.
+        /// </summary>
+        public DelegateCommand<JalrotorApplicationType> NewApplicationCommand { get; }
+
+        private void NewApplication(JalrotorApplicationType applicationType)
+        {
+            var editor = new ApplicationEditViewModel(applicationType, DocumentOperations);
+            if (editor.ExceptionOnCreation)
+                editor.Dispose();
+            else
+                DocumentOperations.AddDocument(NewEditorTitle, editor);
+        }
+
+        protected override string NewEditorTitle => ApplicationEditViewResource.NewApplication;
 
         protected override bool CanDelete => true;
 
