@@ -1,11 +1,14 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using DevExpress.Mvvm;
 using AlleLio.Language;
 using AlleRo;
 using PsrClientLayer.Models;
 using QuaveVia.PsrService;
 using WelroDex;
+using PsrWpfClient.ExceptionHandling;
 using PsrWpfClient.ViewModel.Base;
 using PsrWpfClient.ViewModel.Common;
 
@@ -20,6 +23,24 @@ namespace PsrWpfClient.ViewModel.SystemTasks
             : base(new SystemTaskListModel { Filter = filter }, OptionDefaults.SystemTaskUiOrientation, "SystemTaskUiGridWidth", documentOperations, mainWindowActions,
                 JalrotorEntityObjectType.EntityObjectTypeSystemTask, m => m.SelectedSystemTasks)
         {
+            NewSystemTaskCommand = new DelegateCommand<JalrotorSystemTaskType>(NewSystemTask);
+        }
+
+        /// <summary>
+        /// Opens the editor on the new task of the type that the server gives.
+        /// </summary>
+        public DelegateCommand<JalrotorSystemTaskType> NewSystemTaskCommand { get; }
+
+        private void NewSystemTask(JalrotorSystemTaskType taskType)
+        {
+            try
+            {
+                DocumentOperations.AddDocument(NewEditorTitle, new SystemTaskEditViewModel(DocumentOperations, Model.GetNewSystemTask(taskType)));
+            }
+            catch (Exception ex)
+            {
+                ExceptionNotificationHelper.ShowMessage(ex);
+            }
         }
 
         protected override bool CanDelete => true;
