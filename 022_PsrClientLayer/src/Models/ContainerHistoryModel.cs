@@ -566,12 +566,13 @@ namespace PsrClientLayer.Models
             }
             // Refilling CompareHistory makes the bound list push a selection back into
             // SelectedCompareHistoryItem; the flag makes that setter ignore it, so AddCompareItem
-            // does not run again with a half-built list.
+            // does not run again with a half-built list. The pick is cleared after, where the setter
+            // takes it, so no version that left the picker stays picked.
             _ignoreSelectionChange = true;
             CompareHistory.Clear();
             CompareHistory.AddRange(History.Where(i => i != SelectedHistoryItem && !CompareHistoryItems.Contains(i)));
-            SelectedCompareHistoryItem = null;
             _ignoreSelectionChange = false;
+            SelectedCompareHistoryItem = null;
             IsCompareEnabled = CompareHistory.Count > 0;
             // The compare picker is shown only while there is something left to pick and fewer
             // than three versions are compared, because only three compare colours exist.
