@@ -58,6 +58,8 @@ namespace PsrWpfClient.ViewModel.Base
                 {
                     return;
                 }
+                if (oldDocument != null) oldDocument.IsActive = false;
+                if (value != null) value.IsActive = true;
                 (oldDocument?.Content as IDocumentBase)?.ActiveChanged(false);
                 RibbonService?.HideContextualPage(oldDocument?.Content);
                 (value?.Content as IDocumentBase)?.ActiveChanged(true);
