@@ -52,14 +52,14 @@ namespace PelreTec.Structure
         }
 
         /// <summary>
-        /// d =&gt; (d as OmContainerBase).Name.Contains(search), translatable by a LINQ provider.
+        /// d =&gt; (d as OmContainer).Name.Contains(search), on the mapped type, so LINQ to Entities translates it.
         /// </summary>
         public override Expression<Func<T, bool>> ContentSearchExpression<T>(string search)
         {
             ParameterExpression parm = Expression.Parameter(typeof(T), "d");
             return Expression.Lambda<Func<T, bool>>(
                 Expression.Call(
-                    Expression.Property(Expression.TypeAs(parm, typeof(OmContainerBase)), typeof(OmContainerBase).GetProperty(nameof(Name))),
+                    Expression.Property(Expression.TypeAs(parm, typeof(OmContainer)), typeof(OmContainerBase).GetProperty(nameof(Name))),
                     typeof(string).GetMethod("Contains", new Type[] { typeof(string) }),
                     Expression.Constant(search)),
                 parm);

@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using AlleRo;
 using ElnoTra.FilterObjects;
+using PelreTec.Structure;
 using Security.Tests.Offline;
 using TelneNia;
 using TelneNia.Model;
@@ -34,6 +36,26 @@ namespace Security.Tests.TelneNia
             Assert.Equal(new[] { "alice" }, _db.Connection.OrganisationOperations.GetOrganisationUnitUserList(model.SearchListFilter).Select(u => u.DataName()));
             Assert.Empty(_db.Connection.RoleOperations.GetRoleList(model.SearchListFilter));
             Assert.Empty(_db.Connection.ApplicationOperations.GetApplicationList(model.SearchListFilter));
+        }
+
+        [OfflineDbFact]
+        public void FormQueryFindsTheMatchingFormAndNoneForOtherText()
+        {
+            var form = new OmContainer { ContainerType = OmContainerBase.OmContainerType.ContainerFormular, Name = "Travel form", TimeStamp = DateTime.Now };
+            _db.Sync(form);
+            _db.AddRight(form.Id, OmRights.RightRead);
+            var model = new DataSearchModel(new OmSessionId(Guid.NewGuid().ToString()), new List<JalrotorEntityObjectType> { JalrotorEntityObjectType.EntityObjectTypeFormular });
+            var field = model.SearchListFilter.FilterGroups.OfType<ListFilterGroupContent>().Single().SearchList.Single();
+            field.FilterActive = true;
+            var filter = (ContainerListFilter)typeof(DataSearchModel).GetMethod("ContainerSearchFilter", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(model, null);
+            string[] Forms(string search)
+            {
+                field.Search = search;
+                return _db.Connection.ContainerOperations.GetContainerList(OmContainerBase.OmContainerType.ContainerFormular, filter).Select(c => c.DataName()).ToArray();
+            }
+
+            Assert.Equal(new[] { "Travel form" }, Forms("vel fo"));
+            Assert.Empty(Forms("Holiday"));
         }
     }
 }
