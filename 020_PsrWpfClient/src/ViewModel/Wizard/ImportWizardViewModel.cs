@@ -109,7 +109,7 @@ namespace PsrWpfClient.ViewModel.Wizard
             var dataLines = new List<string>();
             
 
-            if (ImportHandler.ImportType == BaseImportModel.SupportedImportTypes.Csv)
+            if (ImportHandler.ImportType == BaseImportModel.SupportedImportTypes.Csv || ImportHandler.ImportType == BaseImportModel.SupportedImportTypes.KeepassCsv)
             {
                 if (!(ImportHandler?.CurrentConfigViewModel?.Model is ImportCsvModel csvModel))
                     return;
@@ -258,6 +258,7 @@ namespace PsrWpfClient.ViewModel.Wizard
             var filter = "";
             switch (ImportHandler.ImportType)
             {
+                case BaseImportModel.SupportedImportTypes.KeepassCsv:
                 case BaseImportModel.SupportedImportTypes.Csv:
                     extension = ImportWizardViewResource.DefaultExtensionCsv;
                     filter = ImportWizardViewResource.FilterCsv;
@@ -292,8 +293,9 @@ namespace PsrWpfClient.ViewModel.Wizard
         {
             switch (ImportHandler.ImportType)
             {
+                case BaseImportModel.SupportedImportTypes.KeepassCsv:
                 case BaseImportModel.SupportedImportTypes.Csv:
-                    CurrentConfigViewModel = new ImportCsvViewModel(ImportStructureFormat.ImportStructureCsvV7, SelectedEncodingType);
+                    CurrentConfigViewModel = new ImportCsvViewModel(ImportHandler.ImportType == BaseImportModel.SupportedImportTypes.KeepassCsv ? ImportStructureFormat.ImportStructureCsvKeePass : ImportStructureFormat.ImportStructureCsvV7, SelectedEncodingType);
                     ((ImportCsvViewModel)CurrentConfigViewModel).OrganisationUnitChanged += Handler;
                     ((ImportCsvViewModel)CurrentConfigViewModel).ImportFileChanged += ((ImportCsvViewModel)CurrentConfigViewModel).OnImportFileChanged;
                     break;
