@@ -16,6 +16,8 @@ namespace PsrWpfClient.ViewModel.Wizard
         public override void PageEnter(bool fromPreviousPage)
         {
             ImportHandler.CurrentConfigViewModel?.Model?.GetDataFromDataPath();
+            // The columns may change here, so the field page has to build its assignments again.
+            ImportHandler.HasSettingsChanged = true;
             base.PageEnter(fromPreviousPage);
         }
     }

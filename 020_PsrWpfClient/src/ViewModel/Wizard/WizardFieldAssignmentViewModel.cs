@@ -5,11 +5,12 @@ namespace PsrWpfClient.ViewModel.Wizard
 {
     /// <summary>
     /// The field assignment page of the import wizard: the columns of the file are assigned to
-    /// fields on the model's column bindings.
+    /// fields on the model's column bindings. Finished once it has built the assignments for the
+    /// current columns: the type and settings pages set HasSettingsChanged, building clears it.
     /// </summary>
     public class WizardFieldAssignmentViewModel : ModelWizardPage
     {
-        public WizardFieldAssignmentViewModel(ImportHandler importHandler) : base(importHandler, () => importHandler.CurrentConfigViewModel?.Model?.ListViewColumnBindingList != null)
+        public WizardFieldAssignmentViewModel(ImportHandler importHandler) : base(importHandler, () => !importHandler.HasSettingsChanged)
         {
             ImportHandler = importHandler;
         }
@@ -28,6 +29,7 @@ namespace PsrWpfClient.ViewModel.Wizard
                 AssignmentItems.Clear();
                 foreach (var field in ImportHandler.CurrentConfigViewModel?.Model?.FieldList ?? new List<string>())
                     AssignmentItems.Add(new AssignmentItem(field, ImportHandler.ImportType));
+                ImportHandler.HasSettingsChanged = false;
             }
             base.PageEnter(fromPreviousPage);
         }
