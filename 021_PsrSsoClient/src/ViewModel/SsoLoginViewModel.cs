@@ -75,6 +75,7 @@ namespace PsrSsoClient.ViewModel
         public Task Prepare()
         {
             LoginModel.DatabaseProfiles.AddRange(LoginModel.LoadDatabaseProfiles());
+            LoginModel.DatabaseProfiles.AddRange(LoginModel.LoadRegistryProfiles());
             Guid lastProfileId = LoginModel.LoadLastDatabaseProfile();
             LoginModel.SelectedDatabaseProfile = LoginModel.DatabaseProfiles.FirstOrDefault(p => p.Id == lastProfileId) ?? LoginModel.DatabaseProfiles.FirstOrDefault();
 

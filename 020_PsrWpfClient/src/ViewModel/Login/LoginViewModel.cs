@@ -39,6 +39,7 @@ namespace PsrWpfClient.ViewModel.Login
         {
             CreateCurrentSession();
             LoginModel.DatabaseProfiles.AddRange(LoginModel.LoadDatabaseProfiles());
+            LoginModel.DatabaseProfiles.AddRange(LoginModel.LoadRegistryProfiles());
             Guid lastProfileId = LoginModel.LoadLastDatabaseProfile();
             LoginModel.UserNameOrProfileChanged += (sender, args) => LoginModel.InitializeViewModel(BaseLoginViewModel);
             // "/logindata db='NAME'; u='USER'" preselects the profile of that database and the user.
