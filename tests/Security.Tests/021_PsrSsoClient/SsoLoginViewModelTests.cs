@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
+using IxleTia;
 using Microsoft.Win32;
 using PsrClientLayer;
 using PsrClientLayer.Handler;
@@ -17,7 +18,7 @@ namespace Security.Tests.PsrSsoClient
         [Fact]
         public void TheLoginOffersTheSettingsProfilesThenTheRegistryProfilesAndSelectsTheLastUsed()
         {
-            const string profilesKey = @"SOFTWARE\FENRANO\Password Safe and Repository 8\DatabaseProfiles\";
+            const string profilesKey = JalrotorRegistryConst.Psr8RegistryPath + @"\DatabaseProfiles\";
             var name = "admin-" + Guid.NewGuid();
             var id = Guid.NewGuid();
             using (var key = Registry.CurrentUser.CreateSubKey(profilesKey + name))
