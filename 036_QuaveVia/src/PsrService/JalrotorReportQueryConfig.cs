@@ -20,5 +20,9 @@ namespace QuaveVia.PsrService {
         
         [System.Runtime.Serialization.DataMemberAttribute()]
         public System.Nullable<System.Guid> GuidForFilteringPurposes { get; set; }
+
+        public override string DataName() {
+            return ConfigName;
+        }
     }
 }
