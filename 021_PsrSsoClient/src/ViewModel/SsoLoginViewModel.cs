@@ -47,7 +47,7 @@ namespace PsrSsoClient.ViewModel
                 if (!saved) return;
                 LoginModel.ChangeDatabaseProfile(profile);
                 HandProfileToLogin();
-            }), () => LoginModel.SelectedDatabaseProfile != null);
+            }), () => LoginModel.CanChangeDatabaseProfile(LoginModel.SelectedDatabaseProfile));
             OfflineLoginCommand = new DelegateCommand(OfflineLogin);
         }
 

@@ -1,0 +1,25 @@
+using System.ComponentModel;
+using PsrClientLayer;
+using PsrClientLayer.Models;
+using Xunit;
+
+namespace Security.Tests.PsrClientLayer
+{
+    public class DatabaseProfileModelTests
+    {
+        [Fact]
+        public void TheProfileWindowRefusesABlankHostAndSavesGoodValuesTrimmed()
+        {
+            var profile = new DatabaseProfileSettings { ProfileName = "Own", HostIp = "server", DatabaseName = "Db" };
+            var model = new DatabaseProfileModel(profile) { DatabaseName = " Other ", HostIp = " " };
+
+            Assert.Null(model.SaveProfile());
+            Assert.NotEmpty(((INotifyDataErrorInfo)model).GetErrors(nameof(model.HostIp)));
+            Assert.Equal(("server", "Db"), (profile.HostIp, profile.DatabaseName));
+
+            model.HostIp = " host ";
+            Assert.Same(profile, model.SaveProfile());
+            Assert.Equal(("Own", "host", "Other"), (profile.ProfileName, profile.HostIp, profile.DatabaseName));
+        }
+    }
+}
