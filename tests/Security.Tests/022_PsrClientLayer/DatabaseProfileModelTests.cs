@@ -1,5 +1,7 @@
+using System;
 using System.ComponentModel;
 using PsrClientLayer;
+using PsrClientLayer.Handler;
 using PsrClientLayer.Models;
 using Xunit;
 
@@ -11,7 +13,11 @@ namespace Security.Tests.PsrClientLayer
         public void TheProfileWindowRefusesABlankHostAndSavesGoodValuesTrimmed()
         {
             var profile = new DatabaseProfileSettings { ProfileName = "Own", HostIp = "server", DatabaseName = "Db" };
+            // The model takes the agent's session id, as SsoClient's start hands it on.
+            var previousRequest = CurrentSession.OnSessionIdRequest;
+            CurrentSession.OnSessionIdRequest = () => new SessionId(Guid.NewGuid().ToString());
             var model = new DatabaseProfileModel(profile) { DatabaseName = " Other ", HostIp = " " };
+            CurrentSession.OnSessionIdRequest = previousRequest;
 
             Assert.Null(model.SaveProfile());
             Assert.NotEmpty(((INotifyDataErrorInfo)model).GetErrors(nameof(model.HostIp)));
