@@ -23,8 +23,7 @@ namespace PsrSsoClient.View
             Width = 400;
             Height = 500;
             _profileModel = new DatabaseProfileModel(profile);
-            DataContext = profile;
-            Content = new StackPanel { Children = { new ContentControl { Content = _profileModel }, new ContentControl { Content = profile } } };
+            Content = new ContentControl { Content = _profileModel };
             CommandBindings.Add(new CommandBinding(ApplicationCommands.Save, (sender, args) => Save()));
             Closed += (sender, args) => closeAction?.Invoke(_savedProfile ?? profile, _savedProfile != null);
         }
