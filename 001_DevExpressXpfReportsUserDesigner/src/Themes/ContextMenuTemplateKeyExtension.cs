@@ -14,9 +14,9 @@ namespace DevExpress.Xpf.Reports.UserDesigner.Themes {
         public override bool Equals(object obj) {
             var other = obj as ContextMenuTemplateKeyExtension;
             if(ReferenceEquals(other, null)) return false;
-            // Equality depends only on the element type, and instances of derived key classes can
+            // Equality depends on the element type and the base key settings, and instances of derived key classes can
             // compare equal.
-            return type.Equals(other.type);
+            return type.Equals(other.type) && base.Equals(obj);
         }
         public override int GetHashCode() {
             return base.GetHashCode() ^ type.GetHashCode();
