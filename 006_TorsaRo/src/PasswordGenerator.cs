@@ -58,7 +58,7 @@ namespace TorsaRo
                     iChar++;
                 }
                // '~' joins words directly and '|' capitalises each word's first letter; any other
-               // separator not in the list adds nothing, so the outer loop never ends.
+               // separator not in the list joins words directly like '~'.
                if (cSeparator == '~')
                 {
                     sPass += sWord;
@@ -69,6 +69,9 @@ namespace TorsaRo
                 } else if (separatorChars.Contains(cSeparator))
                 {
                     sPass = sPass + (iRun == 0 ? "" : cSeparator.ToString()) + sWord;
+                } else
+                {
+                    sPass += sWord;
                 }
                 iRun++;
             }

@@ -46,6 +46,14 @@ namespace Security.Tests.TorsaRo
         }
 
         [Fact]
+        public void APhoneticPasswordWithAnotherSeparatorJoinsTheWords()
+        {
+            var task = System.Threading.Tasks.Task.Run(() => new PasswordGenerator().GeneratePhoneticPassword(8, 2, '*'));
+            Assert.True(task.Wait(5000));
+            Assert.Matches("^[a-z]{8}$", task.Result);
+        }
+
+        [Fact]
         public void EachBrokenPolicyRuleGivesItsOwnException()
         {
             var policy = new Policy { NotAllowedPasswords = "ABCDEFGH2345" };
