@@ -88,7 +88,7 @@ namespace WelraRia
             int num = hexBinary.Length;
             byte[] toReturn = new byte[num / 2];
 
-            for (int i = 0; i < num; i += 2)
+            for (int i = 0; i + 1 < num; i += 2)
             {
                 toReturn[i / 2] = Convert.ToByte(hexBinary.Substring(i, 2), 16);
             }
