@@ -13,6 +13,7 @@ namespace AlleRo
         private Thread _checkingThread;
         private int _sleepTime = 50;
         private readonly Action _triggerAction;
+        private readonly object _lock = new object();
 
         public DelayedThread(Action triggerAction)
         {
@@ -20,24 +21,37 @@ namespace AlleRo
         }
         public void TriggerInMs(int ms)
         {
-            _triggerTime = DateTime.Now.AddMilliseconds(ms);
-            if (_checkingThread != null)
-                return;
-
-            _checkingThread = new Thread(delegate ()
+            lock (_lock)
             {
-                do
+                _triggerTime = DateTime.Now.AddMilliseconds(ms);
+                if (_checkingThread != null)
+                    return;
+
+                _checkingThread = new Thread(delegate ()
                 {
-                    // Polls every 50 ms, so the action can fire up to that much after the
-                    // deadline.
-                    Thread.Sleep(_sleepTime);
-                } while (DateTime.Now <= _triggerTime);
+                    do
+                    {
+                        // Polls every 50 ms, so the action can fire up to that much after the
+                        // deadline.
+                        Thread.Sleep(_sleepTime);
+                    } while (!ReadyToFire());
 
-                _triggerAction.Invoke();
+                    _triggerAction.Invoke();
+                });
+
+                _checkingThread.Start();
+            }
+        }
+
+        private bool ReadyToFire()
+        {
+            lock (_lock)
+            {
+                if (DateTime.Now <= _triggerTime)
+                    return false;
                 _checkingThread = null;
-            });
-
-            _checkingThread.Start();
+                return true;
+            }
         }
     }
 

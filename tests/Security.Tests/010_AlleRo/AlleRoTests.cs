@@ -26,6 +26,18 @@ namespace Security.Tests.AlleRo
             Thread.Sleep(800);
             Assert.Equal(1, runs);
         }
+
+        [Fact]
+        public void ATriggerWhileTheActionRunsRunsItAgain()
+        {
+            var runs = 0;
+            var delayed = new DelayedThread(() => { Thread.Sleep(300); Interlocked.Increment(ref runs); });
+            delayed.TriggerInMs(0);
+            Thread.Sleep(200);
+            delayed.TriggerInMs(0);
+            Thread.Sleep(1200);
+            Assert.Equal(2, runs);
+        }
     }
 
     public class GroupedObservableCollectionTests
