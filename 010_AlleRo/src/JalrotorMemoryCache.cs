@@ -99,9 +99,13 @@ namespace AlleRo
             {
                 // Matches by target object only, so the first subscription from that target is
                 // removed even if the method differs.
-                var subScriber = _subscribers[messageType].FirstOrDefault(a => a.Target == action.Target);
-                if (subScriber != null)
-                    _subscribers[messageType].Remove(subScriber);
+                var subscribers = _subscribers[messageType];
+                lock (subscribers)
+                {
+                    var subScriber = subscribers.FirstOrDefault(a => a.Target == action.Target);
+                    if (subScriber != null)
+                        subscribers.Remove(subScriber);
+                }
             }
         }
 
