@@ -75,9 +75,14 @@ namespace IxleTia {
             // A null parent means the application key, here and in every method below that takes a
             // parent.
             if (parent==null) { parent=ApplicationRegistryKey; }
-            // The category sub-key is created if it does not exist yet, so even a read can add an
-            // empty key. The result is null if the value is absent.
-            return parent.CreateSubKey(category, RegistryKeyPermissionCheck.ReadWriteSubTree)?.GetValue(key);
+            // The category sub-key is created if it does not exist yet and the key is writable, so
+            // even a read can add an empty key. The result is null if the value is absent.
+            try {
+                return parent.CreateSubKey(category, RegistryKeyPermissionCheck.ReadWriteSubTree)?.GetValue(key);
+            }
+            catch (UnauthorizedAccessException) {
+                return parent.OpenSubKey(category)?.GetValue(key);
+            }
         }
         #endregion
 

@@ -55,6 +55,20 @@ namespace Security.Tests.IxleTia
         }
 
         [Fact]
+        public void ReadsThroughAReadOnlyKey()
+        {
+            using (var registry = new JalrotorRegistry(Registry.CurrentUser, _path))
+            {
+                registry.WriteValue("General", "Port", 8080);
+                using (var readOnly = Registry.CurrentUser.OpenSubKey(_path))
+                {
+                    Assert.Equal(8080, registry.ReadValue("General", "Port", readOnly));
+                    Assert.Null(registry.ReadValue("Missing", "Port", readOnly));
+                }
+            }
+        }
+
+        [Fact]
         public void SavesAndLoadsAWholeObject()
         {
             var saved = new Settings
