@@ -12,6 +12,8 @@ public class IPAddressConverter : JsonConverter {
 
     public override Object ReadJson(JsonReader reader, Type objectType, Object? existingValue, Newtonsoft.Json.JsonSerializer serializer)
     {
+        if (reader.TokenType == JsonToken.Null)
+            return null!;
         return IPAddress.Parse((string)reader.Value!);
     }
 

@@ -61,6 +61,15 @@ namespace Security.Tests.MtoSerializationLib
         }
 
         [Fact]
+        public void RoundTripsMissingAddressesAsNull()
+        {
+            var filter = new NetworkFilterIpRange { IpFrom = IPAddress.Parse("10.0.0.1") };
+            var read = Assert.IsType<NetworkFilterIpRange>(JsonSerializer.DeserializeObject<NetworkFilter>(JsonSerializer.SerializeObject(filter)));
+            Assert.Null(read.IpTo);
+            Assert.Null(JsonSerializer.DeserializeObject<Circle>(JsonSerializer.SerializeObject(new Circle { Name = "c" })).EndPoint);
+        }
+
+        [Fact]
         public void DeserializeExactReportsUnknownMembers()
         {
             var errors = new List<string>();
