@@ -19,6 +19,9 @@ public class IpEndPointConverter : JsonConverter {
 
     public override Object? ReadJson(JsonReader reader, Type objectType, Object? existingValue, Newtonsoft.Json.JsonSerializer serializer)
     {
+        if (reader.TokenType == JsonToken.Null)
+            return null;
+
         JObject jo = JObject.Load(reader);
 
         var address1 = jo["Address"]!.ToObject<IPAddress>(serializer);
