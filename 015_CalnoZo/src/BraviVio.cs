@@ -84,7 +84,14 @@ public class BraviVio
             
             if (_serverThread.IsAlive)
             {
-                _serverThread.Abort();
+                try
+                {
+                    _serverThread.Abort();
+                }
+                catch (PlatformNotSupportedException e)
+                {
+                    Console.WriteLine(e);
+                }
             }
             _serverThread = null;
         }
@@ -97,7 +104,14 @@ public class BraviVio
             
             if (_purgingThread.IsAlive)
             {
-                _purgingThread.Abort();
+                try
+                {
+                    _purgingThread.Abort();
+                }
+                catch (PlatformNotSupportedException e)
+                {
+                    Console.WriteLine(e);
+                }
             }
             _purgingThread = null;
         }
@@ -244,7 +258,14 @@ public class JalrotorTcpSocketListener
         _clientListenerThread.Join(1000);
         if (_clientListenerThread.IsAlive)
         {
-            _clientListenerThread.Abort();
+            try
+            {
+                _clientListenerThread.Abort();
+            }
+            catch (PlatformNotSupportedException e)
+            {
+                Console.WriteLine(e);
+            }
         }
 
         _clientListenerThread = null;
@@ -327,7 +348,14 @@ public class JalrotorTcpSocketListener
 
             if (size < SendBufferSize)
             {
-                stream.Write(answerBytes, 0, answerBytes.Length);
+                try
+                {
+                    stream.Write(answerBytes, 0, answerBytes.Length);
+                }
+                catch (System.IO.IOException e)
+                {
+                    Console.WriteLine(e);
+                }
                 _sendFinished?.Invoke();
             }
             else
