@@ -38,13 +38,13 @@ namespace SeltaTra
                 {
                     // A socket joins the list only once opened, so id-based sends and closes never
                     // reach sockets still handshaking.
-                    _connections.Add( socket );
-                    // The Id is read from CurrentSocketConnection, not the captured socket; if
-                    // another client is accepted before this one opens, the event reports the
-                    // later client's id.
+                    lock ( _connections )
+                        _connections.Add( socket );
+                    // The Id is read from the captured socket, so each event reports its own
+                    // client's id.
                     OnOpen( new SocketConnectionEventArgs
                     {
-                        Id = CurrentSocketConnection.ConnectionInfo.Id
+                        Id = socket.ConnectionInfo.Id
                     } );
                 };
 
@@ -53,7 +53,8 @@ namespace SeltaTra
                     // Removal on close keeps the list in step with live connections;
                     // CloseClientById also removes, and List.Remove of an absent item just returns
                     // false.
-                    _connections.Remove( socket );
+                    lock ( _connections )
+                        _connections.Remove( socket );
                     OnClose( new SocketConnectionEventArgs
                     {
                         Id = socket.ConnectionInfo.Id
@@ -91,7 +92,7 @@ namespace SeltaTra
         {
             // Every connection is checked rather than stopping at the first match; a send failure
             // on one is swallowed and the loop goes on.
-            foreach ( var connection in _connections )
+            foreach ( var connection in SnapshotConnections() )
             {
                 try
                 {
@@ -136,7 +137,7 @@ namespace SeltaTra
             {
                 // Closing here does not change the list itself; each socket is removed by its own
                 // OnClose handler.
-                foreach ( var connection in _connections )
+                foreach ( var connection in SnapshotConnections() )
                     connection?.Close();
             }
             catch ( Exception )
@@ -153,13 +154,20 @@ namespace SeltaTra
             if ( _connections is null ||
                  _connections.Count == 0 )
                 return;
-            var socketConnection = _connections.FirstOrDefault( i => i.ConnectionInfo.Id.Equals( id ) );
+            var socketConnection = SnapshotConnections().FirstOrDefault( i => i.ConnectionInfo.Id.Equals( id ) );
             if ( socketConnection is null )
                 return;
             // The socket is removed here directly, so the list is updated even if its OnClose does
             // not run.
             socketConnection.Close();
-            _connections.Remove( socketConnection );
+            lock ( _connections )
+                _connections.Remove( socketConnection );
+        }
+
+        private IWebSocketConnection[] SnapshotConnections()
+        {
+            lock ( _connections )
+                return _connections.ToArray();
         }
 
         /// <summary>
