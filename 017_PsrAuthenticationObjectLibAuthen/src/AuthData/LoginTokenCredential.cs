@@ -5,8 +5,9 @@ using System.Runtime.Serialization;
 namespace PsrAuthenticationObjectLib.Authentication.AuthData
 {
     /// <summary>
-    /// Not marked DataContract, unlike its siblings.
+    /// Marked DataContract, like its siblings.
     /// </summary>
+    [DataContract]
     public class LoginTokenCredential : AuthCredential
     {
         public LoginTokenCredential() : base(null)
