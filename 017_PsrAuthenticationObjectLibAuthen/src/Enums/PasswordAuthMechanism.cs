@@ -9,8 +9,11 @@ namespace PsrAuthenticationObjectLib.Authentication.Enums
     [DataContract]
     public enum PasswordAuthMechanism
     {
+        [EnumMember]
         AdPassword,
+        [EnumMember]
         PasswordHash,
+        [EnumMember]
         Radius
     }
 }
