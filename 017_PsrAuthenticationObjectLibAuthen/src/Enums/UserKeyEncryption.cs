@@ -8,8 +8,11 @@ namespace PsrAuthenticationObjectLib.Authentication.Enums
     [DataContract]
     public enum UserKeyEncryption
     {
+        [EnumMember]
         None,
+        [EnumMember]
         Password,
+        [EnumMember]
         App
     }
 }

@@ -66,6 +66,13 @@ namespace Security.Tests.AuthenticationObjects
         }
 
         [Fact]
+        public void PasswordMechanismAndKeyEncryptionGoByTheirNames()
+        {
+            Assert.Equal(PasswordAuthMechanism.Radius, Read<PasswordAuthMechanism>(Write(PasswordAuthMechanism.Radius)));
+            Assert.Contains(">App<", Write(UserKeyEncryption.App));
+        }
+
+        [Fact]
         public void Fido2OptionsGoBackWithTheValuesTheServerSent()
         {
             const string ns = "http://schemas.datacontract.org/2004/07/JalrotorFido2.Objects";
