@@ -44,12 +44,13 @@ namespace PsrCertificateLib
         {
             if (createFileForEachCertificate)
             {
+                var fileNames = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
                 foreach (var certificate in certificates)
                 {
                     // Substring(3) drops the first three characters of the issuer's distinguished
-                    // name, e.g. "CN=Example CA" gives "Example CA". Files are named by issuer, so
-                    // certificates from one issuer overwrite each other, and a null issuer name
-                    // skips that certificate without a file.
+                    // name, e.g. "CN=Example CA" gives "Example CA". Files are named by issuer; a
+                    // further certificate from the same issuer gets its thumbprint added, so none
+                    // overwrites another, and a null issuer name skips that certificate without a file.
                     var fileName = certificate.IssuerName.Name?.Substring(3);
                     if (fileName != null)
                     {
@@ -59,6 +60,11 @@ namespace PsrCertificateLib
                         foreach (var c in Path.GetInvalidFileNameChars())
                         {
                             fileName = fileName.Replace(c.ToString(), string.Empty);
+                        }
+
+                        if (!fileNames.Add(fileName))
+                        {
+                            fileName = $"{Path.GetFileNameWithoutExtension(fileName)} {certificate.Thumbprint}.pfx";
                         }
 
                         var filePath = Path.Combine(path, fileName);

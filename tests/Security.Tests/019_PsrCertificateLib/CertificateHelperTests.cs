@@ -18,6 +18,10 @@ namespace Security.Tests.PsrCertificateLib
         private static readonly X509Certificate2 SignCertificate = new X509Certificate2(Convert.FromBase64String(
             "MIICJTCCAY6gAwIBAgIUb4QeILI6rcjRguDUblQUB9MHtV4wDQYJKoZIhvcNAQELBQAwHTEbMBkGA1UEAwwSU2VjdXJpdHkgU2lnbiBUZXN0MCAXDTI2MTIxMzIzMjU1MloYDzIxMjYxMTE5MjMyNTUyWjAdMRswGQYDVQQDDBJTZWN1cml0eSBTaWduIFRlc3QwgZ8wDQYJKoZIhvcNAQEBBQADgY0AMIGJAoGBAMwtFxlfj8yviEKU7RVLKWQWZ8RKxyrC0I8RPkX0wyzymBOlnAG/1UOidvJxOs5GMooRPwts4xyhZ1/A7YrwRxTloOlDWceGRUQE57Qd/dNXSjIZJzvOWkBjqH+cF2yXaqAdx/thxcYPR0NAnmn2REFn2HiEMZGKAtDf4aPkZtb3AgMBAAGjYDBeMB0GA1UdDgQWBBT0rTnzz5G7ZgP/C/1Y1DGNUvKqhzAfBgNVHSMEGDAWgBT0rTnzz5G7ZgP/C/1Y1DGNUvKqhzAPBgNVHRMBAf8EBTADAQH/MAsGA1UdDwQEAwIHgDANBgkqhkiG9w0BAQsFAAOBgQAPn38imK0h5RcDeggSmHqKAKnsyeSg9oPKfbzAVWAI7HdVWpZtyRDDRvbsgidHLN6D100PTx3PXhud+l5CFHMEsuUjqFIJiDagx6dHF4khpgMwIQiQPUpQR01x+2UscrUf8SR/B0sZy4f/S0xsn9n1X1L339txkFl68hBgtepcbw=="));
 
+        // a second self-signed "CN=Security Test", so the same issuer as EncipherCertificate
+        private static readonly X509Certificate2 SameIssuerCertificate = new X509Certificate2(Convert.FromBase64String(
+            "MIICDjCCAXegAwIBAgIUH0lS9CybIel9h1JZvwJHeFawMdIwDQYJKoZIhvcNAQELBQAwGDEWMBQGA1UEAwwNU2VjdXJpdHkgVGVzdDAgFw0yNjEyMTQwNjQ5MDhaGA8yMTI2MTEyMDA2NDkwOFowGDEWMBQGA1UEAwwNU2VjdXJpdHkgVGVzdDCBnzANBgkqhkiG9w0BAQEFAAOBjQAwgYkCgYEA2hkfn8jYfrDHi3kRB0agQH9Y5XeUuG/xVMdw+TR2FwFSRNzSgibUvbMCHXUNNNHHP02VEHlRr8zcH9fxJbrJ8tPhIKUq38SkJLLIuTRec86/BwKqPYyFz5NjchtGKaoRZ0tLiwgpJtZy7biHViWdDuL9lfcJSXv+9hI5fHQ0BcECAwEAAaNTMFEwHQYDVR0OBBYEFDYPbEW/XWRH5kJbQRWuoVdA0TN0MB8GA1UdIwQYMBaAFDYPbEW/XWRH5kJbQRWuoVdA0TN0MA8GA1UdEwEB/wQFMAMBAf8wDQYJKoZIhvcNAQELBQADgYEAiIqQ8VRmXORNWb08hOSZAV5+OX3o//25e/FUEO97YHq/CIEtGdebRWjMmIgr984QWDJEWrMrPtPAPt+Xqn0TTcL89pbiljn9kFAVcInBvVH/2hWKKDdjN54/HWdQ9Xv7fQHIcHV7nXbiZudrFbxHX6XIIaYVF64ap6hMPfEoGQE="));
+
         private readonly string _folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
 
         public CertificateHelperTests() => Directory.CreateDirectory(_folder);
@@ -79,6 +83,13 @@ namespace Security.Tests.PsrCertificateLib
             collection.Import(file, "pw", X509KeyStorageFlags.DefaultKeySet);
             // Mono's collection export keeps only one of the certificates
             Assert.Contains(collection[0], new[] { EncipherCertificate, SignCertificate });
+        }
+
+        [Fact]
+        public void ExportsOneFilePerCertificateOfTheSameIssuer()
+        {
+            CertificateHelper.ExportCertificates(new List<X509Certificate2> { EncipherCertificate, SameIssuerCertificate }, _folder, "pw", true);
+            Assert.Equal(2, Directory.GetFiles(_folder, "Security Test*.pfx").Length);
         }
 
         [Fact]
