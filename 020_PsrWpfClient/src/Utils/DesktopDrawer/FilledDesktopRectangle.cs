@@ -50,7 +50,7 @@ namespace PsrWpfClient.Utils.DesktopDrawer {
 
         public FilledDesktopRectangle() {
             //To protect from GC's delegate-to-native-pointer conversion
-            OnSendMessageProc = OnWindowMessage;
+            if (OnSendMessageProc == null) OnSendMessageProc = OnWindowMessage;
 
             //Creating brush - red color
             var brush = Gdi32.CreateSolidBrush(ToUint(Color.Red));
@@ -69,7 +69,7 @@ namespace PsrWpfClient.Utils.DesktopDrawer {
             wndclassex.hCursor = IntPtr.Zero;
             wndclassex.lpszMenuName = null;
             wndclassex.lpszClassName = "myClass";
-            // The delegate is kept in a field so it lives as long as this object; otherwise the GC
+            // The delegate is kept in a static field so it lives as long as the class; otherwise the GC
             // could collect it while native code still calls the pointer.
             wndclassex.lpfnWndProc = Marshal.GetFunctionPointerForDelegate(OnSendMessageProc);
             wndclassex.hIconSm = IntPtr.Zero;
@@ -112,7 +112,7 @@ namespace PsrWpfClient.Utils.DesktopDrawer {
             User32.UpdateWindow(Hwnd);
         }
         private delegate IntPtr WndProc(IntPtr hWnd, uint msg, IntPtr wParam, IntPtr lParam);
-        private WndProc OnSendMessageProc;
+        private static WndProc OnSendMessageProc;
 
         public bool Destroy() {
             // Guards against calling DestroyWindow twice on the same handle.
