@@ -457,7 +457,7 @@ namespace PsrWpfClient.View.Debug
                             );
 
                             file.WriteLine(String.Format("    <path id=\"path{0}\" fill=\"url(#id_idm{1})\" fill-rule=\"nonzero\" d=\"{2}\" /></g>", i, i,
-                                g.Geometry.ToString().Replace(",", ".").Replace(";", ",").Replace("F1", "")));
+                                g.Geometry.ToString(CultureInfo.InvariantCulture).Replace("F1", "")));
                         }
 
                         // The counter advances once per GeometryDrawing, whichever brush it has,
