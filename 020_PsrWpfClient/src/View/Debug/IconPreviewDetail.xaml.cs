@@ -305,6 +305,7 @@ namespace PsrWpfClient.View.Debug
             // with Ctrl and the wheel down gives 246.
             _lastImage.Width = Math.Max(w, 8);
             _lastImage.Height = Math.Max(h, 8);
+            AllImages.UpdateLayout();
             MakePreview();
         }
 
@@ -327,6 +328,7 @@ namespace PsrWpfClient.View.Debug
                 _lastImage.Height = 256;
                 Canvas.SetLeft(_lastImage, 0);
                 Canvas.SetTop(_lastImage, 0);
+                AllImages.UpdateLayout();
                 MakePreview();
             }
             if (e.Key == Key.NumPad9)
@@ -336,6 +338,7 @@ namespace PsrWpfClient.View.Debug
                 _lastImage.Height = 256;
                 Canvas.SetLeft(_lastImage, 256);
                 Canvas.SetTop(_lastImage, 0);
+                AllImages.UpdateLayout();
                     MakePreview();
             }
             if (e.Key == Key.NumPad1)
@@ -345,6 +348,7 @@ namespace PsrWpfClient.View.Debug
                 _lastImage.Height = 256;
                 Canvas.SetLeft(_lastImage, 0);
                 Canvas.SetTop(_lastImage, 256);
+                AllImages.UpdateLayout();
                 MakePreview();
             }
             if (e.Key == Key.NumPad3)
@@ -354,6 +358,7 @@ namespace PsrWpfClient.View.Debug
                 _lastImage.Height = 256;
                 Canvas.SetLeft(_lastImage, 256);
                 Canvas.SetTop(_lastImage, 256);
+                AllImages.UpdateLayout();
                 MakePreview();
             }
             if (e.Key == Key.NumPad5)
@@ -363,6 +368,7 @@ namespace PsrWpfClient.View.Debug
                 _lastImage.Height = 256;
                 Canvas.SetLeft(_lastImage, 128);
                 Canvas.SetTop(_lastImage, 128);
+                AllImages.UpdateLayout();
                 MakePreview();
             }
 
