@@ -96,15 +96,23 @@ namespace PsrWpfClient.ViewModel.Applications
         /// </summary>
         private void ExtractCertificateMetaData()
         {
-            if (Model.SamlSettings == null) return;
+            if (Model.SamlSettings == null)
+            {
+                ClearCertificateMetaData();
+                return;
+            }
 
             var certPem = Model.SamlSettings.CertificatePem;
-            if (string.IsNullOrEmpty(certPem)) return;
+            if (string.IsNullOrEmpty(certPem))
+            {
+                ClearCertificateMetaData();
+                return;
+            }
 
             try
             {
                 // Parse failures from the PEM text fall into the catch below, so a bad certificate
-                // leaves the previous values on screen rather than reporting an error.
+                // clears the values rather than reporting an error.
                 using (var cert = new X509Certificate2(Encoding.UTF8.GetBytes(certPem)))
                 {
                     // The SHA-1 hash of the certificate as lowercase hex with no separators, so 20
@@ -126,15 +134,26 @@ namespace PsrWpfClient.ViewModel.Applications
                     }
                 }
 
-                // Change notices are raised only after a successful parse, so bindings stay as
-                // they were when parsing fails.
+                // Change notices are raised here only after a successful parse; a failed parse
+                // clears the values in the catch below.
                 RaisePropertiesChanged(nameof(CertificateExpirationDate), nameof(CertificateFingerPrint),
                     nameof(CertificateIssuer), nameof(CertificateSubject));
             }
             catch
             {
-                // Certificate parsing failed, leave properties as default
+                // Certificate parsing failed, reset properties to default
+                ClearCertificateMetaData();
             }
+        }
+
+        private void ClearCertificateMetaData()
+        {
+            CertificateFingerPrint = null;
+            CertificateExpirationDate = default(DateTime);
+            CertificateIssuer = null;
+            CertificateSubject = null;
+            RaisePropertiesChanged(nameof(CertificateExpirationDate), nameof(CertificateFingerPrint),
+                nameof(CertificateIssuer), nameof(CertificateSubject));
         }
 
         #endregion
