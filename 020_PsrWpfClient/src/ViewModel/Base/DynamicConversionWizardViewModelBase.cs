@@ -34,15 +34,25 @@ public abstract class DynamicConversionWizardViewModelBase<TModel> : PsrViewMode
             RunProgressTask(ConversionWizardModelBase.TaskName, PsrAction.ConvertDiscoveryServiceEntries, PsrActionType.None,
                 task =>
                 {
-                    task.SetProgressInfo(ConversionProgressInfoText, true);
+                    try
+                    {
+                        task.SetProgressInfo(ConversionProgressInfoText, true);
 
-                    // A null or empty error list means success, so no error list is shown.
-                    var errorList = ConversionWizardModelBase.RunConversion(task);
-                    if (errorList != null && errorList.Count > 0)
-                        ErrorListHelper.ShowErrorList(errorList, ConversionWizardModelBase.ConversionErrorListTitle);
-                    // Called only after the conversion returned without throwing; a failure inside
-                    // the task skips it.
-                    finishedAction?.Invoke();
+                        // A null or empty error list means success, so no error list is shown.
+                        var errorList = ConversionWizardModelBase.RunConversion(task);
+                        if (errorList != null && errorList.Count > 0)
+                            ErrorListHelper.ShowErrorList(errorList, ConversionWizardModelBase.ConversionErrorListTitle);
+                        // Called only after the conversion returned without throwing; a failure inside
+                        // the task skips it.
+                        finishedAction?.Invoke();
+                    }
+                    catch (Exception ex) when (!task.RethrowException(ex))
+                    {
+                        // Cancel and connection loss go on to the task's own handling; other
+                        // failures are shown and still end the task as failed.
+                        ExceptionNotificationHelper.ShowMessage(ex);
+                        throw;
+                    }
                 }, null, 4);
         }
         catch (Exception ex)
