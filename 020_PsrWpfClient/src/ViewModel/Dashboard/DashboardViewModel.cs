@@ -578,9 +578,9 @@ namespace PsrWpfClient.ViewModel.Dashboard
                     return;
                 }
 
-                // The layout is encoded as ASCII for the restore, so any non ASCII characters in
-                // it would not round trip.
-                var stream = new MemoryStream(DXEncoding.ASCII.GetBytes(layout));
+                // The layout is encoded as UTF-8 for the restore, so non ASCII characters in it
+                // round trip.
+                var stream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(layout));
                 stream.Seek(0, SeekOrigin.Begin);
                 dockLayoutManager.RestoreLayoutFromStream(stream);
                 IsReadOnly = true;
@@ -777,7 +777,7 @@ namespace PsrWpfClient.ViewModel.Dashboard
             {
                 return;
             }
-            var stream = new MemoryStream(DXEncoding.ASCII.GetBytes(layout));
+            var stream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(layout));
             stream.Seek(0, SeekOrigin.Begin);
             DockLayoutManager.RestoreLayoutFromStream(stream);
 
@@ -982,7 +982,7 @@ namespace PsrWpfClient.ViewModel.Dashboard
                 {
                     return;
                 }
-                var stream = new MemoryStream(DXEncoding.ASCII.GetBytes(layout));
+                var stream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(layout));
                 // Unlike Loaded and Discard, the stream is not rewound, which is not needed for a
                 // freshly created MemoryStream.
                 DockLayoutManager.RestoreLayoutFromStream(stream);
