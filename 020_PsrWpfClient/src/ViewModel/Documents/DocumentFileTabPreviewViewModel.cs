@@ -264,6 +264,7 @@ namespace PsrWpfClient.ViewModel.Documents
 
                 _bitmapMemoryStream = new MemoryStream();
                 _bitmap.Save(_bitmapMemoryStream, ImageFormat.Bmp);
+                _bitmapMemoryStream.Seek(0, SeekOrigin.Begin);
                 bitmapImage.StreamSource = _bitmapMemoryStream;
             }
 
@@ -302,7 +303,7 @@ namespace PsrWpfClient.ViewModel.Documents
             {
                 // The file is copied into memory and its handle released when the using block
                 // ends, so the viewer never keeps the file open.
-                using var fs = new FileStream(_openFileName, FileMode.Open);
+                using var fs = new FileStream(_openFileName, FileMode.Open, FileAccess.Read);
                 fs.CopyTo(_myOpenStream);
             }
 
