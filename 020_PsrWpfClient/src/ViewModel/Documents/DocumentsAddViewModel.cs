@@ -401,7 +401,12 @@ namespace PsrWpfClient.ViewModel.Documents
             if (string.IsNullOrWhiteSpace(path))
                 return;
 
-            if (File.Exists(path))
+            if (File.Exists(path) && path.Length > 450)
+            {
+                lock (TooLongFilenames)
+                    TooLongFilenames.Add(path);
+            }
+            else if (File.Exists(path))
             {
                 // Each file gets its own thread, so the calling loop does not wait for each file's
                 // import.
@@ -445,6 +450,13 @@ namespace PsrWpfClient.ViewModel.Documents
 
             foreach (var file in folderInfo.GetFiles())
             {
+                if (file.FullName.Length > 450)
+                {
+                    lock (TooLongFilenames)
+                        TooLongFilenames.Add(file.FullName);
+                    continue;
+                }
+
                 var fileThread = new Thread(() =>
                 {
                     try
@@ -473,7 +485,8 @@ namespace PsrWpfClient.ViewModel.Documents
             {
                 // This runs on a worker thread, not the UI thread. The list is read and cleared in
                 // CheckTooLongPathesList on the UI thread.
-                TooLongFilenames.Add(filePath);
+                lock (TooLongFilenames)
+                    TooLongFilenames.Add(filePath);
                 return;
             }
 
@@ -820,19 +833,24 @@ namespace PsrWpfClient.ViewModel.Documents
 
         private void CheckTooLongPathesList()
         {
-            if (TooLongFilenames.Count > 0)
+            List<string> tooLong;
+            lock (TooLongFilenames)
+            {
+                tooLong = TooLongFilenames.ToList();
+                TooLongFilenames.Clear();
+            }
+            if (tooLong.Count > 0)
             {
                 // Every entry here is longer than 450 characters, so both Substring calls stay in
                 // range. For example, a 500-character path is shown as its first 32 characters,
                 // "...", and its last 24 characters, 59 characters in all.
-                var cutFilenames = TooLongFilenames.Select(x => x.Substring(0, 32) + "..." + x.Substring(x.Length - 24));
+                var cutFilenames = tooLong.Select(x => x.Substring(0, 32) + "..." + x.Substring(x.Length - 24));
                 JalrotorMessageBoxHelper.ShowDialog(
                             string.Format(DocumentsAddViewResource.DocumentPathsTooLong, Environment.NewLine + string.Join(", " + Environment.NewLine, cutFilenames)),
                                     DocumentsAddViewResource.DocumentValidationError,
                     MessageBoxButton.OK,
                     MessageBoxImage.Warning,
                     OptionWpfHelper.ApplicationUiScale);
-                TooLongFilenames.Clear();
             }
         }
 
@@ -849,7 +867,8 @@ namespace PsrWpfClient.ViewModel.Documents
             StringCollection filesList = Clipboard.GetFileDropList();
             // The long-path list is cleared before a clipboard paste, so only this batch's paths
             // are reported.
-            TooLongFilenames.Clear();
+            lock (TooLongFilenames)
+                TooLongFilenames.Clear();
             Task.Run(
                 () =>
                 {
