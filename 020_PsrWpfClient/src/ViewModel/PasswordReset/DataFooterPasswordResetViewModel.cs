@@ -79,10 +79,11 @@ namespace PsrWpfClient.ViewModel.PasswordReset
                 Model.IsLoading = true;
                 Model.ChangeData(data);
 
-                // The selection and unfiltered list are cleared before loading. A failed or null
+                // The selection, unfiltered list and visible list are cleared before loading. A failed or null
                 // load then leaves no stale entries from the previous data.
                 Model.SelectedPasswordReset = null;
                 Model.UnfilteredPasswordResets = null;
+                Model.PasswordResets.Clear();
                 if (Model.Data == null)
                 {
                     return;
@@ -90,8 +91,7 @@ namespace PsrWpfClient.ViewModel.PasswordReset
 
                 List<JalrotorPasswordReset> passwordResets = await Model.LoadAsync(Model.LoadPasswordResets);
                 Model.UnfilteredPasswordResets = passwordResets;
-                // When the load returns null, the visible PasswordResets collection is not cleared
-                // and keeps its earlier items.
+                // When the load returns null, the visible PasswordResets collection stays empty.
                 if (Model.UnfilteredPasswordResets == null)
                 {
                     return;
