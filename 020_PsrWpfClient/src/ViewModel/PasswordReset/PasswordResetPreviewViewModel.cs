@@ -48,13 +48,14 @@ public class PasswordResetPreviewViewModel : PreviewViewModel<JalrotorPasswordRe
         try
         {
             Model.ChangeData(data);
+            Model.ResetPasswords.Clear();
 
             if (data != null)
             {
                 // Linked containers are loaded only for a non-null reset.
                 List<JalrotorContainer> containers = await Model.LoadAsync(() => Model.LoadLinkedContainers(data));
-                // The list is replaced only when containers come back; with none, the previous
-                // entries stay in place.
+                // The list is filled only when containers come back; with none, it stays
+                // empty.
                 if (containers != null && containers.Any())
                 {
                     Model.ResetPasswords.Clear();
