@@ -127,6 +127,8 @@ namespace PsrWpfClient.ViewModel.Passwords
                     if (!sealId.HasValue)
                         return;
                     sealOrNull = SealUtils.GetSeal(Model.SessionId, sealId.Value);
+                    if (sealOrNull == null)
+                        return;
                     // The open type depends on the current session and user, so the same seal can
                     // lead to different actions for different users.
                     sealOpenType = sealOrNull.GetSealOpenType(Model.SessionId, containerItemId.Value, CurrentSession.User.Id);
