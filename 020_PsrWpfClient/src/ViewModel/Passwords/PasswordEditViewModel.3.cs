@@ -149,7 +149,7 @@ namespace PsrWpfClient.ViewModel.Passwords
                     return;
                 }
 
-                Process.Start("callto::" + containerItem.ContainerItem.Value);
+                Process.Start("callto:" + containerItem.ContainerItem.Value);
             }
             catch (Exception ex)
             {
