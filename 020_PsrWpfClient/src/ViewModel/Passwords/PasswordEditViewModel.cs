@@ -51,9 +51,9 @@ namespace PsrWpfClient.ViewModel.Passwords
             }
 
             App.Client.ShowApplicationWaitIndicator(PasswordEditViewResource.SealLoadFormFieldInformation);
-            // The dialog is disposed when this method returns, while the callbacks that close it
-            // run later from the wizard; they rely on Close still working on the disposed service.
-            using var dialog = new WpfUiWindowWizardService();
+            // The dialog stays alive after this method returns, because the callbacks that close it
+            // run later from the wizard; the continuation releases it once the modal wizard closed.
+            var dialog = new WpfUiWindowWizardService();
             var scheduler = TaskScheduler.FromCurrentSynchronizationContext();
 
             // The wizard view model is built on a worker thread because loading its data can take
@@ -82,8 +82,9 @@ namespace PsrWpfClient.ViewModel.Passwords
             })).ContinueWith((sealWizard) =>
             {
                 App.Client.HideApplicationWaitIndicator();
-                dialog.ShowWizard(PasswordListViewResource.CreateSeal, sealWizard.Result,
-                OptionWpfHelper.ApplicationUiScale, new DialogOptions(810,580));
+                using (dialog)
+                    dialog.ShowWizard(PasswordListViewResource.CreateSeal, sealWizard.Result,
+                    OptionWpfHelper.ApplicationUiScale, new DialogOptions(810,580));
             }, scheduler);
         }
 
@@ -198,7 +199,7 @@ namespace PsrWpfClient.ViewModel.Passwords
             }
 
             App.Client.ShowApplicationWaitIndicator(PasswordEditViewResource.SealLoadPasswordInformation);
-            using var dialog = new WpfUiWindowWizardService();
+            var dialog = new WpfUiWindowWizardService();
             var scheduler = TaskScheduler.FromCurrentSynchronizationContext();
 
             Task.Run(() => new NewSealWizardViewModel(selectedPassword, (bCancel, sealWizardModel) =>
@@ -234,8 +235,9 @@ namespace PsrWpfClient.ViewModel.Passwords
             })).ContinueWith((sealWizard) =>
             {
                 App.Client.HideApplicationWaitIndicator();
-                dialog.ShowWizard(PasswordListViewResource.EditSeal, sealWizard.Result,
-                OptionWpfHelper.ApplicationUiScale, new DialogOptions(810,580));
+                using (dialog)
+                    dialog.ShowWizard(PasswordListViewResource.EditSeal, sealWizard.Result,
+                    OptionWpfHelper.ApplicationUiScale, new DialogOptions(810,580));
             }, scheduler);
         }
 
