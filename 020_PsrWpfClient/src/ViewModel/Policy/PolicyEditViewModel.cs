@@ -147,7 +147,12 @@ namespace PsrWpfClient.ViewModel.Policy
 				}
 				else
 				{
-					CustomHeaderViewModel.AdditionalHeaderText = Model.Policy.Name;
+					if (CustomHeaderViewModel != null)
+					{
+						CustomHeaderViewModel.AdditionalHeaderText = Model.Policy.Name;
+					}
+
+					Model.Policy.PropertyChanged += OnPolicyPropertyChanged;
 				}
 			}
 			catch (Exception ex)
@@ -221,7 +226,10 @@ namespace PsrWpfClient.ViewModel.Policy
 
 			Rename(newDisplayName, newDisplayName);
 
-			CustomHeaderViewModel.DataName = newDisplayName;
+			if (CustomHeaderViewModel != null)
+			{
+				CustomHeaderViewModel.DataName = newDisplayName;
+			}
 		}
 
 		private void OnPolicyPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
