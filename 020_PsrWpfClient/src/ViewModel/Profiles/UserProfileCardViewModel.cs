@@ -328,6 +328,11 @@ namespace PsrWpfClient.ViewModel.Profiles
                 })
                 .ContinueWith(t =>
                 {
+                    if (!ReferenceEquals(this.User, user))
+                    {
+                        return;
+                    }
+
                     RolesMemberships.Clear();
 
                     if (t.Result != null)
