@@ -372,12 +372,6 @@ namespace PsrWpfClient.ViewModel.Report
                         Model.SetFilterProperty();
                         _documentOperations.SetDocumentEditingState( this, false );
                     }
-                    else
-                    {
-                       // This runs before IsFooterVisible is set below. On first initialization
-                       // the footer flag is still false here, so no footer is built yet.
-                       CreateDataFooter();
-                    }
 
                     // This handler is added on every Initialize, and Refresh calls Initialize
                     // again, so each refresh adds one more subscription to the same model.
@@ -395,6 +389,11 @@ namespace PsrWpfClient.ViewModel.Report
                     // The footer is shown only for existing configs, and only when the
                     // DisplayFooterArea option is on.
                     IsFooterVisible = !Model.IsNewConfig && OptionWpfHelper.GetBoolOption("DisplayFooterArea", false, false, false );
+                    if( !Model.IsNewConfig )
+                    {
+                       // This runs after IsFooterVisible is set, so the footer follows the option.
+                       CreateDataFooter();
+                    }
 
                     if( Model.IsNewConfig && !Model.IsReadonly )
                     {
