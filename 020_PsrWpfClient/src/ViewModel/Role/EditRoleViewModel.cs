@@ -86,7 +86,7 @@ namespace PsrWpfClient.ViewModel.Role
                 ? new JalrotorRole() { RoleName = EditRoleViewResource.NewRole, TimeStamp = DateTime.Now }
                 : this.Role;
 
-            DataHeaderViewModel = new DataHeaderViewModel(false, _documentOperations);
+            DataHeaderViewModel = new DataHeaderViewModel(false, documentOperations);
             DataHeaderViewModel.ChangeData(header);
 
             // Set connecting document service
@@ -725,7 +725,13 @@ namespace PsrWpfClient.ViewModel.Role
 
             // Reloading replaces the role data from the server. A failed reload means the role is
             // no longer reachable.
+            if (this.Role != null)
+                this.Role.PropertyChanged -= Role_PropertyChanged;
+
             var success = Model.Reload();
+
+            if (this.Role != null)
+                this.Role.PropertyChanged += Role_PropertyChanged;
 
             if (!Model.IsNewRole && success == false)
             {
