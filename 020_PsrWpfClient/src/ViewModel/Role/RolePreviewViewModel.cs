@@ -134,11 +134,12 @@ namespace PsrWpfClient.ViewModel.Role
                 Members.Clear();
                 // A null role leaves the list empty and IsLoading stays true.
                 if (_tempRole == null) return;
+                var role = _tempRole;
                 try
                 {
                     var members = await Model.LoadAsync(() =>
                     {
-                        var dataRights = DataRightModel.GetLegitimateDataRightsWithTemporalRights(App.Client.SessionId, _tempRole.Id);
+                        var dataRights = DataRightModel.GetLegitimateDataRightsWithTemporalRights(App.Client.SessionId, role.Id);
                         var list = new List<DataRightBinding>();
                         if (dataRights == null) return list;
                         // Only rights that carry a key and a legitimate holder are listed; entries
@@ -149,6 +150,7 @@ namespace PsrWpfClient.ViewModel.Role
 
                     // Results replace the list in one call; the selection is cleared because the
                     // earlier selected item is no longer in the list.
+                    if (!ReferenceEquals(role, _tempRole)) return;
                     Members.SetRange(members);
                     MembersCount = Members.Count;
                     SelectedMember = null;
