@@ -143,15 +143,15 @@ namespace PsrWpfClient.ViewModel.SimpleMode
         /// </summary>
         private async void InitializeTabs()
         {
-            // The personal tab is opened first, is never closable and is not saved. The stored
-            // list is restored after it, so the personal tab always stays at index 0.
-            this.OpenTab(CurrentSession.User, setTabActive: false, allowClose: false, save: false);
-
             // Both option reads finish before any tab is added. Once a tab is added, a change of
             // the active tab would otherwise save a selection over the stored one before it was
             // read.
             var lastOpenedTabs = await this.Model.LoadAsync(() => this.Model.GetLastOpenedTabs());
             var lastSelectedTab = await this.Model.LoadAsync(() => this.Model.GetLastSelectedTab());
+
+            // The personal tab is opened first, is never closable and is not saved. The stored
+            // list is restored after it, so the personal tab always stays at index 0.
+            this.OpenTab(CurrentSession.User, setTabActive: false, allowClose: false, save: false);
 
             var userParent = await this.Model.LoadAsync(() => this.Model.GetCurrentUserParentOrganisationUnit());
             var canCloseOuTab = this.Model.CanCloseOuTab;
@@ -444,8 +444,8 @@ namespace PsrWpfClient.ViewModel.SimpleMode
 
         private void ResetPasswordSorting()
         {
-            // This throws when no tab is active. Unlike the search, it has no catch.
-            if (this.ActiveDocument.Content is SimplePasswordListViewModel viewModel)
+            // Nothing happens when no tab is active. Unlike the search, it has no catch.
+            if (this.ActiveDocument?.Content is SimplePasswordListViewModel viewModel)
             {
                 viewModel.ResetPasswordSorting();
             }
@@ -453,7 +453,7 @@ namespace PsrWpfClient.ViewModel.SimpleMode
 
         private void ResetIgnoredApplications()
         {
-            if (this.ActiveDocument.Content is SimplePasswordListViewModel viewModel)
+            if (this.ActiveDocument?.Content is SimplePasswordListViewModel viewModel)
             {
                 viewModel.ResetIgnoredApplications();
             }
