@@ -114,7 +114,7 @@ namespace PsrWpfClient.ViewModel.Wizard
         {
             // Edits made in the filter view are copied to the model only when leaving the page, in
             // either direction.
-            _offlineViewer.UsedFilter = ListFilterViewModel.Model.Filter as ContainerListFilter;
+            _offlineViewer.UsedFilter = ListFilterViewModel?.Model.Filter as ContainerListFilter;
         }
 
         /// <summary>
