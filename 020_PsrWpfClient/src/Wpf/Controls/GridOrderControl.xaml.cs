@@ -191,9 +191,9 @@ namespace PsrWpfClient.Wpf.Controls
 						}
 					}
 
-					// Runs for every headed column, so the image ends up reflecting the last
-					// column's order, not necessarily the grouped one.
-					this.SetImage(column.SortOrder == ColumnSortOrder.Ascending);
+					// Only the grouped column's order determines the image.
+					if (column.IsGrouped)
+						this.SetImage(column.SortOrder == ColumnSortOrder.Ascending);
 				}
 			}
 		}
