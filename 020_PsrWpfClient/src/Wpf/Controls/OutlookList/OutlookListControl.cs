@@ -180,10 +180,10 @@ namespace PsrWpfClient.Wpf.Controls.OutlookList
         private void ResetColumns()
         {
             // Relies on DefaultLayout having been written during Loaded; the layout serializes as
-            // XML text, which is why it round-trips through an ASCII string.
+            // XML text, which is why it round-trips through a UTF-8 string.
             var stream =
                 new MemoryStream(
-                DXEncoding.ASCII.GetBytes(DefaultLayout));
+                System.Text.Encoding.UTF8.GetBytes(DefaultLayout));
             stream.Seek(0, SeekOrigin.Begin);
             RestoreLayoutFromStream(stream);
         }
@@ -196,8 +196,9 @@ namespace PsrWpfClient.Wpf.Controls.OutlookList
             // Only a switch across the width threshold reconfigures columns; ordinary resizes on
             // the same side do nothing more.
             var visibilityBefore = OutlookTemplateVisible;
-            CheckOutlookTemplateVisibility();
-            var visiblityChanged = !(OutlookTemplateVisible == visibilityBefore);
+            var visibilityAfter = AlwaysShowOutlookTemplate
+                                  || ActualWidth < ColumnTemplateWidth;
+            var visiblityChanged = !(visibilityAfter == visibilityBefore);
             if (!visiblityChanged)
             {
                 return;
@@ -205,11 +206,12 @@ namespace PsrWpfClient.Wpf.Controls.OutlookList
 
             // The column layout is saved before switching to the template, while the columns still
             // hold the user's settings, because the setter then clears sorting and grouping.
-            if (OutlookTemplateVisible)
+            if (visibilityAfter)
             {
                 UpdateGridOption();
             }
 
+            CheckOutlookTemplateVisibility();
             ConfigureColumns();
         }
 
