@@ -24,7 +24,7 @@ namespace PsrWpfClient.Wpf.DockingBase
         #region - Dependency Properties -
         public static readonly DependencyProperty NameProperty = DependencyProperty.Register("Name", typeof(string), typeof(PanelViewModel));
         public static readonly DependencyProperty DisplayNameProperty = DependencyProperty.Register("DisplayName", typeof(string), typeof(PanelViewModel));
-        public static readonly DependencyProperty ContentProperty = DependencyProperty.Register("Titel", typeof(PsrViewModelBase), typeof(PanelViewModel));
+        public static readonly DependencyProperty ContentProperty = DependencyProperty.Register("Content", typeof(PsrViewModelBase), typeof(PanelViewModel));
         public static readonly DependencyProperty AllowActivateProperty = DependencyProperty.Register("AllowActivate", typeof(bool), typeof(PanelViewModel));
         /// <summary>
         /// The metadata default makes panels closable unless a caller turns it off.
