@@ -444,9 +444,8 @@ namespace PsrWpfClient.Wpf.Helper
         /// </summary>
         public Task<bool> ShowTagManagementButton()
         {
-            // The task is created but never started, so awaiting it does not finish unless the
-            // caller calls Start.
-            return new Task<bool>(() => true);
+            // The task is returned already completed, so awaiting it finishes at once.
+            return Task.FromResult(true);
         }
 
         /// <summary>
