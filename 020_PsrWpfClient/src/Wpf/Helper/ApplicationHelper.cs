@@ -248,9 +248,10 @@ namespace PsrWpfClient.Wpf.Helper
             }            
 
             // A one-shot timer (AutoReset false) fires once per scheduling. Elapsed is raised on a
-            // thread-pool thread, because no SynchronizingObject is set.
+            // thread-pool thread, because no SynchronizingObject is set, so the update is handed to
+            // the UI thread, which owns the bound collections.
             _updateApplicationTimer = new System.Timers.Timer(delayTime) { AutoReset = false };
-            _updateApplicationTimer.Elapsed += UpdateApplicationFromActiveViewModel;
+            _updateApplicationTimer.Elapsed += (s, e) => PsrBindableBase.RunOnUiThread(() => UpdateApplicationFromActiveViewModel(s, e));
             _updateApplicationTimer.Start();
         }
 
@@ -270,9 +271,9 @@ namespace PsrWpfClient.Wpf.Helper
                 return;
             }
 
-            // A one-shot timer whose Elapsed handler runs on a thread-pool thread.
+            // A one-shot timer; its Elapsed handler hands the update to the UI thread.
             _updatePasswordTimer = new System.Timers.Timer(delayTime) { AutoReset = false };
-            _updatePasswordTimer.Elapsed += UpdatePasswordFromActiveViewModel;
+            _updatePasswordTimer.Elapsed += (s, e) => PsrBindableBase.RunOnUiThread(() => UpdatePasswordFromActiveViewModel(s, e));
             _updatePasswordTimer.Start();
         }
 
