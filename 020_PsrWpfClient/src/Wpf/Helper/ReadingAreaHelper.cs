@@ -221,10 +221,13 @@ namespace PsrWpfClient.Wpf.Helper
                     }
                 }
 
-                // This runs for every child, including the grid just sized above, so any 280 set
-                // in this pass is overwritten with NaN before the loop moves on.
-                child.Height = double.NaN;
-                child.Width = double.NaN;
+                // This runs for every child except the reading pane grid, so the size set above
+                // is kept when the loop moves on.
+                if (child.Name != "ReadingAreaGrid")
+                {
+                    child.Height = double.NaN;
+                    child.Width = double.NaN;
+                }
                 // Recursing with a non-panel child passes null, which returns at once.
                 FullResetWidth(child as PanelBase);
             }
