@@ -216,7 +216,17 @@ namespace PsrWpfClient.Wpf.Helper
                 System.Windows.MessageBoxButton.YesNo,
                 System.Windows.MessageBoxImage.Question,
                 OptionWpfHelper.ApplicationUiScale,
-                () => { Model.OverwriteRightTemplate(); });
+                () =>
+                {
+                    try
+                    {
+                        Model.OverwriteRightTemplate();
+                    }
+                    catch (Exception e)
+                    {
+                        ExceptionNotificationHelper.ShowMessage(e, true);
+                    }
+                });
         }
 
         /// <summary>
