@@ -18,14 +18,20 @@ namespace PsrSsoClient.View
         public SsoInitWindow(InitExtensionCommand initExtensionCommand, Action<bool> finished)
         {
             InitializeComponent();
-            DataContext = new SsoInitViewModel(initExtensionCommand, finished);
-            _finished = finished;
+            var reported = false;
+            _finished = finished == null ? null : (Action<bool>)(result =>
+            {
+                if (reported) return;
+                reported = true;
+                finished(result);
+            });
+            DataContext = new SsoInitViewModel(initExtensionCommand, _finished);
         }
 
         protected override void OnClose()
         {
-            // Closing reports failure; the view model holds the same callback, so a completed
-            // setup followed by a close can invoke it twice, first with its result, then false.
+            // Closing reports failure; the view model holds the same callback, which runs at most
+            // once, so a completed setup followed by a close keeps its first result.
             _finished?.Invoke(false);
             base.OnClose();
         }
