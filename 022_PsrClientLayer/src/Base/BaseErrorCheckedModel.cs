@@ -45,13 +45,14 @@ namespace PsrClientLayer.Base
                     if (_propertyErrors.Count > 0)
                     {
                         StringBuilder errorBuilder = new StringBuilder();
-                        foreach (List<string> errors in _propertyErrors.Values)
+                        foreach (KeyValuePair<string, List<string>> entry in _propertyErrors)
                         {
+                            List<string> errors = entry.Value;
                             if (errors == null || errors.Count == 0)
                                 continue;
 
                             foreach (string error in errors)
-                                errorBuilder.AppendLine(errors + @": " + error);
+                                errorBuilder.AppendLine(entry.Key + @": " + error);
                         }
                         return errorBuilder.ToString();
                     }
@@ -233,6 +234,7 @@ namespace PsrClientLayer.Base
             {
                 OnPropertyChanged(nameof(HasErrors));
                 OnPropertyChanged(nameof(Error));
+                OnPropertyChanged(nameof(FirstError));
                 OnErrorsChanged(propertyName);
             }
         }
@@ -245,6 +247,7 @@ namespace PsrClientLayer.Base
             }
             OnPropertyChanged(nameof(HasErrors));
             OnPropertyChanged(nameof(Error));
+            OnPropertyChanged(nameof(FirstError));
             // An empty property name tells INotifyDataErrorInfo listeners that errors changed for
             // the whole object.
             OnErrorsChanged(string.Empty);
@@ -333,7 +336,7 @@ namespace PsrClientLayer.Base
 
         protected static string GetErrorForInvalidMailAddress(string value, bool allowEmptyMail)
         {
-            if (!allowEmptyMail)
+            if (!allowEmptyMail && string.IsNullOrWhiteSpace(value))
                 return GetErrorForNullOrWhitespace(value);
 
             // When empty mail is allowed, blank input passes and only non-blank input reaches the
