@@ -221,6 +221,7 @@ namespace PsrClientLayer.Base
                 sb.Append(EscapeTextQualifier(value));
                 if (last)
                 {
+                    sb.Append(TextQualifier);
                     sb.Append(ListEndSign);
                 }
                 else
