@@ -30,7 +30,7 @@ namespace PsrClientLayer.BindingObjects
         public PropertyDescriptorCollection GetItemProperties(PropertyDescriptor[] listAccessors)
         {
             // One descriptor per registered name. Each row must hold a key with that name.
-            var ret = Properties.Select(c => new DynamicPropertyDescriptor<T>(c.Key, null, typeof(T))).ToArray();
+            var ret = Properties.Select(c => new DynamicPropertyDescriptor<T>(c.Key, null, c.Value)).ToArray();
             return new PropertyDescriptorCollection(ret);
         }
 
