@@ -17,14 +17,12 @@ namespace PsrClientLayer.BindingObjects
 		public ListFilterGroupFormBinding(ListFilterGroupForm listFilterGroupForm) : base(listFilterGroupForm)
 		{
             // Sorts the model's own list so that the group and the UI show forms in the same
-            // order. A null FormFilters, or a filter with a null Form, throws here before the null
-            // check on the next line.
-            listFilterGroupForm.FormFilters = listFilterGroupForm.FormFilters.OrderBy(x => x.Form.Name).ToList();
+            // order. A filter with a null Form throws here; a null FormFilters stays null.
+            listFilterGroupForm.FormFilters = listFilterGroupForm.FormFilters?.OrderBy(x => x.Form.Name).ToList();
 
-            var formQueryBindings = listFilterGroupForm.FormFilters?.Select(objectForm => new ListFilterObjectFormBinding(objectForm))?.ToList();
+            var formQueryBindings = listFilterGroupForm.FormFilters?.Select(objectForm => new ListFilterObjectFormBinding(objectForm))?.ToList() ?? new List<ListFilterObjectFormBinding>();
             ObjectFormBindings = new AddRangeObservableCollection<ListFilterObjectFormBinding>();
-            // AddRange runs without a null guard. This depends on the sort above having already
-            // failed on a null list.
+            // A null FormFilters list yields an empty set of bindings.
             ObjectFormBindings.AddRange(formQueryBindings);
             ObjectFormBindings.CollectionChanged += OnCollectionChanged;
         }
