@@ -78,7 +78,11 @@ public class ListFilterGroupRightTemplateBinding : ListFilterGroupRightBinding
         // Both null and an empty unit id leave the template group list empty.
         if (_selectedOrganisationUnitId.HasValue && _selectedOrganisationUnitId != Guid.Empty)
         {
-            var templateGroupList = (await AsyncHelper.LoadFuncAsync(() => Session.TemplateHandler.GetTemplateGroupList(_selectedOrganisationUnitId, false)))?.ToList();
+            var organisationUnitId = _selectedOrganisationUnitId;
+            var templateGroupList = (await AsyncHelper.LoadFuncAsync(() => Session.TemplateHandler.GetTemplateGroupList(organisationUnitId, false)))?.ToList();
+
+            if (_selectedOrganisationUnitId != organisationUnitId)
+                return;
 
             if (templateGroupList != null && templateGroupList.Any())
             {
@@ -116,7 +120,12 @@ public class ListFilterGroupRightTemplateBinding : ListFilterGroupRightBinding
         else if (ListFilterType == Enums.ListFilterType.ListFilterTypeApplication)
             dataType = JalrotorEntityObjectType.EntityObjectTypeApplication;
 
-        var dataRightTemplateList = (await AsyncHelper.LoadFuncAsync(() => Session.TemplateHandler.GetHierarchyDataRightTemplate(_selectedOrganisationUnitId.Value, dataType, _selectedOrganisationUnitId.Value, SelectedTemplateGroup.Id)))?.ToList();
+        var organisationUnitId = _selectedOrganisationUnitId.Value;
+        var templateGroup = SelectedTemplateGroup;
+        var dataRightTemplateList = (await AsyncHelper.LoadFuncAsync(() => Session.TemplateHandler.GetHierarchyDataRightTemplate(organisationUnitId, dataType, organisationUnitId, templateGroup.Id)))?.ToList();
+
+        if (!ReferenceEquals(_selectedTemplateGroup, templateGroup) || _selectedOrganisationUnitId != organisationUnitId)
+            return;
 
         if (dataRightTemplateList != null && dataRightTemplateList.Any())
         {
