@@ -175,7 +175,7 @@ namespace PsrClientLayer.BindingObjects
                 RunOnUiThread(delegate
                 {
                     AvailableApplications.Clear();
-                    AvailableApplications.AddRange(r.Result);
+                    if (r.Status == System.Threading.Tasks.TaskStatus.RanToCompletion) { AvailableApplications.AddRange(r.Result); }
 
                     IsLoading = false;
 
