@@ -14,7 +14,7 @@ namespace PsrClientLayer.BindingObjects
 {
     public class NotifyTriggerBinding : PsrBindableBase
     {
-        private readonly bool _originalIsTriggerSetValue;
+        private bool? _originalIsTriggerSetValue;
         private readonly bool _originalCheckRightsValue;
         private readonly JalrotorNotifyTriggerType _originalTriggerTypeValue;
 
@@ -62,9 +62,10 @@ namespace PsrClientLayer.BindingObjects
 
             // These originals are the baseline that the change flags compare against. They must be
             // taken after the assignments above.
-            _originalIsTriggerSetValue = isTriggerSet ?? false;
+            _originalIsTriggerSetValue = isTriggerSet;
             _originalCheckRightsValue = _checkRights;
             _originalTriggerTypeValue = triggerType;
+            _isTriggerSetChanged = false;
 
             // Must run last: the collections must already exist, and RefreshFilterProperty reads
             // CheckRights, so _checkRights has to be set first.
@@ -130,7 +131,7 @@ namespace PsrClientLayer.BindingObjects
                 {
                     // A null value is shown as deactivated.
                     IsTriggerSetDisplayText = (value ?? false) ? NotifyTriggerConfigViewResource.Activated : NotifyTriggerConfigViewResource.Deactivated;
-                    IsTriggerSetChanged = true;
+                    IsTriggerSetChanged = value != _originalIsTriggerSetValue;
                 }
             }
         }
@@ -202,7 +203,12 @@ namespace PsrClientLayer.BindingObjects
         public bool IsTriggerSetChanged
         {
             get => _isTriggerSetChanged;
-            set => SetProperty(ref _isTriggerSetChanged, value);
+            set
+            {
+                // Clearing the flag, as loading does, makes the current value the new baseline.
+                if (!value) _originalIsTriggerSetValue = _isTriggerSet;
+                SetProperty(ref _isTriggerSetChanged, value);
+            }
         }
 
         /// <summary>
