@@ -38,7 +38,6 @@ namespace PsrClientLayer.ClientEmulation
 		/// </summary>
 		private static readonly object InitUserHashLockToken = new object();
 
-		private static readonly object InitUserKeyLockToken = new object();
 
 		/// <summary>
 		/// Constructor which takes a ClientOption
@@ -78,7 +77,7 @@ namespace PsrClientLayer.ClientEmulation
 		{
 			PsrKeyHelper psrKeyHelper;
 
-			lock (InitUserKeyLockToken)
+			lock (InitUserHashLockToken)
 			{
 				// The entry must already exist here: InitializeKeyHelper runs earlier in
 				// OpenConnection, otherwise the indexer throws KeyNotFoundException.
