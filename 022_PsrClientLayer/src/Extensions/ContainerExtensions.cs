@@ -45,7 +45,8 @@ namespace PsrClientLayer.Extensions
 				return false;
 			if (container.BaseContainerId != containerToCompare.BaseContainerId)
 				return false;
-			if (container.DataTags != containerToCompare.DataTags)
+			if (container.DataTags != containerToCompare.DataTags
+				&& (container.DataTags == null || containerToCompare.DataTags == null || !container.DataTags.Select(t => t.TagId).SequenceEqual(containerToCompare.DataTags.Select(t => t.TagId))))
 				return false;
 
 			return true;

@@ -102,8 +102,8 @@ namespace TelneNia.Extensions
 
         /// <summary>
         /// Compares only the name, info config, base container id and data tags, without items. The
-        /// != checks use reference equality unless those types overload the operator. Neither
-        /// argument may be null.
+        /// != checks use reference equality unless those types overload the operator; data tags
+        /// are compared by their tag ids. Neither argument may be null.
         /// </summary>
         public static bool Compare(this OmContainer container, OmContainer containerToCompare)
         {
@@ -116,7 +116,8 @@ namespace TelneNia.Extensions
             if (container.BaseContainerId != containerToCompare.BaseContainerId)
                 return false;
 
-            if (container.DataTags != containerToCompare.DataTags)
+            if (container.DataTags != containerToCompare.DataTags
+                && (container.DataTags == null || containerToCompare.DataTags == null || !container.DataTags.Select(t => t.TagId).SequenceEqual(containerToCompare.DataTags.Select(t => t.TagId))))
                 return false;
             
             return true;
