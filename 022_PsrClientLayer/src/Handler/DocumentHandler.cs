@@ -220,9 +220,19 @@ namespace PsrClientLayer.Handler
 
             // If the upload stops early (aborted, logged out or disposed), the code below still
             // runs and the finished callback is still called.
-            HandlerManager.GetSession(SessionId).FileHandler.UploadFileWithPercentage(documentBinding.FileHandle, encryptedAndZippedFile, currentStateCallback);
+            try
+            {
+                HandlerManager.GetSession(SessionId).FileHandler.UploadFileWithPercentage(documentBinding.FileHandle, encryptedAndZippedFile, currentStateCallback);
+            }
+            catch (Exception)
+            {
+                // An exception from the upload removes the encrypted copy, clears the status flags and is rethrown.
+                System.IO.File.Delete(encryptedAndZippedFile);
+                documentBinding.IsImporting = false;
+                documentBinding.IsTransfering = false;
+                throw;
+            }
 
-            // An exception from the upload skips this delete and leaves IsTransfering set.
             System.IO.File.Delete(encryptedAndZippedFile);
 
             if (finished != null) finished();
