@@ -92,7 +92,7 @@ namespace PsrClientLayer.Handler
             // Must be set before the loop, which indexes this key; a missing key would throw.
             UploadStreamsDictionary[fileHandle] = true;
 
-            using (var fs = new FileStream(file, FileMode.Open))
+            using (var fs = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.Read))
             {
                 var completeFileSize = fs.Length;
                 long transferedBytes = 0;
