@@ -450,7 +450,7 @@ namespace PsrClientLayer.Handler
             // validity period. Otherwise the data could end up with no lasting holder allowed to
             // change rights.
             var changeRights = _rightChanges.Where(x => ((x.LegitimateRights & Rights.RightRight) == Rights.RightRight));
-            var rightValidChangesWithValidFromOrValidTo = _rightValidChanges.Where(x => x.ValidFrom.HasValue && x.ValidTo.HasValue);
+            var rightValidChangesWithValidFromOrValidTo = _rightValidChanges.Where(x => x.ValidFrom.HasValue || x.ValidTo.HasValue);
             // If no entry has ChangeRight at all, this also throws.
             if (!changeRights.Any(x => !rightValidChangesWithValidFromOrValidTo.Select(y => y.LegitimateId).Contains(x.LegitimateId)))
             {
@@ -684,21 +684,20 @@ namespace PsrClientLayer.Handler
                 return;
             }
             // A group whose directory profile differs from the root's is reported through the
-            // handle and not saved, but its subgroups are still visited. The handle must not be
-            // null here.
+            // handle, when one is given, and not saved, but its subgroups are still visited.
             if (ou.ActiveDirectoryProfileId != activeDirectoryProfileId)
             {
                 if (activeDirectoryProfileId == null)
                 {
-                    handle.ExceptionHappenedForDifferentObject(data, new JalrotorException("SaveOrganisationUnitGroupRights: Ignore Organisation Unit, cant update local Organisation Unit", JalrotorExceptionCode.CantUpdateLocalOrganisationUnit));
+                    handle?.ExceptionHappenedForDifferentObject(data, new JalrotorException("SaveOrganisationUnitGroupRights: Ignore Organisation Unit, cant update local Organisation Unit", JalrotorExceptionCode.CantUpdateLocalOrganisationUnit));
                 }
                 else if (ou.ActiveDirectoryProfileId == null)
                 {
-                    handle.ExceptionHappenedForDifferentObject(data, new JalrotorException("SaveOrganisationUnitGroupRights: Ignore Organisation Unit, cant update AD Organisation Unit", JalrotorExceptionCode.CantUpdateAdOrganisationUnit));
+                    handle?.ExceptionHappenedForDifferentObject(data, new JalrotorException("SaveOrganisationUnitGroupRights: Ignore Organisation Unit, cant update AD Organisation Unit", JalrotorExceptionCode.CantUpdateAdOrganisationUnit));
                 }
                 else
                 {
-                    handle.ExceptionHappenedForDifferentObject(data, new JalrotorException("SaveOrganisationUnitGroupRights: Ignore Organisation Unit, differnt AD Profile Settings", JalrotorExceptionCode.DifferentADProfileSettings));
+                    handle?.ExceptionHappenedForDifferentObject(data, new JalrotorException("SaveOrganisationUnitGroupRights: Ignore Organisation Unit, differnt AD Profile Settings", JalrotorExceptionCode.DifferentADProfileSettings));
                 }
             }
             else
