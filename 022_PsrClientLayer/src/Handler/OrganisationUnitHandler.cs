@@ -34,6 +34,9 @@ namespace PsrClientLayer.Handler
 
         private static Dictionary<Guid, ImageSource> OrganisationUnitImages;
 
+        [System.Runtime.InteropServices.DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         private readonly bool _isWpfClient;
 
         public OrganisationUnitHandler(SessionId sessionId, PsrServiceClientLayer.Service.Connection connection) : base(sessionId, connection)
@@ -212,6 +215,7 @@ namespace PsrClientLayer.Handler
                 {
                     // A stream that cannot be read as a bitmap yields null, and nothing is cached
                     // for that id.
+                    memoryStream.Position = 0;
                     var bitmap = System.Drawing.Image.FromStream(memoryStream) as System.Drawing.Bitmap;
                     if (bitmap is null)
                     {
@@ -228,6 +232,8 @@ namespace PsrClientLayer.Handler
                         IntPtr.Zero,
                         Int32Rect.Empty,
                         sizeOptions);
+                    DeleteObject(hBitmap);
+                    bitmap.Dispose();
                 }
             }
 
