@@ -479,9 +479,9 @@ namespace PsrClientLayer.Handler
                     using (GenericRightHandler contItemDataRightHandler = new GenericRightHandler(SessionId, Connection, passwordItem))
                     {
                         byte[] privateKey = null;
-                        // PasswordValue must not be null here. A new item with a null value
-                        // reaches this line through the Id == Guid.Empty branch.
-                        contItemDataRightHandler.EncryptItemValue(item.PasswordValue.GetBytes(), ref privateKey);
+                        // A null PasswordValue is encrypted as an empty string. A new item with a
+                        // null value reaches this line through the Id == Guid.Empty branch.
+                        contItemDataRightHandler.EncryptItemValue((item.PasswordValue ?? string.Empty).GetBytes(), ref privateKey);
                         item.PrivateKey = privateKey;
                     }
                 }
@@ -605,7 +605,7 @@ namespace PsrClientLayer.Handler
                     using (GenericRightHandler contItemDataRightHandler = new GenericRightHandler(SessionId, Connection, passwordItem))
                     {
                         byte[] privateKey = null;
-                        contItemDataRightHandler.EncryptItemValue(item.PasswordValue.GetBytes(), ref privateKey);
+                        contItemDataRightHandler.EncryptItemValue((item.PasswordValue ?? string.Empty).GetBytes(), ref privateKey);
                         item.PrivateKey = privateKey;
                     }
                 }
