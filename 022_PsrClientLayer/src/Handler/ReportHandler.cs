@@ -157,26 +157,30 @@ namespace PsrClientLayer.Handler
                     }
                 }
 
+                var itemPolicy = policy;
                 if (item.Policy != null)
                 {
-                    // With no report-level policy, the first item policy found is assigned to the
-                    // local variable. From then on, later items in this container are checked
-                    // against that same policy.
-                    if (policy == null)
+                    // With no report-level policy, each item is checked against its own policy.
+                    if (itemPolicy == null)
                     {
-                        policy = item.Policy;
+                        itemPolicy = item.Policy;
                         pwItemQualityInfo.CurrentPolicyName = item.Policy?.Name;
                     }
 
-                    pwItemQualityInfo.PwPolicyName = policy.Name;
+                    pwItemQualityInfo.PwPolicyName = itemPolicy.Name;
                 }
                 else
                 {
                     pwItemQualityInfo.PwPolicyName = ReportHandlerResource.PasswordHasNoPolicy;
                 }
 
+                if (itemPolicy == null)
+                {
+                    continue;
+                }
+
                 // The user name is passed as a forbidden word for the policy check.
-                var errorList = policy.IsValidPolicyPassword(decryptedPw, new List<string> { CurrentSession.User.UserName });
+                var errorList = itemPolicy.IsValidPolicyPassword(decryptedPw, new List<string> { CurrentSession.User.UserName });
                 if (errorList.Count == 0)
                 {
                     continue;
