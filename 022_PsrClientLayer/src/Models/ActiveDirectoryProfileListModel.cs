@@ -164,6 +164,7 @@ namespace PsrClientLayer.Models
             RunOnUiThread(() =>
                           {
                               ProfileModels.Remove(profileModel);
+                              UpdateSelectionIfNeeded(profileId);
                               // The remove event is published after the local removal. If this
                               // instance receives its own event, the lookup finds no model and the
                               // handler returns early.
