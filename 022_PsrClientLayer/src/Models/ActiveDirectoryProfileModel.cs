@@ -132,7 +132,7 @@ namespace PsrClientLayer.Models
                     Profile.CnFilter != _originalProfile.CnFilter ||
                     Profile.Description != _originalProfile.Description ||
                     Profile.UserDomain != _originalProfile.UserDomain || Profile.UserName != _originalProfile.UserName ||
-                    Profile.MasterKeyModus != _originalProfile.MasterKeyModus ||
+                    Profile.RadiusTimeout != _originalProfile.RadiusTimeout ||
                     Profile.MasterKeyUser != _originalProfile.MasterKeyUser ||
                     Profile.MasterKeyUserId != _originalProfile.MasterKeyUserId ||
                     Profile.UserPassword != _originalProfile.UserPassword ||
