@@ -615,7 +615,7 @@ namespace PsrClientLayer.Models
         {
             // Events for other data are ignored, because every instance receives every right
             // change.
-            if (rightBinding.DataId != Application.Application.Id)
+            if (Application?.Application == null || rightBinding.DataId != Application.Application.Id)
             {
                 return;
             }
