@@ -116,15 +116,15 @@ namespace PsrClientLayer.Models
 
             foreach (var argument in split)
             {
-                // Any braced token that is not a known item type, including "{field:X}", becomes a
-                // field name binding that keeps the braces.
+                // Any braced token that is not a known item type becomes a field name binding; a
+                // "{field:X}" token stores X, any other such token keeps the braces.
                 if (argument.StartsWith("{") && argument.EndsWith("}"))
                 {
                     var containerItemType = GetItemTypeFromPlaceholder(argument);
 
                     if (containerItemType == null)
                     {
-                        var parameter = new StartupArgumentBinding(ApplicationEditStartupArgumentsViewResource.Fieldname, argument, ApplicationEditStartupArgumentsViewResource.Common, UpdatePreview);
+                        var parameter = new StartupArgumentBinding(ApplicationEditStartupArgumentsViewResource.Fieldname, argument.StartsWith("{field:") ? argument.Substring(7, argument.Length - 8) : argument, ApplicationEditStartupArgumentsViewResource.Common, UpdatePreview);
                         containerParameters.Add(parameter);
                     }
                     else
