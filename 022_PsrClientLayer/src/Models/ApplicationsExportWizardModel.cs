@@ -378,11 +378,11 @@ namespace PsrClientLayer.Models
                 var propertyValue = propertyValues[i];
                 var isFirst = i == 0;
                 var isLast = i == lastIndex;
-                var value = EscapeTextQualifier(propertyValue.Item2);
                 // Templates and Items already hold nested sequences built by WriteProperty, so
                 // they are written without an extra text qualifier around them. Every other value
                 // is escaped and wrapped.
                 var hasTextQualifier = propertyValue.Item1 != "Templates" && propertyValue.Item1 != "Items";
+                var value = hasTextQualifier ? EscapeTextQualifier(propertyValue.Item2) : propertyValue.Item2;
                 WriteProperty(result, value, isFirst, isLast, hasTextQualifier);
             }
 
