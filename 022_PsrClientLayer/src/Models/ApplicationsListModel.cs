@@ -229,7 +229,16 @@ namespace PsrClientLayer.Models
             return Task.Run(() => LoadApplications())
                 .ContinueWith(s =>
                     {
-                        List<ApplicationListItem> applications = s.GetAwaiter().GetResult();
+                        List<ApplicationListItem> applications;
+                        try
+                        {
+                            applications = s.GetAwaiter().GetResult();
+                        }
+                        catch
+                        {
+                            IsLoading = false;
+                            throw;
+                        }
                         LoadApplicationsFinished(applications);
                         finished?.Invoke();
                     },
@@ -573,7 +582,11 @@ namespace PsrClientLayer.Models
             for (int i = listItems.Count - 1; i >= 0; i--)
             {
                 int index = i;
-                RunOnUiThread(() => { Applications.Remove(listItems[index]); });
+                RunOnUiThread(() =>
+                {
+                    Applications.Remove(listItems[index]);
+                    _hiddenItems.Remove(listItems[index]);
+                });
             }
 
             OnPropertyChanged("SelectedItemsCount");
@@ -709,8 +722,9 @@ namespace PsrClientLayer.Models
                 return;
             }
 
-            // Captured on the thread raising the event, so the continuation runs in that context.
-            TaskScheduler taskScheduler = TaskScheduler.FromCurrentSynchronizationContext();
+            // Captured on the thread raising the event, so the continuation runs in that context,
+            // or on the default scheduler when there is none.
+            TaskScheduler taskScheduler = System.Threading.SynchronizationContext.Current != null ? TaskScheduler.FromCurrentSynchronizationContext() : TaskScheduler.Default;
 
             Task.Run(() => new JalrotorApplication()).ContinueWith(task =>
             {
