@@ -427,6 +427,7 @@ namespace PsrClientLayer.Models
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
