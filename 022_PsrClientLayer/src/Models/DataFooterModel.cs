@@ -208,6 +208,11 @@ namespace PsrClientLayer.Models
                     return result;
             }).ContinueWith(t =>
             {
+                if (!ReferenceEquals(data, Data))
+                {
+                    return;
+                }
+
                 // The collection is cleared first, so a faulted or empty result leaves no units
                 // from a previous record.
                 InvolvedOrganisationUnits.Clear();
