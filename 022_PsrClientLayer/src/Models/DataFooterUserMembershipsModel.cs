@@ -18,6 +18,7 @@ namespace PsrClientLayer.Models
         private JalrotorOrganisationUnitUser _user;
         private bool _isLoading;
         private bool _isFooterVisible;
+        private int _loadVersion;
 
         #endregion
 
@@ -46,9 +47,8 @@ namespace PsrClientLayer.Models
             var roleHandler = session?.RoleHandler;
 
             var groups = roleHandler?.GetUserRoles(User.Id);
-            // Returns null when no handler or roles are available; Refresh passes this result to
-            // AddRange unchecked.
-            return groups?.ToList();
+            // Returns an empty list when no handler or roles are available.
+            return groups?.ToList() ?? new List<JalrotorRole>();
         }
 
         /// <summary>
@@ -59,9 +59,11 @@ namespace PsrClientLayer.Models
             // Clears at once so that roles of a previous user are not shown while the new ones
             // load.
             RoleMemberships.Clear();
+            var loadVersion = ++_loadVersion;
 
             if (User == null)
             {
+                IsLoading = false;
                 return;
             }
 
@@ -72,11 +74,14 @@ namespace PsrClientLayer.Models
             var synchronizationContext = TaskScheduler.FromCurrentSynchronizationContext();
             Task.Run(() => LoadRoles()).ContinueWith(r =>
             {
-                // Cleared again because an earlier load may have filled the list in the meantime;
-                // overlapping loads still finish in any order.
+                var failed = r.Exception != null;
+                // Results of loads superseded by a later Refresh are ignored.
+                if (loadVersion != _loadVersion)
+                    return;
                 RoleMemberships.Clear();
-                // If LoadRoles threw, reading Result rethrows here, and IsLoading stays true.
-                RoleMemberships.AddRange(r.Result);
+                // If LoadRoles threw, no roles are shown.
+                if (!failed)
+                    RoleMemberships.AddRange(r.Result);
                 IsLoading = false;
             }, synchronizationContext);
         }
