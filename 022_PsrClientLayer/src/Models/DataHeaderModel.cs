@@ -661,13 +661,14 @@ namespace PsrClientLayer.Models
             // The image is fetched on a worker thread, and the result is applied through the
             // synchronization context that was current when this was called. When that is the UI
             // thread, DataImage is set there.
-            Task.Run(() => Session?.OrganisationUnitHandler?.GetOrganisationUnitImage(Data.Id, true))
+            Guid dataId = Data.Id;
+            Task.Run(() => Session?.OrganisationUnitHandler?.GetOrganisationUnitImage(dataId, true))
                 .ContinueWith(t =>
                 {
                     // On failure the image stays null, because it was cleared before the fetch. A
                     // faulted task must not be read, since reading Result would rethrow its
                     // exception.
-                    if (t.IsFaulted)
+                    if (t.IsFaulted || Data?.Id != dataId)
                         return;
 
                     DataImage = t.Result;
@@ -773,7 +774,7 @@ namespace PsrClientLayer.Models
         {
             CurrentSession.Aggregators?.UnSubscribeEditEvent<PictureBindingObject>(OnPictureChanged);
             CurrentSession.Aggregators?.UnSubscribeEditEvent<JalrotorCredentialCheck>(OnCredentialCheckChanged);
-            CurrentSession.Aggregators?.UnSubscribeEditEvent<JalrotorCredentialCheck>(OnCredentialCheckRemoved);
+            CurrentSession.Aggregators?.UnSubscribeRemoveEvent<JalrotorCredentialCheck>(OnCredentialCheckRemoved);
         }
 
         #endregion
