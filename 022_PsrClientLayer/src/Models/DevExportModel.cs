@@ -33,7 +33,14 @@ namespace PsrClientLayer.Models
             thread.DoWork += OnExportRunning;
             thread.RunWorkerCompleted += (s, e) =>
             {
-                AddLogEntry("Export finished");
+                if (e.Error != null)
+                {
+                    AddLogEntry("Export failed: " + e.Error.Message);
+                }
+                else
+                {
+                    AddLogEntry("Export finished");
+                }
                 finished();
             };
             thread.RunWorkerAsync();
