@@ -81,6 +81,7 @@ namespace PsrClientLayer.Models
                 // The form list is reset for each run, so forms from an earlier run are never
                 // reused and are created again.
                 _importedFormulars = new List<JalrotorContainer>();
+                _formMode = false;
 
                 XElement root = GetRootNode();
                 var iteration = Convert.ToInt32(root.Attribute("iteration").Value);
@@ -112,7 +113,7 @@ namespace PsrClientLayer.Models
 
         private XElement GetRootNode()
         {
-            XmlTextReader reader = new XmlTextReader(SelectedImportFile.FilePath);
+            using XmlTextReader reader = new XmlTextReader(SelectedImportFile.FilePath);
             // With no resolver set, external entities and DTDs named in the file are not fetched
             // while loading.
             reader.XmlResolver = null;
