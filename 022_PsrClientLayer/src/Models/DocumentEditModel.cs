@@ -51,9 +51,9 @@ namespace PsrClientLayer.Models
 
         private void OnDataRightsChanged(DataRightChangedEvent rightBinding)
         {
-            // Assumes Document and its Container are non-null; an event arriving before Load has
-            // set them would throw here. Events for other data items are ignored.
-            if (rightBinding.DataId != Document.Container.Id) return;
+            // Events arriving before Load has set Document and its Container are ignored, as are
+            // events for other data items.
+            if (Document?.Container == null || rightBinding.DataId != Document.Container.Id) return;
 
             // A document without an id has not been stored yet, so it stays editable; otherwise
             // write rights are checked again against the current session.
