@@ -230,9 +230,9 @@ namespace PsrClientLayer.Models
         }
 
         /// <summary>
-        /// Returns null when the binding or its container is missing. The document record is
-        /// created first; size and extension limits are checked only afterwards, so a rejected
-        /// physical file throws after the record exists.
+        /// Returns null when the binding or its container is missing. Size and extension limits
+        /// are checked before the document record is created, so a rejected physical file throws
+        /// before any record exists.
         /// </summary>
         public ContainerBinding? SaveDocumentToDatabase(DocumentFileBinding addDocument, Action<Exception>? inheritanceExceptionOccurred = null)
         {
@@ -251,6 +251,14 @@ namespace PsrClientLayer.Models
             // The validity date is moved to the end of its local day.
             newDocument.ValidTimeStamp = newDocument.ValidTimeStamp.LocalEndOfDay();
 
+            if (!ImportAsLink)
+            {
+                if (addDocument.IsFileSizeTooLarge)
+                    throw new NotSupportedException("Datei zu groß um in die Datenbank geladen zu werden (Max. 100 MB)");
+                if (addDocument.IsExtensionDisallowed)
+                    throw new NotSupportedException("Dateiendung darf nicht verwendet werden");
+            }
+
             var newContainerBinding = new ContainerBinding(SessionId, newDocument);
             newContainerBinding = Session.DocumentHandler!.AddDocument(
                 newContainerBinding,
@@ -265,11 +273,6 @@ namespace PsrClientLayer.Models
             
             if (!ImportAsLink)
             {
-                if (addDocument.IsFileSizeTooLarge)
-                    throw new NotSupportedException("Datei zu groß um in die Datenbank geladen zu werden (Max. 100 MB)");
-                if (addDocument.IsExtensionDisallowed)
-                    throw new NotSupportedException("Dateiendung darf nicht verwendet werden");
-
                 // The uploaded content is attached to the new container before the handle is
                 // closed.
                 Session.ContainerHandler!.UpdateContainerFileHandle(newDocument, addDocument.FileHandle);
