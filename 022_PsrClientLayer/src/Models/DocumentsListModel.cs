@@ -566,6 +566,8 @@ namespace PsrClientLayer.Models
                 for (var i = documentEditModels.Count - 1; i > -1; i--)
                     Documents.Remove(documentEditModels[i]);
 
+                _hiddenItems.RemoveAll(d => d.Document?.Container != null && d.Document.Container.Id == documentId);
+
                 RefreshLoadingTimeString();
 
                 OnPropertyChanged(nameof(SelectedItemsCount));
@@ -593,8 +595,10 @@ namespace PsrClientLayer.Models
                 {
                     if (task.Result != null)
                         OnContainerAdded(task.Result);
+                    else if (_hiddenItems.Any(d => d.Document?.Container != null && d.Document.Container.Id == rightBindingObject.DataId))
+                        RemoveDocumentById(rightBindingObject.DataId);
                 }
-            }, TaskScheduler.FromCurrentSynchronizationContext());
+            }, System.Threading.SynchronizationContext.Current != null ? TaskScheduler.FromCurrentSynchronizationContext() : TaskScheduler.Default);
         }
 
         /// <summary>
