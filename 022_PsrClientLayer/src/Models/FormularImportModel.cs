@@ -106,13 +106,15 @@ namespace PsrClientLayer.Models
         {
             // Setting XmlResolver to null stops external entities and DTD references in the file
             // from being fetched while it is parsed.
-            var reader = new XmlTextReader(SelectedImportFile.FilePath);
-            reader.XmlResolver = null;
-            // The reader is advanced once before XDocument.Load reads from it.
-            reader.Read();
-            XDocument xdoc = XDocument.Load(reader);
-            // Only a root element named Formulars is accepted; any other root yields null.
-            return xdoc.Element("Formulars");
+            using (var reader = new XmlTextReader(SelectedImportFile.FilePath))
+            {
+                reader.XmlResolver = null;
+                // The reader is advanced once before XDocument.Load reads from it.
+                reader.Read();
+                XDocument xdoc = XDocument.Load(reader);
+                // Only a root element named Formulars is accepted; any other root yields null.
+                return xdoc.Element("Formulars");
+            }
         }
 
         private void Import(XElement element)
