@@ -99,16 +99,12 @@ namespace PsrClientLayer.Models
                     case '\uFD3E': loopDeepness++; break;
                     case '\uFD3F': //next element or next line
                         // Only the end mark that closes a depth-1 row flushes the pending field.
-                        // Nested end marks stay in the field text, so they can be split again at a
-                        // lower level.
+                        // Nested end marks are dropped like nested start marks, so only the
+                        // separators stay in the field text.
                         if (loopDeepness == 1)
                         {
                             containerElement.Add(loopElement);
                             loopElement = string.Empty;
-                        }
-                        else
-                        {
-                            loopElement += character;
                         }
                         loopDeepness--;
                         // A stray end mark at depth 0 would push the depth below zero. Clamping
@@ -148,8 +144,8 @@ namespace PsrClientLayer.Models
             {
                 var containerFieldRow = stringContainerItems[i];
                 // The accepted counts are 20 (base fields), 21 (adds ValidTimeStamp at index 20)
-                // and 26 (adds the typed default values at 21–25). ValidTimeStamp is read only
-                // when the count is exactly 21, never when it is 26.
+                // and 26 (adds the typed default values at 21–25). ValidTimeStamp is read when
+                // the count is 21 or 26.
                 if ((containerFieldRow.Count != 20) &&
                     (containerFieldRow.Count != 21) &&
                     (containerFieldRow.Count != 26))
@@ -175,17 +171,16 @@ namespace PsrClientLayer.Models
                 containerItem.MaxLength = GetIntValue(containerFieldRow[11]);
                 // Policy links are kept only if the id is among the policies loaded in Initialize.
                 // Unknown ids are dropped silently, not reported as errors. If Initialize failed
-                // or has not finished, _existingPolicyIds is null and Contains throws for any row
-                // that carries a policy id.
+                // or has not finished, _existingPolicyIds is null and every policy id is dropped.
                 var policyId = GetNullableGuidValue(containerFieldRow[12]);
-                if (policyId != null && _existingPolicyIds.Contains(policyId.Value))
+                if (policyId != null && _existingPolicyIds != null && _existingPolicyIds.Contains(policyId.Value))
                 {
                     containerItem.PolicyId = policyId;
                 }
                 containerItem.Regex = containerFieldRow[16];
                 containerItem.SecretValueRequiredReason = GetBoolValue(containerFieldRow[17]);
                 containerItem.TimeStamp = GetDateTimeValue(containerFieldRow[19]);
-                if (containerFieldRow.Count == 21)
+                if (containerFieldRow.Count >= 21)
                 {
                     containerItem.ValidTimeStamp = GetNullableDateTimeValue(containerFieldRow[20]);
                 }
