@@ -97,7 +97,7 @@ namespace PsrClientLayer.Models
             if (rightBindingObject.EntityObjectType != JalrotorEntityObjectType.EntityObjectTypeFormular || rightBindingObject.DataId == Guid.Empty)
                 return;
             // The container is fetched off the UI thread and the result handled on the calling
-            // synchronization context.
+            // synchronization context, or on the default scheduler when there is none.
             System.Threading.Tasks.Task.Run(
                     () => Session.ContainerHandler.GetContainer(rightBindingObject.DataId))
                 .ContinueWith(task =>
@@ -120,7 +120,9 @@ namespace PsrClientLayer.Models
                         OnContainerAdded(task.Result);
                     }
                 },
-                System.Threading.Tasks.TaskScheduler.FromCurrentSynchronizationContext());
+                System.Threading.SynchronizationContext.Current != null
+                    ? System.Threading.Tasks.TaskScheduler.FromCurrentSynchronizationContext()
+                    : System.Threading.Tasks.TaskScheduler.Default);
         }
     }
 }
