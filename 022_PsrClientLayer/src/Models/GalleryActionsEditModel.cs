@@ -101,12 +101,12 @@ namespace PsrClientLayer.Models
             // and All give "Password;All". No actions give an empty string, and loading that later
             // falls back to the defaults.
             string result = AssignedActions.Aggregate("", (current, a) => current + ($"{a.Parameter};")).TrimEnd(';');
-            if (OptionName.Equals("ClipboardGalleryActions"))
+            if (OptionName.Equals("ClipboardGalleryActions") && _currentClipboardOption != null)
             {
 
                 // This uses the category and group of the option that was loaded, so it needs
-                // LoadClipboardActions to have run in non-local mode first; otherwise
-                // _currentClipboardOption is null.
+                // LoadClipboardActions to have run in non-local mode first; when no option was
+                // loaded, the empty category and default group below are used.
                 Session.OptionHandler.UpdateOption(typeof(JalrotorOptionString), OptionName, _currentClipboardOption.Category,
                     _currentClipboardOption.Group, result, CurrentSession.User.Id);
             }
