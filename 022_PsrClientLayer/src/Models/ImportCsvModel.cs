@@ -144,12 +144,14 @@ namespace PsrClientLayer.Models
             get { return _customSeperatorText; }
             set
             {
-                // An empty custom separator is recorded as a validation error for this property.
-                // The error stays in effect whichever separator is selected, until
-                // SelectedSeperator clears it.
+                // An empty custom separator is recorded as a validation error for this property
+                // only while the "others" separator is selected.
                 SetProperty(ref _customSeperatorText, value, nameof(CustomSeperatorText));
                 ClearErrors(nameof(CustomSeperatorText));
-                AddError(BaseErrorCheckedModel.GetErrorForNull(CustomSeperatorText), nameof(CustomSeperatorText));
+                if (SelectedSeperator == CsvSeparator.SeparatorCustom)
+                {
+                    AddError(BaseErrorCheckedModel.GetErrorForNull(CustomSeperatorText), nameof(CustomSeperatorText));
+                }
                 ShowDataPreview(5);
                 HasSettingsChanged = true;
                 IsValidData = !HasErrors;
