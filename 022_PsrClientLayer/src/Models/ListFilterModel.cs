@@ -1408,7 +1408,7 @@ namespace PsrClientLayer.Models
         {
             var list = new List<Guid>();
 
-            if (filter == null) return list;
+            if (filter?.FilterGroups == null) return list;
 
             foreach (var organisationUnitFilter in filter.FilterGroups.OfType<ListFilterGroupOrganisationUnit>()
                 .Where(f => f.OrganisationUnitFilter.FilterActive == true))
