@@ -130,6 +130,8 @@ namespace PsrClientLayer.Models
             {
                 // GetResult rethrows a fault from the load so it does not pass silently into the
                 // later steps.
+                if (t.Status != TaskStatus.RanToCompletion)
+                    IsLoading = false;
                 var list = t.GetAwaiter().GetResult();
                 // Ids are captured before the old models are disposed so the selection can be
                 // restored against the new instances.
