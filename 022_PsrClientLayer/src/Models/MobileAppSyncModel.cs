@@ -113,8 +113,8 @@ namespace PsrClientLayer.Models
 
 		/// <summary>
 		/// Replaces the ampersand first, so the ampersands of the entities added afterwards are not
-		/// escaped again. Only the ampersand and the German umlauts and sharp s are converted;
-		/// other characters pass through as they are.
+		/// escaped again. Only the ampersand, the angle brackets, the double quote and the German umlauts and
+		/// sharp s are converted; other characters pass through as they are.
 		/// </summary>
 		private string XmlEncode(string sText)
 		{
@@ -124,6 +124,9 @@ namespace PsrClientLayer.Models
 			}
 
 			sText = sText.Replace("&", "&amp;");
+			sText = sText.Replace("<", "&lt;");
+			sText = sText.Replace(">", "&gt;");
+			sText = sText.Replace("\"", "&quot;");
 			sText = sText.Replace("Ä", "&#196;");
 			sText = sText.Replace("Ö", "&#214;");
 			sText = sText.Replace("Ü", "&#220;");
@@ -145,6 +148,9 @@ namespace PsrClientLayer.Models
 				return "";
 			}
 
+			sText = sText.Replace("&lt;", "<");
+			sText = sText.Replace("&gt;", ">");
+			sText = sText.Replace("&quot;", "\"");
 			sText = sText.Replace("&amp;", "&");
 			sText = sText.Replace("&#196;", "Ä");
 			sText = sText.Replace("&#214;", "Ö");
@@ -164,7 +170,7 @@ namespace PsrClientLayer.Models
 		{
 			_builder.Append("<Repository>");
 			_builder.Append("<repType>2</repType>");
-			_builder.Append("<repName>" + _repositoryName + "</repName>");
+			_builder.Append("<repName>" + XmlEncode(_repositoryName) + "</repName>");
 			_builder.Append("<repHash>" + _repositoryHash + "</repHash>");
 			_builder.Append("<repSyncUUID></repSyncUUID>");
 			_builder.Append("<repSyncDBName>" + XmlEncode(CurrentSession.DatabaseName) + "</repSyncDBName>");
@@ -312,13 +318,13 @@ namespace PsrClientLayer.Models
 		{
 			try
 			{
-				return decimal.Parse(s, NumberStyles.AllowDecimalPoint, new CultureInfo("en"));
+				return decimal.Parse(s, NumberStyles.AllowDecimalPoint | NumberStyles.AllowLeadingSign, new CultureInfo("en"));
 			}
 			catch (Exception)
 			{
 				try
 				{
-					return decimal.Parse(s, NumberStyles.AllowDecimalPoint, new CultureInfo("de"));
+					return decimal.Parse(s, NumberStyles.AllowDecimalPoint | NumberStyles.AllowLeadingSign, new CultureInfo("de"));
 				}
 				catch (Exception)
 				{
