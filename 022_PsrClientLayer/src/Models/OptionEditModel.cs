@@ -34,6 +34,7 @@ public class OptionEditModel : BaseErrorCheckedModel
 		Group = Option.Group;
 
 		Initialize();
+		CheckPlausibility();
 	}
 
 	
