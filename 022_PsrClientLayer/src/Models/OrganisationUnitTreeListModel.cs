@@ -197,7 +197,8 @@ public class OrganisationUnitTreeListModel : PsrModelBase
 		// Remove them from the main list
 		for (var i = nodesToRemove.Count - 1; i >= 0; i--)
 		{
-			OrganisationUnitNodes.Remove(nodesToRemove[i]);
+			var nodeToRemove = nodesToRemove[i];
+			RunOnUiThread(() => OrganisationUnitNodes.Remove(nodeToRemove));
 		}
 
 		// Remove them also from the selected ones (on UI thread if needed)
