@@ -159,7 +159,8 @@ namespace PsrClientLayer.Models
         /// <summary>
         /// The method is async void, so callers cannot await it. Completion and failure are only
         /// signalled through saveFinished, ErrorType and ErrorText. Each step returns at its first
-        /// failure, so later steps are not attempted.
+        /// failure, so later steps are not attempted, except that options are still saved after a
+        /// rights failure.
         /// </summary>
         public async void Save(Action saveFinished)
         {
@@ -262,9 +263,8 @@ namespace PsrClientLayer.Models
                     }
                 }
 
-                // Options are saved only after rights have been saved. SaveRights calls this only
-                // when it succeeds, so if rights fail, the options are not saved and saveFinished
-                // is not invoked.
+                // Options are saved after the rights step. SaveRights calls this whether or not it
+                // succeeds, so saveFinished is invoked even if rights fail.
                 void saveAdditionalsFinished()
                 {
                     if (OptionsListsModel != null && OptionsChanged)
@@ -636,13 +636,16 @@ namespace PsrClientLayer.Models
 
                 RightsModel.Data = OrganisationUnit;
                 RightsModel.SaveRights(null, true);
-                finished?.Invoke();
             }
             catch (Exception ex)
             {
                 ErrorType = OrganisationUnitWizardErrorType.Rights;
                 ErrorText = ExceptionHelper.GetExceptionText(ex);
             }
+
+            // Invoked once, after the try, so a fault in the callback is not taken for a rights
+            // fault and the callback does not run twice.
+            finished?.Invoke();
         }
 
 
