@@ -139,6 +139,8 @@ namespace PsrClientLayer.Models
             // Entries from the same template share field names, so each group becomes its own CSV
             // file with its own header set.
             var groupedItems = items.GroupBy(p => p.BaseContainerId, p => p).ToList();
+
+            var usedExportPaths = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
             
             task.Foreach(groupedItems, (grouping, groupingErrorHandle) =>
             {
@@ -301,6 +303,14 @@ namespace PsrClientLayer.Models
                 }
 
                 var exportText = GetCsvExportText(headersHashSet.Keys.ToList(), exportData);
+
+                // A path already used by an earlier group gets a numbered suffix so no file is overwritten.
+                var baseExportPath = exportPath;
+                var pathSuffix = 1;
+                while (!usedExportPaths.Add(exportPath))
+                {
+                    exportPath = baseExportPath + "_" + ++pathSuffix;
+                }
 
                 WriteCsvTextToFile(exportPath, exportText);
             }, new ProgressLoopBehaviour<IGrouping<Guid?, JalrotorContainer>>()
