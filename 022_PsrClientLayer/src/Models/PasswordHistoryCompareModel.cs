@@ -59,6 +59,10 @@ namespace PsrClientLayer.Models {
       }
 
       // Second pass matches by Name, catching fields present only in the compared version.
+      if (_compareHistory.ContainerBinding?.ContainerItems == null || _history.ContainerBinding?.ContainerItems == null) {
+        return;
+      }
+
       foreach (var historyItem in _compareHistory.ContainerBinding.ContainerItems) {
         var compareItem = _history.ContainerBinding.ContainerItems.FirstOrDefault(i => i.ContainerItem.Name == historyItem.ContainerItem.Name);
 
