@@ -168,7 +168,7 @@ namespace PsrClientLayer.Models
                 LoadingTime = _watch.ElapsedMilliseconds;
             }
 
-            OnPropertyChanged(nameof(RecordsLoadingTime));
+            RefreshLoadingTimeString();
 
             IsLoading = false;
         }
