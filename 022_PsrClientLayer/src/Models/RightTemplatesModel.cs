@@ -147,6 +147,10 @@ namespace PsrClientLayer.Models
                 return;
             foreach (var rt in dataRights)
             {
+                // Server-key entries kept by the clear step are not added again from a template
+                // that was stored with them.
+                if (rt.DataRightType == typeof(JalrotorServerKey))
+                    continue;
                 JalrotorData legitimate = null;
                 // A cached role or organisation unit is used when one is known. Otherwise a
                 // placeholder is built from the stored id and name so the entry can still be
@@ -278,9 +282,9 @@ namespace PsrClientLayer.Models
             }
             else
             {
-                // Unlike the rights view, server-key entries are not excluded here.
+                // As in the rights view, server-key entries are excluded here.
                 return DataRightTemplates?
-                    .Where(i => i.Legitimate != null && i.DataRightTemplate != null)
+                    .Where(i => i.Legitimate != null && !(i.Legitimate is JalrotorServerKey) && i.DataRightTemplate != null)
                     .Select(item => new RightTemplateHelper()
                     {
                         LegitimateGuid = item.DataRightTemplate.LegitimateId,
