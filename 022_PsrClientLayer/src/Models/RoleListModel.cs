@@ -146,7 +146,7 @@ namespace PsrClientLayer.Models
         /// <summary>
         /// Returns null instead of a Task when no filter is set, so callers awaiting the result
         /// must check for null. loadingFinished runs only after the lists, the selection and the
-        /// loading flags are updated.
+        /// loading flags are updated, or after the loading flag is cleared if the fetch fails.
         /// </summary>
         public Task LoadRoles(Action loadingFinished, bool? showAllRoles = null)
         {
@@ -188,7 +188,17 @@ namespace PsrClientLayer.Models
                 // called, so the collection and property updates below happen on the UI thread
                 // when it was called from there. GetResult rethrows any exception from the
                 // background fetch here, before the old models are disposed.
-                List<RoleModel> loadedModels = t.GetAwaiter().GetResult();
+                List<RoleModel> loadedModels;
+                try
+                {
+                    loadedModels = t.GetAwaiter().GetResult();
+                }
+                catch
+                {
+                    IsLoading = false;
+                    loadingFinished?.Invoke();
+                    throw;
+                }
                 // Selected ids are taken before the lists are rebuilt so RestoreSelection can
                 // match them against the new RoleModel instances, since the old instances are
                 // disposed just below.
@@ -492,11 +502,12 @@ namespace PsrClientLayer.Models
             RoleModel roleModel = new RoleModel(false, jalrotorRole);
             if (ShowFavorites && !jalrotorRole.IsFavorite)
             {
-                RoleModels.Add(roleModel);
+                PsrBindableBase.RunOnUiThread(() => _roleModels.Add(roleModel));
                 return;
             }
             PsrBindableBase.RunOnUiThread(() =>
             {
+                _roleModels.Add(roleModel);
                 RoleModels.Add(roleModel);
                 SelectedRoleModels.Clear();
                 SelectedRoleModels.Add(roleModel);
@@ -515,7 +526,7 @@ namespace PsrClientLayer.Models
             List<RoleModel> roleModels = RoleModels.Where(r => r.Role.Id == changedRole.Id).ToList();
             if (roleModels.Count == 0)
             {
-                roleModels = RoleModels.Where(r => r.Role.Id == changedRole.Id).ToList();
+                roleModels = _roleModels.Where(r => r.Role.Id == changedRole.Id).ToList();
             }
             bool isSelected = false;
             foreach (RoleModel roleModel in roleModels)
@@ -554,7 +565,7 @@ namespace PsrClientLayer.Models
             List<RoleModel> roleModels = RoleModels.Where(r => r.Role.Id == roleId).ToList();
             if (roleModels.Count == 0)
             {
-                roleModels = RoleModels.Where(r => r.Role.Id == roleId).ToList();
+                roleModels = _roleModels.Where(r => r.Role.Id == roleId).ToList();
             }
             PsrBindableBase.RunOnUiThread(() =>
             {
@@ -563,6 +574,8 @@ namespace PsrClientLayer.Models
                 for (int i = roleModels.Count - 1; i >= 0; i--)
                 {
                     RoleModels.Remove(roleModels[i]);
+                    _roleModels.Remove(roleModels[i]);
+                    roleModels[i].Dispose();
                 }
                 OnPropertyChanged("SelectedItemsCount");
             });
@@ -617,6 +630,10 @@ namespace PsrClientLayer.Models
                     // Only HasTriggerAlert is copied from the freshly fetched role. The rest of
                     // the displayed role is left unchanged.
                     JalrotorRole role = await this.LoadAsync<JalrotorRole>(() => Session.RoleHandler.GetRole(roleModel.Role.Id), null, null);
+                    if (role == null)
+                    {
+                        continue;
+                    }
                     PsrBindableBase.RunOnUiThread(() =>
                     {
                         roleModel.Role.HasTriggerAlert = role.HasTriggerAlert;
