@@ -454,6 +454,7 @@ namespace PsrClientLayer.Models
                 return;
 
             Role = changedRole;
+            BackupRole();
         }
 
         [ExcludeFromCodeCoverage]
