@@ -92,7 +92,8 @@ namespace PsrClientLayer.Models
             if (sealInformation.ReleaseKeys != null && Seal != null)
             {
                 foreach (JalrotorSealKeyRelease release in sealInformation.ReleaseKeys.Where(k =>
-                             k.ReleaseId == CurrentSession.User.Id && k.State == JalrotorSealState.RequestOpen))
+                             Seal.Keys.Any(sk => sk.Id == k.SealKeyId && sk.LegitimateId == CurrentSession.User.Id) &&
+                             k.State == JalrotorSealState.RequestOpen))
                 {
                     release.ReactionTimeStamp = DateTime.Now;
                     release.ReactionDescription = sealInformation.UserRequestReactionReason;
