@@ -59,13 +59,24 @@ namespace PsrClientLayer.Models
         /// </summary>
         public void Initialize()
         {
-            if (_templateId != null)
+            if (_templateId != null && _templateId != Guid.Empty)
             {
                 Template = Session.SealHandler.GetSealTemplate(_templateId.Value);
                 if (Template == null)
                 {
                     return;
                 }
+            }
+            else if (Template == null)
+            {
+                Template = new JalrotorSealTemplate
+                {
+                    RequiredReleases = 1,
+                    BreakRunTime = 72,
+                    ReleaseRunTime = 72,
+                    AllowMultiBreak = false,
+                    DataTags = new List<JalrotorDataTag>()
+                };
             }
 
             if (Template.Legitimates == null)
@@ -223,12 +234,13 @@ namespace PsrClientLayer.Models
             Template.Legitimates = GetConfiguredLegitimates();
             // Takes the instance returned by the service, which carries the assigned id, so
             // IsNewTemplate becomes false afterwards.
-            Template = Session.SealHandler.AddSealTemplate(Template);
-            if (Template == null)
+            JalrotorSealTemplate addedTemplate = Session.SealHandler.AddSealTemplate(Template);
+            if (addedTemplate == null)
             {
                 return;
             }
 
+            Template = addedTemplate;
             CurrentSession.Aggregators?.PublishAddEvent(SessionId, Template);
         }
 
