@@ -303,9 +303,8 @@ namespace PsrClientLayer.Models
 
         private void RemoveTemplateById(Guid templateId)
         {
-            // While the favorites filter is on, the item may only be in _hiddenItems, but only
-            // Templates is changed, so a hidden copy stays and comes back when the filter is
-            // switched off.
+            // While the favorites filter is on, the item may only be in _hiddenItems, so it is
+            // removed from there as well as from Templates.
             var listItems = Templates.Where(c => c.Id == templateId).ToList();
             if (listItems.Count == 0)
                 listItems = _hiddenItems.Where(c => c.Id == templateId).ToList();
@@ -315,6 +314,7 @@ namespace PsrClientLayer.Models
             {
                 for (var i = listItems.Count - 1; i >= 0; i--)
                     Templates.Remove(listItems[i]);
+                _hiddenItems.RemoveAll(c => c.Id == templateId);
             });
 
             RefreshLoadingTimeString();
