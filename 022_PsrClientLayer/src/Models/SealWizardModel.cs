@@ -107,6 +107,7 @@ namespace PsrClientLayer.Models {
 									IsSealed = objectRight.SealId != null,
 									WasAddedFromRights = true
 								};
+								memberBinding.SetBaseSettings(objectRight.Rights);
 								SealMembers.Add(memberBinding);
 							}
 						}
@@ -131,7 +132,7 @@ namespace PsrClientLayer.Models {
 			}
 
 			// Names are capped at 255 characters: 252 characters plus "..." make exactly 255.
-			if (_seal.Name.Length > 255) {
+			if (_seal.Name != null && _seal.Name.Length > 255) {
 				_seal.Name = string.Concat(JalrotorStringFunc.Truncate(_seal.Name, 252), "...");
 			}
 
