@@ -182,7 +182,7 @@ namespace PsrClientLayer.Models
                 UserCanEdit = value?.CheckRights(SessionId, Rights.RightWrite) == true;
                 // Handlers are removed from the old task before the swap so that an old instance
                 // can no longer invoke the change callback.
-                if (_systemTaskBase != null)
+                if (_systemTaskBase != null && !ReferenceEquals(_systemTaskBase, value))
                 {
                     _systemTaskBase.PropertyChanged -= _systemTaskBase_PropertyChanged;
                     if (_systemTaskBase.ISettings != null)
@@ -1028,7 +1028,7 @@ namespace PsrClientLayer.Models
                 AddError(SystemTaskEditViewResource.PlausibilitySystemTaskNameTooLong, nameof(SystemTaskName));
             }
 
-            switch (SystemTask.SystemTaskType)
+            switch (SystemTask?.SystemTaskType)
             {
                 case JalrotorSystemTaskType.SystemTaskOfflineViewExport:
                     // The old viewer's password is checked only after the password or the mode has
@@ -1219,11 +1219,6 @@ namespace PsrClientLayer.Models
                 var settings = discoverParametersTask.Settings;
                 settings.CredentialContainerId = DiscoverServiceCredentialContainer.Id;
 
-                // A zero ServerKeyId means no key exists yet, so one is created under the task
-                // name; only a key created here may be deleted again when a later step fails.
-                var createdNewServerKey = settings.ServerKeyId == Guid.Empty;
-                var serverKey = createdNewServerKey ? Session.ServerKeyHandler.CreateServerKey(SystemTask.Name) : Session.ServerKeyHandler.GetServerKey(settings.ServerKeyId);
-
                 var scanMethods = DiscoveryServiceScanMethods.Where(m => m.IsSelected).Select(m => m.EnumValue);
                 // The flags are rebuilt from zero on every save so that a method unticked in the
                 // view is also cleared; selecting Network and one other method gives the OR of
@@ -1280,6 +1275,11 @@ namespace PsrClientLayer.Models
                 settings.AdInstructions = ActiveDirectoryInstructions.ToList();
                 settings.DiscoveryLocalWindowsUsersOfServices = DiscoveryLocalWindowsUsersOfServices;
                 settings.DiscoverAdUsersOfServices = DiscoverAdUsersOfServices;
+
+                // A zero ServerKeyId means no key exists yet, so one is created under the task
+                // name; only a key created here may be deleted again when a later step fails.
+                var createdNewServerKey = settings.ServerKeyId == Guid.Empty;
+                var serverKey = createdNewServerKey ? Session.ServerKeyHandler.CreateServerKey(SystemTask.Name) : Session.ServerKeyHandler.GetServerKey(settings.ServerKeyId);
 
                 // If the key is missing or granting the container right fails, a key created in
                 // this call is deleted and ServerKeyId reset to zero, so a retry creates a fresh
