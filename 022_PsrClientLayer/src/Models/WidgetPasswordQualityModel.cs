@@ -56,7 +56,7 @@ namespace PsrClientLayer.Models
             // Only containers holding at least one password item are counted; a container whose
             // Items is null is dropped, since the null-conditional yields null and null never
             // equals true.
-            var containerList = _containerList.Where(e => e.Items?.Any(i => i.IsPasswordItem()) == true);
+            var containerList = _containerList.Where(e => e.Items?.Any(i => i.IsPasswordItem()) == true).ToList();
 
             // Without an organisation unit list for this session nothing is computed, and the
             // previous chart points stay as they were.
@@ -93,7 +93,7 @@ namespace PsrClientLayer.Models
                         Value = grp.Count()
                     };
 
-                return query;
+                return query.ToList();
             }).ContinueWith(task =>
             {
                 // Rethrowing here raises the AggregateException on the UI thread instead of
