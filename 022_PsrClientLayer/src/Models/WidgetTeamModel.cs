@@ -63,7 +63,9 @@ namespace PsrClientLayer.Models
                 {
                     // Clearing before adding replaces any members from an earlier call.
                     TeamMembers.Clear();
-                    if (t.Result != null)
+                    if (t.IsFaulted)
+                        PsrTrace.ReportMessage(null, "WidgetTeamModel->Initialize->", t.Exception, PsrTraceCategories.WpfAndUi, EscalationLevels.ErrorMessage);
+                    else if (t.Result != null)
                         TeamMembers.AddRange(t.Result);
                     finished?.Invoke();
                 },
