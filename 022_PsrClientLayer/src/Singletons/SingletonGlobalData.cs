@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace PsrClientLayer.Singletons
 {
@@ -12,7 +11,6 @@ namespace PsrClientLayer.Singletons
   {
     private static readonly object _instanceLock = new object();
     private static SingletonGlobalData _instance = null;
-    private readonly LazyLoadedObject[] _lazyLoadedObjectLocks;
     private readonly Dictionary<LazyLoadedObject, object> _lazyLoadingObjects;
 
     public static SingletonGlobalData Instance
@@ -36,21 +34,22 @@ namespace PsrClientLayer.Singletons
     private SingletonGlobalData()
     {
       _lazyLoadingObjects = new Dictionary<LazyLoadedObject, object>();
-      _lazyLoadedObjectLocks = Enum.GetValues(typeof(LazyLoadedObject)).Cast<LazyLoadedObject>().ToArray();
     }
 
     public T Get<T>(LazyLoadedObject key, Func<T> reloadFunc)
     {
-      if (_lazyLoadingObjects.ContainsKey(key))
+      lock (_lazyLoadingObjects)
       {
-        // The cast throws if the same key is read with a type other than the one its loader
-        // returned.
-        return (T)_lazyLoadingObjects[key];
+        if (_lazyLoadingObjects.ContainsKey(key))
+        {
+          // The cast throws if the same key is read with a type other than the one its loader
+          // returned.
+          return (T)_lazyLoadingObjects[key];
+        }
       }
 
-      // Where builds a new enumerable on every call, so each caller locks a different object and
-      // two threads can both run reloadFunc for the same key.
-      lock (_lazyLoadedObjectLocks.Where(x => x == key))
+      // All callers lock the same dictionary object, so reloadFunc runs at most once per key.
+      lock (_lazyLoadingObjects)
       {
         if (_lazyLoadingObjects.ContainsKey(key))
         {
