@@ -155,7 +155,11 @@ namespace PsrClientLayer.Singletons
                 {
                     // Dictionary.Add throws ArgumentException if the id is already cached; unlike
                     // the notification handler, no duplicate check is done here.
-                    _organisationUnitNodesDict?.Add(user.Id, new OrganisationUnitNode(user, _isWpfClient));
+                    var userNode = new OrganisationUnitNode(user, _isWpfClient);
+                    _organisationUnitNodesDict?.Add(user.Id, userNode);
+                    if (user.ActiveDirectoryObjektId.HasValue && _activeDirectoryOrganisationUnitDict != null &&
+                        !_activeDirectoryOrganisationUnitDict.ContainsKey(user.ActiveDirectoryObjektId.Value))
+                        _activeDirectoryOrganisationUnitDict.Add(user.ActiveDirectoryObjektId.Value, userNode);
                 }
             }
             public void AddOrganisationUnitToList(JalrotorOrganisationUnit ou)
@@ -167,26 +171,25 @@ namespace PsrClientLayer.Singletons
                     GetOrganisationUnitNodesDictionary();
                 lock (OuSynclock)
                 {
-                    _organisationUnitNodesDict?.Add(ou.Id, new OrganisationUnitNode(ou, _isWpfClient));
+                    var ouNode = new OrganisationUnitNode(ou, _isWpfClient);
+                    _organisationUnitNodesDict?.Add(ou.Id, ouNode);
+                    if (ou.ActiveDirectoryObjektId.HasValue && _activeDirectoryOrganisationUnitDict != null &&
+                        !_activeDirectoryOrganisationUnitDict.ContainsKey(ou.ActiveDirectoryObjektId.Value))
+                        _activeDirectoryOrganisationUnitDict.Add(ou.ActiveDirectoryObjektId.Value, ouNode);
                 }
             }
 
             public static SingletonOrganisationUnitNodesList GetInstance(SessionId sessionId)
             {
-                // The check outside the lock skips locking when the instance already exists; the
-                // repeat check inside the lock stops two threads from both adding the same
-                // session.
-                if (!Nested.Instances.ContainsKey(sessionId))
+                // The check, add and read all run inside the lock, so two threads cannot both add
+                // the same session and no read overlaps a write.
+                lock (Nested.Instances) //atomic operation
                 {
-                    lock (Nested.Instances) //atomic operation
-                    {
-                        if (!Nested.Instances.ContainsKey(sessionId))
-                            Nested.Instances.Add(sessionId, new SingletonOrganisationUnitNodesList());
-                    }
+                    if (!Nested.Instances.ContainsKey(sessionId))
+                        Nested.Instances.Add(sessionId, new SingletonOrganisationUnitNodesList());
 
+                    return Nested.Instances[sessionId];
                 }
-
-                return Nested.Instances[sessionId];
             }
 
             /// <summary>
@@ -195,9 +198,6 @@ namespace PsrClientLayer.Singletons
             /// <param name="sessionId">Session key to dispose.</param>
             public static void DisposeInstance(SessionId sessionId)
             {
-                if (!Nested.Instances.ContainsKey(sessionId))
-                    return;
-
                 lock (Nested.Instances) //atomic operation
                 {
                     if (!Nested.Instances.ContainsKey(sessionId))
@@ -246,10 +246,10 @@ namespace PsrClientLayer.Singletons
             Session?.OrganisationUnitHandler.ClearOrganisationUnitImageCache(changedOrganisationUnit.Id);
 
             if (!changedOrganisationUnit.ActiveDirectoryObjektId.HasValue) return;
-            // Both dictionaries point to the same node objects. Updating the node found by
-            // directory id keeps that index in step even when it points to a different node.
+            // Both dictionaries point to the same node objects. The node found by directory id is
+            // only updated when it belongs to the changed unit.
             _activeDirectoryOrganisationUnitDict.TryGetValue(changedOrganisationUnit.ActiveDirectoryObjektId.Value, out OrganisationUnitNode adNode);
-            if (adNode != null)
+            if (adNode != null && adNode.OrganisationUnit.Id == changedOrganisationUnit.Id)
                 adNode.OrganisationUnit = changedOrganisationUnit;
         }
         private void OnOrganisationUnitRemoved(JalrotorOrganisationUnit removedOrganisationUnit)
@@ -259,8 +259,10 @@ namespace PsrClientLayer.Singletons
             RemoveOrganisationUnitById(removedOrganisationUnit.Id);
             if (removedOrganisationUnit.ActiveDirectoryObjektId.HasValue)
             {
-                if (_activeDirectoryOrganisationUnitDict.ContainsKey(removedOrganisationUnit
-                    .ActiveDirectoryObjektId.Value))
+                // Only the entry of the removed unit itself; another unit with the same
+                // directory id keeps its entry.
+                if (_activeDirectoryOrganisationUnitDict.TryGetValue(removedOrganisationUnit
+                    .ActiveDirectoryObjektId.Value, out OrganisationUnitNode adNode) && adNode.OrganisationUnit.Id == removedOrganisationUnit.Id)
                     _activeDirectoryOrganisationUnitDict.Remove(
                         removedOrganisationUnit.ActiveDirectoryObjektId.Value);
             }
