@@ -18,6 +18,8 @@ namespace PsrClientLayer.Utils
         {
             ParsedType = null;
             ParsedId = null;
+            ParsedType2 = null;
+            ParsedId2 = null;
 
             if (String.IsNullOrWhiteSpace(message))
             {
@@ -119,6 +121,8 @@ namespace PsrClientLayer.Utils
         {
             ParsedType = null;
             ParsedId = null;
+            ParsedType2 = null;
+            ParsedId2 = null;
             Message = null;
         }
         public static ExternalLinkTypes? ParsedType { get; private set; }
