@@ -95,11 +95,6 @@ namespace PsrClientLayer.Utils
                 return false;
             }
 
-            var newFolderPassword = new FolderStructurePassword()
-            {
-                PasswordContainerItems = new List<FolderStructurePassword.PasswordContainerItemHelper>()
-            };
-
             // For History
             var historyCollection = new ObservableCollection<FolderStructurePassword>();
 
@@ -211,10 +206,13 @@ namespace PsrClientLayer.Utils
             passwordContainerItemList.Clear();
 
             // History
-            foreach (var historyEntryInEntry in groupNode.Elements().Where(e => e.Name == ConstHistory))
+            foreach (var historyEntryInEntry in groupNode.Elements().Where(e => e.Name == ConstHistory).SelectMany(h => h.Elements(ConstEntry)))
             {
                 var newHistoryContainerItemList =
-                    PasswordGotHistoryEntry(historyEntryInEntry.Element(ConstEntry), newFolderPassword);
+                    PasswordGotHistoryEntry(historyEntryInEntry, new FolderStructurePassword()
+                    {
+                        PasswordContainerItems = new List<FolderStructurePassword.PasswordContainerItemHelper>()
+                    });
 
                 if (newHistoryContainerItemList != null)
                 {
