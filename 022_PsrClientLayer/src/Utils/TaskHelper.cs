@@ -75,6 +75,7 @@ namespace PsrClientLayer.Utils
             // With zero pages the count starts at 0, so Wait returns at once with an empty list.
             CountdownEvent countdownEvent = new CountdownEvent(pages);
             int testAddedPages = 0;
+            Exception firstPageException = null;
             for (int i = 0; i < pages; i++)
             {
                 // Copy needed because a for loop variable is shared by all lambdas. Without it,
@@ -94,6 +95,10 @@ namespace PsrClientLayer.Utils
                             testAddedPages++;
                         }
                     }
+                    catch (Exception ex)
+                    {
+                        Interlocked.CompareExchange(ref firstPageException, ex, null);
+                    }
                     finally
                     {
                         // Signalled in finally so a failing page still counts down and Wait cannot
@@ -107,7 +112,7 @@ namespace PsrClientLayer.Utils
             // Counts pages that really added their items, so a page whose call failed makes the
             // whole result throw.
             if (testAddedPages != pages)
-                throw new Exception("BuildListPagedAsync - pageNum is not expected page num.");
+                throw new Exception("BuildListPagedAsync - pageNum is not expected page num.", firstPageException);
 
             return allItems;
         }
