@@ -316,6 +316,9 @@ namespace PsrCredentialExchangeLib
             if (loginStatus != LoginStatus.LoggedIn)
                 return;
 
+            if (!IsExeWithPidFenranoSignedAndInCurrentTerminalSession(pid))
+                return;
+
             if (AllowsNewLogin(databaseName, userName))
             {
                 var messageId = Guid.NewGuid();
