@@ -149,6 +149,7 @@ namespace DevExpress.Xpf.Grid
         public int VisibleRowCount => Rows.Count;
         public int GetRowHandleByVisibleIndex(int visibleIndex) => visibleIndex;
         public object GetRow(int rowHandle) => rowHandle >= 0 && rowHandle < Rows.Count ? Rows[rowHandle] : null;
+        public object GetRowByListIndex(int listSourceRowIndex) => GetRow(listSourceRowIndex);
         public bool IsGroupRowHandle(int rowHandle) => rowHandle < 0;
         public bool IsGroupRowExpanded(int rowHandle) => false;
         public void ExpandGroupRow(int rowHandle) { }

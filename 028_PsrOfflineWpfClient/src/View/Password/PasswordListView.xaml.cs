@@ -129,8 +129,7 @@ namespace PsrOfflineWpfClient.View.Password
 		/// </summary>
 		private void PasswordList_OnCustomRowFilter(object sender, RowFilterEventArgs e)
 		{
-			var rowHandle = PasswordList.GetRowHandleByVisibleIndex(e.ListSourceRowIndex);
-			var item = PasswordList.GetRow(rowHandle) as PasswordListItem;
+			var item = PasswordList.GetRowByListIndex(e.ListSourceRowIndex) as PasswordListItem;
 			var searchText = Search.SearchText?.ToLower(CultureInfo.InvariantCulture);
 
 			var passwordItems = item?.Password?.Items;
@@ -219,13 +218,13 @@ namespace PsrOfflineWpfClient.View.Password
 
 				var value1Sorted = string.Join(",", value1Items
 					.Select(dt => dt.Tag)
-					.Select(t => t.Name)
+					.Select(t => t?.Name)
 					.OrderBy(name => name)
 					.Select(name => name));
 
 				var value2Sorted = string.Join(",", value2Items
 					.Select(dt => dt.Tag)
-					.Select(t => t.Name)
+					.Select(t => t?.Name)
 					.OrderBy(name => name)
 					.Select(name => name));
 
@@ -279,13 +278,13 @@ namespace PsrOfflineWpfClient.View.Password
 
 				var value1Sorted = string.Join(",", value1Items
 					.Select(dt => dt.Tag)
-					.Select(t => t.Name)
+					.Select(t => t?.Name)
 					.OrderBy(name => name)
 					.Select(name => name));
 
 				var value2Sorted = string.Join(",", value2Items
 					.Select(dt => dt.Tag)
-					.Select(t => t.Name)
+					.Select(t => t?.Name)
 					.OrderBy(name => name)
 					.Select(name => name));
 
@@ -321,7 +320,7 @@ namespace PsrOfflineWpfClient.View.Password
 				}
 
 				// The display text uses ", " as separator, while the comparison key uses ",".
-				e.DisplayText = string.Join(", ", dataTags.Select(dt => dt.Tag).Select(t => t.Name).OrderBy(name => name).Select(name => name));
+				e.DisplayText = string.Join(", ", dataTags.Select(dt => dt.Tag).Select(t => t?.Name).OrderBy(name => name).Select(name => name));
 				e.Handled = true;
 				return;
 			}
