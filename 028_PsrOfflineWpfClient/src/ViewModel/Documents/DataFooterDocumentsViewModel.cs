@@ -57,7 +57,15 @@ namespace PsrOfflineWpfClient.ViewModel.Documents
             }
         }
 
-        public DelegateCommand NewCommand { get; set; }
+        public DelegateCommand NewCommand
+        {
+            get => _newCommand;
+            set
+            {
+                _newCommand = value;
+                RaisePropertyChanged(() => NewCommand);
+            }
+        }
 
         public string NewTitle
         {
@@ -298,6 +306,7 @@ namespace PsrOfflineWpfClient.ViewModel.Documents
 
         private ImageSource _newImage;
         private string _newTitle;
+        private DelegateCommand _newCommand;
         private DelegateCommand _openSelectedDocumentCommand;
         private DelegateCommand _openQuickDisplayCommand;
         private DelegateCommand _openSearchDocumentCommand;
