@@ -154,9 +154,8 @@ namespace PsrOfflineWpfClient.Wpf.Controls {
 			if (Columns == null) {
 				return;
 			}
-			// GetOptionForName returns null for columns without a field name, and AddOption would
-			// then fail reading FieldName.
-			foreach (var colOptions in Columns.Where(col => col.Name != "OutlookTemplate").Select(col => GetOptionForName(col.FieldName))) {
+			// GetOptionForName returns null for columns without a field name; those are skipped.
+			foreach (var colOptions in Columns.Where(col => col.Name != "OutlookTemplate").Select(col => GetOptionForName(col.FieldName)).Where(o => o != null)) {
 				AddOption(colOptions);
 			}
 			if (GridOptions != null)
