@@ -143,14 +143,12 @@ namespace PsrOfflineWpfClient.Wpf.Helper
             {
                 return;
             }
-            var tags = SingletonTagsList.GetInstance(App.Client.SessionId);
             var existing = GetExistingTag(tag.Id, tag.Name);
 
             if (existing != null)
             {
-                // Indexes the session singleton by tag.Id even when the match above was found by
-                // name, so the id must also be a key in that list.
-                tags.TagsList[tag.Id].DecremetUsage();
+                // Decrements the binding found above, whether it was matched by id or by name.
+                existing.DecremetUsage();
             }
         }
 
