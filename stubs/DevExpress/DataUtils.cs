@@ -1,6 +1,5 @@
 // Stands in for DevExpress (DevExpress.Data, DevExpress.Data.Filtering, DevExpress.Utils, DevExpress.Utils.Serializing).
 using System;
-using System.Text;
 
 namespace DevExpress.Data
 {
@@ -15,11 +14,6 @@ namespace DevExpress.Data.Filtering
 namespace DevExpress.Utils
 {
     public enum DefaultBoolean { True, False, Default }
-
-    public static class DXEncoding
-    {
-        public static Encoding ASCII => Encoding.ASCII;
-    }
 }
 
 namespace DevExpress.Utils.Serializing

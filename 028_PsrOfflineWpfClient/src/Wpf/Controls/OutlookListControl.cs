@@ -1,6 +1,5 @@
 namespace PsrOfflineWpfClient.Wpf.Controls {
 	using DevExpress.Data;
-	using DevExpress.Utils;
 	using DevExpress.Xpf.Grid;
 	using TelneNia.BindingObjects;
 	using PsrOfflineWpfClient.Wpf.ExceptionHandling;
@@ -40,7 +39,7 @@ namespace PsrOfflineWpfClient.Wpf.Controls {
 		}
 
 		private void ResetColumns() {
-			var stream = new MemoryStream(DXEncoding.ASCII.GetBytes(DefaultLayout));
+			var stream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(DefaultLayout));
 			stream.Seek(0, SeekOrigin.Begin);
 			RestoreLayoutFromStream(stream);
 		}

@@ -1,5 +1,4 @@
 using DevExpress.Mvvm.UI;
-using DevExpress.Utils;
 using DevExpress.Xpf.Docking;
 using PsrOfflineWpfClient.ViewModel.Base;
 using PsrOfflineWpfClient.Wpf.DockingBase;
@@ -65,7 +64,7 @@ namespace PsrOfflineWpfClient.Wpf.Services
                 return;
             }
 
-            var stream = new MemoryStream(DXEncoding.ASCII.GetBytes(layoutString));
+            var stream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(layoutString));
             stream.Seek(0, SeekOrigin.Begin);
 
             // DockLayoutManager must be set before either method is called, since both dereference
