@@ -53,7 +53,7 @@ namespace TelneNia
 
 		/*<summary>definiert wie das Zertifikat des Servers geprüft werden soll NoCertificateCheck, CheckCName, CheckCertificateThumbPrint</summary>*/
 		private object _serverCertificateCheckMode;
-		[XmlAttribute]
+		[XmlElement]
 		public object ServerCertificateCheckMode
 		{
 			get => _serverCertificateCheckMode;
@@ -162,7 +162,7 @@ namespace TelneNia
 
 		/*<summary>parameters for the offline mode</summary>*/
 		private OfflineModeSettings _offlineModeSettings = new OfflineModeSettings();
-		[XmlAttribute(AttributeName = "OfflineModeSettings")]
+		[XmlElement(ElementName = "OfflineModeSettings")]
 		public OfflineModeSettings OfflineModeSettings {
 			get => _offlineModeSettings;
 			// Null is accepted here. Only the field initializer guarantees a settings object, so
