@@ -55,13 +55,13 @@ namespace PsrClientLayer.Handler
     {
         public int CompareTo(object obj)
         {
-            // The argument is compared with this value, so the result sign is reversed against the
-            // usual order; e.g. Value "3" against "5" gives 1.
+            // This value is compared with the argument, so the usual order is kept; e.g. Value "3"
+            // against "5" gives -1.
             if (int.TryParse(obj?.ToString(), out int n))
             {
                 if (int.TryParse(Value, out int m))
                 {
-                    var v = n.CompareTo(m);
+                    var v = m.CompareTo(n);
 
                     return v;
                 }
@@ -98,9 +98,9 @@ namespace PsrClientLayer.Handler
             {
                 if (DateTime.TryParse(Value, out DateTime m))
                 {
-                    // Argument compared against own value, reversing the sign as in the integer
-                    // comparison.
-                    var v = n.CompareTo(m);
+                    // Own value compared against the argument, keeping the usual order as in the
+                    // integer comparison.
+                    var v = m.CompareTo(n);
 
                     return v;
                 }
@@ -303,6 +303,7 @@ namespace PsrClientLayer.Handler
                     case JalrotorContainerType.ContainerDocument:
                         expListContainer["psrDataName"] =
                             new ExpandoStringObject { Value = container.DataName() };
+                        _allFields["psrDataName"] = new ExpandoStringObject();
                         break;
                 }
 

@@ -58,9 +58,9 @@ namespace TelneNia.Handler
             {
                 if (int.TryParse(Value, out var intValue))
                 {
-                    // The argument is compared to this value, not the reverse, so 3 against 5
-                    // gives -1 when 5 is the argument, which reverses the usual order.
-                    return intObjValue.CompareTo(intValue);
+                    // This value is compared to the argument, so 3 against 5 gives -1 when 5 is
+                    // the argument, which keeps the usual order.
+                    return intValue.CompareTo(intObjValue);
                 }
 
                 // An unparsable own value with a numeric argument sorts as greater.
@@ -95,9 +95,9 @@ namespace TelneNia.Handler
             {
                 if (DateTime.TryParse(Value, out var dt))
                 {
-                    // As with the integer cell, the argument is compared to this value, so the
-                    // result is reversed against this value.
-                    return dtObj.CompareTo(dt);
+                    // As with the integer cell, this value is compared to the argument, so the
+                    // usual order is kept.
+                    return dt.CompareTo(dtObj);
                 }
 
                 return 1;
@@ -359,6 +359,10 @@ namespace TelneNia.Handler
                             expatifier["psrDataName"] = new ExpandoStringObject { Value = data.DataName() };
                             break;
                         }
+                }
+                foreach (var key in new[] { "psrDataName", "psrDataValidTimeStampUtc" }.Where(key => expatifier.ContainsKey(key) && !_allFields.ContainsKey(key)))
+                {
+                    _allFields.Add(key, Activator.CreateInstance(expatifier[key].GetType()));
                 }
                 result.Add((ExpandoObject)expatifier);
             }
