@@ -388,6 +388,9 @@ namespace TelneNia.Handler
 
                 _rightHandler.UpdateLegitimateDataRightOwnerRight(data.Id, rightChange.LegitimateId,
                     rightChange.OwnerRight);
+
+                _rightHandler.UpdateLegitimateDataRightSecuredData(data.Id, rightChange.LegitimateId,
+                    rightChange.SecurdeData);
             }
 
             // Without an own entry in the list, the current user keeps no rights on the data after
