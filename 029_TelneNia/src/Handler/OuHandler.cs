@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Interop;
 using System.Windows.Markup;
@@ -33,6 +34,10 @@ namespace TelneNia.Handler
         private static Dictionary<Guid, ImageSource> _organisationUnitImages;
 
         private static readonly object SyncImageCacheLock = new object();
+
+        [DllImport("gdi32.dll")]
+        [return: MarshalAs(UnmanagedType.Bool)]
+        private static extern bool DeleteObject(IntPtr hObject);
 
         public OuHandler(OmSessionId sessionId, DalvoFen.OmConnection connection) : base(sessionId, connection)
         {
@@ -67,14 +72,17 @@ namespace TelneNia.Handler
         /// </summary>
         public void ClearOrganisationUnitImageCache(Guid id)
         {
-            if (_organisationUnitImages == null)
+            lock (SyncImageCacheLock)
             {
-                return;
-            }
+                if (_organisationUnitImages == null)
+                {
+                    return;
+                }
 
-            if (_organisationUnitImages.ContainsKey(id))
-            {
-                _organisationUnitImages.Remove(id);
+                if (_organisationUnitImages.ContainsKey(id))
+                {
+                    _organisationUnitImages.Remove(id);
+                }
             }
         }
 
@@ -273,15 +281,24 @@ namespace TelneNia.Handler
                 else
                 {
                     // An image that decodes but is not a Bitmap returns null, and nothing is
-                    // cached for it.
+                    // cached for it. The copy above left the stream at its end.
+                    stream.Position = 0;
                     if (!(Image.FromStream(stream) is Bitmap bitmap))
                     {
                         return null;
                     }
 
                     var hBitmap = bitmap.GetHbitmap();
-                    var bso = System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions();
-                    imageSource = Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty, bso);
+                    try
+                    {
+                        var bso = System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions();
+                        imageSource = Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty, bso);
+                    }
+                    finally
+                    {
+                        DeleteObject(hBitmap);
+                        bitmap.Dispose();
+                    }
                 }
             }
 
