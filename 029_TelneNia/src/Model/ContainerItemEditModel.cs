@@ -137,6 +137,8 @@ namespace TelneNia.Model
                 // ContainerItem is raised too because bindings that read through it would not see
                 // the new policy otherwise.
                 OnPropertyChanged(nameof(ContainerItem));
+                OnPropertyChanged(nameof(ContainerItemGenerateOnlyVisibility));
+                OnPropertyChanged(nameof(ContainerItemCheckPasswordPolicyVisibility));
             }
         }
 
