@@ -20,6 +20,7 @@ namespace TelneNia.Model
         private bool _isFooterVisible;
         private OmContainer _selectedDocument;
         private bool _isLoading;
+        private int _loadVersion;
         public DataFooterDocumentsModel(OmSessionId sessionId) : base(sessionId)
         {
         }
@@ -63,6 +64,7 @@ namespace TelneNia.Model
         public async void ChangeData(OmDataEntity data)
         {
             IsLoading = true;
+            var version = ++_loadVersion;
 
             try
             {
@@ -73,7 +75,14 @@ namespace TelneNia.Model
                 Documents.Clear();
                 UnfilteredDocuments = null;
 
-                UnfilteredDocuments = await LoadDocuments();
+                var loaded = await LoadDocuments();
+
+                if (version != _loadVersion)
+                {
+                    return;
+                }
+
+                UnfilteredDocuments = loaded;
 
                 if (UnfilteredDocuments == null)
                 {
