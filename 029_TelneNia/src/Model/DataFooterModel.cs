@@ -232,9 +232,8 @@ namespace TelneNia.Model
                 }
 
                 string userName = OrganisationUnitHelper.GetUserDisplayName(organisationUnitImageBinding.OrganisationUnit as OmOrganisationUnitUser, organisationUnitImageBinding.OrganisationUnit.Id);
-                // RightsText is set nowhere in this file, so the second line shows whatever the
-                // binding already holds.
-                this.DataFooterDisplayText = new DataFooterTextBinding(this.SessionId, userName, organisationUnitImageBinding.RightsText) { IsFirstTextStrong = true };
+                // The second line lists the rights this unit holds on the loaded entry.
+                this.DataFooterDisplayText = new DataFooterTextBinding(this.SessionId, userName, this.LoadRightsText(organisationUnitImageBinding.OrganisationUnit.Id)) { IsFirstTextStrong = true };
             }
         }
 
