@@ -239,8 +239,9 @@ namespace TelneNia.Model
                 return Task.FromResult(false);
             }
 
-            // Data is read inside the task, so it reflects its value when the task runs.
-            return Task.Run(() => this.Session.RightHandler.GetLegitimateDataRights(this.Data.Id).All(item => item.LegitimateId == this.Session.CurrentUserId));
+            // The id is read before the task starts, so a later change of Data does not affect it.
+            Guid dataId = this.Data.Id;
+            return Task.Run(() => this.Session.RightHandler.GetLegitimateDataRights(dataId).All(item => item.LegitimateId == this.Session.CurrentUserId));
         }
 
         #endregion
