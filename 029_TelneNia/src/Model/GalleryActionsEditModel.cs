@@ -111,16 +111,15 @@ namespace TelneNia.Model
             // Joins the Parameters in list order, for example "Url", "All" becomes "Url;All". An
             // empty list saves an empty string, which the next load replaces with the defaults.
             var newValue = AssignedActions.Aggregate(string.Empty, (current, a) => current + (a.Parameter + ";")).TrimEnd(';');
-            if (OptionName.Equals("ClipboardGalleryActions"))
+            if (OptionName.Equals("ClipboardGalleryActions") && _currentClipboardOption != null)
             {
-                // Relies on _currentClipboardOption having been loaded by Initialize; if no stored
-                // option existed it is null and this dereference throws.
+                // Uses the category and group of the option loaded by Initialize.
                 Session.OptionHandler.UpdateOption<OmOptionString>(OptionName, _currentClipboardOption.Category, _currentClipboardOption.Group, newValue, Session.CurrentUserId);
             }
             else
             {
-                // Every option other than the clipboard one is saved with an empty category and
-                // the White group.
+                // Every other option, including a clipboard option not stored yet, is saved with
+                // an empty category and the White group.
                 Session.OptionHandler.UpdateOption<OmOptionString>(OptionName, string.Empty, OmOptionGroup.OptionGroupSystem, newValue, Session.CurrentUserId);
             }
         }
