@@ -94,7 +94,7 @@ namespace TelneNia.Model
         public OfflineDatabaseProfile GetCurrentProfile()
         {
             // The user name is upper-cased here and in ExecuteLogin, so the lookup ignores case.
-            return this.AvailableDatabases.GetProfile(this.SelectedDatabase, this.LogonUserName?.ToUpper(), JalrotorStringFunc.GetBytes(this.UserPassword));
+            return this.AvailableDatabases.GetProfile(this.SelectedDatabase, (this.LogonUserName ?? string.Empty).ToUpper(), JalrotorStringFunc.GetBytes(this.UserPassword));
         }
 
         /// <summary>
@@ -128,8 +128,8 @@ namespace TelneNia.Model
                 return null;
             }
             
-            // LogonUserName is not null-checked here, so a null user name throws.
-            var connection = AvailableDatabases.GetConnection(this.SelectedDatabase, LogonUserName.ToUpper(), JalrotorStringFunc.GetBytes(this.UserPassword));
+            // A null LogonUserName is passed on as an empty string.
+            var connection = AvailableDatabases.GetConnection(this.SelectedDatabase, (LogonUserName ?? string.Empty).ToUpper(), JalrotorStringFunc.GetBytes(this.UserPassword));
             if (connection == null)
             {
                 return null;
