@@ -145,9 +145,9 @@ namespace TelneNia.Model
                         {
                             if (containerItem.IsEncrypted())
                             {
-                                // Both branches return the stored value as a string, so an
-                                // encrypted item matched by name is not decrypted here.
-                                autofillCommand.Values[i] = containerItem.GetValueAsString();
+                                // An encrypted item matched by name is decrypted the same way as
+                                // one matched by type.
+                                autofillCommand.Values[i] = containerItem.Decrypt(SessionId, string.Format(TemplateReason, JalrotorStringFunc.GetDomain(autofillCommand.Url, false)));
                             }
                             else
                             {
