@@ -91,13 +91,14 @@ namespace TelneNia.Model
 
         public bool Reload()
         {
-            // Only checks that the group still exists. The loaded group is not applied, and the
-            // snapshot is taken of the current unit.
-            if (Session.OrganisationUnitHandler.GetOrganisationUnitGroup(OrganisationUnit.Id) == null)
+            // Loads the group from storage, applies it as the live unit and takes a new snapshot.
+            var loadedGroup = Session.OrganisationUnitHandler.GetOrganisationUnitGroup(OrganisationUnit.Id);
+            if (loadedGroup == null)
             {
                 return false;
             }
 
+            OrganisationUnit = loadedGroup;
             BackupGroup();
 
             return true;
