@@ -116,9 +116,14 @@ namespace TelneNia.Singletons
       // nodes.
       _organisationUnitNodes.Clear();
 
-      // A null result also skips LoadingFinished and leaves IsLoading true and Watch running.
+      // A null result ends loading early with an empty list.
       if (orgList == null)
       {
+        Watch.Stop();
+        LoadingFinished?.Invoke();
+
+        IsLoading = false;
+        Watch = null;
         return;
       }
 
@@ -181,7 +186,7 @@ namespace TelneNia.Singletons
 
     protected override void DisposeOrganisationUnitNodeList()
     {
-      foreach (var node in _organisationUnitNodes)
+      foreach (var node in _organisationUnitNodes ?? Enumerable.Empty<OrganisationUnitNode>())
       {
         node.Dispose();
       }
