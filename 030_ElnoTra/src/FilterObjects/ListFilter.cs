@@ -17,6 +17,7 @@ namespace ElnoTra.FilterObjects {
             //Group count
             var currentGroupCounter = new Dictionary<Type, int>();
             var compareGroupCounter = new Dictionary<Type, int>();
+            var mergeGroupCounter = new Dictionary<Type, int>();
 
             //Fill counter
             foreach(var currentGroup in FilterGroups) {
@@ -48,7 +49,11 @@ namespace ElnoTra.FilterObjects {
                     FilterGroups.Add(compareGroup);
                 } else {
                     //(2) Merge group item
-                    var currentGroup = FilterGroups.FirstOrDefault(g => g.GetType() == grpType);
+                    if(!mergeGroupCounter.ContainsKey(grpType)) {
+                        mergeGroupCounter.Add(grpType, 0);
+                    }
+                    var currentGroup = FilterGroups.Where(g => g.GetType() == grpType)
+                        .ElementAtOrDefault(mergeGroupCounter[grpType]++);
                     if(currentGroup != null) {
                         currentGroup.AndLinkedGroup = compareGroup.AndLinkedGroup;
                         currentGroup.Expanded = compareGroup.Expanded;
