@@ -341,10 +341,16 @@ namespace ElnoTra.Repositories
                 // before Skip, as paging requires.
                 query = (IOrderedQueryable<T>)query.Provider.CreateQuery(Expression.Call(typeof(Queryable), (orderDesc ? "OrderByDescending" : "OrderBy"), new Type[] { typeof(T), pi.PropertyType }, new Expression[] { query.Expression, Expression.Lambda(Expression.Property(typeParams[0], pi), typeParams) }));
                 
-                // Unlike the other readers, this neither filters soft-deleted rows nor resets
-                // EntityState on the results.
-                entities = query.AsNoTracking().Where(where).Skip(skip).Take(take).ToList();
+                // Like the other readers, this filters soft-deleted rows, and EntityState is reset
+                // on the results below.
+                entities = query.AsNoTracking().Where(i => i.DeletedInOfflineMode == false).Where(where).Skip(skip).Take(take).ToList();
             }
+
+            foreach (T entity in entities)
+            {
+                entity.EntityState = OmEntityWithStringId.EntityStates.Unchanged;
+            }
+
             return entities;
         }
 
