@@ -240,7 +240,8 @@ namespace JalneRio
             {
                 try
                 {
-                    GetConnection(connection, offlineSettings, false);
+                    var probeConnection = GetConnection(connection, offlineSettings, false);
+                    OmDatabase.CloseConnection(probeConnection);
                 }
                 catch (Exception)
                 {
@@ -352,6 +353,10 @@ namespace JalneRio
                         {
                             lastSyncTime = lastFullSyncTime.DateValue ?? lastSyncTime;
                         }
+
+                        // Closed before the download copies, deletes and moves its files.
+                        OmDatabase.CloseConnection(offlineDb);
+                        offlineDb = null;
                     }
                     
                     // Runs even when nothing was uploaded. In that case syncItemInfo holds no new
