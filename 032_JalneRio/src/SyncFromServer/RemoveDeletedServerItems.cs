@@ -123,6 +123,7 @@ namespace JalneRio.SyncFromServer
 
             // deletes also containeritems
             containerItemRepo.Remove(x => containerIdsToDelete.Contains(x.ContainerId));
+            _removedDataIds.AddRange(containerIdsToDelete);
             repo.Remove(true, deletedItems);
 
             // Guards against the null repo for non-document types and skips a call with nothing to
