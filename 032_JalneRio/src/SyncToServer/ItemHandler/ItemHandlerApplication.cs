@@ -112,8 +112,13 @@ namespace JalneRio.SyncToServer.ItemHandler
             //Set ids of tags for data panels for the tags with newly created ids
             this.ConvertDataTags(srcApp, srvApplication);
 
-            // The server object, after ConvertDataTags, is what gets sent, not a fresh conversion
-            // of srcApp.
+            // The server object, after ConvertDataTags, is what gets sent; the offline changes are
+            // copied onto it first, so they reach the server.
+            srvApplication.SyncJalrotorDataProperties(srcApp);
+            srvApplication.Name = srcApp.Name;
+            srvApplication.Description = srcApp.Description;
+            srvApplication.ApplicationType = (JalrotorApplicationType)srcApp.ApplicationType;
+            srvApplication.ApplicationSettings = srcApp.ApplicationSettings;
             srvApplication = Con.ServurConnection.ApplicationHandler.UpdateApplication(srvApplication);
             RemoveItemForResync(srcApp);
         }
