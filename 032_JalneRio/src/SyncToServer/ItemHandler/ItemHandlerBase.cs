@@ -124,7 +124,7 @@ namespace JalneRio.SyncToServer.ItemHandler
         protected bool IsItemNewOfflineData(T item)
         {
             return item.LastSyncHadError && item.LastSyncErrorOperation == SyncErrorOperation.SyncErrorOperationAdd ||
-                   Con.RepoWithoutChanges.Exists(item.IdAsString);
+                   !Con.RepoWithoutChanges.Exists(item.IdAsString);
         }
 
         protected virtual void RemoveItemForResync<TItem>(TItem item) where TItem : OmDataEntity
