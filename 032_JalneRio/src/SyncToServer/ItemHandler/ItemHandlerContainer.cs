@@ -416,6 +416,14 @@ namespace JalneRio.SyncToServer.ItemHandler
                 // The syncing is then cancelled!
                 if (ex.ExceptionCode != JalrotorExceptionCode.NullReference)
                     throw;
+
+                PsrTrace.ReportMessage(
+                    Con.ServurConnection.Connection.DatabaseName,
+                    $"Warning: Updating {typeof(JalrotorContainer).Name} <{srcContainer.Id}> on server failed. Syncing is cancelled.",
+                    EscalationLevels.WarningMessage,
+                    PsrTraceCategories.ClientOfflineMode);
+
+                throw;
             }
 
             if (container.Items != null && addedItems.Count > 0)
