@@ -202,9 +202,8 @@ namespace DalvoFen.FilterObjects
 
 			using (OmOrganisationManager organisationManager = new OmOrganisationManager(currentConnection))
 			{
-				// A group whose filter is null still passes this check, because null is not false,
-				// and then fails when SelectedOrganisationUnitId is read.
-				foreach (ListFilterGroupOrganisationUnit organisationUnitGroup in organisationUnitFilteredGroups.Select(item => item as ListFilterGroupOrganisationUnit).Where(g => g.OrganisationUnitFilter?.FilterActive != false))
+				// A group whose filter is null is skipped, as is one whose filter is switched off.
+				foreach (ListFilterGroupOrganisationUnit organisationUnitGroup in organisationUnitFilteredGroups.Select(item => item as ListFilterGroupOrganisationUnit).Where(g => g.OrganisationUnitFilter != null && g.OrganisationUnitFilter.FilterActive != false))
 				{
 					// With no unit selected, GetValueOrDefault gives Guid.Empty, and that is used
 					// as the single parent id.
@@ -233,10 +232,9 @@ namespace DalvoFen.FilterObjects
 						}
 						else if (!organisationUnitGroup.OrganisationUnitFilter.FilterActive.HasValue)
 						{
-							// This matches records that have at least one binding outside the
-							// units, not records with no binding inside them, and a record with no
-							// bindings never matches.
-							expression = PredicateBuilder.And(expression, c => c.ParentDataBindings.Any(b => !parents.Contains(b.ParentDataId)));
+							// This matches records with no binding inside the units, including
+							// records with no bindings.
+							expression = PredicateBuilder.And(expression, c => !c.ParentDataBindings.Any(b => parents.Contains(b.ParentDataId)));
 						}
 					}
 				}

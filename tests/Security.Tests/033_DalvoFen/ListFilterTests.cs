@@ -41,6 +41,22 @@ namespace Security.Tests.DalvoFen
             connection.TagOperations.RemoveDataFavorite(bank.Id);
         }
 
+        [OfflineDbFact]
+        public void ExcludedOrganisationUnitHidesItsRecordsButNotUnboundOnes()
+        {
+            OmConnection connection = _db.Connection;
+            ContainerTests.AddPassword(connection, "ExclInside", _db.UserId);
+            ContainerTests.AddPassword(connection, "ExclUnbound");
+
+            string[] listed = List(new ListFilterGroupOrganisationUnit
+            {
+                OrganisationUnitFilter = { SelectedOrganisationUnitId = _db.UserId, FilterActive = null }
+            });
+
+            Assert.Contains("ExclUnbound", listed);
+            Assert.DoesNotContain("ExclInside", listed);
+        }
+
         private string[] List(ListFilterGroup group)
         {
             var filter = new ContainerListFilter { FilterGroups = { group } };
