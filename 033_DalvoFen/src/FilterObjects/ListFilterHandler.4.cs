@@ -67,13 +67,13 @@ namespace DalvoFen.FilterObjects
             }, (i) =>
             {
                 // The inverted branch requires the content search to fail. When SearchTags is set,
-                // every tag must also lack the search text, must not be the favorite tag, and must
-                // be shared or the current user's.
+                // no tag may contain the search text while also being a non-favorite tag that is
+                // shared or the current user's.
                 predicateContent = predicateContent.And(
                     NegationExpressionHelper.Invert(
                         container.ContentSearchExpressionByField<T>(i.Search, i.ExtendedSearch)))
-                    .And(d => !i.SearchTags || d.DataTags.All(dt => !dt.Tag.Name.Contains(i.Search) && dt.Tag.Name != "SysTagFavorite" &&
-                        (dt.OrganisationUnitId == null || dt.OrganisationUnitId == currentConnection.User.Id)));
+                    .And(d => !i.SearchTags || d.DataTags.All(dt => !dt.Tag.Name.Contains(i.Search) || dt.Tag.Name == "SysTagFavorite" ||
+                        !(dt.OrganisationUnitId == null || dt.OrganisationUnitId == currentConnection.User.Id)));
             },
             (d) =>
             {
@@ -101,13 +101,13 @@ namespace DalvoFen.FilterObjects
                 return d is ListFilterObjectByString;
             }, (i) =>
             {
-                // The inverted content condition is joined by Or, and the tag condition is then
-                // applied with And to the whole accumulated predicate.
+                // The inverted content condition and the tag condition are combined with And,
+                // and the result is joined to the accumulated predicate by Or.
                 predicateContent = predicateContent.Or(
                     NegationExpressionHelper.Invert(
-                        container.ContentSearchExpressionByField<T>(i.Search, i.ExtendedSearch)))
-                    .And(d => !i.SearchTags || d.DataTags.All(dt => !dt.Tag.Name.Contains(i.Search) && dt.Tag.Name != "SysTagFavorite" 
-                        && (dt.OrganisationUnitId == null || dt.OrganisationUnitId == currentConnection.User.Id)));
+                        container.ContentSearchExpressionByField<T>(i.Search, i.ExtendedSearch))
+                    .And(d => !i.SearchTags || d.DataTags.All(dt => !dt.Tag.Name.Contains(i.Search) || dt.Tag.Name == "SysTagFavorite" 
+                        || !(dt.OrganisationUnitId == null || dt.OrganisationUnitId == currentConnection.User.Id))));
             },
             (d) =>
             {
@@ -142,8 +142,8 @@ namespace DalvoFen.FilterObjects
             {
                 predicateContent = predicateContent.And(
                     NegationExpressionHelper.Invert(data.ContentSearchExpression<T>(i.Search)))
-                    .And(d => !i.SearchTags || d.DataTags.All(dt => !dt.Tag.Name.Contains(i.Search) && dt.Tag.Name != "SysTagFavorite"
-                        && (dt.OrganisationUnitId == null || dt.OrganisationUnitId == currentConnection.User.Id)));
+                    .And(d => !i.SearchTags || d.DataTags.All(dt => !dt.Tag.Name.Contains(i.Search) || dt.Tag.Name == "SysTagFavorite"
+                        || !(dt.OrganisationUnitId == null || dt.OrganisationUnitId == currentConnection.User.Id)));
             },
             (d) =>
             {
@@ -170,9 +170,9 @@ namespace DalvoFen.FilterObjects
             }, (i) =>
             {
                 predicateContent = predicateContent.Or(
-                    NegationExpressionHelper.Invert(data.ContentSearchExpression<T>(i.Search)))
-                    .And(d => !i.SearchTags || d.DataTags.All(dt => !dt.Tag.Name.Contains(i.Search) && dt.Tag.Name != "SysTagFavorite"
-                        && (dt.OrganisationUnitId == null || dt.OrganisationUnitId == currentConnection.User.Id)));
+                    NegationExpressionHelper.Invert(data.ContentSearchExpression<T>(i.Search))
+                    .And(d => !i.SearchTags || d.DataTags.All(dt => !dt.Tag.Name.Contains(i.Search) || dt.Tag.Name == "SysTagFavorite"
+                        || !(dt.OrganisationUnitId == null || dt.OrganisationUnitId == currentConnection.User.Id))));
             },
             (d) =>
             {
