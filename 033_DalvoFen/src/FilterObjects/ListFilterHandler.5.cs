@@ -45,12 +45,12 @@ namespace DalvoFen.FilterObjects
             }
             if (filter is ListFilterObjectByNot byNot)
             {
-                // Inverted search: a record passes when its content does not match, appended as an
-                // alternative, and the whole predicate then also requires the tag condition below.
-                predicateContent = predicateContent.Or(NegationExpressionHelper.Invert(data.ContentSearchExpression<T>(byNot.Search)))
+                // Inverted search: a record passes when its content does not match and the tag
+                // condition below holds; that pair is appended as an alternative.
+                predicateContent = predicateContent.Or(NegationExpressionHelper.Invert(data.ContentSearchExpression<T>(byNot.Search))
                     .And(d => !filter.SearchTags || d.DataTags.All(dt =>
-            !dt.Tag.Name.Contains(byNot.Search) && dt.Tag.Name != "SysTagFavorite" &&
-        (dt.OrganisationUnitId == null || dt.OrganisationUnitId == currentConnection.User.Id)));
+            !(dt.Tag.Name.Contains(byNot.Search) && dt.Tag.Name != "SysTagFavorite" &&
+        (dt.OrganisationUnitId == null || dt.OrganisationUnitId == currentConnection.User.Id)))));
                 return;
             }
             else
@@ -190,7 +190,7 @@ namespace DalvoFen.FilterObjects
             var ou = listFilterObjectGroup.Filters
                 .Where(f => f is ListFilterGroupOrganisationUnit)
                 .Select(item => item as ListFilterGroupOrganisationUnit)
-                .Where(g => g?.OrganisationUnitFilter?.FilterActive != false)
+                .Where(g => g?.OrganisationUnitFilter != null && g.OrganisationUnitFilter.FilterActive != false)
                 .Select(ab => ab.OrganisationUnitFilter.OrganisationUnit.Id);
 
             // Restricts to records created by one of the selected units. With no active unit
