@@ -15,13 +15,15 @@ namespace DalvoFen.FilterObjects
         /// <param name="listFilterObjectTag">The filter object to contain the filter object and the predicate.</param>
         public static void AddPredicateTag<T>(this ListFilterObjectTag listFilterObjectTag) where T : OmDataEntity
         {
-            // Starting from false means an entry matches only if some or-term holds, since an
-            // and-term can never turn a false result true.
+            // Starting from false lets a leading or-term stand alone; a leading and-term starts
+            // from true instead (set below), so it also stands alone.
             Expression<Func<T, bool>> predicateTag = PredicateHelper.CreateFalsePredicate<T>();
 
             // Terms are folded left to right without grouping, so sorting by descending item
             // priority decides how the mixed and/or terms nest.
             List<Tuple<Expression<Func<T, bool>>, ListFilterObject, LogicalOperator?>> sortedFilterObjects = listFilterObjectTag.FilterObjects.OrderByDescending(l => (int)ItemHelper.GetItemPrio(l.Item2.Type)).ToList();
+            if ((sortedFilterObjects.Count > 0) && ((sortedFilterObjects[0].Item3 == null) || (sortedFilterObjects[0].Item3 == LogicalOperator.And)))
+                predicateTag = d => true;
 
             foreach (Tuple<Expression<Func<T, bool>>, ListFilterObject, LogicalOperator?> filterObject in sortedFilterObjects)
             {
