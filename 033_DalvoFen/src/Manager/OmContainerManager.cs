@@ -489,10 +489,10 @@ namespace DalvoFen.Manager
                     {
                         newItem.ListItems = item.ListItems == null ? null : new List<string>(item.ListItems);
                     }
-                    else if (ValueMemoTypes.Contains(item.ContainerItemType))
+                    else if (ValueMemoTypes.Contains(item.ContainerItemType) || item.IsSecret())
                     {
-                        // Memo and General items put their full ValueMemo text back into Value,
-                        // which is what AddContainer expects as input.
+                        // Memo, General, secret and note items put their full ValueMemo text back
+                        // into Value, which is what AddContainer expects as input.
                         newItem.Value = item.ValueMemo;
                     }
 
@@ -673,6 +673,10 @@ namespace DalvoFen.Manager
                         {
                             //for History Entry (set to changed) without reason
                             item.Value = GetContainerItemWithSecretValue(item.Id, "DuplicateContainer")?.Value;
+                        }
+                        else if (ValueMemoTypes.Contains(item.ContainerItemType))
+                        {
+                            item.Value = item.ValueMemo;
                         }
 
                         // Ids change here, and itemIds keeps the old ids in the same order. The

@@ -70,6 +70,18 @@ namespace Security.Tests.DalvoFen
             Assert.Null(operations.GetContainer(foreign.Id));
         }
 
+        [OfflineDbFact]
+        public void ContainerClonedFromABaseKeepsItsSecret()
+        {
+            var operations = _db.Connection.ContainerOperations;
+            OmContainer baseContainer = AddPassword(_db.Connection, "CloneBase");
+
+            OmContainer clone = operations.AddContainer(operations.CloneContainer(baseContainer.Id), null);
+
+            OmContainerItem secret = clone.Items.Single(i => i.Name == "Password");
+            Assert.Equal("s3cret-CloneBase", operations.GetContainerItemWithSecretValue(secret.Id).Value);
+        }
+
         /// <summary>
         /// A container with one item as the sync stores it, with the given right of the user on both.
         /// </summary>
