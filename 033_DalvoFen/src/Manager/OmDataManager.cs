@@ -355,7 +355,7 @@ namespace DalvoFen.Manager
             }
 
             // Apply first limitation after the favorite filter is processed.
-            if (filter.First > 0)
+            if (filter != null && filter.First > 0)
                 dataList = dataList.Take(filter.First).ToList();
 
             return dataList;
