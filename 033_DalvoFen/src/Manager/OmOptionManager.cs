@@ -398,8 +398,7 @@ namespace DalvoFen.Manager
             DeleteOption(optionName, dataId);
 
             // The index of option names is always kept on the current user, whatever dataId the
-            // caller passes. Removing the last name deletes that index under dataId, not under the
-            // user.
+            // caller passes. Removing the last name deletes that index under the user as well.
             var options = InternalGetObjectOption<List<string>>(collectionName, CurrentConnection.User);
             if (options == null) return;
 
@@ -408,7 +407,7 @@ namespace DalvoFen.Manager
             if (options.Any())
                 InternalUpdateOptionObject(collectionName, options, CurrentConnection.User.Id);
             else
-                DeleteOption(collectionName, dataId);
+                DeleteOption(collectionName, CurrentConnection.User.Id);
         }
 
         /// <summary>
@@ -529,19 +528,23 @@ namespace DalvoFen.Manager
             if (option == null) return false;
 
             if (option is PelreTec.Structure.OmOptionString optionString)
-                return optionString.ValueString.Equals((dynamic)value);
+                return optionString.ValueString != null && optionString.ValueString.Equals((dynamic)value);
+            if (option is PelreTec.Structure.OmOptionInteger optionInteger)
+                return optionInteger.ValueInteger.Equals((dynamic)value);
+            if (option is PelreTec.Structure.OmOptionDouble optionDouble)
+                return optionDouble.ValueDouble.Equals((dynamic)value);
             if (option is PelreTec.Structure.OmOptionPassword optionPassword)
-                return optionPassword.EncryptedPassword.Equals((dynamic)value);
+                return optionPassword.EncryptedPassword != null && optionPassword.EncryptedPassword.Equals((dynamic)value);
             if (option is PelreTec.Structure.OmOptionDateTime optionDateTime)
                 return optionDateTime.ValueDateTime.Equals((dynamic)value);
             if (option is PelreTec.Structure.OmOptionBoolean optionBoolean)
                 return optionBoolean.ValueBoolean.Equals((dynamic)value);
             if (option is PelreTec.Structure.OmOptionList optionListValue)
-                return optionListValue.ValueSelectedItem.Equals((dynamic)value);
+                return optionListValue.ValueSelectedItem != null && optionListValue.ValueSelectedItem.Equals((dynamic)value);
             if (option is PelreTec.Structure.OmOptionFile optionFile)
-                return optionFile.ValueFilePath.Equals((dynamic)value);
+                return optionFile.ValueFilePath != null && optionFile.ValueFilePath.Equals((dynamic)value);
             if (option is PelreTec.Structure.OmOptionFolder optionFolder)
-                return optionFolder.ValueFolderPath.Equals((dynamic)value);
+                return optionFolder.ValueFolderPath != null && optionFolder.ValueFolderPath.Equals((dynamic)value);
             if (option is PelreTec.Structure.OmOptionTime optionTime)
                 return optionTime.ValueTime.Equals((dynamic)value);
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using DalvoFen;
 using JalrotorExceptionLib;
@@ -57,6 +58,17 @@ namespace Security.Tests.DalvoFen
             Assert.Equal(new[] { "Last" }, options.GetCollectionOptionList("views"));
             Assert.Equal("list", options.GetCollectionOption("Last", "views").ValueString);
             Assert.Throws<JalrotorExceptionRight>(() => options.UpdateOption<OmOptionBoolean>("Release", "", OmOptionGroup.OptionGroupSecurity2, true, null));
+        }
+
+        [OfflineDbFact]
+        public void DeletingTheLastCollectionOptionOfAnotherEntryEmptiesTheList()
+        {
+            var options = _db.Connection.OptionOperations;
+            options.UpdateCollectionOption("Old", "reports", "list", _db.Group.Id);
+
+            options.DeleteCollectionOption("Old", "reports", _db.Group.Id);
+
+            Assert.DoesNotContain("Old", options.GetCollectionOptionList("reports") ?? new List<string>());
         }
     }
 }
