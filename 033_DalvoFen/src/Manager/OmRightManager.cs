@@ -111,7 +111,10 @@ namespace DalvoFen.Manager
         {
             var right = this._dataRightRepository.GetSingle(r => r.DataId == dataId
                                                                  && r.LegitimateId == legitimateId);
-            this.CheckDataRight(right);
+            if (right != null)
+            {
+                this.AddLegitimatePublicKey(right);
+            }
             return right;
         }
 
@@ -169,6 +172,7 @@ namespace DalvoFen.Manager
                 right.Data = null;
                 right.EntityState = OmEntityWithStringId.EntityStates.Added;
                 this._dataRightRepository.Add(right);
+                return;
             }
 
             right.Data = null;

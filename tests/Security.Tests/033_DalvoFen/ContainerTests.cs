@@ -82,6 +82,20 @@ namespace Security.Tests.DalvoFen
             Assert.Equal("s3cret-CloneBase", operations.GetContainerItemWithSecretValue(secret.Id).Value);
         }
 
+        [OfflineDbFact]
+        public void ChangingTheRightOfALegitimateTheUserCannotReadKeepsItsKey()
+        {
+            OmContainer container = AddPassword(_db.Connection, "KeyKept");
+            Guid other = Guid.NewGuid();
+            _db.Sync(new OmDataRight { DataId = container.Id, LegitimateId = other, Rights = OmRights.RightRead, RightKey = new byte[] { 1, 2, 3 } });
+
+            _db.Connection.RightOperations.UpdateLegitimateDataRight(container.Id, other, OmRights.RightRead | OmRights.RightWrite);
+
+            OmDataRight stored = OmDatabase.GetRepository<OmDataRight>(_db.Connection).GetSingle(r => r.DataId == container.Id && r.LegitimateId == other);
+            Assert.Equal(OmRights.RightRead | OmRights.RightWrite, stored.Rights);
+            Assert.Equal(new byte[] { 1, 2, 3 }, stored.RightKey);
+        }
+
         /// <summary>
         /// A container with one item as the sync stores it, with the given right of the user on both.
         /// </summary>
