@@ -40,10 +40,11 @@ namespace DalvoFen.Manager
             if (dataTags == null || data == null || CurrentConnection.User == null)
                 return;
 
-            // Looked up again rather than using the cached field; if no favourite tag exists this
-            // throws on the next line.
+            // Looked up again rather than using the cached field; if no favourite tag exists no
+            // link is excluded.
             var sysTagFavorite = _tagRepository.GetSingle(t => t.Name == "SysTagFavorite");
-            var currentDataTags = _dataTagRepository.GetList(d => d.DataId == data.Id && d.TagId != sysTagFavorite.Id);
+            var sysTagFavoriteId = sysTagFavorite?.Id;
+            var currentDataTags = _dataTagRepository.GetList(d => d.DataId == data.Id && d.TagId != sysTagFavoriteId);
 
             // Both sequences are lazy and compared by TagId only, so the same tag under another
             // organisation unit counts as already present.
