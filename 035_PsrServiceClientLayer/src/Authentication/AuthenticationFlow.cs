@@ -599,7 +599,7 @@ namespace PsrServiceClientLayer.Authentication
 
                 byte[] challengeSign = SmartCardMonitorInstance.GetSignatureForData(serverSMConfReq.Challenge);
 
-                byte[] smartCardCertificateRawData = SmartCardMonitorInstance.SmartCardCertificate.Export(X509ContentType.Pfx);
+                byte[] smartCardCertificateRawData = SmartCardMonitorInstance.SmartCardCertificate.RawData;
 
                 config = CreateEmptyAuthConfiguration(serverConfigRequirement);
                 
@@ -717,7 +717,7 @@ namespace PsrServiceClientLayer.Authentication
 
                 byte[] challengeSign = SmartCardMonitorInstance.GetSignatureForData(serverSmartCardCredentialRequirement.Challenge);
 
-                byte[] smartCardCertificateRawData = SmartCardMonitorInstance.SmartCardCertificate.Export(X509ContentType.Pfx);
+                byte[] smartCardCertificateRawData = SmartCardMonitorInstance.SmartCardCertificate.RawData;
 
                 SmartCardCredential scCred = new SmartCardCredential
                 {
