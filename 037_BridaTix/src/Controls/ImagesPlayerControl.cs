@@ -218,6 +218,7 @@ namespace BridaTix.Controls
             // Unloaded detaches it again, which keeps repeated template applications from stacking
             // handlers.
             Unloaded += OnUnloaded;
+            Loaded -= OnLoaded;
 
             if (Template != null)
             {
@@ -279,6 +280,9 @@ namespace BridaTix.Controls
                 _imagePanel = Template.FindName("ImagePanel", this) as DockPanel;
             }
 
+            DisableControls(!IsLoading);
+            TimeLineChanged();
+
             // Assumes the template contains ImagePanel, because InitializeImage uses it without a
             // null check.
             InitializeImage(false);
@@ -291,8 +295,9 @@ namespace BridaTix.Controls
         private void OnUnloaded(object sender, RoutedEventArgs e)
         {
             Unloaded -= OnUnloaded;
+            Loaded += OnLoaded;
 
-            _playtimer?.Stop();
+            StopTimer();
             _playtimer?.Dispose();
             _playtimer = null;
 
@@ -314,6 +319,12 @@ namespace BridaTix.Controls
                 _timeline.Loaded -= TimelineOnLoaded;
                 _timeline = null;
             }
+        }
+
+        private void OnLoaded(object sender, RoutedEventArgs e)
+        {
+            Loaded -= OnLoaded;
+            OnApplyTemplate();
         }
 
         private void TimelineOnLoaded(object sender, RoutedEventArgs routedEventArgs)
@@ -492,9 +503,8 @@ namespace BridaTix.Controls
                 return;
             }
 
-            // With no later entry, FirstOrDefault gives DateTime.MinValue, which maps to a
-            // negative slider value.
-            var nextDateTime = lastDateTime.FirstOrDefault(d => d > date);
+            // With no later entry, the jump goes to the end date, which maps to slider value 1.
+            var nextDateTime = lastDateTime.Any(d => d > date) ? lastDateTime.First(d => d > date) : _endDate;
             _timeline.Value = GetTickFromDateTime(nextDateTime);
         }
 
@@ -522,7 +532,12 @@ namespace BridaTix.Controls
             DoubleCollection dateTimeCollection;
 
             // With fewer than two entries there is no span to play, so the controls are disabled.
-            // Being called before the template is applied throws here.
+            // Before the template is applied there is nothing to update; OnApplyTemplate calls this.
+            if (_timeline == null || _changeSpeedButton == null || _playButton == null)
+            {
+                return;
+            }
+
             if (TimeLine == null || !(TimeLine.Count() > 1))
             {
                 _timeline.IsEnabled = false;
@@ -530,6 +545,10 @@ namespace BridaTix.Controls
                 _playButton.IsEnabled = false;
                 return;
             }
+
+            _timeline.IsEnabled = !IsLoading;
+            _changeSpeedButton.IsEnabled = !IsLoading;
+            _playButton.IsEnabled = !IsLoading;
 
             _startDate = TimeLine.Min();
             _endDate = TimeLine.Max();
@@ -634,6 +653,11 @@ namespace BridaTix.Controls
         /// </summary>
         private void DisableControls(bool enable)
         {
+            if (_imagePanel == null || _timeline == null || _changeSpeedButton == null || _playButton == null)
+            {
+                return;
+            }
+
             _imagePanel.IsEnabled = enable;
             _timeline.IsEnabled = enable;
             _changeSpeedButton.IsEnabled = enable;
