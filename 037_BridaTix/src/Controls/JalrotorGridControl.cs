@@ -111,7 +111,7 @@ namespace BridaTix.Controls
             // 1: When you reach the end of the scroll bar the control stops scrolling for a few seconds
             // 2: When you scroll up over the edge also
             if (e.Delta < 0 && _scrollInfo.VerticalOffset + _scrollInfo.ViewportHeight >= _scrollInfo.ExtentHeight ||
-                e.Delta > 0 && Math.Abs(_scrollInfo.VerticalOffset) > 0.001)
+                e.Delta > 0 && Math.Abs(_scrollInfo.VerticalOffset) <= 0.001)
             {
                 e.Handled = false;
             }
