@@ -24,6 +24,7 @@ namespace BridaTix.Controls
 
             double offset = 0;
             double rowHeight = 0;
+            double tallestInRow = 0;
 
             // Save the last child for last :)
             int lastChildPosition = InternalChildren.Count - 1;
@@ -42,10 +43,9 @@ namespace BridaTix.Controls
                 if (remainingWidth < width)
                 {
                     offset = 0;
-                    // The new row starts below by the height of the child that wraps, not by the
-                    // tallest child in the row just finished. Rows of mixed height can therefore
-                    // overlap.
-                    rowHeight += height;
+                    // The new row starts below the tallest child in the row just finished.
+                    rowHeight += tallestInRow;
+                    tallestInRow = 0;
                 }
 
                 // Check if this is the last control in the list
@@ -64,6 +64,10 @@ namespace BridaTix.Controls
                 // Arrange all the controls
                 InternalChildren[i].Arrange(new Rect(offset, rowHeight, width, height));
                 offset += width;
+                if (height > tallestInRow)
+                {
+                    tallestInRow = height;
+                }
             }
 
             return finalSize;
