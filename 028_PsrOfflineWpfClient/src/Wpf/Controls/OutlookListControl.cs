@@ -1,6 +1,5 @@
 namespace PsrOfflineWpfClient.Wpf.Controls {
 	using DevExpress.Data;
-	using DevExpress.Utils;
 	using DevExpress.Xpf.Grid;
 	using TelneNia.BindingObjects;
 	using PsrOfflineWpfClient.Wpf.ExceptionHandling;
@@ -40,7 +39,7 @@ namespace PsrOfflineWpfClient.Wpf.Controls {
 		}
 
 		private void ResetColumns() {
-			var stream = new MemoryStream(DXEncoding.ASCII.GetBytes(DefaultLayout));
+			var stream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(DefaultLayout));
 			stream.Seek(0, SeekOrigin.Begin);
 			RestoreLayoutFromStream(stream);
 		}
@@ -154,9 +153,8 @@ namespace PsrOfflineWpfClient.Wpf.Controls {
 			if (Columns == null) {
 				return;
 			}
-			// GetOptionForName returns null for columns without a field name, and AddOption would
-			// then fail reading FieldName.
-			foreach (var colOptions in Columns.Where(col => col.Name != "OutlookTemplate").Select(col => GetOptionForName(col.FieldName))) {
+			// GetOptionForName returns null for columns without a field name; those are skipped.
+			foreach (var colOptions in Columns.Where(col => col.Name != "OutlookTemplate").Select(col => GetOptionForName(col.FieldName)).Where(o => o != null)) {
 				AddOption(colOptions);
 			}
 			if (GridOptions != null)
