@@ -196,5 +196,12 @@ namespace PsrClientLayer.Base
 
             OnRunOnUiThread(action, true, dispatcherPriority);
         }
+
+        /// <summary>
+        /// The scheduler of the caller's synchronization context (the UI thread when called from it),
+        /// or the default scheduler when the caller has none, as on a thread raising a server event.
+        /// </summary>
+        protected static TaskScheduler CurrentContextOrDefaultScheduler() =>
+            System.Threading.SynchronizationContext.Current != null ? TaskScheduler.FromCurrentSynchronizationContext() : TaskScheduler.Default;
     }
 }

@@ -724,7 +724,7 @@ namespace PsrClientLayer.Models
 
             // Captured on the thread raising the event, so the continuation runs in that context,
             // or on the default scheduler when there is none.
-            TaskScheduler taskScheduler = System.Threading.SynchronizationContext.Current != null ? TaskScheduler.FromCurrentSynchronizationContext() : TaskScheduler.Default;
+            TaskScheduler taskScheduler = CurrentContextOrDefaultScheduler();
 
             Task.Run(() => new JalrotorApplication()).ContinueWith(task =>
             {

@@ -598,7 +598,7 @@ namespace PsrClientLayer.Models
                     else if (_hiddenItems.Any(d => d.Document?.Container != null && d.Document.Container.Id == rightBindingObject.DataId))
                         RemoveDocumentById(rightBindingObject.DataId);
                 }
-            }, System.Threading.SynchronizationContext.Current != null ? TaskScheduler.FromCurrentSynchronizationContext() : TaskScheduler.Default);
+            }, CurrentContextOrDefaultScheduler());
         }
 
         /// <summary>

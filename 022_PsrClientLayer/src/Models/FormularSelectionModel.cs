@@ -120,9 +120,7 @@ namespace PsrClientLayer.Models
                         OnContainerAdded(task.Result);
                     }
                 },
-                System.Threading.SynchronizationContext.Current != null
-                    ? System.Threading.Tasks.TaskScheduler.FromCurrentSynchronizationContext()
-                    : System.Threading.Tasks.TaskScheduler.Default);
+                CurrentContextOrDefaultScheduler());
         }
     }
 }
