@@ -401,7 +401,9 @@ namespace PsrWpfClient.ViewModel.Documents
             if (string.IsNullOrWhiteSpace(path))
                 return;
 
-            if (File.Exists(path) && path.Length > 450)
+            // Paths over 450 characters are not imported. They are collected before any file's
+            // thread starts and reported together once the batch has finished loading.
+            if (path.Length > 450 && File.Exists(path))
             {
                 lock (TooLongFilenames)
                     TooLongFilenames.Add(path);
@@ -476,17 +478,6 @@ namespace PsrWpfClient.ViewModel.Documents
             var filePath = filePathObj as string;
             if (string.IsNullOrEmpty(filePath))
             {
-                return;
-            }
-
-            // Paths over 450 characters are not imported. They are collected and reported together
-            // once the batch has finished loading.
-            if (filePath.Length > 450)
-            {
-                // This runs on a worker thread, not the UI thread. The list is read and cleared in
-                // CheckTooLongPathesList on the UI thread.
-                lock (TooLongFilenames)
-                    TooLongFilenames.Add(filePath);
                 return;
             }
 
