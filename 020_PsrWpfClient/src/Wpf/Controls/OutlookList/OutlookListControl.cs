@@ -196,8 +196,7 @@ namespace PsrWpfClient.Wpf.Controls.OutlookList
             // Only a switch across the width threshold reconfigures columns; ordinary resizes on
             // the same side do nothing more.
             var visibilityBefore = OutlookTemplateVisible;
-            var visibilityAfter = AlwaysShowOutlookTemplate
-                                  || ActualWidth < ColumnTemplateWidth;
+            var visibilityAfter = OutlookTemplateVisibleForWidth;
             var visiblityChanged = !(visibilityAfter == visibilityBefore);
             if (!visiblityChanged)
             {
@@ -220,9 +219,11 @@ namespace PsrWpfClient.Wpf.Controls.OutlookList
         /// </summary>
         public void CheckOutlookTemplateVisibility()
         {
-            OutlookTemplateVisible = AlwaysShowOutlookTemplate
-                                     || ActualWidth < ColumnTemplateWidth;
+            OutlookTemplateVisible = OutlookTemplateVisibleForWidth;
         }
+
+        private bool OutlookTemplateVisibleForWidth => AlwaysShowOutlookTemplate
+                                                       || ActualWidth < ColumnTemplateWidth;
 
         /// <summary>
         /// Deserialize only filter with content
