@@ -226,14 +226,16 @@ namespace PsrClientLayer.Handler
             }
             catch (Exception)
             {
-                // An exception from the upload removes the encrypted copy, clears the status flags and is rethrown.
-                System.IO.File.Delete(encryptedAndZippedFile);
+                // An exception from the upload clears the status flags and is rethrown.
                 documentBinding.IsImporting = false;
                 documentBinding.IsTransfering = false;
                 throw;
             }
-
-            System.IO.File.Delete(encryptedAndZippedFile);
+            finally
+            {
+                // The encrypted copy is removed whether or not the upload succeeded.
+                System.IO.File.Delete(encryptedAndZippedFile);
+            }
 
             if (finished != null) finished();
             documentBinding.IsImporting = false;
