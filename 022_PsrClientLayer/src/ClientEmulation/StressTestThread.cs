@@ -38,7 +38,6 @@ namespace PsrClientLayer.ClientEmulation
 		/// </summary>
 		private static readonly object InitUserHashLockToken = new object();
 
-
 		/// <summary>
 		/// Constructor which takes a ClientOption
 		/// </summary>

@@ -491,8 +491,8 @@ namespace DalvoFen.Manager
                     }
                     else if (ValueMemoTypes.Contains(item.ContainerItemType) || item.IsSecret())
                     {
-                        // Memo, General, secret and note items put their full ValueMemo text back
-                        // into Value, which is what AddContainer expects as input.
+                        // Memo, General and secret items put their full ValueMemo text back into
+                        // Value, which is what AddContainer expects as input.
                         newItem.Value = item.ValueMemo;
                     }
 

@@ -504,7 +504,7 @@ namespace BridaTix.Controls
             }
 
             // With no later entry, the jump goes to the end date, which maps to slider value 1.
-            var nextDateTime = lastDateTime.Any(d => d > date) ? lastDateTime.First(d => d > date) : _endDate;
+            var nextDateTime = lastDateTime.Where(d => d > date).DefaultIfEmpty(_endDate).First();
             _timeline.Value = GetTickFromDateTime(nextDateTime);
         }
 
