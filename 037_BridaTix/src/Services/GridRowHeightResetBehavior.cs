@@ -20,20 +20,24 @@ namespace BridaTix.Services
         {
             base.AssociatedObject.Collapsed += AssociatedObjectOnCollapsed;
             base.AssociatedObject.Expanded += AssociatedObjectOnExpanded;
-            // Only the logical tree is searched, and only once at attach time. If no Grid is
-            // found, _parentGrid stays null.
+            // Only the logical tree is searched, at attach time and again on collapse or expand
+            // while no Grid has been found. If no Grid is found, _parentGrid stays null.
             FindParentGrid();
         }
 
         private void AssociatedObjectOnCollapsed(object sender, EventArgs eventArgs)
         {
             // Collapse and expand apply the same sizes: a half-star row and an auto row.
+            if (_parentGrid == null) FindParentGrid();
+            if (_parentGrid == null) return;
             _parentGrid.RowDefinitions[StarGridRowIndex].Height = new GridLength(0.5, GridUnitType.Star);
             _parentGrid.RowDefinitions[AutoGridRowIndex].Height = GridLength.Auto;
         }
 
         private void AssociatedObjectOnExpanded(object sender, EventArgs eventArgs)
         {
+            if (_parentGrid == null) FindParentGrid();
+            if (_parentGrid == null) return;
             _parentGrid.RowDefinitions[StarGridRowIndex].Height = new GridLength(0.5, GridUnitType.Star);
             _parentGrid.RowDefinitions[AutoGridRowIndex].Height = GridLength.Auto;
         }
