@@ -223,9 +223,9 @@ namespace BridaTix.Services
             double maxWidth = _editorControl.ActualWidth -
                               ValidationService.MeasureString(_editorControl).Width -
                               25 -
-                              ValidationService.GetAdditionalPadding(_item.ContainerItemType, System.Convert.ToString(_editorControl.EditValue));
+                              (_item == null ? 0 : ValidationService.GetAdditionalPadding(_item.ContainerItemType, System.Convert.ToString(_editorControl.EditValue)));
 
-            Thickness containerItemPadding = ValidationService.GetPaddingForItem(_item.ContainerItemType);
+            Thickness containerItemPadding = _item == null ? new Thickness(0) : ValidationService.GetPaddingForItem(_item.ContainerItemType);
             // Uses whichever side padding GetPaddingForItem set: the left side for password items,
             // otherwise the right side.
             double validationControlPadding = containerItemPadding.Left.Equals(0) ? containerItemPadding.Right : containerItemPadding.Left;
