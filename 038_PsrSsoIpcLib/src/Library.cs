@@ -143,14 +143,17 @@ namespace PsrSsoIpcLib
             EndpointAddress addr = new EndpointAddress(IpcService.Uri + "/" + IpcReceiver.DefaultPipeName);
             // A failed send, for example with no receiver listening, is written to the trace only
             // and never reaches the caller.
+            IIpcService channel = null;
             try
             {
-                // Each call makes a new channel and does not close it.
-                IIpcService channel = ChannelFactory<IIpcService>.CreateChannel(new NetNamedPipeBinding(), addr);
+                // Each call makes a new channel and closes it after the call.
+                channel = ChannelFactory<IIpcService>.CreateChannel(new NetNamedPipeBinding(), addr);
                 channel?.RefreshData(username, databasename);
+                (channel as IClientChannel)?.Close();
             }
             catch (Exception exc)
             {
+                (channel as IClientChannel)?.Abort();
                 System.Diagnostics.Trace.WriteLine(exc.Message);
             }
         }
@@ -160,13 +163,16 @@ namespace PsrSsoIpcLib
             // Only the default pipe name is reached, so a receiver started with another pipe name
             // never gets these calls.
             var addr = new EndpointAddress(IpcService.Uri + "/" + IpcReceiver.DefaultPipeName);
+            IIpcService channel = null;
             try
             {
-                IIpcService channel = ChannelFactory<IIpcService>.CreateChannel(new NetNamedPipeBinding(), addr);
+                channel = ChannelFactory<IIpcService>.CreateChannel(new NetNamedPipeBinding(), addr);
                 channel?.FillApplication(applicationId, containerId, username, databasename, reload);
+                (channel as IClientChannel)?.Close();
             }
             catch (Exception exc)
             {
+                (channel as IClientChannel)?.Abort();
                 System.Diagnostics.Trace.WriteLine(exc.Message);
             }
         }
