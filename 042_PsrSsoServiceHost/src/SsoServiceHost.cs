@@ -156,10 +156,10 @@ namespace PsrSsoServiceHost
                 // A missing or empty settings file keeps all three defaults; a load failure is
                 // caught and also keeps them.
                 if (settings == null) return;
-                Port = settings.SsoPort;
+                // Port is taken only when positive, so a file lacking SsoPort keeps the default.
+                if (settings.SsoPort > 0) Port = settings.SsoPort;
                 // The range is taken only when start is positive and below end; otherwise the
-                // defaults 52130 to 53130 stay. Port is copied without any check, so a file
-                // lacking SsoPort sets it to 0.
+                // defaults 52130 to 53130 stay.
                 if (settings.SsoPortRangeStart < settings.SsoPortRangeEnd && settings.SsoPortRangeStart > 0)
                 {
                     this.PortRangeStart = settings.SsoPortRangeStart;
