@@ -20,7 +20,7 @@ namespace WelviRel
             using (var rkey = Registry.CurrentUser.CreateSubKey("Software\\Classes\\" + uriScheme))
             {
                 // The default value holds the protocol's display description.
-                rkey?.SetValue(null, (object)uriKey);
+                rkey?.SetValue(null, uriKey);
                 // An empty "URL Protocol" value is what marks this key as a link protocol rather
                 // than a file type.
                 rkey?.SetValue("URL Protocol", string.Empty, RegistryValueKind.String);
