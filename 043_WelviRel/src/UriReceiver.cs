@@ -23,8 +23,7 @@ namespace WelviRel
 	            // The service object is a single instance shared by every call, so a host built
 	            // around it needs the Single instance mode set below.
 	            _host = new ServiceHost(_ps, new Uri(UriService.Uri));
-                ServiceBehaviorAttribute stp = _host.Description.Behaviors.Find<ServiceBehaviorAttribute>();
-                stp.InstanceContextMode = InstanceContextMode.Single;
+                _host.Description.Behaviors.Find<ServiceBehaviorAttribute>().InstanceContextMode = InstanceContextMode.Single;
                 _host.AddServiceEndpoint(typeof(IUriService), new NetNamedPipeBinding(), PipeName);
                 // Opening fails if another process already holds the pipe; that failure is
                 // swallowed and the handler is never called.
