@@ -67,7 +67,7 @@ namespace PsrSsoIpcLib
         public Exception Error;
 
         public IpcReceiver() : this(DefaultPipeName) { }
-        private IpcService _ps = new IpcService();
+        private IpcService _service = new IpcService();
         public IpcReceiver(string pipename) {
             CurrentPipeName = pipename;
         }
@@ -103,8 +103,8 @@ namespace PsrSsoIpcLib
         {
             try{
                 // ServiceHost is given the IpcService instance, not its type, so every call
-                // reaches _ps and the handlers attached through RefreshData and FillApplication.
-                _host = new ServiceHost(_ps, new Uri(IpcService.Uri));
+                // reaches _service and the handlers attached through RefreshData and FillApplication.
+                _host = new ServiceHost(_service, new Uri(IpcService.Uri));
                 // A host built from an instance only opens in Single instance mode; Find relies on
                 // the service behavior attribute being present in the description.
                 _host.Description.Behaviors.Find<ServiceBehaviorAttribute>().InstanceContextMode = InstanceContextMode.Single;
@@ -122,13 +122,13 @@ namespace PsrSsoIpcLib
         /// These setters only add handlers, never replace or remove them, so setting one twice runs
         /// both handlers.
         /// </summary>
-        public RefreshDataEventHandler RefreshData { set { _ps.OnRefreshData += value; } }
-        public FillApplicationEventHandler FillApplication { set { _ps.OnFillApplication += value; } }
+        public RefreshDataEventHandler RefreshData { set { _service.OnRefreshData += value; } }
+        public FillApplicationEventHandler FillApplication { set { _service.OnFillApplication += value; } }
         public string CurrentPipeName { get; }
         public void Dispose()
         {
             ServiceOff();
-            _ps = null;
+            _service = null;
         }
     }
 

@@ -6,7 +6,7 @@ namespace WelviRel
     public class UriReceiver
     {
 	    private ServiceHost _host;
-		private readonly UriService _ps = new UriService();
+		private readonly UriService _service = new UriService();
 
         private static string PipeName { get; set; }
 
@@ -17,12 +17,12 @@ namespace WelviRel
 
         public void StartService(EventHandler<string> onMessage)
         {
-            _ps.UriMessageEventHandler += onMessage;
+            _service.UriMessageEventHandler += onMessage;
             try
             {
 	            // The service object is a single instance shared by every call, so a host built
 	            // around it needs the Single instance mode set below.
-	            _host = new ServiceHost(_ps, new Uri(UriService.Uri));
+	            _host = new ServiceHost(_service, new Uri(UriService.Uri));
                 _host.Description.Behaviors.Find<ServiceBehaviorAttribute>().InstanceContextMode = InstanceContextMode.Single;
                 _host.AddServiceEndpoint(typeof(IUriService), new NetNamedPipeBinding(), PipeName);
                 // Opening fails if another process already holds the pipe; that failure is
