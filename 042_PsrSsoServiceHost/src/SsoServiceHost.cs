@@ -212,7 +212,7 @@ namespace PsrSsoServiceHost
             // created but no host listening.
             try
             {
-                _portExchangeHost = new((IPortExchangeHost)_portManager, Port);
+                _portExchangeHost = new(_portManager, Port);
                 _portExchangeHost.StartWebsocket();
                 Console.WriteLine("Websocket startet on port " + Port.ToString());
             }
