@@ -16,8 +16,7 @@ namespace PsrSsoLib.BrowserExtensions
         public string GetJson()
         {
             // Serializes the whole instance, so inherited MessageId is included in the output.
-            var result = MtoSerializationLib.JsonSerializer.SerializeObject(this, false, false, false);            
-            return result;
+            return MtoSerializationLib.JsonSerializer.SerializeObject(this, false, false, false);
         }
     }
 }
