@@ -1440,7 +1440,7 @@ namespace PsrSsoClient.Base
         {
             if (templates == null || templates.Count == 0) return false;
 
-            bool item2 = false;
+            bool anySaved = false;
 
             foreach (FillScript template in templates)
             {
@@ -1448,7 +1448,7 @@ namespace PsrSsoClient.Base
                 {
                     // OnSaveTemplate is called first so that it runs even after an earlier
                     // success.
-                    item2 = OnSaveTemplate(id, template) || item2;
+                    anySaved = OnSaveTemplate(id, template) || anySaved;
                 }
                 catch (Exception ex)
                 {
@@ -1456,7 +1456,7 @@ namespace PsrSsoClient.Base
                 }
             }
 
-            return item2;
+            return anySaved;
         }
 
         private AgentSession AgentSessionFromSession(SsoSession session)
