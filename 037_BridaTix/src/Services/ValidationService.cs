@@ -160,8 +160,8 @@ namespace BridaTix.Services
         {
             string text = Convert.ToString(e.EditValue);
 
-            if(e is DateEdit editor1)
-                text = editor1.DateTime.ToShortDateString();
+            if(e is DateEdit dateEdit)
+                text = dateEdit.DateTime.ToShortDateString();
 
             return MeasureString(new Typeface(e.FontFamily, e.FontStyle, e.FontWeight, e.FontStretch), e.FontSize, text);
         }
