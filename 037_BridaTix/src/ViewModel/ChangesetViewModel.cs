@@ -104,9 +104,9 @@ namespace BridaTix.ViewModel
                         "dd.MM.yyyy HH:mm:ss",
                         new CultureInfo("de-DE"),
                         DateTimeStyles.None,
-                        out var tmp))
+                        out var parsedDate))
                     {
-                        availableSince = tmp;
+                        availableSince = parsedDate;
                     }
                 }
             }
