@@ -259,8 +259,8 @@ namespace BridaTix.Controls
 
                     // The thumb's drag handlers are removed here; they are added in
                     // TimelineOnLoaded, once the slider's own template exists.
-                    var tS = (Track)timeline.Template.FindName("PART_Track", timeline);
-                    var timeLineThumb = tS?.Thumb;
+                    var track = (Track)timeline.Template.FindName("PART_Track", timeline);
+                    var timeLineThumb = track?.Thumb;
 
                     if (timeLineThumb != null)
                     {
@@ -330,8 +330,8 @@ namespace BridaTix.Controls
         private void TimelineOnLoaded(object sender, RoutedEventArgs routedEventArgs)
         {
             // The slider template exists only after Loaded, so the thumb can be found only here.
-            var s = (Track)(sender as Slider)?.Template.FindName("PART_Track", _timeline);
-            var timeLineThumb = s?.Thumb;
+            var track = (Track)(sender as Slider)?.Template.FindName("PART_Track", _timeline);
+            var timeLineThumb = track?.Thumb;
 
             if(timeLineThumb == null) { return; }
 
