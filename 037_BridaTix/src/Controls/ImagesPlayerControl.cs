@@ -377,13 +377,13 @@ namespace BridaTix.Controls
                 }
             }
 
-            var x = i + 1;
-            if (x >= _speedFactorOptions.Length)
+            var nextIndex = i + 1;
+            if (nextIndex >= _speedFactorOptions.Length)
             {
-                x = 0;
+                nextIndex = 0;
             }
 
-            SpeedFactor = _speedFactorOptions[x];
+            SpeedFactor = _speedFactorOptions[nextIndex];
             SpeedText = string.Format("{0}x", SpeedFactor);
         }
 
