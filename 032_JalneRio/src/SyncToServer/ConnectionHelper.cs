@@ -15,9 +15,9 @@ namespace JalneRio.SyncToServer
     {
         #region Constructor
 
-        public ConnectionHelper(HandlerSession servurConnection, OmConnectionBase offlineDb, OmConnectionBase offlineDbSyncedWithoutChanges)
+        public ConnectionHelper(HandlerSession serverConnection, OmConnectionBase offlineDb, OmConnectionBase offlineDbSyncedWithoutChanges)
         {
-            this.ServurConnection = servurConnection;
+            this.ServerConnection = serverConnection;
             this.OfflineDb = offlineDb;
             this.OfflineDbSyncedWithoutChanges = offlineDbSyncedWithoutChanges;
 
@@ -29,7 +29,7 @@ namespace JalneRio.SyncToServer
 
         #region Properties
 
-        public HandlerSession ServurConnection { get; }
+        public HandlerSession ServerConnection { get; }
         public OmConnectionBase OfflineDb { get; }
         public OmConnectionBase OfflineDbSyncedWithoutChanges { get; }
 

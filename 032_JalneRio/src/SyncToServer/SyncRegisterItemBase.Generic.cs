@@ -33,9 +33,9 @@ namespace JalneRio.SyncToServer
 
         private readonly SyncedItemInfo _syncInfo;
 
-        public SyncBase(PsrClientLayer.Handler.HandlerSession servurConnection, OmConnectionBase offlineDb, OmConnectionBase offlineDbSyncedWithoutChanges, SyncedItemInfo syncInfo)
+        public SyncBase(PsrClientLayer.Handler.HandlerSession serverConnection, OmConnectionBase offlineDb, OmConnectionBase offlineDbSyncedWithoutChanges, SyncedItemInfo syncInfo)
         {
-            Con = new ConnectionHelper<T>(servurConnection, offlineDb, offlineDbSyncedWithoutChanges);
+            Con = new ConnectionHelper<T>(serverConnection, offlineDb, offlineDbSyncedWithoutChanges);
             _syncInfo = syncInfo;
         }
 
@@ -58,7 +58,7 @@ namespace JalneRio.SyncToServer
                 // server user therefore come last, and OrderBy is stable, so the rest keep their
                 // relative order.
                 deletedList = deletedList.Cast<OmDataRight>()
-                    .OrderBy(x => x.LegitimateId == Con.ServurConnection.CurrentUserId)
+                    .OrderBy(x => x.LegitimateId == Con.ServerConnection.CurrentUserId)
                     .ToList()
                     .Cast<T>()
                     .ToList();
@@ -81,7 +81,7 @@ namespace JalneRio.SyncToServer
             if (typeof(T) == typeof(OmDataRight))
             {
                 changedList = changedList.Cast<OmDataRight>()
-                    .OrderBy(x => x.LegitimateId == Con.ServurConnection.CurrentUserId)
+                    .OrderBy(x => x.LegitimateId == Con.ServerConnection.CurrentUserId)
                     .ToList()
                     .Cast<T>()
                     .ToList();
@@ -128,7 +128,7 @@ namespace JalneRio.SyncToServer
                     }
                     catch (Exception innerEx)
                     {
-                        PsrTrace.ReportMessage(Con.ServurConnection.Connection.DatabaseName, "Error while getting more info about item with id:" + item.IdAsString, innerEx, PsrTraceCategories.Data, EscalationLevels.WarningMessage);
+                        PsrTrace.ReportMessage(Con.ServerConnection.Connection.DatabaseName, "Error while getting more info about item with id:" + item.IdAsString, innerEx, PsrTraceCategories.Data, EscalationLevels.WarningMessage);
                     }
 
                     _syncInfo.FailedItemsFromSyncToServer.Add(item);

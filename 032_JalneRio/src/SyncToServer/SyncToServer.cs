@@ -21,11 +21,11 @@ namespace JalneRio.SyncToServer
         /// item existed on the server before going offline.
         /// </summary>
         private readonly OmConnectionBase _offlineDb, _offlineDbSyncedWithoutChanges;
-        private readonly HandlerSession _servurConnection;
+        private readonly HandlerSession _serverConnection;
 
         public string ServerDatabaseName
         {
-            get { return _servurConnection.Connection.DatabaseName; }
+            get { return _serverConnection.Connection.DatabaseName; }
         }
 
         private DateTime _lastProgressFireTime = DateTime.MinValue;
@@ -39,7 +39,7 @@ namespace JalneRio.SyncToServer
         {
             _progressTask = task;
             SyncItemInfo = syncItemInfo;
-            _servurConnection = HandlerManager.GetSession(sessId);
+            _serverConnection = HandlerManager.GetSession(sessId);
 
             _offlineDb = offlineDbConnection;
             OmOrganisationUnitUser loggedInUser = _offlineDb.User;
@@ -72,20 +72,20 @@ namespace JalneRio.SyncToServer
             // which point at them. Moving a type ahead of its targets breaks inserts on the
             // server.
             _processQueue = new List<ISyncProcess>();
-            _processQueue.Add(new SyncBase<OmTag>(_servurConnection, _offlineDb, _offlineDbSyncedWithoutChanges, SyncItemInfo));
-            _processQueue.Add(new SyncBase<OmContainer>(_servurConnection, _offlineDb, _offlineDbSyncedWithoutChanges, SyncItemInfo));
-            _processQueue.Add(new SyncBase<OmApplication>(_servurConnection, _offlineDb, _offlineDbSyncedWithoutChanges, SyncItemInfo));
-            _processQueue.Add(new SyncBase<OmOption>(_servurConnection, _offlineDb, _offlineDbSyncedWithoutChanges, SyncItemInfo));
-            _processQueue.Add(new SyncBase<OmOrganisationUnitGroup>(_servurConnection, _offlineDb, _offlineDbSyncedWithoutChanges, SyncItemInfo));
-            _processQueue.Add(new SyncBase<OmOrganisationUnitUser>(_servurConnection, _offlineDb, _offlineDbSyncedWithoutChanges, SyncItemInfo));
-            _processQueue.Add(new SyncBase<OmPolicy>(_servurConnection, _offlineDb, _offlineDbSyncedWithoutChanges, SyncItemInfo));
-            _processQueue.Add(new SyncBase<OmRole>(_servurConnection, _offlineDb, _offlineDbSyncedWithoutChanges, SyncItemInfo));
-            _processQueue.Add(new SyncBase<OmDataTag>(_servurConnection, _offlineDb, _offlineDbSyncedWithoutChanges, SyncItemInfo));
-            _processQueue.Add(new SyncBase<OmDataBinding>(_servurConnection, _offlineDb, _offlineDbSyncedWithoutChanges, SyncItemInfo));
-            _processQueue.Add(new SyncBase<OmDataRight>(_servurConnection, _offlineDb, _offlineDbSyncedWithoutChanges, SyncItemInfo));
+            _processQueue.Add(new SyncBase<OmTag>(_serverConnection, _offlineDb, _offlineDbSyncedWithoutChanges, SyncItemInfo));
+            _processQueue.Add(new SyncBase<OmContainer>(_serverConnection, _offlineDb, _offlineDbSyncedWithoutChanges, SyncItemInfo));
+            _processQueue.Add(new SyncBase<OmApplication>(_serverConnection, _offlineDb, _offlineDbSyncedWithoutChanges, SyncItemInfo));
+            _processQueue.Add(new SyncBase<OmOption>(_serverConnection, _offlineDb, _offlineDbSyncedWithoutChanges, SyncItemInfo));
+            _processQueue.Add(new SyncBase<OmOrganisationUnitGroup>(_serverConnection, _offlineDb, _offlineDbSyncedWithoutChanges, SyncItemInfo));
+            _processQueue.Add(new SyncBase<OmOrganisationUnitUser>(_serverConnection, _offlineDb, _offlineDbSyncedWithoutChanges, SyncItemInfo));
+            _processQueue.Add(new SyncBase<OmPolicy>(_serverConnection, _offlineDb, _offlineDbSyncedWithoutChanges, SyncItemInfo));
+            _processQueue.Add(new SyncBase<OmRole>(_serverConnection, _offlineDb, _offlineDbSyncedWithoutChanges, SyncItemInfo));
+            _processQueue.Add(new SyncBase<OmDataTag>(_serverConnection, _offlineDb, _offlineDbSyncedWithoutChanges, SyncItemInfo));
+            _processQueue.Add(new SyncBase<OmDataBinding>(_serverConnection, _offlineDb, _offlineDbSyncedWithoutChanges, SyncItemInfo));
+            _processQueue.Add(new SyncBase<OmDataRight>(_serverConnection, _offlineDb, _offlineDbSyncedWithoutChanges, SyncItemInfo));
             // Saved events run last, so the containers their logbook entries refer to already
             // exist on the server.
-            _processQueue.Add(new SyncBase<OmSavedEvent>(_servurConnection, _offlineDb, _offlineDbSyncedWithoutChanges, SyncItemInfo));
+            _processQueue.Add(new SyncBase<OmSavedEvent>(_serverConnection, _offlineDb, _offlineDbSyncedWithoutChanges, SyncItemInfo));
         }
 
         private void ProcessQueue()

@@ -22,7 +22,7 @@ namespace JalneRio.SyncToServer.ItemHandler
             // below repoint the offline rights, tags, bindings and events from srcApp.Id to that
             // id.
             JalrotorApplication srvApplication = srcApp.Convert();
-            srvApplication = Con.ServurConnection.ApplicationHandler.AddApplication(srvApplication, Con.ServurConnection.CurrentUserId);
+            srvApplication = Con.ServerConnection.ApplicationHandler.AddApplication(srvApplication, Con.ServerConnection.CurrentUserId);
 
             this.RepairDataRights(srcApp, srvApplication);
             this.RepairDataTags(srcApp, srvApplication);
@@ -37,7 +37,7 @@ namespace JalneRio.SyncToServer.ItemHandler
             // The change time is needed for the comparison with the server timestamp below.
             if (srcApp.LastOfflineChangeTime == null) throw new InvalidOperationException($"{srcApp.GetType().Name} <{srcApp.Id}> is marked for deletion but has no OfflineChangeTime!");
 
-            JalrotorApplication srvApplication = Con.ServurConnection.ApplicationHandler.GetApplication(srcApp.Id);
+            JalrotorApplication srvApplication = Con.ServerConnection.ApplicationHandler.GetApplication(srcApp.Id);
 
             //Check if application is already deleted on the server
             if (srvApplication != null)
@@ -53,7 +53,7 @@ namespace JalneRio.SyncToServer.ItemHandler
                 this.ConvertDataTags(srcApp, srvApplication);
 
                 JalrotorApplication toDelete = srcApp.Convert();
-                Con.ServurConnection.ApplicationHandler.DeleteApplication(toDelete);
+                Con.ServerConnection.ApplicationHandler.DeleteApplication(toDelete);
                 RemoveItemForResync(srcApp);
                 return;
             }
@@ -64,7 +64,7 @@ namespace JalneRio.SyncToServer.ItemHandler
                 // server, so no warning is traced.
                 if (Con.RepoWithoutChanges.Exists(srcApp.IdAsString))
                 {
-                    PsrTrace.ReportMessage(Con.ServurConnection.Connection.DatabaseName,
+                    PsrTrace.ReportMessage(Con.ServerConnection.Connection.DatabaseName,
                         ($"Warning: {srcApp.GetType().Name} <{srcApp.Id}> was deleted offline and online."
                         + " History not yet implemented"),
                         EscalationLevels.WarningMessage,
@@ -79,7 +79,7 @@ namespace JalneRio.SyncToServer.ItemHandler
         {
             if (srcApp.LastOfflineChangeTime == null) throw new InvalidOperationException($"{srcApp.GetType().Name} <{srcApp.Id}> is marked for edit but has no OfflineChangeTime!");
 
-            JalrotorApplication srvApplication = Con.ServurConnection.ApplicationHandler.GetApplication(srcApp.Id);
+            JalrotorApplication srvApplication = Con.ServerConnection.ApplicationHandler.GetApplication(srcApp.Id);
 
             //If an old application with this id is deleted on server, but we have new changes in offline mode, restore the old deleted application
             if (null == srvApplication)
@@ -99,7 +99,7 @@ namespace JalneRio.SyncToServer.ItemHandler
             //If online part is edited after we edited it
             if (srvApplication.TimeStamp > srcApp.LastOfflineChangeTime)
             {
-                PsrTrace.ReportMessage(Con.ServurConnection.Connection.DatabaseName,
+                PsrTrace.ReportMessage(Con.ServerConnection.Connection.DatabaseName,
                     ($"Warning: {srcApp.GetType().Name} <{srcApp.Id}> was changed offline, but is newer on server."
                     + " History not yet implemented"),
                     EscalationLevels.WarningMessage,
@@ -119,7 +119,7 @@ namespace JalneRio.SyncToServer.ItemHandler
             srvApplication.Description = srcApp.Description;
             srvApplication.ApplicationType = (JalrotorApplicationType)srcApp.ApplicationType;
             srvApplication.ApplicationSettings = srcApp.ApplicationSettings;
-            srvApplication = Con.ServurConnection.ApplicationHandler.UpdateApplication(srvApplication);
+            srvApplication = Con.ServerConnection.ApplicationHandler.UpdateApplication(srvApplication);
             RemoveItemForResync(srcApp);
         }
     }

@@ -91,7 +91,7 @@ namespace JalneRio.SyncToServer.ItemHandler
             // OrganisationUnit navigations. This replaces whatever src held before.
             src.DataTags = OmDatabase.GetRepository<OmDataTag>(Con.OfflineDb).GetList(
                 dt => dt.DataId == src.Id, dt => dt.Tag, dt => dt.OrganisationUnit);
-            var tagHandler = Con.ServurConnection.TagHandler;
+            var tagHandler = Con.ServerConnection.TagHandler;
             if (src.DataTags != null)
             {
                 foreach (var srcDt in src.DataTags)
@@ -137,7 +137,7 @@ namespace JalneRio.SyncToServer.ItemHandler
         protected void RepairDataBindings(JalrotorEntityObjectType type, Guid oldId, Guid newId)
         {
             var offlineRepo = OmDatabase.GetRepository<OmDataBinding>(Con.OfflineDb);
-            var serverDataBindings = Con.ServurConnection.DataBindingHandler.GetDataBindingByData(newId, null);
+            var serverDataBindings = Con.ServerConnection.DataBindingHandler.GetDataBindingByData(newId, null);
             foreach (var item in offlineRepo.GetList(db => db.DataType == type && db.DataId == oldId))
             {
                 // The old binding is always removed, even when no replacement is added because the
@@ -153,7 +153,7 @@ namespace JalneRio.SyncToServer.ItemHandler
                 }
             }
 
-            serverDataBindings = Con.ServurConnection.DataBindingHandler.GetDataBindingByParent(newId, null);
+            serverDataBindings = Con.ServerConnection.DataBindingHandler.GetDataBindingByParent(newId, null);
             foreach (var item in offlineRepo.GetList(db => db.ParentDataType == type && db.ParentDataId == oldId))
             {
                 offlineRepo.Remove(true, item);
@@ -208,7 +208,7 @@ namespace JalneRio.SyncToServer.ItemHandler
         {
             // Only rights that the server already grants for the new id at the current moment are
             // moved. All other rights are just reported and stay on the old id.
-            var rights = Con.ServurConnection.RightHandler.GetLegitimateDataRightsWithTemporalRights(newEntity.Id,
+            var rights = Con.ServerConnection.RightHandler.GetLegitimateDataRightsWithTemporalRights(newEntity.Id,
                 DateTime.Now, DateTime.Now).ToList();
             var offlineRepo = OmDatabase.GetRepository<OmDataRight>(Con.OfflineDb);
             entity.DataRights = offlineRepo.GetList(r => r.DataId == entity.Id);
@@ -224,7 +224,7 @@ namespace JalneRio.SyncToServer.ItemHandler
                 }
                 else
                 {
-                    PsrTrace.ReportMessage(Con.ServurConnection.Connection.DatabaseName,
+                    PsrTrace.ReportMessage(Con.ServerConnection.Connection.DatabaseName,
                         $"Dem Element mit Id {newEntity.Id} konnte der Legitimate {dr.LegitimateId} nicht gesetzt werden: "
                         + "DataRight-Abfrage (wohl über GenericRightHandler.SaveRights()) noch nicht implementiert! "
                         + "Derzeit ist 'Rechte-Zuweisen an andere Benutzer' im Offlinemodus nicht erlaubt! ");

@@ -37,12 +37,12 @@ namespace JalneRio.SyncToServer.ItemHandler
         {
             _itemHandler = new ItemHandlerContainerItem(
                 new ConnectionHelper<OmContainerItem>(
-                    con.ServurConnection,
+                    con.ServerConnection,
                     con.OfflineDb,
                     con.OfflineDbSyncedWithoutChanges));
             _dataBindingRepo = OmDatabase.GetRepository<OmDataBinding>(this.Con.OfflineDb);
 
-            _userRightOptionCanUsePrivateData = con.ServurConnection.OptionHandler.GetBoolOption(
+            _userRightOptionCanUsePrivateData = con.ServerConnection.OptionHandler.GetBoolOption(
                 "UserRightOptionCanUsePrivateData", false, false, false);
         }
 
@@ -99,7 +99,7 @@ namespace JalneRio.SyncToServer.ItemHandler
                 this._itemHandler.Add(c, ci);
 
             ConvertDataTags(srcContainer, c);
-            c = Con.ServurConnection.ContainerHandler.AddContainer(c, null, true, false);
+            c = Con.ServerConnection.ContainerHandler.AddContainer(c, null, true, false);
 
             // RightIds of Items are erased when syncing.
             // Each item is checked by name on the right used by the container - If not same, the value is erased.
@@ -167,7 +167,7 @@ namespace JalneRio.SyncToServer.ItemHandler
             if (!srcContainer.LastOfflineChangeTime.HasValue)
                 throw new InvalidOperationException($"{srcContainer.GetType().Name} <{srcContainer.Id}> is marked for deletion but has no OfflineChangeTime!");
 
-            JalrotorContainer container = Con.ServurConnection.ContainerHandler.GetContainer(srcContainer.Id);
+            JalrotorContainer container = Con.ServerConnection.ContainerHandler.GetContainer(srcContainer.Id);
 
             if (container != null)
             {
@@ -189,7 +189,7 @@ namespace JalneRio.SyncToServer.ItemHandler
                     .GetListWithDeleted(i => i.ContainerId == cont.Id)
                     .Select(i => i.Convert()).ToList();
 
-                Con.ServurConnection.ContainerHandler.DeleteContainer(cont);
+                Con.ServerConnection.ContainerHandler.DeleteContainer(cont);
                 this.RemoveContainerForResync(srcContainer);
 
                 return;
@@ -206,7 +206,7 @@ namespace JalneRio.SyncToServer.ItemHandler
                                  "was deleted offline and online. History not yet implemented";
 
                     PsrTrace.ReportMessage(
-                        Con.ServurConnection.Connection.DatabaseName,
+                        Con.ServerConnection.Connection.DatabaseName,
                         msg,
                         EscalationLevels.WarningMessage,
                         PsrTraceCategories.ClientOfflineMode);
@@ -265,7 +265,7 @@ namespace JalneRio.SyncToServer.ItemHandler
                 throw new InvalidOperationException($"{srcContainer.GetType().Name} " +
                                                     $"<{srcContainer.Id}> is marked for edit but has no OfflineChangeTime!");
 
-            JalrotorContainer container = this.Con.ServurConnection.ContainerHandler.GetContainer(srcContainer.Id);
+            JalrotorContainer container = this.Con.ServerConnection.ContainerHandler.GetContainer(srcContainer.Id);
 
             // Handling of resynced container (Containeritems handled within the different methods where item has changed/was deleted etc.)
             if (container == null)
@@ -408,7 +408,7 @@ namespace JalneRio.SyncToServer.ItemHandler
 
             try
             {
-                container = Con.ServurConnection.ContainerHandler.UpdateContainer(container);
+                container = Con.ServerConnection.ContainerHandler.UpdateContainer(container);
             }
             catch (JalrotorException ex)
             {
@@ -418,7 +418,7 @@ namespace JalneRio.SyncToServer.ItemHandler
                     throw;
 
                 PsrTrace.ReportMessage(
-                    Con.ServurConnection.Connection.DatabaseName,
+                    Con.ServerConnection.Connection.DatabaseName,
                     $"Warning: Updating {typeof(JalrotorContainer).Name} <{srcContainer.Id}> on server failed. Syncing is cancelled.",
                     EscalationLevels.WarningMessage,
                     PsrTraceCategories.ClientOfflineMode);
@@ -443,7 +443,7 @@ namespace JalneRio.SyncToServer.ItemHandler
                                      $"added on position <{srcItem.Position}> but after updating server it disappeared.";
 
                         PsrTrace.ReportMessage(
-                            Con.ServurConnection.Connection.DatabaseName,
+                            Con.ServerConnection.Connection.DatabaseName,
                             msg,
                             EscalationLevels.WarningMessage,
                             PsrTraceCategories.ClientOfflineMode);
@@ -513,21 +513,21 @@ namespace JalneRio.SyncToServer.ItemHandler
             if (binding == null)
             {
                 PsrTrace.ReportMessage(
-                    Con.ServurConnection.Connection.DatabaseName,
+                    Con.ServerConnection.Connection.DatabaseName,
                     $"Warning: Could not find parentOu for {typeof(JalrotorContainer).Name} with Id " +
                     $"{container.Id}! Using rights and templates of current user...",
                     EscalationLevels.WarningMessage,
                     PsrTraceCategories.ClientOfflineMode);
-                ownerId = Con.ServurConnection.CurrentUserId;
+                ownerId = Con.ServerConnection.CurrentUserId;
             }
             else
             {
                 ownerId = binding.ParentDataId;
             }
 
-            Guid groupId = Con.ServurConnection.TemplateHandler.GetDefaultOrganisationUnitTemplateGroupId(ownerId, false);
+            Guid groupId = Con.ServerConnection.TemplateHandler.GetDefaultOrganisationUnitTemplateGroupId(ownerId, false);
 
-            new InheritanceModel(Con.ServurConnection.SessionId, ownerId, JalrotorEntityObjectType.EntityObjectTypePassword, baseContainerId.Value, groupId, container,
+            new InheritanceModel(Con.ServerConnection.SessionId, ownerId, JalrotorEntityObjectType.EntityObjectTypePassword, baseContainerId.Value, groupId, container,
                 itemId =>
                     {
                         // The callback is only acted on for ids that belong to this container's
@@ -545,8 +545,8 @@ namespace JalneRio.SyncToServer.ItemHandler
                         if (keys == null)
                             return;
 
-                        using (var rh = new PsrClientLayer.Handler.GenericRightHandler(Con.ServurConnection.SessionId,
-                            Con.ServurConnection.Connection, item))
+                        using (var rh = new PsrClientLayer.Handler.GenericRightHandler(Con.ServerConnection.SessionId,
+                            Con.ServerConnection.Connection, item))
                         {
 
                             rh.EncryptRightKeys(keys, CurrentSession.ApplicationType == ApplicationType.Asp);

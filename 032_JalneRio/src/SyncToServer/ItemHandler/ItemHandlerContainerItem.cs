@@ -62,7 +62,7 @@ namespace JalneRio.SyncToServer.ItemHandler
                     $"Item <{srcItem.Id}> of container <{destContainer.Id}> is marked for deletion but has no OfflineChangeTime!");
 
             
-            JalrotorContainerItem srvItem = Con.ServurConnection.ContainerHandler.GetContainerItem(srcItem.Id);
+            JalrotorContainerItem srvItem = Con.ServerConnection.ContainerHandler.GetContainerItem(srcItem.Id);
             if (srvItem != null)
             {
                 // IF srvItem was modified after the offline deletion occured, we skip the deletion 
@@ -76,7 +76,7 @@ namespace JalneRio.SyncToServer.ItemHandler
                 // Item not found on server! It was deleted online or on the server and we successfully synced a previous offline delete
                 if (Con.RepoWithoutChanges.Exists(srcItem.IdAsString))
                 {
-                    PsrTrace.ReportMessage(Con.ServurConnection.Connection.DatabaseName,
+                    PsrTrace.ReportMessage(Con.ServerConnection.Connection.DatabaseName,
                         $"Warning: Item <{srcItem.Id}> of container <{destContainer.Id}> was deleted offline and online. History not yet implemented",
                         EscalationLevels.NormalMessage, PsrTraceCategories.TracingNotForwardedAndNotStoredInDb);
                 }
@@ -104,7 +104,7 @@ namespace JalneRio.SyncToServer.ItemHandler
                 throw new System.InvalidOperationException(
                     $"Item <{srcItem.Id}> of container <{destContainer.Id}> is marked for edit but has no OfflineChangeTime!");
 
-            JalrotorContainerItem srvItem2 = Con.ServurConnection.ContainerHandler.GetContainerItem(srcItem.Id);
+            JalrotorContainerItem srvItem2 = Con.ServerConnection.ContainerHandler.GetContainerItem(srcItem.Id);
             if (srvItem2 == null)
             {
                 if (Con.RepoWithoutChanges.Exists(srcItem.IdAsString))
@@ -126,7 +126,7 @@ namespace JalneRio.SyncToServer.ItemHandler
             // If the server time stamp is newer, issue a warning, but don't change
             if (srvItem2.TimeStamp > srcItem.LastOfflineChangeTime.Value)
             {
-                PsrTrace.ReportMessage(Con.ServurConnection.Connection.DatabaseName,
+                PsrTrace.ReportMessage(Con.ServerConnection.Connection.DatabaseName,
                     $"Warning: Item <{srcItem.Id}> of container <{destContainer.Id}> was changed offline, but is newer on server. History not yet implemented",
                     EscalationLevels.NormalMessage, PsrTraceCategories.TracingNotForwardedAndNotStoredInDb);
 

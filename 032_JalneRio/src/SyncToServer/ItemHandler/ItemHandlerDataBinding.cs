@@ -23,7 +23,7 @@ namespace JalneRio.SyncToServer.ItemHandler
         {
             // Read once per handler instance, so an option change on the server during this sync
             // is not seen.
-            _userRightOptionCanUsePrivateData = con.ServurConnection.OptionHandler.GetBoolOption("UserRightOptionCanUsePrivateData");
+            _userRightOptionCanUsePrivateData = con.ServerConnection.OptionHandler.GetBoolOption("UserRightOptionCanUsePrivateData");
         }
 
         private void CheckUpdate(OmDataBinding item)
@@ -35,7 +35,7 @@ namespace JalneRio.SyncToServer.ItemHandler
                 if (!Con.Repo.Exists(item.IdAsString))
                 {
                     // Online create, offline delete
-                    Con.ServurConnection.DataBindingHandler.RemoveDataBinding(item.DataId, item.ParentDataId);
+                    Con.ServerConnection.DataBindingHandler.RemoveDataBinding(item.DataId, item.ParentDataId);
                     MarkItemSynced(Con.OfflineDb, item);
                 }
             }
@@ -43,7 +43,7 @@ namespace JalneRio.SyncToServer.ItemHandler
             {
                 // Already on the server: the offline create is a duplicate, so only the sync mark
                 // is needed.
-                if (Con.ServurConnection.DataBindingHandler.BindingExists(item.DataId, item.ParentDataId))
+                if (Con.ServerConnection.DataBindingHandler.BindingExists(item.DataId, item.ParentDataId))
                 {
                     // Online and offline create
                     MarkItemSynced(Con.OfflineDb, item);
@@ -53,7 +53,7 @@ namespace JalneRio.SyncToServer.ItemHandler
                     if (Con.Repo.Exists(item.IdAsString))
                     {
                         // Offline create
-                        Con.ServurConnection.DataBindingHandler.AddDataBinding(item.DataId, item.DataType, item.ParentDataId, item.ParentDataType);
+                        Con.ServerConnection.DataBindingHandler.AddDataBinding(item.DataId, item.DataType, item.ParentDataId, item.ParentDataType);
                         MarkItemSynced(Con.OfflineDb, item);
                     }
                     // else: Online and offline delete, nothin to do
@@ -66,7 +66,7 @@ namespace JalneRio.SyncToServer.ItemHandler
             // Without the private data right, a link whose parent is the current user is skipped
             // and left unmarked.
             if (!_userRightOptionCanUsePrivateData
-                && item.ParentDataId == Con.ServurConnection.Connection.CurrentUserId)
+                && item.ParentDataId == Con.ServerConnection.Connection.CurrentUserId)
             {
                 // we don't have the right to add private nodes and someone is trying to share a private node
                 return;

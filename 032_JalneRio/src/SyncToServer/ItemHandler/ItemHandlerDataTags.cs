@@ -30,11 +30,11 @@ namespace JalneRio.SyncToServer.ItemHandler
                     // Online create, offline delete
                     if (Con.RepoWithoutChanges.GetCount(dt => dt.Id == item.Id && dt.Tag.Name == "SysTagFavorite" && dt.Tag.SystemTag == true) > 0)
                     {
-                        Con.ServurConnection.TagHandler.RemoveDataFavorite(item.DataId);    
+                        Con.ServerConnection.TagHandler.RemoveDataFavorite(item.DataId);    
                     }
                     else
                     {
-                        Con.ServurConnection.TagHandler.RemoveDataTag(item.TagId, item.DataId);    
+                        Con.ServerConnection.TagHandler.RemoveDataTag(item.TagId, item.DataId);    
                     }
                     
                     MarkItemSynced(Con.OfflineDb, item);
@@ -49,11 +49,11 @@ namespace JalneRio.SyncToServer.ItemHandler
                     // Offline and online create
                     if (Con.Repo.GetCount(dt => dt.Id == item.Id && dt.Tag.Name == "SysTagFavorite" && dt.Tag.SystemTag == true) > 0)
                     {
-                        Con.ServurConnection.TagHandler.AddDataFavorite(item.DataId);    
+                        Con.ServerConnection.TagHandler.AddDataFavorite(item.DataId);    
                     }
                     else
                     {
-                        Con.ServurConnection.TagHandler.AddDataTag(item.TagId, item.DataId);
+                        Con.ServerConnection.TagHandler.AddDataTag(item.TagId, item.DataId);
                     }
                     MarkItemSynced(Con.OfflineDb, item);
                 }

@@ -33,31 +33,31 @@ namespace JalneRio.SyncToServer.ItemHandler
             switch (src.OptionType)
             {
                 case OmOptionTypes.OmOptionString:
-                    Con.ServurConnection.Connection.OptionOperations.UpdateStringOption(src.Name, src.Category, option.Group, ((OmOptionString)src).ValueString, src.DataId);
+                    Con.ServerConnection.Connection.OptionOperations.UpdateStringOption(src.Name, src.Category, option.Group, ((OmOptionString)src).ValueString, src.DataId);
                     break;
                 case OmOptionTypes.OmOptionInteger:
-                    Con.ServurConnection.Connection.OptionOperations.UpdateIntegerOption(src.Name, src.Category, option.Group, ((OmOptionInteger)src).ValueInteger, src.DataId);
+                    Con.ServerConnection.Connection.OptionOperations.UpdateIntegerOption(src.Name, src.Category, option.Group, ((OmOptionInteger)src).ValueInteger, src.DataId);
                     break;
                 case OmOptionTypes.OmOptionDouble:
-                    Con.ServurConnection.Connection.OptionOperations.UpdateDoubleOption(src.Name, src.Category, option.Group, ((OmOptionDouble)src).ValueDouble, src.DataId);
+                    Con.ServerConnection.Connection.OptionOperations.UpdateDoubleOption(src.Name, src.Category, option.Group, ((OmOptionDouble)src).ValueDouble, src.DataId);
                     break;
                 case OmOptionTypes.OmOptionBoolean:
-                    Con.ServurConnection.Connection.OptionOperations.UpdateBooleanOption(src.Name, src.Category, option.Group, ((OmOptionBoolean)src).ValueBoolean, src.DataId);
+                    Con.ServerConnection.Connection.OptionOperations.UpdateBooleanOption(src.Name, src.Category, option.Group, ((OmOptionBoolean)src).ValueBoolean, src.DataId);
                     break;
                 case OmOptionTypes.OmOptionDateTime:
-                    Con.ServurConnection.Connection.OptionOperations.UpdateDateTimeOption(src.Name, src.Category, option.Group, ((OmOptionDateTime)src).ValueDateTime, src.DataId);
+                    Con.ServerConnection.Connection.OptionOperations.UpdateDateTimeOption(src.Name, src.Category, option.Group, ((OmOptionDateTime)src).ValueDateTime, src.DataId);
                     break;
                 case OmOptionTypes.OmOptionFile:
-                    Con.ServurConnection.Connection.OptionOperations.UpdateFileOption(src.Name, src.Category, option.Group, ((OmOptionFile)src).ValueFilePath, src.DataId);
+                    Con.ServerConnection.Connection.OptionOperations.UpdateFileOption(src.Name, src.Category, option.Group, ((OmOptionFile)src).ValueFilePath, src.DataId);
                     break;
                 case OmOptionTypes.OmOptionFolder:
-                    Con.ServurConnection.Connection.OptionOperations.UpdateFolderOption(src.Name, src.Category, option.Group, ((OmOptionFolder)src).ValueFolderPath, src.DataId);
+                    Con.ServerConnection.Connection.OptionOperations.UpdateFolderOption(src.Name, src.Category, option.Group, ((OmOptionFolder)src).ValueFolderPath, src.DataId);
                     break;
                 case OmOptionTypes.OmOptionList:
-                    Con.ServurConnection.Connection.OptionOperations.UpdateListOption(src.Name, src.Category, option.Group, ((OmOptionList)src).ValueSelectedItem, src.DataId);
+                    Con.ServerConnection.Connection.OptionOperations.UpdateListOption(src.Name, src.Category, option.Group, ((OmOptionList)src).ValueSelectedItem, src.DataId);
                     break;
                 case OmOptionTypes.OmOptionTime:
-                    Con.ServurConnection.Connection.OptionOperations.UpdateTimeOption(src.Name, src.Category, option.Group, (int)((OmOptionTime)src).ValueTime.TotalSeconds, src.DataId);
+                    Con.ServerConnection.Connection.OptionOperations.UpdateTimeOption(src.Name, src.Category, option.Group, (int)((OmOptionTime)src).ValueTime.TotalSeconds, src.DataId);
                     break;
             }
             // Marked synced after the switch regardless of which branch ran.
@@ -66,7 +66,7 @@ namespace JalneRio.SyncToServer.ItemHandler
 
         private void DeleteFinaly(OmOption srcItem)
         {
-            Con.ServurConnection.OptionHandler.DeleteOption(srcItem.Name, srcItem.DataId);
+            Con.ServerConnection.OptionHandler.DeleteOption(srcItem.Name, srcItem.DataId);
             MarkItemSynced(srcItem);
         }
 
@@ -85,7 +85,7 @@ namespace JalneRio.SyncToServer.ItemHandler
             {
                 ownerEntity = OmDatabase.GetRepository<OmOrganisationUnit>(Con.OfflineDb).GetSingle(ou => ou.Id == srcItem.DataId.Value);
             }
-            return Con.ServurConnection.OptionHandler.GetOption(srcItem.Name, ownerEntity?.Convert(ownerEntity.DataType()), false, false);
+            return Con.ServerConnection.OptionHandler.GetOption(srcItem.Name, ownerEntity?.Convert(ownerEntity.DataType()), false, false);
         }
 
         protected override void Delete(OmOption srcItem)
@@ -104,7 +104,7 @@ namespace JalneRio.SyncToServer.ItemHandler
             }
             else if (Con.RepoWithoutChanges.Exists(srcItem.IdAsString))
             {
-                PrisaRio.PsrTrace.ReportMessage(Con.ServurConnection.Connection.DatabaseName, string.Format("Warning: {0} <{1}> was deleted offline and online. History not yet implemented", srcItem.GetType().Name, srcItem.Id));
+                PrisaRio.PsrTrace.ReportMessage(Con.ServerConnection.Connection.DatabaseName, string.Format("Warning: {0} <{1}> was deleted offline and online. History not yet implemented", srcItem.GetType().Name, srcItem.Id));
             }
         }
 

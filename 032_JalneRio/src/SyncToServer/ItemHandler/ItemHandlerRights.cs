@@ -33,20 +33,20 @@ namespace JalneRio.SyncToServer.ItemHandler
         {
             JalrotorDataRight dr = srcItem.Convert();
 
-            Con.ServurConnection.RightHandler.RemoveLegitimateDataRight(srcItem.DataId, srcItem.LegitimateId, dr.Rights);
+            Con.ServerConnection.RightHandler.RemoveLegitimateDataRight(srcItem.DataId, srcItem.LegitimateId, dr.Rights);
             MarkItemSynced(srcItem);
         }
 
         private JalrotorDataRight GetServerObject(OmDataRight right)
         {
-            var jalrotorDataRight = Con.ServurConnection.RightHandler.GetLegitimateDataRight(right.DataId, right.LegitimateId, _allRights);
+            var jalrotorDataRight = Con.ServerConnection.RightHandler.GetLegitimateDataRight(right.DataId, right.LegitimateId, _allRights);
 
             return jalrotorDataRight;
         }
 
         private void CheckUpdateRightProperties(OmDataRight item, JalrotorDataRight svrItem = null)
         {
-            RightHandler rH = Con.ServurConnection.RightHandler;
+            RightHandler rH = Con.ServerConnection.RightHandler;
             if (item.RightKey != null)
             {
                 // A null offline key never clears the server key. A differing or missing server
@@ -76,7 +76,7 @@ namespace JalneRio.SyncToServer.ItemHandler
         protected override void Add(OmDataRight item)
         {
             JalrotorDataRight dr = item.Convert();
-            Con.ServurConnection.RightHandler.AddLegitimateDataRight(item.DataId, item.LegitimateId, dr.Rights);
+            Con.ServerConnection.RightHandler.AddLegitimateDataRight(item.DataId, item.LegitimateId, dr.Rights);
             // Properties are set after the right exists, because the update calls address it by
             // DataId and LegitimateId.
             CheckUpdateRightProperties(item);

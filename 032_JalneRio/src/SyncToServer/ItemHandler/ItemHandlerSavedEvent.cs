@@ -21,12 +21,12 @@ namespace JalneRio.SyncToServer.ItemHandler
             {
                 Guid contId = srcItem.DataObjectId;
                 string summary = srcItem.AdditionalEventData;
-                LogbookHelper.AddLogbookEntryForContainer(this.Con.ServurConnection.SessionId, JalrotorLogbookEvent.MtoLogbookEventChange, contId, summary);
+                LogbookHelper.AddLogbookEntryForContainer(this.Con.ServerConnection.SessionId, JalrotorLogbookEvent.MtoLogbookEventChange, contId, summary);
             }
             else
             {
                 //Other event types are not supported
-                PsrTrace.ReportMessage(Con.ServurConnection.Connection.DatabaseName,
+                PsrTrace.ReportMessage(Con.ServerConnection.Connection.DatabaseName,
                     ($"Warning: {srcItem.GetType().Name}"
                     + $" EventType <{srcItem.EventType}> is not yet implemented!"),
                     EscalationLevels.WarningMessage,

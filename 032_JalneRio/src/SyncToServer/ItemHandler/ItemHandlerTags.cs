@@ -39,7 +39,7 @@ namespace JalneRio.SyncToServer.ItemHandler
         {
             try
             {
-                Con.ServurConnection.TagHandler.DeleteTag(srcItem.Name);
+                Con.ServerConnection.TagHandler.DeleteTag(srcItem.Name);
             }
             catch (JalrotorExceptionPlausibility)
             {
@@ -53,7 +53,7 @@ namespace JalneRio.SyncToServer.ItemHandler
             List<JalrotorTag> tags = ObjectCacheByNameAndKey.Get<List<JalrotorTag>>("ItemHandlerTags", SvrTagsCacheKey);
             if (tags == null)
             {
-                tags = Con.ServurConnection.TagHandler.GetTagList();
+                tags = Con.ServerConnection.TagHandler.GetTagList();
                 ObjectCacheByNameAndKey.Add("ItemHandlerTags", SvrTagsCacheKey, tags, SvrTagsCacheTimeoutInSeconds);
             }
             return tags.FirstOrDefault(i => i.Id == tagId);
@@ -91,7 +91,7 @@ namespace JalneRio.SyncToServer.ItemHandler
         {
             // The server may assign its own Id. Add or update by name means an existing server tag
             // with the same name is reused.
-            JalrotorTag svrTag = Con.ServurConnection.TagHandler.AddOrUpdateTag(item.Name, item.Description, item.Color);
+            JalrotorTag svrTag = Con.ServerConnection.TagHandler.AddOrUpdateTag(item.Name, item.Description, item.Color);
             OmTag tagSvr = svrTag.Convert();
             tagSvr.EntityState = OmTag.EntityStates.Added;
             // Stored as unchanged so the server copy is not pushed back as a new change.
@@ -130,7 +130,7 @@ namespace JalneRio.SyncToServer.ItemHandler
             }
             else if (Con.RepoWithoutChanges.Exists(srcItem.IdAsString))
             {
-                PrisaRio.PsrTrace.ReportMessage(Con.ServurConnection.Connection.DatabaseName, string.Format("Warning: {0} <{1}> was deleted offline and online. History not yet implemented", srcItem.GetType().Name, srcItem.Id));
+                PrisaRio.PsrTrace.ReportMessage(Con.ServerConnection.Connection.DatabaseName, string.Format("Warning: {0} <{1}> was deleted offline and online. History not yet implemented", srcItem.GetType().Name, srcItem.Id));
                 RemoveTagForResync(srcItem);
             }
         }
@@ -158,7 +158,7 @@ namespace JalneRio.SyncToServer.ItemHandler
                 if (svrTag.TimeStamp > srcItem.LastOfflineChangeTime)
                 {
                     // the server item was edited online
-                    PrisaRio.PsrTrace.ReportMessage(Con.ServurConnection.Connection.DatabaseName, string.Format("Warning: {0} <{1}> was changed offline, but is newer on server. History not yet implemented", srcItem.GetType().Name, srcItem.Id));
+                    PrisaRio.PsrTrace.ReportMessage(Con.ServerConnection.Connection.DatabaseName, string.Format("Warning: {0} <{1}> was changed offline, but is newer on server. History not yet implemented", srcItem.GetType().Name, srcItem.Id));
                     RemoveTagForResync(srcItem); // online wins
                     return;
                 }
@@ -166,7 +166,7 @@ namespace JalneRio.SyncToServer.ItemHandler
                 {
                     JalrotorTag tag = srcItem.Convert();
 
-                    Con.ServurConnection.TagHandler.UpdateTag(tag);
+                    Con.ServerConnection.TagHandler.UpdateTag(tag);
                     MarkItemSynced(srcItem);
                     
                 }
