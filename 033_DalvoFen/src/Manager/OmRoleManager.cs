@@ -20,11 +20,11 @@ namespace DalvoFen.Manager
     internal class OmRoleManager : OmManagerBase
     {
         private readonly IGenericDataRepository<OmRole> _roleRepository;
-        private readonly IGenericDataRepository<OmDataRight> _datarightRepositor;
+        private readonly IGenericDataRepository<OmDataRight> _dataRightRepository;
         public OmRoleManager(OmConnection connection) : base(connection)
         {
             _roleRepository = OmDatabase.GetRepository<OmRole>(CurrentConnection);
-            _datarightRepositor = OmDatabase.GetRepository<OmDataRight>(CurrentConnection);
+            _dataRightRepository = OmDatabase.GetRepository<OmDataRight>(CurrentConnection);
         }
 
         /// <summary>
@@ -59,10 +59,10 @@ namespace DalvoFen.Manager
             try
             {
                 var roleRepository = this._roleRepository;
-                var datarightRepositor = this._datarightRepositor;
+                var dataRightRepository = this._dataRightRepository;
                 // The key selectors are cast to Func, so the join and filter run in memory over
                 // every role and data right rather than in the database.
-                return (from r in roleRepository.GetAll().Join(datarightRepositor.GetAll(), (Func<OmRole, Guid>)(r => r.Id), (Func<OmDataRight, Guid>)(dr => dr.DataId), (r, dr) => new
+                return (from r in roleRepository.GetAll().Join(dataRightRepository.GetAll(), (Func<OmRole, Guid>)(r => r.Id), (Func<OmDataRight, Guid>)(dr => dr.DataId), (r, dr) => new
                 {
                     Role      = r,
                     DateRight = dr
