@@ -58,11 +58,9 @@ namespace DalvoFen.Manager
         {
             try
             {
-                var roleRepository = this._roleRepository;
-                var dataRightRepository = this._dataRightRepository;
-                // The key selectors are cast to Func, so the join and filter run in memory over
-                // every role and data right rather than in the database.
-                return (from r in roleRepository.GetAll().Join(dataRightRepository.GetAll(), (Func<OmRole, Guid>)(r => r.Id), (Func<OmDataRight, Guid>)(dr => dr.DataId), (r, dr) => new
+                // GetAll loads every role and data right, so the join and filter run in memory
+                // rather than in the database.
+                return (from r in _roleRepository.GetAll().Join(_dataRightRepository.GetAll(), r => r.Id, dr => dr.DataId, (r, dr) => new
                 {
                     Role      = r,
                     DateRight = dr
