@@ -63,13 +63,13 @@ namespace DalvoFen.Manager
                 return (from r in _roleRepository.GetAll().Join(_dataRightRepository.GetAll(), r => r.Id, dr => dr.DataId, (r, dr) => new
                 {
                     Role      = r,
-                    DateRight = dr
+                    DataRight = dr
                 }).Where(x =>
-                     !x.Role.DeletedInOfflineMode && x.DateRight.LegitimateId == userId
-                                                  && x.DateRight.RightKey != null &&
-                                                  (x.DateRight.Rights & OmRights.RightRead) == OmRights.RightRead
-                                                  && (!x.DateRight.ValidFrom.HasValue || x.DateRight.ValidFrom <= DateTime.Now)
-                                                  && (!x.DateRight.ValidTo.HasValue || x.DateRight.ValidTo >= DateTime.Now))
+                     !x.Role.DeletedInOfflineMode && x.DataRight.LegitimateId == userId
+                                                  && x.DataRight.RightKey != null &&
+                                                  (x.DataRight.Rights & OmRights.RightRead) == OmRights.RightRead
+                                                  && (!x.DataRight.ValidFrom.HasValue || x.DataRight.ValidFrom <= DateTime.Now)
+                                                  && (!x.DataRight.ValidTo.HasValue || x.DataRight.ValidTo >= DateTime.Now))
                     select r.Role).ToList();
             }
             catch (Exception ex)
