@@ -54,25 +54,25 @@ public sealed class OmDataRightCheckRepository<T>
 
                 // A record with several matching grants appears once per grant here, so callers
                 // must de-duplicate by Id.
-                return dataSet.Join(rightSet, r => r.Id, dr => dr.DataId, (d, dr) => new { Data = d, DateRight = dr })
+                return dataSet.Join(rightSet, r => r.Id, dr => dr.DataId, (d, dr) => new { Data = d, DataRight = dr })
                     .Where(x =>
-                        (x.DateRight.LegitimateId == Guid.Empty || x.DateRight.LegitimateId == _connection.User.Id ||
-                         roleIds.Contains(x.DateRight.LegitimateId)) &&
-                        (!_checkRightKey || x.DateRight.RightKey != null) &&
-                        ((x.DateRight.Rights & _rights) == _rights) &&
-                        (x.DateRight.ValidFrom == null || x.DateRight.ValidFrom <= DateTime.Now) &&
-                        (x.DateRight.ValidTo == null || x.DateRight.ValidTo >= DateTime.Now))
+                        (x.DataRight.LegitimateId == Guid.Empty || x.DataRight.LegitimateId == _connection.User.Id ||
+                         roleIds.Contains(x.DataRight.LegitimateId)) &&
+                        (!_checkRightKey || x.DataRight.RightKey != null) &&
+                        ((x.DataRight.Rights & _rights) == _rights) &&
+                        (x.DataRight.ValidFrom == null || x.DataRight.ValidFrom <= DateTime.Now) &&
+                        (x.DataRight.ValidTo == null || x.DataRight.ValidTo >= DateTime.Now))
                     .Select(d => d.Data);
             }
 
-            return dataSet.Join(rightSet, r => r.Id, dr => dr.DataId, (d, dr) => new { Data = d, DateRight = dr })
+            return dataSet.Join(rightSet, r => r.Id, dr => dr.DataId, (d, dr) => new { Data = d, DataRight = dr })
                 // ReSharper disable once ConvertToLinqExpression
                 .Where(x =>
-                    (x.DateRight.LegitimateId == Guid.Empty || x.DateRight.LegitimateId == _connection.User.Id) &&
-                    (!_checkRightKey || x.DateRight.RightKey != null) &&
-                    ((x.DateRight.Rights & _rights) == _rights) &&
-                    (x.DateRight.ValidFrom == null || x.DateRight.ValidFrom <= DateTime.Now) &&
-                    (x.DateRight.ValidTo == null || x.DateRight.ValidTo >= DateTime.Now))
+                    (x.DataRight.LegitimateId == Guid.Empty || x.DataRight.LegitimateId == _connection.User.Id) &&
+                    (!_checkRightKey || x.DataRight.RightKey != null) &&
+                    ((x.DataRight.Rights & _rights) == _rights) &&
+                    (x.DataRight.ValidFrom == null || x.DataRight.ValidFrom <= DateTime.Now) &&
+                    (x.DataRight.ValidTo == null || x.DataRight.ValidTo >= DateTime.Now))
                 .Select(d => d.Data);
         }
 
