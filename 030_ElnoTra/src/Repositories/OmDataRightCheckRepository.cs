@@ -91,10 +91,9 @@ public sealed class OmDataRightCheckRepository<T>
                     .ToList();
             }
 
-            // Every T must derive from OmEntityWithStringId, or the cast throws.
             foreach (var stringEntity in result)
             {
-            ((OmEntityWithStringId)(object)stringEntity).EntityState = OmEntityWithStringId.EntityStates.Unchanged;
+            stringEntity.EntityState = OmEntityWithStringId.EntityStates.Unchanged;
         }
 
         return result;
@@ -112,7 +111,7 @@ public sealed class OmDataRightCheckRepository<T>
 
         if (result != null)
         {
-            ((OmEntityWithStringId)(object)(result)).EntityState = OmEntityWithStringId.EntityStates.Unchanged;
+            result.EntityState = OmEntityWithStringId.EntityStates.Unchanged;
         }
 
         return result;
