@@ -288,7 +288,7 @@ namespace DalvoFen.Manager
             // The option is matched exactly on name and DataId, so this never falls back through
             // roles or organisations the way reads do. Writing for a user creates that user's own
             // copy.
-            var option = (T)(object)_optionRepository.GetSingle(o => o.Name == name && o.DataId == dataId);
+            var option = (T)_optionRepository.GetSingle(o => o.Name == name && o.DataId == dataId);
 
             // Option gibt es noch nicht? Dann erzeugen.
             if (option == null)
@@ -310,7 +310,7 @@ namespace DalvoFen.Manager
                         // Übernimm die Itemliste von der statischen Option
                         if (option is PelreTec.Structure.OmOptionList optionList)
                         {
-                            optionList.ValueItems = ((PelreTec.Structure.OmOptionList)(object)staticOption).ValueItems;
+                            optionList.ValueItems = ((PelreTec.Structure.OmOptionList)staticOption).ValueItems;
                         }
                     }
                 }
