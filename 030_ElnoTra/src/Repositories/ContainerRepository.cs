@@ -55,21 +55,21 @@ namespace ElnoTra.Repositories
 						// Each entry is paired with the value of its item matching the order
 						// field, so sorting and paging happen in the database. Entries without
 						// that item sort on null.
-						var cwithS = entity.Select(c =>
+						var containersWithOrderValue = entity.Select(c =>
 							new
 							{
 								container = c,
 								item = c.Items.Where(i => i.Name.Equals(filter.OrderFieldName) && i.ContainerItemType == filter.OrderFieldType).Select(i => i.Value).FirstOrDefault()
 							});
-						var cS = filter.OrderFieldAsc ? cwithS.OrderBy(c => c.item) : cwithS.OrderByDescending(c => c.item);
+						var sortedContainers = filter.OrderFieldAsc ? containersWithOrderValue.OrderBy(c => c.item) : containersWithOrderValue.OrderByDescending(c => c.item);
 						// Paging applies only when sorting; Page is zero-based, e.g. Page 2 with
 						// PageSize 20 skips 40 rows. With no order field, First caps the count
 						// instead.
 						entity = filter.PageSize > 0 ?
-							cS.Skip(filter.Page * filter.PageSize)
+							sortedContainers.Skip(filter.Page * filter.PageSize)
 							  .Take(filter.PageSize)
 							  .Select(c => c.container)
-							: cS.Select(c => c.container);
+							: sortedContainers.Select(c => c.container);
 					}
 					else if (filter != null && filter.First > 0)
 					{
@@ -245,11 +245,11 @@ namespace ElnoTra.Repositories
 					var containerForHiddenFields = containers.FirstOrDefault();
 					if (containerForHiddenFields == null) return; // no container with permission
 
-					var test = items.Select(i => i.Id);
+					var returnedItemIds = items.Select(i => i.Id);
 					// Items already returned under includedItemWhere are left out, so each
 					// remaining item becomes a placeholder holding only its id and position, with
 					// NoPermission set and no value.
-					var noPermissionItems = containerItemRepository.GetList(i => i.ContainerId == containerForHiddenFields.Id && !i.DeletedInOfflineMode && !test.Contains(i.Id)).ToList();
+					var noPermissionItems = containerItemRepository.GetList(i => i.ContainerId == containerForHiddenFields.Id && !i.DeletedInOfflineMode && !returnedItemIds.Contains(i.Id)).ToList();
 					if (containerForHiddenFields.Items == null) containerForHiddenFields.Items = new List<OmContainerItem>();
 					foreach (var noPermissionItem in noPermissionItems)
 					{
