@@ -267,11 +267,11 @@ namespace ElnoTra {
 					// The constructor initializes the context for this connection string, so it
 					// has to run before ValidateCurrentUser queries it.
 					var database = new OmDatabase(connection, createIfNotExists, useHardwareEncryption);
-					var tuser = connection.User;
+					var storedUser = connection.User;
 					// Swaps in the stored user record when the database holds users; throws
 					// SecurityException when the user is not found.
-					if(database.ValidateCurrentUser(ref tuser)) {
-						connection.User = tuser;
+					if(database.ValidateCurrentUser(ref storedUser)) {
+						connection.User = storedUser;
 					}
 
 					// Registered only after validation, so a thrown exception leaves no instance
