@@ -8,7 +8,7 @@ namespace PelreTec
 {
     public static class ObjectCacheByCallerAndKey
     {
-        private static System.Runtime.Caching.MemoryCache memoryCacheX = new System.Runtime.Caching.MemoryCache("ObjectCacheByCallerAndKey");
+        private static System.Runtime.Caching.MemoryCache memoryCache = new System.Runtime.Caching.MemoryCache("ObjectCacheByCallerAndKey");
 
         static ObjectCacheByCallerAndKey()
         {
@@ -32,18 +32,18 @@ namespace PelreTec
         /// </summary>
         public static bool Contains<T>(string key, [System.Runtime.CompilerServices.CallerMemberName] string callerName = null)
         {
-            return memoryCacheX.Contains(GenerateKey<T>(callerName, key));
+            return memoryCache.Contains(GenerateKey<T>(callerName, key));
         }
 
         public static T Get<T>(string key, [System.Runtime.CompilerServices.CallerMemberName] string callerName = null) where T : class
         {
-            return memoryCacheX.Get(GenerateKey<T>(callerName, key)) as T;
+            return memoryCache.Get(GenerateKey<T>(callerName, key)) as T;
         }
 
         public static T GetStruct<T>(string key, [System.Runtime.CompilerServices.CallerMemberName] string callerName = null) where T : struct
         {
             var internalKey = GenerateKey<T>(callerName, key);
-            var cacheValue = memoryCacheX.Get(internalKey);
+            var cacheValue = memoryCache.Get(internalKey);
             // A missing entry gives default(T), which cannot be told apart from a stored default
             // such as 0 or false. Use Contains when that difference matters.
             if (cacheValue == null)
@@ -58,7 +58,7 @@ namespace PelreTec
             string internalKey = GenerateKey<T>(callerName, key);
             // Removes first because MemoryCache.Add leaves an existing entry in place, so a new
             // value would otherwise be dropped silently.
-            memoryCacheX.Remove(internalKey);
+            memoryCache.Remove(internalKey);
             // MemoryCache does not accept null values, so adding null only clears the entry and
             // acts as Remove.
             if (value == null)
@@ -69,14 +69,14 @@ namespace PelreTec
             {
                 // A null policy means the entry has no expiration and stays until removed or
                 // evicted.
-                memoryCacheX.Add(internalKey, value, null);
+                memoryCache.Add(internalKey, value, null);
             }
         }
 
         public static void Add<T>(T value, int expirationSeconds, string key, [System.Runtime.CompilerServices.CallerMemberName] string callerName = null)
         {
             string internalKey = GenerateKey<T>(callerName, key);
-            memoryCacheX.Remove(internalKey);
+            memoryCache.Remove(internalKey);
             if (value == null)
             {
                 return;
@@ -85,14 +85,14 @@ namespace PelreTec
             {
                 // Absolute expiry from the moment of adding, for example 30 gives an entry that is
                 // gone 30 seconds later whether it is read or not.
-                memoryCacheX.Add(internalKey, value, new System.Runtime.Caching.CacheItemPolicy() { AbsoluteExpiration = DateTime.Now.AddSeconds(expirationSeconds) });
+                memoryCache.Add(internalKey, value, new System.Runtime.Caching.CacheItemPolicy() { AbsoluteExpiration = DateTime.Now.AddSeconds(expirationSeconds) });
             }
         }
 
         public static void Remove<T>(string key, [System.Runtime.CompilerServices.CallerMemberName] string callerName = null)
         {
             string internalKey = GenerateKey<T>(callerName, key);
-            memoryCacheX.Remove(internalKey);
+            memoryCache.Remove(internalKey);
         }
     }
 
