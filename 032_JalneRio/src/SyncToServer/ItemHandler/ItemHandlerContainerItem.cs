@@ -90,10 +90,10 @@ namespace JalneRio.SyncToServer.ItemHandler
                     if(rights.Count > 0)
                         repo.Remove(true, rights.ToArray());
 
-                    IGenericDataRepository<OmSavedEvent> reaop = OmDatabase.GetRepository<OmSavedEvent>(this.Con.OfflineDb);
-                    var events = reaop.GetListWithDeleted(e => e.DataObjectId == srcItem.Id);
+                    IGenericDataRepository<OmSavedEvent> eventRepo = OmDatabase.GetRepository<OmSavedEvent>(this.Con.OfflineDb);
+                    var events = eventRepo.GetListWithDeleted(e => e.DataObjectId == srcItem.Id);
                     if(events.Count > 0)
-                        reaop.Remove(true, events.ToArray());
+                        eventRepo.Remove(true, events.ToArray());
                 }
             }
         }
@@ -104,8 +104,8 @@ namespace JalneRio.SyncToServer.ItemHandler
                 throw new System.InvalidOperationException(
                     $"Item <{srcItem.Id}> of container <{destContainer.Id}> is marked for edit but has no OfflineChangeTime!");
 
-            JalrotorContainerItem srvItem2 = Con.ServerConnection.ContainerHandler.GetContainerItem(srcItem.Id);
-            if (srvItem2 == null)
+            JalrotorContainerItem fetchedSrvItem = Con.ServerConnection.ContainerHandler.GetContainerItem(srcItem.Id);
+            if (fetchedSrvItem == null)
             {
                 if (Con.RepoWithoutChanges.Exists(srcItem.IdAsString))
                 {
@@ -124,14 +124,14 @@ namespace JalneRio.SyncToServer.ItemHandler
             }
 
             // If the server time stamp is newer, issue a warning, but don't change
-            if (srvItem2.TimeStamp > srcItem.LastOfflineChangeTime.Value)
+            if (fetchedSrvItem.TimeStamp > srcItem.LastOfflineChangeTime.Value)
             {
                 PsrTrace.ReportMessage(Con.ServerConnection.Connection.DatabaseName,
                     $"Warning: Item <{srcItem.Id}> of container <{destContainer.Id}> was changed offline, but is newer on server. History not yet implemented",
                     EscalationLevels.NormalMessage, PsrTraceCategories.TracingNotForwardedAndNotStoredInDb);
 
                 // Only the newer server version is kept, so the offline edits are dropped. It adds
-                // the srvItem parameter, not the freshly fetched srvItem2.
+                // the srvItem parameter, not fetchedSrvItem.
                 destContainer.Items.Add(srvItem);
             }
             else
