@@ -944,11 +944,11 @@ namespace DalvoFen.Manager
                 }
             }
 
-            var manager1 = new OmDataManager(CurrentConnection);
+            var dataManager = new OmDataManager(CurrentConnection);
 
             filter.ContainerType = containerType;
 
-            return _containerRepository.GetContainerList(manager1.GetListExpression<OmContainer>(filter).Expand(), filter,
+            return _containerRepository.GetContainerList(dataManager.GetListExpression<OmContainer>(filter).Expand(), filter,
                 containerType == OmContainer.OmContainerType.ContainerDocument ? null : GetContainerItemExpression(filter).Expand(),
                 true);
         }
