@@ -22,85 +22,73 @@ namespace JalneRio.Extensions
         public static OmOptionString Convert(this JalrotorOptionString src)
         {
             var group = GetGroup(src);
-            OmOptionString result = new OmOptionString { Id = src.Id, ParentDataId = src.ParentDataId, DataId = src.DataId, Name = src.Name, Category = src.Category, Group = group, ValueString = src.ValueString };
-            return result;
+            return new OmOptionString { Id = src.Id, ParentDataId = src.ParentDataId, DataId = src.DataId, Name = src.Name, Category = src.Category, Group = group, ValueString = src.ValueString };
         }
 
         public static OmOptionPassword Convert(this MtoOptionPassword src)
         {
             var group = GetGroup(src);
-            var result = new OmOptionPassword { Id = src.Id, ParentDataId = src.ParentDataId, DataId = src.DataId, Name = src.Name, Category = src.Category, Group = group, EncryptedPassword = src.EncryptedPassword };
-            return result;
+            return new OmOptionPassword { Id = src.Id, ParentDataId = src.ParentDataId, DataId = src.DataId, Name = src.Name, Category = src.Category, Group = group, EncryptedPassword = src.EncryptedPassword };
         }
 
         public static OmOptionInteger Convert(this MtoOptionInteger src)
         {
             var group = GetGroup(src);
-            var result = new OmOptionInteger { Id = src.Id, ParentDataId = src.ParentDataId, DataId = src.DataId, Name = src.Name, Category = src.Category, Group = group, ValueInteger = src.ValueInteger };
-            return result;
+            return new OmOptionInteger { Id = src.Id, ParentDataId = src.ParentDataId, DataId = src.DataId, Name = src.Name, Category = src.Category, Group = group, ValueInteger = src.ValueInteger };
         }
 
         public static OmOptionIntegerExt Convert(this MtoOptionIntegerExt src)
         {
             var group = GetGroup(src);
-            var result = new OmOptionIntegerExt { Id = src.Id, ParentDataId = src.ParentDataId, DataId = src.DataId, Name = src.Name, Category = src.Category, Group = group, ValueInteger = src.ValueInteger, ValueIntMin = src.ValueMinInteger, ValueIntMax = src.ValueMaxInteger };
-            return result;
+            return new OmOptionIntegerExt { Id = src.Id, ParentDataId = src.ParentDataId, DataId = src.DataId, Name = src.Name, Category = src.Category, Group = group, ValueInteger = src.ValueInteger, ValueIntMin = src.ValueMinInteger, ValueIntMax = src.ValueMaxInteger };
         }
 
         public static OmOptionDouble Convert(this MtoOptionDouble src)
         {
             var group = GetGroup(src);
-            var result = new OmOptionDouble { Id = src.Id, ParentDataId = src.ParentDataId, DataId = src.DataId, Name = src.Name, Category = src.Category, Group = group, ValueDouble = src.ValueDouble };
-            return result;
+            return new OmOptionDouble { Id = src.Id, ParentDataId = src.ParentDataId, DataId = src.DataId, Name = src.Name, Category = src.Category, Group = group, ValueDouble = src.ValueDouble };
         }
 
         public static OmOptionDoubleExt Convert(this MtoOptionDoubleExt src)
         {
             var group = GetGroup(src);
-            var result = new OmOptionDoubleExt { Id = src.Id, ParentDataId = src.ParentDataId, DataId = src.DataId, Name = src.Name, Category = src.Category, Group = group, ValueDouble = src.ValueDouble, ValueDoubleMin = src.ValueDoubleMin, ValueDoubleMax = src.ValueDoubleMax };
-            return result;
+            return new OmOptionDoubleExt { Id = src.Id, ParentDataId = src.ParentDataId, DataId = src.DataId, Name = src.Name, Category = src.Category, Group = group, ValueDouble = src.ValueDouble, ValueDoubleMin = src.ValueDoubleMin, ValueDoubleMax = src.ValueDoubleMax };
         }
 
         public static OmOptionDateTime Convert(this MtoOptionDateTime src)
         {
             var group = GetGroup(src);
-            var result = new OmOptionDateTime { Id = src.Id, ParentDataId = src.ParentDataId, DataId = src.DataId, Name = src.Name, Category = src.Category, Group = group, ValueDateTime = src.ValueDateTime };
-            return result;
+            return new OmOptionDateTime { Id = src.Id, ParentDataId = src.ParentDataId, DataId = src.DataId, Name = src.Name, Category = src.Category, Group = group, ValueDateTime = src.ValueDateTime };
         }
 
         public static OmOptionBoolean Convert(this MtoOptionBoolean src)
         {
             var group = GetGroup(src);
-            var result = new OmOptionBoolean { Id = src.Id, ParentDataId = src.ParentDataId, DataId = src.DataId, Name = src.Name, Category = src.Category, Group = group, ValueBoolean = src.ValueBoolean };
-            return result;
+            return new OmOptionBoolean { Id = src.Id, ParentDataId = src.ParentDataId, DataId = src.DataId, Name = src.Name, Category = src.Category, Group = group, ValueBoolean = src.ValueBoolean };
         }
 
         public static OmOptionList Convert(this MtoOptionList src)
         {
             var group = GetGroup(src);
-            var result = new OmOptionList { Id = src.Id, ParentDataId = src.ParentDataId, DataId = src.DataId, Name = src.Name, Category = src.Category, Group = group, ValueSelectedItem = src.ValueSelectedItem, ValueItems = src.Items };
-            return result;
+            return new OmOptionList { Id = src.Id, ParentDataId = src.ParentDataId, DataId = src.DataId, Name = src.Name, Category = src.Category, Group = group, ValueSelectedItem = src.ValueSelectedItem, ValueItems = src.Items };
         }
 
         public static OmOptionFile Convert(this MtoOptionFile src)
         {
             var group = GetGroup(src);
-            var result = new OmOptionFile { Id = src.Id, ParentDataId = src.ParentDataId, DataId = src.DataId, Name = src.Name, Category = src.Category, Group = group, ValueFilePath = src.ValueFilePath };
-            return result;
+            return new OmOptionFile { Id = src.Id, ParentDataId = src.ParentDataId, DataId = src.DataId, Name = src.Name, Category = src.Category, Group = group, ValueFilePath = src.ValueFilePath };
         }
 
         public static OmOptionFolder Convert(this MtoOptionFolder src)
         {
             var group = GetGroup(src);
-            var result = new OmOptionFolder { Id = src.Id, ParentDataId = src.ParentDataId, DataId = src.DataId, Name = src.Name, Category = src.Category, Group = group, ValueFolderPath = src.ValueFolderPath };
-            return result;
+            return new OmOptionFolder { Id = src.Id, ParentDataId = src.ParentDataId, DataId = src.DataId, Name = src.Name, Category = src.Category, Group = group, ValueFolderPath = src.ValueFolderPath };
         }
 
         public static OmOptionTime Convert(this MtoOptionTime src)
         {
             var group = GetGroup(src);
-            var result = new OmOptionTime { Id = src.Id, ParentDataId = src.ParentDataId, DataId = src.DataId, Name = src.Name, Category = src.Category, Group = group, ValueTime = src.ValueTime };
-            return result;
+            return new OmOptionTime { Id = src.Id, ParentDataId = src.ParentDataId, DataId = src.DataId, Name = src.Name, Category = src.Category, Group = group, ValueTime = src.ValueTime };
         }
 
         /// <summary>
