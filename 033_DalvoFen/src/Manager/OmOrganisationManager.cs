@@ -143,8 +143,7 @@ namespace DalvoFen.Manager
             }
 
             // The stream wraps the stored byte array directly.
-            var stream = new MemoryStream(organisationUnit.Image) { Position = 0 };
-            return stream;
+            return new MemoryStream(organisationUnit.Image) { Position = 0 };
         }
 
         public List<OrganisationUnitStructure> GetOrganisationUnitStructure(ListFilter listFilter)
