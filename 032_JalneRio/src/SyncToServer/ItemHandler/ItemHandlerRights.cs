@@ -39,9 +39,7 @@ namespace JalneRio.SyncToServer.ItemHandler
 
         private JalrotorDataRight GetServerObject(OmDataRight right)
         {
-            var jalrotorDataRight = Con.ServerConnection.RightHandler.GetLegitimateDataRight(right.DataId, right.LegitimateId, _allRights);
-
-            return jalrotorDataRight;
+            return Con.ServerConnection.RightHandler.GetLegitimateDataRight(right.DataId, right.LegitimateId, _allRights);
         }
 
         private void CheckUpdateRightProperties(OmDataRight item, JalrotorDataRight svrItem = null)
