@@ -141,10 +141,8 @@ namespace DalvoFen.FilterObjects
             }
 
             // Lower-casing lets callers compare extensions without regard to case.
-            var withFileExtensionFilter = filterGroup.SearchList.Where(f => f.FilterActive == true &&
-                                                                            f.Search != null).Select(c => c.Search.ToLower()).ToList();
-
-            return withFileExtensionFilter;
+            return filterGroup.SearchList.Where(f => f.FilterActive == true &&
+                                                     f.Search != null).Select(c => c.Search.ToLower()).ToList();
         }
 
         /// <summary>

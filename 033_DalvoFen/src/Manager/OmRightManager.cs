@@ -221,13 +221,12 @@ namespace DalvoFen.Manager
             // Guid.Empty as the legitimate stands for a right given to all users, so such a record
             // also matches here. All requested bits must be present and the validity period must
             // include now. RightKey is not cleared here, unlike the checked getters.
-            var dataRight = this._dataRightRepository.GetSingle(r => r.DataId == dataId
-                                                                     && (r.LegitimateId == Guid.Empty ||
-                                                                         r.LegitimateId == legitimateId)
-                                                                     && (r.Rights & rights) == rights
-                                                                     && (r.ValidFrom == null || r.ValidFrom <= DateTime.Now)
-                                                                     && (r.ValidTo == null || r.ValidTo >= DateTime.Now));
-            return dataRight;
+            return this._dataRightRepository.GetSingle(r => r.DataId == dataId
+                                                            && (r.LegitimateId == Guid.Empty ||
+                                                                r.LegitimateId == legitimateId)
+                                                            && (r.Rights & rights) == rights
+                                                            && (r.ValidFrom == null || r.ValidFrom <= DateTime.Now)
+                                                            && (r.ValidTo == null || r.ValidTo >= DateTime.Now));
         }
 
         internal IEnumerable<OmDataRight> GetInternalLegitimateDataRights(Guid dataId)
