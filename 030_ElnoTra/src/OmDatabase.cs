@@ -72,12 +72,12 @@ namespace ElnoTra {
 			// Salts shorter than 8 bytes are padded with trailing zero bytes to 8, e.g. a 5-byte
 			// salt gets 3 zeros appended.
 			if(salt.Length < 8) {
-				var tmp = new byte[8];
+				var paddedSalt = new byte[8];
 				for(var i = 0; i < salt.Length; i++) {
-					tmp[i] = salt[i];
+					paddedSalt[i] = salt[i];
 				}
 
-				salt = tmp;
+				salt = paddedSalt;
 			}
 
 			using(var pbkdf2 = new JalrotorPbkdf2(connection.UserKeys.GetRsaWithId(connection.User.Id).PrivateKey, salt, 29273, 32 )) {
