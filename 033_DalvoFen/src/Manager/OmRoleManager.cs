@@ -20,11 +20,11 @@ namespace DalvoFen.Manager
     internal class OmRoleManager : OmManagerBase
     {
         private readonly IGenericDataRepository<OmRole> _roleRepository;
-        private readonly IGenericDataRepository<OmDataRight> _datarightRepositor;
+        private readonly IGenericDataRepository<OmDataRight> _dataRightRepository;
         public OmRoleManager(OmConnection connection) : base(connection)
         {
             _roleRepository = OmDatabase.GetRepository<OmRole>(CurrentConnection);
-            _datarightRepositor = OmDatabase.GetRepository<OmDataRight>(CurrentConnection);
+            _dataRightRepository = OmDatabase.GetRepository<OmDataRight>(CurrentConnection);
         }
 
         /// <summary>
@@ -58,20 +58,18 @@ namespace DalvoFen.Manager
         {
             try
             {
-                var roleRepository = this._roleRepository;
-                var datarightRepositor = this._datarightRepositor;
-                // The key selectors are cast to Func, so the join and filter run in memory over
-                // every role and data right rather than in the database.
-                return (from r in roleRepository.GetAll().Join(datarightRepositor.GetAll(), (Func<OmRole, Guid>)(r => r.Id), (Func<OmDataRight, Guid>)(dr => dr.DataId), (r, dr) => new
+                // GetAll loads every role and data right, so the join and filter run in memory
+                // rather than in the database.
+                return (from r in _roleRepository.GetAll().Join(_dataRightRepository.GetAll(), r => r.Id, dr => dr.DataId, (r, dr) => new
                 {
                     Role      = r,
-                    DateRight = dr
+                    DataRight = dr
                 }).Where(x =>
-                     !x.Role.DeletedInOfflineMode && x.DateRight.LegitimateId == userId
-                                                  && x.DateRight.RightKey != null &&
-                                                  (x.DateRight.Rights & OmRights.RightRead) == OmRights.RightRead
-                                                  && (!x.DateRight.ValidFrom.HasValue || x.DateRight.ValidFrom <= DateTime.Now)
-                                                  && (!x.DateRight.ValidTo.HasValue || x.DateRight.ValidTo >= DateTime.Now))
+                     !x.Role.DeletedInOfflineMode && x.DataRight.LegitimateId == userId
+                                                  && x.DataRight.RightKey != null &&
+                                                  (x.DataRight.Rights & OmRights.RightRead) == OmRights.RightRead
+                                                  && (!x.DataRight.ValidFrom.HasValue || x.DataRight.ValidFrom <= DateTime.Now)
+                                                  && (!x.DataRight.ValidTo.HasValue || x.DataRight.ValidTo >= DateTime.Now))
                     select r.Role).ToList();
             }
             catch (Exception ex)
