@@ -95,7 +95,7 @@ namespace PsrWpfClient.ViewModel.Passwords
                 if (!Model.Duplicate && Model.OuHasChanged)
                 {
                     JalrotorOrganisationUnit cachedOrganisationUnit = OrganisationUnitHelper.GetCachedOrganisationUnit(App.Client.SessionId, Model.ParentId);
-                    bool flag = false;
+                    bool applyNewRights = false;
                     List<JalrotorDataRight> newRights = null;
                     ChangeRightsMode changeRightsModeOption = ChangeRightsMode.DoNotChangeRights;
                     // A new entry has no rights yet, so it only moves to the selected unit; rights
@@ -148,8 +148,8 @@ namespace PsrWpfClient.ViewModel.Passwords
                         // If the rights dialog was not shown (no cached unit, or the unit does not
                         // allow changing rights while moving), the mode stays NoChanges, so no
                         // rights are applied.
-                        flag = changeRightsModeOption != ChangeRightsMode.DoNotChangeRights;
-                        if (flag)
+                        applyNewRights = changeRightsModeOption != ChangeRightsMode.DoNotChangeRights;
+                        if (applyNewRights)
                         {
                             try
                             {
@@ -161,7 +161,7 @@ namespace PsrWpfClient.ViewModel.Passwords
                                     // rather than applying an empty list.
                                     if (newRights == null)
                                     {
-                                        flag = false;
+                                        applyNewRights = false;
                                     }
                                 }
                             }
@@ -176,7 +176,7 @@ namespace PsrWpfClient.ViewModel.Passwords
                     // The move happens before the rights are applied and before SavePassword, so
                     // the container's new parent is part of the data that gets saved.
                     Model.MoveDataToSelectedParentOu();
-                    if (flag)
+                    if (applyNewRights)
                     {
                         await AsyncHelper.ExecuteFuncAsync(delegate
                         {
@@ -184,7 +184,7 @@ namespace PsrWpfClient.ViewModel.Passwords
                         });
                     }
                 }
-                string text = Model.SavePassword(delegate(Exception ex)
+                string plausibilityErrors = Model.SavePassword(delegate(Exception ex)
                 {
                     if (ex != null)
                     {
@@ -198,27 +198,26 @@ namespace PsrWpfClient.ViewModel.Passwords
                 });
                 // A non-empty result from SavePassword holds plausibility errors, one per line;
                 // the save counts as failed and the tab stays open.
-                if (!string.IsNullOrEmpty(text))
+                if (!string.IsNullOrEmpty(plausibilityErrors))
                 {
                     // Empty lines are dropped, so a trailing newline does not produce a blank
                     // entry in the error list.
-                    string[] array = text.Split(new string[1] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
-                    List<ErrorListItem> list = new List<ErrorListItem>();
-                    string[] array2 = array;
-                    foreach (string text2 in array2)
+                    string[] errorLines = plausibilityErrors.Split(new string[1] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+                    List<ErrorListItem> errorList = new List<ErrorListItem>();
+                    foreach (string errorLine in errorLines)
                     {
                         // Each error line may carry a "prefix:" part; only the text after the
                         // first colon is shown. For example, "Name: must not be empty" becomes
                         // "must not be empty", and a line with no colon is kept whole.
-                        int num = text2.IndexOf(':') + 1;
-                        string text3 = ((num > 0) ? text2.Substring(num, text2.Length - num) : text2);
-                        list.Add(new ErrorListItem
+                        int messageStart = errorLine.IndexOf(':') + 1;
+                        string errorText = ((messageStart > 0) ? errorLine.Substring(messageStart, errorLine.Length - messageStart) : errorLine);
+                        errorList.Add(new ErrorListItem
                         {
                             DataName = "",
-                            ErrorText = text3.Trim()
+                            ErrorText = errorText.Trim()
                         });
                     }
-                    ErrorListHelper.ShowErrorList(list, PasswordEditViewResource.PlausibilityErrorTitle, true);
+                    ErrorListHelper.ShowErrorList(errorList, PasswordEditViewResource.PlausibilityErrorTitle, true);
                     return;
                 }
                 CheckForFaviconDownload();
@@ -237,12 +236,12 @@ namespace PsrWpfClient.ViewModel.Passwords
                     Close();
                 }
             }
-            catch (Exception ex2)
+            catch (Exception ex)
             {
-                ExceptionNotificationHelper.ShowMessage(ex2, true);
+                ExceptionNotificationHelper.ShowMessage(ex, true);
                 // A lock error marks the document as inactive, after the exception message has
                 // been shown.
-                if (ex2 is JalrotorException { ExceptionCode: JalrotorExceptionCode.ptDataIsLocked })
+                if (ex is JalrotorException { ExceptionCode: JalrotorExceptionCode.ptDataIsLocked })
                 {
                     _documentOperations.SetDataNotActive(this, notActiveState: true);
                 }
