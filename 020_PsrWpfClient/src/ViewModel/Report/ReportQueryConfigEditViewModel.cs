@@ -236,7 +236,7 @@ namespace PsrWpfClient.ViewModel.Report
                 ExceptionNotificationHelper.ShowMessage( ex );
                 // Exception code 360000 marks the document's data as not active. DiscardChanges
                 // then stops asking before dropping edits, because DataNotActive is checked there.
-                if( ex is JalrotorException exception &&  (int)exception.ExceptionCode == 360000 )
+                if( ex is JalrotorException exception &&  exception.ExceptionCode == JalrotorExceptionCode.DBItemNotActive )
                 {
                     _documentOperations.SetDataNotActive( this, true );
                 }

@@ -165,7 +165,7 @@ namespace PsrWpfClient.ViewModel.Role
 
                 // Only this service exception code marks the document as not active. Every other
                 // error only shows the message and leaves the tab as it is.
-                if (ex is JalrotorExceptionLib.JalrotorException jalrotorException && (int)jalrotorException.ExceptionCode == 360000)
+                if (ex is JalrotorExceptionLib.JalrotorException jalrotorException && jalrotorException.ExceptionCode == JalrotorExceptionLib.JalrotorExceptionCode.DBItemNotActive)
                 {
                     _documentOperations.SetDataNotActive(this, true);
                 }

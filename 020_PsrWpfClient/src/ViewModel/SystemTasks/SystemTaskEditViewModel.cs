@@ -226,9 +226,9 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       }
       catch (Exception ex)
       {
-        // Exception code 250016 carries policy violations as inner exceptions, and each one
+        // A PolicyViolation carries the violations as inner exceptions, and each one
         // becomes its own entry in the error list.
-        if (ex is JalrotorAggregateException aggregateException && (int) aggregateException.ExceptionCode == 250016)
+        if (ex is JalrotorAggregateException aggregateException && aggregateException.ExceptionCode == JalrotorExceptionCode.PolicyViolation)
         {
           ErrorListHelper.ShowErrorList((ICollection<ErrorListItem>) ((AggregateException) ex).InnerExceptions.Select<Exception, ErrorListItem>((Func<Exception, ErrorListItem>) (e => new ErrorListItem()
           {
@@ -238,8 +238,8 @@ namespace PsrWpfClient.ViewModel.SystemTasks
         else
         {
           ExceptionNotificationHelper.ShowMessage(ex);
-          // Exception code 360000 marks the data as no longer active for this document.
-          if (ex is JalrotorException mtoException && (int) mtoException.ExceptionCode == 360000)
+          // DBItemNotActive marks the data as no longer active for this document.
+          if (ex is JalrotorException mtoException && mtoException.ExceptionCode == JalrotorExceptionCode.DBItemNotActive)
             this._documentOperations.SetDataNotActive(this, true);
         }
       }
