@@ -81,7 +81,7 @@ namespace PsrWpfClient.ViewModel.SimpleMode
 
         #region Public Methods
 
-        public override ModuleType ModuleName => (ModuleType)999;
+        public override ModuleType ModuleName => ModuleType.Simple;
 
         public override void FocusSearch()
         {
