@@ -197,10 +197,10 @@ namespace PsrWpfClient.ViewModel.SystemTasks
             }
             else
             {
-              string str = SystemTaskEditViewResource.ConnectionTestIgnore;
+              string warningText = SystemTaskEditViewResource.ConnectionTestIgnore;
               if (exception != null)
-                str = ExceptionHelper.GetExceptionText(exception) + Environment.NewLine + str;
-              bool? answer = JalrotorMessageBoxHelper.ShowDialog(str, SystemTaskEditViewResource.TestConnection, MessageBoxImage.Exclamation, MessageBoxButton.YesNo, OptionWpfHelper.ApplicationUiScale, (string) null, (string) null);
+                warningText = ExceptionHelper.GetExceptionText(exception) + Environment.NewLine + warningText;
+              bool? answer = JalrotorMessageBoxHelper.ShowDialog(warningText, SystemTaskEditViewResource.TestConnection, MessageBoxImage.Exclamation, MessageBoxButton.YesNo, OptionWpfHelper.ApplicationUiScale, (string) null, (string) null);
               if (answer != true)
                 return;
             }
@@ -433,10 +433,10 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     /// </summary>
     private void ToggleWmiDefaultInstruction(WmiClass wmiClass, bool isChecked)
     {
-      WmiInstruction wmiInstruction1 = this.Model.DiscoveryServiceWmiInstructions.FirstOrDefault<WmiInstruction>((Func<WmiInstruction, bool>) (w => w != null && w.WmiClass == wmiClass));
+      WmiInstruction existingInstruction = this.Model.DiscoveryServiceWmiInstructions.FirstOrDefault<WmiInstruction>((Func<WmiInstruction, bool>) (w => w != null && w.WmiClass == wmiClass));
       if (isChecked)
       {
-        if (wmiInstruction1 != null)
+        if (existingInstruction != null)
           return;
         if (wmiClass == WmiClass.Win32Service)
         {
@@ -456,9 +456,9 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       }
       else
       {
-        if (wmiInstruction1 == null)
+        if (existingInstruction == null)
           return;
-        this.Model.DiscoveryServiceWmiInstructions.Remove(wmiInstruction1);
+        this.Model.DiscoveryServiceWmiInstructions.Remove(existingInstruction);
       }
     }
 
@@ -468,18 +468,18 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     /// </summary>
     private void ToggleActiveDirectoryDefaultInstruction(AdClass adClass, bool isChecked)
     {
-      AdInstruction adInstruction1 = this.Model.ActiveDirectoryInstructions.FirstOrDefault<AdInstruction>((Func<AdInstruction, bool>) (a => a != null && a.AdClass == adClass));
+      AdInstruction existingInstruction = this.Model.ActiveDirectoryInstructions.FirstOrDefault<AdInstruction>((Func<AdInstruction, bool>) (a => a != null && a.AdClass == adClass));
       if (isChecked)
       {
-        if (adInstruction1 != null || adClass != AdClass.User)
+        if (existingInstruction != null || adClass != AdClass.User)
           return;
         this.Model.ActiveDirectoryInstructions.Add(this._activeDirectoryUserInstruction);
       }
       else
       {
-        if (adInstruction1 == null)
+        if (existingInstruction == null)
           return;
-        this.Model.ActiveDirectoryInstructions.Remove(adInstruction1);
+        this.Model.ActiveDirectoryInstructions.Remove(existingInstruction);
       }
     }
 
@@ -523,12 +523,12 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       {
         ExceptionNotificationHelper.ShowMessage(ex);
       }
-      if (this.Model.SystemTask is SystemTaskOfflineViewExport systemTask1)
+      if (this.Model.SystemTask is SystemTaskOfflineViewExport offlineViewExportTask)
       {
         // New exports, and existing exports with IsNewExport, use the new web viewer, except when
         // a master-key user creates a task, which gets the old viewer. All other existing exports
         // keep the old viewer.
-        if (this.Model.IsNewSystemTask || systemTask1.Settings.IsNewExport)
+        if (this.Model.IsNewSystemTask || offlineViewExportTask.Settings.IsNewExport)
         {
           if (this.Model.IsNewSystemTask && this.Model.IsCurrentUserMasterKey)
           {
@@ -548,8 +548,8 @@ namespace PsrWpfClient.ViewModel.SystemTasks
         }
         this.Model.WebViewerModeChanged = false;
         // Zero or negative stored values fall back to 60 seconds and 20 records.
-        this.Model.WebViewerAutoLogoutSeconds = systemTask1.Settings.AutoLogoutSeconds > 0 ? systemTask1.Settings.AutoLogoutSeconds : 60;
-        this.Model.WebViewerDisplayedDataCount = systemTask1.Settings.DisplayedDataCount > 0 ? systemTask1.Settings.DisplayedDataCount : 20;
+        this.Model.WebViewerAutoLogoutSeconds = offlineViewExportTask.Settings.AutoLogoutSeconds > 0 ? offlineViewExportTask.Settings.AutoLogoutSeconds : 60;
+        this.Model.WebViewerDisplayedDataCount = offlineViewExportTask.Settings.DisplayedDataCount > 0 ? offlineViewExportTask.Settings.DisplayedDataCount : 20;
         this.Model.CheckPlausibility();
       }
       if (this.Model.SystemTask is SystemTaskReport reportTask)
@@ -558,9 +558,9 @@ namespace PsrWpfClient.ViewModel.SystemTasks
         {
           try
           {
-            IList<JalrotorReportQueryConfig> mtoReportQueryConfigList = await this.Model.LoadAsync<IList<JalrotorReportQueryConfig>>(new Func<IList<JalrotorReportQueryConfig>>(this.Model.LoadReportQueries));
-            if (mtoReportQueryConfigList != null)
-              this.Model.ReportQueryConfigs.AddRange((IEnumerable<JalrotorReportQueryConfig>) mtoReportQueryConfigList);
+            IList<JalrotorReportQueryConfig> reportQueryConfigs = await this.Model.LoadAsync<IList<JalrotorReportQueryConfig>>(new Func<IList<JalrotorReportQueryConfig>>(this.Model.LoadReportQueries));
+            if (reportQueryConfigs != null)
+              this.Model.ReportQueryConfigs.AddRange((IEnumerable<JalrotorReportQueryConfig>) reportQueryConfigs);
           }
           catch (Exception ex)
           {
@@ -616,21 +616,21 @@ namespace PsrWpfClient.ViewModel.SystemTasks
             });
           this.Model.DiscoveryServiceScanMethods.SetRange((IEnumerable<EnumBindingItem<ComputerScanMethods>>) enumBindingItemList);
           this.Model.DiscoveryServiceIsNetworkFilterEnabled = discoverServiceTask.Settings.ComputerScanMethods.HasFlag((Enum) ComputerScanMethods.ScanPingNetwork);
-          if (discoverServiceTask.Settings.NetworkFilter is NetworkFilterIpRange networkFilter1)
+          if (discoverServiceTask.Settings.NetworkFilter is NetworkFilterIpRange ipRangeFilter)
           {
             this.Model.IsDiscoveryServiceNetworkFilterRange = true;
-            this.Model.DiscoveryServiceIpFrom = ((object) networkFilter1.IpFrom).ToString();
-            this.Model.DiscoveryServiceIpTo = ((object) networkFilter1.IpTo).ToString();
+            this.Model.DiscoveryServiceIpFrom = ((object) ipRangeFilter.IpFrom).ToString();
+            this.Model.DiscoveryServiceIpTo = ((object) ipRangeFilter.IpTo).ToString();
             this.Model.DiscoveryServiceIpAddress = (string) null;
             this.Model.DiscoveryServiceSubnetMask = (string) null;
           }
-          else if (discoverServiceTask.Settings.NetworkFilter is NetworkFilterNetworkAddress networkFilter2)
+          else if (discoverServiceTask.Settings.NetworkFilter is NetworkFilterNetworkAddress networkAddressFilter)
           {
             this.Model.IsDiscoveryServiceNetworkFilterRange = false;
             this.Model.DiscoveryServiceIpFrom = (string) null;
             this.Model.DiscoveryServiceIpTo = (string) null;
-            this.Model.DiscoveryServiceIpAddress = ((object) networkFilter2.Network).ToString();
-            this.Model.DiscoveryServiceSubnetMask = ((object) networkFilter2.Subnetmask).ToString();
+            this.Model.DiscoveryServiceIpAddress = ((object) networkAddressFilter.Network).ToString();
+            this.Model.DiscoveryServiceSubnetMask = ((object) networkAddressFilter.Subnetmask).ToString();
           }
           else
             this.Model.IsDiscoveryServiceNetworkFilterRange = false;
@@ -669,17 +669,17 @@ namespace PsrWpfClient.ViewModel.SystemTasks
             // WindowsUserAccount instruction is found, so the two ways of discovering local users
             // never both stay active.
             this.IsUserAccountWmiInstructionWithServicesConfigured = true;
-            foreach (WmiInstruction wmiInstruction1 in discoverServiceTask.Settings.WmiInstructions)
+            foreach (WmiInstruction wmiInstruction in discoverServiceTask.Settings.WmiInstructions)
             {
-              if (wmiInstruction1 != null)
+              if (wmiInstruction != null)
               {
-                if (wmiInstruction1.WmiClass == WmiClass.Win32Service)
+                if (wmiInstruction.WmiClass == WmiClass.Win32Service)
                   this.IsServiceWmiInstructionConfigured = true;
-                else if (wmiInstruction1.WmiClass == WmiClass.WindowsUserAccount)
+                else if (wmiInstruction.WmiClass == WmiClass.WindowsUserAccount)
                   this.IsUserAccountWmiInstructionWithServicesConfigured = false;
-                else if (wmiInstruction1.WmiClass == WmiClass.Win32ScheduledJob)
+                else if (wmiInstruction.WmiClass == WmiClass.Win32ScheduledJob)
                   this.IsScheduledJobWmiInstructionConfigured = true;
-                wmiInstruction1.DisplayName = DiscoveryServiceListModel.GetDisplayTextOfWmiClass(wmiInstruction1.WmiClass);
+                wmiInstruction.DisplayName = DiscoveryServiceListModel.GetDisplayTextOfWmiClass(wmiInstruction.WmiClass);
               }
             }
             this.Model.DiscoveryServiceWmiInstructions.SetRange((IEnumerable<WmiInstruction>) discoverServiceTask.Settings.WmiInstructions);
@@ -691,13 +691,13 @@ namespace PsrWpfClient.ViewModel.SystemTasks
             // Same rule as for WMI: an explicit AD User instruction turns off discovering AD users
             // through services.
             this.IsActiveDirectoryUserInstructionWithServicesConfigured = true;
-            foreach (AdInstruction adInstruction1 in discoverServiceTask.Settings.AdInstructions)
+            foreach (AdInstruction adInstruction in discoverServiceTask.Settings.AdInstructions)
             {
-              if (adInstruction1 != null)
+              if (adInstruction != null)
               {
-                if (adInstruction1.AdClass == AdClass.User)
+                if (adInstruction.AdClass == AdClass.User)
                   this.IsActiveDirectoryUserInstructionWithServicesConfigured = false;
-                adInstruction1.DisplayName = DiscoveryServiceListModel.GetDisplayTextOfAdClass(adInstruction1.AdClass);
+                adInstruction.DisplayName = DiscoveryServiceListModel.GetDisplayTextOfAdClass(adInstruction.AdClass);
               }
             }
           }
@@ -786,16 +786,16 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       {
         try
         {
-          if (result?.FirstOrDefault<JalrotorData>() is JalrotorContainer mtoContainer1)
+          if (result?.FirstOrDefault<JalrotorData>() is JalrotorContainer selectedContainer)
           {
             // A container is accepted only when the user has the required rights on it and on its
             // items. When they do not, the dialog stays open.
-            if (!this.Model.ContainerAndItemsHaveRightRight(mtoContainer1))
+            if (!this.Model.ContainerAndItemsHaveRightRight(selectedContainer))
             {
               JalrotorMessageBoxHelper.ShowDialog(SystemTaskEditViewResource.PlausibilityCredentialContainerNoRights, SystemTaskEditViewResource.PlausibilityCredentialContainerNoRights, MessageBoxButton.OK, MessageBoxImage.Exclamation);
               return;
             }
-            this.Model.DiscoverServiceCredentialContainer = mtoContainer1;
+            this.Model.DiscoverServiceCredentialContainer = selectedContainer;
           }
         }
         catch (Exception ex)
@@ -960,7 +960,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
         InfoText = (string) null
       };
       evm.SetButtons(MessageBoxButton.OKCancel);
-      Action<object> action1 = (Action<object>) (value =>
+      Action<object> checkServerName = (Action<object>) (value =>
       {
         // Shows the empty-name error while typing, and the confirm action checks again before a
         // name is added. Duplicate names are not rejected.
@@ -975,18 +975,18 @@ namespace PsrWpfClient.ViewModel.SystemTasks
           evm.ErrorTextVisibility = Visibility.Collapsed;
         }
       });
-      evm.ValueChanged += action1;
+      evm.ValueChanged += checkServerName;
       evm.ConfirmAction = (System.Action) (() =>
       {
-        string str = evm.Value as string;
-        if (string.IsNullOrWhiteSpace(str))
+        string serverName = evm.Value as string;
+        if (string.IsNullOrWhiteSpace(serverName))
         {
           evm.ErrorText = SystemTaskEditViewResource.ServerNameMustNotBeEmpty;
           evm.ErrorTextVisibility = Visibility.Visible;
         }
         else
         {
-          this.Model.ServerComputerNames.Add(str);
+          this.Model.ServerComputerNames.Add(serverName);
           this.SystemTaskHasChanged();
           evm.CloseAction?.Invoke();
         }
@@ -994,7 +994,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       try
       {
         JalrotorMessageBoxHelper.ShowDialog("", "", (IMessageBoxCustomContent) evm, false);
-        evm.ValueChanged -= action1;
+        evm.ValueChanged -= checkServerName;
         evm.Dispose();
       }
       catch (Exception ex)
