@@ -109,7 +109,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       this.DataHeaderViewModel = new DataHeaderViewModel(false, this._documentOperations);
       this.DataHeaderViewModel.ChangeData((JalrotorData) systemTask);
       this.CreateDataFooter();
-      this.AddTabDocumentOptions((object) systemTask.Id, (object) documentOperations);
+      this.AddTabDocumentOptions(systemTask.Id, documentOperations);
       // A new task always opens in edit mode. An existing one does so only if the user may edit
       // and the edit-after-opening option is on.
       if (this.Model.UserCanEdit && OptionWpfHelper.EditTabAfterOpening || this.Model.IsNewSystemTask)
@@ -135,7 +135,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       this.DataHeaderViewModel = new DataHeaderViewModel(false, this._documentOperations);
       this.DataHeaderViewModel.ChangeData(this.Model.SystemTask);
       this.CreateDataFooter();
-      this.AddTabDocumentOptions((object) systemTaskId, (object) documentOperations);
+      this.AddTabDocumentOptions(systemTaskId, documentOperations);
       if (this.Model.UserCanEdit && OptionWpfHelper.EditTabAfterOpening)
         this.Edit();
       else
@@ -148,7 +148,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     {
       this.Model.EditSystemTask();
       if (!this.Model.IsNewSystemTask && this.Model.SystemTask != null)
-        this.Rename(this.Model.SystemTask.Name, string.Format(SystemTaskEditViewResource.SystemTaskEditTitle, (object) this.Model.SystemTask.Name));
+        this.Rename(this.Model.SystemTask.Name, string.Format(SystemTaskEditViewResource.SystemTaskEditTitle, this.Model.SystemTask.Name));
       this.UpdateCommandCanExecute();
       this.RaisePropertyChanged<bool>((Expression<Func<bool>>) (() => this.IsReadonly));
     }
@@ -314,7 +314,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     /// </summary>
     public string DocumentId => !(this._systemTaskId == Guid.Empty) ? this.GetType()?.ToString() + Convert.ToString(this._systemTaskId) : (string) null;
 
-    public ImageSource TabImage => Application.Current.FindResource((object) "ImageSystemTaskMulti") as ImageSource;
+    public ImageSource TabImage => Application.Current.FindResource("ImageSystemTaskMulti") as ImageSource;
 
     public double Scale
     {
@@ -619,8 +619,8 @@ namespace PsrWpfClient.ViewModel.SystemTasks
           if (discoverServiceTask.Settings.NetworkFilter is NetworkFilterIpRange ipRangeFilter)
           {
             this.Model.IsDiscoveryServiceNetworkFilterRange = true;
-            this.Model.DiscoveryServiceIpFrom = ((object) ipRangeFilter.IpFrom).ToString();
-            this.Model.DiscoveryServiceIpTo = ((object) ipRangeFilter.IpTo).ToString();
+            this.Model.DiscoveryServiceIpFrom = ipRangeFilter.IpFrom.ToString();
+            this.Model.DiscoveryServiceIpTo = ipRangeFilter.IpTo.ToString();
             this.Model.DiscoveryServiceIpAddress = (string) null;
             this.Model.DiscoveryServiceSubnetMask = (string) null;
           }
@@ -629,8 +629,8 @@ namespace PsrWpfClient.ViewModel.SystemTasks
             this.Model.IsDiscoveryServiceNetworkFilterRange = false;
             this.Model.DiscoveryServiceIpFrom = (string) null;
             this.Model.DiscoveryServiceIpTo = (string) null;
-            this.Model.DiscoveryServiceIpAddress = ((object) networkAddressFilter.Network).ToString();
-            this.Model.DiscoveryServiceSubnetMask = ((object) networkAddressFilter.Subnetmask).ToString();
+            this.Model.DiscoveryServiceIpAddress = networkAddressFilter.Network.ToString();
+            this.Model.DiscoveryServiceSubnetMask = networkAddressFilter.Subnetmask.ToString();
           }
           else
             this.Model.IsDiscoveryServiceNetworkFilterRange = false;
@@ -874,7 +874,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
         using (vm)
         {
           vm.LoadFromInterval(intervalBinding);
-          dialog.ShowDialog(SystemTaskEditViewResource.EstablishInterval, (object) vm, OptionWpfHelper.ApplicationUiScale, new DialogOptions(800.0, 600.0));
+          dialog.ShowDialog(SystemTaskEditViewResource.EstablishInterval, vm, OptionWpfHelper.ApplicationUiScale, new DialogOptions(800.0, 600.0));
         }
       }
     }
@@ -948,14 +948,14 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       if (this.IsReadonly)
         return;
       this._searchContainerViewModel?.Search();
-      this._dialogWindow.ShowDialog(SystemTaskEditViewResource.SearchPassword, (object) this._searchContainerViewModel, OptionWpfHelper.ApplicationUiScale, DataSearchViewModel.GetSearchDialogOptions());
+      this._dialogWindow.ShowDialog(SystemTaskEditViewResource.SearchPassword, this._searchContainerViewModel, OptionWpfHelper.ApplicationUiScale, DataSearchViewModel.GetSearchDialogOptions());
     }
 
     private void AddSystemTaskServer()
     {
-      if (!this.AddSystemTaskServerCommand.CanExecute((object) null))
+      if (!this.AddSystemTaskServerCommand.CanExecute(null))
         return;
-      EditViewModel evm = new EditViewModel(SystemTaskEditViewResource.AddServerDescription, EditType.EditTypeString, (object) "", SystemTaskEditViewResource.AddServer, OptionWpfHelper.ApplicationUiScale)
+      EditViewModel evm = new EditViewModel(SystemTaskEditViewResource.AddServerDescription, EditType.EditTypeString, "", SystemTaskEditViewResource.AddServer, OptionWpfHelper.ApplicationUiScale)
       {
         InfoText = (string) null
       };
@@ -1037,7 +1037,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       }
     }
 
-    private void AddWmiInstructions() => this._dialogWindow.ShowDialog(SystemTaskEditViewResource.DiscoveryServiceAddWmiClass, (object) new DiscoveryServiceWmiSelectionViewModel(new Action<IList<WmiInstruction>>(this.TakeWmiInstructions)), OptionWpfHelper.ApplicationUiScale, DialogOptions.GetDefaultDialogOptions());
+    private void AddWmiInstructions() => this._dialogWindow.ShowDialog(SystemTaskEditViewResource.DiscoveryServiceAddWmiClass, new DiscoveryServiceWmiSelectionViewModel(new Action<IList<WmiInstruction>>(this.TakeWmiInstructions)), OptionWpfHelper.ApplicationUiScale, DialogOptions.GetDefaultDialogOptions());
 
     private void TakeWmiInstructions(IList<WmiInstruction> wmiInstructions)
     {
