@@ -283,7 +283,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       this.DataFooterViewModel?.Dispose();
       if (!this.Model.IsFooterVisible)
       {
-        this.DataFooterViewModel = (DataFooterViewModel) null;
+        this.DataFooterViewModel = null;
       }
       else
       {
@@ -312,7 +312,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     /// New tasks with an empty id have no document id, so they are never matched to an already open
     /// tab.
     /// </summary>
-    public string DocumentId => !(this._systemTaskId == Guid.Empty) ? this.GetType()?.ToString() + Convert.ToString(this._systemTaskId) : (string) null;
+    public string DocumentId => !(this._systemTaskId == Guid.Empty) ? this.GetType()?.ToString() + Convert.ToString(this._systemTaskId) : null;
 
     public ImageSource TabImage => Application.Current.FindResource("ImageSystemTaskMulti") as ImageSource;
 
@@ -621,14 +621,14 @@ namespace PsrWpfClient.ViewModel.SystemTasks
             this.Model.IsDiscoveryServiceNetworkFilterRange = true;
             this.Model.DiscoveryServiceIpFrom = ipRangeFilter.IpFrom.ToString();
             this.Model.DiscoveryServiceIpTo = ipRangeFilter.IpTo.ToString();
-            this.Model.DiscoveryServiceIpAddress = (string) null;
-            this.Model.DiscoveryServiceSubnetMask = (string) null;
+            this.Model.DiscoveryServiceIpAddress = null;
+            this.Model.DiscoveryServiceSubnetMask = null;
           }
           else if (discoverServiceTask.Settings.NetworkFilter is NetworkFilterNetworkAddress networkAddressFilter)
           {
             this.Model.IsDiscoveryServiceNetworkFilterRange = false;
-            this.Model.DiscoveryServiceIpFrom = (string) null;
-            this.Model.DiscoveryServiceIpTo = (string) null;
+            this.Model.DiscoveryServiceIpFrom = null;
+            this.Model.DiscoveryServiceIpTo = null;
             this.Model.DiscoveryServiceIpAddress = networkAddressFilter.Network.ToString();
             this.Model.DiscoveryServiceSubnetMask = networkAddressFilter.Subnetmask.ToString();
           }
@@ -642,11 +642,11 @@ namespace PsrWpfClient.ViewModel.SystemTasks
           // addresses and domain, and users discovered through services for both WMI and AD.
           if (this.Model.IsNewSystemTask)
           {
-            this.Model.DiscoveryServiceDomain = (string) null;
-            this.Model.DiscoveryServiceIpAddress = (string) null;
-            this.Model.DiscoveryServiceSubnetMask = (string) null;
-            this.Model.DiscoveryServiceIpFrom = (string) null;
-            this.Model.DiscoveryServiceIpTo = (string) null;
+            this.Model.DiscoveryServiceDomain = null;
+            this.Model.DiscoveryServiceIpAddress = null;
+            this.Model.DiscoveryServiceSubnetMask = null;
+            this.Model.DiscoveryServiceIpFrom = null;
+            this.Model.DiscoveryServiceIpTo = null;
             this.Model.DiscoveryLocalWindowsUsersOfServices = true;
             EnumBindingItem<ComputerScanMethods> enumBindingItem = this.Model.DiscoveryServiceScanMethods.FirstOrDefault<EnumBindingItem<ComputerScanMethods>>((Func<EnumBindingItem<ComputerScanMethods>, bool>) (m => m.EnumValue == ComputerScanMethods.ScanPingNetwork));
             if (enumBindingItem != null)
@@ -837,7 +837,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     {
       using (WpfUiWindowDialogService dialog = new WpfUiWindowDialogService(nameof (IntervalConfiguration), "D:\\agent\\_work\\32\\s\\PsrWpfClient\\PsrWpfClient\\ViewModel\\SystemTasks\\SystemTaskEditViewModel.cs", 1089))
       {
-        IntervalConfigurationViewModel vm = (IntervalConfigurationViewModel) null;
+        IntervalConfigurationViewModel vm = null;
         IntervalBinding intervalBinding = new IntervalBinding(this.Model.SystemTask.IntervalData, this.Model.SystemTask.IntervalType, this.Model.IsNewSystemTask);
         System.Action onOk = (System.Action) (() =>
         {
@@ -957,7 +957,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
         return;
       EditViewModel evm = new EditViewModel(SystemTaskEditViewResource.AddServerDescription, EditType.EditTypeString, "", SystemTaskEditViewResource.AddServer, OptionWpfHelper.ApplicationUiScale)
       {
-        InfoText = (string) null
+        InfoText = null
       };
       evm.SetButtons(MessageBoxButton.OKCancel);
       Action<object> checkServerName = (Action<object>) (value =>
