@@ -593,10 +593,8 @@ namespace PsrWpfClient.ViewModel.SystemTasks
         // stored.
         if (this.LicenseAllowsLightUsers)
         {
-          SystemTaskModel model = this.Model;
           JalrotorOrganisationUnitUserType? newUsersType = activeDirectorySyncTask.Settings?.NewUsersType;
-          JalrotorOrganisationUnitUserType organisationUnitUserType = newUsersType.HasValue ? newUsersType.GetValueOrDefault() : JalrotorOrganisationUnitUserType.NormalUser;
-          model.ActiveDirectorySelectedUserType = organisationUnitUserType;
+          this.Model.ActiveDirectorySelectedUserType = newUsersType.HasValue ? newUsersType.GetValueOrDefault() : JalrotorOrganisationUnitUserType.NormalUser;
         }
         else
           this.Model.ActiveDirectorySelectedUserType = JalrotorOrganisationUnitUserType.NormalUser;
@@ -883,14 +881,13 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     {
       if (this.Model.SystemTask.DataTags == null)
         return;
-      List<JalrotorDataTag> mtoDataTagList = e.AllTagItems.OfType<JalrotorTag>().Select<JalrotorTag, JalrotorDataTag>((Func<JalrotorTag, JalrotorDataTag>) (tagItem => new JalrotorDataTag()
+      this.Model.SystemTask.DataTags = e.AllTagItems.OfType<JalrotorTag>().Select<JalrotorTag, JalrotorDataTag>((Func<JalrotorTag, JalrotorDataTag>) (tagItem => new JalrotorDataTag()
       {
         TagId = tagItem.Id,
         Tag = tagItem,
         DataId = this.Model.SystemTask.Id,
         Data = (JalrotorData) this.Model.SystemTask
       })).ToList<JalrotorDataTag>();
-      this.Model.SystemTask.DataTags = mtoDataTagList;
       try
       {
         // A tag change on a saved task in read-only mode is saved straight away. In edit mode it
