@@ -270,16 +270,16 @@ namespace PsrWpfClient.ViewModel.Common
             // The variable is declared before construction so the callback can reach the instance
             // it is passed to. The null-conditional call covers a callback fired before the
             // assignment has completed.
-            using var closeAction = passwordGeneratorViewModel = new PasswordGeneratorViewModel(s =>
+            using var generatorViewModel = passwordGeneratorViewModel = new PasswordGeneratorViewModel(generatedPassword =>
             {
                 // An empty result copies nothing. The configuration is still saved and the dialog
                 // still closes.
-                if (s != "")
+                if (generatedPassword != "")
                 {
                     // The option is read on every copy, so a change takes effect without reopening
                     // the generator.
                     var bypassWindowsClipboardHistory = OptionWpfHelper.GetBoolOption("BypassWindowsClipboardHistory");
-                    ClipboardHelper.CopyToClipboard(s, bypassWindowsClipboardHistory);
+                    ClipboardHelper.CopyToClipboard(generatedPassword, bypassWindowsClipboardHistory);
                 }
 
                 passwordGeneratorViewModel?.SaveConfiguration();
