@@ -35,7 +35,7 @@ using System.Timers;
 
 namespace PsrWpfClient.Wpf.Helper
 {
-    //#457734 Controller helper for Application ViewModels
+    // Controller helper for Application ViewModels
     public class ApplicationHelper : PsrBindableBase
     {
         #region Constructor
@@ -780,7 +780,7 @@ namespace PsrWpfClient.Wpf.Helper
         private void OpenUrl()
         {
             var password = GetCurrentContainers()?.FirstOrDefault();
-            //#447264 UrlItem could be with null value for old owners
+            // UrlItem could be with null value for old owners
             var url = password?.Items?.FirstOrDefault(i => i.ContainerItemType == JalrotorContainerItemType.ContainerItemUrl)?.GetValueAsString();
             if (string.IsNullOrWhiteSpace(url))
                 return;
@@ -1043,7 +1043,7 @@ namespace PsrWpfClient.Wpf.Helper
 			var items = new List<MultiSelectDeleteDataBinding>();
 			foreach (var password in passwordsSelected)
 			{
-				// JalrotorContainer items could not be displayed as Name or as ContainerName because old system data have containers without value of container name - #448034:5
+				// JalrotorContainer items could not be displayed as Name or as ContainerName because old system data have containers without value of container name
 				items.Add(new MultiSelectDeleteDataBinding(password.Id, password.DataName()));
 			}
 
