@@ -76,7 +76,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     private PsrDelegateCommand _addWmiInstructionsCommand;
     private PsrDelegateCommand _removeWmiInstructionsCommand;
     private PsrDelegateCommand _wmiInstructionSelectionChangedCommand;
-    private readonly WpfUiWindowDialogService _dialogWindow = new WpfUiWindowDialogService(nameof (_dialogWindow), "D:\\agent\\_work\\32\\s\\PsrWpfClient\\PsrWpfClient\\ViewModel\\SystemTasks\\SystemTaskEditViewModel.cs", 97);
+    private readonly WpfUiWindowDialogService _dialogWindow = new WpfUiWindowDialogService();
     private readonly WmiInstruction _serviceWmiInstruction = new WmiInstruction() { WmiClass = WmiClass.Win32Service, SelectedFields = new List<string>() { "StartName", "Description", "DisplayName" }, DisplayName = DiscoveryServiceListModel.GetDisplayTextOfWmiClass(WmiClass.Win32Service) };
     private readonly WmiInstruction _userAccountWmiInstruction = new WmiInstruction() { WmiClass = WmiClass.WindowsUserAccount, SelectedFields = new List<string>() { "Name", "Caption", "PasswordChangeable", "PasswordExpires", "PasswordRequired", "Disabled", "Lockout", "Description", "InstallDate", "FullName" }, Filter = "LocalAccount = 1", DisplayName = DiscoveryServiceListModel.GetDisplayTextOfWmiClass(WmiClass.WindowsUserAccount) };
     private readonly WmiInstruction _scheduledJobWmiInstruction = new WmiInstruction() { WmiClass = WmiClass.Win32ScheduledJob, SelectedFields = new List<string>(), DisplayName = DiscoveryServiceListModel.GetDisplayTextOfWmiClass(WmiClass.Win32ScheduledJob) };
@@ -833,7 +833,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
 
     private void IntervalConfiguration()
     {
-      using (WpfUiWindowDialogService dialog = new WpfUiWindowDialogService(nameof (IntervalConfiguration), "D:\\agent\\_work\\32\\s\\PsrWpfClient\\PsrWpfClient\\ViewModel\\SystemTasks\\SystemTaskEditViewModel.cs", 1089))
+      using (WpfUiWindowDialogService dialog = new WpfUiWindowDialogService())
       {
         IntervalConfigurationViewModel vm = null;
         IntervalBinding intervalBinding = new IntervalBinding(this.Model.SystemTask.IntervalData, this.Model.SystemTask.IntervalType, this.Model.IsNewSystemTask);
