@@ -837,7 +837,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       {
         IntervalConfigurationViewModel vm = null;
         IntervalBinding intervalBinding = new IntervalBinding(this.Model.SystemTask.IntervalData, this.Model.SystemTask.IntervalType, this.Model.IsNewSystemTask);
-        System.Action onOk = (System.Action) (() =>
+        System.Action onOk = () =>
         {
           if (vm != null)
           {
@@ -867,7 +867,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
               this.Model.SystemTask.MaxRunCount = 1;
           }
           dialog.Close();
-        });
+        };
         vm = new IntervalConfigurationViewModel(onOk, new System.Action(dialog.Close), true, this.Model.IsNewSystemTask);
         using (vm)
         {
@@ -908,11 +908,11 @@ namespace PsrWpfClient.ViewModel.SystemTasks
         return;
       // The filter is edited on a copy, so cancelling the dialog leaves the task filter unchanged.
       ListFilter copiedFilter = systemTask.Settings.Filter.CopyListFilter<ListFilter>() ?? new ListFilter();
-      Func<ListFilter, Task> filterSelectionFinished = (Func<ListFilter, Task>) (newFilter =>
+      Func<ListFilter, Task> filterSelectionFinished = newFilter =>
       {
         systemTask.Settings.Filter = (ContainerListFilter) newFilter;
         return Task.CompletedTask;
-      });
+      };
       copiedFilter = this.Model.MatchListFilter(copiedFilter);
       DialogOptions dialogOptions = new DialogOptions(330.0, 620.0)
       {
@@ -957,7 +957,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
         InfoText = null
       };
       evm.SetButtons(MessageBoxButton.OKCancel);
-      Action<object> checkServerName = (Action<object>) (value =>
+      Action<object> checkServerName = value =>
       {
         // Shows the empty-name error while typing, and the confirm action checks again before a
         // name is added. Duplicate names are not rejected.
@@ -971,9 +971,9 @@ namespace PsrWpfClient.ViewModel.SystemTasks
           evm.ErrorText = string.Empty;
           evm.ErrorTextVisibility = Visibility.Collapsed;
         }
-      });
+      };
       evm.ValueChanged += checkServerName;
-      evm.ConfirmAction = (System.Action) (() =>
+      evm.ConfirmAction = () =>
       {
         string serverName = evm.Value as string;
         if (string.IsNullOrWhiteSpace(serverName))
@@ -987,7 +987,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
           this.SystemTaskHasChanged();
           evm.CloseAction?.Invoke();
         }
-      });
+      };
       try
       {
         JalrotorMessageBoxHelper.ShowDialog("", "", (IMessageBoxCustomContent) evm, false);
