@@ -35,18 +35,18 @@ namespace PsrWpfClient.ViewModel.Passwords
                                                                                 new PsrDelegateCommand<Guid>(
                                                                                     id =>
                                                                                     {
-                                                                                        var containerItemBindings = Model.Password.ContainerItems.FirstOrDefault(i => i.ContainerItem.Id == id);
+                                                                                        var containerItemBinding = Model.Password.ContainerItems.FirstOrDefault(i => i.ContainerItem.Id == id);
 
                                                                                         // Rights are requested only for an item that exists
                                                                                         // on this entry and is marked as having no
                                                                                         // permission; unknown ids and readable items are
                                                                                         // ignored.
-                                                                                        if (containerItemBindings?.ContainerItem.NoPermission != true)
+                                                                                        if (containerItemBinding?.ContainerItem.NoPermission != true)
                                                                                         {
                                                                                             return;
                                                                                         }
 
-                                                                                        RequestContainerItemRights(Model.Password.Container.Id, containerItemBindings.ContainerItem.Id);
+                                                                                        RequestContainerItemRights(Model.Password.Container.Id, containerItemBinding.ContainerItem.Id);
                                                                                     }));
 
         /// <summary>
