@@ -8,6 +8,7 @@ using PsrWpfClient.ViewModel.OrganisationUnit;
 using PsrWpfClient.ViewModel.Role;
 using PsrWpfClient.ViewModel.Formulars;
 using PsrWpfClient.ViewModel.ActiveDirectory;
+using PsrWpfClient.Wpf.Const;
 
 
 namespace PsrWpfClient.Wpf.Helper
@@ -68,7 +69,7 @@ namespace PsrWpfClient.Wpf.Helper
                         {
                             // Vertical orientation fixes the pane height at 280 and lets width
                             // stretch; NaN means Auto in WPF sizing.
-                            child.Height = 280;
+                            child.Height = ConstReadingArea.DefaultHeight;
                             child.Width = double.NaN;
                         }
                         // The three checks are independent ifs, so an orientation value outside
@@ -78,7 +79,7 @@ namespace PsrWpfClient.Wpf.Helper
                             // Horizontal orientation is the mirror case: width fixed at 280,
                             // height auto.
                             child.Height = double.NaN;
-                            child.Width = 280;
+                            child.Width = ConstReadingArea.DefaultWidth;
                         }
                         if (passwordListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailDisabled)
                         {
@@ -98,13 +99,13 @@ namespace PsrWpfClient.Wpf.Helper
                     //ReadingAreaOrientationMode
                     if (organisationUnitListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailBottom)
                     {
-                        child.Height = 280;
+                        child.Height = ConstReadingArea.DefaultHeight;
                         child.Width = double.NaN;
                     }
                     if (organisationUnitListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailRight)
                     {
                         child.Height = double.NaN;
-                        child.Width = 280;
+                        child.Width = ConstReadingArea.DefaultWidth;
                     }
                     if (organisationUnitListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailDisabled)
                     {
@@ -121,13 +122,13 @@ namespace PsrWpfClient.Wpf.Helper
                     //ReadingAreaOrientationMode
                     if (roleListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailBottom)
                     {
-                        child.Height = 280;
+                        child.Height = ConstReadingArea.DefaultHeight;
                         child.Width = double.NaN;
                     }
                     if (roleListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailRight)
                     {
                         child.Height = double.NaN;
-                        child.Width = 280;
+                        child.Width = ConstReadingArea.DefaultWidth;
                     }
                     if (roleListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailDisabled)
                     {
@@ -143,13 +144,13 @@ namespace PsrWpfClient.Wpf.Helper
                     //ReadingAreaOrientationMode
                     if (formularListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailBottom)
                     {
-                        child.Height = 280;
+                        child.Height = ConstReadingArea.DefaultHeight;
                         child.Width = double.NaN;
                     }
                     if (formularListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailRight)
                     {
                         child.Height = double.NaN;
-                        child.Width = 280;
+                        child.Width = ConstReadingArea.DefaultWidth;
                     }
                     if (formularListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailDisabled)
                     {
@@ -164,13 +165,13 @@ namespace PsrWpfClient.Wpf.Helper
                     //ReadingAreaOrientationMode
                     if (notificationsListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailBottom)
                     {
-                        child.Height = 280;
+                        child.Height = ConstReadingArea.DefaultHeight;
                         child.Width = double.NaN;
                     }
                     if (notificationsListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailRight)
                     {
                         child.Height = double.NaN;
-                        child.Width = 280;
+                        child.Width = ConstReadingArea.DefaultWidth;
                     }
                     if (notificationsListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailDisabled)
                     {
@@ -185,13 +186,13 @@ namespace PsrWpfClient.Wpf.Helper
                     //ReadingAreaOrientationMode
                     if (logbookListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailBottom)
                     {
-                        child.Height = 280;
+                        child.Height = ConstReadingArea.DefaultHeight;
                         child.Width = double.NaN;
                     }
                     if (logbookListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailRight)
                     {
                         child.Height = double.NaN;
-                        child.Width = 280;
+                        child.Width = ConstReadingArea.DefaultWidth;
                     }
                     if (logbookListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailDisabled)
                     {
@@ -206,13 +207,13 @@ namespace PsrWpfClient.Wpf.Helper
                     //ReadingAreaOrientationMode
                     if (activeDirectoryProfileListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailBottom)
                     {
-                        child.Height = 280;
+                        child.Height = ConstReadingArea.DefaultHeight;
                         child.Width = double.NaN;
                     }
                     if (activeDirectoryProfileListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailRight)
                     {
                         child.Height = double.NaN;
-                        child.Width = 280;
+                        child.Width = ConstReadingArea.DefaultWidth;
                     }
                     if (activeDirectoryProfileListViewModel.SelectedUiOrientation == WelroDex.OptionListDefaults.ReadingAreaOrientation.UiOrientationDetailDisabled)
                     {
