@@ -100,14 +100,14 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       this.Model.Initialize();
       systemTask.Active = true;
       MtoIntervalHours intervalHours = new MtoIntervalHours(DateTime.Now);
-      IntervalBinding intervalBinding = new IntervalBinding((MtoIntervalBase) intervalHours, this.Model.IsNewSystemTask);
+      IntervalBinding intervalBinding = new IntervalBinding(intervalHours, this.Model.IsNewSystemTask);
       systemTask.IntervalData = intervalHours.GetIntervalConfiguration();
       systemTask.IntervalType = intervalHours.IntervalType;
       this.IntervalDescription = intervalBinding.GetDescription();
       this._systemTaskId = systemTask.Id;
       this._documentOperations = documentOperations;
       this.DataHeaderViewModel = new DataHeaderViewModel(false, this._documentOperations);
-      this.DataHeaderViewModel.ChangeData((JalrotorData) systemTask);
+      this.DataHeaderViewModel.ChangeData(systemTask);
       this.CreateDataFooter();
       this.AddTabDocumentOptions(systemTask.Id, documentOperations);
       // A new task always opens in edit mode. An existing one does so only if the user may edit
@@ -163,7 +163,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       {
         if (this.Model.HasErrors)
         {
-          ErrorListHelper.ShowErrorList((ICollection<ErrorListItem>) this.Model.GetAllErrors.Select<string, ErrorListItem>((Func<string, ErrorListItem>) (e => new ErrorListItem()
+          ErrorListHelper.ShowErrorList(this.Model.GetAllErrors.Select<string, ErrorListItem>((Func<string, ErrorListItem>) (e => new ErrorListItem()
           {
             ErrorText = e
           })).ToList<ErrorListItem>(), SystemTaskEditViewResource.PlausibilitySystemTaskCannotBeSavedTitle);
@@ -230,7 +230,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
         // becomes its own entry in the error list.
         if (ex is JalrotorAggregateException aggregateException && aggregateException.ExceptionCode == JalrotorExceptionCode.PolicyViolation)
         {
-          ErrorListHelper.ShowErrorList((ICollection<ErrorListItem>) ((AggregateException) ex).InnerExceptions.Select<Exception, ErrorListItem>((Func<Exception, ErrorListItem>) (e => new ErrorListItem()
+          ErrorListHelper.ShowErrorList(((AggregateException) ex).InnerExceptions.Select<Exception, ErrorListItem>((Func<Exception, ErrorListItem>) (e => new ErrorListItem()
           {
             ErrorText = ExceptionHelper.GetExceptionText(e)
           })).ToList<ErrorListItem>(), SystemTaskEditViewResource.PolicyCheckTitle);
@@ -258,8 +258,8 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     {
       if (this.Model.IsNewSystemTask)
         return;
-      DataRightViewModel documentContent = new DataRightViewModel((JalrotorData) this.Model.SystemTask, this._documentOperations);
-      this._documentOperations.AddDocument(DataRightModel.GetDisplayName((JalrotorData) this.Model.SystemTask), DataRightModel.GetDisplayHeader((JalrotorData) this.Model.SystemTask), (PsrViewModelBase) documentContent, false, true, false, true);
+      DataRightViewModel documentContent = new DataRightViewModel(this.Model.SystemTask, this._documentOperations);
+      this._documentOperations.AddDocument(DataRightModel.GetDisplayName(this.Model.SystemTask), DataRightModel.GetDisplayHeader(this.Model.SystemTask), documentContent, false, true, false, true);
     }
 
     /// <summary>
@@ -560,7 +560,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
           {
             IList<JalrotorReportQueryConfig> reportQueryConfigs = await this.Model.LoadAsync<IList<JalrotorReportQueryConfig>>(new Func<IList<JalrotorReportQueryConfig>>(this.Model.LoadReportQueries));
             if (reportQueryConfigs != null)
-              this.Model.ReportQueryConfigs.AddRange((IEnumerable<JalrotorReportQueryConfig>) reportQueryConfigs);
+              this.Model.ReportQueryConfigs.AddRange(reportQueryConfigs);
           }
           catch (Exception ex)
           {
@@ -606,14 +606,14 @@ namespace PsrWpfClient.ViewModel.SystemTasks
           this.Model.DiscoverServiceCredentialContainer = await this.Model.LoadAsync<JalrotorContainer>((Func<JalrotorContainer>) (() => this.Model.GetContainer(discoverServiceTask.Settings.CredentialContainerId)));
           List<EnumBindingItem<ComputerScanMethods>> enumBindingItemList = new List<EnumBindingItem<ComputerScanMethods>>();
           foreach (ComputerScanMethods enumValue in Enum.GetValues(typeof (ComputerScanMethods)))
-            enumBindingItemList.Add(new EnumBindingItem<ComputerScanMethods>((IEnumBindingItemSelectionChanged<ComputerScanMethods>) this.Model)
+            enumBindingItemList.Add(new EnumBindingItem<ComputerScanMethods>(this.Model)
             {
               EnumValue = enumValue,
               EnumResourceString = PsrClientLayer.Utils.LanguageHelper.GetStringResourceByName(enumValue.ToString(), typeof (SystemTaskEditViewResource)),
-              IsSelected = discoverServiceTask.Settings.ComputerScanMethods.HasFlag((Enum) enumValue)
+              IsSelected = discoverServiceTask.Settings.ComputerScanMethods.HasFlag(enumValue)
             });
-          this.Model.DiscoveryServiceScanMethods.SetRange((IEnumerable<EnumBindingItem<ComputerScanMethods>>) enumBindingItemList);
-          this.Model.DiscoveryServiceIsNetworkFilterEnabled = discoverServiceTask.Settings.ComputerScanMethods.HasFlag((Enum) ComputerScanMethods.ScanPingNetwork);
+          this.Model.DiscoveryServiceScanMethods.SetRange(enumBindingItemList);
+          this.Model.DiscoveryServiceIsNetworkFilterEnabled = discoverServiceTask.Settings.ComputerScanMethods.HasFlag(ComputerScanMethods.ScanPingNetwork);
           if (discoverServiceTask.Settings.NetworkFilter is NetworkFilterIpRange ipRangeFilter)
           {
             this.Model.IsDiscoveryServiceNetworkFilterRange = true;
@@ -680,7 +680,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
                 wmiInstruction.DisplayName = DiscoveryServiceListModel.GetDisplayTextOfWmiClass(wmiInstruction.WmiClass);
               }
             }
-            this.Model.DiscoveryServiceWmiInstructions.SetRange((IEnumerable<WmiInstruction>) discoverServiceTask.Settings.WmiInstructions);
+            this.Model.DiscoveryServiceWmiInstructions.SetRange(discoverServiceTask.Settings.WmiInstructions);
           }
           else
             this.IsUserAccountWmiInstructionWithServicesConfigured = true;
@@ -727,7 +727,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     {
       if (this.Model.SystemTask == null)
         return;
-      this.DataHeaderViewModel.ChangeData((JalrotorData) this.Model.SystemTask);
+      this.DataHeaderViewModel.ChangeData(this.Model.SystemTask);
     }
 
     public void ActiveChanged(bool isActive)
@@ -770,7 +770,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
 
     private void Rename(string newDisplayName, string newDisplayHeader)
     {
-      this._documentOperations?.RenameDocument((PsrViewModelBase) this, newDisplayName, newDisplayHeader);
+      this._documentOperations?.RenameDocument(this, newDisplayName, newDisplayHeader);
       this.UpdateHeader();
     }
 
@@ -886,7 +886,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
         TagId = tagItem.Id,
         Tag = tagItem,
         DataId = this.Model.SystemTask.Id,
-        Data = (JalrotorData) this.Model.SystemTask
+        Data = this.Model.SystemTask
       })).ToList<JalrotorDataTag>();
       try
       {
@@ -931,7 +931,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
         using (ReportQueryConfigEditViewModel documentContent = new ReportQueryConfigEditViewModel(this._documentOperations, (JalrotorReportQueryConfig) null))
         {
           documentContent.Initialize();
-          this._documentOperations.AddDocument(ReportQueryConfigEditViewResource.NewReport, (PsrViewModelBase) documentContent, false, false, true);
+          this._documentOperations.AddDocument(ReportQueryConfigEditViewResource.NewReport, documentContent, false, false, true);
         }
       }
       catch (Exception ex)
