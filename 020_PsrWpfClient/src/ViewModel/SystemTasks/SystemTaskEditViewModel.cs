@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows;
@@ -150,7 +149,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       if (!this.Model.IsNewSystemTask && this.Model.SystemTask != null)
         this.Rename(this.Model.SystemTask.Name, string.Format(SystemTaskEditViewResource.SystemTaskEditTitle, this.Model.SystemTask.Name));
       this.UpdateCommandCanExecute();
-      this.RaisePropertyChanged<bool>((Expression<Func<bool>>) (() => this.IsReadonly));
+      this.RaisePropertyChanged<bool>(() => this.IsReadonly);
     }
 
     [PsrRibbonItem("GroupEdit", nameof (Close), "ImageArrowLeftMulti", 1, false, KeyGesture = "ESC")]
@@ -221,7 +220,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
             this.Model.QuitEditMode();
             this.UpdateCommandCanExecute();
           }
-          this.RaisePropertyChanged<bool>((Expression<Func<bool>>) (() => this.IsReadonly));
+          this.RaisePropertyChanged<bool>(() => this.IsReadonly);
         }
       }
       catch (Exception ex)
@@ -296,7 +295,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     public DataFooterViewModel DataFooterViewModel
     {
       get => this._dataFooterViewModel;
-      set => this.SetProperty<DataFooterViewModel>(ref this._dataFooterViewModel, value, (Expression<Func<DataFooterViewModel>>) (() => this.DataFooterViewModel));
+      set => this.SetProperty<DataFooterViewModel>(ref this._dataFooterViewModel, value, () => this.DataFooterViewModel);
     }
 
     public bool IsReadonly => this.Model.IsReadonly;
@@ -322,14 +321,14 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       set
       {
         this._scale = value;
-        this.RaisePropertyChanged<double>((Expression<Func<double>>) (() => this.Scale));
+        this.RaisePropertyChanged<double>(() => this.Scale);
       }
     }
 
     public string IntervalDescription
     {
       get => this._intervalDescription;
-      set => this.SetProperty<string>(ref this._intervalDescription, value, (Expression<Func<string>>) (() => this.IntervalDescription));
+      set => this.SetProperty<string>(ref this._intervalDescription, value, () => this.IntervalDescription);
     }
 
     public Dictionary<bool, string> StatusDictionary
@@ -357,7 +356,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     public string SelectedServerComputerName
     {
       get => this._selectedServerComputerName;
-      set => this.SetProperty<string>(ref this._selectedServerComputerName, value, (Expression<Func<string>>) (() => this.SelectedServerComputerName));
+      set => this.SetProperty<string>(ref this._selectedServerComputerName, value, () => this.SelectedServerComputerName);
     }
 
     public bool LicenseAllowsLightUsers
@@ -379,7 +378,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       get => this._isServiceWmiInstructionConfigured;
       set
       {
-        if (!this.SetProperty<bool>(ref this._isServiceWmiInstructionConfigured, value, (Expression<Func<bool>>) (() => this.IsServiceWmiInstructionConfigured)))
+        if (!this.SetProperty<bool>(ref this._isServiceWmiInstructionConfigured, value, () => this.IsServiceWmiInstructionConfigured))
           return;
         this.ToggleWmiDefaultInstruction(WmiClass.Win32Service, value);
       }
@@ -390,7 +389,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       get => this._isUserAccountWmiInstructionWithServicesConfigured;
       set
       {
-        if (this.IsReadonly || !this.SetProperty<bool>(ref this._isUserAccountWmiInstructionWithServicesConfigured, value, (Expression<Func<bool>>) (() => this.IsUserAccountWmiInstructionWithServicesConfigured)))
+        if (this.IsReadonly || !this.SetProperty<bool>(ref this._isUserAccountWmiInstructionWithServicesConfigured, value, () => this.IsUserAccountWmiInstructionWithServicesConfigured))
           return;
         // The meaning is inverted: checking "users of services" removes the standalone
         // WindowsUserAccount instruction and unchecking adds it back, so exactly one of the two
@@ -406,7 +405,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       get => this._isActiveDirectoryUserInstructionWithServicesConfigured;
       set
       {
-        if (this.IsReadonly || !this.SetProperty<bool>(ref this._isActiveDirectoryUserInstructionWithServicesConfigured, value, (Expression<Func<bool>>) (() => this.IsActiveDirectoryUserInstructionWithServicesConfigured)))
+        if (this.IsReadonly || !this.SetProperty<bool>(ref this._isActiveDirectoryUserInstructionWithServicesConfigured, value, () => this.IsActiveDirectoryUserInstructionWithServicesConfigured))
           return;
         // Inverted like the WMI user option: discovering AD users through services replaces the
         // standalone AD User instruction.
@@ -420,7 +419,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       get => this._isScheduledJobWmiInstructionConfigured;
       set
       {
-        if (!this.SetProperty<bool>(ref this._isScheduledJobWmiInstructionConfigured, value, (Expression<Func<bool>>) (() => this.IsScheduledJobWmiInstructionConfigured)))
+        if (!this.SetProperty<bool>(ref this._isScheduledJobWmiInstructionConfigured, value, () => this.IsScheduledJobWmiInstructionConfigured))
           return;
         this.ToggleWmiDefaultInstruction(WmiClass.Win32ScheduledJob, value);
       }
@@ -821,7 +820,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       {
         this.Refresh();
         this.Model.QuitEditMode();
-        this.RaisePropertyChanged<bool>((Expression<Func<bool>>) (() => this.IsReadonly));
+        this.RaisePropertyChanged<bool>(() => this.IsReadonly);
         this.IsSystemTaskChanged = false;
         this.UpdateCommandCanExecute();
         if (!ignoreCloseOption && OptionWpfHelper.CloseTabAfterDiscarding)
