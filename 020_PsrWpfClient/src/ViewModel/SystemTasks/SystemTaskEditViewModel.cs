@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows;
@@ -76,7 +75,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     private PsrDelegateCommand _addWmiInstructionsCommand;
     private PsrDelegateCommand _removeWmiInstructionsCommand;
     private PsrDelegateCommand _wmiInstructionSelectionChangedCommand;
-    private readonly WpfUiWindowDialogService _dialogWindow = new WpfUiWindowDialogService(nameof (_dialogWindow), "D:\\agent\\_work\\32\\s\\PsrWpfClient\\PsrWpfClient\\ViewModel\\SystemTasks\\SystemTaskEditViewModel.cs", 97);
+    private readonly WpfUiWindowDialogService _dialogWindow = new WpfUiWindowDialogService();
     private readonly WmiInstruction _serviceWmiInstruction = new WmiInstruction() { WmiClass = WmiClass.Win32Service, SelectedFields = new List<string>() { "StartName", "Description", "DisplayName" }, DisplayName = DiscoveryServiceListModel.GetDisplayTextOfWmiClass(WmiClass.Win32Service) };
     private readonly WmiInstruction _userAccountWmiInstruction = new WmiInstruction() { WmiClass = WmiClass.WindowsUserAccount, SelectedFields = new List<string>() { "Name", "Caption", "PasswordChangeable", "PasswordExpires", "PasswordRequired", "Disabled", "Lockout", "Description", "InstallDate", "FullName" }, Filter = "LocalAccount = 1", DisplayName = DiscoveryServiceListModel.GetDisplayTextOfWmiClass(WmiClass.WindowsUserAccount) };
     private readonly WmiInstruction _scheduledJobWmiInstruction = new WmiInstruction() { WmiClass = WmiClass.Win32ScheduledJob, SelectedFields = new List<string>(), DisplayName = DiscoveryServiceListModel.GetDisplayTextOfWmiClass(WmiClass.Win32ScheduledJob) };
@@ -100,16 +99,16 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       this.Model.Initialize();
       systemTask.Active = true;
       MtoIntervalHours intervalHours = new MtoIntervalHours(DateTime.Now);
-      IntervalBinding intervalBinding = new IntervalBinding((MtoIntervalBase) intervalHours, this.Model.IsNewSystemTask);
+      IntervalBinding intervalBinding = new IntervalBinding(intervalHours, this.Model.IsNewSystemTask);
       systemTask.IntervalData = intervalHours.GetIntervalConfiguration();
       systemTask.IntervalType = intervalHours.IntervalType;
       this.IntervalDescription = intervalBinding.GetDescription();
       this._systemTaskId = systemTask.Id;
       this._documentOperations = documentOperations;
       this.DataHeaderViewModel = new DataHeaderViewModel(false, this._documentOperations);
-      this.DataHeaderViewModel.ChangeData((JalrotorData) systemTask);
+      this.DataHeaderViewModel.ChangeData(systemTask);
       this.CreateDataFooter();
-      this.AddTabDocumentOptions((object) systemTask.Id, (object) documentOperations);
+      this.AddTabDocumentOptions(systemTask.Id, documentOperations);
       // A new task always opens in edit mode. An existing one does so only if the user may edit
       // and the edit-after-opening option is on.
       if (this.Model.UserCanEdit && OptionWpfHelper.EditTabAfterOpening || this.Model.IsNewSystemTask)
@@ -135,7 +134,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       this.DataHeaderViewModel = new DataHeaderViewModel(false, this._documentOperations);
       this.DataHeaderViewModel.ChangeData(this.Model.SystemTask);
       this.CreateDataFooter();
-      this.AddTabDocumentOptions((object) systemTaskId, (object) documentOperations);
+      this.AddTabDocumentOptions(systemTaskId, documentOperations);
       if (this.Model.UserCanEdit && OptionWpfHelper.EditTabAfterOpening)
         this.Edit();
       else
@@ -148,9 +147,9 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     {
       this.Model.EditSystemTask();
       if (!this.Model.IsNewSystemTask && this.Model.SystemTask != null)
-        this.Rename(this.Model.SystemTask.Name, string.Format(SystemTaskEditViewResource.SystemTaskEditTitle, (object) this.Model.SystemTask.Name));
+        this.Rename(this.Model.SystemTask.Name, string.Format(SystemTaskEditViewResource.SystemTaskEditTitle, this.Model.SystemTask.Name));
       this.UpdateCommandCanExecute();
-      this.RaisePropertyChanged<bool>((Expression<Func<bool>>) (() => this.IsReadonly));
+      this.RaisePropertyChanged<bool>(() => this.IsReadonly);
     }
 
     [PsrRibbonItem("GroupEdit", nameof (Close), "ImageArrowLeftMulti", 1, false, KeyGesture = "ESC")]
@@ -163,7 +162,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       {
         if (this.Model.HasErrors)
         {
-          ErrorListHelper.ShowErrorList((ICollection<ErrorListItem>) this.Model.GetAllErrors.Select<string, ErrorListItem>((Func<string, ErrorListItem>) (e => new ErrorListItem()
+          ErrorListHelper.ShowErrorList(this.Model.GetAllErrors.Select<string, ErrorListItem>((Func<string, ErrorListItem>) (e => new ErrorListItem()
           {
             ErrorText = e
           })).ToList<ErrorListItem>(), SystemTaskEditViewResource.PlausibilitySystemTaskCannotBeSavedTitle);
@@ -197,10 +196,10 @@ namespace PsrWpfClient.ViewModel.SystemTasks
             }
             else
             {
-              string str = SystemTaskEditViewResource.ConnectionTestIgnore;
+              string warningText = SystemTaskEditViewResource.ConnectionTestIgnore;
               if (exception != null)
-                str = ExceptionHelper.GetExceptionText(exception) + Environment.NewLine + str;
-              bool? answer = JalrotorMessageBoxHelper.ShowDialog(str, SystemTaskEditViewResource.TestConnection, MessageBoxImage.Exclamation, MessageBoxButton.YesNo, OptionWpfHelper.ApplicationUiScale, (string) null, (string) null);
+                warningText = ExceptionHelper.GetExceptionText(exception) + Environment.NewLine + warningText;
+              bool? answer = JalrotorMessageBoxHelper.ShowDialog(warningText, SystemTaskEditViewResource.TestConnection, MessageBoxImage.Exclamation, MessageBoxButton.YesNo, OptionWpfHelper.ApplicationUiScale, (string) null, (string) null);
               if (answer != true)
                 return;
             }
@@ -221,16 +220,16 @@ namespace PsrWpfClient.ViewModel.SystemTasks
             this.Model.QuitEditMode();
             this.UpdateCommandCanExecute();
           }
-          this.RaisePropertyChanged<bool>((Expression<Func<bool>>) (() => this.IsReadonly));
+          this.RaisePropertyChanged<bool>(() => this.IsReadonly);
         }
       }
       catch (Exception ex)
       {
-        // Exception code 250016 carries policy violations as inner exceptions, and each one
+        // A PolicyViolation carries the violations as inner exceptions, and each one
         // becomes its own entry in the error list.
-        if (ex is JalrotorAggregateException aggregateException && (int) aggregateException.ExceptionCode == 250016)
+        if (ex is JalrotorAggregateException aggregateException && aggregateException.ExceptionCode == JalrotorExceptionCode.PolicyViolation)
         {
-          ErrorListHelper.ShowErrorList((ICollection<ErrorListItem>) ((AggregateException) ex).InnerExceptions.Select<Exception, ErrorListItem>((Func<Exception, ErrorListItem>) (e => new ErrorListItem()
+          ErrorListHelper.ShowErrorList(((AggregateException) ex).InnerExceptions.Select<Exception, ErrorListItem>((Func<Exception, ErrorListItem>) (e => new ErrorListItem()
           {
             ErrorText = ExceptionHelper.GetExceptionText(e)
           })).ToList<ErrorListItem>(), SystemTaskEditViewResource.PolicyCheckTitle);
@@ -238,8 +237,8 @@ namespace PsrWpfClient.ViewModel.SystemTasks
         else
         {
           ExceptionNotificationHelper.ShowMessage(ex);
-          // Exception code 360000 marks the data as no longer active for this document.
-          if (ex is JalrotorException mtoException && (int) mtoException.ExceptionCode == 360000)
+          // DBItemNotActive marks the data as no longer active for this document.
+          if (ex is JalrotorException mtoException && mtoException.ExceptionCode == JalrotorExceptionCode.DBItemNotActive)
             this._documentOperations.SetDataNotActive(this, true);
         }
       }
@@ -258,8 +257,8 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     {
       if (this.Model.IsNewSystemTask)
         return;
-      DataRightViewModel documentContent = new DataRightViewModel((JalrotorData) this.Model.SystemTask, this._documentOperations);
-      this._documentOperations.AddDocument(DataRightModel.GetDisplayName((JalrotorData) this.Model.SystemTask), DataRightModel.GetDisplayHeader((JalrotorData) this.Model.SystemTask), (PsrViewModelBase) documentContent, false, true, false, true);
+      DataRightViewModel documentContent = new DataRightViewModel(this.Model.SystemTask, this._documentOperations);
+      this._documentOperations.AddDocument(DataRightModel.GetDisplayName(this.Model.SystemTask), DataRightModel.GetDisplayHeader(this.Model.SystemTask), documentContent, false, true, false, true);
     }
 
     /// <summary>
@@ -283,7 +282,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       this.DataFooterViewModel?.Dispose();
       if (!this.Model.IsFooterVisible)
       {
-        this.DataFooterViewModel = (DataFooterViewModel) null;
+        this.DataFooterViewModel = null;
       }
       else
       {
@@ -296,7 +295,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     public DataFooterViewModel DataFooterViewModel
     {
       get => this._dataFooterViewModel;
-      set => this.SetProperty<DataFooterViewModel>(ref this._dataFooterViewModel, value, (Expression<Func<DataFooterViewModel>>) (() => this.DataFooterViewModel));
+      set => this.SetProperty<DataFooterViewModel>(ref this._dataFooterViewModel, value, () => this.DataFooterViewModel);
     }
 
     public bool IsReadonly => this.Model.IsReadonly;
@@ -312,9 +311,9 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     /// New tasks with an empty id have no document id, so they are never matched to an already open
     /// tab.
     /// </summary>
-    public string DocumentId => !(this._systemTaskId == Guid.Empty) ? this.GetType()?.ToString() + Convert.ToString(this._systemTaskId) : (string) null;
+    public string DocumentId => !(this._systemTaskId == Guid.Empty) ? this.GetType()?.ToString() + Convert.ToString(this._systemTaskId) : null;
 
-    public ImageSource TabImage => Application.Current.FindResource((object) "ImageSystemTaskMulti") as ImageSource;
+    public ImageSource TabImage => Application.Current.FindResource("ImageSystemTaskMulti") as ImageSource;
 
     public double Scale
     {
@@ -322,14 +321,14 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       set
       {
         this._scale = value;
-        this.RaisePropertyChanged<double>((Expression<Func<double>>) (() => this.Scale));
+        this.RaisePropertyChanged<double>(() => this.Scale);
       }
     }
 
     public string IntervalDescription
     {
       get => this._intervalDescription;
-      set => this.SetProperty<string>(ref this._intervalDescription, value, (Expression<Func<string>>) (() => this.IntervalDescription));
+      set => this.SetProperty<string>(ref this._intervalDescription, value, () => this.IntervalDescription);
     }
 
     public Dictionary<bool, string> StatusDictionary
@@ -357,7 +356,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     public string SelectedServerComputerName
     {
       get => this._selectedServerComputerName;
-      set => this.SetProperty<string>(ref this._selectedServerComputerName, value, (Expression<Func<string>>) (() => this.SelectedServerComputerName));
+      set => this.SetProperty<string>(ref this._selectedServerComputerName, value, () => this.SelectedServerComputerName);
     }
 
     public bool LicenseAllowsLightUsers
@@ -379,7 +378,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       get => this._isServiceWmiInstructionConfigured;
       set
       {
-        if (!this.SetProperty<bool>(ref this._isServiceWmiInstructionConfigured, value, (Expression<Func<bool>>) (() => this.IsServiceWmiInstructionConfigured)))
+        if (!this.SetProperty<bool>(ref this._isServiceWmiInstructionConfigured, value, () => this.IsServiceWmiInstructionConfigured))
           return;
         this.ToggleWmiDefaultInstruction(WmiClass.Win32Service, value);
       }
@@ -390,7 +389,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       get => this._isUserAccountWmiInstructionWithServicesConfigured;
       set
       {
-        if (this.IsReadonly || !this.SetProperty<bool>(ref this._isUserAccountWmiInstructionWithServicesConfigured, value, (Expression<Func<bool>>) (() => this.IsUserAccountWmiInstructionWithServicesConfigured)))
+        if (this.IsReadonly || !this.SetProperty<bool>(ref this._isUserAccountWmiInstructionWithServicesConfigured, value, () => this.IsUserAccountWmiInstructionWithServicesConfigured))
           return;
         // The meaning is inverted: checking "users of services" removes the standalone
         // WindowsUserAccount instruction and unchecking adds it back, so exactly one of the two
@@ -406,7 +405,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       get => this._isActiveDirectoryUserInstructionWithServicesConfigured;
       set
       {
-        if (this.IsReadonly || !this.SetProperty<bool>(ref this._isActiveDirectoryUserInstructionWithServicesConfigured, value, (Expression<Func<bool>>) (() => this.IsActiveDirectoryUserInstructionWithServicesConfigured)))
+        if (this.IsReadonly || !this.SetProperty<bool>(ref this._isActiveDirectoryUserInstructionWithServicesConfigured, value, () => this.IsActiveDirectoryUserInstructionWithServicesConfigured))
           return;
         // Inverted like the WMI user option: discovering AD users through services replaces the
         // standalone AD User instruction.
@@ -420,7 +419,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       get => this._isScheduledJobWmiInstructionConfigured;
       set
       {
-        if (!this.SetProperty<bool>(ref this._isScheduledJobWmiInstructionConfigured, value, (Expression<Func<bool>>) (() => this.IsScheduledJobWmiInstructionConfigured)))
+        if (!this.SetProperty<bool>(ref this._isScheduledJobWmiInstructionConfigured, value, () => this.IsScheduledJobWmiInstructionConfigured))
           return;
         this.ToggleWmiDefaultInstruction(WmiClass.Win32ScheduledJob, value);
       }
@@ -433,10 +432,10 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     /// </summary>
     private void ToggleWmiDefaultInstruction(WmiClass wmiClass, bool isChecked)
     {
-      WmiInstruction wmiInstruction1 = this.Model.DiscoveryServiceWmiInstructions.FirstOrDefault<WmiInstruction>((Func<WmiInstruction, bool>) (w => w != null && w.WmiClass == wmiClass));
+      WmiInstruction existingInstruction = this.Model.DiscoveryServiceWmiInstructions.FirstOrDefault<WmiInstruction>((Func<WmiInstruction, bool>) (w => w != null && w.WmiClass == wmiClass));
       if (isChecked)
       {
-        if (wmiInstruction1 != null)
+        if (existingInstruction != null)
           return;
         if (wmiClass == WmiClass.Win32Service)
         {
@@ -456,9 +455,9 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       }
       else
       {
-        if (wmiInstruction1 == null)
+        if (existingInstruction == null)
           return;
-        this.Model.DiscoveryServiceWmiInstructions.Remove(wmiInstruction1);
+        this.Model.DiscoveryServiceWmiInstructions.Remove(existingInstruction);
       }
     }
 
@@ -468,18 +467,18 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     /// </summary>
     private void ToggleActiveDirectoryDefaultInstruction(AdClass adClass, bool isChecked)
     {
-      AdInstruction adInstruction1 = this.Model.ActiveDirectoryInstructions.FirstOrDefault<AdInstruction>((Func<AdInstruction, bool>) (a => a != null && a.AdClass == adClass));
+      AdInstruction existingInstruction = this.Model.ActiveDirectoryInstructions.FirstOrDefault<AdInstruction>((Func<AdInstruction, bool>) (a => a != null && a.AdClass == adClass));
       if (isChecked)
       {
-        if (adInstruction1 != null || adClass != AdClass.User)
+        if (existingInstruction != null || adClass != AdClass.User)
           return;
         this.Model.ActiveDirectoryInstructions.Add(this._activeDirectoryUserInstruction);
       }
       else
       {
-        if (adInstruction1 == null)
+        if (existingInstruction == null)
           return;
-        this.Model.ActiveDirectoryInstructions.Remove(adInstruction1);
+        this.Model.ActiveDirectoryInstructions.Remove(existingInstruction);
       }
     }
 
@@ -523,12 +522,12 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       {
         ExceptionNotificationHelper.ShowMessage(ex);
       }
-      if (this.Model.SystemTask is SystemTaskOfflineViewExport systemTask1)
+      if (this.Model.SystemTask is SystemTaskOfflineViewExport offlineViewExportTask)
       {
         // New exports, and existing exports with IsNewExport, use the new web viewer, except when
         // a master-key user creates a task, which gets the old viewer. All other existing exports
         // keep the old viewer.
-        if (this.Model.IsNewSystemTask || systemTask1.Settings.IsNewExport)
+        if (this.Model.IsNewSystemTask || offlineViewExportTask.Settings.IsNewExport)
         {
           if (this.Model.IsNewSystemTask && this.Model.IsCurrentUserMasterKey)
           {
@@ -548,8 +547,8 @@ namespace PsrWpfClient.ViewModel.SystemTasks
         }
         this.Model.WebViewerModeChanged = false;
         // Zero or negative stored values fall back to 60 seconds and 20 records.
-        this.Model.WebViewerAutoLogoutSeconds = systemTask1.Settings.AutoLogoutSeconds > 0 ? systemTask1.Settings.AutoLogoutSeconds : 60;
-        this.Model.WebViewerDisplayedDataCount = systemTask1.Settings.DisplayedDataCount > 0 ? systemTask1.Settings.DisplayedDataCount : 20;
+        this.Model.WebViewerAutoLogoutSeconds = offlineViewExportTask.Settings.AutoLogoutSeconds > 0 ? offlineViewExportTask.Settings.AutoLogoutSeconds : 60;
+        this.Model.WebViewerDisplayedDataCount = offlineViewExportTask.Settings.DisplayedDataCount > 0 ? offlineViewExportTask.Settings.DisplayedDataCount : 20;
         this.Model.CheckPlausibility();
       }
       if (this.Model.SystemTask is SystemTaskReport reportTask)
@@ -558,9 +557,9 @@ namespace PsrWpfClient.ViewModel.SystemTasks
         {
           try
           {
-            IList<JalrotorReportQueryConfig> mtoReportQueryConfigList = await this.Model.LoadAsync<IList<JalrotorReportQueryConfig>>(new Func<IList<JalrotorReportQueryConfig>>(this.Model.LoadReportQueries));
-            if (mtoReportQueryConfigList != null)
-              this.Model.ReportQueryConfigs.AddRange((IEnumerable<JalrotorReportQueryConfig>) mtoReportQueryConfigList);
+            IList<JalrotorReportQueryConfig> reportQueryConfigs = await this.Model.LoadAsync<IList<JalrotorReportQueryConfig>>(new Func<IList<JalrotorReportQueryConfig>>(this.Model.LoadReportQueries));
+            if (reportQueryConfigs != null)
+              this.Model.ReportQueryConfigs.AddRange(reportQueryConfigs);
           }
           catch (Exception ex)
           {
@@ -593,10 +592,8 @@ namespace PsrWpfClient.ViewModel.SystemTasks
         // stored.
         if (this.LicenseAllowsLightUsers)
         {
-          SystemTaskModel model = this.Model;
           JalrotorOrganisationUnitUserType? newUsersType = activeDirectorySyncTask.Settings?.NewUsersType;
-          JalrotorOrganisationUnitUserType organisationUnitUserType = newUsersType.HasValue ? newUsersType.GetValueOrDefault() : JalrotorOrganisationUnitUserType.NormalUser;
-          model.ActiveDirectorySelectedUserType = organisationUnitUserType;
+          this.Model.ActiveDirectorySelectedUserType = newUsersType.HasValue ? newUsersType.GetValueOrDefault() : JalrotorOrganisationUnitUserType.NormalUser;
         }
         else
           this.Model.ActiveDirectorySelectedUserType = JalrotorOrganisationUnitUserType.NormalUser;
@@ -608,29 +605,29 @@ namespace PsrWpfClient.ViewModel.SystemTasks
           this.Model.DiscoverServiceCredentialContainer = await this.Model.LoadAsync<JalrotorContainer>((Func<JalrotorContainer>) (() => this.Model.GetContainer(discoverServiceTask.Settings.CredentialContainerId)));
           List<EnumBindingItem<ComputerScanMethods>> enumBindingItemList = new List<EnumBindingItem<ComputerScanMethods>>();
           foreach (ComputerScanMethods enumValue in Enum.GetValues(typeof (ComputerScanMethods)))
-            enumBindingItemList.Add(new EnumBindingItem<ComputerScanMethods>((IEnumBindingItemSelectionChanged<ComputerScanMethods>) this.Model)
+            enumBindingItemList.Add(new EnumBindingItem<ComputerScanMethods>(this.Model)
             {
               EnumValue = enumValue,
               EnumResourceString = PsrClientLayer.Utils.LanguageHelper.GetStringResourceByName(enumValue.ToString(), typeof (SystemTaskEditViewResource)),
-              IsSelected = discoverServiceTask.Settings.ComputerScanMethods.HasFlag((Enum) enumValue)
+              IsSelected = discoverServiceTask.Settings.ComputerScanMethods.HasFlag(enumValue)
             });
-          this.Model.DiscoveryServiceScanMethods.SetRange((IEnumerable<EnumBindingItem<ComputerScanMethods>>) enumBindingItemList);
-          this.Model.DiscoveryServiceIsNetworkFilterEnabled = discoverServiceTask.Settings.ComputerScanMethods.HasFlag((Enum) ComputerScanMethods.ScanPingNetwork);
-          if (discoverServiceTask.Settings.NetworkFilter is NetworkFilterIpRange networkFilter1)
+          this.Model.DiscoveryServiceScanMethods.SetRange(enumBindingItemList);
+          this.Model.DiscoveryServiceIsNetworkFilterEnabled = discoverServiceTask.Settings.ComputerScanMethods.HasFlag(ComputerScanMethods.ScanPingNetwork);
+          if (discoverServiceTask.Settings.NetworkFilter is NetworkFilterIpRange ipRangeFilter)
           {
             this.Model.IsDiscoveryServiceNetworkFilterRange = true;
-            this.Model.DiscoveryServiceIpFrom = ((object) networkFilter1.IpFrom).ToString();
-            this.Model.DiscoveryServiceIpTo = ((object) networkFilter1.IpTo).ToString();
-            this.Model.DiscoveryServiceIpAddress = (string) null;
-            this.Model.DiscoveryServiceSubnetMask = (string) null;
+            this.Model.DiscoveryServiceIpFrom = ipRangeFilter.IpFrom.ToString();
+            this.Model.DiscoveryServiceIpTo = ipRangeFilter.IpTo.ToString();
+            this.Model.DiscoveryServiceIpAddress = null;
+            this.Model.DiscoveryServiceSubnetMask = null;
           }
-          else if (discoverServiceTask.Settings.NetworkFilter is NetworkFilterNetworkAddress networkFilter2)
+          else if (discoverServiceTask.Settings.NetworkFilter is NetworkFilterNetworkAddress networkAddressFilter)
           {
             this.Model.IsDiscoveryServiceNetworkFilterRange = false;
-            this.Model.DiscoveryServiceIpFrom = (string) null;
-            this.Model.DiscoveryServiceIpTo = (string) null;
-            this.Model.DiscoveryServiceIpAddress = ((object) networkFilter2.Network).ToString();
-            this.Model.DiscoveryServiceSubnetMask = ((object) networkFilter2.Subnetmask).ToString();
+            this.Model.DiscoveryServiceIpFrom = null;
+            this.Model.DiscoveryServiceIpTo = null;
+            this.Model.DiscoveryServiceIpAddress = networkAddressFilter.Network.ToString();
+            this.Model.DiscoveryServiceSubnetMask = networkAddressFilter.Subnetmask.ToString();
           }
           else
             this.Model.IsDiscoveryServiceNetworkFilterRange = false;
@@ -642,11 +639,11 @@ namespace PsrWpfClient.ViewModel.SystemTasks
           // addresses and domain, and users discovered through services for both WMI and AD.
           if (this.Model.IsNewSystemTask)
           {
-            this.Model.DiscoveryServiceDomain = (string) null;
-            this.Model.DiscoveryServiceIpAddress = (string) null;
-            this.Model.DiscoveryServiceSubnetMask = (string) null;
-            this.Model.DiscoveryServiceIpFrom = (string) null;
-            this.Model.DiscoveryServiceIpTo = (string) null;
+            this.Model.DiscoveryServiceDomain = null;
+            this.Model.DiscoveryServiceIpAddress = null;
+            this.Model.DiscoveryServiceSubnetMask = null;
+            this.Model.DiscoveryServiceIpFrom = null;
+            this.Model.DiscoveryServiceIpTo = null;
             this.Model.DiscoveryLocalWindowsUsersOfServices = true;
             EnumBindingItem<ComputerScanMethods> enumBindingItem = this.Model.DiscoveryServiceScanMethods.FirstOrDefault<EnumBindingItem<ComputerScanMethods>>((Func<EnumBindingItem<ComputerScanMethods>, bool>) (m => m.EnumValue == ComputerScanMethods.ScanPingNetwork));
             if (enumBindingItem != null)
@@ -669,20 +666,20 @@ namespace PsrWpfClient.ViewModel.SystemTasks
             // WindowsUserAccount instruction is found, so the two ways of discovering local users
             // never both stay active.
             this.IsUserAccountWmiInstructionWithServicesConfigured = true;
-            foreach (WmiInstruction wmiInstruction1 in discoverServiceTask.Settings.WmiInstructions)
+            foreach (WmiInstruction wmiInstruction in discoverServiceTask.Settings.WmiInstructions)
             {
-              if (wmiInstruction1 != null)
+              if (wmiInstruction != null)
               {
-                if (wmiInstruction1.WmiClass == WmiClass.Win32Service)
+                if (wmiInstruction.WmiClass == WmiClass.Win32Service)
                   this.IsServiceWmiInstructionConfigured = true;
-                else if (wmiInstruction1.WmiClass == WmiClass.WindowsUserAccount)
+                else if (wmiInstruction.WmiClass == WmiClass.WindowsUserAccount)
                   this.IsUserAccountWmiInstructionWithServicesConfigured = false;
-                else if (wmiInstruction1.WmiClass == WmiClass.Win32ScheduledJob)
+                else if (wmiInstruction.WmiClass == WmiClass.Win32ScheduledJob)
                   this.IsScheduledJobWmiInstructionConfigured = true;
-                wmiInstruction1.DisplayName = DiscoveryServiceListModel.GetDisplayTextOfWmiClass(wmiInstruction1.WmiClass);
+                wmiInstruction.DisplayName = DiscoveryServiceListModel.GetDisplayTextOfWmiClass(wmiInstruction.WmiClass);
               }
             }
-            this.Model.DiscoveryServiceWmiInstructions.SetRange((IEnumerable<WmiInstruction>) discoverServiceTask.Settings.WmiInstructions);
+            this.Model.DiscoveryServiceWmiInstructions.SetRange(discoverServiceTask.Settings.WmiInstructions);
           }
           else
             this.IsUserAccountWmiInstructionWithServicesConfigured = true;
@@ -691,13 +688,13 @@ namespace PsrWpfClient.ViewModel.SystemTasks
             // Same rule as for WMI: an explicit AD User instruction turns off discovering AD users
             // through services.
             this.IsActiveDirectoryUserInstructionWithServicesConfigured = true;
-            foreach (AdInstruction adInstruction1 in discoverServiceTask.Settings.AdInstructions)
+            foreach (AdInstruction adInstruction in discoverServiceTask.Settings.AdInstructions)
             {
-              if (adInstruction1 != null)
+              if (adInstruction != null)
               {
-                if (adInstruction1.AdClass == AdClass.User)
+                if (adInstruction.AdClass == AdClass.User)
                   this.IsActiveDirectoryUserInstructionWithServicesConfigured = false;
-                adInstruction1.DisplayName = DiscoveryServiceListModel.GetDisplayTextOfAdClass(adInstruction1.AdClass);
+                adInstruction.DisplayName = DiscoveryServiceListModel.GetDisplayTextOfAdClass(adInstruction.AdClass);
               }
             }
           }
@@ -729,7 +726,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     {
       if (this.Model.SystemTask == null)
         return;
-      this.DataHeaderViewModel.ChangeData((JalrotorData) this.Model.SystemTask);
+      this.DataHeaderViewModel.ChangeData(this.Model.SystemTask);
     }
 
     public void ActiveChanged(bool isActive)
@@ -772,7 +769,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
 
     private void Rename(string newDisplayName, string newDisplayHeader)
     {
-      this._documentOperations?.RenameDocument((PsrViewModelBase) this, newDisplayName, newDisplayHeader);
+      this._documentOperations?.RenameDocument(this, newDisplayName, newDisplayHeader);
       this.UpdateHeader();
     }
 
@@ -786,16 +783,16 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       {
         try
         {
-          if (result?.FirstOrDefault<JalrotorData>() is JalrotorContainer mtoContainer1)
+          if (result?.FirstOrDefault<JalrotorData>() is JalrotorContainer selectedContainer)
           {
             // A container is accepted only when the user has the required rights on it and on its
             // items. When they do not, the dialog stays open.
-            if (!this.Model.ContainerAndItemsHaveRightRight(mtoContainer1))
+            if (!this.Model.ContainerAndItemsHaveRightRight(selectedContainer))
             {
               JalrotorMessageBoxHelper.ShowDialog(SystemTaskEditViewResource.PlausibilityCredentialContainerNoRights, SystemTaskEditViewResource.PlausibilityCredentialContainerNoRights, MessageBoxButton.OK, MessageBoxImage.Exclamation);
               return;
             }
-            this.Model.DiscoverServiceCredentialContainer = mtoContainer1;
+            this.Model.DiscoverServiceCredentialContainer = selectedContainer;
           }
         }
         catch (Exception ex)
@@ -823,7 +820,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       {
         this.Refresh();
         this.Model.QuitEditMode();
-        this.RaisePropertyChanged<bool>((Expression<Func<bool>>) (() => this.IsReadonly));
+        this.RaisePropertyChanged<bool>(() => this.IsReadonly);
         this.IsSystemTaskChanged = false;
         this.UpdateCommandCanExecute();
         if (!ignoreCloseOption && OptionWpfHelper.CloseTabAfterDiscarding)
@@ -835,11 +832,11 @@ namespace PsrWpfClient.ViewModel.SystemTasks
 
     private void IntervalConfiguration()
     {
-      using (WpfUiWindowDialogService dialog = new WpfUiWindowDialogService(nameof (IntervalConfiguration), "D:\\agent\\_work\\32\\s\\PsrWpfClient\\PsrWpfClient\\ViewModel\\SystemTasks\\SystemTaskEditViewModel.cs", 1089))
+      using (WpfUiWindowDialogService dialog = new WpfUiWindowDialogService())
       {
-        IntervalConfigurationViewModel vm = (IntervalConfigurationViewModel) null;
+        IntervalConfigurationViewModel vm = null;
         IntervalBinding intervalBinding = new IntervalBinding(this.Model.SystemTask.IntervalData, this.Model.SystemTask.IntervalType, this.Model.IsNewSystemTask);
-        System.Action onOk = (System.Action) (() =>
+        System.Action onOk = () =>
         {
           if (vm != null)
           {
@@ -869,12 +866,12 @@ namespace PsrWpfClient.ViewModel.SystemTasks
               this.Model.SystemTask.MaxRunCount = 1;
           }
           dialog.Close();
-        });
+        };
         vm = new IntervalConfigurationViewModel(onOk, new System.Action(dialog.Close), true, this.Model.IsNewSystemTask);
         using (vm)
         {
           vm.LoadFromInterval(intervalBinding);
-          dialog.ShowDialog(SystemTaskEditViewResource.EstablishInterval, (object) vm, OptionWpfHelper.ApplicationUiScale, new DialogOptions(800.0, 600.0));
+          dialog.ShowDialog(SystemTaskEditViewResource.EstablishInterval, vm, OptionWpfHelper.ApplicationUiScale, new DialogOptions(800.0, 600.0));
         }
       }
     }
@@ -883,14 +880,13 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     {
       if (this.Model.SystemTask.DataTags == null)
         return;
-      List<JalrotorDataTag> mtoDataTagList = e.AllTagItems.OfType<JalrotorTag>().Select<JalrotorTag, JalrotorDataTag>((Func<JalrotorTag, JalrotorDataTag>) (tagItem => new JalrotorDataTag()
+      this.Model.SystemTask.DataTags = e.AllTagItems.OfType<JalrotorTag>().Select<JalrotorTag, JalrotorDataTag>((Func<JalrotorTag, JalrotorDataTag>) (tagItem => new JalrotorDataTag()
       {
         TagId = tagItem.Id,
         Tag = tagItem,
         DataId = this.Model.SystemTask.Id,
-        Data = (JalrotorData) this.Model.SystemTask
+        Data = this.Model.SystemTask
       })).ToList<JalrotorDataTag>();
-      this.Model.SystemTask.DataTags = mtoDataTagList;
       try
       {
         // A tag change on a saved task in read-only mode is saved straight away. In edit mode it
@@ -911,11 +907,11 @@ namespace PsrWpfClient.ViewModel.SystemTasks
         return;
       // The filter is edited on a copy, so cancelling the dialog leaves the task filter unchanged.
       ListFilter copiedFilter = systemTask.Settings.Filter.CopyListFilter<ListFilter>() ?? new ListFilter();
-      Func<ListFilter, Task> filterSelectionFinished = (Func<ListFilter, Task>) (newFilter =>
+      Func<ListFilter, Task> filterSelectionFinished = newFilter =>
       {
         systemTask.Settings.Filter = (ContainerListFilter) newFilter;
         return Task.CompletedTask;
-      });
+      };
       copiedFilter = this.Model.MatchListFilter(copiedFilter);
       DialogOptions dialogOptions = new DialogOptions(330.0, 620.0)
       {
@@ -934,7 +930,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
         using (ReportQueryConfigEditViewModel documentContent = new ReportQueryConfigEditViewModel(this._documentOperations, (JalrotorReportQueryConfig) null))
         {
           documentContent.Initialize();
-          this._documentOperations.AddDocument(ReportQueryConfigEditViewResource.NewReport, (PsrViewModelBase) documentContent, false, false, true);
+          this._documentOperations.AddDocument(ReportQueryConfigEditViewResource.NewReport, documentContent, false, false, true);
         }
       }
       catch (Exception ex)
@@ -948,19 +944,19 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       if (this.IsReadonly)
         return;
       this._searchContainerViewModel?.Search();
-      this._dialogWindow.ShowDialog(SystemTaskEditViewResource.SearchPassword, (object) this._searchContainerViewModel, OptionWpfHelper.ApplicationUiScale, DataSearchViewModel.GetSearchDialogOptions());
+      this._dialogWindow.ShowDialog(SystemTaskEditViewResource.SearchPassword, this._searchContainerViewModel, OptionWpfHelper.ApplicationUiScale, DataSearchViewModel.GetSearchDialogOptions());
     }
 
     private void AddSystemTaskServer()
     {
-      if (!this.AddSystemTaskServerCommand.CanExecute((object) null))
+      if (!this.AddSystemTaskServerCommand.CanExecute(null))
         return;
-      EditViewModel evm = new EditViewModel(SystemTaskEditViewResource.AddServerDescription, EditType.EditTypeString, (object) "", SystemTaskEditViewResource.AddServer, OptionWpfHelper.ApplicationUiScale)
+      EditViewModel evm = new EditViewModel(SystemTaskEditViewResource.AddServerDescription, EditType.EditTypeString, "", SystemTaskEditViewResource.AddServer, OptionWpfHelper.ApplicationUiScale)
       {
-        InfoText = (string) null
+        InfoText = null
       };
       evm.SetButtons(MessageBoxButton.OKCancel);
-      Action<object> action1 = (Action<object>) (value =>
+      Action<object> checkServerName = value =>
       {
         // Shows the empty-name error while typing, and the confirm action checks again before a
         // name is added. Duplicate names are not rejected.
@@ -974,27 +970,27 @@ namespace PsrWpfClient.ViewModel.SystemTasks
           evm.ErrorText = string.Empty;
           evm.ErrorTextVisibility = Visibility.Collapsed;
         }
-      });
-      evm.ValueChanged += action1;
-      evm.ConfirmAction = (System.Action) (() =>
+      };
+      evm.ValueChanged += checkServerName;
+      evm.ConfirmAction = () =>
       {
-        string str = evm.Value as string;
-        if (string.IsNullOrWhiteSpace(str))
+        string serverName = evm.Value as string;
+        if (string.IsNullOrWhiteSpace(serverName))
         {
           evm.ErrorText = SystemTaskEditViewResource.ServerNameMustNotBeEmpty;
           evm.ErrorTextVisibility = Visibility.Visible;
         }
         else
         {
-          this.Model.ServerComputerNames.Add(str);
+          this.Model.ServerComputerNames.Add(serverName);
           this.SystemTaskHasChanged();
           evm.CloseAction?.Invoke();
         }
-      });
+      };
       try
       {
         JalrotorMessageBoxHelper.ShowDialog("", "", (IMessageBoxCustomContent) evm, false);
-        evm.ValueChanged -= action1;
+        evm.ValueChanged -= checkServerName;
         evm.Dispose();
       }
       catch (Exception ex)
@@ -1037,7 +1033,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       }
     }
 
-    private void AddWmiInstructions() => this._dialogWindow.ShowDialog(SystemTaskEditViewResource.DiscoveryServiceAddWmiClass, (object) new DiscoveryServiceWmiSelectionViewModel(new Action<IList<WmiInstruction>>(this.TakeWmiInstructions)), OptionWpfHelper.ApplicationUiScale, DialogOptions.GetDefaultDialogOptions());
+    private void AddWmiInstructions() => this._dialogWindow.ShowDialog(SystemTaskEditViewResource.DiscoveryServiceAddWmiClass, new DiscoveryServiceWmiSelectionViewModel(new Action<IList<WmiInstruction>>(this.TakeWmiInstructions)), OptionWpfHelper.ApplicationUiScale, DialogOptions.GetDefaultDialogOptions());
 
     private void TakeWmiInstructions(IList<WmiInstruction> wmiInstructions)
     {
