@@ -85,47 +85,47 @@ namespace TelneNia.Extensions
         /// Compares content and settings but not Id, DataRights, DataTags or the timestamps.
         /// ListItems is compared with != and not element by element. Neither argument may be null.
         /// </summary>
-        public static bool Compare(this OmContainerItem item, OmContainerItem iteOmCompare)
+        public static bool Compare(this OmContainerItem item, OmContainerItem itemToCompare)
         {
-            if (item.Name != iteOmCompare.Name)
+            if (item.Name != itemToCompare.Name)
                 return false;
-            if (item.Description != iteOmCompare.Description)
+            if (item.Description != itemToCompare.Description)
                 return false;
-            if (item.Value != iteOmCompare.Value)
+            if (item.Value != itemToCompare.Value)
                 return false;
-            if (item.ValueDate != iteOmCompare.ValueDate)
+            if (item.ValueDate != itemToCompare.ValueDate)
                 return false;
-            if (item.ValueBool != iteOmCompare.ValueBool)
+            if (item.ValueBool != itemToCompare.ValueBool)
                 return false;
-            if (item.ValueInt != iteOmCompare.ValueInt)
+            if (item.ValueInt != itemToCompare.ValueInt)
                 return false;
-            if (item.ValueDecimal != iteOmCompare.ValueDecimal)
+            if (item.ValueDecimal != itemToCompare.ValueDecimal)
                 return false;
-            if (item.Mandatory != iteOmCompare.Mandatory)
+            if (item.Mandatory != itemToCompare.Mandatory)
                 return false;
-            if (item.Position != iteOmCompare.Position)
+            if (item.Position != itemToCompare.Position)
                 return false;
-            if (item.MinLength != iteOmCompare.MinLength)
+            if (item.MinLength != itemToCompare.MinLength)
                 return false;
-            if (item.MaxLength != iteOmCompare.MaxLength)
+            if (item.MaxLength != itemToCompare.MaxLength)
                 return false;
-            if (item.AllowedChars != iteOmCompare.AllowedChars)
+            if (item.AllowedChars != itemToCompare.AllowedChars)
                 return false;
-            if (item.Regex != iteOmCompare.Regex)
+            if (item.Regex != itemToCompare.Regex)
                 return false;
-            if (item.ContainerId != iteOmCompare.ContainerId)
+            if (item.ContainerId != itemToCompare.ContainerId)
                 return false;
-            if (item.ContainerItemType != iteOmCompare.ContainerItemType)
+            if (item.ContainerItemType != itemToCompare.ContainerItemType)
                 return false;
-            if (item.SecretValueRequiredReason != iteOmCompare.SecretValueRequiredReason)
+            if (item.SecretValueRequiredReason != itemToCompare.SecretValueRequiredReason)
                 return false;
-            if (item.AllowOnlyGeneratedPasswords != iteOmCompare.AllowOnlyGeneratedPasswords)
+            if (item.AllowOnlyGeneratedPasswords != itemToCompare.AllowOnlyGeneratedPasswords)
                 return false;
-            if(item.PolicyId != iteOmCompare.PolicyId)
+            if(item.PolicyId != itemToCompare.PolicyId)
                 return false;
-            if (item.ListItems != iteOmCompare.ListItems)
+            if (item.ListItems != itemToCompare.ListItems)
                 return false;
-            if (item.CheckPolicy != iteOmCompare.CheckPolicy)
+            if (item.CheckPolicy != itemToCompare.CheckPolicy)
                 return false;
             return true;
         }
@@ -135,43 +135,43 @@ namespace TelneNia.Extensions
         /// and Policy. EntityState is not copied, so the copy keeps the state the constructor gives
         /// it. The item to copy must not be null.
         /// </summary>
-        public static OmContainerItem CopyContainerItem(this OmContainerItem iteOmCopy)
+        public static OmContainerItem CopyContainerItem(this OmContainerItem itemToCopy)
         {
-            var item = new OmContainerItem(iteOmCopy.ContainerItemType)
+            var item = new OmContainerItem(itemToCopy.ContainerItemType)
             {
-                Id = iteOmCopy.Id,
-                ContainerId = iteOmCopy.ContainerId,
-                BaseContainerItemId = iteOmCopy.BaseContainerItemId,
-                AllowOnlyGeneratedPasswords = iteOmCopy.AllowOnlyGeneratedPasswords,
-                AllowedChars = iteOmCopy.AllowedChars,
-                ChangedOrganisationUnitId = iteOmCopy.ChangedOrganisationUnitId,
-                DataRights = iteOmCopy.DataRights,
-                DataTags = iteOmCopy.DataTags,
-                Description = iteOmCopy.Description,
-                IsFavorite = iteOmCopy.IsFavorite,
-                Mandatory = iteOmCopy.Mandatory,
-                MaxLength = iteOmCopy.MaxLength,
-                MinLength = iteOmCopy.MinLength,
-                Name = iteOmCopy.Name,
-                NoPermission = iteOmCopy.NoPermission,
-                Position = iteOmCopy.Position,
-                Quality = iteOmCopy.Quality,
-                Regex = iteOmCopy.Regex,
-                SecretValueRequiredReason = iteOmCopy.SecretValueRequiredReason,
-                TimeStamp = iteOmCopy.TimeStamp,
-                ValidTimeStamp = iteOmCopy.ValidTimeStamp,
-                Value = iteOmCopy.Value,
-                ValueBool = iteOmCopy.ValueBool,
-                ValueDate = iteOmCopy.ValueDate,
-                ValueDecimal = iteOmCopy.ValueDecimal,
-                ValueInt = iteOmCopy.ValueInt,
-                ListItems = iteOmCopy.ListItems,
-                PolicyId = iteOmCopy.PolicyId,
-                Policy = iteOmCopy.Policy,
-                DeletedInOfflineMode = iteOmCopy.DeletedInOfflineMode,
-                LastOfflineChangeTime = iteOmCopy.LastOfflineChangeTime,
-                CheckPolicy = iteOmCopy.CheckPolicy,
-                PublicKey = iteOmCopy.PublicKey
+                Id = itemToCopy.Id,
+                ContainerId = itemToCopy.ContainerId,
+                BaseContainerItemId = itemToCopy.BaseContainerItemId,
+                AllowOnlyGeneratedPasswords = itemToCopy.AllowOnlyGeneratedPasswords,
+                AllowedChars = itemToCopy.AllowedChars,
+                ChangedOrganisationUnitId = itemToCopy.ChangedOrganisationUnitId,
+                DataRights = itemToCopy.DataRights,
+                DataTags = itemToCopy.DataTags,
+                Description = itemToCopy.Description,
+                IsFavorite = itemToCopy.IsFavorite,
+                Mandatory = itemToCopy.Mandatory,
+                MaxLength = itemToCopy.MaxLength,
+                MinLength = itemToCopy.MinLength,
+                Name = itemToCopy.Name,
+                NoPermission = itemToCopy.NoPermission,
+                Position = itemToCopy.Position,
+                Quality = itemToCopy.Quality,
+                Regex = itemToCopy.Regex,
+                SecretValueRequiredReason = itemToCopy.SecretValueRequiredReason,
+                TimeStamp = itemToCopy.TimeStamp,
+                ValidTimeStamp = itemToCopy.ValidTimeStamp,
+                Value = itemToCopy.Value,
+                ValueBool = itemToCopy.ValueBool,
+                ValueDate = itemToCopy.ValueDate,
+                ValueDecimal = itemToCopy.ValueDecimal,
+                ValueInt = itemToCopy.ValueInt,
+                ListItems = itemToCopy.ListItems,
+                PolicyId = itemToCopy.PolicyId,
+                Policy = itemToCopy.Policy,
+                DeletedInOfflineMode = itemToCopy.DeletedInOfflineMode,
+                LastOfflineChangeTime = itemToCopy.LastOfflineChangeTime,
+                CheckPolicy = itemToCopy.CheckPolicy,
+                PublicKey = itemToCopy.PublicKey
             };
 
             return item;
