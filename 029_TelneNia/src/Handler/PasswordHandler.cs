@@ -414,22 +414,21 @@ namespace TelneNia.Handler
             // from the plain value before it is encrypted.
             foreach (var item in password.ContainerItems.Where(i => i.ContainerItem.IsEncrypted() && i.ContainerItem.EntityState != OmEntityWithStringId.EntityStates.Deleted && i.PasswordValue != null))
             {
-                var item1 = item;
                 // Matching is by name, so only the first item with that name gets the quality
                 // value.
-                var containerItem = password.Container.Items.FirstOrDefault(i => i.Name.Equals(item1.ContainerItem.Name));
+                var containerItem = password.Container.Items.FirstOrDefault(i => i.Name.Equals(item.ContainerItem.Name));
                 if (containerItem != null)
                 {
-                    containerItem.Quality = new PasswordGenerator(null).CheckPasswordStrength(item1.PasswordValue);
+                    containerItem.Quality = new PasswordGenerator(null).CheckPasswordStrength(item.PasswordValue);
                 }
 
                 // Stays null unless EncryptItemValue creates a new key pair. Items that already
                 // had a public key therefore get no PrivateKey and no data-right update.
                 byte[] privateKey = null;
 
-                EncryptItemValue(item1.ContainerItem, item1.PasswordValue.GetBytes(), ref privateKey);
+                EncryptItemValue(item.ContainerItem, item.PasswordValue.GetBytes(), ref privateKey);
 
-                item1.PrivateKey = privateKey;
+                item.PrivateKey = privateKey;
             }
 
             return password;
@@ -527,15 +526,14 @@ namespace TelneNia.Handler
 
             foreach (var item in containerItems)
             {
-                var item1 = item;
                 // The new private key is encrypted with the public key of the current user's read
                 // right. If there is no such right, the key is not stored.
-                var legitimateDataRight = rightHandler.GetLegitimateDataRight(item1.ContainerItem.Id, Connection.User.Id, OmRights.RightRead);
+                var legitimateDataRight = rightHandler.GetLegitimateDataRight(item.ContainerItem.Id, Connection.User.Id, OmRights.RightRead);
 
                 if (legitimateDataRight != null)
                 {
-                    var publicKey = item1.PrivateKey == null ? null : JalrotorEncryption.EncryptWithPublicKey(legitimateDataRight.LegitimatePublicKey, item1.PrivateKey);
-                    rightHandler.UpdateLegitimateDataRightKey(item1.ContainerItem.Id, legitimateDataRight.LegitimateId, publicKey);
+                    var publicKey = item.PrivateKey == null ? null : JalrotorEncryption.EncryptWithPublicKey(legitimateDataRight.LegitimatePublicKey, item.PrivateKey);
+                    rightHandler.UpdateLegitimateDataRightKey(item.ContainerItem.Id, legitimateDataRight.LegitimateId, publicKey);
                 }
             }
 
@@ -552,10 +550,8 @@ namespace TelneNia.Handler
 
             foreach (var item in containerItems)
             {
-                var item1 = item;
-
                 // Matching is by name, so only the first item with a given name is updated.
-                var containerItem = password.Container.Items.FirstOrDefault(i => i.Name == item1.ContainerItem.Name);
+                var containerItem = password.Container.Items.FirstOrDefault(i => i.Name == item.ContainerItem.Name);
 
                 if (containerItem == null)
                 {
@@ -563,8 +559,8 @@ namespace TelneNia.Handler
                 }
 
                 // Keeps the previously stored value before PasswordValue overwrites it.
-                item1.PasswordHash = containerItem.Value;
-                containerItem.Value = item1.PasswordValue;
+                item.PasswordHash = containerItem.Value;
+                containerItem.Value = item.PasswordValue;
 
             }
 
