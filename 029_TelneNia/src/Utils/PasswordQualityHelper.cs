@@ -21,17 +21,17 @@ namespace TelneNia.Utils
             var handlerSession = HandlerManager.GetSession(sessionId);
             // Thresholds are read per call for the session's current user, so a change to the
             // option applies on the next call.
-            var option1 = handlerSession.OptionHandler.GetOption("PasswordQualityLevel1", handlerSession.CurrentUser) as OmOptionInteger;
-            var option2 = handlerSession.OptionHandler.GetOption("PasswordQualityLevel2", handlerSession.CurrentUser) as OmOptionInteger;
-            if (option1 == null || option2 == null)
+            var passwordQualityLevel1 = handlerSession.OptionHandler.GetOption("PasswordQualityLevel1", handlerSession.CurrentUser) as OmOptionInteger;
+            var passwordQualityLevel2 = handlerSession.OptionHandler.GetOption("PasswordQualityLevel2", handlerSession.CurrentUser) as OmOptionInteger;
+            if (passwordQualityLevel1 == null || passwordQualityLevel2 == null)
                 return 0;
             if (qualityPoints <= 0)
                 return 0;
-            if (qualityPoints <= option1.ValueInteger)
+            if (qualityPoints <= passwordQualityLevel1.ValueInteger)
                 return 1;
-            if (qualityPoints > option1.ValueInteger && qualityPoints < option2.ValueInteger)
+            if (qualityPoints > passwordQualityLevel1.ValueInteger && qualityPoints < passwordQualityLevel2.ValueInteger)
                 return 2;
-            return qualityPoints >= option2.ValueInteger
+            return qualityPoints >= passwordQualityLevel2.ValueInteger
                        ? 3
                        : 0;
         }
@@ -44,17 +44,17 @@ namespace TelneNia.Utils
         public static string GetPasswordQualityLevelText(OmSessionId sessionId, int qualityPoints)
         {
             var handlerSession = HandlerManager.GetSession(sessionId);
-            var option1 = handlerSession.OptionHandler.GetOption("PasswordQualityLevel1", handlerSession.CurrentUser) as OmOptionInteger;
-            var option2 = handlerSession.OptionHandler.GetOption("PasswordQualityLevel2", handlerSession.CurrentUser) as OmOptionInteger;
-            if (option1 == null || option2 == null)
+            var passwordQualityLevel1 = handlerSession.OptionHandler.GetOption("PasswordQualityLevel1", handlerSession.CurrentUser) as OmOptionInteger;
+            var passwordQualityLevel2 = handlerSession.OptionHandler.GetOption("PasswordQualityLevel2", handlerSession.CurrentUser) as OmOptionInteger;
+            if (passwordQualityLevel1 == null || passwordQualityLevel2 == null)
                 return null;
             if (qualityPoints <= 0)
                 return string.Empty;
-            if (qualityPoints <= option1.ValueInteger)
+            if (qualityPoints <= passwordQualityLevel1.ValueInteger)
                 return HandlerResource.PasswordQualityLevel0Name;
-            if (qualityPoints > option1.ValueInteger && qualityPoints < option2.ValueInteger)
+            if (qualityPoints > passwordQualityLevel1.ValueInteger && qualityPoints < passwordQualityLevel2.ValueInteger)
                 return HandlerResource.PasswordQualityLevel1Name;
-            return qualityPoints >= option2.ValueInteger
+            return qualityPoints >= passwordQualityLevel2.ValueInteger
                        ? HandlerResource.PasswordQualityLevel2Name
                        : null;
         }
