@@ -201,18 +201,18 @@ namespace TelneNia.Handler
             {
                 // Each row starts with fixed keys for id, timestamp and organisational unit; a
                 // missing unit id is looked up as Guid.Empty.
-                IDictionary<string, object> expatifier = new ExpandoObject();
-                expatifier["bc2a41d46f494f23bdd9421a97da8df8"] = new ExpandoStringObject { Value = Convert.ToString(data.Id) };
-                expatifier["psrDataTimeStamp"] = new ExpandoDateObject { Value = data.TimeStamp?.ToString(CultureInfo.CurrentCulture) };
-                expatifier["psrDataChangedOrganisationUnit"] = new ExpandoStringObject { Value = ouHandler.GetCachedOrganisationUnitName(data.ChangedOrganisationUnitId ?? Guid.Empty) };
-                expatifier["psrDataName"] = new ExpandoStringObject { Value = data.DataName() };
+                IDictionary<string, object> expando = new ExpandoObject();
+                expando["bc2a41d46f494f23bdd9421a97da8df8"] = new ExpandoStringObject { Value = Convert.ToString(data.Id) };
+                expando["psrDataTimeStamp"] = new ExpandoDateObject { Value = data.TimeStamp?.ToString(CultureInfo.CurrentCulture) };
+                expando["psrDataChangedOrganisationUnit"] = new ExpandoStringObject { Value = ouHandler.GetCachedOrganisationUnitName(data.ChangedOrganisationUnitId ?? Guid.Empty) };
+                expando["psrDataName"] = new ExpandoStringObject { Value = data.DataName() };
                 // The validity column appears only for rows that have one, so rows can differ in
                 // their keys.
                 if (data.ValidTimeStamp != null)
                 {
-                    expatifier["psrDataValidTimeStampUtc"] = new ExpandoDateObject { Value = data.ValidTimeStamp.ToString() };
+                    expando["psrDataValidTimeStampUtc"] = new ExpandoDateObject { Value = data.ValidTimeStamp.ToString() };
                 }
-                result.Add((ExpandoObject)expatifier);
+                result.Add((ExpandoObject)expando);
             }
 
             return result;
@@ -328,16 +328,16 @@ namespace TelneNia.Handler
 
             foreach (var data in containerList)
             {
-                IDictionary<string, object> expatifier = new ExpandoObject();
-                expatifier["bc2a41d46f494f23bdd9421a97da8df8"] = new ExpandoStringObject { Value = Convert.ToString(data.Id) };
-                expatifier["psrDataTimeStamp"] = new ExpandoDateObject { Value = data.TimeStamp?.ToString(CultureInfo.CurrentCulture) };
-                expatifier["psrDataChangedOrganisationUnit"] = new ExpandoStringObject { Value = ouHandler.GetCachedOrganisationUnitName(data.ChangedOrganisationUnitId ?? Guid.Empty) };
+                IDictionary<string, object> expando = new ExpandoObject();
+                expando["bc2a41d46f494f23bdd9421a97da8df8"] = new ExpandoStringObject { Value = Convert.ToString(data.Id) };
+                expando["psrDataTimeStamp"] = new ExpandoDateObject { Value = data.TimeStamp?.ToString(CultureInfo.CurrentCulture) };
+                expando["psrDataChangedOrganisationUnit"] = new ExpandoStringObject { Value = ouHandler.GetCachedOrganisationUnitName(data.ChangedOrganisationUnitId ?? Guid.Empty) };
                 if (data.ValidTimeStamp != null)
                 {
-                    expatifier["psrDataValidTimeStampUtc"] = new ExpandoDateObject { Value = data.ValidTimeStamp.ToString() };
+                    expando["psrDataValidTimeStampUtc"] = new ExpandoDateObject { Value = data.ValidTimeStamp.ToString() };
                 }
-                expatifier["psrDataTags"] = new ExpandoDataTagsObject { DataTags = data.DataTags };
-                expatifier["psrFormular"] = new ExpandoStringObject { Value = data.Info?.BaseContainerName };
+                expando["psrDataTags"] = new ExpandoDataTagsObject { DataTags = data.DataTags };
+                expando["psrFormular"] = new ExpandoStringObject { Value = data.Info?.BaseContainerName };
 
                 switch (data.ContainerType)
                 {
@@ -350,21 +350,21 @@ namespace TelneNia.Handler
                                 continue;
                             }
 
-                            FillPasswordExpandoItem(ref expatifier, data);
+                            FillPasswordExpandoItem(ref expando, data);
                             break;
                         }
                     case OmContainerBase.OmContainerType.ContainerDocument:
                     case OmContainerBase.OmContainerType.ContainerFormular:
                         {
-                            expatifier["psrDataName"] = new ExpandoStringObject { Value = data.DataName() };
+                            expando["psrDataName"] = new ExpandoStringObject { Value = data.DataName() };
                             break;
                         }
                 }
-                foreach (var key in new[] { "psrDataName", "psrDataValidTimeStampUtc" }.Where(key => expatifier.ContainsKey(key) && !_allFields.ContainsKey(key)))
+                foreach (var key in new[] { "psrDataName", "psrDataValidTimeStampUtc" }.Where(key => expando.ContainsKey(key) && !_allFields.ContainsKey(key)))
                 {
-                    _allFields.Add(key, Activator.CreateInstance(expatifier[key].GetType()));
+                    _allFields.Add(key, Activator.CreateInstance(expando[key].GetType()));
                 }
-                result.Add((ExpandoObject)expatifier);
+                result.Add((ExpandoObject)expando);
             }
 
             // Grids usually take their columns from the first row, so every field seen in any row
