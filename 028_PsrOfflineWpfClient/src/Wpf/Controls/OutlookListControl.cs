@@ -29,10 +29,10 @@ namespace PsrOfflineWpfClient.Wpf.Controls {
 			// The first layout captured, before any saved options are applied, is the fallback
 			// used by ResetColumns when no options exist.
 			if (DefaultLayout == null) {
-				var stream1 = new MemoryStream();
-				SaveLayoutToStream(stream1);
-				stream1.Seek(0, SeekOrigin.Begin);
-				var text = new StreamReader(stream1).ReadToEnd();
+				var stream = new MemoryStream();
+				SaveLayoutToStream(stream);
+				stream.Seek(0, SeekOrigin.Begin);
+				var text = new StreamReader(stream).ReadToEnd();
 				DefaultLayout = text;
 			}
 			ConfigureColumns();
