@@ -32,8 +32,7 @@ namespace PsrOfflineWpfClient.Wpf.Controls {
 				var stream = new MemoryStream();
 				SaveLayoutToStream(stream);
 				stream.Seek(0, SeekOrigin.Begin);
-				var text = new StreamReader(stream).ReadToEnd();
-				DefaultLayout = text;
+				DefaultLayout = new StreamReader(stream).ReadToEnd();
 			}
 			ConfigureColumns();
 		}
