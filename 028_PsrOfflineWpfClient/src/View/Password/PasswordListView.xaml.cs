@@ -14,6 +14,7 @@ using TelneNia.Singletons;
 using TelneNia.Utils;
 using PelreTec.Structure;
 using PsrOfflineWpfClient.ViewModel.Password;
+using PsrOfflineWpfClient.Wpf.Controls;
 using PsrOfflineWpfClient.Wpf.Utils;
 using AlleLio.Language;
 
@@ -46,7 +47,7 @@ namespace PsrOfflineWpfClient.View.Password
 			{
 				if (OptionWpfHelper.ShowTableViewInOutlookGrids)
 				{
-					if (e.NewSize.Width >= 480d)
+					if (e.NewSize.Width >= OutlookListControl.ColumnTemplateWidth)
 					{
 						PasswordGrid.Visibility = Visibility.Visible;
 						PasswordList.Visibility = Visibility.Collapsed;
