@@ -58,7 +58,7 @@ namespace PsrOfflineWpfClient.Wpf.ExceptionHandling
                                                               title,
                                                               MessageBoxImage.Warning, MessageBoxButton.OK, OptionWpfHelper.ApplicationUiScale);
             }
-            else if (exception is JalrotorException mtoException && (int)mtoException.ExceptionCode == 110001)
+            else if (exception is JalrotorException mtoException && mtoException.ExceptionCode == JalrotorExceptionCode.ConnectionToServerDown)
             {
                 ShowServerDownMessage(exceptionText);
             }
