@@ -15,6 +15,7 @@ using TelneNia.BindingObjects;
 using TelneNia.Model;
 using TelneNia.Utils;
 using PelreTec.Structure;
+using PsrOfflineWpfClient.Base;
 using PsrOfflineWpfClient.ViewModel.Tag;
 using PsrOfflineWpfClient.Wpf.ExceptionHandling;
 using PsrOfflineWpfClient.Wpf.Helper;
@@ -557,9 +558,9 @@ namespace PsrOfflineWpfClient.ViewModel.Base
             }
         }
 
-        public int DefaultMinWidth => 280;
+        public int DefaultMinWidth => ConstReadingArea.DefaultWidth;
 
-        public int DefaultMinHeight => 280;
+        public int DefaultMinHeight => ConstReadingArea.DefaultHeight;
 
         private PsrListModelBase ListBaseModel { get; }
 
@@ -654,7 +655,7 @@ namespace PsrOfflineWpfClient.ViewModel.Base
             // negative stored value back into NaN.
             if (double.IsNaN(ListSize))
             {
-                ListSize = -1;
+                ListSize = ConstReadingArea.DefaultNaNValue;
             }
             // Remembering the stored value stops the ListSize setter from scheduling a second save
             // of the same size.
@@ -681,7 +682,7 @@ namespace PsrOfflineWpfClient.ViewModel.Base
 
                 // The ListSize assignment above can already have restarted the timer. The NaN
                 // check here catches a NaN that may have arrived since then.
-                OptionWpfHelper.UpdateOption<OmOptionDouble>(GridWidthOptionName, null, OmOptionGroup.OptionGroupSystem, double.IsNaN(ListSize) ? -1 : ListSize, ListBaseModel.CurrentUser.Id);
+                OptionWpfHelper.UpdateOption<OmOptionDouble>(GridWidthOptionName, null, OmOptionGroup.OptionGroupSystem, double.IsNaN(ListSize) ? ConstReadingArea.DefaultNaNValue : ListSize, ListBaseModel.CurrentUser.Id);
             }
             catch (Exception ex)
             {
