@@ -4,43 +4,43 @@ namespace AlleRo
 {
     public static class HelperExtensions
     {
-        public static bool DateEquals(this DateTime? obj1, DateTime? obj2)
+        public static bool DateEquals(this DateTime? date, DateTime? otherDate)
         {
-            if (obj1 != null && obj2 != null)
-                return obj1.Value.DateEquals(obj2.Value);
+            if (date != null && otherDate != null)
+                return date.Value.DateEquals(otherDate.Value);
 
             // Reached when at least one side is null, so two nulls are equal and a null never
             // equals a value.
-            return (obj1 == obj2);
+            return (date == otherDate);
         }
-        public static bool DateEquals(this DateTime obj1, DateTime? obj2)
+        public static bool DateEquals(this DateTime date, DateTime? otherDate)
         {
-            if (obj2 == null)
+            if (otherDate == null)
                 return false;
 
-            return obj1.DateEquals(obj2.Value);
+            return date.DateEquals(otherDate.Value);
         }
         /// <summary>
         /// Compares two instants after converting both to UTC, treating them as equal when they
         /// differ by at most 0.4 seconds.
         /// </summary>
-        public static bool DateEquals(this DateTime obj1, DateTime obj2)
+        public static bool DateEquals(this DateTime date, DateTime otherDate)
         {
-            if (obj1.Kind == DateTimeKind.Local)
-                obj1 = obj1.ToUniversalTime();
+            if (date.Kind == DateTimeKind.Local)
+                date = date.ToUniversalTime();
 
-            if (obj2.Kind == DateTimeKind.Local)
-                obj2 = obj2.ToUniversalTime();
+            if (otherDate.Kind == DateTimeKind.Local)
+                otherDate = otherDate.ToUniversalTime();
 
             // Unspecified values are taken as local time by ToUniversalTime, so they get shifted
             // by the local offset here.
-            if (obj1.Kind == DateTimeKind.Unspecified)
-                obj1 = obj1.ToUniversalTime();
+            if (date.Kind == DateTimeKind.Unspecified)
+                date = date.ToUniversalTime();
 
-            if (obj2.Kind == DateTimeKind.Unspecified)
-                obj2 = obj2.ToUniversalTime();
+            if (otherDate.Kind == DateTimeKind.Unspecified)
+                otherDate = otherDate.ToUniversalTime();
 
-            if (Math.Abs((obj1 - obj2).TotalSeconds) > 0.4)
+            if (Math.Abs((date - otherDate).TotalSeconds) > 0.4)
                 return false;
 
             return true;
