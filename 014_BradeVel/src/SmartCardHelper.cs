@@ -290,12 +290,12 @@ namespace BradeVel
                         throw new Win32Exception(Marshal.GetLastWin32Error());
                     }
 
-                    var str1 = new StringBuilder((int)(tempLen + 1));
+                    var containerName = new StringBuilder((int)(tempLen + 1));
                     // The loop ends on the first failure. Only "no more items" counts as the
                     // normal end; any other error is raised.
-                    while (NativeMethods.CryptGetProvParam(tempHandle, NativeMethods.PpEnumcontainers, str1, ref tempLen, tempFlags))
+                    while (NativeMethods.CryptGetProvParam(tempHandle, NativeMethods.PpEnumcontainers, containerName, ref tempLen, tempFlags))
                     {
-                        returnValue.Add(str1.ToString());
+                        returnValue.Add(containerName.ToString());
                         tempFlags = NativeMethods.CryptNext;
                     }
                     var tempError = Marshal.GetLastWin32Error();
