@@ -138,7 +138,7 @@ public static class JsonSerializer
             Converters = Converters
         };
 
-        // temp hack to convert MtoObjectLib to AlleRo
+        // Type names stored under the old name MtoObjectLib are read as AlleRo types
         json = Regex.Replace(json, @"\bMtoObjectLib\b", "AlleRo");
         return JsonConvert.DeserializeObject<T>(json, options);
     }
