@@ -24,10 +24,10 @@ public class IpEndPointConverter : JsonConverter {
 
         JObject jo = JObject.Load(reader);
 
-        var address1 = jo["Address"]!.ToObject<IPAddress>(serializer);
-        var port1 = (int)jo["Port"]!;
+        var address = jo["Address"]!.ToObject<IPAddress>(serializer);
+        var port = (int)jo["Port"]!;
 
-        return new IPEndPoint(address1!, port1);
+        return new IPEndPoint(address!, port);
     }
 
     public override bool CanConvert(Type objectType)
