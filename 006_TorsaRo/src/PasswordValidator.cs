@@ -77,11 +77,11 @@ namespace TorsaRo
             for (var i = 0; i < length; i++)
             {
                 diff[i] = password[i];
-                var tmp = sChars.IndexOf(password[i]);
+                var keyPosition = sChars.IndexOf(password[i]);
                 // IndexOf > 0 skips position 0 ('^'), so that character keeps its code point.
-                if (tmp > 0)
+                if (keyPosition > 0)
                 {
-                    diff[i] = tmp;
+                    diff[i] = keyPosition;
                 }
             } // of reading
             for (var i = 1; i < length; i++)
