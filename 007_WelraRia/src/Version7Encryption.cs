@@ -75,20 +75,20 @@ namespace WelraRia
         /// <summary>
         /// Each char becomes its code point in lowercase hex without padding, and then pairs of
         /// digits are parsed back into bytes. Example: "AB" gives "4142", which gives { 0x41, 0x42
-        /// }. When the total digit count is odd, num / 2 drops the last digit.
+        /// }. When the total digit count is odd, digitCount / 2 drops the last digit.
         /// </summary>
         private static byte[] ToHex(string plain)
         {
             string hexBinary = "";
             foreach (Char c in plain)
             {
-                int tmp = Convert.ToInt32(c);
-                hexBinary = hexBinary + tmp.ToString("x");
+                int codePoint = Convert.ToInt32(c);
+                hexBinary = hexBinary + codePoint.ToString("x");
             }
-            int num = hexBinary.Length;
-            byte[] toReturn = new byte[num / 2];
+            int digitCount = hexBinary.Length;
+            byte[] toReturn = new byte[digitCount / 2];
 
-            for (int i = 0; i + 1 < num; i += 2)
+            for (int i = 0; i + 1 < digitCount; i += 2)
             {
                 toReturn[i / 2] = Convert.ToByte(hexBinary.Substring(i, 2), 16);
             }
