@@ -1,34 +1,35 @@
-using PsrAuthenticationObjectLib.Authentication.Interfaces;
-using PsrAuthenticationObjectLib.Authentication.Request;
-using System;
-using System.Runtime.Serialization;
+using PsrAuthenticationObjectLib.Authentication.AuthRequirement.AuthConfigRequirement;
 using MiriTra;
 using MtoFido2.Objects;
-using PsrAuthenticationObjectLib.Authentication.AuthRequirement.AuthConfigRequirement;
+using System;
+using System.Runtime.Serialization;
 
 namespace PsrAuthenticationObjectLib.Authentication.AuthConfiguration
 {
     /// <summary>
-    /// Declared in the AuthConfiguration namespace although it sits in another folder.
+    /// Serialized with DataContract, so only members marked DataMember cross the wire; AuthType is
+    /// computed and never sent.
     /// </summary>
     [DataContract]
     public class Fido2AuthenticationConfiguration : AuthenticationConfiguration
     {
+        public override AuthTypes AuthType => AuthTypes.Fido2;
 
-        /// <summary>
-        /// Options and their server signature travel together so the reply can be checked as
-        /// unaltered.
-        /// </summary>
         [DataMember]
         public CredentialCreateOptions CredentialCreateOptions { get; set; }
+
+        [DataMember]
+        public AuthenticatorAttestationRawResponse AuthenticatorAttestationRawResponse { get; set; }
+
         [DataMember]
         public byte[] CredentialCreateOptionsSignature { get; set; }
 
+        /// <summary>
+        /// Pairs this configuration with its requirement type; both must change together.
+        /// </summary>
         public override Type GetConfigurationRequirementType()
         {
             return typeof(Fido2ConfigurationRequirement);
         }
-
-        public override AuthTypes AuthType => AuthTypes.Fido2;
     }
 }

@@ -1,35 +1,34 @@
-using PsrAuthenticationObjectLib.Authentication.AuthRequirement.AuthConfigRequirement;
-using MiriTra;
-using MtoFido2.Objects;
+using PsrAuthenticationObjectLib.Authentication.Interfaces;
+using PsrAuthenticationObjectLib.Authentication.Request;
 using System;
 using System.Runtime.Serialization;
+using MiriTra;
+using MtoFido2.Objects;
+using PsrAuthenticationObjectLib.Authentication.AuthRequirement.AuthConfigRequirement;
 
 namespace PsrAuthenticationObjectLib.Authentication.AuthConfiguration
 {
     /// <summary>
-    /// Serialized with DataContract, so only members marked DataMember cross the wire; AuthType is
-    /// computed and never sent.
+    /// Declared in the AuthConfiguration namespace although it sits in another folder.
     /// </summary>
     [DataContract]
     public class Fido2AuthenticationConfiguration : AuthenticationConfiguration
     {
-        public override AuthTypes AuthType => AuthTypes.Fido2;
 
+        /// <summary>
+        /// Options and their server signature travel together so the reply can be checked as
+        /// unaltered.
+        /// </summary>
         [DataMember]
         public CredentialCreateOptions CredentialCreateOptions { get; set; }
-
-        [DataMember]
-        public AuthenticatorAttestationRawResponse AuthenticatorAttestationRawResponse { get; set; }
-
         [DataMember]
         public byte[] CredentialCreateOptionsSignature { get; set; }
 
-        /// <summary>
-        /// Pairs this configuration with its requirement type; both must change together.
-        /// </summary>
         public override Type GetConfigurationRequirementType()
         {
             return typeof(Fido2ConfigurationRequirement);
         }
+
+        public override AuthTypes AuthType => AuthTypes.Fido2;
     }
 }
