@@ -125,13 +125,13 @@ namespace AlleRo
             //find all the possible masks based on the nmask
             var masks = GetMasks(nmask, 0);
             // Keeps only the network part of the address, so host bits in Network are ignored.
-            var network2 = mask & network;
+            var networkPart = mask & network;
             var allRanges = new List<IPAddress>();
 
             // add all the net numbers or masks
             foreach (var item in masks)
             {
-                var ipAddr = new IPAddress(item | network2);
+                var ipAddr = new IPAddress(item | networkPart);
                 allRanges.Add(ipAddr);
             }
             return allRanges;
