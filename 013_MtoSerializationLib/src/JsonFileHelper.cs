@@ -13,8 +13,8 @@ public static class JsonFileHelper {
         }
         try
         {
-            var obj = File.ReadAllText(path);
-            return JsonSerializer.DeserializeObject<T>(obj);
+            var json = File.ReadAllText(path);
+            return JsonSerializer.DeserializeObject<T>(json);
         }
         catch (Exception ex)
         {
