@@ -30,7 +30,7 @@ namespace BradeVel
             if (!bezeichnung.EndsWith("=")) { bezeichnung += "="; }
             if (!nameInfo.Contains(bezeichnung)) { return new List<string>(); }
 
-            var ructionurnActionInformation = new List<string>();
+            var values = new List<string>();
             // Both offsets are ordinal positions in the same string, so the value starts right
             // after the first "KEY=" and runs up to the next comma. Example: "CN=AB, DC=X" with
             // "CN" gives offset 3 and length 2.
@@ -41,21 +41,21 @@ namespace BradeVel
             if (tempLen == 0) { return null; }
             if (tempLen > 0)
             {
-                ructionurnActionInformation.Add(
+                values.Add(
                     toUpper ? nameInfo.Substring(tempOffset, tempLen).ToUpperInvariant() : nameInfo.Substring(tempOffset, tempLen)
                 );
                 // The recursion only scans the text after the current value, so each occurrence is
                 // collected once. The nested call does not pass toUpper, so later values are
                 // always upper-cased.
                 var returnValue = ParseNameInfo(nameInfo.Substring(tempOffset + tempLen), bezeichnung);
-                if (returnValue != null) { ructionurnActionInformation.AddRange(returnValue); }
+                if (returnValue != null) { values.AddRange(returnValue); }
             }
             else
             {
                 // Without a following comma, the value is taken to run to the end of the string.
-                ructionurnActionInformation.Add(toUpper ? nameInfo.Substring(tempOffset).ToUpperInvariant() : nameInfo.Substring(tempOffset));
+                values.Add(toUpper ? nameInfo.Substring(tempOffset).ToUpperInvariant() : nameInfo.Substring(tempOffset));
             }
-            return ructionurnActionInformation;
+            return values;
         }
 
         private static bool IsValidRegex(string regex)
