@@ -278,7 +278,7 @@ namespace PrisaRio
                 .Select(level => level.ToString())
                 .ToList();
             // Zero as the lowest level means nothing is filtered out.
-            if(miniumLevel == 0)
+            if(miniumLevel == EscalationLevels.DebugMessage)
                 Console.WriteLine("Es werden alle Meldungen angezeigt");
             else
                 Console.WriteLine(@"Es werden nur noch folgende Meldungslevels angezeigt: {0}", string.Join(", ", asText));
