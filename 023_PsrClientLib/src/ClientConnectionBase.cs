@@ -711,9 +711,9 @@ namespace PsrClientLib
                     .ResourceManager.GetString(code) ?? $"Resource not found: {code}", fEx.ClientFileVersion, fEx.MinimumAllowedClientFileVersion, fEx.ServerFileVersion), fEx);
             }
 
-            if (exc.InnerException is FaultException fEx2)
+            if (exc.InnerException is FaultException innerFault)
             {
-                switch (fEx2.Code.Name)
+                switch (innerFault.Code.Name)
                 {
                     case "PsrFaultCodeUserOrPasswordWrong":
                         return new LoginException(string.Format(ConnectionResource.WrongLoginData, string.Empty));
@@ -721,9 +721,9 @@ namespace PsrClientLib
                         return new LoginException(ExceptionResource.AuthenticationUserIsDeactivatedOrExpired);
                     case "PsrFaultCodeUserIsLocked":
                         // The fault code namespace is passed along as the inner exception message.
-                        return new LoginException(fEx2.Message, new Exception(fEx2.Code.Namespace));
+                        return new LoginException(innerFault.Message, new Exception(innerFault.Code.Namespace));
                     default:
-                        return new LoginException(string.Format(ConnectionResource.WrongLoginData, fEx2.Code.Name + " - " + exc.InnerException?.Message));
+                        return new LoginException(string.Format(ConnectionResource.WrongLoginData, innerFault.Code.Name + " - " + exc.InnerException?.Message));
                 }
             }
 
