@@ -149,8 +149,8 @@ namespace PsrClientLib
                 // Opening a UDP client sends no packet. It only makes the OS pick the local
                 // address it would use to reach the host, so the MAC address below is the one for
                 // the interface facing the server. Port 1 only fills the endpoint.
-                UdpClient u = new UdpClient(hostIp, 1);
-                IPAddress localAddr = ((IPEndPoint)u.Client.LocalEndPoint).Address;
+                UdpClient udpClient = new UdpClient(hostIp, 1);
+                IPAddress localAddr = ((IPEndPoint)udpClient.Client.LocalEndPoint).Address;
 
                 // If more than one interface carries the local address, the last match wins. If
                 // none matches, the MAC address stays an empty string.
