@@ -30,10 +30,10 @@ namespace TorsaRo
 
         public double CalculatePasswordQuality(string password)
         {
-            var r = Zxcvbn.Instance.EvaluatePassword(password, null);
+            var result = Zxcvbn.Instance.EvaluatePassword(password, null);
             // Scale is 7.5 per decade of crack time: 10^8 gives 60, and 10^14 or more is capped at
             // 100. Crack times under 1 give negative logs and are clamped to 0.
-            var StrenghtZxcvbn = Math.Log10(r.CrackTime) * 7.5;
+            var StrenghtZxcvbn = Math.Log10(result.CrackTime) * 7.5;
             if (StrenghtZxcvbn < 0)
             {
                 StrenghtZxcvbn = 0;
@@ -47,12 +47,12 @@ namespace TorsaRo
 
         public List<Suggestion> GetPasswordSuggestions(string password)
         {
-            var z = Zxcvbn.Instance;
-            if (z == null)
+            var zxcvbn = Zxcvbn.Instance;
+            if (zxcvbn == null)
             {
                 return null;
             }
-            var result = z.EvaluatePassword(password, null);
+            var result = zxcvbn.EvaluatePassword(password, null);
             if (result == null)
             {
                 return null;
@@ -117,12 +117,12 @@ namespace TorsaRo
             }
             for (var i = 0; i < length; i++)
             {
-                var o = passwordBytes[i];
-                if (o < 0)
+                var symbol = passwordBytes[i];
+                if (symbol < 0)
                 {
-                    o = arSeen.Length + o;
+                    symbol = arSeen.Length + symbol;
                 }
-                arSeen[o] = arSeen[o] + 1;
+                arSeen[symbol] = arSeen[symbol] + 1;
             }
             var max = 65535;
             for (var i = 0; i < max; i++)
