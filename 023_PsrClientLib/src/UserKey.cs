@@ -168,9 +168,9 @@ namespace PsrClientLib
             if (release == null)
                 return null;
 
-            Key k1 = Keys.FirstOrDefault(l => l.Id == release.LegitimateId);
+            Key ownKey = Keys.FirstOrDefault(l => l.Id == release.LegitimateId);
 
-            if (k1 == null)
+            if (ownKey == null)
                 return null;
 
             // The right must belong to this seal and be addressed to one of our keys.
@@ -181,7 +181,7 @@ namespace PsrClientLib
 
             try
             {
-                return JalrotorEncryption.DecryptWithPrivateKey(JalrotorEncryption.DecryptWithPrivateKey(k1.Rsa, release.LegitimateSealKey), right.RightKey);
+                return JalrotorEncryption.DecryptWithPrivateKey(JalrotorEncryption.DecryptWithPrivateKey(ownKey.Rsa, release.LegitimateSealKey), right.RightKey);
             }
             catch (Exception)
             {
