@@ -21,16 +21,16 @@ namespace EvbeRio.Helpers
         {
             
             // If no encoder matches, null reaches Save.
-            ImageCodecInfo jpegEncoder = GetEncoderInfo(mimeType);
+            ImageCodecInfo mimeTypeEncoder = GetEncoderInfo(mimeType);
             System.Drawing.Imaging.Encoder encoder =  System.Drawing.Imaging.Encoder.Quality;
             EncoderParameters encoderParams = new EncoderParameters(1);
             // Quality is a long, which selects the Int64 parameter type GDI+ expects; JPEG uses 0
             // to 100.
-            EncoderParameter Qualit = new EncoderParameter(encoder, quality);
-            encoderParams.Param[0] = Qualit;
+            EncoderParameter qualityParameter = new EncoderParameter(encoder, quality);
+            encoderParams.Param[0] = qualityParameter;
             // save the image into a memory stream and retrieve the byte stream
             MemoryStream memStream = new MemoryStream();
-            bitmap.Save(memStream, jpegEncoder, encoderParams);
+            bitmap.Save(memStream, mimeTypeEncoder, encoderParams);
             // ToArray copies the whole buffer whatever the position, so the rewind has no effect
             // on the result.
             memStream.Position = 0;
