@@ -172,7 +172,7 @@ namespace TorsaRo
 
                 using (var fs = File.OpenWrite(cipherFileName))
                 {
-                    fs.Write(BitConverter.GetBytes((int) 0), 0, 4);
+                    fs.Write(BitConverter.GetBytes(0), 0, 4);
                     fs.Write(salt, 0, 16);
                     // Exactly 128 bytes are written, so this layout only fits an RSA key whose
                     // encrypted block is 128 bytes.
@@ -220,7 +220,7 @@ namespace TorsaRo
                 {
                     // Version 1 marks a password file; the header is 4 + 16 + 16 = 36 bytes, the
                     // offset used below and in DecryptFileWithPassword.
-                    fs.Write(BitConverter.GetBytes((int)1), 0, 4);
+                    fs.Write(BitConverter.GetBytes(1), 0, 4);
                     fs.Write(salt, 0, 16);
                     fs.Write(iv, 0, 16);
                 }
