@@ -149,8 +149,8 @@ namespace PsrClientLib
                 // Opening a UDP client sends no packet. It only makes the OS pick the local
                 // address it would use to reach the host, so the MAC address below is the one for
                 // the interface facing the server. Port 1 only fills the endpoint.
-                UdpClient u = new UdpClient(hostIp, 1);
-                IPAddress localAddr = ((IPEndPoint)u.Client.LocalEndPoint).Address;
+                UdpClient udpClient = new UdpClient(hostIp, 1);
+                IPAddress localAddr = ((IPEndPoint)udpClient.Client.LocalEndPoint).Address;
 
                 // If more than one interface carries the local address, the last match wins. If
                 // none matches, the MAC address stays an empty string.
@@ -711,9 +711,9 @@ namespace PsrClientLib
                     .ResourceManager.GetString(code) ?? $"Resource not found: {code}", fEx.ClientFileVersion, fEx.MinimumAllowedClientFileVersion, fEx.ServerFileVersion), fEx);
             }
 
-            if (exc.InnerException is FaultException fEx2)
+            if (exc.InnerException is FaultException innerFault)
             {
-                switch (fEx2.Code.Name)
+                switch (innerFault.Code.Name)
                 {
                     case "PsrFaultCodeUserOrPasswordWrong":
                         return new LoginException(string.Format(ConnectionResource.WrongLoginData, string.Empty));
@@ -721,9 +721,9 @@ namespace PsrClientLib
                         return new LoginException(ExceptionResource.AuthenticationUserIsDeactivatedOrExpired);
                     case "PsrFaultCodeUserIsLocked":
                         // The fault code namespace is passed along as the inner exception message.
-                        return new LoginException(fEx2.Message, new Exception(fEx2.Code.Namespace));
+                        return new LoginException(innerFault.Message, new Exception(innerFault.Code.Namespace));
                     default:
-                        return new LoginException(string.Format(ConnectionResource.WrongLoginData, fEx2.Code.Name + " - " + exc.InnerException?.Message));
+                        return new LoginException(string.Format(ConnectionResource.WrongLoginData, innerFault.Code.Name + " - " + exc.InnerException?.Message));
                 }
             }
 
