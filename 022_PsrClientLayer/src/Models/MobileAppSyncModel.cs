@@ -176,56 +176,56 @@ namespace PsrClientLayer.Models
 			_builder.Append("<repSyncDBName>" + XmlEncode(CurrentSession.DatabaseName) + "</repSyncDBName>");
 			// Defaults to 30 days. A value of 0 writes an empty lock date, which means no expiry;
 			// otherwise the value is the current UTC time plus the days, in ddMMyyyyHHmmss.
-			int valueInteger = 30;
-			if (Session.OptionHandler.GetOption("MobileDatabaseExpirationDays", CurrentSession.User) is MtoOptionInteger mtoOptionInteger)
+			int expirationDays = 30;
+			if (Session.OptionHandler.GetOption("MobileDatabaseExpirationDays", CurrentSession.User) is MtoOptionInteger expirationDaysOption)
 			{
-				valueInteger = mtoOptionInteger.ValueInteger;
+				expirationDays = expirationDaysOption.ValueInteger;
 			}
 
-			_builder.Append("<repLockDate>" + ((valueInteger != 0) ? DateTime.UtcNow.AddDays(valueInteger).ToString("ddMMyyyyHHmmss") : "") + "</repLockDate>");
+			_builder.Append("<repLockDate>" + ((expirationDays != 0) ? DateTime.UtcNow.AddDays(expirationDays).ToString("ddMMyyyyHHmmss") : "") + "</repLockDate>");
 			// Defaults to 5 login tries when the option is not set.
-			int valueInteger2 = 5;
-			if (Session.OptionHandler.GetOption("MobileDatabaseLoginTrys", CurrentSession.User) is MtoOptionInteger mtoOptionInteger2)
+			int loginTries = 5;
+			if (Session.OptionHandler.GetOption("MobileDatabaseLoginTrys", CurrentSession.User) is MtoOptionInteger loginTriesOption)
 			{
-				valueInteger2 = mtoOptionInteger2.ValueInteger;
+				loginTries = loginTriesOption.ValueInteger;
 			}
 
-			_builder.Append($"<repLockTrys>{valueInteger2}</repLockTrys>");
-			bool valueBoolean = false;
-			if (Session.OptionHandler.GetOption("UserRightOptionCloudICloud", CurrentSession.User) is MtoOptionBoolean mtoOptionBoolean)
+			_builder.Append($"<repLockTrys>{loginTries}</repLockTrys>");
+			bool iCloudEnabled = false;
+			if (Session.OptionHandler.GetOption("UserRightOptionCloudICloud", CurrentSession.User) is MtoOptionBoolean iCloudOption)
 			{
-				valueBoolean = mtoOptionBoolean.ValueBoolean;
+				iCloudEnabled = iCloudOption.ValueBoolean;
 			}
 
-			_builder.Append($"<repCloudEnabled>{(valueBoolean ? 1 : 0)}</repCloudEnabled>");
-			bool valueBoolean2 = false;
-			if (Session.OptionHandler.GetOption("UserRightOptionCloudITunes", CurrentSession.User) is MtoOptionBoolean mtoOptionBoolean2)
+			_builder.Append($"<repCloudEnabled>{(iCloudEnabled ? 1 : 0)}</repCloudEnabled>");
+			bool iTunesEnabled = false;
+			if (Session.OptionHandler.GetOption("UserRightOptionCloudITunes", CurrentSession.User) is MtoOptionBoolean iTunesOption)
 			{
-				valueBoolean2 = mtoOptionBoolean2.ValueBoolean;
+				iTunesEnabled = iTunesOption.ValueBoolean;
 			}
 
-			_builder.Append($"<repTunesEnabled>{(valueBoolean2 ? 1 : 0)}</repTunesEnabled>");
-			bool valueBoolean3 = false;
-			if (Session.OptionHandler.GetOption("UserRightOptionCloudDropbox", CurrentSession.User) is MtoOptionBoolean mtoOptionBoolean3)
+			_builder.Append($"<repTunesEnabled>{(iTunesEnabled ? 1 : 0)}</repTunesEnabled>");
+			bool dropboxEnabled = false;
+			if (Session.OptionHandler.GetOption("UserRightOptionCloudDropbox", CurrentSession.User) is MtoOptionBoolean dropboxOption)
 			{
-				valueBoolean3 = mtoOptionBoolean3.ValueBoolean;
+				dropboxEnabled = dropboxOption.ValueBoolean;
 			}
 
-			_builder.Append($"<repDropboxEnabled>{(valueBoolean3 ? 1 : 0)}</repDropboxEnabled>");
-			bool valueBoolean4 = false;
-			if (Session.OptionHandler.GetOption("UserRightOptionCloudGoogleDrive", CurrentSession.User) is MtoOptionBoolean mtoOptionBoolean4)
+			_builder.Append($"<repDropboxEnabled>{(dropboxEnabled ? 1 : 0)}</repDropboxEnabled>");
+			bool googleDriveEnabled = false;
+			if (Session.OptionHandler.GetOption("UserRightOptionCloudGoogleDrive", CurrentSession.User) is MtoOptionBoolean googleDriveOption)
 			{
-				valueBoolean4 = mtoOptionBoolean4.ValueBoolean;
+				googleDriveEnabled = googleDriveOption.ValueBoolean;
 			}
 
-			_builder.Append($"<repGoogleDriveEnabled>{(valueBoolean4 ? 1 : 0)}</repGoogleDriveEnabled>");
-			bool valueBoolean5 = false;
-			if (Session.OptionHandler.GetOption("UserRightOptionCloudOneDrive", CurrentSession.User) is MtoOptionBoolean mtoOptionBoolean5)
+			_builder.Append($"<repGoogleDriveEnabled>{(googleDriveEnabled ? 1 : 0)}</repGoogleDriveEnabled>");
+			bool oneDriveEnabled = false;
+			if (Session.OptionHandler.GetOption("UserRightOptionCloudOneDrive", CurrentSession.User) is MtoOptionBoolean oneDriveOption)
 			{
-				valueBoolean5 = mtoOptionBoolean5.ValueBoolean;
+				oneDriveEnabled = oneDriveOption.ValueBoolean;
 			}
 
-			_builder.Append($"<repOneDriveEnabled>{(valueBoolean5 ? 1 : 0)}</repOneDriveEnabled>");
+			_builder.Append($"<repOneDriveEnabled>{(oneDriveEnabled ? 1 : 0)}</repOneDriveEnabled>");
 			_builder.Append("<repAirPassEnabled>0</repAirPassEnabled>");
 			_builder.Append("</Repository>");
 		}
