@@ -480,7 +480,7 @@ namespace PsrClientLayer.Models
 		/// </summary>
 		private void ExportField(JalrotorContainerItem item, bool isPasswordField, StringBuilder builder, MobileAdditionalData additionalData = null)
 		{
-			string empty = string.Empty;
+			string fieldValue = string.Empty;
 			if (isPasswordField)
 			{
 				switch (item.ContainerItemType)
@@ -494,13 +494,13 @@ namespace PsrClientLayer.Models
 				case JalrotorContainerItemType.ContainerItemUserName:
 				case JalrotorContainerItemType.ContainerItemIp:
 				case JalrotorContainerItemType.ContainerItemHostName:
-					empty = item.Value;
+					fieldValue = item.Value;
 					break;
 				case JalrotorContainerItemType.ContainerItemPassword:
 				case JalrotorContainerItemType.ContainerItemPasswordMemo:
 					// Decryption failures turn into an empty string. The value element is then
 					// left out rather than the export being aborted.
-					empty = item.GetValueAsString(delegate
+					fieldValue = item.GetValueAsString(delegate
 					{
 						try
 						{
@@ -515,44 +515,44 @@ namespace PsrClientLayer.Models
 				case JalrotorContainerItemType.ContainerItemList:
 					// The device stores the selected index, not the text. A value that is not in
 					// the list gives -1, which is sent as 0, the first entry.
-					empty = (item.ListItems ?? new List<string>()).FindIndex((string x) => x == item.Value).ToString();
-					if (empty == "-1")
+					fieldValue = (item.ListItems ?? new List<string>()).FindIndex((string x) => x == item.Value).ToString();
+					if (fieldValue == "-1")
 					{
-						empty = "0";
+						fieldValue = "0";
 					}
 
 					break;
 				case JalrotorContainerItemType.ContainerItemDate:
-					empty = item.ValueDate?.ToString("ddMMyyyyHHmmss") ?? "";
+					fieldValue = item.ValueDate?.ToString("ddMMyyyyHHmmss") ?? "";
 					break;
 				case JalrotorContainerItemType.ContainerItemCheck:
-					empty = item.ValueBool == true ? "1" : "0";
+					fieldValue = item.ValueBool == true ? "1" : "0";
 					break;
 				case JalrotorContainerItemType.ContainerItemInt:
-					empty = item.ValueInt.ToString();
+					fieldValue = item.ValueInt.ToString();
 					break;
 				case JalrotorContainerItemType.ContainerItemDecimal:
 					// Written with a dot whatever the current culture, for example 12,5 becomes
 					// 12.5; GetDecimalValue reads it back.
-					empty = item.ValueDecimal.ToString().Replace(",", ".");
+					fieldValue = item.ValueDecimal.ToString().Replace(",", ".");
 					break;
 				default:
-					empty = item.Value;
+					fieldValue = item.Value;
 					break;
 				}
 			}
 
-			string text = string.Empty;
+			string defaultValue = string.Empty;
 			if (!isPasswordField && !item.IsPasswordItem())
 			{
-				text = item.Value;
+				defaultValue = item.Value;
 			}
 
 			// Every exported field needs a matching, because the device refers to fields by psrID
 			// and uuid.
 			JalrotorOldAppMatching oldAppMatching = Session.DataHandler.GetOldAppMatching(item.Id, JalrotorEntityObjectType.EntityObjectTypeContainerItem);
-			string arg = oldAppMatching.PsrId.ToString();
-			string arg2 = (oldAppMatching.AppUuid.HasValue ? oldAppMatching.AppUuid.ToString() : "");
+			string psrId = oldAppMatching.PsrId.ToString();
+			string appUuid = (oldAppMatching.AppUuid.HasValue ? oldAppMatching.AppUuid.ToString() : "");
 			MobileAdditionalDataField mobileAdditionalDataField = null;
 			// Element id and name come from data stored during earlier syncs, matched by field
 			// name.
@@ -561,33 +561,33 @@ namespace PsrClientLayer.Models
 				mobileAdditionalDataField = additionalData.FieldDatas.FirstOrDefault((MobileAdditionalDataField f) => f.FieldName == item.Name);
 			}
 
-			builder.Append($"<Field uuid=\"{arg2}\" psrID=\"{arg}\" name=\"{XmlEncode(item.Name)}\" changeDate=\"{item.TimeStamp:ddMMyyyyHHmmss}\">");
-			bool flag = false;
+			builder.Append($"<Field uuid=\"{appUuid}\" psrID=\"{psrId}\" name=\"{XmlEncode(item.Name)}\" changeDate=\"{item.TimeStamp:ddMMyyyyHHmmss}\">");
+			bool checkPolicy = false;
 			if (item.IsPasswordItem())
 			{
-				flag = item.CheckPolicy;
+				checkPolicy = item.CheckPolicy;
 			}
 
-			builder.Append("<uuid>" + arg2 + "</uuid>");
+			builder.Append("<uuid>" + appUuid + "</uuid>");
 			builder.Append("<custom>0</custom>");
 			builder.Append("<elementID>" + mobileAdditionalDataField?.ElementId + "</elementID>");
 			builder.Append("<elementName>" + mobileAdditionalDataField?.ElementName + "</elementName>");
 			builder.Append("<fieldActive>1</fieldActive>");
 			builder.Append("<fieldAllowedChars>" + XmlEncode(item.AllowedChars) + "</fieldAllowedChars>");
-			builder.Append($"<fieldCheckPasswordPolicy>{BoolToInt(flag)}</fieldCheckPasswordPolicy>");
-			builder.Append("<fieldDefaultValue>" + XmlEncode(text) + "</fieldDefaultValue>");
+			builder.Append($"<fieldCheckPasswordPolicy>{BoolToInt(checkPolicy)}</fieldCheckPasswordPolicy>");
+			builder.Append("<fieldDefaultValue>" + XmlEncode(defaultValue) + "</fieldDefaultValue>");
 			builder.Append("<fieldDescription>" + XmlEncode(item.Description) + "</fieldDescription>");
 			builder.Append($"<fieldIsEmail>{BoolToInt(item.ContainerItemType == JalrotorContainerItemType.ContainerItemEmail)}</fieldIsEmail>");
 			builder.Append($"<fieldIsTelefon>{BoolToInt(item.ContainerItemType == JalrotorContainerItemType.ContainerItemPhone)}</fieldIsTelefon>");
 			builder.Append($"<fieldIsURL>{BoolToInt(item.ContainerItemType == JalrotorContainerItemType.ContainerItemUrl)}</fieldIsURL>");
-			string text2 = string.Empty;
+			string listItems = string.Empty;
 			if (item.ContainerItemType == JalrotorContainerItemType.ContainerItemList)
 			{
 				List<string> list = item.ListItems ?? new List<string>();
-				text2 = string.Join("\n", list);
+				listItems = string.Join("\n", list);
 			}
 
-			builder.Append("<fieldItems>" + XmlEncode(text2) + "</fieldItems>");
+			builder.Append("<fieldItems>" + XmlEncode(listItems) + "</fieldItems>");
 			builder.Append("<fieldLabel>" + XmlEncode(item.Name) + "</fieldLabel>");
 			builder.Append($"<fieldMandatory>{BoolToInt(item.Mandatory)}</fieldMandatory>");
 			builder.Append("<fieldMask></fieldMask>");
@@ -603,9 +603,9 @@ namespace PsrClientLayer.Models
 			builder.Append($"<changeDate>{item.TimeStamp:ddMMyyyyHHmmss}</changeDate>");
 			// An empty value is left out entirely rather than encrypted, so the device sees no
 			// value element for it.
-			if (empty != string.Empty)
+			if (fieldValue != string.Empty)
 			{
-				builder.Append("<value>" + AesEncryptString(empty) + "</value>");
+				builder.Append("<value>" + AesEncryptString(fieldValue) + "</value>");
 			}
 
 			// Entry fields get these elements a second time, empty, after the ones written above.
