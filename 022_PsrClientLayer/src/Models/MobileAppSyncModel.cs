@@ -636,32 +636,32 @@ namespace PsrClientLayer.Models
 					{
 						mtoOldAppMatching = Session.DataHandler.GetOldAppMatching(policy.Id, JalrotorEntityObjectType.EntityObjectTypePolicy);
 						_formMatchings.Add(mtoOldAppMatching);
-						int num = (policy.Numbers ? 1 : 0);
-						int num2 = (policy.SpecialChars ? 1 : 0);
-						int num3 = (policy.LowerCase ? 1 : 0);
-						int num4 = (policy.UpperCase ? 1 : 0);
-						int num5 = (policy.NotAllowedPasswordUsername ? 1 : 0);
-						int num6 = ((!string.IsNullOrEmpty(policy.NotAllowedChars)) ? 1 : 0);
+						int numbers = (policy.Numbers ? 1 : 0);
+						int specialChars = (policy.SpecialChars ? 1 : 0);
+						int lowerChars = (policy.LowerCase ? 1 : 0);
+						int upperChars = (policy.UpperCase ? 1 : 0);
+						int forbidUsername = (policy.NotAllowedPasswordUsername ? 1 : 0);
+						int defineForbiddenChars = ((!string.IsNullOrEmpty(policy.NotAllowedChars)) ? 1 : 0);
 						// The policy is flagged as requiring all character categories only when
 						// exactly 4 categories are required.
-						int num7 = ((policy.RequiredCategories == 4) ? 1 : 0);
+						int allCharCategories = ((policy.RequiredCategories == 4) ? 1 : 0);
 						_builderPolicies.Append($"<Policy uuid=\"\" psrID=\"{mtoOldAppMatching.PsrId}\" changeDate=\"01012000000000\">");
 						_builderPolicies.Append("<policyDefault>0</policyDefault>");
 						_builderPolicies.Append("<policyName>" + XmlEncode(policy.Name) + "</policyName>");
 						_builderPolicies.Append("<policyDesc>" + XmlEncode(policy.Description) + "</policyDesc>");
 						_builderPolicies.Append($"<policyMinLength>{policy.PasswordLenght}</policyMinLength>");
 						_builderPolicies.Append($"<policyPoints>{policy.MinimumPasswordQuality}</policyPoints>");
-						_builderPolicies.Append($"<policyAllCharCategories>{num7}</policyAllCharCategories>");
+						_builderPolicies.Append($"<policyAllCharCategories>{allCharCategories}</policyAllCharCategories>");
 						_builderPolicies.Append($"<policySelectCharCategories>{policy.RequiredCategories}</policySelectCharCategories>");
 						_builderPolicies.Append($"<policySelectMinChar>{policy.RequiredCategories}</policySelectMinChar>");
-						_builderPolicies.Append($"<policySelectNumbers>{num}</policySelectNumbers>");
-						_builderPolicies.Append($"<policySelectSpecialChars>{num2}</policySelectSpecialChars>");
-						_builderPolicies.Append($"<policySelectLowerChars>{num3}</policySelectLowerChars>");
-						_builderPolicies.Append($"<policySelectUpperChars>{num4}</policySelectUpperChars>");
+						_builderPolicies.Append($"<policySelectNumbers>{numbers}</policySelectNumbers>");
+						_builderPolicies.Append($"<policySelectSpecialChars>{specialChars}</policySelectSpecialChars>");
+						_builderPolicies.Append($"<policySelectLowerChars>{lowerChars}</policySelectLowerChars>");
+						_builderPolicies.Append($"<policySelectUpperChars>{upperChars}</policySelectUpperChars>");
 						_builderPolicies.Append("<policyForbidSpace>0</policyForbidSpace>");
-						_builderPolicies.Append($"<policyDefineForbiddenChars>{num6}</policyDefineForbiddenChars>");
+						_builderPolicies.Append($"<policyDefineForbiddenChars>{defineForbiddenChars}</policyDefineForbiddenChars>");
 						_builderPolicies.Append("<policyForbiddenChars>" + XmlEncode(policy.NotAllowedChars) + "</policyForbiddenChars>");
-						_builderPolicies.Append($"<policyForbidUsername>{num5}</policyForbidUsername>");
+						_builderPolicies.Append($"<policyForbidUsername>{forbidUsername}</policyForbidUsername>");
 						_builderPolicies.Append("</Policy>");
 					}
 				}
