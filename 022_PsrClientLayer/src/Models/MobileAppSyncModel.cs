@@ -783,7 +783,6 @@ namespace PsrClientLayer.Models
 				}
 			}
 
-			MobileAdditionalData mobileAdditionalData2 = mobileAdditionalData;
 			JalrotorDataRight legitimateDataRightCheckRoles = Session.RightHandler.GetLegitimateDataRightCheckRoles(container.Id, CurrentSession.User.Id, Rights.RightRead);
 			if (legitimateDataRightCheckRoles == null || !legitimateDataRightCheckRoles.Rights.HasFlag(Rights.RightExport))
 			{
@@ -791,12 +790,12 @@ namespace PsrClientLayer.Models
 			}
 
 			// The device receives the delete, write and move rights as 0 or 1 flags.
-			int num = (legitimateDataRightCheckRoles.Rights.HasFlag(Rights.RightDelete) ? 1 : 0);
-			int num2 = (legitimateDataRightCheckRoles.Rights.HasFlag(Rights.RightWrite) ? 1 : 0);
-			int num3 = (legitimateDataRightCheckRoles.Rights.HasFlag(Rights.RightMove) ? 1 : 0);
-			int num4 = (container.IsFavorite ? 1 : 0);
+			int canDelete = (legitimateDataRightCheckRoles.Rights.HasFlag(Rights.RightDelete) ? 1 : 0);
+			int canEdit = (legitimateDataRightCheckRoles.Rights.HasFlag(Rights.RightWrite) ? 1 : 0);
+			int canMove = (legitimateDataRightCheckRoles.Rights.HasFlag(Rights.RightMove) ? 1 : 0);
+			int isFavorite = (container.IsFavorite ? 1 : 0);
 			ObservableDictionary<Guid, TagBinding> tagsList = SingletonTagsList.GetInstance(SessionId).TagsList;
-			List<string> list = new List<string>();
+			List<string> tagNames = new List<string>();
 			foreach (JalrotorDataTag dataTag in container.DataTags)
 			{
 				// Tags missing from the tag list are left out silently. Names are joined with
@@ -804,26 +803,26 @@ namespace PsrClientLayer.Models
 				tagsList.TryGetValue(dataTag.TagId, out var value);
 				if (value != null)
 				{
-					list.Add(value.Tag.Name);
+					tagNames.Add(value.Tag.Name);
 				}
 			}
 
-			string arg = string.Join(",", list);
-			string arg2 = (oldAppMatching.AppUuid.HasValue ? oldAppMatching.AppUuid.ToString() : "");
-			_builderPasswords.Append($"<Password uuid=\"{arg2}\" psrID=\"{oldAppMatching.PsrId}\" changeDate=\"{container.TimeStamp:ddMMyyyyHHmmss}\">");
+			string tags = string.Join(",", tagNames);
+			string appUuid = (oldAppMatching.AppUuid.HasValue ? oldAppMatching.AppUuid.ToString() : "");
+			_builderPasswords.Append($"<Password uuid=\"{appUuid}\" psrID=\"{oldAppMatching.PsrId}\" changeDate=\"{container.TimeStamp:ddMMyyyyHHmmss}\">");
 			_builderPasswords.Append("<dataName>" + AesEncryptString(container.DataName()) + "</dataName>");
 			_builderPasswords.Append("<dataDescription></dataDescription>");
-			_builderPasswords.Append($"<canDelete>{num}</canDelete>");
-			_builderPasswords.Append($"<canEdit>{num2}</canEdit>");
-			_builderPasswords.Append($"<canMove>{num3}</canMove>");
+			_builderPasswords.Append($"<canDelete>{canDelete}</canDelete>");
+			_builderPasswords.Append($"<canEdit>{canEdit}</canEdit>");
+			_builderPasswords.Append($"<canMove>{canMove}</canMove>");
 			_builderPasswords.Append($"<creationDate>{container.TimeStamp:ddMMyyyyHHmmss}</creationDate>");
 			_builderPasswords.Append($"<viewDate>{container.TimeStamp:ddMMyyyyHHmmss}</viewDate>");
 			_builderPasswords.Append($"<changeDate>{container.TimeStamp:ddMMyyyyHHmmss}</changeDate>");
 			_builderPasswords.Append("<comments></comments>");
-			_builderPasswords.Append("<geoFavLatitude>" + mobileAdditionalData2?.GeoFavLatitude + "</geoFavLatitude>");
-			_builderPasswords.Append("<geoFavLongitude>" + mobileAdditionalData2?.GeoFavLongitude + "</geoFavLongitude>");
-			_builderPasswords.Append($"<isFav>{num4}</isFav>");
-			_builderPasswords.Append("<passTags>" + AesEncryptString(arg) + "</passTags>");
+			_builderPasswords.Append("<geoFavLatitude>" + mobileAdditionalData?.GeoFavLatitude + "</geoFavLatitude>");
+			_builderPasswords.Append("<geoFavLongitude>" + mobileAdditionalData?.GeoFavLongitude + "</geoFavLongitude>");
+			_builderPasswords.Append($"<isFav>{isFavorite}</isFav>");
+			_builderPasswords.Append("<passTags>" + AesEncryptString(tags) + "</passTags>");
 			// Form, folder and field export must happen here, because they fill the Policies,
 			// Forms and Folders sections that ExportV7Xml appends after the loop.
 			ExportForm(container.BaseContainerId, _builderPasswords);
@@ -842,7 +841,7 @@ namespace PsrClientLayer.Models
 			_builderPasswords.Append("<Fields>");
 			foreach (JalrotorContainerItem item in container.Items)
 			{
-				ExportField(item, isPasswordField: true, _builderPasswords, mobileAdditionalData2);
+				ExportField(item, isPasswordField: true, _builderPasswords, mobileAdditionalData);
 			}
 
 			_builderPasswords.Append("</Fields>");
