@@ -855,35 +855,35 @@ namespace PsrClientLayer.Models
 		/// </summary>
 		private void SyncPassword(XmlNode passwordNode)
 		{
-			int intValue = GetIntValue(passwordNode.Attributes?["psrID"]?.InnerText);
-			Guid guidValue = GetGuidValue(passwordNode.Attributes?["uuid"]?.InnerText);
-			DateTime? dateTimeFromV7Format = GetDateTimeFromV7Format(passwordNode.Attributes?["changeDate"]?.InnerText);
-			XmlNode xmlNode = passwordNode.SelectSingleNode("Parents")?.SelectSingleNode("Parent");
-			bool boolValue = GetBoolValue(passwordNode.SelectSingleNode("isFav")?.InnerText);
+			int psrId = GetIntValue(passwordNode.Attributes?["psrID"]?.InnerText);
+			Guid appUuid = GetGuidValue(passwordNode.Attributes?["uuid"]?.InnerText);
+			DateTime? changeDate = GetDateTimeFromV7Format(passwordNode.Attributes?["changeDate"]?.InnerText);
+			XmlNode parentNode = passwordNode.SelectSingleNode("Parents")?.SelectSingleNode("Parent");
+			bool isFavorite = GetBoolValue(passwordNode.SelectSingleNode("isFav")?.InnerText);
 			// Without a parent, or with an unknown parent folder, the entry goes to the user's own
 			// area.
 			Guid dataId = CurrentSession.User.Id;
-			if (xmlNode != null)
+			if (parentNode != null)
 			{
-				int intValue2 = GetIntValue(xmlNode.SelectSingleNode("psrID")?.InnerText);
-				JalrotorOldAppMatching oldAppMatchingFromPsrId = Session.DataHandler.GetOldAppMatchingFromPsrId(intValue2, JalrotorEntityObjectType.EntityObjectTypeGroup);
-				if (oldAppMatchingFromPsrId != null)
+				int parentPsrId = GetIntValue(parentNode.SelectSingleNode("psrID")?.InnerText);
+				JalrotorOldAppMatching parentMatching = Session.DataHandler.GetOldAppMatchingFromPsrId(parentPsrId, JalrotorEntityObjectType.EntityObjectTypeGroup);
+				if (parentMatching != null)
 				{
-					dataId = oldAppMatchingFromPsrId.DataId;
+					dataId = parentMatching.DataId;
 				}
 			}
 
-			XmlNodeList xmlNodeList = passwordNode.SelectSingleNode("Fields")?.SelectNodes("Field");
-			if (xmlNodeList == null)
+			XmlNodeList fieldNodes = passwordNode.SelectSingleNode("Fields")?.SelectNodes("Field");
+			if (fieldNodes == null)
 			{
 				return;
 			}
 
-			int intValue3 = GetIntValue(passwordNode.SelectSingleNode("form_psrID")?.InnerText);
-			JalrotorOldAppMatching oldAppMatchingFromPsrId2 = Session.DataHandler.GetOldAppMatchingFromPsrId(intValue3, JalrotorEntityObjectType.EntityObjectTypeFormular);
+			int formPsrId = GetIntValue(passwordNode.SelectSingleNode("form_psrID")?.InnerText);
+			JalrotorOldAppMatching formMatching = Session.DataHandler.GetOldAppMatchingFromPsrId(formPsrId, JalrotorEntityObjectType.EntityObjectTypeFormular);
 			// An unknown form falls back to BaseFormular. When neither exists, the entry is
 			// skipped.
-			Guid? formId = ((oldAppMatchingFromPsrId2 != null) ? new Guid?(oldAppMatchingFromPsrId2.DataId) : BaseFormular);
+			Guid? formId = ((formMatching != null) ? new Guid?(formMatching.DataId) : BaseFormular);
 			if (!formId.HasValue)
 			{
 				return;
@@ -894,7 +894,7 @@ namespace PsrClientLayer.Models
 				GeoFavLatitude = passwordNode.SelectSingleNode("geoFavLatitude")?.InnerText,
 				GeoFavLongitude = passwordNode.SelectSingleNode("geoFavLongitude")?.InnerText
 			};
-			JalrotorOldAppMatching mtoOldAppMatching = Session.DataHandler.GetOldAppMatchingFromPsrId(intValue, JalrotorEntityObjectType.EntityObjectTypePassword);
+			JalrotorOldAppMatching mtoOldAppMatching = Session.DataHandler.GetOldAppMatchingFromPsrId(psrId, JalrotorEntityObjectType.EntityObjectTypePassword);
 			if (mtoOldAppMatching == null)
 			{
 				ContainerBinding containerBinding = Session.PasswordHandler.InitializeNewPassword(formId.Value, showQuality: false);
@@ -903,10 +903,10 @@ namespace PsrClientLayer.Models
 					return;
 				}
 
-				foreach (XmlNode item in xmlNodeList)
+				foreach (XmlNode fieldNode in fieldNodes)
 				{
-					SyncPasswordFieldUuid(item, containerBinding);
-					SyncPasswordField(item, containerBinding, ref mobileAdditionalData);
+					SyncPasswordFieldUuid(fieldNode, containerBinding);
+					SyncPasswordField(fieldNode, containerBinding, ref mobileAdditionalData);
 				}
 
 				Guid defaultOrganisationUnitTemplateGroupId = Session.TemplateHandler.GetDefaultOrganisationUnitTemplateGroupId(dataId);
@@ -917,22 +917,22 @@ namespace PsrClientLayer.Models
 					// New entries are saved with force and with the data right templates of the
 					// target folder, so they get the same rights as entries created on the
 					// desktop.
-					ContainerBinding containerBinding2 = Session.PasswordHandler.SavePassword(containerBinding, ref sLastError, ref sLastError, isNewPassword: true, dataId, formId.Value, dataRightTemplates, defaultOrganisationUnitTemplateGroupId, delegate(Exception ex)
+					ContainerBinding savedBinding = Session.PasswordHandler.SavePassword(containerBinding, ref sLastError, ref sLastError, isNewPassword: true, dataId, formId.Value, dataRightTemplates, defaultOrganisationUnitTemplateGroupId, delegate(Exception ex)
 					{
 						ProgressTask?.AddError(ExceptionHelper.GetExceptionText(ex), containerBinding.Container.DataName(), Guid.Empty);
 					});
-					if (containerBinding2 != null)
+					if (savedBinding != null)
 					{
-						mtoOldAppMatching = Session.DataHandler.GetOldAppMatching(containerBinding2.Container.Id, JalrotorEntityObjectType.EntityObjectTypePassword);
-						if (boolValue)
+						mtoOldAppMatching = Session.DataHandler.GetOldAppMatching(savedBinding.Container.Id, JalrotorEntityObjectType.EntityObjectTypePassword);
+						if (isFavorite)
 						{
-							Session.TagHandler.AddDataFavorite(containerBinding2.Container.Id);
+							Session.TagHandler.AddDataFavorite(savedBinding.Container.Id);
 						}
 					}
 				}
-				catch (Exception obj)
+				catch (Exception ex)
 				{
-					ProgressTask?.AddError(ExceptionHelper.GetExceptionText(obj), containerBinding.Container.DataName(), Guid.Empty);
+					ProgressTask?.AddError(ExceptionHelper.GetExceptionText(ex), containerBinding.Container.DataName(), Guid.Empty);
 				}
 
 				if (!string.IsNullOrWhiteSpace(sLastError))
@@ -952,43 +952,43 @@ namespace PsrClientLayer.Models
 				// If the device date is null, this lifted comparison is false, so the device
 				// values win. For example, a stored timestamp of 10:00 and a device date of 09:00
 				// keep the stored values, and only the uuids are recorded.
-				if (container.TimeStamp > dateTimeFromV7Format)
+				if (container.TimeStamp > changeDate)
 				{
-					if (!mtoOldAppMatching.AppUuid.HasValue && guidValue != Guid.Empty)
+					if (!mtoOldAppMatching.AppUuid.HasValue && appUuid != Guid.Empty)
 					{
-						Session.DataHandler.UpdateOldAppMatchingUuid(mtoOldAppMatching.Id, guidValue);
+						Session.DataHandler.UpdateOldAppMatchingUuid(mtoOldAppMatching.Id, appUuid);
 					}
 
-					foreach (XmlNode item2 in xmlNodeList)
+					foreach (XmlNode fieldNode in fieldNodes)
 					{
-						SyncPasswordFieldUuid(item2, containerBinding);
+						SyncPasswordFieldUuid(fieldNode, containerBinding);
 					}
 
 					return;
 				}
 
-				foreach (XmlNode item3 in xmlNodeList)
+				foreach (XmlNode fieldNode in fieldNodes)
 				{
-					SyncPasswordFieldUuid(item3, containerBinding);
-					SyncPasswordField(item3, containerBinding, ref mobileAdditionalData);
+					SyncPasswordFieldUuid(fieldNode, containerBinding);
+					SyncPasswordField(fieldNode, containerBinding, ref mobileAdditionalData);
 				}
 
-				string sLastError2 = string.Empty;
+				string sLastError = string.Empty;
 				try
 				{
-					Session.PasswordHandler.SavePassword(containerBinding, ref sLastError2, ref sLastError2, isNewPassword: false, dataId, formId.Value, null, null, delegate(Exception ex)
+					Session.PasswordHandler.SavePassword(containerBinding, ref sLastError, ref sLastError, isNewPassword: false, dataId, formId.Value, null, null, delegate(Exception ex)
 					{
 						ProgressTask?.AddError(ExceptionHelper.GetExceptionText(ex), containerBinding.Container.DataName(), Guid.Empty);
 					});
 				}
-				catch (Exception obj2)
+				catch (Exception ex)
 				{
-					ProgressTask?.AddError(ExceptionHelper.GetExceptionText(obj2), containerBinding.Container.DataName(), Guid.Empty);
+					ProgressTask?.AddError(ExceptionHelper.GetExceptionText(ex), containerBinding.Container.DataName(), Guid.Empty);
 				}
 
 				// The favourite flag is taken from the device in both directions, and it is set
 				// even when saving failed.
-				if (boolValue)
+				if (isFavorite)
 				{
 					Session.TagHandler.AddDataFavorite(containerBinding.Container.Id);
 				}
@@ -997,18 +997,18 @@ namespace PsrClientLayer.Models
 					Session.TagHandler.RemoveDataFavorite(containerBinding.Container.Id);
 				}
 
-				if (!string.IsNullOrWhiteSpace(sLastError2))
+				if (!string.IsNullOrWhiteSpace(sLastError))
 				{
-					ProgressTask?.AddError(sLastError2, containerBinding.Container.DataName(), Guid.Empty);
+					ProgressTask?.AddError(sLastError, containerBinding.Container.DataName(), Guid.Empty);
 				}
 			}
 
 			// Records the device uuid only once, so a uuid already stored is never replaced.
 			if (mtoOldAppMatching != null)
 			{
-				if (!mtoOldAppMatching.AppUuid.HasValue && guidValue != Guid.Empty)
+				if (!mtoOldAppMatching.AppUuid.HasValue && appUuid != Guid.Empty)
 				{
-					Session.DataHandler.UpdateOldAppMatchingUuid(mtoOldAppMatching.Id, guidValue);
+					Session.DataHandler.UpdateOldAppMatchingUuid(mtoOldAppMatching.Id, appUuid);
 				}
 
 				Session.DataHandler.UpdateOldAppMatchingAdditionalData(mtoOldAppMatching.Id, JsonSerializer.SerializeObject(mobileAdditionalData));
