@@ -1116,11 +1116,11 @@ namespace PsrClientLayer.Models
 					break;
 				case JalrotorContainerItemType.ContainerItemList:
 				{
-					int intValue = GetIntValue(value);
+					int listIndex = GetIntValue(value);
 					// Indexes outside the list leave the current value unchanged.
-					if (intValue >= 0 && containerItemBinding.ListItems.Count > intValue)
+					if (listIndex >= 0 && containerItemBinding.ListItems.Count > listIndex)
 					{
-						containerItemBinding.Value = containerItemBinding.ListItems[intValue];
+						containerItemBinding.Value = containerItemBinding.ListItems[listIndex];
 					}
 
 					break;
@@ -1238,7 +1238,7 @@ namespace PsrClientLayer.Models
 			};
 			// Additional filter groups are added to a caller-supplied ExportFilter itself, so
 			// repeated exports add them again.
-			ListFilterGroupSeal item = new ListFilterGroupSeal
+			ListFilterGroupSeal sealFilterGroup = new ListFilterGroupSeal
 			{
 				SealFilters = new List<ListFilterObjectSeal>
 				{
@@ -1249,8 +1249,8 @@ namespace PsrClientLayer.Models
 					}
 				}
 			};
-			exportFilter.FilterGroups.Add(item);
-			ListFilterGroupHasLock item2 = new ListFilterGroupHasLock
+			exportFilter.FilterGroups.Add(sealFilterGroup);
+			ListFilterGroupHasLock hasLockFilterGroup = new ListFilterGroupHasLock
 			{
 				HasLockList = new List<ListFilterObjectHasLock>
 				{
@@ -1261,12 +1261,12 @@ namespace PsrClientLayer.Models
 					}
 				}
 			};
-			exportFilter.FilterGroups.Add(item2);
+			exportFilter.FilterGroups.Add(hasLockFilterGroup);
 			filterOperationHandler.SetFilter(exportFilter, JalrotorEntityObjectType.EntityObjectTypePassword);
-			List<JalrotorContainer> list = filterOperationHandler.GetItemsFromFilter() as List<JalrotorContainer>;
-			CurrentTypeMax = list?.Count ?? 0;
+			List<JalrotorContainer> containers = filterOperationHandler.GetItemsFromFilter() as List<JalrotorContainer>;
+			CurrentTypeMax = containers?.Count ?? 0;
 			CurrentTypeActual = 0;
-			ProgressTask?.Foreach(list, ExportPassword, new ProgressLoopBehaviour<JalrotorContainer>
+			ProgressTask?.Foreach(containers, ExportPassword, new ProgressLoopBehaviour<JalrotorContainer>
 			{
 				DataProgressInfoSelector = (JalrotorContainer x) => string.Format(OldMobileSyncWizardViewResource.SubStepExportPassword, x.DataName()),
 				HandleLoopException = false
@@ -1301,16 +1301,16 @@ namespace PsrClientLayer.Models
 			ProgressTask?.SetProgressInfo(OldMobileSyncWizardViewResource.SyncStepSyncData, progressStep: false);
 			XmlDocument xmlDocument = new XmlDocument();
 			xmlDocument.LoadXml(xml);
-			XmlElement xmlElement = xmlDocument.DocumentElement?["Repository"];
-			_repositoryName = xmlElement.SelectSingleNode("repName").InnerText;
-			_repositoryHash = xmlElement.SelectSingleNode("repHash").InnerText;
-			XmlElement xmlElement2 = xmlDocument.DocumentElement?["Passwords"];
-			if (xmlElement2 == null)
+			XmlElement repositoryElement = xmlDocument.DocumentElement?["Repository"];
+			_repositoryName = repositoryElement.SelectSingleNode("repName").InnerText;
+			_repositoryHash = repositoryElement.SelectSingleNode("repHash").InnerText;
+			XmlElement passwordsElement = xmlDocument.DocumentElement?["Passwords"];
+			if (passwordsElement == null)
 			{
 				return;
 			}
 
-			foreach (XmlNode childNode in xmlElement2.ChildNodes)
+			foreach (XmlNode childNode in passwordsElement.ChildNodes)
 			{
 				SyncPassword(childNode);
 			}
@@ -1364,17 +1364,17 @@ namespace PsrClientLayer.Models
 			{
 				ProgressTask?.SetProgressInfo(OldMobileSyncWizardViewResource.FileSyncStepReadData, progressStep: true);
 				StringBuilder stringBuilder = new StringBuilder();
-				char[] array = new char[1024];
-				int num = 1024;
+				char[] buffer = new char[1024];
+				int charsRead = 1024;
 				using (StreamReader streamReader = new StreamReader(path))
 				{
 					_ = streamReader.BaseStream.Length;
 					// Read returns 0 at the end of the stream, which ends the loop after appending
 					// nothing.
-					while (num > 0)
+					while (charsRead > 0)
 					{
-						num = streamReader.Read(array, 0, 1024);
-						stringBuilder.Append(array, 0, num);
+						charsRead = streamReader.Read(buffer, 0, 1024);
+						stringBuilder.Append(buffer, 0, charsRead);
 					}
 				}
 
