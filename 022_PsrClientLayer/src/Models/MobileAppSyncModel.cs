@@ -504,7 +504,7 @@ namespace PsrClientLayer.Models
 					{
 						try
 						{
-							return item.Decrypt(SessionId, "App Sync", (JalrotorLogbookEvent)13);
+							return item.Decrypt(SessionId, "App Sync", JalrotorLogbookEvent.MtoLogbookEventExport);
 						}
 						catch (Exception)
 						{
