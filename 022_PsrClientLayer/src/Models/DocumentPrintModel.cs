@@ -46,32 +46,30 @@ namespace PsrClientLayer.Models
 
     private List<PrintExtendedCellHelper> CreateExtendedDataKeyValueDictionary(JalrotorContainer container)
     {
-      List<PrintExtendedCellHelper> extendedCellHelperList1 = new List<PrintExtendedCellHelper>()
+      List<PrintExtendedCellHelper> extendedCells = new List<PrintExtendedCellHelper>()
       {
         new PrintExtendedCellHelper(PrintBaseViewResource.LastChange, container.TimeStamp.ToString((IFormatProvider) System.Globalization.CultureInfo.CurrentCulture))
       };
       if (container.ValidTimeStamp.HasValue)
-        extendedCellHelperList1.Add(new PrintExtendedCellHelper(PrintBaseViewResource.ValidUntil, container.ValidTimeStamp.ToString()));
+        extendedCells.Add(new PrintExtendedCellHelper(PrintBaseViewResource.ValidUntil, container.ValidTimeStamp.ToString()));
       IEnumerable<JalrotorDataRight> dataRights = RightHelper.GetLegitimateDataRights(this.SessionId, container.Id, false);
-      string str1 = string.Empty;
+      string legitimates = string.Empty;
       foreach (JalrotorDataRight mtoDataRight in dataRights)
       {
-        if (str1 != string.Empty)
-          str1 += "; ";
-        string str2;
+        if (legitimates != string.Empty)
+          legitimates += "; ";
         // A right whose legitimate object is not loaded but has an id shows the raw Guid; a right
         // with neither an object nor an id reads as Everyone.
         if (mtoDataRight.Legitimate == null && mtoDataRight.LegitimateId != Guid.Empty)
-          str2 = str1 + mtoDataRight.LegitimateId.ToString();
+          legitimates += mtoDataRight.LegitimateId.ToString();
         else
-          str2 = str1 + (mtoDataRight.Legitimate == null ? DataRightViewResource.Everyone : mtoDataRight.Legitimate.ExtendedDataName());
-        str1 = str2;
+          legitimates += (mtoDataRight.Legitimate == null ? DataRightViewResource.Everyone : mtoDataRight.Legitimate.ExtendedDataName());
       }
       // The Legitimates cell is added only when at least one right was listed, and the Tags cell
       // below follows the same rule.
-      if (str1 != string.Empty)
-        extendedCellHelperList1.Add(new PrintExtendedCellHelper(PrintBaseViewResource.Legitimates, str1));
-      string str3 = string.Empty;
+      if (legitimates != string.Empty)
+        extendedCells.Add(new PrintExtendedCellHelper(PrintBaseViewResource.Legitimates, legitimates));
+      string tagNames = string.Empty;
       foreach (JalrotorDataTag dataTag in container.DataTags)
       {
         TagBinding tagBinding;
@@ -87,14 +85,14 @@ namespace PsrClientLayer.Models
           }).FirstOrDefault<JalrotorTag>();
         if (mtoTag != null)
         {
-          if (str3 != string.Empty)
-            str3 += ", ";
-          str3 += mtoTag.DataName();
+          if (tagNames != string.Empty)
+            tagNames += ", ";
+          tagNames += mtoTag.DataName();
         }
       }
-      if (str3 != string.Empty)
-        extendedCellHelperList1.Add(new PrintExtendedCellHelper(PrintBaseViewResource.Tags, str3));
-      return extendedCellHelperList1;
+      if (tagNames != string.Empty)
+        extendedCells.Add(new PrintExtendedCellHelper(PrintBaseViewResource.Tags, tagNames));
+      return extendedCells;
     }
 
     /// <summary>
@@ -103,12 +101,12 @@ namespace PsrClientLayer.Models
     /// </summary>
     private string CreateCaption(JalrotorContainer container)
     {
-      string str = string.Empty;
+      string caption = string.Empty;
       if (container.Info != null)
-        str += container.Info.BaseContainerName;
-      if (str != string.Empty)
-        str += ": ";
-      return str + container.DataName();
+        caption += container.Info.BaseContainerName;
+      if (caption != string.Empty)
+        caption += ": ";
+      return caption + container.DataName();
     }
 
     protected override int GetCount(ContainerListFilter listFilter)
@@ -168,7 +166,7 @@ namespace PsrClientLayer.Models
         // through the loop handle instead of stopping the whole preparation.
         task.Foreach<JalrotorContainer>((IEnumerable<JalrotorContainer>) this.ContainerList, (Action<JalrotorContainer, ILoopHandle<JalrotorContainer>>) ((container, handle) =>
         {
-          bool flag = false;
+          bool rowHasValue = false;
           try
           {
             if (checkRights)
@@ -189,33 +187,33 @@ namespace PsrClientLayer.Models
               }
             }
             TableRowHelper row = new TableRowHelper(typeof (JalrotorContainer), this.TableHelper.Columns, container.ContainerType);
-            TableCellHelper tableCellHelper1 = row.CellItems.FirstOrDefault<TableCellHelper>((Func<TableCellHelper, bool>) (e => e.ColumnName == DocumentPrintViewResource.TableColumnName));
-            if (tableCellHelper1 != null)
+            TableCellHelper nameCell = row.CellItems.FirstOrDefault<TableCellHelper>((Func<TableCellHelper, bool>) (e => e.ColumnName == DocumentPrintViewResource.TableColumnName));
+            if (nameCell != null)
             {
-              tableCellHelper1.Value = container.Name;
-              flag = true;
+              nameCell.Value = container.Name;
+              rowHasValue = true;
             }
-            TableCellHelper tableCellHelper2 = row.CellItems.FirstOrDefault<TableCellHelper>((Func<TableCellHelper, bool>) (e => e.ColumnName == DocumentPrintViewResource.TableColumnDocumentSize));
-            if (tableCellHelper2 != null)
+            TableCellHelper sizeCell = row.CellItems.FirstOrDefault<TableCellHelper>((Func<TableCellHelper, bool>) (e => e.ColumnName == DocumentPrintViewResource.TableColumnDocumentSize));
+            if (sizeCell != null)
             {
-              tableCellHelper2.Value = JalrotorStringFunc.GetReadableFileSize(container.DocumentSize, true);
-              flag = true;
+              sizeCell.Value = JalrotorStringFunc.GetReadableFileSize(container.DocumentSize, true);
+              rowHasValue = true;
             }
-            TableCellHelper tableCellHelper3 = row.CellItems.FirstOrDefault<TableCellHelper>((Func<TableCellHelper, bool>) (e => e.ColumnName == DocumentPrintViewResource.TableColumnDocumentType));
-            if (tableCellHelper3 != null)
+            TableCellHelper typeCell = row.CellItems.FirstOrDefault<TableCellHelper>((Func<TableCellHelper, bool>) (e => e.ColumnName == DocumentPrintViewResource.TableColumnDocumentType));
+            if (typeCell != null)
             {
-              tableCellHelper3.Value = SingletonFileTypeDescription.GetInstance(this.SessionId).GetFileTypeDescription(container.DocumentType);
-              flag = true;
+              typeCell.Value = SingletonFileTypeDescription.GetInstance(this.SessionId).GetFileTypeDescription(container.DocumentType);
+              rowHasValue = true;
             }
-            TableCellHelper tableCellHelper4 = row.CellItems.FirstOrDefault<TableCellHelper>((Func<TableCellHelper, bool>) (e => e.ColumnName == DocumentPrintViewResource.TableColumnDocumentPath));
-            if (tableCellHelper4 != null)
+            TableCellHelper pathCell = row.CellItems.FirstOrDefault<TableCellHelper>((Func<TableCellHelper, bool>) (e => e.ColumnName == DocumentPrintViewResource.TableColumnDocumentPath));
+            if (pathCell != null)
             {
-              tableCellHelper4.Value = container.DocumentPath;
-              flag = true;
+              pathCell.Value = container.DocumentPath;
+              rowHasValue = true;
             }
             // A row is added only if at least one of the four known columns was found by its
             // resource name, so a table whose columns have other names gets no empty rows.
-            if (!flag)
+            if (!rowHasValue)
               return;
             this.TableHelper.Rows.Add(row);
           }
@@ -266,7 +264,7 @@ namespace PsrClientLayer.Models
               throw;
             }
           }
-          List<PrintExtendedCellHelper> extendedCellHelperList1 = new List<PrintExtendedCellHelper>()
+          List<PrintExtendedCellHelper> documentCells = new List<PrintExtendedCellHelper>()
           {
             new PrintExtendedCellHelper(DocumentPrintViewResource.TableColumnName, container.Name),
             new PrintExtendedCellHelper(DocumentPrintViewResource.TableColumnDocumentSize, JalrotorStringFunc.GetReadableFileSize(container.DocumentSize, true)),
@@ -277,19 +275,19 @@ namespace PsrClientLayer.Models
           // A document with no data id, or an empty one, is treated as a link, so the cell reads
           // Yes; one with stored data reads No.
           if (!documentDataId.HasValue || documentDataId.Value == Guid.Empty)
-            extendedCellHelperList1.Add(new PrintExtendedCellHelper(DocumentPrintViewResource.TableColumnDocumentIsLink, DocumentPrintViewResource.Yes));
+            documentCells.Add(new PrintExtendedCellHelper(DocumentPrintViewResource.TableColumnDocumentIsLink, DocumentPrintViewResource.Yes));
           else
-            extendedCellHelperList1.Add(new PrintExtendedCellHelper(DocumentPrintViewResource.TableColumnDocumentIsLink, DocumentPrintViewResource.No));
-          List<PrintExtendedCellHelper> extendedCellHelperList2 = this.CreateExtendedDataKeyValueDictionary(container);
+            documentCells.Add(new PrintExtendedCellHelper(DocumentPrintViewResource.TableColumnDocumentIsLink, DocumentPrintViewResource.No));
+          List<PrintExtendedCellHelper> extendedDataCells = this.CreateExtendedDataKeyValueDictionary(container);
           Guid parentId = this.GetParentId(container);
-          string str = string.Empty;
+          string organisationUnitName = string.Empty;
           // The unit name is looked up only when a Person or OrganisationUnit binding was found;
           // otherwise the assigned unit stays an empty string.
           if (parentId != Guid.Empty)
-            str = this.Session.OrganisationUnitHandler.GetCachedOrganisationUnitName(parentId);
-          PrintExtendedItemHelper extendedItemHelper = new PrintExtendedItemHelper(typeof (JalrotorContainer), this.CreateCaption(container), extendedCellHelperList1, extendedCellHelperList2, container.ContainerType)
+            organisationUnitName = this.Session.OrganisationUnitHandler.GetCachedOrganisationUnitName(parentId);
+          PrintExtendedItemHelper extendedItemHelper = new PrintExtendedItemHelper(typeof (JalrotorContainer), this.CreateCaption(container), documentCells, extendedDataCells, container.ContainerType)
           {
-            AssignedOrganisationUnitName = str
+            AssignedOrganisationUnitName = organisationUnitName
           };
           this.PrintExtendedHelper.Items.Add(extendedItemHelper);
         }), new ProgressLoopBehaviour<JalrotorContainer>()
