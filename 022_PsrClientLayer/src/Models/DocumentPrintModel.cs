@@ -35,12 +35,12 @@ namespace PsrClientLayer.Models
         return Guid.Empty;
       // The first binding whose parent is a Person or an OrganisationUnit wins, and bindings to
       // any other parent type are skipped.
-      JalrotorDataBinding mtoDataBinding = dataBindingByData.FirstOrDefault<JalrotorDataBinding>((Func<JalrotorDataBinding, bool>) (b =>
+      JalrotorDataBinding mtoDataBinding = dataBindingByData.FirstOrDefault<JalrotorDataBinding>(b =>
       {
         if (b.ParentDataType != JalrotorEntityObjectType.EntityObjectTypeUser)
           return b.ParentDataType == JalrotorEntityObjectType.EntityObjectTypeGroup;
         return true;
-      }));
+      });
       return mtoDataBinding == null ? Guid.Empty : mtoDataBinding.ParentDataId;
     }
 
@@ -48,7 +48,7 @@ namespace PsrClientLayer.Models
     {
       List<PrintExtendedCellHelper> extendedCells = new List<PrintExtendedCellHelper>()
       {
-        new PrintExtendedCellHelper(PrintBaseViewResource.LastChange, container.TimeStamp.ToString((IFormatProvider) System.Globalization.CultureInfo.CurrentCulture))
+        new PrintExtendedCellHelper(PrintBaseViewResource.LastChange, container.TimeStamp.ToString(System.Globalization.CultureInfo.CurrentCulture))
       };
       if (container.ValidTimeStamp.HasValue)
         extendedCells.Add(new PrintExtendedCellHelper(PrintBaseViewResource.ValidUntil, container.ValidTimeStamp.ToString()));
@@ -158,13 +158,13 @@ namespace PsrClientLayer.Models
       // An empty or missing list returns null rather than an empty list, so callers have to tell
       // "nothing to print" apart from "everything printable".
       if (this.ContainerList == null || this.ContainerList.Count == 0)
-        return (List<JalrotorContainer>) null;
+        return null;
       try
       {
         List<JalrotorContainer> containersWithoutPrintRight = new List<JalrotorContainer>();
         // Each container is handled inside the progress loop, so a failure on one is reported
         // through the loop handle instead of stopping the whole preparation.
-        task.Foreach<JalrotorContainer>((IEnumerable<JalrotorContainer>) this.ContainerList, (Action<JalrotorContainer, ILoopHandle<JalrotorContainer>>) ((container, handle) =>
+        task.Foreach<JalrotorContainer>(this.ContainerList, (container, handle) =>
         {
           bool rowHasValue = false;
           try
@@ -187,25 +187,25 @@ namespace PsrClientLayer.Models
               }
             }
             TableRowHelper row = new TableRowHelper(typeof (JalrotorContainer), this.TableHelper.Columns, container.ContainerType);
-            TableCellHelper nameCell = row.CellItems.FirstOrDefault<TableCellHelper>((Func<TableCellHelper, bool>) (e => e.ColumnName == DocumentPrintViewResource.TableColumnName));
+            TableCellHelper nameCell = row.CellItems.FirstOrDefault<TableCellHelper>(e => e.ColumnName == DocumentPrintViewResource.TableColumnName);
             if (nameCell != null)
             {
               nameCell.Value = container.Name;
               rowHasValue = true;
             }
-            TableCellHelper sizeCell = row.CellItems.FirstOrDefault<TableCellHelper>((Func<TableCellHelper, bool>) (e => e.ColumnName == DocumentPrintViewResource.TableColumnDocumentSize));
+            TableCellHelper sizeCell = row.CellItems.FirstOrDefault<TableCellHelper>(e => e.ColumnName == DocumentPrintViewResource.TableColumnDocumentSize);
             if (sizeCell != null)
             {
               sizeCell.Value = JalrotorStringFunc.GetReadableFileSize(container.DocumentSize, true);
               rowHasValue = true;
             }
-            TableCellHelper typeCell = row.CellItems.FirstOrDefault<TableCellHelper>((Func<TableCellHelper, bool>) (e => e.ColumnName == DocumentPrintViewResource.TableColumnDocumentType));
+            TableCellHelper typeCell = row.CellItems.FirstOrDefault<TableCellHelper>(e => e.ColumnName == DocumentPrintViewResource.TableColumnDocumentType);
             if (typeCell != null)
             {
               typeCell.Value = SingletonFileTypeDescription.GetInstance(this.SessionId).GetFileTypeDescription(container.DocumentType);
               rowHasValue = true;
             }
-            TableCellHelper pathCell = row.CellItems.FirstOrDefault<TableCellHelper>((Func<TableCellHelper, bool>) (e => e.ColumnName == DocumentPrintViewResource.TableColumnDocumentPath));
+            TableCellHelper pathCell = row.CellItems.FirstOrDefault<TableCellHelper>(e => e.ColumnName == DocumentPrintViewResource.TableColumnDocumentPath);
             if (pathCell != null)
             {
               pathCell.Value = container.DocumentPath;
@@ -221,11 +221,11 @@ namespace PsrClientLayer.Models
           {
             handle.ExceptionHappened(container, ex);
           }
-        }), new ProgressLoopBehaviour<JalrotorContainer>()
+        }, new ProgressLoopBehaviour<JalrotorContainer>()
         {
-          DataIdSelector = (Func<JalrotorContainer, Guid>) (container => container.Id),
-          DataNameSelector = (Func<JalrotorContainer, string>) (container => string.Format(DocumentPrintViewResource.DocumentErrorText, (object) container.DataName())),
-          DataProgressInfoSelector = (Func<JalrotorContainer, string>) (container => string.Format(DocumentPrintViewResource.ProgressPrepareDocuments, (object) container.DataName()))
+          DataIdSelector = container => container.Id,
+          DataNameSelector = container => string.Format(DocumentPrintViewResource.DocumentErrorText, container.DataName()),
+          DataProgressInfoSelector = container => string.Format(DocumentPrintViewResource.ProgressPrepareDocuments, container.DataName())
         });
         // This holds only the containers without print right; containers that failed for other
         // reasons are reported through the loop handle instead.
@@ -233,7 +233,7 @@ namespace PsrClientLayer.Models
       }
       catch (Exception ex)
       {
-        PsrTrace.Instance.WriteLine((object) ex);
+        PsrTrace.Instance.WriteLine(ex);
         throw;
       }
     }
@@ -243,11 +243,11 @@ namespace PsrClientLayer.Models
       ProgressTask task)
     {
       if (this.ContainerList == null || this.ContainerList.Count == 0)
-        return (List<JalrotorContainer>) null;
+        return null;
       try
       {
         List<JalrotorContainer> containersWithoutPrintRight = new List<JalrotorContainer>();
-        task.Foreach<JalrotorContainer>((IEnumerable<JalrotorContainer>) this.ContainerList, (Action<JalrotorContainer, ILoopHandle<JalrotorContainer>>) ((container, handle) =>
+        task.Foreach<JalrotorContainer>(this.ContainerList, (container, handle) =>
         {
           if (checkRights)
           {
@@ -290,17 +290,17 @@ namespace PsrClientLayer.Models
             AssignedOrganisationUnitName = organisationUnitName
           };
           this.PrintExtendedHelper.Items.Add(extendedItemHelper);
-        }), new ProgressLoopBehaviour<JalrotorContainer>()
+        }, new ProgressLoopBehaviour<JalrotorContainer>()
         {
-          DataIdSelector = (Func<JalrotorContainer, Guid>) (container => container.Id),
-          DataNameSelector = (Func<JalrotorContainer, string>) (container => string.Format(DocumentPrintViewResource.DocumentErrorText, (object) container.DataName())),
-          DataProgressInfoSelector = (Func<JalrotorContainer, string>) (container => string.Format(DocumentPrintViewResource.ProgressPrepareDocuments, (object) container.DataName()))
+          DataIdSelector = container => container.Id,
+          DataNameSelector = container => string.Format(DocumentPrintViewResource.DocumentErrorText, container.DataName()),
+          DataProgressInfoSelector = container => string.Format(DocumentPrintViewResource.ProgressPrepareDocuments, container.DataName())
         });
         return containersWithoutPrintRight;
       }
       catch (Exception ex)
       {
-        PsrTrace.Instance.WriteLine((object) ex);
+        PsrTrace.Instance.WriteLine(ex);
         throw;
       }
     }
@@ -309,7 +309,7 @@ namespace PsrClientLayer.Models
     {
       // The stored list is a new list sorted by display name, so both print views show documents
       // in that order and the caller's list is left as it was.
-      this.ContainerList = containerList == null ? (IList<JalrotorContainer>) null : containerList.OrderBy<JalrotorContainer, string>((Func<JalrotorContainer, string>) (p => p.DataName())).ToList<JalrotorContainer>();
+      this.ContainerList = containerList == null ? null : containerList.OrderBy<JalrotorContainer, string>(p => p.DataName()).ToList<JalrotorContainer>();
       this.TableHelper = new TableHelper()
       {
         Columns = new List<TableColumnHelper>()
@@ -326,7 +326,7 @@ namespace PsrClientLayer.Models
     public override void InitializeExtendedHelper(IList<JalrotorContainer> containerList)
     {
       // The sort matches the tabular view, so extended items keep the same order.
-      this.ContainerList = containerList == null ? (IList<JalrotorContainer>) null : containerList.OrderBy<JalrotorContainer, string>((Func<JalrotorContainer, string>) (p => p.DataName())).ToList<JalrotorContainer>();
+      this.ContainerList = containerList == null ? null : containerList.OrderBy<JalrotorContainer, string>(p => p.DataName()).ToList<JalrotorContainer>();
       // A fresh helper drops items from any earlier run, since InitializeExtendedData only ever
       // adds to it.
       this.PrintExtendedHelper = new PrintExtendedHelper();
@@ -339,10 +339,10 @@ namespace PsrClientLayer.Models
     /// </summary>
     public override void ClearItemsWithoutPermission(IList<JalrotorContainer> data)
     {
-      foreach (JalrotorContainer mtoContainer in (IEnumerable<JalrotorContainer>) data)
+      foreach (JalrotorContainer mtoContainer in data)
       {
         if (mtoContainer.Items != null)
-          mtoContainer.Items = mtoContainer.Items.Where<JalrotorContainerItem>((Func<JalrotorContainerItem, bool>) (x => !x.NoPermission)).ToList<JalrotorContainerItem>();
+          mtoContainer.Items = mtoContainer.Items.Where<JalrotorContainerItem>(x => !x.NoPermission).ToList<JalrotorContainerItem>();
       }
     }
   }
