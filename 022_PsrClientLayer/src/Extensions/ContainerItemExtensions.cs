@@ -110,11 +110,11 @@ namespace PsrClientLayer.Extensions
         return false;
       if (item.Value != itemToCompare.Value)
         return false;
-      DateTime? valueDate1 = item.ValueDate;
-      DateTime? valueDate2 = itemToCompare.ValueDate;
+      DateTime? itemValueDate = item.ValueDate;
+      DateTime? comparedValueDate = itemToCompare.ValueDate;
       // Unequal if exactly one date is set or both are set and differ, or if the bool, int or
       // decimal values differ.
-      if (((valueDate1.HasValue == valueDate2.HasValue ? (valueDate1.HasValue ? (valueDate1.GetValueOrDefault() != valueDate2.GetValueOrDefault() ? 1 : 0) : 0) : 1) != 0 || !(item.ValueBool == itemToCompare.ValueBool) || item.ValueInt != itemToCompare.ValueInt ? 1 : (item.ValueDecimal != itemToCompare.ValueDecimal ? 1 : 0)) != 0)
+      if (((itemValueDate.HasValue == comparedValueDate.HasValue ? (itemValueDate.HasValue ? (itemValueDate.GetValueOrDefault() != comparedValueDate.GetValueOrDefault() ? 1 : 0) : 0) : 1) != 0 || !(item.ValueBool == itemToCompare.ValueBool) || item.ValueInt != itemToCompare.ValueInt ? 1 : (item.ValueDecimal != itemToCompare.ValueDecimal ? 1 : 0)) != 0)
         return false;
       if (item.Mandatory != itemToCompare.Mandatory)
         return false;
@@ -136,9 +136,9 @@ namespace PsrClientLayer.Extensions
         return false;
       if (item.AllowOnlyGeneratedPasswords != itemToCompare.AllowOnlyGeneratedPasswords)
         return false;
-      Guid? policyId1 = item.PolicyId;
-      Guid? policyId2 = itemToCompare.PolicyId;
-      if (policyId1.HasValue != policyId2.HasValue || policyId1.HasValue && policyId1.GetValueOrDefault() != policyId2.GetValueOrDefault())
+      Guid? itemPolicyId = item.PolicyId;
+      Guid? comparedPolicyId = itemToCompare.PolicyId;
+      if (itemPolicyId.HasValue != comparedPolicyId.HasValue || itemPolicyId.HasValue && itemPolicyId.GetValueOrDefault() != comparedPolicyId.GetValueOrDefault())
         return false;
       // ListItems compares with the type's own equality operator, not element by element.
       if (item.ListItems != itemToCompare.ListItems)
@@ -165,15 +165,15 @@ namespace PsrClientLayer.Extensions
         return false;
       if (!AreEqualIgnoreNullOrWhitespace(item.Description, itemToCompare.Description) || !AreEqualIgnoreNullOrWhitespace(item.Value, itemToCompare.Value))
         return false;
-      DateTime? valueDate1 = item.ValueDate;
-      DateTime? valueDate2 = itemToCompare.ValueDate;
-      if (((valueDate1.HasValue == valueDate2.HasValue ? (valueDate1.HasValue ? (valueDate1.GetValueOrDefault() != valueDate2.GetValueOrDefault() ? 1 : 0) : 0) : 1) != 0 || !(item.ValueBool == itemToCompare.ValueBool) || item.ValueInt != itemToCompare.ValueInt ? 1 : (item.ValueDecimal != itemToCompare.ValueDecimal ? 1 : 0)) != 0 || item.Mandatory != itemToCompare.Mandatory || item.MinLength != itemToCompare.MinLength)
+      DateTime? itemValueDate = item.ValueDate;
+      DateTime? comparedValueDate = itemToCompare.ValueDate;
+      if (((itemValueDate.HasValue == comparedValueDate.HasValue ? (itemValueDate.HasValue ? (itemValueDate.GetValueOrDefault() != comparedValueDate.GetValueOrDefault() ? 1 : 0) : 0) : 1) != 0 || !(item.ValueBool == itemToCompare.ValueBool) || item.ValueInt != itemToCompare.ValueInt ? 1 : (item.ValueDecimal != itemToCompare.ValueDecimal ? 1 : 0)) != 0 || item.Mandatory != itemToCompare.Mandatory || item.MinLength != itemToCompare.MinLength)
         return false;
       if (item.MaxLength != itemToCompare.MaxLength || !AreEqualIgnoreNullOrWhitespace(item.AllowedChars, itemToCompare.AllowedChars) || !AreEqualIgnoreNullOrWhitespace(item.Regex, itemToCompare.Regex) || item.ContainerId != itemToCompare.ContainerId || item.ContainerItemType != itemToCompare.ContainerItemType || item.SecretValueRequiredReason != itemToCompare.SecretValueRequiredReason || item.AllowOnlyGeneratedPasswords != itemToCompare.AllowOnlyGeneratedPasswords)
         return false;
-      Guid? policyId1 = item.PolicyId;
-      Guid? policyId2 = itemToCompare.PolicyId;
-      if (policyId1.HasValue != policyId2.HasValue || policyId1.HasValue && policyId1.GetValueOrDefault() != policyId2.GetValueOrDefault() || item.ListItems != itemToCompare.ListItems || item.CheckPolicy != itemToCompare.CheckPolicy)
+      Guid? itemPolicyId = item.PolicyId;
+      Guid? comparedPolicyId = itemToCompare.PolicyId;
+      if (itemPolicyId.HasValue != comparedPolicyId.HasValue || itemPolicyId.HasValue && itemPolicyId.GetValueOrDefault() != comparedPolicyId.GetValueOrDefault() || item.ListItems != itemToCompare.ListItems || item.CheckPolicy != itemToCompare.CheckPolicy)
         return false;
       return true;
     }
@@ -305,10 +305,10 @@ namespace PsrClientLayer.Extensions
               item.Value = (string) null;
               break;
             }
-            DateTime result;
-            if (DateTime.TryParse(value, out result))
+            DateTime dateResult;
+            if (DateTime.TryParse(value, out dateResult))
             {
-              item.ValueDate = new DateTime?(result);
+              item.ValueDate = new DateTime?(dateResult);
               item.Value = (string) null;
             }
             else
@@ -320,16 +320,16 @@ namespace PsrClientLayer.Extensions
             }
             break;
           case JalrotorContainerItemType.ContainerItemDecimal:
-            Decimal result1;
+            Decimal decimalResult;
             if (string.IsNullOrWhiteSpace(value))
             {
               item.ValueDecimal = new Decimal?();
               item.Value = (string) null;
               break;
             }
-            if (Decimal.TryParse(value, out result1))
+            if (Decimal.TryParse(value, out decimalResult))
             {
-              item.ValueDecimal = new Decimal?(result1);
+              item.ValueDecimal = new Decimal?(decimalResult);
               item.Value = (string) null;
               break;
             }
@@ -343,12 +343,12 @@ namespace PsrClientLayer.Extensions
               item.Value = (string) null;
               break;
             }
-            int result2;
+            int intResult;
             // LongNumber is stored as an int; values beyond int range fail the parse and turn the
             // item into text.
-            if (int.TryParse(value, out result2))
+            if (int.TryParse(value, out intResult))
             {
-              item.ValueInt = new int?(result2);
+              item.ValueInt = new int?(intResult);
               item.Value = (string) null;
               break;
             }
@@ -443,32 +443,29 @@ namespace PsrClientLayer.Extensions
     {
       if (item == null || !item.IsPasswordItem())
         return new Guid?();
-      Guid? nullable1 = new Guid?();
+      Guid? commonSealId = new Guid?();
       foreach (JalrotorDataRight legitimateDataRight in HandlerManager.GetSession(sessionId).RightHandler.GetLegitimateDataRights(item.Id))
       {
-        if (!nullable1.HasValue)
+        if (!commonSealId.HasValue)
         {
           Guid? sealId = legitimateDataRight.SealId;
           if (sealId.HasValue)
           {
-            nullable1 = legitimateDataRight.SealId;
+            commonSealId = legitimateDataRight.SealId;
             continue;
           }
         }
-        Guid? sealId1 = legitimateDataRight.SealId;
-        if (sealId1.HasValue)
+        Guid? rightSealId = legitimateDataRight.SealId;
+        if (rightSealId.HasValue)
         {
-          Guid? sealId2 = nullable1;
-          Guid? sealId3 = legitimateDataRight.SealId;
           // A second, different seal id makes the result ambiguous, so null is returned.
-          if ((sealId2.HasValue != sealId3.HasValue ? 1 : (sealId2.HasValue ? (sealId2.GetValueOrDefault() != sealId3.GetValueOrDefault() ? 1 : 0) : 0)) != 0)
+          if ((commonSealId.HasValue != rightSealId.HasValue ? 1 : (commonSealId.HasValue ? (commonSealId.GetValueOrDefault() != rightSealId.GetValueOrDefault() ? 1 : 0) : 0)) != 0)
           {
-            Guid? nullable2 = new Guid?();
-            return nullable2;
+            return new Guid?();
           }
         }
       }
-      return nullable1;
+      return commonSealId;
     }
   }
 }
