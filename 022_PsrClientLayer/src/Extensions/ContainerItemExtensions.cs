@@ -95,7 +95,7 @@ namespace PsrClientLayer.Extensions
     {
       HandlerSession session = HandlerManager.GetSession(sessionId);
       // True if any legitimate right is secured, whoever holds it; also true without a session.
-      return session == null || ((IEnumerable<JalrotorDataRight>) session.RightHandler.GetLegitimateDataRights(item.Id).ToList<JalrotorDataRight>()).Any<JalrotorDataRight>((Func<JalrotorDataRight, bool>) (r => r.SecuredData));
+      return session == null || session.RightHandler.GetLegitimateDataRights(item.Id).ToList<JalrotorDataRight>().Any<JalrotorDataRight>(r => r.SecuredData);
     }
 
     /// <summary>
@@ -253,20 +253,20 @@ namespace PsrClientLayer.Extensions
       {
         case JalrotorContainerItemType.ContainerItemCheck:
           bool? valueBool = item.ValueBool;
-          return !valueBool.HasValue ? string.Empty : Convert.ToString((object) valueBool);
+          return !valueBool.HasValue ? string.Empty : Convert.ToString(valueBool);
         case JalrotorContainerItemType.ContainerItemDate:
           DateTime? valueDate = item.ValueDate;
           // The short date form depends on the current culture.
           return !valueDate.HasValue ? string.Empty : Convert.ToString(item.ValueDate.Value.ToShortDateString());
         case JalrotorContainerItemType.ContainerItemDecimal:
           Decimal? valueDecimal = item.ValueDecimal;
-          return !valueDecimal.HasValue ? string.Empty : Convert.ToString((object) valueDecimal);
+          return !valueDecimal.HasValue ? string.Empty : Convert.ToString(valueDecimal);
         case JalrotorContainerItemType.ContainerItemHeader:
           // Dynamic items show their name, not a value.
           return Convert.ToString(item.Name);
         case JalrotorContainerItemType.ContainerItemInt:
           int? valueInt = item.ValueInt;
-          return !valueInt.HasValue ? string.Empty : Convert.ToString((object) valueInt);
+          return !valueInt.HasValue ? string.Empty : Convert.ToString(valueInt);
         case JalrotorContainerItemType.ContainerItemPassword:
         case JalrotorContainerItemType.ContainerItemPasswordMemo:
         case JalrotorContainerItemType.ContainerItemOtp:
@@ -302,14 +302,14 @@ namespace PsrClientLayer.Extensions
             if (string.IsNullOrWhiteSpace(value))
             {
               item.ValueDate = new DateTime?();
-              item.Value = (string) null;
+              item.Value = null;
               break;
             }
             DateTime dateResult;
             if (DateTime.TryParse(value, out dateResult))
             {
               item.ValueDate = new DateTime?(dateResult);
-              item.Value = (string) null;
+              item.Value = null;
             }
             else
             {
@@ -324,13 +324,13 @@ namespace PsrClientLayer.Extensions
             if (string.IsNullOrWhiteSpace(value))
             {
               item.ValueDecimal = new Decimal?();
-              item.Value = (string) null;
+              item.Value = null;
               break;
             }
             if (Decimal.TryParse(value, out decimalResult))
             {
               item.ValueDecimal = new Decimal?(decimalResult);
-              item.Value = (string) null;
+              item.Value = null;
               break;
             }
             item.ContainerItemType = JalrotorContainerItemType.ContainerItemText;
@@ -340,7 +340,7 @@ namespace PsrClientLayer.Extensions
             if (string.IsNullOrWhiteSpace(value))
             {
               item.ValueInt = new int?();
-              item.Value = (string) null;
+              item.Value = null;
               break;
             }
             int intResult;
@@ -349,7 +349,7 @@ namespace PsrClientLayer.Extensions
             if (int.TryParse(value, out intResult))
             {
               item.ValueInt = new int?(intResult);
-              item.Value = (string) null;
+              item.Value = null;
               break;
             }
             item.Value = value;
@@ -367,7 +367,7 @@ namespace PsrClientLayer.Extensions
       {
         // Exceptions are logged as a GUI warning and swallowed; the item may be left partly
         // updated.
-        PsrTrace.ReportMessage((string) null, "Exception on setting item value as string '" + item.Name + "' => '" + value + "'", ex, PsrTraceCategories.Data, EscalationLevels.WarningMessage);
+        PsrTrace.ReportMessage(null, "Exception on setting item value as string '" + item.Name + "' => '" + value + "'", ex, PsrTraceCategories.Data, EscalationLevels.WarningMessage);
       }
     }
 
@@ -378,7 +378,7 @@ namespace PsrClientLayer.Extensions
       Rights rights)
     {
       // A null item or session id gives null.
-      return item == null || sessionId == null ? (JalrotorDataRight) null : HandlerManager.GetSession(sessionId).RightHandler.GetLegitimateDataRight(item.Id, legitimateId, rights);
+      return item == null || sessionId == null ? null : HandlerManager.GetSession(sessionId).RightHandler.GetLegitimateDataRight(item.Id, legitimateId, rights);
     }
 
     public static bool IsPasswordItem(this JalrotorContainerItem item) =>
@@ -396,7 +396,7 @@ namespace PsrClientLayer.Extensions
       if (item == null || !item.IsPasswordItem())
         return false;
       IEnumerable<JalrotorDataRight> legitimateDataRights = HandlerManager.GetSession(sessionId)?.RightHandler.GetLegitimateDataRights(item.Id);
-      return legitimateDataRights != null && legitimateDataRights.Any<JalrotorDataRight>((Func<JalrotorDataRight, bool>) (dr => dr.SealId.HasValue));
+      return legitimateDataRights != null && legitimateDataRights.Any<JalrotorDataRight>(dr => dr.SealId.HasValue);
     }
 
     public static bool IsSealedForCurrentUser(this JalrotorContainerItem item, SessionId sessionId)
@@ -404,10 +404,10 @@ namespace PsrClientLayer.Extensions
       if (item == null || !item.IsPasswordItem())
         return false;
       IEnumerable<JalrotorDataRight> source = HandlerManager.GetSession(sessionId)?.RightHandler.GetLegitimateDataRights(item.Id);
-      IEnumerable<Guid> userRoleIds = HandlerManager.GetSession(sessionId)?.RoleHandler.GetCurrendUserRoles().Select<JalrotorRole, Guid>((Func<JalrotorRole, Guid>) (r => r.Id));
+      IEnumerable<Guid> userRoleIds = HandlerManager.GetSession(sessionId)?.RoleHandler.GetCurrendUserRoles().Select<JalrotorRole, Guid>(r => r.Id);
       // Counts only rights held by the current user directly or through one of their roles, and
       // only those carrying a seal.
-      return source != null && source.Any<JalrotorDataRight>((Func<JalrotorDataRight, bool>) (dr => (dr.LegitimateId == CurrentSession.User.Id || userRoleIds != null && userRoleIds.Contains<Guid>(dr.LegitimateId)) && dr.SealId.HasValue));
+      return source != null && source.Any<JalrotorDataRight>(dr => (dr.LegitimateId == CurrentSession.User.Id || userRoleIds != null && userRoleIds.Contains<Guid>(dr.LegitimateId)) && dr.SealId.HasValue);
     }
 
     public static bool IsSealedAndSealNotBrokenForCurrentUser(
