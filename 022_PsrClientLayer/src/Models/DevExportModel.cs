@@ -64,9 +64,9 @@ namespace PsrClientLayer.Models
             // The import runs its whole pass once per unit of this value, so an export always
             // yields a single copy. Raising it by hand to 3 imports each group three times, named
             // "X", "X1" and "X2".
-            XmlAttribute attribute1 = document.CreateAttribute("iteration");
-            attribute1.InnerText = "1";
-            root.Attributes.Append(attribute1);
+            XmlAttribute iterationAttribute = document.CreateAttribute("iteration");
+            iterationAttribute.InnerText = "1";
+            root.Attributes.Append(iterationAttribute);
             document.AppendChild(root);
 
             // All forms are written before the groups. The import relies on this order, because a
@@ -95,9 +95,9 @@ namespace PsrClientLayer.Models
 
             XmlElement ouNode = doc.CreateElement("item");
 
-            XmlAttribute attribute1 = doc.CreateAttribute("name");
-            attribute1.InnerText = group.GroupName;
-            ouNode.Attributes.Append(attribute1);
+            XmlAttribute nameAttribute = doc.CreateAttribute("name");
+            nameAttribute.InnerText = group.GroupName;
+            ouNode.Attributes.Append(nameAttribute);
 
             // The counts are read before the subgroups are recursed into, so each group reports
             // only its own passwords and not those of its children.
@@ -117,26 +117,26 @@ namespace PsrClientLayer.Models
         {
             AddLogEntry("Exportiere Formular " + formular.Name);
             XmlElement formularNode = doc.CreateElement("formular");
-            XmlAttribute attribute1 = doc.CreateAttribute("name");
-            attribute1.InnerText = formular.Name;
-            XmlAttribute attribute2 = doc.CreateAttribute("info");
-            attribute2.InnerText = formular.ContainerInfoConfig;
+            XmlAttribute nameAttribute = doc.CreateAttribute("name");
+            nameAttribute.InnerText = formular.Name;
+            XmlAttribute infoAttribute = doc.CreateAttribute("info");
+            infoAttribute.InnerText = formular.ContainerInfoConfig;
 
-            formularNode.Attributes.Append(attribute1);
-            formularNode.Attributes.Append(attribute2);
+            formularNode.Attributes.Append(nameAttribute);
+            formularNode.Attributes.Append(infoAttribute);
             
             foreach(var containerItem in formular.Items)
             {
                 XmlElement item = doc.CreateElement("item");
-                XmlAttribute attribute3 = doc.CreateAttribute("name");
-                attribute3.InnerText = containerItem.Name;
-                XmlAttribute attribute4 = doc.CreateAttribute("type");
+                XmlAttribute itemNameAttribute = doc.CreateAttribute("name");
+                itemNameAttribute.InnerText = containerItem.Name;
+                XmlAttribute itemTypeAttribute = doc.CreateAttribute("type");
                 // The item type is stored as its numeric enum value. The import parses it back
                 // with Enum.Parse, which accepts the number.
-                attribute4.InnerText = Convert.ToString((int)containerItem.ContainerItemType);
+                itemTypeAttribute.InnerText = Convert.ToString((int)containerItem.ContainerItemType);
 
-                item.Attributes.Append(attribute3);
-                item.Attributes.Append(attribute4);
+                item.Attributes.Append(itemNameAttribute);
+                item.Attributes.Append(itemTypeAttribute);
 
                 formularNode.AppendChild(item);
             }
@@ -169,8 +169,8 @@ namespace PsrClientLayer.Models
                 element.Attributes.Append(attribute);
             }
             
-            XmlAttribute attribute1 = doc.CreateAttribute("passwords");
-            attribute1.InnerText = Convert.ToString(passwordCount);
+            XmlAttribute passwordsAttribute = doc.CreateAttribute("passwords");
+            passwordsAttribute.InnerText = Convert.ToString(passwordCount);
 
             // Felder im ersten Eintrag finden
             int fieldCount = 0;
@@ -182,13 +182,13 @@ namespace PsrClientLayer.Models
             }
 
             // Felder-Attribut zur Gruppe hinzufügen
-            XmlAttribute attribute2 = doc.CreateAttribute("fields");
-            attribute2.InnerText = Convert.ToString(fieldCount);
+            XmlAttribute fieldsAttribute = doc.CreateAttribute("fields");
+            fieldsAttribute.InnerText = Convert.ToString(fieldCount);
 
             // These attributes are always written, even with a count of 0, because the import
             // reads them without a null check.
-            element.Attributes.Append(attribute1);
-            element.Attributes.Append(attribute2);
+            element.Attributes.Append(passwordsAttribute);
+            element.Attributes.Append(fieldsAttribute);
         }
 
         /// <summary>
