@@ -19,6 +19,7 @@ using AlleLio;
 using QuaveVia.PsrService;
 using PsrClientLib;
 using PsrSsoLib;
+using PsrKeyLib;
 using TorsaRo.PBKDF2;
 using TorsaRo.RSA;
 
@@ -520,7 +521,7 @@ namespace PsrClientLayer.Handler
         public JalrotorOrganisationUnitUser AddOrganisationUnitUser(JalrotorOrganisationUnitUser user, string password, Guid? parentOrganisationUnitId = null)
         {
             //PBKDF2 erstellen
-            var pbkdf2 = new JalrotorPbkdf2(JalrotorStringFunc.GetBytes(password), iterationCount:100000);
+            var pbkdf2 = new JalrotorPbkdf2(JalrotorStringFunc.GetBytes(password), iterationCount:PsrKeyHelper.UserPasswordEncryptionIterations);
 
             var rsa = new JalrotorRsa();
 
@@ -564,10 +565,10 @@ namespace PsrClientLayer.Handler
             }
 
             //Passwort mit User Salt hashen 
-            var oldPbkdf2 = new JalrotorPbkdf2(JalrotorStringFunc.GetBytes(oldPassword), userSaltByteArray, 100000);
+            var oldPbkdf2 = new JalrotorPbkdf2(JalrotorStringFunc.GetBytes(oldPassword), userSaltByteArray, PsrKeyHelper.UserPasswordEncryptionIterations);
 
             //Neues Passwort mit zufälligem salt hashen
-            var newPbkdf2 = new JalrotorPbkdf2(JalrotorStringFunc.GetBytes(newPassword), iterationCount: 100000);
+            var newPbkdf2 = new JalrotorPbkdf2(JalrotorStringFunc.GetBytes(newPassword), iterationCount: PsrKeyHelper.UserPasswordEncryptionIterations);
 
             var newUserKey = newPbkdf2.Key;
 
@@ -605,7 +606,7 @@ namespace PsrClientLayer.Handler
             }
 
             //Neues Passwort mit zufälligem salt hashen
-            var newPbkdf2 = new JalrotorPbkdf2(JalrotorStringFunc.GetBytes(newPassword),iterationCount:100000);
+            var newPbkdf2 = new JalrotorPbkdf2(JalrotorStringFunc.GetBytes(newPassword),iterationCount:PsrKeyHelper.UserPasswordEncryptionIterations);
 
             var newUserKey = newPbkdf2.Key;
 
