@@ -530,7 +530,7 @@ namespace PsrClientLayer.Handler
 
             // This second copy lets the creating user reach the new user's private key without
             // knowing the password.
-            var encryptedPrivateKey2 = JalrotorEncryption.EncryptWithPublicKey(CurrentSession.User.PublicKey, rsa.PrivateKey);
+            var encryptedCurrentUserPrivateKey = JalrotorEncryption.EncryptWithPublicKey(CurrentSession.User.PublicKey, rsa.PrivateKey);
 
             // add user to database
             return parentOrganisationUnitId != Guid.Empty
@@ -540,7 +540,7 @@ namespace PsrClientLayer.Handler
                     pbkdf2.Salt,
                     rsa.PublicKey,
                     encryptedPrivateKey,
-                    encryptedPrivateKey2,
+                    encryptedCurrentUserPrivateKey,
                     parentOrganisationUnitId)
                 : Connection.OrganisationOperations.AddOrganisationUnitUser(
                     user,
@@ -548,7 +548,7 @@ namespace PsrClientLayer.Handler
                     pbkdf2.Salt,
                     rsa.PublicKey,
                     encryptedPrivateKey,
-                    encryptedPrivateKey2);
+                    encryptedCurrentUserPrivateKey);
         }
 
         /// <summary>
