@@ -61,14 +61,14 @@ namespace PsrClientLayer.Models
                 return;
             }
 
-            Session?.OptionHandler.UpdateOption(typeof(MtoOptionDouble), listGridWidth, null, (JalrotorOptionGroup)0, listSize, userId);
+            Session?.OptionHandler.UpdateOption(typeof(MtoOptionDouble), listGridWidth, null, JalrotorOptionGroup.OptionGroupSystem, listSize, userId);
 
             if (currentOrientation == null || selectedUiOrientation.ToString() == currentOrientation)
             {
                 return;
             }
 
-            Session?.OptionHandler.UpdateOption(typeof(MtoOptionList), orientation, null, (JalrotorOptionGroup)0, selectedUiOrientation.ToString(), userId);
+            Session?.OptionHandler.UpdateOption(typeof(MtoOptionList), orientation, null, JalrotorOptionGroup.OptionGroupSystem, selectedUiOrientation.ToString(), userId);
         }
 
         public void UpdateOption(string optionKeyListFilterAllowNegation, bool listFilterAllowNegation)
@@ -80,7 +80,7 @@ namespace PsrClientLayer.Models
                 return;
             }
 
-            Session?.OptionHandler.UpdateOption(typeof(MtoOptionBoolean), optionKeyListFilterAllowNegation, null, (JalrotorOptionGroup)0, listFilterAllowNegation, userId);
+            Session?.OptionHandler.UpdateOption(typeof(MtoOptionBoolean), optionKeyListFilterAllowNegation, null, JalrotorOptionGroup.OptionGroupSystem, listFilterAllowNegation, userId);
         }
 
         public void UpdateLayoutOption(string optionName, string optionValue)
@@ -92,7 +92,7 @@ namespace PsrClientLayer.Models
                 return;
             }
 
-            Session?.OptionHandler.UpdateOption(typeof(JalrotorOptionString), optionName, null, (JalrotorOptionGroup)0, optionValue, userId);
+            Session?.OptionHandler.UpdateOption(typeof(JalrotorOptionString), optionName, null, JalrotorOptionGroup.OptionGroupSystem, optionValue, userId);
         }
 
         public void ClearCache()
