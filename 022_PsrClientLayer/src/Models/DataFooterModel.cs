@@ -380,8 +380,7 @@ namespace PsrClientLayer.Models
                 return new List<Rights>();
             }
 
-            var result = Enum.GetValues(typeof(Rights)).OfType<Rights>().Where(right => (dataRight.Rights | right) == dataRight.Rights).ToList();
-            return result;
+            return Enum.GetValues(typeof(Rights)).OfType<Rights>().Where(right => (dataRight.Rights | right) == dataRight.Rights).ToList();
         }
 
         /// <summary>

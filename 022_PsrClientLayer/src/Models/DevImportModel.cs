@@ -122,8 +122,7 @@ namespace PsrClientLayer.Models
             reader.Read();
             XDocument xDoc = XDocument.Load(reader);
 
-            XElement element = xDoc.Element("Database");
-            return element;
+            return xDoc.Element("Database");
         }
 
         private void Import(XElement element, int iteration, Guid? parentId)

@@ -72,8 +72,7 @@ namespace PsrClientLayer.Models
                 return null;
             }
 
-            var itemIdList = MtoSerializationLib.JsonSerializer.DeserializeObject<List<Guid>>(option.ValueString);
-            return itemIdList;
+            return MtoSerializationLib.JsonSerializer.DeserializeObject<List<Guid>>(option.ValueString);
         }
 
         public Guid GetLastSelectedTab()
@@ -108,8 +107,7 @@ namespace PsrClientLayer.Models
             var parentBinding = userBindings?.FirstOrDefault();
             if (parentBinding != null)
             {
-                var ou = this.Session.OrganisationUnitHandler.GetOrganisationUnit(parentBinding.ParentDataId, JalrotorEntityObjectType.EntityObjectTypeGroup);
-                return ou;
+                return this.Session.OrganisationUnitHandler.GetOrganisationUnit(parentBinding.ParentDataId, JalrotorEntityObjectType.EntityObjectTypeGroup);
             }
 
             return null;

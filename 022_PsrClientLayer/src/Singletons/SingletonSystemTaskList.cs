@@ -264,8 +264,7 @@ namespace PsrClientLayer.Singletons
             // captured synchronization context before it touches the cache.
             Task.Run(() =>
             {
-                var task = Session.SystemTaskHandler.GetSystemTask(rightBindingObject.DataId);
-                return task;
+                return Session.SystemTaskHandler.GetSystemTask(rightBindingObject.DataId);
             }).ContinueWith((task) =>
             {
                 var filestosyncitemshanlder = GetSystemTaskById(rightBindingObject.DataId);
