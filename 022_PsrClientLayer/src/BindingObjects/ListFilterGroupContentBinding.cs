@@ -18,11 +18,11 @@ namespace PsrClientLayer.BindingObjects
 			return new ListFilterGroupContentBinding(listFilterGroupContent);
 		}
 
-		public ListFilterGroupContentBinding(ListFilterGroupContent listFilterGroupContent) : base((ListFilterGroup)(object)listFilterGroupContent)
+		public ListFilterGroupContentBinding(ListFilterGroupContent listFilterGroupContent) : base(listFilterGroupContent)
 		{
 			// SearchList may be null. The null-conditional keeps the collection empty instead of
 			// throwing.
-			List<ListFilterObjectContentBinding> collection = ((ListFilterGroupForStringListsOfListFilterObjectContent7IwbwvkT)listFilterGroupContent).SearchList?.Select((ListFilterObjectContent dataObject) => new ListFilterObjectContentBinding(dataObject))?.ToList();
+			List<ListFilterObjectContentBinding> collection = listFilterGroupContent.SearchList?.Select((ListFilterObjectContent dataObject) => new ListFilterObjectContentBinding(dataObject))?.ToList();
 			ContentBindings = new AddRangeObservableCollection<ListFilterObjectContentBinding>();
 			if (collection != null)
 			{
@@ -30,7 +30,7 @@ namespace PsrClientLayer.BindingObjects
 				// written back to the model.
 				ContentBindings.AddRange(collection);
 			}
-			((System.Collections.ObjectModel.ObservableCollection<ListFilterObjectContentBinding>)ContentBindings).CollectionChanged += OnCollectionChanged;
+			ContentBindings.CollectionChanged += OnCollectionChanged;
 		}
 
 		public override Boolean AllowChangeAndLinkedGroup => true;
@@ -43,7 +43,7 @@ namespace PsrClientLayer.BindingObjects
 		/// </summary>
 		private void OnCollectionChanged(Object sender, NotifyCollectionChangedEventArgs e)
 		{
-			((ListFilterGroupForStringListsOfListFilterObjectContent7IwbwvkT)(ListFilterGroupContent)FilterGroup).SearchList = ContentBindings.Select((ListFilterObjectContentBinding l) => l.ListFilterObject).ToList();
+			((ListFilterGroupContent)FilterGroup).SearchList = ContentBindings.Select((ListFilterObjectContentBinding l) => l.ListFilterObject).ToList();
 		}
 
 		/// <summary>
@@ -52,13 +52,13 @@ namespace PsrClientLayer.BindingObjects
 		/// </summary>
 		public override void Clear()
 		{
-			ListFilterGroupContent listFilterGroupContent = (ListFilterGroupContent)(object)FilterGroup;
+			ListFilterGroupContent listFilterGroupContent = (ListFilterGroupContent)FilterGroup;
 			if (listFilterGroupContent == null)
 			{
 				return;
 			}
-			((ListFilterGroup)listFilterGroupContent).AndLinkedGroup = false;
-			foreach (ListFilterObjectContentBinding contentBinding in (System.Collections.ObjectModel.Collection<ListFilterObjectContentBinding>)ContentBindings)
+			listFilterGroupContent.AndLinkedGroup = false;
+			foreach (ListFilterObjectContentBinding contentBinding in ContentBindings)
 			{
 				contentBinding.ListFilterObject.ExtendedSearch = null;
 				// The display text is refreshed right after ExtendedSearch is cleared. The later
@@ -67,8 +67,8 @@ namespace PsrClientLayer.BindingObjects
 				contentBinding.ListFilterObject.ExactSearch = false;
 				contentBinding.ListFilterObject.SearchTags = false;
 				contentBinding.ListFilterObject.SearchOrganisationUnits = false;
-				((ListFilterObjectByString)contentBinding.ListFilterObject).Search = string.Empty;
-				((ListFilterObject)contentBinding.ListFilterObject).FilterActive = new Boolean?(false);
+				contentBinding.ListFilterObject.Search = string.Empty;
+				contentBinding.ListFilterObject.FilterActive = new Boolean?(false);
 			}
 		}
 
@@ -78,7 +78,7 @@ namespace PsrClientLayer.BindingObjects
 		/// </summary>
 		public void Dispose()
 		{
-			((System.Collections.ObjectModel.ObservableCollection<ListFilterObjectContentBinding>)ContentBindings).CollectionChanged -= OnCollectionChanged;
+			ContentBindings.CollectionChanged -= OnCollectionChanged;
 		}
 	}
 }
