@@ -40,8 +40,8 @@ namespace PsrClientLayer.Extensions
     {
       if (data == null)
         return false;
-      Rights? rights1 = data.GetRights(sessionId);
-      return rights1.HasValue && rights1.GetValueOrDefault().HasFlag((Enum) rights);
+      Rights? dataRights = data.GetRights(sessionId);
+      return dataRights.HasValue && dataRights.GetValueOrDefault().HasFlag(rights);
     }
 
     public static bool CanExport(this JalrotorData data, SessionId sessionId)
