@@ -303,10 +303,10 @@ namespace PsrClientLayer.Models
                 ErrorList = new List<ObjectBinding>(ErrorList.ToList());
             }
 
-            List<ImportErrorItem> error2 = CreateListViewColumnBindings(count);
+            List<ImportErrorItem> lineErrors = CreateListViewColumnBindings(count);
             // Line-length errors add one general format message to Errors. Each per-line error is
             // forwarded only when a task is running.
-            if (error2.Count != 0)
+            if (lineErrors.Count != 0)
             {
                 Errors.Add(new ImportErrorItem()
                 {
@@ -315,7 +315,7 @@ namespace PsrClientLayer.Models
                 Errors = new List<ImportErrorItem>(Errors);
                 if (CurrentRunningTask != null)
                 {
-                    foreach (var importErrorItem in error2)
+                    foreach (var importErrorItem in lineErrors)
                     {
                         CurrentRunningTask.AddError(importErrorItem.ErrorText, importErrorItem.DataName,
                             importErrorItem.DataId);
@@ -718,8 +718,8 @@ namespace PsrClientLayer.Models
             // rebuilt from the parser afterwards.
             GetDataFromCsv(false);
             ListViewColumnBindingList.Clear();
-            List<ImportErrorItem> error2 = CreateListViewColumnBindings();
-            if (error2.Count == 0)
+            List<ImportErrorItem> lineErrors = CreateListViewColumnBindings();
+            if (lineErrors.Count == 0)
             {
                 return;
             }
@@ -730,7 +730,7 @@ namespace PsrClientLayer.Models
             Errors = new List<ImportErrorItem>(Errors);
             if (CurrentRunningTask != null)
             {
-                foreach (var importErrorItem in error2)
+                foreach (var importErrorItem in lineErrors)
                 {
                     CurrentRunningTask.AddError(importErrorItem.ErrorText, importErrorItem.DataName, importErrorItem.DataId);
                 }
