@@ -295,8 +295,8 @@ namespace PsrClientLayer.Models
                 // With no data object the global defaults are being edited, so write access
                 // depends on the current user's "UserRightOptionCanEditDefaultOptions" option. A
                 // missing option counts as no access.
-                JalrotorOption option3 = Session.OptionHandler.GetOption("UserRightOptionCanEditDefaultOptions", CurrentSession.User);
-                return option3 != null && ((MtoOptionBoolean)option3).ValueBoolean;
+                JalrotorOption editDefaultsOption = Session.OptionHandler.GetOption("UserRightOptionCanEditDefaultOptions", CurrentSession.User);
+                return editDefaultsOption != null && ((MtoOptionBoolean)editDefaultsOption).ValueBoolean;
             }).ContinueWith(t =>
             {
                 IsLoading = false;
