@@ -161,7 +161,7 @@ namespace PsrClientLayer.Utils
 
             var title = passwordContainerItemList.FirstOrDefault(e => e.Name == KeyValueTitle);
             var userName = passwordContainerItemList.FirstOrDefault(e => e.Name == KeyValueUserName);
-            var password2 = passwordContainerItemList.FirstOrDefault(e => e.Name == KeyValuePassword);
+            var passwordItem = passwordContainerItemList.FirstOrDefault(e => e.Name == KeyValuePassword);
             var url = passwordContainerItemList.FirstOrDefault(e => e.Name == KeyValueUrl);
             var notes = passwordContainerItemList.FirstOrDefault(e => e.Name == KeyValueNotes);
             var expiryTime = passwordContainerItemList.FirstOrDefault(e => e.Name == KeyValueExpiryTime);
@@ -179,10 +179,10 @@ namespace PsrClientLayer.Utils
                 passwordContainerItemList.Remove(userName);
                 password.PasswordContainerItems.Add(userName);
             }
-            if (password2?.Name != null)
+            if (passwordItem?.Name != null)
             {
-                passwordContainerItemList.Remove(password2);
-                password.PasswordContainerItems.Add(password2);
+                passwordContainerItemList.Remove(passwordItem);
+                password.PasswordContainerItems.Add(passwordItem);
             }
             if (url?.Name != null)
             {
