@@ -277,7 +277,7 @@ namespace PsrClientLayer.Models
             }
         }
 
-        private void RaiseColumNamesByDiscoveredTypeChanged() => ColumNamesByDiscoveredTypeChanged?.Invoke((object)this, EventArgs.Empty);
+        private void RaiseColumNamesByDiscoveredTypeChanged() => ColumNamesByDiscoveredTypeChanged?.Invoke(this, EventArgs.Empty);
 
         public Dictionary<JalrotorDiscoveredAccountSourceType, List<PropertyNameInfo>> ColumNamesByDiscoveredType { get; }
 

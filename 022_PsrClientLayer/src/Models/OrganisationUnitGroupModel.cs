@@ -141,7 +141,7 @@ namespace PsrClientLayer.Models
 
             // This is a reference comparison, not a value comparison: any instance other than the
             // cached one counts as changed.
-            return !((object)group == (object)OrganisationUnit);
+            return !(group == OrganisationUnit);
         }
 
         /// <summary>

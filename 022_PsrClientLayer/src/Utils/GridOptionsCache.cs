@@ -46,7 +46,7 @@ namespace PsrClientLayer.Utils
                 var gridOptionsCache = Instances[sessionId];
                 // Layouts are pushed to the server only while a user is logged in; otherwise they
                 // are dropped with the instance.
-                if ((object)CurrentSession.User != null)
+                if (CurrentSession.User != null)
                     gridOptionsCache.SaveCacheToServer(CurrentSession.User.Id);
                 // Removal happens before clearing, so a GetInstance call after this point creates
                 // a fresh, empty cache.
