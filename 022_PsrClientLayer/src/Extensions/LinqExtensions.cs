@@ -31,7 +31,7 @@ namespace PsrClientLayer.Extensions
     /// </summary>
     public static int IndexOf<T>(this IEnumerable<T> items, T item)
     {
-      return items.FindIndex<T>((Func<T, bool>) (i => EqualityComparer<T>.Default.Equals(item, i)));
+      return items.FindIndex<T>(i => EqualityComparer<T>.Default.Equals(item, i));
     }
   }
 }

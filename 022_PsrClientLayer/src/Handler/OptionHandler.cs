@@ -1459,7 +1459,7 @@ namespace PsrClientLayer.Handler
         /// <summary>
         /// Get a list of the allowed document types
         /// </summary>
-        public string AllowedDocumentTypes => (string)(_optionHandler.GetOption("AllowedDocumentTypes", CurrentSession.User) as JalrotorOptionString)?.ValueString ?? string.Empty;
+        public string AllowedDocumentTypes => (_optionHandler.GetOption("AllowedDocumentTypes", CurrentSession.User) as JalrotorOptionString)?.ValueString ?? string.Empty;
 
         /// <summary>
         /// Mark a notification as read when it opens in the reading area

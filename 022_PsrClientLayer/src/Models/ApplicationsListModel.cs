@@ -772,7 +772,7 @@ namespace PsrClientLayer.Models
             }
             catch (Exception ex)
             {
-                PsrTrace.ReportMessage((string)null, nameof(OnNotificationChanged) + "->", ex);
+                PsrTrace.ReportMessage(null, nameof(OnNotificationChanged) + "->", ex);
             }
         }
 

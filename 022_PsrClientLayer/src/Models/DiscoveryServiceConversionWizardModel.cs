@@ -465,18 +465,18 @@ namespace PsrClientLayer.Models
             // tokenId is only known inside the server callback. The creation result is fetched
             // with it afterwards, so GetResetCreationResult must run after this call returns. If
             // the callback never runs, tokenId stays 0.
-            progressHandle.DoServerProgressAction(PsrAction.ConvertDiscoveryServiceEntries, PsrActionType.None, SessionId, (Action<int>)(tokenIdentity =>
+            progressHandle.DoServerProgressAction(PsrAction.ConvertDiscoveryServiceEntries, PsrActionType.None, SessionId, tokenIdentity =>
             {
                 tokenId = tokenIdentity;
                 this.Session?.DiscoveryHandler.CreateDataFromResetConfig(resetConfig, tokenIdentity);
-            }), false, null, null, (Func<string, ProgressTaskEventArgs, string>)((info, args) =>
+            }, false, null, null, (info, args) =>
             {
                 // The server's current progress value is appended to the progress text when one is
                 // sent.
                 if (string.IsNullOrEmpty(args?.TokenArgs?.ProgressFieldValue))
                     return info;
                 return info + " : " + args.TokenArgs.ProgressFieldValue;
-            }));
+            });
 
             var creationResult = this.Session?.DiscoveryHandler.GetResetCreationResult(tokenId);
             if (creationResult != null)

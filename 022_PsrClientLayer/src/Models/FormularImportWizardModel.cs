@@ -213,14 +213,14 @@ namespace PsrClientLayer.Models
         {
             if (dataItem == null) return null;
             var container = new JalrotorContainer { ContainerType = JalrotorContainerType.ContainerFormular };
-            container.Name = dataItem.ParseAttributeValue(nameof(JalrotorContainer.Name), s => (string)s);
-            container.Description = dataItem.ParseAttributeValue(nameof(JalrotorContainer.Description), s => (string)s);
+            container.Name = dataItem.ParseAttributeValue(nameof(JalrotorContainer.Name), s => s);
+            container.Description = dataItem.ParseAttributeValue(nameof(JalrotorContainer.Description), s => s);
             container.ContainerInfoConfig =
-                dataItem.ParseAttributeValue(nameof(JalrotorContainer.ContainerInfoConfig), s => (string)s);
+                dataItem.ParseAttributeValue(nameof(JalrotorContainer.ContainerInfoConfig), s => s);
             container.TimeStamp = dataItem.ParseAttributeValue(nameof(JalrotorContainer.TimeStamp), GetDateTimeValue);
             container.ValidTimeStamp =
                 dataItem.ParseAttributeValue(nameof(JalrotorContainer.ValidTimeStamp), GetNullableDateTimeValue);
-            var items = dataItem.ParseAttributeValue(nameof(JalrotorContainer.Items), s => (string)s);
+            var items = dataItem.ParseAttributeValue(nameof(JalrotorContainer.Items), s => s);
             container.Items = GetContainerItems(items);
             return container;
         }

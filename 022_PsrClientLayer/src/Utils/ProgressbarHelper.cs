@@ -136,7 +136,7 @@ namespace PsrClientLayer.Utils
             }
             catch (Exception ex)
             {
-                PsrTrace.ReportMessage((string)null, "ReactivateRunningServerProgressTasksAsync", ex, PsrTraceCategories.Client, EscalationLevels.ErrorMessage);
+                PsrTrace.ReportMessage(null, "ReactivateRunningServerProgressTasksAsync", ex, PsrTraceCategories.Client, EscalationLevels.ErrorMessage);
             }
         }
 
@@ -199,7 +199,7 @@ namespace PsrClientLayer.Utils
                 }
                 catch (Exception ex)
                 {
-                    PsrTrace.ReportMessage((string)null, string.Format("RunProgressTaskListAction -> Could not run action for '{0}': {1}", dataName, ex), EscalationLevels.ErrorMessage, PsrTraceCategories.Data);
+                    PsrTrace.ReportMessage(null, string.Format("RunProgressTaskListAction -> Could not run action for '{0}': {1}", dataName, ex), EscalationLevels.ErrorMessage, PsrTraceCategories.Data);
 
                     // A lost connection ends the whole run: the bar is finished and the exception
                     // is rethrown, and errors gathered so far are lost.
