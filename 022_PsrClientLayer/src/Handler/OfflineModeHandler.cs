@@ -397,8 +397,8 @@ namespace PsrClientLayer.Handler
 		}
 		public bool DoesOfflineDbExist()
 		{
-			var s = HandlerManager.GetSession(SessionId).OptionHandler.GetOption("OfflineModeDatabaseDirectory", CurrentSession.User, false, false);
-			string dbDirPath = ((s as QuaveVia.PsrService.JalrotorOptionString)?.ValueString);
+			var directoryOption = HandlerManager.GetSession(SessionId).OptionHandler.GetOption("OfflineModeDatabaseDirectory", CurrentSession.User, false, false);
+			string dbDirPath = ((directoryOption as QuaveVia.PsrService.JalrotorOptionString)?.ValueString);
 			string dbDirectoryPath = GetDbDirectory(dbDirPath, CurrentSession.User.Id);
 			return Directory.Exists(dbDirectoryPath);
 		}

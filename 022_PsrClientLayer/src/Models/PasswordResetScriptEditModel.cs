@@ -430,8 +430,8 @@ namespace PsrClientLayer.Models
                 _scriptTypes = new Dictionary<MtoPasswordResetScriptType, string>();
                 // The cast is valid because Enum.GetValues returns an array of the enum's own
                 // element type.
-                var temp = ((MtoPasswordResetScriptType[])Enum.GetValues(typeof(MtoPasswordResetScriptType)));
-                foreach (var scriptType in temp)
+                var allScriptTypes = ((MtoPasswordResetScriptType[])Enum.GetValues(typeof(MtoPasswordResetScriptType)));
+                foreach (var scriptType in allScriptTypes)
                 {
                     _scriptTypes.Add(scriptType, LanguageHelper.GetStringResourceByName(scriptType.ToString(),
                         typeof(PasswordResetScriptEditViewResource), null));
