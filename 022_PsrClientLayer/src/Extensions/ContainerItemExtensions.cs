@@ -87,8 +87,7 @@ namespace PsrClientLayer.Extensions
       HandlerSession session = HandlerManager.GetSession(sessionId);
       if (session == null)
         return true;
-      List<JalrotorDataRight> list = session.RightHandler.GetLegitimateDataRights(item.Id).ToList<JalrotorDataRight>();
-      return session.RightHandler.AreSecuredDataRights(list);
+      return session.RightHandler.AreSecuredDataRights(session.RightHandler.GetLegitimateDataRights(item.Id).ToList<JalrotorDataRight>());
     }
 
     public static bool IsProtectedForAnyUser(this JalrotorContainerItem item, SessionId sessionId)

@@ -583,8 +583,7 @@ namespace PsrClientLayer.Models
 			string listItems = string.Empty;
 			if (item.ContainerItemType == JalrotorContainerItemType.ContainerItemList)
 			{
-				List<string> list = item.ListItems ?? new List<string>();
-				listItems = string.Join("\n", list);
+				listItems = string.Join("\n", item.ListItems ?? new List<string>());
 			}
 
 			builder.Append("<fieldItems>" + XmlEncode(listItems) + "</fieldItems>");
