@@ -87,15 +87,14 @@ namespace PsrClientLayer.Extensions
       HandlerSession session = HandlerManager.GetSession(sessionId);
       if (session == null)
         return true;
-      List<JalrotorDataRight> list = session.RightHandler.GetLegitimateDataRights(item.Id).ToList<JalrotorDataRight>();
-      return session.RightHandler.AreSecuredDataRights(list);
+      return session.RightHandler.AreSecuredDataRights(session.RightHandler.GetLegitimateDataRights(item.Id).ToList<JalrotorDataRight>());
     }
 
     public static bool IsProtectedForAnyUser(this JalrotorContainerItem item, SessionId sessionId)
     {
       HandlerSession session = HandlerManager.GetSession(sessionId);
       // True if any legitimate right is secured, whoever holds it; also true without a session.
-      return session == null || ((IEnumerable<JalrotorDataRight>) session.RightHandler.GetLegitimateDataRights(item.Id).ToList<JalrotorDataRight>()).Any<JalrotorDataRight>((Func<JalrotorDataRight, bool>) (r => r.SecuredData));
+      return session == null || session.RightHandler.GetLegitimateDataRights(item.Id).ToList<JalrotorDataRight>().Any<JalrotorDataRight>(r => r.SecuredData);
     }
 
     /// <summary>
@@ -110,11 +109,11 @@ namespace PsrClientLayer.Extensions
         return false;
       if (item.Value != itemToCompare.Value)
         return false;
-      DateTime? valueDate1 = item.ValueDate;
-      DateTime? valueDate2 = itemToCompare.ValueDate;
+      DateTime? itemValueDate = item.ValueDate;
+      DateTime? comparedValueDate = itemToCompare.ValueDate;
       // Unequal if exactly one date is set or both are set and differ, or if the bool, int or
       // decimal values differ.
-      if (((valueDate1.HasValue == valueDate2.HasValue ? (valueDate1.HasValue ? (valueDate1.GetValueOrDefault() != valueDate2.GetValueOrDefault() ? 1 : 0) : 0) : 1) != 0 || !(item.ValueBool == itemToCompare.ValueBool) || item.ValueInt != itemToCompare.ValueInt ? 1 : (item.ValueDecimal != itemToCompare.ValueDecimal ? 1 : 0)) != 0)
+      if (((itemValueDate.HasValue == comparedValueDate.HasValue ? (itemValueDate.HasValue ? (itemValueDate.GetValueOrDefault() != comparedValueDate.GetValueOrDefault() ? 1 : 0) : 0) : 1) != 0 || !(item.ValueBool == itemToCompare.ValueBool) || item.ValueInt != itemToCompare.ValueInt ? 1 : (item.ValueDecimal != itemToCompare.ValueDecimal ? 1 : 0)) != 0)
         return false;
       if (item.Mandatory != itemToCompare.Mandatory)
         return false;
@@ -136,9 +135,9 @@ namespace PsrClientLayer.Extensions
         return false;
       if (item.AllowOnlyGeneratedPasswords != itemToCompare.AllowOnlyGeneratedPasswords)
         return false;
-      Guid? policyId1 = item.PolicyId;
-      Guid? policyId2 = itemToCompare.PolicyId;
-      if (policyId1.HasValue != policyId2.HasValue || policyId1.HasValue && policyId1.GetValueOrDefault() != policyId2.GetValueOrDefault())
+      Guid? itemPolicyId = item.PolicyId;
+      Guid? comparedPolicyId = itemToCompare.PolicyId;
+      if (itemPolicyId.HasValue != comparedPolicyId.HasValue || itemPolicyId.HasValue && itemPolicyId.GetValueOrDefault() != comparedPolicyId.GetValueOrDefault())
         return false;
       // ListItems compares with the type's own equality operator, not element by element.
       if (item.ListItems != itemToCompare.ListItems)
@@ -165,15 +164,15 @@ namespace PsrClientLayer.Extensions
         return false;
       if (!AreEqualIgnoreNullOrWhitespace(item.Description, itemToCompare.Description) || !AreEqualIgnoreNullOrWhitespace(item.Value, itemToCompare.Value))
         return false;
-      DateTime? valueDate1 = item.ValueDate;
-      DateTime? valueDate2 = itemToCompare.ValueDate;
-      if (((valueDate1.HasValue == valueDate2.HasValue ? (valueDate1.HasValue ? (valueDate1.GetValueOrDefault() != valueDate2.GetValueOrDefault() ? 1 : 0) : 0) : 1) != 0 || !(item.ValueBool == itemToCompare.ValueBool) || item.ValueInt != itemToCompare.ValueInt ? 1 : (item.ValueDecimal != itemToCompare.ValueDecimal ? 1 : 0)) != 0 || item.Mandatory != itemToCompare.Mandatory || item.MinLength != itemToCompare.MinLength)
+      DateTime? itemValueDate = item.ValueDate;
+      DateTime? comparedValueDate = itemToCompare.ValueDate;
+      if (((itemValueDate.HasValue == comparedValueDate.HasValue ? (itemValueDate.HasValue ? (itemValueDate.GetValueOrDefault() != comparedValueDate.GetValueOrDefault() ? 1 : 0) : 0) : 1) != 0 || !(item.ValueBool == itemToCompare.ValueBool) || item.ValueInt != itemToCompare.ValueInt ? 1 : (item.ValueDecimal != itemToCompare.ValueDecimal ? 1 : 0)) != 0 || item.Mandatory != itemToCompare.Mandatory || item.MinLength != itemToCompare.MinLength)
         return false;
       if (item.MaxLength != itemToCompare.MaxLength || !AreEqualIgnoreNullOrWhitespace(item.AllowedChars, itemToCompare.AllowedChars) || !AreEqualIgnoreNullOrWhitespace(item.Regex, itemToCompare.Regex) || item.ContainerId != itemToCompare.ContainerId || item.ContainerItemType != itemToCompare.ContainerItemType || item.SecretValueRequiredReason != itemToCompare.SecretValueRequiredReason || item.AllowOnlyGeneratedPasswords != itemToCompare.AllowOnlyGeneratedPasswords)
         return false;
-      Guid? policyId1 = item.PolicyId;
-      Guid? policyId2 = itemToCompare.PolicyId;
-      if (policyId1.HasValue != policyId2.HasValue || policyId1.HasValue && policyId1.GetValueOrDefault() != policyId2.GetValueOrDefault() || item.ListItems != itemToCompare.ListItems || item.CheckPolicy != itemToCompare.CheckPolicy)
+      Guid? itemPolicyId = item.PolicyId;
+      Guid? comparedPolicyId = itemToCompare.PolicyId;
+      if (itemPolicyId.HasValue != comparedPolicyId.HasValue || itemPolicyId.HasValue && itemPolicyId.GetValueOrDefault() != comparedPolicyId.GetValueOrDefault() || item.ListItems != itemToCompare.ListItems || item.CheckPolicy != itemToCompare.CheckPolicy)
         return false;
       return true;
     }
@@ -253,20 +252,20 @@ namespace PsrClientLayer.Extensions
       {
         case JalrotorContainerItemType.ContainerItemCheck:
           bool? valueBool = item.ValueBool;
-          return !valueBool.HasValue ? string.Empty : Convert.ToString((object) valueBool);
+          return !valueBool.HasValue ? string.Empty : Convert.ToString(valueBool);
         case JalrotorContainerItemType.ContainerItemDate:
           DateTime? valueDate = item.ValueDate;
           // The short date form depends on the current culture.
           return !valueDate.HasValue ? string.Empty : Convert.ToString(item.ValueDate.Value.ToShortDateString());
         case JalrotorContainerItemType.ContainerItemDecimal:
           Decimal? valueDecimal = item.ValueDecimal;
-          return !valueDecimal.HasValue ? string.Empty : Convert.ToString((object) valueDecimal);
+          return !valueDecimal.HasValue ? string.Empty : Convert.ToString(valueDecimal);
         case JalrotorContainerItemType.ContainerItemHeader:
           // Dynamic items show their name, not a value.
           return Convert.ToString(item.Name);
         case JalrotorContainerItemType.ContainerItemInt:
           int? valueInt = item.ValueInt;
-          return !valueInt.HasValue ? string.Empty : Convert.ToString((object) valueInt);
+          return !valueInt.HasValue ? string.Empty : Convert.ToString(valueInt);
         case JalrotorContainerItemType.ContainerItemPassword:
         case JalrotorContainerItemType.ContainerItemPasswordMemo:
         case JalrotorContainerItemType.ContainerItemOtp:
@@ -302,14 +301,14 @@ namespace PsrClientLayer.Extensions
             if (string.IsNullOrWhiteSpace(value))
             {
               item.ValueDate = new DateTime?();
-              item.Value = (string) null;
+              item.Value = null;
               break;
             }
-            DateTime result;
-            if (DateTime.TryParse(value, out result))
+            DateTime dateResult;
+            if (DateTime.TryParse(value, out dateResult))
             {
-              item.ValueDate = new DateTime?(result);
-              item.Value = (string) null;
+              item.ValueDate = new DateTime?(dateResult);
+              item.Value = null;
             }
             else
             {
@@ -320,17 +319,17 @@ namespace PsrClientLayer.Extensions
             }
             break;
           case JalrotorContainerItemType.ContainerItemDecimal:
-            Decimal result1;
+            Decimal decimalResult;
             if (string.IsNullOrWhiteSpace(value))
             {
               item.ValueDecimal = new Decimal?();
-              item.Value = (string) null;
+              item.Value = null;
               break;
             }
-            if (Decimal.TryParse(value, out result1))
+            if (Decimal.TryParse(value, out decimalResult))
             {
-              item.ValueDecimal = new Decimal?(result1);
-              item.Value = (string) null;
+              item.ValueDecimal = new Decimal?(decimalResult);
+              item.Value = null;
               break;
             }
             item.ContainerItemType = JalrotorContainerItemType.ContainerItemText;
@@ -340,16 +339,16 @@ namespace PsrClientLayer.Extensions
             if (string.IsNullOrWhiteSpace(value))
             {
               item.ValueInt = new int?();
-              item.Value = (string) null;
+              item.Value = null;
               break;
             }
-            int result2;
+            int intResult;
             // LongNumber is stored as an int; values beyond int range fail the parse and turn the
             // item into text.
-            if (int.TryParse(value, out result2))
+            if (int.TryParse(value, out intResult))
             {
-              item.ValueInt = new int?(result2);
-              item.Value = (string) null;
+              item.ValueInt = new int?(intResult);
+              item.Value = null;
               break;
             }
             item.Value = value;
@@ -367,7 +366,7 @@ namespace PsrClientLayer.Extensions
       {
         // Exceptions are logged as a GUI warning and swallowed; the item may be left partly
         // updated.
-        PsrTrace.ReportMessage((string) null, "Exception on setting item value as string '" + item.Name + "' => '" + value + "'", ex, PsrTraceCategories.Data, EscalationLevels.WarningMessage);
+        PsrTrace.ReportMessage(null, "Exception on setting item value as string '" + item.Name + "' => '" + value + "'", ex, PsrTraceCategories.Data, EscalationLevels.WarningMessage);
       }
     }
 
@@ -378,7 +377,7 @@ namespace PsrClientLayer.Extensions
       Rights rights)
     {
       // A null item or session id gives null.
-      return item == null || sessionId == null ? (JalrotorDataRight) null : HandlerManager.GetSession(sessionId).RightHandler.GetLegitimateDataRight(item.Id, legitimateId, rights);
+      return item == null || sessionId == null ? null : HandlerManager.GetSession(sessionId).RightHandler.GetLegitimateDataRight(item.Id, legitimateId, rights);
     }
 
     public static bool IsPasswordItem(this JalrotorContainerItem item) =>
@@ -396,7 +395,7 @@ namespace PsrClientLayer.Extensions
       if (item == null || !item.IsPasswordItem())
         return false;
       IEnumerable<JalrotorDataRight> legitimateDataRights = HandlerManager.GetSession(sessionId)?.RightHandler.GetLegitimateDataRights(item.Id);
-      return legitimateDataRights != null && legitimateDataRights.Any<JalrotorDataRight>((Func<JalrotorDataRight, bool>) (dr => dr.SealId.HasValue));
+      return legitimateDataRights != null && legitimateDataRights.Any<JalrotorDataRight>(dr => dr.SealId.HasValue);
     }
 
     public static bool IsSealedForCurrentUser(this JalrotorContainerItem item, SessionId sessionId)
@@ -404,10 +403,10 @@ namespace PsrClientLayer.Extensions
       if (item == null || !item.IsPasswordItem())
         return false;
       IEnumerable<JalrotorDataRight> source = HandlerManager.GetSession(sessionId)?.RightHandler.GetLegitimateDataRights(item.Id);
-      IEnumerable<Guid> userRoleIds = HandlerManager.GetSession(sessionId)?.RoleHandler.GetCurrendUserRoles().Select<JalrotorRole, Guid>((Func<JalrotorRole, Guid>) (r => r.Id));
+      IEnumerable<Guid> userRoleIds = HandlerManager.GetSession(sessionId)?.RoleHandler.GetCurrendUserRoles().Select<JalrotorRole, Guid>(r => r.Id);
       // Counts only rights held by the current user directly or through one of their roles, and
       // only those carrying a seal.
-      return source != null && source.Any<JalrotorDataRight>((Func<JalrotorDataRight, bool>) (dr => (dr.LegitimateId == CurrentSession.User.Id || userRoleIds != null && userRoleIds.Contains<Guid>(dr.LegitimateId)) && dr.SealId.HasValue));
+      return source != null && source.Any<JalrotorDataRight>(dr => (dr.LegitimateId == CurrentSession.User.Id || userRoleIds != null && userRoleIds.Contains<Guid>(dr.LegitimateId)) && dr.SealId.HasValue);
     }
 
     public static bool IsSealedAndSealNotBrokenForCurrentUser(
@@ -443,32 +442,29 @@ namespace PsrClientLayer.Extensions
     {
       if (item == null || !item.IsPasswordItem())
         return new Guid?();
-      Guid? nullable1 = new Guid?();
+      Guid? commonSealId = new Guid?();
       foreach (JalrotorDataRight legitimateDataRight in HandlerManager.GetSession(sessionId).RightHandler.GetLegitimateDataRights(item.Id))
       {
-        if (!nullable1.HasValue)
+        if (!commonSealId.HasValue)
         {
           Guid? sealId = legitimateDataRight.SealId;
           if (sealId.HasValue)
           {
-            nullable1 = legitimateDataRight.SealId;
+            commonSealId = legitimateDataRight.SealId;
             continue;
           }
         }
-        Guid? sealId1 = legitimateDataRight.SealId;
-        if (sealId1.HasValue)
+        Guid? rightSealId = legitimateDataRight.SealId;
+        if (rightSealId.HasValue)
         {
-          Guid? sealId2 = nullable1;
-          Guid? sealId3 = legitimateDataRight.SealId;
           // A second, different seal id makes the result ambiguous, so null is returned.
-          if ((sealId2.HasValue != sealId3.HasValue ? 1 : (sealId2.HasValue ? (sealId2.GetValueOrDefault() != sealId3.GetValueOrDefault() ? 1 : 0) : 0)) != 0)
+          if ((commonSealId.HasValue != rightSealId.HasValue ? 1 : (commonSealId.HasValue ? (commonSealId.GetValueOrDefault() != rightSealId.GetValueOrDefault() ? 1 : 0) : 0)) != 0)
           {
-            Guid? nullable2 = new Guid?();
-            return nullable2;
+            return new Guid?();
           }
         }
       }
-      return nullable1;
+      return commonSealId;
     }
   }
 }

@@ -176,56 +176,56 @@ namespace PsrClientLayer.Models
 			_builder.Append("<repSyncDBName>" + XmlEncode(CurrentSession.DatabaseName) + "</repSyncDBName>");
 			// Defaults to 30 days. A value of 0 writes an empty lock date, which means no expiry;
 			// otherwise the value is the current UTC time plus the days, in ddMMyyyyHHmmss.
-			int valueInteger = 30;
-			if (Session.OptionHandler.GetOption("MobileDatabaseExpirationDays", CurrentSession.User) is MtoOptionInteger mtoOptionInteger)
+			int expirationDays = 30;
+			if (Session.OptionHandler.GetOption("MobileDatabaseExpirationDays", CurrentSession.User) is MtoOptionInteger expirationDaysOption)
 			{
-				valueInteger = mtoOptionInteger.ValueInteger;
+				expirationDays = expirationDaysOption.ValueInteger;
 			}
 
-			_builder.Append("<repLockDate>" + ((valueInteger != 0) ? DateTime.UtcNow.AddDays(valueInteger).ToString("ddMMyyyyHHmmss") : "") + "</repLockDate>");
+			_builder.Append("<repLockDate>" + ((expirationDays != 0) ? DateTime.UtcNow.AddDays(expirationDays).ToString("ddMMyyyyHHmmss") : "") + "</repLockDate>");
 			// Defaults to 5 login tries when the option is not set.
-			int valueInteger2 = 5;
-			if (Session.OptionHandler.GetOption("MobileDatabaseLoginTrys", CurrentSession.User) is MtoOptionInteger mtoOptionInteger2)
+			int loginTries = 5;
+			if (Session.OptionHandler.GetOption("MobileDatabaseLoginTrys", CurrentSession.User) is MtoOptionInteger loginTriesOption)
 			{
-				valueInteger2 = mtoOptionInteger2.ValueInteger;
+				loginTries = loginTriesOption.ValueInteger;
 			}
 
-			_builder.Append($"<repLockTrys>{valueInteger2}</repLockTrys>");
-			bool valueBoolean = false;
-			if (Session.OptionHandler.GetOption("UserRightOptionCloudICloud", CurrentSession.User) is MtoOptionBoolean mtoOptionBoolean)
+			_builder.Append($"<repLockTrys>{loginTries}</repLockTrys>");
+			bool iCloudEnabled = false;
+			if (Session.OptionHandler.GetOption("UserRightOptionCloudICloud", CurrentSession.User) is MtoOptionBoolean iCloudOption)
 			{
-				valueBoolean = mtoOptionBoolean.ValueBoolean;
+				iCloudEnabled = iCloudOption.ValueBoolean;
 			}
 
-			_builder.Append($"<repCloudEnabled>{(valueBoolean ? 1 : 0)}</repCloudEnabled>");
-			bool valueBoolean2 = false;
-			if (Session.OptionHandler.GetOption("UserRightOptionCloudITunes", CurrentSession.User) is MtoOptionBoolean mtoOptionBoolean2)
+			_builder.Append($"<repCloudEnabled>{(iCloudEnabled ? 1 : 0)}</repCloudEnabled>");
+			bool iTunesEnabled = false;
+			if (Session.OptionHandler.GetOption("UserRightOptionCloudITunes", CurrentSession.User) is MtoOptionBoolean iTunesOption)
 			{
-				valueBoolean2 = mtoOptionBoolean2.ValueBoolean;
+				iTunesEnabled = iTunesOption.ValueBoolean;
 			}
 
-			_builder.Append($"<repTunesEnabled>{(valueBoolean2 ? 1 : 0)}</repTunesEnabled>");
-			bool valueBoolean3 = false;
-			if (Session.OptionHandler.GetOption("UserRightOptionCloudDropbox", CurrentSession.User) is MtoOptionBoolean mtoOptionBoolean3)
+			_builder.Append($"<repTunesEnabled>{(iTunesEnabled ? 1 : 0)}</repTunesEnabled>");
+			bool dropboxEnabled = false;
+			if (Session.OptionHandler.GetOption("UserRightOptionCloudDropbox", CurrentSession.User) is MtoOptionBoolean dropboxOption)
 			{
-				valueBoolean3 = mtoOptionBoolean3.ValueBoolean;
+				dropboxEnabled = dropboxOption.ValueBoolean;
 			}
 
-			_builder.Append($"<repDropboxEnabled>{(valueBoolean3 ? 1 : 0)}</repDropboxEnabled>");
-			bool valueBoolean4 = false;
-			if (Session.OptionHandler.GetOption("UserRightOptionCloudGoogleDrive", CurrentSession.User) is MtoOptionBoolean mtoOptionBoolean4)
+			_builder.Append($"<repDropboxEnabled>{(dropboxEnabled ? 1 : 0)}</repDropboxEnabled>");
+			bool googleDriveEnabled = false;
+			if (Session.OptionHandler.GetOption("UserRightOptionCloudGoogleDrive", CurrentSession.User) is MtoOptionBoolean googleDriveOption)
 			{
-				valueBoolean4 = mtoOptionBoolean4.ValueBoolean;
+				googleDriveEnabled = googleDriveOption.ValueBoolean;
 			}
 
-			_builder.Append($"<repGoogleDriveEnabled>{(valueBoolean4 ? 1 : 0)}</repGoogleDriveEnabled>");
-			bool valueBoolean5 = false;
-			if (Session.OptionHandler.GetOption("UserRightOptionCloudOneDrive", CurrentSession.User) is MtoOptionBoolean mtoOptionBoolean5)
+			_builder.Append($"<repGoogleDriveEnabled>{(googleDriveEnabled ? 1 : 0)}</repGoogleDriveEnabled>");
+			bool oneDriveEnabled = false;
+			if (Session.OptionHandler.GetOption("UserRightOptionCloudOneDrive", CurrentSession.User) is MtoOptionBoolean oneDriveOption)
 			{
-				valueBoolean5 = mtoOptionBoolean5.ValueBoolean;
+				oneDriveEnabled = oneDriveOption.ValueBoolean;
 			}
 
-			_builder.Append($"<repOneDriveEnabled>{(valueBoolean5 ? 1 : 0)}</repOneDriveEnabled>");
+			_builder.Append($"<repOneDriveEnabled>{(oneDriveEnabled ? 1 : 0)}</repOneDriveEnabled>");
 			_builder.Append("<repAirPassEnabled>0</repAirPassEnabled>");
 			_builder.Append("</Repository>");
 		}
@@ -480,7 +480,7 @@ namespace PsrClientLayer.Models
 		/// </summary>
 		private void ExportField(JalrotorContainerItem item, bool isPasswordField, StringBuilder builder, MobileAdditionalData additionalData = null)
 		{
-			string empty = string.Empty;
+			string fieldValue = string.Empty;
 			if (isPasswordField)
 			{
 				switch (item.ContainerItemType)
@@ -494,17 +494,17 @@ namespace PsrClientLayer.Models
 				case JalrotorContainerItemType.ContainerItemUserName:
 				case JalrotorContainerItemType.ContainerItemIp:
 				case JalrotorContainerItemType.ContainerItemHostName:
-					empty = item.Value;
+					fieldValue = item.Value;
 					break;
 				case JalrotorContainerItemType.ContainerItemPassword:
 				case JalrotorContainerItemType.ContainerItemPasswordMemo:
 					// Decryption failures turn into an empty string. The value element is then
 					// left out rather than the export being aborted.
-					empty = item.GetValueAsString(delegate
+					fieldValue = item.GetValueAsString(delegate
 					{
 						try
 						{
-							return item.Decrypt(SessionId, "App Sync", (JalrotorLogbookEvent)13);
+							return item.Decrypt(SessionId, "App Sync", JalrotorLogbookEvent.MtoLogbookEventExport);
 						}
 						catch (Exception)
 						{
@@ -515,44 +515,44 @@ namespace PsrClientLayer.Models
 				case JalrotorContainerItemType.ContainerItemList:
 					// The device stores the selected index, not the text. A value that is not in
 					// the list gives -1, which is sent as 0, the first entry.
-					empty = (item.ListItems ?? new List<string>()).FindIndex((string x) => x == item.Value).ToString();
-					if (empty == "-1")
+					fieldValue = (item.ListItems ?? new List<string>()).FindIndex((string x) => x == item.Value).ToString();
+					if (fieldValue == "-1")
 					{
-						empty = "0";
+						fieldValue = "0";
 					}
 
 					break;
 				case JalrotorContainerItemType.ContainerItemDate:
-					empty = item.ValueDate?.ToString("ddMMyyyyHHmmss") ?? "";
+					fieldValue = item.ValueDate?.ToString("ddMMyyyyHHmmss") ?? "";
 					break;
 				case JalrotorContainerItemType.ContainerItemCheck:
-					empty = item.ValueBool == true ? "1" : "0";
+					fieldValue = item.ValueBool == true ? "1" : "0";
 					break;
 				case JalrotorContainerItemType.ContainerItemInt:
-					empty = item.ValueInt.ToString();
+					fieldValue = item.ValueInt.ToString();
 					break;
 				case JalrotorContainerItemType.ContainerItemDecimal:
 					// Written with a dot whatever the current culture, for example 12,5 becomes
 					// 12.5; GetDecimalValue reads it back.
-					empty = item.ValueDecimal.ToString().Replace(",", ".");
+					fieldValue = item.ValueDecimal.ToString().Replace(",", ".");
 					break;
 				default:
-					empty = item.Value;
+					fieldValue = item.Value;
 					break;
 				}
 			}
 
-			string text = string.Empty;
+			string defaultValue = string.Empty;
 			if (!isPasswordField && !item.IsPasswordItem())
 			{
-				text = item.Value;
+				defaultValue = item.Value;
 			}
 
 			// Every exported field needs a matching, because the device refers to fields by psrID
 			// and uuid.
 			JalrotorOldAppMatching oldAppMatching = Session.DataHandler.GetOldAppMatching(item.Id, JalrotorEntityObjectType.EntityObjectTypeContainerItem);
-			string arg = oldAppMatching.PsrId.ToString();
-			string arg2 = (oldAppMatching.AppUuid.HasValue ? oldAppMatching.AppUuid.ToString() : "");
+			string psrId = oldAppMatching.PsrId.ToString();
+			string appUuid = (oldAppMatching.AppUuid.HasValue ? oldAppMatching.AppUuid.ToString() : "");
 			MobileAdditionalDataField mobileAdditionalDataField = null;
 			// Element id and name come from data stored during earlier syncs, matched by field
 			// name.
@@ -561,33 +561,32 @@ namespace PsrClientLayer.Models
 				mobileAdditionalDataField = additionalData.FieldDatas.FirstOrDefault((MobileAdditionalDataField f) => f.FieldName == item.Name);
 			}
 
-			builder.Append($"<Field uuid=\"{arg2}\" psrID=\"{arg}\" name=\"{XmlEncode(item.Name)}\" changeDate=\"{item.TimeStamp:ddMMyyyyHHmmss}\">");
-			bool flag = false;
+			builder.Append($"<Field uuid=\"{appUuid}\" psrID=\"{psrId}\" name=\"{XmlEncode(item.Name)}\" changeDate=\"{item.TimeStamp:ddMMyyyyHHmmss}\">");
+			bool checkPolicy = false;
 			if (item.IsPasswordItem())
 			{
-				flag = item.CheckPolicy;
+				checkPolicy = item.CheckPolicy;
 			}
 
-			builder.Append("<uuid>" + arg2 + "</uuid>");
+			builder.Append("<uuid>" + appUuid + "</uuid>");
 			builder.Append("<custom>0</custom>");
 			builder.Append("<elementID>" + mobileAdditionalDataField?.ElementId + "</elementID>");
 			builder.Append("<elementName>" + mobileAdditionalDataField?.ElementName + "</elementName>");
 			builder.Append("<fieldActive>1</fieldActive>");
 			builder.Append("<fieldAllowedChars>" + XmlEncode(item.AllowedChars) + "</fieldAllowedChars>");
-			builder.Append($"<fieldCheckPasswordPolicy>{BoolToInt(flag)}</fieldCheckPasswordPolicy>");
-			builder.Append("<fieldDefaultValue>" + XmlEncode(text) + "</fieldDefaultValue>");
+			builder.Append($"<fieldCheckPasswordPolicy>{BoolToInt(checkPolicy)}</fieldCheckPasswordPolicy>");
+			builder.Append("<fieldDefaultValue>" + XmlEncode(defaultValue) + "</fieldDefaultValue>");
 			builder.Append("<fieldDescription>" + XmlEncode(item.Description) + "</fieldDescription>");
 			builder.Append($"<fieldIsEmail>{BoolToInt(item.ContainerItemType == JalrotorContainerItemType.ContainerItemEmail)}</fieldIsEmail>");
 			builder.Append($"<fieldIsTelefon>{BoolToInt(item.ContainerItemType == JalrotorContainerItemType.ContainerItemPhone)}</fieldIsTelefon>");
 			builder.Append($"<fieldIsURL>{BoolToInt(item.ContainerItemType == JalrotorContainerItemType.ContainerItemUrl)}</fieldIsURL>");
-			string text2 = string.Empty;
+			string listItems = string.Empty;
 			if (item.ContainerItemType == JalrotorContainerItemType.ContainerItemList)
 			{
-				List<string> list = item.ListItems ?? new List<string>();
-				text2 = string.Join("\n", list);
+				listItems = string.Join("\n", item.ListItems ?? new List<string>());
 			}
 
-			builder.Append("<fieldItems>" + XmlEncode(text2) + "</fieldItems>");
+			builder.Append("<fieldItems>" + XmlEncode(listItems) + "</fieldItems>");
 			builder.Append("<fieldLabel>" + XmlEncode(item.Name) + "</fieldLabel>");
 			builder.Append($"<fieldMandatory>{BoolToInt(item.Mandatory)}</fieldMandatory>");
 			builder.Append("<fieldMask></fieldMask>");
@@ -603,9 +602,9 @@ namespace PsrClientLayer.Models
 			builder.Append($"<changeDate>{item.TimeStamp:ddMMyyyyHHmmss}</changeDate>");
 			// An empty value is left out entirely rather than encrypted, so the device sees no
 			// value element for it.
-			if (empty != string.Empty)
+			if (fieldValue != string.Empty)
 			{
-				builder.Append("<value>" + AesEncryptString(empty) + "</value>");
+				builder.Append("<value>" + AesEncryptString(fieldValue) + "</value>");
 			}
 
 			// Entry fields get these elements a second time, empty, after the ones written above.
@@ -636,32 +635,32 @@ namespace PsrClientLayer.Models
 					{
 						mtoOldAppMatching = Session.DataHandler.GetOldAppMatching(policy.Id, JalrotorEntityObjectType.EntityObjectTypePolicy);
 						_formMatchings.Add(mtoOldAppMatching);
-						int num = (policy.Numbers ? 1 : 0);
-						int num2 = (policy.SpecialChars ? 1 : 0);
-						int num3 = (policy.LowerCase ? 1 : 0);
-						int num4 = (policy.UpperCase ? 1 : 0);
-						int num5 = (policy.NotAllowedPasswordUsername ? 1 : 0);
-						int num6 = ((!string.IsNullOrEmpty(policy.NotAllowedChars)) ? 1 : 0);
+						int numbers = (policy.Numbers ? 1 : 0);
+						int specialChars = (policy.SpecialChars ? 1 : 0);
+						int lowerChars = (policy.LowerCase ? 1 : 0);
+						int upperChars = (policy.UpperCase ? 1 : 0);
+						int forbidUsername = (policy.NotAllowedPasswordUsername ? 1 : 0);
+						int defineForbiddenChars = ((!string.IsNullOrEmpty(policy.NotAllowedChars)) ? 1 : 0);
 						// The policy is flagged as requiring all character categories only when
 						// exactly 4 categories are required.
-						int num7 = ((policy.RequiredCategories == 4) ? 1 : 0);
+						int allCharCategories = ((policy.RequiredCategories == 4) ? 1 : 0);
 						_builderPolicies.Append($"<Policy uuid=\"\" psrID=\"{mtoOldAppMatching.PsrId}\" changeDate=\"01012000000000\">");
 						_builderPolicies.Append("<policyDefault>0</policyDefault>");
 						_builderPolicies.Append("<policyName>" + XmlEncode(policy.Name) + "</policyName>");
 						_builderPolicies.Append("<policyDesc>" + XmlEncode(policy.Description) + "</policyDesc>");
 						_builderPolicies.Append($"<policyMinLength>{policy.PasswordLenght}</policyMinLength>");
 						_builderPolicies.Append($"<policyPoints>{policy.MinimumPasswordQuality}</policyPoints>");
-						_builderPolicies.Append($"<policyAllCharCategories>{num7}</policyAllCharCategories>");
+						_builderPolicies.Append($"<policyAllCharCategories>{allCharCategories}</policyAllCharCategories>");
 						_builderPolicies.Append($"<policySelectCharCategories>{policy.RequiredCategories}</policySelectCharCategories>");
 						_builderPolicies.Append($"<policySelectMinChar>{policy.RequiredCategories}</policySelectMinChar>");
-						_builderPolicies.Append($"<policySelectNumbers>{num}</policySelectNumbers>");
-						_builderPolicies.Append($"<policySelectSpecialChars>{num2}</policySelectSpecialChars>");
-						_builderPolicies.Append($"<policySelectLowerChars>{num3}</policySelectLowerChars>");
-						_builderPolicies.Append($"<policySelectUpperChars>{num4}</policySelectUpperChars>");
+						_builderPolicies.Append($"<policySelectNumbers>{numbers}</policySelectNumbers>");
+						_builderPolicies.Append($"<policySelectSpecialChars>{specialChars}</policySelectSpecialChars>");
+						_builderPolicies.Append($"<policySelectLowerChars>{lowerChars}</policySelectLowerChars>");
+						_builderPolicies.Append($"<policySelectUpperChars>{upperChars}</policySelectUpperChars>");
 						_builderPolicies.Append("<policyForbidSpace>0</policyForbidSpace>");
-						_builderPolicies.Append($"<policyDefineForbiddenChars>{num6}</policyDefineForbiddenChars>");
+						_builderPolicies.Append($"<policyDefineForbiddenChars>{defineForbiddenChars}</policyDefineForbiddenChars>");
 						_builderPolicies.Append("<policyForbiddenChars>" + XmlEncode(policy.NotAllowedChars) + "</policyForbiddenChars>");
-						_builderPolicies.Append($"<policyForbidUsername>{num5}</policyForbidUsername>");
+						_builderPolicies.Append($"<policyForbidUsername>{forbidUsername}</policyForbidUsername>");
 						_builderPolicies.Append("</Policy>");
 					}
 				}
@@ -783,7 +782,6 @@ namespace PsrClientLayer.Models
 				}
 			}
 
-			MobileAdditionalData mobileAdditionalData2 = mobileAdditionalData;
 			JalrotorDataRight legitimateDataRightCheckRoles = Session.RightHandler.GetLegitimateDataRightCheckRoles(container.Id, CurrentSession.User.Id, Rights.RightRead);
 			if (legitimateDataRightCheckRoles == null || !legitimateDataRightCheckRoles.Rights.HasFlag(Rights.RightExport))
 			{
@@ -791,12 +789,12 @@ namespace PsrClientLayer.Models
 			}
 
 			// The device receives the delete, write and move rights as 0 or 1 flags.
-			int num = (legitimateDataRightCheckRoles.Rights.HasFlag(Rights.RightDelete) ? 1 : 0);
-			int num2 = (legitimateDataRightCheckRoles.Rights.HasFlag(Rights.RightWrite) ? 1 : 0);
-			int num3 = (legitimateDataRightCheckRoles.Rights.HasFlag(Rights.RightMove) ? 1 : 0);
-			int num4 = (container.IsFavorite ? 1 : 0);
+			int canDelete = (legitimateDataRightCheckRoles.Rights.HasFlag(Rights.RightDelete) ? 1 : 0);
+			int canEdit = (legitimateDataRightCheckRoles.Rights.HasFlag(Rights.RightWrite) ? 1 : 0);
+			int canMove = (legitimateDataRightCheckRoles.Rights.HasFlag(Rights.RightMove) ? 1 : 0);
+			int isFavorite = (container.IsFavorite ? 1 : 0);
 			ObservableDictionary<Guid, TagBinding> tagsList = SingletonTagsList.GetInstance(SessionId).TagsList;
-			List<string> list = new List<string>();
+			List<string> tagNames = new List<string>();
 			foreach (JalrotorDataTag dataTag in container.DataTags)
 			{
 				// Tags missing from the tag list are left out silently. Names are joined with
@@ -804,26 +802,26 @@ namespace PsrClientLayer.Models
 				tagsList.TryGetValue(dataTag.TagId, out var value);
 				if (value != null)
 				{
-					list.Add(value.Tag.Name);
+					tagNames.Add(value.Tag.Name);
 				}
 			}
 
-			string arg = string.Join(",", list);
-			string arg2 = (oldAppMatching.AppUuid.HasValue ? oldAppMatching.AppUuid.ToString() : "");
-			_builderPasswords.Append($"<Password uuid=\"{arg2}\" psrID=\"{oldAppMatching.PsrId}\" changeDate=\"{container.TimeStamp:ddMMyyyyHHmmss}\">");
+			string tags = string.Join(",", tagNames);
+			string appUuid = (oldAppMatching.AppUuid.HasValue ? oldAppMatching.AppUuid.ToString() : "");
+			_builderPasswords.Append($"<Password uuid=\"{appUuid}\" psrID=\"{oldAppMatching.PsrId}\" changeDate=\"{container.TimeStamp:ddMMyyyyHHmmss}\">");
 			_builderPasswords.Append("<dataName>" + AesEncryptString(container.DataName()) + "</dataName>");
 			_builderPasswords.Append("<dataDescription></dataDescription>");
-			_builderPasswords.Append($"<canDelete>{num}</canDelete>");
-			_builderPasswords.Append($"<canEdit>{num2}</canEdit>");
-			_builderPasswords.Append($"<canMove>{num3}</canMove>");
+			_builderPasswords.Append($"<canDelete>{canDelete}</canDelete>");
+			_builderPasswords.Append($"<canEdit>{canEdit}</canEdit>");
+			_builderPasswords.Append($"<canMove>{canMove}</canMove>");
 			_builderPasswords.Append($"<creationDate>{container.TimeStamp:ddMMyyyyHHmmss}</creationDate>");
 			_builderPasswords.Append($"<viewDate>{container.TimeStamp:ddMMyyyyHHmmss}</viewDate>");
 			_builderPasswords.Append($"<changeDate>{container.TimeStamp:ddMMyyyyHHmmss}</changeDate>");
 			_builderPasswords.Append("<comments></comments>");
-			_builderPasswords.Append("<geoFavLatitude>" + mobileAdditionalData2?.GeoFavLatitude + "</geoFavLatitude>");
-			_builderPasswords.Append("<geoFavLongitude>" + mobileAdditionalData2?.GeoFavLongitude + "</geoFavLongitude>");
-			_builderPasswords.Append($"<isFav>{num4}</isFav>");
-			_builderPasswords.Append("<passTags>" + AesEncryptString(arg) + "</passTags>");
+			_builderPasswords.Append("<geoFavLatitude>" + mobileAdditionalData?.GeoFavLatitude + "</geoFavLatitude>");
+			_builderPasswords.Append("<geoFavLongitude>" + mobileAdditionalData?.GeoFavLongitude + "</geoFavLongitude>");
+			_builderPasswords.Append($"<isFav>{isFavorite}</isFav>");
+			_builderPasswords.Append("<passTags>" + AesEncryptString(tags) + "</passTags>");
 			// Form, folder and field export must happen here, because they fill the Policies,
 			// Forms and Folders sections that ExportV7Xml appends after the loop.
 			ExportForm(container.BaseContainerId, _builderPasswords);
@@ -842,7 +840,7 @@ namespace PsrClientLayer.Models
 			_builderPasswords.Append("<Fields>");
 			foreach (JalrotorContainerItem item in container.Items)
 			{
-				ExportField(item, isPasswordField: true, _builderPasswords, mobileAdditionalData2);
+				ExportField(item, isPasswordField: true, _builderPasswords, mobileAdditionalData);
 			}
 
 			_builderPasswords.Append("</Fields>");
@@ -856,35 +854,35 @@ namespace PsrClientLayer.Models
 		/// </summary>
 		private void SyncPassword(XmlNode passwordNode)
 		{
-			int intValue = GetIntValue(passwordNode.Attributes?["psrID"]?.InnerText);
-			Guid guidValue = GetGuidValue(passwordNode.Attributes?["uuid"]?.InnerText);
-			DateTime? dateTimeFromV7Format = GetDateTimeFromV7Format(passwordNode.Attributes?["changeDate"]?.InnerText);
-			XmlNode xmlNode = passwordNode.SelectSingleNode("Parents")?.SelectSingleNode("Parent");
-			bool boolValue = GetBoolValue(passwordNode.SelectSingleNode("isFav")?.InnerText);
+			int psrId = GetIntValue(passwordNode.Attributes?["psrID"]?.InnerText);
+			Guid appUuid = GetGuidValue(passwordNode.Attributes?["uuid"]?.InnerText);
+			DateTime? changeDate = GetDateTimeFromV7Format(passwordNode.Attributes?["changeDate"]?.InnerText);
+			XmlNode parentNode = passwordNode.SelectSingleNode("Parents")?.SelectSingleNode("Parent");
+			bool isFavorite = GetBoolValue(passwordNode.SelectSingleNode("isFav")?.InnerText);
 			// Without a parent, or with an unknown parent folder, the entry goes to the user's own
 			// area.
 			Guid dataId = CurrentSession.User.Id;
-			if (xmlNode != null)
+			if (parentNode != null)
 			{
-				int intValue2 = GetIntValue(xmlNode.SelectSingleNode("psrID")?.InnerText);
-				JalrotorOldAppMatching oldAppMatchingFromPsrId = Session.DataHandler.GetOldAppMatchingFromPsrId(intValue2, JalrotorEntityObjectType.EntityObjectTypeGroup);
-				if (oldAppMatchingFromPsrId != null)
+				int parentPsrId = GetIntValue(parentNode.SelectSingleNode("psrID")?.InnerText);
+				JalrotorOldAppMatching parentMatching = Session.DataHandler.GetOldAppMatchingFromPsrId(parentPsrId, JalrotorEntityObjectType.EntityObjectTypeGroup);
+				if (parentMatching != null)
 				{
-					dataId = oldAppMatchingFromPsrId.DataId;
+					dataId = parentMatching.DataId;
 				}
 			}
 
-			XmlNodeList xmlNodeList = passwordNode.SelectSingleNode("Fields")?.SelectNodes("Field");
-			if (xmlNodeList == null)
+			XmlNodeList fieldNodes = passwordNode.SelectSingleNode("Fields")?.SelectNodes("Field");
+			if (fieldNodes == null)
 			{
 				return;
 			}
 
-			int intValue3 = GetIntValue(passwordNode.SelectSingleNode("form_psrID")?.InnerText);
-			JalrotorOldAppMatching oldAppMatchingFromPsrId2 = Session.DataHandler.GetOldAppMatchingFromPsrId(intValue3, JalrotorEntityObjectType.EntityObjectTypeFormular);
+			int formPsrId = GetIntValue(passwordNode.SelectSingleNode("form_psrID")?.InnerText);
+			JalrotorOldAppMatching formMatching = Session.DataHandler.GetOldAppMatchingFromPsrId(formPsrId, JalrotorEntityObjectType.EntityObjectTypeFormular);
 			// An unknown form falls back to BaseFormular. When neither exists, the entry is
 			// skipped.
-			Guid? formId = ((oldAppMatchingFromPsrId2 != null) ? new Guid?(oldAppMatchingFromPsrId2.DataId) : BaseFormular);
+			Guid? formId = ((formMatching != null) ? new Guid?(formMatching.DataId) : BaseFormular);
 			if (!formId.HasValue)
 			{
 				return;
@@ -895,7 +893,7 @@ namespace PsrClientLayer.Models
 				GeoFavLatitude = passwordNode.SelectSingleNode("geoFavLatitude")?.InnerText,
 				GeoFavLongitude = passwordNode.SelectSingleNode("geoFavLongitude")?.InnerText
 			};
-			JalrotorOldAppMatching mtoOldAppMatching = Session.DataHandler.GetOldAppMatchingFromPsrId(intValue, JalrotorEntityObjectType.EntityObjectTypePassword);
+			JalrotorOldAppMatching mtoOldAppMatching = Session.DataHandler.GetOldAppMatchingFromPsrId(psrId, JalrotorEntityObjectType.EntityObjectTypePassword);
 			if (mtoOldAppMatching == null)
 			{
 				ContainerBinding containerBinding = Session.PasswordHandler.InitializeNewPassword(formId.Value, showQuality: false);
@@ -904,10 +902,10 @@ namespace PsrClientLayer.Models
 					return;
 				}
 
-				foreach (XmlNode item in xmlNodeList)
+				foreach (XmlNode fieldNode in fieldNodes)
 				{
-					SyncPasswordFieldUuid(item, containerBinding);
-					SyncPasswordField(item, containerBinding, ref mobileAdditionalData);
+					SyncPasswordFieldUuid(fieldNode, containerBinding);
+					SyncPasswordField(fieldNode, containerBinding, ref mobileAdditionalData);
 				}
 
 				Guid defaultOrganisationUnitTemplateGroupId = Session.TemplateHandler.GetDefaultOrganisationUnitTemplateGroupId(dataId);
@@ -918,22 +916,22 @@ namespace PsrClientLayer.Models
 					// New entries are saved with force and with the data right templates of the
 					// target folder, so they get the same rights as entries created on the
 					// desktop.
-					ContainerBinding containerBinding2 = Session.PasswordHandler.SavePassword(containerBinding, ref sLastError, ref sLastError, isNewPassword: true, dataId, formId.Value, dataRightTemplates, defaultOrganisationUnitTemplateGroupId, delegate(Exception ex)
+					ContainerBinding savedBinding = Session.PasswordHandler.SavePassword(containerBinding, ref sLastError, ref sLastError, isNewPassword: true, dataId, formId.Value, dataRightTemplates, defaultOrganisationUnitTemplateGroupId, delegate(Exception ex)
 					{
 						ProgressTask?.AddError(ExceptionHelper.GetExceptionText(ex), containerBinding.Container.DataName(), Guid.Empty);
 					});
-					if (containerBinding2 != null)
+					if (savedBinding != null)
 					{
-						mtoOldAppMatching = Session.DataHandler.GetOldAppMatching(containerBinding2.Container.Id, JalrotorEntityObjectType.EntityObjectTypePassword);
-						if (boolValue)
+						mtoOldAppMatching = Session.DataHandler.GetOldAppMatching(savedBinding.Container.Id, JalrotorEntityObjectType.EntityObjectTypePassword);
+						if (isFavorite)
 						{
-							Session.TagHandler.AddDataFavorite(containerBinding2.Container.Id);
+							Session.TagHandler.AddDataFavorite(savedBinding.Container.Id);
 						}
 					}
 				}
-				catch (Exception obj)
+				catch (Exception ex)
 				{
-					ProgressTask?.AddError(ExceptionHelper.GetExceptionText(obj), containerBinding.Container.DataName(), Guid.Empty);
+					ProgressTask?.AddError(ExceptionHelper.GetExceptionText(ex), containerBinding.Container.DataName(), Guid.Empty);
 				}
 
 				if (!string.IsNullOrWhiteSpace(sLastError))
@@ -953,43 +951,43 @@ namespace PsrClientLayer.Models
 				// If the device date is null, this lifted comparison is false, so the device
 				// values win. For example, a stored timestamp of 10:00 and a device date of 09:00
 				// keep the stored values, and only the uuids are recorded.
-				if (container.TimeStamp > dateTimeFromV7Format)
+				if (container.TimeStamp > changeDate)
 				{
-					if (!mtoOldAppMatching.AppUuid.HasValue && guidValue != Guid.Empty)
+					if (!mtoOldAppMatching.AppUuid.HasValue && appUuid != Guid.Empty)
 					{
-						Session.DataHandler.UpdateOldAppMatchingUuid(mtoOldAppMatching.Id, guidValue);
+						Session.DataHandler.UpdateOldAppMatchingUuid(mtoOldAppMatching.Id, appUuid);
 					}
 
-					foreach (XmlNode item2 in xmlNodeList)
+					foreach (XmlNode fieldNode in fieldNodes)
 					{
-						SyncPasswordFieldUuid(item2, containerBinding);
+						SyncPasswordFieldUuid(fieldNode, containerBinding);
 					}
 
 					return;
 				}
 
-				foreach (XmlNode item3 in xmlNodeList)
+				foreach (XmlNode fieldNode in fieldNodes)
 				{
-					SyncPasswordFieldUuid(item3, containerBinding);
-					SyncPasswordField(item3, containerBinding, ref mobileAdditionalData);
+					SyncPasswordFieldUuid(fieldNode, containerBinding);
+					SyncPasswordField(fieldNode, containerBinding, ref mobileAdditionalData);
 				}
 
-				string sLastError2 = string.Empty;
+				string sLastError = string.Empty;
 				try
 				{
-					Session.PasswordHandler.SavePassword(containerBinding, ref sLastError2, ref sLastError2, isNewPassword: false, dataId, formId.Value, null, null, delegate(Exception ex)
+					Session.PasswordHandler.SavePassword(containerBinding, ref sLastError, ref sLastError, isNewPassword: false, dataId, formId.Value, null, null, delegate(Exception ex)
 					{
 						ProgressTask?.AddError(ExceptionHelper.GetExceptionText(ex), containerBinding.Container.DataName(), Guid.Empty);
 					});
 				}
-				catch (Exception obj2)
+				catch (Exception ex)
 				{
-					ProgressTask?.AddError(ExceptionHelper.GetExceptionText(obj2), containerBinding.Container.DataName(), Guid.Empty);
+					ProgressTask?.AddError(ExceptionHelper.GetExceptionText(ex), containerBinding.Container.DataName(), Guid.Empty);
 				}
 
 				// The favourite flag is taken from the device in both directions, and it is set
 				// even when saving failed.
-				if (boolValue)
+				if (isFavorite)
 				{
 					Session.TagHandler.AddDataFavorite(containerBinding.Container.Id);
 				}
@@ -998,18 +996,18 @@ namespace PsrClientLayer.Models
 					Session.TagHandler.RemoveDataFavorite(containerBinding.Container.Id);
 				}
 
-				if (!string.IsNullOrWhiteSpace(sLastError2))
+				if (!string.IsNullOrWhiteSpace(sLastError))
 				{
-					ProgressTask?.AddError(sLastError2, containerBinding.Container.DataName(), Guid.Empty);
+					ProgressTask?.AddError(sLastError, containerBinding.Container.DataName(), Guid.Empty);
 				}
 			}
 
 			// Records the device uuid only once, so a uuid already stored is never replaced.
 			if (mtoOldAppMatching != null)
 			{
-				if (!mtoOldAppMatching.AppUuid.HasValue && guidValue != Guid.Empty)
+				if (!mtoOldAppMatching.AppUuid.HasValue && appUuid != Guid.Empty)
 				{
-					Session.DataHandler.UpdateOldAppMatchingUuid(mtoOldAppMatching.Id, guidValue);
+					Session.DataHandler.UpdateOldAppMatchingUuid(mtoOldAppMatching.Id, appUuid);
 				}
 
 				Session.DataHandler.UpdateOldAppMatchingAdditionalData(mtoOldAppMatching.Id, JsonSerializer.SerializeObject(mobileAdditionalData));
@@ -1117,11 +1115,11 @@ namespace PsrClientLayer.Models
 					break;
 				case JalrotorContainerItemType.ContainerItemList:
 				{
-					int intValue = GetIntValue(value);
+					int listIndex = GetIntValue(value);
 					// Indexes outside the list leave the current value unchanged.
-					if (intValue >= 0 && containerItemBinding.ListItems.Count > intValue)
+					if (listIndex >= 0 && containerItemBinding.ListItems.Count > listIndex)
 					{
-						containerItemBinding.Value = containerItemBinding.ListItems[intValue];
+						containerItemBinding.Value = containerItemBinding.ListItems[listIndex];
 					}
 
 					break;
@@ -1239,7 +1237,7 @@ namespace PsrClientLayer.Models
 			};
 			// Additional filter groups are added to a caller-supplied ExportFilter itself, so
 			// repeated exports add them again.
-			ListFilterGroupSeal item = new ListFilterGroupSeal
+			ListFilterGroupSeal sealFilterGroup = new ListFilterGroupSeal
 			{
 				SealFilters = new List<ListFilterObjectSeal>
 				{
@@ -1250,8 +1248,8 @@ namespace PsrClientLayer.Models
 					}
 				}
 			};
-			exportFilter.FilterGroups.Add(item);
-			ListFilterGroupHasLock item2 = new ListFilterGroupHasLock
+			exportFilter.FilterGroups.Add(sealFilterGroup);
+			ListFilterGroupHasLock hasLockFilterGroup = new ListFilterGroupHasLock
 			{
 				HasLockList = new List<ListFilterObjectHasLock>
 				{
@@ -1262,12 +1260,12 @@ namespace PsrClientLayer.Models
 					}
 				}
 			};
-			exportFilter.FilterGroups.Add(item2);
+			exportFilter.FilterGroups.Add(hasLockFilterGroup);
 			filterOperationHandler.SetFilter(exportFilter, JalrotorEntityObjectType.EntityObjectTypePassword);
-			List<JalrotorContainer> list = filterOperationHandler.GetItemsFromFilter() as List<JalrotorContainer>;
-			CurrentTypeMax = list?.Count ?? 0;
+			List<JalrotorContainer> containers = filterOperationHandler.GetItemsFromFilter() as List<JalrotorContainer>;
+			CurrentTypeMax = containers?.Count ?? 0;
 			CurrentTypeActual = 0;
-			ProgressTask?.Foreach(list, ExportPassword, new ProgressLoopBehaviour<JalrotorContainer>
+			ProgressTask?.Foreach(containers, ExportPassword, new ProgressLoopBehaviour<JalrotorContainer>
 			{
 				DataProgressInfoSelector = (JalrotorContainer x) => string.Format(OldMobileSyncWizardViewResource.SubStepExportPassword, x.DataName()),
 				HandleLoopException = false
@@ -1302,16 +1300,16 @@ namespace PsrClientLayer.Models
 			ProgressTask?.SetProgressInfo(OldMobileSyncWizardViewResource.SyncStepSyncData, progressStep: false);
 			XmlDocument xmlDocument = new XmlDocument();
 			xmlDocument.LoadXml(xml);
-			XmlElement xmlElement = xmlDocument.DocumentElement?["Repository"];
-			_repositoryName = xmlElement.SelectSingleNode("repName").InnerText;
-			_repositoryHash = xmlElement.SelectSingleNode("repHash").InnerText;
-			XmlElement xmlElement2 = xmlDocument.DocumentElement?["Passwords"];
-			if (xmlElement2 == null)
+			XmlElement repositoryElement = xmlDocument.DocumentElement?["Repository"];
+			_repositoryName = repositoryElement.SelectSingleNode("repName").InnerText;
+			_repositoryHash = repositoryElement.SelectSingleNode("repHash").InnerText;
+			XmlElement passwordsElement = xmlDocument.DocumentElement?["Passwords"];
+			if (passwordsElement == null)
 			{
 				return;
 			}
 
-			foreach (XmlNode childNode in xmlElement2.ChildNodes)
+			foreach (XmlNode childNode in passwordsElement.ChildNodes)
 			{
 				SyncPassword(childNode);
 			}
@@ -1365,17 +1363,17 @@ namespace PsrClientLayer.Models
 			{
 				ProgressTask?.SetProgressInfo(OldMobileSyncWizardViewResource.FileSyncStepReadData, progressStep: true);
 				StringBuilder stringBuilder = new StringBuilder();
-				char[] array = new char[1024];
-				int num = 1024;
+				char[] buffer = new char[1024];
+				int charsRead = 1024;
 				using (StreamReader streamReader = new StreamReader(path))
 				{
 					_ = streamReader.BaseStream.Length;
 					// Read returns 0 at the end of the stream, which ends the loop after appending
 					// nothing.
-					while (num > 0)
+					while (charsRead > 0)
 					{
-						num = streamReader.Read(array, 0, 1024);
-						stringBuilder.Append(array, 0, num);
+						charsRead = streamReader.Read(buffer, 0, 1024);
+						stringBuilder.Append(buffer, 0, charsRead);
 					}
 				}
 
