@@ -41,8 +41,7 @@ namespace QuaveVia.PsrService {
         private bool TransferedToPasswordResetField;
         
         public override bool IsModuleObject() {
-            bool result = true;
-            return result;
+            return true;
         }
 
         [System.Runtime.Serialization.DataMemberAttribute()]
@@ -248,32 +247,28 @@ namespace QuaveVia.PsrService {
         /// return the data type of the object
         /// </summary>
         public override AlleRo.JalrotorEntityObjectType DataType() {
-            AlleRo.JalrotorEntityObjectType result = AlleRo.JalrotorEntityObjectType.EntityObjectTypeDiscoveredContainer;
-            return result;
+            return AlleRo.JalrotorEntityObjectType.EntityObjectTypeDiscoveredContainer;
         }
         
         /// <summary>
         /// return the extended data name for extra search
         /// </summary>
         public override string ExtendedDataName() {
-            string result = DataName();
-            return result;
+            return DataName();
         }
         
         /// <summary>
         /// Returns the name of the image used for the tree view
         /// </summary>
         public override string GetImageName() {
-            string result = "ImageDiscoveryMulti";
-            return result;
+            return "ImageDiscoveryMulti";
         }
         
         /// <summary>
         /// return the data type name for the export
         /// </summary>
         public override string DataTypeName() {
-            string result = AlleLio.Language.HandlerResource.DiscoveredAdWindowsUser;
-            return result;
+            return AlleLio.Language.HandlerResource.DiscoveredAdWindowsUser;
         }
         
         /// <summary>
@@ -327,18 +322,15 @@ namespace QuaveVia.PsrService {
         }
         
         public override int GetHashCode() {
-            int result = this.Id.GetHashCode();
-            return result;
+            return this.Id.GetHashCode();
         }
         
         public override bool Equals(object obj) {
-            JalrotorDiscoveredContainer obj2 = (obj as JalrotorDiscoveredContainer);
-            if ((obj2 == null)) {
-                bool notEqual = false;
-                return notEqual;
+            JalrotorDiscoveredContainer other = (obj as JalrotorDiscoveredContainer);
+            if ((other == null)) {
+                return false;
             }
-            bool result = (this.Id == obj2.Id);
-            return result;
+            return (this.Id == other.Id);
         }
 
         [System.Runtime.Serialization.DataMemberAttribute()]
