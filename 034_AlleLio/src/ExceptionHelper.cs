@@ -27,7 +27,7 @@ public static class ExceptionHelper
             string retVal;
             // Code 250018 is the only plausibility code whose resource text is a format string; it
             // takes the field value as its single argument.
-            if ((int)mtoExceptionPlausibility.ExceptionCode == 250018) // MtoException.PolicyRemainingCategoriesRequired = 250018
+            if (mtoExceptionPlausibility.ExceptionCode == JalrotorExceptionCode.PolicyRemainingCategoriesRequired)
             {
                 retVal = string.Format(ExceptionResource.PolicyRemainingCategoriesRequired,
                     mtoExceptionPlausibility.PlausibilityFieldValue);
