@@ -242,7 +242,7 @@ public static class ExceptionHelper
             // for Key with {0}=3 and {1}=5. Arguments are kept as strings and commas cannot appear
             // inside them.
             string[] parts = item.Split(',');
-            string text = string.Empty;
+            string resourceKey = string.Empty;
             if (parts.Length == 0)
             {
                 continue;
@@ -259,19 +259,19 @@ public static class ExceptionHelper
 
                 if (i == 0)
                 {
-                    text = parts[i];
+                    resourceKey = parts[i];
                     continue;
                 }
 
                 args[i - 1] = parts[i];
             }
 
-            string? txt = ExceptionResource.ResourceManager.GetString(text);
+            string? resourceText = ExceptionResource.ResourceManager.GetString(resourceKey);
             // Entries whose key has no resource text are dropped silently, so the output can be
             // shorter than the input.
-            if (txt != null)
+            if (resourceText != null)
             {
-                output.Add(string.Format(txt, args));
+                output.Add(string.Format(resourceText, args));
             }
         }
 
