@@ -174,8 +174,7 @@ namespace PsrServiceClientLayer.ServiceOperations
             if (cert == null) return null;
             // Builds the certificate from the returned raw bytes; malformed bytes make this
             // constructor throw.
-            var certificate = new X509Certificate2(cert);
-            return certificate;
+            return new X509Certificate2(cert);
         }
     }
 }
