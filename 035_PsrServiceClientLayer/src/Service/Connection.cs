@@ -323,8 +323,7 @@ namespace PsrServiceClientLayer.Service
              ioEx.InnerException is CommunicationException innerEx &&
              innerEx.InnerException is SocketException socketEx)
          {
-            var error = socketEx.SocketErrorCode;
-            return error == SocketError.ConnectionReset;
+            return socketEx.SocketErrorCode == SocketError.ConnectionReset;
          }
 
          return false;
