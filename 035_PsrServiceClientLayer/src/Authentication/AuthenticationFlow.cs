@@ -633,8 +633,7 @@ namespace PsrServiceClientLayer.Authentication
                 // The user's private key from the signature challenge is re-encrypted under the
                 // new password. A password change therefore only works after _userKey has been
                 // set.
-                var encryptedUserKey = JalrotorEncryption.EncryptWithPassword(JalrotorStringFunc.GetBytes(changePasswordFillable.NewPassword), _userKey);
-                passwordHashConfiguration.UserKey = encryptedUserKey;
+                passwordHashConfiguration.UserKey = JalrotorEncryption.EncryptWithPassword(JalrotorStringFunc.GetBytes(changePasswordFillable.NewPassword), _userKey);
 
                 passwordHashConfiguration.PasswordHash = pbkdf2.Key;
                 passwordHashConfiguration.PasswordSalt = pbkdf2.Salt;
@@ -1117,7 +1116,7 @@ namespace PsrServiceClientLayer.Authentication
             if (!(req is PossibleAuthCredentialRequirements) && !(req is PossibleAuthConfigurationRequirements))
                 throw new Exception("not allowed for this type");
 
-            AuthenticationRequirements request = new AuthenticationRequirements
+            return new AuthenticationRequirements
             {
                 IsConfiguration = req is PossibleAuthConfigurationRequirements,
                 UserName = req.UserName,
@@ -1125,8 +1124,6 @@ namespace PsrServiceClientLayer.Authentication
                 PossibleRequirements = fillables ?? new List<FillableAuthentication>(),
                 WarningMessage = GetExceptionMessageByInt(req.WarningMessageCode)
             };
-
-            return request;
         }
 
         /// <summary>
