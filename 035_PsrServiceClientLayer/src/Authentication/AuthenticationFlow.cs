@@ -1135,7 +1135,7 @@ namespace PsrServiceClientLayer.Authentication
             {
                 // Null requirements are dropped. AuthType must equal the server requirement's
                 // class name, because Authenticate finds the requirement to answer by that name.
-                return reqs.Where((on) => on != null).Select(
+                return reqs.Where((req) => req != null).Select(
                     (credReq) =>
                     {
                         FillableAuthentication result = null;
