@@ -460,14 +460,14 @@ namespace QuaveVia.PsrService
                 return null;
             }
             
-            var tItems = Items.OrderBy(i => i.Position).ToList();
-            var tText = tItems.FirstOrDefault(i => i.Name.ToLower() == "name");
-            if (tText == null)
+            var sortedItems = Items.OrderBy(i => i.Position).ToList();
+            var nameField = sortedItems.FirstOrDefault(i => i.Name.ToLower() == "name");
+            if (nameField == null)
             {
-                tText = tItems.FirstOrDefault(i => i.ContainerItemType == JalrotorContainerItemType.ContainerItemText);
+                nameField = sortedItems.FirstOrDefault(i => i.ContainerItemType == JalrotorContainerItemType.ContainerItemText);
             }
             
-            return tText;
+            return nameField;
         }
     }
 
