@@ -727,7 +727,7 @@ namespace QuaveVia.PsrService
                     return null;
                 }
 
-                return ((System.Nullable<System.DateTime>)(ValidFromUtc.GetValueOrDefault().ToLocalTime()));
+                return ValidFromUtc.GetValueOrDefault().ToLocalTime();
             }
             set {
                 var tValidFromUtc = value.CorrectDateTimeKind()?.ToUniversalTime();
@@ -748,7 +748,7 @@ namespace QuaveVia.PsrService
                     return null;
                 }
 
-                return ((System.Nullable<System.DateTime>)(ValidToUtc.GetValueOrDefault().ToLocalTime()));
+                return ValidToUtc.GetValueOrDefault().ToLocalTime();
             }
             set {
                 var tValidToUtc = value.CorrectDateTimeKind()?.ToUniversalTime();
