@@ -1,7 +1,6 @@
 // Stands in for DevExpress (DevExpress.Mvvm.Native): the extension methods the callers use.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace DevExpress.Mvvm.Native
 {

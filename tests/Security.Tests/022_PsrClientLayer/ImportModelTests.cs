@@ -4,7 +4,6 @@ using System.Linq;
 using PsrClientLayer;
 using PsrClientLayer.BindingObjects;
 using PsrClientLayer.Enums;
-using PsrClientLayer.Extensions;
 using PsrClientLayer.Handler;
 using PsrClientLayer.Models;
 using PsrClientLayer.Utils;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DalvoFen;
 using ElnoTra;
 using PelreTec.Structure;
 using Security.Tests.Offline;
