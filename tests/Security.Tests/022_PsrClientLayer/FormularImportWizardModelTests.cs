@@ -20,11 +20,11 @@ namespace Security.Tests.PsrClientLayer
         {
             // One list field as the formular export writes it: 26 values, the options nested, with a
             // policy id.
-            const string b = "\uFD3E", e = "\uFD3F", s = "\u058F";
+            const string listBegin = "\uFD3E", listEnd = "\uFD3F", listSeparator = "\u058F";
             var fields = new[]
             {
                 "Colour", "ContainerItemList", "False", "", "False", Guid.Empty.ToString(), "ContainerItemDescHighlightNone", "",
-                b + "red" + s + "green" + e, "False", "0", "0", Guid.NewGuid().ToString(), "False", "0", "0", "", "False", Guid.Empty.ToString(),
+                listBegin + "red" + listSeparator + "green" + listEnd, "False", "0", "0", Guid.NewGuid().ToString(), "False", "0", "0", "", "False", Guid.Empty.ToString(),
                 DateTime.Now.ToString(), "", "", "", "", "", ""
             };
             // The wizard's constructor fills collections of WPF-typed bindings, which Mono can't
@@ -33,7 +33,7 @@ namespace Security.Tests.PsrClientLayer
             var container = wizard.Read(new Dictionary<string, string>
             {
                 { nameof(JalrotorContainer.Name), "Car" },
-                { nameof(JalrotorContainer.Items), b + string.Join(s, fields) + e }
+                { nameof(JalrotorContainer.Items), listBegin + string.Join(listSeparator, fields) + listEnd }
             });
 
             var item = container.Items.Single();
