@@ -32,11 +32,11 @@ namespace PsrSsoServiceLib
             Handle = handle;
             Parent = parent;
             if (!withDetails) return;
-            var w = FromHandle(handle);
-            Title = w.Title;
-            ClassName = w.ClassName;
-            ProcessName = w.ProcessName;
-            WindowHash = w.WindowHash;
+            var details = FromHandle(handle);
+            Title = details.Title;
+            ClassName = details.ClassName;
+            ProcessName = details.ProcessName;
+            WindowHash = details.WindowHash;
         }
 
         public User32Rect WindowRect => User32.GetWindowRect(Handle, out var rect) ? rect : default;
