@@ -349,9 +349,9 @@ namespace PsrClientLayer.Utils
             if (containedExceptions.Contains(exceptionType))
                 return true;
 
-            // Any JalrotorException carrying code 110001 is also treated as connection-down,
+            // Any JalrotorException carrying ConnectionToServerDown is also treated as connection-down,
             // whatever its type.
-            if (e is JalrotorException jalrotorException && (int)jalrotorException.ExceptionCode == 110001)
+            if (e is JalrotorException jalrotorException && jalrotorException.ExceptionCode == JalrotorExceptionCode.ConnectionToServerDown)
                 return true;
 
             return false;
