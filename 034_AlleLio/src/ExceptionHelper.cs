@@ -25,7 +25,7 @@ public static class ExceptionHelper
         if (exception is JalrotorExceptionPlausibility mtoExceptionPlausibility)
         {
             string retVal;
-            // Code 250018 is the only plausibility code whose resource text is a format string; it
+            // PolicyRemainingCategoriesRequired is the only plausibility code whose resource text is a format string; it
             // takes the field value as its single argument.
             if (mtoExceptionPlausibility.ExceptionCode == JalrotorExceptionCode.PolicyRemainingCategoriesRequired)
             {

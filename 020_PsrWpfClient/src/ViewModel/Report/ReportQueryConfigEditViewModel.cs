@@ -234,7 +234,7 @@ namespace PsrWpfClient.ViewModel.Report
             catch( Exception ex )
             {
                 ExceptionNotificationHelper.ShowMessage( ex );
-                // Exception code 360000 marks the document's data as not active. DiscardChanges
+                // DBItemNotActive marks the document's data as not active. DiscardChanges
                 // then stops asking before dropping edits, because DataNotActive is checked there.
                 if( ex is JalrotorException exception &&  exception.ExceptionCode == JalrotorExceptionCode.DBItemNotActive )
                 {
