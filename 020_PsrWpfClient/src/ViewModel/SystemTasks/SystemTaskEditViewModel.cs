@@ -93,8 +93,8 @@ namespace PsrWpfClient.ViewModel.SystemTasks
         throw new ArgumentNullException(nameof (documentOperations));
       if (systemTask == null)
         throw new ArgumentNullException(nameof (systemTask));
-      this.Model = new SystemTaskModel(true, systemTask, new Action(this.SystemTaskHasChanged));
-      this.Model.DataRightWriteLost = new Action(this.DataRightWriteLost);
+      this.Model = new SystemTaskModel(true, systemTask, this.SystemTaskHasChanged);
+      this.Model.DataRightWriteLost = this.DataRightWriteLost;
       this.Model.CheckSystemTaskRights();
       this.Model.Initialize();
       systemTask.Active = true;
@@ -113,7 +113,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       // and the edit-after-opening option is on.
       if (this.Model.UserCanEdit && OptionWpfHelper.EditTabAfterOpening || this.Model.IsNewSystemTask)
         this.Edit();
-      CurrentSession.Aggregators?.SubscribeRemoveEvent<SystemTaskBase>(new Action<SystemTaskBase>(this.OnSystemTaskRemoved));
+      CurrentSession.Aggregators?.SubscribeRemoveEvent<SystemTaskBase>(this.OnSystemTaskRemoved);
     }
 
     /// <summary>
@@ -125,8 +125,8 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     {
       if (documentOperations == null)
         throw new ArgumentNullException(nameof (documentOperations));
-      this.Model = new SystemTaskModel(false, systemTaskId, new Action(this.SystemTaskHasChanged));
-      this.Model.DataRightWriteLost = new Action(this.DataRightWriteLost);
+      this.Model = new SystemTaskModel(false, systemTaskId, this.SystemTaskHasChanged);
+      this.Model.DataRightWriteLost = this.DataRightWriteLost;
       this.Model.CheckSystemTaskRights();
       this.Model.Initialize();
       this._systemTaskId = systemTaskId;
@@ -139,7 +139,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
         this.Edit();
       else
         this.Model.IsReadonly = true;
-      CurrentSession.Aggregators?.SubscribeRemoveEvent<SystemTaskBase>(new Action<SystemTaskBase>(this.OnSystemTaskRemoved));
+      CurrentSession.Aggregators?.SubscribeRemoveEvent<SystemTaskBase>(this.OnSystemTaskRemoved);
     }
 
     [PsrRibbonItem("GroupEdit", nameof (Edit), "ImageSystemTaskEdit", 0, true)]
@@ -162,10 +162,10 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       {
         if (this.Model.HasErrors)
         {
-          ErrorListHelper.ShowErrorList(this.Model.GetAllErrors.Select<string, ErrorListItem>((Func<string, ErrorListItem>) (e => new ErrorListItem()
+          ErrorListHelper.ShowErrorList(this.Model.GetAllErrors.Select<string, ErrorListItem>(e => new ErrorListItem()
           {
             ErrorText = e
-          })).ToList<ErrorListItem>(), SystemTaskEditViewResource.PlausibilitySystemTaskCannotBeSavedTitle);
+          }).ToList<ErrorListItem>(), SystemTaskEditViewResource.PlausibilitySystemTaskCannotBeSavedTitle);
         }
         else
         {
@@ -188,7 +188,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
             Exception exception = null;
             // The exception is captured by ref inside the lambda, so it can be read after the
             // await and shown in the warning text.
-            bool connectionSuccessful = await this.Model.LoadAsync<bool>((Func<bool>) (() => this.Model.TestActiveDirectoryConnection(out exception)));
+            bool connectionSuccessful = await this.Model.LoadAsync<bool>(() => this.Model.TestActiveDirectoryConnection(out exception));
             App.Client.ClosePopup();
             if (connectionSuccessful)
             {
@@ -229,10 +229,10 @@ namespace PsrWpfClient.ViewModel.SystemTasks
         // becomes its own entry in the error list.
         if (ex is JalrotorAggregateException aggregateException && aggregateException.ExceptionCode == JalrotorExceptionCode.PolicyViolation)
         {
-          ErrorListHelper.ShowErrorList(((AggregateException) ex).InnerExceptions.Select<Exception, ErrorListItem>((Func<Exception, ErrorListItem>) (e => new ErrorListItem()
+          ErrorListHelper.ShowErrorList(((AggregateException) ex).InnerExceptions.Select<Exception, ErrorListItem>(e => new ErrorListItem()
           {
             ErrorText = ExceptionHelper.GetExceptionText(e)
-          })).ToList<ErrorListItem>(), SystemTaskEditViewResource.PolicyCheckTitle);
+          }).ToList<ErrorListItem>(), SystemTaskEditViewResource.PolicyCheckTitle);
         }
         else
         {
@@ -265,13 +265,13 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     /// A null result hides the ribbon item. Edit and Close show in read-only mode, while Save and
     /// Discard show only in edit mode.
     /// </summary>
-    public bool? EditEnabled() => this.IsReadonly ? new bool?(this.Model.UserCanEdit) : new bool?();
+    public bool? EditEnabled() => this.IsReadonly ? new bool?(this.Model.UserCanEdit) : null;
 
-    public bool? CloseEnabled() => this.IsReadonly ? new bool?(true) : new bool?();
+    public bool? CloseEnabled() => this.IsReadonly ? true : null;
 
-    public bool? SaveEnabled() => this.IsReadonly ? new bool?() : new bool?(this.Model.UserCanEdit);
+    public bool? SaveEnabled() => this.IsReadonly ? null : new bool?(this.Model.UserCanEdit);
 
-    public bool? DiscardEnabled() => this.IsReadonly ? new bool?() : new bool?(true);
+    public bool? DiscardEnabled() => this.IsReadonly ? null : true;
 
     public bool? RightsEnabled() => new bool?(!this.Model.IsNewSystemTask);
 
@@ -432,7 +432,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     /// </summary>
     private void ToggleWmiDefaultInstruction(WmiClass wmiClass, bool isChecked)
     {
-      WmiInstruction existingInstruction = this.Model.DiscoveryServiceWmiInstructions.FirstOrDefault<WmiInstruction>((Func<WmiInstruction, bool>) (w => w != null && w.WmiClass == wmiClass));
+      WmiInstruction existingInstruction = this.Model.DiscoveryServiceWmiInstructions.FirstOrDefault<WmiInstruction>(w => w != null && w.WmiClass == wmiClass);
       if (isChecked)
       {
         if (existingInstruction != null)
@@ -467,7 +467,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     /// </summary>
     private void ToggleActiveDirectoryDefaultInstruction(AdClass adClass, bool isChecked)
     {
-      AdInstruction existingInstruction = this.Model.ActiveDirectoryInstructions.FirstOrDefault<AdInstruction>((Func<AdInstruction, bool>) (a => a != null && a.AdClass == adClass));
+      AdInstruction existingInstruction = this.Model.ActiveDirectoryInstructions.FirstOrDefault<AdInstruction>(a => a != null && a.AdClass == adClass);
       if (isChecked)
       {
         if (existingInstruction != null || adClass != AdClass.User)
@@ -495,7 +495,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       {
         try
         {
-          SystemTaskBase systemTask = await this.Model.LoadAsync<SystemTaskBase>(new Func<SystemTaskBase>(this.Model.GetSystemTask));
+          SystemTaskBase systemTask = await this.Model.LoadAsync<SystemTaskBase>(this.Model.GetSystemTask);
           // A null result means the task cannot be read, so a no-access view is shown instead of
           // the editor.
           if (systemTask == null)
@@ -557,7 +557,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
         {
           try
           {
-            IList<JalrotorReportQueryConfig> reportQueryConfigs = await this.Model.LoadAsync<IList<JalrotorReportQueryConfig>>(new Func<IList<JalrotorReportQueryConfig>>(this.Model.LoadReportQueries));
+            IList<JalrotorReportQueryConfig> reportQueryConfigs = await this.Model.LoadAsync<IList<JalrotorReportQueryConfig>>(this.Model.LoadReportQueries);
             if (reportQueryConfigs != null)
               this.Model.ReportQueryConfigs.AddRange(reportQueryConfigs);
           }
@@ -566,7 +566,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
             ExceptionNotificationHelper.ShowMessage(ex);
           }
         }
-        this.Model.SelectedReportQueryConfig = this.Model.ReportQueryConfigs.FirstOrDefault<JalrotorReportQueryConfig>((Func<JalrotorReportQueryConfig, bool>) (q => q.Id == reportTask.Settings?.ReportQueryConfigId));
+        this.Model.SelectedReportQueryConfig = this.Model.ReportQueryConfigs.FirstOrDefault<JalrotorReportQueryConfig>(q => q.Id == reportTask.Settings?.ReportQueryConfigId);
       }
       if (this.Model.SystemTask is SystemTaskActiveDirectorySync activeDirectorySyncTask)
       {
@@ -575,7 +575,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
           try
           {
             // Only profiles in master-key mode are offered, sorted by name.
-            foreach (JalrotorActiveDirectoryProfile adProfile in SingletonActiveDirectoryProfilesList.GetInstance(this.Model.SessionId).ActiveDirectoryProfiles.Values.Where<JalrotorActiveDirectoryProfile>((Func<JalrotorActiveDirectoryProfile, bool>) (p => p.MasterKeyModus)).OrderBy<JalrotorActiveDirectoryProfile, string>((Func<JalrotorActiveDirectoryProfile, string>) (p => p.Name)).ToList<JalrotorActiveDirectoryProfile>())
+            foreach (JalrotorActiveDirectoryProfile adProfile in SingletonActiveDirectoryProfilesList.GetInstance(this.Model.SessionId).ActiveDirectoryProfiles.Values.Where<JalrotorActiveDirectoryProfile>(p => p.MasterKeyModus).OrderBy<JalrotorActiveDirectoryProfile, string>(p => p.Name).ToList<JalrotorActiveDirectoryProfile>())
               this.Model.ActiveDirectoryProfiles.Add(new KeyValuePair<Guid, string>(adProfile.Id, adProfile.Name));
           }
           catch (Exception ex)
@@ -583,7 +583,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
             ExceptionNotificationHelper.ShowMessage(ex);
           }
         }
-        KeyValuePair<Guid, string> keyValuePair = this.Model.ActiveDirectoryProfiles.FirstOrDefault<KeyValuePair<Guid, string>>((Func<KeyValuePair<Guid, string>, bool>) (a => a.Key == activeDirectorySyncTask.Settings?.ActiveDirectoryProfileId));
+        KeyValuePair<Guid, string> keyValuePair = this.Model.ActiveDirectoryProfiles.FirstOrDefault<KeyValuePair<Guid, string>>(a => a.Key == activeDirectorySyncTask.Settings?.ActiveDirectoryProfileId);
         // FirstOrDefault on a KeyValuePair returns a default pair with Guid.Empty when nothing
         // matches, so a profile id that was not found leaves the selection unset.
         if (keyValuePair.Key != Guid.Empty)
@@ -602,7 +602,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       {
         try
         {
-          this.Model.DiscoverServiceCredentialContainer = await this.Model.LoadAsync<JalrotorContainer>((Func<JalrotorContainer>) (() => this.Model.GetContainer(discoverServiceTask.Settings.CredentialContainerId)));
+          this.Model.DiscoverServiceCredentialContainer = await this.Model.LoadAsync<JalrotorContainer>(() => this.Model.GetContainer(discoverServiceTask.Settings.CredentialContainerId));
           List<EnumBindingItem<ComputerScanMethods>> enumBindingItemList = new List<EnumBindingItem<ComputerScanMethods>>();
           foreach (ComputerScanMethods enumValue in Enum.GetValues(typeof (ComputerScanMethods)))
             enumBindingItemList.Add(new EnumBindingItem<ComputerScanMethods>(this.Model)
@@ -645,7 +645,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
             this.Model.DiscoveryServiceIpFrom = null;
             this.Model.DiscoveryServiceIpTo = null;
             this.Model.DiscoveryLocalWindowsUsersOfServices = true;
-            EnumBindingItem<ComputerScanMethods> enumBindingItem = this.Model.DiscoveryServiceScanMethods.FirstOrDefault<EnumBindingItem<ComputerScanMethods>>((Func<EnumBindingItem<ComputerScanMethods>, bool>) (m => m.EnumValue == ComputerScanMethods.ScanPingNetwork));
+            EnumBindingItem<ComputerScanMethods> enumBindingItem = this.Model.DiscoveryServiceScanMethods.FirstOrDefault<EnumBindingItem<ComputerScanMethods>>(m => m.EnumValue == ComputerScanMethods.ScanPingNetwork);
             if (enumBindingItem != null)
               enumBindingItem.IsSelected = true;
             this.Model.IsDiscoveryServiceNetworkFilterRange = true;
@@ -880,13 +880,13 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     {
       if (this.Model.SystemTask.DataTags == null)
         return;
-      this.Model.SystemTask.DataTags = e.AllTagItems.OfType<JalrotorTag>().Select<JalrotorTag, JalrotorDataTag>((Func<JalrotorTag, JalrotorDataTag>) (tagItem => new JalrotorDataTag()
+      this.Model.SystemTask.DataTags = e.AllTagItems.OfType<JalrotorTag>().Select<JalrotorTag, JalrotorDataTag>(tagItem => new JalrotorDataTag()
       {
         TagId = tagItem.Id,
         Tag = tagItem,
         DataId = this.Model.SystemTask.Id,
         Data = this.Model.SystemTask
-      })).ToList<JalrotorDataTag>();
+      }).ToList<JalrotorDataTag>();
       try
       {
         // A tag change on a saved task in read-only mode is saved straight away. In edit mode it
@@ -1033,7 +1033,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       }
     }
 
-    private void AddWmiInstructions() => this._dialogWindow.ShowDialog(SystemTaskEditViewResource.DiscoveryServiceAddWmiClass, new DiscoveryServiceWmiSelectionViewModel(new Action<IList<WmiInstruction>>(this.TakeWmiInstructions)), OptionWpfHelper.ApplicationUiScale, DialogOptions.GetDefaultDialogOptions());
+    private void AddWmiInstructions() => this._dialogWindow.ShowDialog(SystemTaskEditViewResource.DiscoveryServiceAddWmiClass, new DiscoveryServiceWmiSelectionViewModel(this.TakeWmiInstructions), OptionWpfHelper.ApplicationUiScale, DialogOptions.GetDefaultDialogOptions());
 
     private void TakeWmiInstructions(IList<WmiInstruction> wmiInstructions)
     {
@@ -1042,7 +1042,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
         return;
       // Skips incoming instructions whose WmiClass is already present, so each class appears at
       // most once. Duplicates inside the incoming list itself are not filtered.
-      IEnumerable<WmiInstruction> source = wmiInstructions.Where<WmiInstruction>((Func<WmiInstruction, bool>) (wmiInstruction => this.Model.DiscoveryServiceWmiInstructions.All<WmiInstruction>((Func<WmiInstruction, bool>) (w => w.WmiClass != wmiInstruction.WmiClass))));
+      IEnumerable<WmiInstruction> source = wmiInstructions.Where<WmiInstruction>(wmiInstruction => this.Model.DiscoveryServiceWmiInstructions.All<WmiInstruction>(w => w.WmiClass != wmiInstruction.WmiClass));
       this.Model.DiscoveryServiceWmiInstructions.AddRange(source);
       this.RefreshDefaultWmiInstructionStates();
     }
@@ -1063,38 +1063,38 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     /// </summary>
     private void RefreshDefaultWmiInstructionStates()
     {
-      this.IsServiceWmiInstructionConfigured = this.Model.DiscoveryServiceWmiInstructions.Any<WmiInstruction>((Func<WmiInstruction, bool>) (w => w.WmiClass == WmiClass.Win32Service));
+      this.IsServiceWmiInstructionConfigured = this.Model.DiscoveryServiceWmiInstructions.Any<WmiInstruction>(w => w.WmiClass == WmiClass.Win32Service);
       // When this setter flips the value it toggles the default instruction again. Because the
       // value was derived from the list, this does not produce a duplicate entry.
-      this.IsUserAccountWmiInstructionWithServicesConfigured = this.Model.DiscoveryLocalWindowsUsersOfServices && this.Model.DiscoveryServiceWmiInstructions.All<WmiInstruction>((Func<WmiInstruction, bool>) (w => w.WmiClass != WmiClass.WindowsUserAccount));
-      this.IsScheduledJobWmiInstructionConfigured = this.Model.DiscoveryServiceWmiInstructions.Any<WmiInstruction>((Func<WmiInstruction, bool>) (w => w.WmiClass == WmiClass.Win32ScheduledJob));
+      this.IsUserAccountWmiInstructionWithServicesConfigured = this.Model.DiscoveryLocalWindowsUsersOfServices && this.Model.DiscoveryServiceWmiInstructions.All<WmiInstruction>(w => w.WmiClass != WmiClass.WindowsUserAccount);
+      this.IsScheduledJobWmiInstructionConfigured = this.Model.DiscoveryServiceWmiInstructions.Any<WmiInstruction>(w => w.WmiClass == WmiClass.Win32ScheduledJob);
     }
 
     private void WmiInstructionSelectionChanged() => this.RemoveWmiInstructionsCommand.RaiseCanExecuteChanged();
 
-    public PsrDelegateCommand IntervalConfigurationCommand => this._intervalConfigurationCommand ?? (this._intervalConfigurationCommand = new PsrDelegateCommand(new Action(this.IntervalConfiguration), false));
+    public PsrDelegateCommand IntervalConfigurationCommand => this._intervalConfigurationCommand ?? (this._intervalConfigurationCommand = new PsrDelegateCommand(this.IntervalConfiguration, false));
 
-    public PsrDelegateCommand<TagControlItemsChangedEventArgs> DataTagsChangedCommand => this._dataTagsChangedCommand ?? (this._dataTagsChangedCommand = new PsrDelegateCommand<TagControlItemsChangedEventArgs>(new Action<TagControlItemsChangedEventArgs>(this.DataTagsChanged), (Func<TagControlItemsChangedEventArgs, bool>) (e => this.Model.SystemTask != null), new bool?(false)));
+    public PsrDelegateCommand<TagControlItemsChangedEventArgs> DataTagsChangedCommand => this._dataTagsChangedCommand ?? (this._dataTagsChangedCommand = new PsrDelegateCommand<TagControlItemsChangedEventArgs>(this.DataTagsChanged, e => this.Model.SystemTask != null, false));
 
-    public PsrDelegateCommand EditFilterCommand => this._editFilterCommand ?? (this._editFilterCommand = new PsrDelegateCommand(new Action(this.EditFilter), false));
+    public PsrDelegateCommand EditFilterCommand => this._editFilterCommand ?? (this._editFilterCommand = new PsrDelegateCommand(this.EditFilter, false));
 
-    public PsrDelegateCommand CreateNewReportCommand => this._createNewReportCommand ?? (this._createNewReportCommand = new PsrDelegateCommand(new Action(this.CreateNewReport), new Func<bool>(this.CanCreateNewReportQueries), new bool?(false)));
+    public PsrDelegateCommand CreateNewReportCommand => this._createNewReportCommand ?? (this._createNewReportCommand = new PsrDelegateCommand(this.CreateNewReport, this.CanCreateNewReportQueries, false));
 
-    public PsrDelegateCommand SearchContainerCommand => this._searchContainerCommand ?? (this._searchContainerCommand = new PsrDelegateCommand(new Action(this.SearchContainer), false));
+    public PsrDelegateCommand SearchContainerCommand => this._searchContainerCommand ?? (this._searchContainerCommand = new PsrDelegateCommand(this.SearchContainer, false));
 
-    public PsrDelegateCommand AddSystemTaskServerCommand => this._addSystemTaskServerCommand ?? (this._addSystemTaskServerCommand = new PsrDelegateCommand(new Action(this.AddSystemTaskServer), (Func<bool>) (() => !this.IsReadonly), new bool?()));
+    public PsrDelegateCommand AddSystemTaskServerCommand => this._addSystemTaskServerCommand ?? (this._addSystemTaskServerCommand = new PsrDelegateCommand(this.AddSystemTaskServer, () => !this.IsReadonly, null));
 
-    public PsrDelegateCommand RemoveSystemTaskServerCommand => this._removeSystemTaskServerCommand ?? (this._removeSystemTaskServerCommand = new PsrDelegateCommand(new Action(this.RemoveSystemTaskServer), (Func<bool>) (() => this.SelectedServerComputerName != null && !this.IsReadonly), new bool?()));
+    public PsrDelegateCommand RemoveSystemTaskServerCommand => this._removeSystemTaskServerCommand ?? (this._removeSystemTaskServerCommand = new PsrDelegateCommand(this.RemoveSystemTaskServer, () => this.SelectedServerComputerName != null && !this.IsReadonly, null));
 
-    public PsrDelegateCommand SelectedServerChangedCommand => this._selectedServerChangedCommand ?? (this._selectedServerChangedCommand = new PsrDelegateCommand(new Action(this.SelectedServerChanged)));
+    public PsrDelegateCommand SelectedServerChangedCommand => this._selectedServerChangedCommand ?? (this._selectedServerChangedCommand = new PsrDelegateCommand(this.SelectedServerChanged));
 
-    public PsrDelegateCommand SaveDesasterPrivateKeyCommand => this._saveDesasterPrivateKeyCommand ?? (this._saveDesasterPrivateKeyCommand = new PsrDelegateCommand(new Action(this.SaveDesasterPrivateKey)));
+    public PsrDelegateCommand SaveDesasterPrivateKeyCommand => this._saveDesasterPrivateKeyCommand ?? (this._saveDesasterPrivateKeyCommand = new PsrDelegateCommand(this.SaveDesasterPrivateKey));
 
-    public PsrDelegateCommand AddWmiInstructionsCommand => this._addWmiInstructionsCommand ?? (this._addWmiInstructionsCommand = new PsrDelegateCommand(new Action(this.AddWmiInstructions), false));
+    public PsrDelegateCommand AddWmiInstructionsCommand => this._addWmiInstructionsCommand ?? (this._addWmiInstructionsCommand = new PsrDelegateCommand(this.AddWmiInstructions, false));
 
-    public PsrDelegateCommand RemoveWmiInstructionsCommand => this._removeWmiInstructionsCommand ?? (this._removeWmiInstructionsCommand = new PsrDelegateCommand(new Action(this.RemoveWmiInstructions), (Func<bool>) (() => this.Model.SelectedWmiInstructions.Count > 0), new bool?(false)));
+    public PsrDelegateCommand RemoveWmiInstructionsCommand => this._removeWmiInstructionsCommand ?? (this._removeWmiInstructionsCommand = new PsrDelegateCommand(this.RemoveWmiInstructions, () => this.Model.SelectedWmiInstructions.Count > 0, false));
 
-    public PsrDelegateCommand WmiInstructionSelectionChangedCommand => this._wmiInstructionSelectionChangedCommand ?? (this._wmiInstructionSelectionChangedCommand = new PsrDelegateCommand(new Action(this.WmiInstructionSelectionChanged), false));
+    public PsrDelegateCommand WmiInstructionSelectionChangedCommand => this._wmiInstructionSelectionChangedCommand ?? (this._wmiInstructionSelectionChangedCommand = new PsrDelegateCommand(this.WmiInstructionSelectionChanged, false));
 
     public ITagControlService TagControlService => this.GetService<ITagControlService>();
 
