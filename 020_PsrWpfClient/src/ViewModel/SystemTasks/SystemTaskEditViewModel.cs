@@ -162,10 +162,10 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       {
         if (this.Model.HasErrors)
         {
-          ErrorListHelper.ShowErrorList(this.Model.GetAllErrors.Select<string, ErrorListItem>(e => new ErrorListItem()
+          ErrorListHelper.ShowErrorList(this.Model.GetAllErrors.Select(e => new ErrorListItem()
           {
             ErrorText = e
-          }).ToList<ErrorListItem>(), SystemTaskEditViewResource.PlausibilitySystemTaskCannotBeSavedTitle);
+          }).ToList(), SystemTaskEditViewResource.PlausibilitySystemTaskCannotBeSavedTitle);
         }
         else
         {
@@ -177,7 +177,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
             JalrotorMessageBoxHelper.ShowDialog(SystemTaskEditViewResource.NeedToSaveDesasterPrivateKey, JalrotorMessageBoxViewResource.Warning, messageBoxImage: MessageBoxImage.Exclamation);
             return;
           }
-          this.Model.SystemTask.AllowedExecuteServerComputerNames = this.Model.ServerComputerNames.ToList<string>();
+          this.Model.SystemTask.AllowedExecuteServerComputerNames = this.Model.ServerComputerNames.ToList();
           // A discovery task runs a connection test before saving. If the test fails, saving
           // continues only when the user explicitly answers Yes.
           if (this.Model.SystemTask.SystemTaskType == JalrotorSystemTaskType.SystemTaskDiscoverService)
@@ -229,10 +229,10 @@ namespace PsrWpfClient.ViewModel.SystemTasks
         // becomes its own entry in the error list.
         if (ex is JalrotorAggregateException aggregateException && aggregateException.ExceptionCode == JalrotorExceptionCode.PolicyViolation)
         {
-          ErrorListHelper.ShowErrorList(((AggregateException) ex).InnerExceptions.Select<Exception, ErrorListItem>(e => new ErrorListItem()
+          ErrorListHelper.ShowErrorList(((AggregateException) ex).InnerExceptions.Select(e => new ErrorListItem()
           {
             ErrorText = ExceptionHelper.GetExceptionText(e)
-          }).ToList<ErrorListItem>(), SystemTaskEditViewResource.PolicyCheckTitle);
+          }).ToList(), SystemTaskEditViewResource.PolicyCheckTitle);
         }
         else
         {
@@ -371,7 +371,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       }
     }
 
-    public List<JalrotorOrganisationUnitUserType> AllUserTypes => this._allUserTypes ?? (this._allUserTypes = Enum.GetValues(typeof (JalrotorOrganisationUnitUserType)).Cast<JalrotorOrganisationUnitUserType>().ToList<JalrotorOrganisationUnitUserType>());
+    public List<JalrotorOrganisationUnitUserType> AllUserTypes => this._allUserTypes ?? (this._allUserTypes = Enum.GetValues(typeof (JalrotorOrganisationUnitUserType)).Cast<JalrotorOrganisationUnitUserType>().ToList());
 
     public bool IsServiceWmiInstructionConfigured
     {
@@ -432,7 +432,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     /// </summary>
     private void ToggleWmiDefaultInstruction(WmiClass wmiClass, bool isChecked)
     {
-      WmiInstruction existingInstruction = this.Model.DiscoveryServiceWmiInstructions.FirstOrDefault<WmiInstruction>(w => w != null && w.WmiClass == wmiClass);
+      WmiInstruction existingInstruction = this.Model.DiscoveryServiceWmiInstructions.FirstOrDefault(w => w != null && w.WmiClass == wmiClass);
       if (isChecked)
       {
         if (existingInstruction != null)
@@ -467,7 +467,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     /// </summary>
     private void ToggleActiveDirectoryDefaultInstruction(AdClass adClass, bool isChecked)
     {
-      AdInstruction existingInstruction = this.Model.ActiveDirectoryInstructions.FirstOrDefault<AdInstruction>(a => a != null && a.AdClass == adClass);
+      AdInstruction existingInstruction = this.Model.ActiveDirectoryInstructions.FirstOrDefault(a => a != null && a.AdClass == adClass);
       if (isChecked)
       {
         if (existingInstruction != null || adClass != AdClass.User)
@@ -566,7 +566,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
             ExceptionNotificationHelper.ShowMessage(ex);
           }
         }
-        this.Model.SelectedReportQueryConfig = this.Model.ReportQueryConfigs.FirstOrDefault<JalrotorReportQueryConfig>(q => q.Id == reportTask.Settings?.ReportQueryConfigId);
+        this.Model.SelectedReportQueryConfig = this.Model.ReportQueryConfigs.FirstOrDefault(q => q.Id == reportTask.Settings?.ReportQueryConfigId);
       }
       if (this.Model.SystemTask is SystemTaskActiveDirectorySync activeDirectorySyncTask)
       {
@@ -575,7 +575,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
           try
           {
             // Only profiles in master-key mode are offered, sorted by name.
-            foreach (JalrotorActiveDirectoryProfile adProfile in SingletonActiveDirectoryProfilesList.GetInstance(this.Model.SessionId).ActiveDirectoryProfiles.Values.Where<JalrotorActiveDirectoryProfile>(p => p.MasterKeyModus).OrderBy<JalrotorActiveDirectoryProfile, string>(p => p.Name).ToList<JalrotorActiveDirectoryProfile>())
+            foreach (JalrotorActiveDirectoryProfile adProfile in SingletonActiveDirectoryProfilesList.GetInstance(this.Model.SessionId).ActiveDirectoryProfiles.Values.Where(p => p.MasterKeyModus).OrderBy(p => p.Name).ToList())
               this.Model.ActiveDirectoryProfiles.Add(new KeyValuePair<Guid, string>(adProfile.Id, adProfile.Name));
           }
           catch (Exception ex)
@@ -583,7 +583,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
             ExceptionNotificationHelper.ShowMessage(ex);
           }
         }
-        KeyValuePair<Guid, string> keyValuePair = this.Model.ActiveDirectoryProfiles.FirstOrDefault<KeyValuePair<Guid, string>>(a => a.Key == activeDirectorySyncTask.Settings?.ActiveDirectoryProfileId);
+        KeyValuePair<Guid, string> keyValuePair = this.Model.ActiveDirectoryProfiles.FirstOrDefault(a => a.Key == activeDirectorySyncTask.Settings?.ActiveDirectoryProfileId);
         // FirstOrDefault on a KeyValuePair returns a default pair with Guid.Empty when nothing
         // matches, so a profile id that was not found leaves the selection unset.
         if (keyValuePair.Key != Guid.Empty)
@@ -645,7 +645,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
             this.Model.DiscoveryServiceIpFrom = null;
             this.Model.DiscoveryServiceIpTo = null;
             this.Model.DiscoveryLocalWindowsUsersOfServices = true;
-            EnumBindingItem<ComputerScanMethods> enumBindingItem = this.Model.DiscoveryServiceScanMethods.FirstOrDefault<EnumBindingItem<ComputerScanMethods>>(m => m.EnumValue == ComputerScanMethods.ScanPingNetwork);
+            EnumBindingItem<ComputerScanMethods> enumBindingItem = this.Model.DiscoveryServiceScanMethods.FirstOrDefault(m => m.EnumValue == ComputerScanMethods.ScanPingNetwork);
             if (enumBindingItem != null)
               enumBindingItem.IsSelected = true;
             this.Model.IsDiscoveryServiceNetworkFilterRange = true;
@@ -783,7 +783,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       {
         try
         {
-          if (result?.FirstOrDefault<JalrotorData>() is JalrotorContainer selectedContainer)
+          if (result?.FirstOrDefault() is JalrotorContainer selectedContainer)
           {
             // A container is accepted only when the user has the required rights on it and on its
             // items. When they do not, the dialog stays open.
@@ -880,13 +880,13 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     {
       if (this.Model.SystemTask.DataTags == null)
         return;
-      this.Model.SystemTask.DataTags = e.AllTagItems.OfType<JalrotorTag>().Select<JalrotorTag, JalrotorDataTag>(tagItem => new JalrotorDataTag()
+      this.Model.SystemTask.DataTags = e.AllTagItems.OfType<JalrotorTag>().Select(tagItem => new JalrotorDataTag()
       {
         TagId = tagItem.Id,
         Tag = tagItem,
         DataId = this.Model.SystemTask.Id,
         Data = this.Model.SystemTask
-      }).ToList<JalrotorDataTag>();
+      }).ToList();
       try
       {
         // A tag change on a saved task in read-only mode is saved straight away. In edit mode it
@@ -1042,7 +1042,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
         return;
       // Skips incoming instructions whose WmiClass is already present, so each class appears at
       // most once. Duplicates inside the incoming list itself are not filtered.
-      IEnumerable<WmiInstruction> source = wmiInstructions.Where<WmiInstruction>(wmiInstruction => this.Model.DiscoveryServiceWmiInstructions.All<WmiInstruction>(w => w.WmiClass != wmiInstruction.WmiClass));
+      IEnumerable<WmiInstruction> source = wmiInstructions.Where(wmiInstruction => this.Model.DiscoveryServiceWmiInstructions.All(w => w.WmiClass != wmiInstruction.WmiClass));
       this.Model.DiscoveryServiceWmiInstructions.AddRange(source);
       this.RefreshDefaultWmiInstructionStates();
     }
@@ -1051,7 +1051,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     {
       if (this.Model.SelectedWmiInstructions.Count == 0)
         return;
-      foreach (WmiInstruction wmiInstruction in this.Model.SelectedWmiInstructions.ToList<WmiInstruction>())
+      foreach (WmiInstruction wmiInstruction in this.Model.SelectedWmiInstructions.ToList())
         this.Model.DiscoveryServiceWmiInstructions.Remove(wmiInstruction);
       this.RefreshDefaultWmiInstructionStates();
     }
@@ -1063,11 +1063,11 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     /// </summary>
     private void RefreshDefaultWmiInstructionStates()
     {
-      this.IsServiceWmiInstructionConfigured = this.Model.DiscoveryServiceWmiInstructions.Any<WmiInstruction>(w => w.WmiClass == WmiClass.Win32Service);
+      this.IsServiceWmiInstructionConfigured = this.Model.DiscoveryServiceWmiInstructions.Any(w => w.WmiClass == WmiClass.Win32Service);
       // When this setter flips the value it toggles the default instruction again. Because the
       // value was derived from the list, this does not produce a duplicate entry.
-      this.IsUserAccountWmiInstructionWithServicesConfigured = this.Model.DiscoveryLocalWindowsUsersOfServices && this.Model.DiscoveryServiceWmiInstructions.All<WmiInstruction>(w => w.WmiClass != WmiClass.WindowsUserAccount);
-      this.IsScheduledJobWmiInstructionConfigured = this.Model.DiscoveryServiceWmiInstructions.Any<WmiInstruction>(w => w.WmiClass == WmiClass.Win32ScheduledJob);
+      this.IsUserAccountWmiInstructionWithServicesConfigured = this.Model.DiscoveryLocalWindowsUsersOfServices && this.Model.DiscoveryServiceWmiInstructions.All(w => w.WmiClass != WmiClass.WindowsUserAccount);
+      this.IsScheduledJobWmiInstructionConfigured = this.Model.DiscoveryServiceWmiInstructions.Any(w => w.WmiClass == WmiClass.Win32ScheduledJob);
     }
 
     private void WmiInstructionSelectionChanged() => this.RemoveWmiInstructionsCommand.RaiseCanExecuteChanged();
