@@ -35,7 +35,7 @@ namespace PsrClientLayer.Models
         return Guid.Empty;
       // The first binding whose parent is a Person or an OrganisationUnit wins, and bindings to
       // any other parent type are skipped.
-      JalrotorDataBinding mtoDataBinding = dataBindingByData.FirstOrDefault<JalrotorDataBinding>(b =>
+      JalrotorDataBinding mtoDataBinding = dataBindingByData.FirstOrDefault(b =>
       {
         if (b.ParentDataType != JalrotorEntityObjectType.EntityObjectTypeUser)
           return b.ParentDataType == JalrotorEntityObjectType.EntityObjectTypeGroup;
@@ -82,7 +82,7 @@ namespace PsrClientLayer.Models
           mtoTag = this.Session.TagHandler.GetTagsFromTagIds(new List<Guid>()
           {
             dataTag.TagId
-          }).FirstOrDefault<JalrotorTag>();
+          }).FirstOrDefault();
         if (mtoTag != null)
         {
           if (tagNames != string.Empty)
@@ -187,25 +187,25 @@ namespace PsrClientLayer.Models
               }
             }
             TableRowHelper row = new TableRowHelper(typeof (JalrotorContainer), this.TableHelper.Columns, container.ContainerType);
-            TableCellHelper nameCell = row.CellItems.FirstOrDefault<TableCellHelper>(e => e.ColumnName == DocumentPrintViewResource.TableColumnName);
+            TableCellHelper nameCell = row.CellItems.FirstOrDefault(e => e.ColumnName == DocumentPrintViewResource.TableColumnName);
             if (nameCell != null)
             {
               nameCell.Value = container.Name;
               rowHasValue = true;
             }
-            TableCellHelper sizeCell = row.CellItems.FirstOrDefault<TableCellHelper>(e => e.ColumnName == DocumentPrintViewResource.TableColumnDocumentSize);
+            TableCellHelper sizeCell = row.CellItems.FirstOrDefault(e => e.ColumnName == DocumentPrintViewResource.TableColumnDocumentSize);
             if (sizeCell != null)
             {
               sizeCell.Value = JalrotorStringFunc.GetReadableFileSize(container.DocumentSize, true);
               rowHasValue = true;
             }
-            TableCellHelper typeCell = row.CellItems.FirstOrDefault<TableCellHelper>(e => e.ColumnName == DocumentPrintViewResource.TableColumnDocumentType);
+            TableCellHelper typeCell = row.CellItems.FirstOrDefault(e => e.ColumnName == DocumentPrintViewResource.TableColumnDocumentType);
             if (typeCell != null)
             {
               typeCell.Value = SingletonFileTypeDescription.GetInstance(this.SessionId).GetFileTypeDescription(container.DocumentType);
               rowHasValue = true;
             }
-            TableCellHelper pathCell = row.CellItems.FirstOrDefault<TableCellHelper>(e => e.ColumnName == DocumentPrintViewResource.TableColumnDocumentPath);
+            TableCellHelper pathCell = row.CellItems.FirstOrDefault(e => e.ColumnName == DocumentPrintViewResource.TableColumnDocumentPath);
             if (pathCell != null)
             {
               pathCell.Value = container.DocumentPath;
@@ -309,7 +309,7 @@ namespace PsrClientLayer.Models
     {
       // The stored list is a new list sorted by display name, so both print views show documents
       // in that order and the caller's list is left as it was.
-      this.ContainerList = containerList == null ? null : containerList.OrderBy<JalrotorContainer, string>(p => p.DataName()).ToList<JalrotorContainer>();
+      this.ContainerList = containerList == null ? null : containerList.OrderBy(p => p.DataName()).ToList();
       this.TableHelper = new TableHelper()
       {
         Columns = new List<TableColumnHelper>()
@@ -326,7 +326,7 @@ namespace PsrClientLayer.Models
     public override void InitializeExtendedHelper(IList<JalrotorContainer> containerList)
     {
       // The sort matches the tabular view, so extended items keep the same order.
-      this.ContainerList = containerList == null ? null : containerList.OrderBy<JalrotorContainer, string>(p => p.DataName()).ToList<JalrotorContainer>();
+      this.ContainerList = containerList == null ? null : containerList.OrderBy(p => p.DataName()).ToList();
       // A fresh helper drops items from any earlier run, since InitializeExtendedData only ever
       // adds to it.
       this.PrintExtendedHelper = new PrintExtendedHelper();
@@ -342,7 +342,7 @@ namespace PsrClientLayer.Models
       foreach (JalrotorContainer mtoContainer in data)
       {
         if (mtoContainer.Items != null)
-          mtoContainer.Items = mtoContainer.Items.Where<JalrotorContainerItem>(x => !x.NoPermission).ToList<JalrotorContainerItem>();
+          mtoContainer.Items = mtoContainer.Items.Where(x => !x.NoPermission).ToList();
       }
     }
   }
