@@ -87,14 +87,14 @@ namespace PsrClientLayer.Extensions
       HandlerSession session = HandlerManager.GetSession(sessionId);
       if (session == null)
         return true;
-      return session.RightHandler.AreSecuredDataRights(session.RightHandler.GetLegitimateDataRights(item.Id).ToList<JalrotorDataRight>());
+      return session.RightHandler.AreSecuredDataRights(session.RightHandler.GetLegitimateDataRights(item.Id).ToList());
     }
 
     public static bool IsProtectedForAnyUser(this JalrotorContainerItem item, SessionId sessionId)
     {
       HandlerSession session = HandlerManager.GetSession(sessionId);
       // True if any legitimate right is secured, whoever holds it; also true without a session.
-      return session == null || session.RightHandler.GetLegitimateDataRights(item.Id).ToList<JalrotorDataRight>().Any<JalrotorDataRight>(r => r.SecuredData);
+      return session == null || session.RightHandler.GetLegitimateDataRights(item.Id).ToList().Any(r => r.SecuredData);
     }
 
     /// <summary>
@@ -295,7 +295,7 @@ namespace PsrClientLayer.Extensions
           case JalrotorContainerItemType.ContainerItemCheck:
             // Anything other than "1", "wahr" or "true" in any case becomes false, including an
             // empty string.
-            item.ValueBool = new bool?(value == "1" || value.ToLower() == "wahr" || value.ToLower() == "true");
+            item.ValueBool = value == "1" || value.ToLower() == "wahr" || value.ToLower() == "true";
             break;
           case JalrotorContainerItemType.ContainerItemDate:
             if (string.IsNullOrWhiteSpace(value))
@@ -395,7 +395,7 @@ namespace PsrClientLayer.Extensions
       if (item == null || !item.IsPasswordItem())
         return false;
       IEnumerable<JalrotorDataRight> legitimateDataRights = HandlerManager.GetSession(sessionId)?.RightHandler.GetLegitimateDataRights(item.Id);
-      return legitimateDataRights != null && legitimateDataRights.Any<JalrotorDataRight>(dr => dr.SealId.HasValue);
+      return legitimateDataRights != null && legitimateDataRights.Any(dr => dr.SealId.HasValue);
     }
 
     public static bool IsSealedForCurrentUser(this JalrotorContainerItem item, SessionId sessionId)
@@ -403,10 +403,10 @@ namespace PsrClientLayer.Extensions
       if (item == null || !item.IsPasswordItem())
         return false;
       IEnumerable<JalrotorDataRight> source = HandlerManager.GetSession(sessionId)?.RightHandler.GetLegitimateDataRights(item.Id);
-      IEnumerable<Guid> userRoleIds = HandlerManager.GetSession(sessionId)?.RoleHandler.GetCurrendUserRoles().Select<JalrotorRole, Guid>(r => r.Id);
+      IEnumerable<Guid> userRoleIds = HandlerManager.GetSession(sessionId)?.RoleHandler.GetCurrendUserRoles().Select(r => r.Id);
       // Counts only rights held by the current user directly or through one of their roles, and
       // only those carrying a seal.
-      return source != null && source.Any<JalrotorDataRight>(dr => (dr.LegitimateId == CurrentSession.User.Id || userRoleIds != null && userRoleIds.Contains<Guid>(dr.LegitimateId)) && dr.SealId.HasValue);
+      return source != null && source.Any(dr => (dr.LegitimateId == CurrentSession.User.Id || userRoleIds != null && userRoleIds.Contains<Guid>(dr.LegitimateId)) && dr.SealId.HasValue);
     }
 
     public static bool IsSealedAndSealNotBrokenForCurrentUser(
