@@ -273,7 +273,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
 
     public bool? DiscardEnabled() => this.IsReadonly ? null : true;
 
-    public bool? RightsEnabled() => new bool?(!this.Model.IsNewSystemTask);
+    public bool? RightsEnabled() => !this.Model.IsNewSystemTask;
 
     public SystemTaskModel Model { get; }
 
