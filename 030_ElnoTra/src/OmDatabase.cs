@@ -72,12 +72,12 @@ namespace ElnoTra {
 			// Salts shorter than 8 bytes are padded with trailing zero bytes to 8, e.g. a 5-byte
 			// salt gets 3 zeros appended.
 			if(salt.Length < 8) {
-				var tmp = new byte[8];
+				var paddedSalt = new byte[8];
 				for(var i = 0; i < salt.Length; i++) {
-					tmp[i] = salt[i];
+					paddedSalt[i] = salt[i];
 				}
 
-				salt = tmp;
+				salt = paddedSalt;
 			}
 
 			using(var pbkdf2 = new JalrotorPbkdf2(connection.UserKeys.GetRsaWithId(connection.User.Id).PrivateKey, salt, 29273, 32 )) {
@@ -267,11 +267,11 @@ namespace ElnoTra {
 					// The constructor initializes the context for this connection string, so it
 					// has to run before ValidateCurrentUser queries it.
 					var database = new OmDatabase(connection, createIfNotExists, useHardwareEncryption);
-					var tuser = connection.User;
+					var storedUser = connection.User;
 					// Swaps in the stored user record when the database holds users; throws
 					// SecurityException when the user is not found.
-					if(database.ValidateCurrentUser(ref tuser)) {
-						connection.User = tuser;
+					if(database.ValidateCurrentUser(ref storedUser)) {
+						connection.User = storedUser;
 					}
 
 					// Registered only after validation, so a thrown exception leaves no instance

@@ -633,8 +633,7 @@ namespace PsrServiceClientLayer.Authentication
                 // The user's private key from the signature challenge is re-encrypted under the
                 // new password. A password change therefore only works after _userKey has been
                 // set.
-                var encryptedUserKey = JalrotorEncryption.EncryptWithPassword(JalrotorStringFunc.GetBytes(changePasswordFillable.NewPassword), _userKey);
-                passwordHashConfiguration.UserKey = encryptedUserKey;
+                passwordHashConfiguration.UserKey = JalrotorEncryption.EncryptWithPassword(JalrotorStringFunc.GetBytes(changePasswordFillable.NewPassword), _userKey);
 
                 passwordHashConfiguration.PasswordHash = pbkdf2.Key;
                 passwordHashConfiguration.PasswordSalt = pbkdf2.Salt;
@@ -1117,7 +1116,7 @@ namespace PsrServiceClientLayer.Authentication
             if (!(req is PossibleAuthCredentialRequirements) && !(req is PossibleAuthConfigurationRequirements))
                 throw new Exception("not allowed for this type");
 
-            AuthenticationRequirements request = new AuthenticationRequirements
+            return new AuthenticationRequirements
             {
                 IsConfiguration = req is PossibleAuthConfigurationRequirements,
                 UserName = req.UserName,
@@ -1125,8 +1124,6 @@ namespace PsrServiceClientLayer.Authentication
                 PossibleRequirements = fillables ?? new List<FillableAuthentication>(),
                 WarningMessage = GetExceptionMessageByInt(req.WarningMessageCode)
             };
-
-            return request;
         }
 
         /// <summary>
@@ -1138,7 +1135,7 @@ namespace PsrServiceClientLayer.Authentication
             {
                 // Null requirements are dropped. AuthType must equal the server requirement's
                 // class name, because Authenticate finds the requirement to answer by that name.
-                return reqs.Where((on) => on != null).Select(
+                return reqs.Where((req) => req != null).Select(
                     (credReq) =>
                     {
                         FillableAuthentication result = null;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows;
@@ -76,7 +75,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     private PsrDelegateCommand _addWmiInstructionsCommand;
     private PsrDelegateCommand _removeWmiInstructionsCommand;
     private PsrDelegateCommand _wmiInstructionSelectionChangedCommand;
-    private readonly WpfUiWindowDialogService _dialogWindow = new WpfUiWindowDialogService(nameof (_dialogWindow), "D:\\agent\\_work\\32\\s\\PsrWpfClient\\PsrWpfClient\\ViewModel\\SystemTasks\\SystemTaskEditViewModel.cs", 97);
+    private readonly WpfUiWindowDialogService _dialogWindow = new WpfUiWindowDialogService();
     private readonly WmiInstruction _serviceWmiInstruction = new WmiInstruction() { WmiClass = WmiClass.Win32Service, SelectedFields = new List<string>() { "StartName", "Description", "DisplayName" }, DisplayName = DiscoveryServiceListModel.GetDisplayTextOfWmiClass(WmiClass.Win32Service) };
     private readonly WmiInstruction _userAccountWmiInstruction = new WmiInstruction() { WmiClass = WmiClass.WindowsUserAccount, SelectedFields = new List<string>() { "Name", "Caption", "PasswordChangeable", "PasswordExpires", "PasswordRequired", "Disabled", "Lockout", "Description", "InstallDate", "FullName" }, Filter = "LocalAccount = 1", DisplayName = DiscoveryServiceListModel.GetDisplayTextOfWmiClass(WmiClass.WindowsUserAccount) };
     private readonly WmiInstruction _scheduledJobWmiInstruction = new WmiInstruction() { WmiClass = WmiClass.Win32ScheduledJob, SelectedFields = new List<string>(), DisplayName = DiscoveryServiceListModel.GetDisplayTextOfWmiClass(WmiClass.Win32ScheduledJob) };
@@ -94,27 +93,27 @@ namespace PsrWpfClient.ViewModel.SystemTasks
         throw new ArgumentNullException(nameof (documentOperations));
       if (systemTask == null)
         throw new ArgumentNullException(nameof (systemTask));
-      this.Model = new SystemTaskModel(true, systemTask, new Action(this.SystemTaskHasChanged));
-      this.Model.DataRightWriteLost = new Action(this.DataRightWriteLost);
+      this.Model = new SystemTaskModel(true, systemTask, this.SystemTaskHasChanged);
+      this.Model.DataRightWriteLost = this.DataRightWriteLost;
       this.Model.CheckSystemTaskRights();
       this.Model.Initialize();
       systemTask.Active = true;
       MtoIntervalHours intervalHours = new MtoIntervalHours(DateTime.Now);
-      IntervalBinding intervalBinding = new IntervalBinding((MtoIntervalBase) intervalHours, this.Model.IsNewSystemTask);
+      IntervalBinding intervalBinding = new IntervalBinding(intervalHours, this.Model.IsNewSystemTask);
       systemTask.IntervalData = intervalHours.GetIntervalConfiguration();
       systemTask.IntervalType = intervalHours.IntervalType;
       this.IntervalDescription = intervalBinding.GetDescription();
       this._systemTaskId = systemTask.Id;
       this._documentOperations = documentOperations;
       this.DataHeaderViewModel = new DataHeaderViewModel(false, this._documentOperations);
-      this.DataHeaderViewModel.ChangeData((JalrotorData) systemTask);
+      this.DataHeaderViewModel.ChangeData(systemTask);
       this.CreateDataFooter();
-      this.AddTabDocumentOptions((object) systemTask.Id, (object) documentOperations);
+      this.AddTabDocumentOptions(systemTask.Id, documentOperations);
       // A new task always opens in edit mode. An existing one does so only if the user may edit
       // and the edit-after-opening option is on.
       if (this.Model.UserCanEdit && OptionWpfHelper.EditTabAfterOpening || this.Model.IsNewSystemTask)
         this.Edit();
-      CurrentSession.Aggregators?.SubscribeRemoveEvent<SystemTaskBase>(new Action<SystemTaskBase>(this.OnSystemTaskRemoved));
+      CurrentSession.Aggregators?.SubscribeRemoveEvent<SystemTaskBase>(this.OnSystemTaskRemoved);
     }
 
     /// <summary>
@@ -126,8 +125,8 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     {
       if (documentOperations == null)
         throw new ArgumentNullException(nameof (documentOperations));
-      this.Model = new SystemTaskModel(false, systemTaskId, new Action(this.SystemTaskHasChanged));
-      this.Model.DataRightWriteLost = new Action(this.DataRightWriteLost);
+      this.Model = new SystemTaskModel(false, systemTaskId, this.SystemTaskHasChanged);
+      this.Model.DataRightWriteLost = this.DataRightWriteLost;
       this.Model.CheckSystemTaskRights();
       this.Model.Initialize();
       this._systemTaskId = systemTaskId;
@@ -135,12 +134,12 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       this.DataHeaderViewModel = new DataHeaderViewModel(false, this._documentOperations);
       this.DataHeaderViewModel.ChangeData(this.Model.SystemTask);
       this.CreateDataFooter();
-      this.AddTabDocumentOptions((object) systemTaskId, (object) documentOperations);
+      this.AddTabDocumentOptions(systemTaskId, documentOperations);
       if (this.Model.UserCanEdit && OptionWpfHelper.EditTabAfterOpening)
         this.Edit();
       else
         this.Model.IsReadonly = true;
-      CurrentSession.Aggregators?.SubscribeRemoveEvent<SystemTaskBase>(new Action<SystemTaskBase>(this.OnSystemTaskRemoved));
+      CurrentSession.Aggregators?.SubscribeRemoveEvent<SystemTaskBase>(this.OnSystemTaskRemoved);
     }
 
     [PsrRibbonItem("GroupEdit", nameof (Edit), "ImageSystemTaskEdit", 0, true)]
@@ -148,9 +147,9 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     {
       this.Model.EditSystemTask();
       if (!this.Model.IsNewSystemTask && this.Model.SystemTask != null)
-        this.Rename(this.Model.SystemTask.Name, string.Format(SystemTaskEditViewResource.SystemTaskEditTitle, (object) this.Model.SystemTask.Name));
+        this.Rename(this.Model.SystemTask.Name, string.Format(SystemTaskEditViewResource.SystemTaskEditTitle, this.Model.SystemTask.Name));
       this.UpdateCommandCanExecute();
-      this.RaisePropertyChanged<bool>((Expression<Func<bool>>) (() => this.IsReadonly));
+      this.RaisePropertyChanged<bool>(() => this.IsReadonly);
     }
 
     [PsrRibbonItem("GroupEdit", nameof (Close), "ImageArrowLeftMulti", 1, false, KeyGesture = "ESC")]
@@ -163,10 +162,10 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       {
         if (this.Model.HasErrors)
         {
-          ErrorListHelper.ShowErrorList((ICollection<ErrorListItem>) this.Model.GetAllErrors.Select<string, ErrorListItem>((Func<string, ErrorListItem>) (e => new ErrorListItem()
+          ErrorListHelper.ShowErrorList(this.Model.GetAllErrors.Select(e => new ErrorListItem()
           {
             ErrorText = e
-          })).ToList<ErrorListItem>(), SystemTaskEditViewResource.PlausibilitySystemTaskCannotBeSavedTitle);
+          }).ToList(), SystemTaskEditViewResource.PlausibilitySystemTaskCannotBeSavedTitle);
         }
         else
         {
@@ -178,7 +177,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
             JalrotorMessageBoxHelper.ShowDialog(SystemTaskEditViewResource.NeedToSaveDesasterPrivateKey, JalrotorMessageBoxViewResource.Warning, messageBoxImage: MessageBoxImage.Exclamation);
             return;
           }
-          this.Model.SystemTask.AllowedExecuteServerComputerNames = this.Model.ServerComputerNames.ToList<string>();
+          this.Model.SystemTask.AllowedExecuteServerComputerNames = this.Model.ServerComputerNames.ToList();
           // A discovery task runs a connection test before saving. If the test fails, saving
           // continues only when the user explicitly answers Yes.
           if (this.Model.SystemTask.SystemTaskType == JalrotorSystemTaskType.SystemTaskDiscoverService)
@@ -189,7 +188,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
             Exception exception = null;
             // The exception is captured by ref inside the lambda, so it can be read after the
             // await and shown in the warning text.
-            bool connectionSuccessful = await this.Model.LoadAsync<bool>((Func<bool>) (() => this.Model.TestActiveDirectoryConnection(out exception)));
+            bool connectionSuccessful = await this.Model.LoadAsync<bool>(() => this.Model.TestActiveDirectoryConnection(out exception));
             App.Client.ClosePopup();
             if (connectionSuccessful)
             {
@@ -197,10 +196,10 @@ namespace PsrWpfClient.ViewModel.SystemTasks
             }
             else
             {
-              string str = SystemTaskEditViewResource.ConnectionTestIgnore;
+              string warningText = SystemTaskEditViewResource.ConnectionTestIgnore;
               if (exception != null)
-                str = ExceptionHelper.GetExceptionText(exception) + Environment.NewLine + str;
-              bool? answer = JalrotorMessageBoxHelper.ShowDialog(str, SystemTaskEditViewResource.TestConnection, MessageBoxImage.Exclamation, MessageBoxButton.YesNo, OptionWpfHelper.ApplicationUiScale, (string) null, (string) null);
+                warningText = ExceptionHelper.GetExceptionText(exception) + Environment.NewLine + warningText;
+              bool? answer = JalrotorMessageBoxHelper.ShowDialog(warningText, SystemTaskEditViewResource.TestConnection, MessageBoxImage.Exclamation, MessageBoxButton.YesNo, OptionWpfHelper.ApplicationUiScale, (string) null, (string) null);
               if (answer != true)
                 return;
             }
@@ -221,25 +220,25 @@ namespace PsrWpfClient.ViewModel.SystemTasks
             this.Model.QuitEditMode();
             this.UpdateCommandCanExecute();
           }
-          this.RaisePropertyChanged<bool>((Expression<Func<bool>>) (() => this.IsReadonly));
+          this.RaisePropertyChanged<bool>(() => this.IsReadonly);
         }
       }
       catch (Exception ex)
       {
-        // Exception code 250016 carries policy violations as inner exceptions, and each one
+        // A PolicyViolation carries the violations as inner exceptions, and each one
         // becomes its own entry in the error list.
-        if (ex is JalrotorAggregateException aggregateException && (int) aggregateException.ExceptionCode == 250016)
+        if (ex is JalrotorAggregateException aggregateException && aggregateException.ExceptionCode == JalrotorExceptionCode.PolicyViolation)
         {
-          ErrorListHelper.ShowErrorList((ICollection<ErrorListItem>) ((AggregateException) ex).InnerExceptions.Select<Exception, ErrorListItem>((Func<Exception, ErrorListItem>) (e => new ErrorListItem()
+          ErrorListHelper.ShowErrorList(((AggregateException) ex).InnerExceptions.Select(e => new ErrorListItem()
           {
             ErrorText = ExceptionHelper.GetExceptionText(e)
-          })).ToList<ErrorListItem>(), SystemTaskEditViewResource.PolicyCheckTitle);
+          }).ToList(), SystemTaskEditViewResource.PolicyCheckTitle);
         }
         else
         {
           ExceptionNotificationHelper.ShowMessage(ex);
-          // Exception code 360000 marks the data as no longer active for this document.
-          if (ex is JalrotorException mtoException && (int) mtoException.ExceptionCode == 360000)
+          // DBItemNotActive marks the data as no longer active for this document.
+          if (ex is JalrotorException mtoException && mtoException.ExceptionCode == JalrotorExceptionCode.DBItemNotActive)
             this._documentOperations.SetDataNotActive(this, true);
         }
       }
@@ -258,23 +257,23 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     {
       if (this.Model.IsNewSystemTask)
         return;
-      DataRightViewModel documentContent = new DataRightViewModel((JalrotorData) this.Model.SystemTask, this._documentOperations);
-      this._documentOperations.AddDocument(DataRightModel.GetDisplayName((JalrotorData) this.Model.SystemTask), DataRightModel.GetDisplayHeader((JalrotorData) this.Model.SystemTask), (PsrViewModelBase) documentContent, false, true, false, true);
+      DataRightViewModel documentContent = new DataRightViewModel(this.Model.SystemTask, this._documentOperations);
+      this._documentOperations.AddDocument(DataRightModel.GetDisplayName(this.Model.SystemTask), DataRightModel.GetDisplayHeader(this.Model.SystemTask), documentContent, false, true, false, true);
     }
 
     /// <summary>
     /// A null result hides the ribbon item. Edit and Close show in read-only mode, while Save and
     /// Discard show only in edit mode.
     /// </summary>
-    public bool? EditEnabled() => this.IsReadonly ? new bool?(this.Model.UserCanEdit) : new bool?();
+    public bool? EditEnabled() => this.IsReadonly ? new bool?(this.Model.UserCanEdit) : null;
 
-    public bool? CloseEnabled() => this.IsReadonly ? new bool?(true) : new bool?();
+    public bool? CloseEnabled() => this.IsReadonly ? true : null;
 
-    public bool? SaveEnabled() => this.IsReadonly ? new bool?() : new bool?(this.Model.UserCanEdit);
+    public bool? SaveEnabled() => this.IsReadonly ? null : new bool?(this.Model.UserCanEdit);
 
-    public bool? DiscardEnabled() => this.IsReadonly ? new bool?() : new bool?(true);
+    public bool? DiscardEnabled() => this.IsReadonly ? null : true;
 
-    public bool? RightsEnabled() => new bool?(!this.Model.IsNewSystemTask);
+    public bool? RightsEnabled() => !this.Model.IsNewSystemTask;
 
     public SystemTaskModel Model { get; }
 
@@ -283,7 +282,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       this.DataFooterViewModel?.Dispose();
       if (!this.Model.IsFooterVisible)
       {
-        this.DataFooterViewModel = (DataFooterViewModel) null;
+        this.DataFooterViewModel = null;
       }
       else
       {
@@ -296,7 +295,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     public DataFooterViewModel DataFooterViewModel
     {
       get => this._dataFooterViewModel;
-      set => this.SetProperty<DataFooterViewModel>(ref this._dataFooterViewModel, value, (Expression<Func<DataFooterViewModel>>) (() => this.DataFooterViewModel));
+      set => this.SetProperty<DataFooterViewModel>(ref this._dataFooterViewModel, value, () => this.DataFooterViewModel);
     }
 
     public bool IsReadonly => this.Model.IsReadonly;
@@ -312,9 +311,9 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     /// New tasks with an empty id have no document id, so they are never matched to an already open
     /// tab.
     /// </summary>
-    public string DocumentId => !(this._systemTaskId == Guid.Empty) ? this.GetType()?.ToString() + Convert.ToString(this._systemTaskId) : (string) null;
+    public string DocumentId => !(this._systemTaskId == Guid.Empty) ? this.GetType()?.ToString() + Convert.ToString(this._systemTaskId) : null;
 
-    public ImageSource TabImage => Application.Current.FindResource((object) "ImageSystemTaskMulti") as ImageSource;
+    public ImageSource TabImage => Application.Current.FindResource("ImageSystemTaskMulti") as ImageSource;
 
     public double Scale
     {
@@ -322,14 +321,14 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       set
       {
         this._scale = value;
-        this.RaisePropertyChanged<double>((Expression<Func<double>>) (() => this.Scale));
+        this.RaisePropertyChanged<double>(() => this.Scale);
       }
     }
 
     public string IntervalDescription
     {
       get => this._intervalDescription;
-      set => this.SetProperty<string>(ref this._intervalDescription, value, (Expression<Func<string>>) (() => this.IntervalDescription));
+      set => this.SetProperty<string>(ref this._intervalDescription, value, () => this.IntervalDescription);
     }
 
     public Dictionary<bool, string> StatusDictionary
@@ -357,7 +356,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     public string SelectedServerComputerName
     {
       get => this._selectedServerComputerName;
-      set => this.SetProperty<string>(ref this._selectedServerComputerName, value, (Expression<Func<string>>) (() => this.SelectedServerComputerName));
+      set => this.SetProperty<string>(ref this._selectedServerComputerName, value, () => this.SelectedServerComputerName);
     }
 
     public bool LicenseAllowsLightUsers
@@ -372,14 +371,14 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       }
     }
 
-    public List<JalrotorOrganisationUnitUserType> AllUserTypes => this._allUserTypes ?? (this._allUserTypes = Enum.GetValues(typeof (JalrotorOrganisationUnitUserType)).Cast<JalrotorOrganisationUnitUserType>().ToList<JalrotorOrganisationUnitUserType>());
+    public List<JalrotorOrganisationUnitUserType> AllUserTypes => this._allUserTypes ?? (this._allUserTypes = Enum.GetValues(typeof (JalrotorOrganisationUnitUserType)).Cast<JalrotorOrganisationUnitUserType>().ToList());
 
     public bool IsServiceWmiInstructionConfigured
     {
       get => this._isServiceWmiInstructionConfigured;
       set
       {
-        if (!this.SetProperty<bool>(ref this._isServiceWmiInstructionConfigured, value, (Expression<Func<bool>>) (() => this.IsServiceWmiInstructionConfigured)))
+        if (!this.SetProperty<bool>(ref this._isServiceWmiInstructionConfigured, value, () => this.IsServiceWmiInstructionConfigured))
           return;
         this.ToggleWmiDefaultInstruction(WmiClass.Win32Service, value);
       }
@@ -390,7 +389,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       get => this._isUserAccountWmiInstructionWithServicesConfigured;
       set
       {
-        if (this.IsReadonly || !this.SetProperty<bool>(ref this._isUserAccountWmiInstructionWithServicesConfigured, value, (Expression<Func<bool>>) (() => this.IsUserAccountWmiInstructionWithServicesConfigured)))
+        if (this.IsReadonly || !this.SetProperty<bool>(ref this._isUserAccountWmiInstructionWithServicesConfigured, value, () => this.IsUserAccountWmiInstructionWithServicesConfigured))
           return;
         // The meaning is inverted: checking "users of services" removes the standalone
         // WindowsUserAccount instruction and unchecking adds it back, so exactly one of the two
@@ -406,7 +405,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       get => this._isActiveDirectoryUserInstructionWithServicesConfigured;
       set
       {
-        if (this.IsReadonly || !this.SetProperty<bool>(ref this._isActiveDirectoryUserInstructionWithServicesConfigured, value, (Expression<Func<bool>>) (() => this.IsActiveDirectoryUserInstructionWithServicesConfigured)))
+        if (this.IsReadonly || !this.SetProperty<bool>(ref this._isActiveDirectoryUserInstructionWithServicesConfigured, value, () => this.IsActiveDirectoryUserInstructionWithServicesConfigured))
           return;
         // Inverted like the WMI user option: discovering AD users through services replaces the
         // standalone AD User instruction.
@@ -420,7 +419,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       get => this._isScheduledJobWmiInstructionConfigured;
       set
       {
-        if (!this.SetProperty<bool>(ref this._isScheduledJobWmiInstructionConfigured, value, (Expression<Func<bool>>) (() => this.IsScheduledJobWmiInstructionConfigured)))
+        if (!this.SetProperty<bool>(ref this._isScheduledJobWmiInstructionConfigured, value, () => this.IsScheduledJobWmiInstructionConfigured))
           return;
         this.ToggleWmiDefaultInstruction(WmiClass.Win32ScheduledJob, value);
       }
@@ -433,10 +432,10 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     /// </summary>
     private void ToggleWmiDefaultInstruction(WmiClass wmiClass, bool isChecked)
     {
-      WmiInstruction wmiInstruction1 = this.Model.DiscoveryServiceWmiInstructions.FirstOrDefault<WmiInstruction>((Func<WmiInstruction, bool>) (w => w != null && w.WmiClass == wmiClass));
+      WmiInstruction existingInstruction = this.Model.DiscoveryServiceWmiInstructions.FirstOrDefault(w => w != null && w.WmiClass == wmiClass);
       if (isChecked)
       {
-        if (wmiInstruction1 != null)
+        if (existingInstruction != null)
           return;
         if (wmiClass == WmiClass.Win32Service)
         {
@@ -456,9 +455,9 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       }
       else
       {
-        if (wmiInstruction1 == null)
+        if (existingInstruction == null)
           return;
-        this.Model.DiscoveryServiceWmiInstructions.Remove(wmiInstruction1);
+        this.Model.DiscoveryServiceWmiInstructions.Remove(existingInstruction);
       }
     }
 
@@ -468,18 +467,18 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     /// </summary>
     private void ToggleActiveDirectoryDefaultInstruction(AdClass adClass, bool isChecked)
     {
-      AdInstruction adInstruction1 = this.Model.ActiveDirectoryInstructions.FirstOrDefault<AdInstruction>((Func<AdInstruction, bool>) (a => a != null && a.AdClass == adClass));
+      AdInstruction existingInstruction = this.Model.ActiveDirectoryInstructions.FirstOrDefault(a => a != null && a.AdClass == adClass);
       if (isChecked)
       {
-        if (adInstruction1 != null || adClass != AdClass.User)
+        if (existingInstruction != null || adClass != AdClass.User)
           return;
         this.Model.ActiveDirectoryInstructions.Add(this._activeDirectoryUserInstruction);
       }
       else
       {
-        if (adInstruction1 == null)
+        if (existingInstruction == null)
           return;
-        this.Model.ActiveDirectoryInstructions.Remove(adInstruction1);
+        this.Model.ActiveDirectoryInstructions.Remove(existingInstruction);
       }
     }
 
@@ -496,7 +495,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       {
         try
         {
-          SystemTaskBase systemTask = await this.Model.LoadAsync<SystemTaskBase>(new Func<SystemTaskBase>(this.Model.GetSystemTask));
+          SystemTaskBase systemTask = await this.Model.LoadAsync<SystemTaskBase>(this.Model.GetSystemTask);
           // A null result means the task cannot be read, so a no-access view is shown instead of
           // the editor.
           if (systemTask == null)
@@ -523,12 +522,12 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       {
         ExceptionNotificationHelper.ShowMessage(ex);
       }
-      if (this.Model.SystemTask is SystemTaskOfflineViewExport systemTask1)
+      if (this.Model.SystemTask is SystemTaskOfflineViewExport offlineViewExportTask)
       {
         // New exports, and existing exports with IsNewExport, use the new web viewer, except when
         // a master-key user creates a task, which gets the old viewer. All other existing exports
         // keep the old viewer.
-        if (this.Model.IsNewSystemTask || systemTask1.Settings.IsNewExport)
+        if (this.Model.IsNewSystemTask || offlineViewExportTask.Settings.IsNewExport)
         {
           if (this.Model.IsNewSystemTask && this.Model.IsCurrentUserMasterKey)
           {
@@ -548,8 +547,8 @@ namespace PsrWpfClient.ViewModel.SystemTasks
         }
         this.Model.WebViewerModeChanged = false;
         // Zero or negative stored values fall back to 60 seconds and 20 records.
-        this.Model.WebViewerAutoLogoutSeconds = systemTask1.Settings.AutoLogoutSeconds > 0 ? systemTask1.Settings.AutoLogoutSeconds : 60;
-        this.Model.WebViewerDisplayedDataCount = systemTask1.Settings.DisplayedDataCount > 0 ? systemTask1.Settings.DisplayedDataCount : 20;
+        this.Model.WebViewerAutoLogoutSeconds = offlineViewExportTask.Settings.AutoLogoutSeconds > 0 ? offlineViewExportTask.Settings.AutoLogoutSeconds : 60;
+        this.Model.WebViewerDisplayedDataCount = offlineViewExportTask.Settings.DisplayedDataCount > 0 ? offlineViewExportTask.Settings.DisplayedDataCount : 20;
         this.Model.CheckPlausibility();
       }
       if (this.Model.SystemTask is SystemTaskReport reportTask)
@@ -558,16 +557,16 @@ namespace PsrWpfClient.ViewModel.SystemTasks
         {
           try
           {
-            IList<JalrotorReportQueryConfig> mtoReportQueryConfigList = await this.Model.LoadAsync<IList<JalrotorReportQueryConfig>>(new Func<IList<JalrotorReportQueryConfig>>(this.Model.LoadReportQueries));
-            if (mtoReportQueryConfigList != null)
-              this.Model.ReportQueryConfigs.AddRange((IEnumerable<JalrotorReportQueryConfig>) mtoReportQueryConfigList);
+            IList<JalrotorReportQueryConfig> reportQueryConfigs = await this.Model.LoadAsync<IList<JalrotorReportQueryConfig>>(this.Model.LoadReportQueries);
+            if (reportQueryConfigs != null)
+              this.Model.ReportQueryConfigs.AddRange(reportQueryConfigs);
           }
           catch (Exception ex)
           {
             ExceptionNotificationHelper.ShowMessage(ex);
           }
         }
-        this.Model.SelectedReportQueryConfig = this.Model.ReportQueryConfigs.FirstOrDefault<JalrotorReportQueryConfig>((Func<JalrotorReportQueryConfig, bool>) (q => q.Id == reportTask.Settings?.ReportQueryConfigId));
+        this.Model.SelectedReportQueryConfig = this.Model.ReportQueryConfigs.FirstOrDefault(q => q.Id == reportTask.Settings?.ReportQueryConfigId);
       }
       if (this.Model.SystemTask is SystemTaskActiveDirectorySync activeDirectorySyncTask)
       {
@@ -576,7 +575,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
           try
           {
             // Only profiles in master-key mode are offered, sorted by name.
-            foreach (JalrotorActiveDirectoryProfile adProfile in SingletonActiveDirectoryProfilesList.GetInstance(this.Model.SessionId).ActiveDirectoryProfiles.Values.Where<JalrotorActiveDirectoryProfile>((Func<JalrotorActiveDirectoryProfile, bool>) (p => p.MasterKeyModus)).OrderBy<JalrotorActiveDirectoryProfile, string>((Func<JalrotorActiveDirectoryProfile, string>) (p => p.Name)).ToList<JalrotorActiveDirectoryProfile>())
+            foreach (JalrotorActiveDirectoryProfile adProfile in SingletonActiveDirectoryProfilesList.GetInstance(this.Model.SessionId).ActiveDirectoryProfiles.Values.Where(p => p.MasterKeyModus).OrderBy(p => p.Name).ToList())
               this.Model.ActiveDirectoryProfiles.Add(new KeyValuePair<Guid, string>(adProfile.Id, adProfile.Name));
           }
           catch (Exception ex)
@@ -584,7 +583,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
             ExceptionNotificationHelper.ShowMessage(ex);
           }
         }
-        KeyValuePair<Guid, string> keyValuePair = this.Model.ActiveDirectoryProfiles.FirstOrDefault<KeyValuePair<Guid, string>>((Func<KeyValuePair<Guid, string>, bool>) (a => a.Key == activeDirectorySyncTask.Settings?.ActiveDirectoryProfileId));
+        KeyValuePair<Guid, string> keyValuePair = this.Model.ActiveDirectoryProfiles.FirstOrDefault(a => a.Key == activeDirectorySyncTask.Settings?.ActiveDirectoryProfileId);
         // FirstOrDefault on a KeyValuePair returns a default pair with Guid.Empty when nothing
         // matches, so a profile id that was not found leaves the selection unset.
         if (keyValuePair.Key != Guid.Empty)
@@ -593,10 +592,8 @@ namespace PsrWpfClient.ViewModel.SystemTasks
         // stored.
         if (this.LicenseAllowsLightUsers)
         {
-          SystemTaskModel model = this.Model;
           JalrotorOrganisationUnitUserType? newUsersType = activeDirectorySyncTask.Settings?.NewUsersType;
-          JalrotorOrganisationUnitUserType organisationUnitUserType = newUsersType.HasValue ? newUsersType.GetValueOrDefault() : JalrotorOrganisationUnitUserType.NormalUser;
-          model.ActiveDirectorySelectedUserType = organisationUnitUserType;
+          this.Model.ActiveDirectorySelectedUserType = newUsersType.HasValue ? newUsersType.GetValueOrDefault() : JalrotorOrganisationUnitUserType.NormalUser;
         }
         else
           this.Model.ActiveDirectorySelectedUserType = JalrotorOrganisationUnitUserType.NormalUser;
@@ -605,32 +602,32 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       {
         try
         {
-          this.Model.DiscoverServiceCredentialContainer = await this.Model.LoadAsync<JalrotorContainer>((Func<JalrotorContainer>) (() => this.Model.GetContainer(discoverServiceTask.Settings.CredentialContainerId)));
+          this.Model.DiscoverServiceCredentialContainer = await this.Model.LoadAsync<JalrotorContainer>(() => this.Model.GetContainer(discoverServiceTask.Settings.CredentialContainerId));
           List<EnumBindingItem<ComputerScanMethods>> enumBindingItemList = new List<EnumBindingItem<ComputerScanMethods>>();
           foreach (ComputerScanMethods enumValue in Enum.GetValues(typeof (ComputerScanMethods)))
-            enumBindingItemList.Add(new EnumBindingItem<ComputerScanMethods>((IEnumBindingItemSelectionChanged<ComputerScanMethods>) this.Model)
+            enumBindingItemList.Add(new EnumBindingItem<ComputerScanMethods>(this.Model)
             {
               EnumValue = enumValue,
               EnumResourceString = PsrClientLayer.Utils.LanguageHelper.GetStringResourceByName(enumValue.ToString(), typeof (SystemTaskEditViewResource)),
-              IsSelected = discoverServiceTask.Settings.ComputerScanMethods.HasFlag((Enum) enumValue)
+              IsSelected = discoverServiceTask.Settings.ComputerScanMethods.HasFlag(enumValue)
             });
-          this.Model.DiscoveryServiceScanMethods.SetRange((IEnumerable<EnumBindingItem<ComputerScanMethods>>) enumBindingItemList);
-          this.Model.DiscoveryServiceIsNetworkFilterEnabled = discoverServiceTask.Settings.ComputerScanMethods.HasFlag((Enum) ComputerScanMethods.ScanPingNetwork);
-          if (discoverServiceTask.Settings.NetworkFilter is NetworkFilterIpRange networkFilter1)
+          this.Model.DiscoveryServiceScanMethods.SetRange(enumBindingItemList);
+          this.Model.DiscoveryServiceIsNetworkFilterEnabled = discoverServiceTask.Settings.ComputerScanMethods.HasFlag(ComputerScanMethods.ScanPingNetwork);
+          if (discoverServiceTask.Settings.NetworkFilter is NetworkFilterIpRange ipRangeFilter)
           {
             this.Model.IsDiscoveryServiceNetworkFilterRange = true;
-            this.Model.DiscoveryServiceIpFrom = ((object) networkFilter1.IpFrom).ToString();
-            this.Model.DiscoveryServiceIpTo = ((object) networkFilter1.IpTo).ToString();
-            this.Model.DiscoveryServiceIpAddress = (string) null;
-            this.Model.DiscoveryServiceSubnetMask = (string) null;
+            this.Model.DiscoveryServiceIpFrom = ipRangeFilter.IpFrom.ToString();
+            this.Model.DiscoveryServiceIpTo = ipRangeFilter.IpTo.ToString();
+            this.Model.DiscoveryServiceIpAddress = null;
+            this.Model.DiscoveryServiceSubnetMask = null;
           }
-          else if (discoverServiceTask.Settings.NetworkFilter is NetworkFilterNetworkAddress networkFilter2)
+          else if (discoverServiceTask.Settings.NetworkFilter is NetworkFilterNetworkAddress networkAddressFilter)
           {
             this.Model.IsDiscoveryServiceNetworkFilterRange = false;
-            this.Model.DiscoveryServiceIpFrom = (string) null;
-            this.Model.DiscoveryServiceIpTo = (string) null;
-            this.Model.DiscoveryServiceIpAddress = ((object) networkFilter2.Network).ToString();
-            this.Model.DiscoveryServiceSubnetMask = ((object) networkFilter2.Subnetmask).ToString();
+            this.Model.DiscoveryServiceIpFrom = null;
+            this.Model.DiscoveryServiceIpTo = null;
+            this.Model.DiscoveryServiceIpAddress = networkAddressFilter.Network.ToString();
+            this.Model.DiscoveryServiceSubnetMask = networkAddressFilter.Subnetmask.ToString();
           }
           else
             this.Model.IsDiscoveryServiceNetworkFilterRange = false;
@@ -642,13 +639,13 @@ namespace PsrWpfClient.ViewModel.SystemTasks
           // addresses and domain, and users discovered through services for both WMI and AD.
           if (this.Model.IsNewSystemTask)
           {
-            this.Model.DiscoveryServiceDomain = (string) null;
-            this.Model.DiscoveryServiceIpAddress = (string) null;
-            this.Model.DiscoveryServiceSubnetMask = (string) null;
-            this.Model.DiscoveryServiceIpFrom = (string) null;
-            this.Model.DiscoveryServiceIpTo = (string) null;
+            this.Model.DiscoveryServiceDomain = null;
+            this.Model.DiscoveryServiceIpAddress = null;
+            this.Model.DiscoveryServiceSubnetMask = null;
+            this.Model.DiscoveryServiceIpFrom = null;
+            this.Model.DiscoveryServiceIpTo = null;
             this.Model.DiscoveryLocalWindowsUsersOfServices = true;
-            EnumBindingItem<ComputerScanMethods> enumBindingItem = this.Model.DiscoveryServiceScanMethods.FirstOrDefault<EnumBindingItem<ComputerScanMethods>>((Func<EnumBindingItem<ComputerScanMethods>, bool>) (m => m.EnumValue == ComputerScanMethods.ScanPingNetwork));
+            EnumBindingItem<ComputerScanMethods> enumBindingItem = this.Model.DiscoveryServiceScanMethods.FirstOrDefault(m => m.EnumValue == ComputerScanMethods.ScanPingNetwork);
             if (enumBindingItem != null)
               enumBindingItem.IsSelected = true;
             this.Model.IsDiscoveryServiceNetworkFilterRange = true;
@@ -669,20 +666,20 @@ namespace PsrWpfClient.ViewModel.SystemTasks
             // WindowsUserAccount instruction is found, so the two ways of discovering local users
             // never both stay active.
             this.IsUserAccountWmiInstructionWithServicesConfigured = true;
-            foreach (WmiInstruction wmiInstruction1 in discoverServiceTask.Settings.WmiInstructions)
+            foreach (WmiInstruction wmiInstruction in discoverServiceTask.Settings.WmiInstructions)
             {
-              if (wmiInstruction1 != null)
+              if (wmiInstruction != null)
               {
-                if (wmiInstruction1.WmiClass == WmiClass.Win32Service)
+                if (wmiInstruction.WmiClass == WmiClass.Win32Service)
                   this.IsServiceWmiInstructionConfigured = true;
-                else if (wmiInstruction1.WmiClass == WmiClass.WindowsUserAccount)
+                else if (wmiInstruction.WmiClass == WmiClass.WindowsUserAccount)
                   this.IsUserAccountWmiInstructionWithServicesConfigured = false;
-                else if (wmiInstruction1.WmiClass == WmiClass.Win32ScheduledJob)
+                else if (wmiInstruction.WmiClass == WmiClass.Win32ScheduledJob)
                   this.IsScheduledJobWmiInstructionConfigured = true;
-                wmiInstruction1.DisplayName = DiscoveryServiceListModel.GetDisplayTextOfWmiClass(wmiInstruction1.WmiClass);
+                wmiInstruction.DisplayName = DiscoveryServiceListModel.GetDisplayTextOfWmiClass(wmiInstruction.WmiClass);
               }
             }
-            this.Model.DiscoveryServiceWmiInstructions.SetRange((IEnumerable<WmiInstruction>) discoverServiceTask.Settings.WmiInstructions);
+            this.Model.DiscoveryServiceWmiInstructions.SetRange(discoverServiceTask.Settings.WmiInstructions);
           }
           else
             this.IsUserAccountWmiInstructionWithServicesConfigured = true;
@@ -691,13 +688,13 @@ namespace PsrWpfClient.ViewModel.SystemTasks
             // Same rule as for WMI: an explicit AD User instruction turns off discovering AD users
             // through services.
             this.IsActiveDirectoryUserInstructionWithServicesConfigured = true;
-            foreach (AdInstruction adInstruction1 in discoverServiceTask.Settings.AdInstructions)
+            foreach (AdInstruction adInstruction in discoverServiceTask.Settings.AdInstructions)
             {
-              if (adInstruction1 != null)
+              if (adInstruction != null)
               {
-                if (adInstruction1.AdClass == AdClass.User)
+                if (adInstruction.AdClass == AdClass.User)
                   this.IsActiveDirectoryUserInstructionWithServicesConfigured = false;
-                adInstruction1.DisplayName = DiscoveryServiceListModel.GetDisplayTextOfAdClass(adInstruction1.AdClass);
+                adInstruction.DisplayName = DiscoveryServiceListModel.GetDisplayTextOfAdClass(adInstruction.AdClass);
               }
             }
           }
@@ -729,7 +726,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     {
       if (this.Model.SystemTask == null)
         return;
-      this.DataHeaderViewModel.ChangeData((JalrotorData) this.Model.SystemTask);
+      this.DataHeaderViewModel.ChangeData(this.Model.SystemTask);
     }
 
     public void ActiveChanged(bool isActive)
@@ -772,7 +769,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
 
     private void Rename(string newDisplayName, string newDisplayHeader)
     {
-      this._documentOperations?.RenameDocument((PsrViewModelBase) this, newDisplayName, newDisplayHeader);
+      this._documentOperations?.RenameDocument(this, newDisplayName, newDisplayHeader);
       this.UpdateHeader();
     }
 
@@ -786,16 +783,16 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       {
         try
         {
-          if (result?.FirstOrDefault<JalrotorData>() is JalrotorContainer mtoContainer1)
+          if (result?.FirstOrDefault() is JalrotorContainer selectedContainer)
           {
             // A container is accepted only when the user has the required rights on it and on its
             // items. When they do not, the dialog stays open.
-            if (!this.Model.ContainerAndItemsHaveRightRight(mtoContainer1))
+            if (!this.Model.ContainerAndItemsHaveRightRight(selectedContainer))
             {
               JalrotorMessageBoxHelper.ShowDialog(SystemTaskEditViewResource.PlausibilityCredentialContainerNoRights, SystemTaskEditViewResource.PlausibilityCredentialContainerNoRights, MessageBoxButton.OK, MessageBoxImage.Exclamation);
               return;
             }
-            this.Model.DiscoverServiceCredentialContainer = mtoContainer1;
+            this.Model.DiscoverServiceCredentialContainer = selectedContainer;
           }
         }
         catch (Exception ex)
@@ -823,7 +820,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       {
         this.Refresh();
         this.Model.QuitEditMode();
-        this.RaisePropertyChanged<bool>((Expression<Func<bool>>) (() => this.IsReadonly));
+        this.RaisePropertyChanged<bool>(() => this.IsReadonly);
         this.IsSystemTaskChanged = false;
         this.UpdateCommandCanExecute();
         if (!ignoreCloseOption && OptionWpfHelper.CloseTabAfterDiscarding)
@@ -835,11 +832,11 @@ namespace PsrWpfClient.ViewModel.SystemTasks
 
     private void IntervalConfiguration()
     {
-      using (WpfUiWindowDialogService dialog = new WpfUiWindowDialogService(nameof (IntervalConfiguration), "D:\\agent\\_work\\32\\s\\PsrWpfClient\\PsrWpfClient\\ViewModel\\SystemTasks\\SystemTaskEditViewModel.cs", 1089))
+      using (WpfUiWindowDialogService dialog = new WpfUiWindowDialogService())
       {
-        IntervalConfigurationViewModel vm = (IntervalConfigurationViewModel) null;
+        IntervalConfigurationViewModel vm = null;
         IntervalBinding intervalBinding = new IntervalBinding(this.Model.SystemTask.IntervalData, this.Model.SystemTask.IntervalType, this.Model.IsNewSystemTask);
-        System.Action onOk = (System.Action) (() =>
+        System.Action onOk = () =>
         {
           if (vm != null)
           {
@@ -869,12 +866,12 @@ namespace PsrWpfClient.ViewModel.SystemTasks
               this.Model.SystemTask.MaxRunCount = 1;
           }
           dialog.Close();
-        });
+        };
         vm = new IntervalConfigurationViewModel(onOk, new System.Action(dialog.Close), true, this.Model.IsNewSystemTask);
         using (vm)
         {
           vm.LoadFromInterval(intervalBinding);
-          dialog.ShowDialog(SystemTaskEditViewResource.EstablishInterval, (object) vm, OptionWpfHelper.ApplicationUiScale, new DialogOptions(800.0, 600.0));
+          dialog.ShowDialog(SystemTaskEditViewResource.EstablishInterval, vm, OptionWpfHelper.ApplicationUiScale, new DialogOptions(800.0, 600.0));
         }
       }
     }
@@ -883,14 +880,13 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     {
       if (this.Model.SystemTask.DataTags == null)
         return;
-      List<JalrotorDataTag> mtoDataTagList = e.AllTagItems.OfType<JalrotorTag>().Select<JalrotorTag, JalrotorDataTag>((Func<JalrotorTag, JalrotorDataTag>) (tagItem => new JalrotorDataTag()
+      this.Model.SystemTask.DataTags = e.AllTagItems.OfType<JalrotorTag>().Select(tagItem => new JalrotorDataTag()
       {
         TagId = tagItem.Id,
         Tag = tagItem,
         DataId = this.Model.SystemTask.Id,
-        Data = (JalrotorData) this.Model.SystemTask
-      })).ToList<JalrotorDataTag>();
-      this.Model.SystemTask.DataTags = mtoDataTagList;
+        Data = this.Model.SystemTask
+      }).ToList();
       try
       {
         // A tag change on a saved task in read-only mode is saved straight away. In edit mode it
@@ -911,11 +907,11 @@ namespace PsrWpfClient.ViewModel.SystemTasks
         return;
       // The filter is edited on a copy, so cancelling the dialog leaves the task filter unchanged.
       ListFilter copiedFilter = systemTask.Settings.Filter.CopyListFilter<ListFilter>() ?? new ListFilter();
-      Func<ListFilter, Task> filterSelectionFinished = (Func<ListFilter, Task>) (newFilter =>
+      Func<ListFilter, Task> filterSelectionFinished = newFilter =>
       {
         systemTask.Settings.Filter = (ContainerListFilter) newFilter;
         return Task.CompletedTask;
-      });
+      };
       copiedFilter = this.Model.MatchListFilter(copiedFilter);
       DialogOptions dialogOptions = new DialogOptions(330.0, 620.0)
       {
@@ -934,7 +930,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
         using (ReportQueryConfigEditViewModel documentContent = new ReportQueryConfigEditViewModel(this._documentOperations, (JalrotorReportQueryConfig) null))
         {
           documentContent.Initialize();
-          this._documentOperations.AddDocument(ReportQueryConfigEditViewResource.NewReport, (PsrViewModelBase) documentContent, false, false, true);
+          this._documentOperations.AddDocument(ReportQueryConfigEditViewResource.NewReport, documentContent, false, false, true);
         }
       }
       catch (Exception ex)
@@ -948,19 +944,19 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       if (this.IsReadonly)
         return;
       this._searchContainerViewModel?.Search();
-      this._dialogWindow.ShowDialog(SystemTaskEditViewResource.SearchPassword, (object) this._searchContainerViewModel, OptionWpfHelper.ApplicationUiScale, DataSearchViewModel.GetSearchDialogOptions());
+      this._dialogWindow.ShowDialog(SystemTaskEditViewResource.SearchPassword, this._searchContainerViewModel, OptionWpfHelper.ApplicationUiScale, DataSearchViewModel.GetSearchDialogOptions());
     }
 
     private void AddSystemTaskServer()
     {
-      if (!this.AddSystemTaskServerCommand.CanExecute((object) null))
+      if (!this.AddSystemTaskServerCommand.CanExecute(null))
         return;
-      EditViewModel evm = new EditViewModel(SystemTaskEditViewResource.AddServerDescription, EditType.EditTypeString, (object) "", SystemTaskEditViewResource.AddServer, OptionWpfHelper.ApplicationUiScale)
+      EditViewModel evm = new EditViewModel(SystemTaskEditViewResource.AddServerDescription, EditType.EditTypeString, "", SystemTaskEditViewResource.AddServer, OptionWpfHelper.ApplicationUiScale)
       {
-        InfoText = (string) null
+        InfoText = null
       };
       evm.SetButtons(MessageBoxButton.OKCancel);
-      Action<object> action1 = (Action<object>) (value =>
+      Action<object> checkServerName = value =>
       {
         // Shows the empty-name error while typing, and the confirm action checks again before a
         // name is added. Duplicate names are not rejected.
@@ -974,27 +970,27 @@ namespace PsrWpfClient.ViewModel.SystemTasks
           evm.ErrorText = string.Empty;
           evm.ErrorTextVisibility = Visibility.Collapsed;
         }
-      });
-      evm.ValueChanged += action1;
-      evm.ConfirmAction = (System.Action) (() =>
+      };
+      evm.ValueChanged += checkServerName;
+      evm.ConfirmAction = () =>
       {
-        string str = evm.Value as string;
-        if (string.IsNullOrWhiteSpace(str))
+        string serverName = evm.Value as string;
+        if (string.IsNullOrWhiteSpace(serverName))
         {
           evm.ErrorText = SystemTaskEditViewResource.ServerNameMustNotBeEmpty;
           evm.ErrorTextVisibility = Visibility.Visible;
         }
         else
         {
-          this.Model.ServerComputerNames.Add(str);
+          this.Model.ServerComputerNames.Add(serverName);
           this.SystemTaskHasChanged();
           evm.CloseAction?.Invoke();
         }
-      });
+      };
       try
       {
         JalrotorMessageBoxHelper.ShowDialog("", "", (IMessageBoxCustomContent) evm, false);
-        evm.ValueChanged -= action1;
+        evm.ValueChanged -= checkServerName;
         evm.Dispose();
       }
       catch (Exception ex)
@@ -1037,7 +1033,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
       }
     }
 
-    private void AddWmiInstructions() => this._dialogWindow.ShowDialog(SystemTaskEditViewResource.DiscoveryServiceAddWmiClass, (object) new DiscoveryServiceWmiSelectionViewModel(new Action<IList<WmiInstruction>>(this.TakeWmiInstructions)), OptionWpfHelper.ApplicationUiScale, DialogOptions.GetDefaultDialogOptions());
+    private void AddWmiInstructions() => this._dialogWindow.ShowDialog(SystemTaskEditViewResource.DiscoveryServiceAddWmiClass, new DiscoveryServiceWmiSelectionViewModel(this.TakeWmiInstructions), OptionWpfHelper.ApplicationUiScale, DialogOptions.GetDefaultDialogOptions());
 
     private void TakeWmiInstructions(IList<WmiInstruction> wmiInstructions)
     {
@@ -1046,7 +1042,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
         return;
       // Skips incoming instructions whose WmiClass is already present, so each class appears at
       // most once. Duplicates inside the incoming list itself are not filtered.
-      IEnumerable<WmiInstruction> source = wmiInstructions.Where<WmiInstruction>((Func<WmiInstruction, bool>) (wmiInstruction => this.Model.DiscoveryServiceWmiInstructions.All<WmiInstruction>((Func<WmiInstruction, bool>) (w => w.WmiClass != wmiInstruction.WmiClass))));
+      IEnumerable<WmiInstruction> source = wmiInstructions.Where(wmiInstruction => this.Model.DiscoveryServiceWmiInstructions.All(w => w.WmiClass != wmiInstruction.WmiClass));
       this.Model.DiscoveryServiceWmiInstructions.AddRange(source);
       this.RefreshDefaultWmiInstructionStates();
     }
@@ -1055,7 +1051,7 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     {
       if (this.Model.SelectedWmiInstructions.Count == 0)
         return;
-      foreach (WmiInstruction wmiInstruction in this.Model.SelectedWmiInstructions.ToList<WmiInstruction>())
+      foreach (WmiInstruction wmiInstruction in this.Model.SelectedWmiInstructions.ToList())
         this.Model.DiscoveryServiceWmiInstructions.Remove(wmiInstruction);
       this.RefreshDefaultWmiInstructionStates();
     }
@@ -1067,38 +1063,38 @@ namespace PsrWpfClient.ViewModel.SystemTasks
     /// </summary>
     private void RefreshDefaultWmiInstructionStates()
     {
-      this.IsServiceWmiInstructionConfigured = this.Model.DiscoveryServiceWmiInstructions.Any<WmiInstruction>((Func<WmiInstruction, bool>) (w => w.WmiClass == WmiClass.Win32Service));
+      this.IsServiceWmiInstructionConfigured = this.Model.DiscoveryServiceWmiInstructions.Any(w => w.WmiClass == WmiClass.Win32Service);
       // When this setter flips the value it toggles the default instruction again. Because the
       // value was derived from the list, this does not produce a duplicate entry.
-      this.IsUserAccountWmiInstructionWithServicesConfigured = this.Model.DiscoveryLocalWindowsUsersOfServices && this.Model.DiscoveryServiceWmiInstructions.All<WmiInstruction>((Func<WmiInstruction, bool>) (w => w.WmiClass != WmiClass.WindowsUserAccount));
-      this.IsScheduledJobWmiInstructionConfigured = this.Model.DiscoveryServiceWmiInstructions.Any<WmiInstruction>((Func<WmiInstruction, bool>) (w => w.WmiClass == WmiClass.Win32ScheduledJob));
+      this.IsUserAccountWmiInstructionWithServicesConfigured = this.Model.DiscoveryLocalWindowsUsersOfServices && this.Model.DiscoveryServiceWmiInstructions.All(w => w.WmiClass != WmiClass.WindowsUserAccount);
+      this.IsScheduledJobWmiInstructionConfigured = this.Model.DiscoveryServiceWmiInstructions.Any(w => w.WmiClass == WmiClass.Win32ScheduledJob);
     }
 
     private void WmiInstructionSelectionChanged() => this.RemoveWmiInstructionsCommand.RaiseCanExecuteChanged();
 
-    public PsrDelegateCommand IntervalConfigurationCommand => this._intervalConfigurationCommand ?? (this._intervalConfigurationCommand = new PsrDelegateCommand(new Action(this.IntervalConfiguration), false));
+    public PsrDelegateCommand IntervalConfigurationCommand => this._intervalConfigurationCommand ?? (this._intervalConfigurationCommand = new PsrDelegateCommand(this.IntervalConfiguration, false));
 
-    public PsrDelegateCommand<TagControlItemsChangedEventArgs> DataTagsChangedCommand => this._dataTagsChangedCommand ?? (this._dataTagsChangedCommand = new PsrDelegateCommand<TagControlItemsChangedEventArgs>(new Action<TagControlItemsChangedEventArgs>(this.DataTagsChanged), (Func<TagControlItemsChangedEventArgs, bool>) (e => this.Model.SystemTask != null), new bool?(false)));
+    public PsrDelegateCommand<TagControlItemsChangedEventArgs> DataTagsChangedCommand => this._dataTagsChangedCommand ?? (this._dataTagsChangedCommand = new PsrDelegateCommand<TagControlItemsChangedEventArgs>(this.DataTagsChanged, e => this.Model.SystemTask != null, false));
 
-    public PsrDelegateCommand EditFilterCommand => this._editFilterCommand ?? (this._editFilterCommand = new PsrDelegateCommand(new Action(this.EditFilter), false));
+    public PsrDelegateCommand EditFilterCommand => this._editFilterCommand ?? (this._editFilterCommand = new PsrDelegateCommand(this.EditFilter, false));
 
-    public PsrDelegateCommand CreateNewReportCommand => this._createNewReportCommand ?? (this._createNewReportCommand = new PsrDelegateCommand(new Action(this.CreateNewReport), new Func<bool>(this.CanCreateNewReportQueries), new bool?(false)));
+    public PsrDelegateCommand CreateNewReportCommand => this._createNewReportCommand ?? (this._createNewReportCommand = new PsrDelegateCommand(this.CreateNewReport, this.CanCreateNewReportQueries, false));
 
-    public PsrDelegateCommand SearchContainerCommand => this._searchContainerCommand ?? (this._searchContainerCommand = new PsrDelegateCommand(new Action(this.SearchContainer), false));
+    public PsrDelegateCommand SearchContainerCommand => this._searchContainerCommand ?? (this._searchContainerCommand = new PsrDelegateCommand(this.SearchContainer, false));
 
-    public PsrDelegateCommand AddSystemTaskServerCommand => this._addSystemTaskServerCommand ?? (this._addSystemTaskServerCommand = new PsrDelegateCommand(new Action(this.AddSystemTaskServer), (Func<bool>) (() => !this.IsReadonly), new bool?()));
+    public PsrDelegateCommand AddSystemTaskServerCommand => this._addSystemTaskServerCommand ?? (this._addSystemTaskServerCommand = new PsrDelegateCommand(this.AddSystemTaskServer, () => !this.IsReadonly, null));
 
-    public PsrDelegateCommand RemoveSystemTaskServerCommand => this._removeSystemTaskServerCommand ?? (this._removeSystemTaskServerCommand = new PsrDelegateCommand(new Action(this.RemoveSystemTaskServer), (Func<bool>) (() => this.SelectedServerComputerName != null && !this.IsReadonly), new bool?()));
+    public PsrDelegateCommand RemoveSystemTaskServerCommand => this._removeSystemTaskServerCommand ?? (this._removeSystemTaskServerCommand = new PsrDelegateCommand(this.RemoveSystemTaskServer, () => this.SelectedServerComputerName != null && !this.IsReadonly, null));
 
-    public PsrDelegateCommand SelectedServerChangedCommand => this._selectedServerChangedCommand ?? (this._selectedServerChangedCommand = new PsrDelegateCommand(new Action(this.SelectedServerChanged)));
+    public PsrDelegateCommand SelectedServerChangedCommand => this._selectedServerChangedCommand ?? (this._selectedServerChangedCommand = new PsrDelegateCommand(this.SelectedServerChanged));
 
-    public PsrDelegateCommand SaveDesasterPrivateKeyCommand => this._saveDesasterPrivateKeyCommand ?? (this._saveDesasterPrivateKeyCommand = new PsrDelegateCommand(new Action(this.SaveDesasterPrivateKey)));
+    public PsrDelegateCommand SaveDesasterPrivateKeyCommand => this._saveDesasterPrivateKeyCommand ?? (this._saveDesasterPrivateKeyCommand = new PsrDelegateCommand(this.SaveDesasterPrivateKey));
 
-    public PsrDelegateCommand AddWmiInstructionsCommand => this._addWmiInstructionsCommand ?? (this._addWmiInstructionsCommand = new PsrDelegateCommand(new Action(this.AddWmiInstructions), false));
+    public PsrDelegateCommand AddWmiInstructionsCommand => this._addWmiInstructionsCommand ?? (this._addWmiInstructionsCommand = new PsrDelegateCommand(this.AddWmiInstructions, false));
 
-    public PsrDelegateCommand RemoveWmiInstructionsCommand => this._removeWmiInstructionsCommand ?? (this._removeWmiInstructionsCommand = new PsrDelegateCommand(new Action(this.RemoveWmiInstructions), (Func<bool>) (() => this.Model.SelectedWmiInstructions.Count > 0), new bool?(false)));
+    public PsrDelegateCommand RemoveWmiInstructionsCommand => this._removeWmiInstructionsCommand ?? (this._removeWmiInstructionsCommand = new PsrDelegateCommand(this.RemoveWmiInstructions, () => this.Model.SelectedWmiInstructions.Count > 0, false));
 
-    public PsrDelegateCommand WmiInstructionSelectionChangedCommand => this._wmiInstructionSelectionChangedCommand ?? (this._wmiInstructionSelectionChangedCommand = new PsrDelegateCommand(new Action(this.WmiInstructionSelectionChanged), false));
+    public PsrDelegateCommand WmiInstructionSelectionChangedCommand => this._wmiInstructionSelectionChangedCommand ?? (this._wmiInstructionSelectionChangedCommand = new PsrDelegateCommand(this.WmiInstructionSelectionChanged, false));
 
     public ITagControlService TagControlService => this.GetService<ITagControlService>();
 
