@@ -243,7 +243,7 @@ namespace PsrClientLayer.Models
                     return;
                 // Unchecking clears the selection, so a stale trigger is not reused.
                 if (!value)
-                    SelectedAfterExpiredTrigger = (PasswordResetAfterExpiredTrigger?)null;
+                    SelectedAfterExpiredTrigger = null;
                 else
                     SelectedAfterExpiredTrigger = AfterExpiredTrigger.FirstOrDefault().Key;
             }
@@ -257,7 +257,7 @@ namespace PsrClientLayer.Models
                 if (!SetProperty(ref _triggerAfterRevealedChecked, value))
                     return;
                 if (!value)
-                    SelectedAfterRevealedTrigger = (JalrotorPasswordResetTrigger?)null;
+                    SelectedAfterRevealedTrigger = null;
                 else
                     SelectedAfterRevealedTrigger = AfterRevealedTrigger.FirstOrDefault().Key;
             }
@@ -271,7 +271,7 @@ namespace PsrClientLayer.Models
                 if (!SetProperty(ref _triggerAfterChangedChecked, value))
                     return;
                 if (!value)
-                    SelectedAfterChangedTrigger = (JalrotorPasswordResetTrigger?)null;
+                    SelectedAfterChangedTrigger = null;
                 else
                     SelectedAfterChangedTrigger = AfterChangedTrigger.FirstOrDefault().Key;
             }
@@ -310,7 +310,7 @@ namespace PsrClientLayer.Models
             bool canAddPasswordReset = this.Session?.OptionHandler.GetBoolOption("UserRightOptionCanAddPasswordReset", false, true) ?? false;
             bool canAddFormular = this.Session?.OptionHandler.GetBoolOption("UserRightOptionCanAddFormular", false, true) ?? false;
 
-            PsrBindableBase.RunOnUiThread((Action)(() =>
+            PsrBindableBase.RunOnUiThread(() =>
             {
                 _userCanAddTag = userCanAddTag;
                 OnPropertyChanged("UserCanAddTag");
@@ -323,7 +323,7 @@ namespace PsrClientLayer.Models
                 // Resets are switched on by default exactly when the user has the reset right. The
                 // setter would refuse true otherwise.
                 CreatePasswordReset = canAddPasswordReset;
-            }));
+            });
         }
 
         #region Methods
