@@ -600,18 +600,18 @@ namespace PsrClientLayer.Models
         {
             // Property names are gathered per discovered type. When several items share a name,
             // the first item's PropertyNameInfo is kept.
-            var tmpList = new Dictionary<JalrotorDiscoveredAccountSourceType, Dictionary<string, PropertyNameInfo>>();
+            var propertyNamesByType = new Dictionary<JalrotorDiscoveredAccountSourceType, Dictionary<string, PropertyNameInfo>>();
             foreach (var root in DiscoveredItemInfos.OfType<DiscoveredContainerTreeBindingRoot>())
             {
                 var info = DiscoveryServiceListModel.GetAllPropertyNamesOfDiscoveredItem(root.DiscoveredContainer);
 
                 Dictionary<string, PropertyNameInfo> propertyNames;
-                if (tmpList.ContainsKey(root.DiscoveredContainer.DiscoveredType))
-                    propertyNames = tmpList[root.DiscoveredContainer.DiscoveredType];
+                if (propertyNamesByType.ContainsKey(root.DiscoveredContainer.DiscoveredType))
+                    propertyNames = propertyNamesByType[root.DiscoveredContainer.DiscoveredType];
                 else
                 {
                     propertyNames = new Dictionary<string, PropertyNameInfo>();
-                    tmpList.Add(root.DiscoveredContainer.DiscoveredType, propertyNames);
+                    propertyNamesByType.Add(root.DiscoveredContainer.DiscoveredType, propertyNames);
                 }
 
                 foreach (var propertyName in info)
@@ -625,7 +625,7 @@ namespace PsrClientLayer.Models
             // from it.
             ColumNamesByDiscoveredType.Clear();
 
-            foreach (var kvp in tmpList)
+            foreach (var kvp in propertyNamesByType)
             {
                 var colList = kvp.Value.Values.ToList();
                 ColumNamesByDiscoveredType.Add(kvp.Key, colList);
