@@ -77,7 +77,7 @@ namespace PsrClientLayer.Models
                 {
                     // Private applications go under the current user's own Id. This happens only
                     // when no organisational unit is chosen, so an explicit choice is kept.
-                    ParentOrganisationUnitId = ((JalrotorData)CurrentSession.User).Id;
+                    ParentOrganisationUnitId = CurrentSession.User.Id;
                 }
             }
             catch (Exception ex)
