@@ -106,7 +106,7 @@ namespace PsrClientLayer.Models
             var stopWatch = new Stopwatch();
             stopWatch.Start();
 
-            IsFooterVisible = (bool)(Session?.OptionHandler.GetBoolOption("DisplayFooterArea") ?? false);
+            IsFooterVisible = Session?.OptionHandler.GetBoolOption("DisplayFooterArea") ?? false;
             // Replacing Document discards any unsaved edits, which is why DiscardChanges simply
             // loads again.
             Document = new ContainerBinding(SessionId, Session?.ContainerHandler.GetContainer(_documentId));
