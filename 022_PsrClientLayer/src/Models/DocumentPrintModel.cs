@@ -164,7 +164,7 @@ namespace PsrClientLayer.Models
         List<JalrotorContainer> containersWithoutPrintRight = new List<JalrotorContainer>();
         // Each container is handled inside the progress loop, so a failure on one is reported
         // through the loop handle instead of stopping the whole preparation.
-        task.Foreach<JalrotorContainer>(this.ContainerList, (container, handle) =>
+        task.Foreach(this.ContainerList, (container, handle) =>
         {
           bool rowHasValue = false;
           try
@@ -247,7 +247,7 @@ namespace PsrClientLayer.Models
       try
       {
         List<JalrotorContainer> containersWithoutPrintRight = new List<JalrotorContainer>();
-        task.Foreach<JalrotorContainer>(this.ContainerList, (container, handle) =>
+        task.Foreach(this.ContainerList, (container, handle) =>
         {
           if (checkRights)
           {
