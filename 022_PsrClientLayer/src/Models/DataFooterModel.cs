@@ -284,8 +284,8 @@ namespace PsrClientLayer.Models
             // right entry on this record count.
             if (_dataRights.FirstOrDefault(e => e.LegitimateId == firstUnitBinding.OrganisationUnit.Id) == null)
             {
-                var file = HandlerManager.GetSession(SessionId);
-                var ownRoles = file.RoleHandler.GetUserRoles(firstUnitBinding.OrganisationUnit.Id);
+                var session = HandlerManager.GetSession(SessionId);
+                var ownRoles = session.RoleHandler.GetUserRoles(firstUnitBinding.OrganisationUnit.Id);
                 var roleNames = string.Empty;
                 var roleRightList = new List<Rights>();
                 if (ownRoles.Count == 0)
