@@ -18,13 +18,11 @@ namespace PsrClientLayer.Models
         /// </summary>
         public List<JalrotorDataRight> GetCurrentUserRoleDataRights()
         {
-            var roles = 
+            return
                 Session.RoleHandler.GetRoleList(new ListFilter())
                     .Select(role => Session.RightHandler.GetLegitimateDataRight(role.Id, Session.Connection.CurrentUserId, Rights.RightRead))
                     .Where(right => right?.RightKey != null)
                     .ToList();
-
-            return roles;
         }
 
         public JalrotorOptionString GetLayoutOption(string optionName)
