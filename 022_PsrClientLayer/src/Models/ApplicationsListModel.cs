@@ -338,8 +338,8 @@ namespace PsrClientLayer.Models
 
         public void CopyApplication(Guid applicationId, string applicationName)
         {
-            JalrotorApplication duplicatedContainer = Session.ApplicationHandler.DuplicateApplication(applicationId, applicationName);
-            RunOnUiThread(() => { Applications.Add(CreateApplicationListItem(duplicatedContainer)); });
+            JalrotorApplication duplicatedApplication = Session.ApplicationHandler.DuplicateApplication(applicationId, applicationName);
+            RunOnUiThread(() => { Applications.Add(CreateApplicationListItem(duplicatedApplication)); });
         }
 
         public void ResetGridOptions()
