@@ -46,9 +46,9 @@ namespace PsrClientLayer.Models
             var session = HandlerManager.GetSession(SessionId);
             var roleHandler = session?.RoleHandler;
 
-            var groups = roleHandler?.GetUserRoles(User.Id);
+            var roles = roleHandler?.GetUserRoles(User.Id);
             // Returns an empty list when no handler or roles are available.
-            return groups?.ToList() ?? new List<JalrotorRole>();
+            return roles?.ToList() ?? new List<JalrotorRole>();
         }
 
         /// <summary>
