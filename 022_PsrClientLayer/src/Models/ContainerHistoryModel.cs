@@ -186,14 +186,14 @@ namespace PsrClientLayer.Models
             {
                 Data = data;
             }
-            IEnumerable<ContainerHistoryBinding> inits = null;
+            IEnumerable<ContainerHistoryBinding> loadedHistory = null;
             switch (HistoryType)
             {
                 case HistoryType.HistoryTypePassword:
-                    inits = LoadHistory(Data, JalrotorContainerType.ContainerPassword, null);
+                    loadedHistory = LoadHistory(Data, JalrotorContainerType.ContainerPassword, null);
                     break;
                 case HistoryType.HistoryTypeDocuments:
-                    inits = LoadHistory(Data, JalrotorContainerType.ContainerDocument, openHistoryDocumentCommand);
+                    loadedHistory = LoadHistory(Data, JalrotorContainerType.ContainerDocument, openHistoryDocumentCommand);
                     break;
                 default:
                     break;
@@ -203,13 +203,13 @@ namespace PsrClientLayer.Models
             // list.
             RunOnUiThread(() =>
             {
-                if (inits == null)
+                if (loadedHistory == null)
                 {
                     History.Clear();
                 }
                 else
                 {
-                    History.SetRange(inits);
+                    History.SetRange(loadedHistory);
                     SelectedHistoryItem = History.FirstOrDefault();
                 }
                 CheckUserCanRestore();
@@ -598,7 +598,7 @@ namespace PsrClientLayer.Models
             get => _selectedHistoryItem;
             set
             {
-                var tempVal = _selectedHistoryItem;
+                var previousItem = _selectedHistoryItem;
                 if (SetProperty(ref _selectedHistoryItem, value, nameof(SelectedHistoryItem)))
                 {
                     SelectedHistoryItemContainerItems = value?.ContainerBinding.ContainerItems;
@@ -606,7 +606,7 @@ namespace PsrClientLayer.Models
                 // This runs even when SetProperty reports no change, so setting the same item
                 // again still clears secret values and rebuilds the comparison. The old item is
                 // passed so its decrypted values can be wiped.
-                SelectionChanged(tempVal);
+                SelectionChanged(previousItem);
             }
         }
         private ObservableCollection<ContainerItemBinding> _selectedHistoryItemContainerItems;
