@@ -1479,9 +1479,9 @@ namespace PsrClientLayer.Models
                 // rows before a reload give two again afterwards.
                 for (int i = listFilterGroupTagBinding.TagBindings.Count(t => t.ListFilterObject.Tag == null); i > 0; i--)
                 {
-                    // These casts rely on a conversion from ListFilterObjectTag to
+                    // These adds rely on the implicit conversion from ListFilterObjectTag to
                     // ListFilterObjectTagBinding on those types.
-                    filterObjectTags.Add((ListFilterObjectTagBinding)new ListFilterObjectTag()
+                    filterObjectTags.Add(new ListFilterObjectTag()
                     {
                         FilterActive = false,
                     });
@@ -1504,7 +1504,7 @@ namespace PsrClientLayer.Models
                         filterObjectTag.FilterActive = tagToFindBinding.ListFilterObject.FilterActive;
                     }
 
-                    filterObjectTags.Add((ListFilterObjectTagBinding)filterObjectTag);
+                    filterObjectTags.Add(filterObjectTag);
                 }
 
                 // The new rows are built off the UI thread and only the clear and refill are
