@@ -164,7 +164,7 @@ namespace PsrClientLayer.Models
         /// </summary>
         private static ListFilterGroupTypeBinding GetGroupTypeBindingByEnumType(ListFilterGroupType filterGroupType)
         {
-            var listFilterGroupTypeBinding =
+            return
                 new ListFilterGroupTypeBinding
                 {
                     FilterGroupType = filterGroupType,
@@ -172,8 +172,6 @@ namespace PsrClientLayer.Models
                         typeof(ListFilterManagementViewModelResource)),
                     ImageSource = GetImageSourceByListFilterGroupType(filterGroupType),
                 };
-
-            return listFilterGroupTypeBinding;
         }
 
         /// <summary>
