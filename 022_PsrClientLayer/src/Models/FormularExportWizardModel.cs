@@ -186,10 +186,9 @@ namespace PsrClientLayer.Models
             // Each field name maps to its position in GetImportFields, e.g. Name -> 0 and Items ->
             // 5. ToDictionary throws on a duplicate key, so every field name in that list must be
             // unique.
-            var headers = importFields.ToDictionary(
+            return importFields.ToDictionary(
                 d => d,
                 d => Array.IndexOf(importFields, d));
-            return headers;
         }
         
         /// <summary>gets the containeritems and adds any errors accordingly</summary>
