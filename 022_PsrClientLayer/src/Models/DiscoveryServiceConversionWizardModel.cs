@@ -627,8 +627,7 @@ namespace PsrClientLayer.Models
 
             foreach (var kvp in propertyNamesByType)
             {
-                var colList = kvp.Value.Values.ToList();
-                ColumNamesByDiscoveredType.Add(kvp.Key, colList);
+                ColumNamesByDiscoveredType.Add(kvp.Key, kvp.Value.Values.ToList());
             }
 
             // Listeners are told after the whole map is rebuilt, never partway through.
