@@ -119,7 +119,7 @@ namespace PsrClientLayer.Models
     {
       get
       {
-        return new JalrotorEntityObjectType[1]
+        return new JalrotorEntityObjectType[]
         {
           JalrotorEntityObjectType.EntityObjectTypeDocument
         };
