@@ -624,17 +624,17 @@ namespace PsrClientLayer.Models
 		/// </summary>
 		private void ExportPolicy(Guid? policyId, StringBuilder builder)
 		{
-			JalrotorOldAppMatching mtoOldAppMatching = null;
+			JalrotorOldAppMatching policyMatching = null;
 			if (policyId.HasValue)
 			{
-				mtoOldAppMatching = _formMatchings.FirstOrDefault((JalrotorOldAppMatching m) => m.DataId == policyId);
-				if (mtoOldAppMatching == null)
+				policyMatching = _formMatchings.FirstOrDefault((JalrotorOldAppMatching m) => m.DataId == policyId);
+				if (policyMatching == null)
 				{
 					JalrotorPolicy policy = Session.PolicyHandler.GetPolicy(policyId.Value);
 					if (policy != null)
 					{
-						mtoOldAppMatching = Session.DataHandler.GetOldAppMatching(policy.Id, JalrotorEntityObjectType.EntityObjectTypePolicy);
-						_formMatchings.Add(mtoOldAppMatching);
+						policyMatching = Session.DataHandler.GetOldAppMatching(policy.Id, JalrotorEntityObjectType.EntityObjectTypePolicy);
+						_formMatchings.Add(policyMatching);
 						int numbers = (policy.Numbers ? 1 : 0);
 						int specialChars = (policy.SpecialChars ? 1 : 0);
 						int lowerChars = (policy.LowerCase ? 1 : 0);
@@ -644,7 +644,7 @@ namespace PsrClientLayer.Models
 						// The policy is flagged as requiring all character categories only when
 						// exactly 4 categories are required.
 						int allCharCategories = ((policy.RequiredCategories == 4) ? 1 : 0);
-						_builderPolicies.Append($"<Policy uuid=\"\" psrID=\"{mtoOldAppMatching.PsrId}\" changeDate=\"01012000000000\">");
+						_builderPolicies.Append($"<Policy uuid=\"\" psrID=\"{policyMatching.PsrId}\" changeDate=\"01012000000000\">");
 						_builderPolicies.Append("<policyDefault>0</policyDefault>");
 						_builderPolicies.Append("<policyName>" + XmlEncode(policy.Name) + "</policyName>");
 						_builderPolicies.Append("<policyDesc>" + XmlEncode(policy.Description) + "</policyDesc>");
@@ -666,7 +666,7 @@ namespace PsrClientLayer.Models
 				}
 			}
 
-			builder.Append("<fieldPolicyID>" + mtoOldAppMatching?.PsrId + "</fieldPolicyID>");
+			builder.Append("<fieldPolicyID>" + policyMatching?.PsrId + "</fieldPolicyID>");
 			builder.Append("<fieldPolicyUUID></fieldPolicyUUID>");
 		}
 
@@ -676,18 +676,18 @@ namespace PsrClientLayer.Models
 		/// </summary>
 		private void ExportForm(Guid? formId, StringBuilder builder)
 		{
-			JalrotorOldAppMatching mtoOldAppMatching = null;
+			JalrotorOldAppMatching formMatching = null;
 			if (formId.HasValue)
 			{
-				mtoOldAppMatching = _formMatchings.FirstOrDefault((JalrotorOldAppMatching m) => m.DataId == formId);
-				if (mtoOldAppMatching == null)
+				formMatching = _formMatchings.FirstOrDefault((JalrotorOldAppMatching m) => m.DataId == formId);
+				if (formMatching == null)
 				{
 					JalrotorContainer container = Session.ContainerHandler.GetContainer(formId.Value);
 					if (container != null)
 					{
-						mtoOldAppMatching = Session.DataHandler.GetOldAppMatching(container.Id, JalrotorEntityObjectType.EntityObjectTypeFormular);
-						_formMatchings.Add(mtoOldAppMatching);
-						_builderForms.Append($"<Form uuid=\"\" psrID=\"{mtoOldAppMatching.PsrId}\" changeDate=\"{container.TimeStamp:ddMMyyyyHHmmss}\">");
+						formMatching = Session.DataHandler.GetOldAppMatching(container.Id, JalrotorEntityObjectType.EntityObjectTypeFormular);
+						_formMatchings.Add(formMatching);
+						_builderForms.Append($"<Form uuid=\"\" psrID=\"{formMatching.PsrId}\" changeDate=\"{container.TimeStamp:ddMMyyyyHHmmss}\">");
 						_builderForms.Append("<formName>" + XmlEncode(container.DataName()) + "</formName>");
 						_builderForms.Append("<formContent></formContent>");
 						_builderForms.Append("<formDescription>" + XmlEncode(container.Description) + "</formDescription>");
@@ -703,7 +703,7 @@ namespace PsrClientLayer.Models
 				}
 			}
 
-			builder.Append("<form_psrID>" + mtoOldAppMatching?.PsrId + "</form_psrID>");
+			builder.Append("<form_psrID>" + formMatching?.PsrId + "</form_psrID>");
 			builder.Append("<form_uuid></form_uuid>");
 		}
 
@@ -714,12 +714,12 @@ namespace PsrClientLayer.Models
 		/// </summary>
 		private void ExportOrganisationUnit(Guid organisationUnitId, StringBuilder builder)
 		{
-			JalrotorOldAppMatching mtoOldAppMatching = _ouMatchings.FirstOrDefault((JalrotorOldAppMatching m) => m.DataId == organisationUnitId);
-			if (mtoOldAppMatching == null)
+			JalrotorOldAppMatching folderMatching = _ouMatchings.FirstOrDefault((JalrotorOldAppMatching m) => m.DataId == organisationUnitId);
+			if (folderMatching == null)
 			{
 				// Built separately so that the parent folders, which are appended to the Folders
 				// section during the recursion below, come before this folder there.
-				StringBuilder stringBuilder = new StringBuilder();
+				StringBuilder folderBuilder = new StringBuilder();
 				OrganisationUnitNode organisationUnitNode = SingletonOrganisationUnitNodesList.GetInstance(SessionId).GetAllNodes().FirstOrDefault((OrganisationUnitNode n) => n.OrganisationUnit.Id == organisationUnitId);
 				if (organisationUnitNode == null)
 				{
@@ -727,35 +727,35 @@ namespace PsrClientLayer.Models
 				}
 
 				JalrotorOrganisationUnit organisationUnit = organisationUnitNode.OrganisationUnit;
-				mtoOldAppMatching = Session.DataHandler.GetOldAppMatching(organisationUnit.Id, organisationUnitNode.IsUser ? JalrotorEntityObjectType.EntityObjectTypeUser : JalrotorEntityObjectType.EntityObjectTypeGroup);
+				folderMatching = Session.DataHandler.GetOldAppMatching(organisationUnit.Id, organisationUnitNode.IsUser ? JalrotorEntityObjectType.EntityObjectTypeUser : JalrotorEntityObjectType.EntityObjectTypeGroup);
 				// Registered before recursing, so the same folder is never written twice during
 				// one export.
-				_ouMatchings.Add(mtoOldAppMatching);
-				stringBuilder.Append($"<Folder uuid=\"\" psrID=\"{mtoOldAppMatching.PsrId}\" changeDate=\"{organisationUnit.TimeStamp:ddMMyyyyHHmmss}\">");
-				stringBuilder.Append("<dataName>" + AesEncryptString(organisationUnit.DataName()) + "</dataName>");
-				stringBuilder.Append("<dataDescription></dataDescription>");
-				stringBuilder.Append("<canDelete>0</canDelete>");
-				stringBuilder.Append("<canEdit>0</canEdit>");
-				stringBuilder.Append("<canMove>0</canMove>");
-				stringBuilder.Append($"<creationDate>{organisationUnit.TimeStamp:ddMMyyyyHHmmss}</creationDate>");
-				stringBuilder.Append($"<viewDate>{organisationUnit.TimeStamp:ddMMyyyyHHmmss}</viewDate>");
-				stringBuilder.Append($"<changeDate>{organisationUnit.TimeStamp:ddMMyyyyHHmmss}</changeDate>");
+				_ouMatchings.Add(folderMatching);
+				folderBuilder.Append($"<Folder uuid=\"\" psrID=\"{folderMatching.PsrId}\" changeDate=\"{organisationUnit.TimeStamp:ddMMyyyyHHmmss}\">");
+				folderBuilder.Append("<dataName>" + AesEncryptString(organisationUnit.DataName()) + "</dataName>");
+				folderBuilder.Append("<dataDescription></dataDescription>");
+				folderBuilder.Append("<canDelete>0</canDelete>");
+				folderBuilder.Append("<canEdit>0</canEdit>");
+				folderBuilder.Append("<canMove>0</canMove>");
+				folderBuilder.Append($"<creationDate>{organisationUnit.TimeStamp:ddMMyyyyHHmmss}</creationDate>");
+				folderBuilder.Append($"<viewDate>{organisationUnit.TimeStamp:ddMMyyyyHHmmss}</viewDate>");
+				folderBuilder.Append($"<changeDate>{organisationUnit.TimeStamp:ddMMyyyyHHmmss}</changeDate>");
 				// Folders always use BaseFormular as their form; a null BaseFormular gives an
 				// empty form reference.
-				ExportForm(this.BaseFormular, stringBuilder);
+				ExportForm(this.BaseFormular, folderBuilder);
 				if (organisationUnitNode.ParentOrganisationUnitId != Guid.Empty)
 				{
-					stringBuilder.Append("<Parents>");
-					ExportOrganisationUnit(organisationUnitNode.ParentOrganisationUnitId, stringBuilder);
-					stringBuilder.Append("</Parents>");
+					folderBuilder.Append("<Parents>");
+					ExportOrganisationUnit(organisationUnitNode.ParentOrganisationUnitId, folderBuilder);
+					folderBuilder.Append("</Parents>");
 				}
 
-				stringBuilder.Append("</Folder>");
-				_builderOrganisationUnits.Append(stringBuilder);
+				folderBuilder.Append("</Folder>");
+				_builderOrganisationUnits.Append(folderBuilder);
 			}
 
 			builder.Append("<Parent>");
-			builder.Append($"<psrID>{mtoOldAppMatching.PsrId}</psrID>");
+			builder.Append($"<psrID>{folderMatching.PsrId}</psrID>");
 			builder.Append("<uuid></uuid>");
 			builder.Append("</Parent>");
 		}
@@ -782,16 +782,16 @@ namespace PsrClientLayer.Models
 				}
 			}
 
-			JalrotorDataRight legitimateDataRightCheckRoles = Session.RightHandler.GetLegitimateDataRightCheckRoles(container.Id, CurrentSession.User.Id, Rights.RightRead);
-			if (legitimateDataRightCheckRoles == null || !legitimateDataRightCheckRoles.Rights.HasFlag(Rights.RightExport))
+			JalrotorDataRight dataRight = Session.RightHandler.GetLegitimateDataRightCheckRoles(container.Id, CurrentSession.User.Id, Rights.RightRead);
+			if (dataRight == null || !dataRight.Rights.HasFlag(Rights.RightExport))
 			{
 				return;
 			}
 
 			// The device receives the delete, write and move rights as 0 or 1 flags.
-			int canDelete = (legitimateDataRightCheckRoles.Rights.HasFlag(Rights.RightDelete) ? 1 : 0);
-			int canEdit = (legitimateDataRightCheckRoles.Rights.HasFlag(Rights.RightWrite) ? 1 : 0);
-			int canMove = (legitimateDataRightCheckRoles.Rights.HasFlag(Rights.RightMove) ? 1 : 0);
+			int canDelete = (dataRight.Rights.HasFlag(Rights.RightDelete) ? 1 : 0);
+			int canEdit = (dataRight.Rights.HasFlag(Rights.RightWrite) ? 1 : 0);
+			int canMove = (dataRight.Rights.HasFlag(Rights.RightMove) ? 1 : 0);
 			int isFavorite = (container.IsFavorite ? 1 : 0);
 			ObservableDictionary<Guid, TagBinding> tagsList = SingletonTagsList.GetInstance(SessionId).TagsList;
 			List<string> tagNames = new List<string>();
@@ -799,10 +799,10 @@ namespace PsrClientLayer.Models
 			{
 				// Tags missing from the tag list are left out silently. Names are joined with
 				// commas and then encrypted.
-				tagsList.TryGetValue(dataTag.TagId, out var value);
-				if (value != null)
+				tagsList.TryGetValue(dataTag.TagId, out var tagBinding);
+				if (tagBinding != null)
 				{
-					tagNames.Add(value.Tag.Name);
+					tagNames.Add(tagBinding.Tag.Name);
 				}
 			}
 
@@ -826,13 +826,13 @@ namespace PsrClientLayer.Models
 			// Forms and Folders sections that ExportV7Xml appends after the loop.
 			ExportForm(container.BaseContainerId, _builderPasswords);
 			_builderPasswords.Append("<Parents>");
-			foreach (JalrotorDataBinding dataBindingByData in Session.DataBindingHandler.GetDataBindingByData(container.Id))
+			foreach (JalrotorDataBinding dataBinding in Session.DataBindingHandler.GetDataBindingByData(container.Id))
 			{
 				// Only data group parents are exported as folders; other parent types are not sent
 				// to the device.
-				if (dataBindingByData.ParentDataType == JalrotorEntityObjectType.EntityObjectTypeGroup)
+				if (dataBinding.ParentDataType == JalrotorEntityObjectType.EntityObjectTypeGroup)
 				{
-					ExportOrganisationUnit(dataBindingByData.ParentDataId, _builderPasswords);
+					ExportOrganisationUnit(dataBinding.ParentDataId, _builderPasswords);
 				}
 			}
 
@@ -893,8 +893,8 @@ namespace PsrClientLayer.Models
 				GeoFavLatitude = passwordNode.SelectSingleNode("geoFavLatitude")?.InnerText,
 				GeoFavLongitude = passwordNode.SelectSingleNode("geoFavLongitude")?.InnerText
 			};
-			JalrotorOldAppMatching mtoOldAppMatching = Session.DataHandler.GetOldAppMatchingFromPsrId(psrId, JalrotorEntityObjectType.EntityObjectTypePassword);
-			if (mtoOldAppMatching == null)
+			JalrotorOldAppMatching passwordMatching = Session.DataHandler.GetOldAppMatchingFromPsrId(psrId, JalrotorEntityObjectType.EntityObjectTypePassword);
+			if (passwordMatching == null)
 			{
 				ContainerBinding containerBinding = Session.PasswordHandler.InitializeNewPassword(formId.Value, showQuality: false);
 				if (containerBinding == null)
@@ -922,7 +922,7 @@ namespace PsrClientLayer.Models
 					});
 					if (savedBinding != null)
 					{
-						mtoOldAppMatching = Session.DataHandler.GetOldAppMatching(savedBinding.Container.Id, JalrotorEntityObjectType.EntityObjectTypePassword);
+						passwordMatching = Session.DataHandler.GetOldAppMatching(savedBinding.Container.Id, JalrotorEntityObjectType.EntityObjectTypePassword);
 						if (isFavorite)
 						{
 							Session.TagHandler.AddDataFavorite(savedBinding.Container.Id);
@@ -941,7 +941,7 @@ namespace PsrClientLayer.Models
 			}
 			else
 			{
-				JalrotorContainer container = Session.ContainerHandler.GetContainer(mtoOldAppMatching.DataId);
+				JalrotorContainer container = Session.ContainerHandler.GetContainer(passwordMatching.DataId);
 				if (container == null)
 				{
 					return;
@@ -953,9 +953,9 @@ namespace PsrClientLayer.Models
 				// keep the stored values, and only the uuids are recorded.
 				if (container.TimeStamp > changeDate)
 				{
-					if (!mtoOldAppMatching.AppUuid.HasValue && appUuid != Guid.Empty)
+					if (!passwordMatching.AppUuid.HasValue && appUuid != Guid.Empty)
 					{
-						Session.DataHandler.UpdateOldAppMatchingUuid(mtoOldAppMatching.Id, appUuid);
+						Session.DataHandler.UpdateOldAppMatchingUuid(passwordMatching.Id, appUuid);
 					}
 
 					foreach (XmlNode fieldNode in fieldNodes)
@@ -1003,14 +1003,14 @@ namespace PsrClientLayer.Models
 			}
 
 			// Records the device uuid only once, so a uuid already stored is never replaced.
-			if (mtoOldAppMatching != null)
+			if (passwordMatching != null)
 			{
-				if (!mtoOldAppMatching.AppUuid.HasValue && appUuid != Guid.Empty)
+				if (!passwordMatching.AppUuid.HasValue && appUuid != Guid.Empty)
 				{
-					Session.DataHandler.UpdateOldAppMatchingUuid(mtoOldAppMatching.Id, appUuid);
+					Session.DataHandler.UpdateOldAppMatchingUuid(passwordMatching.Id, appUuid);
 				}
 
-				Session.DataHandler.UpdateOldAppMatchingAdditionalData(mtoOldAppMatching.Id, JsonSerializer.SerializeObject(mobileAdditionalData));
+				Session.DataHandler.UpdateOldAppMatchingAdditionalData(passwordMatching.Id, JsonSerializer.SerializeObject(mobileAdditionalData));
 			}
 		}
 
@@ -1086,9 +1086,9 @@ namespace PsrClientLayer.Models
 			// same label but a newer timestamp or another type is left unchanged.
 			if (containerItemBinding == null && containerBinding.ContainerItems.All((ContainerItemBinding f) => f.ContainerItem.Name != fieldLable))
 			{
-				JalrotorContainerItem mtoContainerItem = Session.ContainerHandler.InitContainerItem(fieldType);
-				mtoContainerItem.Name = fieldLable;
-				containerItemBinding = new ContainerItemBinding(SessionId, mtoContainerItem);
+				JalrotorContainerItem newItem = Session.ContainerHandler.InitContainerItem(fieldType);
+				newItem.Name = fieldLable;
+				containerItemBinding = new ContainerItemBinding(SessionId, newItem);
 				containerBinding.ContainerItems.Add(containerItemBinding);
 			}
 
@@ -1155,20 +1155,20 @@ namespace PsrClientLayer.Models
 			}
 
 			deviceXml = deviceXml.Replace("<device>", "").Replace("</device>", "");
-			string text = AesDecryptString(deviceXml);
-			if (!text.Contains("<system>"))
+			string deviceText = AesDecryptString(deviceXml);
+			if (!deviceText.Contains("<system>"))
 			{
 				throw new JalrotorException("Wrong mobile database password", JalrotorExceptionCode.MobileWrongDatabasePassword);
 			}
 
 			MobileDeviceInformation mobileDeviceInformation = new MobileDeviceInformation
 			{
-				Id = new Regex("<id>(.*)</id>").Match(text).Groups[1].ToString(),
-				Name = new Regex("<name>(.*)</name>").Match(text).Groups[1].ToString(),
-				Model = new Regex("<model>(.*)</model>").Match(text).Groups[1].ToString(),
-				System = new Regex("<system>(.*)</system>").Match(text).Groups[1].ToString(),
-				Version = new Regex("<version>(.*)</version>").Match(text).Groups[1].ToString(),
-				RepSyncUuid = new Regex("<repSyncUUID>(.*)</repSyncUUID>").Match(text).Groups[1].ToString()
+				Id = new Regex("<id>(.*)</id>").Match(deviceText).Groups[1].ToString(),
+				Name = new Regex("<name>(.*)</name>").Match(deviceText).Groups[1].ToString(),
+				Model = new Regex("<model>(.*)</model>").Match(deviceText).Groups[1].ToString(),
+				System = new Regex("<system>(.*)</system>").Match(deviceText).Groups[1].ToString(),
+				Version = new Regex("<version>(.*)</version>").Match(deviceText).Groups[1].ToString(),
+				RepSyncUuid = new Regex("<repSyncUUID>(.*)</repSyncUUID>").Match(deviceText).Groups[1].ToString()
 			};
 			// Any value containing NULL, in any letter case, is treated as no sync uuid.
 			if (mobileDeviceInformation.RepSyncUuid.ToUpper().Contains("NULL"))
@@ -1362,7 +1362,7 @@ namespace PsrClientLayer.Models
 			if (File.Exists(path))
 			{
 				ProgressTask?.SetProgressInfo(OldMobileSyncWizardViewResource.FileSyncStepReadData, progressStep: true);
-				StringBuilder stringBuilder = new StringBuilder();
+				StringBuilder fileContent = new StringBuilder();
 				char[] buffer = new char[1024];
 				int charsRead = 1024;
 				using (StreamReader streamReader = new StreamReader(path))
@@ -1373,12 +1373,12 @@ namespace PsrClientLayer.Models
 					while (charsRead > 0)
 					{
 						charsRead = streamReader.Read(buffer, 0, 1024);
-						stringBuilder.Append(buffer, 0, charsRead);
+						fileContent.Append(buffer, 0, charsRead);
 					}
 				}
 
 				ProgressTask?.ProgressStep();
-				SyncV7Xml(stringBuilder.ToString());
+				SyncV7Xml(fileContent.ToString());
 			}
 			else
 			{
