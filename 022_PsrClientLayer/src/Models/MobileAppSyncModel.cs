@@ -882,7 +882,7 @@ namespace PsrClientLayer.Models
 			JalrotorOldAppMatching formMatching = Session.DataHandler.GetOldAppMatchingFromPsrId(formPsrId, JalrotorEntityObjectType.EntityObjectTypeFormular);
 			// An unknown form falls back to BaseFormular. When neither exists, the entry is
 			// skipped.
-			Guid? formId = ((formMatching != null) ? new Guid?(formMatching.DataId) : BaseFormular);
+			Guid? formId = ((formMatching != null) ? formMatching.DataId : BaseFormular);
 			if (!formId.HasValue)
 			{
 				return;
