@@ -515,7 +515,7 @@ namespace PsrClientLayer.Models
 				case JalrotorContainerItemType.ContainerItemList:
 					// The device stores the selected index, not the text. A value that is not in
 					// the list gives -1, which is sent as 0, the first entry.
-					fieldValue = (item.ListItems ?? new List<string>()).FindIndex((string x) => x == item.Value).ToString();
+					fieldValue = (item.ListItems ?? new List<string>()).FindIndex(x => x == item.Value).ToString();
 					if (fieldValue == "-1")
 					{
 						fieldValue = "0";
@@ -558,7 +558,7 @@ namespace PsrClientLayer.Models
 			// name.
 			if (isPasswordField && additionalData != null)
 			{
-				mobileAdditionalDataField = additionalData.FieldDatas.FirstOrDefault((MobileAdditionalDataField f) => f.FieldName == item.Name);
+				mobileAdditionalDataField = additionalData.FieldDatas.FirstOrDefault(f => f.FieldName == item.Name);
 			}
 
 			builder.Append($"<Field uuid=\"{appUuid}\" psrID=\"{psrId}\" name=\"{XmlEncode(item.Name)}\" changeDate=\"{item.TimeStamp:ddMMyyyyHHmmss}\">");
@@ -627,7 +627,7 @@ namespace PsrClientLayer.Models
 			JalrotorOldAppMatching policyMatching = null;
 			if (policyId.HasValue)
 			{
-				policyMatching = _formMatchings.FirstOrDefault((JalrotorOldAppMatching m) => m.DataId == policyId);
+				policyMatching = _formMatchings.FirstOrDefault(m => m.DataId == policyId);
 				if (policyMatching == null)
 				{
 					JalrotorPolicy policy = Session.PolicyHandler.GetPolicy(policyId.Value);
@@ -679,7 +679,7 @@ namespace PsrClientLayer.Models
 			JalrotorOldAppMatching formMatching = null;
 			if (formId.HasValue)
 			{
-				formMatching = _formMatchings.FirstOrDefault((JalrotorOldAppMatching m) => m.DataId == formId);
+				formMatching = _formMatchings.FirstOrDefault(m => m.DataId == formId);
 				if (formMatching == null)
 				{
 					JalrotorContainer container = Session.ContainerHandler.GetContainer(formId.Value);
@@ -714,13 +714,13 @@ namespace PsrClientLayer.Models
 		/// </summary>
 		private void ExportOrganisationUnit(Guid organisationUnitId, StringBuilder builder)
 		{
-			JalrotorOldAppMatching folderMatching = _ouMatchings.FirstOrDefault((JalrotorOldAppMatching m) => m.DataId == organisationUnitId);
+			JalrotorOldAppMatching folderMatching = _ouMatchings.FirstOrDefault(m => m.DataId == organisationUnitId);
 			if (folderMatching == null)
 			{
 				// Built separately so that the parent folders, which are appended to the Folders
 				// section during the recursion below, come before this folder there.
 				StringBuilder folderBuilder = new StringBuilder();
-				OrganisationUnitNode organisationUnitNode = SingletonOrganisationUnitNodesList.GetInstance(SessionId).GetAllNodes().FirstOrDefault((OrganisationUnitNode n) => n.OrganisationUnit.Id == organisationUnitId);
+				OrganisationUnitNode organisationUnitNode = SingletonOrganisationUnitNodesList.GetInstance(SessionId).GetAllNodes().FirstOrDefault(n => n.OrganisationUnit.Id == organisationUnitId);
 				if (organisationUnitNode == null)
 				{
 					return;
@@ -909,7 +909,7 @@ namespace PsrClientLayer.Models
 				}
 
 				Guid defaultOrganisationUnitTemplateGroupId = Session.TemplateHandler.GetDefaultOrganisationUnitTemplateGroupId(dataId);
-				List<DataRightTemplateBinding> dataRightTemplates = Session.TemplateHandler.GetHierarchyDataRightTemplate(dataId, JalrotorEntityObjectType.EntityObjectTypeGroup, formId.Value, defaultOrganisationUnitTemplateGroupId).Select((JalrotorDataRightTemplate d) => new DataRightTemplateBinding(d)).ToList();
+				List<DataRightTemplateBinding> dataRightTemplates = Session.TemplateHandler.GetHierarchyDataRightTemplate(dataId, JalrotorEntityObjectType.EntityObjectTypeGroup, formId.Value, defaultOrganisationUnitTemplateGroupId).Select(d => new DataRightTemplateBinding(d)).ToList();
 				string sLastError = string.Empty;
 				try
 				{
@@ -1030,10 +1030,10 @@ namespace PsrClientLayer.Models
 			JalrotorContainerItemType fieldType = GetV8FieldType(oldType, oldName, isUrl, isEmail, isTelfon);
 			// The type 6 fallback matches by label alone, because type 6 maps to PasswordMemo
 			// only, while the stored field may be a plain Memo.
-			ContainerItemBinding containerItemBinding = containerBinding.ContainerItems.FirstOrDefault((ContainerItemBinding f) => f.ContainerItem.ContainerItemType == fieldType && f.ContainerItem.Name == fieldLable);
+			ContainerItemBinding containerItemBinding = containerBinding.ContainerItems.FirstOrDefault(f => f.ContainerItem.ContainerItemType == fieldType && f.ContainerItem.Name == fieldLable);
 			if (containerItemBinding == null && oldType == "6")
 			{
-				containerItemBinding = containerBinding.ContainerItems.FirstOrDefault((ContainerItemBinding f) => f.ContainerItem.Name == fieldLable);
+				containerItemBinding = containerBinding.ContainerItems.FirstOrDefault(f => f.ContainerItem.Name == fieldLable);
 			}
 
 			if (containerItemBinding != null)
@@ -1060,7 +1060,7 @@ namespace PsrClientLayer.Models
 			bool isEmail = GetBoolValue(fieldNode.SelectSingleNode("fieldIsEmail")?.InnerText);
 			bool isTelfon = GetBoolValue(fieldNode.SelectSingleNode("fieldIsTelefon")?.InnerText);
 			bool isUrl = GetBoolValue(fieldNode.SelectSingleNode("fieldIsURL")?.InnerText);
-			MobileAdditionalDataField mobileAdditionalDataField = additionalData.FieldDatas.FirstOrDefault((MobileAdditionalDataField f) => f.FieldName == fieldLable);
+			MobileAdditionalDataField mobileAdditionalDataField = additionalData.FieldDatas.FirstOrDefault(f => f.FieldName == fieldLable);
 			if (mobileAdditionalDataField == null)
 			{
 				mobileAdditionalDataField = new MobileAdditionalDataField
@@ -1076,15 +1076,15 @@ namespace PsrClientLayer.Models
 			// Only fields that are new (empty id) or older than the device change date are
 			// overwritten. A null changeDate makes the comparison false, so only new fields match
 			// then.
-			ContainerItemBinding containerItemBinding = containerBinding.ContainerItems.FirstOrDefault((ContainerItemBinding f) => (f.ContainerItem.Id == Guid.Empty || f.ContainerItem.TimeStamp < changeDate) && f.ContainerItem.ContainerItemType == fieldType && f.ContainerItem.Name == fieldLable);
+			ContainerItemBinding containerItemBinding = containerBinding.ContainerItems.FirstOrDefault(f => (f.ContainerItem.Id == Guid.Empty || f.ContainerItem.TimeStamp < changeDate) && f.ContainerItem.ContainerItemType == fieldType && f.ContainerItem.Name == fieldLable);
 			if (containerItemBinding == null && oldType == "6")
 			{
-				containerItemBinding = containerBinding.ContainerItems.FirstOrDefault((ContainerItemBinding f) => (f.ContainerItem.Id == Guid.Empty || f.ContainerItem.TimeStamp < changeDate) && f.ContainerItem.Name == fieldLable);
+				containerItemBinding = containerBinding.ContainerItems.FirstOrDefault(f => (f.ContainerItem.Id == Guid.Empty || f.ContainerItem.TimeStamp < changeDate) && f.ContainerItem.Name == fieldLable);
 			}
 
 			// A field is created only when no field carries this label at all. A field with the
 			// same label but a newer timestamp or another type is left unchanged.
-			if (containerItemBinding == null && containerBinding.ContainerItems.All((ContainerItemBinding f) => f.ContainerItem.Name != fieldLable))
+			if (containerItemBinding == null && containerBinding.ContainerItems.All(f => f.ContainerItem.Name != fieldLable))
 			{
 				JalrotorContainerItem newItem = Session.ContainerHandler.InitContainerItem(fieldType);
 				newItem.Name = fieldLable;
@@ -1267,7 +1267,7 @@ namespace PsrClientLayer.Models
 			CurrentTypeActual = 0;
 			ProgressTask?.Foreach(containers, ExportPassword, new ProgressLoopBehaviour<JalrotorContainer>
 			{
-				DataProgressInfoSelector = (JalrotorContainer x) => string.Format(OldMobileSyncWizardViewResource.SubStepExportPassword, x.DataName()),
+				DataProgressInfoSelector = x => string.Format(OldMobileSyncWizardViewResource.SubStepExportPassword, x.DataName()),
 				HandleLoopException = false
 			});
 			// These sections are filled as a side effect of ExportPassword, so they must be
