@@ -236,7 +236,7 @@ namespace PsrClientLayer.Models
                         PsrAction.ConvertDiscoveryServiceEntries,
                         PsrActionType.None,
                         this.Session.SessionId,
-                        new Action<int>((tokenId) => this.Session.WebViewerHandler.StartWebViewerExport(this.UsedFilter, options.InactiveLogoutSeconds, tokenId, options.IsOldExport, options.DisplayedDataCount, encryptedOrganisationUnitPrivateKey, encryptedPassword)),
+                        (tokenId) => this.Session.WebViewerHandler.StartWebViewerExport(this.UsedFilter, options.InactiveLogoutSeconds, tokenId, options.IsOldExport, options.DisplayedDataCount, encryptedOrganisationUnitPrivateKey, encryptedPassword),
                         true,
                         this.OnProgressFinished,
                         this.OnProgressException,
