@@ -13,7 +13,7 @@ namespace PsrClientLayer.Models
         public PasswordResetPreviewModel(bool isQuickView) : base(isQuickView)
         {
             ResetPasswords = new AddRangeObservableCollection<JalrotorContainer>();
-            IsFooterVisible = (bool)(Session?.OptionHandler.GetBoolOption("DisplayFooterArea") ?? false);
+            IsFooterVisible = Session?.OptionHandler.GetBoolOption("DisplayFooterArea") ?? false;
         }
 
         public AddRangeObservableCollection<JalrotorContainer> ResetPasswords { get; }

@@ -47,7 +47,7 @@ public class StressTestMainWindowModel : IDisposable
 
         // Only Warning and above are forwarded to the central log. Lower levels stay with the
         // matching session.
-        if ((int)e.EscalationLevel >= (int)EscalationLevels.WarningMessage)
+        if (e.EscalationLevel >= EscalationLevels.WarningMessage)
         {
             PsrTrace.ReportMessage(null, e.Message, escalationLevel: e.EscalationLevel, category: e.Category);
         }
