@@ -93,10 +93,10 @@ public class PasswordCompareModel : PsrBindableBase
         DbPasswordContainerBindingList = new List<DbPasswordContainerBindingHelper>();
         foreach (var container in dbContainerList)
         {
-            var temp = new ContainerBinding(SessionId, container, null, false, true, true, false, false);
+            var containerBinding = new ContainerBinding(SessionId, container, null, false, true, true, false, false);
             var binding = new DbPasswordContainerBindingHelper()
             {
-                ContainerBinding = temp,
+                ContainerBinding = containerBinding,
                 Id = DbPasswordContainerBindingList.Count + 1
             };
             DbPasswordContainerBindingList.Add(binding);

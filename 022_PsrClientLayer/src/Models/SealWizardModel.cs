@@ -87,8 +87,8 @@ namespace PsrClientLayer.Models {
 					foreach (var objectRight in objectSystemRights.Where(l => l.LegitimateId != Guid.Empty)) {
 						if (SealMembers.Any(sm => sm.LegitimateId == objectRight.LegitimateId)) {
 							if (objectRight.SealId != null) {
-								foreach (var enumerable in SealMembers.Where(sm => sm.LegitimateId == objectRight.LegitimateId)) {
-									enumerable.IsSealed = true;
+								foreach (var sealMember in SealMembers.Where(sm => sm.LegitimateId == objectRight.LegitimateId)) {
+									sealMember.IsSealed = true;
 								}
 							}
 						} else {

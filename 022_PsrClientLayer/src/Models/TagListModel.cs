@@ -61,13 +61,13 @@ namespace PsrClientLayer.Models
             if (jalrotorTag == null)
                 return;
 
-            this.TagsList.TryGetValue(jalrotorTag.Id, out TagBinding tmp);
-            if (tmp == null)
+            this.TagsList.TryGetValue(jalrotorTag.Id, out TagBinding tagBinding);
+            if (tagBinding == null)
                 return;
 
             // Swaps the tag inside the existing binding, so the binding instance and its usage
             // values stay the same; unknown ids are ignored.
-            tmp.Tag = jalrotorTag;
+            tagBinding.Tag = jalrotorTag;
         }
 
         private void OnTagRemoved(JalrotorTag jalrotorTag)
