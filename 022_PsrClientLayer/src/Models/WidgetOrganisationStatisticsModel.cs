@@ -87,7 +87,7 @@ namespace PsrClientLayer.Models
                             ArgumentDataMember = Global.EntityObjectTypePassword,
                             Value = t.Result
                         };
-                        List<WidgetChartPoint> list = new List<WidgetChartPoint>
+                        List<WidgetChartPoint> newPoints = new List<WidgetChartPoint>
                         {
                             widgetChartPoint
                         };
@@ -95,7 +95,7 @@ namespace PsrClientLayer.Models
                         // Concat builds a new sequence on top of the old one. Reassigning the
                         // property is what raises the change, and the first point is appended to
                         // the empty list set in RefreshWidgetChartPoints.
-                        WidgetChartPoints = WidgetChartPoints.Concat(list);
+                        WidgetChartPoints = WidgetChartPoints.Concat(newPoints);
 
                         RefreshWidgetChartPointsAction?.Invoke();
                     }
@@ -177,12 +177,12 @@ namespace PsrClientLayer.Models
                             ArgumentDataMember = Global.EntityObjectTypeDocument,
                             Value = t.Result
                         };
-                        List<WidgetChartPoint> list = new List<WidgetChartPoint>
+                        List<WidgetChartPoint> newPoints = new List<WidgetChartPoint>
                         {
                             widgetChartPoint
                         };
 
-                        WidgetChartPoints = WidgetChartPoints.Concat(list);
+                        WidgetChartPoints = WidgetChartPoints.Concat(newPoints);
                         RefreshWidgetChartPointsAction?.Invoke();
                     }
                 }, TaskScheduler.FromCurrentSynchronizationContext());
@@ -305,12 +305,12 @@ namespace PsrClientLayer.Models
                             ArgumentDataMember = Global.EntityObjectTypeSeal,
                             Value = s.Result
                         };
-                        List<WidgetChartPoint> list = new List<WidgetChartPoint>
+                        List<WidgetChartPoint> newPoints = new List<WidgetChartPoint>
                         {
                             widgetChartPoint
                         };
 
-                        WidgetChartPoints = WidgetChartPoints.Concat(list);
+                        WidgetChartPoints = WidgetChartPoints.Concat(newPoints);
                         RefreshWidgetChartPointsAction?.Invoke();
                     }
                 }, TaskScheduler.FromCurrentSynchronizationContext());
