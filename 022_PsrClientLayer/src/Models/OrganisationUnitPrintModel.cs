@@ -94,9 +94,9 @@ namespace PsrClientLayer.Models
                 listPrintExtendedCellHelper.Add(new PrintExtendedCellHelper(Language.PrintBaseViewResource.ValidUntil, organisationUnit.ValidTimeStamp.ToString()));
             }
 
-            IEnumerable<JalrotorDataRight> dataRight = RightHelper.GetLegitimateDataRights(SessionId, organisationUnit.Id);
+            IEnumerable<JalrotorDataRight> dataRights = RightHelper.GetLegitimateDataRights(SessionId, organisationUnit.Id);
             string rights = string.Empty;
-            foreach (JalrotorDataRight jalrotorDataRight in dataRight)
+            foreach (JalrotorDataRight jalrotorDataRight in dataRights)
             {
                 // The separator goes in before every entry except the first, giving "A; B; C" with
                 // no trailing separator.
