@@ -16,12 +16,12 @@ namespace PsrClientLayer.Extensions
         throw new ArgumentNullException(nameof (items));
       if (predicate == null)
         throw new ArgumentNullException(nameof (predicate));
-      int num = 0;
-      foreach (T obj in items)
+      int index = 0;
+      foreach (T item in items)
       {
-        if (predicate(obj))
-          return num;
-        ++num;
+        if (predicate(item))
+          return index;
+        ++index;
       }
       return -1;
     }
@@ -31,7 +31,7 @@ namespace PsrClientLayer.Extensions
     /// </summary>
     public static int IndexOf<T>(this IEnumerable<T> items, T item)
     {
-      return items.FindIndex<T>(i => EqualityComparer<T>.Default.Equals(item, i));
+      return items.FindIndex(i => EqualityComparer<T>.Default.Equals(item, i));
     }
   }
 }
