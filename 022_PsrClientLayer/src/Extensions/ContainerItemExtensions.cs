@@ -402,11 +402,11 @@ namespace PsrClientLayer.Extensions
     {
       if (item == null || !item.IsPasswordItem())
         return false;
-      IEnumerable<JalrotorDataRight> source = HandlerManager.GetSession(sessionId)?.RightHandler.GetLegitimateDataRights(item.Id);
+      IEnumerable<JalrotorDataRight> legitimateDataRights = HandlerManager.GetSession(sessionId)?.RightHandler.GetLegitimateDataRights(item.Id);
       IEnumerable<Guid> userRoleIds = HandlerManager.GetSession(sessionId)?.RoleHandler.GetCurrendUserRoles().Select(r => r.Id);
       // Counts only rights held by the current user directly or through one of their roles, and
       // only those carrying a seal.
-      return source != null && source.Any(dr => (dr.LegitimateId == CurrentSession.User.Id || userRoleIds != null && userRoleIds.Contains<Guid>(dr.LegitimateId)) && dr.SealId.HasValue);
+      return legitimateDataRights != null && legitimateDataRights.Any(dr => (dr.LegitimateId == CurrentSession.User.Id || userRoleIds != null && userRoleIds.Contains(dr.LegitimateId)) && dr.SealId.HasValue);
     }
 
     public static bool IsSealedAndSealNotBrokenForCurrentUser(
