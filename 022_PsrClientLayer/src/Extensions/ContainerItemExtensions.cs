@@ -300,14 +300,14 @@ namespace PsrClientLayer.Extensions
           case JalrotorContainerItemType.ContainerItemDate:
             if (string.IsNullOrWhiteSpace(value))
             {
-              item.ValueDate = new DateTime?();
+              item.ValueDate = null;
               item.Value = null;
               break;
             }
             DateTime dateResult;
             if (DateTime.TryParse(value, out dateResult))
             {
-              item.ValueDate = new DateTime?(dateResult);
+              item.ValueDate = dateResult;
               item.Value = null;
             }
             else
@@ -322,13 +322,13 @@ namespace PsrClientLayer.Extensions
             Decimal decimalResult;
             if (string.IsNullOrWhiteSpace(value))
             {
-              item.ValueDecimal = new Decimal?();
+              item.ValueDecimal = null;
               item.Value = null;
               break;
             }
             if (Decimal.TryParse(value, out decimalResult))
             {
-              item.ValueDecimal = new Decimal?(decimalResult);
+              item.ValueDecimal = decimalResult;
               item.Value = null;
               break;
             }
@@ -338,7 +338,7 @@ namespace PsrClientLayer.Extensions
           case JalrotorContainerItemType.ContainerItemInt:
             if (string.IsNullOrWhiteSpace(value))
             {
-              item.ValueInt = new int?();
+              item.ValueInt = null;
               item.Value = null;
               break;
             }
@@ -347,7 +347,7 @@ namespace PsrClientLayer.Extensions
             // item into text.
             if (int.TryParse(value, out intResult))
             {
-              item.ValueInt = new int?(intResult);
+              item.ValueInt = intResult;
               item.Value = null;
               break;
             }
@@ -441,8 +441,8 @@ namespace PsrClientLayer.Extensions
     public static Guid? GetSealId(this JalrotorContainerItem item, SessionId sessionId)
     {
       if (item == null || !item.IsPasswordItem())
-        return new Guid?();
-      Guid? commonSealId = new Guid?();
+        return null;
+      Guid? commonSealId = null;
       foreach (JalrotorDataRight legitimateDataRight in HandlerManager.GetSession(sessionId).RightHandler.GetLegitimateDataRights(item.Id))
       {
         if (!commonSealId.HasValue)
@@ -460,7 +460,7 @@ namespace PsrClientLayer.Extensions
           // A second, different seal id makes the result ambiguous, so null is returned.
           if ((commonSealId.HasValue != rightSealId.HasValue ? 1 : (commonSealId.HasValue ? (commonSealId.GetValueOrDefault() != rightSealId.GetValueOrDefault() ? 1 : 0) : 0)) != 0)
           {
-            return new Guid?();
+            return null;
           }
         }
       }
