@@ -22,7 +22,7 @@ namespace PsrClientLayer.BindingObjects
 		{
 			// SearchList may be null. The null-conditional keeps the collection empty instead of
 			// throwing.
-			List<ListFilterObjectContentBinding> collection = listFilterGroupContent.SearchList?.Select((ListFilterObjectContent dataObject) => new ListFilterObjectContentBinding(dataObject))?.ToList();
+			List<ListFilterObjectContentBinding> collection = listFilterGroupContent.SearchList?.Select(dataObject => new ListFilterObjectContentBinding(dataObject))?.ToList();
 			ContentBindings = new AddRangeObservableCollection<ListFilterObjectContentBinding>();
 			if (collection != null)
 			{
@@ -43,7 +43,7 @@ namespace PsrClientLayer.BindingObjects
 		/// </summary>
 		private void OnCollectionChanged(Object sender, NotifyCollectionChangedEventArgs e)
 		{
-			((ListFilterGroupContent)FilterGroup).SearchList = ContentBindings.Select((ListFilterObjectContentBinding l) => l.ListFilterObject).ToList();
+			((ListFilterGroupContent)FilterGroup).SearchList = ContentBindings.Select(l => l.ListFilterObject).ToList();
 		}
 
 		/// <summary>
@@ -68,7 +68,7 @@ namespace PsrClientLayer.BindingObjects
 				contentBinding.ListFilterObject.SearchTags = false;
 				contentBinding.ListFilterObject.SearchOrganisationUnits = false;
 				contentBinding.ListFilterObject.Search = string.Empty;
-				contentBinding.ListFilterObject.FilterActive = new Boolean?(false);
+				contentBinding.ListFilterObject.FilterActive = false;
 			}
 		}
 
