@@ -18,7 +18,7 @@ namespace PsrClientLayer.BindingObjects
         public ListFilterGroupDocumentExtensionBinding(ListFilterGroupDocumentExtension listFilterGroupContent) : base(listFilterGroupContent)
         {
             // SearchList may be null, which leaves the bound collection empty.
-            var extensionBindings = ((ListFilterGroupForStringListsOfListFilterObjectDocumentExtension7IwbwvkT)listFilterGroupContent).SearchList?.Select(dataObject => new ListFilterObjectDocumentExtensionBinding(dataObject))?.ToList();
+            var extensionBindings = listFilterGroupContent.SearchList?.Select(dataObject => new ListFilterObjectDocumentExtensionBinding(dataObject))?.ToList();
             ExtensionBindings = new AddRangeObservableCollection<ListFilterObjectDocumentExtensionBinding>();
 
             if (extensionBindings != null)
@@ -37,7 +37,7 @@ namespace PsrClientLayer.BindingObjects
         /// Each change replaces SearchList with a new list taken from the bindings, preserving
         /// their order.
         /// </summary>
-        private void OnCollectionChanged(Object sender, NotifyCollectionChangedEventArgs e) => ((ListFilterGroupForStringListsOfListFilterObjectDocumentExtension7IwbwvkT)(ListFilterGroupDocumentExtension)FilterGroup).SearchList = ExtensionBindings.Select(l => l.ListFilterObject).ToList();
+        private void OnCollectionChanged(Object sender, NotifyCollectionChangedEventArgs e) => ((ListFilterGroupDocumentExtension)FilterGroup).SearchList = ExtensionBindings.Select(l => l.ListFilterObject).ToList();
 
         /// <summary>
         /// Switches off AND linking and resets every extension filter to an empty, inactive search.

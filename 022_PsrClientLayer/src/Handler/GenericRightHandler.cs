@@ -877,7 +877,7 @@ namespace PsrClientLayer.Handler
                 SetOrderForRightChanges();
             }
 
-            var dataType = ((Object)_data).GetType();
+            var dataType = _data.GetType();
 
             if (dataType == typeof(JalrotorContainer))
             {

@@ -598,7 +598,7 @@ namespace PsrClientLayer.Handler
 
             // The private key is recovered by decrypting the data rights with the current user's
             // key. A missing key or a failed decryption counts as missing rights.
-            var privateKey = ((ClientConnectionBase)Connection).CurrentUserKey?.DecryptDataRight(dataRights);
+            var privateKey = Connection.CurrentUserKey?.DecryptDataRight(dataRights);
 
             if (privateKey == null)
             {
@@ -631,7 +631,7 @@ namespace PsrClientLayer.Handler
                 throw new JalrotorExceptionRight("Insufficient user rights.", JalrotorExceptionCode.InsufficientUserRights);
             }
 
-            var privateKey = ((ClientConnectionBase)Connection).CurrentUserKey?.DecryptDataRight(dataRights);
+            var privateKey = Connection.CurrentUserKey?.DecryptDataRight(dataRights);
             if (privateKey == null)
             {
                 throw new JalrotorExceptionRight("Insufficient user rights.", JalrotorExceptionCode.InsufficientUserRights);
