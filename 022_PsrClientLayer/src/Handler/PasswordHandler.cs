@@ -257,7 +257,7 @@ namespace PsrClientLayer.Handler
 
             // A new OTP item with a null secret gets an empty string, so the checks below treat it
             // as empty rather than skipping it.
-            foreach (ContainerItemBinding item in password.ContainerItems.Where(x => x.IsOtpItem && ((JalrotorData)x.ContainerItem).Id == Guid.Empty && string.IsNullOrEmpty(x.PasswordValue)))
+            foreach (ContainerItemBinding item in password.ContainerItems.Where(x => x.IsOtpItem && x.ContainerItem.Id == Guid.Empty && string.IsNullOrEmpty(x.PasswordValue)))
             {
                 item.PasswordValue = "";
             }
@@ -282,7 +282,7 @@ namespace PsrClientLayer.Handler
             // by UpdatePassword.
             PsrBehaviours behaviours = new PsrBehaviours(new PsrIncludeBehaviour(new IncludeData[] { default(IncludeData) }));
 
-            ((JalrotorData)password.Container).TimeStamp = DateTime.Now;
+            password.Container.TimeStamp = DateTime.Now;
 
             // Both branches return the binding from the server, but UpdatePassword may return
             // null.
@@ -302,7 +302,7 @@ namespace PsrClientLayer.Handler
                 {
                     // A mandatory OTP secret must be set when the item is new or its value
                     // changed. An existing, unchanged item with an empty buffer passes.
-                    if ((((JalrotorData)item.ContainerItem).Id == Guid.Empty || item.IsPasswordValueChanged) && (string.IsNullOrEmpty(item.PasswordValue)))
+                    if ((item.ContainerItem.Id == Guid.Empty || item.IsPasswordValueChanged) && (string.IsNullOrEmpty(item.PasswordValue)))
                     {
                         nonValidFields += Environment.NewLine + "- " + ExceptionResource.PlausibilityField + " " + string.Format(PasswordEditViewResource.OtpSecretEmptyMandatory, "'" + item.ContainerItem.Name + "'");
                     }
@@ -311,7 +311,7 @@ namespace PsrClientLayer.Handler
                 // A null value skips the Base32 check, because `?.` gives null, not false. Only a
                 // non-empty value that is not Base32 is reported, and then the item's other checks
                 // are skipped.
-                if (item.IsOtpItem && ((((JalrotorData)item.ContainerItem).Id == Guid.Empty || item.IsPasswordValueChanged) && item.PasswordValue?.IsBase32String() == false))
+                if (item.IsOtpItem && ((item.ContainerItem.Id == Guid.Empty || item.IsPasswordValueChanged) && item.PasswordValue?.IsBase32String() == false))
                 {
                     nonValidFields += Environment.NewLine + "- " + ExceptionResource.PlausibilityField + " '" + item.ContainerItem.Name + "' " + ExceptionResource.ContainerItemOtpMustBeBase32Encoded;
                     continue;
@@ -461,7 +461,7 @@ namespace PsrClientLayer.Handler
             // again. Unchanged items keep their stored ciphertext and get no new key.
             foreach (ContainerItemBinding item in password.ContainerItems.Where(i =>
                 i.IsEncrypted && ((i.PasswordValue != null && i.IsPasswordValueChanged) ||
-                                  ((JalrotorData)i.ContainerItem).Id == Guid.Empty)))
+                                  i.ContainerItem.Id == Guid.Empty)))
             {
                 // A key already on the binding is reused, so saving again after a failed attempt
                 // does not encrypt the value a second time.
@@ -591,7 +591,7 @@ namespace PsrClientLayer.Handler
             foreach (ContainerItemBinding item in password.ContainerItems.Where(i =>
                 (i.ContainerItem.IsPasswordItem() || i.ContainerItem.ContainerItemType == JalrotorContainerItemType.ContainerItemOtp) &&
                 ((i.PasswordValue != null && i.IsPasswordValueChanged) ||
-                 ((JalrotorData)i.ContainerItem).Id == Guid.Empty)))
+                 i.ContainerItem.Id == Guid.Empty)))
             {
                 if (item.PrivateKey == null)
                 {
@@ -672,7 +672,7 @@ namespace PsrClientLayer.Handler
             // Names of unsaved items are taken before the update, because after it they have
             // server Ids and can no longer be told apart. They are used to add parent rights
             // below.
-            List<string> newItems = password.ContainerItems.Where(i => ((JalrotorData)i.ContainerItem).Id == Guid.Empty).Select(i => i.ContainerItem.Name).ToList();
+            List<string> newItems = password.ContainerItems.Where(i => i.ContainerItem.Id == Guid.Empty).Select(i => i.ContainerItem.Name).ToList();
 
             GetAndPreparePrivateKeys(password);
 
@@ -692,7 +692,7 @@ namespace PsrClientLayer.Handler
 
             // A null container or an empty Id means the update failed, and null is returned
             // instead of the binding.
-            if (password.Container == null || ((JalrotorData)password.Container).Id == Guid.Empty)
+            if (password.Container == null || password.Container.Id == Guid.Empty)
             {
                 return null;
             }
