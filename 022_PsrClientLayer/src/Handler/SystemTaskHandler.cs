@@ -48,9 +48,7 @@ namespace PsrClientLayer.Handler
         task.IntervalData = interval.GetIntervalConfiguration();
       }
 
-      var test = this.Connection.SystemTaskOperations.AddSystemTask(task);
-
-      return test;
+      return this.Connection.SystemTaskOperations.AddSystemTask(task);
     }
 
     public void UpdateSystemTask(SystemTaskBase task)
