@@ -45,13 +45,13 @@ public class SingletonTagsList : PsrBindableBase
 
             // Loading runs outside the lock, so two first readers may both query the server; only
             // the first result to enter the lock is kept.
-            var tmp = LoadTagsList();
+            var loadedTags = LoadTagsList();
             lock (TagsSynclock)
             {
                 if (_tagsList == null)
                 {
                     _tagsList = new ObservableDictionary<Guid, TagBinding>();
-                    _tagsList.AddRange(tmp);
+                    _tagsList.AddRange(loadedTags);
                 }
             }
 
