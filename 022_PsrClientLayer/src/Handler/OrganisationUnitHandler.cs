@@ -17,7 +17,6 @@ using PsrClientLayer.Singletons;
 using PsrClientLayer.Utils;
 using AlleLio;
 using QuaveVia.PsrService;
-using PsrClientLib;
 using PsrSsoLib;
 using PsrKeyLib;
 using TorsaRo.PBKDF2;
