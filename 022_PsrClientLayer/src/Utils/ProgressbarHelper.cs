@@ -328,7 +328,7 @@ namespace PsrClientLayer.Utils
         /// <summary>
         /// Gets from the exception if it is a <see cref="JalrotorExceptionRemoteConnectionInMigrationMode"/>,
         /// JalrotorExceptionConnectionBlockedByDatabaseFirewall, JalrotorExceptionDatabaseNotActivated, JalrotorExceptionSessionTimeout,
-        /// TimeoutException or ExceptionCode 110001.
+        /// TimeoutException or ExceptionCode ConnectionToServerDown.
         /// </summary>
         /// <param name="e">exception</param>
         /// <returns>Returns true if it is an exception for server connection problems, otherwise false</returns>
