@@ -11,11 +11,11 @@ namespace PsrClientLayer.Extensions
         /// </summary>
         public static T ParseAttributeValue<T>(this IDictionary<string, string> dict, string propertyName, Func<string, T> converter)
         {
-            dict.TryGetValue(propertyName, out string str);
-            if (string.IsNullOrWhiteSpace(str))
+            dict.TryGetValue(propertyName, out string value);
+            if (string.IsNullOrWhiteSpace(value))
                 return default(T);
 
-            return converter(str);
+            return converter(value);
         }
     }
 }
