@@ -20,13 +20,13 @@ namespace PsrWpfClient.Wpf.Controls
 
         public DragDropListView()
         {
-            DragEnter += new DragEventHandler(OnListViewDragEnter);
-            Drop += new DragEventHandler(OnListViewDrop);
+            DragEnter += OnListViewDragEnter;
+            Drop += OnListViewDrop;
 
             _dragManager = new ListViewDragDropManager<SSO.SsoScriptConfigListItem>(this);
             _dragManagerConfigItem = new ListViewDragDropManager<SsoConfigItem>(this);
-            _dragManager.ProcessDrop += new EventHandler<ProcessDropEventArgs<SSO.SsoScriptConfigListItem>>(DragManager_ProcessDrop);
-            _dragManagerConfigItem.ProcessDrop += new EventHandler<ProcessDropEventArgs<SsoConfigItem>>(DragManager_ProcessDropConfigItem);
+            _dragManager.ProcessDrop += DragManager_ProcessDrop;
+            _dragManagerConfigItem.ProcessDrop += DragManager_ProcessDropConfigItem;
         }
 
         private void OnListViewDragEnter(object sender, DragEventArgs e)
