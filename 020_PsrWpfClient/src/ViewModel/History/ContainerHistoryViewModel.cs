@@ -246,13 +246,13 @@ namespace PsrWpfClient.ViewModel.History
                         // multiple breaks. In that case the Yes button starts a new request.
                         if (seal.AllowMultiBreak)
                         {
-                            Action evm = () => RequestSealPermission(sealId.Value);
+                            Action requestAgain = () => RequestSealPermission(sealId.Value);
                             JalrotorMessageBoxHelper.ShowDialog(PasswordEditViewResource.SealReleaseExpiredRequestAgain,
                                                            PasswordEditViewResource.SealReleaseExpiredHead,
                                                            MessageBoxButton.YesNo,
                                                            MessageBoxImage.Warning,
                                                            OptionWpfHelper.ApplicationUiScale,
-                                                           evm);
+                                                           requestAgain);
                         }
                         else
                         {
@@ -368,7 +368,7 @@ namespace PsrWpfClient.ViewModel.History
             }
 
             var breakSeal = false;
-            var evm = new Action(() =>
+            var confirmBreakSeal = new Action(() =>
             {
                 breakSeal = true;
             });
@@ -377,7 +377,7 @@ namespace PsrWpfClient.ViewModel.History
                                             PasswordEditViewResource.BreakSealHead,
                                             MessageBoxButton.YesNo,
                                             MessageBoxImage.Information,
-                                            OptionWpfHelper.ApplicationUiScale, evm);
+                                            OptionWpfHelper.ApplicationUiScale, confirmBreakSeal);
 
             return breakSeal;
         }
@@ -691,7 +691,7 @@ namespace PsrWpfClient.ViewModel.History
                 return;
 
             var doRestore = false;
-            var evm = new Action(() =>
+            var confirmRestore = new Action(() =>
             {
                 doRestore = true;
             });
@@ -703,7 +703,7 @@ namespace PsrWpfClient.ViewModel.History
                                         MessageBoxButton.OKCancel,
                                         MessageBoxImage.Question,
                                         OptionWpfHelper.ApplicationUiScale,
-                                        evm);
+                                        confirmRestore);
 
             var item = Model.HistoryType == HistoryType.HistoryTypeDocuments
                 ? HistoryViewResource.HistoryDocument
