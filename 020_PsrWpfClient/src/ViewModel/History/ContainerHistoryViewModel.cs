@@ -368,10 +368,10 @@ namespace PsrWpfClient.ViewModel.History
             }
 
             var breakSeal = false;
-            var confirmBreakSeal = new Action(() =>
+            Action confirmBreakSeal = () =>
             {
                 breakSeal = true;
-            });
+            };
 
             JalrotorMessageBoxHelper.ShowDialog( PasswordEditViewResource.BreakSeal,
                                             PasswordEditViewResource.BreakSealHead,
@@ -691,10 +691,10 @@ namespace PsrWpfClient.ViewModel.History
                 return;
 
             var doRestore = false;
-            var confirmRestore = new Action(() =>
+            Action confirmRestore = () =>
             {
                 doRestore = true;
-            });
+            };
 
             // OK runs the action that sets doRestore. Cancel or closing the dialog leaves it
             // false.

@@ -219,7 +219,7 @@ namespace PsrWpfClient.Wpf.Helper
 							// Tells the sign-on side to reload its data for the current user and
 							// database. It runs through AsyncHelper so the finished handler does
 							// not wait on it.
-							Action action = new Action(() => { PsrSsoIpcLib.IpcSender.RefreshData(CurrentSession.User.UserName, CurrentSession.DatabaseName); });
+							Action action = () => { PsrSsoIpcLib.IpcSender.RefreshData(CurrentSession.User.UserName, CurrentSession.DatabaseName); };
 							AsyncHelper.ExecuteFuncAsync(action);
 						}
 						catch (Exception exc)
