@@ -244,16 +244,15 @@ namespace PsrWpfClient.ViewModel.Dashboard
             {
                 InfoText = DashboardViewResource.WidgetNameTitle
             };
-            var evm = editContent;
             editContent.ConfirmAction = () =>
             {
                 // An unchanged name does not mark the dashboard as edited.
-                if (ActiveWidget.DisplayName == (string)evm.Value)
+                if (ActiveWidget.DisplayName == (string)editContent.Value)
                 {
                     return;
                 }
 
-                ActiveWidget.DisplayName = (string)evm.Value;
+                ActiveWidget.DisplayName = (string)editContent.Value;
                 DashboardChanged(true);
             };
             editContent.SetButtons(MessageBoxButton.OKCancel);
