@@ -18,6 +18,7 @@ using BridaTix.Helpers;
 using PsrWpfClient.ExceptionHandling;
 using PsrWpfClient.Utils;
 using PsrWpfClient.ViewModel.Tag;
+using PsrWpfClient.Wpf.Const;
 using static WelroDex.OptionListDefaults;
 
 namespace PsrWpfClient.ViewModel.Base
@@ -146,9 +147,9 @@ namespace PsrWpfClient.ViewModel.Base
             }
         }
 
-        public int DefaultMinWidth => 280;
+        public int DefaultMinWidth => ConstReadingArea.DefaultWidth;
 
-        public int DefaultMinHeight => 280;
+        public int DefaultMinHeight => ConstReadingArea.DefaultHeight;
 
         public DelegateCommand ReadingAreaRightCommand => _readingAreaRightCommand ??= new DelegateCommand(() => ChangeReadingArea(ShowReadingAreaRight), false);
 
@@ -358,7 +359,7 @@ namespace PsrWpfClient.ViewModel.Base
                 OptionWpfHelper.UpdateOption(typeof(MtoOptionList), OrientationOptionName, _orientationOption?.Category ?? "OptionCategoryDisplay",
                     JalrotorOptionGroup.OptionGroupUserRights, SelectedUiOrientation.ToString(), user.Id);
                 OptionWpfHelper.UpdateOption(typeof(MtoOptionDouble), GridWidthOptionName, null, JalrotorOptionGroup.OptionGroupSystem,
-                    double.IsNaN(ListSize) ? -1 : ListSize, user.Id);
+                    double.IsNaN(ListSize) ? ConstReadingArea.DefaultNaNValue : ListSize, user.Id);
             }
             catch (Exception ex)
             {
