@@ -41,9 +41,9 @@ namespace PsrWpfClient.ViewModel.Wizard
                     return;
 
                 //Collapse tag groups
-                var tagGroup = ((ListFilter)_offlineViewer.UsedFilter).FilterGroups.Where(g => g is ListFilterGroupTag).Cast<ListFilterGroupTag>().FirstOrDefault();
+                var tagGroup = _offlineViewer.UsedFilter.FilterGroups.Where(g => g is ListFilterGroupTag).Cast<ListFilterGroupTag>().FirstOrDefault();
                 if (tagGroup != null)
-                    ((ListFilterGroup)tagGroup).Expanded = false;
+                    tagGroup.Expanded = false;
             }
             else
                 _offlineViewer.MatchListFilter();

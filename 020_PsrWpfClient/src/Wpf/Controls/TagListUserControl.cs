@@ -247,7 +247,7 @@ namespace PsrWpfClient.Wpf.Controls
         {
             var dataTags = DataTags;
             if (dataTags == null) return;
-            if (dataTags.Any(d=> d.TagId == ((JalrotorData)changedTag).Id))
+            if (dataTags.Any(d=> d.TagId == changedTag.Id))
             {
                 CreateTags();
             }

@@ -54,7 +54,7 @@ namespace PsrWpfClient.Wpf.DragDrop
                 return;
             }
 
-            foreach (var i in ((IEnumerable) dropEventArgs.DraggedRows).OfType<TreeListNode>())
+            foreach (var i in dropEventArgs.DraggedRows.OfType<TreeListNode>())
             {
                 TemplateGroupBinding prevGroup = null;
                 TemplateGroupBinding currentGroup = i?.Content as TemplateGroupBinding;
