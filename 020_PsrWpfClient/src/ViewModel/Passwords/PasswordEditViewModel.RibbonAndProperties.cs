@@ -731,7 +731,7 @@ namespace PsrWpfClient.ViewModel.Passwords
                 // Turning this on sets the expiry to one year from now in local time. For example,
                 // a date of 2 March gives 2 March of the next year. Turning it off clears the
                 // expiry.
-                container.ValidTimeStamp = value == false ? null : new DateTime?(DateTime.Now.AddYears(1));
+                container.ValidTimeStamp = value == false ? null : DateTime.Now.AddYears(1);
             }
         }
 
