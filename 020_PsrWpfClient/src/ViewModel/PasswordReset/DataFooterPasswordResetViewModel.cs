@@ -123,8 +123,7 @@ namespace PsrWpfClient.ViewModel.PasswordReset
         private static bool LoadPasswordResetModuleRights()
         {
             OptionsListModel optionsModel = new OptionsListModel();
-            bool hasUserRights = optionsModel.GetBoolOption("UserRightOptionModulPasswordReset");
-            return hasUserRights;
+            return optionsModel.GetBoolOption("UserRightOptionModulPasswordReset");
         }
 
         private bool IsPasswordResetSelected()
