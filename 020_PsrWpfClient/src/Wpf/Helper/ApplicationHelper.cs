@@ -330,8 +330,8 @@ namespace PsrWpfClient.Wpf.Helper
 				// The first five context menu entries (search, new, separator, start all, reset)
 				// are fixed and built in the constructor. Everything from index 5 on was added by
 				// the last load and is removed from the end. Example: 9 items are cut back to 5.
-				var test = ContextMenuItemsPasswordModule.Count;
-				for (int ix = test -1; ix > 4; ix--)
+				var itemCount = ContextMenuItemsPasswordModule.Count;
+				for (int ix = itemCount -1; ix > 4; ix--)
 				{
 					ContextMenuItemsPasswordModule.RemoveAt(ix);
 				}
@@ -365,8 +365,8 @@ namespace PsrWpfClient.Wpf.Helper
             try
             {
 				//clear bevor update
-				var test = ContextMenuItemsApplicationModule.Count;
-				for (int ix = test - 1; ix > 4; ix--)
+				var itemCount = ContextMenuItemsApplicationModule.Count;
+				for (int ix = itemCount - 1; ix > 4; ix--)
 				{
 					ContextMenuItemsApplicationModule.RemoveAt(ix);
 				}
