@@ -8,7 +8,7 @@ namespace PsrWpfClient.Wpf.Controls
 
     internal class MtoRdpControlOnlyForAxMstscLibGeneration : Form
     {
-        private IContainer components = (IContainer)null;
+        private IContainer components = null;
         private AxMsRdpClient6 axMsRdpClient61;
 
         #region constructors
@@ -46,7 +46,7 @@ namespace PsrWpfClient.Wpf.Controls
             this.AutoScaleDimensions = new SizeF(6f, 13f);
             this.AutoScaleMode = AutoScaleMode.Font;
             this.ClientSize = new Size(284, 261);
-            this.Controls.Add((Control)this.axMsRdpClient61);
+            this.Controls.Add(this.axMsRdpClient61);
             this.Name = "MtoRdpControlOnlyForAxMstscLibGeneration";
             this.Text = "MtoRdpControlOnlyForAxMstscLibGeneration";
             this.axMsRdpClient61.EndInit();
