@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Linq;
 using DevExpress.Mvvm.UI.Interactivity;
 using DevExpress.Xpf.Grid;
