@@ -308,7 +308,7 @@ namespace TelneNia.Handler
         private void UpdateDataRightKey(RightHandlerChanges rc, OmDataEntity data, byte[] decryptRightKey)
         {
             // The current organisation-unit user's own entry never gets its key rewritten here.
-            if (data is OmOrganisationUnitUser && ((OmEntityWithGuid)data).Id == rc.LegitimateId)
+            if (data is OmOrganisationUnitUser && data.Id == rc.LegitimateId)
                 return; //do not set own rights
 
             // For users and roles, a null key is stored when IncludeDataRightKey is off.
@@ -337,7 +337,7 @@ namespace TelneNia.Handler
         /// </summary>
         private void SaveInternalDataRights(OmDataEntity data, bool allowSealChange = true)
         {
-            var ownRight = _rightHandler.GetCurrentSessionDataRight(((OmEntityWithGuid)data).Id, OmRights.RightRight); //Modify
+            var ownRight = _rightHandler.GetCurrentSessionDataRight(data.Id, OmRights.RightRight); //Modify
 
             if (ownRight == null)
                 throw new JalrotorExceptionRight("SaveInternalDataRights: Insufficient right",
@@ -420,7 +420,7 @@ namespace TelneNia.Handler
             {
                 if (!allowSealChange)
                 {
-                    var currentRight = _rightHandler.GetLegitimateDataRight(((OmEntityWithGuid)data).Id,
+                    var currentRight = _rightHandler.GetLegitimateDataRight(data.Id,
                         rightChange.LegitimateId, OmRights.RightRead);
                 }
 

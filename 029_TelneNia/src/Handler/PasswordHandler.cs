@@ -159,7 +159,7 @@ namespace TelneNia.Handler
             // step both skip null values, so this makes both of them see the item.
             var emptyOtpItems = password.ContainerItems.Where(
                 x => x.IsOtpItem &&
-                    ((OmEntityWithGuid)x.ContainerItem).Id == Guid.Empty &&
+                    x.ContainerItem.Id == Guid.Empty &&
                     string.IsNullOrEmpty(x.PasswordValue));
 
             foreach (var otpItem in emptyOtpItems)
