@@ -64,10 +64,9 @@ namespace TelneNia.Handler
         public OmOrganisationUnitUser CurrentUser => Connection.User;
 
         /// <summary>
-        /// Casts the user to OmEntityWithGuid, so this throws if the connection's user is not of
-        /// that type.
+        /// Reads the connection's user, so this throws while the connection has no user.
         /// </summary>
-        public Guid CurrentUserId => ((OmEntityWithGuid)Connection.User).Id;
+        public Guid CurrentUserId => Connection.User.Id;
 
         public OmUserKey CurrentUserKey => Connection.UserKey;
 
