@@ -233,7 +233,7 @@ namespace PsrOfflineWpfClient.ViewModel.Documents
             // The removal runs only in the confirmation callback, and it reads SelectedDocument
             // again at that time rather than using the value checked above.
             JalrotorMessageBoxHelper.ShowDialog(string.Format(DocumentListViewResource.DocumentFooterDeleteLinkQuestionMessage,
-                Model.SelectedDocument.Name), DocumentListViewResource.DocumentFooterDeleteLinkQuestionTitle, MessageBoxButton.YesNo, MessageBoxImage.Question, OptionWpfHelper.ApplicationUiScale, (Action)delegate
+                Model.SelectedDocument.Name), DocumentListViewResource.DocumentFooterDeleteLinkQuestionTitle, MessageBoxButton.YesNo, MessageBoxImage.Question, OptionWpfHelper.ApplicationUiScale, delegate
                 {
                     Model.Remove(Model.SelectedDocument);
                 });
@@ -263,7 +263,7 @@ namespace PsrOfflineWpfClient.ViewModel.Documents
 
             JalrotorMessageBoxHelper.ShowDialog(message,
                 DocumentListViewResource.DocumentFooterDeleteAllQuestionTitle, MessageBoxButton.YesNo,
-                MessageBoxImage.Question, OptionWpfHelper.ApplicationUiScale, (Action)delegate
+                MessageBoxImage.Question, OptionWpfHelper.ApplicationUiScale, delegate
                     {
                         Model.RemoveAll();
                     });
