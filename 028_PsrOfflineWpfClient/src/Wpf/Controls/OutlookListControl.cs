@@ -215,7 +215,7 @@ namespace PsrOfflineWpfClient.Wpf.Controls {
 				SortAsc =
 					column.SortOrder == ColumnSortOrder.Ascending
 					? true
-					: column.SortOrder == ColumnSortOrder.Descending ? (bool?)false : null,
+					: column.SortOrder == ColumnSortOrder.Descending ? false : null,
 				IsVisible = column.Visible,
 				Position = column.VisibleIndex,
 			};
