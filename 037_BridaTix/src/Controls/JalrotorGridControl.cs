@@ -22,7 +22,7 @@ namespace BridaTix.Controls
         /// JalrotorGridControl default constructor
         /// </summary>
         public JalrotorGridControl()
-            : base() { Loaded += new RoutedEventHandler(grid_Loaded); }
+            : base() { Loaded += grid_Loaded; }
 
         /// <summary>
         /// Rebuild the grid's restore layout
