@@ -393,7 +393,7 @@ namespace BridaTix.Controls
             if (borderBrush != null)
             {
                 var colorDefinition = borderBrush.Color;
-                colorDefinition.A = (byte)128;
+                colorDefinition.A = 128;
                 borderBrush = new SolidColorBrush(colorDefinition);
             }
 
@@ -426,7 +426,7 @@ namespace BridaTix.Controls
             if (borderBrush != null)
             {
                 var colorDefinition = borderBrush.Color;
-                colorDefinition.A = (byte)128;
+                colorDefinition.A = 128;
                 borderBrush = new SolidColorBrush(colorDefinition);
             }
 
