@@ -608,19 +608,17 @@ namespace BridaTix.Controls
                 return;
             }
 
-            var tags = items;
             // In memory mode, tags the interface reports as new are registered in its in-memory
             // store, so later saving or removal can find them.
             if (WorkingMode == TagControlWorkingMode.WorkingModeMemory)
             {
-                var value = (IList) items;
-                foreach (var dataTag in value.OfType<object>().Where(dataTag => TagActionsInterface.IsNewTag(dataTag)))
+                foreach (var dataTag in items.OfType<object>().Where(dataTag => TagActionsInterface.IsNewTag(dataTag)))
                 {
                     TagActionsInterface.AddInMemoryItem(dataTag);
                 }
             }
 
-            SetTagsRangeToTagListView(tags);
+            SetTagsRangeToTagListView(items);
         }
 
         private void UpdateIsReadonly()
@@ -666,7 +664,7 @@ namespace BridaTix.Controls
             // rebuilt with the editor item appended last.
             if (tags == null || tags.Count <= 0) return;
             TagListView.Items.Clear();
-            foreach (var tag in (IEnumerable)tags)
+            foreach (var tag in tags)
             {
                 TagListView.Items.Add(tag);
             }
