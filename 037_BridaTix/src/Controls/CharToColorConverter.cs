@@ -58,9 +58,7 @@ namespace BridaTix.Controls
         {
             // The value must be a boxed char; any other type, including null, throws an
             // InvalidCastException here.
-            var returnValue = GetLetterColor((char)value);
-
-            return returnValue;
+            return GetLetterColor((char)value);
         }
 
         /// <summary>
