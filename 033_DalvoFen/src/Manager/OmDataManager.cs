@@ -119,8 +119,8 @@ namespace DalvoFen.Manager
                     // ".doc".
                     Expression<Func<T, bool>> predicate = LinqKit.PredicateBuilder.New<T>(false);
                     predicate = ext.Aggregate(predicate,
-                        (current, ext1) =>
-                            current.Or(c => (c as OmContainer).DocumentPath.ToLower().EndsWith(ext1)));
+                        (current, extension) =>
+                            current.Or(c => (c as OmContainer).DocumentPath.ToLower().EndsWith(extension)));
                     // The inner Or predicate is expanded before it is combined, so the nested
                     // LinqKit expression can be translated by Entity Framework.
                     expression = expression.And(predicate.Expand());
