@@ -26,7 +26,7 @@ namespace JalneRio.SyncToServer.ItemHandler
         {
             // Combines every Rights flag into one mask so the server lookup is not narrowed by
             // right type.
-            _allRights = Enum.GetValues(typeof(Rights)).Cast<Rights>().Aggregate((Rights i, Rights i1) => i | i1);
+            _allRights = Enum.GetValues(typeof(Rights)).Cast<Rights>().Aggregate((combined, right) => combined | right);
     }
 
         private void DeleteFinaly(OmDataRight srcItem)
