@@ -92,7 +92,7 @@ namespace PsrOfflineWpfClient.Wpf.Utils
 		{
 			// A grid that is not visible is neither restored nor saved; its layout stays as stored
 			// until the grid is visible when Loaded or ItemsSourceChanged fires.
-			if (Grid.Visibility != Visibility.Visible)
+			if (((UIElement) Grid).Visibility != Visibility.Visible)
 			{
 				return;
 			}
@@ -126,7 +126,7 @@ namespace PsrOfflineWpfClient.Wpf.Utils
 				return;
 			}
 
-			if (Grid.Visibility != Visibility.Visible)
+			if (((UIElement) Grid).Visibility != Visibility.Visible)
 			{
 				return;
 			}
