@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Linq;
 using DevExpress.Mvvm.UI.Interactivity;
 using DevExpress.Xpf.Grid;
@@ -53,7 +54,7 @@ namespace PsrWpfClient.Wpf.DragDrop
                 return;
             }
 
-            foreach (var i in dropEventArgs.DraggedRows.OfType<TreeListNode>())
+            foreach (var i in ((IEnumerable) dropEventArgs.DraggedRows).OfType<TreeListNode>())
             {
                 TemplateGroupBinding prevGroup = null;
                 TemplateGroupBinding currentGroup = i?.Content as TemplateGroupBinding;
