@@ -243,7 +243,7 @@ namespace PsrClientLayer.Models
                     return;
                 // Unchecking clears the selection, so a stale trigger is not reused.
                 if (!value)
-                    SelectedAfterExpiredTrigger = (PasswordResetAfterExpiredTrigger?)null;
+                    SelectedAfterExpiredTrigger = null;
                 else
                     SelectedAfterExpiredTrigger = AfterExpiredTrigger.FirstOrDefault().Key;
             }
@@ -257,7 +257,7 @@ namespace PsrClientLayer.Models
                 if (!SetProperty(ref _triggerAfterRevealedChecked, value))
                     return;
                 if (!value)
-                    SelectedAfterRevealedTrigger = (JalrotorPasswordResetTrigger?)null;
+                    SelectedAfterRevealedTrigger = null;
                 else
                     SelectedAfterRevealedTrigger = AfterRevealedTrigger.FirstOrDefault().Key;
             }
@@ -271,7 +271,7 @@ namespace PsrClientLayer.Models
                 if (!SetProperty(ref _triggerAfterChangedChecked, value))
                     return;
                 if (!value)
-                    SelectedAfterChangedTrigger = (JalrotorPasswordResetTrigger?)null;
+                    SelectedAfterChangedTrigger = null;
                 else
                     SelectedAfterChangedTrigger = AfterChangedTrigger.FirstOrDefault().Key;
             }
@@ -310,7 +310,7 @@ namespace PsrClientLayer.Models
             bool canAddPasswordReset = this.Session?.OptionHandler.GetBoolOption("UserRightOptionCanAddPasswordReset", false, true) ?? false;
             bool canAddFormular = this.Session?.OptionHandler.GetBoolOption("UserRightOptionCanAddFormular", false, true) ?? false;
 
-            PsrBindableBase.RunOnUiThread((Action)(() =>
+            PsrBindableBase.RunOnUiThread(() =>
             {
                 _userCanAddTag = userCanAddTag;
                 OnPropertyChanged("UserCanAddTag");
@@ -323,7 +323,7 @@ namespace PsrClientLayer.Models
                 // Resets are switched on by default exactly when the user has the reset right. The
                 // setter would refuse true otherwise.
                 CreatePasswordReset = canAddPasswordReset;
-            }));
+            });
         }
 
         #region Methods
@@ -600,18 +600,18 @@ namespace PsrClientLayer.Models
         {
             // Property names are gathered per discovered type. When several items share a name,
             // the first item's PropertyNameInfo is kept.
-            var tmpList = new Dictionary<JalrotorDiscoveredAccountSourceType, Dictionary<string, PropertyNameInfo>>();
+            var propertyNamesByType = new Dictionary<JalrotorDiscoveredAccountSourceType, Dictionary<string, PropertyNameInfo>>();
             foreach (var root in DiscoveredItemInfos.OfType<DiscoveredContainerTreeBindingRoot>())
             {
                 var info = DiscoveryServiceListModel.GetAllPropertyNamesOfDiscoveredItem(root.DiscoveredContainer);
 
                 Dictionary<string, PropertyNameInfo> propertyNames;
-                if (tmpList.ContainsKey(root.DiscoveredContainer.DiscoveredType))
-                    propertyNames = tmpList[root.DiscoveredContainer.DiscoveredType];
+                if (propertyNamesByType.ContainsKey(root.DiscoveredContainer.DiscoveredType))
+                    propertyNames = propertyNamesByType[root.DiscoveredContainer.DiscoveredType];
                 else
                 {
                     propertyNames = new Dictionary<string, PropertyNameInfo>();
-                    tmpList.Add(root.DiscoveredContainer.DiscoveredType, propertyNames);
+                    propertyNamesByType.Add(root.DiscoveredContainer.DiscoveredType, propertyNames);
                 }
 
                 foreach (var propertyName in info)
@@ -625,10 +625,9 @@ namespace PsrClientLayer.Models
             // from it.
             ColumNamesByDiscoveredType.Clear();
 
-            foreach (var kvp in tmpList)
+            foreach (var kvp in propertyNamesByType)
             {
-                var colList = kvp.Value.Values.ToList();
-                ColumNamesByDiscoveredType.Add(kvp.Key, colList);
+                ColumNamesByDiscoveredType.Add(kvp.Key, kvp.Value.Values.ToList());
             }
 
             // Listeners are told after the whole map is rebuilt, never partway through.

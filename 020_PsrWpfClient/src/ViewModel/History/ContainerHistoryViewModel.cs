@@ -246,13 +246,13 @@ namespace PsrWpfClient.ViewModel.History
                         // multiple breaks. In that case the Yes button starts a new request.
                         if (seal.AllowMultiBreak)
                         {
-                            Action evm = () => RequestSealPermission(sealId.Value);
+                            Action requestAgain = () => RequestSealPermission(sealId.Value);
                             JalrotorMessageBoxHelper.ShowDialog(PasswordEditViewResource.SealReleaseExpiredRequestAgain,
                                                            PasswordEditViewResource.SealReleaseExpiredHead,
                                                            MessageBoxButton.YesNo,
                                                            MessageBoxImage.Warning,
                                                            OptionWpfHelper.ApplicationUiScale,
-                                                           evm);
+                                                           requestAgain);
                         }
                         else
                         {
@@ -368,16 +368,16 @@ namespace PsrWpfClient.ViewModel.History
             }
 
             var breakSeal = false;
-            var evm = new Action(() =>
+            Action confirmBreakSeal = () =>
             {
                 breakSeal = true;
-            });
+            };
 
             JalrotorMessageBoxHelper.ShowDialog( PasswordEditViewResource.BreakSeal,
                                             PasswordEditViewResource.BreakSealHead,
                                             MessageBoxButton.YesNo,
                                             MessageBoxImage.Information,
-                                            OptionWpfHelper.ApplicationUiScale, evm);
+                                            OptionWpfHelper.ApplicationUiScale, confirmBreakSeal);
 
             return breakSeal;
         }
@@ -691,10 +691,10 @@ namespace PsrWpfClient.ViewModel.History
                 return;
 
             var doRestore = false;
-            var evm = new Action(() =>
+            Action confirmRestore = () =>
             {
                 doRestore = true;
-            });
+            };
 
             // OK runs the action that sets doRestore. Cancel or closing the dialog leaves it
             // false.
@@ -703,7 +703,7 @@ namespace PsrWpfClient.ViewModel.History
                                         MessageBoxButton.OKCancel,
                                         MessageBoxImage.Question,
                                         OptionWpfHelper.ApplicationUiScale,
-                                        evm);
+                                        confirmRestore);
 
             var item = Model.HistoryType == HistoryType.HistoryTypeDocuments
                 ? HistoryViewResource.HistoryDocument
