@@ -242,7 +242,7 @@ namespace PsrClientLayer.Singletons
                 return;
             ouNode.OrganisationUnit = changedOrganisationUnit;
 
-            // Image Cache löschen. #54114
+            // Image Cache löschen.
             Session?.OrganisationUnitHandler.ClearOrganisationUnitImageCache(changedOrganisationUnit.Id);
 
             if (!changedOrganisationUnit.ActiveDirectoryObjektId.HasValue) return;
