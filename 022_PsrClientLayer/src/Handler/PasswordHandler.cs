@@ -50,12 +50,12 @@ namespace PsrClientLayer.Handler
             // negative points. The bands are: up to L1 is level 0, strictly between L1 and L2 is
             // level 1, and L2 or more is level 2. Example with L1=40 and L2=70: 40 gives level 0,
             // 69 gives level 1, 70 gives level 2.
-            MtoOptionInteger level1Option =
+            MtoOptionInteger passwordQualityLevel1 =
                 _optionHandler.GetOption("PasswordQualityLevel1", CurrentSession.GetCurrentUser(SessionId)) as MtoOptionInteger;
-            MtoOptionInteger level2Option =
+            MtoOptionInteger passwordQualityLevel2 =
                 _optionHandler.GetOption("PasswordQualityLevel2", CurrentSession.GetCurrentUser(SessionId)) as MtoOptionInteger;
 
-            if (level1Option == null || level2Option == null)
+            if (passwordQualityLevel1 == null || passwordQualityLevel2 == null)
             {
                 return null;
             }
@@ -64,15 +64,15 @@ namespace PsrClientLayer.Handler
             {
                 return string.Empty;
             }
-            if (qualityPoints <= level1Option.ValueInteger)
+            if (qualityPoints <= passwordQualityLevel1.ValueInteger)
             {
                 return HandlerResource.PasswordQualityLevel0Name;
             }
-            if (qualityPoints > level1Option.ValueInteger && qualityPoints < level2Option.ValueInteger)
+            if (qualityPoints > passwordQualityLevel1.ValueInteger && qualityPoints < passwordQualityLevel2.ValueInteger)
             {
                 return HandlerResource.PasswordQualityLevel1Name;
             }
-            if (qualityPoints >= level2Option.ValueInteger)
+            if (qualityPoints >= passwordQualityLevel2.ValueInteger)
             {
                 return HandlerResource.PasswordQualityLevel2Name;
             }
@@ -86,12 +86,12 @@ namespace PsrClientLayer.Handler
         /// </summary>
         public int GetPasswordQualityLevel(int qualityPoints)
         {
-            MtoOptionInteger level1Option =
+            MtoOptionInteger passwordQualityLevel1 =
                 _optionHandler.GetOption("PasswordQualityLevel1", CurrentSession.GetCurrentUser(SessionId)) as MtoOptionInteger;
-            MtoOptionInteger level2Option =
+            MtoOptionInteger passwordQualityLevel2 =
                 _optionHandler.GetOption("PasswordQualityLevel2", CurrentSession.GetCurrentUser(SessionId)) as MtoOptionInteger;
 
-            if (level1Option == null || level2Option == null)
+            if (passwordQualityLevel1 == null || passwordQualityLevel2 == null)
             {
                 return 0;
             }
@@ -99,15 +99,15 @@ namespace PsrClientLayer.Handler
             {
                 return 0;
             }
-            if (qualityPoints <= level1Option.ValueInteger)
+            if (qualityPoints <= passwordQualityLevel1.ValueInteger)
             {
                 return 1;
             }
-            if (qualityPoints > level1Option.ValueInteger && qualityPoints < level2Option.ValueInteger)
+            if (qualityPoints > passwordQualityLevel1.ValueInteger && qualityPoints < passwordQualityLevel2.ValueInteger)
             {
                 return 2;
             }
-            if (qualityPoints >= level2Option.ValueInteger)
+            if (qualityPoints >= passwordQualityLevel2.ValueInteger)
             {
                 return 3;
             }
