@@ -296,8 +296,17 @@ namespace PsrClientLib
     [DataContract]
     public class Key
     {
-        public Guid Id { get; set; }
+        [DataMember] public Guid Id { get; set; }
 
         public JalrotorRsa Rsa { get; set; }
+
+        /// <summary>
+        /// Carries the key pair through the data contract as its private key bytes, as SerializeableKey does.
+        /// </summary>
+        [DataMember] private byte[] PrivateKey
+        {
+            get => Rsa.PrivateKey;
+            set => Rsa = new JalrotorRsa { PrivateKey = value };
+        }
     }
 }

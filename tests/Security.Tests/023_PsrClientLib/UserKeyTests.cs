@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Runtime.Serialization;
 using System.Text;
 using PsrClientLib;
 using QuaveVia.PsrService;
@@ -54,6 +56,19 @@ namespace Security.Tests.PsrClientLib
 
             Assert.Equal(Secret, userKey.DecryptDataRightWithSealKeyRelease(rights, seal, UserId));
             Assert.Null(userKey.DecryptDataRightWithSealKeyRelease(rights, seal, Guid.NewGuid()));
+        }
+
+        [Fact]
+        public void DataContractRoundTripKeepsTheKeys()
+        {
+            var serializer = new DataContractSerializer(typeof(UserKey));
+            using var stream = new MemoryStream();
+            serializer.WriteObject(stream, new UserKey(UserId, UserRsa));
+            stream.Position = 0;
+
+            var restored = (UserKey)serializer.ReadObject(stream);
+            Assert.Equal(UserId, Assert.Single(restored.Keys).Id);
+            Assert.Equal(Secret, restored.DecryptDataRight(RightFor(UserId, UserRsa.PublicKey, Secret)));
         }
     }
 }
