@@ -101,6 +101,7 @@ namespace PelreTec.Migrations
                         highway_number = c.String(maxLength: 50),
                     })
                 .PrimaryKey(t => t.id)
+                .ForeignKey("dbo.CONSTRUCTION_PROJECT", t => t.construction_project_id)
                 .Index(t => t.construction_project_id);
             
             CreateTable(
@@ -133,6 +134,7 @@ namespace PelreTec.Migrations
                         based_on_boring_sensor_usage = c.Boolean(nullable: false),
                     })
                 .PrimaryKey(t => t.id)
+                .ForeignKey("dbo.ROADSEGMENT", t => t.road_segment_id)
                 .Index(t => t.road_segment_id);
             
             CreateStoredProcedure(
