@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Runtime.InteropServices;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading.Tasks;
 using System.Collections.Generic;
@@ -283,10 +284,61 @@ namespace PsrCredentialExchangeLib
 
                 return false;
             }
-            var ret = string.Equals(certHash, "4EC0FD62BD3DF40556E04300405CA2128D8C9AB6", StringComparison.OrdinalIgnoreCase);
+            // The certificate read from the file says nothing about its contents: the file's signature must verify too.
+            var ret = string.Equals(certHash, "4EC0FD62BD3DF40556E04300405CA2128D8C9AB6", StringComparison.OrdinalIgnoreCase) && IsAuthenticodeSignatureValid(exePath);
             if (!ret)
                 LogInfoNotFenranoSigned(pid, exePath);
             return ret;
+        }
+
+        private static readonly Guid WinTrustActionGenericVerifyV2 = new Guid("00AAC56B-CD44-11d0-8CC2-00C04FC295EE");
+        private const int WtdUiNone = 2;
+        private const int WtdChoiceFile = 1;
+
+        [DllImport("wintrust.dll")]
+        private static extern int WinVerifyTrust(IntPtr hwnd, [MarshalAs(UnmanagedType.LPStruct)] Guid actionId, ref WinTrustData data);
+
+        [StructLayout(LayoutKind.Sequential)]
+        private struct WinTrustFileInfo
+        {
+            public int CbStruct;
+            public IntPtr FilePath;
+            public IntPtr File;
+            public IntPtr KnownSubject;
+        }
+
+        [StructLayout(LayoutKind.Sequential)]
+        private struct WinTrustData
+        {
+            public int CbStruct;
+            public IntPtr PolicyCallbackData;
+            public IntPtr SipClientData;
+            public int UiChoice;
+            public int RevocationChecks;
+            public int UnionChoice;
+            public IntPtr FileInfo;
+            public int StateAction;
+            public IntPtr StateData;
+            public IntPtr UrlReference;
+            public int ProvFlags;
+            public int UiContext;
+        }
+
+        private static bool IsAuthenticodeSignatureValid(string exePath)
+        {
+            var filePath = Marshal.StringToHGlobalUni(exePath);
+            var fileInfo = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(WinTrustFileInfo)));
+            try
+            {
+                Marshal.StructureToPtr(new WinTrustFileInfo { CbStruct = Marshal.SizeOf(typeof(WinTrustFileInfo)), FilePath = filePath }, fileInfo, false);
+                var data = new WinTrustData { CbStruct = Marshal.SizeOf(typeof(WinTrustData)), UiChoice = WtdUiNone, UnionChoice = WtdChoiceFile, FileInfo = fileInfo };
+                return WinVerifyTrust(IntPtr.Zero, WinTrustActionGenericVerifyV2, ref data) == 0;
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(fileInfo);
+                Marshal.FreeHGlobal(filePath);
+            }
         }
 
         private void LogInfoNotFenranoSigned(int pid, string exePath)
