@@ -119,7 +119,7 @@ namespace TelneNia.Handler
         /// </summary>
         public OmDataRight GetCurrentSessionDataRight(Guid dataId, OmRights rights)
         {
-            var dataRight = GetLegitimateDataRight(dataId, Connection.User.Id, OmRights.RightRight);
+            var dataRight = GetLegitimateDataRight(dataId, Connection.User.Id, rights);
 
             if (dataRight != null)
             {
@@ -129,7 +129,7 @@ namespace TelneNia.Handler
             // The first key with an entry wins. If no key has one, null is returned.
             foreach (var userKey in Connection.UserKey.Keys)
             {
-                dataRight = GetLegitimateDataRight(dataId, userKey.Id, OmRights.RightRight);
+                dataRight = GetLegitimateDataRight(dataId, userKey.Id, rights);
                 if (dataRight != null)
                 {
                     break;
