@@ -108,8 +108,9 @@ namespace TelneNia.Model
                 return;
             }
 
-            // Joins the Parameters in list order, for example "Url", "All" becomes "Url;All". An
-            // empty list saves an empty string, which the next load replaces with the defaults.
+            // Joins the Parameters in list order, for example "ContainerItemUrl", "All" becomes
+            // "ContainerItemUrl;All". An empty list saves an empty string, which the next load
+            // replaces with the defaults.
             var newValue = AssignedActions.Aggregate(string.Empty, (current, a) => current + (a.Parameter + ";")).TrimEnd(';');
             if (OptionName.Equals("ClipboardGalleryActions") && _currentClipboardOption != null)
             {
