@@ -623,12 +623,12 @@ namespace PsrOfflineWpfClient.ViewModel.Base
                 }
                 else if (ReadingAreaOrientation.UiOrientationDetailRight.ToString() == _orientationOption.ValueSelectedItem)
                 {
+                    // As above, ListWidth is assigned after ShowReadingAreaRight so that it
+                    // replaces the 0 set there.
+                    ShowReadingAreaRight();
                     ListWidth = optionDouble?.ValueDouble ?? DefaultMinWidth;
                     ListHeight = double.NaN;
-                    // ListWidth is set before the orientation switches, so it does not forward to
-                    // ListSize here. ListSize is therefore assigned explicitly.
                     ListSize = ListWidth;
-                    ShowReadingAreaRight();
                 }
                 else if (ReadingAreaOrientation.UiOrientationDetailBottom.ToString() == _orientationOption.ValueSelectedItem)
                 {
