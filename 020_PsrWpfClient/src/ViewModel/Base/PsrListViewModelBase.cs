@@ -310,10 +310,11 @@ namespace PsrWpfClient.ViewModel.Base
 
                 if (_orientationOption == null || ReadingAreaOrientation.UiOrientationDetailRight.ToString() == _orientationOption.ValueSelectedItem)
                 {
+                    // After ShowReadingAreaRight, whose 0 the stored width then replaces.
+                    ShowReadingAreaRight();
                     ListWidth = optionDouble?.ValueDouble ?? DefaultMinWidth;
                     ListHeight = double.NaN;
                     ListSize = ListWidth;
-                    ShowReadingAreaRight();
                 }
                 else if (ReadingAreaOrientation.UiOrientationDetailDisabled.ToString() == _orientationOption.ValueSelectedItem)
                 {
