@@ -10,6 +10,7 @@ namespace JalrotorWindowLib
     public static class User32
     {
         public const int ERROR_SUCCESS = 0;
+        public const uint GA_ROOT = 2;
 
         [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
         public struct WNDCLASSEX
@@ -37,6 +38,9 @@ namespace JalrotorWindowLib
 
         [DllImport("user32.dll")]
         public static extern IntPtr WindowFromPoint(int x, int y);
+
+        [DllImport("user32.dll")]
+        public static extern IntPtr GetAncestor(IntPtr hWnd, uint gaFlags);
 
         [DllImport("user32.dll", SetLastError = true)]
         public static extern bool DestroyWindow(IntPtr hWnd);

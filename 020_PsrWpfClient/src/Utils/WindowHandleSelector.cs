@@ -23,7 +23,7 @@ namespace PsrWpfClient.Utils {
                 return;
 
             _currentPosition = mousePos;
-            var hwnd = User32.WindowFromPoint(mousePos.X, mousePos.Y);
+            var hwnd = User32.GetAncestor(User32.WindowFromPoint(mousePos.X, mousePos.Y), User32.GA_ROOT);
 
             if (hwnd == _currentHandle)
                 return;
