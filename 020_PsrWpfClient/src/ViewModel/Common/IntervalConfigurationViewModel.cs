@@ -110,7 +110,7 @@ namespace PsrWpfClient.ViewModel.Common
                 case MtoIntervalMinutes minutes:
                     this.SelectedIntervalTypeIndex = 0;
                     this.Interval.ChangeInterval(MtoIntervalMinutes.Copy(minutes));
-                    this.Interval.DayIntervalRepeatDays = minutes.RepeatMinutes;
+                    this.Interval.MinuteIntervalRepeatMinutes = minutes.RepeatMinutes;
                     break;
 
                 case MtoIntervalHours hours:
