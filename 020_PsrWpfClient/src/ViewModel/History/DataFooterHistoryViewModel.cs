@@ -102,10 +102,11 @@ namespace PsrWpfClient.ViewModel.History
                 // shows entries of the previously selected container while the new load runs.
                 Model.SelectedHistoryItem = null;
                 Model.FullHistory = null;
+                Model.History.Clear();
 
                 Model.FullHistory = await Model.LoadAsync(Model.LoadHistory);
 
-                // On an empty or null result History is left as it was, not cleared.
+                // On an empty or null result History stays empty.
                 if (Model.FullHistory == null || Model.FullHistory.Count == 0) return;
                 Model.History.Clear();
                 Model.History.AddRange(Model.FullHistory);
