@@ -90,11 +90,11 @@ namespace PsrWpfClient.ViewModel.Wizard.OldMobileSyncWizard
             {
                 if (Model.SyncWithExistingFile)
                 {
-                    return AlleLio.Language.OldMobileSyncWizardViewResource.FileSyncFolderPath;
+                    return AlleLio.Language.OldMobileSyncWizardViewResource.FileSyncFilePath;
                 }
                 else
                 {
-                    return AlleLio.Language.OldMobileSyncWizardViewResource.FileSyncFilePath;
+                    return AlleLio.Language.OldMobileSyncWizardViewResource.FileSyncFolderPath;
                 }
             }
         }
