@@ -48,9 +48,9 @@ namespace PsrClientLayer.BindingObjects
             var usernameItem = container.Items.FirstOrDefault(i => i.ContainerItemType == JalrotorContainerItemType.ContainerItemUserName);
             var username     = usernameItem?.GetValueAsString();
 
-            // Takes the first encrypted item as the password. The formatted text names the
-            // application and is passed with the InfoMedium logbook level.
-            var passwordItem = container.Items.FirstOrDefault(i => i.IsEncrypted());
+            // Takes the first password item as the password; an OTP item holds no password. The
+            // formatted text names the application and is passed with the InfoMedium logbook level.
+            var passwordItem = container.Items.FirstOrDefault(i => i.IsPasswordItem());
             var password     = passwordItem?.Decrypt
                 (
                      SessionId

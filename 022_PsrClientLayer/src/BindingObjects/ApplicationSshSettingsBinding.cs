@@ -99,9 +99,8 @@ namespace PsrClientLayer.BindingObjects
             string username = container.Items
                 .FirstOrDefault(i => i.ContainerItemType == JalrotorContainerItemType.ContainerItemUserName)
                 ?.GetValueAsString();
-            // The password comes from the first encrypted item of any type, not from an item of a
-            // specific type.
-            string password = container.Items.FirstOrDefault(i => i.IsEncrypted())?.Decrypt(SessionId,
+            // The password comes from the first password item; an OTP item holds no password.
+            string password = container.Items.FirstOrDefault(i => i.IsPasswordItem())?.Decrypt(SessionId,
                 string.Format(HandlerResource.ApplicationDecryptPassword, applicationName));
             SshSettings.Username = username ?? "";
             SshSettings.Password = password ?? "";
