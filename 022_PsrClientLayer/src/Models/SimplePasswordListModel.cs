@@ -285,19 +285,19 @@ namespace PsrClientLayer.Models
 
             // Update the selected OU
             var ouFilterGroup = Filter.FilterGroups.FirstOrDefault(g => g is ListFilterGroupOrganisationUnit) as ListFilterGroupOrganisationUnit;
-            // A new OU group is only added to the filter when its inner filter was missing; a
-            // group found without a filter gets one and is added again.
+            // A missing OU group is created and added to the filter once; a group found without
+            // a filter gets one and stays where it is.
             if (ouFilterGroup == null)
             {
                 ouFilterGroup = new ListFilterGroupOrganisationUnit
                 {
                     OrganisationUnitFilter = new ListFilterObjectOrganisationUnit()
                 };
+                Filter.FilterGroups.Add(ouFilterGroup);
             }
             if (ouFilterGroup.OrganisationUnitFilter == null)
             {
                 ouFilterGroup.OrganisationUnitFilter = new ListFilterObjectOrganisationUnit();
-                Filter.FilterGroups.Add(ouFilterGroup);
             }
 
             ouFilterGroup.OrganisationUnitFilter.SelectedOrganisationUnitId = _organisationUnitId;
