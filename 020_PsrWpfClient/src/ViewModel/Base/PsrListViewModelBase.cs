@@ -310,7 +310,7 @@ namespace PsrWpfClient.ViewModel.Base
 
                 if (_orientationOption == null || ReadingAreaOrientation.UiOrientationDetailRight.ToString() == _orientationOption.ValueSelectedItem)
                 {
-                    // After ShowReadingAreaRight, whose 0 the stored width then replaces.
+                    // ShowReadingAreaRight sets the width to 0; the stored width replaces it afterwards.
                     ShowReadingAreaRight();
                     ListWidth = optionDouble?.ValueDouble ?? DefaultMinWidth;
                     ListHeight = double.NaN;
