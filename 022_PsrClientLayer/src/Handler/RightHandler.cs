@@ -225,7 +225,7 @@ namespace PsrClientLayer.Handler
         /// </summary>
         public JalrotorDataRight GetCurrentSessionDataRight(Guid dataId, Rights rights)
         {
-            var newData = GetLegitimateDataRight(dataId, Connection.CurrentUserId, Rights.RightRight);
+            var newData = GetLegitimateDataRight(dataId, Connection.CurrentUserId, rights);
 
             if (newData != null)
             {
@@ -234,7 +234,7 @@ namespace PsrClientLayer.Handler
 
             foreach (var key in Connection.CurrentUserKey.Keys)
             {
-                newData = GetLegitimateDataRight(dataId, key.Id, Rights.RightRight);
+                newData = GetLegitimateDataRight(dataId, key.Id, rights);
 
                 if (newData != null)
                 {
@@ -252,7 +252,7 @@ namespace PsrClientLayer.Handler
         /// </summary>
         public JalrotorDataRight GetCurrentSessionDataRightWithRightKey(Guid dataId, Rights rights)
         {
-            var newData = GetLegitimateDataRight(dataId, Connection.CurrentUserId, Rights.RightRight);
+            var newData = GetLegitimateDataRight(dataId, Connection.CurrentUserId, rights);
 
             if (newData?.RightKey != null)
             {
@@ -261,7 +261,7 @@ namespace PsrClientLayer.Handler
 
             foreach (var key in Connection.CurrentUserKey.Keys)
             {
-                newData = GetLegitimateDataRight(dataId, key.Id, Rights.RightRight);
+                newData = GetLegitimateDataRight(dataId, key.Id, rights);
 
                 if (newData?.RightKey != null)
                 {
