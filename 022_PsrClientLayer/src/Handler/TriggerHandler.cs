@@ -102,9 +102,7 @@ namespace PsrClientLayer.Handler
           {
             new ListFilterObjectTriggerRead()
             {
-              // The condition uses the Read type even though the method asks about unread alerts.
-              // How it is matched is decided by the server.
-              ReadType = ListFilterObjectTriggerReadType.Read,
+              ReadType = ListFilterObjectTriggerReadType.NotReadYet,
               FilterActive = true,
             }
           }
