@@ -249,21 +249,17 @@ namespace PsrClientLayer.Singletons
 
         public static SingletonActiveDirectoryProfilesList GetInstance(SessionId sessionId)
         {
-            // This first check is made without the lock; the second check inside the lock makes
-            // sure only one instance is created per session.
-            if (!Nested.Instances.ContainsKey(sessionId))
+            // The check, add and read all run inside the lock, so no read meets another
+            // session's add and only one instance is created per session.
+            lock (Nested.Instances)
             {
-                lock (Nested.Instances)
+                if (!Nested.Instances.ContainsKey(sessionId))
                 {
-                    //Additional locking in order to ensure that only one instance has been created
-                    if (!Nested.Instances.ContainsKey(sessionId))
-                    {
-                        Nested.Instances.Add(sessionId, new SingletonActiveDirectoryProfilesList());
-                    }
+                    Nested.Instances.Add(sessionId, new SingletonActiveDirectoryProfilesList());
                 }
-            }
 
-            return Nested.Instances[sessionId];
+                return Nested.Instances[sessionId];
+            }
         }
 
         /// <summary>
@@ -272,14 +268,9 @@ namespace PsrClientLayer.Singletons
         /// <param name="sessionId">The session id of the instance to destroy.</param>
         public static void DisposeInstance(SessionId sessionId)
         {
-            if (!Nested.Instances.ContainsKey(sessionId))
-            {
-                return;
-            }
-
             lock (Nested.Instances)
             {
-                //Additional locking in order to ensure that only one instance has been destroyed
+                //Locking in order to ensure that only one instance has been destroyed
                 if (!Nested.Instances.ContainsKey(sessionId))
                 {
                     return;
