@@ -81,9 +81,12 @@ namespace PsrClientLayer.Singletons
 
         public DataImageBinding GetImageByDataId(SessionId sessionId, Guid dataId)
         {
-            if (ImageBindings.ContainsKey(dataId))
+            lock (_imageBindingsLock)
             {
-                return ImageBindings[dataId];
+                if (ImageBindings.ContainsKey(dataId))
+                {
+                    return ImageBindings[dataId];
+                }
             }
 
             var dataImage = HandlerManager.GetSession(sessionId)?.DataImageHandler.GetDataImageByDataId(dataId);
@@ -96,15 +99,18 @@ namespace PsrClientLayer.Singletons
 
             // Add throws if another caller stored the same Id in the meantime; the binding stored
             // first is then returned instead of this one.
-            try
+            lock (_imageBindingsLock)
             {
-                ImageBindings.Add(dataId, result);
-            }
-            catch
-            {
-                if (ImageBindings.ContainsKey(dataId))
+                try
                 {
-                    return ImageBindings[dataId];
+                    ImageBindings.Add(dataId, result);
+                }
+                catch
+                {
+                    if (ImageBindings.ContainsKey(dataId))
+                    {
+                        return ImageBindings[dataId];
+                    }
                 }
             }
 
@@ -113,17 +119,23 @@ namespace PsrClientLayer.Singletons
 
         public DataImageBinding GetImageByDataImageId(Guid id)
         {
-            // Returns null when no cached binding has this image Id.
-            return ImageBindings.FirstOrDefault(i => i.Value?.DataImage?.Id == id).Value;
+            lock (_imageBindingsLock)
+            {
+                // Returns null when no cached binding has this image Id.
+                return ImageBindings.FirstOrDefault(i => i.Value?.DataImage?.Id == id).Value;
+            }
         }
 
         public void RemoveImage(Guid id)
         {
             // Several data Ids can share one image, so every matching entry is removed; ToList
             // copies the matches so the dictionary can change during the loop.
-            foreach (var image in ImageBindings.Where(i => i.Value?.DataImage?.Id == id).ToList())
+            lock (_imageBindingsLock)
             {
-                ImageBindings.Remove(image.Key);
+                foreach (var image in ImageBindings.Where(i => i.Value?.DataImage?.Id == id).ToList())
+                {
+                    ImageBindings.Remove(image.Key);
+                }
             }
             Session.DataImageHandler.RemoveImagesFromFileSystem(id);
         }
@@ -137,7 +149,10 @@ namespace PsrClientLayer.Singletons
 
             var dataImageBinding = new DataImageBinding(dataImage);
             // Throws if a binding for this data Id is already cached, including a cached null.
-            ImageBindings.Add(dataId, dataImageBinding);
+            lock (_imageBindingsLock)
+            {
+                ImageBindings.Add(dataId, dataImageBinding);
+            }
 
            return dataImageBinding;
         }
