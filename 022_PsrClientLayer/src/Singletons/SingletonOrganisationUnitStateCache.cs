@@ -72,21 +72,17 @@ namespace PsrClientLayer.Singletons
 
         public static SingletonOrganisationUnitStateCache GetInstance(SessionId sessionId)
         {
-            // This first check is made without the lock; the second check inside the lock makes
-            // sure only one instance is created per session.
-            if (!Nested.Instances.ContainsKey(sessionId))
+            // The check, add and read all run inside the lock, so no read meets another
+            // session's add and only one instance is created per session.
+            lock (Nested.Instances)
             {
-                lock (Nested.Instances)
+                if (!Nested.Instances.ContainsKey(sessionId))
                 {
-                    //Additional locking in order to ensure that only one instance has been created
-                    if (!Nested.Instances.ContainsKey(sessionId))
-                    {
-                        Nested.Instances.Add(sessionId, new SingletonOrganisationUnitStateCache());
-                    }
+                    Nested.Instances.Add(sessionId, new SingletonOrganisationUnitStateCache());
                 }
-            }
 
-            return Nested.Instances[sessionId];
+                return Nested.Instances[sessionId];
+            }
         }
 
         #endregion
