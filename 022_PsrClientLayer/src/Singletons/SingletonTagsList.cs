@@ -76,29 +76,21 @@ public class SingletonTagsList : PsrBindableBase
 
     public static SingletonTagsList GetInstance(SessionId sessionId)
     {
-        // The first check runs without a lock to avoid locking on every call; the second check
-        // inside the lock stops two threads adding the same session.
-        if (!Nested.Instances.ContainsKey(sessionId))
+        // The check, add and read all run inside the lock, so no read meets another session's
+        // add and two threads cannot add the same session.
+        lock (Nested.Instances)
         {
-            lock (Nested.Instances)
+            if (!Nested.Instances.ContainsKey(sessionId))
             {
-                if (!Nested.Instances.ContainsKey(sessionId))
-                {
-                    Nested.Instances.Add(sessionId, new SingletonTagsList());
-                }
+                Nested.Instances.Add(sessionId, new SingletonTagsList());
             }
-        }
 
-        return Nested.Instances[sessionId];
+            return Nested.Instances[sessionId];
+        }
     }
 
     public static void DisposeInstance(SessionId sessionId)
     {
-        if (!Nested.Instances.ContainsKey(sessionId))
-        {
-            return;
-        }
-
         lock (Nested.Instances)
         {
             if (!Nested.Instances.ContainsKey(sessionId))
