@@ -117,24 +117,21 @@ namespace PsrClientLayer.Singletons
 
         public static SingletonRolesList GetInstance(SessionId sessionId)
         {
-            // This first check reads the dictionary without the lock; the check is made again
-            // under the lock before adding.
-            if (!Nested.Instances.ContainsKey(sessionId))
-                lock (Nested.Instances)
+            // The check, add and read all run inside the lock, so no read meets another
+            // session's add.
+            lock (Nested.Instances)
+            {
+                if (!Nested.Instances.ContainsKey(sessionId))
                 {
-                    if (!Nested.Instances.ContainsKey(sessionId))
-                    {
-                        Nested.Instances.Add(sessionId, new SingletonRolesList());
-                    }
+                    Nested.Instances.Add(sessionId, new SingletonRolesList());
                 }
 
-            return Nested.Instances[sessionId];
+                return Nested.Instances[sessionId];
+            }
         }
 
         public static void DisposeInstance(SessionId sessionId)
         {
-            if (!Nested.Instances.ContainsKey(sessionId))
-                return;
             lock (Nested.Instances)
             {
                 if (!Nested.Instances.ContainsKey(sessionId))

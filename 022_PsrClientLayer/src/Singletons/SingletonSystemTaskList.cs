@@ -143,29 +143,21 @@ namespace PsrClientLayer.Singletons
 
         public static SingletonSystemTaskList GetInstance(SessionId sessionId)
         {
-            if (!Nested.Instances.ContainsKey(sessionId))
+            // The check, add and read all run inside the lock, so no read meets another
+            // session's add and two callers for the same new session cannot both add an instance.
+            lock (Nested.Instances)
             {
-                lock (Nested.Instances)
+                if (!Nested.Instances.ContainsKey(sessionId))
                 {
-                    // Checked again under the lock so two callers for the same new session cannot
-                    // both add an instance.
-                    if (!Nested.Instances.ContainsKey(sessionId))
-                    {
-                        Nested.Instances.Add(sessionId, new SingletonSystemTaskList());
-                    }
+                    Nested.Instances.Add(sessionId, new SingletonSystemTaskList());
                 }
-            }
 
-            return Nested.Instances[sessionId];
+                return Nested.Instances[sessionId];
+            }
         }
 
         public static void DisposeInstance(SessionId sessionId)
         {
-            if (!Nested.Instances.ContainsKey(sessionId))
-            {
-                return;
-            }
-
             lock (Nested.Instances)
             {
                 if (!Nested.Instances.ContainsKey(sessionId))
