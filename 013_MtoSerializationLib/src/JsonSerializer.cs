@@ -73,6 +73,43 @@ internal class ExcludedNavigationPropertyResolver : DefaultContractResolver
     }
 }
 
+/// <summary>
+/// Resolves only the types that the product stores: its own types (from assemblies with this library's
+/// public key token, none when unsigned), plain values, and the framework collections that hold them. Any
+/// other type named in the data is refused, so reading stored or received data cannot create other types.
+/// </summary>
+internal class StoredTypesBinder : DefaultSerializationBinder
+{
+    private static readonly byte[] ProductKeyToken = typeof(StoredTypesBinder).Assembly.GetName().GetPublicKeyToken() ?? new byte[0];
+
+    private static readonly Type[] FrameworkTypes =
+    {
+        typeof(object), typeof(string), typeof(decimal), typeof(Guid), typeof(DateTime), typeof(DateTimeOffset), typeof(TimeSpan), typeof(Type),
+        typeof(Nullable<>), typeof(List<>), typeof(Dictionary<,>), typeof(HashSet<>),
+        typeof(System.Collections.ObjectModel.ObservableCollection<>), typeof(ExtensionDataObject)
+    };
+
+    public override Type BindToType(string? assemblyName, string typeName)
+    {
+        var type = base.BindToType(assemblyName, typeName);
+        return IsStored(type) ? type : throw new SerializationException($"Type '{typeName}, {assemblyName}' is not read from stored data.");
+    }
+
+    private static bool IsStored(Type type)
+    {
+        if (type.IsArray)
+        {
+            return IsStored(type.GetElementType()!);
+        }
+        if (type.IsGenericType && !type.IsGenericTypeDefinition)
+        {
+            return IsStored(type.GetGenericTypeDefinition()) && type.GetGenericArguments().All(IsStored);
+        }
+        return type.IsPrimitive || type.IsEnum || FrameworkTypes.Contains(type)
+               || (type.Assembly.GetName().GetPublicKeyToken() ?? new byte[0]).SequenceEqual(ProductKeyToken);
+    }
+}
+
 public static class JsonSerializer
 {
     private static readonly Dictionary<string, string> MovedTypesDictReplacements = new()
@@ -135,7 +172,8 @@ public static class JsonSerializer
             TypeNameHandling = TypeNameHandling.All,
             ContractResolver = new AllPropertiesResolver(),
             NullValueHandling = NullValueHandling.Include,
-            Converters = Converters
+            Converters = Converters,
+            SerializationBinder = new StoredTypesBinder()
         };
 
         // Type names stored under the old name MtoObjectLib are read as AlleRo types
@@ -154,6 +192,7 @@ public static class JsonSerializer
             Error = onError,
             MissingMemberHandling = MissingMemberHandling.Error,
             Converters = Converters,
+            SerializationBinder = new StoredTypesBinder(),
         };
 
         return JsonConvert.DeserializeObject<T>(json,options);

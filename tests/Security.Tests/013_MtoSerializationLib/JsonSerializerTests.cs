@@ -78,6 +78,18 @@ namespace Security.Tests.MtoSerializationLib
         }
 
         [Fact]
+        public void DeserializeRefusesTypesTheProductDoesNotStore()
+        {
+            var json = "{\"$type\":\"System.UriBuilder, System\",\"Host\":\"example.org\"}";
+
+            Assert.Throws<Newtonsoft.Json.JsonSerializationException>(() => JsonSerializer.DeserializeObject<object>(json));
+            Assert.Throws<Newtonsoft.Json.JsonSerializationException>(() => JsonSerializer.DeserializeObjectExact<object>(json, null));
+            var ids = new Dictionary<string, HashSet<Guid>> { { "a", new HashSet<Guid> { Guid.Empty } } };
+            var read = Assert.IsType<Dictionary<string, HashSet<Guid>>>(JsonSerializer.DeserializeObject<object>(JsonSerializer.SerializeObject(ids)));
+            Assert.Equal(Guid.Empty, Assert.Single(read["a"]));
+        }
+
+        [Fact]
         public void SavesAndLoadsJsonFiles()
         {
             var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "config.json");
