@@ -75,8 +75,9 @@ internal class ExcludedNavigationPropertyResolver : DefaultContractResolver
 
 /// <summary>
 /// Resolves only the types that the product stores: its own types (from assemblies with this library's
-/// public key token, none when unsigned), plain values, and the framework collections that hold them. Any
-/// other type named in the data is refused, so reading stored or received data cannot create other types.
+/// public key token, none when unsigned), plain values, and the framework collections (with the comparers
+/// and helpers they serialize) that hold them. Any other type named in the data is refused, so reading
+/// stored or received data cannot create other types.
 /// </summary>
 internal class StoredTypesBinder : DefaultSerializationBinder
 {
@@ -85,7 +86,7 @@ internal class StoredTypesBinder : DefaultSerializationBinder
     private static readonly Type[] FrameworkTypes =
     {
         typeof(object), typeof(string), typeof(decimal), typeof(Guid), typeof(DateTime), typeof(DateTimeOffset), typeof(TimeSpan), typeof(Type),
-        typeof(Nullable<>), typeof(List<>), typeof(Dictionary<,>), typeof(HashSet<>),
+        typeof(Nullable<>), typeof(List<>), typeof(Dictionary<,>), typeof(HashSet<>), typeof(KeyValuePair<,>),
         typeof(System.Collections.ObjectModel.ObservableCollection<>), typeof(ExtensionDataObject)
     };
 
@@ -106,6 +107,8 @@ internal class StoredTypesBinder : DefaultSerializationBinder
             return IsStored(type.GetGenericTypeDefinition()) && type.GetGenericArguments().All(IsStored);
         }
         return type.IsPrimitive || type.IsEnum || FrameworkTypes.Contains(type)
+               || (type.IsNested && IsStored(type.DeclaringType!))
+               || (type.Assembly == typeof(object).Assembly && typeof(System.Collections.IEqualityComparer).IsAssignableFrom(type))
                || (type.Assembly.GetName().GetPublicKeyToken() ?? new byte[0]).SequenceEqual(ProductKeyToken);
     }
 }
@@ -245,7 +248,7 @@ public static class XmlSerializer
         
         using MemoryStream ms = new(Convert.FromBase64String(xml));
 #pragma warning disable SYSLIB0011
-        var bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+        var bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter { Binder = new StoredTypesBinder() };
 
         return (T?)bf.Deserialize(ms);
 #pragma warning restore SYSLIB0011

@@ -90,6 +90,15 @@ namespace Security.Tests.MtoSerializationLib
         }
 
         [Fact]
+        public void BinaryDeserializeRefusesTypesTheProductDoesNotStore()
+        {
+            var ids = new Dictionary<string, List<Guid>> { { "a", new List<Guid> { Guid.Empty } } };
+            Assert.Equal(Guid.Empty, Assert.Single(XmlSerializer.DeserializeObject<Dictionary<string, List<Guid>>>(XmlSerializer.SerializeObject(ids))["a"]));
+
+            Assert.Throws<SerializationException>(() => XmlSerializer.DeserializeObject<object>(XmlSerializer.SerializeObject(new Version(1, 2))));
+        }
+
+        [Fact]
         public void SavesAndLoadsJsonFiles()
         {
             var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "config.json");
