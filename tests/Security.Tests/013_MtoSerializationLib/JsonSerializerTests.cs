@@ -78,6 +78,27 @@ namespace Security.Tests.MtoSerializationLib
         }
 
         [Fact]
+        public void DeserializeRefusesTypesTheProductDoesNotStore()
+        {
+            var json = "{\"$type\":\"System.UriBuilder, System\",\"Host\":\"example.org\"}";
+
+            Assert.Throws<Newtonsoft.Json.JsonSerializationException>(() => JsonSerializer.DeserializeObject<object>(json));
+            Assert.Throws<Newtonsoft.Json.JsonSerializationException>(() => JsonSerializer.DeserializeObjectExact<object>(json, null));
+            var ids = new Dictionary<string, HashSet<Guid>> { { "a", new HashSet<Guid> { Guid.Empty } } };
+            var read = Assert.IsType<Dictionary<string, HashSet<Guid>>>(JsonSerializer.DeserializeObject<object>(JsonSerializer.SerializeObject(ids)));
+            Assert.Equal(Guid.Empty, Assert.Single(read["a"]));
+        }
+
+        [Fact]
+        public void BinaryDeserializeRefusesTypesTheProductDoesNotStore()
+        {
+            var ids = new Dictionary<string, List<Guid>> { { "a", new List<Guid> { Guid.Empty } } };
+            Assert.Equal(Guid.Empty, Assert.Single(XmlSerializer.DeserializeObject<Dictionary<string, List<Guid>>>(XmlSerializer.SerializeObject(ids))["a"]));
+
+            Assert.Throws<SerializationException>(() => XmlSerializer.DeserializeObject<object>(XmlSerializer.SerializeObject(new Version(1, 2))));
+        }
+
+        [Fact]
         public void SavesAndLoadsJsonFiles()
         {
             var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "config.json");
