@@ -2,10 +2,8 @@ using System;
 using System.ServiceModel;
 using PsrClientLayer.Handler;
 using PsrClientLib;
-using PsrServiceClientLayer.Service;
 using QuaveVia.PsrService;
 using Security.Tests.PsrServiceClientLayer;
-using Security.Tests.SeltaTra;
 using TorsaRo.RSA;
 using Xunit;
 
@@ -45,28 +43,14 @@ namespace Security.Tests.PsrClientLayer
 
         private static JalrotorDataRight Ask(string method, Rights rights)
         {
-            var uri = new Uri($"net.tcp://localhost:{WebSocketExchangeTests.FreePort()}/psrService/");
             var rightHost = new RightHost();
-            var host = new ServiceHost(rightHost);
-            host.AddServiceEndpoint(typeof(IRightHost), new NetTcpBinding(SecurityMode.None), uri);
-            host.Open();
-            var connection = TestConnection.Create();
-            try
+            return TestConnection.Served<IRightHost, JalrotorDataRight>(rightHost, connection =>
             {
-                typeof(Connection).GetMethod("InitializeOperations", TestConnection.Private).Invoke(connection, null);
-                var client = new PsrServiceClient(new NetTcpBinding(SecurityMode.None), new EndpointAddress(uri));
-                client.Open();
-                TestConnection.Set(typeof(ClientConnectionBase), connection, "_psrService", client);
                 connection.GetUserKey = () => new UserKey(Guid.Empty, new JalrotorRsa());
                 var handlerType = typeof(SessionId).Assembly.GetType("PsrClientLayer.Handler.RightHandler");
                 var handler = Activator.CreateInstance(handlerType, new SessionId("rights"), connection);
                 return (JalrotorDataRight)handlerType.GetMethod(method).Invoke(handler, new object[] { rightHost.DataId, rights });
-            }
-            finally
-            {
-                connection.Dispose();
-                host.Close();
-            }
+            });
         }
 
         [Fact]

@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.ServiceModel;
 using PsrClientLayer.Handler;
-using PsrClientLib;
-using PsrServiceClientLayer.Service;
 using QuaveVia.PsrService;
 using Security.Tests.PsrServiceClientLayer;
-using Security.Tests.SeltaTra;
 using Xunit;
 
 namespace Security.Tests.PsrClientLayer
@@ -49,28 +46,14 @@ namespace Security.Tests.PsrClientLayer
 
         private static bool HasUnread(params bool[] alertsRead)
         {
-            var uri = new Uri($"net.tcp://localhost:{WebSocketExchangeTests.FreePort()}/psrService/");
             var alertHost = new AlertHost();
             alertHost.Alerts.AddRange(alertsRead.Select(read => new JalrotorNotifyTriggerAlert { Id = Guid.NewGuid(), DataId = alertHost.DataId, Read = read }));
-            var host = new ServiceHost(alertHost);
-            host.AddServiceEndpoint(typeof(IAlertHost), new NetTcpBinding(SecurityMode.None), uri);
-            host.Open();
-            var connection = TestConnection.Create();
-            try
+            return TestConnection.Served<IAlertHost, bool>(alertHost, connection =>
             {
-                typeof(Connection).GetMethod("InitializeOperations", TestConnection.Private).Invoke(connection, null);
-                var client = new PsrServiceClient(new NetTcpBinding(SecurityMode.None), new EndpointAddress(uri));
-                client.Open();
-                TestConnection.Set(typeof(ClientConnectionBase), connection, "_psrService", client);
                 var handlerType = typeof(SessionId).Assembly.GetType("PsrClientLayer.Handler.TriggerHandler");
                 var handler = Activator.CreateInstance(handlerType, new SessionId("alerts"), connection);
                 return (bool)handlerType.GetMethod("HasTriggerAlertUnread").Invoke(handler, new object[] { alertHost.DataId });
-            }
-            finally
-            {
-                connection.Dispose();
-                host.Close();
-            }
+            });
         }
 
         [Fact]
