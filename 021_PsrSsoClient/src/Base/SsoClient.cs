@@ -1733,7 +1733,7 @@ namespace PsrSsoClient.Base
                     List<JalrotorApplication> newModels = TemplatesHelper.FillScriptToApplications(new List<FillScript> { script });
                     foreach (SsoSession session in Sessions)
                     {
-                        if (!session.Agent.UserCanShareWebTemplates())
+                        if (!(session.Agent?.UserCanShareWebTemplates() ?? false))
                         {
                             DebugHelper.AddDebugEntry("Could not save web application for " + script.Url + " (Database: " + session.DatabaseName + ": insufficient user right");
                             continue;
@@ -1752,7 +1752,7 @@ namespace PsrSsoClient.Base
 
                 foreach (SsoSession session in Sessions)
                 {
-                    if (!session.Agent.UserCanShareWebTemplates())
+                    if (!(session.Agent?.UserCanShareWebTemplates() ?? false))
                     {
                         DebugHelper.AddDebugEntry("Could not save web application for " + script.Url + " (Database: " + session.DatabaseName + ": insufficient user right");
                         continue;
