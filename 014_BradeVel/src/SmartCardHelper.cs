@@ -36,9 +36,9 @@ namespace BradeVel
             // "CN" gives offset 3 and length 2.
             var tempOffset = nameInfo.IndexOf(bezeichnung, StringComparison.Ordinal) + bezeichnung.Length;
             var tempLen = nameInfo.IndexOf(',', tempOffset) - tempOffset;
-            // An empty value such as "CN=," returns null, not an empty list, so callers must
-            // null-check the result (the recursive call below does).
-            if (tempLen == 0) { return null; }
+            // An empty value such as "CN=," is skipped and the search goes on after it, so the
+            // result is never null.
+            if (tempLen == 0) { return ParseNameInfo(nameInfo.Substring(tempOffset), bezeichnung); }
             if (tempLen > 0)
             {
                 values.Add(
@@ -133,8 +133,7 @@ namespace BradeVel
                 if (!tempCn.Equals(username, StringComparison.InvariantCultureIgnoreCase)
                     && !tempInitials.Any(x => x.Equals(username, StringComparison.InvariantCultureIgnoreCase))
                     && !tempSurnames.Any(x => x.Equals(username, StringComparison.InvariantCultureIgnoreCase))) { continue; }
-                // These null checks guard against ParseNameInfo's null result for an empty first
-                // value.
+                // ParseNameInfo never returns null, so these null checks always pass.
                 if (tempDcs != null)
                 {
                     foreach (var tempDc in tempDcs)

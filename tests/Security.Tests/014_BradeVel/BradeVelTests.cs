@@ -12,6 +12,7 @@ namespace Security.Tests.BradeVel
         [InlineData("CN=John Doe, INITIALS=JDoe, DC=corp, DC=com", true)]
         [InlineData("CN=John Doe, DC=corp, DC=com", false)]
         [InlineData("CN=JDoe, DC=other, DC=com", false)]
+        [InlineData("CN=, CN=JDoe, DC=corp, DC=com", true)]
         public void ACertificateSubjectMatchesItsUserAndDomain(string subject, bool valid)
         {
             Assert.Equal(valid, SmartCardHelper.IsUserAndDomainValid(subject, "jdoe", "corp"));
