@@ -281,9 +281,9 @@ namespace BradeVel
                     }
                     uint tempLen = 0;
                     uint tempFlags = NativeMethods.CryptFirst;
-                    // The first call passes no buffer and only asks for the needed length. The
-                    // same length is then reused for every name, so the first name's size sets the
-                    // buffer.
+                    // The first call passes no buffer and only asks for the needed length, which
+                    // sizes the buffer. Each call overwrites the length with the name's length, so
+                    // it is set back to the buffer's size before the next name.
                     if (!NativeMethods.CryptGetProvParam(tempHandle, NativeMethods.PpEnumcontainers, null, ref tempLen, tempFlags))
                     {
                         throw new Win32Exception(Marshal.GetLastWin32Error());
@@ -296,6 +296,7 @@ namespace BradeVel
                     {
                         returnValue.Add(containerName.ToString());
                         tempFlags = NativeMethods.CryptNext;
+                        tempLen = (uint)containerName.Capacity;
                     }
                     var tempError = Marshal.GetLastWin32Error();
                     if (tempError != NativeMethods.ErrorNoMoreItems)
