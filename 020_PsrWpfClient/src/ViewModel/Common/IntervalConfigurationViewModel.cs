@@ -92,8 +92,8 @@ namespace PsrWpfClient.ViewModel.Common
         public void LoadFromInterval(IntervalBinding loadingInterval)
         {
             // Setting the index below can make the view fire IntervalTypeChangedCommand. This flag
-            // makes that first call return early, so the loaded interval is not swapped for a
-            // cached default.
+            // makes that call return early, so the loaded interval is not swapped for a cached
+            // default. It is cleared at the end, since an unchanged index fires nothing.
             this._initialLoadingFromExisting = true;
 
             this.Interval = loadingInterval;
@@ -151,6 +151,7 @@ namespace PsrWpfClient.ViewModel.Common
             // This runs after ChangeInterval, so the matching cached slot holds the copy rather
             // than the caller's interval.
             this.InitializeIntervals();
+            this._initialLoadingFromExisting = false;
         }
 
         public int SelectedIntervalTypeIndex
