@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
+using System.Threading.Tasks;
 using System.Windows;
 using JalrotorClipboardLib;
 using AlleRo;
@@ -62,7 +63,7 @@ namespace PsrWpfClient.ViewModel.Common
                 // so both must change together.
                 _userRightOptionManageSystemTasks = await AsyncHelper.LoadFuncAsync(() => OptionWpfHelper.GetBoolOption("UserRightOptionSystemTaskActiveDirectorySync") || OptionWpfHelper.GetBoolOption("UserRightOptionSystemTaskDiscoverService") || OptionWpfHelper.GetBoolOption("UserRightOptionSystemTaskOfflineView") || OptionWpfHelper.GetBoolOption("UserRightOptionSystemTaskReport") || OptionWpfHelper.GetBoolOption("UserRightOptionSystemTaskDesasterHtmlView"));
                 _userRightManageDataImages = await AsyncHelper.LoadFuncAsync(() => OptionWpfHelper.GetBoolOption("UserRightOptionCanManagePasswordImages"));
-                LoadSystemTaskUserRight();
+                await LoadSystemTaskUserRight();
             }
             catch (Exception e)
             {
@@ -143,7 +144,7 @@ namespace PsrWpfClient.ViewModel.Common
                 || changedOptions.Contains("UserRightOptionSystemTaskReport")
                 || changedOptions.Contains("UserRightOptionSystemTaskDesasterHtmlView"))
             {
-                LoadSystemTaskUserRight();
+                await LoadSystemTaskUserRight();
                 OpenSystemTaskConfigurationCommand?.RaiseCanExecuteChanged();
             }
         }
@@ -153,7 +154,7 @@ namespace PsrWpfClient.ViewModel.Common
         /// queried once one grants access. Errors are shown to the user, and the flag keeps its
         /// previous value.
         /// </summary>
-        private async void LoadSystemTaskUserRight()
+        private async Task LoadSystemTaskUserRight()
         {
             try
             {
