@@ -41,5 +41,12 @@ namespace PsrWpfClient.Utils {
         public IntPtr GetCurrentHandle() {
             return _currentHandle;
         }
+
+        /// <summary>
+        /// Removes the frame's windows; called on the thread that created the selector.
+        /// </summary>
+        public void Destroy() {
+            _frame.Destroy();
+        }
     }
 }

@@ -37,5 +37,12 @@ namespace PsrWpfClient.Utils.DesktopDrawer {
         public bool ContainsHandle(IntPtr hwnd) {
             return _left.Hwnd == hwnd || _right.Hwnd == hwnd || _top.Hwnd == hwnd || _bottom.Hwnd == hwnd;
         }
+
+        public void Destroy() {
+            _left.Destroy();
+            _right.Destroy();
+            _top.Destroy();
+            _bottom.Destroy();
+        }
     }
 }

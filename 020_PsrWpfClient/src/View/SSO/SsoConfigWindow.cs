@@ -36,6 +36,7 @@ namespace PsrWpfClient.View.SSO
             Closed += (s, e) =>
             {
                 _mouseTimer.Stop();
+                _selector.Destroy();
                 ViewModel.Dispose();
             };
         }
