@@ -131,12 +131,12 @@ namespace DalvoFen.FilterObjects
 					// Every entry adds a condition on the same favourite tag, so several active
 					// entries in one group repeat that condition.
 					includeFilters.ForEach(t => CreateAndCondition(sysTagFavorite, currentConnection, ref predicateTag));
-					excludeFilters.ForEach(t => CreateAndCondition(sysTagFavorite, currentConnection, ref predicateTag));
+					excludeFilters.ForEach(t => predicateTag = predicateTag.And(FavouriteCondition<T>(sysTagFavorite, currentConnection).Invert()));
 				}
 				else
 				{
 					includeFilters.ForEach(c => CreateOrCondition(sysTagFavorite, currentConnection, ref predicateTag));
-					excludeFilters.ForEach(c => CreateOrCondition(sysTagFavorite, currentConnection, ref predicateTag));
+					excludeFilters.ForEach(c => predicateTag = predicateTag.Or(FavouriteCondition<T>(sysTagFavorite, currentConnection).Invert()));
 				}
 
 				// Expand is applied before combining, whereas the content groups are combined

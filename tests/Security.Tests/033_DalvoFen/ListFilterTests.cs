@@ -57,6 +57,21 @@ namespace Security.Tests.DalvoFen
             Assert.DoesNotContain("ExclInside", listed);
         }
 
+        [OfflineDbFact]
+        public void ExcludedEntriesHideTheRecordsTheyName()
+        {
+            OmConnection connection = _db.Connection;
+            OmContainer favourite = ContainerTests.AddPassword(connection, "ExclFavourite");
+            ContainerTests.AddPassword(connection, "ExclPlain");
+            connection.TagOperations.AddDataFavorite(favourite.Id);
+
+            string[] listed = List(new ListFilterGroupFavourite { AndLinkedGroup = true, FavouriteList = { new ListFilterObjectFavourite { Favourite = true, FilterActive = null } } });
+            Assert.Contains("ExclPlain", listed);
+            Assert.DoesNotContain("ExclFavourite", listed);
+
+            connection.TagOperations.RemoveDataFavorite(favourite.Id);
+        }
+
         private string[] List(ListFilterGroup group)
         {
             var filter = new ContainerListFilter { FilterGroups = { group } };
