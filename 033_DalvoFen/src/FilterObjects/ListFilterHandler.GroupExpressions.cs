@@ -170,12 +170,12 @@ namespace DalvoFen.FilterObjects
 				if (formGroup.AndLinkedGroup)
 				{
 					positiveFilteredFormIdList.ForEach(form => CreateAndCondition(form, ref predicateForm));
-					negativeFilteredFormIdList.ForEach(form => CreateAndCondition(form, ref predicateForm));
+					negativeFilteredFormIdList.ForEach(form => predicateForm = predicateForm.And(c => (c as OmContainer).BaseContainerId != form));
 				}
 				else
 				{
 					positiveFilteredFormIdList.ForEach(form => CreateOrCondition(form, ref predicateForm));
-					negativeFilteredFormIdList.ForEach(form => CreateOrCondition(form, ref predicateForm));
+					negativeFilteredFormIdList.ForEach(form => predicateForm = predicateForm.Or(c => (c as OmContainer).BaseContainerId != form));
 				}
 
 				expression = PredicateBuilder.And(expression, predicateForm.Expand());

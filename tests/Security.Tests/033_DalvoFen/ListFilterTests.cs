@@ -70,6 +70,15 @@ namespace Security.Tests.DalvoFen
             Assert.DoesNotContain("ExclFavourite", listed);
 
             connection.TagOperations.RemoveDataFavorite(favourite.Id);
+
+            OmContainer form = ContainerTests.AddPassword(connection, "ExclForm");
+            OmContainer filled = connection.ContainerOperations.CloneContainer(form.Id);
+            filled.Items.Single(i => i.Name == "Name").Value = "ExclFilled";
+            connection.ContainerOperations.AddContainer(filled, null);
+
+            listed = List(new ListFilterGroupForm { AndLinkedGroup = true, FormFilters = { new ListFilterObjectForm { Form = form, FilterActive = null } } });
+            Assert.Contains("ExclForm", listed);
+            Assert.DoesNotContain("ExclFilled", listed);
         }
 
         private string[] List(ListFilterGroup group)
