@@ -39,8 +39,7 @@ namespace DalvoFen.FilterObjects
 				// from false, so each added condition narrows or widens it as expected.
 				Expression<Func<T, bool>> predicateContent = PredicateBuilder.New<T>(contentGroup.AndLinkedGroup).DefaultExpression;
 				List<ListFilterObjectContent> includeFilters = contentGroup.SearchList.Where(c => c.FilterActive == true).ToList();
-				// Exclude entries are passed to the same condition builders as include entries;
-				// nothing in this method marks them as negative.
+				// Exclude entries add the negation of their content search.
 				List<ListFilterObjectContent> excludeFilters = contentGroup.SearchList.Where(c => !c.FilterActive.HasValue).ToList();
 
 				if (contentGroup.AndLinkedGroup)
@@ -51,7 +50,7 @@ namespace DalvoFen.FilterObjects
 					{
 						var container = new OmContainer { ContainerType = ((ContainerListFilter)filter).ContainerType };
 						includeFilters.ForEach(c => CreateAndCondition(c, container, ref predicateContent));
-						excludeFilters.ForEach(c => CreateAndCondition(c, container, ref predicateContent));
+						excludeFilters.ForEach(c => predicateContent = predicateContent.And(ContentCondition<T>(c, container).Invert()));
 					}
 					else
 					{
@@ -59,7 +58,7 @@ namespace DalvoFen.FilterObjects
 						// parameterless constructor.
 						var data = (T)Activator.CreateInstance(typeof(T));
 						includeFilters.ForEach(c => CreateAndCondition(c, data, ref predicateContent));
-						excludeFilters.ForEach(c => CreateAndCondition(c, data, ref predicateContent));
+						excludeFilters.ForEach(c => predicateContent = predicateContent.And(ContentCondition<T>(c, data).Invert()));
 					}
 				}
 				else
@@ -68,13 +67,13 @@ namespace DalvoFen.FilterObjects
 					{
 						var container = new OmContainer { ContainerType = ((ContainerListFilter)filter).ContainerType };
 						includeFilters.ForEach(c => CreateOrCondition(c, container, ref predicateContent));
-						excludeFilters.ForEach(c => CreateOrCondition(c, container, ref predicateContent));
+						excludeFilters.ForEach(c => predicateContent = predicateContent.Or(ContentCondition<T>(c, container).Invert()));
 					}
 					else
 					{
 						var data = (T)Activator.CreateInstance(typeof(T));
 						includeFilters.ForEach(c => CreateOrCondition(c, data, ref predicateContent));
-						excludeFilters.ForEach(c => CreateOrCondition(c, data, ref predicateContent));
+						excludeFilters.ForEach(c => predicateContent = predicateContent.Or(ContentCondition<T>(c, data).Invert()));
 					}
 				}
 

@@ -79,6 +79,10 @@ namespace Security.Tests.DalvoFen
             listed = List(new ListFilterGroupForm { AndLinkedGroup = true, FormFilters = { new ListFilterObjectForm { Form = form, FilterActive = null } } });
             Assert.Contains("ExclForm", listed);
             Assert.DoesNotContain("ExclFilled", listed);
+
+            listed = List(new ListFilterGroupContent { AndLinkedGroup = true, SearchList = { new ListFilterObjectContent { Search = "ExclPla", FilterActive = null } } });
+            Assert.Contains("ExclForm", listed);
+            Assert.DoesNotContain("ExclPlain", listed);
         }
 
         private string[] List(ListFilterGroup group)
