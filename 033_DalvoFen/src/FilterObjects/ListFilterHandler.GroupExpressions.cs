@@ -39,8 +39,7 @@ namespace DalvoFen.FilterObjects
 				// from false, so each added condition narrows or widens it as expected.
 				Expression<Func<T, bool>> predicateContent = PredicateBuilder.New<T>(contentGroup.AndLinkedGroup).DefaultExpression;
 				List<ListFilterObjectContent> includeFilters = contentGroup.SearchList.Where(c => c.FilterActive == true).ToList();
-				// Exclude entries are passed to the same condition builders as include entries;
-				// nothing in this method marks them as negative.
+				// Exclude entries add the negation of their content search.
 				List<ListFilterObjectContent> excludeFilters = contentGroup.SearchList.Where(c => !c.FilterActive.HasValue).ToList();
 
 				if (contentGroup.AndLinkedGroup)
@@ -51,7 +50,7 @@ namespace DalvoFen.FilterObjects
 					{
 						var container = new OmContainer { ContainerType = ((ContainerListFilter)filter).ContainerType };
 						includeFilters.ForEach(c => CreateAndCondition(c, container, ref predicateContent));
-						excludeFilters.ForEach(c => CreateAndCondition(c, container, ref predicateContent));
+						excludeFilters.ForEach(c => predicateContent = predicateContent.And(ContentCondition<T>(c, container).Invert()));
 					}
 					else
 					{
@@ -59,7 +58,7 @@ namespace DalvoFen.FilterObjects
 						// parameterless constructor.
 						var data = (T)Activator.CreateInstance(typeof(T));
 						includeFilters.ForEach(c => CreateAndCondition(c, data, ref predicateContent));
-						excludeFilters.ForEach(c => CreateAndCondition(c, data, ref predicateContent));
+						excludeFilters.ForEach(c => predicateContent = predicateContent.And(ContentCondition<T>(c, data).Invert()));
 					}
 				}
 				else
@@ -68,13 +67,13 @@ namespace DalvoFen.FilterObjects
 					{
 						var container = new OmContainer { ContainerType = ((ContainerListFilter)filter).ContainerType };
 						includeFilters.ForEach(c => CreateOrCondition(c, container, ref predicateContent));
-						excludeFilters.ForEach(c => CreateOrCondition(c, container, ref predicateContent));
+						excludeFilters.ForEach(c => predicateContent = predicateContent.Or(ContentCondition<T>(c, container).Invert()));
 					}
 					else
 					{
 						var data = (T)Activator.CreateInstance(typeof(T));
 						includeFilters.ForEach(c => CreateOrCondition(c, data, ref predicateContent));
-						excludeFilters.ForEach(c => CreateOrCondition(c, data, ref predicateContent));
+						excludeFilters.ForEach(c => predicateContent = predicateContent.Or(ContentCondition<T>(c, data).Invert()));
 					}
 				}
 
@@ -131,12 +130,12 @@ namespace DalvoFen.FilterObjects
 					// Every entry adds a condition on the same favourite tag, so several active
 					// entries in one group repeat that condition.
 					includeFilters.ForEach(t => CreateAndCondition(sysTagFavorite, currentConnection, ref predicateTag));
-					excludeFilters.ForEach(t => CreateAndCondition(sysTagFavorite, currentConnection, ref predicateTag));
+					excludeFilters.ForEach(t => predicateTag = predicateTag.And(FavouriteCondition<T>(sysTagFavorite, currentConnection).Invert()));
 				}
 				else
 				{
 					includeFilters.ForEach(c => CreateOrCondition(sysTagFavorite, currentConnection, ref predicateTag));
-					excludeFilters.ForEach(c => CreateOrCondition(sysTagFavorite, currentConnection, ref predicateTag));
+					excludeFilters.ForEach(c => predicateTag = predicateTag.Or(FavouriteCondition<T>(sysTagFavorite, currentConnection).Invert()));
 				}
 
 				// Expand is applied before combining, whereas the content groups are combined
@@ -170,12 +169,12 @@ namespace DalvoFen.FilterObjects
 				if (formGroup.AndLinkedGroup)
 				{
 					positiveFilteredFormIdList.ForEach(form => CreateAndCondition(form, ref predicateForm));
-					negativeFilteredFormIdList.ForEach(form => CreateAndCondition(form, ref predicateForm));
+					negativeFilteredFormIdList.ForEach(form => predicateForm = predicateForm.And(c => (c as OmContainer).BaseContainerId != form));
 				}
 				else
 				{
 					positiveFilteredFormIdList.ForEach(form => CreateOrCondition(form, ref predicateForm));
-					negativeFilteredFormIdList.ForEach(form => CreateOrCondition(form, ref predicateForm));
+					negativeFilteredFormIdList.ForEach(form => predicateForm = predicateForm.Or(c => (c as OmContainer).BaseContainerId != form));
 				}
 
 				expression = PredicateBuilder.And(expression, predicateForm.Expand());

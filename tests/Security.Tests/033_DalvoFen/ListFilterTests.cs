@@ -57,6 +57,34 @@ namespace Security.Tests.DalvoFen
             Assert.DoesNotContain("ExclInside", listed);
         }
 
+        [OfflineDbFact]
+        public void ExcludedEntriesHideTheRecordsTheyName()
+        {
+            OmConnection connection = _db.Connection;
+            OmContainer favourite = ContainerTests.AddPassword(connection, "ExclFavourite");
+            ContainerTests.AddPassword(connection, "ExclPlain");
+            connection.TagOperations.AddDataFavorite(favourite.Id);
+
+            string[] listed = List(new ListFilterGroupFavourite { AndLinkedGroup = true, FavouriteList = { new ListFilterObjectFavourite { Favourite = true, FilterActive = null } } });
+            Assert.Contains("ExclPlain", listed);
+            Assert.DoesNotContain("ExclFavourite", listed);
+
+            connection.TagOperations.RemoveDataFavorite(favourite.Id);
+
+            OmContainer form = ContainerTests.AddPassword(connection, "ExclForm");
+            OmContainer filled = connection.ContainerOperations.CloneContainer(form.Id);
+            filled.Items.Single(i => i.Name == "Name").Value = "ExclFilled";
+            connection.ContainerOperations.AddContainer(filled, null);
+
+            listed = List(new ListFilterGroupForm { AndLinkedGroup = true, FormFilters = { new ListFilterObjectForm { Form = form, FilterActive = null } } });
+            Assert.Contains("ExclForm", listed);
+            Assert.DoesNotContain("ExclFilled", listed);
+
+            listed = List(new ListFilterGroupContent { AndLinkedGroup = true, SearchList = { new ListFilterObjectContent { Search = "ExclPla", FilterActive = null } } });
+            Assert.Contains("ExclForm", listed);
+            Assert.DoesNotContain("ExclPlain", listed);
+        }
+
         private string[] List(ListFilterGroup group)
         {
             var filter = new ContainerListFilter { FilterGroups = { group } };
