@@ -621,8 +621,8 @@ namespace PsrClientLayer.Base
         {
             try
             {
-                // CSV is the only supported type. Any other value throws and ends up in the log
-                // below.
+                // CSV is the only supported type. Any other value throws, is logged below and
+                // reaches the task like any other failure.
                 if (SelectedImportType == ImportType.Csv) //default is CSV
                 {
                     task.ProgressInfo = DynamicImportWizardViewResource.ProgressGeneratingData;
@@ -641,6 +641,7 @@ namespace PsrClientLayer.Base
                 PrisaRio.PsrTrace.ReportMessage(null, "ImportWizardModelBase->RunImport", ex,
                     PrisaRio.PsrTraceCategories.Wcf,
                     PrisaRio.EscalationLevels.ErrorMessage);
+                throw;
             }
         }
 
