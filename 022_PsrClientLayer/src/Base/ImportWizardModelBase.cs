@@ -316,9 +316,8 @@ namespace PsrClientLayer.Base
                         }
 
                         // After the old parents are removed, a new binding is added only when the
-                        // new parent is itself an organisation unit. A cluster parent therefore
-                        // ends up with the old binding removed and nothing added.
-                        if (dataBinding.ParentDataType != JalrotorEntityObjectType.EntityObjectTypeGroup) continue;
+                        // new parent is a cluster or an organisation unit, the kinds removed above.
+                        if (dataBinding.ParentDataType != JalrotorEntityObjectType.EntityObjectTypeUser && dataBinding.ParentDataType != JalrotorEntityObjectType.EntityObjectTypeGroup) continue;
                     }
 
                     Session?.DataBindingHandler.AddDataBinding(dataBinding.DataId, dataBinding.DataType, dataBinding.ParentDataId, dataBinding.ParentDataType);
