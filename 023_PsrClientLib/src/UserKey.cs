@@ -160,9 +160,9 @@ namespace PsrClientLib
             if (rights == null || seal == null)
                 return null;
 
-            // Picks the first seal key with a release for any key we hold, but the release must
-            // also belong to currentUserId, so a role-only match yields null.
-            JalrotorSealKey key = seal.Keys.FirstOrDefault(k => k.KeyReleases.Any(r => r.LegitimateSealKey != null && Keys.Any(l => l.Id == r.LegitimateId)));
+            // Picks the first seal key with a release for currentUserId; a release only for a
+            // role we hold is not used.
+            JalrotorSealKey key = seal.Keys.FirstOrDefault(k => k.KeyReleases.Any(r => r.LegitimateSealKey != null && r.LegitimateId == currentUserId));
             JalrotorSealKeyRelease release = key?.KeyReleases?.FirstOrDefault(r => r.LegitimateSealKey != null && r.LegitimateId == currentUserId);
 
             if (release == null)

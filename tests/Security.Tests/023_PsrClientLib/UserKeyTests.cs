@@ -59,6 +59,31 @@ namespace Security.Tests.PsrClientLib
         }
 
         [Fact]
+        public void SealedRightOpensThroughTheUsersReleaseOnALaterSealKey()
+        {
+            Guid roleId = Guid.NewGuid();
+            var roleRsa = new JalrotorRsa();
+            var sealRsa = new JalrotorRsa();
+            var userKey = new UserKey(UserId, UserRsa);
+            userKey.AddKey(roleId, roleRsa);
+            // The first seal key is released only to a role the user holds; the second to the user.
+            var roleRelease = new JalrotorSealKeyRelease { LegitimateId = roleId, LegitimateSealKey = JalrotorEncryption.EncryptWithPublicKey(roleRsa.PublicKey, sealRsa.PrivateKey) };
+            var userRelease = new JalrotorSealKeyRelease { LegitimateId = UserId, LegitimateSealKey = JalrotorEncryption.EncryptWithPublicKey(UserRsa.PublicKey, sealRsa.PrivateKey) };
+            var seal = new JalrotorSeal
+            {
+                Id = Guid.NewGuid(),
+                Keys = new List<JalrotorSealKey>
+                {
+                    new JalrotorSealKey { LegitimateId = roleId, KeyReleases = new List<JalrotorSealKeyRelease> { roleRelease } },
+                    new JalrotorSealKey { LegitimateId = UserId, KeyReleases = new List<JalrotorSealKeyRelease> { userRelease } }
+                }
+            };
+            var rights = new List<JalrotorDataRight> { RightFor(UserId, sealRsa.PublicKey, Secret, seal.Id) };
+
+            Assert.Equal(Secret, userKey.DecryptDataRightWithSealKeyRelease(rights, seal, UserId));
+        }
+
+        [Fact]
         public void DataContractRoundTripKeepsTheKeys()
         {
             var serializer = new DataContractSerializer(typeof(UserKey));
