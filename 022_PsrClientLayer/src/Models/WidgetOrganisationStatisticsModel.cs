@@ -56,9 +56,10 @@ namespace PsrClientLayer.Models
                     SaveFilter = false //To prevent saving filter in database, which can cause problems sometimes
                 };
 
-                // Without a parent group the filter stays empty, so each unit's query counts
-                // passwords without an organisational unit restriction.
-                if (Settings.ParentGroupId != null)
+                // Without a parent group and with only the user's own unit listed, the filter
+                // stays empty, so the query counts passwords without an organisational unit
+                // restriction. Several listed units are each counted on their own.
+                if (Settings.ParentGroupId != null || organisationUnits.Count > 1)
                 {
                     containerListFilter.FilterGroups.Add(new ListFilterGroupOrganisationUnit
                     {
