@@ -316,9 +316,8 @@ namespace PsrClientLayer.Base
                         }
 
                         // After the old parents are removed, a new binding is added only when the
-                        // new parent is itself an organisation unit. A cluster parent therefore
-                        // ends up with the old binding removed and nothing added.
-                        if (dataBinding.ParentDataType != JalrotorEntityObjectType.EntityObjectTypeGroup) continue;
+                        // new parent is a cluster or an organisation unit, the kinds removed above.
+                        if (dataBinding.ParentDataType != JalrotorEntityObjectType.EntityObjectTypeUser && dataBinding.ParentDataType != JalrotorEntityObjectType.EntityObjectTypeGroup) continue;
                     }
 
                     Session?.DataBindingHandler.AddDataBinding(dataBinding.DataId, dataBinding.DataType, dataBinding.ParentDataId, dataBinding.ParentDataType);
@@ -621,8 +620,8 @@ namespace PsrClientLayer.Base
         {
             try
             {
-                // CSV is the only supported type. Any other value throws and ends up in the log
-                // below.
+                // CSV is the only supported type. Any other value throws, is logged below and
+                // reaches the task like any other failure.
                 if (SelectedImportType == ImportType.Csv) //default is CSV
                 {
                     task.ProgressInfo = DynamicImportWizardViewResource.ProgressGeneratingData;
@@ -641,6 +640,7 @@ namespace PsrClientLayer.Base
                 PrisaRio.PsrTrace.ReportMessage(null, "ImportWizardModelBase->RunImport", ex,
                     PrisaRio.PsrTraceCategories.Wcf,
                     PrisaRio.EscalationLevels.ErrorMessage);
+                throw;
             }
         }
 
