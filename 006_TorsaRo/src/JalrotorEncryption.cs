@@ -2,6 +2,7 @@
 
 using System;
 using System.IO;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using TorsaRo.AES;
@@ -84,8 +85,8 @@ namespace TorsaRo
                 var iv = aes.Iv;
 
                 // Layout is version byte 0, salt, RSA-encrypted random password, IV and AES data,
-                // joined by Separator; DecryptWithPrivateKey splits on the same bytes and reads
-                // the parts in this order.
+                // joined by Separator; DecryptWithPrivateKey reads the parts in this order at
+                // their lengths.
                 var sum = JalrotorStringFunc.BytesConcat(new byte[1], Separator, salt, Separator, rsaCipher, Separator, iv, Separator, aesCipher);
                 return sum;
             }
@@ -246,10 +247,12 @@ namespace TorsaRo
         {
             try
             {
-                // Splitting on Separator can yield extra parts if those four bytes occur inside
-                // salt, RSA block, IV or data; fewer than five parts returns null.
-                var cParts = JalrotorStringFunc.BytesSeparate(cipher, Separator);
-                if (cParts.Length < 5)
+                // Salt and IV are 16 bytes and the RSA block is as long as the key's modulus, so the
+                // parts are cut at those lengths: the four Separator bytes may also occur inside
+                // salt, RSA block, IV or data. A cipher without Separator between them returns null.
+                var rsaLength = rsa.Encrypt(new byte[1]).Length;
+                var cParts = new[] {cipher.Take(1), cipher.Skip(5).Take(16), cipher.Skip(25).Take(rsaLength), cipher.Skip(29 + rsaLength).Take(16), cipher.Skip(49 + rsaLength)}.Select(p => p.ToArray()).ToArray();
+                if (!JalrotorStringFunc.BytesConcat(cParts[0], Separator, cParts[1], Separator, cParts[2], Separator, cParts[3], Separator, cParts[4]).SequenceEqual(cipher))
                 {
                     return null;
                 }
@@ -380,9 +383,11 @@ namespace TorsaRo
         {
             try
             {
-                var cParts = JalrotorStringFunc.BytesSeparate(cipher, Separator);
-                // Only version 1 is decoded; other leading bytes return null. A cipher that splits
-                // into fewer than four parts throws and is wrapped.
+                // Salt and IV are 16 bytes, so the parts are cut at those lengths: the four Separator
+                // bytes may also occur inside salt, IV or data.
+                var cParts = new[] {cipher.Take(1), cipher.Skip(5).Take(16), cipher.Skip(25).Take(16), cipher.Skip(45)}.Select(p => p.ToArray()).ToArray();
+                // Only version 1 is decoded; other leading bytes return null. A cipher too short
+                // for its salt and IV throws and is wrapped.
                 if (cParts[0][0] == 1)
                 {
                     byte[] key;

@@ -4,7 +4,10 @@ using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using JalrotorExceptionLib;
+using JalrotorStringLib;
 using TorsaRo;
+using TorsaRo.AES;
+using TorsaRo.PBKDF2;
 using TorsaRo.RSA;
 using Xunit;
 
@@ -50,6 +53,22 @@ namespace Security.Tests.TorsaRo
             JalrotorEncryption.EncryptFileWithPassword(password, clear, cipher);
             JalrotorEncryption.DecryptFileWithPassword(password, cipher, back);
             Assert.Equal(Clear, File.ReadAllBytes(back));
+        }
+
+        [Fact]
+        public void CiphersWhoseSaltAndIvHoldTheSeparatorBytesComeBack()
+        {
+            byte[] separator = { 0x01, 0x05, 0x00, 0x05 }, passwordX = new byte[32], password = Encoding.UTF8.GetBytes("Passwort");
+            var salt = JalrotorStringFunc.BytesConcat(separator, new byte[12]);
+            var iv = JalrotorStringFunc.BytesConcat(new byte[12], separator);
+            byte[] AesData(byte[] secret)
+            {
+                using (var pbkdf2 = new JalrotorPbkdf2(secret, salt, 1000, 32)) return new JalrotorAes(pbkdf2.Key, iv).Encrypt(Clear);
+            }
+            var rsaCipher = JalrotorStringFunc.BytesConcat(new byte[1], separator, salt, separator, Rsa.Encrypt(passwordX), separator, iv, separator, AesData(passwordX));
+            Assert.Equal(Clear, JalrotorEncryption.DecryptWithPrivateKey(Rsa.PrivateKey, rsaCipher));
+            var passwordCipher = JalrotorStringFunc.BytesConcat(new byte[] { 1 }, separator, salt, separator, iv, separator, AesData(password));
+            Assert.Equal(Clear, JalrotorEncryption.DecryptWithPassword(password, passwordCipher));
         }
 
         [Fact]
