@@ -47,9 +47,11 @@ namespace TorsaRo
             while (sPass.Length < iLen)
             {
                 var sWord = "";
-                // Space for one separator is reserved so the separator never pushes the result
-                // past iLen.
-                while (sWord.Length < lSeqNum && sPass.Length + sWord.Length + GetSeparatorExtraLength(cSeparator) < iLen)
+                // Space for one separator is reserved before every word but the first, so the
+                // separator never pushes the result past iLen; with room for one letter only, that
+                // letter joins the last word without a separator.
+                var iSeparator = iRun > 0 && sPass.Length + GetSeparatorExtraLength(cSeparator) < iLen ? GetSeparatorExtraLength(cSeparator) : 0;
+                while (sWord.Length < lSeqNum && sPass.Length + sWord.Length + iSeparator < iLen)
                 {
                     // Consonants and vowels alternate over the whole password, not per word, since
                     // iChar is never reset.
@@ -68,7 +70,7 @@ namespace TorsaRo
                     sPass = sPass + sWord[0].ToString().ToUpper() + sWord.Substring(1, sWord.Length - 1);
                 } else if (separatorChars.Contains(cSeparator))
                 {
-                    sPass = sPass + (iRun == 0 ? "" : cSeparator.ToString()) + sWord;
+                    sPass = sPass + (iSeparator == 0 ? "" : cSeparator.ToString()) + sWord;
                 } else
                 {
                     sPass += sWord;

@@ -46,6 +46,13 @@ namespace Security.Tests.TorsaRo
         }
 
         [Fact]
+        public void APhoneticPasswordEndsWithAWordAndNotWithItsSeparator()
+        {
+            Assert.Matches("^[a-z]{8}$", new PasswordGenerator().GeneratePhoneticPassword(8, 1, '-'));
+            Assert.Matches("^[a-z]{2}-[a-z]{2}-[a-z]{3}$", new PasswordGenerator().GeneratePhoneticPassword(9, 4, '-'));
+        }
+
+        [Fact]
         public void APhoneticPasswordWithAnotherSeparatorJoinsTheWords()
         {
             var task = System.Threading.Tasks.Task.Run(() => new PasswordGenerator().GeneratePhoneticPassword(8, 2, '*'));
