@@ -245,7 +245,10 @@ namespace WelraRia
             }
             catch (Exception ex)
             {
+                // A failed native call or decoding gives null, as a null pointer does, and never
+                // the undecoded native text.
                 Console.WriteLine(ex.Message);
+                toReturn = null;
             }
 
 
