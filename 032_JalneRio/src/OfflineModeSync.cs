@@ -278,6 +278,10 @@ namespace JalneRio
             {//find the parent
                 parentOrganisationUnitId = srvConnection.DataBindingHandler.GetDataBindingByData(data.Id).FirstOrDefault()?.ParentDataId ?? Guid.Empty;
             }
+            else
+            {
+                parentOrganisationUnitId = data.ParentDataBindings.FirstOrDefault()?.ParentDataId ?? Guid.Empty;
+            }
 
             var templateId = srvConnection.TemplateHandler.GetDefaultOrganisationUnitTemplateGroupId(parentOrganisationUnitId);
             Guid baseContainer = data.BaseContainerId ?? Guid.Empty;
