@@ -208,11 +208,12 @@ namespace IxleTia {
         private object CastValue(PropertyInfo property, object value) {
             if (property == null || value == null) { return null; }
 
-            // Guid and bool are saved as their string form, so they are parsed back here; any
-            // other type is returned as read.
+            // Only int, string, string[] and byte[] keep their type in the registry; every other
+            // type is saved as its string form, so it is parsed back here.
             if (property.PropertyType == typeof(Guid)) { return new Guid(value as string); }
             if (property.PropertyType == typeof(bool)) { return bool.Parse(value.ToString()); }
-            return value;
+            if (property.PropertyType.IsEnum) { return Enum.Parse(property.PropertyType, value.ToString()); }
+            return value is string ? Convert.ChangeType(value, property.PropertyType) : value;
         }
         #endregion
 

@@ -38,6 +38,14 @@ namespace Security.Tests.IxleTia
             public string Secret { get; set; }
         }
 
+        public class Values
+        {
+            public DayOfWeek Level { get; set; }
+            public long Size { get; set; }
+            public double Ratio { get; set; }
+            public DateTime Since { get; set; }
+        }
+
         [Fact]
         public async Task WritesAndReadsValuesInACategory()
         {
@@ -90,6 +98,25 @@ namespace Security.Tests.IxleTia
             Assert.Equal(saved.Id, loaded.Id);
             Assert.Null(loaded.Secret);
             Assert.Equal(new[] { "a:1", "b:2" }, loaded.Servers.Select(s => s.Name + ":" + s.Port).OrderBy(s => s));
+        }
+
+        private T SaveAndLoad<T>(T saved) where T : new()
+        {
+            using (var helper = new JalrotorRegistryHelper<T>(saved, Registry.CurrentUser, _path))
+                Assert.True(helper.SaveToRegistry());
+            using (var helper = new JalrotorRegistryHelper<T>(new T(), Registry.CurrentUser, _path))
+                return helper.LoadFromRegistry();
+        }
+
+        [Fact]
+        public void LoadsValuesSavedInTheirStringForm()
+        {
+            var loaded = SaveAndLoad(new Values { Level = DayOfWeek.Friday, Size = 5000000000L, Ratio = 0.25, Since = new DateTime(2020, 1, 2, 3, 4, 5) });
+
+            Assert.Equal(DayOfWeek.Friday, loaded.Level);
+            Assert.Equal(5000000000L, loaded.Size);
+            Assert.Equal(0.25, loaded.Ratio);
+            Assert.Equal(new DateTime(2020, 1, 2, 3, 4, 5), loaded.Since);
         }
     }
 }
