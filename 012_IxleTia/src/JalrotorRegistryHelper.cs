@@ -106,8 +106,9 @@ namespace IxleTia {
             }
 
 
-            // The list's section key becomes the parent for every item's sub-key.
-            if (!string.IsNullOrEmpty(category)) { key = _registry.WriteSubkey(category); }
+            // The list's section is cleared and recreated, so items no longer in the list are not
+            // loaded again; its key becomes the parent for every item's sub-key.
+            if (!string.IsNullOrEmpty(category)) { _registry.DeleteSubkeyTree(category); key = _registry.WriteSubkey(category); }
             var currCategory = "";
             foreach (var obj in collection) {
                 foreach (var subProperty in obj.GetType().GetProperties()) {

@@ -118,5 +118,14 @@ namespace Security.Tests.IxleTia
             Assert.Equal(0.25, loaded.Ratio);
             Assert.Equal(new DateTime(2020, 1, 2, 3, 4, 5), loaded.Since);
         }
+
+        [Fact]
+        public void ItemsRemovedFromAListStayRemoved()
+        {
+            SaveAndLoad(new Settings { Servers = { new Server { Name = "a", Port = 1 }, new Server { Name = "b", Port = 2 } } });
+            var loaded = SaveAndLoad(new Settings { Servers = { new Server { Name = "a", Port = 1 } } });
+
+            Assert.Equal(new[] { "a:1" }, loaded.Servers.Select(s => s.Name + ":" + s.Port));
+        }
     }
 }
