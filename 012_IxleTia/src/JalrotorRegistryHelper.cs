@@ -68,7 +68,8 @@ namespace IxleTia {
                     foreach (var customAttr in property.GetCustomAttributes(true)) {
                         if (customAttr is RegistryCategory catAttribute) {
                             currCategory=catAttribute.Name;
-                            SavePropertiesToRegistry(property.GetValue(parent, null), currCategory, key);
+                            var section = property.GetValue(parent, null);
+                            if (section != null) { SavePropertiesToRegistry(section, currCategory, key); }
                         }
                     }
 

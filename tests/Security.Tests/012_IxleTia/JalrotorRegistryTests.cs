@@ -120,6 +120,15 @@ namespace Security.Tests.IxleTia
         }
 
         [Fact]
+        public void SavesAnObjectWhoseCategoryIsNull()
+        {
+            var loaded = SaveAndLoad(new Settings { User = "anna", Window = null, AutoStart = true });
+
+            Assert.Equal("anna", loaded.User);
+            Assert.True(loaded.AutoStart);
+        }
+
+        [Fact]
         public void ItemsRemovedFromAListStayRemoved()
         {
             SaveAndLoad(new Settings { Servers = { new Server { Name = "a", Port = 1 }, new Server { Name = "b", Port = 2 } } });
