@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
 
 namespace AlleRo
 {
@@ -15,11 +16,12 @@ namespace AlleRo
 
         /// <summary>
         /// Holds instance subscribers only through a weak reference, so subscribing does not keep
-        /// the target alive.
+        /// the target alive; a lambda's closure, which nothing else holds, is kept alive.
         /// </summary>
         private class Subscriber
         {
             private readonly WeakReference _reference;
+            private readonly object _closure;
             private readonly Delegate _method;
 
             public Subscriber(Delegate subscribeDelegate)
@@ -33,8 +35,11 @@ namespace AlleRo
                 else
                 {
                     // Rebuilds the handler as an open delegate taking the target as its first
-                    // argument, so no strong reference to the target is stored.
+                    // argument, so no strong reference to the target is stored unless it is a
+                    // compiler-generated closure.
                     _reference = new WeakReference(target);
+                    if (target.GetType().IsDefined(typeof(CompilerGeneratedAttribute), false))
+                        _closure = target;
 
                     var targetType = target.GetType();
                     var paramType = subscribeDelegate.Method.GetParameters()[0].ParameterType;

@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
 using AlleRo;
@@ -120,6 +121,26 @@ namespace Security.Tests.AlleRo
             aggregator.UnSubscribe<Message>(receiver.OnMessage);
             aggregator.Publish(new Message());
             Assert.Equal(1, receiver.Count);
+        }
+
+        [Fact]
+        public void LambdaCapturingALocalKeepsReceivingAfterACollection()
+        {
+            var aggregator = new JalrotorEventAggregator();
+            var counter = SubscribeCounter(aggregator);
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+
+            aggregator.Publish(new Message());
+            Assert.Equal(1, counter[0]);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static int[] SubscribeCounter(JalrotorEventAggregator aggregator)
+        {
+            var counter = new int[1];
+            aggregator.Subscribe<Message>(m => counter[0]++);
+            return counter;
         }
     }
 
