@@ -68,7 +68,8 @@ namespace IxleTia {
                     foreach (var customAttr in property.GetCustomAttributes(true)) {
                         if (customAttr is RegistryCategory catAttribute) {
                             currCategory=catAttribute.Name;
-                            SavePropertiesToRegistry(property.GetValue(parent, null), currCategory, key);
+                            var section = property.GetValue(parent, null);
+                            if (section != null) { SavePropertiesToRegistry(section, currCategory, key); }
                         }
                     }
 
@@ -106,8 +107,9 @@ namespace IxleTia {
             }
 
 
-            // The list's section key becomes the parent for every item's sub-key.
-            if (!string.IsNullOrEmpty(category)) { key = _registry.WriteSubkey(category); }
+            // The list's section is cleared and recreated, so items no longer in the list are not
+            // loaded again; its key becomes the parent for every item's sub-key.
+            if (!string.IsNullOrEmpty(category)) { _registry.DeleteSubkeyTree(category); key = _registry.WriteSubkey(category); }
             var currCategory = "";
             foreach (var obj in collection) {
                 foreach (var subProperty in obj.GetType().GetProperties()) {
@@ -208,11 +210,12 @@ namespace IxleTia {
         private object CastValue(PropertyInfo property, object value) {
             if (property == null || value == null) { return null; }
 
-            // Guid and bool are saved as their string form, so they are parsed back here; any
-            // other type is returned as read.
+            // Only int, string, string[] and byte[] keep their type in the registry; every other
+            // type is saved as its string form, so it is parsed back here.
             if (property.PropertyType == typeof(Guid)) { return new Guid(value as string); }
             if (property.PropertyType == typeof(bool)) { return bool.Parse(value.ToString()); }
-            return value;
+            if (property.PropertyType.IsEnum) { return Enum.Parse(property.PropertyType, value.ToString()); }
+            return value is string ? Convert.ChangeType(value, property.PropertyType) : value;
         }
         #endregion
 
