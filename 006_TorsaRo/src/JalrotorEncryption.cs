@@ -250,7 +250,7 @@ namespace TorsaRo
                 // Salt and IV are 16 bytes and the RSA block is as long as the key's modulus, so the
                 // parts are cut at those lengths: the four Separator bytes may also occur inside
                 // salt, RSA block, IV or data. A cipher without Separator between them returns null.
-                var rsaLength = rsa.Encrypt(new byte[1]).Length;
+                var rsaLength = rsa.KeySize / 8;
                 var cParts = new[] {cipher.Take(1), cipher.Skip(5).Take(16), cipher.Skip(25).Take(rsaLength), cipher.Skip(29 + rsaLength).Take(16), cipher.Skip(49 + rsaLength)}.Select(p => p.ToArray()).ToArray();
                 if (!JalrotorStringFunc.BytesConcat(cParts[0], Separator, cParts[1], Separator, cParts[2], Separator, cParts[3], Separator, cParts[4]).SequenceEqual(cipher))
                 {

@@ -33,6 +33,11 @@ namespace TorsaRo.RSA
             set => _rsa.FromXmlString(FromKeyBytes(value));
         }
 
+        /// <summary>
+        /// The modulus length in bits; an encrypted block is KeySize / 8 bytes long.
+        /// </summary>
+        public int KeySize => _rsa.KeySize;
+
         public byte[] Encrypt(byte[] clear)
         {
             return _rsa.Encrypt(clear, true);
